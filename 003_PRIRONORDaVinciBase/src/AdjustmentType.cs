@@ -1,0 +1,17 @@
+namespace PRIRONOR.DaVinci.Base
+{
+    /// <summary>
+    /// Enumeration that describes the type of an adjustment.
+    /// </summary>
+#pragma warning disable SA1602 // Enumeration items must be documented
+    public enum AdjustmentType
+    {
+        /// <summary>
+        /// None is -1 so that 0 stays Internal; the numbers must not shift.
+        /// </summary>
+        None = -1,
+        Internal = 0,
+        External = 1,
+        Service = 2
+    }
+}

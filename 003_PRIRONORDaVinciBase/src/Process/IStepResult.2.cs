@@ -1,0 +1,7 @@
+namespace PRIRONOR.DaVinci.Base.Process
+{
+   public interface IStepResult<TResult> : IStepResult
+   {
+      TResult Result { get; }
+   }
+}

@@ -1,0 +1,7 @@
+namespace PRIRONOR.DaVinci.Base.Process
+{
+   public interface IStepState<TState> : IStepState
+   {
+      TState State { get; }
+   }
+}

@@ -1,0 +1,7 @@
+namespace PRIRONOR.DaVinci.Base.Progress
+{
+   public interface IProgress<TStep>
+   {
+      void NotifyProgress(TStep currentStep);
+   }
+}

@@ -1,0 +1,7 @@
+namespace PRIRONOR.DaVinci.Base.ResourceManagement
+{
+   public interface IReservationProvider<TReservation>
+   {
+      TReservation Reservation { get; }
+   }
+}

@@ -1,0 +1,11 @@
+namespace PRIRONOR.DaVinci.Base
+{
+   public enum StorageLocationStatus
+   {
+      Available,
+      NotAvailable,
+      Corrupt,
+      WriteProtected,
+      Full
+   }
+}

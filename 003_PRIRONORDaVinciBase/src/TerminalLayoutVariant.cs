@@ -1,0 +1,10 @@
+namespace PRIRONOR.DaVinci.Base
+{
+   public enum TerminalLayoutVariant
+   {
+      ProfessionalWithDoorKeys,
+      ProfessionalWithoutDoorKeys,
+      StandardWithDoorKeys,
+      StandardWithoutDoorKeys
+   }
+}

@@ -1,0 +1,4 @@
+namespace PRIRONOR.DaVinci.Base.Threading
+{
+   public delegate void SafeAction();
+}

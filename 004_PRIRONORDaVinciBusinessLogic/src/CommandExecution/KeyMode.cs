@@ -1,0 +1,13 @@
+namespace PRIRONOR.DaVinci.BusinessLogic.CommandExecution
+{
+    /// <summary>
+    /// Whether pressing a key is reported, executed, both, or ignored.
+    /// </summary>
+    public enum KeyMode
+    {
+        Disabled,
+        NotifyOnly,
+        NotifyAndExecute,
+        ExecuteOnly
+    }
+}

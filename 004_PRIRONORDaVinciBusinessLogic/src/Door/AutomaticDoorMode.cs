@@ -1,0 +1,8 @@
+namespace PRIRONOR.DaVinci.BusinessLogic.Door
+{
+    public enum AutomaticDoorMode
+    {
+        Automated,
+        Manual
+    }
+}

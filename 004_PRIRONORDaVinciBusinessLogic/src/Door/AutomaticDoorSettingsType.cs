@@ -1,0 +1,13 @@
+namespace PRIRONOR.DaVinci.BusinessLogic.Door
+{
+    public enum AutomaticDoorSettingsType
+    {
+        Radial,
+        LeftWithInner,
+        LeftWithoutInner,
+        RightWithInner,
+        RightWithoutInner,
+        Top,
+        Flap
+    }
+}

@@ -1,0 +1,11 @@
+using PRIRONOR.DaVinci.Base.Threading;
+
+namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
+{
+    /// <summary>
+    /// Defines a delegate for persisting failed dosing.
+    /// </summary>
+    /// <param name="exclusionCommentOrResourceKey">User-defined comment or the LabX resource key if available</param>
+    /// <param name="onDosingFailurePersisted">The callback given by caller for reporting the result of the asynchronous operation.</param>
+    public delegate void PersistFailedDosing(string exclusionCommentOrResourceKey, AsyncCallback onDosingFailurePersisted);
+}

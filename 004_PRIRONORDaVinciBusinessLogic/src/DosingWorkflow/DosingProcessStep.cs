@@ -1,0 +1,88 @@
+namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
+{
+    /// <summary>
+    /// Different steps of dosing process.
+    /// </summary>
+    public enum DosingProcessStep
+    {
+        /// <summary>
+        /// Workflow is not yet initialized, dosing requests are rejected.
+        /// </summary>
+        NotAvailable = 0,
+
+        /// <summary>
+        /// Workflow is initializing, dosing requests are accepted.
+        /// </summary>
+        Initializing = 1,
+
+        /// <summary>
+        /// Preparing pressure for liquid dosing.
+        /// </summary>
+        BuildingPressure = 2,
+
+        /// <summary>
+        /// Preparing the balance for fast-weighing.
+        /// </summary>
+        Preparing = 3,
+
+        /// <summary>
+        /// Detecting static charges.
+        /// </summary>
+        DetectingStaticCharge = 4,
+
+        /// <summary>
+        /// Waiting for handling of detected static charges in FMH balance.
+        /// </summary>
+        WaitingForStaticChargeDetectedHandling = 5,
+
+        /// <summary>
+        /// Taring before weighing, or setting zero if tare is below threshold to avoid tare drift.
+        /// </summary>
+        Taring = 6,
+
+        /// <summary>
+        /// Moving the dosing lift to the configured dosing position.
+        /// </summary>
+        MovingLiftToDosingPosition = 7,
+
+        /// <summary>
+        /// Taping the dosing head after weighing.
+        /// </summary>
+        Taping = 8,
+
+        /// <summary>
+        /// Dosing the sample until target weight is reached.
+        /// </summary>
+        Dosing = 9,
+
+        /// <summary>
+        /// Waiting for stable weight of the dosed sample and capturing the weight.
+        /// </summary>
+        CapturingWeight = 10,
+
+        /// <summary>
+        /// Storing the weight in dosing history table.
+        /// </summary>
+        PersistingResult = 11,
+
+        /// <summary>
+        /// Determines the completion of the dosing workflow. As a result, doors are opened or dosing head is tapped.
+        /// </summary>
+        Completing = 12,
+
+        /// <summary>
+        /// Opening auto-doors.
+        /// </summary>
+        OpeningAutoDoors = 13,
+
+        /// <summary>
+        /// Dosing aborted from LabX.
+        /// </summary>
+        Aborting = 14,
+
+        /// <summary>
+        /// Dosing of one sample completed.
+        /// </summary>
+        Finished = 15,
+    }
+}

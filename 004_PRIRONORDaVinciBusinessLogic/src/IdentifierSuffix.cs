@@ -1,0 +1,28 @@
+namespace PRIRONOR.DaVinci.BusinessLogic
+{
+    /// <summary>
+    /// Defines the suffix mode to use for an identifier.
+    /// </summary>
+    public enum IdentifierSuffix
+    {
+        /// <summary>
+        /// None.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// Timestamp.
+        /// </summary>
+        Timestamp = 1,
+
+        /// <summary>
+        /// Counter.
+        /// </summary>
+        Counter = 2,
+
+        /// <summary>
+        /// From Rfid tag.
+        /// </summary>
+        FromRfidTag = 3
+    }
+}

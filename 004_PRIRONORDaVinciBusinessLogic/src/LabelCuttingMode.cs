@@ -1,0 +1,23 @@
+namespace PRIRONOR.DaVinci.BusinessLogic
+{
+    /// <summary>
+    /// Defines label cutting mode as a enum type.
+    /// </summary>
+    public enum LabelCuttingMode
+    {
+        /// <summary>
+        /// off.
+        /// </summary>
+        Off,
+
+        /// <summary>
+        /// after each label.
+        /// </summary>
+        AfterEachLabel,
+
+        /// <summary>
+        /// after finishing task.
+        /// </summary>
+        AfterFinishingTask
+    }
+}

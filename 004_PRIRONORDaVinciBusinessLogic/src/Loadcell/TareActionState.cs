@@ -1,0 +1,17 @@
+namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
+{
+  /// <summary>
+  /// Defines the different states of the TareActionStateChangedEventArgs.
+  /// </summary>
+  public enum TareActionState
+  {
+    // The user selected to restart the taring process.
+    Requested,
+
+    // The tare action was not possible as the load was not in standstill.
+    NotExecuted,
+
+    // The tare action was succesful.
+    Succeeded
+  }
+}

@@ -1,0 +1,17 @@
+namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
+{
+  /// <summary>
+  /// Defines the different states of the ZeroActionStateChangedEventArgs.
+  /// </summary>
+  public enum ZeroActionState
+  {
+    // The user selected to restart the zeroing process.
+    Requested,
+
+    // The zero action was not possible as the load was not in standstill.
+    NotExecuted,
+
+    // The zero action was succesful.
+    Succeeded
+  }
+}

@@ -1,0 +1,13 @@
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
+{
+    /// <summary>
+    /// Feeder speed levels, from slowest to fastest.
+    /// </summary>
+    public enum FeedRate
+    {
+        Slow,
+        Normal,
+        Fast,
+        VeryFast
+    }
+}

@@ -1,0 +1,18 @@
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
+{
+    /// <summary>
+    /// Enum to define the state of StaticDetect-Mode.
+    /// </summary>
+    public enum StaticDetectMode
+    {
+        /// <summary>
+        /// StaticDetect-Mode is disabled.
+        /// </summary>
+        Disabled = 0,
+
+        /// <summary>
+        /// StaticDetect-Mode is enabled.
+        /// </summary>
+        Enabled = 1,
+    }
+}

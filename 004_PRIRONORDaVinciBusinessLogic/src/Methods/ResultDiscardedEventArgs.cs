@@ -1,0 +1,68 @@
+using System;
+
+using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
+
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods
+{
+    public class ResultDiscardedEventArgs
+          : EventArgs
+    {
+        public ResultDiscardedReason Reason { get; private set; }
+
+        public ResultDiscardedEventArgs(ResultDiscardedReason reason)
+        {
+            Reason = reason;
+        }
+
+        /// <summary>
+        /// Maps a finished loadcell result to the reason it was discarded; a state not listed below
+        /// falls back to Failed.
+        /// </summary>
+        public static ResultDiscardedReason GetResultDiscardedReason(MainResult loadcellResult, bool isLevelingStateOk)
+        {
+            //Check if weighing aborted (triggered by the user)
+            switch (loadcellResult.Properties.State)
+            {
+            case ResultState.Canceled:
+                return ResultDiscardedReason.Cancel;
+            case ResultState.Timeout:
+                return ResultDiscardedReason.Timeout;
+            case ResultState.Failed:
+                // A failed weighing is blamed on leveling only when the caller reports the
+                // leveling state as not OK; otherwise it stays a plain failure.
+                if (!isLevelingStateOk)
+                    return ResultDiscardedReason.LevelNotOk;
+                return ResultDiscardedReason.Failed;
+            case ResultState.Successful:
+                // Even a Successful state is turned into a discard reason here, taken from the net
+                // weight status.
+                return GetFailedReasonDetails(loadcellResult);
+            default:
+                return ResultDiscardedReason.Failed;
+            }
+        }
+
+        private static ResultDiscardedReason GetFailedReasonDetails(MainResult loadcellResult)
+        {
+            // Without a display weight or net value there is no status to inspect, so the result
+            // counts as a generic failure.
+            if (loadcellResult.DisplayWeight != null && loadcellResult.DisplayWeight.NetValue != null)
+            {
+                switch (loadcellResult.DisplayWeight.NetValue.Status)
+                {
+                    // Both the implausible and the plain over/under statuses collapse into one
+                    // overload or underload reason.
+                    case Devices.MtRpc.Weighing.WeightStatus.NetImplausiblyOver:
+                    case Devices.MtRpc.Weighing.WeightStatus.Over:
+                        return ResultDiscardedReason.Overload;
+                    case Devices.MtRpc.Weighing.WeightStatus.NetImplausiblyUnder:
+                    case Devices.MtRpc.Weighing.WeightStatus.Under:
+                        return ResultDiscardedReason.Underload;
+                    default:
+                        return ResultDiscardedReason.Failed;
+                }
+            }
+            return ResultDiscardedReason.Failed;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using PRIRONOR.DaVinci.Base.Threading;
+using PRIRONOR.DaVinci.Devices.RfidDataAdapter;
+using PRIRONOR.DaVinci.LabXContracts.Midl;
+
+namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
+{
+    public interface ILabXDosingHeadReader
+    {
+        /// <summary>
+        /// The data arrives asynchronously through onReadFinished, not as a return value.
+        /// </summary>
+        void ReadDosingHeadData(RfidReaderType readerType, AsyncCallback<DosingHeadData> onReadFinished);
+    }
+}

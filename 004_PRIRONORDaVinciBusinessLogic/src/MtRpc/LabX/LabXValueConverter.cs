@@ -1,0 +1,1167 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
+using System.Linq;
+using log4net;
+using PRIRONOR.DaVinci.Base;
+using PRIRONOR.DaVinci.Base.Helpers;
+using PRIRONOR.DaVinci.Base.Progress;
+using PRIRONOR.DaVinci.BusinessLogic.Door;
+using PRIRONOR.DaVinci.BusinessLogic.Helpers;
+using PRIRONOR.DaVinci.BusinessLogic.Loadcell;
+using PRIRONOR.DaVinci.BusinessLogic.QualityManagement;
+using PRIRONOR.DaVinci.BusinessLogic.Settings;
+using PRIRONOR.DaVinci.Database;
+using PRIRONOR.DaVinci.Devices.Door.Generated;
+using PRIRONOR.DaVinci.Devices.Inclinometer;
+using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
+using PRIRONOR.DaVinci.Devices.MtRpc.Adjustment;
+using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
+using PRIRONOR.DaVinci.Devices.QualityManagement;
+using PRIRONOR.DaVinci.LabXContracts.Midl;
+using AdjustmentTrigger = PRIRONOR.DaVinci.Database.AdjustmentTrigger;
+using AdjustmentType = PRIRONOR.DaVinci.Base.AdjustmentType;
+using MidlAdjustmentTrigger = PRIRONOR.DaVinci.LabXContracts.Midl.AdjustmentTrigger;
+using MidlAdjustmentType = PRIRONOR.DaVinci.LabXContracts.Midl.AdjustmentType;
+using MidlDetectWeightResult = PRIRONOR.DaVinci.LabXContracts.Midl.DetectWeightResult;
+using MidlDoorMode = PRIRONOR.DaVinci.LabXContracts.Midl.DoorMode;
+using MidlDoorState = PRIRONOR.DaVinci.LabXContracts.Midl.DoorState;
+using MidlInclinometerState = PRIRONOR.DaVinci.LabXContracts.Midl.InclinometerState;
+using MidlInclinometerType = PRIRONOR.DaVinci.LabXContracts.Midl.InclinometerType;
+using MidlLevellingWarningModeEnum = PRIRONOR.DaVinci.LabXContracts.Midl.LevellingWarningModeEnum;
+using MidlMassUnit = PRIRONOR.DaVinci.LabXContracts.Midl.MassUnit;
+using MidlMinWeighType = PRIRONOR.DaVinci.LabXContracts.Midl.MinWeighType;
+using MidlReadabilitySetting = PRIRONOR.DaVinci.LabXContracts.Midl.ReadabilitySetting;
+using MidlRpcDecimal = PRIRONOR.DaVinci.LabXContracts.Midl.RpcDecimal;
+using MidlTareType = PRIRONOR.DaVinci.LabXContracts.Midl.TareType;
+using MidlTestScheduleType = PRIRONOR.DaVinci.LabXContracts.Midl.TestScheduleType;
+using MidlValueRelease = PRIRONOR.DaVinci.LabXContracts.Midl.ValueRelease;
+using MidlWeighingEnvironment = PRIRONOR.DaVinci.LabXContracts.Midl.WeighingEnvironment;
+using MidlWeighingMode = PRIRONOR.DaVinci.LabXContracts.Midl.WeighingMode;
+using MidlWeighingResult = PRIRONOR.DaVinci.LabXContracts.Midl.WeighingResult;
+using MidlWeightClass = PRIRONOR.DaVinci.LabXContracts.Midl.WeightClass;
+using MidlWeightDetectionMode = PRIRONOR.DaVinci.LabXContracts.Midl.WeightDetectionMode;
+using MidlWeightState = PRIRONOR.DaVinci.LabXContracts.Midl.WeightState;
+using MinWeighType = PRIRONOR.DaVinci.Devices.QualityManagement.MinWeighType;
+using WeighingMode = PRIRONOR.DaVinci.Devices.Loadcell.Generated.WeighingMode;
+using WeightDetectionMode = PRIRONOR.DaVinci.BusinessLogic.Loadcell.WeightDetectionMode;
+
+namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
+{
+    public static class LabXValueConverter
+    {
+        private static readonly ILog Log = LogManager.GetLogger(typeof(LabXValueConverter));
+
+        /// <summary>
+        /// Turns a protocol locale string into one of the cultures the balance supports. Only the
+        /// first two characters are used, so "de-CH" and "de" both match by language alone. A null
+        /// or one-character locale, or one that no supported culture starts with, falls back to
+        /// English, so this never returns null.
+        /// </summary>
+        [SuppressMessage("Microsoft.Globalization", "CA1308:NormalizeStringsToUppercase")]
+        public static CultureInfo ToCultureInfo(this string labXLocale)
+        {
+            var languageCode = "en";
+
+            if (labXLocale != null && labXLocale.Length >= 2)
+            {
+                languageCode = labXLocale.Substring(0, 2);
+            }
+
+            // Takes the first supported language whose culture name starts with the code, ignoring
+            // case. If two languages share a prefix, the one that comes first in the Language
+            // enumeration wins.
+            var value = EnumHelper.GetValues<Language>()
+                                  .Select(LanguageHelper.MapLanguageToCulture)
+                                  .FirstOrDefault(ci => ci.Name.StartsWith(languageCode, StringComparison.OrdinalIgnoreCase)) ??
+                        LanguageHelper.MapLanguageToCulture(Language.English);
+
+            return value;
+        }
+
+        /// <summary>
+        /// Unknown values throw. None maps to Undefined, and each protocol mode maps to exactly one
+        /// detection mode.
+        /// </summary>
+        public static WeightDetectionMode ToWeightDetectionMode(this MidlWeightDetectionMode weightDetectionMode)
+        {
+            switch (weightDetectionMode)
+            {
+                case MidlWeightDetectionMode.None:
+                    return WeightDetectionMode.Undefined;
+                case MidlWeightDetectionMode.OverCapacity:
+                    return WeightDetectionMode.AboveOrEqual;
+                case MidlWeightDetectionMode.UnderCapacity:
+                    return WeightDetectionMode.BelowOrEqual;
+                case MidlWeightDetectionMode.LoadPicked:
+                    return WeightDetectionMode.PositiveTransition;
+                case MidlWeightDetectionMode.LoadSet:
+                    return WeightDetectionMode.NegativeTransition;
+                case MidlWeightDetectionMode.LoadChanged:
+                    return WeightDetectionMode.AnyTransition;
+                case MidlWeightDetectionMode.Weight_up:
+                    return WeightDetectionMode.PositiveDelta;
+                case MidlWeightDetectionMode.Weight_down:
+                    return WeightDetectionMode.NegativeDelta;
+                case MidlWeightDetectionMode.Weight_changed:
+                    return WeightDetectionMode.AnyDelta;
+                default:
+                    throw new ArgumentOutOfRangeException("weightDetectionMode");
+            }
+        }
+
+        /// <summary>
+        /// Each internal result has a protocol value of the same name. Values outside the
+        /// enumeration throw.
+        /// </summary>
+        public static MidlDetectWeightResult ToDetectWeightResult(this BusinessLogic.Loadcell.DetectWeightResult detectWeightResult)
+        {
+            switch (detectWeightResult)
+            {
+                case BusinessLogic.Loadcell.DetectWeightResult.Ok:
+                    return MidlDetectWeightResult.Ok;
+
+                case BusinessLogic.Loadcell.DetectWeightResult.Error:
+                    return MidlDetectWeightResult.Error;
+
+                case BusinessLogic.Loadcell.DetectWeightResult.Canceled:
+                    return MidlDetectWeightResult.Canceled;
+
+                case BusinessLogic.Loadcell.DetectWeightResult.Overload:
+                    return MidlDetectWeightResult.Overload;
+
+                case BusinessLogic.Loadcell.DetectWeightResult.Underload:
+                    return MidlDetectWeightResult.Underload;
+
+                case BusinessLogic.Loadcell.DetectWeightResult.Undefined:
+                    return MidlDetectWeightResult.Undefined;
+
+                default:
+                    throw new ArgumentOutOfRangeException("detectWeightResult");
+            }
+        }
+
+        /// <summary>
+        /// A null unit maps to the protocol's Undefined unit instead of throwing.
+        /// </summary>
+        public static MidlMassUnit ToMassUnit(this WeightUnit? value)
+        {
+            if (value.HasValue)
+            {
+                return value.Value.ToMassUnit();
+            }
+
+            return MidlMassUnit.Undefined;
+        }
+
+        [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]
+        public static MidlMassUnit ToMassUnit(this WeightUnit value)
+        {
+            switch (value)
+            {
+                case WeightUnit.Undefined:
+                    return MidlMassUnit.Undefined;
+                case WeightUnit.Milligram:
+                    return MidlMassUnit.Milligram;
+                case WeightUnit.Gram:
+                    return MidlMassUnit.Gram;
+                case WeightUnit.Kilogram:
+                    return MidlMassUnit.Kilogram;
+                case WeightUnit.MilliEntier:
+                    return MidlMassUnit.MilliEntier;
+                case WeightUnit.MicroEntier:
+                    return MidlMassUnit.MicroEntier;
+                case WeightUnit.Ounce:
+                    return MidlMassUnit.Ounce;
+                case WeightUnit.Pound:
+                    return MidlMassUnit.Pound;
+                case WeightUnit.PoundOunce:
+                    return MidlMassUnit.PoundOunce;
+                case WeightUnit.Troy:
+                    return MidlMassUnit.Troy;
+                case WeightUnit.Carat:
+                    return MidlMassUnit.Carat;
+                case WeightUnit.MesghalOfficial:
+                    return MidlMassUnit.MesghalOfficial;
+                case WeightUnit.MesghalCommercial:
+                    return MidlMassUnit.MesghalCommercial;
+                case WeightUnit.Momme:
+                    return MidlMassUnit.Momme;
+                case WeightUnit.Tael:
+                    return MidlMassUnit.Tael;
+                case WeightUnit.Baht:
+                    return MidlMassUnit.Baht;
+                case WeightUnit.Covan:
+                    return MidlMassUnit.Covan;
+                case WeightUnit.Tola:
+                    return MidlMassUnit.Tola;
+                case WeightUnit.Don:
+                    return MidlMassUnit.Don;
+                case WeightUnit.TontokOrMun:
+                    return MidlMassUnit.TontokOrMun;
+                case WeightUnit.Ticals:
+                    return MidlMassUnit.Ticals;
+                case WeightUnit.Percent:
+                    return MidlMassUnit.Percent;
+                case WeightUnit.Grain:
+                    return MidlMassUnit.Grain;
+                case WeightUnit.Pennyweight:
+                    return MidlMassUnit.Pennyweight;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        /// <summary>
+        /// Undefined has no internal unit, so it throws here. Use ToNullableWeightUnit to get null
+        /// for Undefined instead.
+        /// </summary>
+        public static WeightUnit ToWeightUnit(this MidlMassUnit value)
+        {
+            WeightUnit? result = value.ToNullableWeightUnit();
+
+            if (!result.HasValue)
+            {
+                throw new ArgumentOutOfRangeException("value");
+            }
+
+            return result.Value;
+        }
+
+        /// <summary>
+        /// Undefined becomes null. Every other known unit maps one to one, matching ToMassUnit in
+        /// the other direction.
+        /// </summary>
+        [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]
+        public static WeightUnit? ToNullableWeightUnit(this MidlMassUnit value)
+        {
+            switch (value)
+            {
+                case MidlMassUnit.Undefined:
+                    return null;
+                case MidlMassUnit.Milligram:
+                    return WeightUnit.Milligram;
+                case MidlMassUnit.Gram:
+                    return WeightUnit.Gram;
+                case MidlMassUnit.Kilogram:
+                    return WeightUnit.Kilogram;
+                case MidlMassUnit.MilliEntier:
+                    return WeightUnit.MilliEntier;
+                case MidlMassUnit.MicroEntier:
+                    return WeightUnit.MicroEntier;
+                case MidlMassUnit.Ounce:
+                    return WeightUnit.Ounce;
+                case MidlMassUnit.Pound:
+                    return WeightUnit.Pound;
+                case MidlMassUnit.PoundOunce:
+                    return WeightUnit.PoundOunce;
+                case MidlMassUnit.Troy:
+                    return WeightUnit.Troy;
+                case MidlMassUnit.Carat:
+                    return WeightUnit.Carat;
+                case MidlMassUnit.MesghalOfficial:
+                    return WeightUnit.MesghalOfficial;
+                case MidlMassUnit.MesghalCommercial:
+                    return WeightUnit.MesghalCommercial;
+                case MidlMassUnit.Momme:
+                    return WeightUnit.Momme;
+                case MidlMassUnit.Tael:
+                    return WeightUnit.Tael;
+                case MidlMassUnit.Baht:
+                    return WeightUnit.Baht;
+                case MidlMassUnit.Covan:
+                    return WeightUnit.Covan;
+                case MidlMassUnit.Tola:
+                    return WeightUnit.Tola;
+                case MidlMassUnit.Don:
+                    return WeightUnit.Don;
+                case MidlMassUnit.TontokOrMun:
+                    return WeightUnit.TontokOrMun;
+                case MidlMassUnit.Ticals:
+                    return WeightUnit.Ticals;
+                case MidlMassUnit.Percent:
+                    return WeightUnit.Percent;
+                case MidlMassUnit.Grain:
+                    return WeightUnit.Grain;
+                case MidlMassUnit.Pennyweight:
+                    return WeightUnit.Pennyweight;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        public static MidlMinWeighType ToMinWeighType(this MinWeighType value)
+        {
+            switch (value)
+            {
+                case MinWeighType.Undefined:
+                    return MidlMinWeighType.Undefined;
+                case MinWeighType.IsoGold:
+                    return MidlMinWeighType.IsoGold;
+                case MinWeighType.IsoSilver:
+                    return MidlMinWeighType.IsoSilver;
+                case MinWeighType.IsoMercury:
+                    return MidlMinWeighType.IsoMercury;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value", "Unknown value: " + value);
+            }
+        }
+
+        /// <summary>
+        /// Both automatic behaviours map to Automatic, so the leveling variant is lost and there is
+        /// no reverse mapping here.
+        /// </summary>
+        public static MidlInclinometerType ToInclinometerType(this InclinationControlBehavior value)
+        {
+            switch (value)
+            {
+                case InclinationControlBehavior.AutomaticLeveling:
+                case InclinationControlBehavior.Automatic:
+                    return MidlInclinometerType.Automatic;
+                case InclinationControlBehavior.OnDemand:
+                    return MidlInclinometerType.OnDemand;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        public static MidlWeighingMode ToWeighingMode(this WeighingMode value)
+        {
+            switch (value)
+            {
+                case WeighingMode.Fast:
+                    return MidlWeighingMode.Fast;
+                case WeighingMode.Standard:
+                    return MidlWeighingMode.Standard;
+                case WeighingMode.Fine:
+                    return MidlWeighingMode.Fine;
+                case WeighingMode.Pan_Carrier_Fast:
+                    return MidlWeighingMode.PanCarrierFast;
+                case WeighingMode.Pan_Carrier_Standard:
+                    return MidlWeighingMode.PanCarrierStandard;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        public static WeighingMode ToWeighingMode(this MidlWeighingMode value)
+        {
+            switch (value)
+            {
+                case MidlWeighingMode.Fast:
+                    return WeighingMode.Fast;
+                case MidlWeighingMode.Standard:
+                    return WeighingMode.Standard;
+                case MidlWeighingMode.Fine:
+                    return WeighingMode.Fine;
+                case MidlWeighingMode.PanCarrierFast:
+                    return WeighingMode.Pan_Carrier_Fast;
+                case MidlWeighingMode.PanCarrierStandard:
+                    return WeighingMode.Pan_Carrier_Standard;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        public static MidlWeighingEnvironment ToWeighingEnvironment(this EnvironmentMode value)
+        {
+            switch (value)
+            {
+                case EnvironmentMode.Unstable:
+                    return MidlWeighingEnvironment.Unstable;
+                case EnvironmentMode.Disturbed:
+                    return MidlWeighingEnvironment.Disturbed;
+                case EnvironmentMode.Normal:
+                    return MidlWeighingEnvironment.Normal;
+                case EnvironmentMode.ABIOption_Calm:
+                    return MidlWeighingEnvironment.AbioCalm;
+                case EnvironmentMode.Stable:
+                    return MidlWeighingEnvironment.Stable;
+                case EnvironmentMode.VeryStable:
+                    return MidlWeighingEnvironment.VeryStable;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        public static EnvironmentMode ToEnvironmentMode(this MidlWeighingEnvironment value)
+        {
+            switch (value)
+            {
+                case MidlWeighingEnvironment.VeryStable:
+                    return EnvironmentMode.VeryStable;
+                case MidlWeighingEnvironment.Stable:
+                    return EnvironmentMode.Stable;
+                case MidlWeighingEnvironment.AbioCalm:
+                    return EnvironmentMode.ABIOption_Calm;
+                case MidlWeighingEnvironment.Normal:
+                    return EnvironmentMode.Normal;
+                case MidlWeighingEnvironment.Disturbed:
+                    return EnvironmentMode.Disturbed;
+                case MidlWeighingEnvironment.Unstable:
+                    return EnvironmentMode.Unstable;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value", "Unknown value " + value);
+            }
+        }
+
+        public static MidlValueRelease ToValueRelease(this ValueReleaseMode value)
+        {
+            switch (value)
+            {
+                case ValueReleaseMode.Fast:
+                    return MidlValueRelease.Fast;
+                case ValueReleaseMode.Filtered:
+                    return MidlValueRelease.Filtered;
+                case ValueReleaseMode.Minimum:
+                    return MidlValueRelease.Minimum;
+                case ValueReleaseMode.Time_Expanded:
+                    return MidlValueRelease.TimeExpanded;
+                case ValueReleaseMode.Value_Expanded:
+                    return MidlValueRelease.ValueExpanded;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        public static ValueReleaseMode ToValueRelease(this MidlValueRelease value)
+        {
+            switch (value)
+            {
+                case MidlValueRelease.Fast:
+                    return ValueReleaseMode.Fast;
+                case MidlValueRelease.Filtered:
+                    return ValueReleaseMode.Filtered;
+                case MidlValueRelease.Minimum:
+                    return ValueReleaseMode.Minimum;
+                case MidlValueRelease.TimeExpanded:
+                    return ValueReleaseMode.Time_Expanded;
+                case MidlValueRelease.ValueExpanded:
+                    return ValueReleaseMode.Value_Expanded;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        /// <summary>
+        /// Each Readability value maps to exactly one protocol setting and ToReadabilitySetting in
+        /// the other direction is its inverse, so both switches must be changed together.
+        /// </summary>
+        public static MidlReadabilitySetting ToReadabilitySetting(this Readability value)
+        {
+            switch (value)
+            {
+                case Readability.max01u:
+                    return MidlReadabilitySetting.MINUS_1_MICROGRAMS;
+                case Readability.max1u:
+                    return MidlReadabilitySetting.ZERO_MICROGRAMS;
+                case Readability.max10u:
+                    return MidlReadabilitySetting.PLUS_1_MICROGRAMS;
+                case Readability.max100u:
+                    return MidlReadabilitySetting.PLUS_2_MICROGRAMS;
+                case Readability.max1mg:
+                    return MidlReadabilitySetting.PLUS_3_MICROGRAMS;
+                case Readability.max10mg:
+                    return MidlReadabilitySetting.PLUS_4_MICROGRAMS;
+                case Readability.max1us:
+                    return MidlReadabilitySetting.Max1us;
+                case Readability.max10us:
+                    return MidlReadabilitySetting.Max10us;
+                case Readability.max100us:
+                    return MidlReadabilitySetting.Max100us;
+                case Readability.max1mgus:
+                    return MidlReadabilitySetting.Max1mgus;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        public static Readability ToReadabilitySetting(this MidlReadabilitySetting value)
+        {
+            switch (value)
+            {
+                case MidlReadabilitySetting.MINUS_1_MICROGRAMS:
+                    return Readability.max01u;
+                case MidlReadabilitySetting.ZERO_MICROGRAMS:
+                    return Readability.max1u;
+                case MidlReadabilitySetting.PLUS_1_MICROGRAMS:
+                    return Readability.max10u;
+                case MidlReadabilitySetting.PLUS_2_MICROGRAMS:
+                    return Readability.max100u;
+                case MidlReadabilitySetting.PLUS_3_MICROGRAMS:
+                    return Readability.max1mg;
+                case MidlReadabilitySetting.PLUS_4_MICROGRAMS:
+                    return Readability.max10mg;
+                case MidlReadabilitySetting.Max1us:
+                    return Readability.max1us;
+                case MidlReadabilitySetting.Max10us:
+                    return Readability.max10us;
+                case MidlReadabilitySetting.Max100us:
+                    return Readability.max100us;
+                case MidlReadabilitySetting.Max1mgus:
+                    return Readability.max1mgus;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        /// <summary>
+        /// The Roman-numeral classes map in order to WeightClass1 to WeightClass4, so IIII becomes
+        /// WeightClass3 and IIIIplus becomes WeightClass4. The reverse overload must keep the same
+        /// pairing.
+        /// </summary>
+        [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]
+        public static MidlWeightClass ToWeightClass(this Database.WeightClass value)
+        {
+            switch (value)
+            {
+                case Database.WeightClass.I:
+                    return MidlWeightClass.WeightClass1;
+                case Database.WeightClass.II:
+                    return MidlWeightClass.WeightClass2;
+                case Database.WeightClass.IIII:
+                    return MidlWeightClass.WeightClass3;
+                case Database.WeightClass.IIIIplus:
+                    return MidlWeightClass.WeightClass4;
+                case Database.WeightClass.M1_1:
+                    return MidlWeightClass.WeightClassM1_1;
+                case Database.WeightClass.M1_2:
+                    return MidlWeightClass.WeightClassM1_2;
+                case Database.WeightClass.M1_3:
+                    return MidlWeightClass.WeightClassM1_3;
+                case Database.WeightClass.M2_1:
+                    return MidlWeightClass.WeightClassM2_1;
+                case Database.WeightClass.M2_2:
+                    return MidlWeightClass.WeightClassM2_2;
+                case Database.WeightClass.M2_3:
+                    return MidlWeightClass.WeightClassM2_3;
+                case Database.WeightClass.M3_1:
+                    return MidlWeightClass.WeightClassM3_1;
+                case Database.WeightClass.M3_2:
+                    return MidlWeightClass.WeightClassM3_2;
+                case Database.WeightClass.M3_3:
+                    return MidlWeightClass.WeightClassM3_3;
+                case Database.WeightClass.Other:
+                    return MidlWeightClass.WeightClassOther;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        public static Database.WeightClass ToWeightClass(this MidlWeightClass value)
+        {
+            switch (value)
+            {
+                case MidlWeightClass.WeightClass1:
+                    return Database.WeightClass.I;
+                case MidlWeightClass.WeightClass2:
+                    return Database.WeightClass.II;
+                case MidlWeightClass.WeightClass3:
+                    return Database.WeightClass.IIII;
+                case MidlWeightClass.WeightClass4:
+                    return Database.WeightClass.IIIIplus;
+                case MidlWeightClass.WeightClassM1_1:
+                    return Database.WeightClass.M1_1;
+                case MidlWeightClass.WeightClassM1_2:
+                    return Database.WeightClass.M1_2;
+                case MidlWeightClass.WeightClassM1_3:
+                    return Database.WeightClass.M1_3;
+                case MidlWeightClass.WeightClassM2_1:
+                    return Database.WeightClass.M2_1;
+                case MidlWeightClass.WeightClassM2_2:
+                    return Database.WeightClass.M2_2;
+                case MidlWeightClass.WeightClassM2_3:
+                    return Database.WeightClass.M2_3;
+                case MidlWeightClass.WeightClassM3_1:
+                    return Database.WeightClass.M3_1;
+                case MidlWeightClass.WeightClassM3_2:
+                    return Database.WeightClass.M3_2;
+                case MidlWeightClass.WeightClassM3_3:
+                    return Database.WeightClass.M3_3;
+                case MidlWeightClass.WeightClassOther:
+                    return Database.WeightClass.Other;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        public static MidlTestScheduleType ToTestScheduleType(this SchedulingFrequency value)
+        {
+            switch (value)
+            {
+                case SchedulingFrequency.Once:
+                    return MidlTestScheduleType.Once;
+                case SchedulingFrequency.Daily:
+                    return MidlTestScheduleType.Daily;
+                case SchedulingFrequency.Weekly:
+                    return MidlTestScheduleType.Weekly;
+                case SchedulingFrequency.Monthly:
+                    return MidlTestScheduleType.Monthly;
+                case SchedulingFrequency.Annually:
+                    return MidlTestScheduleType.Annually;
+                case SchedulingFrequency.Custom:
+                    return MidlTestScheduleType.Custom;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        public static SchedulingFrequency ToSchedulingFrequency(this MidlTestScheduleType value)
+        {
+            switch (value)
+            {
+                case MidlTestScheduleType.Custom:
+                    return SchedulingFrequency.Custom;
+                case MidlTestScheduleType.Annually:
+                    return SchedulingFrequency.Annually;
+                case MidlTestScheduleType.Monthly:
+                    return SchedulingFrequency.Monthly;
+                case MidlTestScheduleType.Weekly:
+                    return SchedulingFrequency.Weekly;
+                case MidlTestScheduleType.Daily:
+                    return SchedulingFrequency.Daily;
+                case MidlTestScheduleType.Once:
+                    return SchedulingFrequency.Once;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        public static MidlAdjustmentType ToAdjustmentType(this AdjustmentType value)
+        {
+            switch (value)
+            {
+                case AdjustmentType.Abort:
+                    return MidlAdjustmentType.Abort;
+                case AdjustmentType.Recalibration:
+                    return MidlAdjustmentType.Recalibration;
+                case AdjustmentType.Adjustment:
+                    return MidlAdjustmentType.Adjustment;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        /// <summary>
+        /// Converts each time of day in order, so the array keeps the input order and length. An
+        /// empty input gives an empty array.
+        /// </summary>
+        public static RpcDateTime[] ToRpcStartTimes(this IEnumerable<TimeSpan> startTimes)
+        {
+            var rpcStartTimes = new List<RpcDateTime>();
+
+            foreach (var rpcTime in startTimes.Select(timeSpan => timeSpan.ToRpcDateTime()))
+            {
+                rpcStartTimes.Add(rpcTime);
+            }
+
+            return rpcStartTimes.ToArray();
+        }
+
+        /// <summary>
+        /// Any state not listed, including Stable and StillNotStableAfterCancelling, falls to
+        /// ZeroRange instead of throwing. Aborted is the only state that maps to Underload.
+        /// </summary>
+        public static WeightState ToWeightState(this AdjustmentState adjustmentState)
+        {
+            switch (adjustmentState)
+            {
+                case AdjustmentState.ZeroPointSettingSuccessful:
+                case AdjustmentState.ZeroPointCheckSuccessful:
+                    return WeightState.ZeroRange;
+                case AdjustmentState.TaringSuccessful:
+                case AdjustmentState.TaringSuccessfulSwitchToInactive:
+                    return WeightState.InclusiveTaringRange;
+                case AdjustmentState.ZeroPointSettingError:
+                    return WeightState.ExceededZeroSettingCapacity;
+                case AdjustmentState.TaringError:
+                    return WeightState.ExceededTaringCapacity;
+                case AdjustmentState.ZeroPointCheckError:
+                    return WeightState.ZeroRange;
+                case AdjustmentState.Started:
+                    return WeightState.ZeroRange;
+                case AdjustmentState.Aborted:
+                    return WeightState.Underload;
+                default:
+                    return WeightState.ZeroRange;
+            }
+        }
+
+        /// <summary>
+        /// Maps an adjustment state to the outcome of a zeroing request. A successful taring is
+        /// reported as Imbalanced, and the states with no zeroing meaning fall to Undefined instead
+        /// of throwing.
+        /// </summary>
+        public static ZeroingResult ToZeroingResult(this AdjustmentState adjustmentState)
+        {
+            switch (adjustmentState)
+            {
+                case AdjustmentState.ZeroPointSettingSuccessful:
+                case AdjustmentState.ZeroPointCheckSuccessful:
+                    return ZeroingResult.Succeeded;
+                case AdjustmentState.TaringSuccessful:
+                    return ZeroingResult.Imbalanced;
+                case AdjustmentState.ZeroPointSettingError:
+                    return ZeroingResult.AboveMaximumRange;
+                case AdjustmentState.TaringError:
+                    return ZeroingResult.BelowMinimumRange;
+                case AdjustmentState.ZeroPointCheckError:
+                    return ZeroingResult.OutOfRange;
+                case AdjustmentState.Started:
+                    return ZeroingResult.Undefined;
+                case AdjustmentState.Aborted:
+                    return ZeroingResult.Aborted;
+                case AdjustmentState.Stable:
+                case AdjustmentState.StillNotStableAfterCancelling:
+                case AdjustmentState.TaringSuccessfulSwitchToInactive:
+                default:
+                    return ZeroingResult.Undefined;
+            }
+        }
+
+        /// <summary>
+        /// Maps an adjustment state to the outcome of a taring request. The two successful taring
+        /// states differ only in whether the weight is still changing. ZeroPointCheckSuccessful and
+        /// ZeroPointSettingSuccessful are not listed, so they fall to Undefined.
+        /// </summary>
+        public static TaringResult ToTaringResult(this AdjustmentState adjustmentState)
+        {
+            switch (adjustmentState)
+            {
+                case AdjustmentState.TaringSuccessful:
+                    return TaringResult.TaringSucceededAndWeightStable;
+
+                case AdjustmentState.TaringSuccessfulSwitchToInactive:
+                    return TaringResult.TaringSucceededAndWeightChanging;
+
+                case AdjustmentState.ZeroPointSettingError:
+                    return TaringResult.AboveMaximumRange;
+
+                case AdjustmentState.TaringError:
+                    return TaringResult.BelowMinimumRange;
+
+                case AdjustmentState.Started:
+                    return TaringResult.Undefined;
+
+                case AdjustmentState.Aborted:
+                    return TaringResult.Aborted;
+
+                case AdjustmentState.ZeroPointCheckError:
+                    return TaringResult.OutOfRange;
+
+                case AdjustmentState.Stable:
+                case AdjustmentState.StillNotStableAfterCancelling:
+                default:
+                    return TaringResult.Undefined;
+            }
+        }
+
+        /// <summary>
+        /// The mapping of each status is fixed by the switch. Stable is reported as Overload, and
+        /// the stable and not-stable variants of each range collapse into one protocol state, so
+        /// stability is not carried in the result.
+        /// </summary>
+        public static MidlWeightState ToWeightState(this WeightStatus weightStatus)
+        {
+            switch (weightStatus)
+            {
+                case WeightStatus.Stable:
+                    return MidlWeightState.Overload;
+                case WeightStatus.ZeroRangeNotStable:
+                case WeightStatus.ZeroRangeStable:
+                    return MidlWeightState.ZeroRange;
+                case WeightStatus.InclusiveTaringRangeNotStable:
+                case WeightStatus.InclusiveTaringRangeStable:
+                    return MidlWeightState.InclusiveTaringRange;
+                case WeightStatus.Underload:
+                    return MidlWeightState.Underload;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", weightStatus.GetType().Name, weightStatus);
+                    throw new ArgumentOutOfRangeException("weightStatus");
+            }
+        }
+
+        public static MidlWeighingResult ToWeighingResult(this ResultState resultState)
+        {
+            switch (resultState)
+            {
+                case ResultState.STABLE:
+                    return MidlWeighingResult.StableWeight;
+                case ResultState.NOT_STABLE:
+                    return MidlWeighingResult.WeightNotStable;
+                case ResultState.OVERLOAD:
+                    return MidlWeighingResult.Overrange;
+                case ResultState.UNDEFINED:
+                    return MidlWeighingResult.NotYetWeighed;
+                case ResultState.CANCELED:
+                    return MidlWeighingResult.Canceled;
+                case ResultState.ERROR:
+                    return MidlWeighingResult.Error;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", resultState.GetType().Name, resultState);
+                    throw new ArgumentOutOfRangeException("resultState");
+            }
+        }
+
+        /// <summary>
+        /// Only Ok counts as a stable result. Error, overload and underload all become UNDEFINED,
+        /// so the receiver sees them as not yet weighed rather than as a failure.
+        /// </summary>
+        public static ResultState ToResultState(this BusinessLogic.Loadcell.DetectWeightResult detectWeightResult)
+        {
+            switch (detectWeightResult)
+            {
+                case BusinessLogic.Loadcell.DetectWeightResult.Ok:
+                    return ResultState.STABLE;
+                case BusinessLogic.Loadcell.DetectWeightResult.Error:
+                case BusinessLogic.Loadcell.DetectWeightResult.Overload:
+                case BusinessLogic.Loadcell.DetectWeightResult.Underload:
+                case BusinessLogic.Loadcell.DetectWeightResult.Undefined:
+                    return ResultState.UNDEFINED;
+                case BusinessLogic.Loadcell.DetectWeightResult.Canceled:
+                    return ResultState.CANCELED;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", detectWeightResult.GetType().Name, detectWeightResult);
+                    throw new ArgumentOutOfRangeException("detectWeightResult");
+            }
+        }
+
+        /// <summary>
+        /// Failed and Cleared both map to UNDEFINED, so the two cannot be told apart after
+        /// conversion.
+        /// </summary>
+        public static ResultState ToResultState(this ProcessOutcome processOutcome)
+        {
+            switch (processOutcome)
+            {
+                case ProcessOutcome.Succeeded:
+                    return ResultState.STABLE;
+                case ProcessOutcome.Canceled:
+                    return ResultState.CANCELED;
+                case ProcessOutcome.Failed:
+                case ProcessOutcome.Cleared:
+                    return ResultState.UNDEFINED;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", processOutcome.GetType().Name, processOutcome);
+                    throw new ArgumentOutOfRangeException("processOutcome");
+            }
+        }
+
+        /// <summary>
+        /// All is 0 and the nth occurrence is n, so the result is in the range 0 to 4.
+        /// </summary>
+        public static int ToOccurrenceOfWeekday(this SchedulingWeekdayOccurrences weekdayOccurrence)
+        {
+            switch (weekdayOccurrence)
+            {
+                case SchedulingWeekdayOccurrences.All:
+                    return 0;
+                case SchedulingWeekdayOccurrences.OccurrenceOf1:
+                    return 1;
+                case SchedulingWeekdayOccurrences.OccurrenceOf2:
+                    return 2;
+                case SchedulingWeekdayOccurrences.OccurrenceOf3:
+                    return 3;
+                case SchedulingWeekdayOccurrences.OccurrenceOf4:
+                    return 4;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", weekdayOccurrence.GetType().Name, weekdayOccurrence);
+                    throw new ArgumentOutOfRangeException("weekdayOccurrence");
+            }
+        }
+
+        /// <summary>
+        /// Inverse of ToOccurrenceOfWeekday for 0 to 4. Any other integer, negative or above 4,
+        /// silently becomes All instead of throwing, so a bad value means every occurrence of the
+        /// weekday.
+        /// </summary>
+        public static SchedulingWeekdayOccurrences ToWeekdayOccurrence(this int value)
+        {
+            switch (value)
+            {
+                case 0:
+                    return SchedulingWeekdayOccurrences.All;
+                case 1:
+                    return SchedulingWeekdayOccurrences.OccurrenceOf1;
+                case 2:
+                    return SchedulingWeekdayOccurrences.OccurrenceOf2;
+                case 3:
+                    return SchedulingWeekdayOccurrences.OccurrenceOf3;
+                case 4:
+                    return SchedulingWeekdayOccurrences.OccurrenceOf4;
+                default:
+                    return SchedulingWeekdayOccurrences.All;
+            }
+        }
+
+        /// <summary>
+        /// OutOfRange maps to NotLeveled, while the three directional out-of-range states map to
+        /// Leveling.
+        /// </summary>
+        public static MidlInclinometerState ToInclinometerState(this LevelStatus value)
+        {
+            switch (value)
+            {
+                case LevelStatus.OutOfRange:
+                    return MidlInclinometerState.NotLeveled;
+                case LevelStatus.OutOfRangeOverLevel:
+                case LevelStatus.OutOfRangeToRight:
+                case LevelStatus.OutOfRangeToTheTop:
+                    return MidlInclinometerState.Leveling;
+                case LevelStatus.InRange:
+                    return MidlInclinometerState.Leveled;
+                default:
+                    Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        /// <summary>
+        /// Day and Daily both map to Daily. Converting back yields Day, so a Daily sent from the
+        /// protocol side comes back as Day.
+        /// </summary>
+        public static AdjustmentTrigger ToAdjustmentTrigger(this MidlAdjustmentTrigger value)
+        {
+            switch (value)
+            {
+                case MidlAdjustmentTrigger.Day:
+                case MidlAdjustmentTrigger.Daily:
+                    return AdjustmentTrigger.Daily;
+                case MidlAdjustmentTrigger.Load:
+                    return AdjustmentTrigger.BeforeWeighing;
+                case MidlAdjustmentTrigger.Hour:
+                    return AdjustmentTrigger.Hourly;
+                case MidlAdjustmentTrigger.Start:
+                    return AdjustmentTrigger.WeighingStart;
+                case MidlAdjustmentTrigger.Minute:
+                    return AdjustmentTrigger.Minute;
+                case MidlAdjustmentTrigger.Never:
+                    return AdjustmentTrigger.Never;
+                default:
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        public static MidlAdjustmentTrigger ToAdjustmentTrigger(this AdjustmentTrigger value)
+        {
+            switch (value)
+            {
+                case AdjustmentTrigger.Never:
+                    return MidlAdjustmentTrigger.Never;
+                case AdjustmentTrigger.Minute:
+                    return MidlAdjustmentTrigger.Minute;
+                case AdjustmentTrigger.Hourly:
+                    return MidlAdjustmentTrigger.Hour;
+                case AdjustmentTrigger.Daily:
+                    return MidlAdjustmentTrigger.Day;
+                case AdjustmentTrigger.WeighingStart:
+                    return MidlAdjustmentTrigger.Start;
+                case AdjustmentTrigger.BeforeWeighing:
+                    return MidlAdjustmentTrigger.Load;
+                default:
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Levelling")]
+        public static MidlLevellingWarningModeEnum ToLevellingWarningMode(
+            this LevelingWarningMode value)
+        {
+            switch (value)
+            {
+                case LevelingWarningMode.Off:
+                    return MidlLevellingWarningModeEnum.Off;
+                case LevelingWarningMode.OptionalLeveling:
+                    return MidlLevellingWarningModeEnum.OptionalLeveling;
+                case LevelingWarningMode.ForcedLeveling:
+                    return MidlLevellingWarningModeEnum.ForcedLeveling;
+                default:
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        public static LevelingWarningMode ToLevelingWarningMode(
+            this MidlLevellingWarningModeEnum value)
+        {
+            switch (value)
+            {
+                case MidlLevellingWarningModeEnum.ForcedLeveling:
+                    return LevelingWarningMode.ForcedLeveling;
+                case MidlLevellingWarningModeEnum.OptionalLeveling:
+                    return LevelingWarningMode.OptionalLeveling;
+                case MidlLevellingWarningModeEnum.Off:
+                    return LevelingWarningMode.Off;
+                default:
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        /// <summary>
+        /// Inactive tare is reported as Automatic. There is no reverse mapping in this class.
+        /// </summary>
+        public static MidlTareType ToTareType(this TareStatus value)
+        {
+            switch (value)
+            {
+                case TareStatus.ActiveOneTime:
+                    return MidlTareType.ActiveTaringOneTime;
+                case TareStatus.ActiveConstant:
+                    return MidlTareType.ActiveConstant;
+                case TareStatus.Inactive:
+                    return MidlTareType.Automatic;
+                default:
+                    throw new ArgumentOutOfRangeException("value");
+            }
+        }
+
+        public static ToleranceProfileIndicatorColor ToToleranceProfileIndicatorColor(this IndicatorColor color)
+        {
+            switch (color)
+            {
+                case IndicatorColor.None:
+                    return ToleranceProfileIndicatorColor.None;
+                case IndicatorColor.Neutral:
+                    return ToleranceProfileIndicatorColor.Neutral;
+                case IndicatorColor.White:
+                    return ToleranceProfileIndicatorColor.White;
+                case IndicatorColor.Yellow:
+                    return ToleranceProfileIndicatorColor.Yellow;
+                case IndicatorColor.Red:
+                    return ToleranceProfileIndicatorColor.Red;
+                case IndicatorColor.Blue:
+                    return ToleranceProfileIndicatorColor.Blue;
+                case IndicatorColor.Green:
+                    return ToleranceProfileIndicatorColor.Green;
+                case IndicatorColor.Black:
+                    return ToleranceProfileIndicatorColor.Black;
+                default:
+                    throw new ArgumentOutOfRangeException("color");
+            }
+        }
+
+        /// <summary>
+        /// UnchangedSinceLastPrint has no internal counterpart and becomes None, so it does not
+        /// survive a round trip.
+        /// </summary>
+        public static IndicatorColor ToIndicatorColor(this ToleranceProfileIndicatorColor color)
+        {
+            switch (color)
+            {
+                case ToleranceProfileIndicatorColor.Black:
+                    return IndicatorColor.Black;
+                case ToleranceProfileIndicatorColor.Green:
+                    return IndicatorColor.Green;
+                case ToleranceProfileIndicatorColor.Blue:
+                    return IndicatorColor.Blue;
+                case ToleranceProfileIndicatorColor.Red:
+                    return IndicatorColor.Red;
+                case ToleranceProfileIndicatorColor.Yellow:
+                    return IndicatorColor.Yellow;
+                case ToleranceProfileIndicatorColor.White:
+                    return IndicatorColor.White;
+                case ToleranceProfileIndicatorColor.Neutral:
+                    return IndicatorColor.Neutral;
+                case ToleranceProfileIndicatorColor.UnchangedSinceLastPrint:
+                case ToleranceProfileIndicatorColor.None:
+                    return IndicatorColor.None;
+                default:
+                    throw new ArgumentOutOfRangeException("color");
+            }
+        }
+
+        /// <summary>
+        /// The three open variants collapse into Open. ClosedWithFault and Ready are reported as
+        /// Closing, not Closed, so only Status.Closed yields Closed.
+        /// </summary>
+        public static MidlDoorState ToDoorState(this Status doorStatus)
+        {
+            switch (doorStatus)
+            {
+                case Status.Open:
+                case Status.OpenWithPassive:
+                case Status.OpenWithActive:
+                    return MidlDoorState.Open;
+                case Status.Closed:
+                    return MidlDoorState.Closed;
+                case Status.Closing:
+                case Status.ClosedWithFault:
+                case Status.Ready:
+                    return MidlDoorState.Closing;
+                case Status.OpenedVirtually:
+                    return MidlDoorState.OpenedVirtually;
+                default:
+                    throw new ArgumentOutOfRangeException("doorStatus");
+            }
+        }
+
+        public static MidlDoorMode ToDoorMode(this AutomaticDoorMode doorMode)
+        {
+            switch (doorMode)
+            {
+                case AutomaticDoorMode.Automated:
+                    return MidlDoorMode.Automated;
+                case AutomaticDoorMode.Manual:
+                    return MidlDoorMode.Manual;
+                default:
+                    throw new ArgumentOutOfRangeException("doorMode");
+            }
+        }
+
+        /// <summary>
+        /// Rounds to the requested number of decimal places before building the protocol decimal,
+        /// so the decimal places sent follow decimalPlaces rather than the binary floating-point
+        /// value. A double or float outside the decimal range makes the (decimal) cast throw
+        /// OverflowException, and NaN or infinity cannot be cast either.
+        /// </summary>
+        public static MidlRpcDecimal ToRpcDecimal(this double value, int decimalPlaces)
+        {
+            return ((decimal)value).RoundAndAddUnwantedTrailingZeros(decimalPlaces).ToRpcDecimal();
+        }
+
+        /// <summary>
+        /// The float goes through the same decimal cast as the double overload, so a float and a
+        /// double holding the same number are rounded by the same rule.
+        /// </summary>
+        public static MidlRpcDecimal ToRpcDecimal(this float value, int decimalPlaces)
+        {
+            return ((decimal)value).RoundAndAddUnwantedTrailingZeros(decimalPlaces).ToRpcDecimal();
+        }
+
+        public static MidlRpcDecimal ToRpcDecimal(this decimal value, int decimalPlaces)
+        {
+            return value.RoundAndAddUnwantedTrailingZeros(decimalPlaces).ToRpcDecimal();
+        }
+
+        /// <summary>
+        /// A missing value maps to a null protocol decimal rather than to zero, so the receiver can
+        /// tell "no value" from a real 0.
+        /// </summary>
+        public static MidlRpcDecimal ToRpcDecimal(this decimal? value, int decimalPlaces)
+        {
+            if (!value.HasValue)
+            {
+                return null;
+            }
+
+            return value.Value.ToRpcDecimal(decimalPlaces);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
+{
+    /// <summary>
+    /// Values run 0 to 2 in declaration order.
+    /// </summary>
+    public enum SmartTracPart
+    {
+        TargetWeight,
+        UpperTargetTolerance,
+        LowerTargetTolerance
+    }
+}

@@ -1,0 +1,20 @@
+namespace PRIRONOR.DaVinci.BusinessLogic.OperationController
+{
+    /// <summary>
+    /// Accepted is 0; the Aborted values list the ways a request can fail.
+    /// </summary>
+    public enum RequestState
+    {
+        Accepted = 0,
+        Executed,
+        RefusedCanceling,
+
+        AbortedForcedCancel
+        ,
+        AbortedPrecondition,
+
+        AbortedStartFailed,
+
+        AbortedCancelResult
+    }
+}

@@ -1,0 +1,27 @@
+namespace PRIRONOR.DaVinci.BusinessLogic.Output.Common
+{
+    /// <summary>
+    /// Printer results start at 100, export results at 200 and Completed is 1000, so each group has
+    /// room to grow.
+    /// </summary>
+    public enum OutputResult
+    {
+        Unknown = 0,
+
+        PrinterOffline = 100,
+        NoStripPrinterConfigured,
+        NoLabelPrinterConfigured,
+        NoOfficePrinterConfigured,
+        NoLabelPrinterTemplateConfigured,
+        PrinterUnknownError,
+        NoDosingHeadLabelPrinterTemplateConfigured,
+
+        NoUsbDevicesFound = 200,
+        MultipleUsbDevicesFound,
+        NotEnoughMemory,
+        ExportUnknownError,
+        FileServerConnectionError,
+
+        Completed = 1000
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace PRIRONOR.DaVinci.BusinessLogic.Printing.Label
+{
+    /// <summary>
+    /// Defines a <see cref="DateTime"/> field which can be used as a substitution in the label print.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public sealed class PrintDateTimeLabelFieldAttribute : DateTimeLabelFieldAttribute
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace PRIRONOR.DaVinci.BusinessLogic.Settings
+{
+    /// <summary>
+    /// Operating modes of the status light.
+    /// </summary>
+    public enum StatusLightMode
+    {
+        Active,
+        ActiveWithoutGreen,
+        Inactive
+    }
+}

@@ -1,0 +1,13 @@
+namespace PRIRONOR.DaVinci.BusinessLogic.SystemMessage
+{
+    /// <summary>
+    /// Ordered from least to most severe, so integer comparison follows severity.
+    /// </summary>
+    public enum SystemMessageSeverity
+    {
+        Information,
+        Warning,
+        Error,
+        Fatal
+    }
+}

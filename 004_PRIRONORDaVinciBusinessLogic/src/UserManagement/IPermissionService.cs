@@ -1,0 +1,18 @@
+using PRIRONOR.DaVinci.BusinessLogic.Utilities;
+
+namespace PRIRONOR.DaVinci.BusinessLogic.UserManagement
+{
+    /// <summary>
+    /// Authorization plus local-login state and settings blocking.
+    /// </summary>
+    public interface IPermissionService : IAuthorization
+    {
+        bool IsLocallyLoggedIn { get; }
+
+        void BlockSettings();
+
+        void UnblockSettings();
+
+        bool IsPermittedToChangeMethodLocking { get; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace PRIRONOR.DaVinci.Database
+{
+
+   /// <summary>
+   /// Enumeration for RfidReaderModel
+   /// </summary>
+   public enum RfidReaderModel
+   {
+      /// <summary>
+      /// Undefined is 0, so an unset RfidReaderModel reads as Undefined.
+      /// </summary>
+      Undefined = 0, 
+      EasyScanUsb = 1
+   }
+}

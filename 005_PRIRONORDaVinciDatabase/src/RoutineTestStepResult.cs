@@ -1,0 +1,17 @@
+namespace PRIRONOR.DaVinci.Database
+{
+
+	/// <summary>
+	/// Enumeration for RoutineTestStepResult
+	/// </summary>
+	public enum RoutineTestStepResult 
+	{
+		/// <summary>
+		/// Unknown is 0, so an unset step result never reads as Ok.
+		/// </summary>
+		Unknown = 0, 
+		Ok = 1, 
+		Warning = 2, 
+		Error = 3
+	}
+}

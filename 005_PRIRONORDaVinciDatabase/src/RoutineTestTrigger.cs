@@ -1,0 +1,14 @@
+namespace PRIRONOR.DaVinci.Database
+{
+   /// <summary>
+   /// Enumeration for RoutineTestTrigger
+   /// </summary>
+   public enum RoutineTestTrigger
+   {
+      /// <summary>
+      /// Manual is 0, the default; values follow declaration order.
+      /// </summary>
+      Manual, 
+      Automatic
+   }
+}

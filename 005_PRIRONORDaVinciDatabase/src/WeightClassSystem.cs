@@ -1,0 +1,16 @@
+namespace PRIRONOR.DaVinci.Database
+{
+   /// <summary>
+   /// Enumeration for WeightClassSystem
+   /// </summary>
+   public enum WeightClassSystem
+   {
+      /// <summary>
+      /// None is 0; Own, OIML and ASTM take 1, 2 and 3 by declaration order.
+      /// </summary>
+      None = 0, 
+      Own, 
+      OIML,
+      ASTM,
+   }
+}

@@ -1,0 +1,16 @@
+namespace PRIRONOR.DaVinci.Devices.AlibiMemory
+{
+    public enum AlibiMemoryStatus
+    {
+        /// <summary>
+        /// Unknown is -1 so it stays apart from Ok, which is 0.
+        /// </summary>
+        Unknown = -1,
+
+        Ok = 0,
+
+        AlmostFull = 1,
+
+        Full = 2
+    }
+}

@@ -1,0 +1,20 @@
+namespace PRIRONOR.DaVinci.Devices.DigitalIO
+{
+    /// <summary>
+    /// Undefined is the default value.
+    /// </summary>
+    public enum DigitalInputDeviceType
+    {
+        Undefined,
+
+        SmartSens,
+
+        ErgoSens,
+
+        Footswitch,
+
+        LightBarrier,
+
+        AntistaticKit
+    }
+}

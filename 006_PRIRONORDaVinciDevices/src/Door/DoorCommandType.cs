@@ -1,0 +1,11 @@
+namespace PRIRONOR.DaVinci.Devices.Door
+{
+    /// <summary>
+    /// Only Open and Close exist.
+    /// </summary>
+    public enum DoorCommandType
+    {
+        Open,
+        Close
+    }
+}

@@ -1,0 +1,13 @@
+namespace PRIRONOR.DaVinci.Devices.Door.Generated
+{
+    using System;
+    using System.CodeDom.Compiler;
+
+    using PRIRONOR.Spectra.MtRpc;
+    
+    [GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public interface IDoorCallbackServer : IServer
+    {
+        void OnDoorStatusUpdate(Identifier identifier, Status status, Boolean isPushPullTriggered);
+    }
+}

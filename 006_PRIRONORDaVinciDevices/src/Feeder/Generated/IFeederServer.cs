@@ -1,0 +1,16 @@
+using System.CodeDom.Compiler;
+using PRIRONOR.Spectra.MtRpc;
+using PRIRONOR.DaVinci.Devices.Feeder.Generated;
+
+namespace PRIRONOR.DaVinci.Devices.Feeder.Generated
+{
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public interface IFeederServer : IServer
+    {
+        void Start();
+        void Stop();
+        void Feed();
+        void SetFeedLevel(FeedRateLevel feedRate);
+        void Discharge();
+    }
+}

@@ -1,0 +1,11 @@
+using System.CodeDom.Compiler;
+namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
+{
+   [GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+   public enum CustomUnitFormula : ushort
+   {
+      Divisive = 2,
+      Multiplicative = 1,
+      UnitDeactivated = 0
+   }
+}

@@ -1,0 +1,11 @@
+using System.CodeDom.Compiler;
+namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
+{
+   [GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+   public enum CustomUnitRounding : ushort
+   {
+      BaseRounded = 2,
+      RangeRounded = 1,
+      NotRounded = 0
+   }
+}

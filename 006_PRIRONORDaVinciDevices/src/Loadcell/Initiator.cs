@@ -1,0 +1,16 @@
+namespace PRIRONOR.DaVinci.Devices.Loadcell
+{
+   /// <summary>
+   /// Initiator overview
+   /// </summary>
+   public enum Initiator
+   {
+      /// <summary>
+      /// None is 0, so a default Initiator value means None.
+      /// </summary>
+      None,
+      User,
+      Balance,
+      ExternalSystem
+   }
+}

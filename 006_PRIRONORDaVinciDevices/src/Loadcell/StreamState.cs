@@ -1,0 +1,13 @@
+namespace PRIRONOR.DaVinci.Devices.Loadcell
+{
+   public enum StreamState
+   {
+      /// <summary>
+      /// Error is 0, so an uninitialized StreamState reads as Error, not Stopped.
+      /// </summary>
+      Error,
+      Starting,
+      Running,
+      Stopped
+   }
+}

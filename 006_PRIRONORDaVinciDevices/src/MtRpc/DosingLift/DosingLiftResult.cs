@@ -1,0 +1,17 @@
+using System;
+
+namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift
+{
+    /// <summary>
+    /// Serializable with implicit values from Canceled = 0; reordering changes the serialized data.
+    /// </summary>
+    [Serializable]
+    public enum DosingLiftResult
+    {
+        Canceled,
+        NoVialDetected,
+        PositionedDueToOverload,
+        PositionedDueToBlocking,
+        Positioned
+    }
+}

@@ -1,0 +1,13 @@
+namespace PRIRONOR.DaVinci.Devices.MtRpc.MultiChannelPipette {
+    using System.CodeDom.Compiler;
+
+    [GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public enum MoveToContainerResult : ushort {
+        
+        Cancelled = 2,
+        
+        NotReached = 1,
+        
+        Positioned = 0,
+    }
+}

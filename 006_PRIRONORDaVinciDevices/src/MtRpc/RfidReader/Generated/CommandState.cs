@@ -1,0 +1,26 @@
+namespace PRIRONOR.DaVinci.Devices.MtRpc.RfidReader.Generated {
+    using System.CodeDom.Compiler;
+    
+
+    [GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public enum CommandState : ushort {
+        
+        TagWriteError = 8,
+        
+        TagReadError = 7,
+        
+        TagParamError = 6,
+        
+        TagNotFound = 5,
+        
+        ProtocolNotLoaded = 4,
+        
+        CommunicationError = 3,
+        
+        CarrierNotActiv = 2,
+        
+        AntennaError = 1,
+        
+        Ok = 0,
+    }
+}

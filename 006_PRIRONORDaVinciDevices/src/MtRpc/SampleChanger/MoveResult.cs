@@ -1,0 +1,13 @@
+namespace PRIRONOR.DaVinci.Devices.MtRpc.SampleChanger {
+    using System.CodeDom.Compiler;
+
+    [GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public enum MoveResult : ushort {
+        
+        TooStrongResistanceError = 2,
+        
+        Canceled = 1,
+        
+        Positioned = 0,
+    }
+}

@@ -1,0 +1,12 @@
+namespace PRIRONOR.DaVinci.Devices.MtRpc.SampleChanger {
+    using System.CodeDom.Compiler;
+    
+    
+    [GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public enum VialPositionStatus : ushort {
+        
+        Intermediate = 1,
+        
+        Positioned = 0,
+    }
+}

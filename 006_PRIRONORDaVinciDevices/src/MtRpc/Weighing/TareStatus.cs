@@ -1,0 +1,14 @@
+namespace PRIRONOR.DaVinci.Devices.MtRpc.Weighing {
+    using System.CodeDom.Compiler;
+    
+    
+    [GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public enum TareStatus : ushort {
+        
+        Pretared = 2,
+        
+        TareDone = 1,
+        
+        TareNo = 0,
+    }
+}

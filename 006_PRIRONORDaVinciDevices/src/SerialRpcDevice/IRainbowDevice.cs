@@ -1,0 +1,72 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using PRIRONOR.Spectra.MtSics.Core;
+
+namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice {
+    public enum RainbowDeviceState {
+        Initial,
+        Connecting,
+        Application,
+        StartingBootMonitor,
+        BootMonitor,
+        Error
+    }
+
+    /// <summary>
+    /// Firmware device that runs either its application or a boot monitor; StartBootMonitor
+    /// switches to the latter.
+    /// </summary>
+    public interface IRainbowDevice : IDisposable {
+        event EventHandler<StateChangedEventArgs<RainbowDeviceState>> StateChanged;
+
+        RainbowDeviceState State { get; }
+
+        /// <summary>
+        /// State the device was in when it entered Error.
+        /// </summary>
+        RainbowDeviceState ErroneousState { get; }
+
+        string SoftwareId { get; }
+        string SoftwareVersion { get; }
+        ISicsPort SicsPort { get; }
+
+        void StartBootMonitor();
+        void Init();
+        void Restart();
+        void Reset();
+    }
+
+    /// <summary>
+    /// Numeric values are explicit and must stay fixed, since code may compare them as numbers.
+    /// </summary>
+    public enum DeviceType {
+        Unknown = 0,
+        MagnusDlc = 1,
+        MagnusCellConnector = 2,
+        MagnusWeighingDisplay = 3,
+        PreciousDlc = 4,
+        PreciousInclinometer = 5,
+        ModulusDlc = 6,
+
+        [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly",
+            MessageId = "Inclino")]
+        ModulusCalDoorInclino = 7,
+        ModulusDosingLift = 8,
+        ModulusFlapDrive = 9,
+        ModulusPowderDosing = 10,
+        ModulusLiquidDosing = 11,
+        ModulusSampleChanger = 12,
+        ModulusTopDoor = 13,
+
+        [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Rfid")]
+        ModulusRfidSmartSample = 14,
+        Pump = 15,
+        ModulusInnerDoor = 16,
+
+        [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Peltier")]
+        ModulusPeltier = 17,
+
+        [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Mcp")]
+        ModulusMcp = 18
+    }
+}

@@ -1,0 +1,18 @@
+namespace PRIRONOR.DaVinci.Devices
+{
+    /// <summary>
+    /// Deactivated is separate from Stopped and from Error, so the three must not be treated alike.
+    /// </summary>
+    public enum ServiceStatus
+    {
+        NotInitialized,
+
+        Stopped,
+
+        Started,
+
+        Error,
+
+        Deactivated
+    }
+}

@@ -1,0 +1,10 @@
+namespace PRIRONOR.DaVinci.Devices.TerminalSpeaker {
+    /// <summary>
+    /// Pitch choice for ITerminalSpeaker.Beep.
+    /// </summary>
+    public enum BeepVariant {
+        Low,
+        Medium,
+        High
+    }
+}

@@ -1,0 +1,12 @@
+using System.CodeDom.Compiler;
+using PRIRONOR.Spectra.MtRpc;
+
+namespace PRIRONOR.DaVinci.Devices.WeighingDisplay.Generated {
+
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public interface IWeighingDisplayCallbackServer : IServer
+    {
+
+        void OnButton(byte buttonId);
+    }
+}

@@ -1,0 +1,20 @@
+using PRIRONOR.Spectra.GuiFramework.Navigation;
+using PRIRONOR.Spectra.Devices.Generic.Communication.Base;
+using PRIRONOR.DaVinci.Devices;
+
+namespace PRIRONOR.DaVinci.Gui
+{
+    /// <summary>
+    /// Navigable view kept as its own type, apart from LoginView.
+    /// </summary>
+    public class ElevatedPermissionLoginView : NavigatableView
+    {
+        #region Constructors
+
+        public ElevatedPermissionLoginView()
+        {
+        }
+
+        #endregion
+    }
+}

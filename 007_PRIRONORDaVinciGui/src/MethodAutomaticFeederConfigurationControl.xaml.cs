@@ -1,0 +1,13 @@
+namespace PRIRONOR.DaVinci.Gui
+{
+    using PRIRONOR.Spectra.XamlBridge.Framework.View;
+    /// <summary>
+    /// Adds no behavior to UserControl; the matching XAML defines this control.
+    /// </summary>
+    public class MethodAutomaticFeederConfigurationControl : UserControl
+    {
+        public MethodAutomaticFeederConfigurationControl()
+        {
+        }
+    }
+}

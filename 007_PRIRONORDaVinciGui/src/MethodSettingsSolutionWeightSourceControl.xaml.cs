@@ -1,0 +1,14 @@
+namespace PRIRONOR.DaVinci.Gui
+{
+    using PRIRONOR.Spectra.XamlBridge.Framework.View;
+
+    /// <summary>
+    /// Adds no behavior to UserControl; the matching XAML defines this control.
+    /// </summary>
+    public class MethodSettingsSolutionWeightSourceControl : UserControl
+    {
+        public MethodSettingsSolutionWeightSourceControl()
+        {
+        }
+    }
+}

@@ -1,0 +1,477 @@
+using PRIRONOR.DaVinci.Gui.Navigation.Adjustments.Adjustment;
+using PRIRONOR.DaVinci.Gui.Navigation.Adjustments.Zero;
+using PRIRONOR.DaVinci.Gui.Navigation.Adjustments.ExternalAdjustmentZero;
+using PRIRONOR.DaVinci.Gui.Navigation.Adjustments.ExternalAdjustmentPushLoad;
+using PRIRONOR.DaVinci.Gui.Navigation.Adjustments.ExternalAdjustmentWeight;
+using PRIRONOR.DaVinci.Gui.Navigation.Adjustments.ExternalAdjustment3PtFineLinearizationLoad;
+using PRIRONOR.DaVinci.Gui.Navigation.Adjustments.ExternalAdjustment5PtFineLinearizationLoad;
+using PRIRONOR.DaVinci.Gui.Navigation.TestWeights;
+using PRIRONOR.Spectra.GuiFramework.Navigation;
+using System.Collections.Generic;
+using PRIRONOR.Spectra.Das.Common;
+using PRIRONOR.DaVinci.Gui.Navigation.Internal;
+using PRIRONOR.DaVinci.Gui.Navigation.MethodsList;
+using PRIRONOR.DaVinci.Gui.Navigation.Tasks;
+using PRIRONOR.DaVinci.Gui.Navigation.ManualOperations;
+using PRIRONOR.DaVinci.Gui.Navigation.RoutineTests;
+using PRIRONOR.DaVinci.Gui.Navigation.UserAdjustments;
+using PRIRONOR.DaVinci.Gui.Navigation.TaskProtocol;
+using PRIRONOR.DaVinci.Gui.Navigation.TaskProtocol.Footer;
+using PRIRONOR.DaVinci.Gui.Navigation.TaskProtocol.List;
+using PRIRONOR.DaVinci.Gui.Navigation.TaskProtocol.WeighingBatchStatisticsDetails;
+using PRIRONOR.DaVinci.Gui.Navigation.TaskProtocol.WeighingItemDetails;
+using PRIRONOR.DaVinci.Gui.Navigation.TaskProtocol.WeighingTaskStatisticsDetails;
+using PRIRONOR.DaVinci.Gui.Navigation.RoutineTestSteps;
+using PRIRONOR.DaVinci.Gui.Navigation.ExternalAdjustmentSteps;
+using PRIRONOR.DaVinci.BusinessLogic.RoutineTests;
+using PRIRONOR.DaVinci.BusinessLogic.RoutineTests.RoutineTestSteps;
+using PRIRONOR.DaVinci.Base;
+using PRIRONOR.DaVinci.Gui.Tools;
+
+namespace PRIRONOR.DaVinci.Gui.Navigation
+{
+    public partial class Registration
+    {
+        private void RegisterAdjustmentScope()
+        {
+            // The progress popup is a SingleInstance view in the adjustment overlay frame. The
+            // completion view registered below uses the same overlay frame.
+            _navigationRoot.RegisterView<InternalAdjustmentProgressWizardPopupView>(
+                ViewKeys.InternalAdjustmentProgressWizardPopup,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.MainPageAdjustmentOverlay);
+
+            _navigationRoot.RegisterContext<InternalAdjustmentProgressWizardPopupViewModel>(
+                ScopeKeys.Adjustment,
+                ContextKeys.InternalAdjustmentProgressWizardPopup,
+                ViewKeys.InternalAdjustmentProgressWizardPopup);
+
+            // The completion view is listed with the overlay frame and also with the frame that
+            // the data and selection views below target. It is PerContext, while those two views
+            // are SingleInstance.
+            _navigationRoot.RegisterView<AdjustmentCompletionView>(
+                ViewKeys.AdjustmentCompletion,
+                InstanceLifetime.PerContext,
+                FrameKeys.MainPageAdjustmentOverlay,
+                FrameKeys.AdjustmentCompletionAdjustmentData);
+
+            // The string argument ties this view to the AdjustmentDataViewModel name.
+            // AdjustmentSelection, registered next, is given no such string.
+            _navigationRoot.RegisterView<AdjustmentDataView>(
+                ViewKeys.AdjustmentData,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.AdjustmentCompletionAdjustmentData,
+                "AdjustmentDataViewModel");
+
+            _navigationRoot.RegisterView<AdjustmentSelectionView>(
+                ViewKeys.AdjustmentSelection,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.AdjustmentCompletionAdjustmentData);
+
+            // One context owns the completion, data and selection views. All three must stay
+            // listed here for the completion screen to switch between data and selection.
+            _navigationRoot.RegisterContext<AdjustmentCompletionViewModel>(
+                ScopeKeys.Adjustment,
+                ContextKeys.AdjustmentCompletion,
+                ViewKeys.AdjustmentCompletion,
+                ViewKeys.AdjustmentData,
+                ViewKeys.AdjustmentSelection);
+
+            // Every external adjustment step view targets the same work-screen content frame. Each
+            // step has its own context in the Adjustment scope, bound to exactly one view key.
+            _navigationRoot.RegisterView<ExternalAdjustmentZeroView>(
+                ViewKeys.ExternalAdjustmentZeroStep,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.ExternalAdjustmentWorkScreenContent);
+
+            _navigationRoot.RegisterContext<ExternalAdjustmentZeroViewModel>(
+                ScopeKeys.Adjustment,
+                ContextKeys.ExternalAdjustmentZeroStep,
+                ViewKeys.ExternalAdjustmentZeroStep);
+
+            _navigationRoot.RegisterView<ExternalAdjustmentPushLoadView>(
+                ViewKeys.ExternalAdjustmentPushLoadStep,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.ExternalAdjustmentWorkScreenContent);
+
+            _navigationRoot.RegisterContext<ExternalAdjustmentPushLoadViewModel>(
+                ScopeKeys.Adjustment,
+                ContextKeys.ExternalAdjustmentPushLoadStep,
+                ViewKeys.ExternalAdjustmentPushLoadStep);
+
+            _navigationRoot.RegisterView<ExternalAdjustmentWeightView>(
+                ViewKeys.ExternalAdjustmentWeightStep,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.ExternalAdjustmentWorkScreenContent);
+
+            _navigationRoot.RegisterContext<ExternalAdjustmentWeightViewModel>(
+                ScopeKeys.Adjustment,
+                ContextKeys.ExternalAdjustmentWeightStep,
+                ViewKeys.ExternalAdjustmentWeightStep);
+
+            _navigationRoot.RegisterView<ExternalAdjustment3PtFineLinearizationLoadView>(
+                ViewKeys.ExternalAdjustment3PtFineLinearizationLoadStep,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.ExternalAdjustmentWorkScreenContent);
+
+            _navigationRoot.RegisterContext<ExternalAdjustment3PtFineLinearizationLoadViewModel>(
+                ScopeKeys.Adjustment,
+                ContextKeys.ExternalAdjustment3PtFineLinearizationLoadStep,
+                ViewKeys.ExternalAdjustment3PtFineLinearizationLoadStep);
+
+            _navigationRoot.RegisterView<ExternalAdjustmentFactoryExternal5PtFineLinLoadView>(
+                ViewKeys.ExternalAdjustmentFactoryExternal5PtFineLinLoadStep,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.ExternalAdjustmentWorkScreenContent);
+
+            _navigationRoot.RegisterContext<ExternalAdjustmentFactoryExternal5PtFineLinLoadViewModel>(
+                ScopeKeys.Adjustment,
+                ContextKeys.ExternalAdjustmentFactoryExternal5PtFineLinLoadStep,
+                ViewKeys.ExternalAdjustmentFactoryExternal5PtFineLinLoadStep);
+
+            // The weight input wizard is PerContext and shares the work-screen frame with the step
+            // views. Its keyboard is registered into a separate main-page frame.
+            _navigationRoot.RegisterView<WeightInputWizardView>(
+                ViewKeys.WeightInputWizardExternalAdjustment,
+                InstanceLifetime.PerContext,
+                FrameKeys.ExternalAdjustmentWorkScreenContent);
+
+            RegisterView<WeightSelectionKeyboardViewXpr, WeightSelectionKeyboardViewXsr>(
+                ViewKeys.WeightSelectionKeyboardExternalAdjustment,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.MainPageWeightSelectionKeyboardExternalAdjustment);
+
+            // The wizard context owns both the wizard view and the keyboard view, so the keyboard
+            // belongs to this context.
+            _navigationRoot.RegisterContext<WeightInputWizardViewModel>(
+                ScopeKeys.Adjustment,
+                ContextKeys.WeightInputWizardExternalAdjustment,
+                ViewKeys.WeightInputWizardExternalAdjustment,
+                ViewKeys.WeightSelectionKeyboardExternalAdjustment);
+        }
+
+        private void RegisterTopFlyInScope()
+        {
+            // This RegisterView overload takes two view types for one view key. The view is listed
+            // with both the main-page frame and the standalone frame it hosts.
+            RegisterView<TopFlyInViewXpr, TopFlyInViewXsr>(
+                ViewKeys.TopFlyIn,
+                InstanceLifetime.PerContext,
+                FrameKeys.MainPageTopFlyIn,
+                FrameKeys.TopFlyInStandalone);
+            RegisterView<TopFlyInLabXViewXpr, TopFlyInLabXViewXsr>(
+                ViewKeys.TopFlyInLabX,
+                InstanceLifetime.PerContext,
+                FrameKeys.MainPageTopFlyIn,
+                FrameKeys.TopFlyInLabX);
+
+            _navigationRoot.RegisterView<TopFlyInContentView>(
+                ViewKeys.TopFlyInContent,
+                InstanceLifetime.PerContext,
+                FrameKeys.TopFlyInStandalone,
+                FrameKeys.TopFlyInStandaloneCenterContent,
+                FrameKeys.TopFlyInStandaloneBottomContent);
+
+            // Each list view and its work-actions view are registered with the same string as the
+            // last argument. Keep the string identical within a pair when renaming.
+            RegisterView<MethodsListViewXpr, MethodsListViewXsr>(
+                ViewKeys.MethodsList,
+                InstanceLifetime.PerContext,
+                FrameKeys.TopFlyInStandaloneCenterContent,
+                "MethodsListViewModel");
+            // This work-actions view carries the same string as MethodsList above. It is
+            // SingleInstance while the list is PerContext, so one instance of this view serves
+            // every context that shows it.
+            _navigationRoot.RegisterView<MethodsListWorkActionsView>(
+                ViewKeys.MethodsListWorkActions,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.TopFlyInStandaloneBottomContent,
+                "MethodsListViewModel");
+
+            // ManualOperationsList and its work actions are registered only on displays that are
+            // not small. The check at the list of context view keys below must stay in step with
+            // this one. Otherwise the standalone context would list view keys that were never
+            // registered, or registered views would belong to no context.
+            if (!_hasSmallDisplay)
+            {
+                _navigationRoot.RegisterView<ManualOperationsListView>(
+                    ViewKeys.ManualOperationsList,
+                    InstanceLifetime.PerContext,
+                    FrameKeys.TopFlyInStandaloneCenterContent,
+                    "ManualOperationsListViewModel");
+
+                _navigationRoot.RegisterView<ManualOperationsListWorkActionsView>(
+                    ViewKeys.ManualOperationsListWorkActions,
+                    InstanceLifetime.SingleInstance,
+                    FrameKeys.TopFlyInStandaloneBottomContent,
+                    "ManualOperationsListViewModel");
+            }
+
+            _navigationRoot.RegisterView<TasksListView>(
+                ViewKeys.TasksList,
+                InstanceLifetime.PerContext,
+                FrameKeys.TopFlyInStandaloneCenterContent,
+                "TasksListViewModel");
+            _navigationRoot.RegisterView<TasksListWorkActionsView>(
+                ViewKeys.TasksListWorkActions,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.TopFlyInStandaloneBottomContent,
+                "TasksListViewModel");
+
+            RegisterView<RoutineTestsListViewXpr, RoutineTestsListViewXsr>(
+                ViewKeys.RoutineTestsList,
+                InstanceLifetime.PerContext,
+                FrameKeys.TopFlyInStandaloneCenterContent,
+                "RoutineTestsListViewModel");
+            _navigationRoot.RegisterView<RoutineTestsWorkactionsView>(
+                ViewKeys.RoutineTestsWorkActions,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.TopFlyInStandaloneBottomContent,
+                "RoutineTestsListViewModel");
+
+            _navigationRoot.RegisterView<UserAdjustmentsListView>(
+                ViewKeys.UserAdjustmentsList,
+                InstanceLifetime.PerContext,
+                FrameKeys.TopFlyInStandaloneCenterContent,
+                "UserAdjustmentsListViewModel");
+            _navigationRoot.RegisterView<UserAdjustmentsListWorkActionsView>(
+                ViewKeys.UserAdjustmentsListWorkActions,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.TopFlyInStandaloneBottomContent,
+                "UserAdjustmentsListViewModel");
+
+            _navigationRoot.RegisterContext<TopFlyInViewModel>(
+                ScopeKeys.TopFlyIn,
+                ContextKeys.TopFlyIn,
+                ViewKeys.TopFlyIn);
+
+            // The same view model type as the standalone top fly-in is registered here under the
+            // LabX context key. Each context is bound only to its own view key.
+            _navigationRoot.RegisterContext<TopFlyInViewModel>(
+                ScopeKeys.TopFlyIn,
+                ContextKeys.TopFlyInLabX,
+                ViewKeys.TopFlyInLabX);
+
+            // This list names every view the standalone top fly-in content context owns. A view
+            // registered above into the standalone center or bottom frames but left out of this
+            // list is not part of the context.
+            var standaloneContextViewKeys = new List<string>
+            {
+                ViewKeys.TopFlyInContent,
+
+                ViewKeys.MethodsList,
+                ViewKeys.MethodsListWorkActions,
+
+                ViewKeys.TasksList,
+                ViewKeys.TasksListWorkActions,
+
+                ViewKeys.RoutineTestsList,
+                ViewKeys.RoutineTestsWorkActions,
+
+                ViewKeys.UserAdjustmentsList,
+                ViewKeys.UserAdjustmentsListWorkActions,
+            };
+
+            // This mirrors the display check above, so the two ManualOperations keys join the
+            // context only when their views were registered. Adding them after the fixed entries
+            // leaves the other keys in the same order on both display sizes.
+            if (!_hasSmallDisplay)
+            {
+                standaloneContextViewKeys.Add(ViewKeys.ManualOperationsList);
+                standaloneContextViewKeys.Add(ViewKeys.ManualOperationsListWorkActions);
+            }
+
+            _navigationRoot.RegisterContext<TopFlyInContentViewModel>(
+                ScopeKeys.TopFlyInContent,
+                ContextKeys.TopFlyInStandaloneContent,
+                standaloneContextViewKeys.ToArray());
+        }
+
+        private void RegisterLeftFlyInScope()
+        {
+            // The left fly-in is a single instance listed with the main-page frame and with both
+            // the standalone and LabX frames. It has no separate LabX view key, unlike the top and
+            // right fly-ins.
+            _navigationRoot.RegisterView<LeftFlyInView>(
+                ViewKeys.LeftFlyIn,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.MainPageLeftFlyIn,
+                FrameKeys.LeftFlyInStandalone,
+                FrameKeys.LeftFlyInLabX);
+
+            RegisterView<LeftFlyInContentViewXpr, LeftFlyInContentViewXsr>(
+                ViewKeys.LeftFlyInContent,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.LeftFlyInStandalone);
+
+            // The content context and the fly-in context use different scopes, LeftFlyInContent
+            // and LeftFlyIn.
+            _navigationRoot.RegisterContext<LeftFlyInContentViewModel>(
+                ScopeKeys.LeftFlyInContent,
+                ContextKeys.LeftFlyInStandaloneContent,
+                ViewKeys.LeftFlyInContent);
+
+            _navigationRoot.RegisterContext<LeftFlyInViewModel>(
+                ScopeKeys.LeftFlyIn,
+                ContextKeys.LeftFlyIn,
+                ViewKeys.LeftFlyIn);
+        }
+
+        private void RegisterRightFlyInScope()
+        {
+            RegisterView<RightFlyInViewXpr, RightFlyInViewXsr>(
+                ViewKeys.RightFlyIn,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.MainPageRightFlyIn,
+                FrameKeys.RightFlyInStandalone);
+            RegisterView<RightFlyInLabXViewXpr, RightFlyInLabXViewXsr>(
+                ViewKeys.RightFlyInLabX,
+                InstanceLifetime.SingleInstance,
+                FrameKeys.MainPageRightFlyIn,
+                FrameKeys.RightFlyInLabX);
+
+            // The content view lists the header, list, details and footer frames. The task
+            // protocol, routine-test steps and external adjustment steps views below all target
+            // these same frames.
+            RegisterView<RightFlyInContentViewXpr, RightFlyInContentViewXsr>(
+                ViewKeys.RightFlyInContent,
+                InstanceLifetime.PerContext,
+                FrameKeys.RightFlyInStandalone,
+                FrameKeys.RightFlyInStandaloneHeader,
+                FrameKeys.RightFlyInStandaloneList,
+                FrameKeys.RightFlyInStandaloneDetails,
+                FrameKeys.RightFlyInStandaloneFooter);
+
+            _navigationRoot.RegisterContext<RightFlyInViewModel>(
+                ScopeKeys.RightFlyIn,
+                ContextKeys.RightFlyIn,
+                ViewKeys.RightFlyIn);
+
+            // The right fly-in reuses RightFlyInViewModel for the LabX variant, in the same way
+            // the top fly-in does.
+            _navigationRoot.RegisterContext<RightFlyInViewModel>(
+                ScopeKeys.RightFlyIn,
+                ContextKeys.RightFlyInLabX,
+                ViewKeys.RightFlyInLabX);
+
+            // The content context uses the RightFlyInContainer scope. The protocol and steps
+            // contexts below use RightFlyInContent instead.
+            _navigationRoot.RegisterContext<RightFlyInContentViewModel>(
+                ScopeKeys.RightFlyInContainer,
+                ContextKeys.RightFlyInStandalone,
+                ViewKeys.RightFlyInContent);
+
+            _navigationRoot.RegisterView<TaskProtocolWeighingItemDetailsView>(
+                ViewKeys.TaskProtocolWeighingItemDetails,
+                InstanceLifetime.PerContext,
+                FrameKeys.RightFlyInStandaloneDetails,
+                "TaskProtocolWeighingItemEntryDetailsViewModel");
+            // Density-determination details use the same string as the weighing-item details
+            // above, but a view type of their own.
+            _navigationRoot.RegisterView<TaskProtocolDensityDeterminationItemDetailsView>(
+                ViewKeys.TaskProtocolDensityDeterminationItemDetails,
+                InstanceLifetime.PerContext,
+                FrameKeys.RightFlyInStandaloneDetails,
+                "TaskProtocolWeighingItemEntryDetailsViewModel");
+
+            // The weighing-task statistics details and the batch statistics details share
+            // TaskProtocolWeighingTaskDetailsView. They differ only in view key and string.
+            _navigationRoot.RegisterView<TaskProtocolWeighingTaskDetailsView>(
+                ViewKeys.TaskProtocolWeighingTaskStatisticsDetails,
+                InstanceLifetime.PerContext,
+                FrameKeys.RightFlyInStandaloneDetails,
+                "TaskProtocolWeighingTaskEntryDetailsViewModel");
+            // This is the same view type registered a second time under the batch-statistics key,
+            // with a different string. Which details appear depends on the key, not on the view
+            // type, so both registrations must keep their own key and string.
+            _navigationRoot.RegisterView<TaskProtocolWeighingTaskDetailsView>(
+                ViewKeys.TaskProtocolWeighingBatchStatisticsDetails,
+                InstanceLifetime.PerContext,
+                FrameKeys.RightFlyInStandaloneDetails,
+                "TaskProtocolWeighingBatchStatisticsEntryDetailsViewModel");
+
+            _navigationRoot.RegisterView<TaskProtocolHeaderView>(
+                ViewKeys.TaskProtocolHeader,
+                InstanceLifetime.PerContext,
+                FrameKeys.RightFlyInStandaloneHeader);
+
+            _navigationRoot.RegisterView<TaskProtocolListView>(
+                ViewKeys.TaskProtocolList,
+                InstanceLifetime.PerContext,
+                FrameKeys.RightFlyInStandaloneList);
+
+            // The footer view also lists the two task-protocol footer frames, for the
+            // weighing-item primary action and the sample changer button.
+            _navigationRoot.RegisterView<TaskProtocolFooterView>(
+                ViewKeys.TaskProtocolFooter,
+                InstanceLifetime.PerContext,
+                FrameKeys.RightFlyInStandaloneFooter,
+                FrameKeys.TaskProtocolFooterWeighingItemWorkflowPrimaryActionXpr,
+                FrameKeys.TaskProtocolFooterSampleChangerActionButton);
+
+            // The task protocol context owns the four details views as well as its header, list
+            // and footer. A new details view for the details frame must be added here too.
+            _navigationRoot.RegisterContext<TaskProtocolViewModel>(
+                ScopeKeys.RightFlyInContent,
+                ContextKeys.TaskProtocol,
+
+                ViewKeys.TaskProtocolWeighingItemDetails,
+                ViewKeys.TaskProtocolDensityDeterminationItemDetails,
+                ViewKeys.TaskProtocolWeighingTaskStatisticsDetails,
+                ViewKeys.TaskProtocolWeighingBatchStatisticsDetails,
+
+                ViewKeys.TaskProtocolHeader,
+                ViewKeys.TaskProtocolList,
+                ViewKeys.TaskProtocolFooter);
+
+            _navigationRoot.RegisterView<RoutineTestStepsHeaderView>(
+                ViewKeys.RoutineTestStepsHeader,
+                InstanceLifetime.PerContext,
+                FrameKeys.RightFlyInStandaloneHeader);
+
+            _navigationRoot.RegisterView<RoutineTestStepsListView>(
+                ViewKeys.RoutineTestStepsList,
+                InstanceLifetime.PerContext,
+                FrameKeys.RightFlyInStandaloneList);
+
+            _navigationRoot.RegisterView<RoutineTestStepsFooterView>(
+                ViewKeys.RoutineTestStepsFooter,
+                InstanceLifetime.PerContext,
+                FrameKeys.RightFlyInStandaloneFooter);
+
+            // Routine-test steps and external adjustment steps register in the same
+            // RightFlyInContent scope and the same header, list and footer frames as the task
+            // protocol. Only their context keys and view keys keep them apart.
+            _navigationRoot.RegisterContext<RoutineTestStepsViewModel>(
+                ScopeKeys.RightFlyInContent,
+                ContextKeys.RoutineTestSteps,
+
+                ViewKeys.RoutineTestStepsHeader,
+                ViewKeys.RoutineTestStepsList,
+                ViewKeys.RoutineTestStepsFooter);
+
+            _navigationRoot.RegisterView<ExternalAdjustmentStepsHeaderView>(
+                ViewKeys.ExternalAdjustmentStepsHeader,
+                InstanceLifetime.PerContext,
+                FrameKeys.RightFlyInStandaloneHeader);
+
+            _navigationRoot.RegisterView<ExternalAdjustmentStepsListView>(
+                ViewKeys.ExternalAdjustmentStepsList,
+                InstanceLifetime.PerContext,
+                FrameKeys.RightFlyInStandaloneList);
+
+            _navigationRoot.RegisterView<ExternalAdjustmentStepsFooterView>(
+                ViewKeys.ExternalAdjustmentStepsFooter,
+                InstanceLifetime.PerContext,
+                FrameKeys.RightFlyInStandaloneFooter);
+
+            _navigationRoot.RegisterContext<ExternalAdjustmentStepsViewModel>(
+                ScopeKeys.RightFlyInContent,
+                ContextKeys.ExternalAdjustmentSteps,
+
+                ViewKeys.ExternalAdjustmentStepsHeader,
+                ViewKeys.ExternalAdjustmentStepsList,
+                ViewKeys.ExternalAdjustmentStepsFooter);
+        }
+    }
+}

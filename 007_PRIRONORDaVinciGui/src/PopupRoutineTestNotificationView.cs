@@ -1,0 +1,19 @@
+using PRIRONOR.Spectra.GuiFramework.Navigation;
+using PRIRONOR.DaVinci.CommonDevices.Devices;
+
+namespace PRIRONOR.DaVinci.Gui
+{
+    /// <summary>
+    /// Navigable view with no members beyond a parameterless constructor.
+    /// </summary>
+    public class PopupRoutineTestNotificationView : NavigatableView
+    {
+        #region Constructors
+
+        public PopupRoutineTestNotificationView()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,15 @@
+namespace PRIRONOR.DaVinci.Gui
+{
+    using PRIRONOR.Spectra.GuiFramework.Navigation;
+
+    /// <summary>
+    /// Adds no behavior to NavigatableView; the matching XAML defines this screen.
+    /// </summary>
+    public class PopupTaskCompletionView : NavigatableView
+    {
+        public PopupTaskCompletionView()
+        {
+            // nothing to do
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace PRIRONOR.DaVinci.Gui
+{
+    using PRIRONOR.Spectra.GuiFramework.Navigation;
+    using PRIRONOR.DaVinci.CommonDevices.Devices;
+
+    /// <summary>
+    /// Navigable view with no state; the class name differs from its file name.
+    /// </summary>
+    public class PopupTestWeightNotificationView : NavigatableView
+    {
+        #region Constructors
+
+        public PopupTestWeightNotificationView()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,20 @@
+using PRIRONOR.Spectra.GuiFramework.Navigation;
+using PRIRONOR.Spectra.Devices.Generic.Communication.Base;
+using PRIRONOR.DaVinci.Devices;
+
+namespace PRIRONOR.DaVinci.Gui
+{
+    /// <summary>
+    /// Navigable view paired with RightFlyInContentViewXsr; the body is empty.
+    /// </summary>
+    public class RightFlyInContentViewXpr : NavigatableView
+    {
+        #region Constructors
+
+        public RightFlyInContentViewXpr()
+        {
+        }
+
+        #endregion
+    }
+}

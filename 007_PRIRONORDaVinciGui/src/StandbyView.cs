@@ -1,0 +1,19 @@
+namespace PRIRONOR.DaVinci.Gui
+{
+    using PRIRONOR.Spectra.Devices.Generic.Communication.Base;
+    using PRIRONOR.Spectra.GuiFramework.Navigation;
+
+    /// <summary>
+    /// Navigable view; the communication using adds no members here.
+    /// </summary>
+    public class StandbyView : NavigatableView
+    {
+        #region Constructors
+
+        public StandbyView()
+        {
+        }
+
+        #endregion
+    }
+}

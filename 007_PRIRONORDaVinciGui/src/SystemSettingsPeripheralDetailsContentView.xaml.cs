@@ -1,0 +1,14 @@
+using PRIRONOR.Spectra.GuiFramework.Navigation;
+
+namespace PRIRONOR.DaVinci.Gui
+{
+    public class SystemSettingsPeripheralDetailsContentView : NavigatableView
+    {
+        /// <summary>
+        /// No logic; the view is defined by markup.
+        /// </summary>
+        public SystemSettingsPeripheralDetailsContentView()
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using PRIRONOR.Spectra.GuiFramework.Navigation;
+
+namespace PRIRONOR.DaVinci.Gui
+{
+    public class SystemSettingsRegionDefaultsContentView : NavigatableView
+    {
+        /// <summary>
+        /// No logic; the view is defined by markup.
+        /// </summary>
+        public SystemSettingsRegionDefaultsContentView()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace PRIRONOR.DaVinci.Gui
+{
+    using PRIRONOR.Spectra.GuiFramework.Navigation;
+
+    /// <summary>
+    /// Adds no behavior to NavigatableView; the matching XAML defines this screen.
+    /// </summary>
+    public class TaskParametersImportantSolutionConfirmationViewXsr : NavigatableView
+    {
+        public TaskParametersImportantSolutionConfirmationViewXsr()
+        {
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using PRIRONOR.Spectra.GuiFramework.Navigation;
+using PRIRONOR.Spectra.Devices.Generic.Communication.Base;
+using PRIRONOR.DaVinci.Devices;
+
+namespace PRIRONOR.DaVinci.Gui
+{
+    /// <summary>
+    /// Navigable view with a single variant; no Xpr or Xsr split exists here.
+    /// </summary>
+    public class TopFlyInContentView : NavigatableView
+    {
+        #region Constructors
+
+        public TopFlyInContentView()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,20 @@
+using PRIRONOR.Spectra.GuiFramework.Navigation;
+using PRIRONOR.Spectra.Devices.Generic.Communication.Base;
+using PRIRONOR.DaVinci.Devices;
+
+namespace PRIRONOR.DaVinci.Gui
+{
+    /// <summary>
+    /// Navigable view with no state; it is a distinct type for navigation.
+    /// </summary>
+    public class TopFlyInLabXViewXsr : NavigatableView
+    {
+        #region Constructors
+
+        public TopFlyInLabXViewXsr()
+        {
+        }
+
+        #endregion
+    }
+}

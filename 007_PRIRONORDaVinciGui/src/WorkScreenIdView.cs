@@ -1,0 +1,18 @@
+namespace PRIRONOR.DaVinci.Gui
+{
+    using PRIRONOR.Spectra.GuiFramework.Navigation;
+
+    /// <summary>
+    /// Navigable view with no state of its own.
+    /// </summary>
+    public class WorkScreenIdView : NavigatableView
+    {
+        #region Constructors
+
+        public WorkScreenIdView()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,79 @@
+using PRIRONOR.Spectra.MtRpc.Serializer;
+using System.CodeDom.Compiler;
+
+
+namespace PRIRONOR.DaVinci.LabXContracts.Midl;
+
+public class AdjustmentTriggerReply : ICustomSerializable
+{
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public AdjustmentTrigger Trigger
+    {
+        get;
+        set;
+    }
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public override bool Equals(object obj)
+    {
+        var typedObject = obj as AdjustmentTriggerReply;
+
+        if (typedObject == null)
+        {
+            return false; 
+        }
+
+        if (ReferenceEquals(this, obj))
+        {
+            return true; 
+        }
+
+        return Equals(typedObject);    
+    }
+
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    protected bool Equals(AdjustmentTriggerReply typedObject)
+    {
+
+        if (typedObject == null) 
+        {
+            return false; 
+        }
+        if (Trigger != typedObject.Trigger)
+        {
+            return false;
+        }
+
+        return true;
+        
+        
+        
+    }
+
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public override int GetHashCode()
+    {
+        unchecked // Overflow is fine, just wrap
+        {
+            int hash = 17;
+             
+             hash = hash * 23 + Trigger.GetHashCode();
+             
+            return hash;
+        }
+    }
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public virtual byte HierarchyId => 0;
+    
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public virtual void GetObjectData(SerializerWriter writer)
+    {
+        
+        writer.Write(Trigger);
+    }
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public virtual void SetObjectData(SerializerReader reader)
+    {
+        
+        Trigger = reader.ReadEnum<AdjustmentTrigger>();
+    }
+}

@@ -1,0 +1,16 @@
+namespace PRIRONOR.DaVinci.LabXContracts.Midl {
+    using System.CodeDom.Compiler;
+    using PRIRONOR.Spectra.MtRpc.Fundamental;
+    
+    /// <summary>
+    /// Inclinometer levelling state.
+    /// </summary>
+    [GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public enum InclinometerState : ushort {
+        Malfunction = 4,
+        OutOfLevel = 3,
+        Levelled = 2,
+        None = 1,
+        Undefined = 0,
+    }
+}

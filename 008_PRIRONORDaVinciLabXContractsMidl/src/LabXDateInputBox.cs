@@ -1,0 +1,138 @@
+// *******************************************************************
+// MT.Spectra.Tools.MidlCodeGenerator, Build 4.1.177.4
+// *******************************************************************
+// ******** GENERATED CODE, DO NOT ALTER THIS FILE MANUALLY **********
+// *******************************************************************
+
+using System;
+using System.CodeDom.Compiler;
+using PRIRONOR.Spectra.MtRpc.Serializer;
+using PRIRONOR.Spectra.BaseFramework;
+using PRIRONOR.Spectra.MtRpc;
+
+namespace PRIRONOR.DaVinci.LabXContracts.Midl
+{
+    #region Module LabXInputBox.Element
+
+    public class LabXDateInputBox : LabXInputBox, ICustomSerializable
+    {
+
+        #region Public members
+
+
+[GeneratedCode("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+public RpcDateTime Date
+{
+	get;
+	set;
+}
+
+
+
+
+[GeneratedCode("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+public string CoachmarkText
+{
+	get;
+	set;
+}
+
+
+
+        [GeneratedCode("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+        public override bool Equals(object obj)
+        {
+            LabXDateInputBox o = obj as LabXDateInputBox;
+            if (o == null)
+                return false;
+            if (Object.ReferenceEquals(this, obj))
+                return true;
+            return Equals(o);
+        }
+
+        [GeneratedCode("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+        protected bool Equals(LabXDateInputBox typedObject)
+        {
+            if (typedObject == null)
+                return false;
+            #region if(!Equals((LabXInputBox) typedObject))return false;
+if (!Equals((LabXInputBox)typedObject)) return false;
+
+
+            #endregion
+            #region if(!EqualsHelper.Equals(Date,typedObject.Date))return false;
+if (!EqualsHelper.Equals(Date, typedObject.Date)) return false;
+
+
+            #endregion
+            #region if(!EqualsHelper.Equals(CoachmarkText,typedObject.CoachmarkText))return false;
+if (!EqualsHelper.Equals(CoachmarkText, typedObject.CoachmarkText)) return false;
+
+
+            #endregion
+            return true;
+        }
+
+        [GeneratedCode("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+        public override int GetHashCode()
+        {
+            int hashcode = 17;
+            hashcode = (hashcode * 23) + base.GetHashCode();
+            #region hashcode = hashcode * 23 + HashCodeHelper.GetHashCode(Date);
+hashcode = hashcode * 23 + HashCodeHelper.GetHashCode(Date);
+
+
+            #endregion
+            #region hashcode = hashcode * 23 + HashCodeHelper.GetHashCode(CoachmarkText);
+hashcode = hashcode * 23 + HashCodeHelper.GetHashCode(CoachmarkText);
+
+
+            #endregion
+            return hashcode;
+        }
+
+        #endregion
+
+        #region Implementation of ICustomSerializable
+
+        [GeneratedCode("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+        public override byte HierarchyId { get { return 12; } }
+
+        [GeneratedCode("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+        public override void GetObjectData(SerializerWriter writer)
+        {
+            base.GetObjectData(writer);
+            #region writer.Write((ICustomSerializable) Date);
+writer.Write((ICustomSerializable)Date);
+
+
+            #endregion
+            #region writer.Write(CoachmarkText, 1024);
+writer.Write(CoachmarkText, 1024);
+
+
+            #endregion
+        }
+
+        [GeneratedCode("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+        public override void SetObjectData(SerializerReader reader)
+        {
+            base.SetObjectData(reader);
+            #region Date = reader.Read<RpcDateTime>();
+Date = reader.Read<RpcDateTime>();
+
+
+            #endregion
+            #region CoachmarkText = reader.ReadString();
+CoachmarkText = reader.ReadString();
+
+
+            #endregion
+        }
+
+        #endregion
+
+    }
+
+    #endregion
+}

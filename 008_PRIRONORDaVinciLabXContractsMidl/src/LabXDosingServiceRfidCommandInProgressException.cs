@@ -1,0 +1,13 @@
+namespace PRIRONOR.DaVinci.LabXContracts.Midl
+{
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1032:ImplementStandardExceptionConstructors")]
+    public class LabXDosingServiceRfidCommandInProgressException : PRIRONOR.Spectra.MtRpc.RpcException
+    {
+        #region constructors
+        [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+        public const short Id = (short)1027;
+        [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+        public LabXDosingServiceRfidCommandInProgressException() : base(LabXDosingServiceRfidCommandInProgressException.Id, "Command in progress") { }
+        #endregion
+    }
+}

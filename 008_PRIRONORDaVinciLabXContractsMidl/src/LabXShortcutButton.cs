@@ -1,0 +1,83 @@
+namespace PRIRONOR.DaVinci.LabXContracts.Midl
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using PRIRONOR.Spectra.MtRpc.Serializer;
+    using PRIRONOR.Spectra.BaseFramework;
+
+// PLEASE DO NOT EDIT - GENERATED _FILE
+[GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+public class LabXShortcutButton : LabXButton
+{
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public ShortcutType Shortcut { get; set; }
+
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public override bool Equals(object obj)
+    {
+        LabXShortcutButton typedObject = obj as LabXShortcutButton;
+        if (typedObject == null)
+        {
+            return false;
+        }
+
+        if (ReferenceEquals(this, obj))
+        {
+            return true;
+        }
+
+        return Equals(typedObject);
+    }
+
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    protected bool Equals(LabXShortcutButton typedObject)
+    {
+        if (typedObject == null)
+        {
+            return false;
+        }
+
+        if (!base.Equals(typedObject))
+        {
+            return false;
+        }
+
+        if (!Shortcut.Equals(typedObject.Shortcut))
+        {
+            return false;
+        }
+        
+        return true;
+    }
+
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public override int GetHashCode()
+    {
+        int hash = 17;
+        hash = hash * 23 + base.GetHashCode();
+        hash = hash * 23 + Shortcut.GetHashCode();
+        
+        return hash;
+    }
+    
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public override byte HierarchyId
+    {
+        get { return 2; }
+    }
+    
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public override void GetObjectData(SerializerWriter writer)
+    {
+        base.GetObjectData(writer);
+        writer.Write(Shortcut);
+    }
+
+    [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public override void SetObjectData(SerializerReader reader)
+    {
+        base.SetObjectData(reader);
+        Shortcut = reader.ReadEnum<ShortcutType>();
+    }
+}
+}

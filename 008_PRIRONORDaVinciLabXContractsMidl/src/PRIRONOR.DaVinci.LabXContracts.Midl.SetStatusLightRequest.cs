@@ -1,0 +1,143 @@
+using PRIRONOR.Spectra.BaseFramework;
+using PRIRONOR.Spectra.MtRpc.Serializer;
+using System;
+using System.CodeDom.Compiler;
+using Contracts = PRIRONOR.Spectra.MtRpc;
+
+namespace PRIRONOR.DaVinci.LabXContracts.Midl
+{
+	/// <summary>
+	/// This file contains the generated SetStatusLightRequest class.
+	/// </summary>
+	public class SetStatusLightRequest : ICustomSerializable
+    {
+		#region Properties
+
+		/// <summary>
+		/// Gets or sets the color of the status light.
+		/// </summary>
+		[GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+		public StatusLightColor Color { get; set; }
+
+		/// <summary>
+		/// Gets or sets a value indicating whether the status light blinks.
+		/// </summary>
+		[GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+		public bool IsBlinking { get; set; }
+
+		#endregion Properties
+
+		#region General implementation
+
+		/// <summary>
+		/// Compares for equality with an object of the same type.
+		/// </summary>
+		/// <param name="obj">The object to compare with this instance.</param>
+		/// <returns>True, if the two objects are equal, false otherwise.</returns>
+		[GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+		public override bool Equals(object obj)
+		{
+			SetStatusLightRequest typedObject = obj as SetStatusLightRequest;
+			if (typedObject == null)
+			{
+				return false;
+			}
+
+			if (object.ReferenceEquals(this, obj))
+			{
+				return true;
+			}
+
+			return this.Equals(typedObject);
+		}
+
+		/// <summary>
+		/// Compares for equality with an object of the same type.
+		/// </summary>
+		/// <param name="typedObject">The typed object to compare with this instance.</param>
+		/// <returns>True, if the two objects are equal, false otherwise.</returns>
+		[GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+		protected bool Equals(SetStatusLightRequest typedObject)
+		{
+			if (typedObject == null)
+			{
+				return false;
+			}
+
+			if (this.Color != typedObject.Color)
+			{
+				return false;
+			}
+
+			if (this.IsBlinking != typedObject.IsBlinking)
+			{
+				return false;
+			}
+
+			return true;
+		}
+		
+		/// <summary>
+		/// Returns a hash code for this instance.
+		/// </summary>
+		/// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures.</returns>
+		[GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+		public override int GetHashCode()
+		{
+			unchecked // Overflow is fine, just wrap
+			{
+				int hash = 17;
+				hash = hash * 23 + this.Color.GetHashCode();
+				hash = hash * 23 + this.IsBlinking.GetHashCode();
+				return hash;
+			}
+		}
+
+		#endregion General implementation
+
+		#region ICustomSerializable implementation
+
+		/// <summary>
+		/// Returns an unsigned byte that can be used as fourth byte in
+		/// serialized object data. This byte is reserved for Spectra
+		/// infrastructure to communicate hierarchical dependencies between
+		/// types. Overriding this method in hand written code is not
+		/// supported and might destabilize the product.
+		/// </summary>
+		[System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+		public virtual byte HierarchyId
+		{
+			get
+			{
+				return 0;
+			}
+		}
+
+		/// <summary>
+		/// Inserts the members of this instance into the byte stream.
+		/// </summary>
+		/// <param name="writer">The writer instance.</param>
+		/// <exception cref="System.ArgumentNullException">Thrown when writer is null.</exception>
+		[GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+		public virtual void GetObjectData(PRIRONOR.Spectra.MtRpc.Serializer.SerializerWriter writer)
+		{
+			writer.Write(this.Color);
+			writer.Write(this.IsBlinking);
+		}
+		
+		/// <summary>
+		/// Reads all members of this instance from the byte stream.
+		/// </summary>
+		/// <param name="reader">The reader instance.</param>
+		/// <exception cref="System.ArgumentNullException">Thrown when reader is null.</exception>
+		/// <exception cref="System.InvalidOperationException">Thrown when reader has gone out of bounds.</exception>
+		[GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+		public virtual void SetObjectData(PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader reader)
+		{
+			this.Color = reader.ReadEnum<StatusLightColor>();
+			this.IsBlinking = reader.ReadBool();
+		}
+
+		#endregion ICustomSerializable implementation
+	}
+}

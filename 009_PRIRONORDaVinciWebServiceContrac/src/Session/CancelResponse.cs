@@ -1,0 +1,19 @@
+namespace PRIRONOR.DaVinci.WebServiceContracts.Session
+{
+  using PRIRONOR.DaVinci.Tools.MultilineDescription;
+  using PRIRONOR.DaVinci.WebServiceContracts.Notification;
+  using PRIRONOR.DaVinci.WebServiceContracts.Requests;
+  using PRIRONOR.DaVinci.WebServiceContracts.Responses;
+
+  using PRIRONOR.Spectra.WebService;
+
+
+  /// <summary>
+  /// The response to the ISessionService.Cancel request.
+  /// </summary>
+  [MessageContract(WrapperNamespace = NamespaceConstants.XprXsrV03)]
+  [MultilineDescription("The response to the ISessionService.Cancel request.")]
+  public class CancelResponse : BaseResponse
+  {
+  }
+}

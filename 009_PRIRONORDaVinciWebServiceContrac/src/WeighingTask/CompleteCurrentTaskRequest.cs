@@ -1,0 +1,16 @@
+namespace PRIRONOR.DaVinci.WebServiceContracts.WeighingTask
+{
+  using PRIRONOR.DaVinci.Tools.MultilineDescription;
+  using PRIRONOR.DaVinci.WebServiceContracts.Requests;
+
+  using PRIRONOR.Spectra.WebService;
+
+  /// <summary>
+  /// Contains the parameters for the IWeighingTaskService.CompleteCurrentTask request.
+  /// </summary>
+  [MessageContract]
+  [MultilineDescription("Contains the parameters for the IWeighingTaskService.CompleteCurrentTask request.")]
+  public class CompleteCurrentTaskRequest : BaseRequest
+  {
+  }
+}

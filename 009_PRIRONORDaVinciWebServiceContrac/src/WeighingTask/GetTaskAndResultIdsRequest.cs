@@ -1,0 +1,18 @@
+using PRIRONOR.DaVinci.Tools.MultilineDescription;
+using PRIRONOR.DaVinci.WebServiceContracts.Requests;
+using PRIRONOR.Spectra.WebService;
+
+namespace PRIRONOR.DaVinci.WebServiceContracts.WeighingTask
+{
+    /// <summary>
+    /// Contains the parameters for the IWeighingTaskService.GetTaskAndResultIds request.
+    /// </summary>
+    [MultilineDescription("Contains the parameters for the IWeighingTaskService.GetTaskAndResultIds request.")]
+    [MessageContract(WrapperNamespace = "http://PRIRONOR/Laboratory/Balance/XprXsr/V03")]
+    public class GetTaskAndResultIdsRequest : BaseRequest
+    {
+        #region messagebody parts
+
+        #endregion
+    }
+}

@@ -1,0 +1,22 @@
+using PRIRONOR.Spectra.GuiFramework.Navigation;
+using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
+using PRIRONOR.Spectra.XamlBridge.Framework.View;
+
+namespace PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard
+{
+    /// <summary>
+    /// The Guid in the attribute identifies this control to the XAML bridge, so it has to stay
+    /// unique and unchanged.
+    /// </summary>
+    [XamlControl(Guid = "{B34E371A-B87C-45ba-8F5F-BEEB52AE7AFC}")]
+    public class KeyboardAlphanumericView : NavigatableView
+    {
+        /// <summary>
+        /// Binds the view model as the data context, the same as the base implementation.
+        /// </summary>
+        public override void SetViewModel(NotifyPropertyChangedBase viewModel)
+        {
+            this.DataContext = viewModel;
+        }
+    }
+}

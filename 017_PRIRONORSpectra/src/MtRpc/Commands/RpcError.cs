@@ -1,0 +1,14 @@
+namespace PRIRONOR.Spectra.MtRpc.Commands
+{
+	/// <summary>
+	/// Error frame: [type, error code].
+	/// </summary>
+	public class RpcError : RpcFrame
+	{
+		public RpcError(byte errorCode)
+            : base(RpcFrameType.ErrorFrame, 1)
+		{
+			Buffer[1] = errorCode;
+		}
+	}
+}

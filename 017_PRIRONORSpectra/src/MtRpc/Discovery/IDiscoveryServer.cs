@@ -1,0 +1,12 @@
+using System.CodeDom.Compiler;
+
+namespace PRIRONOR.Spectra.MtRpc.Discovery
+{
+    /// <summary>This interface represents a discovery service by which other nodes may identify this service</summary>
+    [GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+    public interface IDiscoveryServer : IServer
+    {
+        /// <summary>Requests all available nodes to react by sending a discovery frame</summary>
+        void RequestAnnouncement();
+    }
+}

@@ -1,0 +1,67 @@
+namespace PRIRONOR.Sequoia.ValueSystem
+{
+    /// <summary>
+    /// Members have implicit values in declaration order, so Gram is 0 and Undefined is 21. Insert
+    /// new units only before Custom, and remember that this renumbers Custom and Undefined.
+    /// </summary>
+    [System.Serializable]
+    public enum MassUnit
+    {
+        /// <summary>
+        /// Unit of mass in the Système International
+        /// </summary>
+        Gram,
+        /// <summary>
+        /// A kilogram is 1,000 grams (basic unit)
+        /// </summary>
+        Kilogram,
+        /// <summary>
+        /// A metric ton is 1,000 Kilogram
+        /// </summary>
+        Ton,
+        /// <summary>
+        /// A milligram is one thousandth of a gram
+        /// </summary>
+        Milligram,
+        /// <summary>
+        /// A microgram is one-millionth of a gram
+        /// </summary>
+        Microgram,
+        /// <summary>
+        /// A nanogram is one billionth of a gram
+        /// </summary>
+        Nanogram,
+        /// <summary>
+        /// Carat and the units that follow have no summaries, and their place in the order fixes
+        /// their numbers.
+        /// </summary>
+        Carat,
+        /// <summary>
+        /// 1 Pound weight
+        /// </summary>
+        PoundAvdp,
+        /// <summary>
+        /// 1 Ounce weight
+        /// </summary>
+        OunceAvdp,
+        OunceTroy,
+        /// <summary>
+        /// 1 Grain weight
+        /// </summary>
+        Grain,
+        Pennyweight,
+        Momme,
+        Mesghal,
+        TaelHongkong,
+        TaelSingapore,
+        TaelTaiwan,
+        Tola,
+        Baht,
+        /// <summary>
+        /// Custom and Undefined sit last, so their numbers shift whenever a unit is inserted above
+        /// them.
+        /// </summary>
+        Custom,
+        Undefined
+    }
+}
