@@ -27,6 +27,17 @@ namespace PRIRONOR.Spectra.BaseFramework
       return value;
     }
 
+    public static TCollection ThrowIfNullOrEmpty<TCollection>(this TCollection value, string name)
+      where TCollection : class, System.Collections.ICollection
+    {
+      if (ThrowIfNull(value, name).Count == 0)
+      {
+        throw new ArgumentException("The argument must not be empty.", name);
+      }
+
+      return value;
+    }
+
     public static string ThrowIfNullOrWhiteSpace(this string value, string name)
     {
       if (string.IsNullOrWhiteSpace(ThrowIfNull(value, name)))

@@ -99,7 +99,7 @@ namespace PRIRONOR.Spectra.Printing
 
                 lock (_queueLock)
                 {
-                    foreach (IPrintQueueJob job in _printQueue)
+                    foreach (IPrintQueueJob job in _printQueue.ToList())
                     {
                         job.Interrupt();
                     }

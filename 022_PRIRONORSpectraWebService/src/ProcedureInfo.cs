@@ -10,7 +10,6 @@ using System.ServiceModel.Channels;
 namespace PRIRONOR.Spectra.WebService
 {
 	using PRIRONOR.Spectra.BaseFramework.Threading;
-	using PRIRONOR.Spectra.Communication;
 	using Noemax.WCFX.Channels;
 
 	class ProcedureInfo

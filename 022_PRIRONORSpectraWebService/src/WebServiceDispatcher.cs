@@ -11,8 +11,6 @@ using log4net;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using PRIRONOR.Spectra.BaseFramework.Threading;
-using PRIRONOR.Spectra.Communication;
-using PRIRONOR.Spectra.MtSics;
 using PRIRONOR.Spectra.WebService.Instrument.Contracts;
 using Noemax.WCFX.Channels;
 using RequestContext = Noemax.WCFX.Channels.RequestContext;
@@ -394,7 +392,7 @@ namespace PRIRONOR.Spectra.WebService
           var h = OnUnhandledException;
           if (h != null)
           {
-            h(this, new UnhandledExceptionEventArgs(e, false));
+            h(this, new UnhandledExceptionEventArgs(e));
           }
         }
       }
@@ -491,7 +489,7 @@ namespace PRIRONOR.Spectra.WebService
           var h = OnUnhandledException;
           if (h != null)
           {
-            h(this, new UnhandledExceptionEventArgs(e, false));
+            h(this, new UnhandledExceptionEventArgs(e));
           }
         }
       }

@@ -58,6 +58,12 @@ namespace PRIRONOR.Spectra.BaseFramework.Transactions
         }
         else if (_owned != null)
         {
+          // A nested scope that ended without Complete has already rolled the transaction back.
+          if (_owned.TransactionInformation.Status == TransactionStatus.Aborted)
+          {
+            throw new TransactionAbortedException();
+          }
+
           _owned.Commit();
         }
       }

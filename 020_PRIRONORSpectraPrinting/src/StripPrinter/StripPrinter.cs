@@ -11,7 +11,6 @@ namespace PRIRONOR.Spectra.Printing.StripPrinter
 	using PRIRONOR.Spectra.BaseFramework.Threading;
 	using PRIRONOR.Spectra.MtSics.Core;
 	using PRIRONOR.Spectra.MtSics.Server;
-	using PRIRONOR.Spectra.MtSics.Server.Command;
 	using PRIRONOR.Spectra.Printing.StripPrinter.Label;
 	using Log4Net = global::log4net;
 
@@ -43,7 +42,7 @@ namespace PRIRONOR.Spectra.Printing.StripPrinter
 		/// _sicsServer and _registeredCommands stay null, and registering or unregistering commands
 		/// throws NotSupportedException.
 		/// </summary>
-		protected StripPrinter(IPrintQueue printQueue, bool isSicsServer, IWorker worker)
+		protected StripPrinter(IPrintQueue printQueue, bool isSicsServer = false, IWorker worker = null)
 		{
 			if (isSicsServer)
 			{

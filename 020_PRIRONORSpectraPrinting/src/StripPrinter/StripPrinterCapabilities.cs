@@ -9,9 +9,9 @@ namespace PRIRONOR.Spectra.Printing.StripPrinter
 	{
 		public StripPrinterCapabilities(PrinterControlLanguages supportedControlLanguages,
 		                                bool isGraphicPrintingSupported,
-		                                int? dotsPerLine,
-		                                int? dotsPerLatinCharacter,
-		                                int? dotsPerAsianCharacter)
+		                                int? dotsPerLine = null,
+		                                int? dotsPerLatinCharacter = null,
+		                                int? dotsPerAsianCharacter = null)
 			: this()
 		{
 			SupportedControlLanguages = supportedControlLanguages;

@@ -120,7 +120,7 @@ namespace PRIRONOR.Spectra.Printing.StripPrinter
 			this.OutgoingCommands.Add(@"^ID A "".*""$");
 			this.OutgoingCommands.Add(@"^ID I$");
 
-			this.OutgoingCommands.Add("^Ƽ" + "S[0-6]$");
+			this.OutgoingCommands.Add(@"^" + "\x1b" + "CS[0-6]$");
 			this.OutgoingCommands.Add(@"^" + "\x1b" + "R0$");
 			this.OutgoingCommands.Add(@"^" + "\x1b" + "R8$");
 			this.OutgoingCommands.Add(@"^" + "\x1b" + "g.*\r\n" + "\x1b" + "g$");

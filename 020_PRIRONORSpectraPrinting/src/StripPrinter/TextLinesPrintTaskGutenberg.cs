@@ -9,7 +9,7 @@ namespace PRIRONOR.Spectra.Printing.StripPrinter
 	internal class TextLinesPrintTaskGutenberg : TextLinesPrintTask
 	{
 		private const string SetGutenbergToStringPrintingMode = "\x1b" + "B";
-		private const string CodePageCommandSequence = "\x1bCS";
+		private const string CodePageCommandSequence = "\x1b" + "CS";
 		private static readonly ILog Logger = LogManager.GetLogger(typeof(TextLinesPrintTaskGutenberg));
 		/// <summary>
 		/// These three bytes decode to the single character U+FEFF, which is sent as the switch to
@@ -49,7 +49,7 @@ namespace PRIRONOR.Spectra.Printing.StripPrinter
 			}
 
 			// The code page goes out as ESC CS followed by the enum's numeric value, for example
-			// "\x1bCS" + 3 when the value is 3.
+			// "\x1b" + "CS" + 3 when the value is 3.
 			if ((result = this.PrintLine(printTaskControl, port, string.Concat(CodePageCommandSequence, (int)this.CodePage))) != PrintTaskResult.Ok)
 			{
 				return result;

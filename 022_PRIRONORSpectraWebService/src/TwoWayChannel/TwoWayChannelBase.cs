@@ -10,7 +10,7 @@ namespace PRIRONOR.Spectra.WebService.TwoWayChannel
     /// Shared base for the request and reply channels: subscribes to one IWsPort and turns its
     /// received messages and port closure into channel events.
     /// </summary>
-    public abstract class TwoWayChannelBase : ChannelBase
+    public abstract partial class TwoWayChannelBase : ChannelBase
     {
         private readonly IWsPort _wsPort;
 

@@ -16,7 +16,7 @@ namespace PRIRONOR.Spectra.WebService.TwoWayChannel
     /// <summary>
     /// A reply channel listener that is able to respond on requests
     /// </summary>
-    public abstract class TwoWayChannelListener : ChannelListenerBase<IReplyChannel>
+    public abstract partial class TwoWayChannelListener : ChannelListenerBase<IReplyChannel>
     {
         #region Private Memebrs
 

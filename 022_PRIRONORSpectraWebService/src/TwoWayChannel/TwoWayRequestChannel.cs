@@ -12,7 +12,7 @@ namespace PRIRONOR.Spectra.WebService.TwoWayChannel
     /// talk id.
     /// </summary>
     [SuppressMessage("Microsoft.Design", "CA1001:TypesThatOwnDisposableFieldsShouldBeDisposable")]
-    public class TwoWayRequestChannel : TwoWayChannelBase, IRequestChannel
+    public partial class TwoWayRequestChannel : TwoWayChannelBase, IRequestChannel
     {
         private readonly Uri _via;
         private readonly Object _writeLock = new Object();

@@ -13,7 +13,7 @@ namespace PRIRONOR.Spectra.WebService.TwoWayChannel
     public abstract class WsPort : IWsPort, IDisposable
     {
         public const int MaxBufferPoolSize = 1048576;
-        public const int MaxBufferSize = 65536;
+        public const int MaxBufferSize = 524288;
 
         private readonly WsParser _wsParser;
         private readonly BufferManager _bufferManager;
@@ -27,8 +27,9 @@ namespace PRIRONOR.Spectra.WebService.TwoWayChannel
 
         protected WsPort(MessageEncoder messageEncoder)
         {
-            // The pool holds at most 1 MiB in total, with buffers of up to 64 KiB each, so up to
-            // 16 buffers of the largest size can be pooled.
+            // The pool holds at most 1 MiB in total, with buffers of up to 512 KiB each: the
+            // encoder takes a buffer of the parser's full message size, and Mono's pool refuses
+            // buffers larger than its maximum.
             _bufferManager = BufferManager.CreateBufferManager(MaxBufferPoolSize, MaxBufferSize);
             _wsParser = new WsParser(ParameterHelper.ThrowIfNull(messageEncoder, "messageEncoder"), _bufferManager);
             _wsParser.MessageComplete += WsParserOnMessageComplete;

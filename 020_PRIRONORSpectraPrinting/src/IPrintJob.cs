@@ -1,0 +1,42 @@
+using System.ComponentModel;
+
+namespace PRIRONOR.Spectra.Printing
+{
+    /// <summary>
+    /// One queued run of a print task; raises PropertyChanged for JobStatus and progress.
+    /// </summary>
+    public interface IPrintJob : INotifyPropertyChanged
+    {
+        object Printer { get; }
+
+        PrintJobStatus JobStatus { get; }
+
+        bool IsFinished { get; }
+
+        int NumberOfItems { get; }
+
+        int NumberOfItemsPrinted { get; }
+
+        IPrintJob Restart();
+
+        void Cancel();
+    }
+
+    public interface IPrintJob<TPrinter> : IPrintJob
+    {
+        new TPrinter Printer { get; }
+
+        new IPrintJob<TPrinter> Restart();
+    }
+
+    /// <summary>
+    /// The queue's view of its jobs.
+    /// </summary>
+    internal interface IPrintQueueJob : IPrintJob
+    {
+        /// <summary>
+        /// Stops the job because the queue goes away.
+        /// </summary>
+        void Interrupt();
+    }
+}
