@@ -1,12 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Media;
-using PRIRONOR.Spectra.BaseFramework.Media;
-using PRIRONOR.Spectra.BaseFramework.Messaging;
-using PRIRONOR.Spectra.BaseFramework.Resources;
-using PRIRONOR.Spectra.OperatingSystemInterface.NativeBluetoothTypes;
-using PRIRONOR.Spectra.Registry;
-using PRIRONOR.Spectra.Registry.Security;
-using PRIRONOR.Spectra.Registry.Utility;
+using static PRIRONOR.Spectra.OperatingSystemInterface.NativeBluetoothTypes;
 
 namespace PRIRONOR.Spectra.OperatingSystemInterface
 {

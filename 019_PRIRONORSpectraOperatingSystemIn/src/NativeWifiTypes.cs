@@ -4,7 +4,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
     using System.Diagnostics.CodeAnalysis;
     using System.Runtime.InteropServices;
 
-    internal static class NativeWifiTypes
+    internal static partial class NativeWifiTypes
     {
         /// <summary>
         /// Represents the authentication algorithm used for an 802.11 network.

@@ -2,8 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Text;
 
-using PRIRONOR.Spectra.BaseFramework.Resources;
-using PRIRONOR.Spectra.OperatingSystemInterface.NativeWifiTypes;
+using static PRIRONOR.Spectra.OperatingSystemInterface.NativeWifiTypes;
 
 namespace PRIRONOR.Spectra.OperatingSystemInterface
 {

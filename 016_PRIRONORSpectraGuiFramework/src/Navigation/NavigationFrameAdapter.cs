@@ -103,7 +103,7 @@ namespace PRIRONOR.Spectra.GuiFramework.Navigation
             string  newViewKey,
             NavigationRequest<Scope, Context> navigationRequest)
         {
-            if (navigationRequest.NavigationType == NavigationType.None)
+            if (navigationRequest.NavigationType == NavigationType.Undefined)
             {
                 throw new NavigationException(StringHelper.Format("The type of the navigation is undefined (show view {0})", newViewKey));
             }

@@ -5,7 +5,7 @@ namespace PRIRONOR.Spectra.GuiFramework.Navigation
     /// </summary>
     internal enum NavigationRequestState
     {
-        Created,
+        Ready,
 
         Running,
 

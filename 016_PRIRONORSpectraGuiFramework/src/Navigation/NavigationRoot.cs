@@ -360,7 +360,7 @@ namespace PRIRONOR.Spectra.GuiFramework.Navigation
             // SingleInstance and PerActiveContext views are created once and then cached until
             // their entry is cleared, as DisposeView and RecreateCachedViewsOfAllScopes do. Any
             // other lifetime gets a new view on every lookup.
-            if (instanceLifetime == InstanceLifetime.SingleInstance || instanceLifetime == InstanceLifetime.PerActiveContext)
+            if (instanceLifetime == InstanceLifetime.PerApplication || instanceLifetime == InstanceLifetime.PerActiveContext)
             {
                 _repository.RegisterDeferredInstance(viewCreator, viewKey);
             }
@@ -371,7 +371,7 @@ namespace PRIRONOR.Spectra.GuiFramework.Navigation
 
             // A SingleInstance view is created now, on the registering thread, instead of on first
             // navigation.
-            if (instanceLifetime == InstanceLifetime.SingleInstance)
+            if (instanceLifetime == InstanceLifetime.PerApplication)
             {
                 //Preload
                 GetView(viewKey);
@@ -991,7 +991,7 @@ namespace PRIRONOR.Spectra.GuiFramework.Navigation
 
             // The initializer leaves Trigger unset; if it is still Default, it becomes
             // Immediately.
-            if (navigationRequest.Trigger == NavigationTriggerStrategy.Default)
+            if (navigationRequest.Trigger == NavigationTriggerStrategy.Auto)
             {
                 navigationRequest.Trigger = NavigationTriggerStrategy.Immediately;
             }
@@ -1019,7 +1019,7 @@ namespace PRIRONOR.Spectra.GuiFramework.Navigation
                 KeyOfViewToNavigate = viewKey
             };
 
-            if (navigationRequest.Trigger == NavigationTriggerStrategy.Default)
+            if (navigationRequest.Trigger == NavigationTriggerStrategy.Auto)
             {
                 navigationRequest.Trigger = NavigationTriggerStrategy.Immediately;
             }

@@ -5,8 +5,8 @@ using log4net.Core;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using PRIRONOR.Spectra.BaseFramework.Threading;
-using PRIRONOR.Spectra.MineZo.Commands;
-using PRIRONOR.Spectra.MineZo.Port;
+using PRIRONOR.Spectra.MtRpc.Commands;
+using PRIRONOR.Spectra.MtRpc.Port;
 
 namespace PRIRONOR.Spectra.MineZo
 {
@@ -107,9 +107,9 @@ namespace PRIRONOR.Spectra.MineZo
                 ;
             Machine.Configure(ChannelState.Error)
                 .SubstateOf(ChannelState.Open)
-                .OnEntryFrom(StateTrigger.RegistrationComplete, () => SetErrorInfo("Unexpected NodeId has been assigned."), "Set error info.")
-                .OnEntryFrom(StateTrigger.RegistrationTimeout, () => SetErrorInfo("Registration timeout occurred."), "Set error info.")
-                .OnEntryFrom(StateTrigger.HeartbeatTimeout, () => SetErrorInfo("Heartbeat timeout occurred."), "Set error info.")
+                .OnEntryFrom(StateTrigger.RegistrationComplete, () => SetErrorInfo("Unexpected NodeId has been assigned.", null), "Set error info.")
+                .OnEntryFrom(StateTrigger.RegistrationTimeout, () => SetErrorInfo("Registration timeout occurred.", null), "Set error info.")
+                .OnEntryFrom(StateTrigger.HeartbeatTimeout, () => SetErrorInfo("Heartbeat timeout occurred.", null), "Set error info.")
                 .OnEntry(OnRpcStateChanged, "Handle RPC state change.")
                 ;
         }
@@ -187,7 +187,7 @@ namespace PRIRONOR.Spectra.MineZo
             // Reentry into NegotiateNodeId is allowed only while retries remain, and entering it
             // runs NegotiateNodeId again, which arms a new registration timer. Once retries are
             // exceeded, this trigger moves the channel to Error instead.
-            TriggerState(StateTrigger.RegistrationTimeout);
+            TriggerState(StateTrigger.RegistrationTimeout, true);
             CleanupNodeRegistrationTimer();
         }
 

@@ -6,8 +6,8 @@ using System.Reflection;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using PRIRONOR.Spectra.BaseFramework.Threading;
-using PRIRONOR.Spectra.MineZo.Commands;
-using PRIRONOR.Spectra.MineZo.Serializer;
+using PRIRONOR.Spectra.MtRpc.Commands;
+using PRIRONOR.Spectra.MtRpc.Serializer;
 
 namespace PRIRONOR.Spectra.MineZo
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using PRIRONOR.Spectra.MineZo.Serializer;
+using PRIRONOR.Spectra.MtRpc.Serializer;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 

@@ -43,7 +43,7 @@ namespace PRIRONOR.Spectra.MtRpc
 
         private void HandleContextConnectionStateChanged(object sender, ContextConnectionStateChangedEventArgs e)
         {
-            if(e.ConnectionState == ConnectionState.Disconnected)
+            if(e.ConnectionState == RpcContextConnectionState.Disconnected)
             {
                 var context = (RpcContext)sender;
                 Tracer.DebugFormat("context '{0}' for '{1}' got disconnected", context.NodeId, context.Channel.Port.RemoteUri());

@@ -237,7 +237,7 @@ namespace PRIRONOR.Spectra.MtRpc
 
             if (this.StateChanged != null)
             {
-                this.StateChanged(this, new RpcPortStateChangedEventArgs(oldState, newState));
+                this.StateChanged(newState);
             }
         }
 

@@ -130,20 +130,20 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard
         {
             // The standard and Russian alphanumeric contexts share one view model type but use
             // different views, so the language difference lives only in the view.
-            navigationRoot.RegisterContext<KeyboardAlphanumericViewModel>(GuiServices.Keyboard.ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardAlphanumericContextKey, new List<string> { ViewKeys.KeyboardAlphanumericViewKey });
-            navigationRoot.RegisterContext<KeyboardAlphanumericViewModel>(GuiServices.Keyboard.ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardAlphanumericRussianContextKey, new List<string> { ViewKeys.KeyboardAlphanumericRussianViewKey });
+            navigationRoot.RegisterContext<KeyboardAlphanumericViewModel>(ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardAlphanumericContextKey, new List<string> { ViewKeys.KeyboardAlphanumericViewKey });
+            navigationRoot.RegisterContext<KeyboardAlphanumericViewModel>(ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardAlphanumericRussianContextKey, new List<string> { ViewKeys.KeyboardAlphanumericRussianViewKey });
             // Each numeric variant gets its own context and view but the same numeric view model
             // type.
-            navigationRoot.RegisterContext<KeyboardNumericViewModel>(GuiServices.Keyboard.ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardNumericIntegerContextKey, new List<string> { ViewKeys.KeyboardNumericIntegerViewKey });
-            navigationRoot.RegisterContext<KeyboardNumericViewModel>(GuiServices.Keyboard.ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardNumericIntegerSignedContextKey, new List<string> { ViewKeys.KeyboardNumericIntegerSignedViewKey });
-            navigationRoot.RegisterContext<KeyboardNumericViewModel>(GuiServices.Keyboard.ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardNumericDecimalContextKey, new List<string> { ViewKeys.KeyboardNumericDecimalViewKey });
-            navigationRoot.RegisterContext<KeyboardNumericViewModel>(GuiServices.Keyboard.ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardNumericDecimalUncheckedContextKey, new List<string> { ViewKeys.KeyboardNumericDecimalUncheckedViewKey });
-            navigationRoot.RegisterContext<KeyboardNumericViewModel>(GuiServices.Keyboard.ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardNumericDecimalSignedContextKey, new List<string> { ViewKeys.KeyboardNumericDecimalSignedViewKey });
-            navigationRoot.RegisterContext<KeyboardNumericViewModel>(GuiServices.Keyboard.ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardNumericDecimalUnitContextKey, new List<string> { ViewKeys.KeyboardNumericDecimalUnitViewKey });
-            navigationRoot.RegisterContext<KeyboardNumericViewModel>(GuiServices.Keyboard.ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardNumericDecimalSignedUnitContextKey, new List<string> { ViewKeys.KeyboardNumericDecimalSignedUnitViewKey });
+            navigationRoot.RegisterContext<KeyboardNumericViewModel>(ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardNumericIntegerContextKey, new List<string> { ViewKeys.KeyboardNumericIntegerViewKey });
+            navigationRoot.RegisterContext<KeyboardNumericViewModel>(ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardNumericIntegerSignedContextKey, new List<string> { ViewKeys.KeyboardNumericIntegerSignedViewKey });
+            navigationRoot.RegisterContext<KeyboardNumericViewModel>(ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardNumericDecimalContextKey, new List<string> { ViewKeys.KeyboardNumericDecimalViewKey });
+            navigationRoot.RegisterContext<KeyboardNumericViewModel>(ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardNumericDecimalUncheckedContextKey, new List<string> { ViewKeys.KeyboardNumericDecimalUncheckedViewKey });
+            navigationRoot.RegisterContext<KeyboardNumericViewModel>(ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardNumericDecimalSignedContextKey, new List<string> { ViewKeys.KeyboardNumericDecimalSignedViewKey });
+            navigationRoot.RegisterContext<KeyboardNumericViewModel>(ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardNumericDecimalUnitContextKey, new List<string> { ViewKeys.KeyboardNumericDecimalUnitViewKey });
+            navigationRoot.RegisterContext<KeyboardNumericViewModel>(ScopeKeys.KeyboardScopeKey, ContextKeys.KeyboardNumericDecimalSignedUnitContextKey, new List<string> { ViewKeys.KeyboardNumericDecimalSignedUnitViewKey });
             // The proposals popup uses its own scope, separate from the keyboard scope, so it can
             // be navigated independently of the main keyboard context.
-            navigationRoot.RegisterContext<KeyboardAlphanumericProposalsViewModel>(GuiServices.Keyboard.ScopeKeys.KeyboardAlphanumericPopupScopeKey, ContextKeys.KeyboardAlphanumericProposalsPopupContextKey, new List<string> { ViewKeys.KeyboardAlphanumericProposalsPopupViewKey });
+            navigationRoot.RegisterContext<KeyboardAlphanumericProposalsViewModel>(ScopeKeys.KeyboardAlphanumericPopupScopeKey, ContextKeys.KeyboardAlphanumericProposalsPopupContextKey, new List<string> { ViewKeys.KeyboardAlphanumericProposalsPopupViewKey });
         }
 
         /// <summary>

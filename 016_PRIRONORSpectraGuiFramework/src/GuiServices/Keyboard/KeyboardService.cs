@@ -312,11 +312,11 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard
             {
                 // Activate can throw InvalidOperationException for an unmapped context key; that
                 // exception propagates to the controller that raised the event.
-                case KeyboardActionType.Activate:
+                case KeyboardActionType.Show:
                     string keyboardKey = eventArg.KeyboardIdentifier;
                     Activate(keyboardKey, eventArg.DataContext, eventArg.Tag);
                     break;
-                case KeyboardActionType.Deactivate:
+                case KeyboardActionType.Hide:
                     Deactivate();
                     break;
                 // Unknown action types are ignored deliberately.

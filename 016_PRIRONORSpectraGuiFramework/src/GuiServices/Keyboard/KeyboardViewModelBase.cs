@@ -797,7 +797,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard
         /// </summary>
         /// <param name="propertyNameParts">The different kind a part of the desired property names to raise the event for.</param>
         [SuppressMessage("Microsoft.Design", "CA1030:UseEventsWhereAppropriate")]
-        protected void RaisePropertyChanged(string[] propertyNameParts)
+        protected void RaisePropertyChanged(params string[] propertyNameParts)
         {
             // This is a case-sensitive substring match against all mapped property names. A
             // property that matches several parts is still raised only once.

@@ -3,15 +3,8 @@ using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
-using PRIRONOR.Spectra.MineZo.Serializer;
+using PRIRONOR.Spectra.MtRpc.Serializer;
 using PRIRONOR.Spectra.BaseFramework;
-using PRIRONOR.Spectra.BaseFramework.Logging;
-using PRIRONOR.Spectra.BaseFramework.Logging.Extensions;
-using PRIRONOR.Spectra.BaseFramework.Message;
-using PRIRONOR.Spectra.BaseFramework.Timers;
-using PRIRONOR.Spectra.BaseFramework.Workers;
-using PRIRONOR.Spectra.Communication.Extensions;
-using PRIRONOR.Spectra.Communication.Tools;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 
 namespace PRIRONOR.Spectra.MineZo.Discovery

@@ -1,6 +1,6 @@
 using System;
 using System.CodeDom.Compiler;
-using PRIRONOR.Spectra.MineZo.Serializer;
+using PRIRONOR.Spectra.MtRpc.Serializer;
 using PRIRONOR.Spectra.BaseFramework;
 
 namespace PRIRONOR.Spectra.MineZo.Discovery

@@ -1,8 +1,7 @@
 using System;
 using System.CodeDom.Compiler;
-using PRIRONOR.Spectra.MineZo.Serializer;
+using PRIRONOR.Spectra.MtRpc.Serializer;
 using PRIRONOR.Spectra.BaseFramework;
-using PRIRONOR.Spectra.BaseFramework.Networking;
 
 namespace PRIRONOR.Spectra.MineZo.Discovery
 {

@@ -4,7 +4,7 @@ namespace PRIRONOR.Spectra.MineZo.Node
 	using System.CodeDom.Compiler;
 	using System.Diagnostics.CodeAnalysis;
 	using PRIRONOR.Spectra.MineZo;
-	using PRIRONOR.Spectra.MineZo.Serializer;
+	using PRIRONOR.Spectra.MtRpc.Serializer;
 	
 	
 	

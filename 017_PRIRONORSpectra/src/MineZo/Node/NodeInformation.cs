@@ -5,7 +5,7 @@ namespace PRIRONOR.Spectra.MineZo.Node
 	using System.Diagnostics.CodeAnalysis;
 	using System.Collections.Generic;
 	using PRIRONOR.Spectra.MineZo;
-	using PRIRONOR.Spectra.MineZo.Serializer;
+	using PRIRONOR.Spectra.MtRpc.Serializer;
 	using PRIRONOR.Spectra.BaseFramework;
 	
 	

@@ -6,7 +6,7 @@ namespace PRIRONOR.Spectra.MineZo.Node
 	using System.Collections.Generic;
 	using System.Threading;
 	using PRIRONOR.Spectra.MineZo;
-	using PRIRONOR.Spectra.MineZo.Serializer;
+	using PRIRONOR.Spectra.MtRpc.Serializer;
 	
 	
 	

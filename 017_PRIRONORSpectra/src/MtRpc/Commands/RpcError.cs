@@ -6,7 +6,7 @@ namespace PRIRONOR.Spectra.MtRpc.Commands
 	public class RpcError : RpcFrame
 	{
 		public RpcError(byte errorCode)
-            : base(RpcFrameType.ErrorFrame, 1)
+            : base(RpcFrameType.RpcError, 1)
 		{
 			Buffer[1] = errorCode;
 		}

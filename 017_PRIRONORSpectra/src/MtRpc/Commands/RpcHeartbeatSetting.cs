@@ -17,7 +17,7 @@ namespace PRIRONOR.Spectra.MtRpc.Commands
         }
 
         public RpcHeartbeatSetting(bool heartbeatEnabled)
-            : base(RpcFrameType.UpdateHeartbeatSetting, 1)
+            : base(RpcFrameType.HeartbeatSetting, 1)
         {
 		    IsEnabled = heartbeatEnabled; 
         }

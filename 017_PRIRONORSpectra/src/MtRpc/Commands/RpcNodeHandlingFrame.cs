@@ -14,7 +14,7 @@ namespace PRIRONOR.Spectra.MtRpc.Commands
 
         internal static RpcNodeHandlingFrame CreateResponse(byte rpcVersion, byte requestedNodeId)
         {
-            return new RpcNodeHandlingFrame(RpcFrameType.RegisterNodeResponse, rpcVersion, requestedNodeId);
+            return new RpcNodeHandlingFrame(RpcFrameType.RegisterNodeReply, rpcVersion, requestedNodeId);
         }
 
         public RpcNodeHandlingFrame(byte[] frame)

@@ -1,5 +1,4 @@
 using System.CodeDom.Compiler;
-using PRIRONOR.Spectra.BaseFramework.Logging;
 
 namespace PRIRONOR.Spectra.MtRpc.Discovery
 {

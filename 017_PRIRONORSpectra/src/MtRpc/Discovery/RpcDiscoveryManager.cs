@@ -8,7 +8,7 @@ namespace PRIRONOR.Spectra.MtRpc.Discovery
     using System.Threading;
 
     /// <summary>Represents a helper class to discover registered reception service instances in a network.</summary>
-    public sealed class RpcDiscoveryManager : IRpcDiscoveryManager
+    public sealed class RpcDiscoveryManager : IRpcDiscoveryManager, IDisposable
     {
         private readonly List<IDiscoveryClient> _clients = new List<IDiscoveryClient>();
         private bool _isDisposed;

@@ -69,7 +69,7 @@ namespace PRIRONOR.Spectra.MtRpc.Discovery
         {
             // Requests are dispatched on the discovery worker; the no-queue delay is given in
             // milliseconds.
-            _dispatcher = new RpcDispatcher(new SingleWorkerProvider(discoveryWorker), noQueueDelayMs: 500);
+            _dispatcher = new RpcDispatcher(new SingleWorkerProvider(discoveryWorker), defaultTimeout: 500);
             var callbackProxy = new DiscoveryCallbackProxy(_dispatcher);
             var discoveryImpl = new DiscoveryServerImpl(hostId, announcedPort, callbackProxy);
             // The current and legacy stubs are both registered on one dispatcher, so a single

@@ -7,7 +7,7 @@ namespace PRIRONOR.Spectra.MtRpc.Discovery
     using PRIRONOR.Spectra.BaseFramework.Threading;
 
     /// <summary>Represents a discovery client sending UDP datagrams over-the-air.</summary>
-    public sealed class UdpDiscoveryClient : IDiscoveryClient, IDiscoveryCallbackServer
+    public sealed class UdpDiscoveryClient : IDiscoveryClient, IDiscoveryCallbackServer, IDisposable
     {
         private static readonly ILog Logger = LogManager.GetLogger(typeof(UdpDiscoveryClient));
         private static readonly DiscoveryCallbackStub CallbackStub = new DiscoveryCallbackStub();
@@ -37,7 +37,7 @@ namespace PRIRONOR.Spectra.MtRpc.Discovery
         {
             _channelFactory = channelFactory;
             _workerProvider = workerProvider;
-            _dispatcher = new RpcDispatcher(_workerProvider);
+            _dispatcher = new RpcDispatcher(_workerProvider, 5000);
             // The client is itself the callback target, so replies from servers arrive through
             // Announce.
             _dispatcher.RegisterStub(CallbackStub, this);
@@ -108,7 +108,7 @@ namespace PRIRONOR.Spectra.MtRpc.Discovery
             {
                 // Called under _clientLock; the channel is bound to the worker given by the
                 // provider at this moment.
-                _channel = _channelFactory(_workerProvider.GetWorker());
+                _channel = _channelFactory(_workerProvider.GetWorker(null));
                 _dispatcher.AssignChannel(_channel);
             }
         }

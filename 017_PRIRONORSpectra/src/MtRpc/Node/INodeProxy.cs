@@ -1,9 +1,7 @@
 using System;
 using System.CodeDom.Compiler;
-using PRIRONOR.Spectra.BaseFramework.Logging;
 using PRIRONOR.Spectra.MtRpc;
 using PRIRONOR.Spectra.MtSics;
-using PRIRONOR.Spectra.MtSics.Base;
 
 namespace PRIRONOR.Spectra.MtRpc.Node
 {

@@ -11,7 +11,7 @@ namespace PRIRONOR.Spectra.MtRpc.Serializer
     /// The reader only wraps the stream and never disposes it; the caller keeps ownership.
     /// </summary>
     [SuppressMessage("Microsoft.Design", "CA1001:TypesThatOwnDisposableFieldsShouldBeDisposable", Justification = "the stream is not oned by the reader and should therefore not be disposed by the reader.")]
-    public class SerializerReader
+    public partial class SerializerReader
     {
         private static readonly ILog Logger = LogManager.GetLogger(typeof(RpcChannel));
         private readonly BinaryReader _reader;

@@ -11,7 +11,7 @@ namespace PRIRONOR.Spectra.MtRpc.Serializer
     /// The writer does not own the target stream and never disposes it.
     /// </summary>
     [SuppressMessage("Microsoft.Design", "CA1001:TypesThatOwnDisposableFieldsShouldBeDisposable", Justification = "the stream is not oned by the writer and should therefore not be disposed by the reader.")]
-    public class SerializerWriter
+    public partial class SerializerWriter
     {
         /// <summary>
         /// This is the largest byte count that fits in the ushort length prefix.

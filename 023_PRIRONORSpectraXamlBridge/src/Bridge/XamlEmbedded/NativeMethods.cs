@@ -8,7 +8,7 @@ using System.Diagnostics.CodeAnalysis;
 namespace PRIRONOR.Spectra.XamlBridge.Bridge.XamlEmbedded
 {
     // Class containing all external function declarations.
-    internal static class NativeMethods
+    internal static partial class NativeMethods
     {
         /// <summary>
         /// Success code returned by every bridge entry point; callers compare HRESULT-style results

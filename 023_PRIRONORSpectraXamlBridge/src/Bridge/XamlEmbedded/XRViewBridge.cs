@@ -194,7 +194,7 @@ namespace PRIRONOR.Spectra.XamlBridge.Bridge.XamlEmbedded
                     // ValidateText.
                     if (validate)
                     {
-                        valid = KeyboardController.Instance.Validate(args[0] as string, args[1] as string, showErrorMessage: false);
+                        valid = KeyboardController.Instance.Validate(args[0] as string, args[1] as string, intermediate: false);
                         if (valid)
                         {
                             KeyboardController.Instance.DeactivateEditing();
@@ -207,7 +207,7 @@ namespace PRIRONOR.Spectra.XamlBridge.Bridge.XamlEmbedded
                     break;
 
                 case "ValidateText":
-                    valid = KeyboardController.Instance.Validate(args[0] as string, args[1] as string, showErrorMessage: true);
+                    valid = KeyboardController.Instance.Validate(args[0] as string, args[1] as string, intermediate: true);
                     break;
 
                 case "OnEndEdit":

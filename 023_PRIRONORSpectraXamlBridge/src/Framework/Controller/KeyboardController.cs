@@ -412,7 +412,7 @@ namespace PRIRONOR.Spectra.XamlBridge.Framework.Controller
                    typeof(KeyboardController), 
                    new KeyboardNavigationEventArgs(
                        keyboardIdentifier: keyboardIdentifier, 
-                       type: type, 
+                       keyboardActionType: type, 
                        dataContext: dataContext, 
                        tag: tag));
             }

@@ -8,7 +8,7 @@ namespace PRIRONOR.Spectra.DdkWrapper
     /// suppression keeps them searchable against those headers.
     /// </summary>
     [SuppressMessage("StyleCop.CSharp.NamingRules", "SA1310:FieldNamesMustNotContainUnderscore", Justification = "Reviewed. Suppression is OK here.")]
-    internal static class NativeConstants
+    internal static partial class NativeConstants
     {
         public const String DriverDllName = "Dll";
         public const int WAIT_OBJECT_0 = 0;

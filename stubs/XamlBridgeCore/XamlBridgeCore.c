@@ -1,0 +1,1021 @@
+/*
+ * STAND-IN for the terminal's native XAML renderer (MT.Spectra.XamlBridgeCore.dll), which these
+ * machines do not have. It implements the 68 entry points that 023's
+ * Bridge/XamlEmbedded/NativeMethods.cs imports, so the bridge runs under Mono on Linux.
+ *
+ * IT RENDERS NOTHING. There is no window, no XAML parsing and no drawing. What it keeps:
+ *  - a tree of view objects (a root panel, created user controls, frames) with reference counts,
+ *    children, a data context and property values;
+ *  - property bags, bag types and collections created by the managed side;
+ *  - a run loop: XamlBridgeRun calls the startup callback, then runs posted dispatcher operations
+ *    and queued view events on the calling thread until XamlBridgeShutdown, then calls the exit
+ *    callback and returns; the exit code is kept.
+ * Binding rule of the stand-in: a view object bound to a bag (directly or through its parent)
+ * takes a bag property under the same name when the bag reports that property as changed.
+ * Frames: the names in the environment variable XAMLBRIDGE_FRAMES (comma separated) are attached
+ * as frames below the root when XamlBridgeRun starts, as a shell view declaring them would do.
+ * Input: there is no touch screen; the XamlBridgeStandIn* functions at the end stand for a user
+ * touching a text box or pressing a button or hard key on the view.
+ * Strings are UTF-8 (Mono's marshalling of the project's default string arguments).
+ */
+#define _GNU_SOURCE
+#include <dlfcn.h>
+#include <errno.h>
+#include <pthread.h>
+#include <stdint.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <sys/syscall.h>
+#include <unistd.h>
+
+#define EXPORT __attribute__((visibility("default")))
+
+#define S_OK 0
+#define S_FALSE 1
+#define E_FAIL ((int)0x80004005)
+#define E_INVALIDARG ((int)0x80070057)
+#define E_OUTOFMEMORY ((int)0x8007000E)
+#define REGDB_E_CLASSNOTREG ((int)0x80040154)
+
+/* Value kinds, as XRValueType in 023. */
+enum { XR_NONE = 0, XR_FLOAT = 1, XR_INT = 2, XR_BOOL = 3, XR_UINT = 4, XR_COLOR = 5, XR_ROSTRING = 6,
+       XR_BSTR = 7, XR_DEPOBJ = 14, XR_BAG = 15, XR_ENUMERABLE = 16 };
+/* Keyboard edit states, as KeyboardEditState in 023. */
+enum { EDIT_INACTIVE = 0, EDIT_ACTIVE = 1, EDIT_CANCELED = 2 };
+
+/* Layout of 023's XRValue class: type, int, float, pointer, string. */
+typedef struct XRValue { int type; int i; float f; void *p; char *s; } XRValue;
+
+typedef void (*AppCallback)(void);
+typedef void (*LoggerCallback)(int level, const char *text);
+typedef int (*GetValueCallback)(void *type, void *bag, const char *name, int *info, XRValue **value);
+typedef int (*SetValueCallback)(void *type, void *bag, const char *name, int info, XRValue *value);
+typedef int (*CommandCallback)(void *type, void *bag, const char *name, XRValue *parameter);
+typedef int (*KeyCommandCallback)(void *type, void *bag, const char *name, unsigned action, unsigned key);
+typedef int (*BarcodeCallback)(const char *barcode);
+typedef int (*LocalizedTextCallback)(const char *id, XRValue **value);
+typedef int (*ViewEventCallback)(void *element, const char *name, XRValue *a1, XRValue *a2, XRValue *a3);
+typedef void (*PostCallback)(void);
+
+typedef struct Guid { uint32_t d1; uint16_t d2, d3; uint8_t d4[8]; } Guid;
+
+enum { KIND_ELEMENT = 1, KIND_BAG, KIND_COLLECTION };
+
+typedef struct Obj { int kind; int refs; int guarded; } Obj;
+
+typedef struct Prop { char *name; XRValue value; struct Prop *next; } Prop;
+
+typedef struct BagType { void *managed; char *name; struct BagType *next; } BagType;
+
+typedef struct Bag { Obj hdr; BagType *type; void *managed; } Bag;
+
+typedef struct Element {
+    Obj hdr;
+    char *typeName;
+    char *name;
+    Guid iid;
+    struct Element *parent;
+    struct Element **slots;
+    int slotCount;
+    struct Element *content; /* frame content set by XamlBridgeViewChange */
+    Bag *dataContext;
+    Prop *props;
+    struct Element *nextLive, *prevLive;
+} Element;
+
+typedef struct Collection { Obj hdr; int itemType; XRValue *items; int count; } Collection;
+
+typedef struct Control { Guid iid; char *name; char *ns; int resourceId; int objectId; struct Control *next; } Control;
+
+typedef struct NamedFloat { char *name; float h, v; struct NamedFloat *next; } NamedFloat;
+
+typedef struct QueueItem { int isEvent; Element *element; char *eventName; struct QueueItem *next; } QueueItem;
+
+static const Guid PanelIid = { 0x06CE6596, 0x3F09, 0x458d, { 0x83, 0x61, 0xA5, 0xD0, 0xA0, 0x0E, 0x7E, 0x9F } };
+static const Guid BorderIid = { 0xCB767F85, 0xC6D3, 0x4BE0, { 0xB8, 0x6B, 0x00, 0xB9, 0xFE, 0x1D, 0x68, 0x27 } };
+static const Guid GridIid = { 0x99466A3D, 0xC815, 0x4B0E, { 0xA2, 0x22, 0x55, 0x77, 0x4C, 0x09, 0x33, 0xA1 } };
+
+static struct {
+    int initialized, running, shutdownRequested, exitCode, uiThreadId;
+    char *viewDllPath;
+    char **viewDlls; int viewDllCount;
+    char **dictionaries; int dictionaryCount;
+    Control *controls; int controlCount;
+    BagType *bagTypes;
+    Element *root, *liveElements;
+    int bagCount, collectionCount;
+    LoggerCallback logger;
+    GetValueCallback getValue; SetValueCallback setValue; CommandCallback command;
+    KeyCommandCallback keyCommand; BarcodeCallback barcode; LocalizedTextCallback localizedText;
+    ViewEventCallback viewEvent; PostCallback post;
+    unsigned barcodeTimeDelta;
+    /* keyboard and the text box it edits */
+    int editState, keyboardSuspended, screenHeight, keyPressSound;
+    Element *textBox; char *textProperty; char *text; char *originalText; size_t cursor;
+    NamedFloat *scrollOffsets;
+    char lastError[512];
+} g;
+
+static pthread_mutex_t queueLock = PTHREAD_MUTEX_INITIALIZER;
+static pthread_cond_t queueSignal = PTHREAD_COND_INITIALIZER;
+static QueueItem *queueHead, *queueTail;
+
+static char *dupstr(const char *s) { return s ? strdup(s) : NULL; }
+
+static int fail(int hr, const char *message)
+{
+    snprintf(g.lastError, sizeof g.lastError, "%s", message);
+    return hr;
+}
+
+/* The managed thread id of the calling thread when running inside Mono (the terminal's runtime
+ * reports the same number natively and to managed code); the kernel thread id otherwise. */
+static int currentThreadId(void)
+{
+    void *(*current)(void) = (void *(*)(void))dlsym(RTLD_DEFAULT, "mono_thread_current");
+    int (*managedId)(void *) = (int (*)(void *))dlsym(RTLD_DEFAULT, "mono_thread_get_managed_id");
+    if (current && managedId) {
+        void *thread = current();
+        if (thread) return managedId(thread);
+    }
+    return (int)syscall(SYS_gettid);
+}
+
+static void logText(int level, const char *text) { if (g.logger) g.logger(level, text); }
+
+/* ---- values ---- */
+
+static void valueClear(XRValue *v) { free(v->s); memset(v, 0, sizeof *v); }
+
+static void valueCopy(XRValue *to, const XRValue *from)
+{
+    memset(to, 0, sizeof *to);
+    if (!from) return;
+    *to = *from;
+    to->s = dupstr(from->s);
+}
+
+/* Takes over a value the managed marshaller allocated for an out parameter. */
+static void valueTake(XRValue *to, XRValue *from)
+{
+    valueCopy(to, from);
+    if (from) { free(from->s); free(from); }
+}
+
+/* ---- objects ---- */
+
+static void elementRelease(Element *e);
+static void bagRelease(Bag *b);
+
+static void propsClear(Element *e)
+{
+    while (e->props) { Prop *p = e->props; e->props = p->next; free(p->name); valueClear(&p->value); free(p); }
+}
+
+static Prop *propFind(Element *e, const char *name)
+{
+    for (Prop *p = e->props; p; p = p->next) if (strcmp(p->name, name) == 0) return p;
+    return NULL;
+}
+
+static void propSet(Element *e, const char *name, const XRValue *value)
+{
+    Prop *p = propFind(e, name);
+    if (!p) { p = calloc(1, sizeof *p); p->name = strdup(name); p->next = e->props; e->props = p; }
+    else valueClear(&p->value);
+    valueCopy(&p->value, value);
+}
+
+static Element *elementCreate(const char *typeName, const Guid *iid)
+{
+    Element *e = calloc(1, sizeof *e);
+    e->hdr.kind = KIND_ELEMENT;
+    e->hdr.refs = 1;
+    e->typeName = dupstr(typeName);
+    if (iid) e->iid = *iid;
+    e->nextLive = g.liveElements;
+    if (g.liveElements) g.liveElements->prevLive = e;
+    g.liveElements = e;
+    return e;
+}
+
+static void elementSetDataContext(Element *e, Bag *bag)
+{
+    if (bag) bag->hdr.refs++;
+    if (e->dataContext) bagRelease(e->dataContext);
+    e->dataContext = bag;
+    propsClear(e);
+}
+
+static void elementRelease(Element *e)
+{
+    if (!e || --e->hdr.refs > 0) return;
+    for (int i = 0; i < e->slotCount; i++) if (e->slots[i]) { e->slots[i]->parent = NULL; elementRelease(e->slots[i]); }
+    if (e->content) { e->content->parent = NULL; elementRelease(e->content); }
+    elementSetDataContext(e, NULL);
+    if (g.textBox == e) g.textBox = NULL;
+    if (e->prevLive) e->prevLive->nextLive = e->nextLive; else g.liveElements = e->nextLive;
+    if (e->nextLive) e->nextLive->prevLive = e->prevLive;
+    free(e->slots); free(e->typeName); free(e->name); free(e);
+}
+
+static void bagRelease(Bag *b)
+{
+    if (b && --b->hdr.refs == 0) { free(b); g.bagCount--; }
+}
+
+static Bag *effectiveDataContext(Element *e)
+{
+    for (; e; e = e->parent) if (e->dataContext) return e->dataContext;
+    return NULL;
+}
+
+static Element *findByName(Element *e, const char *name)
+{
+    if (!e) return NULL;
+    if (e->name && strcmp(e->name, name) == 0) return e;
+    for (int i = 0; i < e->slotCount; i++) { Element *f = findByName(e->slots[i], name); if (f) return f; }
+    return findByName(e->content, name);
+}
+
+static void setSlot(Element *parent, int index, Element *child)
+{
+    if (index >= parent->slotCount) {
+        parent->slots = realloc(parent->slots, (size_t)(index + 1) * sizeof *parent->slots);
+        memset(parent->slots + parent->slotCount, 0, (size_t)(index + 1 - parent->slotCount) * sizeof *parent->slots);
+        parent->slotCount = index + 1;
+    }
+    Element *old = parent->slots[index];
+    if (child) { child->hdr.refs++; child->parent = parent; }
+    parent->slots[index] = child;
+    if (old) { old->parent = NULL; elementRelease(old); }
+}
+
+static int guidEqual(const Guid *a, const Guid *b) { return memcmp(a, b, sizeof *a) == 0; }
+
+static Control *controlFind(const Guid *iid)
+{
+    for (Control *c = g.controls; c; c = c->next) if (guidEqual(&c->iid, iid)) return c;
+    return NULL;
+}
+
+/* Reads a bag property through the managed callback. */
+static int bagGet(Bag *bag, const char *name, XRValue *out)
+{
+    memset(out, 0, sizeof *out);
+    if (!g.getValue || !bag) return E_FAIL;
+    int info = 0;
+    XRValue *value = NULL;
+    int hr = g.getValue(bag->type->managed, bag->managed, name, &info, &value);
+    valueTake(out, value);
+    return hr;
+}
+
+static XRValue bagValue(Bag *bag)
+{
+    XRValue v = { 0 };
+    if (bag) { v.type = XR_BAG; v.p = bag->managed; }
+    return v;
+}
+
+static XRValue stringValue(const char *s)
+{
+    XRValue v = { 0 };
+    v.type = XR_BSTR;
+    v.s = (char *)s;
+    return v;
+}
+
+static int raiseEvent(Element *e, const char *name, XRValue *a1, XRValue *a2, XRValue *a3)
+{
+    return g.viewEvent ? g.viewEvent(e, name, a1, a2, a3) : S_OK;
+}
+
+static void enqueue(int isEvent, Element *e, const char *eventName)
+{
+    QueueItem *item = calloc(1, sizeof *item);
+    item->isEvent = isEvent;
+    item->element = e;
+    item->eventName = dupstr(eventName);
+    if (e) e->hdr.refs++;
+    pthread_mutex_lock(&queueLock);
+    if (queueTail) queueTail->next = item; else queueHead = item;
+    queueTail = item;
+    pthread_cond_signal(&queueSignal);
+    pthread_mutex_unlock(&queueLock);
+}
+
+static void queueDrop(void)
+{
+    pthread_mutex_lock(&queueLock);
+    QueueItem *item = queueHead;
+    queueHead = queueTail = NULL;
+    pthread_mutex_unlock(&queueLock);
+    while (item) { QueueItem *next = item->next; if (item->element) elementRelease(item->element); free(item->eventName); free(item); item = next; }
+}
+
+/* ---- lifetime ---- */
+
+EXPORT int XamlBridgeInitialize(void)
+{
+    if (g.initialized) return fail(E_FAIL, "The XAML bridge is already initialized.");
+    g.initialized = 1;
+    g.shutdownRequested = 0;
+    g.exitCode = 0;
+    g.uiThreadId = currentThreadId();
+    g.root = elementCreate("Panel", &PanelIid);
+    return S_OK;
+}
+
+EXPORT int XamlBridgeTerminate(void)
+{
+    if (!g.initialized) return fail(E_FAIL, "The XAML bridge is not initialized.");
+    queueDrop();
+    Element *root = g.root;
+    g.root = NULL;
+    elementRelease(root);
+    g.textBox = NULL;
+    g.initialized = 0;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeSetViewDllPath(const char *path)
+{
+    if (!path) return fail(E_INVALIDARG, "No path given.");
+    free(g.viewDllPath);
+    g.viewDllPath = strdup(path);
+    return S_OK;
+}
+
+/* There are no view libraries to load; each name gets its own handle. */
+EXPORT void *XamlBridgeLoadViewDLL(const char *dllName)
+{
+    if (!dllName || !*dllName) { errno = EINVAL; return NULL; }
+    for (int i = 0; i < g.viewDllCount; i++) if (strcmp(g.viewDlls[i], dllName) == 0) return (void *)(intptr_t)(i + 1);
+    g.viewDlls = realloc(g.viewDlls, (size_t)(g.viewDllCount + 1) * sizeof *g.viewDlls);
+    g.viewDlls[g.viewDllCount++] = strdup(dllName);
+    return (void *)(intptr_t)g.viewDllCount;
+}
+
+static int addDictionary(const char *name)
+{
+    g.dictionaries = realloc(g.dictionaries, (size_t)(g.dictionaryCount + 1) * sizeof *g.dictionaries);
+    g.dictionaries[g.dictionaryCount++] = strdup(name);
+    return S_OK;
+}
+
+EXPORT int XamlBridgeLoadResourceDictionary(void *instance, int resourceId)
+{
+    char name[64];
+    if (!g.initialized) return fail(E_FAIL, "The XAML bridge is not initialized.");
+    snprintf(name, sizeof name, "#%d@%p", resourceId, instance);
+    return addDictionary(name);
+}
+
+EXPORT int XamlBridgeLoadResourceDictionaryEx(const char *uri)
+{
+    if (!g.initialized) return fail(E_FAIL, "The XAML bridge is not initialized.");
+    if (!uri || !*uri) return fail(E_INVALIDARG, "No resource dictionary given.");
+    return addDictionary(uri);
+}
+
+EXPORT int XamlBridgeRegisterUserControl(void *instance, int resourceId, Guid *iid, const char *name, const char *ns, int *objectId)
+{
+    (void)instance;
+    if (!iid || !name || !objectId) return fail(E_INVALIDARG, "Incomplete user control registration.");
+    Control *c = controlFind(iid);
+    if (!c) {
+        c = calloc(1, sizeof *c);
+        c->iid = *iid;
+        c->objectId = ++g.controlCount;
+        c->next = g.controls;
+        g.controls = c;
+    }
+    free(c->name); free(c->ns);
+    c->name = strdup(name);
+    c->ns = dupstr(ns);
+    c->resourceId = resourceId;
+    *objectId = c->objectId;
+    return S_OK;
+}
+
+static void attachConfiguredFrames(void)
+{
+    const char *frames = getenv("XAMLBRIDGE_FRAMES");
+    if (!frames) return;
+    char *list = strdup(frames), *save = NULL;
+    for (char *name = strtok_r(list, ", ", &save); name; name = strtok_r(NULL, ", ", &save)) {
+        Element *frame = elementCreate("Frame", NULL);
+        frame->name = strdup(name);
+        setSlot(g.root, g.root->slotCount, frame);
+        XRValue id = stringValue(name);
+        /* The managed Frame keeps the reference handed over here. */
+        if (raiseEvent(frame, "AttachFrame", &id, NULL, NULL) != S_OK) elementRelease(frame);
+    }
+    free(list);
+}
+
+EXPORT int XamlBridgeRun(void *parentWindow, int allowMultipleThreadAccess, AppCallback startup, AppCallback exitCallback)
+{
+    (void)parentWindow; (void)allowMultipleThreadAccess;
+    if (!g.initialized) return fail(E_FAIL, "The XAML bridge is not initialized.");
+    if (g.running) return fail(E_FAIL, "The user interface is already running.");
+    g.running = 1;
+    attachConfiguredFrames();
+    if (startup) startup();
+    for (;;) {
+        pthread_mutex_lock(&queueLock);
+        while (!queueHead && !g.shutdownRequested) pthread_cond_wait(&queueSignal, &queueLock);
+        if (g.shutdownRequested) { pthread_mutex_unlock(&queueLock); break; }
+        QueueItem *item = queueHead;
+        queueHead = item->next;
+        if (!queueHead) queueTail = NULL;
+        pthread_mutex_unlock(&queueLock);
+        if (item->isEvent) {
+            raiseEvent(item->element, item->eventName, NULL, NULL, NULL);
+            elementRelease(item->element);
+        } else if (g.post) {
+            g.post();
+        }
+        free(item->eventName);
+        free(item);
+    }
+    queueDrop();
+    if (exitCallback) exitCallback();
+    g.running = 0;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeShutdown(int exitCode)
+{
+    pthread_mutex_lock(&queueLock);
+    g.exitCode = exitCode;
+    g.shutdownRequested = 1;
+    pthread_cond_signal(&queueSignal);
+    pthread_mutex_unlock(&queueLock);
+    return S_OK;
+}
+
+EXPORT int XamlBridgeApplicationGetExitCode(void) { return g.exitCode; }
+
+/* ---- logging and errors ---- */
+
+EXPORT int XamlBridgeRegisterLogger(LoggerCallback logger) { g.logger = logger; return S_OK; }
+
+EXPORT int XamlBridgeDumpToLogger(void)
+{
+    char text[256];
+    int elements = 0;
+    for (Element *e = g.liveElements; e; e = e->nextLive) elements++;
+    snprintf(text, sizeof text, "XamlBridgeCore stand-in: %d view objects, %d bags, %d collections, %d user controls, %d resource dictionaries",
+             elements, g.bagCount, g.collectionCount, g.controlCount, g.dictionaryCount);
+    logText(8, text);
+    return S_OK;
+}
+
+EXPORT int XamlBridgeGetError(int hr, char *errorCode, char *errorMessage)
+{
+    const char *symbol = hr == E_INVALIDARG ? "E_INVALIDARG" : hr == E_FAIL ? "E_FAIL" : hr == E_OUTOFMEMORY ? "E_OUTOFMEMORY"
+                         : hr == REGDB_E_CLASSNOTREG ? "REGDB_E_CLASSNOTREG" : "";
+    if (errorCode) snprintf(errorCode, 256, "%s", symbol);
+    if (errorMessage) snprintf(errorMessage, 2048, "%s", g.lastError);
+    return S_OK;
+}
+
+/* ---- callbacks ---- */
+
+EXPORT int XamlBridgeRegisterCallbacks(GetValueCallback getValue, SetValueCallback setValue, CommandCallback command,
+                                       KeyCommandCallback keyCommand, BarcodeCallback barcode, LocalizedTextCallback localizedText)
+{
+    g.getValue = getValue; g.setValue = setValue; g.command = command;
+    g.keyCommand = keyCommand; g.barcode = barcode; g.localizedText = localizedText;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeUnregisterCallbacks(void)
+{
+    g.getValue = NULL; g.setValue = NULL; g.command = NULL; g.keyCommand = NULL; g.barcode = NULL; g.localizedText = NULL;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeRegisterViewCallbacks(ViewEventCallback eventCallback) { g.viewEvent = eventCallback; return S_OK; }
+
+EXPORT int XamlBridgeUnregisterViewCallbacks(void) { g.viewEvent = NULL; return S_OK; }
+
+EXPORT unsigned XamlBridgeBarcodeScannerGetTimeDelta(void) { return g.barcodeTimeDelta; }
+
+EXPORT void XamlBridgeBarcodeScannerSetTimeDelta(unsigned value) { g.barcodeTimeDelta = value; }
+
+/* ---- property bags ---- */
+
+EXPORT int XamlBridgeRegisterBagType(void *managedType, const char *typeName, void **nativeType)
+{
+    if (!managedType || !nativeType) return fail(E_INVALIDARG, "Incomplete bag type registration.");
+    BagType *t = calloc(1, sizeof *t);
+    t->managed = managedType;
+    t->name = dupstr(typeName);
+    t->next = g.bagTypes;
+    g.bagTypes = t;
+    *nativeType = t;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeBagCreate(void *nativeType, void *managedBag, void **nativeBag)
+{
+    if (!nativeType || !managedBag || !nativeBag) return fail(E_INVALIDARG, "Incomplete bag creation.");
+    Bag *b = calloc(1, sizeof *b);
+    b->hdr.kind = KIND_BAG;
+    b->hdr.refs = 1;
+    b->type = nativeType;
+    b->managed = managedBag;
+    g.bagCount++;
+    *nativeBag = b;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeBagDispose(void *nativeBag, void **managedBag, unsigned *referenceCount)
+{
+    Bag *b = nativeBag;
+    if (!b) { errno = EINVAL; return fail(E_INVALIDARG, "No bag given."); }
+    *managedBag = b->managed;
+    *referenceCount = (unsigned)(b->hdr.refs - 1);
+    bagRelease(b);
+    return S_OK;
+}
+
+/* Every view object bound to the bag takes the changed property; an empty name refreshes the
+ * properties it already holds. */
+EXPORT int XamlBridgeBagPropertyChanged(void *nativeBag, const char *propertyName)
+{
+    Bag *bag = nativeBag;
+    if (!bag) return fail(E_INVALIDARG, "No bag given.");
+    for (Element *e = g.liveElements; e; e = e->nextLive) {
+        if (effectiveDataContext(e) != bag) continue;
+        if (propertyName && *propertyName) {
+            XRValue v;
+            if (bagGet(bag, propertyName, &v) == S_OK) propSet(e, propertyName, &v);
+            valueClear(&v);
+        } else {
+            for (Prop *p = e->props; p; p = p->next) {
+                XRValue v;
+                if (bagGet(bag, p->name, &v) == S_OK) { valueClear(&p->value); p->value = v; } else valueClear(&v);
+            }
+        }
+    }
+    return S_OK;
+}
+
+/* Texts are looked up when a view needs them; the stand-in shows none, so nothing is refetched. */
+EXPORT int XamlBridgeBagLocalizationTextChanged(const char *key) { (void)key; return S_OK; }
+
+/* ---- collections ---- */
+
+EXPORT int XamlBridgeCollectionCreate(int collectionType, void **collection)
+{
+    if (!collection) return fail(E_INVALIDARG, "No collection pointer given.");
+    Collection *c = calloc(1, sizeof *c);
+    c->hdr.kind = KIND_COLLECTION;
+    c->hdr.refs = 1;
+    c->itemType = collectionType;
+    g.collectionCount++;
+    *collection = c;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeCollectionDispose(void *collection, int *referenceCount)
+{
+    Collection *c = collection;
+    if (!c) return fail(E_INVALIDARG, "No collection given.");
+    *referenceCount = --c->hdr.refs;
+    if (c->hdr.refs == 0) {
+        for (int i = 0; i < c->count; i++) valueClear(&c->items[i]);
+        free(c->items); free(c);
+        g.collectionCount--;
+    }
+    return S_OK;
+}
+
+EXPORT int XamlBridgeCollectionSetItem(void *collection, int index, XRValue *value)
+{
+    Collection *c = collection;
+    if (!c || index < 0 || index >= c->count) return fail(E_INVALIDARG, "Collection index out of range.");
+    valueClear(&c->items[index]);
+    valueCopy(&c->items[index], value);
+    return S_OK;
+}
+
+EXPORT int XamlBridgeCollectionInsertItem(void *collection, int index, XRValue *value)
+{
+    Collection *c = collection;
+    if (!c || index < 0 || index > c->count) return fail(E_INVALIDARG, "Collection index out of range.");
+    c->items = realloc(c->items, (size_t)(c->count + 1) * sizeof *c->items);
+    memmove(c->items + index + 1, c->items + index, (size_t)(c->count - index) * sizeof *c->items);
+    valueCopy(&c->items[index], value);
+    c->count++;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeCollectionRemoveItem(void *collection, int index)
+{
+    Collection *c = collection;
+    if (!c || index < 0 || index >= c->count) return fail(E_INVALIDARG, "Collection index out of range.");
+    valueClear(&c->items[index]);
+    memmove(c->items + index, c->items + index + 1, (size_t)(c->count - index - 1) * sizeof *c->items);
+    c->count--;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeCollectionClear(void *collection)
+{
+    Collection *c = collection;
+    if (!c) return fail(E_INVALIDARG, "No collection given.");
+    for (int i = 0; i < c->count; i++) valueClear(&c->items[i]);
+    c->count = 0;
+    return S_OK;
+}
+
+/* ---- view objects ---- */
+
+EXPORT int XamlBridgeViewFindRootFrameworkElement(void **rootElement)
+{
+    if (!g.initialized) return fail(E_FAIL, "The XAML bridge is not initialized.");
+    *rootElement = g.root;
+    g.root->hdr.refs++;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeViewCreate(Guid *viewType, void **element)
+{
+    if (!g.initialized) return fail(E_FAIL, "The XAML bridge is not initialized.");
+    if (!viewType || !element) return fail(E_INVALIDARG, "No view type given.");
+    Control *c = controlFind(viewType);
+    const char *typeName = c ? c->name : guidEqual(viewType, &PanelIid) ? "Panel" : guidEqual(viewType, &BorderIid) ? "Border"
+                           : guidEqual(viewType, &GridIid) ? "Grid" : NULL;
+    if (!typeName) return fail(REGDB_E_CLASSNOTREG, "The view type has not been registered.");
+    *element = elementCreate(typeName, viewType);
+    return S_OK;
+}
+
+EXPORT int XamlBridgeViewFindDependencyObject(void *hostElement, const char *name, void **element)
+{
+    if (!hostElement || !name) return fail(E_INVALIDARG, "No host element or name given.");
+    Element *found = findByName(hostElement, name);
+    if (found) found->hdr.refs++;
+    *element = found;
+    return S_OK;
+}
+
+/* Slot semantics: content at an index replaces what was there, no content empties the slot. */
+EXPORT int XamlBridgeViewSetFrameworkElementContent(void *element, void *content, int index, int clear)
+{
+    Element *e = element;
+    if (!e || index < 0) return fail(E_INVALIDARG, "No element or a negative index given.");
+    if (clear) for (int i = 0; i < e->slotCount; i++) setSlot(e, i, NULL);
+    setSlot(e, index, content);
+    return S_OK;
+}
+
+/* The new view replaces the frame's content; ContentChanged follows from the run loop, as after
+ * a finished transition. */
+EXPORT int XamlBridgeViewChange(void *elementHandle, void *viewHandle, const char *storyboardName)
+{
+    Element *frame = elementHandle, *view = viewHandle;
+    (void)storyboardName;
+    if (!frame) return fail(E_INVALIDARG, "No frame given.");
+    if (view) { view->hdr.refs++; view->parent = frame; }
+    Element *old = frame->content;
+    frame->content = view;
+    if (old) { old->parent = NULL; elementRelease(old); }
+    enqueue(1, frame, "ContentChanged");
+    return S_OK;
+}
+
+EXPORT int XamlBridgeViewSetDataContext(void *element, XRValue *context)
+{
+    Element *e = element;
+    if (!e) return fail(E_INVALIDARG, "No element given.");
+    elementSetDataContext(e, context && context->type == XR_BAG ? context->p : NULL);
+    return S_OK;
+}
+
+EXPORT int XamlBridgeViewDispose(void *element, int *referenceCount)
+{
+    Element *e = element;
+    if (!g.initialized) return fail(E_FAIL, "The XAML engine is shut down.");
+    if (!e) return fail(E_INVALIDARG, "No element given.");
+    *referenceCount = e->hdr.refs - 1;
+    elementRelease(e);
+    return S_OK;
+}
+
+EXPORT int XamlBridgeViewValidateElementType(void *element, Guid *typeIdentification)
+{
+    Element *e = element;
+    if (!e || !typeIdentification) return E_INVALIDARG;
+    return guidEqual(&e->iid, typeIdentification) ? S_OK : S_FALSE;
+}
+
+/* ---- keyboard: edits the text of the active text box ---- */
+
+static void textSet(const char *text)
+{
+    free(g.text);
+    g.text = strdup(text ? text : "");
+    g.cursor = strlen(g.text);
+}
+
+static int editing(void) { return g.textBox && g.editState == EDIT_ACTIVE && !g.keyboardSuspended; }
+
+static void endTextBox(void)
+{
+    g.textBox = NULL;
+    free(g.textProperty); g.textProperty = NULL;
+    free(g.originalText); g.originalText = NULL;
+}
+
+EXPORT int XamlBridgeViewKeyboardInsert(const char *value)
+{
+    if (!value) return fail(E_INVALIDARG, "No value given.");
+    if (!editing() || !*value) return S_OK;
+    size_t length = strlen(g.text), add = strlen(value);
+    char *text = malloc(length + add + 1);
+    memcpy(text, g.text, g.cursor);
+    memcpy(text + g.cursor, value, add);
+    memcpy(text + g.cursor + add, g.text + g.cursor, length - g.cursor + 1);
+    free(g.text);
+    g.text = text;
+    g.cursor += add;
+    return S_OK;
+}
+
+/* A canceled edit drops the typed text. */
+EXPORT int XamlBridgeViewKeyboardSetEditState(int state)
+{
+    if (state < EDIT_INACTIVE || state > EDIT_CANCELED) return fail(E_INVALIDARG, "Unknown edit state.");
+    g.editState = state;
+    if (state == EDIT_CANCELED && g.textBox) { textSet(g.originalText); endTextBox(); }
+    return S_OK;
+}
+
+static int isContinuation(char c) { return ((unsigned char)c & 0xC0) == 0x80; }
+
+static size_t stepLeft(size_t at) { do { at--; } while (at > 0 && isContinuation(g.text[at])); return at; }
+
+static size_t stepRight(size_t at) { do { at++; } while (g.text[at] && isContinuation(g.text[at])); return at; }
+
+EXPORT int XamlBridgeViewKeyboardControlMoveCursorRight(int count, int *handled)
+{
+    *handled = editing();
+    for (int i = 0; *handled && i < count && g.text[g.cursor]; i++) g.cursor = stepRight(g.cursor);
+    return S_OK;
+}
+
+EXPORT int XamlBridgeViewKeyboardControlMoveCursorLeft(int count, int *handled)
+{
+    *handled = editing();
+    for (int i = 0; *handled && i < count && g.cursor > 0; i++) g.cursor = stepLeft(g.cursor);
+    return S_OK;
+}
+
+/* Text boxes of the stand-in have one line. */
+EXPORT int XamlBridgeViewKeyboardControlMoveCursorUp(int lines, int *handled) { (void)lines; *handled = 0; return S_OK; }
+
+EXPORT int XamlBridgeViewKeyboardControlMoveCursorDown(int lines, int *handled) { (void)lines; *handled = 0; return S_OK; }
+
+EXPORT int XamlBridgeViewKeyboardControlBackspace(int count, int *handled)
+{
+    *handled = editing();
+    for (int i = 0; *handled && i < count && g.cursor > 0; i++) {
+        size_t from = stepLeft(g.cursor);
+        memmove(g.text + from, g.text + g.cursor, strlen(g.text + g.cursor) + 1);
+        g.cursor = from;
+    }
+    return S_OK;
+}
+
+EXPORT int XamlBridgeViewKeyboardControlReverseSign(int *handled)
+{
+    *handled = editing();
+    if (!*handled) return S_OK;
+    if (g.text[0] == '-') {
+        memmove(g.text, g.text + 1, strlen(g.text));
+        if (g.cursor > 0) g.cursor--;
+    } else {
+        size_t length = strlen(g.text);
+        g.text = realloc(g.text, length + 2);
+        memmove(g.text + 1, g.text, length + 1);
+        g.text[0] = '-';
+        g.cursor++;
+    }
+    return S_OK;
+}
+
+EXPORT int XamlBridgeViewKeyboardControlDiscardChanges(int *handled)
+{
+    *handled = editing();
+    if (*handled) textSet(g.originalText);
+    return S_OK;
+}
+
+/* Closing the keyboard confirms the input: the text box asks for validation, writes its text to
+ * the bound bag property and ends the edit. A rejected text keeps the edit open. */
+EXPORT int XamlBridgeViewKeyboardControlHide(int *handled)
+{
+    *handled = 0;
+    if (!g.textBox) return S_OK;
+    Element *box = g.textBox;
+    Bag *bag = effectiveDataContext(box);
+    char *property = strdup(g.textProperty), *text = strdup(g.text);
+    XRValue name = stringValue(property), value = stringValue(text), validate = { XR_BOOL, 1, 0, NULL, NULL };
+    if (raiseEvent(box, "TextBoxDeactivated", &name, &value, &validate) == S_OK) {
+        int hr = g.setValue && bag ? g.setValue(bag->type->managed, bag->managed, property, 0, &value) : E_FAIL;
+        if (hr == S_OK) propSet(box, property, &value);
+        if (g.textBox == box) endTextBox();
+        raiseEvent(box, "OnEndEdit", NULL, NULL, NULL);
+        *handled = hr == S_OK;
+    }
+    free(property); free(text);
+    return S_OK;
+}
+
+EXPORT int XamlBridgeViewKeyboardControlHideLongPressPopup(int *handled) { *handled = 0; return S_OK; }
+
+EXPORT int XamlBridgeViewKeyboardControlSetScreenHeight(int height, int *handled)
+{
+    g.screenHeight = height;
+    *handled = 1;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeViewKeyboardControlSuspend(int *handled) { g.keyboardSuspended = 1; *handled = 1; return S_OK; }
+
+EXPORT int XamlBridgeViewKeyboardControlResume(int *handled) { g.keyboardSuspended = 0; *handled = 1; return S_OK; }
+
+EXPORT int XamlBridgeViewKeyboardControlSetText(const char *text, int *handled)
+{
+    *handled = editing();
+    if (*handled) textSet(text);
+    return S_OK;
+}
+
+/* Nothing is played; the stand-in only notes whether a sound was given. */
+EXPORT int XamlBridgeViewKeyboardEnableKeyPressSound(const unsigned char *soundResource)
+{
+    if (!soundResource) return fail(E_INVALIDARG, "No sound given.");
+    g.keyPressSound = 1;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeViewKeyboardDisableKeyPressSound(void) { g.keyPressSound = 0; return S_OK; }
+
+/* No keyboard is drawn, so no key of it can be selected. */
+EXPORT int XamlBridgeKeyboardGetSelectedItem(void **outNativeString) { *outNativeString = NULL; return S_OK; }
+
+/* ---- scrolling ---- */
+
+static NamedFloat *scrollFind(const char *name, int create)
+{
+    for (NamedFloat *n = g.scrollOffsets; n; n = n->next) if (strcmp(n->name, name) == 0) return n;
+    if (!create) return NULL;
+    NamedFloat *n = calloc(1, sizeof *n);
+    n->name = strdup(name);
+    n->next = g.scrollOffsets;
+    g.scrollOffsets = n;
+    return n;
+}
+
+EXPORT int XamlBridgeGetHorizontalScrollOffset(const char *name, float *position)
+{
+    if (!name) return fail(E_INVALIDARG, "No scroll viewer name given.");
+    NamedFloat *n = scrollFind(name, 0);
+    *position = n ? n->h : 0;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeGetVerticalScrollOffset(const char *name, float *position)
+{
+    if (!name) return fail(E_INVALIDARG, "No scroll viewer name given.");
+    NamedFloat *n = scrollFind(name, 0);
+    *position = n ? n->v : 0;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeScrollToHorizontalOffset(const char *name, float position)
+{
+    if (!name) return fail(E_INVALIDARG, "No scroll viewer name given.");
+    scrollFind(name, 1)->h = position;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeScrollToVerticalOffset(const char *name, float position)
+{
+    if (!name) return fail(E_INVALIDARG, "No scroll viewer name given.");
+    scrollFind(name, 1)->v = position;
+    return S_OK;
+}
+
+EXPORT int XamlBridgeListBoxScrollIntoView(const char *listBoxName, int itemIndex)
+{
+    if (!listBoxName || itemIndex < 0) return fail(E_INVALIDARG, "No list box or a negative index given.");
+    return S_OK;
+}
+
+/* ---- testing and diagnostics ---- */
+
+EXPORT int XamlBridgeTestGetDependencyObjectPropertyValue(void *control, const char *controlName, const char *propertyName,
+                                                          XRValue *value, int *found)
+{
+    *found = 0;
+    if (!control || !propertyName) return fail(E_INVALIDARG, "No control or property given.");
+    Element *e = controlName && *controlName ? findByName(control, controlName) : control;
+    Prop *p = e ? propFind(e, propertyName) : NULL;
+    if (p) { valueCopy(value, &p->value); *found = 1; }
+    return S_OK;
+}
+
+/* Three lines: type name, description, reference counted (1). The caller frees the text. */
+EXPORT int XamlBridgeQueryObjectInfo(void *object, char **statusString)
+{
+    Obj *o = object;
+    char text[512];
+    if (!o) return fail(E_INVALIDARG, "No object given.");
+    if (o->kind == KIND_ELEMENT) {
+        Element *e = object;
+        snprintf(text, sizeof text, "%s\n%s refs=%d guarded=%d\n1", e->typeName ? e->typeName : "", e->name ? e->name : "", o->refs, o->guarded);
+    } else if (o->kind == KIND_BAG) {
+        snprintf(text, sizeof text, "%s\nrefs=%d guarded=%d\n1", ((Bag *)object)->type->name ? ((Bag *)object)->type->name : "", o->refs, o->guarded);
+    } else {
+        snprintf(text, sizeof text, "Collection\ncount=%d refs=%d guarded=%d\n1", ((Collection *)object)->count, o->refs, o->guarded);
+    }
+    *statusString = strdup(text);
+    return S_OK;
+}
+
+EXPORT int XamlBridgeTestSetObjectGuarded(void *object, unsigned char guarded)
+{
+    Obj *o = object;
+    if (!o) { errno = EINVAL; return fail(E_INVALIDARG, "No object given."); }
+    o->guarded = guarded != 0;
+    return S_OK;
+}
+
+/* ---- dispatcher ---- */
+
+EXPORT int XamlBridgeDispatcherRegisterCallback(PostCallback post) { g.post = post; return S_OK; }
+
+EXPORT int XamlBridgeDispatcherUnregisterCallback(void) { g.post = NULL; return S_OK; }
+
+EXPORT int XamlBridgeDispatcherPostOperation(void)
+{
+    if (!g.post) return fail(E_FAIL, "No dispatcher callback registered.");
+    enqueue(0, NULL, NULL);
+    return S_OK;
+}
+
+EXPORT int XamlBridgeDispatcherGetUserInterfaceThreadID(int *uiThreadId)
+{
+    if (!g.initialized) return fail(E_FAIL, "The XAML bridge is not initialized.");
+    *uiThreadId = g.uiThreadId;
+    return S_OK;
+}
+
+/* ---- stand-in input: what a user touching the view would cause ---- */
+
+/* A touch on a text box bound to a bag property: the box takes the property's text and asks the
+ * application for the keyboard of the given type. */
+EXPORT int XamlBridgeStandInTouchTextBox(void *element, const char *boundProperty, const char *keyboardType)
+{
+    Element *e = element;
+    Bag *bag = e ? effectiveDataContext(e) : NULL;
+    if (!bag || !boundProperty) return fail(E_INVALIDARG, "The text box is not bound to a bag property.");
+    XRValue current;
+    bagGet(bag, boundProperty, &current);
+    endTextBox();
+    g.textBox = e;
+    g.textProperty = strdup(boundProperty);
+    char number[64] = "";
+    if (current.type == XR_INT) snprintf(number, sizeof number, "%d", current.i);
+    else if (current.type == XR_FLOAT) snprintf(number, sizeof number, "%g", (double)current.f);
+    textSet(current.type == XR_BSTR || current.type == XR_ROSTRING ? current.s : number);
+    g.originalText = strdup(g.text);
+    valueClear(&current);
+    XRValue model = bagValue(bag), type = stringValue(keyboardType), tag = bagValue(bag);
+    return raiseEvent(e, "TextBoxActivated", &model, &type, &tag);
+}
+
+/* A press on a button whose command is bound to the named command of the element's bag. */
+EXPORT int XamlBridgeStandInPressButton(void *element, const char *commandName)
+{
+    Bag *bag = element ? effectiveDataContext(element) : NULL;
+    if (!bag || !commandName || !g.command) return fail(E_INVALIDARG, "The button is not bound to a bag command.");
+    return g.command(bag->type->managed, bag->managed, commandName, NULL);
+}
+
+/* A hard key bound to the named command of the element's bag (no element: no command). */
+EXPORT int XamlBridgeStandInPressHardKey(void *element, const char *commandName, unsigned keyId)
+{
+    Bag *bag = element ? effectiveDataContext(element) : NULL;
+    if (!g.keyCommand) return fail(E_FAIL, "No key callback registered.");
+    return g.keyCommand(bag ? bag->type->managed : NULL, bag ? bag->managed : NULL, commandName, 1, keyId);
+}
