@@ -35,12 +35,12 @@ namespace PRIRONOR.DaVinci.Base
         /// Register Sics Server exceptions.
         /// </summary>
         /// <param name="sicsServer">The SiCS server.</param>
-        void RegisterSicsServerEvents(PRIRONOR.Spectra.MtSics.Server.ISicsServer sicsServer);
+        void RegisterSicsServerEvents(PRIRONOR.Spectra.PellaLix.Server.ISicsServer sicsServer);
 
         /// <summary>
         /// Unregister Sics Server exceptions.
         /// </summary>
         /// <param name="sicsServer">The SiCS server.</param>
-        void UnregisterSicsServerEvents(PRIRONOR.Spectra.MtSics.Server.ISicsServer sicsServer);
+        void UnregisterSicsServerEvents(PRIRONOR.Spectra.PellaLix.Server.ISicsServer sicsServer);
     }
 }

@@ -755,7 +755,15 @@ static BOOL version(int *major, int *minor, int *build, int *revision)
 
 BOOL OssInfoGetRomVersion(int *a, int *b, int *c, int *d) { return version(a, b, c, d); }
 BOOL OssInfoGetOSImageVersion(int *a, int *b, int *c, int *d) { return version(a, b, c, d); }
-BOOL OssInfoGetXldrVersion(int *a, int *b, int *c, int *d) { return version(a, b, c, d); }
+/* The boot loader of a current terminal: 1.1.2. */
+BOOL OssInfoGetXldrVersion(int *a, int *b, int *c, int *d)
+{
+    *a = 1;
+    *b = 1;
+    *c = 2;
+    *d = 0;
+    return 1;
+}
 BOOL OssInfoGetEBootVersion(int *a, int *b, int *c, int *d) { return version(a, b, c, d); }
 BOOL OssInfoGetBspVersion(int *a, int *b, int *c, int *d) { return version(a, b, c, d); }
 BOOL OssInfoGetOSVersion(int *a, int *b, int *c) { return version(a, b, c, NULL); }

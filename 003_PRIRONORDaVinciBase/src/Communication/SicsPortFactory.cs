@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using PRIRONOR.DaVinci.Base.Devices;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.MtSics.Core;
 using PRIRONOR.Spectra.Communication;

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.IO.Ports;
-using PRIRONOR.DaVinci.Base.Devices;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.MtSics.Core;
 using PRIRONOR.Spectra.Communication.Serial;

@@ -1,5 +1,4 @@
 using System;
-using PRIRONOR.DaVinci.Base.Devices;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.MtRpc;
 using PRIRONOR.Spectra.MtSics.Core;

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Net.Sockets;
 using System.Text;
-using PRIRONOR.DaVinci.Base.Devices;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.MtSics.Core;
 

@@ -3,6 +3,7 @@ using System;
 using log4net;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.DaVinci.Base.Threading;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.Base.ResourceManagement
 {

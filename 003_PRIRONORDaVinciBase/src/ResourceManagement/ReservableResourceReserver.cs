@@ -1,6 +1,7 @@
 using System;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.DaVinci.Base.Threading;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.Base.ResourceManagement
 {

@@ -176,7 +176,7 @@ namespace PRIRONOR.DaVinci.Base.ResourceManagement
 
         private void OnReserved(AsyncResult<Guid> reservationResult, AsyncCallback<TResourceInterface> onReserved)
         {
-            if (reservationResult.Status == AsyncOperationStatus.Success)
+            if (reservationResult.Status == AsyncResultStatus.Completed)
             {
                 lock (_lock)
                 {

@@ -7,7 +7,6 @@ using PRIRONOR.DaVinci.Base.Helpers;
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
-using PRIRONOR.Spectra.BaseFramework.ResourceManagement;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 

@@ -1,6 +1,5 @@
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.Spectra.BaseFramework;
-using PRIRONOR.Spectra.BaseFramework.ResourceManagement;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 
 namespace PRIRONOR.DaVinci.Base.ResourceManagement

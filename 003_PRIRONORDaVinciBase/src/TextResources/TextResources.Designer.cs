@@ -8,7 +8,7 @@ namespace PRIRONOR.DaVinci.Base.TextResources {
     // with the /str option, or rebuild your VS project.
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    public class TextResources {
+    public partial class TextResources {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
