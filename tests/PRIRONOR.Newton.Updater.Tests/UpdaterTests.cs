@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
@@ -41,8 +40,16 @@ namespace PRIRONOR.Newton.Updater.Tests
             using (var process = Process.Start(startInfo))
             {
                 var error = process.StandardError.ReadToEndAsync();
-                output = process.StandardOutput.ReadToEnd() + error.Result;
-                Assert.True(process.WaitForExit(120000));
+                var standardOutput = process.StandardOutput.ReadToEndAsync();
+                var exited = process.WaitForExit(60000);
+                if (!exited)
+                {
+                    process.Kill();
+                    process.WaitForExit();
+                }
+
+                output = standardOutput.Result + error.Result;
+                Assert.True(exited, output);
                 return process.ExitCode;
             }
         }
@@ -103,39 +110,21 @@ namespace PRIRONOR.Newton.Updater.Tests
         }
 
         /// <summary>
-        /// The updater's own sequence after its hardware checks (Program.Main): find the staged
-        /// package, install it, start the new application once, hand over the installation info
-        /// and clean up.
+        /// The updater's main job, started as the terminal starts it after a manual installation
+        /// was staged: hardware checks, find the staged package, install it, start the new
+        /// application once, hand over the installation info and clean up.
         /// </summary>
         [Fact]
         public void UpdateFromStagedPackageRunsToItsEnd()
         {
             StagePackage();
-            var previous = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = _root;
-            OperatingSystemServicesLocator.Initialize();
-            try
-            {
-                var process = new UpdateProcess();
-                var reporting = new UpdateProgressReporting(process.Progress);
-                var progress = new List<string>();
-                process.Progress.Changed += (s, e) => progress.Add(e.State + " " + e.StateProgress);
 
-                var package = new ProductSoftwareFinder().FindNewPackage();
-                Assert.True(process.Execute(reporting, package));
-                Assert.True(process.TriggerFinish(reporting));
-                process.PrepareInstallationInfo();
-                process.Cleanup();
+            string output;
+            Assert.True(RunUpdater(out output) == 0, output);
 
-                Assert.Contains("ExtractingApplication 100", progress);
-                Assert.Equal("CleaningUp 100", progress[progress.Count - 1]);
-            }
-            finally
-            {
-                OperatingSystemServicesLocator.Cleanup();
-                Environment.CurrentDirectory = previous;
-            }
-
+            Assert.Contains("ExtractingApplication... 100%", output);
+            Assert.Contains("CleaningUp... 100%", output);
+            Assert.Contains("Update finished -----", output);
             Assert.True(File.Exists(Path.Combine(_root, "FlashDisk", "Application", "MainApplication.exe")));
             Assert.True(File.Exists(Path.Combine(_root, "SDCard", "Backup", "MainApplication", "TraceConfiguration.config")));
             Assert.True(File.Exists(Path.Combine(_root, "SDCard", "DeviceSoftware", "Dlc.bin")));
