@@ -42,7 +42,7 @@ namespace PRIRONOR.DaVinci.Database
 
 
         [GeneratedCode("SQLCodeGenerator", "4.1.177.4")]
-        public System.Collections.Generic.ICollection<global::PRIRONOR.DaVinci.Base.RoutineTestStepHistory> ToList()
+        public System.Collections.Generic.ICollection<global::PRIRONOR.DaVinci.Database.RoutineTestStepHistory> ToList()
         {
             List<RoutineTestStepHistory> list = new List<RoutineTestStepHistory>();
 
@@ -57,14 +57,14 @@ namespace PRIRONOR.DaVinci.Database
         }
 
         [GeneratedCode("SQLCodeGenerator", "4.1.177.4")]
-        public global::PRIRONOR.DaVinci.Base.RoutineTestStepHistory[] ToArray()
+        public global::PRIRONOR.DaVinci.Database.RoutineTestStepHistory[] ToArray()
         {
             ICollection<RoutineTestStepHistory> items = ToList();
             return items.ToArray();
         }
 
         [GeneratedCode("SQLCodeGenerator", "4.1.177.4")]
-        public System.Collections.Generic.ICollection<global::PRIRONOR.DaVinci.Base.RoutineTestStepHistory> ToList(System.Int32 count)
+        public System.Collections.Generic.ICollection<global::PRIRONOR.DaVinci.Database.RoutineTestStepHistory> ToList(System.Int32 count)
         {
             List<RoutineTestStepHistory> list = new List<RoutineTestStepHistory>();
 
@@ -79,14 +79,14 @@ namespace PRIRONOR.DaVinci.Database
         }
 
         [GeneratedCode("SQLCodeGenerator", "4.1.177.4")]
-        public global::PRIRONOR.DaVinci.Base.RoutineTestStepHistory[] ToArray(System.Int32 count)
+        public global::PRIRONOR.DaVinci.Database.RoutineTestStepHistory[] ToArray(System.Int32 count)
         {
             ICollection<RoutineTestStepHistory> items = ToList(count);
             return items.ToArray();
         }
 
         [GeneratedCode("SQLCodeGenerator", "4.1.177.4")]
-        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Base.RoutineTestStepHistory> SelectByEntityId(Nullable<long> EntityId)
+        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Database.RoutineTestStepHistory> SelectByEntityId(Nullable<long> EntityId)
         {
             var list = new List<RoutineTestStepHistory>();
 
@@ -110,7 +110,7 @@ namespace PRIRONOR.DaVinci.Database
         }
 
         [GeneratedCode("SQLCodeGenerator", "4.1.177.4")]
-        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Base.RoutineTestStepHistory> SelectByOriginalId(Nullable<long> OriginalId)
+        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Database.RoutineTestStepHistory> SelectByOriginalId(Nullable<long> OriginalId)
         {
             var list = new List<RoutineTestStepHistory>();
 
@@ -134,7 +134,7 @@ namespace PRIRONOR.DaVinci.Database
         }
 
         [GeneratedCode("SQLCodeGenerator", "4.1.177.4")]
-        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Base.RoutineTestStepHistory> SelectByRoutineTestId(Nullable<long> RoutineTestId)
+        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Database.RoutineTestStepHistory> SelectByRoutineTestId(Nullable<long> RoutineTestId)
         {
             var list = new List<RoutineTestStepHistory>();
 
@@ -158,7 +158,7 @@ namespace PRIRONOR.DaVinci.Database
         }
 
         [GeneratedCode("SQLCodeGenerator", "4.1.177.4")]
-        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Base.RoutineTestStepHistory> SelectByTestWeightId(Nullable<long> TestWeightId)
+        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Database.RoutineTestStepHistory> SelectByTestWeightId(Nullable<long> TestWeightId)
         {
             var list = new List<RoutineTestStepHistory>();
 
@@ -182,7 +182,7 @@ namespace PRIRONOR.DaVinci.Database
         }
 
         [GeneratedCode("SQLCodeGenerator", "4.1.177.4")]
-        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Base.RoutineTestStepHistory> SelectByEntityId(Nullable<long> EntityId, int count)
+        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Database.RoutineTestStepHistory> SelectByEntityId(Nullable<long> EntityId, int count)
         {
             var list = new List<RoutineTestStepHistory>();
 
@@ -206,7 +206,7 @@ namespace PRIRONOR.DaVinci.Database
         }
 
         [GeneratedCode("SQLCodeGenerator", "4.1.177.4")]
-        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Base.RoutineTestStepHistory> SelectByOriginalId(Nullable<long> OriginalId, int count)
+        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Database.RoutineTestStepHistory> SelectByOriginalId(Nullable<long> OriginalId, int count)
         {
             var list = new List<RoutineTestStepHistory>();
 
@@ -230,7 +230,7 @@ namespace PRIRONOR.DaVinci.Database
         }
 
         [GeneratedCode("SQLCodeGenerator", "4.1.177.4")]
-        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Base.RoutineTestStepHistory> SelectByRoutineTestId(Nullable<long> RoutineTestId, int count)
+        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Database.RoutineTestStepHistory> SelectByRoutineTestId(Nullable<long> RoutineTestId, int count)
         {
             var list = new List<RoutineTestStepHistory>();
 
@@ -254,7 +254,7 @@ namespace PRIRONOR.DaVinci.Database
         }
 
         [GeneratedCode("SQLCodeGenerator", "4.1.177.4")]
-        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Base.RoutineTestStepHistory> SelectByTestWeightId(Nullable<long> TestWeightId, int count)
+        public System.Collections.Generic.ICollection<PRIRONOR.DaVinci.Database.RoutineTestStepHistory> SelectByTestWeightId(Nullable<long> TestWeightId, int count)
         {
             var list = new List<RoutineTestStepHistory>();
 

@@ -30,7 +30,7 @@ namespace PRIRONOR.DaVinci.Devices
     /// This class is responsible for creating the mocks for all davinci devices.
     /// </summary>
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
-    public class DeviceMockFactory : IDeviceFactory, IDisposable
+    public partial class DeviceMockFactory : IDeviceFactory, IDisposable
     {
         /// <summary>Ioc Container used for creating mock instances</summary>
         private readonly IocContainer container;
@@ -291,7 +291,7 @@ namespace PRIRONOR.DaVinci.Devices
         {
             // The stream mock reads the loadcell resolved from the container when this method is
             // called.
-            var proxyMock = new DosingStreamProxyMock(container.GetInstance<ILoadcell>(), this.businessWorker);
+            var proxyMock = new MtRpc.DosingStream.DosingStreamProxyMock(container.GetInstance<ILoadcell>(), this.businessWorker);
             var proxyFactory = new ProxyFactory<IDosingStreamProxy>((nodeId, rpcDispatcher) =>
             {
                 proxyMock.TargetNodeId = nodeId;
@@ -303,7 +303,7 @@ namespace PRIRONOR.DaVinci.Devices
                 proxyMock.CallbackServer = server;
                 return proxyMock;
             });
-            var dosingStream = new MtRpc.DosingModule.DosingStream(proxyFactory, callbackFactory, dispatcher);
+            var dosingStream = new MtRpc.DosingStream.DosingStream(proxyFactory, callbackFactory, dispatcher);
 
             proxies.Add(dosingStream, proxyMock);
             return dosingStream;

@@ -5,6 +5,7 @@ namespace PRIRONOR.DaVinci.Devices
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     using System.IO;
+    using System.Runtime.CompilerServices;
 
     using log4net;
 
@@ -434,7 +435,7 @@ namespace PRIRONOR.DaVinci.Devices
                     throw;
                 }
 
-                if (mapping.ExceptionType == RpcExceptionMapping.CallingAction.TriggerError)
+                if (mapping.ExceptionType == RpcCallExceptionType.DeviceError)
                 {
                     TriggerError(description + " Error: " + rpcEx.GetFullMessage());
                 }
@@ -476,6 +477,32 @@ namespace PRIRONOR.DaVinci.Devices
             String description) where TProxy : class
         {
             Execute(proxy, action, description, null);
+        }
+
+        /// <summary>
+        /// As <see cref="Execute{TProxy}(ThreadSafeReference{TProxy},Action{TProxy},String,MapRpcRequestException)"/>,
+        /// described by the name of the calling member.
+        /// </summary>
+        protected void Execute<TProxy>(
+            ThreadSafeReference<TProxy> proxy,
+            Action<TProxy> action,
+            MapRpcRequestException mapRpcRequestException = null,
+            [CallerMemberName] String description = null) where TProxy : class
+        {
+            Execute(proxy, action, description, mapRpcRequestException);
+        }
+
+        /// <summary>
+        /// As <see cref="Execute{TProxy,TResult}(ThreadSafeReference{TProxy},Func{TProxy,TResult},String,MapRpcRequestException)"/>,
+        /// described by the name of the calling member.
+        /// </summary>
+        protected TResult Execute<TProxy, TResult>(
+            ThreadSafeReference<TProxy> proxy,
+            Func<TProxy, TResult> function,
+            MapRpcRequestException mapRpcRequestException = null,
+            [CallerMemberName] String description = null) where TProxy : class
+        {
+            return Execute(proxy, function, description, mapRpcRequestException);
         }
 
 
@@ -594,7 +621,7 @@ namespace PRIRONOR.DaVinci.Devices
                     throw;
                 }
 
-                if (mapping.ExceptionType == RpcExceptionMapping.CallingAction.TriggerError)
+                if (mapping.ExceptionType == RpcCallExceptionType.DeviceError)
                 {
                     TriggerError(description + " Error: " + rpcEx.GetFullMessage());
                 }

@@ -9,6 +9,13 @@ namespace PRIRONOR.DaVinci.Devices
         MissingInterface,
         IncompatibleInterfaceVersion,
         Unavailable,
-        InitializationError
+        InitializationError,
+        Error,
+        Misconfigured,
+        Successful = Success,
+        NotAvailable = Unavailable,
+        HardwareNotAvailable = Unavailable,
+        SoftwareNotAvailable = MissingInterface,
+        DeviceTypeNotFound = MissingInterface
     }
 }

@@ -65,7 +65,7 @@ namespace PRIRONOR.DaVinci.Devices.DeviceState
                 // Only entries from the lookup with the extra 0 argument that match our device
                 // type count; exactly one is needed to pick the node to listen to.
                 var potential =
-                    rpcDeviceLookup.Lookup((short)DeviceType.DeviceState, 0)
+                    rpcDeviceLookup.Lookup((short)RpcDeviceType.DeviceState, 0)
                         .Where(device => _deviceTypeToConnect == device.DeviceType)
                         .ToList();
                 if (potential.Count != 1)
@@ -81,7 +81,7 @@ namespace PRIRONOR.DaVinci.Devices.DeviceState
                     }
 
                     // No device for given type is found.
-                    var reason = rpcDeviceLookup.Lookup((short)DeviceType.DeviceState)
+                    var reason = rpcDeviceLookup.Lookup((short)RpcDeviceType.DeviceState)
                                                 .Any(device => _deviceTypeToConnect == device.DeviceType)
                                              ? RpcDeviceServiceStartResult.InitializationError
                                              : RpcDeviceServiceStartResult.Unavailable;

@@ -251,7 +251,7 @@ namespace PRIRONOR.DaVinci.Devices.Door
             {
                 if (AnalyticalDoor.IsAvailable)
                 {
-                    return Door.Generated.Model.RadialRobot;
+                    return Generated.Model.Rotating;
                 }
                 return null;
             }

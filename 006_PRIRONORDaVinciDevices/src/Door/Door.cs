@@ -318,7 +318,7 @@ namespace PRIRONOR.DaVinci.Devices.Door
                 {
                     // Whenever the analytical driver serves the doors, the model is reported as
                     // Master70 without asking the device.
-                    return Generated.Model.Master70;
+                    return Generated.Model.Asymmetric;
                 }
 
                 // Null means neither driver is available, so no model is known.

@@ -106,7 +106,7 @@ namespace PRIRONOR.DaVinci.Devices.Door
 					// Pusher
 					var doorMock = new DoorMock(Identifier.Radial);
 					doorMock.PropertyChanged += DoorMockOnPropertyChanged;
-					_doors.Add(Identifier.Pusher, doorMock);
+					_doors.Add(Identifier.Flap, doorMock);
 					break;
 				}
 				case SerialRpcDevice.DeviceType.ModulusDosingLift: {

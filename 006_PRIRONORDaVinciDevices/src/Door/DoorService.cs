@@ -196,25 +196,25 @@ namespace PRIRONOR.DaVinci.Devices.Door
 			public void OpenRadialLeft()
 			{
 				Logger.Debug( "Open radial door to the left." );
-				_door.SendCommand( Generated.Command.LeftDoorOpen );
+				_door.SendCommand( Generated.Command.OpenLeft );
 			}
 
 	        public void OpenRadialLeft( AsyncCallback<bool> onOpenRadialLeftFinished )
 			{
 				Logger.Debug( "Open radial door to the left." );
-				_door.SendCommand( Generated.Command.LeftDoorOpen, onOpenRadialLeftFinished );
+				_door.SendCommand( Generated.Command.OpenLeft, onOpenRadialLeftFinished );
 			}
 
 			public void OpenRadialRight()
 			{
 				Logger.Debug( "Open radial door to the right." );
-				_door.SendCommand( Generated.Command.RightDoorOpen );
+				_door.SendCommand( Generated.Command.OpenRight );
 			}
 
 			public void OpenRadialRight( AsyncCallback<bool> onOpenRadialRightFinished )
 			{
 				Logger.Debug( "Open radial door to the right." );
-				_door.SendCommand( Generated.Command.RightDoorOpen, onOpenRadialRightFinished );
+				_door.SendCommand( Generated.Command.OpenRight, onOpenRadialRightFinished );
 			}
 
 			public void Close()

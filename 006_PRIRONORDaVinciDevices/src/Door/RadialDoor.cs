@@ -141,7 +141,7 @@ namespace PRIRONOR.DaVinci.Devices.Door
                             }
                             break;
                         case Status.Closed:
-                            if (_currentCommand == Command.CloseEntirely)
+                            if (_currentCommand == Command.Close)
                             {
                                 _moveRadialDoorRequestExecutor.HandleResult(true);
                             }
@@ -183,20 +183,20 @@ namespace PRIRONOR.DaVinci.Devices.Door
         /// </summary>
         protected override RpcDeviceServiceStartResult OnStarting(IRpcDeviceLookup rpcDeviceLookup)
         {
-            var hashedDevices = rpcDeviceLookup.Lookup((short)CommunicationInterface.Door, 0);
+            var hashedDevices = rpcDeviceLookup.Lookup((short)RpcDeviceType.Door, 0);
             // More than one matching device counts as unavailable rather than choosing one.
             if (hashedDevices.Count > 1)
             {
                 return RpcDeviceServiceStartResult.Unavailable;
             }
-            IRpcDevice candidate = rpcDeviceLookup.LookupSingle((short)CommunicationInterface.Door, 0);
+            IRpcDevice candidate = rpcDeviceLookup.LookupSingle((short)RpcDeviceType.Door, 0);
 
             if (candidate == null)
             {
                 Logger.Warn("No single device implementing Door interface, shutting down");
                 // A door device found when no version is given, after the version-0 lookup failed,
                 // points to an interface version mismatch rather than absence.
-                if (rpcDeviceLookup.LookupSingle((short)CommunicationInterface.Door) != null)
+                if (rpcDeviceLookup.LookupSingle((short)RpcDeviceType.Door) != null)
                 {
                     return RpcDeviceServiceStartResult.IncompatibleInterfaceVersion;
                 }

@@ -18,7 +18,7 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
 
         [RpcRequestHandler("BusinessWorker")]
         public void OnMoveToAbsolutePositionResult(IRpcRequestHeader header, PositionControlIdentifier nodeIdentifier,
-         byte index, MoveToAbsolutePositionStatus status, float position)
+         byte index, MtRpc.Engineering.MoveToAbsolutePositionStatus status, float position)
         {
             var args = new MoveToAbsolutePositionResultReceivedEventArgs(header.SourceNodeId, index, status, position);
             // Copy to a local so an unsubscribe on another thread between the null check and the

@@ -15,6 +15,8 @@ using PRIRONOR.Spectra.MtRpc;
 
 namespace PRIRONOR.DaVinci.Devices.Engineering
 {
+    using Devices = PRIRONOR.DaVinci.Devices.Engineering;
+
     /// <summary>
     /// PositionController device.
     /// </summary>
@@ -306,7 +308,7 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
             try
             {
                 // Only devices matching a configured type count; exactly one match is required.
-                var devicesAvailable = rpcDeviceLookup.Lookup((short)MotionDeviceKind.PositionControl, 0);
+                var devicesAvailable = rpcDeviceLookup.Lookup((short)RpcDeviceType.PositionControl, 0);
                 var devicesOfRequestedTypes = devicesAvailable.Where((device) => _deviceTypesToConnect.Contains(device.DeviceType)).ToList();
 
                 if (devicesOfRequestedTypes.Count != 1)
@@ -320,7 +322,7 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
                     // This second lookup omits the 0 argument. Any match found here means a device
                     // exists but could not be used, which counts as an error rather than as
                     // unavailable.
-                    var availableDevices = rpcDeviceLookup.Lookup((short) MotionDeviceKind.PositionControl);
+                    var availableDevices = rpcDeviceLookup.Lookup((short)RpcDeviceType.PositionControl);
                     RpcDeviceServiceStartResult failureReason = availableDevices.Any(device => _deviceTypesToConnect.Contains(device.DeviceType)) ? RpcDeviceServiceStartResult.InitializationError : RpcDeviceServiceStartResult.Unavailable;
                     if(failureReason != RpcDeviceServiceStartResult.Unavailable)
                     {

@@ -34,7 +34,7 @@ namespace PRIRONOR.DaVinci.Devices.Engineering {
     public void OnRotionalSpeedUpdate(
       IRpcRequestHeader header,
       byte index,
-      RotationStatus status,
+      MtRpc.Engineering.RotationStatus status,
       float rotationalSpeed) {
       RotationalSpeedUpdateReceivedEventArgs aArgs = new RotationalSpeedUpdateReceivedEventArgs(index, status, rotationalSpeed);
       // Copy the handler first so an unsubscribe between the null check and the call cannot cause

@@ -123,13 +123,13 @@ namespace PRIRONOR.DaVinci.Devices.InternalIonizer
         {
             // First looks up the ionizer at index 0; a miss is then split into "no such device
             // type known" versus "known but hardware absent".
-            var internalIonizer = rpcDeviceLookup.LookupSingle((short)DeviceType.InternalIonizer, 0);
+            var internalIonizer = rpcDeviceLookup.LookupSingle((short)RpcDeviceType.InternalIonizer, 0);
 
             if (internalIonizer == null)
             {
                 // Null from the unindexed lookup means the device type is unknown to the software,
                 // otherwise the hardware is missing.
-                var result = rpcDeviceLookup.LookupSingle((short)DeviceType.InternalIonizer) == null
+                var result = rpcDeviceLookup.LookupSingle((short)RpcDeviceType.InternalIonizer) == null
                                  ? RpcDeviceServiceStartResult.SoftwareNotAvailable
                                  : RpcDeviceServiceStartResult.HardwareNotAvailable;
 

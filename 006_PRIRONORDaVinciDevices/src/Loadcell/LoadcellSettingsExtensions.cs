@@ -1,6 +1,6 @@
 namespace PRIRONOR.DaVinci.Devices.Loadcell
 {
-	using PRIRONOR.DaVinci.Devices.MineZo.Weighing;
+	using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 
 
 	/// <summary>

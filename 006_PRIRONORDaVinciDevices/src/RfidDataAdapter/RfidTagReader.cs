@@ -468,7 +468,7 @@ namespace PRIRONOR.DaVinci.Devices.RfidDataAdapter
             else
             {
                 this.EnqueueIfNecessaryAndCallCallback(
-                        () => AsyncResult<CommandState>.NotifyCompleted(onTagDataWritten, CommandState.NoError), enqueueCallback);
+                        () => AsyncResult<CommandState>.NotifyCompleted(onTagDataWritten, CommandState.Ok), enqueueCallback);
             }
         }
 
@@ -527,7 +527,7 @@ namespace PRIRONOR.DaVinci.Devices.RfidDataAdapter
         {
             // An error reported by the device faults the request without advancing the read
             // position.
-            if (tagReadData.CommandState != CommandState.NoError)
+            if (tagReadData.CommandState != CommandState.Ok)
             {
                 Logger.ErrorFormat("Could not read data from tag '{0}'. Command state is {1}", ConvertTagUidToString(tagUid), tagReadData.CommandState);
                 RfidReadWriteException exception = new RfidReadWriteException(StringHelper.Format("Could not read data from tag '{0}'.", ConvertTagUidToString(tagUid)), tagReadData.CommandState);
@@ -633,7 +633,7 @@ namespace PRIRONOR.DaVinci.Devices.RfidDataAdapter
         {
             // An error reported by the device stops the write. Chunks already written stay
             // written, and their cache entries stay as they were.
-            if (tagWriteState.CommandState != CommandState.NoError)
+            if (tagWriteState.CommandState != CommandState.Ok)
             {
                 Logger.ErrorFormat("Could not write data to tag ({0}). Command state is {1}", ConvertTagUidToString(tagUid), tagWriteState.CommandState);
                 RfidReadWriteException exception = new RfidReadWriteException(StringHelper.Format("Could not write data to tag '{0}'.", ConvertTagUidToString(tagUid)), tagWriteState.CommandState);

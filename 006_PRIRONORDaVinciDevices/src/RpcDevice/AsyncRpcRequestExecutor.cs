@@ -122,7 +122,7 @@ namespace PRIRONOR.DaVinci.Devices.RpcDevice
                     // Only mapped RpcError types also trigger the executor's error handling.
                     HandleSynchronousException(_requestExecutionState, mapping.Exception);
 
-                    if (mapping.ExceptionType == RpcExceptionType.RpcError)
+                    if (mapping.ExceptionType == RpcCallExceptionType.DeviceError)
                     {
                         _backgroundWorker.DoTask(() => _rpcCallExecutor.TriggerError(_requestDefinition.RequestDescription, mapping.Exception));
                     }
@@ -291,7 +291,7 @@ namespace PRIRONOR.DaVinci.Devices.RpcDevice
                         throw;
                     }
 
-                    if (mapping.ExceptionType == RpcExceptionType.RpcError)
+                    if (mapping.ExceptionType == RpcCallExceptionType.DeviceError)
                     {
                         _backgroundWorker.DoTask(() => _rpcCallExecutor.TriggerError(_requestDefinition.RequestDescription, mapping.Exception));
                     }

@@ -71,7 +71,7 @@ namespace PRIRONOR.DaVinci.Devices.RpcDevice
 
                 if (!outstandingExecutors.Any())
                 {
-                    backgroundWorker.DoTask(() => cancelCallback.NotifyCompleted());
+                    backgroundWorker.DoTask(() => AsyncResult.NotifyCompleted(cancelCallback));
                     return;
                 }
 
@@ -126,7 +126,7 @@ namespace PRIRONOR.DaVinci.Devices.RpcDevice
             // The callback runs outside the lock so user code cannot hold it.
             if (anyOutstandingCancelCall)
             {
-                cancelCallback.NotifyCompleted();
+                AsyncResult.NotifyCompleted(cancelCallback);
             }
         }
 

@@ -610,14 +610,14 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice
                 .SubstateOf(InternalState.Connecting)
                 .OnEntry(EnterQueryingSoftwareVersion)
                 .OnExit(() => _queryingSoftwareVersionTimeoutTimer.Change(Timeout.Infinite, Timeout.Infinite))
-                .OnTransitionFrom(_triggerSoftwareIdSuccess, softwareId => _softwareId = softwareId)
+                .OnEntryFrom(_triggerSoftwareIdSuccess, softwareId => _softwareId = softwareId)
                 .Permit(Trigger.QueryingSoftwareVersionTimeout, InternalState.Error)
                 .Permit(Trigger.SoftwareVersionReceived, InternalState.Application);
 
             _stateMachine.Configure(InternalState.Application)
                 .SubstateOf(InternalState.Started)
-                .OnTransition(() => _exposedSicsPortOpen = true)
-                .OnTransitionFrom(_triggerSoftwareVersionSuccess, SoftwareVersionSuccessToApplication)
+                .OnEntry(() => _exposedSicsPortOpen = true)
+                .OnEntryFrom(_triggerSoftwareVersionSuccess, SoftwareVersionSuccessToApplication)
                 .OnExit(ExitApplication)
                 .Permit(Trigger.StartBootMonitor, InternalState.EnablingXpCommands);
 
@@ -651,7 +651,7 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice
 
             _stateMachine.Configure(InternalState.BootMonitor)
                 .SubstateOf(InternalState.Started)
-                .OnTransition(() => _exposedSicsPortOpen = true)
+                .OnEntry(() => _exposedSicsPortOpen = true)
                 .OnExit(ExitBootMonitor)
                 .Permit(Trigger.Restart, InternalState.ConnectingSlow);
 
@@ -659,7 +659,7 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice
             // inherited from Started leave it.
             _stateMachine.Configure(InternalState.Error)
                 .SubstateOf(InternalState.Started)
-                .OnTransition(TransitionError)
+                .OnEntry(TransitionError)
                 .OnExit(ExitError);
         }
 

@@ -629,8 +629,8 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice
                 .Permit(Trigger.Application, InternalState.InitializingRpc)
                 .PermitIf(Trigger.BootMonitor, InternalState.DownloadingSoftware, () => _downloadSoftware == SoftwareUpdateStrategy.Update)
                 .PermitIf(Trigger.BootMonitor, InternalState.Error, () => _downloadSoftware != SoftwareUpdateStrategy.Update)
-                .OnTransitionFrom(Trigger.Reset, () => _rainbowDevice.Reset())
-                .OnTransitionFrom(Trigger.RainbowDeviceError, () => _rainbowDevice.Reset());
+                .OnEntryFrom(Trigger.Reset, () => _rainbowDevice.Reset())
+                .OnEntryFrom(Trigger.RainbowDeviceError, () => _rainbowDevice.Reset());
 
             _stateMachine.Configure(InternalState.InitializingRpc)
                 .SubstateOf(InternalState.Started)
@@ -766,7 +766,7 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice
             // under Started, so Reset leaves it for Connecting.
             _stateMachine.Configure(InternalState.Error)
                 .SubstateOf(InternalState.Started)
-                .OnTransition(transition => _erroneousState = ToExternalState(transition.Source))
+                .OnEntry(transition => _erroneousState = ToExternalState(transition.Source))
                 .OnEntry(transition => Logger.ErrorFormat("Entered error state: Source={0}, Trigger={1}", transition.Source, transition.Trigger));
 
             // No transitions leave Disconnected; all later triggers are only logged.
@@ -1381,7 +1381,7 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice
                     new SoftwareDownloadProgressEventArgs(100,
                         _softwareUpdater.State == SoftwareUpdaterState.Done ? 100 : 0,
                     DeviceTypes.FromHardwareId(_softwareUpdater.HardwareId), _softwareUpdater.DeviceSoftwareInfo,
-                        _softwareUpdater.State == SoftwareUpdaterState.Done ? SoftwareDownloadProgressStatus.Done : SoftwareDownloadProgressStatus.Error));
+                        _softwareUpdater.State == SoftwareUpdaterState.Done ? SoftwareDownloadProgressStatus.Succeeded : SoftwareDownloadProgressStatus.Failed));
             }
 
             _softwareUpdater.Dispose();
@@ -1501,7 +1501,7 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice
                 new SoftwareDownloadProgressEventArgs(100,
                     _softwareUpdater.State == SoftwareUpdaterState.Done ? 100 : 0,
                     DeviceTypes.FromHardwareId(_softwareUpdater.HardwareId), _softwareUpdater.DeviceSoftwareInfo,
-                    _softwareUpdater.State == SoftwareUpdaterState.Done ? SoftwareDownloadProgressStatus.Done : SoftwareDownloadProgressStatus.Error));
+                    _softwareUpdater.State == SoftwareUpdaterState.Done ? SoftwareDownloadProgressStatus.Succeeded : SoftwareDownloadProgressStatus.Failed));
             }
 
             _softwareUpdater.Dispose();

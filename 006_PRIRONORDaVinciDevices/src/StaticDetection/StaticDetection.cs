@@ -212,7 +212,7 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection
         {
             // Only device instance 0 of this class is looked up; a second device of the same class
             // is never used.
-            IRpcDevice rpcDevice = rpcDeviceLookup.LookupSingle((short)DeviceClass.StaticDetectionService, 0);
+            IRpcDevice rpcDevice = rpcDeviceLookup.LookupSingle((short)RpcDeviceType.StaticDetectionService, 0);
 
             if (rpcDevice == null)
             {

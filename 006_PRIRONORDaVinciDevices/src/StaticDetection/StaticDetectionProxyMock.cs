@@ -12,7 +12,7 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection
     /// <summary>
     /// Mocks the static detection device.
     /// </summary>
-    public class StaticDetectionProxyMock : IStaticDetectionProxy
+    public class StaticDetectionProxyMock : IStaticDetectionProxy, IStaticDetectionCallbackStub
     {
         /// <summary>
         /// Milliseconds, so a detection takes 4 seconds.
@@ -76,7 +76,7 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection
         /// <summary>
         /// The status that should be reported by the detection instead of the threshold comparison.
         /// </summary>
-        public StaticDetectionStatus? EnforcedStaticDetectionStatus { get; set; }
+        public Generated.StaticDetectionStatus? EnforcedStaticDetectionStatus { get; set; }
 
         #region IMtRpcProxy
 
@@ -107,7 +107,7 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection
 
             // CallbackServer must be assigned before detection is started or cancelled, or before
             // the timer fires.
-            CallbackServer.OnDetectionStateChanged(StaticDetectionStatus.Running, 0.0);
+            CallbackServer.OnDetectionStateChanged(Generated.StaticDetectionStatus.Running, 0.0);
         }
 
         public void StartDetection(double threshold, EnvironmentMode mode)
@@ -121,7 +121,7 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection
             _detectionTimer.Change(Timeout.Infinite, Timeout.Infinite);
 
             // Stopped is reported even when no detection was running.
-            CallbackServer.OnDetectionStateChanged(StaticDetectionStatus.Stopped, 0.0);
+            CallbackServer.OnDetectionStateChanged(Generated.StaticDetectionStatus.Stopped, 0.0);
         }
 
         public void CancelDetection()
@@ -175,8 +175,8 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection
             // threshold counts as below it: threshold 0.5 g and error 0.5 g report BelowThreshold.
             var status = EnforcedStaticDetectionStatus ?? 
                          (PredefinedWeighingErrorInGram <= _currentThresholdInGram
-                              ? StaticDetectionStatus.BelowThreshold
-                              : StaticDetectionStatus.ThresholdExceeded);
+                              ? Generated.StaticDetectionStatus.BelowThreshold
+                              : Generated.StaticDetectionStatus.ThresholdExceeded);
 
             CallbackServer.OnDetectionStateChanged(status, PredefinedWeighingErrorInGram);
         }

@@ -28,7 +28,7 @@ namespace PRIRONOR.DaVinci.Devices.Utilities
         {
             WeightUnitToStringMap.Add(WeightUnit.Gram, "g");
             WeightUnitToStringMap.Add(WeightUnit.Kilogram, "kg");
-            WeightUnitToStringMap.Add(WeightUnit.MetricTon, "t");
+            WeightUnitToStringMap.Add(WeightUnit.Ton, "t");
             WeightUnitToStringMap.Add(WeightUnit.Milligram, "mg");
             WeightUnitToStringMap.Add(WeightUnit.Microgram, "µg");
             WeightUnitToStringMap.Add(WeightUnit.Carat, "ct");
@@ -37,13 +37,13 @@ namespace PRIRONOR.DaVinci.Devices.Utilities
             WeightUnitToStringMap.Add(WeightUnit.Ounce, "oz");
             WeightUnitToStringMap.Add(WeightUnit.TroyOunce, "ozt");
             WeightUnitToStringMap.Add(WeightUnit.Grain, "GN");
-            WeightUnitToStringMap.Add(WeightUnit.Dwt, "dwt");
-            WeightUnitToStringMap.Add(WeightUnit.Mom, "mom");
-            WeightUnitToStringMap.Add(WeightUnit.Msg, "msg");
-            WeightUnitToStringMap.Add(WeightUnit.Tlh, "tlh");
-            WeightUnitToStringMap.Add(WeightUnit.Tls, "tls");
-            WeightUnitToStringMap.Add(WeightUnit.Tlt, "tlt");
-            WeightUnitToStringMap.Add(WeightUnit.Tcl, "tcl");
+            WeightUnitToStringMap.Add(WeightUnit.Pennyweight, "dwt");
+            WeightUnitToStringMap.Add(WeightUnit.Momme, "mom");
+            WeightUnitToStringMap.Add(WeightUnit.Mesghal, "msg");
+            WeightUnitToStringMap.Add(WeightUnit.HongKongTael, "tlh");
+            WeightUnitToStringMap.Add(WeightUnit.SingaporeTael, "tls");
+            WeightUnitToStringMap.Add(WeightUnit.TaiwanTael, "tlt");
+            WeightUnitToStringMap.Add(WeightUnit.Tical, "tcl");
             WeightUnitToStringMap.Add(WeightUnit.Tola, "tola");
             WeightUnitToStringMap.Add(WeightUnit.Baht, "baht");
             WeightUnitToStringMap.Add(WeightUnit.PoundOunce, "lb:oz");

@@ -4,7 +4,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
 {
     /// <summary>AlibiMemoryCallback MtRpc Server Stub</summary>
     [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-    public class AlibiMemoryCallbackStub : global::PRIRONOR.Spectra.MtRpc.StubBase<IAlibiMemoryCallbackServer>, IAlibiMemoryCallbackStub
+    public class AlibiMemoryCallbackStub : StubBase<IAlibiMemoryCallbackServer>, IAlibiMemoryCallbackStub
     {
         public const int AlibiMemoryCallbackMtu = 82;
         public const short AlibiMemoryCallbackInterfaceId = 16;

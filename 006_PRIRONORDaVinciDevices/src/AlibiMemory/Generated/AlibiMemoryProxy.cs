@@ -83,37 +83,37 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
         private bool _disposed;
 
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _clearSequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _clearSequence = new ByteSequence(0, 15);
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _getRetentionPeriodSequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _getRetentionPeriodSequence = new ByteSequence(0, 15);
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _setRetentionPeriodSequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _setRetentionPeriodSequence = new ByteSequence(0, 15);
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _getRecordsInfoSequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _getRecordsInfoSequence = new ByteSequence(0, 15);
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _startQueryByIdRangeSequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _startQueryByIdRangeSequence = new ByteSequence(0, 15);
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _startQueryByDateRangeSequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _startQueryByDateRangeSequence = new ByteSequence(0, 15);
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _endQuerySequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _endQuerySequence = new ByteSequence(0, 15);
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _getNextAlibiRecordSequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _getNextAlibiRecordSequence = new ByteSequence(0, 15);
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _getAlibiMemoryAvailableSequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _getAlibiMemoryAvailableSequence = new ByteSequence(0, 15);
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _getAlibiMemoryActiveSequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _getAlibiMemoryActiveSequence = new ByteSequence(0, 15);
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _setAlibiMemoryActiveSequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _setAlibiMemoryActiveSequence = new ByteSequence(0, 15);
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _getLastAlibiMemoryErrorSequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _getLastAlibiMemoryErrorSequence = new ByteSequence(0, 15);
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _getMaximalRecordIdSequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _getMaximalRecordIdSequence = new ByteSequence(0, 15);
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _getMaximalRetentionPeriodSequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _getMaximalRetentionPeriodSequence = new ByteSequence(0, 15);
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _alibiMemoryFormatSequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _alibiMemoryFormatSequence = new ByteSequence(0, 15);
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ByteSequence _getAlibiMemoryVersionSequence = new ByteSequence(0, AlibiMemoryInterfaceId);
+        private readonly ByteSequence _getAlibiMemoryVersionSequence = new ByteSequence(0, 15);
         
         /// <summary>
         /// Initializes a new instance of the AlibiMemoryProxy class to talk with the server with node id targetNodeId.
@@ -227,7 +227,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._clearWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -267,7 +267,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._getRetentionPeriodWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -311,7 +311,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._setRetentionPeriodWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -351,7 +351,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._getRecordsInfoWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -395,7 +395,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._startQueryByIdRangeWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -439,7 +439,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._startQueryByDateRangeWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -479,7 +479,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._endQueryWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -519,7 +519,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._getNextAlibiRecordWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -559,7 +559,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._getAlibiMemoryAvailableWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -600,7 +600,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._getAlibiMemoryActiveWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -644,7 +644,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._setAlibiMemoryActiveWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -684,7 +684,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._getLastAlibiMemoryErrorWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -725,7 +725,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._getMaximalRecordIdWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -766,7 +766,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._getMaximalRetentionPeriodWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -807,7 +807,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._alibiMemoryFormatWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -847,7 +847,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
             try
             {
                 var serializerReader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     this._getAlibiMemoryVersionWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;

@@ -86,7 +86,7 @@ namespace PRIRONOR.DaVinci.Devices.DeviceState.Generated
 		    {
 			    var reader = new SerializerReader(message.Arguments);
 	
-			    if (message.MessageType == RpcMessageType.ErrorResult)
+			    if (message.MessageType == RpcMessageType.Exception)
 			    {
 				    _acknowledgeStateWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
 			    }

@@ -325,7 +325,7 @@ namespace PRIRONOR.DaVinci.Devices.Door.Generated
                 // On a CallError reply the payload holds only a 16-bit error code, which
                 // CreateException turns into a door-specific or framework exception. The early
                 // return keeps that payload from being treated as a normal result.
-                if (message.MessageType == global::PRIRONOR.Spectra.MtRpc.RpcMessageType.CallError)
+                if (message.MessageType == global::PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     this._moveRadialDoorWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -349,7 +349,7 @@ namespace PRIRONOR.DaVinci.Devices.Door.Generated
             try
             {
                 global::PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader serializerReader = new global::PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == global::PRIRONOR.Spectra.MtRpc.RpcMessageType.CallError)
+                if (message.MessageType == global::PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     this._moveLinearDoorsWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -368,7 +368,7 @@ namespace PRIRONOR.DaVinci.Devices.Door.Generated
             try
             {
                 global::PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader serializerReader = new global::PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == global::PRIRONOR.Spectra.MtRpc.RpcMessageType.CallError)
+                if (message.MessageType == global::PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     this._getCurrentStatusWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -391,7 +391,7 @@ namespace PRIRONOR.DaVinci.Devices.Door.Generated
             try
             {
                 global::PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader serializerReader = new global::PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == global::PRIRONOR.Spectra.MtRpc.RpcMessageType.CallError)
+                if (message.MessageType == global::PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     this._getCurrentOpeningWidthWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -412,7 +412,7 @@ namespace PRIRONOR.DaVinci.Devices.Door.Generated
             try
             {
                 global::PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader serializerReader = new global::PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == global::PRIRONOR.Spectra.MtRpc.RpcMessageType.CallError)
+                if (message.MessageType == global::PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     this._setPushPullOpeningWidthWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -431,7 +431,7 @@ namespace PRIRONOR.DaVinci.Devices.Door.Generated
             try
             {
                 global::PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader serializerReader = new global::PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == global::PRIRONOR.Spectra.MtRpc.RpcMessageType.CallError)
+                if (message.MessageType == global::PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     this._enablePushPullWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;
@@ -450,7 +450,7 @@ namespace PRIRONOR.DaVinci.Devices.Door.Generated
             try
             {
                 global::PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader serializerReader = new global::PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == global::PRIRONOR.Spectra.MtRpc.RpcMessageType.CallError)
+                if (message.MessageType == global::PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     this._getModelWaitHandle.SetException(message.SequenceNumber, this.CreateException(serializerReader.ReadInt16()));
                     return;

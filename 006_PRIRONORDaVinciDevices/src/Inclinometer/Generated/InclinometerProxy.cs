@@ -103,7 +103,7 @@ namespace PRIRONOR.DaVinci.Devices.Inclinometer.Generated
             try
             {
                 var reader = new SerializerReader(message.Arguments);
-                if(message.MessageType == RpcMessageType.ExceptionResponse)
+                if(message.MessageType == RpcMessageType.Exception)
                 {
                     _backlightOffWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -144,7 +144,7 @@ namespace PRIRONOR.DaVinci.Devices.Inclinometer.Generated
             try
             {
                 var reader = new SerializerReader(message.Arguments);
-                if(message.MessageType == RpcMessageType.ExceptionResponse)
+                if(message.MessageType == RpcMessageType.Exception)
                 {
                     _backlightOnWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -184,7 +184,7 @@ namespace PRIRONOR.DaVinci.Devices.Inclinometer.Generated
             try
             {
                 var reader = new SerializerReader(message.Arguments);
-                if(message.MessageType == RpcMessageType.ExceptionResponse)
+                if(message.MessageType == RpcMessageType.Exception)
                 {
                     _getCurrentStatusWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }

@@ -130,7 +130,7 @@ namespace PRIRONOR.DaVinci.Devices.InternalIonizer.Generated
                 SerializerReader reader = new SerializerReader(message.Arguments);
 
                 // deserialize out arguments and set result
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     // read exception
                     short exceptionId = reader.ReadInt16();
@@ -186,7 +186,7 @@ namespace PRIRONOR.DaVinci.Devices.InternalIonizer.Generated
                 SerializerReader reader = new SerializerReader(message.Arguments);
 
                 // deserialize out arguments and set result
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     // read exception
                     short exceptionId = reader.ReadInt16();
@@ -243,7 +243,7 @@ namespace PRIRONOR.DaVinci.Devices.InternalIonizer.Generated
                 SerializerReader reader = new SerializerReader(message.Arguments);
 
                 // deserialize out arguments and set result
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     // read exception
                     short exceptionId = reader.ReadInt16();
@@ -302,7 +302,7 @@ namespace PRIRONOR.DaVinci.Devices.InternalIonizer.Generated
                 SerializerReader reader = new SerializerReader(message.Arguments);
 
                 // deserialize out arguments and set result
-                if (message.MessageType == RpcMessageType.TwoWayException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     // read exception
                     short exceptionId = reader.ReadInt16();

@@ -7,8 +7,8 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
     using PRIRONOR.Spectra.MineZo;
     using PRIRONOR.Spectra.MineZo.Serializer;
 
-    using PRIRONOR.DaVinci.Devices.MineZo.Adjustment;
-    using PRIRONOR.DaVinci.Devices.MineZo.Common;
+    using PRIRONOR.DaVinci.Devices.MtRpc.Adjustment;
+    using PRIRONOR.DaVinci.Devices.MtRpc.Common;
     using System.Linq;
 
     /// <summary>
@@ -1067,7 +1067,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _clearTareWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -1127,7 +1127,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getTareWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -1148,7 +1148,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// </summary>
         [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public void SetTare(
-            PRIRONOR.DaVinci.Devices.MineZo.Weighing.WeightValue tareValue)
+            PRIRONOR.DaVinci.Devices.MtRpc.Weighing.WeightValue tareValue)
         {
             SetTare(tareValue, null);
         }
@@ -1158,7 +1158,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// </summary>
         [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public void SetTare(
-            PRIRONOR.DaVinci.Devices.MineZo.Weighing.WeightValue tareValue,
+            PRIRONOR.DaVinci.Devices.MtRpc.Weighing.WeightValue tareValue,
             int? millisecondsTimeout)
         {
             // Create request message
@@ -1191,7 +1191,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setTareWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -1212,7 +1212,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public void SetUnit(
             WeightChannel channel,
-            PRIRONOR.DaVinci.Devices.MineZo.Weighing.WeightUnit unit)
+            PRIRONOR.DaVinci.Devices.MtRpc.Weighing.WeightUnit unit)
         {
             SetUnit(channel, unit, null);
         }
@@ -1223,7 +1223,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public void SetUnit(
             WeightChannel channel,
-            PRIRONOR.DaVinci.Devices.MineZo.Weighing.WeightUnit unit,
+            PRIRONOR.DaVinci.Devices.MtRpc.Weighing.WeightUnit unit,
             int? millisecondsTimeout)
         {
             // Create request message
@@ -1257,7 +1257,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setUnitWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -1320,7 +1320,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _startHostWeightStreamWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -1383,7 +1383,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _startMainWeightStreamWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -1449,7 +1449,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _startWeighingDisplayWeightStreamWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -1508,7 +1508,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _stopHostWeightStreamWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -1567,7 +1567,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _stopMainWeightStreamWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -1626,7 +1626,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _stopWeighingDisplayWeightStreamWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -1685,7 +1685,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _startTareWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -1745,7 +1745,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _tareImmediatelyWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -1805,7 +1805,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _startZeroWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -1865,7 +1865,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _zeroImmediatelyWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -1929,7 +1929,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setReadabilityWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -1996,7 +1996,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _startServiceAdjustmentWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2056,7 +2056,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _clearWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2116,7 +2116,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getSensorValuesWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2177,7 +2177,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getInternalWeightPositionWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2243,7 +2243,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setInternalWeightPositionWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2303,7 +2303,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getCurrentStatusWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2378,7 +2378,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _createMainResultWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2437,7 +2437,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _cancelMainResultWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2506,7 +2506,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _createHostResultWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2565,7 +2565,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _cancelHostResultWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2625,7 +2625,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getReadabilityWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2685,7 +2685,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _startExternalAdjustmentWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2751,7 +2751,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _startInternalAdjustmentWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2810,7 +2810,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _postponeInternalAdjustmentWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2869,7 +2869,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _readyForFactWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2889,7 +2889,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// </summary>
         [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public void SetExternalAdjustmentWeight(
-            PRIRONOR.DaVinci.Devices.MineZo.Weighing.WeightValue weight)
+            PRIRONOR.DaVinci.Devices.MtRpc.Weighing.WeightValue weight)
         {
             SetExternalAdjustmentWeight(weight, null);
         }
@@ -2899,7 +2899,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// </summary>
         [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public void SetExternalAdjustmentWeight(
-            PRIRONOR.DaVinci.Devices.MineZo.Weighing.WeightValue weight,
+            PRIRONOR.DaVinci.Devices.MtRpc.Weighing.WeightValue weight,
             int? millisecondsTimeout)
         {
             // Create request message
@@ -2932,7 +2932,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setExternalAdjustmentWeightWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -2991,7 +2991,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setUserAdjustmentWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -3050,7 +3050,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setServiceAdjustmentWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -3110,7 +3110,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getUpTimeWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -3171,7 +3171,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getCurrentBalanceWeightStateWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -3232,7 +3232,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getAdjustmentStateMachineStateWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -3299,7 +3299,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _createMeanValueResultWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -3358,7 +3358,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _cancelMeanValueResultWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -3421,7 +3421,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _startIntervalWeighingStreamWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -3480,7 +3480,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _stopIntervalWeighingStreamWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -3540,7 +3540,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _isCreateMeanValueResultAvailableWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -3608,7 +3608,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getUnitRangeResolutionWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -3669,7 +3669,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getCurrentDeadLoadWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -3729,7 +3729,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var arguments = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _startInitZeroWaitHandle.SetException(message.SequenceNumber, CreateException(arguments.ReadInt16()));
                 }
@@ -3754,31 +3754,31 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         private System.Exception CreateException(short exceptionId)
         {
-            switch ((PRIRONOR.DaVinci.Devices.MineZo.Loadcell.LoadcellExceptionId)exceptionId)
+            switch ((PRIRONOR.DaVinci.Devices.MtRpc.Loadcell.LoadcellExceptionId)exceptionId)
             {
-                case PRIRONOR.DaVinci.Devices.MineZo.Loadcell.LoadcellExceptionId.UnknownError:
+                case PRIRONOR.DaVinci.Devices.MtRpc.Loadcell.LoadcellExceptionId.UnknownError:
                     return new LoadcellUnknownErrorException();
-                case PRIRONOR.DaVinci.Devices.MineZo.Loadcell.LoadcellExceptionId.InvalidParam:
+                case PRIRONOR.DaVinci.Devices.MtRpc.Loadcell.LoadcellExceptionId.InvalidParam:
                     return new LoadcellInvalidParamException();
-                case PRIRONOR.DaVinci.Devices.MineZo.Loadcell.LoadcellExceptionId.OutOfUpperLimit:
+                case PRIRONOR.DaVinci.Devices.MtRpc.Loadcell.LoadcellExceptionId.OutOfUpperLimit:
                     return new LoadcellOutOfUpperLimitException();
-                case PRIRONOR.DaVinci.Devices.MineZo.Loadcell.LoadcellExceptionId.OutOfLowerLimit:
+                case PRIRONOR.DaVinci.Devices.MtRpc.Loadcell.LoadcellExceptionId.OutOfLowerLimit:
                     return new LoadcellOutOfLowerLimitException();
-                case PRIRONOR.DaVinci.Devices.MineZo.Loadcell.LoadcellExceptionId.UnitInvalid:
+                case PRIRONOR.DaVinci.Devices.MtRpc.Loadcell.LoadcellExceptionId.UnitInvalid:
                     return new LoadcellUnitInvalidException();
-                case PRIRONOR.DaVinci.Devices.MineZo.Loadcell.LoadcellExceptionId.OperationRefused:
+                case PRIRONOR.DaVinci.Devices.MtRpc.Loadcell.LoadcellExceptionId.OperationRefused:
                     return new LoadcellOperationRefusedException();
-                case PRIRONOR.DaVinci.Devices.MineZo.Loadcell.LoadcellExceptionId.NotStored:
+                case PRIRONOR.DaVinci.Devices.MtRpc.Loadcell.LoadcellExceptionId.NotStored:
                     return new LoadcellNotStoredException();
-                case PRIRONOR.DaVinci.Devices.MineZo.Loadcell.LoadcellExceptionId.OperationRefusedLft:
+                case PRIRONOR.DaVinci.Devices.MtRpc.Loadcell.LoadcellExceptionId.OperationRefusedLft:
                     return new LoadcellOperationRefusedLftException();
-                case PRIRONOR.DaVinci.Devices.MineZo.Loadcell.LoadcellExceptionId.AlibiMemoryFailure:
+                case PRIRONOR.DaVinci.Devices.MtRpc.Loadcell.LoadcellExceptionId.AlibiMemoryFailure:
                     return new LoadcellAlibiMemoryFailureException();
-                case PRIRONOR.DaVinci.Devices.MineZo.Loadcell.LoadcellExceptionId.AlibiMemoryFull:
+                case PRIRONOR.DaVinci.Devices.MtRpc.Loadcell.LoadcellExceptionId.AlibiMemoryFull:
                     return new LoadcellAlibiMemoryFullException();
-                case PRIRONOR.DaVinci.Devices.MineZo.Loadcell.LoadcellExceptionId.InvalidOperationAlibi:
+                case PRIRONOR.DaVinci.Devices.MtRpc.Loadcell.LoadcellExceptionId.InvalidOperationAlibi:
                     return new LoadcellInvalidOperationAlibiException();
-                case PRIRONOR.DaVinci.Devices.MineZo.Loadcell.LoadcellExceptionId.OperationRefusedAlibi:
+                case PRIRONOR.DaVinci.Devices.MtRpc.Loadcell.LoadcellExceptionId.OperationRefusedAlibi:
                     return new LoadcellOperationRefusedAlibiException();
                 default:
                     // Fall back on general framework exceptions

@@ -226,7 +226,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
                 // branch.
                 var reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     // An error reply carries a 16-bit device error code first. CreateException
                     // turns that code into the exception the caller sees.
@@ -302,7 +302,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             {
                 var reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorResponse)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     // An error reply starts with a 16-bit device error code.
                     var errorcode = reader.ReadInt16();

@@ -14,7 +14,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.ResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setCurrentValueReleaseModeWaitHandle.SetException(
                         message.SequenceNumber,
@@ -59,7 +59,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.ResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getDefinitionUnitWaitHandle.SetException(
                         message.SequenceNumber,
@@ -80,13 +80,13 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
         }
         
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public PRIRONOR.DaVinci.Devices.MtRpc.Weighing.Ma.GetCustomUnitResult GetCustomUnit(PRIRONOR.DaVinci.Devices.MtRpc.Weighing.Ma.CustomUnit customUnit)
+        public PRIRONOR.DaVinci.Devices.Loadcell.Generated.GetCustomUnitResult GetCustomUnit(PRIRONOR.DaVinci.Devices.Loadcell.Generated.CustomUnit customUnit)
         {
             return GetCustomUnit(customUnit, default(int?));
         }
 
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public PRIRONOR.DaVinci.Devices.MtRpc.Weighing.Ma.GetCustomUnitResult GetCustomUnit(PRIRONOR.DaVinci.Devices.MtRpc.Weighing.Ma.CustomUnit customUnit, int? millisecondsTimeout)
+        public PRIRONOR.DaVinci.Devices.Loadcell.Generated.GetCustomUnitResult GetCustomUnit(PRIRONOR.DaVinci.Devices.Loadcell.Generated.CustomUnit customUnit, int? millisecondsTimeout)
         {
             IRpcMessage request = CreateTwoWayRequest(GetCustomUnitProcedureIndex, 99);
             var requestWriter = new SerializerWriter(request.Arguments);
@@ -97,7 +97,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
                 sequence = _getCustomUnitSequence.GetAndIncrement();
                 _getCustomUnitWaitHandle.Reset(sequence);
                 SendTwoWayRequest(sequence, request);
-                return SyncWait<PRIRONOR.DaVinci.Devices.MtRpc.Weighing.Ma.GetCustomUnitResult>(_getCustomUnitWaitHandle, millisecondsTimeout.HasValue ? millisecondsTimeout.Value : DefaultTimeout);
+                return SyncWait<PRIRONOR.DaVinci.Devices.Loadcell.Generated.GetCustomUnitResult>(_getCustomUnitWaitHandle, millisecondsTimeout.HasValue ? millisecondsTimeout.Value : DefaultTimeout);
             }
         }
         
@@ -107,7 +107,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.ResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getCustomUnitWaitHandle.SetException(
                         message.SequenceNumber,
@@ -130,13 +130,13 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
         }
         
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public byte SetCustomUnit(PRIRONOR.DaVinci.Devices.MtRpc.Weighing.Ma.CustomUnit customUnit, PRIRONOR.DaVinci.Devices.MtRpc.Weighing.Ma.CustomUnitData data)
+        public byte SetCustomUnit(PRIRONOR.DaVinci.Devices.Loadcell.Generated.CustomUnit customUnit, PRIRONOR.DaVinci.Devices.Loadcell.Generated.CustomUnitData data)
         {
             return SetCustomUnit(customUnit, data, default(int?));
         }
 
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public byte SetCustomUnit(PRIRONOR.DaVinci.Devices.MtRpc.Weighing.Ma.CustomUnit customUnit, PRIRONOR.DaVinci.Devices.MtRpc.Weighing.Ma.CustomUnitData data, int? millisecondsTimeout)
+        public byte SetCustomUnit(PRIRONOR.DaVinci.Devices.Loadcell.Generated.CustomUnit customUnit, PRIRONOR.DaVinci.Devices.Loadcell.Generated.CustomUnitData data, int? millisecondsTimeout)
         {
             IRpcMessage request = CreateTwoWayRequest(SetCustomUnitProcedureIndex, 100);
             var requestWriter = new SerializerWriter(request.Arguments);
@@ -158,7 +158,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.ResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setCustomUnitWaitHandle.SetException(
                         message.SequenceNumber,
@@ -204,7 +204,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.ResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getReadabilitySwitchableWaitHandle.SetException(
                         message.SequenceNumber,
@@ -250,7 +250,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.ResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getAutomaticZeroDriftSwitchableWaitHandle.SetException(
                         message.SequenceNumber,
@@ -296,7 +296,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.ResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getAutomaticZeroDriftWaitHandle.SetException(
                         message.SequenceNumber,
@@ -345,7 +345,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.ResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setAutomaticZeroDriftWaitHandle.SetException(
                         message.SequenceNumber,
@@ -390,7 +390,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.ResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getStabilityTimeoutWaitHandle.SetException(
                         message.SequenceNumber,
@@ -411,13 +411,13 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
         }
         
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public PRIRONOR.DaVinci.Devices.MtRpc.Weighing.Ma.InclinationControlBehavior GetInclinationControlBehavior()
+        public PRIRONOR.DaVinci.Devices.Loadcell.Generated.InclinationControlBehavior GetInclinationControlBehavior()
         {
             return GetInclinationControlBehavior(default(int?));
         }
 
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public PRIRONOR.DaVinci.Devices.MtRpc.Weighing.Ma.InclinationControlBehavior GetInclinationControlBehavior(int? millisecondsTimeout)
+        public PRIRONOR.DaVinci.Devices.Loadcell.Generated.InclinationControlBehavior GetInclinationControlBehavior(int? millisecondsTimeout)
         {
             IRpcMessage request = CreateTwoWayRequest(GetInclinationControlBehaviorProcedureIndex, GetDefinitionUnitProcedureIndex);
             byte sequence;
@@ -426,7 +426,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
                 sequence = _getInclinationControlBehaviorSequence.GetAndIncrement();
                 _getInclinationControlBehaviorWaitHandle.Reset(sequence);
                 SendTwoWayRequest(sequence, request);
-                return SyncWait<PRIRONOR.DaVinci.Devices.MtRpc.Weighing.Ma.InclinationControlBehavior>(_getInclinationControlBehaviorWaitHandle, millisecondsTimeout.HasValue ? millisecondsTimeout.Value : DefaultTimeout);
+                return SyncWait<PRIRONOR.DaVinci.Devices.Loadcell.Generated.InclinationControlBehavior>(_getInclinationControlBehaviorWaitHandle, millisecondsTimeout.HasValue ? millisecondsTimeout.Value : DefaultTimeout);
             }
         }
         
@@ -436,7 +436,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.ResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getInclinationControlBehaviorWaitHandle.SetException(
                         message.SequenceNumber,
@@ -444,7 +444,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
                 }
                 else
                 {
-                    var value = reader.ReadEnum<PRIRONOR.DaVinci.Devices.MtRpc.Weighing.Ma.InclinationControlBehavior>();
+                    var value = reader.ReadEnum<PRIRONOR.DaVinci.Devices.Loadcell.Generated.InclinationControlBehavior>();
                     _getInclinationControlBehaviorWaitHandle.SetResult(
                         message.SequenceNumber,
                         value);
@@ -482,7 +482,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.ResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getAutomaticZeroWaitHandle.SetException(
                         message.SequenceNumber,
@@ -531,7 +531,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.ResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setAutomaticZeroWaitHandle.SetException(
                         message.SequenceNumber,

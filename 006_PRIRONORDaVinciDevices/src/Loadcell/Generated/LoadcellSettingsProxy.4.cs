@@ -35,7 +35,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             try
             {
                 PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader reader = new PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Fault)
+                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     _getAutomaticZeroConfigWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -97,7 +97,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             try
             {
                 PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader reader = new PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Fault)
+                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     _setAutomaticZeroConfigWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -157,7 +157,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             try
             {
                 PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader reader = new PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Fault)
+                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     _getAutomaticTareWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -219,7 +219,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             try
             {
                 PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader reader = new PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Fault)
+                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     _setAutomaticTareWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -279,7 +279,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             try
             {
                 PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader reader = new PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Fault)
+                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     _getAutomaticTareConfigWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -341,7 +341,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             try
             {
                 PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader reader = new PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Fault)
+                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     _setAutomaticTareConfigWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -401,7 +401,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             try
             {
                 PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader reader = new PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Fault)
+                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     _getAvailableAdjustmentSettingsWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -462,7 +462,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             try
             {
                 PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader reader = new PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Fault)
+                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     _getFactEnabledWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -524,7 +524,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             try
             {
                 PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader reader = new PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Fault)
+                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     _setFactEnabledWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -584,7 +584,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             try
             {
                 PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader reader = new PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Fault)
+                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     _getFactDayTimeTriggerWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -646,7 +646,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
             try
             {
                 PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader reader = new PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Fault)
+                if (message.MessageType == PRIRONOR.Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     _setFactDayTimeTriggerWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }

@@ -55,7 +55,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
 				var deserializer = new SerializerReader(message.Arguments);
 				// An exception response carries a 16-bit error code in place of the normal
 				// payload. It has to be checked before any result field is read.
-				if (message.MessageType == RpcMessageType.ExceptionResponse)
+				if (message.MessageType == RpcMessageType.Exception)
 				{
 					// The remote error code is turned into an exception here. The waiting caller
 					// then sees it thrown from SyncWait instead of getting a value back.
@@ -129,7 +129,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
 			try
 			{
 				var deserializer = new SerializerReader(message.Arguments);
-				if (message.MessageType == RpcMessageType.ExceptionResponse)
+				if (message.MessageType == RpcMessageType.Exception)
 				{
 					_setMinWeighModeWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
 					return;
@@ -185,7 +185,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
 			try
 			{
 				var deserializer = new SerializerReader(message.Arguments);
-				if (message.MessageType == RpcMessageType.ExceptionResponse)
+				if (message.MessageType == RpcMessageType.Exception)
 				{
 					_getMinWeighValuesWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
 					return;
@@ -265,7 +265,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
 			try
 			{
 				var deserializer = new SerializerReader(message.Arguments);
-				if (message.MessageType == RpcMessageType.ExceptionResponse)
+				if (message.MessageType == RpcMessageType.Exception)
 				{
 					_setMinWeighValuesWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
 					return;
@@ -323,7 +323,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
 			try
 			{
 				var deserializer = new SerializerReader(message.Arguments);
-				if (message.MessageType == RpcMessageType.ExceptionResponse)
+				if (message.MessageType == RpcMessageType.Exception)
 				{
 					_getAutomaticZeroDriftDefaultWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
 					return;
@@ -379,7 +379,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
 			try
 			{
 				var deserializer = new SerializerReader(message.Arguments);
-				if (message.MessageType == RpcMessageType.ExceptionResponse)
+				if (message.MessageType == RpcMessageType.Exception)
 				{
 					_getLocalTimeOffsetWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
 					return;
@@ -443,7 +443,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
 			try
 			{
 				var deserializer = new SerializerReader(message.Arguments);
-				if (message.MessageType == RpcMessageType.ExceptionResponse)
+				if (message.MessageType == RpcMessageType.Exception)
 				{
 					_setLocalTimeOffsetWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
 					return;
@@ -497,7 +497,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
 			try
 			{
 				var deserializer = new SerializerReader(message.Arguments);
-				if (message.MessageType == RpcMessageType.ExceptionResponse)
+				if (message.MessageType == RpcMessageType.Exception)
 				{
 					_getLocalDateTimeWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
 					return;
@@ -554,7 +554,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
 			try
 			{
 				var deserializer = new SerializerReader(message.Arguments);
-				if (message.MessageType == RpcMessageType.ExceptionResponse)
+				if (message.MessageType == RpcMessageType.Exception)
 				{
 					_getPositionFeetVariantWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
 					return;
@@ -616,7 +616,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
 			try
 			{
 				var deserializer = new SerializerReader(message.Arguments);
-				if (message.MessageType == RpcMessageType.ExceptionResponse)
+				if (message.MessageType == RpcMessageType.Exception)
 				{
 					_setPositionFeetVariantWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
 					return;
@@ -672,7 +672,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
 			try
 			{
 				var deserializer = new SerializerReader(message.Arguments);
-				if (message.MessageType == RpcMessageType.ExceptionResponse)
+				if (message.MessageType == RpcMessageType.Exception)
 				{
 					_getSampleRateWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
 					return;
@@ -729,7 +729,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
 			try
 			{
 				var deserializer = new SerializerReader(message.Arguments);
-				if (message.MessageType == RpcMessageType.ExceptionResponse)
+				if (message.MessageType == RpcMessageType.Exception)
 				{
 					_getZeroRangeWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
 					return;

@@ -11,7 +11,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated {
     ///  <para> Provides services that are present on every balance. </para>
     /// </remarks>
     [GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-    public class LoadcellStub : global::PRIRONOR.Spectra.MtRpc.StubBase<ILoadcellServer>, ILoadcellStub {
+    public class LoadcellStub : StubBase<ILoadcellServer>, ILoadcellStub {
         
         /// <summary>
         ///  The amount of bytes in a `SensorValues` value.

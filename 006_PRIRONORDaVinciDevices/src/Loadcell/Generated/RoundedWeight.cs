@@ -113,7 +113,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
 		[GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
 		public virtual void GetObjectData(SerializerWriter writer)
 		{
-			writer.Write(Value, ByteArraySize.Len_1);
+			writer.Write(Value, 12);
 			writer.Write(RangeIndex);
 			writer.Write(Status);
 		}

@@ -99,8 +99,8 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
 		[GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
 		public virtual void GetObjectData(SerializerWriter writer)
 		{
-			writer.Write(Temperature, SizeFormat.Mask8);
-			writer.Write(Humidity, SizeFormat.Mask8);
+			writer.Write(Temperature, 8);
+			writer.Write(Humidity, 8);
 		}
 
 		[GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]

@@ -112,9 +112,9 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
 		[GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
 		public virtual void GetObjectData(SerializerWriter writer)
 		{
-			writer.Write(GrossWeight, ByteArraySize.Len_1);
-			writer.Write(NetWeight, ByteArraySize.Len_1);
-			writer.Write(TareWeight, ByteArraySize.Len_1);
+			writer.Write(GrossWeight, 12);
+			writer.Write(NetWeight, 12);
+			writer.Write(TareWeight, 12);
 		}
 
 		[GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]

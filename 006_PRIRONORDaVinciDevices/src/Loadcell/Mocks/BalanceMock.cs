@@ -94,7 +94,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
         {
             // Lx and Mx layouts display as XPR and all others as XSR, e.g. "Analytical XPR -
             // <designation>".
-            string terminalMod = TerminalLayout == TerminalLayoutVariant.Lx || TerminalLayout == TerminalLayoutVariant.Mx ? "XPR" : "XSR";
+            string terminalMod = TerminalLayout == TerminalLayoutVariant.ProfessionalWithDoorKeys || TerminalLayout == TerminalLayoutVariant.ProfessionalWithoutDoorKeys ? "XPR" : "XSR";
             return string.Format(CultureInfo.InvariantCulture, "{0} {1} - {2}", GetBalanceTypeName(LoadcellSettings.BalanceType), terminalMod, LoadcellSettings.BalanceModelDesignation);
         }
 

@@ -22,7 +22,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
             : base(softwareInfo, customUnitValidator, mockSettings)
         {
             // Keeps the same terminal layout as the base model.
-            TerminalLayout = TerminalLayoutVariant.XPR205;
+            TerminalLayout = TerminalLayoutVariant.ProfessionalWithDoorKeys;
 
             LoadcellSettings.BalanceType = BridgeType.Modulus;
             LoadcellSettings.BalanceModelDesignation = "XPR205/M";

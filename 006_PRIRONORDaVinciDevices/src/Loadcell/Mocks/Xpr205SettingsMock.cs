@@ -35,7 +35,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
         {
             // Derived mocks overwrite parts of these settings after this constructor returns, so
             // anything set here is only a default for them.
-            TerminalLayout = TerminalLayoutVariant.XPR205;
+            TerminalLayout = TerminalLayoutVariant.ProfessionalWithDoorKeys;
 
             // Ranges are given as strings with an anchor, a decimal place count and a step; the
             // fine range covers -999 to 999 with step 1, while the total range spans -220.009 to

@@ -16,7 +16,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
         public Xpr4002SMSettingsMock(IEnumerable<DeviceSoftwareInfo> softwareInfo, ICustomUnitValidator customUnitValidator, IMockSettings mockSettings)
             : base(softwareInfo, customUnitValidator, mockSettings)
         {
-            TerminalLayout = TerminalLayoutVariant.Xpr_M;
+            TerminalLayout = TerminalLayoutVariant.ProfessionalWithDoorKeys;
             LoadcellSettings.BalanceType = BridgeType.Precious;
             LoadcellSettings.BalanceModelDesignation = "XPR4002S/M";
             LoadcellSettings.BridgeType = "XR4002S/M01";

@@ -25,7 +25,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
         [SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", MessageId = "mockSettings", Justification = "Needed to have same constructor signature.")]
         public Xpr4002SSettingsMock(IEnumerable<DeviceSoftwareInfo> softwareInfo, ICustomUnitValidator customUnitValidator, IMockSettings mockSettings)
         {
-            TerminalLayout = TerminalLayoutVariant.Xpr;
+            TerminalLayout = TerminalLayoutVariant.ProfessionalWithDoorKeys;
 
             // Derived mocks overwrite individual properties of this object after the base
             // constructor runs, so the values here are defaults for the whole family.

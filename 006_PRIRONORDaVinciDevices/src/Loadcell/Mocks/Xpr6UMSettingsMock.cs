@@ -23,7 +23,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
         {
             // Base constructor has already run, so every assignment here overwrites the
             // unrestricted model's value on the shared settings instance.
-            this.TerminalLayout = TerminalLayoutVariant.WeighingTerminalProtran;
+            this.TerminalLayout = TerminalLayoutVariant.ProfessionalWithoutDoorKeys;
             this.LoadcellSettings.BalanceType = BridgeType.Magnus;
             this.LoadcellSettings.BalanceModelDesignation = "XPR6U/M";
 

@@ -31,7 +31,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
         {
             // The terminal layout is set before the load cell settings so both are in place before
             // any device is built.
-            this.TerminalLayout = TerminalLayoutVariant.WeighingTerminalProtran;
+            this.TerminalLayout = TerminalLayoutVariant.ProfessionalWithoutDoorKeys;
             // The object initializer fills identity, adjustment, FACT, range and signal processing
             // data in one step; everything after this point mutates the same instance before it is
             // published.
@@ -105,7 +105,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
             loadcellSettings.AvailableWeighingModes = new[] { WeighingMode.Universal, WeighingMode.SensorMode };
             loadcellSettings.AvailableEnvironmentModes = new[]
                                                              {
-                                                                 EnvironmentMode.Instable, EnvironmentMode.Stable, EnvironmentMode.Standard,
+                                                                 EnvironmentMode.VeryStable, EnvironmentMode.Stable, EnvironmentMode.Standard,
                                                                  EnvironmentMode.Unstable, EnvironmentMode.VeryUnstable
                                                              };
             loadcellSettings.AvailableValueReleaseModes = new[]

@@ -30,7 +30,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
         {
             // Base constructor has already run, so every assignment here overwrites the
             // unrestricted model's value on the shared settings instance.
-            this.TerminalLayout = TerminalLayoutVariant.Modulus204S;
+            this.TerminalLayout = TerminalLayoutVariant.StandardWithDoorKeys;
             this.LoadcellSettings.BalanceType = BridgeType.Modulus;
             this.LoadcellSettings.BalanceModelDesignation = "XSR204/M";
 

@@ -31,7 +31,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
         {
             // The terminal layout is set first so it is in place before the load cell settings and
             // devices are built.
-            this.TerminalLayout = TerminalLayoutVariant.Modulus204S;
+            this.TerminalLayout = TerminalLayoutVariant.StandardWithDoorKeys;
             // Unlike the other model, the settings are created empty and filled by individual
             // assignments; the result is the same until the instance is published below.
             var loadcellSettings = new LoadcellSettingsMock(customUnitValidator);
@@ -92,7 +92,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
             loadcellSettings.AvailableWeighingModes = new[] { WeighingMode.Universal, WeighingMode.SensorMode };
             loadcellSettings.AvailableEnvironmentModes = new[]
                                                              {
-                                                                 EnvironmentMode.Instable, EnvironmentMode.Stable, EnvironmentMode.Standard,
+                                                                 EnvironmentMode.VeryStable, EnvironmentMode.Stable, EnvironmentMode.Standard,
                                                                  EnvironmentMode.Unstable, EnvironmentMode.VeryUnstable
                                                              };
             loadcellSettings.AvailableValueReleaseModes = new[]

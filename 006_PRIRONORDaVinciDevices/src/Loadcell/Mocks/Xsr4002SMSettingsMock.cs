@@ -17,7 +17,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
             LoadcellSettings.BridgeType = "XR4002S/M";
             LoadcellSettings.BridgeTdnr = "57.99.5.3974.1781";
             // Uses the same Xsr_M layout as the non-legal XSR4002S mock.
-            TerminalLayout = TerminalLayoutVariant.Xsr_M;
+            TerminalLayout = TerminalLayoutVariant.StandardWithDoorKeys;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
             LoadcellSettings.BridgeType = "XR4002S";
             LoadcellSettings.BridgeTdnr = "57.99.5.3973.1779";
             // Uses the M layout even though this model designation has no /M suffix.
-            TerminalLayout = TerminalLayoutVariant.Xsr_M;
+            TerminalLayout = TerminalLayoutVariant.StandardWithDoorKeys;
         }
     }
 }

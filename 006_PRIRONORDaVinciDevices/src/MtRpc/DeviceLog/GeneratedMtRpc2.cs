@@ -103,7 +103,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DeviceLog
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.Error)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                      _setLogLevelWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -148,7 +148,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DeviceLog
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.Error)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                      _getLogLevelWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }

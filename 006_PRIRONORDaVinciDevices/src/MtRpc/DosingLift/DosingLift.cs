@@ -8,7 +8,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift
     using Base.Threading;
     using Devices;
     using Generated;
-    using Interfaces;
+    using Interfaces = PRIRONOR.DaVinci.Devices.MtRpc.DosingLift;
     using RpcDevice;
     using Spectra.BaseFramework;
     using Spectra.BaseFramework.Exceptions;
@@ -101,11 +101,11 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift
 
             var dosingLiftDetectVialTaskDefinition =
                 new DelegatingAsyncRequestDefinition<IDosingLiftProxy, object>(
-                    requestName: "DetectVial",
-                    startRequest: (proxy, parameters) =>
+                    "DetectVial",
+                    (proxy, parameters) =>
                                   { proxy.DetectVial(DefaultCallTimeout); },
-                    mapException: MapRpcRequestExceptionDelegate,
-                    cancel: CancelDelegate);
+                    MapRpcRequestExceptionDelegate,
+                    CancelDelegate);
             // Each command has its own executor so that HandleMovingFinished can tell from
             // IsRequestOngoing which command a movement result belongs to. All four share the same
             // exception mapping and cancel delegate.
@@ -115,32 +115,32 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift
 
             var gotoPositionMovementStartDefinition =
                 new DelegatingAsyncRequestDefinition<IDosingLiftProxy, float>(
-                    requestName: "GoToPosition",
-                    startRequest: (proxy, positionInMillimeter) =>
+                    "GoToPosition",
+                    (proxy, positionInMillimeter) =>
                                   { proxy.GoToPosition(positionInMillimeter, DefaultCallTimeout); },
-                    mapException: MapRpcRequestExceptionDelegate,
-                    cancel: CancelDelegate);
+                    MapRpcRequestExceptionDelegate,
+                    CancelDelegate);
             _gotoPositionRequestExecutor = new AsyncRpcRequestExecutor
                 <IDosingLiftProxy, float, DosingLiftResult>(
                 Logger, executeProxy, timerFactory, backgroundWorker, gotoPositionMovementStartDefinition);
 
             var gotoPositionWithReducedVelocityMovementStartDefinition =
                 new DelegatingAsyncRequestDefinition<IDosingLiftProxy, float>(
-                    requestName: "GoToPositionWithReducedVelocity",
-                    startRequest: (proxy, positionInMillimeter) => { proxy.GoToPositionWithReducedVelocity(positionInMillimeter, DefaultCallTimeout); },
-                    mapException: MapRpcRequestExceptionDelegate,
-                    cancel: CancelDelegate);
+                    "GoToPositionWithReducedVelocity",
+                    (proxy, positionInMillimeter) => { proxy.GoToPositionWithReducedVelocity(positionInMillimeter, DefaultCallTimeout); },
+                    MapRpcRequestExceptionDelegate,
+                    CancelDelegate);
             _gotoPositionWithReducedVelocityRequestExecutor = new AsyncRpcRequestExecutor
                 <IDosingLiftProxy, float, DosingLiftResult>(
                 Logger, executeProxy, timerFactory, backgroundWorker, gotoPositionWithReducedVelocityMovementStartDefinition);
 
             var moveMovementStartDefinition =
                 new DelegatingAsyncRequestDefinition<IDosingLiftProxy, float>(
-                    requestName: "Move",
-                    startRequest: (proxy, distanceInMillimeter) =>
+                    "Move",
+                    (proxy, distanceInMillimeter) =>
                                   { proxy.Move(distanceInMillimeter, DefaultCallTimeout); },
-                    mapException: MapRpcRequestExceptionDelegate,
-                    cancel: CancelDelegate);
+                    MapRpcRequestExceptionDelegate,
+                    CancelDelegate);
             _moveRequestExecutor = new AsyncRpcRequestExecutor<IDosingLiftProxy, float, DosingLiftResult>(Logger,
                 executeProxy, timerFactory, backgroundWorker, moveMovementStartDefinition);
         }

@@ -3,6 +3,7 @@ using log4net;
 using PRIRONOR.DaVinci.Base.Helpers;
 using PRIRONOR.DaVinci.Base.ResourceManagement;
 using PRIRONOR.DaVinci.Base.Threading;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.Database.GeneralData;

@@ -1,6 +1,7 @@
 using System;
 using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.Base.Threading;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 using System.Diagnostics.CodeAnalysis;
 
 

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using PRIRONOR.DaVinci.Base.Threading;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.Base.ResourceManagement;
 

@@ -17,6 +17,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
 {
     using AlgoGearSetting = Generated.AlgoGearSetting;
     using DosingParameter = Generated.DosingParameter;
+    using Bridge = PRIRONOR.DaVinci.Devices.MtRpc.DosingModule;
 
     /// <summary>
     /// Wraps the dosing module RPC proxy. Long-running operations go through async request
@@ -380,7 +381,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
             Execute(_proxy, proxy => proxy.SetPowderAlgoGearSettings(gearNumber, gearSettings));
         }
 
-        [RpcRequestHandler(RpcRequestHandlerAttribute.BusinessWorker)]
+        [RpcRequestHandler("BusinessWorker")]
         public void OnDosingFinished(Generated.DosingResult dosingResult)
         {
             var result = ToDosingResult(dosingResult);
@@ -398,13 +399,13 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
             }
         }
 
-        [RpcRequestHandler(RpcRequestHandlerAttribute.BusinessWorker)]
+        [RpcRequestHandler("BusinessWorker")]
         public void OnDosingModuleStatusUpdate(Generated.Status status)
         {
             DosingModuleStatusUpdated.Raise(this, new DosingModuleStatusUpdateEventArgs(ToDosingStatus(status)));
         }
 
-        [RpcRequestHandler(RpcRequestHandlerAttribute.BusinessWorker)]
+        [RpcRequestHandler("BusinessWorker")]
         public void OnCouplingResult(Generated.CouplingResult result)
         {
             // The couple executor is completed by any coupling result except the value zero, and
@@ -423,7 +424,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
             CouplingResultUpdated.Raise(this, new CouplingResultEventArgs(ToCouplingResult(result)));
         }
 
-        [RpcRequestHandler(RpcRequestHandlerAttribute.BusinessWorker)]
+        [RpcRequestHandler("BusinessWorker")]
         public void OnPurgeStatusUpdate(Generated.PurgeStatus status)
         {
             var deviceStatus = ToPurgeStatus(status);
@@ -432,7 +433,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
             PurgeStatusUpdated.Raise(this, new PurgeStatusUpdatedEventArgs(deviceStatus));
         }
 
-        [RpcRequestHandler(RpcRequestHandlerAttribute.BusinessWorker)]
+        [RpcRequestHandler("BusinessWorker")]
         public void OnMoveToAbsolutePositionResult(Generated.PositionControlIdentifier nodeIdentifier, byte index, Generated.MoveToAbsolutePositionStatus status, float position)
         {
             // Only results for the coupling pin index are handled; results for other indexes are
@@ -476,7 +477,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
         protected override RpcDeviceServiceStartResult OnStarting(IRpcDeviceLookup rpcDeviceLookup)
         {
             // Single because of single physical module.
-            var dosingModuleDevice = rpcDeviceLookup.LookupSingle((short)DeviceType.ModulusDosing, 0);
+            var dosingModuleDevice = rpcDeviceLookup.LookupSingle((short)RpcDeviceType.ModulusDosing, 0);
             // Runs before the null check so DeviceInfo is reset to null when no module is found,
             // rather than keeping the value from an earlier start.
             InitializeDeviceInfo(dosingModuleDevice);

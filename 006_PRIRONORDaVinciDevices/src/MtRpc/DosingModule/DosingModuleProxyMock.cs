@@ -12,6 +12,8 @@ using ParameterHelper = PRIRONOR.Spectra.BaseFramework.ParameterHelper;
 
 namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
 {
+    using Devices = PRIRONOR.DaVinci.Devices.MtRpc.DosingModule;
+
     public class DosingModuleProxyMock : IDosingModuleProxy, IDosingModuleCallbackStub
     {
         private readonly Random _random = new Random();
@@ -28,7 +30,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
         private decimal _upperToleranceInPercent;
         private ITimer _purgeTimer;
         private ITimer _movePinTimer;
-        private CouplingStatus _couplingStatus;
+        private Generated.CouplingStatus _couplingStatus;
         private bool _forceCouplingOperationError;
         private DosingResult? _simulatedDosingResult;
         private bool _isSendDosingDataEnabled;
@@ -104,7 +106,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
             }
         }
 
-        public void StartDosing(AlgorithmType algo, float targetWeight, float lowerToleranceInPercent, float upperToleranceInPercent, bool isSafePosEqualDosingPos, int? millisecondsTimeout)
+        public void StartDosing(Generated.AlgorithmType algo, float targetWeight, float lowerToleranceInPercent, float upperToleranceInPercent, bool isSafePosEqualDosingPos, int? millisecondsTimeout)
         {
             lock (_lock)
             {
@@ -143,7 +145,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
             FireDosingStartedEvent(targetWeight);
         }
 
-        public void StartDosing(AlgorithmType algo, float targetWeight, float lowerToleranceInPercent, float upperToleranceInPercent, bool isSafePosEqualDosingPos)
+        public void StartDosing(Generated.AlgorithmType algo, float targetWeight, float lowerToleranceInPercent, float upperToleranceInPercent, bool isSafePosEqualDosingPos)
         {
             StartDosing(algo, targetWeight, lowerToleranceInPercent, upperToleranceInPercent, isSafePosEqualDosingPos, null);
         }
@@ -237,14 +239,14 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
             CancelDosing(null);
         }
 
-        public CouplingStatus GetCouplingStatus(int? millisecondsTimeout)
+        public Generated.CouplingStatus GetCouplingStatus(int? millisecondsTimeout)
         {
             return GetCouplingStatus();
         }
 
-        public CouplingStatus GetCouplingStatus()
+        public Generated.CouplingStatus GetCouplingStatus()
         {
-            CouplingStatus status;
+            Generated.CouplingStatus status;
             lock (_lock)
             {
                 status = _couplingStatus;
@@ -267,7 +269,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
         {
             // The status event fires only if the status actually changes, but the callback below
             // always reports the result, so repeated calls still answer.
-            SetCouplingStatus(ForceCouplingOperationError ? CouplingStatus.Error : CouplingStatus.Coupled);
+            SetCouplingStatus(ForceCouplingOperationError ? Generated.CouplingStatus.Error : Generated.CouplingStatus.Coupled);
 
             var server = CallbackServer;
             if (server != null)
@@ -276,7 +278,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
                 {
                     // The status is read when the worker runs the task rather than captured here,
                     // so a coupling call made in between can change what is reported.
-                    CouplingResult result = GetCouplingResult(_couplingStatus);
+                    Generated.CouplingResult result = GetCouplingResult(_couplingStatus);
                     server.OnCouplingResult(result);
                 });
             }
@@ -331,14 +333,14 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
 
         public void DecoupleHead(int? millisecondsTimeout)
         {
-            SetCouplingStatus(ForceCouplingOperationError ? CouplingStatus.Error : CouplingStatus.Decoupled);
+            SetCouplingStatus(ForceCouplingOperationError ? Generated.CouplingStatus.Error : Generated.CouplingStatus.Decoupled);
 
             var server = CallbackServer;
             if (server != null)
             {
                 _businessWorker.DoTask(() =>
                 {
-                    CouplingResult result = GetCouplingResult(_couplingStatus);
+                    Generated.CouplingResult result = GetCouplingResult(_couplingStatus);
                     server.OnCouplingResult(result);
                 });
             }
@@ -414,32 +416,32 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
             MoveToAbsolutePosition(index, position, null);
         }
 
-        public byte GetNumberOfDosingParameterSettings(AlgorithmType algo, int? millisecondsTimeout)
+        public byte GetNumberOfDosingParameterSettings(Generated.AlgorithmType algo, int? millisecondsTimeout)
         {
             throw new NotImplementedException();
         }
 
-        public byte GetNumberOfDosingParameterSettings(AlgorithmType algo)
+        public byte GetNumberOfDosingParameterSettings(Generated.AlgorithmType algo)
         {
             throw new NotImplementedException();
         }
 
-        public DosingParameter GetDosingParameterSetting(AlgorithmType algo, byte index, int? millisecondsTimeout)
+        public DosingParameter GetDosingParameterSetting(Generated.AlgorithmType algo, byte index, int? millisecondsTimeout)
         {
             throw new NotImplementedException();
         }
 
-        public DosingParameter GetDosingParameterSetting(AlgorithmType algo, byte index)
+        public DosingParameter GetDosingParameterSetting(Generated.AlgorithmType algo, byte index)
         {
             return GetDosingParameterSetting(algo, index, null);
         }
 
-        public void SetDosingParameterSetting(AlgorithmType algo, byte index, float value, int? millisecondsTimeout)
+        public void SetDosingParameterSetting(Generated.AlgorithmType algo, byte index, float value, int? millisecondsTimeout)
         {
             throw new NotImplementedException();
         }
 
-        public void SetDosingParameterSetting(AlgorithmType algo, byte index, float value)
+        public void SetDosingParameterSetting(Generated.AlgorithmType algo, byte index, float value)
         {
             throw new NotImplementedException();
         }
@@ -585,7 +587,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
                 _purgeTimer = _timerFactory.CreateTimer(
                     state =>
                     {
-                        OnPurgeFinished(PurgeStatus.Finished);
+                        OnPurgeFinished(Generated.PurgeStatus.Finished);
                     },
                     this,
                     checked((int) duration),
@@ -593,7 +595,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
             }
         }
 
-        private void OnPurgeFinished(PurgeStatus purgeStatus)
+        private void OnPurgeFinished(Generated.PurgeStatus purgeStatus)
         {
             lock (_lock)
             {
@@ -622,7 +624,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
         /// </summary>
         public void CancelPurge(int? millisecondsTimeout)
         {
-            OnPurgeFinished(PurgeStatus.Cancelled);
+            OnPurgeFinished(Generated.PurgeStatus.Cancelled);
         }
 
         public void CancelPurge()
@@ -660,12 +662,12 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
             return GetCurrentStatus(null);
         }
 
-        public byte GetAlgorithmVersion(AlgorithmType algo, int? millisecondsTimeout)
+        public byte GetAlgorithmVersion(Generated.AlgorithmType algo, int? millisecondsTimeout)
         {
             return 1;
         }
 
-        public byte GetAlgorithmVersion(AlgorithmType algo)
+        public byte GetAlgorithmVersion(Generated.AlgorithmType algo)
         {
             return GetAlgorithmVersion(algo, null);
         }
@@ -675,7 +677,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
         /// The status is compared and updated under the lock, but the event is raised outside it so
         /// that handlers cannot deadlock against other calls on this mock.
         /// </summary>
-        private void SetCouplingStatus(CouplingStatus newStatus)
+        private void SetCouplingStatus(Generated.CouplingStatus newStatus)
         {
             bool isStatusNew = false;
             lock (_lock)
@@ -715,7 +717,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
             DosingStarted?.Invoke(this, new DosingStartedEventArgs(targetWeight));
         }
 
-        private void FireHeadCouplingStatusChangedEvent(CouplingStatus status)
+        private void FireHeadCouplingStatusChangedEvent(Generated.CouplingStatus status)
         {
             HeadCouplingStatusChanged?.Invoke(this, new HeadCouplingStatusChangedEventArgs(status));
         }
@@ -724,18 +726,18 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
         /// Only the three statuses set by this class are mapped; any other value, including the
         /// initial default of the field, throws.
         /// </summary>
-        private static CouplingResult GetCouplingResult(CouplingStatus status)
+        private static Generated.CouplingResult GetCouplingResult(Generated.CouplingStatus status)
         {
             switch (status)
             {
-                case CouplingStatus.Error:
-                    return CouplingResult.Failed;
-                case CouplingStatus.Coupled:
-                    return CouplingResult.Coupled;
-                case CouplingStatus.Decoupled:
-                    return CouplingResult.Decoupled;
+                case Generated.CouplingStatus.Error:
+                    return Generated.CouplingResult.Failed;
+                case Generated.CouplingStatus.Coupled:
+                    return Generated.CouplingResult.Coupled;
+                case Generated.CouplingStatus.Decoupled:
+                    return Generated.CouplingResult.Decoupled;
                 default:
-                    throw new ArgumentOutOfRangeException("status", "Value {0}.{1} is not supported.".FormatInvariant(typeof(CouplingStatus).Name, status));
+                    throw new ArgumentOutOfRangeException("status", "Value {0}.{1} is not supported.".FormatInvariant(typeof(Generated.CouplingStatus).Name, status));
             }
         }
 

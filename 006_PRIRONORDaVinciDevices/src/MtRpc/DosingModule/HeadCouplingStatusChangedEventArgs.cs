@@ -10,7 +10,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule {
         /// Initializes a new instance of the <see cref="HeadCouplingStatusChangedEventArgs" /> class.
         /// </summary>
         /// <param name="status">Current coupling status.</param>
-        public HeadCouplingStatusChangedEventArgs(CouplingStatus status) {
+        public HeadCouplingStatusChangedEventArgs(Generated.CouplingStatus status) {
             // Reports the coupling state after the change, not the earlier one; the private setter
             // keeps every handler seeing the same fixed value.
             Status = status;
@@ -19,6 +19,6 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule {
         /// <summary>
         /// Gets the current coupling status.
         /// </summary>
-        public CouplingStatus Status { get; private set; }
+        public Generated.CouplingStatus Status { get; private set; }
     }
 }

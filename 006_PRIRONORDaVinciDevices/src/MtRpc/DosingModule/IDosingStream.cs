@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using PRIRONOR.Spectra.MtRpc;
+using PRIRONOR.DaVinci.Devices.MtRpc.DosingStream;
 
 namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
 {

@@ -8,6 +8,8 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingStream
   using PRIRONOR.Spectra.BaseFramework;
   using PRIRONOR.Spectra.MtRpc;
   using PRIRONOR.DaVinci.Devices.MtRpc;
+  using IDosingStream = PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.IDosingStream;
+  using AlgorithmType = PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.AlgorithmType;
 
   [SuppressMessage("Microsoft.Naming", "CA1711:IdentifiersShouldNotHaveIncorrectSuffix")]
   [SuppressMessage("Microsoft.Naming", "CA1724:TypeNamesShouldNotMatchNamespaces")]

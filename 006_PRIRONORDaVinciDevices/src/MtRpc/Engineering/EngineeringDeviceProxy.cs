@@ -112,7 +112,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Engineering
             {
                 var deserializer = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.GeneralError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getAvailableRestartModesWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
                 }
@@ -163,7 +163,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Engineering
             {
                 var deserializer = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.GeneralError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _restartWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
                 }

@@ -254,7 +254,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Engineering
             {
                 var outParameters = new SerializerReader(message.Arguments);
 
-                if (message.MessageType != RpcMessageType.Error)
+                if (message.MessageType != RpcMessageType.Exception)
                 {
                     _setLiquidControlModeWaitHandle.SetResult(message.SequenceNumber, null);
                 }
@@ -333,7 +333,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Engineering
             {
                 var outParameters = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.Error)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getLiquidControlModeWaitHandle.SetException(
                         message.SequenceNumber, 
@@ -416,7 +416,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Engineering
             {
                 var outParameters = new SerializerReader(message.Arguments);
 
-                if (message.MessageType != RpcMessageType.Error)
+                if (message.MessageType != RpcMessageType.Exception)
                 {
                     _setLiquidControlSettingsWaitHandle.SetResult(message.SequenceNumber, null);
                 }
@@ -495,7 +495,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Engineering
             {
                 var outParameters = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.Error)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getLiquidControlSettingsWaitHandle.SetException(
                         message.SequenceNumber, 

@@ -164,7 +164,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Engineering
             {
                 var reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayRequestBizError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _moveToAbsolutePositionWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -222,7 +222,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Engineering
             {
                 var reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayRequestBizError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _cancelMoveToAbsolutePositionWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -282,7 +282,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Engineering
             {
                 var reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayRequestBizError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getCurrentPositionWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -343,7 +343,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Engineering
             {
                 var reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayRequestBizError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getPositionControlCapabilitiesWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }

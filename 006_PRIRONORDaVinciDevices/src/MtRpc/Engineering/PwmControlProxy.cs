@@ -140,7 +140,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Engineering
             {
                 var reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayRequestBizError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setPwmValueWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -200,7 +200,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Engineering
             {
                 var reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayRequestBizError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getPwmValueWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }

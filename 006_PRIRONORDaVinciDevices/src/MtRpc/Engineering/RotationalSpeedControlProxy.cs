@@ -114,7 +114,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Engineering
             try
             {
                 var reader = new SerializerReader(message.Arguments);
-                if ((message.MessageType == RpcMessageType.ErrorResponse))
+                if ((message.MessageType == RpcMessageType.Exception))
                 {
                     // Exception occurred
                     this._setRotationalSpeedWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
@@ -158,7 +158,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Engineering
             try
             {
                 var reader = new SerializerReader(message.Arguments);
-                if ((message.MessageType == RpcMessageType.ErrorResponse))
+                if ((message.MessageType == RpcMessageType.Exception))
                 {
                     // Exception occurred
                     this._getCurrentRotationalSpeedWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
@@ -203,7 +203,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Engineering
             try
             {
                 var reader = new SerializerReader(message.Arguments);
-                if ((message.MessageType == RpcMessageType.ErrorResponse))
+                if ((message.MessageType == RpcMessageType.Exception))
                 {
                     // Exception occurred
                     this._getRotationalSpeedControlCapabilitiesWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));

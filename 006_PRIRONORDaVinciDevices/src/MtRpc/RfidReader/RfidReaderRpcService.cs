@@ -354,7 +354,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.RfidReader
             {
                 string resultLog;
 
-                if (readTagDataResult.Status == AsyncResultStatus.Success)
+                if (readTagDataResult.Status == AsyncResultStatus.Completed)
                 {
                     resultLog = StringHelper.Format(@"OnTagDataRead: command state: '{0}', tag data: '{1}'",
                                                     readTagDataResult.Result.CommandState,
@@ -423,7 +423,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.RfidReader
             {
                 string resultLog;
 
-                if (tagWriteStateResult.Status == AsyncResultStatus.Success)
+                if (tagWriteStateResult.Status == AsyncResultStatus.Completed)
                 {
                     resultLog = StringHelper.Format(@"OnTagDataWritten: command state: '{0}'",
                                                     tagWriteStateResult.Result.CommandState);

@@ -67,8 +67,8 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.SampleChanger
 			{
 				return new[]
 				{
-					new RequestHandlerDefinition<ISampleChangerCallbackServer>(OnMoveResultProcedureIndex, confirmable: false, mtu: SampleChangerCallbackMtu, requestHandler: OnMoveResult),
-					new RequestHandlerDefinition<ISampleChangerCallbackServer>(OnInitResultProcedureIndex, confirmable: false, mtu: SampleChangerCallbackMtu, requestHandler: OnInitResult)
+					new RequestHandlerDefinition<ISampleChangerCallbackServer>(OnMoveResultProcedureIndex, false, SampleChangerCallbackMtu, OnMoveResult),
+					new RequestHandlerDefinition<ISampleChangerCallbackServer>(OnInitResultProcedureIndex, false, SampleChangerCallbackMtu, OnInitResult)
 				};
 			}
 		}

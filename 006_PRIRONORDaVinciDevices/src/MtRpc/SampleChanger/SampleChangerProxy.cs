@@ -180,7 +180,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.SampleChanger
             {
                 var readArg = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     var exceptionId = readArg.ReadInt16();
                     _initializeWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
@@ -238,7 +238,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.SampleChanger
             {
                 var readArg = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     var exceptionId = readArg.ReadInt16();
                     _moveToVialPositionWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
@@ -296,7 +296,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.SampleChanger
             {
                 var readArg = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     var exceptionId = readArg.ReadInt16();
                     _moveClockwiseWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
@@ -354,7 +354,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.SampleChanger
             {
                 var readArg = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     var exceptionId = readArg.ReadInt16();
                     _moveCounterclockwiseWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
@@ -410,7 +410,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.SampleChanger
             {
                 var readArg = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     var exceptionId = readArg.ReadInt16();
                     _cancelAndStayWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
@@ -466,7 +466,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.SampleChanger
             {
                 var readArg = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     var exceptionId = readArg.ReadInt16();
                     _cancelAndPositionWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
@@ -524,7 +524,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.SampleChanger
             {
                 var readArg = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     var exceptionId = readArg.ReadInt16();
                     _setLightBarrierHomePosDistanceWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
@@ -580,7 +580,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.SampleChanger
             {
                 var readArg = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     var exceptionId = readArg.ReadInt16();
                     _getLightBarrierHomePosDistanceWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
@@ -637,7 +637,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.SampleChanger
             {
                 var readArg = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     var exceptionId = readArg.ReadInt16();
                     _getCurrentPositionWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
@@ -694,7 +694,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.SampleChanger
             {
                 var readArg = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithException)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     var exceptionId = readArg.ReadInt16();
                     _getStatusWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));

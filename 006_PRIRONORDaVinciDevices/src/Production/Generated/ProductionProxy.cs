@@ -130,7 +130,7 @@ namespace PRIRONOR.DaVinci.Devices.Production.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.ResponseError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     // Set the exception!
                     this._getNoOfProcessesWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
@@ -182,7 +182,7 @@ namespace PRIRONOR.DaVinci.Devices.Production.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.ResponseError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     // Set the exception!
                     this._getProcessStateWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
@@ -233,7 +233,7 @@ namespace PRIRONOR.DaVinci.Devices.Production.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.ResponseError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     // Set the exception!
                     this._setProcessStateWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));

@@ -201,7 +201,7 @@ namespace PRIRONOR.DaVinci.Devices.Pump.Generated {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayException) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._buildPressureWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -245,7 +245,7 @@ namespace PRIRONOR.DaVinci.Devices.Pump.Generated {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayException) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._releasePressureWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -293,7 +293,7 @@ namespace PRIRONOR.DaVinci.Devices.Pump.Generated {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayException) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._setPressureHoldDurationWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -336,7 +336,7 @@ namespace PRIRONOR.DaVinci.Devices.Pump.Generated {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayException) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._resetPressureHoldTimeoutWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -379,7 +379,7 @@ namespace PRIRONOR.DaVinci.Devices.Pump.Generated {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayException) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._getCurrentStateWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -423,7 +423,7 @@ namespace PRIRONOR.DaVinci.Devices.Pump.Generated {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.TwoWayException) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._getPressureHoldDurationWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {

@@ -56,7 +56,7 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection.Generated {
 
         private void OnDetectionStateChanged(IStaticDetectionCallbackServer target, IRpcRequestHeader header, Stream arguments, Stream response) {
             var reader = new Serializer.SerializerReader(arguments);
-            var detectionStatus = reader.ReadEnum<DaVinci.Devices.StaticDetection.StaticDetectionStatus>();
+            var detectionStatus = reader.ReadEnum<DaVinci.Devices.StaticDetection.Generated.StaticDetectionStatus>();
             var weighingError = reader.ReadFloat64();
             target.OnDetectionStateChanged(detectionStatus, weighingError);
         }

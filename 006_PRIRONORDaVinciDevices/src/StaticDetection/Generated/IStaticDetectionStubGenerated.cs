@@ -63,7 +63,7 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection.Generated {
         private void StartDetection(IStaticDetectionServer target, IRpcRequestHeader header, Stream arguments, Stream response) {
             var reader = new Serializer.SerializerReader(arguments);
             var threshold = reader.ReadFloat64();
-            var mode = reader.ReadEnum<DaVinci.Devices.StaticDetection.EnvironmentMode>();
+            var mode = reader.ReadEnum<DaVinci.Devices.StaticDetection.Generated.EnvironmentMode>();
             target.StartDetection(threshold, mode);
         }
 

@@ -60,7 +60,7 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection.Generated {
         }
         
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public void OnDetectionStateChanged(DaVinci.Devices.StaticDetection.StaticDetectionStatus detectionStatus, double weighingError) {
+        public void OnDetectionStateChanged(DaVinci.Devices.StaticDetection.Generated.StaticDetectionStatus detectionStatus, double weighingError) {
             var requestMessage = CreateOneWayRequest(OnDetectionStateChangedProcedureIndex, StaticDetectionCallbackMtu);
             var arguments = new Serializer.SerializerWriter(requestMessage.Arguments);
             arguments.Write(detectionStatus);

@@ -44,7 +44,7 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection.Generated {
         private readonly ResultWaitHandle<object> _cancelDetectionWaitHandle;
         
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        private readonly ResultWaitHandle<DaVinci.Devices.StaticDetection.StaticDetectionServiceType> _getEsdTypeWaitHandle;
+        private readonly ResultWaitHandle<DaVinci.Devices.StaticDetection.Generated.StaticDetectionServiceType> _getEsdTypeWaitHandle;
         
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         private bool _disposed;
@@ -63,7 +63,7 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection.Generated {
                 base(targetNodeId, StaticDetectionInterfaceId, StaticDetectionInterfaceVersion) {
             _startDetectionWaitHandle = new ResultWaitHandle<object>(_startDetectionSequence.GetAndIncrement());
             _cancelDetectionWaitHandle = new ResultWaitHandle<object>(_cancelDetectionSequence.GetAndIncrement());
-            _getEsdTypeWaitHandle = new ResultWaitHandle<DaVinci.Devices.StaticDetection.StaticDetectionServiceType>(_getEsdTypeSequence.GetAndIncrement());
+            _getEsdTypeWaitHandle = new ResultWaitHandle<DaVinci.Devices.StaticDetection.Generated.StaticDetectionServiceType>(_getEsdTypeSequence.GetAndIncrement());
         }
         
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
@@ -76,7 +76,7 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection.Generated {
                 base(targetNodeId, StaticDetectionInterfaceId, StaticDetectionInterfaceVersion, dispatcher) {
             _startDetectionWaitHandle = new ResultWaitHandle<object>(_startDetectionSequence.GetAndIncrement());
             _cancelDetectionWaitHandle = new ResultWaitHandle<object>(_cancelDetectionSequence.GetAndIncrement());
-            _getEsdTypeWaitHandle = new ResultWaitHandle<DaVinci.Devices.StaticDetection.StaticDetectionServiceType>(_getEsdTypeSequence.GetAndIncrement());
+            _getEsdTypeWaitHandle = new ResultWaitHandle<DaVinci.Devices.StaticDetection.Generated.StaticDetectionServiceType>(_getEsdTypeSequence.GetAndIncrement());
         }
         
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
@@ -93,12 +93,12 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection.Generated {
         }
         
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public void StartDetection(double threshold, DaVinci.Devices.StaticDetection.EnvironmentMode mode) {
+        public void StartDetection(double threshold, DaVinci.Devices.StaticDetection.Generated.EnvironmentMode mode) {
             StartDetection(threshold, mode, default(int?));
         }
         
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public void StartDetection(double threshold, DaVinci.Devices.StaticDetection.EnvironmentMode mode, int? millisecondsTimeout) {
+        public void StartDetection(double threshold, DaVinci.Devices.StaticDetection.Generated.EnvironmentMode mode, int? millisecondsTimeout) {
             var requestMessage = CreateTwoWayRequest(StartDetectionProcedureIndex, StaticDetectionMtu);
             var arguments = new Serializer.SerializerWriter(requestMessage.Arguments);
             arguments.Write(threshold);
@@ -162,12 +162,12 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection.Generated {
         }
         
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public DaVinci.Devices.StaticDetection.StaticDetectionServiceType GetEsdType() {
+        public DaVinci.Devices.StaticDetection.Generated.StaticDetectionServiceType GetEsdType() {
             return GetEsdType(default(int?));
         }
         
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public DaVinci.Devices.StaticDetection.StaticDetectionServiceType GetEsdType(int? millisecondsTimeout) {
+        public DaVinci.Devices.StaticDetection.Generated.StaticDetectionServiceType GetEsdType(int? millisecondsTimeout) {
             var requestMessage = CreateTwoWayRequest(GetEsdTypeProcedureIndex, 14);
             byte sequenceNumber;
             lock(_getEsdTypeSequence) {
@@ -187,7 +187,7 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection.Generated {
                     _getEsdTypeWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
                 else {
-                    var esdType = reader.ReadEnum<DaVinci.Devices.StaticDetection.StaticDetectionServiceType>();
+                    var esdType = reader.ReadEnum<DaVinci.Devices.StaticDetection.Generated.StaticDetectionServiceType>();
                     _getEsdTypeWaitHandle.SetResult(message.SequenceNumber, esdType);
                 }
             }

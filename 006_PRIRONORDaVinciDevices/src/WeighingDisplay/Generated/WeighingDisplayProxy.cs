@@ -137,7 +137,7 @@ namespace PRIRONOR.DaVinci.Devices.WeighingDisplay.Generated
             try
             {
                 var deserializer = new SerializerReader( message.Arguments );
-                if( message.MessageType == RpcMessageType.Error )
+                if( message.MessageType == RpcMessageType.Exception )
                 {
                     _setSmartTracPropertiesWaitHandle.SetException( message.SequenceNumber, CreateException( deserializer.ReadInt16() ) );
                 }
@@ -179,7 +179,7 @@ namespace PRIRONOR.DaVinci.Devices.WeighingDisplay.Generated
             try
             {
                 var deserializer = new SerializerReader( message.Arguments );
-                if( message.MessageType == RpcMessageType.Error )
+                if( message.MessageType == RpcMessageType.Exception )
                 {
                     _setMessageIconWaitHandle.SetException( message.SequenceNumber, CreateException( deserializer.ReadInt16() ) );
                 }
@@ -221,7 +221,7 @@ namespace PRIRONOR.DaVinci.Devices.WeighingDisplay.Generated
             try
             {
                 var deserializer = new SerializerReader( message.Arguments );
-                if( message.MessageType == RpcMessageType.Error )
+                if( message.MessageType == RpcMessageType.Exception )
                 {
                     _setCustomUnitWaitHandle.SetException( message.SequenceNumber, CreateException( deserializer.ReadInt16() ) );
                 }
@@ -263,7 +263,7 @@ namespace PRIRONOR.DaVinci.Devices.WeighingDisplay.Generated
             try
             {
                 var deserializer = new SerializerReader( message.Arguments );
-                if( message.MessageType == RpcMessageType.Error )
+                if( message.MessageType == RpcMessageType.Exception )
                 {
                     _setTestModeWaitHandle.SetException( message.SequenceNumber, CreateException( deserializer.ReadInt16() ) );
                 }
@@ -305,7 +305,7 @@ namespace PRIRONOR.DaVinci.Devices.WeighingDisplay.Generated
             try
             {
                 var deserializer = new SerializerReader( message.Arguments );
-                if( message.MessageType == RpcMessageType.Error )
+                if( message.MessageType == RpcMessageType.Exception )
                 {
                     _setGwpIconWaitHandle.SetException( message.SequenceNumber, CreateException( deserializer.ReadInt16() ) );
                 }

@@ -177,7 +177,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift.Generated {
         private void GoToPositionResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader argsReader = new SerializerReader(message.Arguments);
-                if ((message.MessageType == RpcMessageType.TwoWayException)) {
+                if ((message.MessageType == RpcMessageType.Exception)) {
                     short exceptionId = argsReader.ReadInt16();
                     this._goToPositionWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
                 }
@@ -212,7 +212,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift.Generated {
         private void GoToPositionWithReducedVelocityResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader argsReader = new SerializerReader(message.Arguments);
-                if ((message.MessageType == RpcMessageType.TwoWayException)) {
+                if ((message.MessageType == RpcMessageType.Exception)) {
                     short exceptionId = argsReader.ReadInt16();
                     this._goToPositionWithReducedVelocityWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
                 }
@@ -246,7 +246,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift.Generated {
         private void GetCurrentPositionResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader argsReader = new SerializerReader(message.Arguments);
-                if ((message.MessageType == RpcMessageType.TwoWayException)) {
+                if ((message.MessageType == RpcMessageType.Exception)) {
                     short exceptionId = argsReader.ReadInt16();
                     this._getCurrentPositionWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
                 }
@@ -281,7 +281,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift.Generated {
         private void GetMaximumPositionResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader argsReader = new SerializerReader(message.Arguments);
-                if ((message.MessageType == RpcMessageType.TwoWayException)) {
+                if ((message.MessageType == RpcMessageType.Exception)) {
                     short exceptionId = argsReader.ReadInt16();
                     this._getMaximumPositionWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
                 }
@@ -315,7 +315,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift.Generated {
         private void DetectVialResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader argsReader = new SerializerReader(message.Arguments);
-                if ((message.MessageType == RpcMessageType.TwoWayException)) {
+                if ((message.MessageType == RpcMessageType.Exception)) {
                     short exceptionId = argsReader.ReadInt16();
                     this._detectVialWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
                 }
@@ -349,7 +349,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift.Generated {
         private void GetVialDetectedPositionResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader argsReader = new SerializerReader(message.Arguments);
-                if ((message.MessageType == RpcMessageType.TwoWayException)) {
+                if ((message.MessageType == RpcMessageType.Exception)) {
                     short exceptionId = argsReader.ReadInt16();
                     this._getVialDetectedPositionWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
                 }
@@ -385,7 +385,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift.Generated {
         private void MoveResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader argsReader = new SerializerReader(message.Arguments);
-                if ((message.MessageType == RpcMessageType.TwoWayException)) {
+                if ((message.MessageType == RpcMessageType.Exception)) {
                     short exceptionId = argsReader.ReadInt16();
                     this._moveWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
                 }
@@ -418,7 +418,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift.Generated {
         private void CancelResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader argsReader = new SerializerReader(message.Arguments);
-                if ((message.MessageType == RpcMessageType.TwoWayException)) {
+                if ((message.MessageType == RpcMessageType.Exception)) {
                     short exceptionId = argsReader.ReadInt16();
                     this._cancelWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
                 }
@@ -452,7 +452,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift.Generated {
         private void GetCurrentStatusResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader argsReader = new SerializerReader(message.Arguments);
-                if ((message.MessageType == RpcMessageType.TwoWayException)) {
+                if ((message.MessageType == RpcMessageType.Exception)) {
                     short exceptionId = argsReader.ReadInt16();
                     this._getCurrentStatusWaitHandle.SetException(message.SequenceNumber, CreateException(exceptionId));
                 }

@@ -404,7 +404,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _startDosingWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -446,7 +446,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _cancelDosingWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -488,7 +488,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _decoupleHeadWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -530,7 +530,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _coupleHeadWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -572,7 +572,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getCouplingStatusWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -615,7 +615,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getCouplingPositionWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -660,7 +660,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _readParamAlgoPowderWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -705,7 +705,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _writeParamAlgoPowderWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -747,7 +747,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _readParamAlgoLiquidWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -792,7 +792,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _writeParamAlgoLiquidWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -836,7 +836,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _tapWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -880,7 +880,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _purgeWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -922,7 +922,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _cancelPurgeWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -964,7 +964,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getSupportedAlgoWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1007,7 +1007,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getCurrentStatusWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1052,7 +1052,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getAlgorithmVersionWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1095,7 +1095,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getMaximumPositionWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1141,7 +1141,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _moveToAbsolutePositionWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1185,7 +1185,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getNumberOfDosingParameterSettingsWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1231,7 +1231,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getDosingParameterSettingWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1278,7 +1278,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setDosingParameterSettingWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1322,7 +1322,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _enableSendDosingDataWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1364,7 +1364,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _isEnabledSendDosingDataWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1407,7 +1407,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _queryBuildDateWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1450,7 +1450,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getNumberOfPowderAlgoGearsWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1495,7 +1495,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getPowderAlgoGearSettingsWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1541,7 +1541,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated
             try
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseWithError)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setPowderAlgoGearSettingsWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }

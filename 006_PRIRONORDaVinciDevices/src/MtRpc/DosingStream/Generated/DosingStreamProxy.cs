@@ -106,7 +106,7 @@ public class DosingStreamProxy : ProxyBase, IDosingStreamProxy
         try
         {
             var resultStream = new PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-            if (message.MessageType == RpcMessageType.ErrorResponse)
+            if (message.MessageType == RpcMessageType.Exception)
             {
                 this._startStreamWaitHandle.SetException(message.SequenceNumber, CreateException(resultStream.ReadInt16()));
             }
@@ -150,7 +150,7 @@ public class DosingStreamProxy : ProxyBase, IDosingStreamProxy
         try
         {
             var resultStream = new PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader(message.Arguments);
-            if (message.MessageType == RpcMessageType.ErrorResponse)
+            if (message.MessageType == RpcMessageType.Exception)
             {
                 this._stopStreamWaitHandle.SetException(message.SequenceNumber, CreateException(resultStream.ReadInt16()));
             }

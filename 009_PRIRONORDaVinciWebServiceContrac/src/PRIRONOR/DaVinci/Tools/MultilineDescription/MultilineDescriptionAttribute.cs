@@ -14,7 +14,7 @@ namespace PRIRONOR.DaVinci.Tools.MultilineDescription
         /// <summary>
         /// One entry per description line, in the order given to the constructor.
         /// </summary>
-        private readonly string[] _descriptions;
+        private string[] _descriptions;
 
         /// <summary>
         /// With multiple lines.
@@ -42,6 +42,15 @@ namespace PRIRONOR.DaVinci.Tools.MultilineDescription
         {
             // Returns a fresh copy on each call, so callers cannot change the stored lines.
             get { return _descriptions.ToArray(); }
+        }
+
+        /// <summary>
+        /// Gets or sets the description lines (named-argument form of the constructor).
+        /// </summary>
+        public string[] Lines
+        {
+            get { return _descriptions.ToArray(); }
+            set { _descriptions = value; }
         }
     }
 }

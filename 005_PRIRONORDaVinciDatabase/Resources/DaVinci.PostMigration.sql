@@ -1,0 +1,1 @@
+-- Run after every upgrade of the common database: no views or triggers to re-create.

@@ -1,0 +1,1 @@
+-- Release step 02_00_201_02 of the common database: the initial script already creates this schema.

@@ -1,0 +1,1 @@
+-- Release step 02_00_302_00 of the common database: the initial script already creates this schema.

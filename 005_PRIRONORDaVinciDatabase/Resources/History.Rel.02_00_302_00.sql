@@ -1,0 +1,1 @@
+-- Release step 02_00_302_00 of the history database: the initial script already creates this schema.
