@@ -11,13 +11,13 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public PRIRONOR.DaVinci.LabXContracts.Midl.WeighingResult WeightResultState { get; set; }
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public PRIRONOR.Spectra.Midl.WeightMeasurement WeightMeasurement { get; set; }
+        public PRIRONOR.DaVinci.LabXContracts.Midl.WeightMeasurement WeightMeasurement { get; set; }
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public PRIRONOR.DaVinci.LabXContracts.Midl.DosingHeadData DosingHeadBeforeDosing { get; set; }
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public PRIRONOR.DaVinci.LabXContracts.Midl.DosingHeadData DosingHeadAfterDosing { get; set; }
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public PRIRONOR.Spectra.Midl.RpcDateTime DosingStartTime { get; set; }
+        public PRIRONOR.DaVinci.LabXContracts.Midl.RpcDateTime DosingStartTime { get; set; }
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public int DosingDurationInMilliSeconds { get; set; }
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
@@ -136,10 +136,10 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             this.ResultState = reader.ReadEnum<DosingResultState>();
             this.TareStaticDetectData = reader.Read<DosingStaticDetectData>();
             this.WeightResultState = reader.ReadEnum<WeighingResult>();
-            this.WeightMeasurement = reader.Read<PRIRONOR.Spectra.Midl.WeightMeasurement>();
+            this.WeightMeasurement = reader.Read<PRIRONOR.DaVinci.LabXContracts.Midl.WeightMeasurement>();
             this.DosingHeadBeforeDosing = reader.Read<DosingHeadData>();
             this.DosingHeadAfterDosing = reader.Read<DosingHeadData>();
-            this.DosingStartTime = reader.Read<PRIRONOR.Spectra.Midl.RpcDateTime>();
+            this.DosingStartTime = reader.Read<PRIRONOR.DaVinci.LabXContracts.Midl.RpcDateTime>();
             this.DosingDurationInMilliSeconds = reader.ReadInt32();
             this.SampleChangerPosition = reader.ReadInt32();
         }

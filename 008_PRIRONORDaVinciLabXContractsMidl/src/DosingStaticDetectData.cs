@@ -7,9 +7,9 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public PRIRONOR.DaVinci.LabXContracts.Midl.EsdEnvironmentSetting StaticDetectEnvironmentSetting { get; set; }
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public PRIRONOR.Spectra.Midl.StaticDetectStatus StaticDetectStatus { get; set; }
+        public PRIRONOR.DaVinci.LabXContracts.Midl.StaticDetectStatus StaticDetectStatus { get; set; }
         [System.CodeDom.Compiler.GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public PRIRONOR.Spectra.Midl.WeightMeasurementValue WeighingError { get; set; }
+        public PRIRONOR.DaVinci.LabXContracts.Midl.WeightMeasurementValue WeighingError { get; set; }
         #endregion
 
         #region object members
@@ -86,8 +86,8 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
         virtual public void SetObjectData(PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader reader)
         {
             this.StaticDetectEnvironmentSetting = reader.ReadEnum<EsdEnvironmentSetting>();
-            this.StaticDetectStatus = reader.ReadEnum<PRIRONOR.Spectra.Midl.StaticDetectStatus>();
-            this.WeighingError = reader.Read<PRIRONOR.Spectra.Midl.WeightMeasurementValue>();
+            this.StaticDetectStatus = reader.ReadEnum<PRIRONOR.DaVinci.LabXContracts.Midl.StaticDetectStatus>();
+            this.WeighingError = reader.Read<PRIRONOR.DaVinci.LabXContracts.Midl.WeightMeasurementValue>();
         }
 
         #endregion

@@ -13,7 +13,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
         public PRIRONOR.DaVinci.LabXContracts.Midl.WeightMeasurementValue TareValue { get; set; }
 
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public global::PRIRONOR.Spectra.MtRpc.Serializer.RpcDateTime TareTimestamp { get; set; }
+        public global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDateTime TareTimestamp { get; set; }
 
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public override bool Equals(object obj)
@@ -41,7 +41,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             // without dereferencing null.
             if (!global::PRIRONOR.Spectra.BaseFramework.EqualsHelper.Equals<PRIRONOR.DaVinci.LabXContracts.Midl.WeightMeasurementValue>(this.TareValue, typedObject.TareValue))
                 return false;
-            if (!global::PRIRONOR.Spectra.BaseFramework.EqualsHelper.Equals<global::PRIRONOR.Spectra.MtRpc.Serializer.RpcDateTime>(this.TareTimestamp, typedObject.TareTimestamp))
+            if (!global::PRIRONOR.Spectra.BaseFramework.EqualsHelper.Equals<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDateTime>(this.TareTimestamp, typedObject.TareTimestamp))
                 return false;
             return true;
         }
@@ -81,7 +81,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             // message.
             TareType = reader.ReadEnum<PRIRONOR.DaVinci.LabXContracts.Midl.TareType>();
             TareValue = reader.Read<PRIRONOR.DaVinci.LabXContracts.Midl.WeightMeasurementValue>();
-            TareTimestamp = reader.Read<global::PRIRONOR.Spectra.MtRpc.Serializer.RpcDateTime>();
+            TareTimestamp = reader.Read<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDateTime>();
         }
     }
 }

@@ -190,7 +190,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 // exception; a normal reply for this procedure has no payload.
                 SerializerReader deserializer = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorReply)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _startDosingWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
                     return;
@@ -252,7 +252,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             {
                 SerializerReader deserializer = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorReply)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _moveDosingHeadWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
                     return;
@@ -309,7 +309,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             {
                 SerializerReader deserializer = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorReply)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _moveRackWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
                     return;
@@ -365,7 +365,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             {
                 SerializerReader deserializer = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == RpcMessageType.ErrorReply)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _buildPumpPressureWaitHandle.SetException(message.SequenceNumber, CreateException(deserializer.ReadInt16()));
                     return;

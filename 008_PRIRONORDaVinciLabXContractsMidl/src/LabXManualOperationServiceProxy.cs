@@ -137,7 +137,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == Spectra.MtRpc.RpcMessageType.Error)
+                if (message.MessageType == Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     _cancelWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -183,7 +183,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == Spectra.MtRpc.RpcMessageType.Error)
+                if (message.MessageType == Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     _getListWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -228,7 +228,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             {
                 SerializerReader reader = new SerializerReader(message.Arguments);
 
-                if (message.MessageType == Spectra.MtRpc.RpcMessageType.Error)
+                if (message.MessageType == Spectra.MtRpc.RpcMessageType.Exception)
                 {
                     _tryCancelWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }

@@ -8,7 +8,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
     using System.CodeDom.Compiler;
 
     [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-    public class LabXPeripheralServiceCallbackStub : PRIRONOR.Spectra.MtRpc.StubBase<ILabXPeripheralServiceCallbackServer>, ILabXPeripheralServiceCallbackStub
+    public class LabXPeripheralServiceCallbackStub : StubBase<ILabXPeripheralServiceCallbackServer>, ILabXPeripheralServiceCallbackStub
     {
         public const int LabXPeripheralServiceCallbackMtu = 137865;
         public const short LabXPeripheralServiceCallbackInterfaceId = 10;

@@ -397,7 +397,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _printLinesWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -461,7 +461,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _sendCommandToDeviceWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -525,7 +525,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setOuterIonizerStateWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -589,7 +589,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setInnerIonizerStateWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -650,7 +650,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _stopLV12WaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -714,7 +714,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _feedLV12WaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -775,7 +775,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _dischargeLV12WaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -836,7 +836,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getRfidDeviceInfoWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -897,7 +897,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getConnectedPeripheralsWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -961,7 +961,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _rfidScanningStartWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1025,7 +1025,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _rfidScanningStopWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1089,7 +1089,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _rfidTagReadDataWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1154,7 +1154,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _rfidTagWriteDataWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1219,7 +1219,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _detectStaticChargeWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1280,7 +1280,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _stopStaticDetectWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1341,7 +1341,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _getIonizerStateWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }
@@ -1406,7 +1406,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 var reader = new SerializerReader(message.Arguments);
 
                 // Exceptions are propagated in this way in case if the provider not allow to have outparams and response message. 
-                if (message.MessageType == RpcMessageType.ExceptionV1)
+                if (message.MessageType == RpcMessageType.Exception)
                 {
                     _setIonizerConfigurationWaitHandle.SetException(message.SequenceNumber, CreateException(reader.ReadInt16()));
                 }

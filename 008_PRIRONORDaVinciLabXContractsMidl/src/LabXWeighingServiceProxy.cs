@@ -180,7 +180,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         private void GetWeightMeasurementResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseError) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._getWeightMeasurementWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -227,7 +227,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         private void DetectWeightResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseError) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._detectWeightWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -274,7 +274,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         private void DoZeroResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseError) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._doZeroWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -321,7 +321,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         private void DoTareResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseError) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._doTareWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -368,7 +368,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         private void SetTareResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseError) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._setTareWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -412,7 +412,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         private void GetTareResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseError) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._getTareWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -460,7 +460,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         private void PerformTestResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseError) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._performTestWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -507,7 +507,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         private void SetTestWeightsResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseError) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._setTestWeightsWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -554,7 +554,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         private void SetTestWeightResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseError) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._setTestWeightWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -601,7 +601,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         private void GetFilteredDynamicWeightResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseError) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._getFilteredDynamicWeightWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -648,7 +648,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         private void GetTimedDynamicWeightResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseError) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._getTimedDynamicWeightWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -695,7 +695,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         private void PerformAdjustmentResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseError) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._performAdjustmentWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {
@@ -742,7 +742,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         private void StartIntervalWeighingResponseHandler(IRpcMessage message) {
             try {
                 SerializerReader reader = new SerializerReader(message.Arguments);
-                if (message.MessageType == RpcMessageType.TwoWayResponseError) {
+                if (message.MessageType == RpcMessageType.Exception) {
                     this._startIntervalWeighingWaitHandle.SetException(message.SequenceNumber, this.CreateException(reader.ReadInt16()));
                 }
                 else {

@@ -107,9 +107,9 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
 		[GeneratedCode("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")] 
 		public virtual void GetObjectData(SerializerWriter writer)
 		{
-			writer.Write(this.Id, 1024UL);
-			writer.Write(this.Name, 1024UL);
-			writer.Write(this.IconCode, 1024UL);
+			writer.Write(this.Id, 1024);
+			writer.Write(this.Name, 1024);
+			writer.Write(this.IconCode, 1024);
         } 
 		
 		[GeneratedCode("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")] 

@@ -10,7 +10,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
         public global::PRIRONOR.DaVinci.LabXContracts.Midl.DosingPosition DosingPosition { get; set; }
 
         [System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public global::PRIRONOR.Spectra.MtRpc.RpcDecimal DosingPositionInMillimeter { get; set; }
+        public global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDecimal DosingPositionInMillimeter { get; set; }
 
         [System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public bool MoveToSafePosAfterDosing { get; set; }
@@ -129,7 +129,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
         {
             this.HeadId = reader.ReadString();
             this.DosingPosition = reader.ReadEnum<global::PRIRONOR.DaVinci.LabXContracts.Midl.DosingPosition>();
-            this.DosingPositionInMillimeter = reader.Read<global::PRIRONOR.Spectra.MtRpc.RpcDecimal>();
+            this.DosingPositionInMillimeter = reader.Read<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDecimal>();
             this.MoveToSafePosAfterDosing = reader.ReadBool();
             this.TargetWeight = reader.Read<global::PRIRONOR.DaVinci.LabXContracts.Midl.MassValue>();
             this.UpperTolerance = reader.Read<global::PRIRONOR.DaVinci.LabXContracts.Midl.MassValue>();
@@ -147,7 +147,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
         public bool Active { get; set; }
 
         [System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public global::PRIRONOR.Spectra.MtRpc.RpcDecimal ThresholdInMilligram { get; set; }
+        public global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDecimal ThresholdInMilligram { get; set; }
 
         [System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public bool IncludeWeighingError { get; set; }
@@ -238,7 +238,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
         public virtual void SetObjectData(global::PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader reader)
         {
             this.Active = reader.ReadBool();
-            this.ThresholdInMilligram = reader.Read<global::PRIRONOR.Spectra.MtRpc.RpcDecimal>();
+            this.ThresholdInMilligram = reader.Read<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDecimal>();
             this.IncludeWeighingError = reader.ReadBool();
             this.ViolationAction = reader.ReadEnum<global::PRIRONOR.DaVinci.LabXContracts.Midl.ViolationAction>();
         }
@@ -251,13 +251,13 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
     public class ToleranceData : global::PRIRONOR.Spectra.MtRpc.Serializer.ICustomSerializable
     {
         [System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public global::PRIRONOR.Spectra.MtRpc.RpcDecimal NominalValueInGram { get; set; }
+        public global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDecimal NominalValueInGram { get; set; }
 
         [System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public global::PRIRONOR.Spectra.MtRpc.RpcDecimal T1PlusValueInGram { get; set; }
+        public global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDecimal T1PlusValueInGram { get; set; }
 
         [System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public global::PRIRONOR.Spectra.MtRpc.RpcDecimal T1MinusValueInGram { get; set; }
+        public global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDecimal T1MinusValueInGram { get; set; }
 
         [System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public override bool Equals(object obj)
@@ -334,9 +334,9 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
         [System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public virtual void SetObjectData(global::PRIRONOR.Spectra.MtRpc.Serializer.SerializerReader reader)
         {
-            this.NominalValueInGram = reader.Read<global::PRIRONOR.Spectra.MtRpc.RpcDecimal>();
-            this.T1PlusValueInGram = reader.Read<global::PRIRONOR.Spectra.MtRpc.RpcDecimal>();
-            this.T1MinusValueInGram = reader.Read<global::PRIRONOR.Spectra.MtRpc.RpcDecimal>();
+            this.NominalValueInGram = reader.Read<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDecimal>();
+            this.T1PlusValueInGram = reader.Read<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDecimal>();
+            this.T1MinusValueInGram = reader.Read<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDecimal>();
         }
     }
 }

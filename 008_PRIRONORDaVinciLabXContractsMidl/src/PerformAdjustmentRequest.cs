@@ -19,7 +19,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
         public bool SuppressAsFoundTest { get; set; }
 
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public global::PRIRONOR.Spectra.MtRpc.Serializer.RpcGuid AdjustmentId { get; set; }
+        public global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcGuid AdjustmentId { get; set; }
 
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public override bool Equals(object obj)
@@ -51,7 +51,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 return false;
             if(this.SuppressAsFoundTest != typedObject.SuppressAsFoundTest)
                 return false;
-            if (!global::PRIRONOR.Spectra.BaseFramework.EqualsHelper.Equals<global::PRIRONOR.Spectra.MtRpc.Serializer.RpcGuid>(this.AdjustmentId, typedObject.AdjustmentId))
+            if (!global::PRIRONOR.Spectra.BaseFramework.EqualsHelper.Equals<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcGuid>(this.AdjustmentId, typedObject.AdjustmentId))
                 return false;
             return true;
         }
@@ -98,7 +98,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             UserName = reader.ReadString();
             ResultMessageMode = reader.ReadEnum<PRIRONOR.DaVinci.LabXContracts.Midl.ResultMessageMode>();
             SuppressAsFoundTest = reader.ReadBool();
-            AdjustmentId = reader.Read<global::PRIRONOR.Spectra.MtRpc.Serializer.RpcGuid>();
+            AdjustmentId = reader.Read<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcGuid>();
         }
     }
 }

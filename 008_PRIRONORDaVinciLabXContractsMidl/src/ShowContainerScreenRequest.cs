@@ -194,13 +194,13 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
       // method alone breaks reading.
       base.GetObjectData(writer);
       // The second argument caps the string length at 1024.
-      writer.Write(this.TitleLeft, 1024u);
-      writer.Write(this.TitleRight, 1024u);
+      writer.Write(this.TitleLeft, 1024);
+      writer.Write(this.TitleRight, 1024);
       // Arrays are capped at 200 elements here and in the two array writes below.
-      writer.Write<global::PRIRONOR.DaVinci.LabXContracts.Midl.LabXContainerScreenSelectionButton>(this.LeftButtons, 200u);
+      writer.Write<global::PRIRONOR.DaVinci.LabXContracts.Midl.LabXContainerScreenSelectionButton>(this.LeftButtons, 200);
       writer.Write(this.SelectedLeftButtonIndex);
-      writer.Write<global::PRIRONOR.DaVinci.LabXContracts.Midl.LabXButton>(this.LeftPagingButtons, 200u);
-      writer.Write<global::PRIRONOR.DaVinci.LabXContracts.Midl.LabXStyledButton>(this.BottomButtons, 200u);
+      writer.Write<global::PRIRONOR.DaVinci.LabXContracts.Midl.LabXButton>(this.LeftPagingButtons, 200);
+      writer.Write<global::PRIRONOR.DaVinci.LabXContracts.Midl.LabXStyledButton>(this.BottomButtons, 200);
       writer.Write(this.Content);
       writer.Write(this.StatusBar);
     }

@@ -8,7 +8,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         public PRIRONOR.DaVinci.LabXContracts.Midl.TestResultState ResultState { get; set; }
 
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public global::PRIRONOR.Spectra.MtRpc.Serializer.RpcGuid ToleranceProfileId { get; set; }
+        public global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcGuid ToleranceProfileId { get; set; }
 
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public PRIRONOR.DaVinci.LabXContracts.Midl.TestTrigger Trigger { get; set; }
@@ -17,13 +17,13 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         public PRIRONOR.DaVinci.LabXContracts.Midl.InclinometerState InclinometerStateAtStart { get; set; }
 
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public global::PRIRONOR.Spectra.MtRpc.Serializer.RpcDecimal Temperature { get; set; }
+        public global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDecimal Temperature { get; set; }
 
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public global::PRIRONOR.Spectra.MtRpc.Serializer.RpcDateTime TestStartTime { get; set; }
+        public global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDateTime TestStartTime { get; set; }
 
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
-        public global::PRIRONOR.Spectra.MtRpc.Serializer.RpcDateTime TestEndTime { get; set; }
+        public global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDateTime TestEndTime { get; set; }
 
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public bool WerePreparationInstructionsConfirmed { get; set; }
@@ -67,17 +67,17 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
             // EqualsHelper so that null on both sides can count as equal.
             if(this.ResultState != typedObject.ResultState)
                 return false;
-            if (!global::PRIRONOR.Spectra.BaseFramework.EqualsHelper.Equals<global::PRIRONOR.Spectra.MtRpc.Serializer.RpcGuid>(this.ToleranceProfileId, typedObject.ToleranceProfileId))
+            if (!global::PRIRONOR.Spectra.BaseFramework.EqualsHelper.Equals<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcGuid>(this.ToleranceProfileId, typedObject.ToleranceProfileId))
                 return false;
             if(this.Trigger != typedObject.Trigger)
                 return false;
             if(this.InclinometerStateAtStart != typedObject.InclinometerStateAtStart)
                 return false;
-            if (!global::PRIRONOR.Spectra.BaseFramework.EqualsHelper.Equals<global::PRIRONOR.Spectra.MtRpc.Serializer.RpcDecimal>(this.Temperature, typedObject.Temperature))
+            if (!global::PRIRONOR.Spectra.BaseFramework.EqualsHelper.Equals<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDecimal>(this.Temperature, typedObject.Temperature))
                 return false;
-            if (!global::PRIRONOR.Spectra.BaseFramework.EqualsHelper.Equals<global::PRIRONOR.Spectra.MtRpc.Serializer.RpcDateTime>(this.TestStartTime, typedObject.TestStartTime))
+            if (!global::PRIRONOR.Spectra.BaseFramework.EqualsHelper.Equals<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDateTime>(this.TestStartTime, typedObject.TestStartTime))
                 return false;
-            if (!global::PRIRONOR.Spectra.BaseFramework.EqualsHelper.Equals<global::PRIRONOR.Spectra.MtRpc.Serializer.RpcDateTime>(this.TestEndTime, typedObject.TestEndTime))
+            if (!global::PRIRONOR.Spectra.BaseFramework.EqualsHelper.Equals<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDateTime>(this.TestEndTime, typedObject.TestEndTime))
                 return false;
             if(this.WerePreparationInstructionsConfirmed != typedObject.WerePreparationInstructionsConfirmed)
                 return false;
@@ -155,12 +155,12 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
             // The reads mirror GetObjectData one for one. An enum read as the wrong type would
             // misinterpret the bytes of every following field.
             ResultState = reader.ReadEnum<PRIRONOR.DaVinci.LabXContracts.Midl.TestResultState>();
-            ToleranceProfileId = reader.Read<global::PRIRONOR.Spectra.MtRpc.Serializer.RpcGuid>();
+            ToleranceProfileId = reader.Read<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcGuid>();
             Trigger = reader.ReadEnum<PRIRONOR.DaVinci.LabXContracts.Midl.TestTrigger>();
             InclinometerStateAtStart = reader.ReadEnum<PRIRONOR.DaVinci.LabXContracts.Midl.InclinometerState>();
-            Temperature = reader.Read<global::PRIRONOR.Spectra.MtRpc.Serializer.RpcDecimal>();
-            TestStartTime = reader.Read<global::PRIRONOR.Spectra.MtRpc.Serializer.RpcDateTime>();
-            TestEndTime = reader.Read<global::PRIRONOR.Spectra.MtRpc.Serializer.RpcDateTime>();
+            Temperature = reader.Read<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDecimal>();
+            TestStartTime = reader.Read<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDateTime>();
+            TestEndTime = reader.Read<global::PRIRONOR.DaVinci.LabXContracts.Midl.RpcDateTime>();
             WerePreparationInstructionsConfirmed = reader.ReadBool();
             // The whole array, including each TestStepResult's own SetObjectData, is consumed here
             // before StandardDeviation is read.

@@ -114,9 +114,9 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
     {
       base.GetObjectData(writer);
       // The title is capped at 1024 characters, like the container titles.
-      writer.Write(this.Title, 1024u);
+      writer.Write(this.Title, 1024);
       // ButtonList is capped at 7 elements, far fewer than the container's 200-element arrays.
-      writer.Write<global::PRIRONOR.DaVinci.LabXContracts.Midl.LabXButton>(this.ButtonList, 7u);
+      writer.Write<global::PRIRONOR.DaVinci.LabXContracts.Midl.LabXButton>(this.ButtonList, 7);
       // A single button, written after the list. SetObjectData reads it last.
       writer.Write(this.BottomButton);
     }
