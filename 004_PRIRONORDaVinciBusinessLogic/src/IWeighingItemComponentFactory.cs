@@ -1,6 +1,6 @@
 using PRIRONOR.DaVinci.Database;
 
-namespace PRIRONOR.DaVinci.BusinessLogic
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 {
     /// <summary>
     /// Creates the components of a weighing item (e.g. MainComponent, ContainerComponent).

@@ -1,7 +1,7 @@
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 
-namespace PRIRONOR.DaVinci.BusinessLogic
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 {
     /// <summary>
     /// Represents the interface of a weighing item template.

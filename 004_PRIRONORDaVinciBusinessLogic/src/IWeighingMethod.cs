@@ -5,7 +5,7 @@ using PRIRONOR.DaVinci.Database;
 using PRIRONOR.DaVinci.Devices.Helpers;
 using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 
-namespace PRIRONOR.DaVinci.BusinessLogic
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 {
     /// <summary>
     /// Represents the root-level interface of a weighing method.

@@ -1,7 +1,7 @@
 using PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness;
 using PRIRONOR.DaVinci.Devices.Loadcell;
 
-namespace PRIRONOR.DaVinci.BusinessLogic
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 {
     /// <summary>
     /// Represents an object that can add a result;

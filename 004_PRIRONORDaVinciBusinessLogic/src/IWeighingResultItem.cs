@@ -3,7 +3,7 @@ using PRIRONOR.DaVinci.Database;
 using PRIRONOR.DaVinci.Devices.Helpers;
 using PRIRONOR.DaVinci.Devices.Utilities;
 
-namespace PRIRONOR.DaVinci.BusinessLogic
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 {
     /// <summary>
     /// Represents a interface of weighing result item.

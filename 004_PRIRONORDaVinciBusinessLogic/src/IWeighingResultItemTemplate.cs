@@ -1,7 +1,7 @@
 using PRIRONOR.DaVinci.Devices.Helpers;
 using PRIRONOR.DaVinci.Devices.Utilities;
 
-namespace PRIRONOR.DaVinci.BusinessLogic
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 {
     /// <summary>
     /// Represents a interface of weighing result item template.

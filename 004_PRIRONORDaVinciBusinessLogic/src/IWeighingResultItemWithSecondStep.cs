@@ -1,4 +1,4 @@
-namespace PRIRONOR.DaVinci.BusinessLogic
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 {
     /// <summary>
     /// This interface defines the API for a weighing result item that supports a second weighing step.

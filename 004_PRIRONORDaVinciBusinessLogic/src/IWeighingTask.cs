@@ -3,7 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 
-namespace PRIRONOR.DaVinci.BusinessLogic
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 {
     /// <summary>
     /// Represents a interface of a weighing task;

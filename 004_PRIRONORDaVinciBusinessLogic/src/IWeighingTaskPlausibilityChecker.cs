@@ -1,4 +1,4 @@
-namespace PRIRONOR.DaVinci.BusinessLogic
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 {
     /// <summary>
     /// Defines a plausibility checker for a single weighing task;

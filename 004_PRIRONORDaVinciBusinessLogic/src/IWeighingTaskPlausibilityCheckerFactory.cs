@@ -1,4 +1,4 @@
-namespace PRIRONOR.DaVinci.BusinessLogic
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 {
     /// <summary>
     /// Defines an object that creates plausibility checker for a weighing task, that is defined for a single weighing task;

@@ -1,6 +1,6 @@
 using PRIRONOR.DaVinci.Base.Progress;
 
-namespace PRIRONOR.DaVinci.BusinessLogic
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 {
     /// <summary>
     /// Controls an executing task process;

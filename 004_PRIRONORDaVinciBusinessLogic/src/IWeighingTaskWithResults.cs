@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using PRIRONOR.DaVinci.Base.Events;
 using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 
-namespace PRIRONOR.DaVinci.BusinessLogic
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 {
     /// <summary>
     /// Represents a weighing task that contains item templates and/or weighing items that may contain results;

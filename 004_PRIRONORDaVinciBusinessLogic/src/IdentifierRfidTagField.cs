@@ -1,4 +1,4 @@
-namespace PRIRONOR.DaVinci.BusinessLogic
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 {
     /// <summary>
     /// Defines the RFID tag field to use to obtain the identifier for the task or result identifiers.

@@ -12,6 +12,7 @@ using PRIRONOR.DaVinci.Devices.MtRpc.RfidReader;
 using PRIRONOR.DaVinci.Devices.MtRpc.RfidReader.Generated;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Threading;
+using RfidTagMock = PRIRONOR.DaVinci.BusinessLogic.Peripherals.RfidReader.RfidTagMock;
 
 namespace PRIRONOR.DaVinci.BusinessLogic
 {

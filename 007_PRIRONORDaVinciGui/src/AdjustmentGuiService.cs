@@ -232,7 +232,7 @@ namespace PRIRONOR.DaVinci.Gui
                 return;
             }
 
-            MessageBoxGuiService.ShowSmallMessageBox(LocalizationHelper.Translate("{ExternalAdjustmentPopupPreparationInstructionsTitle}"), MessageBoxIcon.Message, null, new List<Workaction> { Workaction.Accept },
+            MessageBoxGuiService.ShowSmallMessageBox(LocalizationHelper.Translate("{ExternalAdjustmentPopupPreparationInstructionsTitle}"), MessageBoxIcon.Information, null, new List<Workaction> { Workaction.Accept },
                                                         new[] { new TextArea(new TextElement(LocalizationHelper.Translate("{ExternalAdjustmentPopupPreparationInstructionsMessage}", LocalizationHelper.Translate("{ExternalAdjustmentPopupPreparationInstructionsMessageOkReference}")), TextMemberType.Message, TextStyle.Normal)) }, workaction =>
                                                             {
                                                                 Logger.Debug("Continue external adjustment.");
@@ -477,7 +477,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void ShowCancelDialog()
         {
-            MessageBoxGuiService.ShowExtraSmallMessageBox(LocalizationHelper.Translate("{AdjustmentProgressWizardPopupCancelTitle}"), MessageBoxIcon.Question, Workaction.Yes, new[] { Workaction.No },
+            MessageBoxGuiService.ShowExtraSmallMessageBox(LocalizationHelper.Translate("{AdjustmentProgressWizardPopupCancelTitle}"), MessageBoxIcon.Confirm, Workaction.Yes, new[] { Workaction.No },
                                                           LocalizationHelper.Translate("{AdjustmentProgressWizardPopupCancelMessage}"), action =>
                                                               {
                                                                   // On Yes, the processing-UI flag is dropped before
@@ -1367,7 +1367,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             ServiceLocator.Default.GetInstance<IMessageBoxGuiService>("MessageBoxGuiServiceAdjustment").ShowExtraSmallMessageBox(
                 LocalizationHelper.Translate(StringHelper.Format("{{AdjustmentProgressWizardPopup{0}ErrorTitle}}", stableWeight ? "NoStableWeight" : "SecondZeroDrift")),
-                MessageBoxIcon.Question,
+                MessageBoxIcon.Confirm,
                 Workaction.Retry,
                 _adjustmentMonitor.IsLastAdjustmentFailed && _adjustmentInExecution.BlockOnError
                     ? new[] { BlockBalanceWorkaction }

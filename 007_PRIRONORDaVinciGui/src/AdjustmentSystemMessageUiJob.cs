@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PRIRONOR.DaVinci.Base.Ioc;
-using PRIRONOR.DaVinci.Base.Task;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment;
 using PRIRONOR.DaVinci.BusinessLogic.SystemMessage;
 using PRIRONOR.DaVinci.Gui.Navigation;

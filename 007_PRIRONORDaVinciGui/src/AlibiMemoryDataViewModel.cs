@@ -140,7 +140,7 @@ namespace PRIRONOR.DaVinci.Gui
         public void Update(AlibiRecord alibiRecord)
         {
             _alibiRecord = alibiRecord;
-            OnPropertyChanged();
+            OnPropertyChanged(string.Empty);
         }
 
         protected override void Dispose(bool disposing)

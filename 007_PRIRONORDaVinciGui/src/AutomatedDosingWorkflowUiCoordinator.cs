@@ -182,7 +182,7 @@ namespace PRIRONOR.DaVinci.Gui
 			}
 
 			_messageBoxGuiService.ShowExtraSmallMessageBox(_localization.Translate("{PopupCancelAutomatedDosingProcessTitle}"),
-														   MessageBoxIcon.Question,
+														   MessageBoxIcon.Confirm,
 														   Workaction.Yes,
 														   new[] { Workaction.No },
 														   _localization.Translate("{PopupCancelAutomatedDosingProcessMessage}"),

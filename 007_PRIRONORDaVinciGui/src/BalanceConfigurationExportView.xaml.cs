@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using PRIRONOR.DaVinci.Gui.Local;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 
 namespace PRIRONOR.DaVinci.Gui

@@ -1,5 +1,4 @@
 using PRIRONOR.DaVinci.BusinessLogic;
-using PRIRONOR.DaVinci.Gui.Local;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 
 namespace PRIRONOR.DaVinci.Gui

@@ -3,12 +3,9 @@ namespace PRIRONOR.DaVinci.Gui
     using PRIRONOR.DaVinci.BusinessLogic.Communication.Enums;
     using PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer;
     using PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import;
-    using PRIRONOR.DaVinci.BusinessLogic.DataContracts;
-    using PRIRONOR.DaVinci.BusinessLogic.Reporting;
     using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
     using PRIRONOR.DaVinci.BusinessLogic.Utilities;
     using PRIRONOR.DaVinci.Gui.Navigation;
-    using PRIRONOR.DaVinci.Gui.Utilities;
     using PRIRONOR.Spectra.BaseFramework;
     using PRIRONOR.Spectra.GuiFramework;
     using PRIRONOR.Spectra.GuiFramework.Navigation;

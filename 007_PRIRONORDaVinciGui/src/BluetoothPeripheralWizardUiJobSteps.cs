@@ -284,8 +284,8 @@ namespace PRIRONOR.DaVinci.Gui
         {
             _messageBoxGuiService.ShowLargeIconMessageBox(
                 LocalizationHelper.Translate("{BluetoothPeripheralWizardUiJobNoDeviceFoundTitle}"), 
-                MessageBoxIcon.None,
-                MessageBoxIcon.None,
+                MessageBoxIcon.Information,
+                MessageBoxIcon.Information,
                 null,
                 new[] { Workaction.Close },
                 new[] { new TextArea(new TextElement(LocalizationHelper.Translate("{BluetoothPeripheralWizardUiJobNoDeviceFoundMessage}"), 1)) },

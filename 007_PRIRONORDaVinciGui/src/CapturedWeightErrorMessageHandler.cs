@@ -134,7 +134,7 @@ namespace PRIRONOR.DaVinci.Gui
             var title = LocalizationHelper.Translate("{CaptureWeightErrorTitle}");
             // The only action is Close and its handler does nothing; showing the message does not
             // block the caller.
-            GetMessageBoxGuiService().ShowExtraSmallMessageBox(title, MessageBoxIcon.Error, null, new[] { Workaction.Close }, errorMessage, wa => { /*Nothing*/});
+            GetMessageBoxGuiService().ShowExtraSmallMessageBox(title, MessageBoxIcon.Critical, null, new[] { Workaction.Close }, errorMessage, wa => { /*Nothing*/});
         }
 
         private IMessageBoxGuiService GetMessageBoxGuiService()

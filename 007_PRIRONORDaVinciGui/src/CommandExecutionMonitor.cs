@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.Base.Threading;
-using PRIRONOR.DaVinci.BusinessLogic.Adc;
 using PRIRONOR.DaVinci.BusinessLogic.Application;
 using PRIRONOR.DaVinci.BusinessLogic.CommandExecution;
 using PRIRONOR.DaVinci.BusinessLogic.Loadcell;

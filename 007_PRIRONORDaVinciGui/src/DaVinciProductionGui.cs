@@ -86,7 +86,7 @@ namespace PRIRONOR.DaVinci.Gui
                     // Running shows "Unable to connect to bridge."
                     var text = _dlcRunning ? "Connection to bridge lost." : "Unable to connect to bridge.";
                     _iocContainer.GetInstance<IMessageBoxGuiService>()
-                        .ShowSmallMessageBox("Connection Error", MessageBoxIcon.Error, null, new[] { Workaction.Close },
+                        .ShowSmallMessageBox("Connection Error", MessageBoxIcon.Critical, null, new[] { Workaction.Close },
                                              new[] { new TextArea(new TextElement(text, 1, TextStyle.Normal)) },
                                              workaction => { });
                     break;

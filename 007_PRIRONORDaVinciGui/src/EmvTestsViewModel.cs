@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using PRIRONOR.DaVinci.Base.Gui;
 using PRIRONOR.DaVinci.Base.Localization;
 using PRIRONOR.DaVinci.BusinessLogic;
 using PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal;
@@ -20,7 +19,7 @@ using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.OperatingSystemInterface;
-using Colour = PRIRONOR.DaVinci.Base.Helpers.Color;
+using Colour = PRIRONOR.Spectra.XamlBridge.Framework.Color;
 
 namespace PRIRONOR.DaVinci.Gui
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using log4net;
-using PRIRONOR.DaVinci.Base.Communication.FileExport;
 using PRIRONOR.DaVinci.Base.Helpers;
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.Base.Localization;
@@ -11,7 +10,6 @@ using PRIRONOR.DaVinci.BusinessLogic.Communication.FileExport;
 using PRIRONOR.DaVinci.BusinessLogic.Communication.XmlExport;
 using PRIRONOR.DaVinci.BusinessLogic.Output.Common;
 using PRIRONOR.DaVinci.BusinessLogic.Printing;
-using PRIRONOR.DaVinci.BusinessLogic.Printing.Commands;
 using PRIRONOR.DaVinci.BusinessLogic.Utilities;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
@@ -480,7 +478,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // While the application is LabX-busy, error dialogs use the separately registered
                 // LabX service. Progress boxes always use the default service.
                 IMessageBoxGuiService messageBoxService = GetMessageBoxGuiService();
-                messageBoxService.ShowSmallMessageBox(title, MessageBoxIcon.MessageBoxIconWarning, cancelWorkaction, showRetry ? Workaction.Retry : null, new[] {cancelWorkaction}, new[] {new TextArea(new TextElement(message, rows, TextStyle.Normal))}, resultCallback);
+                messageBoxService.ShowSmallMessageBox(title, MessageBoxIcon.Warning, cancelWorkaction, showRetry ? Workaction.Retry : null, new[] {cancelWorkaction}, new[] {new TextArea(new TextElement(message, rows, TextStyle.Normal))}, resultCallback);
             }
             catch (ObjectDisposedException e)
             {

@@ -3,7 +3,6 @@ using System.Linq;
 using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.Base.Localization;
-using PRIRONOR.DaVinci.BusinessLogic.IO;
 using PRIRONOR.DaVinci.BusinessLogic.Methods;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer;
@@ -13,7 +12,6 @@ using PRIRONOR.DaVinci.Devices.Peripherals;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.DaVinci.LabXContracts;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
-using PRIRONOR.Spectra.GuiFramework.ApplicationState;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 
 namespace PRIRONOR.DaVinci.Gui
@@ -327,7 +325,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 var messageBoxService = ((IInstanceProvider)ServiceLocator.Default).GetInstance<IMessageBoxGuiService>();
                 messageBoxService.ShowSmallMessageBox(LocalizationHelper.Translate("{NotAllowedToConfigureMtSicsClientInfoTitle}"),
-                                                      MessageBoxIcon.Exclamation,
+                                                      MessageBoxIcon.Warning,
                                                       null, new[] { Workaction.Back }, new[] { new TextArea(new TextElement(infoText, 2, TextStyle.Normal)) }, action => { });
                 return false;
             }

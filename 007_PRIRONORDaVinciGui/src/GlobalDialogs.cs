@@ -26,7 +26,7 @@ namespace PRIRONOR.DaVinci.Gui
             // text area uses the destructive style to make the data loss stand out.
             messageBox.ShowSmallMessageBox(
                 LocalizationHelper.Translate("{GlobalDialogsDiscardChangesMessageBoxTitle}"),
-                MessageBoxIcon.AlertGrey,
+                MessageBoxIcon.Warning,
                 Workaction.DestructiveAccept,
                 new List<Workaction>
                     {
@@ -54,7 +54,7 @@ namespace PRIRONOR.DaVinci.Gui
             // text in the destructive style.
             messageBox.ShowSmallMessageBox(
                 LocalizationHelper.Translate("{GlobalDialogsApplyChangesMessageBoxTitle}"),
-                MessageBoxIcon.AlertGrey,
+                MessageBoxIcon.Warning,
                 Workaction.Apply,
                 new List<Workaction>
                     {
@@ -84,7 +84,7 @@ namespace PRIRONOR.DaVinci.Gui
             // is DestructiveYes or No, so any other outcome means the change must not go ahead.
             messageBox.ShowSmallMessageBox(
                 translatedWarningTitle,
-                MessageBoxIcon.AlertGrey,
+                MessageBoxIcon.Warning,
                 Workaction.DestructiveYes,
                 new List<Workaction>
                     {

@@ -23,7 +23,6 @@ using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.GuiFramework;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
-using PRIRONOR.Spectra.XamlBridge.Helpers;
 using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation;
 

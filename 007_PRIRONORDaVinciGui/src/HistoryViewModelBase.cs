@@ -459,7 +459,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 this.ShowExtraSmallMessageBoxStandalone(
                     LocalizationHelper.Translate("{HistoryListPrintConfirmationMessageBoxTitle}"),
-                    MessageBoxIcon.None,
+                    MessageBoxIcon.Information,
                     Workaction.Yes,
                     new List<Workaction> { Workaction.No },
                     LocalizationHelper.Translate("{HistoryListPrintConfirmationMessageBoxMessage}", count),

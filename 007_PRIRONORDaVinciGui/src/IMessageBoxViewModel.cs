@@ -1,6 +1,5 @@
 using System;
 using PRIRONOR.Spectra.GuiFramework;
-using PRIRONOR.Spectra.XamlBridge.Ui;
 
 namespace PRIRONOR.DaVinci.Gui
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic; 
 using System.ComponentModel; 
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement; 
-using PRIRONOR.Spectra.BaseFramework.Collections; 
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm; 
 using System.Diagnostics.CodeAnalysis; 
 

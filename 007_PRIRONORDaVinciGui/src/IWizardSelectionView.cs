@@ -1,7 +1,6 @@
 namespace PRIRONOR.DaVinci.Gui
 {
     using PRIRONOR.Spectra.GuiFramework.Navigation;
-    using PRIRONOR.DaVinci.BusinessLogic.Pipette.Wizard;
 
     /// <summary>
     /// Navigable view; the wizard using directive adds no members here.

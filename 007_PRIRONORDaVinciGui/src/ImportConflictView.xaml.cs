@@ -1,4 +1,3 @@
-using PRIRONOR.DaVinci.Gui.Local;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 
 namespace PRIRONOR.DaVinci.Gui

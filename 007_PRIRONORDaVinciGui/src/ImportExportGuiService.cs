@@ -500,7 +500,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 this.messageBoxGuiService.ShowSmallMessageBox(
                     "{BalanceConfigurationImportExistingLftMethodWarningTitle}".Translate(),
-                    MessageBoxIcon.Error,
+                    MessageBoxIcon.Critical,
                     null,
                     new[] { Workaction.Close },
                     new[] { new TextArea(new TextElement("{BalanceConfigurationImportExistingLftMethodMessage}".Translate(), 3, TextStyle.Normal)), new TextArea(new TextElement("{ImportConflictImportMethodPrefix}".Translate(conflict.Description.Translate()), 1, TextStyle.Emphasize)) },
@@ -1261,7 +1261,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 this.messageBoxGuiService.ShowSmallMessageBox(
                     "{BalanceConfigurationImportFromDifferentBalanceWarningTitle}".Translate(),
-                    MessageBoxIcon.Question,
+                    MessageBoxIcon.Confirm,
                     Workaction.Yes,
                     new[] { Workaction.No },
                     new[] { new TextArea(new TextElement("{BalanceConfigurationImportFromDifferentBalanceWarningMessage}".Translate(), 4, TextStyle.Normal)) },
@@ -1341,7 +1341,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 this.messageBoxGuiService.ShowSmallMessageBox(
                     "{BalanceConfigurationImportSoftwareVersionInfoWarningTitle}".Translate(),
-                    MessageBoxIcon.Question,
+                    MessageBoxIcon.Confirm,
                     Workaction.Yes,
                     new[] { Workaction.No },
                     new[] { new TextArea(new TextElement("{BalanceConfigurationImportSoftwareVersionInfoWarningMessage}".Translate(), 3, TextStyle.Normal)) },
@@ -1837,7 +1837,7 @@ namespace PRIRONOR.DaVinci.Gui
                 var messageBoxGuiService = ServiceLocator.Default.GetInstance<IMessageBoxGuiService>();
                 messageBoxGuiService.ShowExtraSmallMessageBox(
                     messageBoxTitle,
-                    MessageBoxIcon.Error,
+                    MessageBoxIcon.Critical,
                     Workaction.Yes,
                     new[] { Workaction.No },
                     messageBoxMessage,

@@ -3,10 +3,7 @@ using System.Diagnostics;
 using JetBrains.Annotations;
 using log4net;
 using PRIRONOR.DaVinci.Base.Ioc;
-using PRIRONOR.Spectra.BaseFramework.Extensions;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
-using PRIRONOR.DaVinci.Base.Utils;
-using PRIRONOR.Spectra.GuiFramework.Resources;
 
 namespace PRIRONOR.DaVinci.Gui
 {

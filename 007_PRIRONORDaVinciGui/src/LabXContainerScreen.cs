@@ -29,7 +29,7 @@ namespace PRIRONOR.DaVinci.Gui
     /// next to a vertical actions menu on the screens left side, 
     /// a large top title area, a list area and a workaction area.
     /// </summary>
-    public abstract class LabXContainerScreenContentViewModel<T> : NavigatableViewModel, ILabXWindowViewModel<T> where T : ShowContainerScreenRequest
+    public abstract class LabXContainerScreenContentViewModel<T> : NavigatableViewModel, ILabXWindowViewModel<T>, IScrollAreasProvider where T : ShowContainerScreenRequest
     {
         #region private fields ....
 

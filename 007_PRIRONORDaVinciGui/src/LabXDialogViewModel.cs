@@ -7,7 +7,6 @@ using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.DaVinci.Gui.Screens.LabXInterface;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
-using PRIRONOR.Spectra.GuiFramework.Contracts.Components;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 

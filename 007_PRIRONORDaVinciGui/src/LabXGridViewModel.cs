@@ -3,7 +3,6 @@ using PRIRONOR.DaVinci.Base.Collections;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
 using PRIRONOR.Spectra.XamlBridge.Framework;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
-using PRIRONOR.Spectra.XamlBridge.Framework.Base.UnitTest;
 using PRIRONOR.Spectra.XamlBridge.Framework.Collections;
 using PRIRONOR.Spectra.XamlBridge.Framework.Input;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;

@@ -5,9 +5,7 @@ using PRIRONOR.DaVinci.BusinessLogic.OperationController;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest;
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
-using PRIRONOR.Spectra.GuiFramework.WindowsServices;
 using PRIRONOR.Spectra.BaseFramework;
-using PRIRONOR.Spectra.BaseFramework.DataStores;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 
 namespace PRIRONOR.DaVinci.Gui

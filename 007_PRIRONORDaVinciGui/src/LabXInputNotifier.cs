@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Threading;
-using Model;
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.Base.Log;
-using PRIRONOR.DaVinci.Base.Tool;
 using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX;
 using PRIRONOR.DaVinci.LabXContracts;
 using PRIRONOR.DaVinci.LabXContracts.Midl;

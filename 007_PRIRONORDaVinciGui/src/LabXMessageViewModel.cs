@@ -2,7 +2,6 @@ using System;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
-using PRIRONOR.Spectra.XamlBridge.Framework.Commands;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.Gui.Navigation;

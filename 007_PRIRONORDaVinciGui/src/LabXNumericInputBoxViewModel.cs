@@ -1,6 +1,5 @@
 using System;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
-using PRIRONOR.Spectra.XamlBridge.Framework.Base.UnitTest;
 using PRIRONOR.Spectra.XamlBridge.Framework.Input;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
@@ -9,7 +8,6 @@ using PRIRONOR.Spectra.MtRpc;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
 using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.Base.Ioc;
-using PRIRONOR.DaVinci.Base.Barcode;
 using PRIRONOR.DaVinci.BusinessLogic;
 
 

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using PRIRONOR.DaVinci.Base.Collections;
 using PRIRONOR.DaVinci.Base.Ioc;
-using PRIRONOR.DaVinci.Base.Midl;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;

@@ -1,5 +1,4 @@
 using PRIRONOR.DaVinci.Base.Ioc;
-using PRIRONOR.DaVinci.Base.UseCases;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 

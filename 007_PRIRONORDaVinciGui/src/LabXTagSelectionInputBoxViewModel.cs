@@ -5,7 +5,6 @@ namespace PRIRONOR.DaVinci.Gui
     using PRIRONOR.DaVinci.LabXContracts.Midl;
     using PRIRONOR.Spectra.XamlBridge.Framework;
     using PRIRONOR.Spectra.XamlBridge.Framework.Base;
-    using PRIRONOR.Spectra.XamlBridge.Framework.Commands;
     using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 
     #endregion

@@ -7,36 +7,24 @@ using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.Gui.GuiServices.OperationController;
 using PRIRONOR.DaVinci.Gui.GuiServices.Rfid;
 using PRIRONOR.DaVinci.Gui.GuiServices.Service;
-using PRIRONOR.DaVinci.Gui.GuiServices.SystemManager;
-using PRIRONOR.DaVinci.Gui.GuiServices.UserManagement;
 using PRIRONOR.DaVinci.Gui.Navigation;
-using PRIRONOR.DaVinci.Gui.ViewModels.Utils.MultiLeg;
-using PRIRONOR.DaVinci.Gui.ViewModels.Workflow;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.DaVinci.BusinessLogic.Application;
 using PRIRONOR.DaVinci.BusinessLogic.AlibiMemory;
 using PRIRONOR.DaVinci.BusinessLogic.FirmwareUpdate;
-using PRIRONOR.DaVinci.BusinessLogic.History;
-using PRIRONOR.DaVinci.BusinessLogic.Log;
 using PRIRONOR.DaVinci.BusinessLogic.DeveloperTools;
-using PRIRONOR.DaVinci.BusinessLogic.Import;
 using PRIRONOR.DaVinci.BusinessLogic.Settings;
 using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
-using PRIRONOR.DaVinci.BusinessLogic.LabXContract;
 using PRIRONOR.DaVinci.BusinessLogic.Service;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates;
 using PRIRONOR.DaVinci.BusinessLogic.Utilities;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 using PRIRONOR.Spectra.XamlBridge.Framework.Input;
-using PRIRONOR.DaVinci.Gui.SystemManager;
 using PRIRONOR.DaVinci.Base.Collections;
-using PRIRONOR.DaVinci.Gui.GuiServices.BusyIndicator;
 using PRIRONOR.Spectra.GuiFramework;
-using PRIRONOR.Spectra.GuiFramework.Services;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
-using PRIRONOR.DaVinci.Gui.GuiServices.Licensing;
 
 namespace PRIRONOR.DaVinci.Gui
 {

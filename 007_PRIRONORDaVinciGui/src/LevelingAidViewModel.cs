@@ -195,7 +195,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (Math.Abs(this.bubblePositionX - value) > PositionTolerance)
                 {
                     this.bubblePositionX = value;
-                    this.OnPropertyChanged();
+                    this.OnPropertyChanged("BubblePositionX");
                 }
             }
         }
@@ -208,7 +208,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (Math.Abs(this.bubblePositionY - value) > PositionTolerance)
                 {
                     this.bubblePositionY = value;
-                    this.OnPropertyChanged();
+                    this.OnPropertyChanged("BubblePositionY");
                 }
             }
         }
@@ -229,7 +229,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 this.turnRearLeftFootCw = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("TurnRearLeftFootCw");
                 this.OnPropertyChanged(nameof(this.TurnRearLeftFoot));
             }
         }
@@ -245,7 +245,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 this.turnRearLeftFootCcw = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("TurnRearLeftFootCcw");
                 this.OnPropertyChanged(nameof(this.TurnRearLeftFoot));
             }
         }
@@ -261,7 +261,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 this.turnRearRightFootCw = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("TurnRearRightFootCw");
                 this.OnPropertyChanged(nameof(this.TurnRearRightFoot));
             }
         }
@@ -277,7 +277,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 this.turnRearRightFootCcw = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("TurnRearRightFootCcw");
                 this.OnPropertyChanged(nameof(this.TurnRearRightFoot));
             }
         }
@@ -297,7 +297,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 this.turnFrontLeftFootCw = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("TurnFrontLeftFootCw");
                 this.OnPropertyChanged(nameof(this.TurnFrontLeftFoot));
             }
         }
@@ -313,7 +313,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 this.turnFrontLeftFootCcw = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("TurnFrontLeftFootCcw");
                 this.OnPropertyChanged(nameof(this.TurnFrontLeftFoot));
             }
         }
@@ -329,7 +329,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 this.turnFrontRightFootCw = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("TurnFrontRightFootCw");
                 this.OnPropertyChanged(nameof(this.TurnFrontRightFoot));
             }
         }
@@ -345,7 +345,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 this.turnFrontRightFootCcw = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("TurnFrontRightFootCcw");
                 this.OnPropertyChanged(nameof(this.TurnFrontRightFoot));
             }
         }

@@ -2,7 +2,6 @@ namespace PRIRONOR.DaVinci.Gui
 {
     using PRIRONOR.Spectra.GuiFramework.Navigation;
 
-    using PRIRONOR.DaVinci.BusinessLogic.LicenseWizards;
 
     /// <summary>
     /// Navigable view; the LicenseWizards using adds no members here.

@@ -1,7 +1,6 @@
 using System;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
-using PRIRONOR.Spectra.BaseFramework.Base;
 
 namespace PRIRONOR.DaVinci.Gui
 {

@@ -1,5 +1,4 @@
 using PRIRONOR.Spectra.GuiFramework.Navigation;
-using PRIRONOR.Spectra.Devices.Generic.Communication.Base;
 using PRIRONOR.DaVinci.Devices;
 
 namespace PRIRONOR.DaVinci.Gui

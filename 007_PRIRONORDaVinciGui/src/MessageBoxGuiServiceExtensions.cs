@@ -57,7 +57,7 @@ namespace PRIRONOR.DaVinci.Gui {
             TextArea[] messageAreas, bool critical) {
             messageBoxGuiService.ShowSmallMessageBox(
                 title,
-                critical ? MessageBoxIcon.DeviceError : MessageBoxIcon.DeviceWarning,
+                critical ? MessageBoxIcon.Critical : MessageBoxIcon.Warning,
                 null,
                 new[] {
                     Workaction.Close
@@ -70,7 +70,7 @@ namespace PRIRONOR.DaVinci.Gui {
             TextArea[] messageAreas, Action yesAction) {
             messageBoxGuiService.ShowSmallMessageBox(
                 title,
-                MessageBoxIcon.DeviceWarning,
+                MessageBoxIcon.Warning,
                 Workaction.DestructiveYes,
                 new[] {
                     Workaction.No

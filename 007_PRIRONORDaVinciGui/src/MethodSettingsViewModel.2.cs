@@ -1,31 +1,15 @@
 using System.Diagnostics.CodeAnalysis;
 using log4net;
-using PRIRONOR.DaVinci.BusinessLogic.CentralSystem.RepositoryInterfaces;
 using PRIRONOR.DaVinci.BusinessLogic.Methods;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals;
-using PRIRONOR.DaVinci.BusinessLogic.Tasks;
-using PRIRONOR.DaVinci.BusinessLogic.Tasks.Fundamentals;
-using PRIRONOR.DaVinci.BusinessLogic.Tasks.Newscale;
-using PRIRONOR.DaVinci.BusinessLogic.Tasks.Newscale.Fundamentals;
-using PRIRONOR.DaVinci.BusinessLogic.Tasks.Newscale.Messages;
 using PRIRONOR.DaVinci.Base.Threading;
-using PRIRONOR.DaVinci.BusinessLogic.Tasks.Newscale.NestedObjects;
-using PRIRONOR.DaVinci.Gui.Controls;
 using PRIRONOR.DaVinci.Gui.GuiServices;
 using PRIRONOR.DaVinci.Gui.GuiServices.CaptureWeight;
-using PRIRONOR.DaVinci.Gui.Extensions;
-using PRIRONOR.DaVinci.Gui.Methods.NestedViewModels;
-using PRIRONOR.DaVinci.Gui.OperatingMode;
 using PRIRONOR.DaVinci.Gui.Screens.Methods.NestedViewModels;
-using PRIRONOR.DaVinci.Gui.Tasks;
-using PRIRONOR.DaVinci.Gui.Values;
-using PRIRONOR.DaVinci.Gui.ViewModels;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
-using PRIRONOR.Spectra.XamlBridge.Framework.Commanding;
 using PRIRONOR.Spectra.XamlBridge.Framework.Input;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
-using TypeDescriptor = PRIRONOR.Spectra.XamlBridge.Framework.Base.TypeDescriptor;
 
 namespace PRIRONOR.DaVinci.Gui
 {

@@ -10,26 +10,17 @@ using PRIRONOR.DaVinci.Base.Localization;
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.DaVinci.BusinessLogic.Helpers;
 using PRIRONOR.DaVinci.BusinessLogic.Methods;
-using PRIRONOR.DaVinci.BusinessLogic.Methods.Dosing.AutomatedDosing;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Statistics;
-using PRIRONOR.DaVinci.BusinessLogic.Methods.Titration.DensityDetermination;
-using PRIRONOR.DaVinci.BusinessLogic.Methods.Titration.IntervalWeighing;
-using PRIRONOR.DaVinci.BusinessLogic.Methods.Titration.SimpleFormulation;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement;
-using PRIRONOR.DaVinci.BusinessLogic.Sqc;
 using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
-using PRIRONOR.DaVinci.Devices.Model;
 using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 using PRIRONOR.DaVinci.Devices.Utilities;
 using PRIRONOR.DaVinci.Gui.GuiServices.CaptureWeight;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.DaVinci.Gui.Screens.Methods.NestedViewModels;
-using PRIRONOR.DaVinci.LabXContracts.Models.Common;
 using PRIRONOR.Spectra.DdkWrapper;
-using PRIRONOR.Spectra.Database.QueryBuilder;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
-using PRIRONOR.Spectra.GuiFramework.Validation;
 
 namespace PRIRONOR.DaVinci.Gui
 {

@@ -1,5 +1,4 @@
 namespace PRIRONOR.DaVinci.Gui {
-    using PRIRONOR.DaVinci.BusinessLogic.Interfaces;
     using IoC = PRIRONOR.DaVinci.Base.Ioc;
     using System;
     using System.ComponentModel;
@@ -8,56 +7,25 @@ namespace PRIRONOR.DaVinci.Gui {
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
     using PRIRONOR.DaVinci.BusinessLogic;
-    using PRIRONOR.DaVinci.BusinessLogic.BarcodeScanner.Fundamentals;
-    using PRIRONOR.DaVinci.BusinessLogic.Export;
-    using PRIRONOR.DaVinci.BusinessLogic.Export.Fundamentals;
     using PRIRONOR.DaVinci.BusinessLogic.Helpers;
-    using PRIRONOR.DaVinci.BusinessLogic.Ioc;
     using PRIRONOR.DaVinci.BusinessLogic.Methods;
     using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals;
-    using PRIRONOR.DaVinci.BusinessLogic.Methods.Filter.Fundamentals;
-    using PRIRONOR.DaVinci.BusinessLogic.Methods.MethodLabel;
-    using PRIRONOR.DaVinci.BusinessLogic.Methods.Protocol.Fundamentals;
     using PRIRONOR.DaVinci.BusinessLogic.Settings;
-    using PRIRONOR.DaVinci.BusinessLogic.Settings.Fundamentals;
-    using PRIRONOR.DaVinci.BusinessLogic.Settings.Local.Fundamentals;
-    using PRIRONOR.DaVinci.BusinessLogic.SpecificMethods.InternalPositioner.Fundamentals;
-    using PRIRONOR.DaVinci.BusinessLogic.Tasks.Fundamentals;
-    using PRIRONOR.DaVinci.BusinessLogic.Tasks.Fundamentals.Statistics;
-    using PRIRONOR.DaVinci.Devices.Ecr.Generated;
     using PRIRONOR.DaVinci.Devices.Loadcell;
     using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
     using PRIRONOR.DaVinci.Gui.Screens.Methods.NestedViewModels;
-    using PRIRONOR.DaVinci.Devices.Printing;
-    using PRIRONOR.Spectra.Printing.Fundamentals;
-    using PRIRONOR.DaVinci.Gui.Contracts;
     using PRIRONOR.DaVinci.Gui.GuiServices.CaptureWeight;
-    using PRIRONOR.Spectra.GuiFramework.Dialogs.GenericSelection;
     using PRIRONOR.DaVinci.Gui.Navigation;
     using PRIRONOR.Spectra.GuiFramework.Navigation;
-    using PRIRONOR.Spectra.GuiFramework.MvvmMessaging;
     using PRIRONOR.DaVinci.Base.Helpers;
-    using PRIRONOR.Spectra.BaseFramework.Archives.Fundamentals;
     using PRIRONOR.DaVinci.Base.Log;
     using PRIRONOR.DaVinci.Base.Threading;
     using PRIRONOR.Spectra.BaseFramework.Threading;
-    using PRIRONOR.DaVinci.Base.Utilities;
     using PRIRONOR.DaVinci.Base;
     using PRIRONOR.DaVinci.Base.Localization;
-    using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Custom;
-    using PRIRONOR.DaVinci.BusinessLogic.Methods.Custom.Fundamentals;
-    using PRIRONOR.DaVinci.BusinessLogic.Methods.Custom.Generated;
-    using PRIRONOR.DaVinci.Base.Utilities.Fundamentals;
     using PRIRONOR.Spectra.DdkWrapper;
-    using PRIRONOR.DaVinci.Gui.Screens.Methods.ViewModels;
-    using PRIRONOR.DaVinci.Gui.Screens.Methods.ViewModels.MethodLabel;
     using PRIRONOR.DaVinci.Gui.Screens.Methods;
-    using PRIRONOR.Spectra.BaseFramework.Property.Fundamentals;
     using PRIRONOR.Spectra.BaseFramework.Ioc;
-    using PRIRONOR.DaVinci.Base.Ioc.Hybrid;
-    using PRIRONOR.DaVinci.Base.Ioc.Module;
-    using PRIRONOR.DaVinci.Gui.Screens.Methods.Editors;
-    using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Tare;
 
     public partial class MethodSettingsViewModel : NavigatableViewModel, ISettingsContext, ICurrentCustomUnitProvider {
         /// <summary>

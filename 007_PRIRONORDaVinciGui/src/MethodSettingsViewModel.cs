@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using PRIRONOR.DaVinci.Base.Localization;
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.DaVinci.BusinessLogic.AlibiMemory;
-using PRIRONOR.DaVinci.BusinessLogic.Extensions;
 using PRIRONOR.DaVinci.BusinessLogic.Methods;
-using PRIRONOR.DaVinci.BusinessLogic.Methods.Extensions;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Statistics;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing;
@@ -14,7 +12,6 @@ using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 using PRIRONOR.DaVinci.Gui.GuiServices.CaptureWeight;
 using PRIRONOR.DaVinci.Gui.Screens.Methods;
 using PRIRONOR.DaVinci.Gui.Screens.Methods.NestedViewModels;
-using PRIRONOR.Spectra.BaseFramework.Extensions;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
@@ -32,7 +29,7 @@ namespace PRIRONOR.DaVinci.Gui
     /// is suppressed for the whole class rather than split across types.
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
-    public class MethodSettingsViewModel : NavigatableViewModel, ISettingsContext, ICurrentCustomUnitProvider
+    public partial class MethodSettingsViewModel : NavigatableViewModel, ISettingsContext, ICurrentCustomUnitProvider
     {
         /// <summary>
         /// These names label the states of the item template editor and are the values held in
@@ -43,34 +40,15 @@ namespace PRIRONOR.DaVinci.Gui
         private const string ItemTemplateEditorHiddenState = "Hidden";
 
         /// <summary>
-        /// A static descriptor builds the view model by resolving every dependency from the
-        /// container in constructor order. Its bindings tie CanEdit to CanEditMethod, push
-        /// IsInContext back to the source, and surface HasError as the error state.
+        /// Assigned in the static constructor.
         /// </summary>
-        private static readonly ITypeDescriptor<MethodSettingsViewModel> TypeDescriptor = new TypeDescriptor<MethodSettingsViewModel>(() => new MethodSettingsViewModel(
-            IoC.Resolve<IGuiWorker>(),
-            IoC.Resolve<ISelectionService>(),
-            IoC.Resolve<ILocalizationManager>(),
-            IoC.Resolve<IMessageBoxGuiService>(),
-            IoC.Resolve<IWeightUnitOrderComparerFactory>(),
-            IoC.Resolve<IMethodChangePreventionValidator>(),
-            IoC.Resolve<ILocalization>(),
-            IoC.Resolve<IAlibiMemoryService>(),
-            IoC.Resolve<IToleranceProfileService>(),
-            IoC.Resolve<ILoadcellSettings>(),
-            IoC.Resolve<IKeyboardService>(),
-            IoC.Resolve<IWeighingTaskApplicationFacade>(),
-            IoC.Resolve<IPermissionService>()))
-            .Bind(vm => vm.CanEdit).ToProperty(a => a.Source.CanEditMethod)
-            .Bind(vm => vm.IsInContext).To((a, b) => a.Source.IsInContext = b)
-            .Error(vm => vm.HasError).That(a => a.Source.HasError)
-            .Bind(vm => vm.MethodSettingsProperties).AddProperties(SettingsPropertiesHelper.BuildMethodProperties());
+        private static readonly ITypeDescriptor<MethodSettingsViewModel> TypeDescriptor;
 
         /// <summary>
         /// This lock is static, so one lock is shared by every instance of this view model, not
         /// held per screen.
         /// </summary>
-        private static readonly ReentrantLock Lock = new ReentrantLock();
+        private static readonly ReentrantLock Lock;
 
         private readonly IWorker _guiWorker;
         private readonly ISelectionService _selectionService;

@@ -6,7 +6,6 @@ namespace PRIRONOR.DaVinci.Gui
     using PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import;
     using PRIRONOR.Spectra.BaseFramework;
     using PRIRONOR.Spectra.XamlBridge.Framework.Base;
-    using PRIRONOR.Spectra.XamlBridge.Framework.Data;
     using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 
     using MethodInfo = PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import.MethodInfo;

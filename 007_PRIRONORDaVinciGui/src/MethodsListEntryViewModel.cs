@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using PRIRONOR.DaVinci.Base.Dispatching;
 using PRIRONOR.DaVinci.Base.Localization;
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals;

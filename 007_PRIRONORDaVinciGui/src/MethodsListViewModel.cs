@@ -641,7 +641,7 @@ namespace PRIRONOR.DaVinci.Gui
     {
       _messageBoxGuiService.ShowExtraSmallMessageBox(
         _localization.Translate("{PopupMethodLimitReachedTitle}"),
-        MessageBoxIcon.WarningIcon,
+        MessageBoxIcon.Warning,
         null,
         new[] { Workaction.Close },
         _localization.Translate("{PopupMethodLimitReachedMessage}", methodLimit), null);
@@ -1093,7 +1093,7 @@ namespace PRIRONOR.DaVinci.Gui
     {
       _messageBoxGuiService.ShowSmallMessageBox(
         _localization.Translate("{PopupQuantosModuleNotAvailableTitle}"),
-        MessageBoxIcon.ErrorIcon,
+        MessageBoxIcon.Critical,
         null,
         new[] { Workaction.Close, Workaction.ServiceRequest },
         new[]

@@ -1,6 +1,5 @@
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
-using PRIRONOR.Spectra.BaseFramework.Base;
 
 namespace PRIRONOR.DaVinci.Gui
 {

@@ -13,7 +13,6 @@ using PRIRONOR.DaVinci.BusinessLogic.Methods;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals.BarcodeScanner;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals.Feeder;
-using PRIRONOR.DaVinci.BusinessLogic.Peripherals.ForceMeasurement.Load6238E;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates;
 using PRIRONOR.DaVinci.BusinessLogic.Service;
@@ -22,8 +21,6 @@ using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.DaVinci.Devices.MtRpc.RfidReader;
 using PRIRONOR.DaVinci.Devices.Peripherals;
-using PRIRONOR.DaVinci.Gui.GuiServices.Methods;
-using PRIRONOR.DaVinci.Gui.GuiServices.NavigationItems.Methods;
 using PRIRONOR.DaVinci.Gui.GuiServices.OperationController;
 using PRIRONOR.DaVinci.Gui.GuiServices.Peripherals;
 using PRIRONOR.Spectra.BaseFramework;
@@ -699,7 +696,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // The box has a single Close action; closeAction may be null and runs for whatever
             // action is reported.
-            _messageBoxGuiService.ShowExtraSmallMessageBox(title, MessageBoxIcon.Caution,
+            _messageBoxGuiService.ShowExtraSmallMessageBox(title, MessageBoxIcon.Warning,
                 null,
                 new[] { Workaction.Close },
                 message, workaction =>

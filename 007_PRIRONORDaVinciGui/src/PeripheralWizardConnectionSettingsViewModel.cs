@@ -7,7 +7,6 @@ using PRIRONOR.DaVinci.BusinessLogic.Helpers;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals;
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.DaVinci.Gui.Navigation;
-using PRIRONOR.DaVinci.Gui.Navigation.Base;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 using PRIRONOR.Spectra.XamlBridge.Framework.Input;

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using PRIRONOR.DaVinci.Gui.Navigation;
-using PRIRONOR.DaVinci.Gui.Navigation.Base;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 

@@ -475,7 +475,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 dialogService.ShowExtraSmallMessageBox(
                     Base.Localization.LocalizationHelper.Translate("{PeripheralWizardAddDeviceLaterMessageBoxTitle}"),
-                    MessageBoxIcon.None,
+                    MessageBoxIcon.Information,
                     null,
                     new[] { Workaction.Close },
                     text,

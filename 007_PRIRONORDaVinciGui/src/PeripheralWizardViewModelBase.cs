@@ -86,7 +86,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_isCancelWorkactionEnabled != value)
                 {
                     _isCancelWorkactionEnabled = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged("IsCancelWorkactionEnabled");
                 }
             }
         }
@@ -103,7 +103,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_isNextWorkactionEnabled != value)
                 {
                     _isNextWorkactionEnabled = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged("IsNextWorkactionEnabled");
                 }
             }
         }

@@ -1,5 +1,4 @@
 using PRIRONOR.Spectra.GuiFramework.Navigation;
-using PRIRONOR.DaVinci.CommonDevices.Devices;
 
 namespace PRIRONOR.DaVinci.Gui
 {

@@ -14,7 +14,6 @@ using PRIRONOR.DaVinci.Base.Helpers;
 using PRIRONOR.DaVinci.Base.Localization;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.View;
-using PRIRONOR.Spectra.GuiFramework.UiService;
 
 namespace PRIRONOR.DaVinci.Gui
 {

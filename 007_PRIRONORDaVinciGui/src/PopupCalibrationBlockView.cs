@@ -1,8 +1,4 @@
-using Common.BaseFramework.Base.Common;
-using Common.BaseFramework.Base.Common.Framework.Gui;
-using Common.BaseFramework.Devices;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
-using PRIRONOR.DaVinci.CommonDevices.Devices;
 
 namespace PRIRONOR.DaVinci.Gui
 {

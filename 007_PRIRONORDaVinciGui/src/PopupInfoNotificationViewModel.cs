@@ -13,7 +13,6 @@ using PRIRONOR.DaVinci.Devices.Loadcell;
 using PRIRONOR.DaVinci.Devices.RfidDataAdapter;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
-using PRIRONOR.Spectra.GuiFramework.MessageBox;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 using PRIRONOR.Spectra.BaseFramework;

@@ -15,7 +15,6 @@ using PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
-using PRIRONOR.Spectra.XamlBridge.Framework.Base.Generics;
 using PRIRONOR.Spectra.XamlBridge.Framework.Input;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 using PRIRONOR.Spectra.XamlBridge.Framework.View;

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.Base.Localization;
-using PRIRONOR.DaVinci.Base.PeripheralDeviceNotifications;
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.DaVinci.BusinessLogic.Application;
 using PRIRONOR.DaVinci.BusinessLogic.Helpers;

@@ -214,7 +214,7 @@ namespace PRIRONOR.DaVinci.Gui
                 {
                     _tareMode = value;
                     OnTareModeChanged();
-                    OnPropertyChanged();
+                    OnPropertyChanged("TareMode");
                 }
             }
         }
@@ -288,7 +288,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_isLocked != value)
                 {
                     _isLocked = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged("IsLocked");
                 }
             }
         }
@@ -307,7 +307,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_isEnabled != value)
                 {
                     _isEnabled = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged("IsEnabled");
                 }
             }
         }

@@ -213,7 +213,7 @@ namespace PRIRONOR.DaVinci.Gui
                         AutomaticZeroThresholdViewModel.Weight = null;
                     }
 
-                    OnPropertyChanged();
+                    OnPropertyChanged("IsAutomaticZeroEnabled");
                 }
             }
         }
@@ -237,7 +237,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_isLocked != value)
                 {
                     _isLocked = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged("IsLocked");
                 }
             }
         }
@@ -254,7 +254,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_isEnabled != value)
                 {
                     _isEnabled = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged("IsEnabled");
                 }
             }
         }

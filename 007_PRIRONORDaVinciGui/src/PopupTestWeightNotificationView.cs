@@ -1,7 +1,6 @@
 namespace PRIRONOR.DaVinci.Gui
 {
     using PRIRONOR.Spectra.GuiFramework.Navigation;
-    using PRIRONOR.DaVinci.CommonDevices.Devices;
 
     /// <summary>
     /// Navigable view with no state; the class name differs from its file name.

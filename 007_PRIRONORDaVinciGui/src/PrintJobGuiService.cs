@@ -5,7 +5,6 @@ using PRIRONOR.DaVinci.Base.Progress;
 using PRIRONOR.DaVinci.BusinessLogic.Output.Common;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer;
 using PRIRONOR.DaVinci.BusinessLogic.Printing;
-using PRIRONOR.DaVinci.BusinessLogic.Printing.Commands;
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Ioc;

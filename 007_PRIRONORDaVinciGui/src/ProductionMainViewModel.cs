@@ -14,8 +14,6 @@ using PRIRONOR.DaVinci.Devices.Door;
 using PRIRONOR.DaVinci.Gui.GuiServices;
 using PRIRONOR.DaVinci.Gui.GuiServices.Production;
 using PRIRONOR.DaVinci.Gui.Navigation;
-using PRIRONOR.DaVinci.Gui.Screens.ProductionTerminal;
-using PRIRONOR.DaVinci.Gui.Util;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;

@@ -301,7 +301,7 @@ namespace PRIRONOR.DaVinci.Gui
             // The id is kept so ShowExecuting for the next step closes this box if it is still
             // open.
             _messageBoxId = _messageBoxGuiService.ShowExtraSmallMessageBox(
-                title, MessageBoxIcon.None, null, new[] { Workaction.Close }, message,
+                title, MessageBoxIcon.Information, null, new[] { Workaction.Close }, message,
                 workaction =>
                 {
                     ServiceLock.Instance.DoSafe(powderDosingTestStep.ConfirmInitialization);
@@ -325,7 +325,7 @@ namespace PRIRONOR.DaVinci.Gui
             if (loadCell.OperatingState != OperatingState.Ready)
             {
                 ServiceLocator.Default.GetInstance<IMessageBoxGuiService>().ShowExtraSmallMessageBox(LocalizationHelper.Translate("{PopupRoutineTestCannotStartBusyTitle}"),
-                    MessageBoxIcon.Question, null, new List<Workaction>{Workaction.Close},
+                    MessageBoxIcon.Confirm, null, new List<Workaction>{Workaction.Close},
                     LocalizationHelper.Translate("{PopupRoutineTestCannotStartBusyMessage}"), null
                     );
                 _guiWorker.DoTask(() => startedCallback.Invoke(false));
@@ -334,7 +334,7 @@ namespace PRIRONOR.DaVinci.Gui
             if (!test.IsEnabled)
             {
                 ServiceLocator.Default.GetInstance<IMessageBoxGuiService>().ShowExtraSmallMessageBox(LocalizationHelper.Translate("{RoutineTestsListViewCannotExecuteMessageBoxTitle}"),
-                    MessageBoxIcon.Question, null, new List<Workaction>{Workaction.Close},
+                    MessageBoxIcon.Confirm, null, new List<Workaction>{Workaction.Close},
                     LocalizationHelper.Translate("{RoutineTestsListViewCannotStartMessageBoxMessageInactiveTest}"), null
                     );
                 _guiWorker.DoTask(() => startedCallback.Invoke(false));
@@ -529,7 +529,7 @@ namespace PRIRONOR.DaVinci.Gui
             string message = LocalizationHelper.Translate("{PopupRoutineTestBlockMessage}", executingTest.Name);
             ServiceLocator.Default.GetInstance<IMessageBoxGuiService>()
                 .ShowSmallMessageBox(LocalizationHelper.Translate("{PopupRoutineTestBlockTitle}"),
-                                     MessageBoxIcon.Question, null,
+                                     MessageBoxIcon.Confirm, null,
                                      new List<Workaction> { Workaction.Accept }, new[] { new TextArea(new TextElement(message, 3, TextStyle.Normal)) },
                                      workaction => StopTest(RoutineTestStopAction.Reject));
         }
@@ -544,7 +544,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             ServiceLocator.Default.GetInstance<IMessageBoxGuiService>()
                 .ShowSmallMessageBox(LocalizationHelper.Translate("{PopupRoutineTestRetryOrBlockTitle}"),
-                                     MessageBoxIcon.Question,
+                                     MessageBoxIcon.Confirm,
                                      RetryTestWorkaction, new List<Workaction> { BlockBalanceWorkaction }, new[] { new TextArea(new TextElement(message, 3, TextStyle.Normal)) },
                                      workaction =>
                                      {
@@ -846,7 +846,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void ShowLevelingWarningMessageBox()
         {
-            _messageBoxGuiService.ShowExtraSmallMessageBox(LocalizationHelper.Translate("{PopupResultCreationNotAllowedTitle}"), MessageBoxIcon.Question, null,
+            _messageBoxGuiService.ShowExtraSmallMessageBox(LocalizationHelper.Translate("{PopupResultCreationNotAllowedTitle}"), MessageBoxIcon.Confirm, null,
                                      new List<Workaction> { Workaction.Close }, LocalizationHelper.Translate("{PopupResultCreationNotAllowedMessage}"), null);
         }
 
@@ -961,7 +961,7 @@ namespace PRIRONOR.DaVinci.Gui
             }
             // Only this box and the powder dosing box store their id. These are the ones closed
             // when the next step starts; the other error boxes stay until the user closes them.
-            _messageBoxId = _messageBoxGuiService.ShowExtraSmallMessageBox(popupTitle, MessageBoxIcon.None, null,
+            _messageBoxId = _messageBoxGuiService.ShowExtraSmallMessageBox(popupTitle, MessageBoxIcon.Information, null,
                                      new List<Workaction> { Workaction.Accept },
                                      popupMessage, workaction => { });
         }
@@ -992,7 +992,7 @@ namespace PRIRONOR.DaVinci.Gui
                 throw new InvalidOperationException(message);
             }
 
-            _messageBoxGuiService.ShowExtraSmallMessageBox(popupTitle, MessageBoxIcon.None, null,
+            _messageBoxGuiService.ShowExtraSmallMessageBox(popupTitle, MessageBoxIcon.Information, null,
                                      new List<Workaction> { Workaction.Close }, popupMessage, workaction => { });
         }
 
@@ -1022,7 +1022,7 @@ namespace PRIRONOR.DaVinci.Gui
                 throw new InvalidOperationException(message);
             }
 
-            _messageBoxGuiService.ShowExtraSmallMessageBox(popupTitle, MessageBoxIcon.None, null,
+            _messageBoxGuiService.ShowExtraSmallMessageBox(popupTitle, MessageBoxIcon.Information, null,
                                      new List<Workaction> { Workaction.Close }, popupMessage, workaction => { });
         }
 
@@ -1052,7 +1052,7 @@ namespace PRIRONOR.DaVinci.Gui
                 throw new InvalidOperationException(message);
             }
 
-            _messageBoxGuiService.ShowExtraSmallMessageBox(popupTitle, MessageBoxIcon.None, null,
+            _messageBoxGuiService.ShowExtraSmallMessageBox(popupTitle, MessageBoxIcon.Information, null,
                                      new List<Workaction> { Workaction.Close }, popupMessage, workaction => { });
         }
 
@@ -1060,7 +1060,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             if (testStep is TareTestStep)
             {
-                _messageBoxGuiService.ShowExtraSmallMessageBox(LocalizationHelper.Translate(@"{GlobalMessageBoxTitleTareTimeout}"), MessageBoxIcon.Question, null,
+                _messageBoxGuiService.ShowExtraSmallMessageBox(LocalizationHelper.Translate(@"{GlobalMessageBoxTitleTareTimeout}"), MessageBoxIcon.Confirm, null,
                                      new List<Workaction> { Workaction.Close }, LocalizationHelper.Translate(@"{GlobalMessageBoxMessageTareTimeoutNegativeGrossWeight}"), null);
                 return;
             }
@@ -1073,7 +1073,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             if (testStep is ZeroTestStep)
             {
-                _messageBoxGuiService.ShowExtraSmallMessageBox(LocalizationHelper.Translate(@"{GlobalMessageBoxTitleZeroTimeout}"), MessageBoxIcon.Question, null,
+                _messageBoxGuiService.ShowExtraSmallMessageBox(LocalizationHelper.Translate(@"{GlobalMessageBoxTitleZeroTimeout}"), MessageBoxIcon.Confirm, null,
                                      new List<Workaction> { Workaction.Close }, LocalizationHelper.Translate(@"{GlobalMessageBoxMessageZeroTimeoutAboveZeroRange}"), null);
                 return;
             }
@@ -1086,7 +1086,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             if (testStep is ZeroTestStep)
             {
-                _messageBoxGuiService.ShowExtraSmallMessageBox(LocalizationHelper.Translate(@"{GlobalMessageBoxTitleZeroTimeout}"), MessageBoxIcon.Question, null,
+                _messageBoxGuiService.ShowExtraSmallMessageBox(LocalizationHelper.Translate(@"{GlobalMessageBoxTitleZeroTimeout}"), MessageBoxIcon.Confirm, null,
                                      new List<Workaction> { Workaction.Close }, LocalizationHelper.Translate(@"{GlobalMessageBoxMessageZeroTimeoutBelowZeroRange}"), null);
                 return;
             }
@@ -1097,7 +1097,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void HandleMinWeighTestHeadNotAttached()
         {
-            _messageBoxGuiService.ShowExtraSmallMessageBox(LocalizationHelper.Translate(@"{RoutineTestNoMinWeighTestHeadAttachedTitle}"), MessageBoxIcon.Question, null,
+            _messageBoxGuiService.ShowExtraSmallMessageBox(LocalizationHelper.Translate(@"{RoutineTestNoMinWeighTestHeadAttachedTitle}"), MessageBoxIcon.Confirm, null,
                                      new List<Workaction> { Workaction.Close }, LocalizationHelper.Translate(@"{RoutineTestNoMinWeighTestHeadAttached}"), null);
         }
 

@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using PRIRONOR.DaVinci.Base.Diagnostics;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 using PRIRONOR.Spectra.XamlBridge.Framework.View;

@@ -5,12 +5,9 @@ namespace PRIRONOR.DaVinci.Gui {
   using System.Linq;
   using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
   using PRIRONOR.DaVinci.Base.Collections;
-  using PRIRONOR.DaVinci.Base.Common;
   using PRIRONOR.DaVinci.Base.Ioc;
   using PRIRONOR.DaVinci.Base.Threading;
-  using PRIRONOR.DaVinci.BusinessLogic.Gui;
   using PRIRONOR.DaVinci.BusinessLogic.Helpers;
-  using PRIRONOR.DaVinci.BusinessLogic.Ioc;
   using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest;
   using PRIRONOR.DaVinci.Gui.Navigation;
   using PRIRONOR.Spectra.BaseFramework.Ioc;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PRIRONOR.DaVinci.Base.Ioc;
-using PRIRONOR.DaVinci.Base.Task;
 using PRIRONOR.DaVinci.BusinessLogic.SystemMessage;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.Spectra.BaseFramework;
@@ -10,7 +9,6 @@ using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment;
-using PRIRONOR.Spectra.BaseFramework.Diagnostics;
 
 namespace PRIRONOR.DaVinci.Gui
 {

@@ -59,7 +59,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _prescaler = value;
-                OnPropertyChanged();
+                OnPropertyChanged("Prescaler");
             }
         }
 
@@ -75,7 +75,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _productionCalibration = value;
-                OnPropertyChanged();
+                OnPropertyChanged("ProductionCalibration");
             }
         }
 
@@ -91,7 +91,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _productionLinearization = value;
-                OnPropertyChanged();
+                OnPropertyChanged("ProductionLinearization");
             }
         }
 
@@ -107,7 +107,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _userCalibration = value;
-                OnPropertyChanged();
+                OnPropertyChanged("UserCalibration");
             }
         }
 
@@ -123,7 +123,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _userLinearization = value;
-                OnPropertyChanged();
+                OnPropertyChanged("UserLinearization");
             }
         }
 
@@ -139,7 +139,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _standardCalibration = value;
-                OnPropertyChanged();
+                OnPropertyChanged("StandardCalibration");
             }
         }
 
@@ -155,7 +155,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _temperatureCorrection = value;
-                OnPropertyChanged();
+                OnPropertyChanged("TemperatureCorrection");
             }
         }
 
@@ -171,7 +171,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isUserLinearizationAvailable = value;
-                OnPropertyChanged();
+                OnPropertyChanged("IsUserLinearizationAvailable");
             }
         }
 

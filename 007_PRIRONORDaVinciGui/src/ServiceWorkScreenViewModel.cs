@@ -19,7 +19,6 @@ using PRIRONOR.DaVinci.Devices.Utilities;
 using PRIRONOR.DaVinci.Gui.GuiServices.Weighing;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.Spectra.BaseFramework;
-using PRIRONOR.Spectra.BaseFramework.Collections;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.BaseFramework.Threading;

@@ -164,7 +164,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                     messageBoxService.ShowExtraSmallMessageBox(
                         LocalizationHelper.Translate("{UserManagementDeleteGroupFailureMessageBoxTitle}"),
-                        MessageBoxIcon.Error,
+                        MessageBoxIcon.Critical,
                         null,
                         new[] { Workaction.Close },
                         extraMessage,

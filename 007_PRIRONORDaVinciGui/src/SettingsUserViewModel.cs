@@ -2,7 +2,6 @@ using PRIRONOR.DaVinci.BusinessLogic.Application;
 using PRIRONOR.DaVinci.BusinessLogic.Helpers;
 using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
 using PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail;
-using PRIRONOR.DaVinci.Gui.Properties;
 
 using PRIRONOR.Spectra.BaseFramework.Transactions;
 
@@ -21,12 +20,8 @@ using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.Base.Collections;
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.Base.Localization;
-using PRIRONOR.DaVinci.Base.Properties;
-using PRIRONOR.DaVinci.GuiFramework.Utilities;
 
-using PRIRONOR.Spectra.GuiFramework.Controls;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
-using PRIRONOR.Spectra.GuiFramework.View;
 
 
 namespace PRIRONOR.DaVinci.Gui

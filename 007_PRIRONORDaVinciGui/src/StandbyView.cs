@@ -1,6 +1,5 @@
 namespace PRIRONOR.DaVinci.Gui
 {
-    using PRIRONOR.Spectra.Devices.Generic.Communication.Base;
     using PRIRONOR.Spectra.GuiFramework.Navigation;
 
     /// <summary>

@@ -7,10 +7,8 @@ using PRIRONOR.DaVinci.BusinessLogic.FirmwareUpdate.CommonWithUpdater;
 using PRIRONOR.DaVinci.BusinessLogic.Methods;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals;
 using PRIRONOR.DaVinci.Devices.SerialRpcDevice;
-using PRIRONOR.DaVinci.Gui.UserInterface.Wizard;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
-using PRIRONOR.Spectra.GuiFramework.Dialogs;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.View;
 

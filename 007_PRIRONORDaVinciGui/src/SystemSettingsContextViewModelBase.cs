@@ -165,7 +165,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 this.ShowSmallMessageBoxStandalone(
                     LocalizationHelper.Translate("{GlobalDialogsApplyChangesMessageBoxTitle}"),
-                    MessageBoxIcon.Question,
+                    MessageBoxIcon.Confirm,
                     Workaction.Apply,
                     new[] { Workaction.Discard },
                     new[]

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PRIRONOR.DaVinci.Base.Localization;
-using PRIRONOR.DaVinci.BusinessLogic.Database;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.AuditTrail;
 using PRIRONOR.DaVinci.BusinessLogic.Settings;
 using PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail;
@@ -15,7 +14,6 @@ using PRIRONOR.Spectra.XamlBridge.Framework.View;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using PRIRONOR.DaVinci.BusinessLogic.Helpers;
-using PRIRONOR.DaVinci.LabXContracts.Enums;
 
 namespace PRIRONOR.DaVinci.Gui
 {

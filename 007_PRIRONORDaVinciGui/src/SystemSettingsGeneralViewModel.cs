@@ -15,12 +15,10 @@ namespace PRIRONOR.DaVinci.Gui
     using PRIRONOR.DaVinci.Base.Localization;
     using PRIRONOR.DaVinci.BusinessLogic.Application;
     using PRIRONOR.DaVinci.BusinessLogic.Communication.Enums;
-    using PRIRONOR.DaVinci.BusinessLogic.Communication.HttpServer;
     using PRIRONOR.DaVinci.BusinessLogic.Communication.XmlExport;
     using PRIRONOR.DaVinci.BusinessLogic.FirmwareUpdate.CommonWithUpdater;
     using PRIRONOR.DaVinci.BusinessLogic.Helpers;
     using PRIRONOR.DaVinci.BusinessLogic.Output.Common;
-    using PRIRONOR.DaVinci.BusinessLogic.Output.Values.Structured.WeighingProtocol;
     using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.AuditTrail;
     using PRIRONOR.DaVinci.BusinessLogic.Settings;
     using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
@@ -33,7 +31,6 @@ namespace PRIRONOR.DaVinci.Gui
     using PRIRONOR.DaVinci.LabXContracts;
     using PRIRONOR.Spectra.BaseFramework;
     using PRIRONOR.Spectra.BaseFramework.Ioc;
-    using PRIRONOR.Spectra.GuiFramework.GuiServices.AccessKeyboard;
     using PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard;
     using PRIRONOR.Spectra.GuiFramework.Navigation;
     using PRIRONOR.Spectra.XamlBridge.Framework.Base;

@@ -1,5 +1,4 @@
 using PRIRONOR.DaVinci.Gui.GuiServices.OperationController;
-using PRIRONOR.DaVinci.Gui.Localization;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
 using PRIRONOR.Spectra.BaseFramework;

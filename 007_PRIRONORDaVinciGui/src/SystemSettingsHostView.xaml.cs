@@ -1,5 +1,4 @@
 using PRIRONOR.Spectra.GuiFramework.Navigation;
-using PRIRONOR.Spectra.XamlBridge.Framework.View.Controls;
 
 namespace PRIRONOR.DaVinci.Gui
 {

@@ -9,7 +9,6 @@ using PRIRONOR.DaVinci.Base.Helpers;
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.Base.Localization;
 using PRIRONOR.DaVinci.BusinessLogic.Application;
-using PRIRONOR.DaVinci.BusinessLogic.Errors;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals;
 using PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger;
 using PRIRONOR.DaVinci.Devices.Peripherals;

@@ -20,7 +20,6 @@ using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 using PRIRONOR.Spectra.XamlBridge.Framework.Input;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 using PRIRONOR.Spectra.XamlBridge.Framework.View;
-using TextStyle = PRIRONOR.DaVinci.BusinessLogic.Utilities.TextStyle;
 
 namespace PRIRONOR.DaVinci.Gui
 {
@@ -842,7 +841,7 @@ namespace PRIRONOR.DaVinci.Gui
           {
             _messageBoxGuiService.ShowSmallMessageBox(
               LocalizationHelper.Translate("{SystemSettingsServicesFileServerDeprecatedSmbTitle}"),
-              MessageBoxIcon.QuestionMark,
+              MessageBoxIcon.Confirm,
               Workaction.Yes,
               new[] { Workaction.No },
               new[]
@@ -979,7 +978,7 @@ namespace PRIRONOR.DaVinci.Gui
         // run the test again here.
         _messageBoxGuiService.ShowExtraSmallMessageBox(
           errorTitle,
-          MessageBoxIcon.QuestionMark,
+          MessageBoxIcon.Confirm,
           Workaction.Retry,
           new[] { Workaction.Close },
           errorMessage,

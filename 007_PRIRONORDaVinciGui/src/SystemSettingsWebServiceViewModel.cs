@@ -14,13 +14,11 @@ using PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail;
 using PRIRONOR.DaVinci.BusinessLogic.WebService;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.Configuration;
 using PRIRONOR.DaVinci.Database;
-using PRIRONOR.DaVinci.Database.ValueObjects;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
-using PRIRONOR.Spectra.XamlBridge.Framework.Controls;
 using PRIRONOR.Spectra.XamlBridge.Framework.Input;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 using PRIRONOR.Spectra.XamlBridge.Framework.View;
@@ -602,7 +600,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             _messageBoxGuiService.ShowExtraSmallMessageBox(
                 LocalizationHelper.Translate("{PopupWebServiceCertificateFileDeleteTitle}"),
-                MessageBoxIcon.Question,
+                MessageBoxIcon.Confirm,
                 Workaction.Accept,
                 new List<Workaction> { Workaction.Cancel },
                 LocalizationHelper.Translate("{PopupWebServiceCertificateFileDeleteQuestion}"),

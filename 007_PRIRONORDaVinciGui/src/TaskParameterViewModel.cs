@@ -221,7 +221,7 @@ namespace PRIRONOR.DaVinci.Gui {
 			SuffixText = suffixText;
 		}
 
-		public void UpdateDataTemplate(LabXContracts.Methods.TaskParameters.TaskParameterType taskParameterType) {
+		public void UpdateDataTemplate(TaskParameterType taskParameterType) {
 			TaskParameterType = taskParameterType.ToString();
 		}
 

@@ -2,11 +2,9 @@
 
 using PRIRONOR.DaVinci.Base.Localization;
 using PRIRONOR.DaVinci.BusinessLogic.Methods;
-using PRIRONOR.Spectra.BaseFramework.Collections;
 using PRIRONOR.Spectra.GuiFramework;
 using PRIRONOR.Spectra.OperatingSystemInterface;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
-using PRIRONOR.Spectra.XamlBridge.Framework.Base.Event;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 using System.Collections.ObjectModel;
 

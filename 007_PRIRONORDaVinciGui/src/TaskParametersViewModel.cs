@@ -9,7 +9,6 @@ namespace PRIRONOR.DaVinci.Gui
     using PRIRONOR.DaVinci.Base;
     using PRIRONOR.DaVinci.Base.Ioc;
     using PRIRONOR.DaVinci.Base.Localization;
-    using PRIRONOR.DaVinci.Base.Services;
     using PRIRONOR.DaVinci.Base.Threading;
     using PRIRONOR.DaVinci.BusinessLogic.Application;
     using PRIRONOR.DaVinci.BusinessLogic.Helpers;

@@ -5,7 +5,6 @@ using PRIRONOR.DaVinci.Base.Localization;
 using PRIRONOR.DaVinci.BusinessLogic.Helpers;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals;
-using PRIRONOR.DaVinci.BusinessLogic.Task;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;

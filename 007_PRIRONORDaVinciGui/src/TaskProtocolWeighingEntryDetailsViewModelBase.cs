@@ -211,7 +211,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isStatisticsAvailable = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsStatisticsAvailable");
             }
         }
 
@@ -231,7 +231,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isLowerAndUpperToleranceAvailable = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsLowerAndUpperToleranceAvailable");
             }
         }
 
@@ -251,7 +251,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _numberOfItemsUsedForStatistics = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("NumberOfItemsUsedForStatistics");
             }
         }
 
@@ -271,7 +271,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _packaging = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("Packaging");
             }
         }
 
@@ -291,7 +291,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isPackagingAvailable = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsPackagingAvailable");
             }
         }
 
@@ -311,7 +311,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _sum = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("Sum");
             }
         }
 
@@ -331,7 +331,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isSumAvailable = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsSumAvailable");
             }
         }
 
@@ -351,7 +351,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _minimum = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("Minimum");
             }
         }
 
@@ -371,7 +371,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _maximum = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("Maximum");
             }
         }
 
@@ -391,7 +391,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _range = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("Range");
             }
         }
 
@@ -411,7 +411,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isRangeAvailable = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsRangeAvailable");
             }
         }
 
@@ -431,7 +431,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _average = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("Average");
             }
         }
 
@@ -451,7 +451,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _standardDeviation = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("StandardDeviation");
             }
         }
 
@@ -471,7 +471,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _relativeStandardDeviation = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("RelativeStandardDeviation");
             }
         }
 
@@ -491,7 +491,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isNumberOfItemsInToleranceVisible = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsNumberOfItemsInToleranceVisible");
             }
         }
 
@@ -511,7 +511,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _numberOfItemsInTolerance = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("NumberOfItemsInTolerance");
             }
         }
 
@@ -531,7 +531,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _numberOfItemsInToleranceInPercent = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("NumberOfItemsInToleranceInPercent");
             }
         }
 
@@ -551,7 +551,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isNumberOfItemsAboveUpperToleranceVisible = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsNumberOfItemsAboveUpperToleranceVisible");
             }
         }
 
@@ -571,7 +571,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _numberOfItemsAboveUpperTolerance = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("NumberOfItemsAboveUpperTolerance");
             }
         }
 
@@ -591,7 +591,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _numberOfItemsAboveUpperToleranceInPercent = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("NumberOfItemsAboveUpperToleranceInPercent");
             }
         }
 
@@ -611,7 +611,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isNumberOfItemsBelowLowerToleranceVisible = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsNumberOfItemsBelowLowerToleranceVisible");
             }
         }
 
@@ -631,7 +631,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _numberOfItemsBelowLowerTolerance = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("NumberOfItemsBelowLowerTolerance");
             }
         }
 
@@ -651,7 +651,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _numberOfItemsBelowLowerToleranceInPercent = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("NumberOfItemsBelowLowerToleranceInPercent");
             }
         }
 
@@ -671,7 +671,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isNumberOfItemsAboveSecondUpperToleranceVisible = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsNumberOfItemsAboveSecondUpperToleranceVisible");
             }
         }
 
@@ -691,7 +691,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _numberOfItemsAboveSecondUpperTolerance = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("NumberOfItemsAboveSecondUpperTolerance");
             }
         }
 
@@ -711,7 +711,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _numberOfItemsAboveSecondUpperToleranceInPercent = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("NumberOfItemsAboveSecondUpperToleranceInPercent");
             }
         }
 
@@ -731,7 +731,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isNumberOfItemsBelowSecondLowerToleranceVisible = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsNumberOfItemsBelowSecondLowerToleranceVisible");
             }
         }
 
@@ -751,7 +751,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _numberOfItemsBelowSecondLowerTolerance = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("NumberOfItemsBelowSecondLowerTolerance");
             }
         }
 
@@ -771,7 +771,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _numberOfItemsBelowSecondLowerToleranceInPercent = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("NumberOfItemsBelowSecondLowerToleranceInPercent");
             }
         }
 
@@ -791,7 +791,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isNumberOfItemsBetweenFirstAndSecondUpperToleranceVisible = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsNumberOfItemsBetweenFirstAndSecondUpperToleranceVisible");
             }
         }
 
@@ -811,7 +811,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isNumberOfItemsBetweenFirstAndSecondLowerToleranceVisible = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsNumberOfItemsBetweenFirstAndSecondLowerToleranceVisible");
             }
         }
 
@@ -831,7 +831,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _numberOfItemsBelowLowerToleranceLabel = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("NumberOfItemsBelowLowerToleranceLabel");
             }
         }
 
@@ -851,7 +851,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _numberOfItemsAboveUpperToleranceLabel = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("NumberOfItemsAboveUpperToleranceLabel");
             }
         }
 
@@ -871,7 +871,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _numberOfItemsInToleranceLabel = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("NumberOfItemsInToleranceLabel");
             }
         }
 
@@ -891,7 +891,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _averageDosingTime = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("AverageDosingTime");
             }
         }
 
@@ -911,7 +911,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isDosingAvailable = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsDosingAvailable");
             }
         }
 
@@ -931,7 +931,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isTaskInfoAvailable = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsTaskInfoAvailable");
             }
         }
 
@@ -951,7 +951,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isTaskCountAvailable = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsTaskCountAvailable");
             }
         }
 
@@ -971,7 +971,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _countOfTasks = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("CountOfTasks");
             }
         }
 
@@ -991,7 +991,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _startTime = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("StartTime");
             }
         }
 
@@ -1011,7 +1011,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _endTime = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("EndTime");
             }
         }
 
@@ -1031,7 +1031,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isIntervalWeighing = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsIntervalWeighing");
             }
         }
 
@@ -1084,7 +1084,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _levelingStateAtStart = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("LevelingStateAtStart");
             }
         }
 
@@ -1104,7 +1104,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _levelingStateAtEnd = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("LevelingStateAtEnd");
             }
         }
 
@@ -1124,7 +1124,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isNotInLevelAtStartAndLevelingWarningActive = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsNotInLevelAtStartAndLevelingWarningActive");
             }
         }
 
@@ -1144,7 +1144,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isNotInLevelAtEndAndLevelingWarningActive = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsNotInLevelAtEndAndLevelingWarningActive");
             }
         }
 
@@ -1164,7 +1164,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _processStartTimestamp = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("ProcessStartTimestamp");
             }
         }
 
@@ -1184,7 +1184,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isWeighingTaskProcessAvailable = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("IsWeighingTaskProcessAvailable");
                 // IsWeighingTaskProcessFinished depends on this property, so bindings to it are
                 // refreshed whenever availability changes.
                 this.OnPropertyChanged("IsWeighingTaskProcessFinished");
@@ -1208,7 +1208,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _weighingTaskProcessProgress = value;
-                this.OnPropertyChanged();
+                this.OnPropertyChanged("WeighingTaskProcessProgress");
             }
         }
 

@@ -408,7 +408,7 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         private void ShowQuantosNotAvailableMessage()
         {
-            _messageBoxGuiService.ShowSmallMessageBox(_localization.Translate("{PopupQuantosModuleNotAvailableTitle}"), MessageBoxIcon.Info, null, new[] { Workaction.Close, Workaction.ServiceRequest }, new[]
+            _messageBoxGuiService.ShowSmallMessageBox(_localization.Translate("{PopupQuantosModuleNotAvailableTitle}"), MessageBoxIcon.Information, null, new[] { Workaction.Close, Workaction.ServiceRequest }, new[]
             {
                 new TextArea(new TextElement(_localization.Translate("{PopupQuantosModuleNotAvailableMessage}"))),
                 new TextArea(new TextElement(_localization.Translate("{PopupQuantosModuleNotAvailableDetails}")))

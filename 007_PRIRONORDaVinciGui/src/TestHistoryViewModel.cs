@@ -11,7 +11,6 @@ namespace PRIRONOR.DaVinci.Gui
     using PRIRONOR.DaVinci.Base.Localization;
     using PRIRONOR.DaVinci.Gui.Navigation;
     using PRIRONOR.DaVinci.BusinessLogic.Printing.RoutineTest;
-    using PRIRONOR.Spectra.BaseFramework.Printing;
     using PRIRONOR.Spectra.GuiFramework.Navigation;
     using PRIRONOR.Spectra.XamlBridge.Framework.Base;
     using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;

@@ -6,7 +6,6 @@ using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights;
 using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
 using PRIRONOR.DaVinci.BusinessLogic.Weighing;
-using PRIRONOR.DaVinci.Gui.Guards;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.GuiFramework.Navigation;

@@ -13,7 +13,6 @@ using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
 using PRIRONOR.DaVinci.BusinessLogic.Utilities;
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.DaVinci.Devices.Utilities;
-using PRIRONOR.DaVinci.Gui.Base;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.Printing;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;

@@ -18,6 +18,16 @@ namespace PRIRONOR.DaVinci.Gui
         /// <param name="text">Text content.</param>
         /// <param name="lines">Number of lines the text occupies.</param>
         /// <param name="style">Text style.</param>
+        public TextElement(string text)
+            : this(text, 1, TextStyle.Normal)
+        {
+        }
+
+        public TextElement(string text, ushort lines)
+            : this(text, lines, TextStyle.Normal)
+        {
+        }
+
         public TextElement(string text, ushort lines, TextStyle style)
         {
             // Plain immutable holder; values are stored as given, with no null or range check.

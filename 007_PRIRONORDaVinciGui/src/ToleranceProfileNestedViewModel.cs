@@ -18,15 +18,11 @@ using PRIRONOR.DaVinci.BusinessLogic.Time;
 using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
 using PRIRONOR.DaVinci.BusinessLogic.Utilities;
 using PRIRONOR.DaVinci.Database;
-using PRIRONOR.DaVinci.DeviceControl;
-using PRIRONOR.DaVinci.Devices.Fundamentals;
 using PRIRONOR.DaVinci.Devices.Loadcell;
 using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
 using PRIRONOR.DaVinci.Devices.QualityManagement;
-using PRIRONOR.DaVinci.Measurement.Settings;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Threading;
-using PRIRONOR.Spectra.GuiFramework.Base;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 using PRIRONOR.Spectra.XamlBridge.Framework.Input;
@@ -780,7 +776,7 @@ namespace PRIRONOR.DaVinci.Gui
             var messageBoxGuiService = ServiceLocator.Default.GetInstance<IMessageBoxGuiService>();
             messageBoxGuiService.ShowSmallMessageBox(
                     LocalizationHelper.Translate("{SystemSettingsToleranceProfileEditorViewSetAsDefaultMessageBoxTitle}"),
-                    MessageBoxIcon.ExclamationMark,
+                    MessageBoxIcon.Warning,
                     Workaction.Yes,
                     new[] { Workaction.No },
                     new[]
@@ -1133,7 +1129,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 messageBoxGuiService.ShowSmallMessageBox(
                     LocalizationHelper.Translate("{SystemSettingsToleranceProfileEditorViewConfirmChangesMessageBoxTitle}"),
-                    MessageBoxIcon.ExclamationMark,
+                    MessageBoxIcon.Warning,
                     Workaction.Yes,
                     new[] { Workaction.No },
                     messageText.ToArray().ToMessageBoxTextAreas(),

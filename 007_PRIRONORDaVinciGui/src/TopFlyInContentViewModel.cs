@@ -4,7 +4,6 @@ using PRIRONOR.Spectra.XamlBridge;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 using PRIRONOR.DaVinci.BusinessLogic.Application;
-using PRIRONOR.DaVinci.BusinessLogic.Device;
 using PRIRONOR.DaVinci.BusinessLogic.Methods;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Statistics;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment;

@@ -1,8 +1,5 @@
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.Base.Localization;
-using PRIRONOR.DaVinci.BusinessLogic.Dialog;
-using PRIRONOR.DaVinci.BusinessLogic.SystemTests;
-using PRIRONOR.DaVinci.BusinessLogic.SystemTests.FunctionalTests;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;

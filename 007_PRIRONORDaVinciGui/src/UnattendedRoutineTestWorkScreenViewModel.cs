@@ -290,7 +290,7 @@ namespace PRIRONOR.DaVinci.Gui
             var messageBoxService = ServiceLocator.Default.GetInstance<IMessageBoxGuiService>();
             messageBoxService.ShowExtraSmallMessageBox(
                     LocalizationHelper.Translate("{PopupRoutineTestCancelRequestedTitle}"),
-                    MessageBoxIcon.ExclamationQuestion,
+                    MessageBoxIcon.Confirm,
                     Workaction.Yes,
                     new[] { Workaction.No },
                     LocalizationHelper.Translate("{PopupRoutineTestCancelRequestedMessage}", testName),

@@ -27,8 +27,6 @@ namespace PRIRONOR.DaVinci.Gui
     using PRIRONOR.Spectra.XamlBridge.Framework.Collections;
     using PRIRONOR.Spectra.XamlBridge.Framework.Input;
     using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
-    using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm.Bindings;
-    using PRIRONOR.Spectra.XamlBridge.Framework.View.Presentations;
 
     using Application = PRIRONOR.Spectra.XamlBridge.Framework.View.Application;
 

@@ -20,7 +20,6 @@ using PRIRONOR.DaVinci.BusinessLogic.Settings;
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.Spectra.BaseFramework;
-using PRIRONOR.Spectra.GuiFramework.Dialogs;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.Printing;
 using PRIRONOR.Spectra.XamlBridge.Framework;

@@ -1,4 +1,3 @@
-using PRIRONOR.DaVinci.BusinessLogic.User.Permissions;
 using System;
 
 using PRIRONOR.DaVinci.Base.Ioc;

@@ -1,9 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
-using PRIRONOR.DaVinci.BusinessLogic.User;
 using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.DaVinci.Base.Ioc;
-using PRIRONOR.DaVinci.Gui.Utilities;
 
 using PRIRONOR.Spectra.XamlBridge.Framework.Input;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;

@@ -13,7 +13,6 @@ namespace PRIRONOR.DaVinci.Gui
 	using PRIRONOR.DaVinci.Base.Localization;
 	using PRIRONOR.DaVinci.BusinessLogic.Application;
 	using PRIRONOR.DaVinci.BusinessLogic.Helpers;
-	using PRIRONOR.DaVinci.BusinessLogic.Logging;
 	using PRIRONOR.DaVinci.BusinessLogic.Printing;
 	using PRIRONOR.DaVinci.BusinessLogic.Settings;
 	using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
@@ -22,7 +21,6 @@ namespace PRIRONOR.DaVinci.Gui
 	using PRIRONOR.Spectra.BaseFramework;
 	using PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard;
 	using PRIRONOR.Spectra.GuiFramework.Navigation;
-	using PRIRONOR.Spectra.XamlBridge.Bridgers;
 	using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 	using PRIRONOR.Spectra.XamlBridge.Framework.Collections;
 	using PRIRONOR.Spectra.XamlBridge.Framework.Input;

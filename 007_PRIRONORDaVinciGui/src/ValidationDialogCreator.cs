@@ -45,7 +45,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             _messageGuiService.ShowSmallMessageBox(
                 _localization.Translate("{" + "GlobalInvalidDataMessageBoxTitle" + "}"),
-                MessageBoxIcon.WARN,
+                MessageBoxIcon.Warning,
                 null,
                 new[]
                 {
@@ -99,7 +99,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             _messageGuiService.ShowSmallMessageBox(
                 generalText,
-                MessageBoxIcon.WARN,
+                MessageBoxIcon.Warning,
                 null,
                 new[]
                 {
@@ -143,7 +143,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             _messageGuiService.ShowSmallMessageBox(
                 generalText,
-                MessageBoxIcon.WARN,
+                MessageBoxIcon.Warning,
                 null,
                 new[]
                 {
@@ -175,7 +175,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             _messageGuiService.ShowSmallMessageBox(
                 _localization.Translate("{" + "GlobalInvalidDataMessageBoxTitle" + "}"),
-                MessageBoxIcon.WARN,
+                MessageBoxIcon.Warning,
                 null,
                 new[]
                 {

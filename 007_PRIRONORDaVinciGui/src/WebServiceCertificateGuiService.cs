@@ -6,7 +6,6 @@ using log4net;
 
 using PRIRONOR.DaVinci.Base.Localization;
 using PRIRONOR.DaVinci.BusinessLogic.Communication.Enums;
-using PRIRONOR.DaVinci.BusinessLogic.Enums;
 using PRIRONOR.DaVinci.BusinessLogic.Settings;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.Configuration;
 using PRIRONOR.Spectra.XamlBridge.Framework.View;

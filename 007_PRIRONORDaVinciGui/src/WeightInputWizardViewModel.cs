@@ -17,13 +17,11 @@ using PRIRONOR.DaVinci.Base.Localization;
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.DaVinci.Gui.Navigation;
-using PRIRONOR.DaVinci.Gui.Utilities;
 using PRIRONOR.Spectra.XamlBridge.Framework.Input;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using Views = PRIRONOR.DaVinci.Gui.Navigation.ViewKeys;
 using PRIRONOR.DaVinci.BusinessLogic.Helpers;
-using PRIRONOR.DaVinci.LabXContracts.Printing;
 using PRIRONOR.DaVinci.Gui.GuiServices.OperationController;
 
 namespace PRIRONOR.DaVinci.Gui
@@ -334,11 +332,11 @@ namespace PRIRONOR.DaVinci.Gui
                 {
                     if (_allowAddTestWeight)
                     {
-                        this.ShowExtraSmallMessageBoxStandalone(LocalizationHelper.Translate("{PopupRoutineTestNoMatchingWeightTitle}"), MessageBoxIcon.None, null, (new[] { Workaction.Accept }), LocalizationHelper.Translate("{PopupRoutineTestNoMatchingWeightMessage}"), workaction => NextWizardStep(internalTriggered));
+                        this.ShowExtraSmallMessageBoxStandalone(LocalizationHelper.Translate("{PopupRoutineTestNoMatchingWeightTitle}"), MessageBoxIcon.Information, null, (new[] { Workaction.Accept }), LocalizationHelper.Translate("{PopupRoutineTestNoMatchingWeightMessage}"), workaction => NextWizardStep(internalTriggered));
                     }
                     else
                     {
-                        this.ShowExtraSmallMessageBoxStandalone(LocalizationHelper.Translate("{PopupRoutineTestNoMatchingWeightTitle}"), MessageBoxIcon.None, null, (new[] { Workaction.Cancel }), LocalizationHelper.Translate("{PopupRoutineTestNoMatchingWeightAndCancelMessage}"), workaction => ServiceLocator.Default.GetInstance<IOperationControllerGuiService>().Cancel(() => { }, true));
+                        this.ShowExtraSmallMessageBoxStandalone(LocalizationHelper.Translate("{PopupRoutineTestNoMatchingWeightTitle}"), MessageBoxIcon.Information, null, (new[] { Workaction.Cancel }), LocalizationHelper.Translate("{PopupRoutineTestNoMatchingWeightAndCancelMessage}"), workaction => ServiceLocator.Default.GetInstance<IOperationControllerGuiService>().Cancel(() => { }, true));
                     }
                 }
             });
@@ -506,7 +504,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         void HandleTrySetTestWeightFailure(ITestWeight weight, bool internalTriggered)
         {
-            ServiceLocator.Default.GetInstance<IMessageBoxGuiService>().ShowExtraSmallMessageBox(LocalizationHelper.Translate("{WeightInputWizardErrorPopupTitle}"), MessageBoxIcon.Error, null, new[] { Workaction.Close }, LocalizationHelper.Translate("{WeightInputWizardErrorPopupMessage}", weight.Name), null);
+            ServiceLocator.Default.GetInstance<IMessageBoxGuiService>().ShowExtraSmallMessageBox(LocalizationHelper.Translate("{WeightInputWizardErrorPopupTitle}"), MessageBoxIcon.Critical, null, new[] { Workaction.Close }, LocalizationHelper.Translate("{WeightInputWizardErrorPopupMessage}", weight.Name), null);
 
             _dispatcher.BeginInvoke(() => UpdateWizardStep(WeightInputWizardStep.Selection, internalTriggered));
         }
@@ -623,7 +621,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         void HandleInfoCommand()
         {
-            this.ShowSmallMessageBoxStandalone(LocalizationHelper.Translate("{GlobalWorkactionInfo}"), MessageBoxIcon.None, null, new List<Workaction> { Workaction.Accept }, new[] { new TextArea(new TextElement(LocalizationHelper.Translate("{WeightInputWizardSelectionInstruction}"), 1, TextStyle.Normal)), new TextArea(new TextElement(InstructionComment, 1, TextStyle.Emphasize)) }, workaction => { });
+            this.ShowSmallMessageBoxStandalone(LocalizationHelper.Translate("{GlobalWorkactionInfo}"), MessageBoxIcon.Information, null, new List<Workaction> { Workaction.Accept }, new[] { new TextArea(new TextElement(LocalizationHelper.Translate("{WeightInputWizardSelectionInstruction}"), 1, TextStyle.Normal)), new TextArea(new TextElement(InstructionComment, 1, TextStyle.Emphasize)) }, workaction => { });
         }
 
         void RetrieveTestWeight(TestWeightSummary testWeightSummary, bool internalTriggered)

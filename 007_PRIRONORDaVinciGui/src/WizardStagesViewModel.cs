@@ -1,5 +1,4 @@
 using System;
-using PRIRONOR.DaVinci.Gui.Panels;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 using PRIRONOR.Spectra.XamlBridge.Framework.Collections;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;

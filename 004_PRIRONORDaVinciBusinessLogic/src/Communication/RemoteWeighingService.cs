@@ -71,9 +71,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication
         /// <param name="createMainResultProcessProgress">Monitors the weighing process threadsafe</param>
         public void CreateMainResultEnvironmentAware(ushort timeout, int captureDelay, Boolean suppressAlibiId, IWeighingProcessProgress<EnvironmentAwareMainResult> createMainResultProcessProgress)
         {
-            // The initiator is always Initiator.Host, so a host call can never be recorded as
+            // The initiator is always Initiator.ExternalSystem, so a host call can never be recorded as
             // started from the balance itself.
-            _weighingService.CreateMainResultEnvironmentAware(Initiator.Host, timeout, captureDelay, suppressAlibiId, createMainResultProcessProgress);
+            _weighingService.CreateMainResultEnvironmentAware(Initiator.ExternalSystem, timeout, captureDelay, suppressAlibiId, createMainResultProcessProgress);
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication
         /// <param name="createHostResultProcessProgress">Monitors the weighing process threadsafe</param>
         public void CreateHostResultEnvironmentAware(ushort timeout, int captureDelay, Boolean suppressAlibiId, IWeighingProcessProgress<EnvironmentAwareHostResult> createHostResultProcessProgress)
         {
-            _weighingService.CreateHostResultEnvironmentAware(Initiator.Host, timeout, captureDelay, suppressAlibiId, createHostResultProcessProgress);
+            _weighingService.CreateHostResultEnvironmentAware(Initiator.ExternalSystem, timeout, captureDelay, suppressAlibiId, createHostResultProcessProgress);
         }
 
         /// <summary>
@@ -96,12 +96,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication
         {
             // Argument order differs from the result calls: the progress monitor comes before the
             // initiator here.
-            _weighingService.StartTareEnvironmentAware(tareProcessProgress, Initiator.Host);
+            _weighingService.StartTareEnvironmentAware(tareProcessProgress, Initiator.ExternalSystem);
         }
 
         public void StartZeroEnvironmentAware(IWeighingProcessProgress<EnvironmentAwareAdjustmentState> zeroProcessProgress)
         {
-            _weighingService.StartZeroEnvironmentAware(zeroProcessProgress, Initiator.Host);
+            _weighingService.StartZeroEnvironmentAware(zeroProcessProgress, Initiator.ExternalSystem);
         }
 
         /// <summary>

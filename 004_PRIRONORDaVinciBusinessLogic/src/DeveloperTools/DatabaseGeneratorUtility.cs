@@ -427,7 +427,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DeveloperTools
                     PeripheralType.ElectronicSwitch,
                     PeripheralType.FootSwitch,
                     PeripheralType.LabelSwitch,
-                    PeripheralType.AntistaticKit,
+                    PeripheralType.AntiStaticKit,
                     PeripheralType.BarcodeScanner,
                     PeripheralType.MtSicsClientSerial
                 };
@@ -462,7 +462,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DeveloperTools
                 case PeripheralType.LabelSwitch:
                     peripheral = CreateSwitch(index, serialNumber, type);
                     break;
-                case PeripheralType.AntistaticKit:
+                case PeripheralType.AntiStaticKit:
                     peripheral = CreateAntiStaticKit(index, serialNumber);
                     break;
                 default:

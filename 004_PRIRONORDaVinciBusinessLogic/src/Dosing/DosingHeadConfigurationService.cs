@@ -29,6 +29,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
    using PRIRONOR.Spectra.BaseFramework;
    using PRIRONOR.Spectra.BaseFramework.Exceptions;
    using PRIRONOR.Spectra.BaseFramework.Transactions;
+   using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
    #endregion
 
    /// <summary>

@@ -18,10 +18,11 @@ using PRIRONOR.DaVinci.Devices.MtRpc.DosingLift;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using log4net;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
 {
-	public class DosingLiftConfigurationService : IDosingLiftConfigurationService
+	public partial class DosingLiftConfigurationService : IDosingLiftConfigurationService
 	{
 		/// <summary>
 		/// Timeout passed to every Reserve call on the lift, so a reservation that cannot be

@@ -6,6 +6,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Printing.Dosing;
 using PRIRONOR.DaVinci.BusinessLogic.Printing.Label;
 using PRIRONOR.DaVinci.BusinessLogic.Rfid;
 using PRIRONOR.DaVinci.BusinessLogic.Rfid.TagData;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
 {

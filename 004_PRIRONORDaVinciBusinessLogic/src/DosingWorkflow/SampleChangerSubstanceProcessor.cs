@@ -32,6 +32,7 @@ using PRIRONOR.Spectra.BaseFramework.Transactions;
 using Stateless;
 using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 using ReservationHandlers = PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess.ReservationHandlers;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
 {

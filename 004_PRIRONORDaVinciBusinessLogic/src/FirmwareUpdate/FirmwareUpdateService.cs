@@ -1184,7 +1184,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.FirmwareUpdate
             // who started the update.
             WriteInstallationInfoUserId();
 
-            IServiceLocator serviceLocator = OperatingSystemServicesLocator.Current;
+            PRIRONOR.Spectra.BaseFramework.IServiceLocator serviceLocator = OperatingSystemServicesLocator.Current;
             const string UsbUpdaterFilePath = "UsbDisk\\Installer\\Updater.exe";
             // This is a relative path on the first USB drive. If the updater is there, the user is
             // asked to remove the drive. The loop below then polls every 100 ms until the file is

@@ -14,7 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
     using PRIRONOR.DaVinci.BusinessLogic.Door;
     using PRIRONOR.DaVinci.BusinessLogic.Peripherals;
     using PRIRONOR.DaVinci.BusinessLogic.Settings;
-    using PRIRONOR.DaVinci.BusinessLogic.Settings.SystemSettings;
+    using static PRIRONOR.DaVinci.BusinessLogic.Settings.SystemSettings;
     using PRIRONOR.DaVinci.Database;
     using PRIRONOR.DaVinci.LabXContracts.Contracts.UserSoftwareInterface;
     using PRIRONOR.Spectra.BaseFramework;
@@ -906,12 +906,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
         {
             // NotActive shares the generic inactive key. Every other mode gets a service-mode key
             // built from its name.
-            return mode == MtSicsMode.NotActive ? "{GlobalSettingInactive}" : "{SystemSettingsServicesViewContentMtSicsServiceMode" + mode + "}";
+            return mode == MtSicsMode.Inactive ? "{GlobalSettingInactive}" : "{SystemSettingsServicesViewContentMtSicsServiceMode" + mode + "}";
         }
 
         public static string TranslationKeyLabXMode(LabXMode mode)
         {
-            return mode == LabXMode.NotActive ? "{GlobalSettingInactive}" : "{SystemSettingsServicesViewContentLabXServiceMode" + mode + "}";
+            return mode == LabXMode.Inactive ? "{GlobalSettingInactive}" : "{SystemSettingsServicesViewContentLabXServiceMode" + mode + "}";
         }
 
         public static string TranslateRobustStaticDetectionMode(bool isRobustStaticDetectionModeEnabled)

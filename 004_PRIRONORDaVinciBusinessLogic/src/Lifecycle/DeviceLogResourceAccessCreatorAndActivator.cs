@@ -23,7 +23,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
     /// </summary>
     [CreatorRegistration(typeof (ICreatorAndActivator), Key = "DeviceLogResourceAccessCreatorAndActivator")]
     [CreatorRegistration(typeof (IDeviceLogService))]
-    public class DeviceLogResourceAccessCreatorAndActivator : CreatorAndActivatorBase
+    public class DeviceLogResourceAccessCreatorAndActivator : CreatorAndActivatorBase, ICreatorAndActivator
     {
         private readonly IocContainer _container;
         private IDeviceLogCallbackProvider _deviceLogCallbackProvider;

@@ -19,6 +19,7 @@ using PRIRONOR.Spectra.BaseFramework.Threading;
 using System;
 using PRIRONOR.DaVinci.Base.ResourceManagement;
 using PRIRONOR.DaVinci.BusinessLogic.Antistatic;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 {
@@ -40,7 +41,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
     [CreatorDependency(typeof(IStaticDetection))]
     [CreatorDependency(typeof(ILoadcellSettings))]
     [CreatorDependency(typeof(ILoadcell))]
-    internal class DeviceServicesCreatorAndActivator : CreatorAndActivatorBase
+    internal class DeviceServicesCreatorAndActivator : CreatorAndActivatorBase, ICreatorAndActivator
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(DeviceServicesCreatorAndActivator));
         private readonly IocContainer _container;

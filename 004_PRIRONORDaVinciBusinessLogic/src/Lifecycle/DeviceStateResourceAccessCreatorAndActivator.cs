@@ -1,6 +1,7 @@
 using log4net;
 using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.Base.Threading;
+using PRIRONOR.DaVinci.BusinessLogic.Settings;
 using PRIRONOR.DaVinci.Devices;
 using PRIRONOR.DaVinci.Devices.DeviceState;
 using PRIRONOR.DaVinci.Devices.DeviceState.Generated;
@@ -11,12 +12,13 @@ using PRIRONOR.Spectra.MtRpc;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 {
     [CreatorRegistration(typeof(ICreatorAndActivator), Key = "DeviceStateResourceAccessCreatorAndActivator")]
     [CreatorRegistration(typeof(IDeviceStateService))]
-    public class DeviceStateResourceAccessCreatorAndActivator : CreatorAndActivatorBase
+    public class DeviceStateResourceAccessCreatorAndActivator : CreatorAndActivatorBase, ICreatorAndActivator
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(DeviceStateResourceAccessCreatorAndActivator));
         private readonly IocContainer _container;

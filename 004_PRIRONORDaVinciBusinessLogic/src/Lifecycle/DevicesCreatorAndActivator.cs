@@ -33,7 +33,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
     [CreatorRegistration(typeof (ICreatorAndActivator), Key = "DevicesCreator")]
     [CreatorDependency(typeof (IDeviceFactory))]
     [CreatorDependency(typeof(ISerialRpcDevice), Key = "DlcDevice")]
-    public class DevicesCreatorAndActivator : CreatorAndActivatorBase
+    public class DevicesCreatorAndActivator : CreatorAndActivatorBase, ICreatorAndActivator
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(DevicesCreatorAndActivator));
         private readonly IocContainer _container;

@@ -5,12 +5,13 @@ using PRIRONOR.DaVinci.BusinessLogic.Diagnostics;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using System;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 {
     [CreatorDependency(typeof(ITimerFactory))]
     [CreatorRegistration(typeof(IDiagnosticsService))]
-    public class DiagnosticsServiceCreatorAndActivator : CreatorAndActivatorBase
+    public class DiagnosticsServiceCreatorAndActivator : CreatorAndActivatorBase, ICreatorAndActivator
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(DiagnosticsServiceCreatorAndActivator));
         private readonly IocContainer _container;

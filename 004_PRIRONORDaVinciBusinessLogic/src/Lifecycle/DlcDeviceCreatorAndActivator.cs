@@ -12,6 +12,7 @@ using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using System;
 using System.IO.Ports;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 {
@@ -24,7 +25,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
     [CreatorDependency(typeof(IWorker), Key = "DeviceWorker")]
     [CreatorDependency(typeof(IWorker), Key = "DriverWorker")]
     [CreatorDependency(typeof(IWorker), Key = "BusinessWorker")]
-    public class DlcDeviceCreatorAndActivator : CreatorAndActivatorBase
+    public class DlcDeviceCreatorAndActivator : CreatorAndActivatorBase, ICreatorAndActivator
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(DlcDeviceCreatorAndActivator));
         private readonly IocContainer _container;

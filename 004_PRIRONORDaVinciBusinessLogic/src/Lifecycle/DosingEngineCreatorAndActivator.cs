@@ -49,7 +49,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
     [CreatorDependency(typeof(ISampleChangerService))]
     [CreatorRegistration(typeof(IDosingProcessBuilderFactory))]
 	[CreatorRegistration(typeof(IDosingProcessFactory))]
-	public class DosingEngineCreatorAndActivator : CreatorAndActivatorBase
+	public class DosingEngineCreatorAndActivator : CreatorAndActivatorBase, ICreatorAndActivator
 	{
 		private static readonly ILog Log = LogManager.GetLogger(typeof(DosingEngineCreatorAndActivator));
 		private readonly IocContainer _container;

@@ -31,7 +31,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 	[CreatorRegistration(typeof(IDosingHeadDataValidator))]
 	[CreatorRegistration(typeof(IDosingHeadReserverFactory))]
 	[CreatorRegistration(typeof(IDosingHeadDataEventSource), Key = "PowderHeadEventSource")]
-	public class DosingHeadDataServicesCreatorAndActivator: CreatorAndActivatorBase
+	public class DosingHeadDataServicesCreatorAndActivator: CreatorAndActivatorBase, ICreatorAndActivator
 	{
         private readonly IocContainer _container;
 		private static readonly ILog Log = LogManager.GetLogger(typeof(DosingHeadDataServicesCreatorAndActivator));

@@ -30,7 +30,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
     [CreatorDependency(typeof(IDoorAutomationService))]
     [CreatorDependency(typeof(ITimerFactory))]
     [CreatorDependency(typeof(IWorker), Key = "BusinessWorker")]
-    public class EnvironmentAwarenessCreatorAndActivator : CreatorAndActivatorBase
+    public class EnvironmentAwarenessCreatorAndActivator : CreatorAndActivatorBase, ICreatorAndActivator
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(EnvironmentAwarenessCreatorAndActivator));
 

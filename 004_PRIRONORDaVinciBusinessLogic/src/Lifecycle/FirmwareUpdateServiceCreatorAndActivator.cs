@@ -14,7 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
     [CreatorDependency(typeof(IBridgeInfo))]
     [CreatorDependency(typeof(IFileSystem))]
     [CreatorRegistration(typeof(IFirmwareUpdateService))]
-    public class FirmwareUpdateServiceCreatorAndActivator : CreatorAndActivatorBase
+    public class FirmwareUpdateServiceCreatorAndActivator : CreatorAndActivatorBase, ICreatorAndActivator
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(FirmwareUpdateServiceCreatorAndActivator));
 

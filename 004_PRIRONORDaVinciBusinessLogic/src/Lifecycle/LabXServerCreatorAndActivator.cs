@@ -178,10 +178,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 
             IFileSystem fileSystem = _container.GetInstance<IFileSystem>();
 
-            if (labXMode == LabXMode.LabXTcp)
+            if (labXMode == LabXMode.Network)
             {
                 Log.InfoFormat("LabX enabled. Listening on TCP port {0}.", SystemSettings.Communication.LabXServicePort);
-                INetworkAdapter networkAdapter = _container.GetInstance<INetworkService>().EthernetAdapter;
+                INetworkAdapter networkAdapter = _container.GetInstance<Network.INetworkService>().EthernetAdapter;
 
                 LabXRpcServerTcp labXRpcServerTcp = new LabXRpcServerTcp(
                     _container,
@@ -196,7 +196,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 
                 labXServerConnection = labXRpcServerTcp;
             }
-            else if (labXMode == LabXMode.LabXUsb)
+            else if (labXMode == LabXMode.Usb)
             {
                 Log.Info("LabX enabled. Listening on USB device port.");
 

@@ -46,7 +46,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
   [CreatorDependency(typeof(IDosingHeadPurgeService))]
   [CreatorDependency(typeof(IServiceModeController))]
   [CreatorDependency(typeof(ISystemSettingsService))]
-  public class RfidFeedCreatorAndActivator : CreatorAndActivatorBase
+  public class RfidFeedCreatorAndActivator : CreatorAndActivatorBase, ICreatorAndActivator
   {
     private static readonly ILog Log = LogManager.GetLogger(typeof(RfidFeedCreatorAndActivator));
 

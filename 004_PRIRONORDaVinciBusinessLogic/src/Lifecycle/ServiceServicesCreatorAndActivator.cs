@@ -39,7 +39,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
   [CreatorRegistration(typeof(IServiceOperationService))]
   [CreatorDependency(typeof(IWorker), Key = BusinessLogicLifecycle.OutputWorkerKey)]
   [CreatorRegistration(typeof(IServiceHistoryService))]
-  public class ServiceServicesCreatorAndActivator : CreatorAndActivatorBase
+  public class ServiceServicesCreatorAndActivator : CreatorAndActivatorBase, ICreatorAndActivator
   {
     private static readonly ILog Log = LogManager.GetLogger(typeof(ServiceServicesCreatorAndActivator));
 

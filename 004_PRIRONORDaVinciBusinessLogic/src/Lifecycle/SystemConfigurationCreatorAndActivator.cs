@@ -8,6 +8,7 @@ using PRIRONOR.DaVinci.BusinessLogic.SystemConfiguration.SystemSettings;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.DaVinci.BusinessLogic.ResourceAccess;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 {

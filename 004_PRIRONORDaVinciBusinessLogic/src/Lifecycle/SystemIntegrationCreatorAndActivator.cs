@@ -7,6 +7,7 @@ using PRIRONOR.DaVinci.BusinessLogic.SystemIntegration;
 using PRIRONOR.DaVinci.Devices.Mcp;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 {

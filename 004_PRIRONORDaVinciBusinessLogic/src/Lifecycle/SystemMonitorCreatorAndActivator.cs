@@ -8,6 +8,7 @@ using PRIRONOR.DaVinci.BusinessLogic.SystemMessage;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.BaseFramework.Threading;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 {

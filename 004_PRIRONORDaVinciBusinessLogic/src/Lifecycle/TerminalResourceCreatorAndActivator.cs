@@ -11,6 +11,7 @@ using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.OperatingSystemInterface;
 using TerminalDisplay = PRIRONOR.DaVinci.Devices.TerminalDisplay.TerminalDisplay;
 using TerminalSpeaker = PRIRONOR.DaVinci.Devices.TerminalSpeaker.TerminalSpeaker;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 {

@@ -6,6 +6,7 @@ using PRIRONOR.DaVinci.BusinessLogic.QualityManagement;
 using PRIRONOR.DaVinci.Devices.SerialRpcDevice;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 {

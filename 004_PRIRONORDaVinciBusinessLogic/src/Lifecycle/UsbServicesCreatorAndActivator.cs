@@ -10,6 +10,7 @@ using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.Communication.Serial;
 using PRIRONOR.Spectra.MtRpc;
 using PRIRONOR.Spectra.OperatingSystemInterface;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 {
     [CreatorRegistration(typeof (WritableServerSideSicsRpcPort))]

@@ -80,7 +80,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
     /// </summary>
     [CreatorDependency(typeof(IWorker), Key = "BlockableBusinessWorker")]
     [CreatorDependency(typeof(IPeripheralManager))]
-    [CreatorDependency(typeof(IWeighingService))]
+    [CreatorDependency(typeof(Loadcell.IWeighingService))]
     [CreatorRegistration(typeof(CommandExecutionFacade))]
     [CreatorDependency(typeof(IGeneralExceptionHandler))]
     [CreatorDependency(typeof(ICertificateService))]
@@ -241,9 +241,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 
             // The weighing service is dispatched on the standard request worker but also receives
             // the business worker.
-            var webWeighingService = new WeighingService(weighingTaskApplicationFacade, weighingService,
+            var webWeighingService = new WebService.Weighing.WeighingService(weighingTaskApplicationFacade, weighingService,
                 loadcellSettings, businessWorker, commandExecutionFacade, adjustmentService);
-            dispatcher.AddServiceInterface(typeof(IWeighingService), webWeighingService,
+            dispatcher.AddServiceInterface(typeof(WebServiceContracts.Weighing.IWeighingService), webWeighingService,
                 webServiceStandardRequestWorker, 0);
 
             // The remote adjustment service wraps the business IAdjustmentService resolved above.
@@ -262,7 +262,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
             dispatcher.AddServiceInterface(typeof(IFeederService), feederService, webServiceStandardRequestWorker, 0);
 
             IWeighingMethodService weighingMethodService = _container.GetInstance<IWeighingMethodService>();
-            WeighingTaskService weighingTaskService =
+            WebService.WeighingTask.WeighingTaskService weighingTaskService =
                 CreateWeighingTaskService(commandExecutionFacade, weighingMethodService, weighingTaskApplicationFacade);
 
             // This is the web service contract interface. The IWeighingTaskService in
@@ -276,9 +276,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
             IPermissionService permissionService = _container.GetInstance<IPermissionService>();
             ITimerFactory timerFactory = _container.GetInstance<ITimerFactory>();
             IDaVinciWeighingService daVinciWeighingService = _container.GetInstance<IDaVinciWeighingService>();
-            var routineTestService = new RoutineTestService(commandExecutionFacade, routineTestApplicationFacade,
+            var routineTestService = new WebService.RoutineTest.RoutineTestService(commandExecutionFacade, routineTestApplicationFacade,
                 testWeightService, permissionService, daVinciWeighingService, loadcellSettings, timerFactory);
-            dispatcher.AddServiceInterface(typeof(IRoutineTestService), routineTestService,
+            dispatcher.AddServiceInterface(typeof(WebServiceContracts.RoutineTest.IRoutineTestService), routineTestService,
                 webServiceStandardRequestWorker, 0);
 
             IToleranceProfileService toleranceProfileService = _container.GetInstance<IToleranceProfileService>();
@@ -363,13 +363,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
             return service;
         }
 
-        private WeighingTaskService CreateWeighingTaskService(ICommandExecutionFacade commandExecutionFacade,
+        private WebService.WeighingTask.WeighingTaskService CreateWeighingTaskService(ICommandExecutionFacade commandExecutionFacade,
             IWeighingMethodService weighingMethodService, IWeighingTaskApplicationFacade weighingTaskApplicationFacade)
         {
             var targetValueAndTolerancesValidator = new TargetValueAndTolerancesValidator();
             IPermissionService permissionService = _container.GetInstance<IPermissionService>();
             IAdjustmentService adjustmentService = _container.GetInstance<IAdjustmentService>();
-            var service = new WeighingTaskService(commandExecutionFacade, weighingMethodService,
+            var service = new WebService.WeighingTask.WeighingTaskService(commandExecutionFacade, weighingMethodService,
                 weighingTaskApplicationFacade, targetValueAndTolerancesValidator, permissionService, adjustmentService);
             return service;
         }

@@ -10,6 +10,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc;
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.DaVinci.Devices.Loadcell;
 using PRIRONOR.Spectra.BaseFramework;
+using PRIRONOR.DaVinci.BusinessLogic.Methods.Titration;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Methods {
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using PRIRONOR.DaVinci.BusinessLogic.Inactivity;
-using PRIRONOR.DaVinci.BusinessLogic.MtSics;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.Spectra.MtRpc;

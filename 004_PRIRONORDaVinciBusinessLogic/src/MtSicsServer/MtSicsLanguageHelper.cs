@@ -5,6 +5,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer
 
     using PRIRONOR.DaVinci.Base;
     using PRIRONOR.DaVinci.Base.Helpers;
+    using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions;
 
     public static class MtSicsLanguageHelper
     {

@@ -24,6 +24,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Methods;
 using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions;
 using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment;
 using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandInterceptors;
+using PRIRONOR.DaVinci.BusinessLogic.PellaLixServer.CommandActions;
 using PRIRONOR.DaVinci.BusinessLogic.Production.CommandActions;
 using PRIRONOR.DaVinci.BusinessLogic.Production.FunctionalTests;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement;
@@ -32,7 +33,6 @@ using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest;
 using PRIRONOR.DaVinci.BusinessLogic.Reset;
 using PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger;
 using PRIRONOR.DaVinci.BusinessLogic.Service;
-using PRIRONOR.DaVinci.BusinessLogic.SystemSettings;
 using PRIRONOR.DaVinci.BusinessLogic.Time;
 using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
 using PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail;
@@ -48,6 +48,7 @@ using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.Spectra.MtSics.Core;
 using PRIRONOR.Spectra.MtSics.Server;
+using I4Action = PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.I4Action;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer
 {
@@ -395,6 +396,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer
 
                     _oldIsLocallyLoggedIn = _permissionService.IsLocallyLoggedIn;
                 });
+        }
+
+        /// <summary>
+        /// Sends the I4 answer (the terminal serial number) to the client unasked, so that it sees the balance is
+        /// ready again.
+        /// </summary>
+        public void SendI4()
+        {
+            var sicsServer = _sicsServer;
+            if (sicsServer != null)
+            {
+                I4Action.SendAcceptResponse(sicsServer.TrySendCommandToClient);
+            }
         }
 
         public event EventHandler<IsLarsConnectedChangedEventArgs> IsLarsConnectedChanged;

@@ -15,6 +15,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer
         NotLftCustomerMode,
         LftLarsConnectedMode,
         NotLftLarsConnectedMode,
-        ServiceModeAndLarsConnectedMode
+        ServiceModeAndLarsConnectedMode,
+        SimpleMtSics2,
+        SimpleMtSics2DebugInterface
     }
 }

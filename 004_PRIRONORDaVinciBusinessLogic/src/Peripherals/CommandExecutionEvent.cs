@@ -7,6 +7,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
     {
         Started,
         Terminated,
-        Failed
+        Failed,
+        // The GUI's command service raises the zero/tare execution under these names.
+        Executing = Started,
+        Successful = Terminated,
+        Unsuccessful = Failed
     }
 }

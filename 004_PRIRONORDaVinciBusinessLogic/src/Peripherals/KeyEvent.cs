@@ -6,6 +6,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
     public enum KeyEvent
     {
         Released,
-        LongPress
+        LongPress,
+        // The GUI's command service raises a short key press under this name.
+        Pressed = Released
     }
 }

@@ -437,7 +437,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
             var result = new PeripheralEntity
             {
                 Name = (LocalizationHelper.Translate("{MtSicsClientDefaultName}")),
-                UsbVendorId = vendorId, UsbProductId = productId, UsbSerialNumber = serialNumber, PeripheralType = (int)DevicePeripheralType.MtSicsClient, ConnectionType = (Int32)ConnectionType.Rs232AndUsb, Rs232BaudRate = DefaultBaudrate, Rs232Bits = DefaultBits, Rs232Parity = (Int32)DefaultParity, Rs232StopBits = (int)DefaultStopBits, Rs232Handshake = (Int32)DefaultHandshake
+                UsbVendorId = vendorId, UsbProductId = productId, UsbSerialNumber = serialNumber, PeripheralType = (int)PeripheralType.MtSicsClient, ConnectionType = (Int32)ConnectionType.Rs232AndUsb, Rs232BaudRate = DefaultBaudrate, Rs232Bits = DefaultBits, Rs232Parity = (Int32)DefaultParity, Rs232StopBits = (int)DefaultStopBits, Rs232Handshake = (Int32)DefaultHandshake
             };
             return new MtSicsClient(result, writableSicsPortFactory, mtSicsServerFactory, continuousModeServerFactory);
         }

@@ -59,7 +59,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
     public event EventHandler<StateChangedEventArgs<UsbRpcPeripheralConnectionState>> ConnectionStateChanged;
     protected event EventHandler<UpdateProgressEventArgs> OverallDeviceUpdateProgressChanged;
 
-    public Spectra.MtRpc.Node.NodeInformation NodeInformation
+    public Spectra.MineZo.Node.NodeInformation NodeInformation
     {
       get
       {

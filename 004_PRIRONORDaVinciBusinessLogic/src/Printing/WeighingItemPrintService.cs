@@ -26,7 +26,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
 	/// Builds label print jobs for weighing items by picking the label data adapter that matches
 	/// the item's method type.
 	/// </summary>
-	public class WeighingItemPrintService : IWeighingItemPrintService
+	public class WeighingItemPrintService : Methods.IWeighingItemPrintService
 	{
 		private readonly IPrintService _printService;
 		private readonly ILocalization _localization;

@@ -38,6 +38,7 @@ using PRIRONOR.Spectra.MtSics.Core;
 using PRIRONOR.Spectra.MtSics.Server;
 using PRIRONOR.Spectra.OperatingSystemInterface;
 using Color = PRIRONOR.DaVinci.Base.Helpers.Color;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal
 {

@@ -1,5 +1,4 @@
 using PRIRONOR.DaVinci.Base.Threading;
-using PRIRONOR.DaVinci.BusinessLogic.Resources;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.ReportConfiguration
 {

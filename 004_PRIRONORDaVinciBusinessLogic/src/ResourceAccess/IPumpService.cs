@@ -5,6 +5,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Peripherals;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals.Pump;
 using PRIRONOR.DaVinci.Base.ResourceManagement;
 using PRIRONOR.DaVinci.Base.Threading;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.ResourceAccess
 {

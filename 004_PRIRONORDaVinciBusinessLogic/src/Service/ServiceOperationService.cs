@@ -23,6 +23,7 @@ using PRIRONOR.DaVinci.Database;
 using PRIRONOR.DaVinci.Devices.Loadcell;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Threading;
+using PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer;
 
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Service
@@ -472,7 +473,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
                 {
                     return false;
                 }
-                CurrentCancelToken.CancelRequest(onCancelled);
+                CurrentCancelToken.CancelRequest(onCancelled == null ? null : new Communication.Transfer.OnEndNotification(onCancelled));
                 return true;
             }
         }

@@ -14,6 +14,7 @@ using PRIRONOR.DaVinci.Devices.Bridge;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.DaVinci.Base.ZipStrategy;
 using PRIRONOR.Spectra.OperatingSystemInterface;
+using PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Service
 {

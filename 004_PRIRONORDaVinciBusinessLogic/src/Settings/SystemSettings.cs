@@ -666,9 +666,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
             {
                 get
                 {
-                    // Defaultly is the "off" value: LabXModeEnabled below treats every other mode
+                    // Inactive is the "off" value: LabXModeEnabled below treats every other mode
                     // as enabled.
-                    return SettingsProvider.GetDefinedEnumPropertyOrUpdateWithDefault(LabXModePropertyName, LabXMode.Defaultly);
+                    return SettingsProvider.GetDefinedEnumPropertyOrUpdateWithDefault(LabXModePropertyName, LabXMode.Inactive);
                 }
 
                 set
@@ -703,9 +703,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
             {
                 get
                 {
-                    // Derived, never stored. Any mode other than Defaultly counts as enabled, so a
+                    // Derived, never stored. Any mode other than Inactive counts as enabled, so a
                     // newly added LabXMode value is automatically treated as enabled.
-                    return LabXMode != LabXMode.Defaultly;
+                    return LabXMode != LabXMode.Inactive;
                 }
             }
 

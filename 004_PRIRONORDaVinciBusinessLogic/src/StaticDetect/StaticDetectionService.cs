@@ -31,6 +31,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.StaticDetect
 
     using PRIRONOR.DaVinci.BusinessLogic.Settings.Generated;
     using PRIRONOR.Spectra.BaseFramework;
+    using StaticDetectionStatus = PRIRONOR.DaVinci.Devices.StaticDetection.StaticDetectionStatus;
+    using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
     #endregion
 

@@ -437,7 +437,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     var title = _localization.Translate("{GlobalMessageBoxTitleTareTimeout}");
                     // Close is the only action. Any close marks the message as shown until the
                     // state leaves TareAborted.
-                    var result = new MessageBoxDefinition(title, MessageBoxIcon.Error, textAreas, null, new[] { Workaction.Close }, action =>
+                    var result = new MessageBoxDefinition(title, MessageBoxIcon.Critical, textAreas, null, new[] { Workaction.Close }, action =>
                     {
                         _taringErrorMessageClosed = true;
                     });
@@ -600,7 +600,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
             // No default action is passed and Close is the only button. The emphasized second text
             // area carries the coaching hint.
             MessageBoxGuiService.ShowSmallMessageBox(title,
-                   MessageBoxIcon.Error,
+                   MessageBoxIcon.Critical,
                     null,
                     new List<Workaction> { Workaction.Close },
                     new List<TextArea>

@@ -128,7 +128,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
             TextArea invalidResultArea = new TextArea(new TextElement(_localization.Translate("{GlobalMessageBoxMessageAddInvalidResult}"), textStyle: TextStyle.Destructive));
             messageAreaList.Add(invalidResultArea);
             _messageBoxGuiService.ShowSmallMessageBox(_localization.Translate(titleKey),
-                                                      MessageBoxIcon.Error,
+                                                      MessageBoxIcon.Critical,
                                                       Workaction.DestructiveYes,
                                                       new List<Workaction>() { Workaction.No },
                                                       messageAreaList,

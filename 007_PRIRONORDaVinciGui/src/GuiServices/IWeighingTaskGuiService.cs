@@ -2,7 +2,6 @@ using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.BusinessLogic.Methods;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Statistics;
-using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.WeighingTaskProcessing;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

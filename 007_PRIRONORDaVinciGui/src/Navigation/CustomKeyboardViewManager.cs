@@ -83,13 +83,13 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             {
                 // Small displays get the Xsr layouts and larger ones the Xpr layouts; both
                 // register under the same view keys, so the contexts below work for either.
-                navigationRoot.RegisterView<CaptureDoorApertureKeyboardViewXsr>(ViewKeys.CaptureDoorApertureKeyboard, InstanceLifetime.Singleton, FrameKeys.MainPageKeyboard);
-                navigationRoot.RegisterView<CaptureWeightKeyboardViewXsr>(ViewKeys.CaptureWeightKeyboard, InstanceLifetime.Singleton, FrameKeys.MainPageKeyboard);
+                navigationRoot.RegisterView<CaptureDoorApertureKeyboardViewXsr>(ViewKeys.CaptureDoorApertureKeyboard, InstanceLifetime.PerApplication, FrameKeys.MainPageKeyboard);
+                navigationRoot.RegisterView<CaptureWeightKeyboardViewXsr>(ViewKeys.CaptureWeightKeyboard, InstanceLifetime.PerApplication, FrameKeys.MainPageKeyboard);
             }
             else
             {
-                navigationRoot.RegisterView<CaptureDoorApertureKeyboardViewXpr>(ViewKeys.CaptureDoorApertureKeyboard, InstanceLifetime.Singleton, FrameKeys.MainPageKeyboard);
-                navigationRoot.RegisterView<CaptureWeightKeyboardViewXpr>(ViewKeys.CaptureWeightKeyboard, InstanceLifetime.Singleton, FrameKeys.MainPageKeyboard);
+                navigationRoot.RegisterView<CaptureDoorApertureKeyboardViewXpr>(ViewKeys.CaptureDoorApertureKeyboard, InstanceLifetime.PerApplication, FrameKeys.MainPageKeyboard);
+                navigationRoot.RegisterView<CaptureWeightKeyboardViewXpr>(ViewKeys.CaptureWeightKeyboard, InstanceLifetime.PerApplication, FrameKeys.MainPageKeyboard);
             }
 
             // Contexts are registered after the views they name, and each context maps to exactly

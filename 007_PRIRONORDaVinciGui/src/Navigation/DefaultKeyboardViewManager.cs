@@ -118,28 +118,28 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             };
 
             // keyboard alphanumeric
-            navigationRoot.RegisterView<KeyboardAlphanumericViewSmall>(ViewKeys.KeyboardAlphanumericViewKey, InstanceLifetime.Singleton, frameName, allowedFrameKeys);
+            navigationRoot.RegisterView<KeyboardAlphanumericViewSmall>(ViewKeys.KeyboardAlphanumericViewKey, InstanceLifetime.PerApplication, frameName, allowedFrameKeys);
             // The Russian alphanumeric view gets no popup frame key, unlike the default
             // alphanumeric view.
-            navigationRoot.RegisterView<KeyboardAlphanumericRussianViewSmall>(ViewKeys.KeyboardAlphanumericRussianViewKey, InstanceLifetime.Singleton, frameName);
+            navigationRoot.RegisterView<KeyboardAlphanumericRussianViewSmall>(ViewKeys.KeyboardAlphanumericRussianViewKey, InstanceLifetime.PerApplication, frameName);
             // Registered into the popup frame itself rather than the caller's frame, so it can
             // appear only nested inside the alphanumeric view.
-            navigationRoot.RegisterView<KeyboardAlphanumericProposalsPopupViewSmall>(ViewKeys.KeyboardAlphanumericProposalsPopupViewKey, InstanceLifetime.Singleton, "Keyboard.ProposalsPopUp");
+            navigationRoot.RegisterView<KeyboardAlphanumericProposalsPopupViewSmall>(ViewKeys.KeyboardAlphanumericProposalsPopupViewKey, InstanceLifetime.PerApplication, "Keyboard.ProposalsPopUp");
 
             // keyboard numeric decimal
-            navigationRoot.RegisterView<KeyboardNumericDecimalViewSmall>(ViewKeys.KeyboardNumericDecimalViewKey, InstanceLifetime.Singleton, frameName);
+            navigationRoot.RegisterView<KeyboardNumericDecimalViewSmall>(ViewKeys.KeyboardNumericDecimalViewKey, InstanceLifetime.PerApplication, frameName);
             // All numeric variants share a single view model type in RegisterContexts and differ
             // only in the view registered here.
-            navigationRoot.RegisterView<KeyboardNumericDecimalSignedViewSmall>(ViewKeys.KeyboardNumericDecimalSignedViewKey, InstanceLifetime.Singleton, frameName);
-            navigationRoot.RegisterView<KeyboardNumericDecimalUnitViewSmall>(ViewKeys.KeyboardNumericDecimalUnitViewKey, InstanceLifetime.Singleton, frameName);
-            navigationRoot.RegisterView<KeyboardNumericDecimalSignedUnitViewSmall>(ViewKeys.KeyboardNumericDecimalSignedUnitViewKey, InstanceLifetime.Singleton, frameName);
-            navigationRoot.RegisterView<KeyboardNumericDecimalUncheckedViewSmall>(ViewKeys.KeyboardNumericDecimalUncheckedViewKey, InstanceLifetime.Singleton, frameName);
+            navigationRoot.RegisterView<KeyboardNumericDecimalSignedViewSmall>(ViewKeys.KeyboardNumericDecimalSignedViewKey, InstanceLifetime.PerApplication, frameName);
+            navigationRoot.RegisterView<KeyboardNumericDecimalUnitViewSmall>(ViewKeys.KeyboardNumericDecimalUnitViewKey, InstanceLifetime.PerApplication, frameName);
+            navigationRoot.RegisterView<KeyboardNumericDecimalSignedUnitViewSmall>(ViewKeys.KeyboardNumericDecimalSignedUnitViewKey, InstanceLifetime.PerApplication, frameName);
+            navigationRoot.RegisterView<KeyboardNumericDecimalUncheckedViewSmall>(ViewKeys.KeyboardNumericDecimalUncheckedViewKey, InstanceLifetime.PerApplication, frameName);
 
             // keyboard numeric integer
-            navigationRoot.RegisterView<KeyboardNumericIntegerViewSmall>(ViewKeys.KeyboardNumericIntegerViewKey, InstanceLifetime.Singleton, frameName);
+            navigationRoot.RegisterView<KeyboardNumericIntegerViewSmall>(ViewKeys.KeyboardNumericIntegerViewKey, InstanceLifetime.PerApplication, frameName);
             // The view keys must stay identical to those in RegisterLargeViews, because
             // RegisterContexts uses one set of keys for both sizes.
-            navigationRoot.RegisterView<KeyboardNumericIntegerSignedViewSmall>(ViewKeys.KeyboardNumericIntegerSignedViewKey, InstanceLifetime.Singleton, frameName);
+            navigationRoot.RegisterView<KeyboardNumericIntegerSignedViewSmall>(ViewKeys.KeyboardNumericIntegerSignedViewKey, InstanceLifetime.PerApplication, frameName);
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic")]
@@ -158,25 +158,25 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             };
 
             // keyboard alphanumeric
-            navigationRoot.RegisterView<KeyboardAlphanumericView>(ViewKeys.KeyboardAlphanumericViewKey, InstanceLifetime.Singleton, frameName, allowedFrameKeys);
+            navigationRoot.RegisterView<KeyboardAlphanumericView>(ViewKeys.KeyboardAlphanumericViewKey, InstanceLifetime.PerApplication, frameName, allowedFrameKeys);
             // Without an allowed frame key, this view cannot host the proposals popup.
-            navigationRoot.RegisterView<KeyboardAlphanumericRussianView>(ViewKeys.KeyboardAlphanumericRussianViewKey, InstanceLifetime.Singleton, frameName);
+            navigationRoot.RegisterView<KeyboardAlphanumericRussianView>(ViewKeys.KeyboardAlphanumericRussianViewKey, InstanceLifetime.PerApplication, frameName);
             // Lives in the nested popup frame, not in frameName.
-            navigationRoot.RegisterView<KeyboardAlphanumericProposalsPopupView>(ViewKeys.KeyboardAlphanumericProposalsPopupViewKey, InstanceLifetime.Singleton, "Keyboard.ProposalsPopUp");
+            navigationRoot.RegisterView<KeyboardAlphanumericProposalsPopupView>(ViewKeys.KeyboardAlphanumericProposalsPopupViewKey, InstanceLifetime.PerApplication, "Keyboard.ProposalsPopUp");
 
             // keyboard numeric decimal
-            navigationRoot.RegisterView<KeyboardNumericDecimalView>(ViewKeys.KeyboardNumericDecimalViewKey, InstanceLifetime.Singleton, frameName);
+            navigationRoot.RegisterView<KeyboardNumericDecimalView>(ViewKeys.KeyboardNumericDecimalViewKey, InstanceLifetime.PerApplication, frameName);
             // Each view key here needs a matching context in RegisterContexts, or that keyboard
             // cannot be reached.
-            navigationRoot.RegisterView<KeyboardNumericDecimalSignedView>(ViewKeys.KeyboardNumericDecimalSignedViewKey, InstanceLifetime.Singleton, frameName);
-            navigationRoot.RegisterView<KeyboardNumericDecimalUnitView>(ViewKeys.KeyboardNumericDecimalUnitViewKey, InstanceLifetime.Singleton, frameName);
-            navigationRoot.RegisterView<KeyboardNumericDecimalSignedUnitView>(ViewKeys.KeyboardNumericDecimalSignedUnitViewKey, InstanceLifetime.Singleton, frameName);
-            navigationRoot.RegisterView<KeyboardNumericDecimalUncheckedView>(ViewKeys.KeyboardNumericDecimalUncheckedViewKey, InstanceLifetime.Singleton, frameName);
+            navigationRoot.RegisterView<KeyboardNumericDecimalSignedView>(ViewKeys.KeyboardNumericDecimalSignedViewKey, InstanceLifetime.PerApplication, frameName);
+            navigationRoot.RegisterView<KeyboardNumericDecimalUnitView>(ViewKeys.KeyboardNumericDecimalUnitViewKey, InstanceLifetime.PerApplication, frameName);
+            navigationRoot.RegisterView<KeyboardNumericDecimalSignedUnitView>(ViewKeys.KeyboardNumericDecimalSignedUnitViewKey, InstanceLifetime.PerApplication, frameName);
+            navigationRoot.RegisterView<KeyboardNumericDecimalUncheckedView>(ViewKeys.KeyboardNumericDecimalUncheckedViewKey, InstanceLifetime.PerApplication, frameName);
 
             // keyboard numeric integer
-            navigationRoot.RegisterView<KeyboardNumericIntegerView>(ViewKeys.KeyboardNumericIntegerViewKey, InstanceLifetime.Singleton, frameName);
+            navigationRoot.RegisterView<KeyboardNumericIntegerView>(ViewKeys.KeyboardNumericIntegerViewKey, InstanceLifetime.PerApplication, frameName);
             // Last of the large views; the set must match RegisterSmallViews one for one.
-            navigationRoot.RegisterView<KeyboardNumericIntegerSignedView>(ViewKeys.KeyboardNumericIntegerSignedViewKey, InstanceLifetime.Singleton, frameName);
+            navigationRoot.RegisterView<KeyboardNumericIntegerSignedView>(ViewKeys.KeyboardNumericIntegerSignedViewKey, InstanceLifetime.PerApplication, frameName);
         }
 
         /// <summary>

@@ -25,14 +25,14 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
         {
             // see IPickerViewManager.RegisterNavigation
 
-            navigationRoot.RegisterView<TimePickerView>(ViewKeys.TimePickerViewKey, InstanceLifetime.Singleton, frameName);
+            navigationRoot.RegisterView<TimePickerView>(ViewKeys.TimePickerViewKey, InstanceLifetime.PerApplication, frameName);
             // Time and date share one set of view keys with DefaultSmallPickerViewManager; only
             // the view types differ.
-            navigationRoot.RegisterView<DatePickerView>(ViewKeys.DatePickerViewKey, InstanceLifetime.Singleton, frameName);
+            navigationRoot.RegisterView<DatePickerView>(ViewKeys.DatePickerViewKey, InstanceLifetime.PerApplication, frameName);
             // Wizard pickers have their own views, contexts and view model types, separate from
             // the normal pickers.
-            navigationRoot.RegisterView<TimePickerWizardView>(ViewKeys.TimePickerWizardViewKey, InstanceLifetime.Singleton, frameName);
-            navigationRoot.RegisterView<DatePickerWizardView>(ViewKeys.DatePickerWizardViewKey, InstanceLifetime.Singleton, frameName);
+            navigationRoot.RegisterView<TimePickerWizardView>(ViewKeys.TimePickerWizardViewKey, InstanceLifetime.PerApplication, frameName);
+            navigationRoot.RegisterView<DatePickerWizardView>(ViewKeys.DatePickerWizardViewKey, InstanceLifetime.PerApplication, frameName);
 
             // Each context maps to a single view key registered above, all in the picker scope.
             navigationRoot.RegisterContext<TimePickerViewModel>(ScopeKeys.PickerScopeKey, ContextKeys.PickerTimeContextKey, new List<string> { ViewKeys.TimePickerViewKey });

@@ -25,14 +25,14 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 		{
 			// see IPickerViewManager.RegisterNavigation
 
-			navigationRoot.RegisterView<TimePickerViewSmall>(ViewKeys.TimePickerViewKey, InstanceLifetime.Singleton, frameName);
+			navigationRoot.RegisterView<TimePickerViewSmall>(ViewKeys.TimePickerViewKey, InstanceLifetime.PerApplication, frameName);
 			// Only the normal time and date pickers have small variants; the wizard views are the
 			// same as in DefaultPickerViewManager.
-			navigationRoot.RegisterView<DatePickerViewSmall>(ViewKeys.DatePickerViewKey, InstanceLifetime.Singleton, frameName);
+			navigationRoot.RegisterView<DatePickerViewSmall>(ViewKeys.DatePickerViewKey, InstanceLifetime.PerApplication, frameName);
 			// The wizard views and contexts are registered, yet the wizard properties below never
 			// return their keys.
-			navigationRoot.RegisterView<TimePickerWizardView>(ViewKeys.TimePickerWizardViewKey, InstanceLifetime.Singleton, frameName);
-			navigationRoot.RegisterView<DatePickerWizardView>(ViewKeys.DatePickerWizardViewKey, InstanceLifetime.Singleton, frameName);
+			navigationRoot.RegisterView<TimePickerWizardView>(ViewKeys.TimePickerWizardViewKey, InstanceLifetime.PerApplication, frameName);
+			navigationRoot.RegisterView<DatePickerWizardView>(ViewKeys.DatePickerWizardViewKey, InstanceLifetime.PerApplication, frameName);
 
 			// Context registration is identical to DefaultPickerViewManager; only the view types
 			// differ.

@@ -46,21 +46,21 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             // Both production contexts share the MainPageProduction frame; registering one view
             // key per display size keeps the context registrations independent of the layout.
-            RegisterView<ProductionMainViewXpr, ProductionMainViewXsr>(ViewKeys.ProductionMain, InstanceLifetime.Singleton, FrameKeys.MainPageProduction);
-            RegisterView<EmvTestsViewXpr, EmvTestsViewXsr>(ViewKeys.EmvTests, InstanceLifetime.Singleton, FrameKeys.MainPageProduction);
+            RegisterView<ProductionMainViewXpr, ProductionMainViewXsr>(ViewKeys.ProductionMain, InstanceLifetime.PerApplication, FrameKeys.MainPageProduction);
+            RegisterView<EmvTestsViewXpr, EmvTestsViewXsr>(ViewKeys.EmvTests, InstanceLifetime.PerApplication, FrameKeys.MainPageProduction);
             _navigationRoot.RegisterContext<ProductionMainViewModel>(ScopeKeys.Production, ContextKeys.ProductionMain, new[] { ViewKeys.ProductionMain });
             _navigationRoot.RegisterContext<EmvTestsViewModel>(ScopeKeys.Production, ContextKeys.EmvTests, new[] { ViewKeys.EmvTests });
 
             // The status bar and left fly-in have a single layout, so they bypass the size
             // selection and use the same view on every display.
-            _navigationRoot.RegisterView<StatusBarViewXpr>(ViewKeys.StandaloneStatusBar, InstanceLifetime.Singleton, FrameKeys.MainPageStandaloneStatusBar);
+            _navigationRoot.RegisterView<StatusBarViewXpr>(ViewKeys.StandaloneStatusBar, InstanceLifetime.PerApplication, FrameKeys.MainPageStandaloneStatusBar);
             _navigationRoot.RegisterContext<StatusBarViewModel>(ScopeKeys.StandaloneStatusBar, ContextKeys.StatusBar, new[] { ViewKeys.StandaloneStatusBar });
 
-            _navigationRoot.RegisterView<LeftFlyInView>(ViewKeys.LeftFlyIn, InstanceLifetime.Singleton, FrameKeys.MainPageLeftFlyIn);
+            _navigationRoot.RegisterView<LeftFlyInView>(ViewKeys.LeftFlyIn, InstanceLifetime.PerApplication, FrameKeys.MainPageLeftFlyIn);
 
-            RegisterView<TopFlyInViewXpr, TopFlyInViewXsr>(ViewKeys.TopFlyIn, InstanceLifetime.Singleton, FrameKeys.MainPageTopFlyIn);
+            RegisterView<TopFlyInViewXpr, TopFlyInViewXsr>(ViewKeys.TopFlyIn, InstanceLifetime.PerApplication, FrameKeys.MainPageTopFlyIn);
 
-            RegisterView<RightFlyInViewXpr, RightFlyInViewXsr>(ViewKeys.RightFlyIn, InstanceLifetime.Singleton, FrameKeys.MainPageRightFlyIn);
+            RegisterView<RightFlyInViewXpr, RightFlyInViewXsr>(ViewKeys.RightFlyIn, InstanceLifetime.PerApplication, FrameKeys.MainPageRightFlyIn);
 
             // Each context refers to a view key registered above, so the view registrations come
             // first.
@@ -69,9 +69,9 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterContext<RightFlyInViewModel>(ScopeKeys.RightFlyIn, ContextKeys.RightFlyIn, new[] { ViewKeys.RightFlyIn });
 
             // LevelingAid view
-            RegisterView<ProductionLevelingAidViewXpr, ProductionLevelingAidViewXsr>(ViewKeys.LevelingAid, InstanceLifetime.SingletonWithDisabledCaching, FrameKeys.MainPageOverlay);
+            RegisterView<ProductionLevelingAidViewXpr, ProductionLevelingAidViewXsr>(ViewKeys.LevelingAid, InstanceLifetime.PerVisibility, FrameKeys.MainPageOverlay);
             // The leveling aid is placed in the general overlay scope; its view uses
-            // SingletonWithDisabledCaching like the message boxes, unlike the other production
+            // PerVisibility like the message boxes, unlike the other production
             // views.
             _navigationRoot.RegisterContext<ProductionLevelingAidViewModel>(ScopeKeys.Overlay, ContextKeys.LevelingAid, new[] { ViewKeys.LevelingAid });
 
@@ -89,9 +89,9 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
         /// </summary>
         private void RegisterMessageBoxScope()
         {
-            _navigationRoot.RegisterView<MessageBoxSmallView>(ViewKeys.MessageBoxSmall, InstanceLifetime.SingletonWithDisabledCaching, FrameKeys.MainPageMessageBox);
-            _navigationRoot.RegisterView<MessageBoxExtraSmallView>(ViewKeys.MessageBoxExtraSmall, InstanceLifetime.SingletonWithDisabledCaching, FrameKeys.MainPageMessageBox);
-            _navigationRoot.RegisterView<MessageBoxSmallLargeIconView>(ViewKeys.MessageBoxSmallLargeIcon, InstanceLifetime.SingletonWithDisabledCaching, FrameKeys.MainPageMessageBox);
+            _navigationRoot.RegisterView<MessageBoxSmallView>(ViewKeys.MessageBoxSmall, InstanceLifetime.PerVisibility, FrameKeys.MainPageMessageBox);
+            _navigationRoot.RegisterView<MessageBoxExtraSmallView>(ViewKeys.MessageBoxExtraSmall, InstanceLifetime.PerVisibility, FrameKeys.MainPageMessageBox);
+            _navigationRoot.RegisterView<MessageBoxSmallLargeIconView>(ViewKeys.MessageBoxSmallLargeIcon, InstanceLifetime.PerVisibility, FrameKeys.MainPageMessageBox);
 
             _navigationRoot.RegisterContext<MessageBoxViewModel>(ScopeKeys.MessageBox, ContextKeys.MessageBox, new[] { ViewKeys.MessageBoxSmall, ViewKeys.MessageBoxExtraSmall, ViewKeys.MessageBoxSmallLargeIcon });
         }

@@ -1,32 +1,6 @@
-using PRIRONOR.DaVinci.Gui.Navigation.Adjustments.Adjustment;
-using PRIRONOR.DaVinci.Gui.Navigation.Adjustments.Zero;
-using PRIRONOR.DaVinci.Gui.Navigation.Adjustments.ExternalAdjustmentZero;
-using PRIRONOR.DaVinci.Gui.Navigation.Adjustments.ExternalAdjustmentPushLoad;
-using PRIRONOR.DaVinci.Gui.Navigation.Adjustments.ExternalAdjustmentWeight;
-using PRIRONOR.DaVinci.Gui.Navigation.Adjustments.ExternalAdjustment3PtFineLinearizationLoad;
-using PRIRONOR.DaVinci.Gui.Navigation.Adjustments.ExternalAdjustment5PtFineLinearizationLoad;
-using PRIRONOR.DaVinci.Gui.Navigation.TestWeights;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using System.Collections.Generic;
-using PRIRONOR.Spectra.Das.Common;
-using PRIRONOR.DaVinci.Gui.Navigation.Internal;
-using PRIRONOR.DaVinci.Gui.Navigation.MethodsList;
-using PRIRONOR.DaVinci.Gui.Navigation.Tasks;
-using PRIRONOR.DaVinci.Gui.Navigation.ManualOperations;
-using PRIRONOR.DaVinci.Gui.Navigation.RoutineTests;
-using PRIRONOR.DaVinci.Gui.Navigation.UserAdjustments;
-using PRIRONOR.DaVinci.Gui.Navigation.TaskProtocol;
-using PRIRONOR.DaVinci.Gui.Navigation.TaskProtocol.Footer;
-using PRIRONOR.DaVinci.Gui.Navigation.TaskProtocol.List;
-using PRIRONOR.DaVinci.Gui.Navigation.TaskProtocol.WeighingBatchStatisticsDetails;
-using PRIRONOR.DaVinci.Gui.Navigation.TaskProtocol.WeighingItemDetails;
-using PRIRONOR.DaVinci.Gui.Navigation.TaskProtocol.WeighingTaskStatisticsDetails;
-using PRIRONOR.DaVinci.Gui.Navigation.RoutineTestSteps;
-using PRIRONOR.DaVinci.Gui.Navigation.ExternalAdjustmentSteps;
-using PRIRONOR.DaVinci.BusinessLogic.RoutineTests;
-using PRIRONOR.DaVinci.BusinessLogic.RoutineTests.RoutineTestSteps;
 using PRIRONOR.DaVinci.Base;
-using PRIRONOR.DaVinci.Gui.Tools;
 
 namespace PRIRONOR.DaVinci.Gui.Navigation
 {
@@ -38,7 +12,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // completion view registered below uses the same overlay frame.
             _navigationRoot.RegisterView<InternalAdjustmentProgressWizardPopupView>(
                 ViewKeys.InternalAdjustmentProgressWizardPopup,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.MainPageAdjustmentOverlay);
 
             _navigationRoot.RegisterContext<InternalAdjustmentProgressWizardPopupViewModel>(
@@ -51,7 +25,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // are SingleInstance.
             _navigationRoot.RegisterView<AdjustmentCompletionView>(
                 ViewKeys.AdjustmentCompletion,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.MainPageAdjustmentOverlay,
                 FrameKeys.AdjustmentCompletionAdjustmentData);
 
@@ -59,13 +33,13 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // AdjustmentSelection, registered next, is given no such string.
             _navigationRoot.RegisterView<AdjustmentDataView>(
                 ViewKeys.AdjustmentData,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.AdjustmentCompletionAdjustmentData,
                 "AdjustmentDataViewModel");
 
             _navigationRoot.RegisterView<AdjustmentSelectionView>(
                 ViewKeys.AdjustmentSelection,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.AdjustmentCompletionAdjustmentData);
 
             // One context owns the completion, data and selection views. All three must stay
@@ -81,7 +55,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // step has its own context in the Adjustment scope, bound to exactly one view key.
             _navigationRoot.RegisterView<ExternalAdjustmentZeroView>(
                 ViewKeys.ExternalAdjustmentZeroStep,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.ExternalAdjustmentWorkScreenContent);
 
             _navigationRoot.RegisterContext<ExternalAdjustmentZeroViewModel>(
@@ -91,7 +65,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             _navigationRoot.RegisterView<ExternalAdjustmentPushLoadView>(
                 ViewKeys.ExternalAdjustmentPushLoadStep,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.ExternalAdjustmentWorkScreenContent);
 
             _navigationRoot.RegisterContext<ExternalAdjustmentPushLoadViewModel>(
@@ -101,7 +75,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             _navigationRoot.RegisterView<ExternalAdjustmentWeightView>(
                 ViewKeys.ExternalAdjustmentWeightStep,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.ExternalAdjustmentWorkScreenContent);
 
             _navigationRoot.RegisterContext<ExternalAdjustmentWeightViewModel>(
@@ -111,7 +85,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             _navigationRoot.RegisterView<ExternalAdjustment3PtFineLinearizationLoadView>(
                 ViewKeys.ExternalAdjustment3PtFineLinearizationLoadStep,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.ExternalAdjustmentWorkScreenContent);
 
             _navigationRoot.RegisterContext<ExternalAdjustment3PtFineLinearizationLoadViewModel>(
@@ -121,7 +95,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             _navigationRoot.RegisterView<ExternalAdjustmentFactoryExternal5PtFineLinLoadView>(
                 ViewKeys.ExternalAdjustmentFactoryExternal5PtFineLinLoadStep,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.ExternalAdjustmentWorkScreenContent);
 
             _navigationRoot.RegisterContext<ExternalAdjustmentFactoryExternal5PtFineLinLoadViewModel>(
@@ -133,12 +107,12 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // views. Its keyboard is registered into a separate main-page frame.
             _navigationRoot.RegisterView<WeightInputWizardView>(
                 ViewKeys.WeightInputWizardExternalAdjustment,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.ExternalAdjustmentWorkScreenContent);
 
             RegisterView<WeightSelectionKeyboardViewXpr, WeightSelectionKeyboardViewXsr>(
                 ViewKeys.WeightSelectionKeyboardExternalAdjustment,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.MainPageWeightSelectionKeyboardExternalAdjustment);
 
             // The wizard context owns both the wizard view and the keyboard view, so the keyboard
@@ -156,18 +130,18 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // with both the main-page frame and the standalone frame it hosts.
             RegisterView<TopFlyInViewXpr, TopFlyInViewXsr>(
                 ViewKeys.TopFlyIn,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.MainPageTopFlyIn,
                 FrameKeys.TopFlyInStandalone);
             RegisterView<TopFlyInLabXViewXpr, TopFlyInLabXViewXsr>(
                 ViewKeys.TopFlyInLabX,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.MainPageTopFlyIn,
                 FrameKeys.TopFlyInLabX);
 
             _navigationRoot.RegisterView<TopFlyInContentView>(
                 ViewKeys.TopFlyInContent,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.TopFlyInStandalone,
                 FrameKeys.TopFlyInStandaloneCenterContent,
                 FrameKeys.TopFlyInStandaloneBottomContent);
@@ -176,7 +150,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // last argument. Keep the string identical within a pair when renaming.
             RegisterView<MethodsListViewXpr, MethodsListViewXsr>(
                 ViewKeys.MethodsList,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.TopFlyInStandaloneCenterContent,
                 "MethodsListViewModel");
             // This work-actions view carries the same string as MethodsList above. It is
@@ -184,7 +158,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // every context that shows it.
             _navigationRoot.RegisterView<MethodsListWorkActionsView>(
                 ViewKeys.MethodsListWorkActions,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.TopFlyInStandaloneBottomContent,
                 "MethodsListViewModel");
 
@@ -196,47 +170,47 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             {
                 _navigationRoot.RegisterView<ManualOperationsListView>(
                     ViewKeys.ManualOperationsList,
-                    InstanceLifetime.PerContext,
+                    InstanceLifetime.PerActiveContext,
                     FrameKeys.TopFlyInStandaloneCenterContent,
                     "ManualOperationsListViewModel");
 
                 _navigationRoot.RegisterView<ManualOperationsListWorkActionsView>(
                     ViewKeys.ManualOperationsListWorkActions,
-                    InstanceLifetime.SingleInstance,
+                    InstanceLifetime.PerApplication,
                     FrameKeys.TopFlyInStandaloneBottomContent,
                     "ManualOperationsListViewModel");
             }
 
             _navigationRoot.RegisterView<TasksListView>(
                 ViewKeys.TasksList,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.TopFlyInStandaloneCenterContent,
                 "TasksListViewModel");
             _navigationRoot.RegisterView<TasksListWorkActionsView>(
                 ViewKeys.TasksListWorkActions,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.TopFlyInStandaloneBottomContent,
                 "TasksListViewModel");
 
             RegisterView<RoutineTestsListViewXpr, RoutineTestsListViewXsr>(
                 ViewKeys.RoutineTestsList,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.TopFlyInStandaloneCenterContent,
                 "RoutineTestsListViewModel");
             _navigationRoot.RegisterView<RoutineTestsWorkactionsView>(
                 ViewKeys.RoutineTestsWorkActions,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.TopFlyInStandaloneBottomContent,
                 "RoutineTestsListViewModel");
 
             _navigationRoot.RegisterView<UserAdjustmentsListView>(
                 ViewKeys.UserAdjustmentsList,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.TopFlyInStandaloneCenterContent,
                 "UserAdjustmentsListViewModel");
             _navigationRoot.RegisterView<UserAdjustmentsListWorkActionsView>(
                 ViewKeys.UserAdjustmentsListWorkActions,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.TopFlyInStandaloneBottomContent,
                 "UserAdjustmentsListViewModel");
 
@@ -294,14 +268,14 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // right fly-ins.
             _navigationRoot.RegisterView<LeftFlyInView>(
                 ViewKeys.LeftFlyIn,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.MainPageLeftFlyIn,
                 FrameKeys.LeftFlyInStandalone,
                 FrameKeys.LeftFlyInLabX);
 
             RegisterView<LeftFlyInContentViewXpr, LeftFlyInContentViewXsr>(
                 ViewKeys.LeftFlyInContent,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.LeftFlyInStandalone);
 
             // The content context and the fly-in context use different scopes, LeftFlyInContent
@@ -321,12 +295,12 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
         {
             RegisterView<RightFlyInViewXpr, RightFlyInViewXsr>(
                 ViewKeys.RightFlyIn,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.MainPageRightFlyIn,
                 FrameKeys.RightFlyInStandalone);
             RegisterView<RightFlyInLabXViewXpr, RightFlyInLabXViewXsr>(
                 ViewKeys.RightFlyInLabX,
-                InstanceLifetime.SingleInstance,
+                InstanceLifetime.PerApplication,
                 FrameKeys.MainPageRightFlyIn,
                 FrameKeys.RightFlyInLabX);
 
@@ -335,7 +309,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // these same frames.
             RegisterView<RightFlyInContentViewXpr, RightFlyInContentViewXsr>(
                 ViewKeys.RightFlyInContent,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandalone,
                 FrameKeys.RightFlyInStandaloneHeader,
                 FrameKeys.RightFlyInStandaloneList,
@@ -363,14 +337,14 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             _navigationRoot.RegisterView<TaskProtocolWeighingItemDetailsView>(
                 ViewKeys.TaskProtocolWeighingItemDetails,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandaloneDetails,
                 "TaskProtocolWeighingItemEntryDetailsViewModel");
             // Density-determination details use the same string as the weighing-item details
             // above, but a view type of their own.
             _navigationRoot.RegisterView<TaskProtocolDensityDeterminationItemDetailsView>(
                 ViewKeys.TaskProtocolDensityDeterminationItemDetails,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandaloneDetails,
                 "TaskProtocolWeighingItemEntryDetailsViewModel");
 
@@ -378,7 +352,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // TaskProtocolWeighingTaskDetailsView. They differ only in view key and string.
             _navigationRoot.RegisterView<TaskProtocolWeighingTaskDetailsView>(
                 ViewKeys.TaskProtocolWeighingTaskStatisticsDetails,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandaloneDetails,
                 "TaskProtocolWeighingTaskEntryDetailsViewModel");
             // This is the same view type registered a second time under the batch-statistics key,
@@ -386,25 +360,25 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // type, so both registrations must keep their own key and string.
             _navigationRoot.RegisterView<TaskProtocolWeighingTaskDetailsView>(
                 ViewKeys.TaskProtocolWeighingBatchStatisticsDetails,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandaloneDetails,
                 "TaskProtocolWeighingBatchStatisticsEntryDetailsViewModel");
 
             _navigationRoot.RegisterView<TaskProtocolHeaderView>(
                 ViewKeys.TaskProtocolHeader,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandaloneHeader);
 
             _navigationRoot.RegisterView<TaskProtocolListView>(
                 ViewKeys.TaskProtocolList,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandaloneList);
 
             // The footer view also lists the two task-protocol footer frames, for the
             // weighing-item primary action and the sample changer button.
             _navigationRoot.RegisterView<TaskProtocolFooterView>(
                 ViewKeys.TaskProtocolFooter,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandaloneFooter,
                 FrameKeys.TaskProtocolFooterWeighingItemWorkflowPrimaryActionXpr,
                 FrameKeys.TaskProtocolFooterSampleChangerActionButton);
@@ -426,17 +400,17 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             _navigationRoot.RegisterView<RoutineTestStepsHeaderView>(
                 ViewKeys.RoutineTestStepsHeader,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandaloneHeader);
 
             _navigationRoot.RegisterView<RoutineTestStepsListView>(
                 ViewKeys.RoutineTestStepsList,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandaloneList);
 
             _navigationRoot.RegisterView<RoutineTestStepsFooterView>(
                 ViewKeys.RoutineTestStepsFooter,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandaloneFooter);
 
             // Routine-test steps and external adjustment steps register in the same
@@ -452,17 +426,17 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             _navigationRoot.RegisterView<ExternalAdjustmentStepsHeaderView>(
                 ViewKeys.ExternalAdjustmentStepsHeader,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandaloneHeader);
 
             _navigationRoot.RegisterView<ExternalAdjustmentStepsListView>(
                 ViewKeys.ExternalAdjustmentStepsList,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandaloneList);
 
             _navigationRoot.RegisterView<ExternalAdjustmentStepsFooterView>(
                 ViewKeys.ExternalAdjustmentStepsFooter,
-                InstanceLifetime.PerContext,
+                InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandaloneFooter);
 
             _navigationRoot.RegisterContext<ExternalAdjustmentStepsViewModel>(

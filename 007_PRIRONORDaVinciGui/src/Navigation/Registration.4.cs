@@ -1,9 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
-using PRIRONOR.DaVinci.Gui.Activities.UserManagement;
-using PRIRONOR.DaVinci.Gui.DataEntities;
-using PRIRONOR.DaVinci.Gui.UserDialogs;
-using PRIRONOR.DaVinci.Gui.DataEntities.SystemSettings;
 
 namespace PRIRONOR.DaVinci.Gui.Navigation
 {
@@ -19,22 +15,22 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
         /// </summary>
         private void RegisterFileServiceScope()
         {
-            // Every file service view is a FloatingInstance in FrameKeys.MainPageFileService. Each
+            // Every file service view is PerVisibility in FrameKeys.MainPageFileService. Each
             // one is paired below with its own context, which lists that single view key.
             _navigationRoot.RegisterView<FileGuiServiceUsbDiskSearchView>(
-                ViewKeys.FileServiceUsbDiskSearch, InstanceLifetime.FloatingInstance, FrameKeys.MainPageFileService);
+                ViewKeys.FileServiceUsbDiskSearch, InstanceLifetime.PerVisibility, FrameKeys.MainPageFileService);
             _navigationRoot.RegisterView<FileGuiServiceFileServerSearchView>(
-                ViewKeys.FileServiceFileServerSearch, InstanceLifetime.FloatingInstance, FrameKeys.MainPageFileService);
+                ViewKeys.FileServiceFileServerSearch, InstanceLifetime.PerVisibility, FrameKeys.MainPageFileService);
             // PopupCredentialView is registered here under the file server login key, and its view
             // model gets a context of its own in the file service scope below.
             _navigationRoot.RegisterView<PopupCredentialView>(
-                ViewKeys.FileServiceFileServerLogin, InstanceLifetime.FloatingInstance, FrameKeys.MainPageFileService);
+                ViewKeys.FileServiceFileServerLogin, InstanceLifetime.PerVisibility, FrameKeys.MainPageFileService);
             _navigationRoot.RegisterView<FileGuiServiceFileServerTestAccess>(
-                ViewKeys.FileServiceFileServerTestAccess, InstanceLifetime.FloatingInstance, FrameKeys.MainPageFileService);
+                ViewKeys.FileServiceFileServerTestAccess, InstanceLifetime.PerVisibility, FrameKeys.MainPageFileService);
             _navigationRoot.RegisterView<FileGuiServiceFileSearchView>(
-                ViewKeys.FileServiceFileSearch, InstanceLifetime.FloatingInstance, FrameKeys.MainPageFileService);
+                ViewKeys.FileServiceFileSearch, InstanceLifetime.PerVisibility, FrameKeys.MainPageFileService);
             _navigationRoot.RegisterView<FileGuiServiceFileOptionsView>(
-                ViewKeys.FileServiceFileOptions, InstanceLifetime.FloatingInstance, FrameKeys.MainPageFileService);
+                ViewKeys.FileServiceFileOptions, InstanceLifetime.PerVisibility, FrameKeys.MainPageFileService);
             
             // Each file service context lists exactly one view key, the one registered above with
             // the matching name.
@@ -64,21 +60,21 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // The four communication views are registered in pairs, each view followed at once by
             // its context, all under ScopeKeys.Communication and FrameKeys.MainPageCommunication.
             _navigationRoot.RegisterView<BalanceConfigurationImportExportView>(
-                ViewKeys.BalanceConfigurationImportExport, InstanceLifetime.FloatingInstance, FrameKeys.MainPageCommunication);
+                ViewKeys.BalanceConfigurationImportExport, InstanceLifetime.PerVisibility, FrameKeys.MainPageCommunication);
 
             _navigationRoot.RegisterContext<BalanceConfigurationImportExportViewModel>(
                 ScopeKeys.Communication,ContextKeys.BalanceConfigurationImportExport , new[] { ViewKeys.BalanceConfigurationImportExport });
             
             
             _navigationRoot.RegisterView<BalanceConfigurationExportView>(
-                ViewKeys.BalanceConfigurationExport, InstanceLifetime.FloatingInstance, FrameKeys.MainPageCommunication);
+                ViewKeys.BalanceConfigurationExport, InstanceLifetime.PerVisibility, FrameKeys.MainPageCommunication);
 
             _navigationRoot.RegisterContext<BalanceConfigurationExportViewModel>(
                 ScopeKeys.Communication,ContextKeys.BalanceConfigurationExport , new[] { ViewKeys.BalanceConfigurationExport });
 
 
             _navigationRoot.RegisterView<BalanceConfigurationImportWizardView>(
-                ViewKeys.BalanceConfigurationImportWizard, InstanceLifetime.FloatingInstance, FrameKeys.MainPageCommunication);
+                ViewKeys.BalanceConfigurationImportWizard, InstanceLifetime.PerVisibility, FrameKeys.MainPageCommunication);
 
             _navigationRoot.RegisterContext<BalanceConfigurationImportWizardViewModel>(
                 ScopeKeys.Communication,ContextKeys.BalanceConfigurationImportWizard , new[] { ViewKeys.BalanceConfigurationImportWizard });
@@ -87,7 +83,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // is registered as a separate context with its own key, not as part of the wizard's
             // view list.
             _navigationRoot.RegisterView<ImportConflictView>(
-                ViewKeys.ImportConflict, InstanceLifetime.FloatingInstance, FrameKeys.MainPageCommunication);
+                ViewKeys.ImportConflict, InstanceLifetime.PerVisibility, FrameKeys.MainPageCommunication);
 
             _navigationRoot.RegisterContext<ImportConflictViewModel>(
                 ScopeKeys.Communication,ContextKeys.ImportConflict , new[] { ViewKeys.ImportConflict });
@@ -112,7 +108,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // FrameKeys.SystemSettingsBoundary. A new system settings view should use one of these
             // two frames so that it fits the pages already registered here.
             _navigationRoot.RegisterView<SystemSettingsBalanceContentView>(
-                ViewKeys.SystemSettingsBalanceContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsBalanceContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);
 
             _navigationRoot.RegisterContext<SystemSettingsBalanceViewModel>(
                 ScopeKeys.SystemSettings, ContextKeys.SystemSettingsBalance, 
@@ -121,7 +117,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             #region Modules
             _navigationRoot.RegisterView<SystemSettingsModulesDosingContentView>(
-                ViewKeys.SystemSettingsModulesDosingContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsModulesDosingContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);
             // Unlike its neighbours, this boundary takes its lifetime from the method parameter,
             // while the content and label views around it use fixed lifetimes.
             _navigationRoot.RegisterView<SystemSettingsSharedSubPageBoundaryView>(
@@ -131,11 +127,11 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // under one name. A new label view meant to work with them should use the same string,
             // and renaming it here means changing all three lines together.
             _navigationRoot.RegisterView<PrintLabelView>(
-                ViewKeys.DosingHeadSettingsLabel, InstanceLifetime.Cached, FrameKeys.SystemSettingsContent, "DosingHeadPrintLabelViewModel");
+                ViewKeys.DosingHeadSettingsLabel, InstanceLifetime.PerActiveContext, FrameKeys.SystemSettingsContent, "DosingHeadPrintLabelViewModel");
             _navigationRoot.RegisterView<PrintLabelFieldsSettingsView>(
-                ViewKeys.DosingHeadSettingsLabelFields, InstanceLifetime.Cached, FrameKeys.SystemSettingsContent, "DosingHeadPrintLabelViewModel");
+                ViewKeys.DosingHeadSettingsLabelFields, InstanceLifetime.PerActiveContext, FrameKeys.SystemSettingsContent, "DosingHeadPrintLabelViewModel");
             _navigationRoot.RegisterView<PrintLabelBarcodeSettingsView>(
-                ViewKeys.DosingHeadSettingsLabelBarcode, InstanceLifetime.Cached, FrameKeys.SystemSettingsContent, "DosingHeadPrintLabelViewModel");
+                ViewKeys.DosingHeadSettingsLabelBarcode, InstanceLifetime.PerActiveContext, FrameKeys.SystemSettingsContent, "DosingHeadPrintLabelViewModel");
 
             // The context lists all five view keys registered above it in this block, including
             // the three label views. A view key that is registered but left out of this array is
@@ -153,7 +149,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             #region Interfaces
             _navigationRoot.RegisterView<SystemSettingsInterfacesContentView>(
-                ViewKeys.SystemSettingsInterfacesContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsInterfacesContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);
 
             _navigationRoot.RegisterContext<SystemSettingsInterfacesViewModel>(
                 ScopeKeys.SystemSettings, ContextKeys.SystemSettingsInterfaces, 
@@ -162,30 +158,30 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             #region Peripherals
             _navigationRoot.RegisterView<SystemSettingsPeripheralsContentView>(
-                ViewKeys.SystemSettingsPeripheralsContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsPeripheralsContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);
 
             _navigationRoot.RegisterView<SystemSettingsPeripheralDetailsBoundaryView>(
-                ViewKeys.SystemSettingsPeripheralDetailsBoundary, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
+                ViewKeys.SystemSettingsPeripheralDetailsBoundary, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
             _navigationRoot.RegisterView<SystemSettingsPeripheralDetailsContentView>(
-                ViewKeys.SystemSettingsPeripheralDetailsContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsPeripheralDetailsContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);
 
             // SystemSettingsSharedDeviceSettingsBoundaryView is registered three times, for
             // printer, pass-through and RS232 settings, each under its own view key. Changing the
             // view class affects all three pages.
             _navigationRoot.RegisterView<SystemSettingsSharedDeviceSettingsBoundaryView>(
-                ViewKeys.SystemSettingsPrinterSettingsBoundary, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
+                ViewKeys.SystemSettingsPrinterSettingsBoundary, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
             _navigationRoot.RegisterView<SystemSettingsPrinterSettingsContentView>(
-                ViewKeys.SystemSettingsPrinterSettingsContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsPrinterSettingsContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);
 
             _navigationRoot.RegisterView<SystemSettingsSharedDeviceSettingsBoundaryView>(
-                ViewKeys.SystemSettingsPassThroughSettingsBoundary, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
+                ViewKeys.SystemSettingsPassThroughSettingsBoundary, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
             _navigationRoot.RegisterView<SystemSettingsPassThroughDeviceSettingsContentView>(
-                ViewKeys.SystemSettingsPassThroughSettingsContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsPassThroughSettingsContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);
 
             _navigationRoot.RegisterView<SystemSettingsSharedDeviceSettingsBoundaryView>(
-                ViewKeys.SystemSettingsPeripheralRs232SettingsBoundary, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
+                ViewKeys.SystemSettingsPeripheralRs232SettingsBoundary, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
             _navigationRoot.RegisterView<SystemSettingsPeripheralRs232ContentView>(
-                ViewKeys.SystemSettingsPeripheralRs232SettingsContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsPeripheralRs232SettingsContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);
 
             // The nine keys here are exactly the peripheral views registered above. Details,
             // printer, pass-through and RS232 each add one boundary and one content key to the
@@ -206,20 +202,20 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             #region Services
             _navigationRoot.RegisterView<SystemSettingsServicesContentView>(
-                ViewKeys.SystemSettingsServicesContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsServicesContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);
             _navigationRoot.RegisterView<SystemSettingsServicesWebServiceBoundaryView>(
-                ViewKeys.SystemSettingsServicesWebServiceBoundary, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
-            // The view model name is taken from typeof(WebServiceViewModel).Name rather than a
+                ViewKeys.SystemSettingsServicesWebServiceBoundary, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
+            // The view model name is taken from "WebServiceViewModel" rather than a
             // string literal, so renaming that class keeps this registration in step with it.
             _navigationRoot.RegisterView<SystemSettingsServicesWebServiceContentView>(
-                ViewKeys.SystemSettingsServicesWebServiceContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent, typeof(WebServiceViewModel).Name);
+                ViewKeys.SystemSettingsServicesWebServiceContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent, "WebServiceViewModel");
             _navigationRoot.RegisterView<SystemSettingsServicesFileServerBoundaryView>(
-                ViewKeys.SystemSettingsServicesFileServerBoundary, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
-            // The file server content view is keyed by typeof(FileServerViewModel).Name, just as
+                ViewKeys.SystemSettingsServicesFileServerBoundary, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
+            // The file server content view is keyed by "FileServerViewModel", just as
             // the web service content view above is keyed by its own view model type. The two
             // content views share one frame but carry different view model names.
             _navigationRoot.RegisterView<SystemSettingsServicesFileServerContentView>(
-                ViewKeys.SystemSettingsServicesFileServerContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent, typeof(FileServerViewModel).Name);
+                ViewKeys.SystemSettingsServicesFileServerContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent, "FileServerViewModel");
             // The services context lists its web service and file server keys with content before
             // boundary, the reverse of how the views are registered above. The keys are simply
             // listed, so their order here need not match the registration order.
@@ -245,14 +241,14 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterView<SystemSettingsSharedSubPageBoundaryView>(
                 ViewKeys.SystemSettingsDoorAutomationUserSettingsBoundary, defaultLifetimeForViewInstances, FrameKeys.SystemSettingsBoundary);
             // The linear and radial user settings views both pass
-            // typeof(UserSettingsViewModel).Name, so they share one view model name. The default
+            // "UserSettingsViewModel", so they share one view model name. The default
             // settings views below reuse the same two view types but pass
-            // typeof(DefaultSettingsViewModel).Name, which is the only thing that sets the two
+            // "DefaultSettingsViewModel", which is the only thing that sets the two
             // pairs apart.
             _navigationRoot.RegisterView<SystemSettingsDoorAutomationLinearContentView>(
-                ViewKeys.SystemSettingsDoorAutomationUserSettingsLinearContent, defaultLifetimeForViewInstances, FrameKeys.SystemSettingsContent, typeof(UserSettingsViewModel).Name);
+                ViewKeys.SystemSettingsDoorAutomationUserSettingsLinearContent, defaultLifetimeForViewInstances, FrameKeys.SystemSettingsContent, "UserSettingsViewModel");
             _navigationRoot.RegisterView<SystemSettingsDoorAutomationRadialContentView>(
-                ViewKeys.SystemSettingsDoorAutomationUserSettingsRadialContent, defaultLifetimeForViewInstances, FrameKeys.SystemSettingsContent, typeof(UserSettingsViewModel).Name);
+                ViewKeys.SystemSettingsDoorAutomationUserSettingsRadialContent, defaultLifetimeForViewInstances, FrameKeys.SystemSettingsContent, "UserSettingsViewModel");
             _navigationRoot.RegisterView<SystemSettingsSharedSystemDefaultsBoundaryView>(
                 ViewKeys.SystemSettingsDoorAutomationDefaultSettingsBoundary, defaultLifetimeForViewInstances, FrameKeys.SystemSettingsBoundary);
             // These are the same view types as the user settings pair above, registered again
@@ -260,9 +256,9 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // appear under more than one key, and the key, not the type, identifies the
             // registration.
             _navigationRoot.RegisterView<SystemSettingsDoorAutomationLinearContentView>(
-                ViewKeys.SystemSettingsDoorAutomationDefaultSettingsLinearContent, defaultLifetimeForViewInstances, FrameKeys.SystemSettingsContent, typeof(DefaultSettingsViewModel).Name);
+                ViewKeys.SystemSettingsDoorAutomationDefaultSettingsLinearContent, defaultLifetimeForViewInstances, FrameKeys.SystemSettingsContent, "DefaultSettingsViewModel");
             _navigationRoot.RegisterView<SystemSettingsDoorAutomationRadialContentView>(
-                ViewKeys.SystemSettingsDoorAutomationDefaultSettingsRadialContent, defaultLifetimeForViewInstances, FrameKeys.SystemSettingsContent, typeof(DefaultSettingsViewModel).Name);
+                ViewKeys.SystemSettingsDoorAutomationDefaultSettingsRadialContent, defaultLifetimeForViewInstances, FrameKeys.SystemSettingsContent, "DefaultSettingsViewModel");
                         
             // The eight keys cover three boundary and content groups, each with linear and radial
             // content where present. Every key listed here is registered above with the method's
@@ -285,15 +281,15 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // region, display and sound, quality, Ethernet and Bluetooth, each under its own key.
             // Editing the class touches all of these pages.
             _navigationRoot.RegisterView<SystemSettingsSharedBoundaryView>(
-                ViewKeys.SystemSettingsRegionBoundary, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
+                ViewKeys.SystemSettingsRegionBoundary, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
             _navigationRoot.RegisterView<SystemSettingsRegionContentView>(
-                ViewKeys.SystemSettingsRegionContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsRegionContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);
             // SystemSettingsSharedSystemDefaultsBoundaryView is also used for the door automation
             // default settings boundary, under a different key and with a different lifetime.
             _navigationRoot.RegisterView<SystemSettingsSharedSystemDefaultsBoundaryView>(
-                ViewKeys.SystemSettingsRegionDefaultsBoundary, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
+                ViewKeys.SystemSettingsRegionDefaultsBoundary, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
             _navigationRoot.RegisterView<SystemSettingsRegionDefaultsContentView>(
-                ViewKeys.SystemSettingsRegionDefaultsContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsRegionDefaultsContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);
             
             // Region has two boundary and content pairs, one for the region itself and one for its
             // defaults.
@@ -311,9 +307,9 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // a FloatingInstance. The two views of this page are registered with different
             // lifetimes.
             _navigationRoot.RegisterView<SystemSettingsSharedBoundaryView>(
-                ViewKeys.SystemSettingsDisplaySoundBoundary, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
+                ViewKeys.SystemSettingsDisplaySoundBoundary, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
             _navigationRoot.RegisterView<SystemSettingsDisplaySoundContentView>(
-                ViewKeys.SystemSettingsDisplaySoundContent, InstanceLifetime.FloatingInstance, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsDisplaySoundContent, InstanceLifetime.PerVisibility, FrameKeys.SystemSettingsContent);
             
             _navigationRoot.RegisterContext<SystemSettingsDisplaySoundViewModel>(
                 ScopeKeys.SystemSettings, ContextKeys.SystemSettingsDisplaySound,
@@ -324,41 +320,41 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             #region Quality
             _navigationRoot.RegisterView<SystemSettingsSharedBoundaryView>(
-                ViewKeys.SystemSettingsQualityBoundary, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
+                ViewKeys.SystemSettingsQualityBoundary, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
             _navigationRoot.RegisterView<SystemSettingsQualityContentView>(
-                ViewKeys.SystemSettingsQualityContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsQualityContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);
 
             _navigationRoot.RegisterView<SystemSettingsToleranceProfilesListBoundaryView>(
-                ViewKeys.SystemSettingsToleranceProfilesListBoundary, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
+                ViewKeys.SystemSettingsToleranceProfilesListBoundary, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
             _navigationRoot.RegisterView<SystemSettingsToleranceProfilesListContentView>(
-                ViewKeys.SystemSettingsToleranceProfilesListContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsToleranceProfilesListContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);
             
             _navigationRoot.RegisterView<SystemSettingsToleranceProfileEditorBoundaryView>(
-                ViewKeys.SystemSettingsToleranceProfileEditorBoundary, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
+                ViewKeys.SystemSettingsToleranceProfileEditorBoundary, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
             _navigationRoot.RegisterView<SystemSettingsToleranceProfileEditorContentView>(
-                ViewKeys.SystemSettingsToleranceProfileEditorContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsToleranceProfileEditorContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);
 
             _navigationRoot.RegisterView<SystemSettingsToleranceProfileUnitsBoundaryView>(
-                ViewKeys.SystemSettingsToleranceProfileUnitsBoundary, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
+                ViewKeys.SystemSettingsToleranceProfileUnitsBoundary, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
             _navigationRoot.RegisterView<SystemSettingsToleranceProfileUnitsContentView>(
-                ViewKeys.SystemSettingsToleranceProfileUnitsContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent); 
+                ViewKeys.SystemSettingsToleranceProfileUnitsContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent); 
             
             _navigationRoot.RegisterView<SystemSettingsToleranceProfileMinWeighBoundaryView>(
-                ViewKeys.SystemSettingsToleranceProfileMinWeighBoundary, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
+                ViewKeys.SystemSettingsToleranceProfileMinWeighBoundary, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
             _navigationRoot.RegisterView<SystemSettingsToleranceProfileMinWeighContentView>(
-                ViewKeys.SystemSettingsToleranceProfileMinWeighContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsToleranceProfileMinWeighContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);
 
 
             // This is the only view in the Quality block that passes a view model name, here
-            // typeof(AutomaticWeightValueViewModel).Name.
+            // "AutomaticWeightValueViewModel".
             _navigationRoot.RegisterView<SystemSettingsAutoWeightValueContentView>(
-                ViewKeys.SystemSettingsAutoWeightValueContentView, InstanceLifetime.Singleton,
-                FrameKeys.SystemSettingsContent, typeof (AutomaticWeightValueViewModel).Name);
+                ViewKeys.SystemSettingsAutoWeightValueContentView, InstanceLifetime.PerApplication,
+                FrameKeys.SystemSettingsContent, "AutomaticWeightValueViewModel");
 
             // SystemSettingsSharedSubPageBoundaryView is the same class used for the dosing head
             // label boundary, registered here under the quality actions key.
             _navigationRoot.RegisterView<SystemSettingsSharedSubPageBoundaryView>(
-                                ViewKeys.SystemSettingsQualityActionsView, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
+                                ViewKeys.SystemSettingsQualityActionsView, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
             
             // Quality owns twelve keys. The tolerance profile list, editor, units and minimum
             // weigh each add one boundary and one content key, and the automatic weight value
@@ -384,10 +380,10 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // As with Display Sound, the boundary is Singleton and the content is
             // FloatingInstance.
             _navigationRoot.RegisterView<SystemSettingsGeneralBoundaryView>(
-                ViewKeys.SystemSettingsGeneralBoundary, InstanceLifetime.Singleton,
+                ViewKeys.SystemSettingsGeneralBoundary, InstanceLifetime.PerApplication,
                 FrameKeys.SystemSettingsBoundary);
             _navigationRoot.RegisterView<SystemSettingsGeneralContentView>(
-                ViewKeys.SystemSettingsGeneralContent, InstanceLifetime.FloatingInstance, FrameKeys.SystemSettingsContent);
+                ViewKeys.SystemSettingsGeneralContent, InstanceLifetime.PerVisibility, FrameKeys.SystemSettingsContent);
 
             _navigationRoot.RegisterContext<SystemSettingsGeneralViewModel>(
                 ScopeKeys.SystemSettings, ContextKeys.SystemSettingsGeneral, 
@@ -399,9 +395,9 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             #region Ethernet
 
             _navigationRoot.RegisterView<SystemSettingsSharedBoundaryView>(
-                ViewKeys.SystemSettingsEthernetBoundary, InstanceLifetime.Singleton, FrameKeys.SystemSettingsBoundary);
+                ViewKeys.SystemSettingsEthernetBoundary, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsBoundary);
             _navigationRoot.RegisterView<SystemSettingsEthernetContentView>(
-                ViewKeys.SystemSettingsEthernetContent, InstanceLifetime.Singleton, FrameKeys.SystemSettingsContent);         
+                ViewKeys.SystemSettingsEthernetContent, InstanceLifetime.PerApplication, FrameKeys.SystemSettingsContent);         
             
             _navigationRoot.RegisterContext<SystemSettingsEthernetViewModel>(
                 ScopeKeys.SystemSettings, ContextKeys.SystemSettingsEthernet,
@@ -417,9 +413,9 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // SystemSettingsSharedBoundaryView registrations in this method use Singleton or the
             // method parameter instead.
             _navigationRoot.RegisterView<SystemSettingsSharedBoundaryView>(
-                ViewKeys.SystemSettingsBluetoothBoundary, InstanceLifetime.FloatingInstance, FrameKeys.SystemSettingsBoundary);
+                ViewKeys.SystemSettingsBluetoothBoundary, InstanceLifetime.PerVisibility, FrameKeys.SystemSettingsBoundary);
             _navigationRoot.RegisterView<SystemSettingsBluetoothContentView>(
-                ViewKeys.SystemSettingsBluetoothContent, InstanceLifetime.FloatingInstance, FrameKeys.SystemSettingsContent);         
+                ViewKeys.SystemSettingsBluetoothContent, InstanceLifetime.PerVisibility, FrameKeys.SystemSettingsContent);         
             
             _navigationRoot.RegisterContext<SystemSettingsBluetoothViewModel>(
                 ScopeKeys.SystemSettings, ContextKeys.SystemSettingsBluetooth,
@@ -443,9 +439,9 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // FrameKeys.UserManagementContent, following the same boundary and content split as
             // system settings.
             _navigationRoot.RegisterView<UserManagementGeneralBoundaryView>(
-                ViewKeys.UserManagementGeneralBoundary, InstanceLifetime.Singleton, FrameKeys.UserManagementBoundary);
+                ViewKeys.UserManagementGeneralBoundary, InstanceLifetime.PerApplication, FrameKeys.UserManagementBoundary);
             _navigationRoot.RegisterView<UserManagementGeneralContentView>(
-                ViewKeys.UserManagementGeneralContent, InstanceLifetime.Singleton, FrameKeys.UserManagementContent);
+                ViewKeys.UserManagementGeneralContent, InstanceLifetime.PerApplication, FrameKeys.UserManagementContent);
 
             _navigationRoot.RegisterContext<UserManagementGeneralViewModel>(
                 ScopeKeys.UserManagement, ContextKeys.UserManagementGeneral,
@@ -459,23 +455,23 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // different keys. Here it is a FloatingInstance, while the groups list registration of
             // the same class below is a Singleton.
             _navigationRoot.RegisterView<UserManagementListBoundaryView>(
-                ViewKeys.UserManagementUsersListBoundary, InstanceLifetime.FloatingInstance,
+                ViewKeys.UserManagementUsersListBoundary, InstanceLifetime.PerVisibility,
                 FrameKeys.UserManagementBoundary);
             _navigationRoot.RegisterView<UserManagementUsersListContentView>(
-                ViewKeys.UserManagementUsersListContent, InstanceLifetime.Singleton, FrameKeys.UserManagementContent);
+                ViewKeys.UserManagementUsersListContent, InstanceLifetime.PerApplication, FrameKeys.UserManagementContent);
 
             _navigationRoot.RegisterView<UserManagementUserBoundaryView>(
-                ViewKeys.UserManagementUserBoundary, InstanceLifetime.FloatingInstance,
+                ViewKeys.UserManagementUserBoundary, InstanceLifetime.PerVisibility,
                 FrameKeys.UserManagementBoundary);
             _navigationRoot.RegisterView<UserManagementUserContentView>(
-                ViewKeys.UserManagementUserContent, InstanceLifetime.FloatingInstance, FrameKeys.UserManagementContent);
+                ViewKeys.UserManagementUserContent, InstanceLifetime.PerVisibility, FrameKeys.UserManagementContent);
 
             // The assigned groups content is Singleton while its boundary below is a
             // FloatingInstance, so the pair does not share one lifetime.
             _navigationRoot.RegisterView<UserManagementUserAssignedGroupsContentView>(
-                ViewKeys.UserManagementUserAssignedGroupsContent, InstanceLifetime.Singleton, FrameKeys.UserManagementContent);
+                ViewKeys.UserManagementUserAssignedGroupsContent, InstanceLifetime.PerApplication, FrameKeys.UserManagementContent);
             _navigationRoot.RegisterView<UserManagementUserAssignedGroupsBoundaryView>(
-                ViewKeys.UserManagementUserAssignedGroupsBoundary, InstanceLifetime.FloatingInstance,
+                ViewKeys.UserManagementUserAssignedGroupsBoundary, InstanceLifetime.PerVisibility,
                 FrameKeys.UserManagementBoundary);
             
             // The users list context owns the list, the single user page and the assigned groups
@@ -495,14 +491,14 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // This is the same view class as the users list boundary, but with a Singleton
             // lifetime and the groups list key.
             _navigationRoot.RegisterView<UserManagementListBoundaryView>(
-                ViewKeys.UserManagementGroupsListBoundary, InstanceLifetime.Singleton, FrameKeys.UserManagementBoundary);
+                ViewKeys.UserManagementGroupsListBoundary, InstanceLifetime.PerApplication, FrameKeys.UserManagementBoundary);
             _navigationRoot.RegisterView<UserManagementGroupsListContentView>(
-                ViewKeys.UserManagementGroupsListContent, InstanceLifetime.Singleton, FrameKeys.UserManagementContent);
+                ViewKeys.UserManagementGroupsListContent, InstanceLifetime.PerApplication, FrameKeys.UserManagementContent);
 
             _navigationRoot.RegisterView<UserManagementGroupBoundaryView>(
-                ViewKeys.UserManagementGroupBoundary, InstanceLifetime.Singleton, FrameKeys.UserManagementBoundary);
+                ViewKeys.UserManagementGroupBoundary, InstanceLifetime.PerApplication, FrameKeys.UserManagementBoundary);
             _navigationRoot.RegisterView<UserManagementGroupContentView>(
-                ViewKeys.UserManagementGroupContent, InstanceLifetime.FloatingInstance, FrameKeys.UserManagementContent);
+                ViewKeys.UserManagementGroupContent, InstanceLifetime.PerVisibility, FrameKeys.UserManagementContent);
 
             // The groups list context owns both the list and the single group page, so navigating
             // to a group stays within this context.

@@ -2,87 +2,25 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 {
   using PRIRONOR.DaVinci.Base;
   using PRIRONOR.DaVinci.Base.Localization;
-  using PRIRONOR.DaVinci.Base.Logging;
   using PRIRONOR.DaVinci.BusinessLogic;
-  using PRIRONOR.DaVinci.BusinessLogic.AccessRights;
-  using PRIRONOR.DaVinci.BusinessLogic.Data;
-  using PRIRONOR.DaVinci.BusinessLogic.Data.Weighing.UserInfo;
-  using PRIRONOR.DaVinci.BusinessLogic.Devices.Common.AlibiMemory;
-  using PRIRONOR.DaVinci.BusinessLogic.Devices.Common.Barcode;
-  using PRIRONOR.DaVinci.BusinessLogic.Devices.Common.OsHelper;
-  using PRIRONOR.DaVinci.BusinessLogic.Devices.Common.PrinterUsb;
-  using PRIRONOR.DaVinci.BusinessLogic.Devices.Common.UpdatePackage;
-  using PRIRONOR.DaVinci.BusinessLogic.Devices.Weighing;
   using PRIRONOR.DaVinci.BusinessLogic.Dosing;
-  using PRIRONOR.DaVinci.BusinessLogic.Dosing.ContainerStand;
   using PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead;
   using PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger;
-  using PRIRONOR.DaVinci.BusinessLogic.Dosing.States;
-  using PRIRONOR.DaVinci.BusinessLogic.JobList;
   using PRIRONOR.DaVinci.BusinessLogic.Methods;
-  using PRIRONOR.DaVinci.BusinessLogic.Methods.Export;
-  using PRIRONOR.DaVinci.BusinessLogic.Methods.Export.Sb3MethodExport;
-  using PRIRONOR.DaVinci.BusinessLogic.Methods.GwpMethods;
-  using PRIRONOR.DaVinci.BusinessLogic.Methods.Import.Sb3;
-  using PRIRONOR.DaVinci.BusinessLogic.Methods.RfidTagData;
-  using PRIRONOR.DaVinci.BusinessLogic.Methods.RfidTagData.PipetteData;
-  using PRIRONOR.DaVinci.BusinessLogic.Methods.RfidTagData.TitrationTubeData;
-  using PRIRONOR.DaVinci.BusinessLogic.Methods.RfidTagData.UnknownTagData;
-  using PRIRONOR.DaVinci.BusinessLogic.Persistence;
   using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates;
-  using PRIRONOR.DaVinci.BusinessLogic.Services.ContainerStand;
-  using PRIRONOR.DaVinci.BusinessLogic.Services.ContainerStand.States;
-  using PRIRONOR.DaVinci.BusinessLogic.Services.ExecutionTimeLog;
-  using PRIRONOR.DaVinci.BusinessLogic.Services.LevelData;
-  using PRIRONOR.DaVinci.BusinessLogic.Services.Picker;
-  using PRIRONOR.DaVinci.BusinessLogic.Services.Weighing;
-  using PRIRONOR.DaVinci.Bootstrapping.Bootstrapping;
-  using PRIRONOR.DaVinci.Devices.Common.OsHelper;
-  using PRIRONOR.DaVinci.Devices.LabXContracts;
-  using PRIRONOR.DaVinci.Gui.Common.Rfid;
-  using PRIRONOR.DaVinci.Gui.Framework;
   using PRIRONOR.DaVinci.Gui.GuiServices;
   using PRIRONOR.DaVinci.Gui.GuiServices.Dosing;
-  using PRIRONOR.DaVinci.Gui.GuiServices.Substance;
   using PRIRONOR.DaVinci.Gui.GuiServices.Weighing;
   using PRIRONOR.DaVinci.Gui.Navigation;
-  using PRIRONOR.DaVinci.Gui.Presenters.Methods;
   using PRIRONOR.DaVinci.Gui.Screens;
-  using PRIRONOR.DaVinci.Gui.Screens.AppSettings;
-  using PRIRONOR.DaVinci.Gui.Screens.Common.TransferStatistics;
   using PRIRONOR.DaVinci.Gui.Screens.Dosing;
-  using PRIRONOR.DaVinci.Gui.Screens.Licensing.Wizard;
-  using PRIRONOR.DaVinci.Gui.Screens.Login;
-  using PRIRONOR.DaVinci.Gui.Screens.Main;
-  using PRIRONOR.DaVinci.Gui.Screens.Main.StatusBar;
   using PRIRONOR.DaVinci.Gui.Screens.Methods;
-  using PRIRONOR.DaVinci.Gui.Screens.Methods.Edit;
-  using PRIRONOR.DaVinci.Gui.Screens.RoutineTests;
-  using PRIRONOR.DaVinci.Gui.Screens.Service;
-  using PRIRONOR.DaVinci.Gui.Screens.Settings.Access;
-  using PRIRONOR.DaVinci.Gui.Screens.Settings.ContainerList;
-  using PRIRONOR.DaVinci.Gui.Screens.Settings.Device;
-  using PRIRONOR.DaVinci.Gui.Screens.Settings.Device.Weighing;
-  using PRIRONOR.DaVinci.Gui.Screens.Settings.Weighing;
-  using PRIRONOR.DaVinci.Gui.Screens.Task;
-  using PRIRONOR.DaVinci.LabXContracts.Printing;
   using PRIRONOR.Spectra.BaseFramework.Ioc;
-  using PRIRONOR.Spectra.BaseFramework.Logging;
   using PRIRONOR.Spectra.BaseFramework.Threading;
-  using PRIRONOR.Spectra.Communication.Common.MtRegister;
-  using PRIRONOR.Spectra.Communication.ResponderConnection;
-  using PRIRONOR.Spectra.GuiFramework.Framework;
   using PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard;
-  using PRIRONOR.Spectra.GuiFramework.GuiServices.KeyPad;
-  using PRIRONOR.Spectra.GuiFramework.GuiServices.NumberFormats;
   using PRIRONOR.Spectra.GuiFramework.GuiServices.Picker;
-  using PRIRONOR.Spectra.GuiFramework.MtRpc.GuiServices;
   using PRIRONOR.Spectra.GuiFramework.Navigation;
-  using PRIRONOR.Spectra.GuiFramework.Screens;
-  using PRIRONOR.Spectra.GuiFramework.Update;
-  using PRIRONOR.Spectra.GuiFramework.Update.Screens;
   using PRIRONOR.Spectra.MtRpc;
-  using PRIRONOR.Spectra.OperatingSystemInterface.Power;
   using PRIRONOR.Spectra.XamlBridge.Framework.View;
   using System.Diagnostics.CodeAnalysis;
   using System.Windows;
@@ -101,26 +39,26 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
       // Singleton views are reused across every opening of the dialog, so any state held in the
       // view itself survives between openings; PerContext views get a fresh instance per context.
       // A view whose bindings or visual state must start clean each time should use PerContext.
-      _navigationRoot.RegisterView<PopupAlibiMemoryInfoView>(ViewKeys.PopupAlibiMemoryInfo, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupAlibiMemoryInfoView>(ViewKeys.PopupAlibiMemoryInfo, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupAlibiMemoryInfoViewModel>(ScopeKeys.Dialog, ContextKeys.PopupAlibiMemoryInfo, new[] { ViewKeys.PopupAlibiMemoryInfo });
 
-      _navigationRoot.RegisterView<PopupAlibiMemoryRetentionPeriodView>(ViewKeys.PopupAlibiMemoryRetentionPeriod, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupAlibiMemoryRetentionPeriodView>(ViewKeys.PopupAlibiMemoryRetentionPeriod, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupAlibiMemoryRetentionPeriodViewModel>(ScopeKeys.Dialog, ContextKeys.PopupAlibiMemoryRetentionPeriod, new[] { ViewKeys.PopupAlibiMemoryRetentionPeriod });
 
       // This overload of RegisterView takes two view types for one view key, so the dialog can
       // have two visual variants behind the same key. Its lifetime is PerContext, unlike the
       // singleton registrations above.
-      this.RegisterView<PopupToleranceProfileAndDisplayUnitSelectionViewXpr, PopupToleranceProfileAndDisplayUnitSelectionViewXsr>(ViewKeys.PopupToleranceProfileAndDisplayUnitSelection, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      this.RegisterView<PopupToleranceProfileAndDisplayUnitSelectionViewXpr, PopupToleranceProfileAndDisplayUnitSelectionViewXsr>(ViewKeys.PopupToleranceProfileAndDisplayUnitSelection, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupToleranceProfileAndDisplayUnitSelectionViewModel>(ScopeKeys.Dialog, ContextKeys.PopupToleranceProfileAndDisplayUnitSelection, new[] { ViewKeys.PopupToleranceProfileAndDisplayUnitSelection });
 
-      _navigationRoot.RegisterView<PopupInfoUnitSelectionView>(ViewKeys.PopupInfoUnitSelection, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupInfoUnitSelectionView>(ViewKeys.PopupInfoUnitSelection, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupInfoUnitSelectionViewModel>(ScopeKeys.Dialog, ContextKeys.PopupInfoUnitSelection, new[] { ViewKeys.PopupInfoUnitSelection });
 
       // The main and Gwp weighing indicator views share one view model through the single context
       // registered below. Both view keys must stay in that context's list, or the context cannot
       // navigate to the one left out.
-      _navigationRoot.RegisterView<PopupWeighingIndicatorMainView>(ViewKeys.PopupWeighingIndicatorMain, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<PopupWeighingIndicatorGwpView>(ViewKeys.PopupWeighingIndicatorGwp, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupWeighingIndicatorMainView>(ViewKeys.PopupWeighingIndicatorMain, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupWeighingIndicatorGwpView>(ViewKeys.PopupWeighingIndicatorGwp, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
 
       // The view key array lists every view this context may show. Adding a view to a dialog needs
       // both a RegisterView call and an entry here.
@@ -129,85 +67,85 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
       // The trailing frame key declares a nested frame hosted inside this popup. The two routine
       // test data views below are placed into that frame rather than into MainPageDialog, so this
       // registration must keep declaring it.
-      _navigationRoot.RegisterView<PopupRoutineTestCompletionView>(ViewKeys.PopupRoutineTestCompletion, InstanceLifetime.PerContext, FrameKeys.MainPageDialog,
+      _navigationRoot.RegisterView<PopupRoutineTestCompletionView>(ViewKeys.PopupRoutineTestCompletion, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog,
         FrameKeys.PopupRoutineTestCompletionRoutineTestData);
       // Both data views share the frame and the name "RoutineTestDataViewModel", so either one can
       // be placed in the nested frame under that name. The string must match on both lines, since
       // the two views are registered as alternatives for the same slot.
-      _navigationRoot.RegisterView<RoutineTestDataView>(ViewKeys.PopupRoutineTestCompletionRoutineTestData, InstanceLifetime.PerContext, FrameKeys.PopupRoutineTestCompletionRoutineTestData, "RoutineTestDataViewModel");
-      _navigationRoot.RegisterView<RoutinePowderTestDataView>(ViewKeys.PopupRoutinePowderTestCompletionRoutineTestData, InstanceLifetime.PerContext, FrameKeys.PopupRoutineTestCompletionRoutineTestData, "RoutineTestDataViewModel");
+      _navigationRoot.RegisterView<RoutineTestDataView>(ViewKeys.PopupRoutineTestCompletionRoutineTestData, InstanceLifetime.PerActiveContext, FrameKeys.PopupRoutineTestCompletionRoutineTestData, "RoutineTestDataViewModel");
+      _navigationRoot.RegisterView<RoutinePowderTestDataView>(ViewKeys.PopupRoutinePowderTestCompletionRoutineTestData, InstanceLifetime.PerActiveContext, FrameKeys.PopupRoutineTestCompletionRoutineTestData, "RoutineTestDataViewModel");
       // The completion context owns the popup view and both nested data views; leaving either data
       // view key out of this list prevents the context from showing that variant.
       _navigationRoot.RegisterContext<PopupRoutineTestCompletionViewModel>(ScopeKeys.Dialog, ContextKeys.PopupRoutineTestCompletion, new[] { ViewKeys.PopupRoutineTestCompletion,
         ViewKeys.PopupRoutineTestCompletionRoutineTestData, ViewKeys.PopupRoutinePowderTestCompletionRoutineTestData });
 
-      _navigationRoot.RegisterView<PopupPeripheralWizardAddPeripheralView>(ViewKeys.PopupPeripheralWizardAddPeripheral, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupPeripheralWizardAddPeripheralView>(ViewKeys.PopupPeripheralWizardAddPeripheral, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupPeripheralWizardAddPeripheralViewModel>(ScopeKeys.Dialog, ContextKeys.PopupPeripheralWizardAddPeripheral, new[] { ViewKeys.PopupPeripheralWizardAddPeripheral });
 
-      _navigationRoot.RegisterView<PopupUsbPeripheralWizardAddPeripheralView>(ViewKeys.PopupUsbPeripheralWizardAddPeripheral, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupUsbPeripheralWizardAddPeripheralView>(ViewKeys.PopupUsbPeripheralWizardAddPeripheral, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupUsbPeripheralWizardAddPeripheralViewModel>(ScopeKeys.Dialog, ContextKeys.PopupUsbPeripheralWizardAddPeripheral, new[] { ViewKeys.PopupUsbPeripheralWizardAddPeripheral });
 
-      _navigationRoot.RegisterView<PopupSystemSettingsGryphon4100BarcodeView>(ViewKeys.PopupSystemSettingsGryphon4100Barcode, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupSystemSettingsGryphon4100BarcodeView>(ViewKeys.PopupSystemSettingsGryphon4100Barcode, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupSystemSettingsGryphon4100BarcodeViewModel>(ScopeKeys.Dialog, ContextKeys.PopupSystemSettingsGryphon4100Barcode, new[] { ViewKeys.PopupSystemSettingsGryphon4100Barcode });
 
-      _navigationRoot.RegisterView<PopupPasswordChangeView>(ViewKeys.PopupPasswordChange, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupPasswordChangeView>(ViewKeys.PopupPasswordChange, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupPasswordViewModel>(ScopeKeys.Dialog, ContextKeys.PopupPassword, new[] { ViewKeys.PopupPasswordChange });
 
-      _navigationRoot.RegisterView<PopupCredentialView>(ViewKeys.PopupCredentials, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupCredentialView>(ViewKeys.PopupCredentials, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupCredentialViewModel>(ScopeKeys.Dialog, ContextKeys.PopupCredential, new[] { ViewKeys.PopupCredentials });
 
-      _navigationRoot.RegisterView<PopupManualBlockView>(ViewKeys.PopupManualBlock, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupManualBlockView>(ViewKeys.PopupManualBlock, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupManualBlockViewModel>(ScopeKeys.Dialog, ContextKeys.PopupManualBlock, new[] { ViewKeys.PopupManualBlock });
 
-      _navigationRoot.RegisterView<PopupUnblockView>(ViewKeys.PopupUnblock, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupUnblockView>(ViewKeys.PopupUnblock, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupUnblockViewModel>(ScopeKeys.Dialog, ContextKeys.PopupUnblock, new[] { ViewKeys.PopupUnblock });
 
       // The reset and password-request dialogs use MainPageDialogAboveLogin rather than
       // MainPageDialog. These are the ones reachable from the login screen, so they need a frame
       // that is not hidden behind it. Moving one to MainPageDialog changes which frame shows it.
-      _navigationRoot.RegisterView<LoginPopupFactoryResetView>(ViewKeys.LoginPopupFactoryReset, InstanceLifetime.Singleton, FrameKeys.MainPageDialogAboveLogin);
+      _navigationRoot.RegisterView<LoginPopupFactoryResetView>(ViewKeys.LoginPopupFactoryReset, InstanceLifetime.PerApplication, FrameKeys.MainPageDialogAboveLogin);
       _navigationRoot.RegisterContext<LoginPopupFactoryResetViewModel>(ScopeKeys.Dialog, ContextKeys.LoginPopupFactoryReset, new[] { ViewKeys.LoginPopupFactoryReset });
 
-      _navigationRoot.RegisterView<RequestResetPasswordView>(ViewKeys.RequestResetPassword, InstanceLifetime.Singleton, FrameKeys.MainPageDialogAboveLogin);
+      _navigationRoot.RegisterView<RequestResetPasswordView>(ViewKeys.RequestResetPassword, InstanceLifetime.PerApplication, FrameKeys.MainPageDialogAboveLogin);
       _navigationRoot.RegisterContext<RequestResetPasswordViewModel>(ScopeKeys.Dialog, ContextKeys.RequestResetPassword, new[] { ViewKeys.RequestResetPassword });
 
-      _navigationRoot.RegisterView<RequestBalanceResetView>(ViewKeys.RequestBalanceReset, InstanceLifetime.Singleton, FrameKeys.MainPageDialogAboveLogin);
+      _navigationRoot.RegisterView<RequestBalanceResetView>(ViewKeys.RequestBalanceReset, InstanceLifetime.PerApplication, FrameKeys.MainPageDialogAboveLogin);
       _navigationRoot.RegisterContext<RequestBalanceResetViewModel>(ScopeKeys.Dialog, ContextKeys.RequestBalanceReset, new[] { ViewKeys.RequestBalanceReset });
 
-      _navigationRoot.RegisterView<PopupTaskTareConfigurationView>(ViewKeys.PopupTaskTareConfiguration, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupTaskTareConfigurationView>(ViewKeys.PopupTaskTareConfiguration, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupTaskTareConfigurationViewModel>(ScopeKeys.Dialog, ContextKeys.PopupTaskTareConfiguration, new[] { ViewKeys.PopupTaskTareConfiguration });
 
-      _navigationRoot.RegisterView<PopupTaskZeroConfigurationView>(ViewKeys.PopupTaskZeroConfiguration, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupTaskZeroConfigurationView>(ViewKeys.PopupTaskZeroConfiguration, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupTaskZeroConfigurationViewModel>(ScopeKeys.Dialog, ContextKeys.PopupTaskZeroConfiguration, new[] { ViewKeys.PopupTaskZeroConfiguration });
 
-      _navigationRoot.RegisterView<PopupTaskCompletionView>(ViewKeys.PopupTaskCompletion, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupTaskCompletionView>(ViewKeys.PopupTaskCompletion, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupTaskCompletionViewModel>(ScopeKeys.Dialog, ContextKeys.PopupTaskCompletion, new[] { ViewKeys.PopupTaskCompletion });
 
-      _navigationRoot.RegisterView<PopupTaskSaveAsView>(ViewKeys.PopupTaskSaveAs, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupTaskSaveAsView>(ViewKeys.PopupTaskSaveAs, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupTaskSaveAsViewModel>(ScopeKeys.Dialog, ContextKeys.PopupTaskSaveAs, new[] { ViewKeys.PopupTaskSaveAs });
 
       // This balance reset popup also uses the above-login frame, like the request dialogs above
       // it.
-      _navigationRoot.RegisterView<PopupBalanceResetView>(ViewKeys.PopupBalanceReset, InstanceLifetime.Singleton, FrameKeys.MainPageDialogAboveLogin);
+      _navigationRoot.RegisterView<PopupBalanceResetView>(ViewKeys.PopupBalanceReset, InstanceLifetime.PerApplication, FrameKeys.MainPageDialogAboveLogin);
       _navigationRoot.RegisterContext<PopupBalanceResetViewModel>(ScopeKeys.Dialog, ContextKeys.PopupBalanceReset, new[] { ViewKeys.PopupBalanceReset });
 
       // The RFID tag dialog is one view model switching among many singleton views, one per step
       // or error state. Each view here needs a matching key in the AccessRfidTag context list, and
       // the list should be kept in step when a state is added or removed.
-      _navigationRoot.RegisterView<AccessRfidTagTagHasInvalidFormatView>(ViewKeys.AccessRfidTagTagHasInvalidFormat, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<AccessRfidTagWaitingForTagView>(ViewKeys.AccessRfidTagWaitingForTag, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<AccessRfidTagAccessingTagView>(ViewKeys.AccessRfidTagAccessingTag, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<AccessRfidTagShowTitrationTagDataView>(ViewKeys.AccessRfidTagShowTitrationTagData, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<AccessRfidTagShowPipetteTagDataView>(ViewKeys.AccessRfidTagShowPipetteTagData, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<AccessRfidTagShowUnknownTagDataView>(ViewKeys.AccessRfidTagShowUnknownTagData, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<AccessRfidTagFormattingTagView>(ViewKeys.AccessRfidTagFormattingTag, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<AccessRfidTagFormattingCompleteView>(ViewKeys.AccessRfidTagFormattingComplete, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<AccessRfidTagWaitingForTagReconnectedView>(ViewKeys.AccessRfidTagWaitingForTagReconnected, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<AccessRfidTagTagNotAvailableFormatView>(ViewKeys.AccessRfidTagTagNotAvailable, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<AccessRfidTagErrorByInitialReadingView>(ViewKeys.AccessRfidTagErrorByInitialReading, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<AccessRfidTagErrorByFormattingTagView>(ViewKeys.AccessRfidTagErrorByFormatTag, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<AccessRfidTagRfidTagReaderNotAvailableView>(ViewKeys.AccessRfidTagRfidTagReaderNotAvailable, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<AccessRfidTagRfidTagIsEmptyView>(ViewKeys.AccessRfidTagRfidTagIsEmpty, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<AccessRfidTagTagHasInvalidFormatView>(ViewKeys.AccessRfidTagTagHasInvalidFormat, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<AccessRfidTagWaitingForTagView>(ViewKeys.AccessRfidTagWaitingForTag, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<AccessRfidTagAccessingTagView>(ViewKeys.AccessRfidTagAccessingTag, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<AccessRfidTagShowTitrationTagDataView>(ViewKeys.AccessRfidTagShowTitrationTagData, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<AccessRfidTagShowPipetteTagDataView>(ViewKeys.AccessRfidTagShowPipetteTagData, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<AccessRfidTagShowUnknownTagDataView>(ViewKeys.AccessRfidTagShowUnknownTagData, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<AccessRfidTagFormattingTagView>(ViewKeys.AccessRfidTagFormattingTag, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<AccessRfidTagFormattingCompleteView>(ViewKeys.AccessRfidTagFormattingComplete, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<AccessRfidTagWaitingForTagReconnectedView>(ViewKeys.AccessRfidTagWaitingForTagReconnected, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<AccessRfidTagTagNotAvailableFormatView>(ViewKeys.AccessRfidTagTagNotAvailable, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<AccessRfidTagErrorByInitialReadingView>(ViewKeys.AccessRfidTagErrorByInitialReading, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<AccessRfidTagErrorByFormattingTagView>(ViewKeys.AccessRfidTagErrorByFormatTag, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<AccessRfidTagRfidTagReaderNotAvailableView>(ViewKeys.AccessRfidTagRfidTagReaderNotAvailable, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<AccessRfidTagRfidTagIsEmptyView>(ViewKeys.AccessRfidTagRfidTagIsEmpty, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<AccessRfidTagViewModel>(ScopeKeys.Dialog, ContextKeys.AccessRfidTag, new[] {
         ViewKeys.AccessRfidTagTagHasInvalidFormat,
         ViewKeys.AccessRfidTagWaitingForTag,
@@ -226,7 +164,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
       // The service menu is built by a factory, not resolved directly, because its constructor
       // needs the context plus container services, one of them a named instance.
-      _navigationRoot.RegisterView<ServiceMenuView>(ViewKeys.ServiceMenu, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<ServiceMenuView>(ViewKeys.ServiceMenu, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
       // Each factory receives the container and the newly created context and must pass that
       // context as the first constructor argument. The "GuiWorker" name selects a specific
       // registered IWorker, and a mismatched name fails at resolve time, not when this
@@ -240,16 +178,16 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
           container.GetInstance<IWorker>("GuiWorker")
           ));
 
-      _navigationRoot.RegisterView<ServiceAdjustmentStatesView>(ViewKeys.ServiceAdjustmentStates, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<ServiceAdjustmentStatesView>(ViewKeys.ServiceAdjustmentStates, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<ServiceAdjustmentStatesViewModel>(ScopeKeys.Dialog, ContextKeys.ServiceAdjustmentStates, new[] { ViewKeys.ServiceAdjustmentStates });
 
       // The Gwp configuration is a multi-page flow of singleton views sharing one view model; all
       // five view keys must stay listed in the context below.
-      _navigationRoot.RegisterView<ServiceGwpConfigurationEntryView>(ViewKeys.ServiceGwpConfigurationEntry, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<ServiceGwpConfigurationToleranceProfilesView>(ViewKeys.ServiceGwpConfigurationToleranceProfiles, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<ServiceGwpConfigurationDefaultToleranceProfileView>(ViewKeys.ServiceGwpConfigurationDefaultToleranceProfile, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<ServiceGwpConfigurationRoutineTestsView>(ViewKeys.ServiceGwpConfigurationRoutineTests, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<ServiceGwpConfigurationActivationView>(ViewKeys.ServiceGwpConfigurationActivation, InstanceLifetime.Singleton, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<ServiceGwpConfigurationEntryView>(ViewKeys.ServiceGwpConfigurationEntry, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<ServiceGwpConfigurationToleranceProfilesView>(ViewKeys.ServiceGwpConfigurationToleranceProfiles, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<ServiceGwpConfigurationDefaultToleranceProfileView>(ViewKeys.ServiceGwpConfigurationDefaultToleranceProfile, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<ServiceGwpConfigurationRoutineTestsView>(ViewKeys.ServiceGwpConfigurationRoutineTests, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<ServiceGwpConfigurationActivationView>(ViewKeys.ServiceGwpConfigurationActivation, InstanceLifetime.PerApplication, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<ServiceGwpConfigurationViewModel>(ScopeKeys.Dialog, ContextKeys.ServiceGwpConfiguration, new[] {
         ViewKeys.ServiceGwpConfigurationEntry, ViewKeys.ServiceGwpConfigurationToleranceProfiles,
         ViewKeys.ServiceGwpConfigurationDefaultToleranceProfile, ViewKeys.ServiceGwpConfigurationRoutineTests,
@@ -259,7 +197,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
       // "StatusBarServiceStandalone", so it receives that particular named registration instead of
       // the default one. The navigation root is passed from the field rather than resolved from
       // the container.
-      _navigationRoot.RegisterView<PopupDosingPositionWizardView>(ViewKeys.DosingWizard, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupDosingPositionWizardView>(ViewKeys.DosingWizard, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       this.RegisterContextAndFactoryMethod<PopupDosingPositionWizardViewModel>(ScopeKeys.Dialog, ContextKeys.DosingWizard, new[] { ViewKeys.DosingWizard },
         (container, context) =>
           new PopupDosingPositionWizardViewModel(context,
@@ -272,13 +210,13 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
       // This one has no factory, so its view model's constructor dependencies are resolved by the
       // container.
-      _navigationRoot.RegisterView<PopupMoveDosingHeadToHomeView>(ViewKeys.PopupMoveDosingHeadToHome, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupMoveDosingHeadToHomeView>(ViewKeys.PopupMoveDosingHeadToHome, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupMoveDosingHeadToHomeViewModel>(ScopeKeys.Dialog, ContextKeys.PopupMoveDosingHeadToHome, new[] { ViewKeys.PopupMoveDosingHeadToHome });
 
       // View and print share one view model; the print view key is part of the same context, so
       // printing stays within the head data dialog's context.
-      _navigationRoot.RegisterView<PopupViewDosingHeadDataView>(ViewKeys.PopupViewHeadData, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<PopupPrintDosingHeadDataView>(ViewKeys.PopupPrintDosingHeadData, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupViewDosingHeadDataView>(ViewKeys.PopupViewHeadData, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupPrintDosingHeadDataView>(ViewKeys.PopupPrintDosingHeadData, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       // The factory lists dependencies explicitly, so a change to this view model's constructor
       // signature must be mirrored here; the compiler reports a mismatch, but a newly required
       // service must also be registered in the container.
@@ -293,10 +231,10 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             container.GetInstance<IManageDosingHeadDataGuiService>(),
             container.GetInstance<IWorker>("GuiWorker")));
 
-      _navigationRoot.RegisterView<PopupImportSubstanceNameView>(ViewKeys.PopupImportSubstanceName, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupImportSubstanceNameView>(ViewKeys.PopupImportSubstanceName, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupImportSubstanceNameViewModel>(ScopeKeys.Dialog, ContextKeys.PopupImportSubstanceName, new[] { ViewKeys.PopupImportSubstanceName });
 
-      _navigationRoot.RegisterView<PopupCopyDosingHeadDataView>(ViewKeys.PopupCopyHeadData, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupCopyDosingHeadDataView>(ViewKeys.PopupCopyHeadData, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       this.RegisterContextAndFactoryMethod<PopupCopyDosingHeadDataViewModel>(ScopeKeys.Dialog, ContextKeys.PopupCopyHeadData, new[] { ViewKeys.PopupCopyHeadData },
         (container, context) =>
           new PopupCopyDosingHeadDataViewModel(context,
@@ -306,7 +244,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             container.GetInstance<IManageDosingHeadDataGuiService>(),
             container.GetInstance<IWorker>("GuiWorker")));
 
-      _navigationRoot.RegisterView<PopupEditDosingHeadDataView>(ViewKeys.PopupEditHeadData, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupEditDosingHeadDataView>(ViewKeys.PopupEditHeadData, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       // This factory takes the most services of the dosing head dialogs. Both IDateTimeMonitor and
       // IDateTimeAccess are supplied, along with the picker and keyboard services the edit screen
       // uses.
@@ -326,26 +264,26 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             container.GetInstance<ILocalization>(),
             container.GetInstance<IWorker>("GuiWorker")));
 
-      _navigationRoot.RegisterView<PopupPurgeLiquidDosingHeadView>(ViewKeys.PopupPurgeLiquidHead, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupPurgeLiquidDosingHeadView>(ViewKeys.PopupPurgeLiquidHead, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupPurgeLiquidDosingHeadViewModel>(ScopeKeys.Dialog, ContextKeys.PopupPurgeLiquidHead, new[] { ViewKeys.PopupPurgeLiquidHead });
 
-      _navigationRoot.RegisterView<PopupDosingHeadDataReadErrorView>(ViewKeys.PopupDosingHeadDataReadError, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupDosingHeadDataReadErrorView>(ViewKeys.PopupDosingHeadDataReadError, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupDosingHeadDataReadErrorViewModel>(ScopeKeys.Dialog, ContextKeys.PopupDosingHeadDataReadError, new[] { ViewKeys.PopupDosingHeadDataReadError });
 
       // The license wizard's three pages share one PerContext view model; their listing order here
       // matches the wizard's page order, though the keys alone govern navigation.
-      _navigationRoot.RegisterView<LicenseWizardShowLriView>(ViewKeys.LicenseWizardShowLri, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<LicenseWizardEnterSacView>(ViewKeys.LicenseWizardEnterSac, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
-      _navigationRoot.RegisterView<LicenseWizardShowLicenseView>(ViewKeys.LicenseWizardShowLicense, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<LicenseWizardShowLriView>(ViewKeys.LicenseWizardShowLri, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<LicenseWizardEnterSacView>(ViewKeys.LicenseWizardEnterSac, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<LicenseWizardShowLicenseView>(ViewKeys.LicenseWizardShowLicense, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<LicenseWizardViewModel>(ScopeKeys.Dialog, ContextKeys.LicenseWizard, new[] { ViewKeys.LicenseWizardShowLri, ViewKeys.LicenseWizardEnterSac, ViewKeys.LicenseWizardShowLicense });
 
-      _navigationRoot.RegisterView<PopupDosingJobListView>(ViewKeys.PopupDosingJobList, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      _navigationRoot.RegisterView<PopupDosingJobListView>(ViewKeys.PopupDosingJobList, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       _navigationRoot.RegisterContext<PopupDosingJobListViewModel>(ScopeKeys.Dialog, ContextKeys.PopupDosingJobList, new[] { ViewKeys.PopupDosingJobList });
 
       // Like the tolerance profile popup, this end result screen registers two view variants under
       // one key through the two-type overload, and its factory needs only the context, the
       // navigation root and the GUI worker.
-      this.RegisterView<PopupDynamicWeighingEndResultScreenViewXpr, PopupDynamicWeighingEndResultScreenViewXsr>(ViewKeys.PopupDynamicWeighingEndResultScreen, InstanceLifetime.PerContext, FrameKeys.MainPageDialog);
+      this.RegisterView<PopupDynamicWeighingEndResultScreenViewXpr, PopupDynamicWeighingEndResultScreenViewXsr>(ViewKeys.PopupDynamicWeighingEndResultScreen, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog);
       this.RegisterContextAndFactoryMethod<PopupDynamicWeighingEndResultScreenViewModel>(ScopeKeys.Dialog, ContextKeys.PopupDynamicWeighingEndResultScreen, new[] { ViewKeys.PopupDynamicWeighingEndResultScreen },
         (container, context) =>
           new PopupDynamicWeighingEndResultScreenViewModel(context,

@@ -7,7 +7,6 @@ using PRIRONOR.DaVinci.BusinessLogic.Methods;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates;
 using PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail;
 using PRIRONOR.DaVinci.Devices.MtRpc.DosingModule;
-using PRIRONOR.DaVinci.Devices.MtRpc.QuantumDosing;
 using PRIRONOR.DaVinci.Gui.GuiServices;
 using PRIRONOR.DaVinci.Gui.GuiServices.Dosing;
 using PRIRONOR.DaVinci.Gui.Helpers;
@@ -31,8 +30,8 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
         /// </summary>
         private void RegisterLabXContentScope()
         {
-            _navigationRoot.RegisterView<LoginCoreView>(ViewKeys.LabXLoginCore, InstanceLifetime.Compression, FrameKeys.LabXLoginCore);
-            _navigationRoot.RegisterView<LabXLoginView>(ViewKeys.LabXLogin, InstanceLifetime.Compression, FrameKeys.MainPageLabXLogin,
+            _navigationRoot.RegisterView<LoginCoreView>(ViewKeys.LabXLoginCore, InstanceLifetime.PerVisibility, FrameKeys.LabXLoginCore);
+            _navigationRoot.RegisterView<LabXLoginView>(ViewKeys.LabXLogin, InstanceLifetime.PerVisibility, FrameKeys.MainPageLabXLogin,
                                                         new[] { FrameKeys.LabXLoginCore });
             // This context lists both the outer login view and the core view. The core view is
             // placed in the LabXLoginCore frame, which the LabXLogin view declares as its sub
@@ -42,7 +41,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                                                                                               container.GetInstance<INavigationRoot>(),
                                                                                               container.GetInstance<IMessageBoxGuiService>()));
 
-            _navigationRoot.RegisterView<LabXHomeView>(ViewKeys.LabXHome, InstanceLifetime.Compression, FrameKeys.MainPageLabXContent,
+            _navigationRoot.RegisterView<LabXHomeView>(ViewKeys.LabXHome, InstanceLifetime.PerVisibility, FrameKeys.MainPageLabXContent,
                                       new[] { FrameKeys.LabXHomeShortcutPages });
              // This uses a plain RegisterContext with no factory method. Unlike the contexts
              // registered through RegisterContextAndFactoryMethod, this context gets no entry in
@@ -51,41 +50,41 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                                               ContextKeys.LabXHome,
                                               new[] { ViewKeys.LabXHome });
 
-            _navigationRoot.RegisterView<LabXWeighingView>(ViewKeys.LabXWeighing, InstanceLifetime.Compression, FrameKeys.MainPageLabXContent);
+            _navigationRoot.RegisterView<LabXWeighingView>(ViewKeys.LabXWeighing, InstanceLifetime.PerVisibility, FrameKeys.MainPageLabXContent);
             _navigationRoot.RegisterContext<LabXWeighingViewModel>(ScopeKeys.LabXContent,
                                               ContextKeys.LabXWeighing,
                                               new[] { ViewKeys.LabXWeighing });
 
-            _navigationRoot.RegisterView<LabXInputView>(ViewKeys.LabXInput, InstanceLifetime.Compression, FrameKeys.MainPageLabXContent,
+            _navigationRoot.RegisterView<LabXInputView>(ViewKeys.LabXInput, InstanceLifetime.PerVisibility, FrameKeys.MainPageLabXContent,
                                                         new[] { FrameKeys.LabXContentInputContent });
 
             // The property editor fills the LabXContentInputContent sub frame, which LabXInputView
             // declares. "PropertyEditorViewModel" is the name of the property on the containing
             // view's view model that this view binds to, so renaming that property requires
             // changing this string.
-            _navigationRoot.RegisterView<LabXPropertyEditorFullScreenView>(ViewKeys.LabXInputPropertyEditorFullScreenView, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<LabXPropertyEditorFullScreenView>(ViewKeys.LabXInputPropertyEditorFullScreenView, InstanceLifetime.PerVisibility,
                                                                            FrameKeys.LabXContentInputContent, "PropertyEditorViewModel");
 
             _navigationRoot.RegisterContext<LabXInputViewModel>(ScopeKeys.LabXContent,
                                               ContextKeys.LabXInput,
                                               new[] { ViewKeys.LabXInput, ViewKeys.LabXInputPropertyEditorFullScreenView });
 
-            _navigationRoot.RegisterView<LabXMessageView>(ViewKeys.LabXMessage, InstanceLifetime.Compression, FrameKeys.MainPageLabXContent,
+            _navigationRoot.RegisterView<LabXMessageView>(ViewKeys.LabXMessage, InstanceLifetime.PerVisibility, FrameKeys.MainPageLabXContent,
                                                           new[] { FrameKeys.LabXMessageContent });
 
             // LabXUserMessageView is registered under three view keys: here, in the input message
             // screen and in the dialog. Each key targets a different sub frame, so each use is a
             // separate registration that belongs to its own context.
-            _navigationRoot.RegisterView<LabXUserMessageView>(ViewKeys.LabXUserMessageInMessageScreen, InstanceLifetime.Compression, FrameKeys.LabXMessageContent,
+            _navigationRoot.RegisterView<LabXUserMessageView>(ViewKeys.LabXUserMessageInMessageScreen, InstanceLifetime.PerVisibility, FrameKeys.LabXMessageContent,
                                                               "UserMessageViewModel");
 
             _navigationRoot.RegisterContext<LabXMessageViewModel>(ScopeKeys.LabXContent, ContextKeys.LabXMessage,
                                       new[] { ViewKeys.LabXMessage, ViewKeys.LabXUserMessageInMessageScreen });
 
-            _navigationRoot.RegisterView<LabXInputMessageView>(ViewKeys.LabXInputMessage, InstanceLifetime.Compression, FrameKeys.MainPageLabXContent,
+            _navigationRoot.RegisterView<LabXInputMessageView>(ViewKeys.LabXInputMessage, InstanceLifetime.PerVisibility, FrameKeys.MainPageLabXContent,
                                                                new[] { FrameKeys.LabXInputMessageContent });
 
-            _navigationRoot.RegisterView<LabXUserMessageView>(ViewKeys.LabXUserMessageInInputScreen, InstanceLifetime.Compression, FrameKeys.LabXInputMessageContent,
+            _navigationRoot.RegisterView<LabXUserMessageView>(ViewKeys.LabXUserMessageInInputScreen, InstanceLifetime.PerVisibility, FrameKeys.LabXInputMessageContent,
                                                               "UserMessageViewModel");
 
             _navigationRoot.RegisterContext<LabXInputMessageViewModel>(ScopeKeys.LabXContent, ContextKeys.LabXInputMessage,
@@ -94,16 +93,16 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // The container screen view goes into the MainPageLabXDialog frame, and its context is
             // registered in the LabXDialog scope, not the LabXContent scope. Its editor, message
             // and grid children all share the MainPageLabXContainerScreen sub frame.
-            _navigationRoot.RegisterView<LabXContainerScreenView>(ViewKeys.LabXContainerScreen, InstanceLifetime.Compression, FrameKeys.MainPageLabXDialog,
+            _navigationRoot.RegisterView<LabXContainerScreenView>(ViewKeys.LabXContainerScreen, InstanceLifetime.PerVisibility, FrameKeys.MainPageLabXDialog,
                                                         new[] { FrameKeys.MainPageLabXContainerScreen});
 
-            _navigationRoot.RegisterView<LabXPropertyEditorView>(ViewKeys.LabXContainerScreenPropertyEditor, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<LabXPropertyEditorView>(ViewKeys.LabXContainerScreenPropertyEditor, InstanceLifetime.PerVisibility,
                                                                  FrameKeys.MainPageLabXContainerScreen, "PropertyEditorViewModel");
 
-            _navigationRoot.RegisterView<LabXContainerScreenUserMessageView>(ViewKeys.LabXContainerScreenUserMessage, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<LabXContainerScreenUserMessageView>(ViewKeys.LabXContainerScreenUserMessage, InstanceLifetime.PerVisibility,
                                                                       FrameKeys.MainPageLabXContainerScreen, "UserMessageViewModel");
 
-            _navigationRoot.RegisterView<LabXGridView>(ViewKeys.LabXContainerScreenGrid, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<LabXGridView>(ViewKeys.LabXContainerScreenGrid, InstanceLifetime.PerVisibility,
                                                                           FrameKeys.MainPageLabXContainerScreen, "GridViewModel");
             
             // This single context owns the container screen and all three of its child views. Each
@@ -120,16 +119,16 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // The top fly-in repeats the container screen layout: an editor, a user message and a
             // grid, all in one sub frame. Its context is in the general TopFlyInContent scope
             // rather than a LabX-specific scope.
-            _navigationRoot.RegisterView<LabXTopFlyInContentView>(ViewKeys.LabXTopFlyInContent, InstanceLifetime.Compression, FrameKeys.TopFlyInLabX,
+            _navigationRoot.RegisterView<LabXTopFlyInContentView>(ViewKeys.LabXTopFlyInContent, InstanceLifetime.PerVisibility, FrameKeys.TopFlyInLabX,
                                                         new[] { FrameKeys.TopFlyInLabXContent });
 
-            _navigationRoot.RegisterView<LabXPropertyEditorView>(ViewKeys.LabXTopFlyInPropertyEditor, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<LabXPropertyEditorView>(ViewKeys.LabXTopFlyInPropertyEditor, InstanceLifetime.PerVisibility,
                                                                  FrameKeys.TopFlyInLabXContent, "PropertyEditorViewModel");
 
-            _navigationRoot.RegisterView<LabXContainerScreenUserMessageView>(ViewKeys.LabXTopFlyInUserMessage, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<LabXContainerScreenUserMessageView>(ViewKeys.LabXTopFlyInUserMessage, InstanceLifetime.PerVisibility,
                                                                       FrameKeys.TopFlyInLabXContent, "UserMessageViewModel");
 
-            _navigationRoot.RegisterView<LabXGridView>(ViewKeys.LabXTopFlyInGrid, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<LabXGridView>(ViewKeys.LabXTopFlyInGrid, InstanceLifetime.PerVisibility,
                                                                           FrameKeys.TopFlyInLabXContent, "GridViewModel");
             
             _navigationRoot.RegisterContext<LabXTopFlyInContentViewModel>(ScopeKeys.TopFlyInContent, ContextKeys.TopFlyInLabXContent,
@@ -141,9 +140,9 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
         /// </summary>
         private void RegisterLabXLeftFlyInScope()
         {
-            // The left fly-in is the only registration here with InstanceLifetime.Unique, and the
+            // The left fly-in is the only registration here with InstanceLifetime.PerApplication, and the
             // only one that picks between the Xpr and Xsr view types according to display size.
-            RegisterView<LabXLeftFlyInContentViewXpr, LabXLeftFlyInContentViewXsr>(ViewKeys.LabXLeftFlyIn, InstanceLifetime.Unique, FrameKeys.LeftFlyInLabX);
+            RegisterView<LabXLeftFlyInContentViewXpr, LabXLeftFlyInContentViewXsr>(ViewKeys.LabXLeftFlyIn, InstanceLifetime.PerApplication, FrameKeys.LeftFlyInLabX);
             _navigationRoot.RegisterContext<LabXLeftFlyInContentViewModel>(ScopeKeys.LeftFlyInContent, ContextKeys.LeftFlyInLabXContent, new[] { ViewKeys.LabXLeftFlyIn });
         }
 
@@ -154,16 +153,16 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
         {
             // The right fly-in follows the same pattern as the top fly-in, but its context goes
             // into the RightFlyInContainer scope.
-            _navigationRoot.RegisterView<LabXRightFlyInContentView>(ViewKeys.LabXRightFlyInContent, InstanceLifetime.Compression, FrameKeys.RightFlyInLabX,
+            _navigationRoot.RegisterView<LabXRightFlyInContentView>(ViewKeys.LabXRightFlyInContent, InstanceLifetime.PerVisibility, FrameKeys.RightFlyInLabX,
                                                         new[] { FrameKeys.LabXRightFlyInContent });
 
-            _navigationRoot.RegisterView<LabXPropertyEditorView>(ViewKeys.LabXRightFlyInPropertyEditor, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<LabXPropertyEditorView>(ViewKeys.LabXRightFlyInPropertyEditor, InstanceLifetime.PerVisibility,
                                                                  FrameKeys.LabXRightFlyInContent, "PropertyEditorViewModel");
 
-            _navigationRoot.RegisterView<LabXContainerScreenUserMessageView>(ViewKeys.LabXRightFlyInUserMessage, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<LabXContainerScreenUserMessageView>(ViewKeys.LabXRightFlyInUserMessage, InstanceLifetime.PerVisibility,
                                                                       FrameKeys.LabXRightFlyInContent, "UserMessageViewModel");
 
-            _navigationRoot.RegisterView<LabXGridView>(ViewKeys.LabXRightFlyInGrid, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<LabXGridView>(ViewKeys.LabXRightFlyInGrid, InstanceLifetime.PerVisibility,
                                                                           FrameKeys.LabXRightFlyInContent, "GridViewModel");
             
             // The view keys listed here must match the four right fly-in registrations above. A
@@ -179,27 +178,27 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             Justification = "Defines factory methods for view models and therefore inherits their dependencies.")]
         private void RegisterLabXDialogScope()
         {
-            _navigationRoot.RegisterView<LabXConnectedView>(ViewKeys.LabXConnected, InstanceLifetime.Compression, FrameKeys.MainPageLabXDialog);
+            _navigationRoot.RegisterView<LabXConnectedView>(ViewKeys.LabXConnected, InstanceLifetime.PerVisibility, FrameKeys.MainPageLabXDialog);
             _navigationRoot.RegisterContext<LabXConnectedViewModel>(ScopeKeys.LabXDialog, ContextKeys.LabXConnected,
                                                       new[] { ViewKeys.LabXConnected });
 
             // The main and Gwp indicator views share one context and one
             // PopupWeighingIndicatorViewModel. Both are placed in the dialog frame.
-            _navigationRoot.RegisterView<PopupWeighingIndicatorMainView>(ViewKeys.LabXPopupWeighingIndicatorMain, InstanceLifetime.Compression, FrameKeys.MainPageLabXDialog);
-            _navigationRoot.RegisterView<PopupWeighingIndicatorGwpView>(ViewKeys.LabXPopupWeighingIndicatorGwp, InstanceLifetime.Compression, FrameKeys.MainPageLabXDialog);
+            _navigationRoot.RegisterView<PopupWeighingIndicatorMainView>(ViewKeys.LabXPopupWeighingIndicatorMain, InstanceLifetime.PerVisibility, FrameKeys.MainPageLabXDialog);
+            _navigationRoot.RegisterView<PopupWeighingIndicatorGwpView>(ViewKeys.LabXPopupWeighingIndicatorGwp, InstanceLifetime.PerVisibility, FrameKeys.MainPageLabXDialog);
             _navigationRoot.RegisterContext<PopupWeighingIndicatorViewModel>(ScopeKeys.LabXDialog, ContextKeys.LabXPopupWeighingIndicator,
                                                    new[] { ViewKeys.LabXPopupWeighingIndicatorMain, ViewKeys.LabXPopupWeighingIndicatorGwp });
 
-            _navigationRoot.RegisterView<LabXDialogView>(ViewKeys.LabXDialog, InstanceLifetime.Compression, FrameKeys.MainPageLabXDialog,
+            _navigationRoot.RegisterView<LabXDialogView>(ViewKeys.LabXDialog, InstanceLifetime.PerVisibility, FrameKeys.MainPageLabXDialog,
                                            new[] { FrameKeys.LabXDialogContent });
 
-            _navigationRoot.RegisterView<LabXUserMessageView>(ViewKeys.LabXUserMessageInDialog, InstanceLifetime.Compression, FrameKeys.LabXDialogContent,
+            _navigationRoot.RegisterView<LabXUserMessageView>(ViewKeys.LabXUserMessageInDialog, InstanceLifetime.PerVisibility, FrameKeys.LabXDialogContent,
                                                               "UserMessageViewModel");
 
-            _navigationRoot.RegisterView<LabXSelectionDialogGridView>(ViewKeys.LabXSelectionDialogGrid, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<LabXSelectionDialogGridView>(ViewKeys.LabXSelectionDialogGrid, InstanceLifetime.PerVisibility,
                                                                       FrameKeys.LabXDialogContent, "GridViewModel");
 
-            _navigationRoot.RegisterView<LabXInputDialogPropertyEditorView>(ViewKeys.LabXInputDialogPropertyEditor, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<LabXInputDialogPropertyEditorView>(ViewKeys.LabXInputDialogPropertyEditor, InstanceLifetime.PerVisibility,
                                                                             FrameKeys.LabXDialogContent, "PropertyEditorViewModel");
 
             // The dialog context covers the outer view and its three possible contents: message,
@@ -208,29 +207,29 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                                                       new[] { ViewKeys.LabXDialog, ViewKeys.LabXUserMessageInDialog, ViewKeys.LabXSelectionDialogGrid, ViewKeys.LabXInputDialogPropertyEditor});
 
             // Dosing Wizard
-            _navigationRoot.RegisterView<PopupDosingPositionWizardView>(ViewKeys.LabXDosingWizard, InstanceLifetime.Compression, FrameKeys.MainPageLabXDialog);
+            _navigationRoot.RegisterView<PopupDosingPositionWizardView>(ViewKeys.LabXDosingWizard, InstanceLifetime.PerVisibility, FrameKeys.MainPageLabXDialog);
 
             // PopupMoveDosingHeadToHome
-            _navigationRoot.RegisterView<PopupMoveDosingHeadToHomeView>(ViewKeys.LabXPopupMoveDosingHeadToHome, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<PopupMoveDosingHeadToHomeView>(ViewKeys.LabXPopupMoveDosingHeadToHome, InstanceLifetime.PerVisibility,
                                                                         FrameKeys.MainPageLabXDialog);
             // PopupViewDosingHeadData
-            _navigationRoot.RegisterView<PopupViewDosingHeadDataView>(ViewKeys.LabXPopupViewHeadData, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<PopupViewDosingHeadDataView>(ViewKeys.LabXPopupViewHeadData, InstanceLifetime.PerVisibility,
                                                                       FrameKeys.MainPageLabXDialog);
 
             // PopupCopyDosingHeadData
-            _navigationRoot.RegisterView<PopupCopyDosingHeadDataView>(ViewKeys.LabXPopupCopyHeadData, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<PopupCopyDosingHeadDataView>(ViewKeys.LabXPopupCopyHeadData, InstanceLifetime.PerVisibility,
                                                                       FrameKeys.MainPageLabXDialog);
 
             // PopupEditDosingHeadData
-            _navigationRoot.RegisterView<PopupEditDosingHeadDataView>(ViewKeys.LabXPopupEditHeadData, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<PopupEditDosingHeadDataView>(ViewKeys.LabXPopupEditHeadData, InstanceLifetime.PerVisibility,
                                                                       FrameKeys.MainPageLabXDialog);
 
             // PurgeLiquidHead
-            _navigationRoot.RegisterView<PopupPurgeLiquidDosingHeadView>(ViewKeys.LabXPopupPurgeLiquidHead, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<PopupPurgeLiquidDosingHeadView>(ViewKeys.LabXPopupPurgeLiquidHead, InstanceLifetime.PerVisibility,
                                                                          FrameKeys.MainPageLabXDialog);
 
             // Print dosing head data
-            _navigationRoot.RegisterView<PopupPrintDosingHeadDataView>(ViewKeys.LabXPopupPrintDosingHeadData, InstanceLifetime.Compression,
+            _navigationRoot.RegisterView<PopupPrintDosingHeadDataView>(ViewKeys.LabXPopupPrintDosingHeadData, InstanceLifetime.PerVisibility,
                                                                        FrameKeys.MainPageLabXDialog);
 
             // The sample changer view is registered only when the display is not small. The
@@ -239,7 +238,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // or the view would have no context.
             if (!_hasSmallDisplay)
             {
-                _navigationRoot.RegisterView<SampleChangerControllingView>(ViewKeys.LabXSampleChangerControl, InstanceLifetime.Compression, FrameKeys.MainPageLabXDialog);
+                _navigationRoot.RegisterView<SampleChangerControllingView>(ViewKeys.LabXSampleChangerControl, InstanceLifetime.PerVisibility, FrameKeys.MainPageLabXDialog);
             }
 
             // Dosing popups take the LabX-named instances of the failure visualizer, status bar

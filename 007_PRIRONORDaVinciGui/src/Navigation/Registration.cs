@@ -3,34 +3,13 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.BusinessLogic.Services;
-using PRIRONOR.DaVinci.BusinessLogic.Services.Settings;
 using PRIRONOR.DaVinci.Devices;
-using PRIRONOR.DaVinci.Devices.Network;
-using PRIRONOR.DaVinci.Gui.Devices;
 using PRIRONOR.DaVinci.Gui.Helpers;
-using PRIRONOR.DaVinci.Gui.InformationView.Evo.Input;
-using PRIRONOR.DaVinci.Gui.InformationView.Evo.Keyboard;
 using PRIRONOR.DaVinci.LabXContracts;
-using PRIRONOR.DaVinci.Database.Services;
-using PRIRONOR.DaVinci.BusinessLogic.Services.System;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.Communication;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
-using PRIRONOR.Spectra.GuiFramework.Xpr;
-using PRIRONOR.Spectra.GuiFramework.Xpr.Screens.Elements;
-using PRIRONOR.Spectra.GuiFramework.Xpr.Screens.Elements.Wizards;
-using PRIRONOR.Spectra.GuiFramework.Xpr.Screens.Footers;
-using PRIRONOR.Spectra.GuiFramework.Xpr.Screens.Main.Header;
-using PRIRONOR.Spectra.GuiFramework.Xpr.Screens.Main.Login;
-using PRIRONOR.Spectra.GuiFramework.Core.Services.TouchPoint;
-using PRIRONOR.Spectra.GuiFramework.Structures.Coordinates;
-using PRIRONOR.Spectra.GuiFramework.Xpr.Controls;
-using PRIRONOR.Spectra.GuiFramework.Core.Managers;
-using PRIRONOR.DaVinci.Gui.Properties;
-using PRIRONOR.Spectra.Gui.Xpr.Screens.Elements;
-using PRIRONOR.DaVinci.Devices.Net;
-using PRIRONOR.DaVinci.BusinessLogic.Services.Integration;
 
 namespace PRIRONOR.DaVinci.Gui.Navigation
 {
@@ -99,7 +78,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             RegisterOverlayScope();
 
             // SystemSettings
-            RegisterSystemSettingsScope(InstanceLifetime.Singleton);
+            RegisterSystemSettingsScope(InstanceLifetime.PerApplication);
 
             // UserManagement
             RegisterUserManagementScope();
@@ -188,8 +167,8 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
         {
             // Each RegisterView call with two type arguments names a large display variant and a
             // small display variant for the same view key and frame.
-            RegisterView<HeaderViewXpr, HeaderViewXsr>(ViewKeys.Header, InstanceLifetime.Transient, FrameKeys.MainPageHeader);
-            RegisterView<HeaderOverlayViewXpr, HeaderOverlayViewXsr>(ViewKeys.HeaderOverlay, InstanceLifetime.Transient, FrameKeys.MainPageHeaderOverlay);
+            RegisterView<HeaderViewXpr, HeaderViewXsr>(ViewKeys.Header, InstanceLifetime.PerVisibility, FrameKeys.MainPageHeader);
+            RegisterView<HeaderOverlayViewXpr, HeaderOverlayViewXsr>(ViewKeys.HeaderOverlay, InstanceLifetime.PerVisibility, FrameKeys.MainPageHeaderOverlay);
 
             // The header context owns both header views, so one HeaderViewModel serves the normal
             // header and its overlay. A view key that is left out of this list is not part of the
@@ -203,29 +182,29 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
         
         private void RegisterLoginScope()
         {
-            _navigationRoot.RegisterView<LoginCoreView>(ViewKeys.LoginCore, InstanceLifetime.Transient, FrameKeys.LoginCore);
+            _navigationRoot.RegisterView<LoginCoreView>(ViewKeys.LoginCore, InstanceLifetime.PerVisibility, FrameKeys.LoginCore);
             // The elevated login core view goes into its own core frame, so it does not clash with
             // the normal login core view.
-            _navigationRoot.RegisterView<ElevatedPermissionLoginCoreView>(ViewKeys.ElevatedPermissionLoginCore, InstanceLifetime.Transient, FrameKeys.ElevatedPermissionLoginCore);
+            _navigationRoot.RegisterView<ElevatedPermissionLoginCoreView>(ViewKeys.ElevatedPermissionLoginCore, InstanceLifetime.PerVisibility, FrameKeys.ElevatedPermissionLoginCore);
 
             // LoginView fills the main page login frame and also declares the LoginCore frame.
             // LoginCoreView at line 190 is placed into that frame, so the two registrations must
             // keep the same frame key.
-            _navigationRoot.RegisterView<LoginView>(ViewKeys.Login, InstanceLifetime.Transient, FrameKeys.MainPageLogin, FrameKeys.LoginCore);
+            _navigationRoot.RegisterView<LoginView>(ViewKeys.Login, InstanceLifetime.PerVisibility, FrameKeys.MainPageLogin, FrameKeys.LoginCore);
             // The login context lists both the outer view and the core view so they share one
             // LoginViewModel. The factory method builds that view model from the container, using
             // the default message box service.
             RegisterContextAndFactoryMethod<LoginViewModel>(ScopeKeys.Login, ContextKeys.Login, new[] { ViewKeys.Login, ViewKeys.LoginCore },
                                                             (container, context) => new LoginViewModel(context, container.GetInstance<INavigationRoot>(), container.GetInstance<IMessageBoxGuiService>()));
 
-            _navigationRoot.RegisterView<ElevatedPermissionLoginView>(ViewKeys.ElevatedPermissionLogin, InstanceLifetime.Transient, FrameKeys.MainPageElevatedPermissionLogin);
+            _navigationRoot.RegisterView<ElevatedPermissionLoginView>(ViewKeys.ElevatedPermissionLogin, InstanceLifetime.PerVisibility, FrameKeys.MainPageElevatedPermissionLogin);
             // This uses the same context key as the normal login but a different scope. Its
             // message box service is resolved by the name "MessageBoxGuiServiceElevatedLogin", so
             // it gets a separately registered service and not the default one used at line 194.
             RegisterContextAndFactoryMethod<ElevatedPermissionLoginViewModel>(ScopeKeys.ElevatedPermissionLogin, ContextKeys.Login, new[] { ViewKeys.ElevatedPermissionLogin, ViewKeys.ElevatedPermissionLoginCore },
                                                                               (container, context) => new ElevatedPermissionLoginViewModel(context, container.GetInstance<INavigationRoot>(), container.GetInstance<IMessageBoxGuiService>("MessageBoxGuiServiceElevatedLogin")));
 
-            _navigationRoot.RegisterView<LabXConnectingView>(ViewKeys.LabXConnecting, InstanceLifetime.Transient, FrameKeys.MainPageLabXConnecting);
+            _navigationRoot.RegisterView<LabXConnectingView>(ViewKeys.LabXConnecting, InstanceLifetime.PerVisibility, FrameKeys.MainPageLabXConnecting);
             // The LabX connecting context is registered in the login scope, next to the normal
             // login context.
             _navigationRoot.RegisterContext<LabXConnectingViewModel>(ScopeKeys.Login, ContextKeys.LabXConnecting, new List<string> { ViewKeys.LabXConnecting });
@@ -234,13 +213,13 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
         [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
         private void RegisterStandaloneContentScope()
         {
-            RegisterView<ErrorScreenViewXpr, ErrorScreenViewXsr>(ViewKeys.ErrorScreen, InstanceLifetime.Transient, FrameKeys.MainPageStandaloneContent);
+            RegisterView<ErrorScreenViewXpr, ErrorScreenViewXsr>(ViewKeys.ErrorScreen, InstanceLifetime.PerVisibility, FrameKeys.MainPageStandaloneContent);
             _navigationRoot.RegisterContext<ErrorScreenViewModel>(ScopeKeys.StandaloneContent, ContextKeys.ErrorScreen, new List<string> { ViewKeys.ErrorScreen });
             
             // The task work screen fills the standalone content frame and declares five inner
             // frames. The parameter, info, guidance and small display primary action views below
             // target these frames, so they can only be shown while this screen is present.
-            RegisterView<TaskWorkScreenViewXpr, TaskWorkScreenViewXsr>(ViewKeys.TaskWorkScreen, InstanceLifetime.Transient, FrameKeys.MainPageStandaloneContent,
+            RegisterView<TaskWorkScreenViewXpr, TaskWorkScreenViewXsr>(ViewKeys.TaskWorkScreen, InstanceLifetime.PerVisibility, FrameKeys.MainPageStandaloneContent,
                                                                        FrameKeys.TaskWorkScreenImportantParameters,
                                                                        FrameKeys.TaskWorkScreenInfo,
                                                                        FrameKeys.TaskWorkScreenWeighingItemWorkflowGuidanceImage,
@@ -248,48 +227,48 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                                                                        FrameKeys.TaskWorkScreenWeighingItemWorkflowPrimaryActionXsr);
 
             // Important Parameters
-            RegisterView<TaskParametersImportantGeneralWeighingViewXpr, TaskParametersImportantDynamicViewXsr>(ViewKeys.TaskParametersImportantGeneralWeighing, InstanceLifetime.Transient,
+            RegisterView<TaskParametersImportantGeneralWeighingViewXpr, TaskParametersImportantDynamicViewXsr>(ViewKeys.TaskParametersImportantGeneralWeighing, InstanceLifetime.PerVisibility,
                                                                                                                FrameKeys.TaskWorkScreenImportantParameters,
                                                                                                                "TaskParametersViewModel");
 
             // Several task types share TaskParametersImportantDynamicViewXsr as their small
             // display variant, so a change to that view affects general weighing, simple
             // formulation and titration at once.
-            RegisterView<TaskParametersImportantSimpleFormulationViewXpr, TaskParametersImportantDynamicViewXsr>(ViewKeys.TaskParametersImportantSimpleFormulation, InstanceLifetime.Transient, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
-            RegisterView<TaskParametersImportantPieceCountingViewXpr, TaskParametersImportantPieceCountingViewXsr>(ViewKeys.TaskParametersImportantPieceCounting, InstanceLifetime.Transient, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
+            RegisterView<TaskParametersImportantSimpleFormulationViewXpr, TaskParametersImportantDynamicViewXsr>(ViewKeys.TaskParametersImportantSimpleFormulation, InstanceLifetime.PerVisibility, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
+            RegisterView<TaskParametersImportantPieceCountingViewXpr, TaskParametersImportantPieceCountingViewXsr>(ViewKeys.TaskParametersImportantPieceCounting, InstanceLifetime.PerVisibility, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
             // Interval weighing registers a single view type, so the same view is used on both
             // display sizes.
-            _navigationRoot.RegisterView<TaskParametersImportantIntervalWeighingView>(ViewKeys.TaskParametersImportantIntervalWeighing, InstanceLifetime.Transient, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
-            RegisterView<TaskParametersImportantTitrationViewXpr, TaskParametersImportantDynamicViewXsr>(ViewKeys.TaskParametersImportantTitration, InstanceLifetime.Transient, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
-            RegisterView<TaskParametersImportantDensityDeterminationViewXpr, TaskParametersImportantDensityDeterminationViewXsr>(ViewKeys.TaskParametersImportantDensityDetermination, InstanceLifetime.Transient, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
-            RegisterView<TaskParametersImportantDensityDeterminationConfirmationViewXpr, TaskParametersImportantDensityDeterminationConfirmationViewXsr>(ViewKeys.TaskParametersImportantDensityDeterminationConfirmation, InstanceLifetime.Transient, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
-            RegisterView<TaskParametersImportantAutomatedDosingViewXpr, TaskParametersImportantAutomatedDosingViewXsr>(ViewKeys.TaskParametersImportantDosing, InstanceLifetime.Transient, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
-            RegisterView<TaskParametersImportantSolutionConfirmationViewXpr, TaskParametersImportantSolutionConfirmationViewXsr>(ViewKeys.TaskParametersImportantSolutionConfirmation, InstanceLifetime.Transient, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
+            _navigationRoot.RegisterView<TaskParametersImportantIntervalWeighingView>(ViewKeys.TaskParametersImportantIntervalWeighing, InstanceLifetime.PerVisibility, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
+            RegisterView<TaskParametersImportantTitrationViewXpr, TaskParametersImportantDynamicViewXsr>(ViewKeys.TaskParametersImportantTitration, InstanceLifetime.PerVisibility, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
+            RegisterView<TaskParametersImportantDensityDeterminationViewXpr, TaskParametersImportantDensityDeterminationViewXsr>(ViewKeys.TaskParametersImportantDensityDetermination, InstanceLifetime.PerVisibility, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
+            RegisterView<TaskParametersImportantDensityDeterminationConfirmationViewXpr, TaskParametersImportantDensityDeterminationConfirmationViewXsr>(ViewKeys.TaskParametersImportantDensityDeterminationConfirmation, InstanceLifetime.PerVisibility, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
+            RegisterView<TaskParametersImportantAutomatedDosingViewXpr, TaskParametersImportantAutomatedDosingViewXsr>(ViewKeys.TaskParametersImportantDosing, InstanceLifetime.PerVisibility, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
+            RegisterView<TaskParametersImportantSolutionConfirmationViewXpr, TaskParametersImportantSolutionConfirmationViewXsr>(ViewKeys.TaskParametersImportantSolutionConfirmation, InstanceLifetime.PerVisibility, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
             // SQC weighing registers only its large display view type, and that type is used
             // whatever the display size.
-            _navigationRoot.RegisterView<TaskParametersImportantSqcWeighingViewXpr>(ViewKeys.TaskParametersImportantSqcWeighing, InstanceLifetime.Transient, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
+            _navigationRoot.RegisterView<TaskParametersImportantSqcWeighingViewXpr>(ViewKeys.TaskParametersImportantSqcWeighing, InstanceLifetime.PerVisibility, FrameKeys.TaskWorkScreenImportantParameters, "TaskParametersViewModel");
             // Unlike the parameter views, the sample changer state view is registered without the
             // "TaskParametersViewModel" string, although it targets the same frame.
-            RegisterView<SampleChangerStateViewXpr, SampleChangerStateViewXsr>(ViewKeys.SampleChangerState, InstanceLifetime.Transient, FrameKeys.TaskWorkScreenImportantParameters);
+            RegisterView<SampleChangerStateViewXpr, SampleChangerStateViewXsr>(ViewKeys.SampleChangerState, InstanceLifetime.PerVisibility, FrameKeys.TaskWorkScreenImportantParameters);
 
             // Info
-            _navigationRoot.RegisterView<TaskInfoDosingView>(ViewKeys.TaskInfoDosing, InstanceLifetime.Transient, FrameKeys.TaskWorkScreenInfo, "TaskInfoViewModel");
+            _navigationRoot.RegisterView<TaskInfoDosingView>(ViewKeys.TaskInfoDosing, InstanceLifetime.PerVisibility, FrameKeys.TaskWorkScreenInfo, "TaskInfoViewModel");
 
             // More
-            _navigationRoot.RegisterView<TaskParametersMoreView>(ViewKeys.TaskParametersMore, InstanceLifetime.Transient, FrameKeys.MainPageTaskParametersMore, FrameKeys.TaskParametersMoreContent);
+            _navigationRoot.RegisterView<TaskParametersMoreView>(ViewKeys.TaskParametersMore, InstanceLifetime.PerVisibility, FrameKeys.MainPageTaskParametersMore, FrameKeys.TaskParametersMoreContent);
 
             // All the "More" views go into the content frame that TaskParametersMoreView declares
             // on the line above. They all carry the same "TaskParametersViewModel" string as the
             // important parameter views.
-            _navigationRoot.RegisterView<TaskParametersMoreGeneralWeighingView>(ViewKeys.TaskParametersMoreGeneralWeighing, InstanceLifetime.Transient, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
-            _navigationRoot.RegisterView<TaskParametersMoreSimpleFormulationView>(ViewKeys.TaskParametersMoreSimpleFormulation, InstanceLifetime.Transient, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
-            _navigationRoot.RegisterView<TaskParametersMorePieceCountingView>(ViewKeys.TaskParametersMorePieceCounting, InstanceLifetime.Transient, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
-            _navigationRoot.RegisterView<TaskParametersMoreIntervalWeighingView>(ViewKeys.TaskParametersMoreIntervalWeighing, InstanceLifetime.Transient, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
-            _navigationRoot.RegisterView<TaskParametersMoreTitrationView>(ViewKeys.TaskParametersMoreTitration, InstanceLifetime.Transient, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
-            _navigationRoot.RegisterView<TaskParametersMoreDensityDeterminationView>(ViewKeys.TaskParametersMoreDensityDetermination, InstanceLifetime.Transient, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
-            _navigationRoot.RegisterView<TaskParametersMoreAutomatedDosingView>(ViewKeys.TaskParametersMoreAutomatedDosing, InstanceLifetime.Transient, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
-            _navigationRoot.RegisterView<TaskParametersMoreSolutionView>(ViewKeys.TaskParametersMoreSolution, InstanceLifetime.Transient, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
-            _navigationRoot.RegisterView<TaskParametersMoreSqcWeighingView>(ViewKeys.TaskParametersMoreSqcWeighing, InstanceLifetime.Transient, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
+            _navigationRoot.RegisterView<TaskParametersMoreGeneralWeighingView>(ViewKeys.TaskParametersMoreGeneralWeighing, InstanceLifetime.PerVisibility, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
+            _navigationRoot.RegisterView<TaskParametersMoreSimpleFormulationView>(ViewKeys.TaskParametersMoreSimpleFormulation, InstanceLifetime.PerVisibility, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
+            _navigationRoot.RegisterView<TaskParametersMorePieceCountingView>(ViewKeys.TaskParametersMorePieceCounting, InstanceLifetime.PerVisibility, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
+            _navigationRoot.RegisterView<TaskParametersMoreIntervalWeighingView>(ViewKeys.TaskParametersMoreIntervalWeighing, InstanceLifetime.PerVisibility, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
+            _navigationRoot.RegisterView<TaskParametersMoreTitrationView>(ViewKeys.TaskParametersMoreTitration, InstanceLifetime.PerVisibility, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
+            _navigationRoot.RegisterView<TaskParametersMoreDensityDeterminationView>(ViewKeys.TaskParametersMoreDensityDetermination, InstanceLifetime.PerVisibility, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
+            _navigationRoot.RegisterView<TaskParametersMoreAutomatedDosingView>(ViewKeys.TaskParametersMoreAutomatedDosing, InstanceLifetime.PerVisibility, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
+            _navigationRoot.RegisterView<TaskParametersMoreSolutionView>(ViewKeys.TaskParametersMoreSolution, InstanceLifetime.PerVisibility, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
+            _navigationRoot.RegisterView<TaskParametersMoreSqcWeighingView>(ViewKeys.TaskParametersMoreSqcWeighing, InstanceLifetime.PerVisibility, FrameKeys.TaskParametersMoreContent, "TaskParametersViewModel");
 
             // One TaskWorkScreenViewModel owns the work screen and every parameter, info and
             // sample changer state view listed here. A new task type needs its view keys added
@@ -323,7 +302,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                                                                                                                                });
 
             // Routinetest standalone
-            _navigationRoot.RegisterView<RoutineTestWorkScreenView>(ViewKeys.RoutineTestWorkScreen, InstanceLifetime.Transient, FrameKeys.MainPageStandaloneContent, FrameKeys.RoutineTestWorkScreenContent);
+            _navigationRoot.RegisterView<RoutineTestWorkScreenView>(ViewKeys.RoutineTestWorkScreen, InstanceLifetime.PerVisibility, FrameKeys.MainPageStandaloneContent, FrameKeys.RoutineTestWorkScreenContent);
             // The routine test work screen declares the RoutineTestWorkScreenContent frame, and
             // every routine test step view in RegisterRoutineTestContentScope is placed into that
             // frame.
@@ -334,14 +313,14 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             // The unattended routine test screen declares no inner frame, unlike the attended one
             // at line 278.
-            _navigationRoot.RegisterView<UnattendedRoutineTestWorkScreenView>(ViewKeys.UnattendedRoutineTestWorkScreen, InstanceLifetime.Transient, FrameKeys.MainPageStandaloneContent);
+            _navigationRoot.RegisterView<UnattendedRoutineTestWorkScreenView>(ViewKeys.UnattendedRoutineTestWorkScreen, InstanceLifetime.PerVisibility, FrameKeys.MainPageStandaloneContent);
             _navigationRoot.RegisterContext<UnattendedRoutineTestWorkScreenViewModel>(ScopeKeys.StandaloneContent, ContextKeys.UnattendedRoutineTestWorkScreen, new List<string>
                                                                                                                                                                {
                                                                                                                                                                    ViewKeys.UnattendedRoutineTestWorkScreen
                                                                                                                                                                });
             
             // The external adjustment screen hosts its own content frame for inner views.
-            _navigationRoot.RegisterView<ExternalAdjustmentWorkScreenView>(ViewKeys.ExternalAdjustmentWorkScreen, InstanceLifetime.Transient, FrameKeys.MainPageStandaloneContent, FrameKeys.ExternalAdjustmentWorkScreenContent);
+            _navigationRoot.RegisterView<ExternalAdjustmentWorkScreenView>(ViewKeys.ExternalAdjustmentWorkScreen, InstanceLifetime.PerVisibility, FrameKeys.MainPageStandaloneContent, FrameKeys.ExternalAdjustmentWorkScreenContent);
             _navigationRoot.RegisterContext<ExternalAdjustmentWorkScreenViewModel>(ScopeKeys.StandaloneContent, ContextKeys.ExternalAdjustmentWorkScreen, new List<string>
             {
                 ViewKeys.ExternalAdjustmentWorkScreen
@@ -349,7 +328,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             
             // The service work screen is one more occupant of the standalone content frame. Each
             // of these work screens has its own context in the same standalone content scope.
-            _navigationRoot.RegisterView<ServiceWorkScreenView>(ViewKeys.ServiceWorkScreen, InstanceLifetime.Transient, FrameKeys.MainPageStandaloneContent);
+            _navigationRoot.RegisterView<ServiceWorkScreenView>(ViewKeys.ServiceWorkScreen, InstanceLifetime.PerVisibility, FrameKeys.MainPageStandaloneContent);
             _navigationRoot.RegisterContext<ServiceWorkScreenViewModel>(ScopeKeys.StandaloneContent, ContextKeys.ServiceWorkScreen, new List<string>
                                                                                                                                    {
                                                                                                                                        ViewKeys.ServiceWorkScreen
@@ -360,8 +339,8 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
         {
             // The guidance image and instruction views fill the two guidance frames declared by
             // the task work screen.
-            _navigationRoot.RegisterView<WeighingItemWorkflowGuidanceImageView>(ViewKeys.WeighingItemWorkflowGuidanceImage, InstanceLifetime.Transient, FrameKeys.TaskWorkScreenWeighingItemWorkflowGuidanceImage);
-            _navigationRoot.RegisterView<WeighingItemWorkflowGuidanceInstructionView>(ViewKeys.WeighingItemWorkflowGuidanceInstruction, InstanceLifetime.Transient, FrameKeys.TaskWorkScreenWeighingItemWorkflowGuidanceInstruction);
+            _navigationRoot.RegisterView<WeighingItemWorkflowGuidanceImageView>(ViewKeys.WeighingItemWorkflowGuidanceImage, InstanceLifetime.PerVisibility, FrameKeys.TaskWorkScreenWeighingItemWorkflowGuidanceImage);
+            _navigationRoot.RegisterView<WeighingItemWorkflowGuidanceInstructionView>(ViewKeys.WeighingItemWorkflowGuidanceInstruction, InstanceLifetime.PerVisibility, FrameKeys.TaskWorkScreenWeighingItemWorkflowGuidanceInstruction);
             // Both guidance views share one WeighingItemWorkflowGuidanceViewModel in their own
             // scope, apart from the task work screen context.
             _navigationRoot.RegisterContext<WeighingItemWorkflowGuidanceViewModel>(ScopeKeys.WeighingItemWorkflowGuidance, ContextKeys.WeighingItemWorkflowGuidance, new List<string>
@@ -379,7 +358,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
         {
             // The same view type is registered again at line 325 under another key and frame, so
             // the two registrations must keep distinct view keys.
-            _navigationRoot.RegisterView<WeighingItemWorkflowPrimaryActionView>(ViewKeys.WeighingItemWorkflowPrimaryActionXpr, InstanceLifetime.Transient, FrameKeys.TaskProtocolFooterWeighingItemWorkflowPrimaryActionXpr);
+            _navigationRoot.RegisterView<WeighingItemWorkflowPrimaryActionView>(ViewKeys.WeighingItemWorkflowPrimaryActionXpr, InstanceLifetime.PerVisibility, FrameKeys.TaskProtocolFooterWeighingItemWorkflowPrimaryActionXpr);
             _navigationRoot.RegisterContext<WeighingItemWorkflowPrimaryActionViewModel>(ScopeKeys.WeighingItemWorkflowPrimaryActionXpr, ContextKeys.WeighingItemWorkflowPrimaryActionXpr, new List<string>
             {
                 ViewKeys.WeighingItemWorkflowPrimaryActionXpr
@@ -392,7 +371,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
         /// </summary>
         private void RegisterWeighingItemWorkflowPrimaryActionScopeXsr()
         {
-            _navigationRoot.RegisterView<WeighingItemWorkflowPrimaryActionView>(ViewKeys.WeighingItemWorkflowPrimaryActionXsr, InstanceLifetime.Transient, FrameKeys.TaskWorkScreenWeighingItemWorkflowPrimaryActionXsr);
+            _navigationRoot.RegisterView<WeighingItemWorkflowPrimaryActionView>(ViewKeys.WeighingItemWorkflowPrimaryActionXsr, InstanceLifetime.PerVisibility, FrameKeys.TaskWorkScreenWeighingItemWorkflowPrimaryActionXsr);
             // This scope and context are separate from the large display ones at line 317, so each
             // placement gets its own WeighingItemWorkflowPrimaryActionViewModel registration.
             _navigationRoot.RegisterContext<WeighingItemWorkflowPrimaryActionViewModel>(ScopeKeys.WeighingItemWorkflowPrimaryActionXsr, ContextKeys.WeighingItemWorkflowPrimaryActionXsr, new List<string>
@@ -415,7 +394,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                 return;
             }
             
-            _navigationRoot.RegisterView<SampleChangerWorkflowActionButtonView>(ViewKeys.SampleChangerWorkflowActionButton, InstanceLifetime.Transient, FrameKeys.TaskProtocolFooterSampleChangerActionButton);
+            _navigationRoot.RegisterView<SampleChangerWorkflowActionButtonView>(ViewKeys.SampleChangerWorkflowActionButton, InstanceLifetime.PerVisibility, FrameKeys.TaskProtocolFooterSampleChangerActionButton);
             _navigationRoot.RegisterContext<SampleChangerWorkflowActionButtonViewModel>(ScopeKeys.SampleChangerWorkflowActionButton, ContextKeys.SampleChangerWorkflowActionButton, new List<string>
                                                                                                                                                                                      {
                                                                                                                                                                                          ViewKeys.SampleChangerWorkflowActionButton
@@ -430,13 +409,13 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
         {
             // The zero step is the first step view registered. Each step has exactly one view key
             // listed in its own context.
-            _navigationRoot.RegisterView<RoutineTestZeroStepView>(ViewKeys.RoutineTestZeroStep, InstanceLifetime.Transient, FrameKeys.RoutineTestWorkScreenContent);
+            _navigationRoot.RegisterView<RoutineTestZeroStepView>(ViewKeys.RoutineTestZeroStep, InstanceLifetime.PerVisibility, FrameKeys.RoutineTestWorkScreenContent);
             _navigationRoot.RegisterContext<RoutineTestZeroStepViewModel>(ScopeKeys.RoutineTestContent, ContextKeys.RoutineTestZeroStep, new List<string>
                                                                                                                                          {
                                                                                                                                              ViewKeys.RoutineTestZeroStep
                                                                                                                                          });
 
-            _navigationRoot.RegisterView<RoutineTestTareStepView>(ViewKeys.RoutineTestTareStep, InstanceLifetime.Transient, FrameKeys.RoutineTestWorkScreenContent);
+            _navigationRoot.RegisterView<RoutineTestTareStepView>(ViewKeys.RoutineTestTareStep, InstanceLifetime.PerVisibility, FrameKeys.RoutineTestWorkScreenContent);
             _navigationRoot.RegisterContext<RoutineTestTareStepViewModel>(ScopeKeys.RoutineTestContent, ContextKeys.RoutineTestTareStep, new List<string>
                                                                                                                                          {
                                                                                                                                              ViewKeys.RoutineTestTareStep
@@ -444,25 +423,25 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             // This tare step variant has its own view and view model, separate from the plain tare
             // step at line 354.
-            _navigationRoot.RegisterView<RoutineTestTareStepWithPlaceRemoveWeightView>(ViewKeys.RoutineTestTareStepWithPlaceRemoveWeight, InstanceLifetime.Transient, FrameKeys.RoutineTestWorkScreenContent);
+            _navigationRoot.RegisterView<RoutineTestTareStepWithPlaceRemoveWeightView>(ViewKeys.RoutineTestTareStepWithPlaceRemoveWeight, InstanceLifetime.PerVisibility, FrameKeys.RoutineTestWorkScreenContent);
             _navigationRoot.RegisterContext<RoutineTestTareStepWithPlaceRemoveWeightViewModel>(ScopeKeys.RoutineTestContent, ContextKeys.RoutineTestTareStepWithPlaceRemoveWeight, new List<string>
                                                                                                                                                                              {
                                                                                                                                                                                  ViewKeys.RoutineTestTareStepWithPlaceRemoveWeight
                                                                                                                                                                              });
 
-            _navigationRoot.RegisterView<RoutineTestSensitivityWeightStepView>(ViewKeys.RoutineTestSensitivityWeightStep, InstanceLifetime.Transient, FrameKeys.RoutineTestWorkScreenContent);
+            _navigationRoot.RegisterView<RoutineTestSensitivityWeightStepView>(ViewKeys.RoutineTestSensitivityWeightStep, InstanceLifetime.PerVisibility, FrameKeys.RoutineTestWorkScreenContent);
             _navigationRoot.RegisterContext<RoutineTestSensitivityWeightStepViewModel>(ScopeKeys.RoutineTestContent, ContextKeys.RoutineTestSensitivityWeightStep, new List<string>
                                                                                                                                                                    {
                                                                                                                                                                        ViewKeys.RoutineTestSensitivityWeightStep
                                                                                                                                                                    });
 
-            _navigationRoot.RegisterView<RoutineTestRepeatabilityWeightStepView>(ViewKeys.RoutineTestRepeatabilityWeightStep, InstanceLifetime.Transient, FrameKeys.RoutineTestWorkScreenContent);
+            _navigationRoot.RegisterView<RoutineTestRepeatabilityWeightStepView>(ViewKeys.RoutineTestRepeatabilityWeightStep, InstanceLifetime.PerVisibility, FrameKeys.RoutineTestWorkScreenContent);
             _navigationRoot.RegisterContext<RoutineTestRepeatabilityWeightStepViewModel>(ScopeKeys.RoutineTestContent, ContextKeys.RoutineTestRepeatabilityWeightStep, new List<string>
                                                                                                                                                                        {
                                                                                                                                                                            ViewKeys.RoutineTestRepeatabilityWeightStep
                                                                                                                                                                        });
 
-            _navigationRoot.RegisterView<RoutineTestEccentricityWeightStepView>(ViewKeys.RoutineTestEccentricityWeightStep, InstanceLifetime.Transient, FrameKeys.RoutineTestWorkScreenContent);
+            _navigationRoot.RegisterView<RoutineTestEccentricityWeightStepView>(ViewKeys.RoutineTestEccentricityWeightStep, InstanceLifetime.PerVisibility, FrameKeys.RoutineTestWorkScreenContent);
             _navigationRoot.RegisterContext<RoutineTestEccentricityWeightStepViewModel>(ScopeKeys.RoutineTestContent, ContextKeys.RoutineTestEccentricityWeightStep, new List<string>
                                                                                                                                                                      {
                                                                                                                                                                          ViewKeys.RoutineTestEccentricityWeightStep
@@ -471,7 +450,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // RoutineTestPowderDosingTestStepView is reused for four powder dosing steps. Each
             // gets a distinct view key and a different view model type, so the steps differ only
             // through their view models.
-            _navigationRoot.RegisterView<RoutineTestPowderDosingTestStepView>(ViewKeys.RoutineTestPowderDosingMoveVialOneStep, InstanceLifetime.Transient, FrameKeys.RoutineTestWorkScreenContent);
+            _navigationRoot.RegisterView<RoutineTestPowderDosingTestStepView>(ViewKeys.RoutineTestPowderDosingMoveVialOneStep, InstanceLifetime.PerVisibility, FrameKeys.RoutineTestWorkScreenContent);
             _navigationRoot.RegisterContext<RoutineTestPowderDosingMoveVialOneStepViewModel>(ScopeKeys.RoutineTestContent, ContextKeys.RoutineTestPowderDosingMoveVialOneStep, new List<string>
                                                                                                                                                                              {
                                                                                                                                                                                  ViewKeys.RoutineTestPowderDosingMoveVialOneStep
@@ -479,14 +458,14 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             // Same shared powder dosing view, paired here with the place container step view
             // model.
-            _navigationRoot.RegisterView<RoutineTestPowderDosingTestStepView>(ViewKeys.RoutineTestPowderDosingPlaceContainerStep, InstanceLifetime.Transient, FrameKeys.RoutineTestWorkScreenContent);
+            _navigationRoot.RegisterView<RoutineTestPowderDosingTestStepView>(ViewKeys.RoutineTestPowderDosingPlaceContainerStep, InstanceLifetime.PerVisibility, FrameKeys.RoutineTestWorkScreenContent);
             _navigationRoot.RegisterContext<RoutineTestPowderDosingPlaceContainerStepViewModel>(ScopeKeys.RoutineTestContent, ContextKeys.RoutineTestPowderDosingPlaceContainerStep, new List<string>
                                                                                                                                                                                        {
                                                                                                                                                                                            ViewKeys.RoutineTestPowderDosingPlaceContainerStep
                                                                                                                                                                                        });
 
             // Same shared powder dosing view, paired here with the test step view model.
-            _navigationRoot.RegisterView<RoutineTestPowderDosingTestStepView>(ViewKeys.RoutineTestPowderDosingTestStep, InstanceLifetime.Transient, FrameKeys.RoutineTestWorkScreenContent);
+            _navigationRoot.RegisterView<RoutineTestPowderDosingTestStepView>(ViewKeys.RoutineTestPowderDosingTestStep, InstanceLifetime.PerVisibility, FrameKeys.RoutineTestWorkScreenContent);
             _navigationRoot.RegisterContext<RoutineTestPowderDosingTestStepViewModel>(ScopeKeys.RoutineTestContent, ContextKeys.RoutineTestPowderDosingTestStep, new List<string>
                                                                                                                                                                    {
                                                                                                                                                                        ViewKeys.RoutineTestPowderDosingTestStep
@@ -494,24 +473,24 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             // Same shared powder dosing view. The finish step uses
             // RoutineTestPowderDosingFinishTestStepViewModel.
-            _navigationRoot.RegisterView<RoutineTestPowderDosingTestStepView>(ViewKeys.RoutineTestPowderDosingFinishStep, InstanceLifetime.Transient, FrameKeys.RoutineTestWorkScreenContent);
+            _navigationRoot.RegisterView<RoutineTestPowderDosingTestStepView>(ViewKeys.RoutineTestPowderDosingFinishStep, InstanceLifetime.PerVisibility, FrameKeys.RoutineTestWorkScreenContent);
             _navigationRoot.RegisterContext<RoutineTestPowderDosingFinishTestStepViewModel>(ScopeKeys.RoutineTestContent, ContextKeys.RoutineTestPowderDosingFinishStep, new List<string>
                                                                                                                                                                          {
                                                                                                                                                                              ViewKeys.RoutineTestPowderDosingFinishStep
                                                                                                                                                                          });
 
             // The success view is registered like the steps and shares their content frame.
-            _navigationRoot.RegisterView<RoutineTestSuccessView>(ViewKeys.RoutineTestSuccess, InstanceLifetime.Transient, FrameKeys.RoutineTestWorkScreenContent);
+            _navigationRoot.RegisterView<RoutineTestSuccessView>(ViewKeys.RoutineTestSuccess, InstanceLifetime.PerVisibility, FrameKeys.RoutineTestWorkScreenContent);
             _navigationRoot.RegisterContext<RoutineTestSuccessViewModel>(ScopeKeys.RoutineTestContent, ContextKeys.RoutineTestSuccess, new List<string>
                                                                                                                                        {
                                                                                                                                            ViewKeys.RoutineTestSuccess
                                                                                                                                        });
 
             // Weight selector
-            _navigationRoot.RegisterView<WeightInputWizardView>(ViewKeys.WeightInputWizardRoutineTest, InstanceLifetime.Transient, FrameKeys.RoutineTestWorkScreenContent);
-            // This keyboard is the only registration here with a Delegated lifetime instead of
-            // Transient. It targets a main page frame rather than the routine test content frame.
-            RegisterView<WeightSelectionKeyboardViewXpr, WeightSelectionKeyboardViewXsr>(ViewKeys.WeightSelectionKeyboardRoutineTest, InstanceLifetime.Delegated, FrameKeys.MainPageWeightSelectionKeyboardRoutineTest);
+            _navigationRoot.RegisterView<WeightInputWizardView>(ViewKeys.WeightInputWizardRoutineTest, InstanceLifetime.PerVisibility, FrameKeys.RoutineTestWorkScreenContent);
+            // This keyboard is the only registration here with a PerActiveContext lifetime instead of
+            // PerVisibility. It targets a main page frame rather than the routine test content frame.
+            RegisterView<WeightSelectionKeyboardViewXpr, WeightSelectionKeyboardViewXsr>(ViewKeys.WeightSelectionKeyboardRoutineTest, InstanceLifetime.PerActiveContext, FrameKeys.MainPageWeightSelectionKeyboardRoutineTest);
 
             // One WeightInputWizardViewModel owns both the wizard view and the keyboard view, so
             // input on the keyboard and the wizard share the same view model.

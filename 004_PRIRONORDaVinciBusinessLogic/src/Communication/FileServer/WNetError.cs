@@ -11,6 +11,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.FileServer
         /// NoMoreItems are enumeration results rather than failures.
         /// </summary>
         NoError = 0,
+        Success = NoError,
         AccessDenied = 5,
         InvalidDrive = 15,
         CannotFindNetworkPath = 51,

@@ -11,6 +11,7 @@ using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.DaVinci.BusinessLogic.SystemMessage;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using PRIRONOR.DaVinci.BusinessLogic.SystemMessage.SystemMessages.Validation;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
 {

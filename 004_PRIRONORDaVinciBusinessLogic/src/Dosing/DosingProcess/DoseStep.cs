@@ -6,7 +6,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
     using Configuration;
     using Helpers;
     using log4net;
-    using LogReceiver;
     using PRIRONOR.DaVinci.Base;
     using PRIRONOR.DaVinci.Base.Dosing;
     using PRIRONOR.DaVinci.Base.Helpers;
@@ -24,8 +23,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
     using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
     using PRIRONOR.Spectra.BaseFramework;
     using PRIRONOR.Spectra.BaseFramework.Exceptions;
-    using Tags;
     using DosingLiftResult = PRIRONOR.DaVinci.Devices.MtRpc.DosingLift.DosingLiftResult;
+    using PRIRONOR.DaVinci.BusinessLogic.Dosing.Configuration;
 
     /// <summary>
     /// One dosing step as an asynchronous chain: read tag, couple head (desktop dosing only), dose,

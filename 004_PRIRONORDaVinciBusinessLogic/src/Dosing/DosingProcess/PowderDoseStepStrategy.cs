@@ -14,6 +14,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
     using PRIRONOR.Spectra.BaseFramework.Exceptions;
     using System;
     using System.Globalization;
+    using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
+    using DosingResult = PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.DosingResult;
 
     /// <summary>
     /// Powder dosing strategy that reads the head's algorithm, substance and production data from

@@ -14,6 +14,8 @@ using PRIRONOR.DaVinci.Devices.MtRpc.CanWingSeal;
 using PRIRONOR.DaVinci.Devices.MtRpc.DosingLift;
 using PRIRONOR.DaVinci.Devices.MtRpc.EventCollector;
 using PRIRONOR.DaVinci.Base.Payload;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
+using DosingResult = PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.DosingResult;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
 {

@@ -10,6 +10,7 @@ using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using log4net;
 using System;
 using System.Threading;
+using PurgeStatus = PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.PurgeStatus;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.PurgeProcess
 {

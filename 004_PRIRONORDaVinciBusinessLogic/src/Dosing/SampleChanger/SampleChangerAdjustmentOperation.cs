@@ -127,7 +127,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger
 			}
 
 			var currentCallId = _adjustmentService.CurrentCallId;
-			if (currentCallId != AdjustSampleChangerCallId.NotPerformed)
+			if (currentCallId != AdjustSampleChangerCallId.None)
 			{
 				if (forceCancel)
 				{
@@ -138,7 +138,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger
 
 			// A running call without forceCancel refuses the cancel with (false, false) and leaves
 			// everything as it is.
-			if (currentCallId != AdjustSampleChangerCallId.NotPerformed)
+			if (currentCallId != AdjustSampleChangerCallId.None)
 			{
 				if (cancelCallback != null)
 				{

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PRIRONOR.DaVinci.BusinessLogic.Accessors;
-using PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingJob;
 using PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess;
 using PRIRONOR.DaVinci.BusinessLogic.HardwareAbstraction;
 using PRIRONOR.DaVinci.BusinessLogic.InterventionProcessing;

@@ -92,7 +92,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// <param name="availableTareModes">The available tare modes;</param>
         /// <param name="methodEntity">The method entity;</param>
         /// <returns>The automatic zero tare configuration created from the entity;</returns>
-        AutomaticZeroTareConfiguration CreateAutomaticZeroTareConfiguration(System.Collections.Generic.IEnumerable<Devices.MtRpc.Weighing.TareMode> availableTareModes, MethodEntity methodEntity);
+        AutomaticZeroTareConfiguration CreateAutomaticZeroTareConfiguration(System.Collections.Generic.IEnumerable<TareMode> availableTareModes, MethodEntity methodEntity);
 
         /// <summary>
         /// Creates a validator for the automatic zero tare configuration;
@@ -165,8 +165,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// <param name="methodEntity">The method entity;</param>
         /// <param name="dosingModuleType">The type of the dosing module the configuration factory is used for;</param>
         /// <returns>The dosing position configuration created from the entity;</returns>
-        Dosing.Configuration.DosingPositionConfiguration CreateDosingPositionConfiguration(
-            Dosing.Configuration.IDosingPositionConfigurationDefaultsProvider defaultsProvider,
+        BusinessLogic.Dosing.Configuration.DosingPositionConfiguration CreateDosingPositionConfiguration(
+            BusinessLogic.Dosing.Configuration.IDosingPositionConfigurationDefaultsProvider defaultsProvider,
             MethodEntity methodEntity,
             Devices.MtRpc.DosingModule.DosingModuleType dosingModuleType);
 
@@ -175,16 +175,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// </summary>
         /// <param name="defaultsProvider">The dosing position configuration defaults provider;</param>
         /// <returns>The dosing position configuration created as default;</returns>
-        Dosing.Configuration.DosingPositionConfiguration CreateDefaultDosingPositionConfiguration(
-            Dosing.Configuration.IDosingPositionConfigurationDefaultsProvider defaultsProvider);
+        BusinessLogic.Dosing.Configuration.DosingPositionConfiguration CreateDefaultDosingPositionConfiguration(
+            BusinessLogic.Dosing.Configuration.IDosingPositionConfigurationDefaultsProvider defaultsProvider);
 
         /// <summary>
         /// Creates a validator for the dosing position configuration;
         /// </summary>
         /// <param name="dosingPositionConfigurationProvider">Provider for the dosing position configuration;</param>
         /// <returns>Validator for the dosing position configuration object;</returns>
-        IMethodConfigurationValidator<Dosing.Configuration.DosingPositionConfiguration> CreateDosingPositionConfigurationValidator(
-            Dosing.Configuration.IDosingPositionConfigurationProvider dosingPositionConfigurationProvider);
+        IMethodConfigurationValidator<BusinessLogic.Dosing.Configuration.DosingPositionConfiguration> CreateDosingPositionConfigurationValidator(
+            BusinessLogic.Dosing.Configuration.IDosingPositionConfigurationProvider dosingPositionConfigurationProvider);
 
         /// <summary>
         /// Creates the batch statistics configuration from an entity;

@@ -11,7 +11,6 @@ using PRIRONOR.DaVinci.Base.Collections;
 using PRIRONOR.DaVinci.Base.Helpers;
 using PRIRONOR.DaVinci.Base.Progress;
 using PRIRONOR.DaVinci.Base.Threading;
-using PRIRONOR.DaVinci.BusinessLogic.Config;
 using PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness;
 using PRIRONOR.DaVinci.BusinessLogic.Helpers;
 using PRIRONOR.DaVinci.BusinessLogic.Loadcell;
@@ -28,7 +27,7 @@ using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 using PRIRONOR.DaVinci.Devices.Utilities;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Transactions;
-using TareMode = PRIRONOR.DaVinci.BusinessLogic.Config.TareMode;
+using TareMode = PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.TareMode;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 {

@@ -101,7 +101,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             IDateTimeAccess dateTimeAccess,
             IWorker blockableBusinessWorker,
             IAlibiMemoryService alibiMemoryService,
-            IWeighingTaskPlausibilityCheckerFactory plausibilityCheckerFactory)
+            IWeighingTaskPlausibilityCheckerFactory plausibilityCheckerFactory = null)
             : base(
                 entity,
                 method,

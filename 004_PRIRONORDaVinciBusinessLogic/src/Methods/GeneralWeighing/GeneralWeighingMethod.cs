@@ -11,7 +11,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing
     using PRIRONOR.DaVinci.Base.Localization;
     using PRIRONOR.DaVinci.BusinessLogic.AlibiMemory;
     using PRIRONOR.DaVinci.BusinessLogic.Application;
-    using PRIRONOR.DaVinci.BusinessLogic.Data;
     using PRIRONOR.DaVinci.BusinessLogic.Helpers;
     using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals;
     using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Statistics;
@@ -502,7 +501,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing
             InitializeEntityDefaultsForLabelConfiguration(entity, GetDefaultTaskLabelConfiguration(), GetDefaultItemLabelConfiguration());
             // Defaults for a new method: no automatic protocol, one task ID and one result ID that
             // the user can set, and no custom unit formula.
-            entity.AutoProtocol = (int)(MethodAutoProtocolLevel.None);
+            entity.AutoProtocol = (int)(ProtocolPrinting.None);
             entity.MethodName = "General Weighing";
             entity.MethodType = (short) MethodType.GeneralWeighing;
             entity.TaskIdCount = 1;

@@ -690,7 +690,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation
       InitializeDefaultEntity(methodEntity, guiUser);
       InitializeEntityDefaultsForLabelConfiguration(methodEntity, GetDefaultTaskLabelConfiguration(), GetDefaultItemLabelConfiguration());
 
-      methodEntity.AutoProtocol = (int) ProtocolMode.Off;
+      methodEntity.AutoProtocol = (int) ProtocolPrinting.None;
       methodEntity.MethodName = "Simple formulation";
       methodEntity.MethodType = (int) MethodType.SimpleFormulation;
       methodEntity.TaskIdCount = 1;

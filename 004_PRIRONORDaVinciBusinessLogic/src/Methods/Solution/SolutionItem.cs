@@ -513,7 +513,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         {
             get
             {
-                if (SolutionMethod.SolutionType == SolutionType.Solution && SolutionMethod.VolumetricConcentrationUnit != VolumetricConcentrationUnit.None && HasResultForAllWeighingSteps)
+                if (SolutionMethod.SolutionType == SolutionType.Solution && SolutionMethod.VolumetricConcentrationUnit != DosingVolumetricConcentrationUnit.None && HasResultForAllWeighingSteps)
                 {
                     // The volumetric value is derived from the gravimetric g/g concentration,
                     // converted with density and, for molar units, molar mass.

@@ -997,7 +997,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
             InitializeEntityDefaultsForLabelConfiguration(entity, GetDefaultTaskLabelConfiguration(), GetDefaultItemLabelConfiguration());
             // A new entity starts with one result identifier and one task identifier. The names
             // are localization placeholders, and static detection is on.
-            entity.MethodType = (int)ModeMethodType.Solution;
+            entity.MethodType = (int)MethodType.Solution;
             entity.ResultIdCount = 1;
             entity.ResultIdName1 = "{SolutionResultIdName1}";
             entity.ResultIdName2 = "{SolutionResultIdName2}";

@@ -33,6 +33,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
     using PRIRONOR.Spectra.BaseFramework;
     using PRIRONOR.Spectra.BaseFramework.Exceptions;
     using Stateless;
+    using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
+    using Component = PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.SampleChanger.Component;
 
     [SuppressMessage(
         "Microsoft.Maintainability",
@@ -1531,7 +1533,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
             return validationErrors;
         }
 
-        private static bool IsDosingProcessFailedMessage(SystemMessage.SystemMessage systemMessage)
+        private static bool IsDosingProcessFailedMessage(BusinessLogic.SystemMessage.SystemMessage systemMessage)
         {
             var infoSystemMessage = systemMessage as InfoSystemMessage;
             if ((infoSystemMessage != null) && infoSystemMessage.InfoSystemMessageType == InfoSystemMessageType.DosingProcessFailed)

@@ -443,7 +443,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
 
             entity.MethodName = "Titration";
             entity.MethodType = (Int32)MethodType.Titration;
-            entity.AutoProtocol = (Int32)AutoProtocol.None;
+            entity.AutoProtocol = (Int32)ProtocolPrinting.None;
             // XSR terminals get one result ID by default. Other terminals get two.
             entity.ResultIdCount = isXsrTerminal ? (Byte)1 : (Byte)2;
             entity.ResultIdName1 = "ID 1";

@@ -5,7 +5,6 @@ using PRIRONOR.DaVinci.Base.Helpers;
 using PRIRONOR.DaVinci.Base.Progress;
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness;
-using PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness.Base;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals;
 using PRIRONOR.DaVinci.Devices.Loadcell;
 using Stateless;

@@ -27,6 +27,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
 
 		protected ILog Log { get; private set; }
 
+		/// <summary>
+		/// Runs the action like <see cref="InvokeWithLog"/>: an argument fault of the instrument (an
+		/// ArgumentException) reaches the client as InstrumentArgumentException.
+		/// </summary>
+		protected void InvokeWithLogAndInstrumentArgumentExceptionHandling(string methodName, Action action)
+		{
+			InvokeWithLog(methodName, null, action);
+		}
+
 		protected void InvokeWithLog(string methodName, Func<string> parameterInfo, Action action)
 		{
 			ParameterHelper.ThrowIfNull(methodName, "methodName");

@@ -13,7 +13,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
     /// <summary>
     /// Notifications to the LabX GUI.
     /// </summary>
-    internal class LabXGuiNotifier : LabXNotifier<ILabXGuiServiceCallbackProxy>, ILabXGuiNotifier
+    internal partial class LabXGuiNotifier : LabXNotifier<ILabXGuiServiceCallbackProxy>, ILabXGuiNotifier
     {
         /// <summary>
         /// Contains the notification functions.

@@ -109,6 +109,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         }
 
         /// <summary>
+        /// Fire-and-forget call of the attached client's callback, logged under the calling method's name.
+        /// </summary>
+        protected void InvokeOperation(Action<T> action, [System.Runtime.CompilerServices.CallerMemberName] string methodName = "")
+        {
+            InvokeWithLog(methodName, null, action);
+        }
+
+        /// <summary>
         /// Synchronous variant; returns default(TResult) both when no proxy is attached and after a
         /// communication failure.
         /// </summary>

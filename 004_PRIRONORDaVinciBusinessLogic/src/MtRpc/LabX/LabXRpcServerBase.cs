@@ -25,6 +25,7 @@ using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.Spectra.MtRpc;
 using log4net;
+using RpcDispatcher = PRIRONOR.Spectra.MineZo.RpcDispatcher;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
 {

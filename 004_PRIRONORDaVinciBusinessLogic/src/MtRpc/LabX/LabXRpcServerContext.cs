@@ -4,7 +4,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess;
 using PRIRONOR.DaVinci.BusinessLogic.Door;
 using PRIRONOR.DaVinci.BusinessLogic.LabXIntegration;
 using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.CommonService;
-using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService.LabXDataServiceServer;
+using static PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService.LabXDataServiceServer;
 using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService;
 using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.ManualOperationService;
 using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService;

@@ -46,6 +46,7 @@ using MidlWeightState = PRIRONOR.DaVinci.LabXContracts.Midl.WeightState;
 using MinWeighType = PRIRONOR.DaVinci.Devices.QualityManagement.MinWeighType;
 using WeighingMode = PRIRONOR.DaVinci.Devices.Loadcell.Generated.WeighingMode;
 using WeightDetectionMode = PRIRONOR.DaVinci.BusinessLogic.Loadcell.WeightDetectionMode;
+using AutomaticDoorMode = PRIRONOR.DaVinci.BusinessLogic.Door.AutomaticDoorMode;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
 {

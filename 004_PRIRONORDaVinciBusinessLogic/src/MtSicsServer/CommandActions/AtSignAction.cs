@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.BusinessLogic.Inactivity;
-using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Base;
 using PRIRONOR.DaVinci.BusinessLogic.SystemIntegration;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.MtSics.Base;
@@ -44,7 +43,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
 
         [SuppressMessage("Microsoft.Usage", "CA2208:InstantiateArgumentExceptionsCorrectly", Justification = "Is a special method", MessageId = "additionalCancelAction")]
-        public void Execute(SicsCommand command, Spectra.MtSics.Server.CommandSender responseSender, Action additionalCancelAction)
+        public void Execute(SicsCommand command, CommandSender responseSender, Action additionalCancelAction)
         {
             additionalCancelAction.ThrowIfNull("additionalCancelAction");
 
@@ -83,13 +82,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             });
         }
 
-        public void Execute(SicsCommand command, Spectra.MtSics.Server.CommandSender responseSender)
+        public void Execute(SicsCommand command, CommandSender responseSender)
         {
             // Passes an empty cancel action to meet the non-null requirement above.
             Execute(command, responseSender, () => { });
         }
 
-        private void SwitchDeviceOn(Spectra.MtSics.Server.CommandSender responseSender)
+        private void SwitchDeviceOn(CommandSender responseSender)
         {
             var sendResponseAfterExecution = true;
 

@@ -22,6 +22,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Application;
 using PRIRONOR.DaVinci.Base.Helpers;
 using PRIRONOR.DaVinci.BusinessLogic.Monitoring;
 using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
+using AdjustmentType = PRIRONOR.DaVinci.Base.AdjustmentType;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 {

@@ -5,7 +5,6 @@ using log4net;
 using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment;
 using PRIRONOR.DaVinci.BusinessLogic.Service;
-using PRIRONOR.DaVinci.BusinessLogic.Status;
 using PRIRONOR.DaVinci.Devices.MtRpc.Adjustment;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Threading;
@@ -13,6 +12,7 @@ using PRIRONOR.Spectra.MtSics.Core;
 using PRIRONOR.Spectra.MtSics.Server;
 using PRIRONOR.DaVinci.BusinessLogic.Application;
 using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
+using AdjustmentType = PRIRONOR.DaVinci.Base.AdjustmentType;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 {

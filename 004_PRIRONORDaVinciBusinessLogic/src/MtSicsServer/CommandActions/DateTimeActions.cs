@@ -11,7 +11,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     using PRIRONOR.Spectra.MtSics.Server;
     using PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail;
     using System.Collections.Generic;
-    using PRIRONOR.DaVinci.BusinessLogic.Properties;
     using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
 
     /// <summary>

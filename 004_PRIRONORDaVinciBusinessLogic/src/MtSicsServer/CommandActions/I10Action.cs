@@ -108,7 +108,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                             newBalanceId);
                         var auditTrailEntry = new AuditTrailEntry(
                             "{SystemSettingsAuditTrailActionBalanceId}",
-                            Database.ActionType.Change,
+                            ActionType.Change,
                             new[] { balanceIdParameter });
 
                         // The setting change and the audit entry are inside one lock transaction.

@@ -76,7 +76,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             // CaptureModeConfiguration is read without a null check, so it must exist on general
             // weighing methods.
             return method != null 
-                && method.MethodType == WeighingMethodType.GeneralWeighing 
+                && method.MethodType == MethodType.GeneralWeighing 
                 && method.CaptureModeConfiguration.CaptureMode == WeighingCaptureMode.TimeInterval;
         }
 

@@ -31,6 +31,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         public const string LogicalError = "EL";
         public const string DynamicWeight = "*";
 
+        // Names some actions use for the codes above.
+        public const string Ignored = CommandNotExecuted;
+        public const string Busy = CommandNotExecuted;
+        public const string Processed = Accepted;
+        public const string InvalidCommand = ParameterNotAccepted;
+
         /// <summary>
         /// A null tare produces the "command not executed" code. The status argument is checked
         /// only when a tare exists.

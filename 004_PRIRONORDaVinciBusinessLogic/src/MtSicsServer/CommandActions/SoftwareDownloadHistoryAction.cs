@@ -9,10 +9,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     /// <summary>
     /// Actions for all SICS commands for download history reporting.
     /// </summary>
-    public abstract class SoftwareDownloadHistoryAction : Spectra.MtSics.Server.ISicsCommandAction
+    public abstract class SoftwareDownloadHistoryAction : ISicsCommandAction
     {
         /// <inheritdoc />
-        public abstract Spectra.MtSics.Server.SicsCommandDescriptor Descriptor { get; }
+        public abstract SicsCommandDescriptor Descriptor { get; }
 
         /// <summary>
         /// Provides access to the download history.
@@ -22,7 +22,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         protected abstract ICollection<SoftwareHistory> GetHistory();
 
         /// <inheritdoc />
-        public void Execute(SicsCommand command, Spectra.MtSics.Server.CommandSender responseSender)
+        public void Execute(SicsCommand command, CommandSender responseSender)
         {
             // At most one argument is accepted: the maximum number of entries to report, counted
             // from the end of the history.

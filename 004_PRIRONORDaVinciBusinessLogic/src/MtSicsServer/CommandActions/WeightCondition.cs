@@ -6,6 +6,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     public enum WeightCondition
     {
         Available,
+        Normal = Available,
+        InRange = Available,
         UnderloadOrOverload,
         NotAvailable
     }

@@ -12,7 +12,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             "Microsoft.Security",
             "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes",
             Justification = "SicsCommandDescriptor is immutable")]
-        public static readonly SicsCommandDescriptor XA0000Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XA0000");
+        public static readonly SicsCommandDescriptor XA0000Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XA0000");
 
         public const string XA0000UnlockCode = "4714";
 

@@ -12,7 +12,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(XA0001Action));
 
-        private static readonly SicsCommandDescriptor XA0001Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XA0001");
+        private static readonly SicsCommandDescriptor XA0001Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XA0001");
 
         public void Execute(SicsCommand command, CommandSender responseSender)
         {

@@ -5,6 +5,7 @@ using PRIRONOR.DaVinci.Devices.HostPc;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.MtSics.Core;
 using PRIRONOR.Spectra.MtSics.Server;
+using ServiceLocator = PRIRONOR.DaVinci.Base.Ioc.ServiceLocator;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 {
@@ -13,7 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         private static readonly ILog Log = LogManager.GetLogger(typeof(XA0002Action));
 
         private static readonly SicsCommandDescriptor XA0002Descriptor =
-            SicsCommandDescriptor.FromMtSicsPCommand("XA0002");
+            SicsCommandDescriptor.FromPellaLixPCommand("XA0002");
 
         public void Execute(SicsCommand command, CommandSender responseSender)
         {

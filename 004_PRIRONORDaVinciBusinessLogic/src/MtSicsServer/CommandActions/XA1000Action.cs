@@ -11,7 +11,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             "Microsoft.Security",
             "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes",
             Justification = "SicsCommandDescriptor is immutable.")]
-        public static readonly SicsCommandDescriptor XA1000Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XA1000");
+        public static readonly SicsCommandDescriptor XA1000Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XA1000");
 
         public void Execute(SicsCommand command, CommandSender responseSender)
         {

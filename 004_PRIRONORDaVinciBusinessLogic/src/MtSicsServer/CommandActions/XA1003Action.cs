@@ -7,7 +7,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 {
     public class XA1003Action : ISicsCommandAction
     {
-        private static readonly SicsCommandDescriptor XA1003Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XA1003");
+        private static readonly SicsCommandDescriptor XA1003Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XA1003");
 
         public void Execute(SicsCommand command, CommandSender responseSender)
         {

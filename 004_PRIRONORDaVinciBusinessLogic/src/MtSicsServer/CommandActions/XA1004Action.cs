@@ -14,7 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         /// The command descriptor for XA1004.
         /// </summary>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes", Justification = "SicsCommandDescriptor is immutable.")]
-        public readonly static SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromMtSicsPCommand("XA1004");
+        public readonly static SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromPellaLixPCommand("XA1004");
 
         private readonly ServiceAuditTrailParameter<string> _serialNumber;
 

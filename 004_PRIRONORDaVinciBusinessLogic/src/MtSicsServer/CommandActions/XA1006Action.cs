@@ -13,7 +13,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             "Microsoft.Security",
             "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes",
             Justification = "SicsCommandDescriptor is immutable.")]
-        public static readonly SicsCommandDescriptor XA1006Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XA1006");
+        public static readonly SicsCommandDescriptor XA1006Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XA1006");
 
         public void Execute(SicsCommand command, CommandSender responseSender)
         {

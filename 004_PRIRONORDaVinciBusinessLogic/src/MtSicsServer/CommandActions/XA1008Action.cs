@@ -11,7 +11,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             "Microsoft.Security",
             "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes",
             Justification = "SicsCommandDescriptor is immutable.")]
-        public static readonly SicsCommandDescriptor XA1008Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XA1008");
+        public static readonly SicsCommandDescriptor XA1008Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XA1008");
 
         public void Execute(SicsCommand command, CommandSender responseSender)
         {

@@ -16,7 +16,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         /// The command descriptor for XM0000.
         /// </summary>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes", Justification = "SicsCommandDescriptor is immutable")]
-        public static readonly SicsCommandDescriptor XM0000Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0000");
+        public static readonly SicsCommandDescriptor XM0000Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0000");
      
         /// <summary>
         /// Initializes a new instance of the XM0000Action class.

@@ -16,7 +16,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         [SuppressMessage(
             "Microsoft.Security",
             "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-        public static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0001");
+        public static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0001");
 
         public SicsCommandDescriptor Descriptor { get { return CommandDescriptor; } }
 

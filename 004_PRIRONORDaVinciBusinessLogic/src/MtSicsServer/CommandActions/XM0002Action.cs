@@ -19,7 +19,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         [SuppressMessage(
             "Microsoft.Security",
             "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-        public static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0002");
+        public static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0002");
 
         public SicsCommandDescriptor Descriptor { get { return CommandDescriptor; } }
 

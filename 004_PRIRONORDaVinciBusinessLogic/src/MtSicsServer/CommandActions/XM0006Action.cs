@@ -18,7 +18,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         /// The XM0006 command descriptor.
         /// </summary>
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-        public static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0006");
+        public static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0006");
 
         /// <summary>
         /// Gets the command descriptor this action is bound to.

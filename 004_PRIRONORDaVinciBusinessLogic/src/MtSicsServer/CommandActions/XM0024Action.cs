@@ -16,7 +16,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         private static readonly ILog Logger = LogManager.GetLogger(typeof(XM0024Action));
 
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-        public static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0024");
+        public static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0024");
 
         /// <summary>
         /// Bit positions within the restart mode: bit 0 is mask 1, bit 1 is mask 2.

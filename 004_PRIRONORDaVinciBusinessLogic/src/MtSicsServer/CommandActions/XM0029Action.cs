@@ -13,7 +13,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     /// </summary>
     public class XM0029Action : ISicsCommandAction
     {
-        private static readonly SicsCommandDescriptor XM0029Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0029");
+        private static readonly SicsCommandDescriptor XM0029Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0029");
 
         /// <summary>
         /// Executes the command action.

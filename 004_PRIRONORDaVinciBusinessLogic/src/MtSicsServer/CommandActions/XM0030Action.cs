@@ -13,7 +13,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     /// </summary>
     public class XM0030Action : ISicsCommandAction
     {
-        private static readonly SicsCommandDescriptor XM0030Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0030");
+        private static readonly SicsCommandDescriptor XM0030Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0030");
 
         /// <summary>
         /// Executes the command action.

@@ -16,7 +16,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     /// </summary>
     public class XM0053Action : ISicsCommandAction
     {
-        private static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0053");
+        private static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0053");
 
         /// <summary>
         /// Error codes sent after "E" when a set request ends in a failed status; the info response

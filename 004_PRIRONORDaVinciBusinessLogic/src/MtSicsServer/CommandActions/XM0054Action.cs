@@ -14,7 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     /// </summary>
     public class XM0054Action : ISicsCommandAction
     {
-        private static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0054");
+        private static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0054");
 
         private readonly IRotationalSpeedControlService _rotationalSpeedControlService;
 

@@ -18,7 +18,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     public class XM0055Action : CancelableSicsCommandActionBase
     {
         private static readonly ILog Logger = LogManager.GetLogger(typeof(XM0055Action));
-        private static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0055");
+        private static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0055");
 
         /// <summary>
         /// Passed to the sample changer reservation as its timeout.

@@ -23,7 +23,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         /// <summary>
         /// The command name used in every response is taken from this descriptor.
         /// </summary>
-        private static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0056");
+        private static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0056");
         private static readonly ILog Logger = LogManager.GetLogger(typeof (XM0056Action));
 
         private readonly IDosingProcessFactory _dosingProcessFactory;

@@ -18,7 +18,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     public class XM0057Action : ISicsCommandAction
     {
         private static readonly ILog Logger = LogManager.GetLogger(typeof(XM0057Action));
-        private static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0057");
+        private static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0057");
 
         /// <summary>
         /// The numeric values are the reader selector accepted as the first argument and are echoed

@@ -25,7 +25,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     public class XM0058Action : CancelableSicsCommandActionBase
     {
         private static readonly ILog Logger = LogManager.GetLogger(typeof(XM0058Action));
-        private static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0058");
+        private static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0058");
 
         /// <summary>
         /// Passed to Reserve as the reservation timeout; a failed or canceled reservation is

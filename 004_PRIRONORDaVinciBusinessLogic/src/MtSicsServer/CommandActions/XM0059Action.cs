@@ -27,7 +27,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     {
         private static readonly ILog Logger = LogManager.GetLogger(typeof(XM0059Action));
 
-        private static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0059");
+        private static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0059");
 
         private readonly IDosingProcessFactory _dosingProcessFactory;
         private readonly IPowderDosingTestHeadDataService _powderDosingTestHeadDataService;

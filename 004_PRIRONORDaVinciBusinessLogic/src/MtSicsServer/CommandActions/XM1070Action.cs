@@ -14,7 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     public class XM1070Action : ISicsCommandAction, IDisposable
     {
         [SuppressMessage( "Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes", Justification = "SicsCommandDescriptor is immutable" )]
-        public static readonly SicsCommandDescriptor XM1070Descriptor = SicsCommandDescriptor.FromMtSicsPCommand( "XM1070" );
+        public static readonly SicsCommandDescriptor XM1070Descriptor = SicsCommandDescriptor.FromPellaLixPCommand( "XM1070" );
 
         /// <summary>
         /// Holds the challenge that the next one-argument request must answer. It is null when no

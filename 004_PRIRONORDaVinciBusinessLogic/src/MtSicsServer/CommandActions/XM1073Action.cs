@@ -32,7 +32,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         /// </summary>
 		[SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
         public static readonly SicsCommandDescriptor CommandDescriptor
-            = SicsCommandDescriptor.FromMtSicsPCommand("XM1073");
+            = SicsCommandDescriptor.FromPellaLixPCommand("XM1073");
 
         private readonly ILockTransactionScopeFactory _lockTransactionScopeFactory;
         private readonly ILoadcellSettings _loadcellSettings;

@@ -19,7 +19,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     public class XM1074Action : ISicsCommandAction
     {
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-        public static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM1074");
+        public static readonly SicsCommandDescriptor CommandDescriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM1074");
         private static readonly ILog Logger = LogManager.GetLogger(typeof(XM1074Action));
         private readonly IToleranceProfileService _toleranceProfileService;
         

@@ -21,7 +21,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     public class XM1104Action : ISicsCommandAction
     {
         private static readonly SicsCommandDescriptor CommandDescriptor =
-            SicsCommandDescriptor.FromMtSicsPCommand("XM1104");
+            SicsCommandDescriptor.FromPellaLixPCommand("XM1104");
 
         /// <summary>
         /// Longest serial number accepted in the set form; longer strings fail validation and are
@@ -97,7 +97,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                         // The resource key is built from the enum name, e.g.
                         // "{ServiceAuditTrailActionSampleChangerSerialNumberChanged}", so renaming
                         // a DeviceType member changes the key.
-                        var actionDescription = new AuditTrailEntry("{ServiceAuditTrailAction" + device + "SerialNumberChanged}", Database.ActionType.Change, new[] { serialNumberParameter });
+                        var actionDescription = new AuditTrailEntry("{ServiceAuditTrailAction" + device + "SerialNumberChanged}", ActionType.Change, new[] { serialNumberParameter });
 
                         _deviceConfigurationService.SetSerialNumber(device, serialNumber);
                         _auditTrailService.AddEntry(actionDescription);

@@ -22,7 +22,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         /// The descriptor of the XM2003 command.
         /// </summary>
         private static readonly SicsCommandDescriptor XM2003Descriptor =
-            SicsCommandDescriptor.FromMtSicsPCommand("XM2003");
+            SicsCommandDescriptor.FromPellaLixPCommand("XM2003");
 
         private static readonly ILog Logger = LogManager.GetLogger(typeof(XM2003Action));
 

@@ -18,7 +18,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 		private static readonly ILog Log = LogManager.GetLogger(typeof(XP0000Action));
 
 		[SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes", Justification = "SicsCommandDescriptor is immutable")]
-		public static readonly SicsCommandDescriptor XP0000Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0000");
+		public static readonly SicsCommandDescriptor XP0000Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0000");
 	    public XP0000Action(ISicsServer sicsServer)
 			: base(sicsServer, XP0000Descriptor, XP0000UnlockCode)
 		{

@@ -15,7 +15,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     {
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
         public static readonly SicsCommandDescriptor XP0304Descriptor =
-            SicsCommandDescriptor.FromMtSicsPCommand("XP0304");
+            SicsCommandDescriptor.FromPellaLixPCommand("XP0304");
 
         private readonly ISicsServer _sicsServer;
         private readonly XP0304ResponseCommandInterceptor _responseCommandInterceptor;

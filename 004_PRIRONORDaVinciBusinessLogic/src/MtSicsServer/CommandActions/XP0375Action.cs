@@ -16,7 +16,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     public class XP0375Action : ISicsCommandAction
     {
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes", Justification = "SicsCommandDescriptor is immutable.")]
-        public static readonly SicsCommandDescriptor XP0375Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0375");
+        public static readonly SicsCommandDescriptor XP0375Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0375");
 
         public void Execute(SicsCommand command, CommandSender responseSender)
         {

@@ -16,7 +16,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         #region Constants and Fields
 
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes", Justification = "SicsCommandDescriptor is immutable.")]
-        public static readonly SicsCommandDescriptor XP0379Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0379");
+        public static readonly SicsCommandDescriptor XP0379Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0379");
 
         #endregion
 

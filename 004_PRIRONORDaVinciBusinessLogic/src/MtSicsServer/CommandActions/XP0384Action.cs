@@ -15,7 +15,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     public class XP0384Action : ISicsCommandAction
     {
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes", Justification = "SicsCommandDescriptor is immutable.")]
-        public static readonly SicsCommandDescriptor XP0384Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0384");
+        public static readonly SicsCommandDescriptor XP0384Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0384");
 
         public void Execute(SicsCommand command, CommandSender responseSender)
         {

@@ -15,7 +15,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     public class XP0385Action : ISicsCommandAction
     {
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes", Justification = "SicsCommandDescriptor is immutable.")]
-        public static readonly SicsCommandDescriptor XP0385Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0385");
+        public static readonly SicsCommandDescriptor XP0385Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0385");
 
         public void Execute(SicsCommand command, CommandSender responseSender)
         {

@@ -17,7 +17,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 	{
 	    private readonly IResetService _resetService;
         private readonly ISerialRpcDevice _dlcDevice;
-		private static readonly SicsCommandDescriptor XP0400Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0400");
+		private static readonly SicsCommandDescriptor XP0400Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0400");
 		private static readonly ILog Logger = LogManager.GetLogger(typeof(XP0400Action));
 
 		public XP0400Action(IResetService resetService, ISerialRpcDevice dlcDevice)

@@ -16,7 +16,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 	public class XP0622Action : AdjustmentAction
 	{
 		[SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-		public static readonly SicsCommandDescriptor XP0622Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0622");
+		public static readonly SicsCommandDescriptor XP0622Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0622");
 
 		public XP0622Action(IServiceAdjustmentLauncher adjustmentLauncher)
 			: base(adjustmentLauncher)

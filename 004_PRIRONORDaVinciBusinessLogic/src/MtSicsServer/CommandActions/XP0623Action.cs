@@ -17,7 +17,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 	public class XP0623Action : AdjustmentAction
 	{
 		[SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-		public static readonly SicsCommandDescriptor XP0623Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0623");
+		public static readonly SicsCommandDescriptor XP0623Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0623");
 
 		public XP0623Action(IServiceAdjustmentLauncher adjustmentLauncher)
 			: base(adjustmentLauncher)

@@ -23,7 +23,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 		private bool _adjustmentMethodAvailableInUserMode;
 
 		[SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-		public static readonly SicsCommandDescriptor XP0624Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0624");
+		public static readonly SicsCommandDescriptor XP0624Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0624");
 
 		public XP0624Action(IServiceAdjustmentLauncher adjustmentLauncher, bool availableInOperatingModeUser, ILoadcellSettings loadcellSettings)
 			: base(adjustmentLauncher)

@@ -25,7 +25,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 		}
 
 		[SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-		public static readonly SicsCommandDescriptor XP0626Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0626");
+		public static readonly SicsCommandDescriptor XP0626Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0626");
 
 		public XP0626Action(IServiceAdjustmentLauncher adjustmentLauncher, bool availableInOperatingModeUser, ILoadcellSettings loadcellSettings)
 			: base(adjustmentLauncher)

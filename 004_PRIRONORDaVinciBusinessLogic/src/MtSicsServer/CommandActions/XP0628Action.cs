@@ -14,7 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     public class XP0628Action : AdjustmentAction
     {
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-        public static readonly SicsCommandDescriptor XP0628Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0628");
+        public static readonly SicsCommandDescriptor XP0628Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0628");
 
         private readonly bool _availableInOperatingModeUser;
         private readonly ILoadcellSettings _loadcellSettings;

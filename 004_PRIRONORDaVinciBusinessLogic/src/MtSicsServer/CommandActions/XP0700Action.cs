@@ -22,7 +22,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
 		private static readonly ILog Log = LogManager.GetLogger(typeof(XP0700Action));
 
-		private static readonly SicsCommandDescriptor XP0700Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0700");
+		private static readonly SicsCommandDescriptor XP0700Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0700");
 
 		private readonly ILoadcellSettings _loadcellSettings;
 

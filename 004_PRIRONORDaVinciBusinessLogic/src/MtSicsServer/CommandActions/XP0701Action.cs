@@ -19,7 +19,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
 		private static readonly ILog Log = LogManager.GetLogger(typeof(XP0701Action));
 
-		private static readonly SicsCommandDescriptor XP0701Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0701");
+		private static readonly SicsCommandDescriptor XP0701Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0701");
 
 		private readonly ILoadcellSettings _loadcellSettings;
 

@@ -26,7 +26,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
          SetIdle();
       }
 
-      private static readonly SicsCommandDescriptor XP0704Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0704");
+      private static readonly SicsCommandDescriptor XP0704Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0704");
 
       public void Execute(SicsCommand command, CommandSender responseSender)
       {

@@ -18,7 +18,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 	{
 	    private static readonly ILog Logger = LogManager.GetLogger(typeof(XP2300Action));
 		[SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-		private static readonly SicsCommandDescriptor XP2300Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP2300");
+		private static readonly SicsCommandDescriptor XP2300Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP2300");
 		private readonly ILoadcell _loadcell;
         public XP2300Action()
 		{

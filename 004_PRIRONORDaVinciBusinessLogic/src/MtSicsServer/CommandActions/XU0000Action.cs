@@ -11,7 +11,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 		public const string XU0000UnlockCode = "4715";
 
 		[SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes", Justification = "SicsCommandDescriptor is immutable")]
-		public static readonly SicsCommandDescriptor XU0000Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XU0000");
+		public static readonly SicsCommandDescriptor XU0000Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XU0000");
 
 		public XU0000Action(ISicsServer sicsServer)
 			: base(sicsServer, XU0000Descriptor, XU0000UnlockCode)

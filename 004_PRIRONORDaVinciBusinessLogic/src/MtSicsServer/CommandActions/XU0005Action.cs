@@ -25,7 +25,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         /// Command description.
         /// </summary>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-        public static readonly SicsCommandDescriptor XU0005Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XU0005");
+        public static readonly SicsCommandDescriptor XU0005Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XU0005");
 
         /// <summary>
         /// Fixed constant sent as the only value after the OK status, so every terminal answers

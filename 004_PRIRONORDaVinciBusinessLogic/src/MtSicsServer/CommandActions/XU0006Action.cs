@@ -27,7 +27,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         /// Command description.
         /// </summary>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
-        public static readonly SicsCommandDescriptor XU0006Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XU0006");
+        public static readonly SicsCommandDescriptor XU0006Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XU0006");
 
         /// <summary>
         /// Resolved on first execution and then kept for the lifetime of this action instance.

@@ -29,7 +29,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         /// Command description.
         /// </summary>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes", Justification = "SicsCommandDescriptor is immutable.")]
-        public static readonly SicsCommandDescriptor XU1005Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XU1005");
+        public static readonly SicsCommandDescriptor XU1005Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XU1005");
 
         /// <summary>
         /// Runs a PRIRONOR-SICS primitive command.

@@ -14,7 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandInterceptors
     /// </summary>
     public class XM0000RequestCommandInterceptor : ICommandInterceptor
     {
-        private static readonly SicsCommandDescriptor Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0000");
+        private static readonly SicsCommandDescriptor Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0000");
         private readonly ISicsServer _sicsServer;
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandInterceptors
     /// </summary>
     public class XM0000ResponseCommandInterceptor : ListCommandResponseInterceptor, ICommandInterceptor
     {
-        private static readonly SicsCommandDescriptor Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XM0000");
+        private static readonly SicsCommandDescriptor Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XM0000");
         private readonly object _listCommandLock = new object();
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandInterceptors
     /// </summary>
     public class XP0000RequestCommandInterceptor : ICommandInterceptor
     {
-        private static readonly SicsCommandDescriptor Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0000");
+        private static readonly SicsCommandDescriptor Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0000");
         private readonly ISicsServer _sicsServer;
 
         /// <summary>
@@ -201,7 +201,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandInterceptors
     /// </summary>
     public class XP0000ResponseCommandInterceptor : ListCommandResponseInterceptor, ICommandInterceptor
     {
-        private static readonly SicsCommandDescriptor Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XP0000");
+        private static readonly SicsCommandDescriptor Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XP0000");
         private readonly object _listCommandLock = new object();
 
         /// <summary>

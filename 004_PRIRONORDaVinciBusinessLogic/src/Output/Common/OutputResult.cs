@@ -15,12 +15,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Output.Common
         NoLabelPrinterTemplateConfigured,
         PrinterUnknownError,
         NoDosingHeadLabelPrinterTemplateConfigured,
+        NoDataToPrintout,
 
         NoUsbDevicesFound = 200,
         MultipleUsbDevicesFound,
         NotEnoughMemory,
         ExportUnknownError,
         FileServerConnectionError,
+        NoExportPathConfigured,
+        HandledError = 900,
 
         Completed = 1000
     }

@@ -14,6 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.PellaLixServer.CommandActions
 
     using System.Globalization;
     using PRIRONOR.DaVinci.Base.Threading;
+    using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions;
     using PRIRONOR.Spectra.BaseFramework.Exceptions;
 
     #endregion // Using Directives

@@ -24,6 +24,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.PellaLixServer.CommandActions
     using PRIRONOR.Spectra.PellaLix.Server;
 
     using CommandSender = PRIRONOR.Spectra.PellaLix.Server.CommandSender;
+    using LiquidControlSettings = PRIRONOR.DaVinci.Devices.Engineering.LiquidControlSettings;
+    using LiquidControlOperationRefusedException = PRIRONOR.DaVinci.Devices.Engineering.LiquidControlOperationRefusedException;
 
     #endregion // Using Directives
 

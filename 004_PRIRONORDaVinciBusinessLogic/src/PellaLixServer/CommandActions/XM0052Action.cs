@@ -25,6 +25,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.PellaLixServer.CommandActions
     using PRIRONOR.Spectra.PellaLix.Server;
 
     using CommandSender = PRIRONOR.Spectra.PellaLix.Server.CommandSender;
+    using CouplingResult = PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.CouplingResult;
+    using CouplingStatus = PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.CouplingStatus;
 
     #endregion // Using Directives
 

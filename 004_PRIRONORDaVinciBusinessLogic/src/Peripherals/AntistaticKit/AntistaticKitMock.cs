@@ -59,7 +59,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.AntistaticKit
                 UsbVendorId = 0xEB8,
                 UsbProductId = 0x2105,
                 UsbSerialNumber = name,
-                PeripheralType = (int)PeripheralType.AntistaticKit,
+                PeripheralType = (int)PeripheralType.AntiStaticKit,
                 ConnectionType = (int)Peripheral.Connection.Usb,
                 AntiStaticActivation = (int)(ServiceLocator.Default.GetInstance<IBridgeInfo>().BridgeType == BridgeType.Analyzer ? AntistaticKitActivation.EthylOrSample : AntistaticKitActivation.Sample),
                 AntiStaticMaxDuration = 600, // 10 minutes in seconds

@@ -1,6 +1,7 @@
 namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
 {
     using System;
+    using System.IO.Ports;
     using System.Globalization;
     using System.Linq;
 
@@ -131,7 +132,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                     return new FootSwitch(entity, this._commandService, this._blockableBusinessWorker, this._digitalIODeviceFactory);
                 case (int)PeripheralType.LightBarrier:
                     return new LightBarrier(entity, this._commandService, this._blockableBusinessWorker, this._digitalIODeviceFactory);
-                case (int)PeripheralType.AntistaticKit:
+                case (int)PeripheralType.AntiStaticKit:
                     return new AntistaticKit(entity, this._digitalIODeviceFactory);
                 case (int)PeripheralType.BarcodeScanner:
                     return new BarcodeScanner(entity);
@@ -277,7 +278,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                 UsbVendorId = vendorId,
                 UsbProductId = productId,
                 UsbSerialNumber = serialNumber,
-                PeripheralType = (int)PeripheralType.AntistaticKit,
+                PeripheralType = (int)PeripheralType.AntiStaticKit,
                 ConnectionType = (int)ConnectionType.USB,
                 AntiStaticActivation =
                                 (this._bridgeType == BridgeType.HighPerformance ? (int)AntistaticKitActivation.Full : (int)AntistaticKitActivation.MassCheckpointReached),

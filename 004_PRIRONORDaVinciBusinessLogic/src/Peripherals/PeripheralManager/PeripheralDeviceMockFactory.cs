@@ -1,6 +1,7 @@
 namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
 {
     using System;
+    using System.IO.Ports;
     using System.Globalization;
 
     using PRIRONOR.DaVinci.Base;
@@ -135,7 +136,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                     return new LightBarrierMock(entity, this._commandService);
 
                     /* Antistatic Kit */
-                case (int)PeripheralType.AntistaticKit:
+                case (int)PeripheralType.AntiStaticKit:
                     return new AntistaticKitMock(entity);
 
                     /* Barcode Scanner */
@@ -265,7 +266,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                 UsbVendorId = vendorId, 
                 UsbProductId = productId, 
                 UsbSerialNumber = serialNumber, 
-                PeripheralType = (int)PeripheralType.AntistaticKit,
+                PeripheralType = (int)PeripheralType.AntiStaticKit,
                 ConnectionType = (int)ConnectionType.USB, 
                 AntiStaticActivation = (this._bridgeType == BridgeType.HighPerformance ? (int)AntistaticKitActivation.Full : (int)AntistaticKitActivation.MassCheckpointReached), 
                 AntiStaticMaxDuration = 600, 

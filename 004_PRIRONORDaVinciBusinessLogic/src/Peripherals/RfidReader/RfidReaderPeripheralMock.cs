@@ -407,13 +407,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.RfidReader
             }
         }
 
-        public PRIRONOR.Spectra.MtRpc.Node.NodeInformation NodeInformation
+        public PRIRONOR.Spectra.MineZo.Node.NodeInformation NodeInformation
         {
             get
             {
                 // A new instance on each get; hardware and software numbers are fixed values for
                 // the simulated node.
-                return new PRIRONOR.Spectra.MtRpc.Node.NodeInformation
+                return new PRIRONOR.Spectra.MineZo.Node.NodeInformation
                 {
                     Name = Name,
                     SerialNumber = SerialNumber,

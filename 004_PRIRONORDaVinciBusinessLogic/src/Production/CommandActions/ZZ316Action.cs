@@ -8,6 +8,7 @@ using PRIRONOR.DaVinci.Devices.MtRpc.DosingModule;
 using PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Threading;
+using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using PRIRONOR.Spectra.MtSics.Core;
 using PRIRONOR.Spectra.MtSics.Server;
 using AlgorithmType = PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.AlgorithmType;

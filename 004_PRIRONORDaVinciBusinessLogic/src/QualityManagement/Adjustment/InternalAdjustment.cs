@@ -5,8 +5,6 @@ using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.Base.Helpers;
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.BusinessLogic.Door;
-using PRIRONOR.DaVinci.BusinessLogic.Language;
-using PRIRONOR.DaVinci.BusinessLogic.Language.Infrastructure;
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.DaVinci.Devices;
 using PRIRONOR.DaVinci.Devices.Loadcell;

@@ -7,7 +7,6 @@ using PRIRONOR.DaVinci.Base.Log;
 using PRIRONOR.DaVinci.BusinessLogic.Application;
 using PRIRONOR.DaVinci.BusinessLogic.Settings;
 using PRIRONOR.DaVinci.BusinessLogic.SystemMessage;
-using PRIRONOR.DaVinci.BusinessLogic.TestResult;
 using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.Base.Helpers;
 using PRIRONOR.DaVinci.Base.Ioc;

@@ -1,5 +1,6 @@
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.DaVinci.Base.Ioc;
+using PRIRONOR.DaVinci.BusinessLogic.Settings;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates
 {

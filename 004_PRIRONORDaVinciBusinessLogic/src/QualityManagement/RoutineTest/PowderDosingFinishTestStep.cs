@@ -8,7 +8,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
   /// <summary>
   /// This class is used to represent the finish state ('End of sequence' weighing step).
   /// </summary>
-  public class PowderDosingFinishTestStep : BaseRoutineTestStep
+  public partial class PowderDosingFinishTestStep : BaseRoutineTestStep
   {
     /// <summary>
     /// The base constructor receives a new entity whose step type marks this as the finish step.

@@ -9,7 +9,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
   /// <summary>
   /// This class is used to represent the move vial one step.
   /// </summary>
-  public class PowderDosingMoveVialOneTestStep : BaseRoutineTestStep
+  public partial class PowderDosingMoveVialOneTestStep : BaseRoutineTestStep
   {
     #region ### variables ###
     private readonly SampleChangerPredefinedPosition _predefinedPosition;

@@ -8,7 +8,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
   /// <summary>
   /// This class is used to represent the powder container placement step.
   /// </summary>
-  public class PowderDosingPlaceContainerTestStep : BaseRoutineTestStep
+  public partial class PowderDosingPlaceContainerTestStep : BaseRoutineTestStep
   {
     /// <summary>
     /// The step type marks this as the placing-container step in the stored entity.

@@ -11,13 +11,14 @@ using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
 using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 using PRIRONOR.DaVinci.Devices.Utilities;
 using PRIRONOR.Spectra.BaseFramework;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 {
     /// <summary>
     /// Class that handles one dosing step in powder dosing routine test
     /// </summary>
-    public class PowderDosingTestStep : BaseRoutineTestStep
+    public partial class PowderDosingTestStep : BaseRoutineTestStep
     {
         private Action<TestStepError> _resultCallback;
         private PowderDosingTestProcessAbortReason? _abortReason;
@@ -36,7 +37,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             bool isInitializationStep,
             int stepIndex) : base(new RoutineTestStepEntity
                 {
-                    StepType = (int)TestStepType.Dosing
+                    StepType = (int)RoutineTestStepType.PowderDosing
                 })
         {
             localization.ThrowIfNull("localization");

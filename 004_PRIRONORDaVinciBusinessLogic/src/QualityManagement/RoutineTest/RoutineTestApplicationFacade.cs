@@ -6,6 +6,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Helpers;
 using PRIRONOR.DaVinci.BusinessLogic.OperationController;
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.Spectra.BaseFramework;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 {

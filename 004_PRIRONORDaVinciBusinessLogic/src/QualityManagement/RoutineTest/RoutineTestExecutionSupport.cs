@@ -27,6 +27,7 @@ using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.Spectra.Communication.Concepts.Usb.Rpc.DataPackages;
 using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
+using VialDetectionResult = PRIRONOR.DaVinci.Devices.MtRpc.DosingLift.VialDetectionResult;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 {

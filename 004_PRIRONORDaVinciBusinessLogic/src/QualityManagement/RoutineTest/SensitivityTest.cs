@@ -78,13 +78,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             if (steps != null)
             {
                 // detect if routine test contains tare test steps, then adapt abbreviation
-                if (steps.Any(s => s.StepType == (int)TestStepType.Tare))
+                if (steps.Any(s => s.StepType == (int)RoutineTestStepType.Tare))
                 {
                     Abbreviation += "T";
                 }
 
                 // Only weight steps are counted; zero and tare steps do not change the number.
-                Abbreviation += steps.Count(s => s.StepType == (int)TestStepType.Weight);
+                Abbreviation += steps.Count(s => s.StepType == (int)RoutineTestStepType.Weight);
 
                 // Stored tests whose configuration still holds the marker value get defaults once,
                 // the same as tests created with initDefaults.

@@ -17,6 +17,7 @@ using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using RoutineTestResult = PRIRONOR.DaVinci.Database.RoutineTestStepResult;
 using PRIRONOR.DaVinci.BusinessLogic.BalanceMessages;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 {
@@ -46,7 +47,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 		#endregion
 
 		/// <summary>Initializes a new instance of the <see cref="TareTestStep" /> class.</summary>
-		public TareTestStep() : this(new RoutineTestStepEntity { StepType = (int)TestStepType.Tare })
+		public TareTestStep() : this(new RoutineTestStepEntity { StepType = (int)RoutineTestStepType.Tare })
 		{
 			// A new step is not executable until its tare name, weight and unit are set;
 			// UpdateState turns this on once it is configured.

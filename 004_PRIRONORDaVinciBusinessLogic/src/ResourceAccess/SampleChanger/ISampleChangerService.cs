@@ -6,6 +6,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Peripherals;
 using PRIRONOR.DaVinci.Devices.Bridge;
 using PRIRONOR.DaVinci.Devices.SampleChanger;
 using PRIRONOR.DaVinci.Devices.SerialRpcDevice;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger
 {

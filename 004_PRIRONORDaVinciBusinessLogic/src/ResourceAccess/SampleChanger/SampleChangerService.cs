@@ -22,6 +22,7 @@ using PRIRONOR.DaVinci.Devices.SampleChanger;
 using PRIRONOR.DaVinci.Devices.SerialRpcDevice;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger
 {

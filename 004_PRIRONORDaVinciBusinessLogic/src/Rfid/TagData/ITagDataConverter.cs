@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using PRIRONOR.DaVinci.BusinessLogic.Helpers;
 using PRIRONOR.DaVinci.Devices.Bridge;
 using PRIRONOR.DaVinci.Devices.RfidDataAdapter;
-using PRIRONOR.DaVinci.BusinessLogic.Resources;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Rfid.TagData
 {

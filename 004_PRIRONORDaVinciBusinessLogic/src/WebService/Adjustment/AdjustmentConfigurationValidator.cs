@@ -6,6 +6,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Weighing;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.Validation;
 using PRIRONOR.DaVinci.WebServiceContracts.Adjustment;
 using PRIRONOR.DaVinci.WebServiceContracts.Common;
+using InternalAdjustmentConfiguration = PRIRONOR.DaVinci.WebServiceContracts.Adjustment.InternalAdjustmentConfiguration;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
 {

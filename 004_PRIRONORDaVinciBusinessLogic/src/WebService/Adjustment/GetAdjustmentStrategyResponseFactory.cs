@@ -5,6 +5,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
     using PRIRONOR.DaVinci.WebServiceContracts.Adjustment;
     using PRIRONOR.DaVinci.WebServiceContracts.Responses;
     using PRIRONOR.Spectra.BaseFramework;
+    using IAdjustmentService = PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment.IAdjustmentService;
 
     /// <summary>
     /// Provides methods for the creation of new 'GetAdjustmentStrategyResponse' responses.

@@ -12,6 +12,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
     using PRIRONOR.DaVinci.WebServiceContracts.Adjustment;
     using PRIRONOR.DaVinci.WebServiceContracts.Responses;
     using PRIRONOR.Spectra.BaseFramework;
+    using IAdjustmentService = PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment.IAdjustmentService;
 
     /// <summary>
     /// Command for set adjustment strategy.
@@ -79,7 +80,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
             // new one.
             _adjustmentService.AdjustmentConfiguration = adjustmentConfiguration;
             _adjustmentService.AdjustmentConfiguration.Save(false);
-            var response = new SetAdjustmentStrategyResponse { Outcome = Outcome.Ok };
+            var response = new SetAdjustmentStrategyResponse { Outcome = Outcome.Success };
             return response;
         }
 

@@ -21,6 +21,7 @@ using PRIRONOR.DaVinci.WebServiceContracts.Common;
 using PRIRONOR.DaVinci.WebServiceContracts.Notification;
 using PRIRONOR.DaVinci.WebServiceContracts.Responses;
 using PRIRONOR.Spectra.BaseFramework;
+using IAdjustmentService = PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment.IAdjustmentService;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
 {
@@ -146,13 +147,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
                         {
                             if (!continued)
                             {
-                                startAdjustmentAsyncResponse.Outcome = Outcome.CommandExecutionFailed;
+                                startAdjustmentAsyncResponse.Outcome = Outcome.Error;
                             }
                         });
                     }
                     break;
                 default:
-                    startAdjustmentAsyncResponse.Outcome = Outcome.CommandExecutionFailed;
+                    startAdjustmentAsyncResponse.Outcome = Outcome.Error;
                     break;
             }
         }

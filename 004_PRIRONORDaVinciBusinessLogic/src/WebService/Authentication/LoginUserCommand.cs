@@ -15,6 +15,7 @@ using PRIRONOR.DaVinci.WebServiceContracts.Responses;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using PRIRONOR.Spectra.BaseFramework.Threading;
+using IAuthenticationService = PRIRONOR.DaVinci.BusinessLogic.UserManagement.IAuthenticationService;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Authentication
 {
@@ -61,17 +62,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Authentication
             }
             catch (SpectraInvalidOperationException)
             {
-                return CreateLoginUserResponse(Outcome.Fail, WebServiceValidationResources.PasswordNotValid);
+                return CreateLoginUserResponse(Outcome.Error, WebServiceValidationResources.PasswordNotValid);
             }
             catch (ArgumentException)
             {
-                return CreateLoginUserResponse(Outcome.Fail, WebServiceValidationResources.PasswordNotValid);
+                return CreateLoginUserResponse(Outcome.Error, WebServiceValidationResources.PasswordNotValid);
             }
 
             // An empty or null message means success; any text is reported as a failure.
             string errorMessage = PerformLogin(loginUserRequest.LoginCredentials.UserName, password);
 
-            return new LoginUserResponse {Outcome = string.IsNullOrEmpty(errorMessage) ? Outcome.Success : Outcome.Fail, ErrorMessage = errorMessage};
+            return new LoginUserResponse {Outcome = string.IsNullOrEmpty(errorMessage) ? Outcome.Success : Outcome.Error, ErrorMessage = errorMessage};
         }
 
         private static LoginUserResponse CreateLoginUserResponse(Outcome outcome, string errorMessage)

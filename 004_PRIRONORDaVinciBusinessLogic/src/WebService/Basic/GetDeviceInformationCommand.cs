@@ -65,7 +65,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
                 Modules = GetModules()
             };
 
-            return new GetDeviceInformationResponse { DeviceInfo = deviceInfo, Outcome = WebServiceContracts.Responses.Outcome.Successful };
+            return new GetDeviceInformationResponse { DeviceInfo = deviceInfo, Outcome = WebServiceContracts.Responses.Outcome.Success };
         }
 
         private BalanceInfo GetBalanceInfo()

@@ -31,7 +31,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
                 return new GoToStandbyResponse
                 {
                     IsStandbyActive = _standbyService.IsStandbyActive,
-                    Outcome = Outcome.NotExecuted,
+                    Outcome = Outcome.Error,
                     ErrorMessage = WebServiceValidationResources.GoToStandbyAlreadyInStandby
                 };
             }
@@ -67,11 +67,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
             return !isInStandby
                 ? new GoToStandbyResponse
                 {
-                    Outcome = Outcome.NotExecuted,
+                    Outcome = Outcome.Error,
                     IsStandbyActive = _standbyService.IsStandbyActive,
                     ErrorMessage = WebServiceValidationResources.GoToStandbyFailed
                 }
-                : new GoToStandbyResponse { Outcome = Outcome.Successful, IsStandbyActive = _standbyService.IsStandbyActive };
+                : new GoToStandbyResponse { Outcome = Outcome.Success, IsStandbyActive = _standbyService.IsStandbyActive };
         }
     }
 }

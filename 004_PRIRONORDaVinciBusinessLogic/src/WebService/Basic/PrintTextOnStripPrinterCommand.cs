@@ -33,13 +33,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
                 }
                 else
                 {
-                    response.Outcome = WebServiceContracts.Responses.Outcome.NotExecuted;
+                    response.Outcome = WebServiceContracts.Responses.Outcome.Error;
                     response.ErrorMessage = validationMessage;
                 }
             }
             else
             {
-                response.Outcome = WebServiceContracts.Responses.Outcome.NotExecuted;
+                response.Outcome = WebServiceContracts.Responses.Outcome.Error;
                 response.ErrorMessage = WebServiceValidationResources.NoPrinterActivatedOrConfigured;
             }
 
@@ -50,7 +50,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
         {
             return new PrintTextOnStripPrinterResponse
             {
-                Outcome = WebServiceContracts.Responses.Outcome.Successful
+                Outcome = WebServiceContracts.Responses.Outcome.Success
             };
         }
     }

@@ -25,13 +25,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
             var errorMessage = Validate(requestedEventTypes);
             if (errorMessage != null)
             {
-                response.Outcome = WebServiceContracts.Responses.Outcome.NotExecuted;
+                response.Outcome = WebServiceContracts.Responses.Outcome.Error;
                 response.ErrorMessage = errorMessage;
             }
             else
             {
                 _eventNotifier.RegisterForEvents(requestedEventTypes);
-                response.Outcome = WebServiceContracts.Responses.Outcome.Successful;
+                response.Outcome = WebServiceContracts.Responses.Outcome.Success;
             }
 
             return response;

@@ -40,7 +40,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
             if (!_permissionService.IsPermitted(Operation.ConfigureSystem))
             {
                 var errorMessage = StringHelper.Format(WebServiceValidationResources.CommandExecutionMissingPermission, "SetDateAndTime", Operation.ConfigureSystem);
-                return CreateResponse(Outcome.NotExecuted, errorMessage);
+                return CreateResponse(Outcome.Error, errorMessage);
             }
 
             var dateTimeErrorLimit = _dateTimeMonitor.DateTimeErrorLimit;
@@ -48,7 +48,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
             // message.
             if (request.DateTime <= dateTimeErrorLimit)
             {
-                return CreateResponse(Outcome.NotExecuted, StringHelper.Format(WebServiceValidationResources.SetDateAndTimeValidationDateSmallerThanMinimum, request.DateTime, dateTimeErrorLimit));
+                return CreateResponse(Outcome.Error, StringHelper.Format(WebServiceValidationResources.SetDateAndTimeValidationDateSmallerThanMinimum, request.DateTime, dateTimeErrorLimit));
             }
 
             DateTime currentTime = _dateTimeAccess.Now;
@@ -76,7 +76,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
                 _auditTrailService.AddEntry(new AuditTrailEntry("{SystemSettingsAuditTrailActionDateTime}", ActionType.Action, auditTrailEntry.ToList()));
             }
 
-            return CreateResponse(Outcome.Successful, string.Empty);
+            return CreateResponse(Outcome.Success, string.Empty);
         }
 
         private static SetDateAndTimeResponse CreateResponse(Outcome outcome, string errorMessage)

@@ -44,6 +44,32 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution
         private bool _isTerminated;
 
         /// <summary>
+        /// Creates a synchronous response indicating success.
+        /// </summary>
+        protected static TResponse CreateSuccessResponse()
+        {
+            return new TResponse { Outcome = Outcome.Success };
+        }
+
+        /// <summary>
+        /// Creates a synchronous response indicating an error with the given message.
+        /// </summary>
+        protected static TResponse CreateErrorResponse(string errorMessage)
+        {
+            return new TResponse { Outcome = Outcome.Error, ErrorMessage = errorMessage };
+        }
+
+        /// <summary>
+        /// Creates a synchronous response; it indicates an error when the message is not empty.
+        /// </summary>
+        protected static TResponse CreateResponse(string optionalErrorMessage)
+        {
+            return !string.IsNullOrEmpty(optionalErrorMessage)
+                       ? CreateErrorResponse(optionalErrorMessage)
+                       : CreateSuccessResponse();
+        }
+
+        /// <summary>
         /// Executes the command logic.
         /// </summary>
         /// <param name="request">

@@ -109,7 +109,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution
                 // If the command was terminated externally a new Response need to be returned.
                 response = new TResponse()
                 {
-                    Outcome = Outcome.Cancelled
+                    Outcome = Outcome.Canceled
                 };
             }
 

@@ -18,6 +18,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution
     using PRIRONOR.Spectra.BaseFramework.Threading;
     using PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard;
     using PRIRONOR.Spectra.WebService;
+    using Key = PRIRONOR.DaVinci.BusinessLogic.Peripherals.Key;
 
     internal class CommandExecutionFacade : ISessionFacade, ICommandExecutionFacade, IDisposable, 
         INotificationConsumerProvider, IEventNotifierProvider

@@ -32,7 +32,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution
 
             var response = new TResponse();
 
-            response.Outcome = Outcome.Failure;
+            response.Outcome = Outcome.Error;
             response.ErrorMessage = WebServiceValidationResources.CommandNotAllowed;
 
             return response;

@@ -44,7 +44,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution
         {
             // The new() constraint on TResponse lets these helpers build any response type with
             // only its Outcome set.
-            TResponse response = new TResponse { Outcome = Outcome.TimedOut };
+            TResponse response = new TResponse { Outcome = Outcome.Timeout };
             return response;
         }
 
@@ -56,7 +56,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution
         /// </returns>
         protected static TResponse CreateSuccessResponse()
         {
-            TResponse response = new TResponse { Outcome = Outcome.Ok };
+            TResponse response = new TResponse { Outcome = Outcome.Success };
             return response;
         }
 
@@ -91,7 +91,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution
             // an Error response.
             return !string.IsNullOrEmpty(optionalErrorMessage)
                        ? CreateErrorResponse(optionalErrorMessage)
-                       : new TResponse { Outcome = Outcome.Ok };
+                       : new TResponse { Outcome = Outcome.Success };
         }
     }
 }

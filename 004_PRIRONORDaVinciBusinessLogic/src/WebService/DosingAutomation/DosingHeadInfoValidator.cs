@@ -7,6 +7,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
     using PRIRONOR.DaVinci.BusinessLogic.WebService.Validation;
     using PRIRONOR.DaVinci.WebServiceContracts.Common;
     using PRIRONOR.DaVinci.WebServiceContracts.DosingAutomation;
+    using DosingHeadType = PRIRONOR.DaVinci.WebServiceContracts.DosingAutomation.DosingHeadType;
 
     /// <summary>
     /// Validator class for DosingHeadInfo objects. Needed for validating WriteDosingHead web service call parameters.

@@ -10,6 +10,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Dosing;
 using PRIRONOR.DaVinci.BusinessLogic.Methods;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
+using DosingJobList = PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
 {
@@ -46,11 +47,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
             {
                 onError(DosingJobList.ReadDosingHeadErrorState.NoDosingHeadAttached, string.Empty);
             }
-            else if (connectedHead.DosingHeadType == DosingHead.DosingHeadType.Powder)
+            else if (connectedHead.DosingHeadType == Dosing.DosingHead.DosingHeadType.Powder)
             {
                 ReadPowderDosingHeadData(connectedHead.HeadId, onPowderDosingHeadRead, onError);
             }
-            else if (connectedHead.DosingHeadType == DosingHead.DosingHeadType.Liquid)
+            else if (connectedHead.DosingHeadType == Dosing.DosingHead.DosingHeadType.Liquid)
             {
                 ReadLiquidDosingHeadData(connectedHead.HeadId, onLiquidDosingHeadRead, onError);
             }

@@ -4,6 +4,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Dosing.GoToHomeProcess;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Dosing;
 using PRIRONOR.DaVinci.WebServiceContracts.DosingAutomation;
+using DosingJobError = PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList.DosingJobError;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
 {

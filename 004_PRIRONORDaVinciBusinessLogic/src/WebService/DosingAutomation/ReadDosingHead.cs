@@ -46,7 +46,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
         {
             // Outcome is set to Cancel before the callback fires, and the command leaves a Cancel
             // outcome untouched when handling it.
-            _response.Outcome = Outcome.Cancel;
+            _response.Outcome = Outcome.Canceled;
             _stopRequested = true;
             _dosingHeadReader.StopReading();
             if (_readDosingHeadCallback != null)

@@ -112,7 +112,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
             {
                 // After a cancel the Outcome stays Cancel; the event is still set below so Execute
                 // stops waiting.
-                if (!_isCancelRequested && response.Outcome != Outcome.Cancel)
+                if (!_isCancelRequested && response.Outcome != Outcome.Canceled)
                 {
                     if (String.IsNullOrEmpty(result))
                     {

@@ -254,7 +254,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
             // any weight next to the error.
             var notification = new DosingAutomationJobFinishedAsyncNotification
             {
-                Outcome = error == null ? Outcome.Success : Outcome.Failure,
+                Outcome = error == null ? Outcome.Success : Outcome.Error,
                 DosingResult = CreateDosingResult(dosingResult)
             };
 
@@ -269,8 +269,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
         {
             // Cancellation takes precedence over an error. A cancelled list with an error is
             // reported as Cancelled but still carries the FailureReason below.
-            var notification = new DosingAutomationFinishedAsyncNotification{ Outcome = isCancelled ? Outcome.Cancelled :
-                            error == null ? Outcome.Success : Outcome.Failure };
+            var notification = new DosingAutomationFinishedAsyncNotification{ Outcome = isCancelled ? Outcome.Canceled :
+                            error == null ? Outcome.Success : Outcome.Error };
 
             if (error != null)
             {

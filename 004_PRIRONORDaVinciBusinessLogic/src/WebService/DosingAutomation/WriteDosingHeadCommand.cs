@@ -194,12 +194,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
                     // A null or empty result means no error.
                     if (string.IsNullOrEmpty(result))
                     {
-                        response.Outcome = Outcome.Completed;
+                        response.Outcome = Outcome.Success;
                     }
                     else
                     {
                         response.ErrorMessage = result;
-                        response.Outcome = Outcome.Failed;
+                        response.Outcome = Outcome.Error;
                     }
                 }
 

@@ -30,7 +30,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
             {
                 return new GetPositionResponse
                 {
-                    Outcome = Outcome.HardwareNotSupported,
+                    Outcome = Outcome.Error,
                     ErrorMessage = WebServiceValidationResources.DraftShieldIdsNotProvided
                 };
             }
@@ -43,7 +43,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
             {
                 return new GetPositionResponse
                 {
-                    Outcome = Outcome.HardwareNotSupported,
+                    Outcome = Outcome.Error,
                     ErrorMessage = WebServiceValidationResources.DraftShieldsNotSupported
                 };
             }
@@ -53,14 +53,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
             {
                 return new GetPositionResponse
                 {
-                    Outcome = Outcome.HardwareNotSupported,
+                    Outcome = Outcome.Error,
                     ErrorMessage = WebServiceValidationResources.DraftShieldNotSupported
                 };
             }
 
             return new GetPositionResponse
             {
-                Outcome = Outcome.Ok,
+                Outcome = Outcome.Success,
                 DraftShieldsInformation = draftShieldPositions
             };
         }

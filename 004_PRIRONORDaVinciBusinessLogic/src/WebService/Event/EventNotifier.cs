@@ -20,6 +20,7 @@ using PRIRONOR.DaVinci.WebServiceContracts.Basic;
 using PRIRONOR.DaVinci.WebServiceContracts.WeighingTask;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Threading;
+using IWeighingTaskService = PRIRONOR.DaVinci.BusinessLogic.Methods.IWeighingTaskService;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Event
 {

@@ -29,14 +29,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Feeder
             // false with a failed outcome.
             if (_feeder == null || !_feeder.IsAttached)
             {
-                return new ConfigureFeedRateResponse{ FeederAttached = false, Outcome = Outcome.Failed, ErrorMessage = WebServiceValidationResources.FeederNotConnected };
+                return new ConfigureFeedRateResponse{ FeederAttached = false, Outcome = Outcome.Error, ErrorMessage = WebServiceValidationResources.FeederNotConnected };
             }
 
             bool success = _feeder.SetFeedRate(Map(request.FeedRateLevel));
             return new ConfigureFeedRateResponse
             {
                 FeederAttached = true,
-                Outcome = success ? Outcome.Success : Outcome.Failed,
+                Outcome = success ? Outcome.Success : Outcome.Error,
                 ErrorMessage = success ? String.Empty : String.Format(CultureInfo.InvariantCulture, WebServiceValidationResources.FeederCommandFailed, "ConfigureFeedRate")
             };
         }

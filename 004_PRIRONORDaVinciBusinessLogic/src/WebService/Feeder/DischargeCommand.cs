@@ -25,7 +25,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Feeder
             // A null or detached feeder returns a failure response without calling the device.
             if (_feeder == null || !_feeder.IsAttached)
             {
-                return new DischargeResponse { FeederAttached = false, Outcome = Outcome.Failed, ErrorMessage = WebServiceValidationResources.FeederNotConnected };
+                return new DischargeResponse { FeederAttached = false, Outcome = Outcome.Error, ErrorMessage = WebServiceValidationResources.FeederNotConnected };
             }
 
             bool success = false;
@@ -36,7 +36,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Feeder
             // FeederAttached is not set here, so it keeps the response type's default.
             return new DischargeResponse
             {
-                Outcome = success ? Outcome.Success : Outcome.Failed,
+                Outcome = success ? Outcome.Success : Outcome.Error,
                 ErrorMessage = success ? String.Empty : String.Format(CultureInfo.InvariantCulture, WebServiceValidationResources.FeederCommandFailed, "Discharge")
             };
         }

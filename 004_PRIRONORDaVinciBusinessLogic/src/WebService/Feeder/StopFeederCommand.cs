@@ -28,7 +28,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Feeder
                 return new StopFeederResponse
                 {
                     FeederAttached = false,
-                    Outcome = Outcome.Failure,
+                    Outcome = Outcome.Error,
                     ErrorMessage = Validation.WebServiceValidationResources.FeederNotConnected
                 };
             }
@@ -43,7 +43,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Feeder
             // contract's default value.
             return new StopFeederResponse
             {
-                Outcome = success ? Outcome.Success : Outcome.Failure,
+                Outcome = success ? Outcome.Success : Outcome.Error,
                 ErrorMessage = success ? string.Empty : string.Format(CultureInfo.InvariantCulture, Validation.WebServiceValidationResources.FeederCommandFailed, "Stop")
             };
         }

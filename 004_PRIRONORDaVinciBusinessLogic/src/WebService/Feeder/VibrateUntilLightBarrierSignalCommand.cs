@@ -28,7 +28,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Feeder
                 return new VibrateUntilLightBarrierSignalResponse
                 {
                     FeederAttached = false,
-                    Outcome = Outcome.Failure,
+                    Outcome = Outcome.Error,
                     ErrorMessage = Validation.WebServiceValidationResources.FeederNotConnected
                 };
             }
@@ -40,7 +40,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Feeder
             // culture so the text does not vary with the server locale.
             return new VibrateUntilLightBarrierSignalResponse
             {
-                Outcome = success ? Outcome.Success : Outcome.Failure,
+                Outcome = success ? Outcome.Success : Outcome.Error,
                 ErrorMessage = success ? string.Empty : string.Format(CultureInfo.InvariantCulture, Validation.WebServiceValidationResources.FeederCommandFailed, "Feed")
             };
         }

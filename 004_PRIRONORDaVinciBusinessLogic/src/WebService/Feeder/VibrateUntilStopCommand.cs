@@ -28,7 +28,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Feeder
                 return new VibrateUntilStopResponse 
                 { 
                     FeederAttached = false, 
-                    Outcome = Outcome.Failure, 
+                    Outcome = Outcome.Error, 
                     ErrorMessage = Validation.WebServiceValidationResources.FeederNotConnected 
                 };
             }
@@ -41,7 +41,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Feeder
 
             return new VibrateUntilStopResponse
             {
-                Outcome = success ? Outcome.Success : Outcome.Failure,
+                Outcome = success ? Outcome.Success : Outcome.Error,
                 ErrorMessage = success ? string.Empty : string.Format(CultureInfo.InvariantCulture, Validation.WebServiceValidationResources.FeederCommandFailed, "Start")
             };
         }

@@ -32,7 +32,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.MCLink
             {
                 return new AuthenticationResponse
                 {
-                    Outcome = Outcome.Failure,
+                    Outcome = Outcome.Error,
                     ErrorMessage = StringHelper.Format(
                         Validation.WebServiceValidationResources.SessionDoesNotContainAuthenticationData, authenticateRequest.SessionId)
                 };
@@ -53,7 +53,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.MCLink
 
             return new AuthenticationResponse
                        {
-                           Outcome = authenticatedSuccessfully ? Outcome.Success : Outcome.Failure,
+                           Outcome = authenticatedSuccessfully ? Outcome.Success : Outcome.Error,
                            ErrorMessage = authenticatedSuccessfully
                                               ? null
                                               : StringHelper.Format(

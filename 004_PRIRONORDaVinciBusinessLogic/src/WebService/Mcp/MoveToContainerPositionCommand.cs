@@ -113,7 +113,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Mcp
                         _moveResult.McpDeviceMoveError = McpDeviceMoveError.Communication;
                         break;
                     case McpMoveResult.Cancel:
-                        _moveResult.Outcome = Outcome.Cancelled;
+                        _moveResult.Outcome = Outcome.Canceled;
                         break;
                     case McpMoveResult.Ok:
                         _moveResult.Outcome = Outcome.Success;
@@ -145,7 +145,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Mcp
 
         private void OnCancelFinished()
         {
-            _moveResult.Outcome = Outcome.Cancelled;
+            _moveResult.Outcome = Outcome.Canceled;
             _moveResetEvent.Set();
         }
 

@@ -72,12 +72,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Notification
             // set reports Cancelled rather than TimedOut.
             if (isCanceled)
             {
-                responseOutcome = Outcome.Cancelled;
+                responseOutcome = Outcome.Canceled;
                 errorMessage = WebServiceValidationResources.GetNotificationsHasBeenCanceled;
             }
             else if (notifications.Count == 0)
             {
-                responseOutcome = Outcome.TimedOut;
+                responseOutcome = Outcome.Timeout;
                 errorMessage = WebServiceValidationResources.GetNotificationsHasTimedOut;
             }
 

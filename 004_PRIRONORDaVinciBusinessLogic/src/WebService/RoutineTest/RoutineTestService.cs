@@ -8,6 +8,7 @@ using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.DaVinci.WebServiceContracts.RoutineTest;
 using PRIRONOR.Spectra.BaseFramework;
+using IRoutineTestService = PRIRONOR.DaVinci.WebServiceContracts.RoutineTest.IRoutineTestService;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.RoutineTest
 {

@@ -93,7 +93,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.RoutineTest
                 response = new StartRoutineTestAsyncResponse
                                    {
                                        ErrorMessage = validationResult,
-                                       Outcome = Outcome.ValidationError
+                                       Outcome = Outcome.Error
                                    };
             }
             else

@@ -105,7 +105,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Session
                     }
                     else
                     {
-                        cancelResponse = new CancelResponse { Outcome = Outcome.Failed, ErrorMessage = validationMessage };
+                        cancelResponse = new CancelResponse { Outcome = Outcome.Error, ErrorMessage = validationMessage };
                     }
 
                     break;
@@ -154,7 +154,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Session
             }
             else
             {
-                cancelResponse = new CancelResponse { Outcome = Outcome.Failed, ErrorMessage = message };
+                cancelResponse = new CancelResponse { Outcome = Outcome.Error, ErrorMessage = message };
             }
 
             return cancelResponse;

@@ -5,6 +5,7 @@ using PRIRONOR.DaVinci.WebServiceContracts.Responses;
 using PRIRONOR.DaVinci.WebServiceContracts.ToleranceProfile;
 using PRIRONOR.Spectra.BaseFramework;
 using System.Linq;
+using IToleranceProfileService = PRIRONOR.DaVinci.BusinessLogic.QualityManagement.IToleranceProfileService;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.ToleranceProfile
 {

@@ -5,6 +5,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.ToleranceProfile
     using PRIRONOR.DaVinci.BusinessLogic.QualityManagement;
     using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
     using PRIRONOR.DaVinci.WebServiceContracts.ToleranceProfile;
+    using ValueReleaseMode = PRIRONOR.DaVinci.WebServiceContracts.ToleranceProfile.ValueReleaseMode;
+    using Readability = PRIRONOR.DaVinci.WebServiceContracts.ToleranceProfile.Readability;
+    using EnvironmentMode = PRIRONOR.DaVinci.WebServiceContracts.ToleranceProfile.EnvironmentMode;
+    using WeighingMode = PRIRONOR.DaVinci.WebServiceContracts.ToleranceProfile.WeighingMode;
 
     /// <summary>
     /// Extension methods for the generated web service types.

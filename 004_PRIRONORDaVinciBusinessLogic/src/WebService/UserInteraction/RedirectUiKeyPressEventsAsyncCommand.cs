@@ -37,7 +37,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.UserInteraction
             EnableNotificationKeyMode();
             RegisterEvent();
 
-            return new RedirectUiKeyPressEventsAsyncResponse { Outcome = Outcome.Pass };
+            return new RedirectUiKeyPressEventsAsyncResponse { Outcome = Outcome.Success };
         }
 
         // Enables the notifications for keys which are configurable using the IKeyConfigurator.

@@ -40,7 +40,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing
 		{
 			// Any outcome other than Succeeded takes the failure path, so ProcessResult is read
 			// only after a successful process.
-			if (processOutcome != ProcessOutcome.Succeeded)
+			if (processOutcome != ProcessOutcome.Success)
 			{
 				return CreateFailedResponse(weighingProcessProgress, processOutcome);
 			}

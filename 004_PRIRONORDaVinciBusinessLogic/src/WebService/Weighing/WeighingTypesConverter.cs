@@ -10,6 +10,7 @@ using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 using PRIRONOR.DaVinci.Devices.Utilities;
 using PRIRONOR.DaVinci.WebServiceContracts.Common;
 using PRIRONOR.DaVinci.WebServiceContracts.Weighing;
+using TareWeight = PRIRONOR.DaVinci.WebServiceContracts.Weighing.TareWeight;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing
 {

@@ -50,7 +50,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing
             {
                 if (!IsZeroPossible())
                 {
-                    return CreateErrorReponse(TareZeroError.NotAllowedDuringItemWorkflow);
+                    return CreateErrorReponse(TareZeroError.NotPossibleDueToCurrentWeighingWorkflowState);
                 }
 
                 // A missing ZeroImmediately flag counts as false, so the stability-aware process

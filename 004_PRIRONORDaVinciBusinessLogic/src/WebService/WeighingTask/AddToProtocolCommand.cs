@@ -223,7 +223,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
       {
         return new AddToProtocolResponse
         {
-          Outcome = Outcome.ErrorAndResultNotAccepted,
+          Outcome = Outcome.Error,
           ResultOutput = ResultOutput.ResultExpired
         };
       }
@@ -244,7 +244,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
           case ResultState.Terminated:
             return new AddToProtocolResponse
             {
-              Outcome = Outcome.Warning,
+              Outcome = Outcome.Success,
               ResultOutput = ResultOutput.ResultTerminatedButAccepted,
             };
           case ResultState.Error:
@@ -254,7 +254,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
             {
               return new AddToProtocolResponse
               {
-                Outcome = Outcome.ErrorButResultAccepted,
+                Outcome = Outcome.Success,
                 ResultOutput = ResultOutput.ResultCalculatedButAccepted
               };
             }
@@ -298,7 +298,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
     {
       return new AddToProtocolResponse
       {
-        Outcome = Outcome.ErrorAndResultNotAccepted,
+        Outcome = Outcome.Error,
         ResultOutput = resultOutput,
         ErrorMessage = errorMessage
       };

@@ -24,6 +24,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
     using PRIRONOR.Spectra.BaseFramework;
 
     using OutputResult = PRIRONOR.DaVinci.BusinessLogic.Output.Common.OutputResult;
+    using WeighingItem = PRIRONOR.DaVinci.WebServiceContracts.WeighingTask.WeighingItem;
 
     #endregion Using Directives
 
@@ -207,7 +208,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
             // cancelled run is reported as Aborted even if failures were collected.
             if (_isCommandCanceled)
             {
-                response.Outcome = Outcome.Aborted;
+                response.Outcome = Outcome.Canceled;
             }
             else if (finishTaskPreventionReason != null)
             {

@@ -35,7 +35,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
             return new GetListOfMethodsResponse
             {
                 Methods = weighingMethodDescriptions,
-                Outcome = Responses.Outcome.Successful
+                Outcome = WebServiceContracts.Responses.Outcome.Success
             };
         }
 

@@ -65,7 +65,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
                 {
                     return new GetTargetValueAndTolerancesResponse
                     {
-                        Outcome = WebServiceContracts.Responses.Outcome.Failure,
+                        Outcome = WebServiceContracts.Responses.Outcome.Error,
                         ErrorMessage = WebServiceValidationResources.MethodTypeDoesNotSupportTargetWeightAndTolerance
                     };
                 }

@@ -1,5 +1,6 @@
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals;
 using PRIRONOR.DaVinci.WebServiceContracts.WeighingTask;
+using WeighingItem = PRIRONOR.DaVinci.WebServiceContracts.WeighingTask.WeighingItem;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
 {

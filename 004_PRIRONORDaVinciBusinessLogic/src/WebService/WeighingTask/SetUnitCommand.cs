@@ -63,7 +63,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
                     currentItem.DisplayUnit = UnitConverter.ToBlService(setUnitRequest.DisplayUnit.Value);
                 }
 
-                return new SetUnitResponse { Outcome = Responses.Outcome.Successful };
+                return new SetUnitResponse { Outcome = WebServiceContracts.Responses.Outcome.Success };
             }
         }
 

@@ -133,7 +133,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
         private static StartTaskResponse CreateErrorResponse(string errorMessage)
         {
             // Error responses always carry Guid.Empty as the task handle.
-            StartTaskResponse response = new StartTaskResponse { ErrorMessage = errorMessage, Outcome = Outcome.Exception, TaskHandle = Guid.Empty };
+            StartTaskResponse response = new StartTaskResponse { ErrorMessage = errorMessage, Outcome = Outcome.Error, TaskHandle = Guid.Empty };
             return response;
         }
 

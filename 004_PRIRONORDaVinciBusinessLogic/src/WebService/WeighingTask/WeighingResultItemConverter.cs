@@ -4,6 +4,7 @@ using System.Globalization;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing;
 using PRIRONOR.DaVinci.WebServiceContracts.WeighingTask;
+using WeighingItem = PRIRONOR.DaVinci.WebServiceContracts.WeighingTask.WeighingItem;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
 {

@@ -5,6 +5,7 @@ using PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.Validation;
 using PRIRONOR.DaVinci.WebServiceContracts.WeighingTask;
 using PRIRONOR.Spectra.BaseFramework;
+using IWeighingTaskService = PRIRONOR.DaVinci.WebServiceContracts.WeighingTask.IWeighingTaskService;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
 {

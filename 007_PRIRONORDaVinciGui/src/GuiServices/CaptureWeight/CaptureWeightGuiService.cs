@@ -12,7 +12,6 @@ using PRIRONOR.DaVinci.Devices.Loadcell;
 using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
 using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 using PRIRONOR.DaVinci.Devices.Utilities;
-using PRIRONOR.DaVinci.GuiContracts.Information;
 using PRIRONOR.DaVinci.LabXContracts;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Threading;

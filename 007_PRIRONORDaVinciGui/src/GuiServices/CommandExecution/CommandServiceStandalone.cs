@@ -7,7 +7,6 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
     using PRIRONOR.DaVinci.Base;
     using PRIRONOR.DaVinci.Base.Ioc;
     using PRIRONOR.DaVinci.BusinessLogic.Application;
-    using PRIRONOR.DaVinci.BusinessLogic.Application.SessionHandling;
     using PRIRONOR.DaVinci.BusinessLogic.CommandExecution;
     using PRIRONOR.DaVinci.BusinessLogic.Methods;
     using PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing;
@@ -23,6 +22,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
     using PRIRONOR.DaVinci.Gui.GuiServices.OperationController;
     using PRIRONOR.DaVinci.Gui.GuiServices.Weighing;
     using PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard;
+    using Key = PRIRONOR.DaVinci.BusinessLogic.Peripherals.Key;
 
     using log4net;
 

@@ -6,7 +6,6 @@
 using System;
 using System.ComponentModel;
 using PRIRONOR.DaVinci.BusinessLogic.Helpers;
-using PRIRONOR.Spectra.BaseFramework.Collections;
 
 namespace PRIRONOR.DaVinci.Gui.GuiServices.DataFilterConfigurationGuiService
 {

@@ -1,5 +1,4 @@
 using System;
-using PRIRONOR.DaVinci.BusinessLogic.Balances.WeightService;
 
 namespace PRIRONOR.DaVinci.Gui.GuiServices.Header
 {

@@ -5,7 +5,6 @@
 
 using System;
 using System.ComponentModel;
-using PRIRONOR.DaVinci.BusinessLogic.Licenses;
 using PRIRONOR.DaVinci.Gui.GuiServices.BusyIndicatorGuiService;
 
 namespace PRIRONOR.DaVinci.Gui.GuiServices.Header

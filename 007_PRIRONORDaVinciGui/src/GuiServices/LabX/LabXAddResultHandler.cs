@@ -5,7 +5,6 @@ using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard;
 using PRIRONOR.Spectra.GuiFramework.GuiServices.Picker;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
-using PRIRONOR.Spectra.GuiFramework.Navigation.LocalStack;
 
 namespace PRIRONOR.DaVinci.Gui.GuiServices.LabX
 {

@@ -224,7 +224,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Production
             {
                 if (!_fileSystem.Directory.Exists(_fileSystem.Catalog.LogDirectory))
                 {
-                    _dispatcher.BeginInvoke(()=> _messageBoxGuiService.ShowExtraSmallMessageBox(ExportLogFilesTitle, MessageBoxIcon.Stop, null, new[] { Workaction.Cancel }, StringHelper.Format("No log files found. Directory {0} does not exist.", _fileSystem.Catalog.LogDirectory), null));
+                    _dispatcher.BeginInvoke(()=> _messageBoxGuiService.ShowExtraSmallMessageBox(ExportLogFilesTitle, MessageBoxIcon.Critical, null, new[] { Workaction.Cancel }, StringHelper.Format("No log files found. Directory {0} does not exist.", _fileSystem.Catalog.LogDirectory), null));
                     return;
                 }
 
@@ -253,7 +253,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Production
                 }
                 catch (IOException exception)
                 {
-                    _dispatcher.BeginInvoke(()=> _messageBoxGuiService.ShowExtraSmallMessageBox(ExportLogFilesTitle, MessageBoxIcon.Stop, null, new[] { Workaction.Accept }, StringHelper.Format("Exporting log files to {0} failed with exception {1}", fullZipFileName, exception.GetFullMessage()), null));
+                    _dispatcher.BeginInvoke(()=> _messageBoxGuiService.ShowExtraSmallMessageBox(ExportLogFilesTitle, MessageBoxIcon.Critical, null, new[] { Workaction.Accept }, StringHelper.Format("Exporting log files to {0} failed with exception {1}", fullZipFileName, exception.GetFullMessage()), null));
                 }
             }
             finally

@@ -11,7 +11,6 @@ using PRIRONOR.DaVinci.BusinessLogic.Dosing;
 using PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead;
 using PRIRONOR.DaVinci.BusinessLogic.Rfid.TagData;
 using PRIRONOR.DaVinci.Gui.GuiServices.Dosing;
-using PRIRONOR.DaVinci.Gui.GuiServices.Time;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Threading;

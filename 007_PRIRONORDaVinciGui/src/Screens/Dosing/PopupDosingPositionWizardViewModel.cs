@@ -1241,7 +1241,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
 
             _dosingLiftNotWorkingMessageBoxId = _messageBoxGuiService.ShowSmallMessageBox(
                 title: _localization.Translate("{SystemMessageTitleDosingLiftNotWorking}"),
-                icon: MessageBoxIcon.Error,
+                icon: MessageBoxIcon.Critical,
                 workaction: null,
                 workactions: new[] { Workaction.Close, Workaction.ServiceRequest },
                 text: new[] { new TextArea(new TextElement(_localization.Translate("{SystemMessageDescriptionDosingLiftNotWorking}"), 1, TextStyle.Normal)) },

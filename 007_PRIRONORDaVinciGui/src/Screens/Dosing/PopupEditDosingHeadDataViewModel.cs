@@ -20,12 +20,9 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
   using Spectra.BaseFramework.Exceptions;
   using Spectra.BaseFramework.Threading;
   using Spectra.GuiFramework.GuiServices.Keyboard;
-  using Spectra.GuiFramework.GuiServices.Printer;
   using Spectra.GuiFramework.GuiServices.Picker;
   using Spectra.GuiFramework.Navigation;
-  using Localization;
   using log4net;
-  using Utilities;
   using Spectra.XamlBridge.Framework.Base;
   using Spectra.XamlBridge.Framework.Input;
   using Spectra.XamlBridge.Framework.Mvvm;

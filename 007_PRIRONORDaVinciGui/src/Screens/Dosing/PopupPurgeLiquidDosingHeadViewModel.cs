@@ -624,7 +624,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
       var secondLine = _localization.Translate("{PopupPurgeNotPossibleDueToRfidErrorContent2}");
 
       _messageBoxGuiService.ShowSmallMessageBox(title,
-        MessageBoxIcon.AlarmWarning,
+        MessageBoxIcon.Warning,
         null,
         new Workaction[] { Workaction.Close, Workaction.ServiceRequest },
         new TextArea[] { new TextArea(new TextElement(firstLine)), new TextArea(new TextElement(secondLine)) },
@@ -664,7 +664,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
 
       _messageBoxGuiService.ShowSmallMessageBox(
         title,
-        MessageBoxIcon.AlarmWarning,
+        MessageBoxIcon.Warning,
         null,
         new Workaction[] { Workaction.Close },
         new TextArea[] {new TextArea(new TextElement(content)), }, 

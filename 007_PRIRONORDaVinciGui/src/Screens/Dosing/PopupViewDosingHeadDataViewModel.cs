@@ -17,7 +17,6 @@ using PRIRONOR.DaVinci.BusinessLogic.Time;
 using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
 using PRIRONOR.DaVinci.BusinessLogic.Utilities;
 using PRIRONOR.DaVinci.BusinessLogic.Weighing;
-using PRIRONOR.DaVinci.Devices.MtRpc.BalanceModule.Generated;
 using PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.Generated;
 using PRIRONOR.DaVinci.Gui.GuiServices.Dosing;
 using PRIRONOR.DaVinci.Gui.Navigation;

@@ -99,7 +99,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Peripherals
                 }
 
                 _title = value;
-                OnPropertyChanged();
+                OnPropertyChanged("Title");
             }
         }
 
@@ -118,7 +118,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Peripherals
                 }
 
                 _isCloseEnabled = value;
-                OnPropertyChanged();
+                OnPropertyChanged("IsCloseEnabled");
             }
         }
 
@@ -137,7 +137,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Peripherals
                 }
 
                 _isNextEnabled = value;
-                OnPropertyChanged();
+                OnPropertyChanged("IsNextEnabled");
             }
         }
 
@@ -156,7 +156,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Peripherals
                 }
 
                 _isConfirmVisible = value;
-                OnPropertyChanged();
+                OnPropertyChanged("IsConfirmVisible");
             }
         }
 
@@ -182,7 +182,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Peripherals
                 }
 
                 _wizardStagesViewModel = value;
-                OnPropertyChanged();
+                OnPropertyChanged("WizardStagesViewModel");
             }
         }
 
@@ -206,7 +206,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Peripherals
                 }
 
                 _wizardDeviceVersionViewModel = value;
-                OnPropertyChanged();
+                OnPropertyChanged("WizardDeviceVersionViewModel");
             }
         }
 
@@ -230,7 +230,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Peripherals
                 }
 
                 _wizardProgressViewModel = value;
-                OnPropertyChanged();
+                OnPropertyChanged("WizardProgressViewModel");
             }
         }
 

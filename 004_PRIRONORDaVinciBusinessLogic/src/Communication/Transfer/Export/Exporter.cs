@@ -5,7 +5,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Export
     using PRIRONOR.DaVinci.Base.ZipStrategy;
     using PRIRONOR.DaVinci.BusinessLogic.Communication.Enums;
     using PRIRONOR.DaVinci.BusinessLogic.FirmwareUpdate.CommonWithUpdater;
-    using PRIRONOR.DaVinci.BusinessLogic.Properties;
     using PRIRONOR.DaVinci.BusinessLogic.Settings;
     using PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail;
     using PRIRONOR.DaVinci.Database;

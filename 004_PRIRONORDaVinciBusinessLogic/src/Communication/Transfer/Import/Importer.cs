@@ -20,10 +20,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import
     using PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import.Conflicts;
     using PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import.Settings;
     using PRIRONOR.DaVinci.BusinessLogic.Common.DataContracts;
-    using PRIRONOR.DaVinci.BusinessLogic.Database;
     using PRIRONOR.DaVinci.BusinessLogic.DaVinciConfigurationFacade;
     using PRIRONOR.DaVinci.BusinessLogic.Helpers;
-    using PRIRONOR.DaVinci.BusinessLogic.Method;
     using PRIRONOR.DaVinci.BusinessLogic.Network;
     using PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail;
     using PRIRONOR.DaVinci.Database;

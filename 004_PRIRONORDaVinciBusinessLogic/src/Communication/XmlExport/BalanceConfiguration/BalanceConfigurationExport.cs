@@ -13,7 +13,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Printing.UserManagement;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights;
-using PRIRONOR.DaVinci.BusinessLogic.Settings.SystemSettings;
+using static PRIRONOR.DaVinci.BusinessLogic.Settings.SystemSettings;
 using PRIRONOR.DaVinci.BusinessLogic.StaticDetect;
 using PRIRONOR.DaVinci.Devices;
 using PRIRONOR.DaVinci.Base.Ioc;

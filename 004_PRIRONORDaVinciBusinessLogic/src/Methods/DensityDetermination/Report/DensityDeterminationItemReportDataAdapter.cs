@@ -14,6 +14,8 @@ using StringHelper = PRIRONOR.Spectra.BaseFramework.StringHelper;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination.Report
 {
+    using Report = PRIRONOR.DaVinci.BusinessLogic.Printing.ReportEngine.Report;
+
     /// <summary>
     /// Builds the method-specific body of the density report. Parts come from the item values and
     /// the weighing results, and each one is gated by its print setting.

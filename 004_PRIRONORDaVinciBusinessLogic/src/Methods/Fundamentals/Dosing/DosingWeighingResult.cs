@@ -1,4 +1,3 @@
-using PRIRONOR.DaVinci.BusinessLogic.Base;
 using PRIRONOR.DaVinci.BusinessLogic.DevicesInterface;
 using PRIRONOR.DaVinci.BusinessLogic.LabX.Interfaces;
 using PRIRONOR.DaVinci.Database;

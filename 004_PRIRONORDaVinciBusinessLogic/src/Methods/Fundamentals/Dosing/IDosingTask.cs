@@ -12,7 +12,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Dosing
     /// <summary>
     /// Interface of a <see cref="WeighingTask"/>.
     /// </summary>
-    public interface IDosingTask
+    public interface IDosingTask : IWeighingTaskWithResults
     {
         /// <summary>
         /// Handles a dosing head that has been connected on the dosing module. Implementations are

@@ -14,6 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.SampleChanger
     using PRIRONOR.DaVinci.LabXContracts.Data;
     using PRIRONOR.Spectra.BaseFramework;
     using PRIRONOR.Spectra.BaseFramework.Exceptions;
+    using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
     /// <summary>
     /// Builds substance processor jobs for one or two components and keeps the job-id-to-item map

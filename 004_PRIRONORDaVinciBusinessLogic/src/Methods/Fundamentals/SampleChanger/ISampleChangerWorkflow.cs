@@ -11,7 +11,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.SampleChanger
     using PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow.Common;
     using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Dosing;
     using PRIRONOR.DaVinci.BusinessLogic.Rfid.TagData;
-    using PrintingReportData;
     using DosingHead = PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead;
 
     /// <summary>

@@ -17,7 +17,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
     using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Statistics;
     using PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing;
     using PRIRONOR.DaVinci.BusinessLogic.Methods.IntervalWeighing.Report;
-    using PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Protocol;
     using PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc;
     using PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc.Report;
     using PRIRONOR.DaVinci.BusinessLogic.Methods.Titration.Report;

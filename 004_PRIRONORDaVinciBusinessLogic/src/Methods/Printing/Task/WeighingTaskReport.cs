@@ -11,7 +11,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
     using PRIRONOR.DaVinci.BusinessLogic.Methods.Solution.Report;
     using PRIRONOR.DaVinci.BusinessLogic.Printing.ReportEngine;
     using PRIRONOR.DaVinci.BusinessLogic.ReportConfiguration;
-    using PRIRONOR.DaVinci.BusinessLogic.ReportConfiguration.Task;
     using PRIRONOR.Spectra.BaseFramework;
 
     /// <summary>

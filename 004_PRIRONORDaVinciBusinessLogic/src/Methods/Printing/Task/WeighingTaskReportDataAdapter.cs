@@ -9,6 +9,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Printing.ReportEngine;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest;
 using PRIRONOR.Spectra.BaseFramework;
+using PRIRONOR.DaVinci.BusinessLogic.ReportConfiguration;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
 {

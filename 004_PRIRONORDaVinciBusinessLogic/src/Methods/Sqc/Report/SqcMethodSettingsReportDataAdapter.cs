@@ -12,6 +12,8 @@ using PRIRONOR.DaVinci.Devices.Utilities;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc.Report
 {
+    using Report = PRIRONOR.DaVinci.BusinessLogic.Printing.ReportEngine.Report;
+
     /// <summary>
     /// Builds the SQC-specific settings lines for a single item template; the shared lines come
     /// from the base adapter.

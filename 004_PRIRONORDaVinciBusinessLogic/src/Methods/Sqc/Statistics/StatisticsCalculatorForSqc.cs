@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Statistics;
-using PRIRONOR.DaVinci.BusinessLogic.Properties;
 using PRIRONOR.DaVinci.BusinessLogic.Weighing;
 using PRIRONOR.DaVinci.Devices.Helpers;
 using PRIRONOR.DaVinci.Devices.Loadcell;

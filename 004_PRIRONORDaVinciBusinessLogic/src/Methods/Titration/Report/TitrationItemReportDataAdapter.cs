@@ -13,6 +13,8 @@ using PRIRONOR.Spectra.BaseFramework;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration.Report
 {
+    using Report = PRIRONOR.DaVinci.BusinessLogic.Printing.ReportEngine.Report;
+
     /// <summary>
     /// Report body for one titration item; each part is emitted only when its protocol setting is
     /// on and its data applies.

@@ -3,6 +3,8 @@ using PRIRONOR.Spectra.BaseFramework;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration.Report
 {
+    using Report = PRIRONOR.DaVinci.BusinessLogic.Printing.ReportEngine.Report;
+
     /// <summary>
     /// Method settings printout for titration; density and factor appear only when the RFID mode is
     /// not Off.

@@ -13,6 +13,8 @@ using PRIRONOR.Spectra.BaseFramework;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration.Report
 {
+    using Report = PRIRONOR.DaVinci.BusinessLogic.Printing.ReportEngine.Report;
+
     /// <summary>
     /// Task report for titration; only items that already have a result get an item adapter.
     /// </summary>

@@ -21,6 +21,7 @@ using PRIRONOR.DaVinci.Devices.MtRpc.DosingModule;
 using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
+using AdjustmentType = PRIRONOR.DaVinci.Base.AdjustmentType;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 {

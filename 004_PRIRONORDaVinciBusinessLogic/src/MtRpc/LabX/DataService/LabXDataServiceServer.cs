@@ -35,8 +35,9 @@ using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.BaseFramework.Logging;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.Spectra.MtRpc;
-using ISystemProxy = PRIRONOR.DaVinci.LabXContracts.ISystemProxy;
 using Status = PRIRONOR.DaVinci.Devices.Door.Generated.Status;
+using StatusLightColor = PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates.StatusLightColor;
+using DaysOfWeek = PRIRONOR.DaVinci.Base.SchedulingWeekdays;
 
 #pragma warning disable 1591
 
@@ -956,7 +957,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 		/// </summary>
 		/// <param name="parameters"></param>
 		[RpcRequestHandler(ThreadWorkerName.Business)]
-		public void OpenDraftShields(OpenDraftShieldRequest parameters)
+		public void OpenDraftShield(OpenDraftShieldRequest parameters)
 		{
 			ParameterHelper.ThrowIfNull(parameters, "parameters");
 
@@ -969,7 +970,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 		/// </summary>
 		/// <param name="parameters"></param>
 		[RpcRequestHandler(ThreadWorkerName.Business)]
-		public void CloseDraftShields(CloseDraftShieldRequest parameters)
+		public void CloseDraftShield(CloseDraftShieldRequest parameters)
 		{
 			_doorServiceProxy.Ref.CloseDraftShields(parameters);
 		}

@@ -17,6 +17,7 @@ using PRIRONOR.DaVinci.LabXContracts.Midl;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.BaseFramework.Transactions;
+using ToleranceProfile = PRIRONOR.DaVinci.LabXContracts.Midl.ToleranceProfile;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 {

@@ -14,6 +14,7 @@ using PRIRONOR.DaVinci.LabXContracts.Midl;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using PRIRONOR.Spectra.BaseFramework.Threading;
+using AutomaticDoorMode = PRIRONOR.DaVinci.BusinessLogic.Door.AutomaticDoorMode;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 {

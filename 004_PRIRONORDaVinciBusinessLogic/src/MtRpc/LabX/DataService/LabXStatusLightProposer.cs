@@ -4,6 +4,7 @@ using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Threading;
+using StatusLightColor = PRIRONOR.DaVinci.LabXContracts.Midl.StatusLightColor;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 {

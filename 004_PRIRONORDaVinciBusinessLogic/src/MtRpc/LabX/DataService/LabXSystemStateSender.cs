@@ -619,7 +619,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
             // This handler is not dispatched, so the flag and the subscription are changed on the
             // thread raising the event. Weight-state updates are listened to only while the
             // loadcell is in StandBy.
-            if (stateChangedEventArgs.OperatingState == Loadcell.Generated.OperatingState.StandBy)
+            if (stateChangedEventArgs.OperatingState == Devices.Loadcell.Generated.OperatingState.StandBy)
             {
                 _isInitZeroRunning = true;
                 _loadcell.BalanceWeightStateUpdate += LoadcellOnBalanceWeightStateUpdate;
@@ -661,7 +661,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
         /// Calls in worker context the update method.
         /// </summary>
         /// <param name="state"></param>
-        private void UpdateInitZero(Loadcell.Generated.BalanceWeightState state)
+        private void UpdateInitZero(Devices.Loadcell.Generated.BalanceWeightState state)
         {
             // The state is captured as it was when called. The operating state, however, is read
             // later on the worker, when the queued update runs.
@@ -675,7 +675,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
         /// <summary>
         /// Updates the state of the <see cref="MidlSystemMessage"/> belonging to loadcell init zero information.
         /// </summary>
-        private void UpdateStateBasedOnLoadcell(Loadcell.Generated.BalanceWeightState state)
+        private void UpdateStateBasedOnLoadcell(Devices.Loadcell.Generated.BalanceWeightState state)
         {
             // Update correct message
             _systemMessageCache[SystemState.InitZeroStableWeight].SetIsActive(false);
@@ -687,7 +687,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 
             // Outside StandBy no init zero is running, so the three states stay off whatever
             // weight state was passed in.
-            if (_loadcell.OperatingState != Loadcell.Generated.OperatingState.StandBy)
+            if (_loadcell.OperatingState != Devices.Loadcell.Generated.OperatingState.StandBy)
             {
                 return;
             }
@@ -696,17 +696,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 
             switch (state)
             {
-                    case Loadcell.Generated.BalanceWeightState.UnderZero:
+                    case Devices.Loadcell.Generated.BalanceWeightState.UnderZero:
                     entry = _systemMessageCache[SystemState.InitZeroUnderKernel];
                     break;
 
-                case Loadcell.Generated.BalanceWeightState.OverZero:
+                case Devices.Loadcell.Generated.BalanceWeightState.OverZero:
                     entry = _systemMessageCache[SystemState.InitZeroOverKernel];
                     break;
 
-                case Loadcell.Generated.BalanceWeightState.AtZero:
+                case Devices.Loadcell.Generated.BalanceWeightState.AtZero:
                 // AtZero and StableAtZero are both reported as InitZeroStableWeight.
-                case Loadcell.Generated.BalanceWeightState.StableAtZero:
+                case Devices.Loadcell.Generated.BalanceWeightState.StableAtZero:
                     entry = _systemMessageCache[SystemState.InitZeroStableWeight];
                     break;
 

@@ -1,6 +1,7 @@
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.DaVinci.Devices.RfidDataAdapter;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
+using RfidReaderType = PRIRONOR.DaVinci.Devices.RfidDataAdapter.RfidReaderType;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
 {

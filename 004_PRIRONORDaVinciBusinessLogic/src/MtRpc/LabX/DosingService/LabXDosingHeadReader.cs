@@ -9,6 +9,7 @@ using PRIRONOR.DaVinci.Devices.RfidDataAdapter;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
+using RfidReaderType = PRIRONOR.DaVinci.Devices.RfidDataAdapter.RfidReaderType;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
 {

@@ -27,8 +27,8 @@ using PRIRONOR.DaVinci.BusinessLogic.Rfid.TagData;
 
 using log4net;
 
-using CapabilityType = PRIRONOR.Spectra.DdkWrapper.Generated.CapabilityType;
 using PRIRONOR.DaVinci.BusinessLogic.StaticDetect;
+using RfidReaderType = PRIRONOR.DaVinci.Devices.RfidDataAdapter.RfidReaderType;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
 {
@@ -272,7 +272,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
             CurrentProcess = process;
 
             // Read dosing head content before starting dosing
-            _headReader.ReadDosingHeadData(RfidReaderType.Center, new AsyncCallback<DosingHeadData>(
+            _headReader.ReadDosingHeadData(RfidReaderType.Dosing, new AsyncCallback<DosingHeadData>(
                 headDataBeforeDosingResult =>
                 {
                     // Handle success
@@ -350,7 +350,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
             {
                 // The head is read again after dosing, whatever the outcome. If this read fails,
                 // the dosing result is discarded and a tag-error notice is sent instead.
-                _headReader.ReadDosingHeadData(RfidReaderType.Center, new AsyncCallback<DosingHeadData>(
+                _headReader.ReadDosingHeadData(RfidReaderType.Dosing, new AsyncCallback<DosingHeadData>(
                     headDataAfterDosingResult =>
                     {
                         // Handle success

@@ -876,6 +876,60 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
         }
 
         /// <summary>
+        /// Starts a dosing process; the position parameters are checked first, the answer comes
+        /// with the dosing started and dosing completed notifications.
+        /// </summary>
+        [RpcRequestHandler("BusinessWorker")]
+        public void StartDosing(StartDosingRequest parameters)
+        {
+            InvokeWithLog(
+                "StartDosing",
+                null,
+                () =>
+                {
+                    ParameterHelper.ThrowIfNull(parameters, "parameters");
+                    CheckPositionParameterPrecision(parameters);
+                    CheckPositionParameterRange(parameters);
+                    _startDosingParameters = parameters;
+                    _stateMachine.QueueTrigger(Trigger.Dose);
+                });
+        }
+
+        /// <summary>
+        /// Moves the dosing head to its home or its safe position; the answer comes with the move
+        /// dosing head completed notification.
+        /// </summary>
+        [RpcRequestHandler("BusinessWorker")]
+        public void MoveDosingHead(MoveDosingHeadPositionRequest parameters)
+        {
+            InvokeWithLog(
+                "MoveDosingHead",
+                null,
+                () =>
+                {
+                    ParameterHelper.ThrowIfNull(parameters, "parameters");
+                    _stateMachine.QueueTrigger(parameters.Position == MoveDosingHeadPosition.SafePos ? Trigger.GoSafePos : Trigger.GoHome);
+                });
+        }
+
+        /// <summary>
+        /// Moves the rack out of the way; the answer comes with the move rack completed notification.
+        /// </summary>
+        [RpcRequestHandler("BusinessWorker")]
+        public void MoveRack(MoveRackRequest parameters)
+        {
+            InvokeWithLog(
+                "MoveRack",
+                null,
+                () =>
+                {
+                    ParameterHelper.ThrowIfNull(parameters, "parameters");
+                    _moveRackParameters = parameters;
+                    _stateMachine.QueueTrigger(Trigger.MoveRack);
+                });
+        }
+
+        /// <summary>
         /// Builds the pump pressure and triggers the pressure is build if pressure builder is running.
         /// </summary>
         [RpcRequestHandler("BusinessWorker")]

@@ -33,7 +33,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.ManualOperationService
         public void Cancel() => InvokeWithLog(nameof(Cancel), null, () => _manualOperationExecutor.Cancel());
 
         /// <inheritdoc/>
-        protected override GetListResponse DoGetList(GetListRequest parameters, GetListResponse response)
+        [RpcRequestHandler("BusinessWorker")]
+        public GetListResponse GetList(GetListRequest parameters) => DoGetList(parameters, new GetListResponse());
+
+        /// <summary>Fills the given response with the manual operations the caller may run.</summary>
+        protected virtual GetListResponse DoGetList(GetListRequest parameters, GetListResponse response)
         {
             InvokeWithLog(nameof(DoGetList), null, () =>
             {

@@ -11,6 +11,7 @@ using PRIRONOR.DaVinci.LabXContracts.Midl;
 using PRIRONOR.DaVinci.LabXContracts.Midl.Error;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.Communication.Client;
+using PeripheralDevice = PRIRONOR.DaVinci.LabXContracts.Midl.PeripheralDevice;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
 {

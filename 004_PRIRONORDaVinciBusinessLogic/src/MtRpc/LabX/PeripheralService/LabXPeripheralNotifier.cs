@@ -26,7 +26,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         /// Notifies about the reading of a barcode from a barcode scanner
         /// </summary>
         /// <param name="notification"></param>
-        public void OnBarcodeScanned(BarcodeScannedNotification notification)
+        public void SendBarcodeScannedNotification(BarcodeScannedNotification notification)
         {
             // The lambda captures the notification, so every client receives the same object
             // instance rather than a copy made here.
@@ -36,7 +36,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         /// <summary>
         /// Notifies about retrieved label printer lines from the hardware printer
         /// </summary>
-        public void OnPrintLinesNotification(PrintLinesNotification notification)
+        public void SendPrintLinesNotification(PrintLinesNotification notification)
         {
             this.InvokeOperation(proxy => proxy.OnPrintLinesNotification(notification));
         }
@@ -45,7 +45,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         /// <summary>
         /// Notifies about result of device socket process operation
         /// </summary>
-        public void OnDeviceNotification(DeviceNotification notification)
+        public void SendDeviceNotification(DeviceNotification notification)
         {
             // Raw byte results of the device socket go out here; OnTextDeviceNotification carries
             // the same kind of result as text, so a socket result may arrive through either path.
@@ -57,7 +57,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         /// This method is for easer debugging, because debugging of MtSics communication can
         /// be done with strings instead of raw bytes.
         /// </summary>
-        public void OnTextDeviceNotification(TextDeviceNotification notification)
+        public void SendTextDeviceNotification(TextDeviceNotification notification)
         {
             this.InvokeOperation(proxy => proxy.OnTextDeviceNotification(notification));
         }
@@ -67,7 +67,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         /// Notifies MtRpc clients via callback that a PNP Device has been received.
         /// </summary>
         /// <param name="msg"></param>
-        public void OnPnPDeviceReceived(
+        public void SendPnPDeviceReceivedNotification(
             PnPDeviceReceivedNotification msg)
         {
             // The parameter is named msg, unlike the others, but it is forwarded the same way.
@@ -78,7 +78,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         /// Notifies about result of status update on LV12.
         /// </summary>
         /// <param name="notification"></param>
-        public void OnStatusUpdateLV12Notification(StatusUpdateLV12Notification notification)
+        public void SendStatusUpdateLV12Notification(StatusUpdateLV12Notification notification)
         {
             this.InvokeOperation(proxy => proxy.OnStatusUpdateLV12Notification(notification));
         }
@@ -87,7 +87,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         /// Notifies about result of the request operation
         /// </summary>
         /// <param name="notification"></param>
-        public void OnGetConnectedPeripherals(GetConnectedPeripheralsNotification notification)
+        public void SendConnectedPeripheralsNotification(GetConnectedPeripheralsNotification notification)
         {
             // Answers a connected-peripherals request through the callback channel, so the reply
             // reaches clients asynchronously rather than as a return value.
@@ -98,7 +98,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         /// Notifies about the result of the GetRfidDeviceInfo method
         /// </summary>
         /// <param name="notification"></param>
-        public void OnGetRfidDeviceInfo(GetRfidDeviceInfoAnswer notification)
+        public void SendRfidDeviceInfoNotification(GetRfidDeviceInfoAnswer notification)
         {
             this.InvokeOperation(proxy => proxy.OnGetRfidDeviceInfo(notification));
         }
@@ -107,17 +107,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         /// RFID tag reads, writes and data each have their own callback, so clients must subscribe
         /// to all three to follow a full tag exchange.
         /// </summary>
-        public void OnRfidTagInfo(RfidTagInfoNotification notification)
+        public void SendRfidTagInfoNotification(RfidTagInfoNotification notification)
         {
             this.InvokeOperation(proxy => proxy.OnRfidTagInfo(notification));
         }
 
-        public void OnRfidTagWriteState(RfidTagWriteDataNotification notification)
+        public void SendRfidTagWriteDataNotification(RfidTagWriteDataNotification notification)
         {
             this.InvokeOperation(proxy => proxy.OnRfidTagWriteState(notification));
         }
 
-        public void OnRfidTagReadData(RfidTagReadDataNotification notification)
+        public void SendRfidTagReadDataNotification(RfidTagReadDataNotification notification)
         {
             this.InvokeOperation(proxy => proxy.OnRfidTagReadData(notification));
         }
@@ -126,17 +126,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         /// Start and stop of static charge detection are reported as separate answers; clients pair
         /// them themselves.
         /// </summary>
-        public void OnDetectStaticCharge(DetectStaticChargeAnswer notification)
+        public void SendDetectStaticChargeNotification(DetectStaticChargeAnswer notification)
         {
             this.InvokeOperation(proxy => proxy.OnDetectStaticCharge(notification));
         }
 
-        public void OnStopStaticDetect(StopStaticDetectAnswer notification)
+        public void SendStopStaticDetectNotification(StopStaticDetectAnswer notification)
         {
             this.InvokeOperation(proxy => proxy.OnStopStaticDetect(notification));
         }
 
-        public void OnPeripheralDeviceConnectionChange(PeripheralDeviceConnectionChangeNotification notification)
+        public void SendPeripheralDeviceConnectionChange(PeripheralDeviceConnectionChangeNotification notification)
         {
             this.InvokeOperation(proxy => proxy.OnPeripheralDeviceConnectionChange(notification));
         }
@@ -149,12 +149,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         /// The inner and outer ionizers report state through separate callbacks and are not
         /// combined here.
         /// </summary>
-        public void OnSetInnerIonizerState(SetInnerIonizerStateAnswer notification)
+        public void SendSetInnerIonizerStateAnswer(SetInnerIonizerStateAnswer notification)
         {
             this.InvokeOperation(proxy => proxy.OnSetInnerIonizerState(notification));
         }
 
-        public void OnSetOuterIonizerState(SetOuterIonizerStateAnswer notification)
+        public void SendSetOuterIonizerStateAnswer(SetOuterIonizerStateAnswer notification)
         {
             this.InvokeOperation(proxy => proxy.OnSetOuterIonizerState(notification));
         }

@@ -273,7 +273,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         }
 
         [RpcRequestHandler("BusinessWorker")]
-        public void StartRfidScanning(RfidScanningRequest parameters)
+        public void RfidScanningStart(RfidScanningRequest parameters)
         {
             // With IsDriverListNil set, every driver the RFID service lists for DeviceNumber is
             // used; otherwise only the ports in PortNumber. Either way the list is a fresh
@@ -289,7 +289,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         }
 
         [RpcRequestHandler("BusinessWorker")]
-        public void StopRfidScanning(RfidScanningRequest parameters)
+        public void RfidScanningStop(RfidScanningRequest parameters)
         {
             var driverList = parameters.IsDriverListNil
                 ? new List<int>(_rfidService.GetRfidDriverList(parameters.DeviceNumber))
@@ -302,7 +302,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         }
 
         [RpcRequestHandler("BusinessWorker")]
-        public int RfidTagReadData(RfidTagReadDataRequest parameters)
+        public RfidTagReadDataReply RfidTagReadData(RfidTagReadDataRequest parameters)
         {
             // The lambda assigns this captured local. If the wrapped call completes without the
             // assignment running, the caller gets 0.
@@ -311,11 +311,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
             {
                 requestId =_rfidService.TagReadData(parameters.DeviceNumber, parameters.Driver, parameters.Uid, parameters.Address, parameters.Size);
             });
-            return requestId;
+            return new RfidTagReadDataReply { RequestId = requestId };
         }
 
         [RpcRequestHandler("BusinessWorker")]
-        public int RfidTagWriteData(RfidTagWriteDataRequest parameters)
+        public RfidTagWriteDataResponse RfidTagWriteData(RfidTagWriteDataRequest parameters)
         {
             // Same pattern as RfidTagReadData: 0 is returned unless WriteTagData assigned a
             // request id.
@@ -324,7 +324,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
             {
                 requestId = _rfidService.WriteTagData(parameters.DeviceNumber, parameters.Driver, parameters.Uid, parameters.Address, parameters.TagData);
             });
-            return requestId;
+            return new RfidTagWriteDataResponse { RequestId = requestId };
         }
 
         #endregion

@@ -17,6 +17,8 @@ using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.DaVinci.BusinessLogic.Weighing;
+using DetectWeightResult = PRIRONOR.DaVinci.BusinessLogic.Loadcell.DetectWeightResult;
+using IntervalWeighingSample = PRIRONOR.DaVinci.LabXContracts.Midl.IntervalWeighingSample;
 #endregion
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService

@@ -28,6 +28,10 @@ using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.Spectra.MtRpc;
+using DetectWeightResult = PRIRONOR.DaVinci.BusinessLogic.Loadcell.DetectWeightResult;
+using CombinedTestWeight = PRIRONOR.DaVinci.LabXContracts.Midl.CombinedTestWeight;
+using IndividualTestWeight = PRIRONOR.DaVinci.LabXContracts.Midl.IndividualTestWeight;
+using WeightDetectionMode = PRIRONOR.DaVinci.LabXContracts.Midl.WeightDetectionMode;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
 {
@@ -116,7 +120,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
         /// </summary>
         /// <param name="parameters">The parameters.</param>
         [RpcRequestHandler( "BusinessWorker")]
-        public void GetWeight(GetWeightMeasurementRequest parameters)
+        public void GetWeightMeasurement(GetWeightMeasurementRequest parameters)
         {
             this.InvokeWithLog("GetWeight", () => String.Format("Immediate = {0}", parameters.Immediate), () =>
                 {

@@ -40,7 +40,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
             InvokeWithLog("SendIntervalDataNotification", null, proxy => proxy.OnIntervalData(notification));
         }
 
-        public void SendGetWeightMeasurementNotification(GetWeightMeasurementAnswer answer)
+        public void SendGetWeightNotification(GetWeightMeasurementAnswer answer)
         {
             InvokeWithLog(
                 "SendGetWeightMeasurementNotification",
@@ -60,7 +60,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
         /// The method name says Set, but it sends the zero answer to clients the same way the Send
         /// methods do.
         /// </summary>
-        public void SetDoZeroNotifierResult(DoZeroAnswer answer)
+        public void SendZeroNotification(DoZeroAnswer answer)
         {
             InvokeWithLog(
                 "SendDoZeroNotification",
@@ -72,7 +72,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
         /// The log name matches the zero notification, so a tare event cannot be told apart from a
         /// zero event in the log by name alone.
         /// </summary>
-        public void SetDoTareNotifierResult(DoTareAnswer answer)
+        public void SendTareNotification(DoTareAnswer answer)
         {
             InvokeWithLog(
                 "SendDoZeroNotification",
@@ -157,7 +157,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                 proxy => proxy.OnStartIntervalWeighing(notification));
         }
 
-        public void SendIntervalWeighingStateChangedNotification(IntervalWeighingNotification notification)
+        public void SendIntervalWeighingNotification(IntervalWeighingNotification notification)
         {
             InvokeWithLog(
                 "SendIntervalWeighingStateChangedNotification",

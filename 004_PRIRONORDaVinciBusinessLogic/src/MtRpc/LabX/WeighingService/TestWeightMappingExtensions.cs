@@ -3,6 +3,8 @@ using PRIRONOR.DaVinci.LabXContracts.Midl;
 using System.Linq;
 using WeightUnit = PRIRONOR.DaVinci.Devices.MtRpc.Weighing.WeightUnit;
 using Weight = PRIRONOR.DaVinci.Devices.Utilities.Weight;
+using CombinedTestWeight = PRIRONOR.DaVinci.LabXContracts.Midl.CombinedTestWeight;
+using IndividualTestWeight = PRIRONOR.DaVinci.LabXContracts.Midl.IndividualTestWeight;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
 {

@@ -58,7 +58,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing.GetWeight
 			String captureWeightValidationError = _captureWeight.Validate();
 			if (!String.IsNullOrEmpty(captureWeightValidationError))
 			{
-				response.Outcome = Outcome.InternalError;
+				response.Outcome = Outcome.Error;
 				response.ErrorMessage = captureWeightValidationError;
 				return response;
 			}
@@ -67,7 +67,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing.GetWeight
 			{
 				String commandExecutionNotPossibleValidationError = StringHelper.Format(WebServiceValidationResources.CommandExecutionNotPossible,
 				                                                                        WebServiceValidationResources.AdjustmentIsRunning);
-				response.Outcome = Outcome.InternalError;
+				response.Outcome = Outcome.Error;
 				response.ErrorMessage = commandExecutionNotPossibleValidationError;
 				return response;
 			}
@@ -101,13 +101,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing.GetWeight
 					_captureWeight.StopCapture();
 					CustomUnitDefinition customUnit = _loadcellSettings.GetCustomUnit(CustomUnit.G);
 					response.WeightSample = WeighingTypesConverter.ToWeightSample(fullWeightSample, customUnit);
-					response.Outcome = Outcome.OK;
+					response.Outcome = Outcome.Success;
 					break;
 				case CaptureWeightResult.Timeout:
 					response.Outcome = Outcome.Timeout;
 					break;
 				case CaptureWeightResult.Error:
-					response.Outcome = Outcome.InternalError;
+					response.Outcome = Outcome.Error;
 					break;
 				// Returns without signalling, because RequestCancel signals the event itself after
 				// stopping the capture.

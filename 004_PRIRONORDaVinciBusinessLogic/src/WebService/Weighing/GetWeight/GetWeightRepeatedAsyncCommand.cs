@@ -62,7 +62,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing.GetWeight
                     getWeightAsyncNotification.Outcome = Outcome.Timeout;
                     break;
                 case CaptureWeightResult.Error:
-                    getWeightAsyncNotification.Outcome = Outcome.Failure;
+                    getWeightAsyncNotification.Outcome = Outcome.Error;
                     break;
                 // A canceled capture sends nothing at all, not even a final notification, so the
                 // request is not closed through this method in that case.

@@ -1,9 +1,7 @@
 namespace PRIRONOR.DaVinci.Gui.GuiServices.Header.PropertyComputation
 {
-    using PRIRONOR.DaVinci.Base.Logging;
     using PRIRONOR.DaVinci.BusinessLogic.Helpers;
     using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment;
-    using PRIRONOR.DaVinci.BusinessLogic.Service.LocalAccess;
     using PRIRONOR.Spectra.BaseFramework;
     using PRIRONOR.Spectra.BaseFramework.Threading;
     

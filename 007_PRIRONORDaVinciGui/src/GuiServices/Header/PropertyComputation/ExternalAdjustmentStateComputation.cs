@@ -1,7 +1,6 @@
 namespace PRIRONOR.DaVinci.Gui.GuiServices.Header.PropertyComputation
 {
     using System.ComponentModel;
-    using PRIRONOR.DaVinci.Base.Logging;
     using PRIRONOR.DaVinci.BusinessLogic.Helpers;
     using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment;
     using PRIRONOR.Spectra.BaseFramework;

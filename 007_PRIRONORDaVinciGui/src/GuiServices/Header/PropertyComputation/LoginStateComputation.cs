@@ -2,10 +2,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Header.PropertyComputation
 {
     using PRIRONOR.DaVinci.Base;
     using PRIRONOR.DaVinci.Base.Localization;
-    using PRIRONOR.DaVinci.Base.Logging;
-    using PRIRONOR.DaVinci.BusinessLogic.Service.LocalAccess;
     using PRIRONOR.Spectra.BaseFramework.Threading;
-    using PRIRONOR.DaVinci.Base.TerminalConfig;
 
     /// <summary>
     /// Header computation for the login state; every value is fixed, so updates simply recompute

@@ -25,7 +25,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Header.PropertyComputation
         private const string InitialLine2 = "";
         private const bool InitialIsTwoLineLayout = false;
         private const DateOverlayState InitialDateOverlayState = DateOverlayState.Hidden;
-        private const TaskState InitialTaskState = TaskState.Standard;
+        private const TaskState InitialTaskState = Header.TaskState.Standard;
         private const string InitialTaskStateIconPath = "";
         private readonly IDaVinciApplication _daVinciApplication;
         private readonly IApplicationGuiStateProvider _applicationGuiStateProvider;

@@ -4,7 +4,6 @@ using System.Linq;
 using log4net;
 using PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead;
 using PRIRONOR.DaVinci.BusinessLogic.Dosing.PurgeProcess;
-using PRIRONOR.DaVinci.BusinessLogic.Dosing.Sample;
 using PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger;
 using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX;
 using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.ManualOperationService;

@@ -11,7 +11,6 @@ using PRIRONOR.DaVinci.BusinessLogic.Methods;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Solution;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement;
-using PRIRONOR.DaVinci.BusinessLogic.SystemManagement;
 using PRIRONOR.DaVinci.Devices.Utilities;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.Spectra.BaseFramework;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using PRIRONOR.DaVinci.BusinessLogic.Door;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
+using AutomaticDoorMode = PRIRONOR.DaVinci.BusinessLogic.Door.AutomaticDoorMode;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService.DoorsConfiguration
 {

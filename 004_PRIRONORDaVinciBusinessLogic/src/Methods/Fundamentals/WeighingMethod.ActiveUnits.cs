@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using System.Linq;
+using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
+using PRIRONOR.Spectra.BaseFramework;
+
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
+{
+    internal abstract partial class WeighingMethod
+    {
+        /// <summary>
+        /// Whether the method can keep working with only <paramref name="activeUnits"/> active: every
+        /// item template that is not deleted must accept them. Methods with unit-bearing
+        /// configurations extend this check.
+        /// </summary>
+        public virtual bool ValidateActiveUnits(IEnumerable<WeightUnit> activeUnits)
+        {
+            var units = activeUnits.ThrowIfNull("activeUnits").ToArray();
+            return AllItemTemplates
+                .Cast<IInternalWeighingItemTemplate>()
+                .Where(template => !template.IsDeleted)
+                .All(template => template.ValidateActiveUnits(units));
+        }
+
+        /// <summary>
+        /// Tolerances are given in one of the display units of the method or in percent.
+        /// </summary>
+        private IEnumerable<WeightUnit> BuildToleranceUnits()
+        {
+            return AvailableDisplayUnits.Concat(new[] { WeightUnit.Percent }).Distinct();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals;
+using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Statistics;
+using PRIRONOR.DaVinci.Database;
+using PRIRONOR.DaVinci.Devices.Utilities;
+
+namespace PRIRONOR.DaVinci.BusinessLogic.Methods.PieceCounting
+{
+    /// <summary>
+    /// A task of a piece counting method.
+    /// </summary>
+    public interface IPieceCountingTask : IWeighingTaskWithResults, ITaskStatisticsProvider
+    {
+    }
+}

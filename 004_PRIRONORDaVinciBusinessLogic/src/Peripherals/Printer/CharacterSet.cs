@@ -1,0 +1,16 @@
+namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
+{
+    /// <summary>
+    /// Character set of a printer; stored as int in the peripheral entity. Ascii and Latin1 select
+    /// the strip printer code pages, the seven and eight bit sets are offered for the other models.
+    /// </summary>
+    public enum CharacterSet
+    {
+        Default = 0,
+        Ascii,
+        Latin1,
+        SevenBitA,
+        SevenBitB,
+        EightBit
+    }
+}

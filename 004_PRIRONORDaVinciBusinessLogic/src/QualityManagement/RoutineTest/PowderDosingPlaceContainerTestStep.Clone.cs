@@ -1,0 +1,16 @@
+namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
+{
+    public partial class PowderDosingPlaceContainerTestStep
+    {
+        /// <summary>
+        /// A copy of the step for a new execution: a fresh entity with the same settings, belonging
+        /// to the same routine test; the copy does not count as changed.
+        /// </summary>
+        public override object Clone()
+        {
+            var copy = new PowderDosingPlaceContainerTestStep() { TestId = TestId, RoutineTest = RoutineTest };
+            copy.ResetChanged();
+            return copy;
+        }
+    }
+}

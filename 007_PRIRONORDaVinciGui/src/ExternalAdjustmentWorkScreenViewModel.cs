@@ -1,0 +1,31 @@
+using PRIRONOR.Spectra.GuiFramework.Navigation;
+using PRIRONOR.Spectra.XamlBridge.Framework.Base;
+
+namespace PRIRONOR.DaVinci.Gui
+{
+    /// <summary>
+    /// View model of the context that shows the ExternalAdjustmentWorkScreen view.
+    /// </summary>
+    public class ExternalAdjustmentWorkScreenViewModel : NavigatableViewModel
+    {
+        private static readonly ITypeDescriptor<ExternalAdjustmentWorkScreenViewModel> TypeDescriptor;
+
+        static ExternalAdjustmentWorkScreenViewModel()
+        {
+            TypeDescriptor = GetTypeDescriptor<ExternalAdjustmentWorkScreenViewModel>();
+        }
+
+        public ExternalAdjustmentWorkScreenViewModel(IContext context, INavigationRoot navigationRoot)
+            : base(TypeDescriptor, context, navigationRoot)
+        {
+        }
+
+        public override void OnEnterContext(NavigationTicket navigationTicket)
+        {
+        }
+
+        public override void OnLeaveContext(NavigationTicket navigationTicket)
+        {
+        }
+    }
+}
