@@ -31,7 +31,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic
 		/// </summary>
 		private readonly RfidTagMock[] _connectedTags = new RfidTagMock[3];
 		private readonly object _lock = new object();
-		private ServiceStatus _serviceStatus = ServiceStatus.Running;
+		private ServiceStatus _serviceStatus = ServiceStatus.Started;
 
 		public RfidReaderMock( IWorker blockWorker )
 		{
@@ -44,28 +44,28 @@ namespace PRIRONOR.DaVinci.BusinessLogic
 				{
 					Driver = 0,
 					Name = "Virtual Driver #1",
-					CarrierFrequency = CarrierFrequency.Low125Khz,
-					Protocol = Protocol.Hitag,
-					ScanningMode = ScanningMode.Stopped,
-					TagConnState = TagConnState.DisConnected
+					CarrierFrequency = CarrierFrequency.Rf_125kHz,
+					Protocol = Protocol.ISO_14223,
+					ScanningMode = ScanningMode.NotActiv,
+					TagConnState = TagConnState.Disconnected
 				},
 				new DriverInfo
 				{
 					Driver = 1,
 					Name = "Virtual Driver #2",
-					CarrierFrequency = CarrierFrequency.High125Khz,
-					Protocol = Protocol.Iso15693,
-					ScanningMode = ScanningMode.Stopped,
-					TagConnState = TagConnState.DisConnected
+					CarrierFrequency = CarrierFrequency.Rf_13_56MHz,
+					Protocol = Protocol.ISO_15693,
+					ScanningMode = ScanningMode.NotActiv,
+					TagConnState = TagConnState.Disconnected
 				},
 				new DriverInfo
 				{
 					Driver = 2,
 					Name = "Virtual Driver #3",
-					CarrierFrequency = CarrierFrequency.High125Khz,
-					Protocol = Protocol.Iso14443B,
-					ScanningMode = ScanningMode.Stopped,
-					TagConnState = TagConnState.DisConnected
+					CarrierFrequency = CarrierFrequency.Rf_13_56MHz,
+					Protocol = Protocol.ISO_14443B,
+					ScanningMode = ScanningMode.NotActiv,
+					TagConnState = TagConnState.Disconnected
 				}
 			};
 		}
@@ -128,9 +128,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic
 			_connectedTags[driver] = null;
 			if (rfidTag != null)
 			{
-				rfidTag.Info.TagConnState = TagConnState.DisConnected;
+				rfidTag.Info.TagConnState = TagConnState.Disconnected;
 			}
-			Drivers.ElementAt(driver).TagConnState = TagConnState.DisConnected;
+			Drivers.ElementAt(driver).TagConnState = TagConnState.Disconnected;
 
 			var callback = _tagInfoReceived;
 			if (callback != null && rfidTag != null)
@@ -198,7 +198,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic
 			foreach (var driver in drivers)
 			{
 				var driverInfo = Drivers.ElementAt(driver);
-				driverInfo.ScanningMode = ScanningMode.inProgress;
+				driverInfo.ScanningMode = ScanningMode.Running;
 
 				// A tag is reported when scanning starts only if one is attached and marked
 				// connected.
@@ -218,7 +218,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic
 			foreach (var driver in drivers)
 			{
 				var driverInfo = Drivers.ElementAt(driver);
-				driverInfo.ScanningMode = ScanningMode.Stopped;
+				driverInfo.ScanningMode = ScanningMode.NotActiv;
 			}
 		}
 
@@ -284,7 +284,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic
 
 			_blockableBusinessWorker.DoTask(() =>
 			{
-				var commandState = CommandState.NoError;
+				var commandState = CommandState.Ok;
 
 				// A forced error skips the write, so the tag content stays unchanged; a forced
 				// NoError still writes.
@@ -293,7 +293,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic
 					commandState = EnforcedCommandState.Value;
 				}
 
-				if (commandState == CommandState.NoError)
+				if (commandState == CommandState.Ok)
 				{
 					commandState = rfidTag.WriteTagContent((int) address, tagData);
 				}

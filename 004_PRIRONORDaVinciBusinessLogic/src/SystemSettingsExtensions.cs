@@ -23,7 +23,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic
             InclinationControlBehavior behavior = loadcellSettings.InclinationControlBehavior;
             // Forced hardware leveling overrides the stored setting, so a user choice such as Off
             // is ignored here.
-            if (behavior == InclinationControlBehavior.ForceHardwareLeveling)
+            if (behavior == InclinationControlBehavior.ForcedLeveling)
             {
                 return LevelingWarningMode.ForcedLeveling;
             }
@@ -83,13 +83,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic
         {
             switch (behavior)
             {
-                case InclinationControlBehavior.NoHardwareLeveling:
+                case InclinationControlBehavior.Off:
                     return LevelingWarningMode.Off;
 
-                case InclinationControlBehavior.OptionalHardwareLeveling:
+                case InclinationControlBehavior.OptionalLeveling:
                     return LevelingWarningMode.OptionalLeveling;
 
-                case InclinationControlBehavior.ForceHardwareLeveling:
+                case InclinationControlBehavior.ForcedLeveling:
                     return LevelingWarningMode.ForcedLeveling;
 
                 default:

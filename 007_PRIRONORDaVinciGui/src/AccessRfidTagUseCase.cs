@@ -23,6 +23,7 @@ namespace PRIRONOR.DaVinci.Gui
         /// <summary>
         /// FormatTagFromWorkflow.
         /// </summary>
-        FormatTagFromWorkflow
+        FormatTagFromWorkflow,
+        ViewTagFromMenu
     }
 }

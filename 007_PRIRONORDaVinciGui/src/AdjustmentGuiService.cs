@@ -233,7 +233,7 @@ namespace PRIRONOR.DaVinci.Gui
             }
 
             MessageBoxGuiService.ShowSmallMessageBox(LocalizationHelper.Translate("{ExternalAdjustmentPopupPreparationInstructionsTitle}"), MessageBoxIcon.Information, null, new List<Workaction> { Workaction.Accept },
-                                                        new[] { new TextArea(new TextElement(LocalizationHelper.Translate("{ExternalAdjustmentPopupPreparationInstructionsMessage}", LocalizationHelper.Translate("{ExternalAdjustmentPopupPreparationInstructionsMessageOkReference}")), TextMemberType.Message, TextStyle.Normal)) }, workaction =>
+                                                        new[] { new TextArea(new TextElement(LocalizationHelper.Translate("{ExternalAdjustmentPopupPreparationInstructionsMessage}", LocalizationHelper.Translate("{ExternalAdjustmentPopupPreparationInstructionsMessageOkReference}")), 1, TextStyle.Normal)) }, workaction =>
                                                             {
                                                                 Logger.Debug("Continue external adjustment.");
                                                                 // Both navigation flags are cleared before
@@ -320,7 +320,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // closes the warning box, whichever workaction closes it.
                 case AdjustmentStopAction.Block:
                     _messageBoxGuiService.ShowSmallMessageBox(LocalizationHelper.Translate("{PopupAdjustmentBlockTitle}"), MessageBoxIcon.Warning, null, new List<Workaction> { Workaction.Accept },
-                                                              new[] { new TextArea(new TextElement(LocalizationHelper.Translate("{PopupAdjustmentBlockMessage}"), TextMemberType.Header, TextStyle.Normal)) }, result => _adjustmentLauncher.BlockBalance());
+                                                              new[] { new TextArea(new TextElement(LocalizationHelper.Translate("{PopupAdjustmentBlockMessage}"), 1, TextStyle.Normal)) }, result => _adjustmentLauncher.BlockBalance());
 
                     break;
                 case AdjustmentStopAction.Retry:

@@ -396,7 +396,7 @@ namespace PRIRONOR.DaVinci.Gui
                 new[] { Workaction.Close },
                 new[]
                 {
-                    new TextArea(new TextElement(LocalizationHelper.Translate(messageText), TextFormat.SmallBold, TextStyle.Normal))
+                    new TextArea(new TextElement(LocalizationHelper.Translate(messageText), 1, TextStyle.Emphasize))
                 },
                 workaction =>
                 {
@@ -476,8 +476,8 @@ namespace PRIRONOR.DaVinci.Gui
                         new[] { Workaction.Cancel },
                         new List<TextArea>
                         {
-                            new TextArea(new TextElement(LocalizationHelper.Translate("{PopupAlibiMemoryDeleteQuestion}"), TextFormat.NormalNormalSpecial, TextStyle.Normal)),
-                            new TextArea(new TextElement(LocalizationHelper.Translate("{PopupAlibiMemoryDeleteHint}"), TextFormat.SmallBold, TextStyle.Destructive)),
+                            new TextArea(new TextElement(LocalizationHelper.Translate("{PopupAlibiMemoryDeleteQuestion}"), 1, TextStyle.Normal)),
+                            new TextArea(new TextElement(LocalizationHelper.Translate("{PopupAlibiMemoryDeleteHint}"), 1, TextStyle.Destructive)),
                         },
                         wa =>
                         {
@@ -604,7 +604,7 @@ namespace PRIRONOR.DaVinci.Gui
                                                                                 new TextArea(new TextElement(LocalizationHelper.Translate("{FileServiceSavingMessage}",
                                                                                                                                             exportFileName,
                                                                                                                                             alibiExportCreationPath),
-                                                                                                                                            TextFormat.NormalSmallSpecial,
+                                                                                                                                            1,
                                                                                                                                             TextStyle.Emphasize))
                                                                             },
                                                                             workAction => ServiceLocator.Default.GetInstance<IWorker>("OutputWorker").DoTask(() =>
@@ -675,7 +675,7 @@ namespace PRIRONOR.DaVinci.Gui
                                                                     new TextArea(new TextElement(LocalizationHelper.Translate("{FileServiceSavedMessage}",
                                                                                                                                 exportFileName,
                                                                                                                                 alibiExportCreationPath),
-                                                                                                                                TextFormat.NormalSmallSpecial,
+                                                                                                                                1,
                                                                                                                                 TextStyle.Emphasize))
                                                                 },
                                                                 null);

@@ -111,19 +111,19 @@ namespace PRIRONOR.DaVinci.Gui
             // than kept from the last showing.
             _selectedAreas.Clear();
 
-            IsBalanceSettingsAvailable = TransferHelper.HasUserImportExportPermissions(ConfigurationArea.Balance);
+            IsBalanceSettingsAvailable = TransferHelper.HasUserImportExportPermissions(ConfigurationArea.BalanceSettings);
             // Each area starts ticked exactly when it is allowed, so the default export covers
             // everything the user may move and nothing more.
             IsBalanceSettingsChecked = IsBalanceSettingsAvailable;
 
-            IsMethodsAvailable = TransferHelper.HasUserImportExportPermissions(ConfigurationArea.Methods);
+            IsMethodsAvailable = TransferHelper.HasUserImportExportPermissions(ConfigurationArea.MethodSettings);
             IsMethodsChecked = IsMethodsAvailable;
 
-            IsTestsAndWeightsAvailable = TransferHelper.HasUserImportExportPermissions(ConfigurationArea.Weights);
+            IsTestsAndWeightsAvailable = TransferHelper.HasUserImportExportPermissions(ConfigurationArea.TestWeights);
             IsTestsAndWeightsChecked = IsTestsAndWeightsAvailable;
 
             // User management is never offered on an XSR terminal, whatever the user's rights.
-            IsUserManagementAvailable = !TypeDataSettings.IsXsrTerminal && TransferHelper.HasUserImportExportPermissions(ConfigurationArea.Users);
+            IsUserManagementAvailable = !TypeDataSettings.IsXsrTerminal && TransferHelper.HasUserImportExportPermissions(ConfigurationArea.UserManagementSettings);
             IsUserManagementChecked = IsUserManagementAvailable; 
         }
         #endregion
@@ -245,7 +245,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // The list is updated before the equality check so it is corrected even when the
                 // flag already holds this value, as happens in UpdateAreasVisibility after the
                 // clear.
-                UpdateSelectedAreas(ConfigurationArea.Balance, value);
+                UpdateSelectedAreas(ConfigurationArea.BalanceSettings, value);
                 if (_isBalanceSettingsChecked == value) return;
                 _isBalanceSettingsChecked = value;
                 OnPropertyChanged("IsBalanceSettingsChecked");
@@ -271,7 +271,7 @@ namespace PRIRONOR.DaVinci.Gui
             get { return _isUserManagementChecked; }
             set
             {
-                UpdateSelectedAreas(ConfigurationArea.Users, value);
+                UpdateSelectedAreas(ConfigurationArea.UserManagementSettings, value);
                 if (_isUserManagementChecked == value) return;
                 _isUserManagementChecked = value;
                 OnPropertyChanged("IsUserManagementChecked");
@@ -295,7 +295,7 @@ namespace PRIRONOR.DaVinci.Gui
             get { return _isMethodsChecked; }
             set
             {
-                UpdateSelectedAreas(ConfigurationArea.Methods, value);
+                UpdateSelectedAreas(ConfigurationArea.MethodSettings, value);
                 if (_isMethodsChecked == value) return;
                 _isMethodsChecked = value;
                 OnPropertyChanged("IsMethodsChecked");
@@ -319,7 +319,7 @@ namespace PRIRONOR.DaVinci.Gui
             get { return _isTestsAndWeightsChecked; }
             set
             {
-                UpdateSelectedAreas(ConfigurationArea.Weights, value);
+                UpdateSelectedAreas(ConfigurationArea.TestWeights, value);
                 if (_isTestsAndWeightsChecked == value) return;
                 _isTestsAndWeightsChecked = value;
                 OnPropertyChanged("IsTestsAndWeightsChecked");

@@ -256,7 +256,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             set
             {
-                this.UpdateSelectedAreas(ConfigurationArea.UserManagement, value);
+                this.UpdateSelectedAreas(ConfigurationArea.UserManagementSettings, value);
 
                 if (this._isUserManagementChecked == value)
                 {
@@ -316,7 +316,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             set
             {
-                this.UpdateSelectedAreas(ConfigurationArea.Method, value);
+                this.UpdateSelectedAreas(ConfigurationArea.MethodSettings, value);
 
                 if (this._isMethodsChecked == value)
                 {
@@ -436,7 +436,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             set
             {
-                this.UpdateSelectedAreas(ConfigurationArea.Test, value);
+                this.UpdateSelectedAreas(ConfigurationArea.TestSettings, value);
 
                 if (this._isTestsChecked == value)
                 {
@@ -823,19 +823,19 @@ namespace PRIRONOR.DaVinci.Gui
             // Locking depends only on the current user's permissions. Availability depends only on
             // what the import file contains. An area can be available but locked, and the view
             // decides how to combine the two.
-            this.IsBalanceSettingsLocked = !TransferHelper.HasUserImportExportPermissions(ConfigurationArea.BalanceSettings, this._permissionService);
-            this.IsMethodsLocked = !TransferHelper.HasUserImportExportPermissions(ConfigurationArea.Method, this._permissionService);
-            this.IsTestWeightsLocked = !TransferHelper.HasUserImportExportPermissions(ConfigurationArea.TestWeights, this._permissionService);
-            this.IsTestsLocked = !TransferHelper.HasUserImportExportPermissions(ConfigurationArea.Test, this._permissionService);
-            this.IsUserManagementLocked = !TransferHelper.HasUserImportExportPermissions(ConfigurationArea.UserManagement, this._permissionService);
+            this.IsBalanceSettingsLocked = !TransferHelper.HasUserImportExportPermissions(ConfigurationArea.BalanceSettings);
+            this.IsMethodsLocked = !TransferHelper.HasUserImportExportPermissions(ConfigurationArea.MethodSettings);
+            this.IsTestWeightsLocked = !TransferHelper.HasUserImportExportPermissions(ConfigurationArea.TestWeights);
+            this.IsTestsLocked = !TransferHelper.HasUserImportExportPermissions(ConfigurationArea.TestSettings);
+            this.IsUserManagementLocked = !TransferHelper.HasUserImportExportPermissions(ConfigurationArea.UserManagementSettings);
 
             this.IsBalanceSettingsAvailable = areas.Contains(ConfigurationArea.BalanceSettings);
-            this.IsMethodsAvailable = areas.Contains(ConfigurationArea.Method);
+            this.IsMethodsAvailable = areas.Contains(ConfigurationArea.MethodSettings);
             this.IsTestWeightsAvailable = areas.Contains(ConfigurationArea.TestWeights);
-            this.IsTestsAvailable = areas.Contains(ConfigurationArea.Test);
+            this.IsTestsAvailable = areas.Contains(ConfigurationArea.TestSettings);
             // On an XSR terminal, user management is never offered, even when the file contains
             // it.
-            this.IsUserManagementAvailable = !TypeDataSettings.IsXsrTerminal && areas.Contains(ConfigurationArea.UserManagement);
+            this.IsUserManagementAvailable = !TypeDataSettings.IsXsrTerminal && areas.Contains(ConfigurationArea.UserManagementSettings);
         }
 
         /// <summary>

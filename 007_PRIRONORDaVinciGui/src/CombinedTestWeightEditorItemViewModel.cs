@@ -65,7 +65,7 @@ namespace PRIRONOR.DaVinci.Gui
 		public bool IsSubViewShown
 		{
 			get => _isSubViewShown;
-			private set { SetPropertyValue(ref _isSubViewShown, value); }
+			private set { SetPropertyValue(ref _isSubViewShown, value, "IsSubViewShown"); }
 		}
 
 		public PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights.ITestWeight TestWeight { get; private set; }

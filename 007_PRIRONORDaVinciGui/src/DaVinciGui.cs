@@ -203,11 +203,11 @@ namespace PRIRONOR.DaVinci.Gui
 				FrameKeys.MainPageKeyboard,
 				new IKeyboardViewManager[]
 				{
-					new DefaultKeyboardViewManager(),
+					new Navigation.DefaultKeyboardViewManager(),
 					new CustomKeyboardViewManager(isXsrTerminal, _navigationRoot)
 				},
 				new DefaultKeyboardPageFactory(),
-				keyboardSize.InnerObject);
+				keyboardSize);
 			// KeyboardService.Initialize registers into IocContainer.Default. The instance is
 			// copied into this container so the GUI services can resolve it.
 			_keyboardService = IocContainer.Default.GetInstance<IKeyboardService>();
@@ -216,8 +216,8 @@ namespace PRIRONOR.DaVinci.Gui
 			PickerService.Initialize(
 				FrameKeys.MainPageDateTimePicker,
 				isXsrTerminal
-					? new DefaultSmallPickerViewManager()
-					: (IPickerViewManager) new DefaultPickerViewManager());
+					? new Navigation.DefaultSmallPickerViewManager()
+					: (IPickerViewManager) new Navigation.DefaultPickerViewManager());
 			IPickerService pickerService = IocContainer.Default.GetInstance<IPickerService>();
 			_iocContainer.RegisterStaticInstance(pickerService);
 
@@ -1358,7 +1358,7 @@ namespace PRIRONOR.DaVinci.Gui
 
 			if (!_iocContainer.ContainsRegistration<IImportExportGuiService>())
 			{
-				var networkService = _iocContainer.GetInstance<INetworkService>();
+				var networkService = _iocContainer.GetInstance<BusinessLogic.Network.INetworkService>();
 				var blockAbleBusinessWorker = _iocContainer.GetInstance<ISyncWorker>("BlockableBusinessWorker");
 				// Communication settings are registered here only when missing, and only on this
 				// path.
@@ -1576,7 +1576,7 @@ namespace PRIRONOR.DaVinci.Gui
 				var businessWorker = _iocContainer.GetInstance<IWorker>("BlockableBusinessWorker");
 				var permissionService = _iocContainer.GetInstance<IPermissionService>();
 				var commonGuiService = _iocContainer.GetInstance<IOperationControllerGuiService>();
-				IWorker guiWorker = _guiWorker;
+				ISyncWorker guiWorker = _guiWorker;
 				IStatusBarService statusBarService = standaloneStatusBarService;
 				var sampleChangerInitializer = _iocContainer.GetInstance<ISampleChangerInitializer>();
 				var weighingTaskApplicationFacade = _iocContainer.GetInstance<IWeighingTaskApplicationFacade>();

@@ -4,7 +4,7 @@ using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 namespace PRIRONOR.DaVinci.Gui
 {
     /// <summary>
-    /// View model of the context that shows the ExternalAdjustmentZero view.
+    /// View model of the zero (and unload) step of an external adjustment.
     /// </summary>
     public class ExternalAdjustmentZeroViewModel : NavigatableViewModel
     {
@@ -26,6 +26,15 @@ namespace PRIRONOR.DaVinci.Gui
 
         public override void OnLeaveContext(NavigationTicket navigationTicket)
         {
+        }
+
+        /// <summary>
+        /// The same screen now shows another step (zero or unload); all bound values are read
+        /// again.
+        /// </summary>
+        public void Update()
+        {
+            OnPropertyChanged(string.Empty);
         }
     }
 }

@@ -84,7 +84,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _hasPreviousStep = value;
-                OnPropertyChanged(GetPropertyName(() => HasPreviousStep));
+                OnPropertyChanged("HasPreviousStep");
             }
         }
 
@@ -111,7 +111,7 @@ namespace PRIRONOR.DaVinci.Gui
                 _isNextButtonActivated = value;
                 if (value)
                 {
-                    OnPropertyChanged(GetPropertyName(() => IsNextButtonActivated));
+                    OnPropertyChanged("IsNextButtonActivated");
                 }
             }
         }
@@ -143,7 +143,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_icon != value)
                 {
                     _icon = value;
-                    OnPropertyChanged(GetPropertyName(() => Icon));
+                    OnPropertyChanged("Icon");
                 }
             }
         }
@@ -163,7 +163,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_title != value)
                 {
                     _title = value;
-                    OnPropertyChanged(GetPropertyName(() => Title));
+                    OnPropertyChanged("Title");
                 }
             }
         }

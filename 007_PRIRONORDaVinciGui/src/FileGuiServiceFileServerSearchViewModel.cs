@@ -73,7 +73,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _hasPreviousStep = value;
-                OnPropertyChanged(GetPropertyName(() => HasPreviousStep));
+                OnPropertyChanged("HasPreviousStep");
             }
         }
 
@@ -96,7 +96,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _hasNextStep = value;
-                OnPropertyChanged(GetPropertyName(() => HasNextStep));
+                OnPropertyChanged("HasNextStep");
             }
         }
 
@@ -130,7 +130,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_icon != value)
                 {
                     _icon = value;
-                    OnPropertyChanged(GetPropertyName(() => Icon));
+                    OnPropertyChanged("Icon");
                 }
             }
         }
@@ -150,7 +150,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_title != value)
                 {
                     _title = value;
-                    OnPropertyChanged(GetPropertyName(() => Title));
+                    OnPropertyChanged("Title");
                 }
             }
         }
@@ -173,7 +173,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _isSelectionVisible = value;
-                OnPropertyChanged(GetPropertyName(() => IsSelectionVisible));
+                OnPropertyChanged("IsSelectionVisible");
             }
         }
 

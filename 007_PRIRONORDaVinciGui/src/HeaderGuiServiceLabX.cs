@@ -146,7 +146,7 @@ namespace PRIRONOR.DaVinci.Gui
          // where both are collapsed.
          IsRightFlyInCollapsed = true;
          // TaskState is held as the enum name text, the same form the header icon setter writes.
-         TaskState = TaskState.Standard.ToString();
+         TaskState = GuiServices.Header.TaskState.Standard.ToString();
          TaskStateIconPath = string.Empty;
       }
 

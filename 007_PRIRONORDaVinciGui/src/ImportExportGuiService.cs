@@ -621,7 +621,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 // Network identity is replaced only when the Balance area is imported, so without
                 // it there is no conflict.
-                if (!this.selectedAreas.Contains(ConfigurationArea.Balance))
+                if (!this.selectedAreas.Contains(ConfigurationArea.BalanceSettings))
                 {
                     return false;
                 }
@@ -645,14 +645,14 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                if (!this.selectedAreas.Contains(ConfigurationArea.MethodSet))
+                if (!this.selectedAreas.Contains(ConfigurationArea.MethodSettings))
                 {
                     return false;
                 }
 
                 // A false entry for MethodSet in the import results counts as no methods imported.
                 // This lookup runs only when MethodSet was selected.
-                return !this.transferService.GetImportResults(this.importFile)[ConfigurationArea.MethodSet];
+                return !this.transferService.GetImportResults(this.importFile)[ConfigurationArea.MethodSettings];
             }
         }
 
@@ -837,7 +837,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 SystemSettings.Balance.BalanceId = newData.BalanceId;
                 var auditParameter = AuditTrailParameterHelper.GenerateAuditTrailParameter(nameof(SystemSettings.Balance.BalanceId), SystemSettings.Balance.BalanceId, newData.BalanceId);
-                var auditTrailEntry = new AuditTrailEntry("{SystemSettingsAuditTrailActionBalanceId}", Database.ActionType.Parameter, new List<AuditTrailParameter> { auditParameter });
+                var auditTrailEntry = new AuditTrailEntry("{SystemSettingsAuditTrailActionBalanceId}", PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail.ActionType.Parameter, new List<AuditTrailParameter> { auditParameter });
                 this.auditTrailService.AddEntry(auditTrailEntry);
             }
 
@@ -862,7 +862,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // Balance is checked first. A Balance import therefore always ends with a reboot
                 // prompt that offers only Resume, even when a user management conflict was
                 // resolved.
-                if (this.selectedAreas.Contains(ConfigurationArea.Balance))
+                if (this.selectedAreas.Contains(ConfigurationArea.BalanceSettings))
                 {
                     this.messageBoxGuiService.ShowLargeIconMessageBox(
                         "{ImportExportGuiServiceOptionImport}".Translate(),
@@ -1334,7 +1334,7 @@ namespace PRIRONOR.DaVinci.Gui
             this.resolvedConflicts.Clear();
             // Only the Balance area is queried here. Areas have not been chosen yet, and this
             // query only looks for a software version conflict.
-            var conflicts = this.transferService.GetImportConflicts(this.importFile, new[] { ConfigurationArea.Balance });
+            var conflicts = this.transferService.GetImportConflicts(this.importFile, new[] { ConfigurationArea.BalanceSettings });
             var softwareVersionConflict = conflicts
                 .FirstOrDefault(c => c.Cause == ConflictCause.SoftwareVersionConflict);
             if (softwareVersionConflict != null)
@@ -1535,7 +1535,7 @@ namespace PRIRONOR.DaVinci.Gui
                             null);
                     }
 
-                    if (areasList.Contains(ConfigurationArea.Balance))
+                    if (areasList.Contains(ConfigurationArea.BalanceSettings))
                     {
                         this.messageBoxGuiService.ShowSmallMessageBox(
                             "{BalanceConfigurationImportGwpBalanceSettingsConflictTitle}".Translate(),
@@ -1553,14 +1553,14 @@ namespace PRIRONOR.DaVinci.Gui
             // Account and Balance always need confirmation when selected. TestWeights and
             // TestSettings need it only when the file conflicts. The boxes appear in insertion
             // order: Account, Balance, TestWeights, TestSettings.
-            if (areasList.Contains(ConfigurationArea.Account))
+            if (areasList.Contains(ConfigurationArea.UserManagementSettings))
             {
-                this.configurationAreaImportConflicts.Add(ConfigurationArea.Account);
+                this.configurationAreaImportConflicts.Add(ConfigurationArea.UserManagementSettings);
             }
 
-            if (areasList.Contains(ConfigurationArea.Balance))
+            if (areasList.Contains(ConfigurationArea.BalanceSettings))
             {
-                this.configurationAreaImportConflicts.Add(ConfigurationArea.Balance);
+                this.configurationAreaImportConflicts.Add(ConfigurationArea.BalanceSettings);
             }
 
             if (localConflicts != null)
@@ -1581,7 +1581,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             // This must be set before any Next is fired, because the Next guards of
             // ImportAreaSelection read it.
-            this.methodsImported = areasList.Contains(ConfigurationArea.MethodSet);
+            this.methodsImported = areasList.Contains(ConfigurationArea.MethodSettings);
 
             if (this.configurationAreaImportConflicts.Count == 0)
             {
@@ -1604,12 +1604,12 @@ namespace PRIRONOR.DaVinci.Gui
             switch (area)
             {
                 // Balance has no conflict object, so its box only asks for confirmation.
-                case ConfigurationArea.Balance:
+                case ConfigurationArea.BalanceSettings:
                     message = "{BalanceConfigurationImportBalanceSettingsWarningMessage}".Translate();
                     icon = "message_warning_large_contentpanel_re";
                     break;
 
-                case ConfigurationArea.Account:
+                case ConfigurationArea.UserManagementSettings:
                     // With a user management conflict, confirming records it as answered Import.
                     // FinishImport later checks that answer to reset the GUI user. Without a
                     // conflict only a warning is shown and nothing is recorded.

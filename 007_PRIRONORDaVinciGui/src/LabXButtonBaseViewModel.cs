@@ -34,18 +34,18 @@ namespace PRIRONOR.DaVinci.Gui
 			// Maps each view property to the view model; IsSelected and IsPressed are the only
 			// two-way mappings, so the view can write them back.
 			ParameterHelper.ThrowIfNull(descriptor, "descriptor");
-			descriptor.MapProperty(v => v.PressedCommand, m => m.PressedCommand);
-			descriptor.MapProperty(v => v.Label, m => m.Label);
-			descriptor.MapProperty(v => v.Width, m => m.Width);
-			descriptor.MapProperty(vm => vm.IsSelected, vm => vm.IsSelected, (vm, s) => vm.IsSelected = s);
-			descriptor.MapProperty(vm => vm.IsSelectable, vm => vm.IsSelectable);
-			descriptor.MapProperty(v => v.IsBlank, m => m.IsBlank);
-			descriptor.MapProperty(v => v.IconRegular, m => m.IconRegular);
-			descriptor.MapProperty(v => v.IconPressed, m => m.IconPressed);
-			descriptor.MapProperty(v => v.IconDisabled, m => m.IconDisabled);
-			descriptor.MapProperty(vm => vm.DataTemplate, vm => vm.DataTemplate);
-			descriptor.MapProperty(vm => vm.IsPressed, vm => vm.IsPressed, (vm, p) => vm.IsPressed = p);
-			descriptor.MapProperty(vm => vm.CurrentIcon, vm => vm.CurrentIcon);
+			descriptor.MapProperty("PressedCommand", m => m.PressedCommand);
+			descriptor.MapProperty("Label", m => m.Label);
+			descriptor.MapProperty("Width", m => m.Width);
+			descriptor.MapProperty("IsSelected", vm => vm.IsSelected, (vm, s) => vm.IsSelected = s);
+			descriptor.MapProperty("IsSelectable", vm => vm.IsSelectable);
+			descriptor.MapProperty("IsBlank", m => m.IsBlank);
+			descriptor.MapProperty("IconRegular", m => m.IconRegular);
+			descriptor.MapProperty("IconPressed", m => m.IconPressed);
+			descriptor.MapProperty("IconDisabled", m => m.IconDisabled);
+			descriptor.MapProperty("DataTemplate", vm => vm.DataTemplate);
+			descriptor.MapProperty("IsPressed", vm => vm.IsPressed, (vm, p) => vm.IsPressed = p);
+			descriptor.MapProperty("CurrentIcon", vm => vm.CurrentIcon);
 		}
 
 		#endregion Public methods

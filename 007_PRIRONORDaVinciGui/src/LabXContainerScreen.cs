@@ -689,14 +689,14 @@ namespace PRIRONOR.DaVinci.Gui
                     throw new ArgumentException("Expecting two left paging buttons", "leftPagingButtons");
                 }
 
-                LeftPagingUpButton.Update(leftPagingButtons[0], HandleInputData);
+                LeftPagingUpButton.Update(leftPagingButtons[0], HandleInputData, null);
                 if (!LeftPagingUpButton.IsBlank)
                 {
                     // A shown up button goes first and a shown down button goes last. This is the
                     // layout that the removal loop in Update expects to undo.
                     LeftButtons.Insert(0, LeftPagingUpButton);
                 }
-                LeftPagingDownButton.Update(leftPagingButtons[1], HandleInputData);
+                LeftPagingDownButton.Update(leftPagingButtons[1], HandleInputData, null);
                 if (!LeftPagingDownButton.IsBlank)
                 {
                     LeftButtons.Add(LeftPagingDownButton);

@@ -227,7 +227,7 @@ namespace PRIRONOR.DaVinci.Gui
 			}
 
 			// The panel type brought back depends on whether a LabX view is still navigated.
-			_flyInGuiService.ShowFlyIn(FlyInPosition.Right, _applicationGuiStateProvider.IsLabXViewNavigated ? FlyInType.Mxt : FlyInType.Toley);
+			_flyInGuiService.ShowFlyIn(FlyInPosition.Right, _applicationGuiStateProvider.IsLabXViewNavigated ? FlyInType.LabX : FlyInType.Standalone);
 			NavigationRoot.LeaveContext(ScopeKeys.LabXShortcutPages);
 
 			ReleaseResources();

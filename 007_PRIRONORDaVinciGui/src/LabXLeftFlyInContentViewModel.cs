@@ -294,7 +294,8 @@ namespace PRIRONOR.DaVinci.Gui
 
             BottomButtonViewModel.Update(
                 bottomButton,
-                HandleInputData);
+                HandleInputData,
+                null);
 
             IsBottomButtonVisible = (bottomButton.State == ButtonState.Activated) ||
                                     (bottomButton.State == ButtonState.Shown);
@@ -485,7 +486,7 @@ namespace PRIRONOR.DaVinci.Gui
                 var buttonViewModel = viewModels[i];
                 var item = items[i];
 
-                buttonViewModel.Update(item.Request, HandleInputData);
+                buttonViewModel.Update(item.Request, HandleInputData, null);
                 buttonViewModel.Index = item.ButtonIndex;
                 buttonViewModel.InputHandler = item.InputHandler;
             }

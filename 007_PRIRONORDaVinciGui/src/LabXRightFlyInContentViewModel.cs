@@ -39,15 +39,15 @@ namespace PRIRONOR.DaVinci.Gui
 			// MaximumDetail, and every other state, including any added later, as Collapsed.
 			if (_flyInGuiService.RightFlyInState == RightFlyInState.Intermediate)
 			{
-				createReply.PreviousFlyInState = FlyInState.Intermediate;
+				createReply.PreviousFlyInState = LabXContracts.Midl.FlyInState.Intermediate;
 			}
 			else if (_flyInGuiService.RightFlyInState == RightFlyInState.HighDetail)
 			{
-				createReply.PreviousFlyInState = FlyInState.MaximumDetail;
+				createReply.PreviousFlyInState = LabXContracts.Midl.FlyInState.Shown;
 			}
 			else
 			{
-				createReply.PreviousFlyInState = FlyInState.Collapsed;
+				createReply.PreviousFlyInState = LabXContracts.Midl.FlyInState.Hidden;
 			}
 
 			return createReply;

@@ -7,6 +7,7 @@ namespace PRIRONOR.DaVinci.Gui
     using System.Globalization;
     using PRIRONOR.DaVinci.Base.Ioc;
     using PRIRONOR.DaVinci.BusinessLogic.Settings;
+    using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX;
     using PRIRONOR.DaVinci.BusinessLogic.Time;
     using PRIRONOR.DaVinci.LabXContracts.Midl;
     using PRIRONOR.Spectra.BaseFramework.Ioc;

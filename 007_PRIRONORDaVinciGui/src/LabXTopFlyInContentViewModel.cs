@@ -71,15 +71,15 @@ namespace PRIRONOR.DaVinci.Gui
 
             if (_flyInGuiService.TopFlyInState == FlyInState.Intermediate)
 	        {
-                reply.PreviousFlyInState = PRIRONOR.DaVinci.LabXContracts.Midl.FlyInState.kFlyInStateIntermediate;
+                reply.PreviousFlyInState = PRIRONOR.DaVinci.LabXContracts.Midl.FlyInState.Intermediate;
 	        }
             else if (_flyInGuiService.TopFlyInState == FlyInState.Shown)
 	        {
-                reply.PreviousFlyInState = PRIRONOR.DaVinci.LabXContracts.Midl.FlyInState.kFlyInStateOpened;
+                reply.PreviousFlyInState = PRIRONOR.DaVinci.LabXContracts.Midl.FlyInState.Shown;
 	        }
 	        else
 	        {
-                reply.PreviousFlyInState = PRIRONOR.DaVinci.LabXContracts.Midl.FlyInState.kFlyInStateClosed;
+                reply.PreviousFlyInState = PRIRONOR.DaVinci.LabXContracts.Midl.FlyInState.Hidden;
 	        }
 
 			return reply;

@@ -968,12 +968,12 @@ namespace PRIRONOR.DaVinci.Gui
             // Switching to LabX is refused while the instrument is blocked, in any blocked state.
             if (_daVinciApplication.BlockState != BlockState.Unblocked)
             {
-                this.ShowExtraSmallMessageBoxStandalone(Localization.LocalizationHelper.Translate("{SwitchToLabXNotPossibleTitle}")
+                this.ShowExtraSmallMessageBoxStandalone(Base.Localization.LocalizationHelper.Translate("{SwitchToLabXNotPossibleTitle}")
                     , MessageBoxIcon.Information
-                    , acceptWorkaction: null
-                    , cancelWorkactions: new[] {Workaction.Close}
-                    , messageText: Localization.LocalizationHelper.Translate("{SwitchToLabXNotPossibleMessage}")
-                    , callback: null);
+                    , primaryWorkaction: null
+                    , workactions: new[] {Workaction.Close}
+                    , content: Base.Localization.LocalizationHelper.Translate("{SwitchToLabXNotPossibleMessage}")
+                    , resultCallback: null);
             }
             else
             {
@@ -1015,12 +1015,12 @@ namespace PRIRONOR.DaVinci.Gui
             // History screens are refused while a test is running.
             if (_daVinciApplication.OperationState == OperationState.Testing)
             {
-                this.ShowExtraSmallMessageBoxStandalone(Localization.LocalizationHelper.Translate("{GlobalMessageBoxTitleOperationNotPossible}")
+                this.ShowExtraSmallMessageBoxStandalone(Base.Localization.LocalizationHelper.Translate("{GlobalMessageBoxTitleOperationNotPossible}")
                     , MessageBoxIcon.Information
-                    , acceptWorkaction: null
-                    , cancelWorkactions: new[] {Workaction.Close}
-                    , messageText: Localization.LocalizationHelper.Translate("{GlobalMessageBoxMessageOperationNotPossible}")
-                    , callback: null);
+                    , primaryWorkaction: null
+                    , workactions: new[] {Workaction.Close}
+                    , content: Base.Localization.LocalizationHelper.Translate("{GlobalMessageBoxMessageOperationNotPossible}")
+                    , resultCallback: null);
             }
             else
             {
@@ -1035,12 +1035,12 @@ namespace PRIRONOR.DaVinci.Gui
 
             if (_daVinciApplication.OperationState == OperationState.Testing)
             {
-                this.ShowExtraSmallMessageBoxStandalone(Localization.LocalizationHelper.Translate("{GlobalMessageBoxTitleOperationNotPossible}")
+                this.ShowExtraSmallMessageBoxStandalone(Base.Localization.LocalizationHelper.Translate("{GlobalMessageBoxTitleOperationNotPossible}")
                     , MessageBoxIcon.Information
-                    , acceptWorkaction: null
-                    , cancelWorkactions: new[] {Workaction.Close}
-                    , messageText: Localization.LocalizationHelper.Translate("{GlobalMessageBoxMessageOperationNotPossible}")
-                    , callback: null);
+                    , primaryWorkaction: null
+                    , workactions: new[] {Workaction.Close}
+                    , content: Base.Localization.LocalizationHelper.Translate("{GlobalMessageBoxMessageOperationNotPossible}")
+                    , resultCallback: null);
             }
             else
             {
@@ -1097,12 +1097,12 @@ namespace PRIRONOR.DaVinci.Gui
             if(_activeUser == null)
             {
                 this.ShowExtraSmallMessageBoxStandalone(
-                    Localization.LocalizationHelper.Translate("{GlobalMessageBoxTitleOperationNotPossible}"),
+                    Base.Localization.LocalizationHelper.Translate("{GlobalMessageBoxTitleOperationNotPossible}"),
                     MessageBoxIcon.Information,
-                    acceptWorkaction: null,
-                    cancelWorkactions: new[] {Workaction.Close},
-                    messageText: Localization.LocalizationHelper.Translate("{GlobalMessageBoxMessageOperationNotPossible}"),
-                    callback: null);
+                    primaryWorkaction: null,
+                    workactions: new[] {Workaction.Close},
+                    content: Base.Localization.LocalizationHelper.Translate("{GlobalMessageBoxMessageOperationNotPossible}"),
+                    resultCallback: null);
             }
             else
             {
@@ -1182,14 +1182,14 @@ namespace PRIRONOR.DaVinci.Gui
             _operationControllerGuiService.Cancel(() =>
             {
                 GuiWorker.DoTask(() => _messageBoxGuiService.ShowLargeIconMessageBox(
-                   Localization.LocalizationHelper.Translate("{PopupSystemSettingsDeactivateGwpTitle}"),
+                   Base.Localization.LocalizationHelper.Translate("{PopupSystemSettingsDeactivateGwpTitle}"),
                    "gwp_configuration_titlebar_re",
                    "message_warning_large_contentpanel_re",
                    Workaction.DestructiveAccept,
                    Workaction.Cancel, new List<TextArea>(new[]
                    {
                        new TextArea(new TextElement(
-                                        Localization.LocalizationHelper.Translate(
+                                        Base.Localization.LocalizationHelper.Translate(
                                             "{PopupSystemSettingsDeactivateGwpMessage}"),
                                         3,
                                         TextStyle.Emphasize))
@@ -1208,13 +1208,13 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void ConfirmAgainAndDeactivateGwp()
         {
-            _messageBoxGuiService.ShowSmallMessageBox(Localization.LocalizationHelper.Translate("{PopupSystemSettingsDeactivateGwpTitle}"),
+            _messageBoxGuiService.ShowSmallMessageBox(Base.Localization.LocalizationHelper.Translate("{PopupSystemSettingsDeactivateGwpTitle}"),
                                                         "gwp_configuration_titlebar_re",
                                                         Workaction.DestructiveAccept,
                                                         Workaction.Cancel,
                                                         new List<TextArea>(new[]
                                                         {
-                                                            new TextArea(new TextElement(Localization.LocalizationHelper.Translate("{ServiceMenuConfigureGwpQuestionDeactivate}"),
+                                                            new TextArea(new TextElement(Base.Localization.LocalizationHelper.Translate("{ServiceMenuConfigureGwpQuestionDeactivate}"),
                                                                                          3,
                                                                                          TextStyle.Destructive))
                                                         }),
@@ -1299,11 +1299,11 @@ namespace PRIRONOR.DaVinci.Gui
         private void HandleBlockSettingsCommand()
         {
             _messageBoxGuiService.ShowLargeIconMessageBox(
-                Localization.LocalizationHelper.Translate("{BlockSettingsPopupTitle}"),
+                Base.Localization.LocalizationHelper.Translate("{BlockSettingsPopupTitle}"),
                 "block_settings_titlebar_re",
                 "message_warning_large_contentpanel_re",
                 Workaction.Accept,
-                Workaction.Cancel, new List<TextArea> { new TextArea(new TextElement(Localization.LocalizationHelper.Translate("{BlockSettingsPopupMessage}"),
+                Workaction.Cancel, new List<TextArea> { new TextArea(new TextElement(Base.Localization.LocalizationHelper.Translate("{BlockSettingsPopupMessage}"),
                                                                                      2,
                                                                                      TextStyle.Emphasize)) },
                 wa =>
@@ -1328,10 +1328,10 @@ namespace PRIRONOR.DaVinci.Gui
             }
             else
             {
-                _passwordService.ShowEnterPasswordDialog(title: Localization.LocalizationHelper.Translate("{UnblockSettingsPasswordPopupTitle}"),
-                                                            label: Localization.LocalizationHelper.Translate("{UnblockSettingsPasswordPopupLabel}"),
+                _passwordService.ShowEnterPasswordDialog(title: Base.Localization.LocalizationHelper.Translate("{UnblockSettingsPasswordPopupTitle}"),
+                                                            label: Base.Localization.LocalizationHelper.Translate("{UnblockSettingsPasswordPopupLabel}"),
                                                             passwordVerification: hashedPassword => new PasswordVerificationResult(BlockSettings.ValidateBlockPassword(hashedPassword) || BlockSettings.ValidatePasswordResetCode(hashedPassword)),
-                                                            callback: (workaction, password) =>
+                                                            resultCallback: (workaction, password) =>
                                         {
                                             if (workaction == Workaction.Accept)
                                             {
@@ -1339,7 +1339,7 @@ namespace PRIRONOR.DaVinci.Gui
                                                 _permissionService.UnblockSettings();
                                             }
 
-                                        }, wasTriggeredFromFunction: true);
+                                        }, isCancelEnabled: true);
             }
         }
 
@@ -1351,12 +1351,12 @@ namespace PRIRONOR.DaVinci.Gui
 
             if (_daVinciApplication.OperationState == OperationState.Testing)
             {
-                this.ShowExtraSmallMessageBoxStandalone(Localization.LocalizationHelper.Translate("{GlobalMessageBoxTitleOperationNotPossible}")
+                this.ShowExtraSmallMessageBoxStandalone(Base.Localization.LocalizationHelper.Translate("{GlobalMessageBoxTitleOperationNotPossible}")
                     , MessageBoxIcon.Information
-                    , acceptWorkaction: null
-                    , cancelWorkactions: new[] { Workaction.Close }
-                    , messageText: Localization.LocalizationHelper.Translate("{GlobalMessageBoxMessageOperationNotPossible}")
-                    , callback: null);
+                    , primaryWorkaction: null
+                    , workactions: new[] { Workaction.Close }
+                    , content: Base.Localization.LocalizationHelper.Translate("{GlobalMessageBoxMessageOperationNotPossible}")
+                    , resultCallback: null);
             }
             else
             {

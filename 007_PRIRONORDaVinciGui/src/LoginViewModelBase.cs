@@ -3,6 +3,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using PRIRONOR.DaVinci.Base.Localization;
 using PRIRONOR.DaVinci.BusinessLogic.Settings;
+using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
+using PRIRONOR.DaVinci.BusinessLogic.Helpers;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 
@@ -151,6 +153,33 @@ namespace PRIRONOR.DaVinci.Gui
                 Workaction.Accept,
                 new Workaction[0],
                 LocalizationHelper.Translate("{LoginViewLoginFailedMessage}"),
+                workaction => { });
+        }
+
+        /// <summary>
+        /// Puts the user at the given position of the proposal list into the name field; an
+        /// index outside the list leaves the field as it is.
+        /// </summary>
+        protected void SetSelectedUser(int index)
+        {
+            if (index >= 0 && index < Users.Count)
+            {
+                UserName = Users[index];
+            }
+        }
+
+        /// <summary>
+        /// Tells the user that the logged in user lacks the permission for the operation.
+        /// </summary>
+        protected void ShowMissingPermissionMessageBox(Operation operation)
+        {
+            Password = string.Empty;
+            MessageBoxGuiService.ShowExtraSmallMessageBox(
+                LocalizationHelper.Translate("{LoginViewMissingPermissionTitle}"),
+                MessageBoxIcon.Warning,
+                Workaction.Accept,
+                new Workaction[0],
+                LocalizationHelper.Translate("{LoginViewMissingPermissionMessage}", ValueTranslator.TranslateEnum(operation)),
                 workaction => { });
         }
 

@@ -55,6 +55,36 @@ namespace PRIRONOR.DaVinci.Gui
             TypeDescriptor.MapProperty("IsMtSicsKCommandInteractionBlockerOverlayFullVisible", vm => vm.IsMtSicsKCommandInteractionBlockerOverlayFullVisible);
         }
 
+        /// <summary>
+        /// Creates the commands of the main page and follows the operation state and the key
+        /// configuration (keys blocked by the MT-SICS K command show the blocker overlay).
+        /// </summary>
+        public MainPageViewModel(INavigationRoot navigationRoot, bool productionTerminalEnabled)
+            : base(TypeDescriptor)
+        {
+            _navigationRoot = ParameterHelper.ThrowIfNull(navigationRoot, "navigationRoot");
+            _productionTerminalEnabled = productionTerminalEnabled;
+            _guiWorker = ServiceLocator.Default.GetInstance<IWorker>("GuiWorker");
+            _mtSicsKCommandInteractionBlockerKeys = (Key[])Enum.GetValues(typeof(Key));
+
+            TopFlyInCommand = new RelayCommand(HandleTopFlyInCommand);
+            RightFlyInCommand = new RelayCommand(HandleRightFlyInCommand);
+            LeftFlyInCommand = new RelayCommand(HandleLeftFlyInCommand);
+            DoorCommand = new RelayCommand(HandleDoorCommand);
+            DoorLeftCommand = new RelayCommand(HandleDoorLeftCommand);
+            DoorRightCommand = new RelayCommand(HandleDoorRightCommand);
+            HomeCommand = new RelayCommand(HandleHomeCommand);
+            TareCommand = new RelayCommand(HandleTareCommand);
+            ZeroCommand = new RelayCommand(HandleZeroCommand);
+            StandbyCommand = new RelayCommand(HandleStandbyCommand);
+            PowerOnCommand = new RelayCommand(HandlePowerOnCommand);
+            AddResultCommand = new RelayCommand(HandleAddResultCommand);
+
+            _keyConfigurator = ServiceLocator.Default.GetInstance<IKeyConfigurator>();
+            _keyConfigurator.KeyConfigurationChanged += OnKeyConfiguratorPropertyChanged;
+            ServiceLocator.Default.GetInstance<IDaVinciApplication>().OperationStateChanged += HandleOperationStateChanged;
+        }
+
         #endregion
 
         #region Private fields

@@ -1,89 +1,102 @@
-namespace PRIRONOR.DaVinci.Gui {
-    using System;
-    using System.Collections.Generic;
-    using System.Diagnostics.CodeAnalysis;
-    using System.Linq;
+using System;
+using System.Collections.Generic;
 
+namespace PRIRONOR.DaVinci.Gui
+{
     /// <summary>
-    /// provides extension method to <see cref="IMessageBoxGuiService"/>, allowing to display message boxes in a simplified way that is commonly used within the application
+    /// Message boxes shown for information only: the same calls as on IMessageBoxGuiService
+    /// without the result callback, the answer is not needed.
     /// </summary>
-    public static class MessageBoxGuiServiceExtensions {
+    public static class MessageBoxGuiServiceExtensions
+    {
+        private static readonly Action<Workaction> IgnoreResult = workaction => { };
+
+        public static Guid ShowExtraSmallMessageBox(this IMessageBoxGuiService service, string title, MessageBoxIcon icon, Workaction primaryWorkaction, IEnumerable<Workaction> workactions, string content)
+        {
+            return service.ShowExtraSmallMessageBox(title, icon, primaryWorkaction, workactions, content, IgnoreResult);
+        }
+
+        public static Guid ShowExtraSmallMessageBox(this IMessageBoxGuiService service, string title, string icon, Workaction primaryWorkaction, IEnumerable<Workaction> workactions, string content)
+        {
+            return service.ShowExtraSmallMessageBox(title, icon, primaryWorkaction, workactions, content, IgnoreResult);
+        }
+
+        public static Guid ShowSmallMessageBox(this IMessageBoxGuiService service, string title, MessageBoxIcon icon, Workaction primaryWorkaction, IEnumerable<Workaction> workactions, IEnumerable<TextArea> content)
+        {
+            return service.ShowSmallMessageBox(title, icon, primaryWorkaction, workactions, content, IgnoreResult);
+        }
+
+        public static Guid ShowSmallMessageBox(this IMessageBoxGuiService service, string title, string icon, Workaction primaryWorkaction, Workaction workaction, IEnumerable<TextArea> content)
+        {
+            return service.ShowSmallMessageBox(title, icon, primaryWorkaction, workaction, content, IgnoreResult);
+        }
+
+        public static Guid ShowBusyIndicatorMessageBox(this IMessageBoxGuiService service, string title, string icon, Workaction primaryWorkaction, Workaction workaction, IEnumerable<TextArea> content)
+        {
+            return service.ShowBusyIndicatorMessageBox(title, icon, primaryWorkaction, workaction, content, IgnoreResult);
+        }
+
+        public static Guid ShowLargeIconMessageBox(this IMessageBoxGuiService service, string title, string icon, string largeIcon, Workaction primaryWorkaction, IEnumerable<Workaction> workactions, IEnumerable<TextArea> content)
+        {
+            return service.ShowLargeIconMessageBox(title, icon, largeIcon, primaryWorkaction, workactions, content, IgnoreResult);
+        }
+
+        public static Guid ShowLargeIconMessageBox(this IMessageBoxGuiService service, string title, string icon, string largeIcon, Workaction primaryWorkaction, Workaction workaction, IEnumerable<TextArea> content)
+        {
+            return service.ShowLargeIconMessageBox(title, icon, largeIcon, primaryWorkaction, workaction, content, IgnoreResult);
+        }
+
         /// <summary>
-        /// Error and warning differ only in the icon; both show a single Close workaction.
+        /// Turns each text line into one text area of a message box (one centered element each).
         /// </summary>
-        public static void ShowErrorMessage(this IMessageBoxGuiService messageBoxGuiService, string title,
-            params string[] messages) {
-            var textAreas = CreateTextAreas(messages);
+        public static IEnumerable<TextArea> ToMessageBoxTextAreas(this IEnumerable<string> lines)
+        {
+            var areas = new List<TextArea>();
+            if (lines != null)
+            {
+                foreach (string line in lines)
+                {
+                    areas.Add(new TextArea(new TextElement(line ?? string.Empty)));
+                }
+            }
 
-            // Calls the private array overload, not the params overload, because a TextArea[]
-            // argument binds to it.
-            ShowWarningMessage(messageBoxGuiService, title, textAreas.ToArray(), true);
-        }
-
-        public static void ShowWarningMessage(this IMessageBoxGuiService messageBoxGuiService, string title,
-            params string[] messages) {
-            var textAreas = CreateTextAreas(messages);
-
-            ShowWarningMessage(messageBoxGuiService, title, textAreas.ToArray(), false);
-        }
-
-        public static void ShowDestructiveWarningQuestion(this IMessageBoxGuiService messageBoxGuiService,
-            string title, Action yesAction, params string[] messages) {
-            var textAreas = CreateTextAreas(messages);
-
-            ShowDestructiveWarningQuestion(messageBoxGuiService, title, textAreas.ToArray(), yesAction);
+            return areas;
         }
 
         /// <summary>
-        /// Each message becomes one text area; an empty array yields no content.
+        /// Shows a small warning box with the given lines and a single Close button.
         /// </summary>
-        public static TextArea[] ToMessageBoxTextAreas(this string[] messages) {
-            var textAreas = CreateTextAreas(messages);
-            return textAreas.ToArray();
+        public static Guid ShowWarningMessage(this IMessageBoxGuiService service, string title, params string[] lines)
+        {
+            return service.ShowSmallMessageBox(title, MessageBoxIcon.Warning, Workaction.Close, new[] { Workaction.Close }, lines.ToMessageBoxTextAreas(), IgnoreResult);
         }
 
-        private static IEnumerable<TextArea> CreateTextAreas(string[] messages) {
-            // Lazy: the text areas are built only when the result is enumerated, which is why
-            // callers materialise with ToArray.
-            return messages.Select(message => {
-                // Each message is rendered in normal style with a value of 1 that is the same for
-                // every line.
-                var textElement = new TextElement(message, 1, TextStyle.Normal);
-                return new TextArea(textElement);
-            });
+        /// <summary>
+        /// Shows a small error box with the given lines and a single Close button.
+        /// </summary>
+        public static Guid ShowErrorMessage(this IMessageBoxGuiService service, string title, params string[] lines)
+        {
+            return service.ShowSmallMessageBox(title, MessageBoxIcon.Critical, Workaction.Close, new[] { Workaction.Close }, lines.ToMessageBoxTextAreas(), IgnoreResult);
         }
 
-        private static void ShowWarningMessage(IMessageBoxGuiService messageBoxGuiService, string title,
-            TextArea[] messageAreas, bool critical) {
-            messageBoxGuiService.ShowSmallMessageBox(
-                title,
-                critical ? MessageBoxIcon.Critical : MessageBoxIcon.Warning,
-                null,
-                new[] {
-                    Workaction.Close
-                },
-                messageAreas,
-                null);
-        }
-
-        private static void ShowDestructiveWarningQuestion(IMessageBoxGuiService messageBoxGuiService, string title,
-            TextArea[] messageAreas, Action yesAction) {
-            messageBoxGuiService.ShowSmallMessageBox(
+        /// <summary>
+        /// Asks a destructive yes/no question; <paramref name="yesAction"/> runs only when the
+        /// destructive Yes is chosen.
+        /// </summary>
+        public static Guid ShowDestructiveWarningQuestion(this IMessageBoxGuiService service, string title, Action yesAction, params string[] lines)
+        {
+            return service.ShowSmallMessageBox(
                 title,
                 MessageBoxIcon.Warning,
-                Workaction.DestructiveYes,
-                new[] {
-                    Workaction.No
-                },
-                messageAreas,
-                workaction => {
-                    // The callback also fires for No and any other workaction; only DestructiveYes
-                    // triggers yesAction.
-                    if (workaction != Workaction.DestructiveYes) {
-                        return;
+                Workaction.No,
+                new[] { Workaction.DestructiveYes, Workaction.No },
+                lines.ToMessageBoxTextAreas(),
+                workaction =>
+                {
+                    if (workaction == Workaction.DestructiveYes && yesAction != null)
+                    {
+                        yesAction();
                     }
-
-                    yesAction();
                 });
         }
     }

@@ -57,21 +57,21 @@ namespace PRIRONOR.DaVinci.Gui
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]
         static MessageBoxViewModel()
         {
-            TypeDescriptor.MapProperty(p => p.IsPrimaryActionAvailable, mbdm => mbdm.IsPrimaryActionAvailable);
-            TypeDescriptor.MapProperty(p => p.IsPrimaryActionDestructive, mbdm => mbdm.IsPrimaryActionDestructive);
-            TypeDescriptor.MapProperty(p => p.IsWorkactionCountOne, mbdm => mbdm.IsWorkactionCountOne);
-            TypeDescriptor.MapProperty(p => p.AvoidButtonOverlapping, mbdm => mbdm.AvoidButtonOverlapping);
-            TypeDescriptor.MapProperty(p => p.IsWorkactionCountTwo, mbdm => mbdm.IsWorkactionCountTwo);
-            TypeDescriptor.MapProperty(p => p.IsWorkactionCountThree, mbdm => mbdm.IsWorkactionCountThree);
-            TypeDescriptor.MapProperty(p => p.PrimaryWorkactionViewModel, mbdm => mbdm.PrimaryWorkactionViewModel);
-            TypeDescriptor.MapProperty(p => p.Workaction1ViewModel, mbdm => mbdm.Workaction1ViewModel);
-            TypeDescriptor.MapProperty(p => p.Workaction2ViewModel, mbdm => mbdm.Workaction2ViewModel);
-            TypeDescriptor.MapProperty(p => p.Workaction3ViewModel, mbdm => mbdm.Workaction3ViewModel);
-            TypeDescriptor.MapProperty(p => p.ContentViewModels, mbdm => mbdm.ContentViewModels);
-            TypeDescriptor.MapProperty(p => p.Content, mbdm => mbdm.Content);
-            TypeDescriptor.MapProperty(p => p.Icon, mbdm => mbdm.Icon);
-            TypeDescriptor.MapProperty(p => p.LargeIcon, mbdm => mbdm.LargeIcon);
-            TypeDescriptor.MapProperty(p => p.Title, mbdm => mbdm.Title);
+            TypeDescriptor.MapProperty("IsPrimaryActionAvailable", mbdm => mbdm.IsPrimaryActionAvailable);
+            TypeDescriptor.MapProperty("IsPrimaryActionDestructive", mbdm => mbdm.IsPrimaryActionDestructive);
+            TypeDescriptor.MapProperty("IsWorkactionCountOne", mbdm => mbdm.IsWorkactionCountOne);
+            TypeDescriptor.MapProperty("AvoidButtonOverlapping", mbdm => mbdm.AvoidButtonOverlapping);
+            TypeDescriptor.MapProperty("IsWorkactionCountTwo", mbdm => mbdm.IsWorkactionCountTwo);
+            TypeDescriptor.MapProperty("IsWorkactionCountThree", mbdm => mbdm.IsWorkactionCountThree);
+            TypeDescriptor.MapProperty("PrimaryWorkactionViewModel", mbdm => mbdm.PrimaryWorkactionViewModel);
+            TypeDescriptor.MapProperty("Workaction1ViewModel", mbdm => mbdm.Workaction1ViewModel);
+            TypeDescriptor.MapProperty("Workaction2ViewModel", mbdm => mbdm.Workaction2ViewModel);
+            TypeDescriptor.MapProperty("Workaction3ViewModel", mbdm => mbdm.Workaction3ViewModel);
+            TypeDescriptor.MapProperty("ContentViewModels", mbdm => mbdm.ContentViewModels);
+            TypeDescriptor.MapProperty("Content", mbdm => mbdm.Content);
+            TypeDescriptor.MapProperty("Icon", mbdm => mbdm.Icon);
+            TypeDescriptor.MapProperty("LargeIcon", mbdm => mbdm.LargeIcon);
+            TypeDescriptor.MapProperty("Title", mbdm => mbdm.Title);
         }
 
         public MessageBoxViewModel(IContext context, INavigationRoot navigationRoot)
@@ -89,7 +89,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             _dispatcher = Application.Current.Dispatcher;
             _contentViewModels = new ObservableCollection<TextAreaViewModel>();
-            OnPropertyChanged(p => p.ContentViewModels);
+            OnPropertyChanged("ContentViewModels");
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_isPrimaryActionAvailable != value)
                 {
                     _isPrimaryActionAvailable = value;
-                    OnPropertyChanged(p => p.IsPrimaryActionAvailable);
+                    OnPropertyChanged("IsPrimaryActionAvailable");
                 }
             }
         }
@@ -128,7 +128,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_isPrimaryActionDestructive != value)
                 {
                     _isPrimaryActionDestructive = value;
-                    OnPropertyChanged(p => p.IsPrimaryActionDestructive);
+                    OnPropertyChanged("IsPrimaryActionDestructive");
                 }
             }
         }
@@ -140,7 +140,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if(_isBusyMessageBox != value)
                 {
                     _isBusyMessageBox = value;
-                    OnPropertyChanged(x => x.IsBusyMessageBox);
+                    OnPropertyChanged("IsBusyMessageBox");
                 }
             }
         }
@@ -159,9 +159,9 @@ namespace PRIRONOR.DaVinci.Gui
                     _workactionCount = value;
                     OnPropertyChanged("IsWorkactionCountOneAndAvoidButtonOverlapping");
                     OnPropertyChanged("IsWorkactionCountOneAndDoNotAvoidButtonOverlapping");
-                    OnPropertyChanged(p => p.IsWorkactionCountOne);
-                    OnPropertyChanged(p => p.IsWorkactionCountTwo);
-                    OnPropertyChanged(p => p.IsWorkactionCountThree);
+                    OnPropertyChanged("IsWorkactionCountOne");
+                    OnPropertyChanged("IsWorkactionCountTwo");
+                    OnPropertyChanged("IsWorkactionCountThree");
                 }
             }
         }
@@ -196,7 +196,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_primaryWorkactionViewModel != value)
                 {
                     _primaryWorkactionViewModel = value;
-                    OnPropertyChanged(p => p.PrimaryWorkactionViewModel);
+                    OnPropertyChanged("PrimaryWorkactionViewModel");
                 }
             }
         }
@@ -209,7 +209,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_workaction1ViewModel != value)
                 {
                     _workaction1ViewModel = value;
-                    OnPropertyChanged(p => p.Workaction1ViewModel);
+                    OnPropertyChanged("Workaction1ViewModel");
                 }
             }
         }
@@ -222,7 +222,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_workaction2ViewModel != value)
                 {
                     _workaction2ViewModel = value;
-                    OnPropertyChanged(p => p.Workaction2ViewModel);
+                    OnPropertyChanged("Workaction2ViewModel");
                 }
             }
         }
@@ -235,7 +235,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_workaction3ViewModel != value)
                 {
                     _workaction3ViewModel = value;
-                    OnPropertyChanged(p => p.Workaction3ViewModel);
+                    OnPropertyChanged("Workaction3ViewModel");
                 }
             }
         }
@@ -248,7 +248,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_icon != value)
                 {
                     _icon = value;
-                    OnPropertyChanged(p => p.Icon);
+                    OnPropertyChanged("Icon");
                 }
             }
         }
@@ -261,7 +261,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_largeIcon != value)
                 {
                     _largeIcon = value;
-                    OnPropertyChanged(p => p.LargeIcon);
+                    OnPropertyChanged("LargeIcon");
                 }
             }
         }
@@ -274,7 +274,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_title != value)
                 {
                     _title = value;
-                    OnPropertyChanged(p => p.Title);
+                    OnPropertyChanged("Title");
                 }
             }
         }
@@ -287,7 +287,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_content != value)
                 {
                     _content = value;
-                    OnPropertyChanged(p => p.Content);
+                    OnPropertyChanged("Content");
                 }
             }
         }
@@ -431,12 +431,12 @@ namespace PRIRONOR.DaVinci.Gui
 
             var viewModel = new WorkactionViewModel(
                 workaction.DoLocalize ? LocalizationHelper.Translate(workaction.Label) : workaction.Label,
-                iconPath: PathProvider.GetIconPath(iconRegular),
-                iconPathPressed: PathProvider.GetIconPath(iconRegular, IconState.Pressed),
-                iconPathDisabled: PathProvider.GetIconPath(iconRegular, IconState.Disabled),
+                iconRegular: PathProvider.GetIconPath(iconRegular),
+                iconPressed: PathProvider.GetIconPath(iconRegular, IconState.Pressed),
+                iconDisabled: PathProvider.GetIconPath(iconRegular, IconState.Disabled),
                 isEnabled: workaction.IsEnabled,
                 isLocked: workaction.IsLocked,
-                command: () => HandleWorkaction(workaction, resultCallback, hideCallback));
+                action: () => HandleWorkaction(workaction, resultCallback, hideCallback));
             return viewModel;
         }
 

@@ -99,10 +99,10 @@ namespace PRIRONOR.DaVinci.Gui
                 using (new LockScope(ServiceLock.Instance))
                 {
                     // If parsing yields null after validation passed, 1.0 is stored as a fallback.
-                    actualValue = value.ParseDecimalNormalized() ?? 1.0M;
+                    actualValue = NumberHelper.ParseDecimalNormalized(value) ?? 1.0M;
                     // The input text's precision is kept with the value, so the getter's ToString
                     // reproduces the digits the user typed.
-                    precision = value.GetPrecision();
+                    precision = NumberHelper.GetPrecision(value);
 
                     _method.ApproximateIntervalBetweenWeights = ValueWithPrecision.Create(actualValue, precision);
                 }
@@ -160,7 +160,7 @@ namespace PRIRONOR.DaVinci.Gui
                 {
                     // Falls back to 1 measurement if the validated text still does not parse as an
                     // integer.
-                    _method.NumberOfMeasurements = value.ParseInt() ?? 1;
+                    _method.NumberOfMeasurements = NumberHelper.ParseInt(value) ?? 1;
                 }
             }
         }

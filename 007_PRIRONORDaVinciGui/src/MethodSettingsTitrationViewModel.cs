@@ -124,7 +124,7 @@ namespace PRIRONOR.DaVinci.Gui
                 {
                     // This runs only after validation passed, so ParseDecimal only receives text
                     // that ValidateTitrationDensity accepted.
-                    _titrationItemTemplate.Density = value.ParseDecimal();
+                    _titrationItemTemplate.Density = NumberHelper.ParseDecimal(value);
                 }
             }
         }
@@ -171,7 +171,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 using (new LockScope(ServiceLock.Instance))
                 {
-                    _titrationItemTemplate.Factor = value.ParseDecimal();
+                    _titrationItemTemplate.Factor = NumberHelper.ParseDecimal(value);
                 }
             }
         }

@@ -122,7 +122,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (!this.IsDisposed)
                 {
                     this.OnPropertyChanged(nameof(SpecificConfigurationViewModel));
-                    this.OnPropertyChanged(nameof(HasSpecificConfiguration));
+                    this.OnPropertyChanged("HasSpecificConfiguration");
                 }
             }
         }
@@ -468,7 +468,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                return this.Lock.DoSafe(() => this.Method.IsSmartTracEnabled);
+                return Lock.DoSafe(() => this.Method.IsSmartTracEnabled);
             }
 
             set
@@ -482,7 +482,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 string validationErrorMessage;
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     // If the method forbids changing SmartTrac at all, the user sees a warning and
                     // the stored value stays as it was.
@@ -563,12 +563,12 @@ namespace PRIRONOR.DaVinci.Gui
             get
             {
                 // Info unit is considered enabled exactly when Method.InfoUnit has a value.
-                return this.Lock.DoSafe(() => this.Method.InfoUnit.HasValue);
+                return Lock.DoSafe(() => this.Method.InfoUnit.HasValue);
             }
 
             set
             {
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     // This will only work because toogle buttons do not throw exceptions when new value is not accepted.
                     // Even if InfoUnit was changed from none to the only available value, i.e. to the same weight unit,
@@ -595,7 +595,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                return this.Lock.DoSafe(() => WeightUnitStringMapper.GetStringValue(this.Method.InfoUnit, this.CurrentCustomUnitDefinition));
+                return Lock.DoSafe(() => WeightUnitStringMapper.GetStringValue(this.Method.InfoUnit, this.CurrentCustomUnitDefinition));
             }
         }
 
@@ -613,12 +613,12 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 // Custom unit counts as enabled only when it is definable and its formula is not
                 // None.
-                return this.Lock.DoSafe(() => this.IsCustomUnitDefinable && this.CurrentCustomUnitDefinition.Formula != CustomUnitFormula.None);
+                return Lock.DoSafe(() => this.IsCustomUnitDefinable && this.CurrentCustomUnitDefinition.Formula != CustomUnitFormula.None);
             }
 
             set
             {
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     if (!this.IsCustomUnitDefinable || this.IsCustomUnitEnabled == value)
                     {
@@ -669,7 +669,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                return this.Lock.DoSafe(() => this.IsCustomUnitEnabled ? this.CurrentCustomUnitDefinition.Name : string.Empty);
+                return Lock.DoSafe(() => this.IsCustomUnitEnabled ? this.CurrentCustomUnitDefinition.Name : string.Empty);
             }
 
             set
@@ -682,7 +682,7 @@ namespace PRIRONOR.DaVinci.Gui
                     return;
                 }
 
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     if (!this.IsCustomUnitEnabled)
                     {
@@ -704,7 +704,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                return this.Lock.DoSafe(() => this.IsCustomUnitEnabled ? ValueTranslator.Translate(this.CurrentCustomUnitDefinition.Formula) : string.Empty);
+                return Lock.DoSafe(() => this.IsCustomUnitEnabled ? ValueTranslator.Translate(this.CurrentCustomUnitDefinition.Formula) : string.Empty);
             }
         }
 
@@ -718,7 +718,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                return this.Lock.DoSafe(() => this.IsCustomUnitEnabled ? this.CurrentCustomUnitDefinition.Factor : string.Empty);
+                return Lock.DoSafe(() => this.IsCustomUnitEnabled ? this.CurrentCustomUnitDefinition.Factor : string.Empty);
             }
 
             set
@@ -731,7 +731,7 @@ namespace PRIRONOR.DaVinci.Gui
                     return;
                 }
 
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     if (!this.IsCustomUnitEnabled)
                     {
@@ -753,7 +753,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                return this.Lock.DoSafe(() => this.IsCustomUnitEnabled ? this.CurrentCustomUnitDefinition.Step : string.Empty);
+                return Lock.DoSafe(() => this.IsCustomUnitEnabled ? this.CurrentCustomUnitDefinition.Step : string.Empty);
             }
 
             set
@@ -766,7 +766,7 @@ namespace PRIRONOR.DaVinci.Gui
                     return;
                 }
 
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     if (!this.IsCustomUnitEnabled)
                     {
@@ -792,7 +792,7 @@ namespace PRIRONOR.DaVinci.Gui
             get
             {
                 string toleranceProfileName;
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     var toleranceProfile = this.ToleranceProfile;
                     var translatedToleranceProfileName = LocalizationHelper.Translate(toleranceProfile.Name);
@@ -810,7 +810,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     if (this._toleranceProfileConfigurationProvider != null)
                     {
@@ -862,7 +862,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void SetToleranceProfileOnProvider(IToleranceProfile value)
         {
-            using (new LockScope(this.Lock))
+            using (new LockScope(Lock))
             {
                 if (this._toleranceProfileConfigurationProvider != null)
                 {
@@ -891,7 +891,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     if (this._captureModeConfigurationProvider == null)
                     {
@@ -938,7 +938,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     if (this._captureModeConfigurationProvider == null)
                     {
@@ -962,7 +962,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     if (this._captureModeConfigurationProvider == null)
                     {
@@ -985,7 +985,7 @@ namespace PRIRONOR.DaVinci.Gui
                     return;
                 }
 
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     if (this._captureModeConfigurationProvider == null)
                     {
@@ -1015,7 +1015,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     // Duration is required only in time-interval capture mode.
                     return this._captureModeConfigurationProvider != null && this._captureModeConfigurationProvider.CaptureModeConfiguration.CaptureMode == WeighingCaptureMode.TimeInterval;
@@ -1033,7 +1033,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     if (this._captureModeConfigurationProvider == null)
                     {
@@ -1056,7 +1056,7 @@ namespace PRIRONOR.DaVinci.Gui
                     return;
                 }
 
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     if (this._captureModeConfigurationProvider == null)
                     {
@@ -1180,7 +1180,7 @@ namespace PRIRONOR.DaVinci.Gui
             get
             {
                 string barcodeScannerDataDestinationName;
-                using (new LockScope(this.Lock))
+                using (new LockScope(Lock))
                 {
                     barcodeScannerDataDestinationName = MethodsValueTranslator.Translate(this.Method.BarcodeScannerDataDestination);
                 }

@@ -222,21 +222,21 @@ namespace PRIRONOR.DaVinci.Gui
             // The properties are raised one by one because the fields above are set directly and
             // bypass the setters. AreDosingPositionButtonsVisible is included because it depends
             // on the selection flags.
-            OnPropertyChanged(PropertyNames.IsBaseConfigurationSelected);
-            OnPropertyChanged(PropertyNames.IsSpecificConfigurationSelectedForSimpleFormulation);
-            OnPropertyChanged(PropertyNames.IsSpecificConfigurationSelectedForIntervalWeighing);
-            OnPropertyChanged(PropertyNames.IsSpecificConfigurationSelectedForTitration);
-            OnPropertyChanged(PropertyNames.IsSpecificConfigurationSelectedForDensityDetermination);
-            OnPropertyChanged(PropertyNames.IsSpecificConfigurationSelectedForAutomatedDosing);
-            OnPropertyChanged(PropertyNames.IsSpecificConfigurationSelectedForSolution);
-            OnPropertyChanged(PropertyNames.AreDosingPositionButtonsVisible);
-            OnPropertyChanged(PropertyNames.IsItemDefaultConfigurationSelected);
-            OnPropertyChanged(PropertyNames.IsItemTemplateEditorSelected);
-            OnPropertyChanged(PropertyNames.IsWeighingConfigurationSelected);
-            OnPropertyChanged(PropertyNames.IsAutomationConfigurationSelected);
-            OnPropertyChanged(PropertyNames.IsIdentificationSelected);
-            OnPropertyChanged(PropertyNames.IsPrintExportSelected);
-            OnPropertyChanged(PropertyNames.IsSubViewShown);
+            OnPropertyChanged("IsBaseConfigurationSelected");
+            OnPropertyChanged("IsSpecificConfigurationSelectedForSimpleFormulation");
+            OnPropertyChanged("IsSpecificConfigurationSelectedForIntervalWeighing");
+            OnPropertyChanged("IsSpecificConfigurationSelectedForTitration");
+            OnPropertyChanged("IsSpecificConfigurationSelectedForDensityDetermination");
+            OnPropertyChanged("IsSpecificConfigurationSelectedForAutomatedDosing");
+            OnPropertyChanged("IsSpecificConfigurationSelectedForSolution");
+            OnPropertyChanged("AreDosingPositionButtonsVisible");
+            OnPropertyChanged("IsItemDefaultConfigurationSelected");
+            OnPropertyChanged("IsItemTemplateEditorSelected");
+            OnPropertyChanged("IsWeighingConfigurationSelected");
+            OnPropertyChanged("IsAutomationConfigurationSelected");
+            OnPropertyChanged("IsIdentificationSelected");
+            OnPropertyChanged("IsPrintExportSelected");
+            OnPropertyChanged("IsSubViewShown");
         }
 
         private void ShowItemTemplateEditor()

@@ -65,7 +65,7 @@ namespace PRIRONOR.DaVinci.Gui {
             // configuration is replaced with a changed copy rather than edited in place, and it is
             // done under the method lock.
             this.SelectValue(LocalizationHelper.Translate("{GlobalMethodAutomaticTareMode}"), this._tareModes.Keys, this.TareModeName, selectedItem => {
-                using (new LockScope(this.Lock)) {
+                using (new LockScope(Lock)) {
                     TareMode tareMode;
                     // An empty selection or an unknown key leaves the configuration as it is.
                     if (!string.IsNullOrEmpty(selectedItem) && this._tareModes.TryGetValue(selectedItem, out tareMode)) {
@@ -98,7 +98,7 @@ namespace PRIRONOR.DaVinci.Gui {
             var triggers = this.GetAutomaticResultWithoutSampleTareOptions();
 
             this.SelectValue(LocalizationHelper.Translate("{GlobalMethodAutomaticResultTrigger}"), triggers.Keys, this.WeightTriggerName, selectedItem => {
-                using (new LockScope(this.Lock)) {
+                using (new LockScope(Lock)) {
                     AutomaticResultTrigger trigger;
                     // Picking the entry already shown is ignored, so the configuration is only
                     // replaced when the trigger really changes.
@@ -140,36 +140,36 @@ namespace PRIRONOR.DaVinci.Gui {
 
         private void HandleResultIdMode1Command() {
             this.SelectValue(LocalizationHelper.Translate("{MethodSettingsResultIdLabel1}"), this._resultIdModes, this.ResultIdMode1, (key) => {
-                this.Lock.DoSafe(() => this.Method.ResultIdMode1 = this.GetIdMode(key));
+                Lock.DoSafe(() => this.Method.ResultIdMode1 = this.GetIdMode(key));
             });
         }
 
         private void HandleResultIdMode2Command() {
             this.SelectValue(LocalizationHelper.Translate("{MethodSettingsResultIdLabel2}"), this._resultIdModes, this.ResultIdMode2, (key) => {
-                this.Lock.DoSafe(() => this.Method.ResultIdMode2 = this.GetIdMode(key));
+                Lock.DoSafe(() => this.Method.ResultIdMode2 = this.GetIdMode(key));
             });
         }
         
         private void HandleResultIdMode3Command() {
             this.SelectValue(LocalizationHelper.Translate("{MethodSettingsResultIdLabel3}"), this._resultIdModes, this.ResultIdMode3, (key) => {
-                this.Lock.DoSafe(() => this.Method.ResultIdMode3 = this.GetIdMode(key));
+                Lock.DoSafe(() => this.Method.ResultIdMode3 = this.GetIdMode(key));
             });
         }
 
         private void HandleResultId1OptionCommand() {
-            var resultIdMode = this.Lock.DoSafe(() => this.Method.ResultIdMode1);
+            var resultIdMode = Lock.DoSafe(() => this.Method.ResultIdMode1);
             var options = this.GetResultIdOptions(resultIdMode);
             this.SelectValue(this.ResultIdDefaultLabel1, options, this.ResultId1Option, this.SaveResultId1Option);
         }
 
         private void HandleResultId2OptionCommand() {
-            var resultIdMode = this.Lock.DoSafe(() => this.Method.ResultIdMode2);
+            var resultIdMode = Lock.DoSafe(() => this.Method.ResultIdMode2);
             var options = this.GetResultIdOptions(resultIdMode);
             this.SelectValue(this.ResultIdDefaultLabel2, options, this.ResultId2Option, this.SaveResultId2Option);
         }
 
         private void HandleResultId3OptionCommand() {
-            var resultIdMode = this.Lock.DoSafe(() => this.Method.ResultIdMode3);
+            var resultIdMode = Lock.DoSafe(() => this.Method.ResultIdMode3);
             var options = this.GetResultIdOptions(resultIdMode);
             this.SelectValue(this.ResultIdDefaultLabel3, options, this.ResultId3Option, this.SaveResultId3Option);
         }
@@ -192,7 +192,7 @@ namespace PRIRONOR.DaVinci.Gui {
         /// the dialog was open. A mode other than SeriesNumber throws before anything is stored.
         /// </summary>
         private void SaveResultId1Option(string option) {
-            var resultIdMode = this.Lock.DoSafe(() => this.Method.ResultIdMode1);
+            var resultIdMode = Lock.DoSafe(() => this.Method.ResultIdMode1);
             if(resultIdMode == IdentifierSuffix.SeriesNumber) {
                 this.SpecificConfigurationViewModel.ResultId1Option = option;
             } else {
@@ -204,7 +204,7 @@ namespace PRIRONOR.DaVinci.Gui {
         }
 
         private void SaveResultId2Option(string option) {
-            var resultIdMode = this.Lock.DoSafe(() => this.Method.ResultIdMode2);
+            var resultIdMode = Lock.DoSafe(() => this.Method.ResultIdMode2);
             if(resultIdMode == IdentifierSuffix.SeriesNumber) {
                 this.SpecificConfigurationViewModel.ResultId2Option = option;
             } else {
@@ -214,7 +214,7 @@ namespace PRIRONOR.DaVinci.Gui {
         }
 
         private void SaveResultId3Option(string option) {
-            var resultIdMode = this.Lock.DoSafe(() => this.Method.ResultIdMode3);
+            var resultIdMode = Lock.DoSafe(() => this.Method.ResultIdMode3);
             if(resultIdMode == IdentifierSuffix.SeriesNumber) {
                 this.SpecificConfigurationViewModel.ResultId3Option = option;
             } else {
@@ -242,7 +242,7 @@ namespace PRIRONOR.DaVinci.Gui {
             this.SelectValue(LocalizationHelper.Translate("{MethodSettingsLabelCuttingModeLabel}"), this._labelCuttingModes.Keys, this.LabelCuttingModeName, key => {
                 // A key that is not in the map is ignored.
                 if (this._labelCuttingModes.TryGetValue(key, out LabelCuttingMode mode)) {
-                    this.Lock.DoSafe(() => Method.LabelCuttingMode = mode);
+                    Lock.DoSafe(() => Method.LabelCuttingMode = mode);
                 }
             });
         }
@@ -307,7 +307,7 @@ namespace PRIRONOR.DaVinci.Gui {
                     // The method may be disposed between the event and its handling. In that case
                     // the handler returns early, and even the generic notification at the end is
                     // skipped.
-                    using (new LockScope(this.Lock)) {
+                    using (new LockScope(Lock)) {
                         if (this.Method.IsDisposed) {
                             return;
                         }
@@ -316,7 +316,7 @@ namespace PRIRONOR.DaVinci.Gui {
                     OnPropertyChanged(nameof(TitleText));
                     break;
 				case nameof(WeighingMethod.Locked):
-                    using (new LockScope(this.Lock)) {
+                    using (new LockScope(Lock)) {
                         if (this.Method.IsDisposed) {
                             return;
                         }
@@ -325,7 +325,7 @@ namespace PRIRONOR.DaVinci.Gui {
                     OnPropertyChanged(nameof(IsMethodLocked));
                     OnPropertyChanged(nameof(IsEnabled));
                     OnPropertyChanged(nameof(IsLocked));
-                    OnPropertyChanged(nameof(IsEnabledAndNotLft));
+                    OnPropertyChanged("IsEnabledAndNotLft");
                     OnPropertyChanged(nameof(IsToleranceProfileEnabled));
                     break;
 				case nameof(WeighingMethod.InfoUnit):
@@ -371,13 +371,13 @@ namespace PRIRONOR.DaVinci.Gui {
                     OnPropertyChanged(nameof(ToleranceProfileName));
                     break;
 				case nameof(WeighingMethod.AvailableThresholdUnits):
-                    using (new LockScope(this.Lock)) {
+                    using (new LockScope(Lock)) {
                         if (this.Method.IsDisposed) {
                             return;
                         }
                         this.UpdateAvailableThresholdUnits();
                     }
-                    OnPropertyChanged(nameof(SelectedAutomaticResultThresholdUnitIndex));
+                    OnPropertyChanged("SelectedAutomaticResultThresholdUnitIndex");
 					break;
 				case nameof(WeighingMethod.ResultIdCount):
 					OnPropertyChanged(nameof(HasResultId1));
@@ -413,7 +413,7 @@ namespace PRIRONOR.DaVinci.Gui {
             // A null or empty property name means everything changed. All cached state and the
             // item template editor are rebuilt, and a full refresh is raised.
             if (string.IsNullOrEmpty(e.PropertyName)) {
-                using (new LockScope(this.Lock)) {
+                using (new LockScope(Lock)) {
                     this.UpdateTitleText();
                     this.UpdateIsEnabledIsLocked();
                     this.UpdateAvailableThresholdUnits();
@@ -458,16 +458,16 @@ namespace PRIRONOR.DaVinci.Gui {
                 }
                 GlobalDialogs.AskDiscardChanges(workaction => {
                     if (workaction == Workaction.DestructiveAccept) {
-                        this.Lock.DoSafe(() => this.DropSnapshotAndHideItemTemplateEditor(true));
+                        Lock.DoSafe(() => this.DropSnapshotAndHideItemTemplateEditor(true));
                     }
                 });
             } else {
-                this.Lock.DoSafe(() => this.DropSnapshotAndHideItemTemplateEditor(false));
+                Lock.DoSafe(() => this.DropSnapshotAndHideItemTemplateEditor(false));
             }
         }
 
         private void OnItemTemplateEditorConfirmClicked(object sender, EventArgs e) {
-            this.Lock.DoSafe(this.ConfirmItemTemplateEditor);
+            Lock.DoSafe(this.ConfirmItemTemplateEditor);
         }
 
         /// <summary>

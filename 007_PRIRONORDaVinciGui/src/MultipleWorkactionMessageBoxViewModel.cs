@@ -51,7 +51,7 @@ namespace PRIRONOR.DaVinci.Gui
                     return;
                 }
                 _title = value;
-                OnPropertyChanged(p => p.Title);
+                OnPropertyChanged("Title");
             }
         }
 
@@ -66,7 +66,7 @@ namespace PRIRONOR.DaVinci.Gui
                     return;
                 }
                 _iconPath = value;
-                OnPropertyChanged(p => p.IconPath);
+                OnPropertyChanged("IconPath");
             }
         }
 
@@ -82,7 +82,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             _dispatcher = Application.Current.Dispatcher;
             _contentViewModels = new ObservableCollection<WorkactionViewModel>();
-            OnPropertyChanged(p => p.ContentViewModels);
+            OnPropertyChanged("ContentViewModels");
         }
 
         public override void OnLeaveContext(NavigationTicket navigationTicket)
@@ -130,12 +130,12 @@ namespace PRIRONOR.DaVinci.Gui
                 // entries are created again.
                 _contentViewModels.SynchronizeFrom(messageBoxMultipleAction.Workactions, (workaction, vm) => workaction.Label == vm.Text, wa => new WorkactionViewModel(
                     wa.DoLocalize ? LocalizationHelper.Translate(wa.Label) : wa.Label,
-                    iconPath: PathProvider.GetIconPath(wa.IconRegular),
-                    iconPathPressed: PathProvider.GetIconPath(wa.IconRegular, IconState.Pressed),
-                    iconPathDisabled: PathProvider.GetIconPath(wa.IconRegular, IconState.Disabled),
+                    iconRegular: PathProvider.GetIconPath(wa.IconRegular),
+                    iconPressed: PathProvider.GetIconPath(wa.IconRegular, IconState.Pressed),
+                    iconDisabled: PathProvider.GetIconPath(wa.IconRegular, IconState.Disabled),
                     isEnabled: wa.IsEnabled,
                     isLocked: wa.IsLocked,
-                    command: () =>
+                    action: () =>
                     {
                         // Hides first, then reports the chosen workaction, in the same order as
                         // the fixed-layout dialog.

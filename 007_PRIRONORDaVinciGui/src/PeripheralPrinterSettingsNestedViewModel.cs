@@ -15,6 +15,7 @@ using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Input;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 using PRIRONOR.Spectra.XamlBridge.Framework.View;
+using CharacterSet = PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer.CharacterSet;
 
 
 

@@ -287,10 +287,11 @@ namespace PRIRONOR.DaVinci.Gui
                 var messageBoxGuiService = ServiceLocator.Default.GetInstance<IMessageBoxGuiService>();
                 messageBoxGuiService.ShowExtraSmallMessageBox(
                     title: LocalizationHelper.Translate("{CredentialVerificationFailedTitle}"),
-                    messageBoxIcon: MessageBoxIcon.Warning,
-                    buttonNameWorkactionMapCollection: new[] { Workaction.Close },
-                    message: LocalizationHelper.Translate("{CredentialVerificationFailedMessage}"),
-                    messageBoxCanceledCallback: null);
+                    icon: MessageBoxIcon.Warning,
+                    primaryWorkaction: null,
+                    workactions: new[] { Workaction.Close },
+                    content: LocalizationHelper.Translate("{CredentialVerificationFailedMessage}"),
+                    resultCallback: null);
             }
 
             return verified;
@@ -315,10 +316,11 @@ namespace PRIRONOR.DaVinci.Gui
                 var messageBoxGuiService = ServiceLocator.Default.GetInstance<IMessageBoxGuiService>();
                 messageBoxGuiService.ShowExtraSmallMessageBox(
                     title: LocalizationHelper.Translate("{CredentialValidateUserIdTitle}"),
-                    messageBoxIcon: MessageBoxIcon.Warning,
-                    buttonNameWorkactionMapCollection: new[] { Workaction.Close },
-                    message: LocalizationHelper.Translate("{CredentialValidateUserIdMessage}"),
-                    messageBoxCanceledCallback: null);
+                    icon: MessageBoxIcon.Warning,
+                    primaryWorkaction: null,
+                    workactions: new[] { Workaction.Close },
+                    content: LocalizationHelper.Translate("{CredentialValidateUserIdMessage}"),
+                    resultCallback: null);
             }
 
             return valid;

@@ -124,20 +124,20 @@ namespace PRIRONOR.DaVinci.Gui
             // Base class properties are mapped first; the properties below are added to the same
             // descriptor so bindings see both.
             MapProperties<PopupRoutineTestNotificationViewModel>(TypeDescriptor);
-            TypeDescriptor.MapProperty(PropertyName.Of<PopupRoutineTestNotificationViewModel>(model => model.TestName), model => model.TestName);
-            TypeDescriptor.MapProperty(PropertyName.Of<PopupRoutineTestNotificationViewModel>(model => model.LastExecution), model => model.LastExecution);
-            TypeDescriptor.MapProperty(PropertyName.Of<PopupRoutineTestNotificationViewModel>(model => model.TestFrequency), model => model.TestFrequency);
+            TypeDescriptor.MapProperty("TestName", model => model.TestName);
+            TypeDescriptor.MapProperty("LastExecution", model => model.LastExecution);
+            TypeDescriptor.MapProperty("TestFrequency", model => model.TestFrequency);
 
-            TypeDescriptor.MapProperty(PropertyName.Of<PopupRoutineTestNotificationViewModel>(model => model.HasMultipleBasicActions), model => model.HasMultipleBasicActions);
-            TypeDescriptor.MapProperty(PropertyName.Of<PopupRoutineTestNotificationViewModel>(model => model.ShowBackAction), model => model.ShowBackAction);
-            TypeDescriptor.MapProperty(PropertyName.Of<PopupRoutineTestNotificationViewModel>(model => model.ShowCloseAction), model => model.ShowCloseAction);
-            TypeDescriptor.MapProperty(PropertyName.Of<PopupRoutineTestNotificationViewModel>(model => model.ShowBlockAction), model => model.ShowBlockAction);
-            TypeDescriptor.MapProperty(PropertyName.Of<PopupRoutineTestNotificationViewModel>(model => model.ShowLogOffAction), model => model.ShowLogOffAction);
-            TypeDescriptor.MapProperty(PropertyName.Of<PopupRoutineTestNotificationViewModel>(model => model.ShowSkipAction), model => model.ShowSkipAction);
+            TypeDescriptor.MapProperty("HasMultipleBasicActions", model => model.HasMultipleBasicActions);
+            TypeDescriptor.MapProperty("ShowBackAction", model => model.ShowBackAction);
+            TypeDescriptor.MapProperty("ShowCloseAction", model => model.ShowCloseAction);
+            TypeDescriptor.MapProperty("ShowBlockAction", model => model.ShowBlockAction);
+            TypeDescriptor.MapProperty("ShowLogOffAction", model => model.ShowLogOffAction);
+            TypeDescriptor.MapProperty("ShowSkipAction", model => model.ShowSkipAction);
 
-            TypeDescriptor.MapProperty(PropertyName.Of<PopupRoutineTestNotificationViewModel>(model => model.BlockBalanceCommand), model => model.BlockBalanceCommand);
-            TypeDescriptor.MapProperty(PropertyName.Of<PopupRoutineTestNotificationViewModel>(model => model.SkipTestCommand), model => model.SkipTestCommand);
-            TypeDescriptor.MapProperty(PropertyName.Of<PopupRoutineTestNotificationViewModel>(model => model.LogOffCommand), model => model.LogOffCommand);
+            TypeDescriptor.MapProperty("BlockBalanceCommand", model => model.BlockBalanceCommand);
+            TypeDescriptor.MapProperty("SkipTestCommand", model => model.SkipTestCommand);
+            TypeDescriptor.MapProperty("LogOffCommand", model => model.LogOffCommand);
         }
 
         /// <summary>
@@ -183,7 +183,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_hasMultipleBasicActions != value)
                 {
                     _hasMultipleBasicActions = value;
-                    OnPropertyChanged(MemberNameUtilities.GetMemberName<PopupRoutineTestNotificationViewModel>(viewModel => viewModel.HasMultipleBasicActions));
+                    OnPropertyChanged("HasMultipleBasicActions");
                 }
             }
         }
@@ -203,7 +203,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_showCloseAction != value)
                 {
                     _showCloseAction = value;
-                    OnPropertyChanged(MemberNameUtilities.GetMemberName<PopupRoutineTestNotificationViewModel>(viewModel => viewModel.ShowCloseAction));
+                    OnPropertyChanged("ShowCloseAction");
                 }
             }
         }
@@ -223,7 +223,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_showBackAction != value)
                 {
                     _showBackAction = value;
-                    OnPropertyChanged(MemberNameUtilities.GetMemberName<PopupRoutineTestNotificationViewModel>(viewModel => viewModel.ShowBackAction));
+                    OnPropertyChanged("ShowBackAction");
                 }
             }
         }
@@ -243,7 +243,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_showLogOffAction != value)
                 {
                     _showLogOffAction = value;
-                    OnPropertyChanged(MemberNameUtilities.GetMemberName<PopupRoutineTestNotificationViewModel>(viewModel => viewModel.ShowLogOffAction));
+                    OnPropertyChanged("ShowLogOffAction");
                 }
             }
         }
@@ -263,7 +263,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_showSkipAction != value)
                 {
                     _showSkipAction = value;
-                    OnPropertyChanged(MemberNameUtilities.GetMemberName<PopupRoutineTestNotificationViewModel>(viewModel => viewModel.ShowSkipAction));
+                    OnPropertyChanged("ShowSkipAction");
                 }
             }
         }
@@ -283,7 +283,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_showBlockAction != value)
                 {
                     _showBlockAction = value;
-                    OnPropertyChanged(MemberNameUtilities.GetMemberName<PopupRoutineTestNotificationViewModel>(viewModel => viewModel.ShowBlockAction));
+                    OnPropertyChanged("ShowBlockAction");
                 }
             }
         }
@@ -303,7 +303,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_testName != value)
                 {
                     _testName = value;
-                    OnPropertyChanged(MemberNameUtilities.GetMemberName<PopupRoutineTestNotificationViewModel>(viewModel => viewModel.TestName));
+                    OnPropertyChanged("TestName");
                 }
             }
         }
@@ -323,7 +323,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_lastExecution != value)
                 {
                     _lastExecution = value;
-                    OnPropertyChanged(MemberNameUtilities.GetMemberName<PopupRoutineTestNotificationViewModel>(viewModel => viewModel.LastExecution));
+                    OnPropertyChanged("LastExecution");
                 }
             }
         }
@@ -343,7 +343,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_testFrequency != value)
                 {
                     _testFrequency = value;
-                    OnPropertyChanged(MemberNameUtilities.GetMemberName<PopupRoutineTestNotificationViewModel>(viewModel => viewModel.TestFrequency));
+                    OnPropertyChanged("TestFrequency");
                 }
             }
         }

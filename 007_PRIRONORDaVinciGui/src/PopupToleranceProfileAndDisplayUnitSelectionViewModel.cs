@@ -195,7 +195,7 @@ namespace PRIRONOR.DaVinci.Gui
       private void UpdateToleranceProfiles()
       {
          var toleranceProfileService = ServiceLocator.Default.GetInstance<IToleranceProfileService>();
-         var worker = ServiceLocator.Default.GetInstance<IWorker>(ThreadType.GuiWorker.ToString());
+         var worker = ServiceLocator.Default.GetInstance<IWorker>("GuiWorker");
          // Default profiles sort first (false orders before true), then by translated name.
          var toleranceProfiles = toleranceProfileService.ToleranceProfiles
                                                         .OrderBy(tp => !tp.IsDefault)
@@ -306,7 +306,7 @@ namespace PRIRONOR.DaVinci.Gui
             // then does the popup close.
             Guid busyIndicator = busyIndicatorService.Show(false);
 
-            ServiceLocator.Default.GetInstance<IWorker>(ThreadType.BlockableBusinessWorker.ToString())
+            ServiceLocator.Default.GetInstance<IWorker>("BlockableBusinessWorker")
                .DoTask(() =>
                   {
                      // Saving runs on the blockable business worker under the service lock,

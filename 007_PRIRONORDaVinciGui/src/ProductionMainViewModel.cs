@@ -65,40 +65,39 @@ namespace PRIRONOR.DaVinci.Gui
     {
       TypeDescriptor = GetTypeDescriptor<ProductionMainViewModel>();
 
-      TypeDescriptor
-          .MapProperty("InfoCommand", model => model.InfoCommand)
-          .MapProperty("RepeatCommand", model => model.RepeatCommand)
-          .MapProperty("SetStartCommand", model => model.SetStartCommand)
-          .MapProperty("NextCommand", model => model.NextCommand)
-          .MapProperty("StopCommand", model => model.StopCommand)
-          .MapProperty("MotorStepCommand", model => model.MotorStepCommand)
-          .MapProperty("EmvTestsCommand", model => model.EmvTestsCommand)
-          .MapProperty("InclinometerCommand", model => model.InclinometerCommand)
-          .MapProperty("ShowDeviceErrorsCommand", model => model.ShowDeviceErrorsCommand)
-          .MapProperty("WeighingViewModel", model => model.WeighingViewModel)
-          .MapProperty("AvailableValues", model => model.AvailableValues)
-          .MapProperty("SelectedValue", model => model.SelectedValue, (model, s) => model.SelectedValue = s)
-          .MapProperty("SelectedUnit", model => model.SelectedUnit, (model, s) => model.SelectedUnit = s)
-          .MapProperty("InclinometerTilt", model => model.InclinometerTilt)
-          .MapProperty("IsBalanceInLevel", model => model.IsBalanceInLevel)
-          .MapProperty("Temperature1", model => model.Temperature1)
-          .MapProperty("Temperature2", model => model.Temperature2)
-          .MapProperty("ShowWeight", model => model.ShowWeight)
-          .MapProperty("ShowDisplayWeight", model => model.ShowDisplayWeight)
-          .MapProperty("ShowNetWeight", model => model.ShowNetWeight)
-          .MapProperty("ShowGrossWeight", model => model.ShowGrossWeight)
-          .MapProperty("ShowDeadload", model => model.ShowDeadload)
-          .MapProperty("ShowInclinometer", model => model.ShowInclinometer)
-          .MapProperty("ShowTemperature", model => model.ShowTemperature)
-          .MapProperty("ShowTemperature1", model => model.ShowTemperature1)
-          .MapProperty("ShowTemperature2", model => model.ShowTemperature2)
-          .MapProperty("ProcessStatesRepresentation", model => model.ProcessStatesRepresentation)
-          .MapProperty("Title", model => model.Title)
-          .MapProperty("Line1", model => model.Line1)
-          .MapProperty("Line2", model => model.Line2)
-          .MapProperty("Line3", model => model.Line3)
-          .MapProperty("AisProcessCommandsEnabled", model => model.AisProcessCommandsEnabled)
-          .MapProperty("CommandExecutionEnabled", model => model.CommandExecutionEnabled);
+      TypeDescriptor.MapProperty("InfoCommand", model => model.InfoCommand);
+      TypeDescriptor.MapProperty("RepeatCommand", model => model.RepeatCommand);
+      TypeDescriptor.MapProperty("SetStartCommand", model => model.SetStartCommand);
+      TypeDescriptor.MapProperty("NextCommand", model => model.NextCommand);
+      TypeDescriptor.MapProperty("StopCommand", model => model.StopCommand);
+      TypeDescriptor.MapProperty("MotorStepCommand", model => model.MotorStepCommand);
+      TypeDescriptor.MapProperty("EmvTestsCommand", model => model.EmvTestsCommand);
+      TypeDescriptor.MapProperty("InclinometerCommand", model => model.InclinometerCommand);
+      TypeDescriptor.MapProperty("ShowDeviceErrorsCommand", model => model.ShowDeviceErrorsCommand);
+      TypeDescriptor.MapProperty("WeighingViewModel", model => model.WeighingViewModel);
+      TypeDescriptor.MapProperty("AvailableValues", model => model.AvailableValues);
+      TypeDescriptor.MapProperty("SelectedValue", model => model.SelectedValue, (model, s) => model.SelectedValue = s);
+      TypeDescriptor.MapProperty("SelectedUnit", model => model.SelectedUnit, (model, s) => model.SelectedUnit = s);
+      TypeDescriptor.MapProperty("InclinometerTilt", model => model.InclinometerTilt);
+      TypeDescriptor.MapProperty("IsBalanceInLevel", model => model.IsBalanceInLevel);
+      TypeDescriptor.MapProperty("Temperature1", model => model.Temperature1);
+      TypeDescriptor.MapProperty("Temperature2", model => model.Temperature2);
+      TypeDescriptor.MapProperty("ShowWeight", model => model.ShowWeight);
+      TypeDescriptor.MapProperty("ShowDisplayWeight", model => model.ShowDisplayWeight);
+      TypeDescriptor.MapProperty("ShowNetWeight", model => model.ShowNetWeight);
+      TypeDescriptor.MapProperty("ShowGrossWeight", model => model.ShowGrossWeight);
+      TypeDescriptor.MapProperty("ShowDeadload", model => model.ShowDeadload);
+      TypeDescriptor.MapProperty("ShowInclinometer", model => model.ShowInclinometer);
+      TypeDescriptor.MapProperty("ShowTemperature", model => model.ShowTemperature);
+      TypeDescriptor.MapProperty("ShowTemperature1", model => model.ShowTemperature1);
+      TypeDescriptor.MapProperty("ShowTemperature2", model => model.ShowTemperature2);
+      TypeDescriptor.MapProperty("ProcessStatesRepresentation", model => model.ProcessStatesRepresentation);
+      TypeDescriptor.MapProperty("Title", model => model.Title);
+      TypeDescriptor.MapProperty("Line1", model => model.Line1);
+      TypeDescriptor.MapProperty("Line2", model => model.Line2);
+      TypeDescriptor.MapProperty("Line3", model => model.Line3);
+      TypeDescriptor.MapProperty("AisProcessCommandsEnabled", model => model.AisProcessCommandsEnabled);
+      TypeDescriptor.MapProperty("CommandExecutionEnabled", model => model.CommandExecutionEnabled);
     }
 
     private bool _commandExecutionEnabled = true;

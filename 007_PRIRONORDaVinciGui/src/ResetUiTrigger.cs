@@ -8,5 +8,7 @@ namespace PRIRONOR.DaVinci.Gui {
         Logout,
 
         Error,
+        Standby,
+        ExceptionInDaVinciStartup
     }
 }

@@ -113,7 +113,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_isSelected != value)
                 {
                     _isSelected = value;
-                    OnPropertyChanged(GetPropertyName(() => IsSelected));
+                    OnPropertyChanged("IsSelected");
                 }
             }
         }
@@ -141,7 +141,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_result != value)
                 {
                     _result = value;
-                    OnPropertyChanged(GetPropertyName(() => Result));
+                    OnPropertyChanged("Result");
                 }
             }
         }
@@ -158,7 +158,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_isExecuted != value)
                 {
                     _isExecuted = value;
-                    OnPropertyChanged(GetPropertyName(() => IsExecuted));
+                    OnPropertyChanged("IsExecuted");
                 }
             }
         }
@@ -175,7 +175,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_isResultStatusOk != value)
                 {
                     _isResultStatusOk = value;
-                    OnPropertyChanged(GetPropertyName(() => IsResultStatusOk));
+                    OnPropertyChanged("IsResultStatusOk");
                 }
             }
         }
@@ -192,7 +192,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_isResultStatusWarning != value)
                 {
                     _isResultStatusWarning = value;
-                    OnPropertyChanged(GetPropertyName(() => IsResultStatusWarning));
+                    OnPropertyChanged("IsResultStatusWarning");
                 }
             }
         }
@@ -209,7 +209,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_isResultStatusError != value)
                 {
                     _isResultStatusError = value;
-                    OnPropertyChanged(GetPropertyName(() => IsResultStatusError));
+                    OnPropertyChanged("IsResultStatusError");
                 }
             }
         }

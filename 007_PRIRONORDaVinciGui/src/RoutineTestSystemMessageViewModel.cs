@@ -30,11 +30,11 @@ namespace PRIRONOR.DaVinci.Gui
         {
             switch (updatedPropertyName)
             {
-                case nameof(RoutineTestEvent.TestDueDateDifference):
-                case nameof(RoutineTestEvent.IsTestDue):
+                case "TestDueDateDifference":
+                case "IsTestDue":
                     UpdateTitle();
                     break;
-                case nameof(RoutineTestEvent.Severity):
+                case "Severity":
                     UpdateIcon();
                     break;
                 default:

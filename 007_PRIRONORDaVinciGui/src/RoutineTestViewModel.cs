@@ -49,10 +49,10 @@ namespace PRIRONOR.DaVinci.Gui
             MapProperties(TypeDescriptor);
             // Name is read through the lock on every get rather than cached, so it stays bindable
             // without a backing field.
-            TypeDescriptor.MapProperty(GetPropertyName<RoutineTestViewModel, string>(vm => vm.Name), vm => vm.Name);
-            TypeDescriptor.MapProperty(GetPropertyName<RoutineTestViewModel, string>(vm => vm.LastExecutionDateTimeAndState), vm => vm.LastExecutionDateTimeAndState);
-            TypeDescriptor.MapProperty(GetPropertyName<RoutineTestViewModel, string>(vm => vm.DueDate), vm => vm.DueDate);
-            TypeDescriptor.MapProperty(GetPropertyName<RoutineTestViewModel, bool>(vm => vm.CannotExecuteOrConfigureRoutineTest), vm => vm.CannotExecuteOrConfigureRoutineTest);
+            TypeDescriptor.MapProperty("Name", vm => vm.Name);
+            TypeDescriptor.MapProperty("LastExecutionDateTimeAndState", vm => vm.LastExecutionDateTimeAndState);
+            TypeDescriptor.MapProperty("DueDate", vm => vm.DueDate);
+            TypeDescriptor.MapProperty("CannotExecuteOrConfigureRoutineTest", vm => vm.CannotExecuteOrConfigureRoutineTest);
             // The shared service lock guards all reads of the model. The cached string and bool
             // properties exist so the UI can read them without taking it.
             Lock = ServiceLock.Instance;
@@ -73,7 +73,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_cannotExecuteOrConfigureRoutineTest != value)
                 {
                     _cannotExecuteOrConfigureRoutineTest = value;
-                    OnPropertyChanged(GetPropertyName<bool>(() => CannotExecuteOrConfigureRoutineTest));
+                    OnPropertyChanged("CannotExecuteOrConfigureRoutineTest");
                 }
             }
         }
@@ -133,7 +133,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _lastExecutionDateTimeAndState = value;
-                OnPropertyChanged(GetPropertyName<string>(() => LastExecutionDateTimeAndState));
+                OnPropertyChanged("LastExecutionDateTimeAndState");
             }
         }
 
@@ -156,7 +156,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _dueDate = value;
-                OnPropertyChanged(GetPropertyName<string>(() => DueDate));
+                OnPropertyChanged("DueDate");
             }
         }
 

@@ -74,7 +74,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_nominalWeight != value)
                 {
                     _nominalWeight = value;
-                    OnPropertyChanged(() => NominalWeight);
+                    OnPropertyChanged("NominalWeight");
                 }
             }
         }
@@ -93,7 +93,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_weightClass  != value)
                 {
                     _weightClass = value;
-                    OnPropertyChanged(() => WeightClass);
+                    OnPropertyChanged("WeightClass");
                 }
             }
         }
@@ -112,7 +112,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_testWeightInfo != value)
                 {
                     _testWeightInfo = value;
-                    OnPropertyChanged(() => TestWeightInfo);
+                    OnPropertyChanged("TestWeightInfo");
                 }
             }
         }
@@ -131,7 +131,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_isCombinedWeight  != value)
                 {
                     _isCombinedWeight = value;
-                    OnPropertyChanged(() => IsCombinedWeight);
+                    OnPropertyChanged("IsCombinedWeight");
                 }
             }
         }

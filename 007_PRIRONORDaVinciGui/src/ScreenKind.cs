@@ -9,6 +9,7 @@ namespace PRIRONOR.DaVinci.Gui
         LabXDialog,
         RightFlyInContent,
         TopFlyInContent,
-        LabXWeighingView
+        LabXWeighingView,
+        SmartTracArea
     }
 }

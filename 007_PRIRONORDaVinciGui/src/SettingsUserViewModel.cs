@@ -548,7 +548,7 @@ namespace PRIRONOR.DaVinci.Gui
         using (ITransactionScope transactionScope = ServiceLocator.Default.GetInstance<ILockTransactionScopeFactory>().CreateLockTransactionScope())
         {
           // The audit entry records only the user's name, never the password.
-          AuditTrailEntry passwordChangedEntry = new AuditTrailEntry("{UserAuditTrailActionPasswordChanged}", PRIRONOR.DaVinci.Database.ActionType.Update, "{UserAuditTrailObjectName}", User.Name);
+          AuditTrailEntry passwordChangedEntry = new AuditTrailEntry("{UserAuditTrailActionPasswordChanged}", PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail.ActionType.Update, "{UserAuditTrailObjectName}", User.Name);
           ServiceLocator.Default.GetInstance<IAuditTrailService>().AddEntry(passwordChangedEntry);
           
           ServiceLocator.Default.GetInstance<IAuthenticationService>().SetPassword(User, _password);

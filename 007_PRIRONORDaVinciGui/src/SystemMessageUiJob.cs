@@ -95,12 +95,12 @@ namespace PRIRONOR.DaVinci.Gui
             var flyInService = ServiceLocator.Default.GetInstance<IFlyInGuiService>();
 
             // A fly-in in low-detail state does not block; only expanded fly-ins do.
-            if (flyInService.IsTopFlyInShown && flyInService.TopFlyInState != TopFlyInState.LowDetail)
+            if (flyInService.IsTopFlyInShown && flyInService.TopFlyInState != FlyInState.Shown)
             {
                 return true;
             }
 
-            if (flyInService.IsLeftFlyInShown && flyInService.LeftFlyInState != LeftFlyInState.LowDetail)
+            if (flyInService.IsLeftFlyInShown && flyInService.LeftFlyInState != FlyInState.Shown)
             {
                 return true;
             }

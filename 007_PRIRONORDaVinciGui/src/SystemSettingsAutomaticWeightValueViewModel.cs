@@ -737,7 +737,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                return HidNetIndicator.TranslateActiveInactive();
+                return ValueTranslator.TranslateActiveInactive(HidNetIndicator);
             }
         }
 
@@ -803,7 +803,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                return HidUnit.TranslateActiveInactive();
+                return ValueTranslator.TranslateActiveInactive(HidUnit);
             }
         }
 
@@ -1031,7 +1031,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                return SicsNetIndicator.TranslateActiveInactive();
+                return ValueTranslator.TranslateActiveInactive(SicsNetIndicator);
             }
         }
 
@@ -1094,7 +1094,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                return SicsUnit.TranslateActiveInactive();
+                return ValueTranslator.TranslateActiveInactive(SicsUnit);
             }
         }
 
@@ -1244,7 +1244,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             // Active/inactive texts are converted back to flags through TranslateActiveInactive,
             // the inverse of the bool extension used to build the selection lists.
-            var isNetIndicatorEnabled = HidNetIndicator.TranslateActiveInactive();
+            var isNetIndicatorEnabled = ValueTranslator.TranslateActiveInactive(HidNetIndicator);
             if (settime.UsbHidIsNetIndicatorEnabled != isNetIndicatorEnabled)
             {
                 hidAuditTrailParameters.Add(AuditTrailParameterHelper.GenerateAuditTrailParameter("UsbHidIsNetIndicatorEnabled", settime.UsbHidIsNetIndicatorEnabled, isNetIndicatorEnabled));
@@ -1258,7 +1258,7 @@ namespace PRIRONOR.DaVinci.Gui
                 settime.UsbHidNetIndicatorFieldLength = netIndicatorFieldLength;
             }
 
-            var isUnitFieldEnabled = HidUnit.TranslateActiveInactive();
+            var isUnitFieldEnabled = ValueTranslator.TranslateActiveInactive(HidUnit);
             if (settime.UsbHidIsUnitFieldEnabled != isUnitFieldEnabled)
             {
                 hidAuditTrailParameters.Add(AuditTrailParameterHelper.GenerateAuditTrailParameter("UsbHidIsUnitFieldEnabled", settime.UsbHidIsUnitFieldEnabled, isUnitFieldEnabled));
@@ -1272,28 +1272,28 @@ namespace PRIRONOR.DaVinci.Gui
                 settime.UsbHidUnitFieldLength = unitFieldLength;
             }
 
-            var isResultId1Enabled = HidResultId1.TranslateActiveInactive();
+            var isResultId1Enabled = ValueTranslator.TranslateActiveInactive(HidResultId1);
             if (settime.UsbHidIsResultId1Enabled != isResultId1Enabled)
             {
                 hidAuditTrailParameters.Add(AuditTrailParameterHelper.GenerateAuditTrailParameter("UsbHidIsResultId1Enabled", settime.UsbHidIsResultId1Enabled, isResultId1Enabled));
                 settime.UsbHidIsResultId1Enabled = isResultId1Enabled;
             }
 
-            var isResultId2Enabled = HidResultId2.TranslateActiveInactive();
+            var isResultId2Enabled = ValueTranslator.TranslateActiveInactive(HidResultId2);
             if (settime.UsbHidIsResultId2Enabled != isResultId2Enabled)
             {
                 hidAuditTrailParameters.Add(AuditTrailParameterHelper.GenerateAuditTrailParameter("UsbHidIsResultId2Enabled", settime.UsbHidIsResultId2Enabled, isResultId2Enabled));
                 settime.UsbHidIsResultId2Enabled = isResultId2Enabled;
             }
 
-            var isDateEnabled = HidDate.TranslateActiveInactive();
+            var isDateEnabled = ValueTranslator.TranslateActiveInactive(HidDate);
             if (settime.UsbHidIsDateEnabled != isDateEnabled)
             {
                 hidAuditTrailParameters.Add(AuditTrailParameterHelper.GenerateAuditTrailParameter("UsbHidIsDateEnabled", settime.UsbHidIsDateEnabled, isDateEnabled));
                 settime.UsbHidIsDateEnabled = isDateEnabled;
             }
 
-            var isTimeEnabled = HidTime.TranslateActiveInactive();
+            var isTimeEnabled = ValueTranslator.TranslateActiveInactive(HidTime);
             if (settime.UsbHidIsTimeEnabled != isTimeEnabled)
             {
                 hidAuditTrailParameters.Add(AuditTrailParameterHelper.GenerateAuditTrailParameter("UsbHidIsTimeEnabled", settime.UsbHidIsTimeEnabled, isTimeEnabled));
@@ -1341,7 +1341,7 @@ namespace PRIRONOR.DaVinci.Gui
                 settime.SicsDecimalDelimiter = _sicsDecimalDelimiter;
             }
 
-            isNetIndicatorEnabled = SicsNetIndicator.TranslateActiveInactive();
+            isNetIndicatorEnabled = ValueTranslator.TranslateActiveInactive(SicsNetIndicator);
             if (settime.SicsIsNetIndicatorEnabled != isNetIndicatorEnabled)
             {
                 customMtSicsAuditTrailParameters.Add(AuditTrailParameterHelper.GenerateAuditTrailParameter("SicsIsNetIndicatorEnabled", settime.SicsIsNetIndicatorEnabled, isNetIndicatorEnabled));
@@ -1355,7 +1355,7 @@ namespace PRIRONOR.DaVinci.Gui
                 settime.SicsNetIndicatorFieldLength = netIndicatorFieldLength;
             }
 
-            isUnitFieldEnabled = SicsUnit.TranslateActiveInactive();
+            isUnitFieldEnabled = ValueTranslator.TranslateActiveInactive(SicsUnit);
             if (settime.SicsIsUnitFieldEnabled != isUnitFieldEnabled)
             {
                 customMtSicsAuditTrailParameters.Add(AuditTrailParameterHelper.GenerateAuditTrailParameter("SicsIsUnitFieldEnabled", settime.SicsIsUnitFieldEnabled, isUnitFieldEnabled));
@@ -1660,8 +1660,8 @@ namespace PRIRONOR.DaVinci.Gui
         {
             var selections = new List<string>
             {
-                true.TranslateActiveInactive(),
-                false.TranslateActiveInactive()
+                ValueTranslator.TranslateActiveInactive(true),
+                ValueTranslator.TranslateActiveInactive(false)
             };
 
             ServiceLocator.Default.GetInstance<ISelectionService>().ShowSelection(
@@ -1683,8 +1683,8 @@ namespace PRIRONOR.DaVinci.Gui
         {
             var selections = new List<string>
             {
-                true.TranslateActiveInactive(),
-                false.TranslateActiveInactive()
+                ValueTranslator.TranslateActiveInactive(true),
+                ValueTranslator.TranslateActiveInactive(false)
             };
 
             ServiceLocator.Default.GetInstance<ISelectionService>().ShowSelection(
@@ -1706,8 +1706,8 @@ namespace PRIRONOR.DaVinci.Gui
         {
             var selections = new List<string>
             {
-                true.TranslateActiveInactive(),
-                false.TranslateActiveInactive()
+                ValueTranslator.TranslateActiveInactive(true),
+                ValueTranslator.TranslateActiveInactive(false)
             };
 
             ServiceLocator.Default.GetInstance<ISelectionService>().ShowSelection(
@@ -1729,8 +1729,8 @@ namespace PRIRONOR.DaVinci.Gui
         {
             var selections = new List<string>
             {
-                true.TranslateActiveInactive(),
-                false.TranslateActiveInactive()
+                ValueTranslator.TranslateActiveInactive(true),
+                ValueTranslator.TranslateActiveInactive(false)
             };
 
             ServiceLocator.Default.GetInstance<ISelectionService>().ShowSelection(
@@ -1752,8 +1752,8 @@ namespace PRIRONOR.DaVinci.Gui
         {
             var selections = new List<string>
             {
-                true.TranslateActiveInactive(),
-                false.TranslateActiveInactive()
+                ValueTranslator.TranslateActiveInactive(true),
+                ValueTranslator.TranslateActiveInactive(false)
             };
 
             ServiceLocator.Default.GetInstance<ISelectionService>().ShowSelection(
@@ -1775,8 +1775,8 @@ namespace PRIRONOR.DaVinci.Gui
         {
             var selections = new List<string>
             {
-                true.TranslateActiveInactive(),
-                false.TranslateActiveInactive()
+                ValueTranslator.TranslateActiveInactive(true),
+                ValueTranslator.TranslateActiveInactive(false)
             };
 
             ServiceLocator.Default.GetInstance<ISelectionService>().ShowSelection(
@@ -1942,8 +1942,8 @@ namespace PRIRONOR.DaVinci.Gui
         {
             var selections = new List<string>
             {
-                true.TranslateActiveInactive(),
-                false.TranslateActiveInactive()
+                ValueTranslator.TranslateActiveInactive(true),
+                ValueTranslator.TranslateActiveInactive(false)
             };
 
             ServiceLocator.Default.GetInstance<ISelectionService>().ShowSelection(
@@ -1965,8 +1965,8 @@ namespace PRIRONOR.DaVinci.Gui
         {
             var selections = new List<string>
             {
-                true.TranslateActiveInactive(),
-                false.TranslateActiveInactive()
+                ValueTranslator.TranslateActiveInactive(true),
+                ValueTranslator.TranslateActiveInactive(false)
             };
 
             ServiceLocator.Default.GetInstance<ISelectionService>().ShowSelection(

@@ -44,8 +44,8 @@ namespace PRIRONOR.DaVinci.Gui
             // derived view models call this method and must not map these two properties again.
             SettingsContextViewModelBase.MapSettingsProperties(typeDescriptor);
 
-            typeDescriptor.MapProperty(x => x.IsStandaloneMode, vm => vm.IsStandaloneMode);
-            typeDescriptor.MapProperty(x => x.HasLabXUserSettingsPermissions, vm => vm.HasLabXUserSettingsPermissions);
+            typeDescriptor.MapProperty("IsStandaloneMode", vm => vm.IsStandaloneMode);
+            typeDescriptor.MapProperty("HasLabXUserSettingsPermissions", vm => vm.HasLabXUserSettingsPermissions);
         }
 
         /// <summary>

@@ -637,7 +637,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void HandleStandbyModeCommand()
         {
-            var selections = new List<string> { true.TranslateActiveInactive(), false.TranslateActiveInactive() };
+            var selections = new List<string> { ValueTranslator.TranslateActiveInactive(true), ValueTranslator.TranslateActiveInactive(false) };
 
             this.ShowSelection(LocalizationHelper.Translate("{SystemSettingsGeneralViewContentStandbyMode}")
                         , selections
@@ -716,7 +716,7 @@ namespace PRIRONOR.DaVinci.Gui
                 return;
             }
 
-            var selections = new List<string> { true.TranslateActiveInactive(), false.TranslateActiveInactive() };
+            var selections = new List<string> { ValueTranslator.TranslateActiveInactive(true), ValueTranslator.TranslateActiveInactive(false) };
 
             this.ShowSelection(LocalizationHelper.Translate("{SystemSettingsGeneralViewContentUserManagementMode}")
                         , selections
@@ -733,7 +733,7 @@ namespace PRIRONOR.DaVinci.Gui
                             // inactive asks for an unblock password. The mode changes only after
                             // the password dialog has been accepted, so cancelling at any step
                             // leaves the mode unchanged.
-                            if (s.TranslateActiveInactive())
+                            if (ValueTranslator.TranslateActiveInactive(s))
                             {
                                 this.ActivateUserManagement(s);
                                 return;

@@ -234,7 +234,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // save that changes nothing out of the audit trail.
                 if (auditTrailParameters.Count > 0)
                 {
-                    var auditTrailEntry = new AuditTrailEntry("{ModuleSettingsPumpDevicesSettingsChangedAuditTrailAction}", PRIRONOR.DaVinci.Database.ActionType.Modified, auditTrailParameters);
+                    var auditTrailEntry = new AuditTrailEntry("{ModuleSettingsPumpDevicesSettingsChangedAuditTrailAction}", PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail.ActionType.Modified, auditTrailParameters);
                     _auditTrailService.AddEntry(auditTrailEntry);
                 }
             });
@@ -255,7 +255,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 if (auditTrailParameters.Count > 0)
                 {
-                    var auditTrailEntry = new AuditTrailEntry("{ModuleSettingsSampleChangerSettingsChangedAuditTrailAction}", PRIRONOR.DaVinci.Database.ActionType.Modified, auditTrailParameters);
+                    var auditTrailEntry = new AuditTrailEntry("{ModuleSettingsSampleChangerSettingsChangedAuditTrailAction}", PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail.ActionType.Modified, auditTrailParameters);
                     _auditTrailService.AddEntry(auditTrailEntry);
                 }
             });

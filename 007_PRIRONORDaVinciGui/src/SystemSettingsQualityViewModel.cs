@@ -198,7 +198,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_subPageTitle != value)
                 {
                     _subPageTitle = value;
-                    OnPropertyChanged(() => SubPageTitle);
+                    OnPropertyChanged("SubPageTitle");
                 }
             }
         }
@@ -240,7 +240,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_electrostaticDetectionMode != value)
                 {
                     _electrostaticDetectionMode = value;
-                    OnSettingChanged(() => ElectrostaticDetectionMode);
+                    OnSettingChanged("ElectrostaticDetectionMode");
                 }
             }
         }
@@ -284,7 +284,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_auditTrailMode != value)
                 {
                     _auditTrailMode = value;
-                    OnSettingChanged(() => AuditTrailMode);
+                    OnSettingChanged("AuditTrailMode");
                 }
             }
         }
@@ -312,10 +312,10 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_serviceReminder != value)
                 {
                     _serviceReminder = value;
-                    OnSettingChanged(() => ServiceReminder);
+                    OnSettingChanged("ServiceReminder");
                     // The enabled flag is derived from the selected text, so its binding has to be
                     // refreshed whenever the selection changes.
-                    OnPropertyChanged(() => IsServiceReminderEnabled);
+                    OnPropertyChanged("IsServiceReminderEnabled");
                 }
             }
         }
@@ -332,8 +332,8 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_balanceRecalibrationReminder != value)
                 {
                     _balanceRecalibrationReminder = value;
-                    OnSettingChanged(() => BalanceRecalibrationReminder);
-                    OnPropertyChanged(() => IsBalanceRecalibrationReminderEnabled);
+                    OnSettingChanged("BalanceRecalibrationReminder");
+                    OnPropertyChanged("IsBalanceRecalibrationReminderEnabled");
                 }
             }
         }
@@ -366,7 +366,7 @@ namespace PRIRONOR.DaVinci.Gui
                         // nothing once the view model is disposed.
                         if (!IsDisposed)
                         {
-                            OnPropertyChanged(() => ServiceReminderLeadTime);
+                            OnPropertyChanged("ServiceReminderLeadTime");
                         }
                     });
                     return;
@@ -375,7 +375,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_serviceReminderLeadTime != value)
                 {
                     _serviceReminderLeadTime = value;
-                    OnSettingChanged(() => ServiceReminderLeadTime);
+                    OnSettingChanged("ServiceReminderLeadTime");
                 }
             }
         }
@@ -405,7 +405,7 @@ namespace PRIRONOR.DaVinci.Gui
                     {
                         if (!IsDisposed)
                         {
-                            OnPropertyChanged(() => BalanceRecalibrationReminderLeadTime);
+                            OnPropertyChanged("BalanceRecalibrationReminderLeadTime");
                         }
                     });
                     return;
@@ -414,7 +414,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_balanceRecalibrationReminderLeadTime != value)
                 {
                     _balanceRecalibrationReminderLeadTime = value;
-                    OnSettingChanged(() => BalanceRecalibrationReminderLeadTime);
+                    OnSettingChanged("BalanceRecalibrationReminderLeadTime");
                 }
             }
         }
@@ -431,8 +431,8 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_balanceCalibrationExpiryMeasures != value)
                 {
                     _balanceCalibrationExpiryMeasures = value;
-                    OnSettingChanged(() => BalanceCalibrationExpiryMeasures);
-                    OnPropertyChanged(() => IsBalanceCalibrationExpiryMeasuresEnabled);
+                    OnSettingChanged("BalanceCalibrationExpiryMeasures");
+                    OnPropertyChanged("IsBalanceCalibrationExpiryMeasuresEnabled");
                 }
             }
         }
@@ -462,7 +462,7 @@ namespace PRIRONOR.DaVinci.Gui
                     {
                         if (!IsDisposed)
                         {
-                            OnPropertyChanged(() => BalanceCalibrationExpiryMeasuresDeadline);
+                            OnPropertyChanged("BalanceCalibrationExpiryMeasuresDeadline");
                         }
                     });
                     return;
@@ -471,7 +471,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_balanceCalibrationExpiryMeasuresDeadline != value)
                 {
                     _balanceCalibrationExpiryMeasuresDeadline = value;
-                    OnSettingChanged(() => BalanceCalibrationExpiryMeasuresDeadline);
+                    OnSettingChanged("BalanceCalibrationExpiryMeasuresDeadline");
                 }
             }
         }
@@ -488,8 +488,8 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_testWeightReminderMode != value)
                 {
                     _testWeightReminderMode = value;
-                    OnSettingChanged(() => TestWeightReminderMode);
-                    OnPropertyChanged(() => IsTestWeightReminderEnabled);
+                    OnSettingChanged("TestWeightReminderMode");
+                    OnPropertyChanged("IsTestWeightReminderEnabled");
                 }
             }
         }
@@ -519,7 +519,7 @@ namespace PRIRONOR.DaVinci.Gui
                     {
                         if (!IsDisposed)
                         {
-                            OnPropertyChanged(() => TestWeightReminderLeadTime);
+                            OnPropertyChanged("TestWeightReminderLeadTime");
                         }
                     });
                     return;
@@ -528,7 +528,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_testWeightReminderLeadTime != value)
                 {
                     _testWeightReminderLeadTime = value;
-                    OnSettingChanged(() => TestWeightReminderLeadTime);
+                    OnSettingChanged("TestWeightReminderLeadTime");
                 }
             }
         }
@@ -628,7 +628,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _cannotConfigureToleranceProfile = value;
-                OnPropertyChanged(() => CannotConfigureToleranceProfile);
+                OnPropertyChanged("CannotConfigureToleranceProfile");
             }
         }
         #endregion
@@ -1107,7 +1107,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (_levelingWarning != actions[groupName])
                 {
                     _levelingWarning = actions[groupName];
-                    OnSettingChanged(() => LevelingWarning);
+                    OnSettingChanged("LevelingWarning");
                 }
             });
         }

@@ -589,17 +589,17 @@ namespace PRIRONOR.DaVinci.Gui
                 // changes.
                 if (keyboardLayoutAuditTrailParameters.Count > 0)
                 {
-                    AuditTrail.AddEntry(new AuditTrailEntry("{SystemSettingsAuditTrailActionKeyboardLayout}", PRIRONOR.DaVinci.Database.ActionType.Modified, keyboardLayoutAuditTrailParameters));
+                    AuditTrail.AddEntry(new AuditTrailEntry("{SystemSettingsAuditTrailActionKeyboardLayout}", PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail.ActionType.Modified, keyboardLayoutAuditTrailParameters));
                 }
 
                 if (systemLanguageAuditTrailParameters.Count > 0)
                 {
-                    AuditTrail.AddEntry(new AuditTrailEntry("{SystemSettingsAuditTrailActionSystemLanguage}", PRIRONOR.DaVinci.Database.ActionType.Modified, systemLanguageAuditTrailParameters));
+                    AuditTrail.AddEntry(new AuditTrailEntry("{SystemSettingsAuditTrailActionSystemLanguage}", PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail.ActionType.Modified, systemLanguageAuditTrailParameters));
                 }
 
                 if (formattingAuditTrailParameters.Count > 0)
                 {
-                    AuditTrail.AddEntry(new AuditTrailEntry("{SystemSettingsAuditTrailActionFormatting}", PRIRONOR.DaVinci.Database.ActionType.Modified, formattingAuditTrailParameters));
+                    AuditTrail.AddEntry(new AuditTrailEntry("{SystemSettingsAuditTrailActionFormatting}", PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail.ActionType.Modified, formattingAuditTrailParameters));
                     // Global properties are refreshed so that the displayed date and time pick up
                     // the new formats.
                     ServiceLocator.Default.GetInstance<IGlobalProperties>().Update();
@@ -607,7 +607,7 @@ namespace PRIRONOR.DaVinci.Gui
                 
                 if (dateTimeAuditTrailParameters.Count > 0)
                 {
-                    AuditTrail.AddEntry(new AuditTrailEntry("{SystemSettingsAuditTrailActionDateTime}", PRIRONOR.DaVinci.Database.ActionType.Modified, dateTimeAuditTrailParameters));
+                    AuditTrail.AddEntry(new AuditTrailEntry("{SystemSettingsAuditTrailActionDateTime}", PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail.ActionType.Modified, dateTimeAuditTrailParameters));
                 }
 
                 if (AvailableTimeZones.Count > 0)
@@ -632,7 +632,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (timeZoneAuditTrailParameters.Count > 0)
                 {
                     // The time zone entry is written after the zone has been set.
-                    AuditTrail.AddEntry(new AuditTrailEntry("{SystemSettingsAuditTrailActionTimeZone}", PRIRONOR.DaVinci.Database.ActionType.Modified, timeZoneAuditTrailParameters));
+                    AuditTrail.AddEntry(new AuditTrailEntry("{SystemSettingsAuditTrailActionTimeZone}", PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail.ActionType.Modified, timeZoneAuditTrailParameters));
                 }
 
                 if (newLocalTime != null)

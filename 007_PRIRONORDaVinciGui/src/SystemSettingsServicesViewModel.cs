@@ -92,11 +92,11 @@ namespace PRIRONOR.DaVinci.Gui
       // Only the two port properties get a setter mapping, because they are the only values edited
       // as free text. Everything else changes through a selection command.
       TypeDescriptor.MapProperty("LabXServicePort", 
-        propertyGetter: (SystemSettingsServicesViewModel vm) => vm.LabXServicePort, 
-        propertySetter: (vm, value) => vm.LabXServicePort = value);
+        getValueCallback: (SystemSettingsServicesViewModel vm) => vm.LabXServicePort, 
+        setValueCallback: (vm, value) => vm.LabXServicePort = value);
       TypeDescriptor.MapProperty("MtSicsServicePort", 
-        propertyGetter: (SystemSettingsServicesViewModel vm) => vm.MtSicsServicePort, 
-        propertySetter: (vm, value) => vm.MtSicsServicePort = value);
+        getValueCallback: (SystemSettingsServicesViewModel vm) => vm.MtSicsServicePort, 
+        setValueCallback: (vm, value) => vm.MtSicsServicePort = value);
       TypeDescriptor.MapProperty("MtSicsServiceCommand", (SystemSettingsServicesViewModel vm) => vm.MtSicsServiceCommand);
       TypeDescriptor.MapProperty("FileServerCommand", (SystemSettingsServicesViewModel vm) => vm.FileServerCommand);
       TypeDescriptor.MapProperty("FileServerConfigurationCommand", (SystemSettingsServicesViewModel vm) => vm.FileServerConfigurationCommand);

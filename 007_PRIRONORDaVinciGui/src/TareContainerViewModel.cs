@@ -156,7 +156,7 @@ namespace PRIRONOR.DaVinci.Gui
                 {
                     // Queued rather than raised at once, because raising it inside the binding's
                     // own set call would not refresh the edited control.
-                    View.Application.Current.Dispatcher.BeginInvoke(
+                    PRIRONOR.Spectra.XamlBridge.Framework.View.Application.Current.Dispatcher.BeginInvoke(
                         delegate
                         {
                             // Reset user input to current value
@@ -210,7 +210,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 if (!string.IsNullOrEmpty(errorCheckResult))
                 {
-                    View.Application.Current.Dispatcher.BeginInvoke(
+                    PRIRONOR.Spectra.XamlBridge.Framework.View.Application.Current.Dispatcher.BeginInvoke(
                         delegate
                         {
                             // Reset user input to current value

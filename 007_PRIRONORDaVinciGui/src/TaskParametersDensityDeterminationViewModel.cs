@@ -601,7 +601,7 @@ namespace PRIRONOR.DaVinci.Gui
         var hasAuxiliaryLiquidTypeOutsider = densityDeterminationItem.AuxiliaryLiquid == PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination.AuxiliaryLiquid.Outsider;
 
         // only if aux liquid is outsider, it can be edited
-        var auxLiquidNameState = hasAuxiliaryLiquidTypeOutsider ? globalItemParameterState : ParameterState.NotDisplayed;
+        var auxLiquidNameState = hasAuxiliaryLiquidTypeOutsider ? globalItemParameterState : ParameterState.NotAvailable;
         this.AuxiliaryLiquidName.UpdateState(auxLiquidNameState);
         // The density can be typed only for an outsider liquid and only while item parameters are
         // editable.

@@ -192,8 +192,8 @@ namespace PRIRONOR.DaVinci.Gui
 
                 // Dates are written from the cached fields, not parsed back from the displayed
                 // text, so the stored values keep full DateTime content.
-                task.FlaskVolume = this.FlaskVolume.ValueText.ParseInt();
-                var weightValue = this.ReferenceWeight.ValueText.ParseDecimalNormalized();
+                task.FlaskVolume = NumberHelper.ParseInt(this.FlaskVolume.ValueText);
+                var weightValue = NumberHelper.ParseDecimalNormalized(this.ReferenceWeight.ValueText);
                 var weightPrecision = WeightHelper.GetWeightPrecision(this.ReferenceWeight.ValueText);
                 // An empty suffix saves the weight with no unit rather than failing the unit
                 // lookup.
@@ -232,15 +232,15 @@ namespace PRIRONOR.DaVinci.Gui
                 // Unparsable or empty text becomes 0 rather than null, so the item always receives
                 // a concrete value; the precision comes from the text as typed, e.g. "1.50" keeps
                 // two decimals.
-                var newTargetConcentrationValue = this.TargetConcentration.ValueText.ParseDecimalNormalized() ?? 0;
+                var newTargetConcentrationValue = NumberHelper.ParseDecimalNormalized(this.TargetConcentration.ValueText) ?? 0;
                 var newTargetConcentrationPrecision = NumberHelper.GetPrecision(this.TargetConcentration.ValueText);
                 this._newTargetConcentration = ValueWithPrecision.Create(newTargetConcentrationValue, newTargetConcentrationPrecision);
 
-                var newMolarMassValue = this.MolarMass.ValueText.ParseDecimalNormalized() ?? 0;
+                var newMolarMassValue = NumberHelper.ParseDecimalNormalized(this.MolarMass.ValueText) ?? 0;
                 var newMolarMassPrecision = NumberHelper.GetPrecision(this.MolarMass.ValueText);
                 this._newMolarMass = ValueWithPrecision.Create(newMolarMassValue, newMolarMassPrecision);
 
-                var newPurityValue = this.Purity.ValueText.ParseDecimalNormalized() ?? 0;
+                var newPurityValue = NumberHelper.ParseDecimalNormalized(this.Purity.ValueText) ?? 0;
                 // Unlike concentration and molar mass, purity is created without a precision taken
                 // from the text, so "99.50" and "99.5" compare as the same value here.
                 this._newPurity = ValueWithPrecision.Create(newPurityValue);
@@ -302,18 +302,18 @@ namespace PRIRONOR.DaVinci.Gui
 
             // The dates follow the method's mode, not the result check above: an Editable date
             // stays editable under the global state even after results exist.
-            if (method.ProductionDateMode != TaskParameterMode.NotAvailable)
+            if (method.ProductionDateMode != PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.ProductionMode.Off)
             {
-                this.ProductionDate.UpdateState(method.ProductionDateMode == TaskParameterMode.Editable ? globalTaskParameterState : ParameterState.NotEditable);
+                this.ProductionDate.UpdateState(method.ProductionDateMode == PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.ProductionMode.Today ? globalTaskParameterState : ParameterState.NotEditable);
             }
             else
             {
                 this.ProductionDate.UpdateState(ParameterState.NotAvailable);
             }
 
-            if (method.ExpiryDateMode != TaskParameterMode.NotAvailable)
+            if (method.ExpiryDateMode != PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.ExpiryMode.Off)
             {
-                this.ExpiryDate.UpdateState(method.ExpiryDateMode == TaskParameterMode.Editable ? globalTaskParameterState : ParameterState.NotEditable);
+                this.ExpiryDate.UpdateState(method.ExpiryDateMode == PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.ExpiryMode.Days ? globalTaskParameterState : ParameterState.NotEditable);
             }
             else
             {
@@ -327,9 +327,9 @@ namespace PRIRONOR.DaVinci.Gui
 
             // Non-mandatory item parameters use HiddenValue rather than NotAvailable, unlike the
             // task parameters.
-            this.TargetConcentration.UpdateState(method.IsTargetConcentrationMandatory ? globalItemParameterState : ParameterState.HiddenValue);
-            this.MolarMass.UpdateState(method.IsMolarMassMandatory ? globalItemParameterState : ParameterState.HiddenValue);
-            this.Purity.UpdateState(method.IsPurityMandatory ? globalItemParameterState : ParameterState.HiddenValue);
+            this.TargetConcentration.UpdateState(method.IsTargetConcentrationMandatory ? globalItemParameterState : ParameterState.NotAvailable);
+            this.MolarMass.UpdateState(method.IsMolarMassMandatory ? globalItemParameterState : ParameterState.NotAvailable);
+            this.Purity.UpdateState(method.IsPurityMandatory ? globalItemParameterState : ParameterState.NotAvailable);
         }
 
         protected override void OnUpdateCurrentTaskParameterValues()

@@ -339,13 +339,13 @@ namespace PRIRONOR.DaVinci.Gui {
 				mySolutionMethod = (ISolutionMethod) CurrentMethod;
 				// A date whose mode is User follows the global task state and can be edited. Any
 				// other mode other than None only shows the date. None hides the date entirely.
-				if (mySolutionMethod.ProductionDateMode != ProductExpiryDateMode.None) {
-					ProductionDate.UpdateState(mySolutionMethod.ProductionDateMode == ProductExpiryDateMode.User ? globalTaskParameterState : ParameterState.Visible);
+				if (mySolutionMethod.ProductionDateMode != PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.ProductionMode.Off) {
+					ProductionDate.UpdateState(mySolutionMethod.ProductionDateMode == PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.ProductionMode.Today ? globalTaskParameterState : ParameterState.NotEditable);
 				} else {
 					ProductionDate.UpdateState(ParameterState.NotAvailable);
 				}
-				if (mySolutionMethod.ExpiryDateMode != ProductExpiryDateMode.None) {
-					ExpiryDate.UpdateState(mySolutionMethod.ExpiryDateMode == ProductExpiryDateMode.User ? globalTaskParameterState : ParameterState.Visible);
+				if (mySolutionMethod.ExpiryDateMode != PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.ExpiryMode.Off) {
+					ExpiryDate.UpdateState(mySolutionMethod.ExpiryDateMode == PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.ExpiryMode.Days ? globalTaskParameterState : ParameterState.NotEditable);
 				} else {
 					ExpiryDate.UpdateState(ParameterState.NotAvailable);
 				}
@@ -363,9 +363,9 @@ namespace PRIRONOR.DaVinci.Gui {
 			var mySolutionMethod = (ISolutionMethod) CurrentMethod;
 			// Fields that the method does not use stay visible but disabled, instead of being
 			// hidden.
-			MolarMass.UpdateState(mySolutionMethod.IsMolarMassDefinable ? globalItemParameterState : ParameterState.Disabled);
-			Purity.UpdateState(mySolutionMethod.IsPurityMandatory ? globalItemParameterState : ParameterState.Disabled);
-			DensityOfSolution.UpdateState(mySolutionMethod.IsDensityOfSolutionDefinable ? globalItemParameterState : ParameterState.Disabled);
+			MolarMass.UpdateState(mySolutionMethod.IsMolarMassDefinable ? globalItemParameterState : ParameterState.NotAvailable);
+			Purity.UpdateState(mySolutionMethod.IsPurityMandatory ? globalItemParameterState : ParameterState.NotAvailable);
+			DensityOfSolution.UpdateState(mySolutionMethod.IsDensityOfSolutionDefinable ? globalItemParameterState : ParameterState.NotAvailable);
 			TargetWeightSolution.UpdateState(globalItemParameterState);
 			// Only one of target concentration and dilution factor receives the item state. The
 			// other keeps the state it had before.

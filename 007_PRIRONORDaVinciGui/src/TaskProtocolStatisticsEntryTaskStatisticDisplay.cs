@@ -4,6 +4,7 @@ namespace PRIRONOR.DaVinci.Gui {
     /// </summary>
     public enum TaskProtocolStatisticsEntryTaskStatisticDisplay {
         Average,
-        UsedItems
+        UsedItems,
+        Total
     }
 }

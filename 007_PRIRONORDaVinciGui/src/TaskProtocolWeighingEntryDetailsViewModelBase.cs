@@ -1264,16 +1264,16 @@ namespace PRIRONOR.DaVinci.Gui
             // The item count is formatted with the invariant culture, so it never has
             // culture-specific digit grouping.
             this.NumberOfItemsUsedForStatistics = statisticsData.NumberOfItemsUsedForStatistics.ToString(CultureInfo.InvariantCulture);
-            this.Sum = statisticsData.Sum.Format(unit: unitString);
+            this.Sum = statisticsData.Sum.Format(notDefinedValue: "---", unit: unitString);
             // Availability flags come from the configuration while the values come from the data,
             // so a value may be filled but hidden by its flag.
             this.IsSumAvailable = statisticsConfiguration.IsSumAvailable;
-            this.Minimum = statisticsData.Minimum.Format(unit: unitString);
-            this.Maximum = statisticsData.Maximum.Format(unit: unitString);
-            this.Range = statisticsData.Range.Format(unit: unitString);
+            this.Minimum = statisticsData.Minimum.Format(notDefinedValue: "---", unit: unitString);
+            this.Maximum = statisticsData.Maximum.Format(notDefinedValue: "---", unit: unitString);
+            this.Range = statisticsData.Range.Format(notDefinedValue: "---", unit: unitString);
             this.IsRangeAvailable = statisticsConfiguration.IsRangeAvailable;
-            this.Average = statisticsData.Average.Format(unit: unitString);
-            this.StandardDeviation = statisticsData.StandardDeviation.Format(unit: unitString);
+            this.Average = statisticsData.Average.Format(notDefinedValue: "---", unit: unitString);
+            this.StandardDeviation = statisticsData.StandardDeviation.Format(notDefinedValue: "---", unit: unitString);
             // A relative standard deviation that is missing or not above zero is shown as "---"
             // instead of a number; for example 0.35 becomes "0.35 " followed by the localized
             // percent unit text.
@@ -1467,7 +1467,7 @@ namespace PRIRONOR.DaVinci.Gui
             // the next line.
             string unitString = "---";
             unitString = TextResources.GlobalUnitDosingTime.Translate();
-            this.AverageDosingTime = statisticsData.AverageDosingTime.Format(unit: unitString);
+            this.AverageDosingTime = statisticsData.AverageDosingTime.Format(notDefinedValue: "---", unit: unitString);
             this.IsDosingAvailable = true;
         }
 

@@ -27,7 +27,6 @@ using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.Base.Helpers;
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.DaVinci.Gui.GuiServices.Weighing;
-using static PRIRONOR.DaVinci.Gui.Screens.Methods.TaskWorkScreenConstants;
 using System.CodeDom;
 using System.Diagnostics.CodeAnalysis;
 

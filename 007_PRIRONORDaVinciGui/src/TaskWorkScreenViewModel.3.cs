@@ -3,6 +3,7 @@ namespace PRIRONOR.DaVinci.Gui
   using System;
   using System.ComponentModel;
   using System.Diagnostics.CodeAnalysis;
+  using PRIRONOR.DaVinci.Base;
   using PRIRONOR.DaVinci.Base.Events;
   using PRIRONOR.DaVinci.Base.Helpers;
   using PRIRONOR.DaVinci.Base.Ioc;
@@ -414,7 +415,7 @@ namespace PRIRONOR.DaVinci.Gui
           {
             // The more-parameters dialog opens without pausing the current dialog, because this
             // handler runs at task start.
-            ShowMoreParameters(skipPauseOfCurrentDialog: true);
+            ShowMoreParameters(areMoreParametersShownDuringTaskStart: true);
           }
         }
       });
@@ -580,7 +581,7 @@ namespace PRIRONOR.DaVinci.Gui
 
       // The dialog is closed and the paused dialog resumed before the view is deactivated and
       // resources are released.
-      CloseMoreParameters(skipResume: false);
+      CloseMoreParameters(confirmChanges: false);
 
       _active = false;
 

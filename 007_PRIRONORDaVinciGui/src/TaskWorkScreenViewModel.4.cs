@@ -177,8 +177,8 @@ namespace PRIRONOR.DaVinci.Gui
             // The parameters view model is switched into more-parameters mode before the views are
             // shown, so they bind to that mode from the start.
             TaskParametersViewModel.ActivateMoreParametersMode(areMoreParametersShownDuringTaskStart);
-            ShowView(ViewKeys.TaskParametersMore);
-            ShowView(_moreParametersContentViewKey);
+            ShowView(ViewKeys.TaskParametersMore, new NavigationTicket());
+            ShowView(_moreParametersContentViewKey, new NavigationTicket());
             _moreParametersShown = true;
             // The GUI service is told the popup is open so other parts of the task workflow can
             // see that state.
@@ -268,7 +268,7 @@ namespace PRIRONOR.DaVinci.Gui
             // Adding a result is only dispatched while the screen is active.
             if (_active)
             {
-                CommandService.Execute(Key.AddResult);
+                CommandService.Execute(Key.AddResult, RequestSource.Gui);
             }
         }
 
@@ -472,16 +472,17 @@ namespace PRIRONOR.DaVinci.Gui
             ISimpleFormulationMethod simpleFormulationMethod = _weighingTaskApplicationFacade.CurrentTask.Method as ISimpleFormulationMethod;
             if (simpleFormulationMethod != null)
             {
+                // The method's date modes (Off, Fixed, Today/Days) have no mandatory mode, so the
+                // dates never make the parameters mandatory.
                 return simpleFormulationMethod.IsFlaskVolumeMandatory
-                    || simpleFormulationMethod.IsReferenceWeightMandatory
-                    || simpleFormulationMethod.ProductionDateMode == ProductExpiryDateMode.Mandatory
-                    || simpleFormulationMethod.ExpiryDateMode == ProductExpiryDateMode.Mandatory;
+                    || simpleFormulationMethod.IsReferenceWeightMandatory;
             }
 
             ISolutionMethod solutionMethod = _weighingTaskApplicationFacade.CurrentTask.Method as ISolutionMethod;
             if (solutionMethod != null)
             {
-                return solutionMethod.ProductionDateMode == ProductExpiryDateMode.Mandatory || solutionMethod.ExpiryDateMode == ProductExpiryDateMode.Mandatory;
+                // See above: a date mode is never mandatory.
+                return false;
             }
 
             return false;
@@ -590,7 +591,7 @@ namespace PRIRONOR.DaVinci.Gui
                         _weighingTaskApplicationFacade, _localization);
                     _moreParametersContentViewKey = ViewKeys.TaskParametersMorePieceCounting;
                     break;
-                case MethodType.Interval:
+                case MethodType.IntervalWeighing:
                     TaskParametersViewModel = new TaskParametersIntervalWeighingViewModel(
                         _weighingTaskApplicationFacade, _localization);
                     _moreParametersContentViewKey = ViewKeys.TaskParametersMoreIntervalWeighing;                    
@@ -655,7 +656,7 @@ namespace PRIRONOR.DaVinci.Gui
                     _weighingTaskGuiService.SetSampleChangerWorkflowUiCoordinator(_workflowUiCoordinator);
                     break;
                 }
-                case MethodType.SqcWeighing:
+                case MethodType.Sqc:
                     TaskParametersViewModel = new TaskParametersSqcWeighingViewModel(
                         _weighingTaskApplicationFacade, _localization);
                     _moreParametersContentViewKey = ViewKeys.TaskParametersMoreSqcWeighing;

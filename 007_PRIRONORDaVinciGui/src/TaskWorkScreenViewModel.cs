@@ -59,12 +59,12 @@ namespace PRIRONOR.DaVinci.Gui
             /// shifts every value after the change.
             /// </summary>
             CancelTask = 0,
-            StartStaticChargeDetection,
+            StartDetectStaticCharge,
             StopStaticChargeDetection,
-            StartDischarging,
-            StopDischarging,
+            StartDischarge,
+            StopDischarge,
             ViewRfidTagData,
-            TaskSettings,
+            ShowTaskSettings,
             GoToHomeBasePosition,
             SetDosingHeadPosition,
             FineAdjustDosingHeadPosition,
@@ -80,7 +80,7 @@ namespace PRIRONOR.DaVinci.Gui
         /// Static, so a single descriptor is built once for the type and shared by every instance
         /// of the view model.
         /// </summary>
-        private static readonly ITypeDescriptor<TaskWorkScreenViewModel> TypeDescriptor = TypeDescriptorFactories.XamlBridge.CreateScreenViewModelDescriptor(CreateType<TaskWorkScreenViewModel>());
+        private static readonly ITypeDescriptor<TaskWorkScreenViewModel> TypeDescriptor = GetTypeDescriptor<TaskWorkScreenViewModel>();
 
         #endregion
 

@@ -500,7 +500,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // When the fly-in has no content, the selection is dropped. When it is shown
                 // again, the lock state is re-evaluated because the logged-in user may have
                 // changed.
-                if (_flyInGuiService.TopFlyInState == FlyInState.NoContent)
+                if (_flyInGuiService.TopFlyInState == FlyInState.Hidden)
                 {
                     ClearSelection();
                 }

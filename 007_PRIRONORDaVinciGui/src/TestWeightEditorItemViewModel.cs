@@ -203,7 +203,7 @@ namespace PRIRONOR.DaVinci.Gui
                     decimal? nominalWeight = WeightHelper.GetWeightValue(value);
                     // A null parse result or a value equal to the stored one leaves the weight
                     // untouched and shows no warning.
-                    if (nominalWeight != null && !TestWeight.NominalWeight.IsSame(nominalWeight.Value))
+                    if (nominalWeight != null && !NumberHelper.IsSame(TestWeight.NominalWeight, nominalWeight.Value))
                     {
                         // Combined weights that contain this weight depend on its nominal value;
                         // the change is only written through the callback, after the user agrees
@@ -304,7 +304,7 @@ namespace PRIRONOR.DaVinci.Gui
                     decimal? actualWeight = WeightHelper.GetWeightValue(value);
                     // Unlike the nominal weight, a null result is stored here because the actual
                     // weight is optional.
-                    if (!TestWeight.ActualWeight.IsSame(actualWeight))
+                    if (!NumberHelper.IsSame(TestWeight.ActualWeight, actualWeight))
                     {
                         InternalTestWeight.ActualWeight = actualWeight;
                     }

@@ -28,6 +28,11 @@ namespace PRIRONOR.DaVinci.Gui
         {
         }
 
+        public TextElement(string text, TextStyle textStyle, ushort lines = 1)
+            : this(text, lines, textStyle)
+        {
+        }
+
         public TextElement(string text, ushort lines, TextStyle style)
         {
             // Plain immutable holder; values are stored as given, with no null or range check.

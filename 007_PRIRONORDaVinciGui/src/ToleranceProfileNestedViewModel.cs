@@ -1167,7 +1167,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (match.Success)
                 {
                     // A digit run that ParseInt cannot turn into a number falls back to 0.
-                    number = match.Value.ParseInt() ?? 0;
+                    number = NumberHelper.ParseInt(match.Value) ?? 0;
                 }
 
                 return number;

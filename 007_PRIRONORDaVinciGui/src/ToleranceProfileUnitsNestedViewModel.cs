@@ -119,7 +119,7 @@ namespace PRIRONOR.DaVinci.Gui
             // view-model.
             _units.Clear(true);
 
-            var loadcellSettings = Ioc.ServiceLocator.Default.GetInstance<ILoadcellSettings>();
+            var loadcellSettings = Base.Ioc.ServiceLocator.Default.GetInstance<ILoadcellSettings>();
 
             // The possible units of the ToleranceProfile must be available on the balance as well.
             foreach (var unit in loadcellSettings.AvailableDisplayUnits.Intersect<WeightUnit>(ToleranceProfile.PossibleUnits))
@@ -166,7 +166,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (!CheckAtLeastOneNonCustomUnitAllowed())
                 {
                     showMessageAndReset = true;
-                    Ioc.ServiceLocator.Default.GetInstance<IMessageBoxGuiService>().ShowExtraSmallMessageBox(LocalizationHelper.Translate("{SystemSettingsToleranceProfileUnitsViewLastAllowedUnitMessageBoxTitle}"), MessageBoxIcon.Critical, null, new[] { Workaction.Close }, LocalizationHelper.Translate("{SystemSettingsToleranceProfileUnitsViewLastAllowedUnitMessageBoxMessage}"), null);
+                    Base.Ioc.ServiceLocator.Default.GetInstance<IMessageBoxGuiService>().ShowExtraSmallMessageBox(LocalizationHelper.Translate("{SystemSettingsToleranceProfileUnitsViewLastAllowedUnitMessageBoxTitle}"), MessageBoxIcon.Critical, null, new[] { Workaction.Close }, LocalizationHelper.Translate("{SystemSettingsToleranceProfileUnitsViewLastAllowedUnitMessageBoxMessage}"), null);
                 }
                 else if (!CheckAllStillUsedUnitsAllowed(out var incompatibleMethods))
                 {
@@ -176,7 +176,7 @@ namespace PRIRONOR.DaVinci.Gui
                     var textAreaList = new List<TextArea> { new TextArea(new TextElement(message, 3, TextStyle.Normal)) };
                     textAreaList.AddRange(incompatibleMethodNames.Select(name => new TextArea(new TextElement(name, 1, TextStyle.Emphasize))));
 
-                    Ioc.ServiceLocator.Default.GetInstance<IMessageBoxGuiService>().ShowSmallMessageBox(LocalizationHelper.Translate("{SystemSettingsToleranceProfileUnitsViewUsedUnitMessageBoxTitle}"), MessageBoxIcon.Critical, null, new[] { Workaction.Close }, textAreaList, null);
+                    Base.Ioc.ServiceLocator.Default.GetInstance<IMessageBoxGuiService>().ShowSmallMessageBox(LocalizationHelper.Translate("{SystemSettingsToleranceProfileUnitsViewUsedUnitMessageBoxTitle}"), MessageBoxIcon.Critical, null, new[] { Workaction.Close }, textAreaList, null);
                 }
 
                 // On a veto the checkbox is put back and the list is re-announced so the view

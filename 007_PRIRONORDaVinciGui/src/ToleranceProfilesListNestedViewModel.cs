@@ -44,14 +44,14 @@ namespace PRIRONOR.DaVinci.Gui
             // from a worker thread.
             _dispatcher = Application.Current.Dispatcher;
 
-            _toleranceProfileService = Ioc.ServiceLocator.Default.GetInstance<IToleranceProfileService>();
+            _toleranceProfileService = Base.Ioc.ServiceLocator.Default.GetInstance<IToleranceProfileService>();
             ToleranceProfiles = new ObservableCollection<ToleranceProfileNestedViewModel>();
 
             // Fills the list before the view binds; if called off the UI thread the load is posted
             // and the list stays empty until it runs.
             ReloadAll();
 
-            IsGwpModeEnabled = Ioc.ServiceLocator.Default.GetInstance<IQualityStateService>().GwpApprovedModeEnabled;
+            IsGwpModeEnabled = Base.Ioc.ServiceLocator.Default.GetInstance<IQualityStateService>().GwpApprovedModeEnabled;
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _selectedToleranceProfile = value;
-                OnPropertyChanged();
+                OnPropertyChanged("SelectedToleranceProfile");
             }
         }
 

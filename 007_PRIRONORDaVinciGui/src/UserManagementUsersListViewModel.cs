@@ -156,8 +156,8 @@ namespace PRIRONOR.DaVinci.Gui
 				if (_isNewUser != value)
 				{
 					_isNewUser = value;
-					OnPropertyChanged(x => x.IsNewUser);
-					OnPropertyChanged(x => x.IsNewUserOrHasNoPermission); 
+					OnPropertyChanged("IsNewUser");
+					OnPropertyChanged("IsNewUserOrHasNoPermission"); 
 				}
 			}
 		}
@@ -185,8 +185,8 @@ namespace PRIRONOR.DaVinci.Gui
 				if (_hasModifyUserManagementPermission != value)
 				{
 					_hasModifyUserManagementPermission = value;
-					OnPropertyChanged(x => x.HasModifyUserManagementPermission); 
-					OnPropertyChanged(x => x.IsNewUserOrHasNoPermission); 
+					OnPropertyChanged("HasModifyUserManagementPermission"); 
+					OnPropertyChanged("IsNewUserOrHasNoPermission"); 
 				}
 			}
 		}
@@ -223,7 +223,7 @@ namespace PRIRONOR.DaVinci.Gui
 				}
 
 				_selectedUser = value;
-				OnPropertyChanged(x => x.SelectedUser);
+				OnPropertyChanged("SelectedUser");
 			}
 		}
 
@@ -689,7 +689,7 @@ namespace PRIRONOR.DaVinci.Gui
 			// IsNewUser comes from the model at the moment the view is shown. It decides whether
 			// discarding deletes the user or reloads it.
 			IsNewUser = userViewModel.User.IsNew;
-			OnPropertyChanged(x => x.IsAnyGroupAssigned);
+			OnPropertyChanged("IsAnyGroupAssigned");
 
 			// The slide-in animation is used only when coming from the list. The own-account view
 			// for users without permission opens without it.

@@ -322,7 +322,7 @@ namespace PRIRONOR.DaVinci.Gui
                 SelectedTestWeightIndex = 0;
                 UpdateSelectedTestWeightName();
 
-                OnPropertyChanged(() => TestWeightViewModels);
+                OnPropertyChanged("TestWeightViewModels");
 
                 ServiceLocator.Default.GetInstance<IBusyIndicatorService>().Hide();
 
@@ -547,8 +547,8 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _selectedTestWeightIndex = value;
-                OnPropertyChanged(() => SelectedTestWeightIndex);
-                OnPropertyChanged(() => IsConfirmTestWeightEnabled);
+                OnPropertyChanged("SelectedTestWeightIndex");
+                OnPropertyChanged("IsConfirmTestWeightEnabled");
 
                 UpdateSelectedTestWeightName();
                 UpdateTestWeightViewModelsIsSelected();
@@ -577,7 +577,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _instructionComment = value;
-                OnPropertyChanged(() => InstructionComment);
+                OnPropertyChanged("InstructionComment");
             }
         }
 
@@ -595,7 +595,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
 
                 _selectedTestWeightName = value;
-                OnPropertyChanged(() => SelectedTestWeightName);
+                OnPropertyChanged("SelectedTestWeightName");
             }
         }
 
@@ -732,7 +732,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             // Input is shown only when both fly-ins are closed, the leveling aid is hidden and,
             // during a routine test, the test is AbleToStart.
-            bool visibility = _flyInGuiService.LeftFlyInState == FlyInState.Closed && _flyInGuiService.TopFlyInState == FlyInState.Closed && !_levelingAidGuiService.IsLevelingAidShown;
+            bool visibility = _flyInGuiService.LeftFlyInState == FlyInState.Hidden && _flyInGuiService.TopFlyInState == FlyInState.Hidden && !_levelingAidGuiService.IsLevelingAidShown;
 
             if (_routineTest != null)
             {

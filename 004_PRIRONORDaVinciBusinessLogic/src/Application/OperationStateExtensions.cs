@@ -16,7 +16,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Application
         {
             return state == OperationState.CompletingFirmwareUpdate
                    || state == OperationState.DetectingDevices
-                   || state == OperationState.Init
+                   || state == OperationState.Initial
                    || state == OperationState.RestartingDlc
                    || state == OperationState.CompleteStartup;
         }

@@ -21,7 +21,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication
     /// <see cref="RemoteWeighingServiceOperationRefusedException"/>. The adjustment service, routine test service,
     /// leveling monitor and application may be null (the production terminal has none of them).
     /// </summary>
-    public class BasicRemoteWeighingService : IBasicRemoteWeighingService
+    public class BasicRemoteWeighingService : IBasicRemoteWeighingService, IDisposable
     {
         private readonly IWeighingService _weighingService;
         private readonly ILoadcell _loadcell;
@@ -235,6 +235,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication
         public InternalWeightPosition GetInternalWeightPosition()
         {
             return _weighingService.GetInternalWeightPosition();
+        }
+
+        /// <summary>
+        /// Drops the pending result callbacks of the weighing service; the service holds nothing else of its own.
+        /// </summary>
+        public void Dispose()
+        {
+            _weighingService.Clear();
         }
 
         private void ThrowIfRefused()

@@ -9,7 +9,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication
   /// </summary>
   public class HostResultWithState
   {
-    public HostResultWithState( HostResult hostResult, OperationRefusedReason? operationRefusedReason )
+    public HostResultWithState( HostResult hostResult, OperationRefusedReason? operationRefusedReason = null )
     {
       HostResult = ParameterHelper.ThrowIfNull( hostResult, "hostResult" );
       OperationRefusedReason = operationRefusedReason;

@@ -9,7 +9,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication
   /// </summary>
   public class MainResultWithState
   {
-    public MainResultWithState( MainResult mainResult, OperationRefusedReason? operationRefusedReason )
+    public MainResultWithState( MainResult mainResult, OperationRefusedReason? operationRefusedReason = null )
     {
       MainResult = ParameterHelper.ThrowIfNull( mainResult, "mainResult" );
       OperationRefusedReason = operationRefusedReason;

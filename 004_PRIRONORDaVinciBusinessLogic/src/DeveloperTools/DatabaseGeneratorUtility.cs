@@ -613,7 +613,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DeveloperTools
             peripheral.IsEnabled = false;
             PopulatePeripheral(peripheral, RandomString("PRT ", 12) + index);
             peripheral.Category = PrinterCategory.Textile;
-            peripheral.CharacterSet = CharacterSet.Cp858;
+            peripheral.CharacterSet = PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer.CharacterSet.Cp858;
             peripheral.EndOfLine = EndOfLine.Cr;
         }
 

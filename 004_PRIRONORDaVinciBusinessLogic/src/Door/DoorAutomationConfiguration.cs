@@ -15,7 +15,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
     /// Keeps one system default and one setting per user for each door the hardware has. Edits are
     /// staged as clones and applied on save.
     /// </summary>
-    internal class DoorAutomationConfiguration : IModifiableDoorAutomationConfiguration
+    internal class DoorAutomationConfiguration : IModifiableDoorAutomationConfiguration, IReadOnlyDoorAutomationConfiguration
     {
         private static readonly ILog Logger = LogManager.GetLogger(typeof(DoorAutomationConfiguration));
 

@@ -117,7 +117,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
                 }
 
                 // Mirroring is created only when the balance has an InnerLeft door.
-                if (_doorService.AvailableDoors.Contains(DoorIdentifier.InnerLeft))
+                if (_doorService.AvailableDoors.Contains(DoorIdentifier.LeftInner))
                 {
                     _doorMirroring = new DoorMirroring(_doorService, _businessWorker);
                 }
@@ -911,8 +911,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
             {
                 // Push pull properties are written only for OuterLeft, OuterRight and Top. A
                 // failure on one door is logged, and the loop continues with the others.
-                if (adapter.Identifier == DoorIdentifier.OuterLeft ||
-                    adapter.Identifier == DoorIdentifier.OuterRight ||
+                if (adapter.Identifier == DoorIdentifier.LeftOuter ||
+                    adapter.Identifier == DoorIdentifier.RightOuter ||
                     adapter.Identifier == DoorIdentifier.Top)
                 {
                     try
@@ -1439,11 +1439,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
                 // object depends on whether the inner door exists. For example, with OuterLeft,
                 // InnerLeft and OuterRight available, both left adapters use LeftWithInner and the
                 // right adapter uses RightWithoutInner.
-                var leftType = _doorService.AvailableDoors.Contains(DoorIdentifier.InnerLeft) ?
+                var leftType = _doorService.AvailableDoors.Contains(DoorIdentifier.LeftInner) ?
                     AutomaticDoorSettingsType.LeftWithInner :
                     AutomaticDoorSettingsType.LeftWithoutInner;
 
-                var rightType = _doorService.AvailableDoors.Contains(DoorIdentifier.InnerRight) ?
+                var rightType = _doorService.AvailableDoors.Contains(DoorIdentifier.RightInner) ?
                     AutomaticDoorSettingsType.RightWithInner :
                     AutomaticDoorSettingsType.RightWithoutInner;
 
@@ -1451,15 +1451,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
                 {
                     switch (doorId)
                     {
-                        case DoorIdentifier.OuterLeft:
-                        case DoorIdentifier.InnerLeft:
+                        case DoorIdentifier.LeftOuter:
+                        case DoorIdentifier.LeftInner:
                             // Settings for each side are fetched once and reused for its second
                             // door.
                             leftDoorSettings = leftDoorSettings ?? getSettings(leftType);
                             doorSettings.Add(new DoorSettingsAdapter(leftDoorSettings, doorId));
                             break;
-                        case DoorIdentifier.OuterRight:
-                        case DoorIdentifier.InnerRight:
+                        case DoorIdentifier.RightOuter:
+                        case DoorIdentifier.RightInner:
                             rightDoorSettings = rightDoorSettings ?? getSettings(rightType);
                             doorSettings.Add(new DoorSettingsAdapter(rightDoorSettings, doorId));
                             break;
@@ -1584,8 +1584,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
                     // switched off only on OuterLeft, OuterRight and Top.
                     _suspendDoorAutomation = true;
 
-                    if (doorId == DoorIdentifier.OuterLeft ||
-                        doorId == DoorIdentifier.OuterRight ||
+                    if (doorId == DoorIdentifier.LeftOuter ||
+                        doorId == DoorIdentifier.RightOuter ||
                         doorId == DoorIdentifier.Top)
                     {
                         _doorService.SetPushPullActivation(doorId, false);
@@ -1650,11 +1650,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
                 // throws InvalidOperationException.
                 case AutomaticDoorSettingsType.LeftWithInner:
                 case AutomaticDoorSettingsType.LeftWithoutInner:
-                    doorId = DoorIdentifier.OuterLeft;
+                    doorId = DoorIdentifier.LeftOuter;
                     break;
                 case AutomaticDoorSettingsType.RightWithInner:
                 case AutomaticDoorSettingsType.RightWithoutInner:
-                    doorId = DoorIdentifier.OuterRight;
+                    doorId = DoorIdentifier.RightOuter;
                     break;
                 case AutomaticDoorSettingsType.Top:
                     doorId = DoorIdentifier.Top;

@@ -43,19 +43,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
             if (!doorStatusChangedEventArgs.IsPushPullTriggered)
                 return false;
 
-            if (doorStatusChangedEventArgs.DoorIdentifier != DoorIdentifier.OuterRight && doorStatusChangedEventArgs.DoorIdentifier != DoorIdentifier.OuterLeft)
+            if (doorStatusChangedEventArgs.DoorIdentifier != DoorIdentifier.RightOuter && doorStatusChangedEventArgs.DoorIdentifier != DoorIdentifier.LeftOuter)
                 return false;
 
             // First throws if the outer door that raised the event has no settings entry.
             DoorSettingsAdapter outerDoorSetting = doorSettings.First(doorSetting => doorSetting.Identifier == doorStatusChangedEventArgs.DoorIdentifier);
 
-            if (outerDoorSetting.DoorMode != DoorMode.DoorAutomation)
+            if (outerDoorSetting.DoorMode != AutomaticDoorMode.Automated)
                 return false;
 
             // This checks for either inner door, but MoveInnerDoor looks up the one on the same
             // side, so a configuration with only the opposite inner door still reaches that
             // lookup.
-            if (!doorSettings.Any(s => s.Identifier == DoorIdentifier.InnerRight || s.Identifier == DoorIdentifier.InnerLeft))
+            if (!doorSettings.Any(s => s.Identifier == DoorIdentifier.RightInner || s.Identifier == DoorIdentifier.LeftInner))
                 return false;
 
             if (doorStatusChangedEventArgs.DoorStatus != Status.Open
@@ -70,7 +70,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
         {
             // Right maps to right; every other outer identifier maps to the left inner door, which
             // holds because IsMirroringNeeded admits only OuterRight and OuterLeft.
-            DoorIdentifier innerDoorToBeMoved = triggeringDoorEvent.DoorIdentifier == DoorIdentifier.OuterRight ? DoorIdentifier.InnerRight : DoorIdentifier.InnerLeft;
+            DoorIdentifier innerDoorToBeMoved = triggeringDoorEvent.DoorIdentifier == DoorIdentifier.RightOuter ? DoorIdentifier.RightInner : DoorIdentifier.LeftInner;
 
             DoorSettingsAdapter doorSettingOfDoorToBeMoved = doorSettingsAdapters.First(doorSetting => doorSetting.Identifier == innerDoorToBeMoved);
 

@@ -57,8 +57,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
                 // because the settings carry only one mode, which applies to the other doors.
                 switch (this._doorIdentifier)
                 {
-                    case DoorIdentifier.InnerLeftDoor:
-                    case DoorIdentifier.InnerRightDoor:
+                    case DoorIdentifier.LeftInner:
+                    case DoorIdentifier.RightInner:
                         return AutomaticDoorMode.Automated;
                     default:
                         return this._doorSettings.DoorMode;
@@ -79,8 +79,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
             {
                 switch (this._doorIdentifier)
                 {
-                    case DoorIdentifier.InnerLeftDoor:
-                    case DoorIdentifier.InnerRightDoor:
+                    case DoorIdentifier.LeftInner:
+                    case DoorIdentifier.RightInner:
                         // Settings without an inner aperture leave this null; reading the aperture
                         // for an inner door then fails instead of falling back to the outer
                         // aperture.

@@ -106,7 +106,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
             if (e != null && e.DisplayWeight != null)
             {
                 // A reading without a gross value is recorded as zero.
-                weightValue = e.DisplayWeight.GrossValue.Value.GetWeightValue() ?? 0M;
+                weightValue = WeightHelper.GetWeightValue(e.DisplayWeight.GrossValue.Value) ?? 0M;
 
                 lock (_buffer)
                 {

@@ -267,7 +267,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
             // Only a head at the Internal location becomes the module head. It replaces any
             // previous one without a check, while heads at other locations are only kept in the
             // dictionary.
-            if(dosingHeadLocation == DosingHeadLocation.Internal)
+            if(dosingHeadLocation == DosingHeadLocation.DosingModule)
             {
                _connectedHeadOnDosingModule = newDosingHeadDescriptor;
             }

@@ -189,7 +189,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
 
 			switch (outcome)
 			{
-				case ProcessOutcome.Completed:
+				case ProcessOutcome.Success:
 					AsyncResult<GoToHomePositionResult>.NotifyCompleted(onMoveFinished, GoToHomePositionResult.Positioned);
 					break;
 
@@ -197,14 +197,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
 					AsyncResult<GoToHomePositionResult>.NotifyCanceled(onMoveFinished);
 					break;
 
-				case ProcessOutcome.Aborted:
+				case ProcessOutcome.Abort:
 					// An aborted process is expected to carry an AbortReason. Unknown reasons
 					// throw in the converter.
 					var homeSearchResult = ConvertToGoToHomePositionResult(process.AbortReason.Value);
 					AsyncResult<GoToHomePositionResult>.NotifyCompleted(onMoveFinished, homeSearchResult);
 					break;
 
-				case ProcessOutcome.Faulted:
+				case ProcessOutcome.Exception:
 					AsyncResult<GoToHomePositionResult>.NotifyFaulted(onMoveFinished, process.Exception);
 					Logger.Warn("Go to home process failed with exception.", process.Exception);
 
@@ -235,7 +235,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
 						// The doors are moved before the move and reverted in the move callback,
 						// whatever the outcome. A missing dosing position is reported as canceled
 						// and leaves the doors untouched.
-						_doorAutomationService.MoveDoorsForPressureEqualization(moveBothDoors: true);
+						_doorAutomationService.MoveDoorsForPressureEqualization(leaveOpenDoorsOpen: true);
 
 						decimal value = dosingPosition.Value;
 						GoToPosition(value, goToPositionResult =>
@@ -300,7 +300,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
 		{
 			// The doors are moved before the lift is reserved. Every exit path after this point
 			// has to revert them together with the lift release.
-			_doorAutomationService.MoveDoorsForPressureEqualization(moveBothDoors: true);
+			_doorAutomationService.MoveDoorsForPressureEqualization(leaveOpenDoorsOpen: true);
 
 			ReserveDosingLift(
 				reservationId => PrepareAndExecuteVialDetection(reservationId, headType, configuration, stayIfCanceled, onMovementFinished),

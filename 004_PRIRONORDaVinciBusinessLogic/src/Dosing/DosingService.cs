@@ -945,7 +945,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
                         // releases the lock-protected state again.
                         ReleaseTerminateSampleChangerAdjustmentProcess();
                         ReleaseSampleChangerAdjustmentResources();
-                        AsyncResult<TerminateSampleChangerAdjustmentAbortReason?>.NotifyCompleted(onTerminateFinished);
+                        AsyncResult<TerminateSampleChangerAdjustmentAbortReason?>.NotifyCompleted(onTerminateFinished, null);
                     }
                     else
                     {

@@ -909,7 +909,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
 				// The index advances only when the job completed or already persisted or excluded
 				// a result. A job canceled or aborted before that point stays current and is dosed
 				// again after resume.
-				if (processOutcome == ProcessOutcome.Completed || _hasCurrentJobAlreadyDosedSubstance)
+				if (processOutcome == ProcessOutcome.Success || _hasCurrentJobAlreadyDosedSubstance)
 				{
 					_indexOfCurrentJob++;
 					_hasCurrentJobAlreadyDosedSubstance = false;
@@ -918,13 +918,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
 
 			switch (processOutcome)
 			{
-				case ProcessOutcome.Completed:
+				case ProcessOutcome.Success:
 					DecideNextStateAfterDosing(false);
 					break;
 				case ProcessOutcome.Canceled:
 					DecideNextStateAfterDosing(true);
 					break;
-				case ProcessOutcome.Aborted:
+				case ProcessOutcome.Abort:
 					// Same condition as above: an abort before any step ran does not end the
 					// round. Every other abort ends it with DosingAborted, after the lift is homed
 					// if this was the last job and the constructor flag asks for it.
@@ -938,7 +938,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
 					}
 
 					break;
-				case ProcessOutcome.Faulted:
+				case ProcessOutcome.Exception:
 					CallOnFinished(process.Exception);
 					break;
 				default:
@@ -1147,14 +1147,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
 		{
 			switch (sampleChangerMoveResult)
 			{
-				case SampleChangerMoveResult.Success:
+				case SampleChangerMoveResult.Positioned:
 					StartInternalAdjustment();
 					break;
 				case SampleChangerMoveResult.Canceled:
 					// No cancel action is registered for this move, so a canceled result is
 					// treated as an error.
 					throw new InvalidOperationException("Unexpected move sample changer to home position canceled.");
-				case SampleChangerMoveResult.TooStrongResistance:
+				case SampleChangerMoveResult.TooStrongResistanceError:
 					FireInternalAdjustmentFinishedTrigger(AdjustmentOutcome.AdjustmentPreparationFailed);
 					break;
 
@@ -1350,14 +1350,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
 		{
 			switch (processOutcome)
 			{
-				case ProcessOutcome.Completed:
+				case ProcessOutcome.Success:
 
 					CallOnFinished(substanceProcessorRoundOutcome);
 					break;
 				case ProcessOutcome.Canceled:
 
 					throw new InvalidOperationException("Move dosing lift to home position was unexpected canceled.");
-				case ProcessOutcome.Aborted:
+				case ProcessOutcome.Abort:
 
 					switch (process.AbortReason)
 					{
@@ -1372,7 +1372,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
 					}
 					break;
 
-				case ProcessOutcome.Faulted:
+				case ProcessOutcome.Exception:
 
 					CallOnFinished(process.Exception);
 					break;

@@ -1146,10 +1146,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
                 return BuildOutOfRangeString(-maxWeight, maxWeight, unit.GetStringValue(null));
             }
 
-            decimal? requiredPrecision = unit.ConvertTo(WeightUnit.Gram, referenceWeight, forcedValueRoundingActive: true);
+            decimal? requiredPrecision = unit.ConvertTo(WeightUnit.Gram, referenceWeight, round: true);
             if (requiredPrecision <= 0 && requiredPrecision != null)
             {
-                return BuildMaxPrecisionString(Convert.ToInt32(NumberHelper.GetPrecision(requiredPrecision), CultureInfo.InvariantCulture));
+                return BuildMaxPrecisionString(Convert.ToInt32(NumberHelper.GetPrecision(requiredPrecision.Value), CultureInfo.InvariantCulture));
             }
 
             return null;
@@ -1305,7 +1305,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
             // Converted without rounding, so the resolution keeps all its digits in the custom
             // unit.
             var balanceResolutionConvertedToCustomUnit =
-                WeightUnitExtensions.ConvertTo(WeightUnit.Gram, WeightUnit.Custom, settings.BalanceResolution, customUnitData, forcedValueRoundingActive: false)
+                WeightUnitExtensions.ConvertTo(WeightUnit.Gram, WeightUnit.Custom, settings.BalanceResolution, customUnitData, round: false)
                 .Value;
 
             return balanceResolutionConvertedToCustomUnit;
@@ -1640,7 +1640,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
             // rounding.
             var maximumWeightValueConvertedToGram = loadcellSettings.DefinitionUnit == WeightUnit.Gram
                 ? maximumWeightValue
-                : loadcellSettings.DefinitionUnit.ConvertTo(WeightUnit.Gram, maximumWeightValue, forcedValueRoundingActive: false).Value;
+                : loadcellSettings.DefinitionUnit.ConvertTo(WeightUnit.Gram, maximumWeightValue, round: false).Value;
 
             // The largest factor keeps the converted capacity within nine digits. For example, a
             // capacity of 220 g gives 999999999 / 220, about 4545454.54.
@@ -1711,7 +1711,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
 
             var maximumWeightValueConvertedToGram = loadcellSettings.DefinitionUnit == WeightUnit.Gram
                 ? maximumWeightValue
-                : loadcellSettings.DefinitionUnit.ConvertTo(WeightUnit.Gram, maximumWeightValue, forcedValueRoundingActive: false).Value;
+                : loadcellSettings.DefinitionUnit.ConvertTo(WeightUnit.Gram, maximumWeightValue, round: false).Value;
 
             // For example, a capacity of 220 g gives 0.000000001 * 220 = 0.00000022 as the
             // smallest divisive factor.
@@ -1762,7 +1762,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
                     // Round step-up to first accepted step
                     return CustomUnitDefinition.RoundStepUp(multiplicativeRounded);
                 case CustomUnitFormula.Divisive:
-                    var maximumWeightValue = loadcellSettings.DefinitionUnit.ConvertTo(WeightUnit.Gram, loadcellSettings.TotalRange.Range.Maximum, forcedValueRoundingActive: false).Value;
+                    var maximumWeightValue = loadcellSettings.DefinitionUnit.ConvertTo(WeightUnit.Gram, loadcellSettings.TotalRange.Range.Maximum, round: false).Value;
 
                     // This gives the smallest divisive readability: factor * r / ((C - r) * C),
                     // with r the resolution and C the capacity in grams. It is the change in
@@ -1823,7 +1823,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
             switch (formula)
             {
                 case CustomUnitFormula.Multiplicative:
-                    var maximumWeightValue = loadcellSettings.DefinitionUnit.ConvertTo(WeightUnit.Gram, loadcellSettings.TotalRange.Range.Maximum, forcedValueRoundingActive: false).Value;
+                    var maximumWeightValue = loadcellSettings.DefinitionUnit.ConvertTo(WeightUnit.Gram, loadcellSettings.TotalRange.Range.Maximum, round: false).Value;
 
                     // The largest multiplicative readability is the full capacity in the custom
                     // unit, rounded down at that precision before RoundStepDown.
@@ -2655,8 +2655,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
                 decimal? maximalWeight = settings.DefinitionUnit.ConvertTo(
                     unit,
                     maxValueAbsoluteInPrimaryWeightUnit,
-                    customUnitData: customUnitData,
-                    forcedValueRoundingActive: true);
+                    customUnit: customUnitData,
+                    round: true);
 
                 return maximalWeight.Value;
             }
@@ -2665,8 +2665,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
             var weightInCustomUnit = settings.DefinitionUnit.ConvertTo(
                 unit,
                 maxValueAbsoluteInPrimaryWeightUnit,
-                customUnitData: customUnitData,
-                forcedValueRoundingActive: false);
+                customUnit: customUnitData,
+                round: false);
 
             var result = weightInCustomUnit.Value;
             var step = NumberHelper.ParseDecimalNormalized(customUnitData.Step).Value;
@@ -2692,8 +2692,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
                 decimal? minimumWeight = settings.DefinitionUnit.ConvertTo(
                     unit,
                     resolution,
-                    customUnitData: customUnitData,
-                    forcedValueRoundingActive: true);
+                    customUnit: customUnitData,
+                    round: true);
                 
                 return minimumWeight.Value;
             }
@@ -2702,8 +2702,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
             var weightInCustomUnit = settings.DefinitionUnit.ConvertTo(
                 unit,
                 resolution,
-                customUnitData: customUnitData,
-                forcedValueRoundingActive: false);
+                customUnit: customUnitData,
+                round: false);
 
             var result = weightInCustomUnit.Value;
             var step = NumberHelper.ParseDecimalNormalized(customUnitData.Step).Value;

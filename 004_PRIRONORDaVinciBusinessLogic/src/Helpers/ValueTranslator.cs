@@ -166,7 +166,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
         /// <returns>
         /// Returns the translated string.
         /// </returns>
-        public static string TranslatePercentInactive(int value)
+        public static string TranslatePercentInactive(this int value)
         {
             return LocalizationHelper.Translate(TranslationKeyPercentInactive(value));
         }
@@ -328,7 +328,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
         /// </summary>
         /// <param name="value">Input ENUM value, of a specific ENUM type.</param>
         /// <returns>Translated string.</returns>
-        public static string TranslateEnum(object value)
+        public static string TranslateEnum(this object value)
         {
             return LocalizationHelper.Translate(TranslationKeyOfEnum(value));
         }
@@ -418,7 +418,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
         /// <returns>
         /// Returns the translated string.
         /// </returns>
-        public static string Translate(HidSpecialCharacter mode)
+        public static string Translate(this HidSpecialCharacter mode)
         {
             return TranslateEnum(mode);
         }
@@ -432,7 +432,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
         /// <returns>
         /// Returns the translated string.
         /// </returns>
-        public static string Translate(ResultTransferTarget target)
+        public static string Translate(this ResultTransferTarget target)
         {
             return TranslateEnum(target);
         }
@@ -446,7 +446,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
         /// <returns>
         /// Returns the translated string.
         /// </returns>
-        public static string Translate(AutomaticWeightValueOutputMode target)
+        public static string Translate(this AutomaticWeightValueOutputMode target)
         {
             return TranslateEnum(target);
         }
@@ -462,7 +462,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
         /// Returns the translated string.
         /// </returns>
 
-        public static string Translate(ContinuousModeOutputFormat target)
+        public static string Translate(this ContinuousModeOutputFormat target)
         {
             return TranslateEnum(target);
         }
@@ -595,7 +595,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
         /// <returns>
         /// Returns the translated string.
         /// </returns>
-        public static string Translate(CustomUnitFormula customUnitFormula)
+        public static string Translate(this CustomUnitFormula customUnitFormula)
         {
             return LocalizationHelper.Translate("{GlobalCustomUnitFormula" + customUnitFormula + "}");
         }
@@ -609,7 +609,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
         /// <returns>
         /// For true returns the translated active value. For false the inactive one.
         /// </returns>
-        public static string Translate(bool value)
+        public static string Translate(this bool value)
         {
             return LocalizationHelper.Translate(value ? "{GlobalSettingActive}" : "{GlobalSettingInactive}");
         }
@@ -639,7 +639,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
         /// <returns>
         /// For true returns the translated yes value. For false the no one.
         /// </returns>
-        public static string TranslateYesNo(bool value)
+        public static string TranslateYesNo(this bool value)
         {
             return LocalizationHelper.Translate(value ? "{GlobalValueYes}" : "{GlobalValueNo}");
         }
@@ -677,7 +677,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
         /// </summary>
         /// <param name="value">Input ENUM value, of a specific ENUM type.</param>
         /// <returns>Translated string.</returns>
-        public static string TranslateStripPrintoutEnum(object value)
+        public static string TranslateStripPrintoutEnum(this object value)
         {
             // Gives "{StripPrintout<TypeName><Value>}". It follows the generic enum rule, with a
             // different prefix and no special cases.

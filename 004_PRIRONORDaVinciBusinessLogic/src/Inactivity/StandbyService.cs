@@ -88,7 +88,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Inactivity
                 var doorHandler = DoorAutomationRequested;
                 if (doorHandler != null)
                 {
-                    doorHandler(this, new DoorAutomationTriggerEventArgs(IsStandbyActive ? DoorTrigger.StandbyActive : DoorTrigger.StandbyInactive));
+                    doorHandler(this, new DoorAutomationTriggerEventArgs(IsStandbyActive ? DoorTrigger.StandbyOn : DoorTrigger.StandbyOff));
                 }
             }
 

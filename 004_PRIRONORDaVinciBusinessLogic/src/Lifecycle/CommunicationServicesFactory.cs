@@ -98,15 +98,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 			switch (endOfLine)
 			{
 				case EndOfLine.CR:
-					mtSicsSerialPort.NewLine = NewLine.CR;
+					mtSicsSerialPort.NewLine = NewLine.Cr;
 					break;
 
 				case EndOfLine.LF:
-					mtSicsSerialPort.NewLine = NewLine.LF;
+					mtSicsSerialPort.NewLine = NewLine.Lf;
 					break;
 
 				case EndOfLine.CRLF:
-					mtSicsSerialPort.NewLine = NewLine.CRLF;
+					mtSicsSerialPort.NewLine = NewLine.CrLf;
 					break;
 
 				// Any EndOfLine value outside CR, LF and CRLF throws, so a new enum member needs a

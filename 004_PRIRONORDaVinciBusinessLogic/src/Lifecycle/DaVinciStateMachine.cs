@@ -826,7 +826,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
                 // no GWP error, an agreed EULA and no outdated USB peripheral. If any one fails,
                 // the terminal starts in User when in Normal mode and in Service otherwise.
                 if (loadcellOperatingMode == OperatingMode.Normal && SystemSettings.Communication.LabXModeEnabled &&
-                    _daVinciApplication.BlockState == ApplicationBlockState.None && !isGwpModeError)
+                    _daVinciApplication.BlockState == BlockState.Unblocked && !isGwpModeError)
                 {
                     if (isEulaAgreed && !isTerminalConnectedDeviceUpdateRequired)
                     {

@@ -67,3 +67,5 @@ namespace LabXContracts.Licensing { }
 namespace PRIRONOR.VALBEMEX.Licensing.LRI { }
 namespace PRIRONOR.Spectra.BaseFramework.Resources { }
 namespace PRIRONOR.Spectra.BaseFramework.Diagnostics { }
+namespace PhysicalValues.Precision { }
+namespace PRIRONOR.Spectra.BaseFramework.WeightUpdateFramePosting { }

@@ -1,6 +1,7 @@
 namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
 {
     using System;
+    using PRIRONOR.DaVinci.Base.Helpers;
     using PRIRONOR.DaVinci.BusinessLogic.Weighing;
     using PRIRONOR.DaVinci.Devices.Helpers;
     using PRIRONOR.DaVinci.Devices.Loadcell;
@@ -139,7 +140,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                             WeightUnit weightUnit = GetSampleWeightUnit(eventArgs);
                             string weightValue = GetSampleWeightValue(eventArgs);
 
-                            decimal? parsedValue = weightValue.ParseDecimalNormalized();
+                            decimal? parsedValue = NumberHelper.ParseDecimalNormalized(weightValue);
                             if (parsedValue.HasValue && IsWeightValid(weightStatus, parsedValue))
                             {
                                 // The converted threshold is cached and recomputed only when the

@@ -14,6 +14,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
     NotExecuted,
 
     // The initial zero action was succesful.
-    Succeeded
+    Succeeded,
+
+    // The initial zero action was started but did not end with ACCEPTED (any other adjustment state).
+    Aborted
   }
 }

@@ -30,6 +30,7 @@ using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PhysicalValues;
 using PhysicalValues.Precision;
+using OperationRefusedException = PRIRONOR.DaVinci.Devices.Loadcell.OperationRefusedException;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
 {
@@ -278,17 +279,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                             var customUnit = ls.GetCustomUnit(CustomUnit.Loadcell2);
                             var grossGram = _result.DisplayWeight.Properties.Unit.ConvertTo(
                                                WeightUnit.Gram,
-                                               _result.DisplayWeight.GrossValue.Value.GetWeightValue(),
+                                               WeightHelper.GetWeightValue(_result.DisplayWeight.GrossValue.Value),
                                                customUnit, false);
 
                             var netGram = _result.DisplayWeight.Properties.Unit.ConvertTo(
                                              WeightUnit.Gram,
-                                             _result.DisplayWeight.NetValue.Value.GetWeightValue(),
+                                             WeightHelper.GetWeightValue(_result.DisplayWeight.NetValue.Value),
                                              customUnit, false);
 
                             var tareGram = _result.DisplayWeight.Properties.Unit.ConvertTo(
                                               WeightUnit.Gram,
-                                              _result.DisplayWeight.TareValue.Value.GetWeightValue(), false);
+                                              WeightHelper.GetWeightValue(_result.DisplayWeight.TareValue.Value), false);
 
                             _result.WeightInGram = new WeightWithoutUnit
                             {
@@ -336,7 +337,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
         {
             var ls = ServiceLocator.Default.GetInstance<ILoadcellSettings>();
             var customUnit = ls.GetCustomUnit(CustomUnit.Loadcell2);
-            var tare = _result.DisplayWeight.TareValue.Value.ParseDecimalNormalized() ?? 0;
+            var tare = NumberHelper.ParseDecimalNormalized(_result.DisplayWeight.TareValue.Value) ?? 0;
             // .Value throws when the tare cannot be converted into the range unit.
             var tareNative = _displayUnit.ConvertTo(_rangeUnit, tare, customUnit).Value;
             // The random value is used as the net weight, drawn from 0 up to the range maximum
@@ -377,6 +378,41 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
         private void OnStreamTimer(object state)
         {
             HandleTimerAsync(ProcessStreamUpdate);
+        }
+
+        /// <summary>
+        /// Time of the previous FACT check; scheduled times after it and up to now are due.
+        /// </summary>
+        private DateTime _lastFactCheck = DateTime.MinValue;
+
+        // Written by helper 004-C: the timer callback was missing. Every FactTriggerFrequency it
+        // raises a pending Timer adjustment when one of today's enabled FACT times (settings mock)
+        // has passed since the previous check. The first tick only sets the starting point.
+        private void OnFactTriggerTimer(object state)
+        {
+            HandleTimerAsync(CheckFactTimeTrigger);
+        }
+
+        private void CheckFactTimeTrigger()
+        {
+            var now = DateTime.Now;
+            var lastCheck = _lastFactCheck;
+            _lastFactCheck = now;
+
+            if (_disposed || _settingsMock == null || lastCheck == DateTime.MinValue)
+            {
+                return;
+            }
+
+            if (!_settingsMock.IsFactEnabled || _settingsMock.FactTimeTrigger == null)
+            {
+                return;
+            }
+
+            if (GetScheduledTimes(_settingsMock.FactTimeTrigger).Any(time => time > lastCheck && time <= now))
+            {
+                RaisePendingAdjustment(AdjustmentTrigger.Timer);
+            }
         }
 
         private void HandleTimerAsync(Action action)
@@ -579,8 +615,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             var unit = result.DisplayWeight.Properties.Unit;
             // netKg and tareKg hold values in the result's display unit, and the limits are
             // converted into that unit before comparing.
-            var netKg = result.DisplayWeight.NetValue.Value.ParseDecimalNormalized();
-            var tareKg = result.DisplayWeight.TareValue.Value.ParseDecimalNormalized();
+            var netKg = NumberHelper.ParseDecimalNormalized(result.DisplayWeight.NetValue.Value);
+            var tareKg = NumberHelper.ParseDecimalNormalized(result.DisplayWeight.TareValue.Value);
 
             // The three tare bands are tried in order, and the first complete band whose tare
             // limit is at least the current tare supplies the smallest net. With band 1 (tare ≤ 10
@@ -613,8 +649,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
 
         private static FullWeightSample CreateSample(string weight, string tare, TareStatus tareStatus, WeightUnit unit, CustomUnitDefinition customUnit)
         {
-            var dweight = weight.ParseDecimalNormalized();
-            var dtare = tare.ParseDecimalNormalized();
+            var dweight = NumberHelper.ParseDecimalNormalized(weight);
+            var dtare = NumberHelper.ParseDecimalNormalized(tare);
             // Gross is net plus tare at the unit's precision, and every value is marked stable.
             // With precision 2, a net of 1.50 and a tare of 0.25 give a gross of "1.75".
             var format = "{0:F" + unit.GetPrecision(customUnit) + "}";
@@ -963,7 +999,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             // A negative gross is refused synchronously, before any work is queued. This line
             // dereferences _result, so it needs Start to have run, and .Value throws if the gross
             // cannot be parsed.
-            if (_result.DisplayWeight.GrossValue.Value.ParseDecimalNormalized().Value < 0)
+            if (NumberHelper.ParseDecimalNormalized(_result.DisplayWeight.GrossValue.Value).Value < 0)
             {
                 if (resultCallback != null)
                 {
@@ -2017,7 +2053,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
 
         private void WaitForZeroUpdate(object sender, MainWeightUpdateEventArgs e)
         {
-            var netKg = e.DisplayWeight.NetValue.Value.ParseDecimalNormalized();
+            var netKg = NumberHelper.ParseDecimalNormalized(e.DisplayWeight.NetValue.Value);
 
             // Only a net that parses to exactly 0 ends the wait. A value that cannot be parsed
             // gives null and never matches.
@@ -2051,7 +2087,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
         {
             if (ExternalAdjustmentWeight != null)
             {
-                var netKg = e.DisplayWeight.NetValue.Value.ParseDecimalNormalized();
+                var netKg = NumberHelper.ParseDecimalNormalized(e.DisplayWeight.NetValue.Value);
                 var load = (decimal)ExternalAdjustmentWeight.Weight;
 
                 // The comparison uses exact decimal equality, which ignores trailing zeros, so a
@@ -2183,19 +2219,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                 // The net is converted from the display unit into the info unit, so a net of 1500
                 // g with the info unit in kg gives 1.5.
                 var ginkg = DisplayUnit.ConvertTo(InfoUnit, _result.DisplayWeight.NetValue.Value.GetWeightValueNormalized(), customUnit, true);
-                _result.InfoWeight = CreateNetSample(ginkg.GetFormattedWeight(), true, InfoUnit, customUnit);
+                _result.InfoWeight = CreateNetSample(WeightHelper.GetFormattedWeight(ginkg), true, InfoUnit, customUnit);
 
                 var grossGram = _result.DisplayWeight.Properties.Unit.ConvertTo(
                                     WeightUnit.Gram,
-                                    _result.DisplayWeight.GrossValue.Value.GetWeightValue(), false);
+                                    WeightHelper.GetWeightValue(_result.DisplayWeight.GrossValue.Value), false);
 
                     var netGram = _result.DisplayWeight.Properties.Unit.ConvertTo(
                                       WeightUnit.Gram,
-                                      _result.DisplayWeight.NetValue.Value.GetWeightValue(), false);
+                                      WeightHelper.GetWeightValue(_result.DisplayWeight.NetValue.Value), false);
 
                     var tareGram = _result.DisplayWeight.Properties.Unit.ConvertTo(
                                        WeightUnit.Gram,
-                                       _result.DisplayWeight.TareValue.Value.GetWeightValue(), false);
+                                       WeightHelper.GetWeightValue(_result.DisplayWeight.TareValue.Value), false);
 
                     _result.WeightInGram = new WeightWithoutUnit
                     {

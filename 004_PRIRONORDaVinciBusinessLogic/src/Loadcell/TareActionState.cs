@@ -12,6 +12,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
     NotExecuted,
 
     // The tare action was succesful.
-    Succeeded
+    Succeeded,
+
+    // The tare action was started but did not end with ACCEPTED (any other adjustment state).
+    Aborted
   }
 }

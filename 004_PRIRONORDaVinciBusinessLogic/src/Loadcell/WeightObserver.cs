@@ -85,7 +85,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
         public bool AnalyzeWeightValue(FullWeightSample value, CustomUnitDefinition customUnit)
         {
             var weight = value.Properties.Unit
-                              .ConvertTo(WeightUnit.g, value.NetValue.Value.ParseDecimalNormalized(), 
+                              .ConvertTo(WeightUnit.g, NumberHelper.ParseDecimalNormalized(value.NetValue.Value), 
                               customUnit, false);
 
             // A repeated reading is accepted without checking it against the band.

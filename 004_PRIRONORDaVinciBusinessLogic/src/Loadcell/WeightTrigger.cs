@@ -334,7 +334,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                             exceedingTriggerWasFired = true;
 
                             // If automatic reset is enabled reset the flags.
-                            if (_triggerResetType == TriggerResetType.Automatic)
+                            if (_triggerResetType == TriggerResetType.AutoReset)
                             {
                                 // With automatic reset, the cycle repeats: fall fires, rise fires,
                                 // fall fires again. With manual reset, nothing more fires after
@@ -426,7 +426,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                             fallingTriggerWasFired = true;
 
                             // If automatic reset is enabled reset the flags.
-                            if (_triggerResetType == TriggerResetType.Automatic)
+                            if (_triggerResetType == TriggerResetType.AutoReset)
                             {
                                 ResetInternal();
                                 // The weight is below the threshold at this point, so the

@@ -12,6 +12,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
     NotExecuted,
 
     // The zero action was succesful.
-    Succeeded
+    Succeeded,
+
+    // The zero action was started but did not end with ACCEPTED (any other adjustment state).
+    Aborted
   }
 }

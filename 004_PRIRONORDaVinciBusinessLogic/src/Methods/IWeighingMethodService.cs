@@ -18,6 +18,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
     // Indicates whether the maximal method count was reached.
     bool IsMethodLimitReached { get; }
 
+    /// <summary>
+    /// Starts the service; repeated calls do nothing.
+    /// </summary>
+    void Activate();
+
+    /// <summary>
+    /// Stops the service again.
+    /// </summary>
+    void Deactivate();
+
     // Gets the number of methods that can be created until limit is reached.
     int MethodLimit { get; }
 

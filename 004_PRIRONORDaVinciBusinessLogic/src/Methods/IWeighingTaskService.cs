@@ -37,5 +37,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
     /// </summary>
     /// <param name="task">The weighing task to continue.</param>
     StartTaskPreventionReason? ContinueTask(IWeighingTask task);
+
+    /// <summary>
+    /// Starts the service; repeated calls do nothing.
+    /// </summary>
+    void Activate();
+
+    /// <summary>
+    /// Stops the service again.
+    /// </summary>
+    void Deactivate();
   }
 }

@@ -23,7 +23,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
             //Check if weighing aborted (triggered by the user)
             switch (loadcellResult.Properties.State)
             {
-            case ResultState.Canceled:
+            case ResultState.Cancel:
                 return ResultDiscardedReason.Cancel;
             case ResultState.Timeout:
                 return ResultDiscardedReason.Timeout;
@@ -33,7 +33,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
                 if (!isLevelingStateOk)
                     return ResultDiscardedReason.LevelNotOk;
                 return ResultDiscardedReason.Failed;
-            case ResultState.Successful:
+            case ResultState.Ok:
                 // Even a Successful state is turned into a discard reason here, taken from the net
                 // weight status.
                 return GetFailedReasonDetails(loadcellResult);
@@ -53,10 +53,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
                     // Both the implausible and the plain over/under statuses collapse into one
                     // overload or underload reason.
                     case Devices.MtRpc.Weighing.WeightStatus.NetImplausiblyOver:
-                    case Devices.MtRpc.Weighing.WeightStatus.Over:
+                    case Devices.MtRpc.Weighing.WeightStatus.Overload:
                         return ResultDiscardedReason.Overload;
                     case Devices.MtRpc.Weighing.WeightStatus.NetImplausiblyUnder:
-                    case Devices.MtRpc.Weighing.WeightStatus.Under:
+                    case Devices.MtRpc.Weighing.WeightStatus.Underload:
                         return ResultDiscardedReason.Underload;
                     default:
                         return ResultDiscardedReason.Failed;

@@ -232,8 +232,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
 				return;
 			}
 
-			ProcessPrintJob(PrinterCategory.Labels, () => _weighingItemPrintService.PrintLabel(weighingItem),
-				progressConfiguration, outputResultCallback, PrinterCategory.Labels);
+			ProcessPrintJob(PrinterCategory.LabelPrinter, () => _weighingItemPrintService.PrintLabel(weighingItem),
+				progressConfiguration, outputResultCallback, PrinterCategory.LabelPrinter);
 		}
 
 		private void PrintTaskLabel(ITaskLabelProvider taskLabelProvider, IWeighingTask weighingTask, ProgressConfiguration progressConfiguration, OutputResultCallback outputResultCallback)
@@ -244,8 +244,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
 				return;
 			}
 
-			ProcessPrintJob(PrinterCategory.Labels, () => _weighingTaskPrintService.PrintLabel(weighingTask),
-				progressConfiguration, outputResultCallback, PrinterCategory.Labels);
+			ProcessPrintJob(PrinterCategory.LabelPrinter, () => _weighingTaskPrintService.PrintLabel(weighingTask),
+				progressConfiguration, outputResultCallback, PrinterCategory.LabelPrinter);
 		}
 
 		public void PrintProtocol(IWeighingTask weighingTask, OutputResultCallback outputResultCallback)
@@ -334,7 +334,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
 
 		private void CutLabel(ProgressConfiguration progressConfiguration, OutputResultCallback outputResultCallback)
 		{
-			ProcessPrintJob(PrinterCategory.Labels, () => _printService.CutLabel(), progressConfiguration, outputResultCallback, PrinterCategory.Labels);
+			ProcessPrintJob(PrinterCategory.LabelPrinter, () => _printService.CutLabel(), progressConfiguration, outputResultCallback, PrinterCategory.LabelPrinter);
 		}
 
 		private void ProcessPrintJob(PrinterCategory category, Func<IPrintJob<IPrinter>> printJobFactory, ProgressConfiguration config,

@@ -43,7 +43,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
                     }
                     // With any tare active the net weight is printed, otherwise the gross weight;
                     // the TareWeight caption uses the same tare status.
-                    if (result.TareStatus != Devices.MtRpc.Weighing.TareStatus.None)
+                    if (result.TareStatus != Devices.MtRpc.Weighing.TareStatus.TareNo)
                     {
                         return result.NetWeight.TryFormat(NoValueAvailable);
                     }

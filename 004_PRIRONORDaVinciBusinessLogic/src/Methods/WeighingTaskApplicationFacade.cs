@@ -305,7 +305,7 @@ public class WeighingTaskApplicationFacade: IWeighingTaskApplicationFacade
     private static bool IsCancelRefused(RequestState state)
     {
         // Check if can be executed, otherwise return error
-        return state != RequestState.Initial
+        return state != RequestState.Accepted
             && state != RequestState.Executed;
     }
 

@@ -225,7 +225,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
     private void OnStartWeighingTaskOperationCallback(RequestState state, PreconditionResult preconditionResult)
     {
       // Nothing is started or reported after disposal or when the precondition did not match.
-      if (_disposed || state == RequestState.UnmatchedPrecondition)
+      if (_disposed || state == RequestState.AbortedPrecondition)
       {
         return;
       }

@@ -1119,9 +1119,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
             // The callback may run after this method returns, so each step takes ServiceLock
             // itself.
             this._weighingDataOutput.ExecuteAutomaticTaskCompletionOutput(
-                method: task.Method,
-                task: task,
-                resultProcessedCallback: () =>
+                weighingMethod: task.Method,
+                weighingTask: task,
+                completionCallback: () =>
                 {
                     try
                     {
@@ -1268,7 +1268,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
                 // Commit or Rollback of this same transaction, not here.
                 var taskUpdateEnlistment = new TaskUpdateEnlistment(this, changedTasks);
 
-                this._transactionScopeFactory.CurrentTransaction.EnlistVolatile(taskUpdateEnlistment);
+                this._transactionScopeFactory.CurrentTransaction.EnlistVolatile(taskUpdateEnlistment, EnlistmentOptions.None);
 
                 // Saves run in a fixed order: deletions of stored tasks, then stored tasks with
                 // recursive changes, then inserts. A task that is both new and deleted is skipped.
@@ -1887,7 +1887,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
 
                 if (isMatching)
                 {
-                    return ReferenceEquals(task, this.CurrentTask) ? WeighingMethodUsage.CurrentTask : WeighingMethodUsage.NonCurrentTask;
+                    return ReferenceEquals(task, this.CurrentTask) ? WeighingMethodUsage.UsedByTheCurrentTask : WeighingMethodUsage.UsedByAPausedTask;
                 }
             }
 

@@ -13,7 +13,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer
         /// First throws if the value's field carries no EnumDisplayNameAttribute, so every
         /// MtSicsLanguage member needs one.
         /// </summary>
-        public static string GetDisplayName(MtSicsLanguage language)
+        public static string GetDisplayName(this MtSicsLanguage language)
         {
             return EnumHelper.GetEnumFieldAttributes<MtSicsLanguage, EnumDisplayNameAttribute>(language).First().DisplayName;
         }
@@ -22,34 +22,34 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer
         /// Returns null for any MtSicsLanguage without a mapped Language, so callers must handle an
         /// unsupported language.
         /// </summary>
-        public static Language? ConvertToLanguage(MtSicsLanguage language)
+        public static Language? ConvertToLanguage(this MtSicsLanguage language)
         {
             switch (language)
             {
                 case MtSicsLanguage.English:
-                    return Language.En;
+                    return Language.English;
                 case MtSicsLanguage.German:
-                    return Language.De;
+                    return Language.German;
                 case MtSicsLanguage.French:
-                    return Language.Fr;
+                    return Language.French;
                 case MtSicsLanguage.Spanish:
-                    return Language.Es;
+                    return Language.Spanish;
                 case MtSicsLanguage.Italian:
-                    return Language.It;
+                    return Language.Italian;
                 case MtSicsLanguage.Russian:
-                    return Language.Ru;
+                    return Language.Russian;
                 case MtSicsLanguage.Polish:
-                    return Language.Pl;
+                    return Language.Polish;
                 case MtSicsLanguage.Czech:
-                    return Language.Cs;
+                    return Language.Czech;
                 case MtSicsLanguage.Hungarian:
-                    return Language.Hu;
+                    return Language.Hungarian;
                 case MtSicsLanguage.Japanese:
-                    return Language.Ja;
+                    return Language.Japanese;
                 case MtSicsLanguage.Portuguese:
-                    return Language.Pt;
+                    return Language.Portuguese;
                 case MtSicsLanguage.Chinese:
-                    return Language.Zh;
+                    return Language.Chinese;
 
                 default:
                     return null;
@@ -60,33 +60,33 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer
         /// Reverse of ConvertToLanguage for the same twelve pairs; an unmapped Language throws
         /// ArgumentOutOfRangeException instead of returning null.
         /// </summary>
-        public static MtSicsLanguage ConvertToMtSicsLanguage(Language language)
+        public static MtSicsLanguage ConvertToMtSicsLanguage(this Language language)
         {
             switch (language)
             {
-                case Language.En:
+                case Language.English:
                     return MtSicsLanguage.English;
-                case Language.De:
+                case Language.German:
                     return MtSicsLanguage.German;
-                case Language.Fr:
+                case Language.French:
                     return MtSicsLanguage.French;
-                case Language.Es:
+                case Language.Spanish:
                     return MtSicsLanguage.Spanish;
-                case Language.It:
+                case Language.Italian:
                     return MtSicsLanguage.Italian;
-                case Language.Ru:
+                case Language.Russian:
                     return MtSicsLanguage.Russian;
-                case Language.Pl:
+                case Language.Polish:
                     return MtSicsLanguage.Polish;
-                case Language.Cs:
+                case Language.Czech:
                     return MtSicsLanguage.Czech;
-                case Language.Hu:
+                case Language.Hungarian:
                     return MtSicsLanguage.Hungarian;
-                case Language.Ja:
+                case Language.Japanese:
                     return MtSicsLanguage.Japanese;
-                case Language.Pt:
+                case Language.Portuguese:
                     return MtSicsLanguage.Portuguese;
-                case Language.Zh:
+                case Language.Chinese:
                     return MtSicsLanguage.Chinese;
 
                 default:

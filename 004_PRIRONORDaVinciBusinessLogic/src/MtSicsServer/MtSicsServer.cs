@@ -49,6 +49,8 @@ using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.Spectra.MtSics.Core;
 using PRIRONOR.Spectra.MtSics.Server;
 using I4Action = PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.I4Action;
+using I3Action = PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.I3Action;
+using I5Action = PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.I5Action;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer
 {
@@ -372,7 +374,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer
 
                     // I4 goes out only on the change from blocked to not blocked, not on every
                     // block-state event.
-                    if ((_oldBlockState != BlockState.NotBlocked) && (_application.BlockState == BlockState.NotBlocked))
+                    if ((_oldBlockState != BlockState.Unblocked) && (_application.BlockState == BlockState.Unblocked))
                     {
                         SendI4();
                     }
@@ -545,7 +547,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer
                 // A logged-out or blocked application limits the server to listening, whatever the
                 // default.
                 if (!_permissionService.IsLocallyLoggedIn ||
-                    _application.BlockState != BlockState.NotBlocked)
+                    _application.BlockState != BlockState.Unblocked)
                 {
                     newMode = MtSicsServerOperatingMode.LarsListening;
                 }
@@ -658,6 +660,67 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer
             // Relies on the declaration order of MtSicsServerOperatingMode: every mode declared
             // after LarsListening counts as enabled. Reordering the enum changes this result.
             return _commandSetSwitch.OperatingMode > MtSicsServerOperatingMode.LarsListening;
+        }
+
+        /// <summary>
+        /// The customer commands, allowed also on a balance that is legal for trade: identification (I0 to I14),
+        /// date and time, weighing settings (M01 to M29), weighing (S, SI, SR, SIR, SU, SIU), tare and zero
+        /// (T, TA, TAC, Z) and, when the balance has doors, WS. The non-LFT customer set and the LARS-connected sets
+        /// build on it.
+        /// </summary>
+        [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
+        private void SetupLftCustomerModeCommandSet()
+        {
+            var commandSet = _commandSetSwitch.GetCommandSet(MtSicsServerOperatingMode.LftCustomerMode);
+            ILoadcell loadcell = ServiceLocator.Default.GetInstance<ILoadcell>();
+            ILoadcellSettings loadcellSettings = ServiceLocator.Default.GetInstance<ILoadcellSettings>();
+            IWeighingService weighingService = ServiceLocator.Default.GetInstance<IWeighingService>();
+            ILockTransactionScopeFactory transactionScopeFactory = ServiceLocator.Default.GetInstance<ILockTransactionScopeFactory>();
+            IAuditTrailService auditTrailService = ServiceLocator.Default.GetInstance<IAuditTrailService>();
+            var dateTimeAccess = ServiceLocator.Default.GetInstance<IDateTimeAccess>();
+            var peripheralManager = ServiceLocator.Default.GetInstance<PRIRONOR.DaVinci.Devices.Peripherals.IPeripheralManager>();
+            var deviceConfigurationService = ServiceLocator.Default.GetInstance<IDeviceConfigurationService>();
+            ISampleChangerService sampleChangerService;
+            ServiceLocator.Default.TryGetInstance(out sampleChangerService);
+            PRIRONOR.DaVinci.Base.ResourceManagement.IResourceManager<Antistatic.IAntistaticService> antistaticService;
+            ServiceLocator.Default.TryGetInstance(out antistaticService);
+            IDateTimeMonitor dateAndTimeMonitor;
+            ServiceLocator.Default.TryGetInstance(out dateAndTimeMonitor);
+            IDateTimeService dateTimeService;
+            ServiceLocator.Default.TryGetInstance(out dateTimeService);
+
+            _commandSetSwitch.AddCommandAction(commandSet, new CommandListAction(_sicsServer, new SicsCommandDescriptor("I0", 0), string.Empty));
+            _commandSetSwitch.AddCommandAction(commandSet, new I3Action());
+            _i4CommandAction = new I4Action();
+            _commandSetSwitch.AddCommandAction(commandSet, _i4CommandAction);
+            _commandSetSwitch.AddCommandAction(commandSet, new I5Action());
+            _commandSetSwitch.AddCommandAction(commandSet, new I10Action(transactionScopeFactory, _permissionService, auditTrailService));
+            _commandSetSwitch.AddCommandAction(commandSet, new I11Action());
+            _commandSetSwitch.AddCommandAction(commandSet, new I14Action(sampleChangerService, antistaticService, peripheralManager, deviceConfigurationService));
+            _commandSetSwitch.AddCommandAction(commandSet, new DatAction(dateTimeService, dateAndTimeMonitor, dateTimeAccess, auditTrailService, _permissionService));
+            _commandSetSwitch.AddCommandAction(commandSet, new DatiAction(dateTimeService, dateAndTimeMonitor, dateTimeAccess, auditTrailService, _permissionService));
+            _commandSetSwitch.AddCommandAction(commandSet, new TimAction(dateTimeService, dateAndTimeMonitor, dateTimeAccess, auditTrailService, _permissionService));
+            _commandSetSwitch.AddCommandAction(commandSet, new M01Action(loadcellSettings, _application));
+            _commandSetSwitch.AddCommandAction(commandSet, new M02Action(loadcellSettings, _application));
+            _commandSetSwitch.AddCommandAction(commandSet, new M03Action(loadcellSettings, _application));
+            _commandSetSwitch.AddCommandAction(commandSet, new M21Action(loadcell, loadcellSettings, _weighingTaskApplicationFacade, _permissionService, _weighingMethodService));
+            _commandSetSwitch.AddCommandAction(commandSet, new M29Action(loadcellSettings, _application));
+            _commandSetSwitch.AddCommandAction(commandSet, new SAction(new EnvironmentAwareHostResultStrategy(_remoteWeighingService), _remoteWeighingService, loadcellSettings));
+            _commandSetSwitch.AddCommandAction(commandSet, new SIAction(_remoteWeighingService));
+            _commandSetSwitch.AddCommandAction(commandSet, new SRAction(new EnvironmentAwareHostResultStrategy(_remoteWeighingService), _remoteWeighingService, loadcellSettings, loadcell));
+            _commandSetSwitch.AddCommandAction(commandSet, new SIRAction(_remoteWeighingService));
+            _commandSetSwitch.AddCommandAction(commandSet, new SUAction(new EnvironmentAwareMainResultStrategy(_remoteWeighingService), _remoteWeighingService, loadcellSettings));
+            _commandSetSwitch.AddCommandAction(commandSet, new SIUAction(_remoteWeighingService));
+            _commandSetSwitch.AddCommandAction(commandSet, new TAction(new EnvironmentAwareTareStrategy(_weighingTaskApplicationFacade, _remoteWeighingService), _remoteWeighingService, weighingService));
+            _commandSetSwitch.AddCommandAction(commandSet, new TAAction(_weighingTaskApplicationFacade, _remoteWeighingService));
+            _commandSetSwitch.AddCommandAction(commandSet, new TACAction(new EnvironmentAwareTareStrategy(_weighingTaskApplicationFacade, _remoteWeighingService)));
+            _commandSetSwitch.AddCommandAction(commandSet, new ZAction(new EnvironmentAwareZeroStrategy(_weighingTaskApplicationFacade, _remoteWeighingService), _remoteWeighingService, weighingService));
+
+            // WS is offered only when a door exists.
+            if (_doorService.AvailableDoors.Any())
+            {
+                _commandSetSwitch.AddCommandAction(commandSet, new WsAction(_doorService));
+            }
         }
 
         private void SetupNotLftCustomerModeCommandSet()

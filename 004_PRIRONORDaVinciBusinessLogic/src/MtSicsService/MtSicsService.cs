@@ -185,11 +185,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsService
             {
                 // Normal mode uses SimpleMtSics2. Every other mode puts the USB server in the
                 // debug interface mode.
-                _usbMtSicsServer.SetDefaultOperatingMode(_mtSicsServiceMode == MtSicsMode.Normal ? MtSicsServerOperatingMode.SimpleMtSics2 : MtSicsServerOperatingMode.SimpleMtSics2DebugInterface);
+                _usbMtSicsServer.SetDefaultOperatingMode(_mtSicsServiceMode == MtSicsMode.Usb ? MtSicsServerOperatingMode.SimpleMtSics2 : MtSicsServerOperatingMode.SimpleMtSics2DebugInterface);
                 // Computed before ClientPort is assigned, so the comparison sees the previous
                 // port. I4 goes out on USB only in Normal mode, and only when the mode just
                 // changed or a different port object is attached.
-                var usbMtSicsServerSocketChanged = _mtSicsServiceMode == MtSicsMode.Normal
+                var usbMtSicsServerSocketChanged = _mtSicsServiceMode == MtSicsMode.Usb
                     && (modeChanged || !ReferenceEquals(_usbMtSicsServer.ClientPort, _usbDeviceSicsPort));
 
                 _usbMtSicsServer.ClientPort = _usbDeviceSicsPort;
@@ -225,7 +225,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsService
             {
                 if (_customerTcpMtSicsServerManager != null)
                 {
-                    if (_mtSicsServiceMode != MtSicsMode.TcpMtSics || _networkPort != SystemSettings.Communication.MtSicsPort)
+                    if (_mtSicsServiceMode != MtSicsMode.Network || _networkPort != SystemSettings.Communication.MtSicsPort)
                     {
                         _customerTcpMtSicsServerManager.Dispose();
                         _customerTcpMtSicsServerManager = null;
@@ -235,7 +235,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsService
 
                 _networkPort = SystemSettings.Communication.MtSicsPort;
 
-                if (_mtSicsServiceMode == MtSicsMode.TcpMtSics)
+                if (_mtSicsServiceMode == MtSicsMode.Network)
                 {
                     // The customer port equals the fixed port 8000. The fixed-port manager is
                     // released first so the customer listeners can bind 8000.

@@ -541,7 +541,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.OperationController
 
             this.DequeueAndProcessAction();
 
-            var requestState = started ? RequestState.Executed : RequestState.FailedStart;
+            var requestState = started ? RequestState.Executed : RequestState.AbortedStartFailed;
             if (startCallback != null)
             {
                 startCallback(requestState, preconditionResult);
@@ -643,7 +643,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.OperationController
             // Executed only when the operation was cancelled and every operation in the chain
             // allowed execution; otherwise FinishedCancel, so the start request does not run its
             // operation.
-            var cancelRequestState = operationCancelled && executionAllowed ? RequestState.Executed : RequestState.FinishedCancel;
+            var cancelRequestState = operationCancelled && executionAllowed ? RequestState.Executed : RequestState.AbortedCancelResult;
             return cancelRequestState;
         }
         private delegate void ControllerAction<TPreconditionResult>(RequestState result, TPreconditionResult? preconditionReason, OperationControllerCallback<TPreconditionResult>? callback) where TPreconditionResult : PreconditionResult;

@@ -161,6 +161,20 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
             IsAttached = false;
         }
 
+        /// <summary>
+        /// Saves this peripheral; with <paramref name="updateOnly"/> a peripheral that was never
+        /// stored is rejected (same convention as the test weights' Save(bool updateOnly)).
+        /// </summary>
+        public void Save(bool updateOnly)
+        {
+            if (updateOnly && IsNew)
+            {
+                throw new InvalidOperationException("Peripheral " + Name + " was never stored and cannot be updated only.");
+            }
+
+            Save();
+        }
+
         public void Save()
         {
             var dal = Dal ?? ServiceLocator.Default.GetInstance<DaVinciDatabase>().PeripheralDal;
@@ -206,17 +220,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
         protected abstract void OnDisconnect();
 
         /// <summary>
-        /// Disconnects an attached device.
+        /// Derived peripherals release their connection here and call the base last.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
             if (disposing && !_disposed)
             {
                 _disposed = true;
-                if (IsAttached)
-                {
-                    Disconnect();
-                }
+                IsAttached = false;
             }
         }
 

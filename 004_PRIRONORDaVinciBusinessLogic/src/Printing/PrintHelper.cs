@@ -20,7 +20,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
         {
             if (!string.IsNullOrEmpty(weight) && unit != null)
             {
-                return StringHelper.Format("{0} {1}", weight, unit.GetStringValue(customUnitData));
+                return StringHelper.Format("{0} {1}", weight, WeightUnitStringMapper.GetStringValue(unit, customUnitData));
             }
 
             return ValueNotDefined;
@@ -49,14 +49,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
 
             // The prefix is kept even when a missing unit makes the value "---", for example "D*
             // ---".
-            return ret + ((string.IsNullOrEmpty(weight) || unit == null) ? ValueNotDefined : weight.FormatMeasuredWeight(unit, ValueNotDefined, customUnitData));
+            return ret + ((string.IsNullOrEmpty(weight) || unit == null) ? ValueNotDefined : WeightHelper.FormatMeasuredWeight(weight, unit, ValueNotDefined, customUnitData));
         }
 
         public static string FormatWeight(decimal? weight, WeightUnit? unit, CustomUnitDefinition customUnitData)
         {
             if (weight != null && unit != null)
             {
-                return StringHelper.Format("{0} {1}", weight, unit.GetStringValue(customUnitData));
+                return StringHelper.Format("{0} {1}", weight, WeightUnitStringMapper.GetStringValue(unit, customUnitData));
             }
 
             return ValueNotDefined;

@@ -83,7 +83,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
         private void Print(PrinterCategory category, EventHandler<ProgressEventArgs> progressCallback, OutputResultCallback completionCallback)
         {
             // Office is refused before the valid-category check, even when it was passed to Setup.
-            if (category == PrinterCategory.Office)
+            if (category == PrinterCategory.OfficePrinter)
             {
                 throw new NotSupportedException(category + " is not yet supported.");
             }
@@ -159,11 +159,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
         {
             switch (category)
             {
-                case PrinterCategory.Strip:
+                case PrinterCategory.StripPrinter:
                     return OutputResult.NoStripPrinterConfigured;
-                case PrinterCategory.Office:
+                case PrinterCategory.OfficePrinter:
                     return OutputResult.NoOfficePrinterConfigured;
-                case PrinterCategory.Label:
+                case PrinterCategory.LabelPrinter:
                     return OutputResult.NoLabelPrinterConfigured;
                 default:
                     throw new ArgumentOutOfRangeException("category", "Category not supported.");
@@ -256,10 +256,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
                         completionCallback(OutputResult.PrinterUnknownError);
                     }
                     break;
-                case PrintJobStatus.PrinterOffline:
+                case PrintJobStatus.Offline:
                     completionCallback(OutputResult.PrinterOffline);
                     break;
-                case PrintJobStatus.Successful:
+                case PrintJobStatus.Completed:
                 // A job canceled by the user is treated as a normal completion, not an error.
                 case PrintJobStatus.Canceled:
                     completionCallback(OutputResult.Completed);

@@ -177,10 +177,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
         /// </summary>
         public IPrintJob<IPrinter> PrintLabel<T>(BaseLabel<T> baseLabel, int copies, bool cut) where T : struct, IConvertible
         {
-            var printer = GetConfiguredPrinter(PrinterCategory.Label);
+            var printer = GetConfiguredPrinter(PrinterCategory.LabelPrinter);
             return Print(printer, () =>
                 {
-                    if (printer.Category != PrinterCategory.Label)
+                    if (printer.Category != PrinterCategory.LabelPrinter)
                     {
                         throw new ArgumentOutOfRangeException("Printer category not supported for report printing: " + printer.Category);
                     }
@@ -204,7 +204,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
 
         public IPrintJob<IPrinter> CutLabel()
         {
-            var printer = GetConfiguredPrinter(PrinterCategory.Label);
+            var printer = GetConfiguredPrinter(PrinterCategory.LabelPrinter);
             // Throws NullReferenceException rather than InvalidOperationException when no label
             // printer is configured.
             if (printer.Model == PrinterModel.DataMax_E_Class_Mark_II_Cutter)
@@ -221,7 +221,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
         {
             get
             {
-                var printer = GetConfiguredPrinter(PrinterCategory.Label);
+                var printer = GetConfiguredPrinter(PrinterCategory.LabelPrinter);
                 return printer != null ? printer.Model == PrinterModel.DataMax_E_Class_Mark_II_Cutter : false;
             }
         }
@@ -246,7 +246,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
                 case PrinterModel.Lexmark_E238:
                     // These models fall back to English only when used as label printers; as
                     // report printers they keep the current culture.
-                    if (category == PrinterCategory.Label)
+                    if (category == PrinterCategory.LabelPrinter)
                     {
                         useOriginalCulture = IsCultureSupported(language);
                     }
@@ -273,7 +273,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
         {
             // Compared by culture name, so only the exact cultures mapped from these languages
             // count as unsupported.
-            var unsupportedLanguages = new[] { Language.LANGUAGE_ZH_CHS, Language.LANGUAGE_JA, Language.LANGUAGE_KO };
+            var unsupportedLanguages = new[] { Language.Chinese, Language.Japanese, Language.LANGUAGE_KO };
             foreach (var unsupportedLanguage in unsupportedLanguages)
             {
                 if (LanguageHelper.MapLanguageToCulture(unsupportedLanguage).Name == culture.Name)
@@ -287,15 +287,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
         private static bool IsAsianLanguageOrKeyboardOrDatumFormatActive()
         {
             var currentLanguage = LanguageHelper.MapCultureToLanguage(ServiceLocator.Default.GetInstance<ILocalization>().Culture);
-            var currentKeyboardLayout = SystemSettings.Balance.KeyboardLayout;
+            var currentKeyboardLayout = Settings.SystemSettings.Balance.KeyboardLayout;
 
             // Korean is absent here, so under Korean the character-based renderer is used even on
             // printers with Asian width.
-            return currentLanguage == Language.LANGUAGE_ZH_CHS
-                || currentLanguage == Language.LANGUAGE_JA
+            return currentLanguage == Language.Chinese
+                || currentLanguage == Language.Japanese
                 || currentKeyboardLayout == "ZH_CHS"
                 || currentKeyboardLayout == "JP"
-                || SystemSettings.Balance.IsDateFormatAsian();
+                || Settings.SystemSettings.Balance.IsDateFormatAsian();
         }
 
         private static bool PrinterSupportsAsianCharacters(IPrinter printer)

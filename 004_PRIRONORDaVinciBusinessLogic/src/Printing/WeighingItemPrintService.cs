@@ -50,7 +50,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
 			var isCutAfterLabel = item.Task != null && item.Task.Method != null &&
 				item.Task.Method.LabelCuttingMode == LabelCuttingMode.AfterEachLabel;
 
-			var baseData = new WeighingTaskLabelData(item.Task);
+			var baseData = new Methods.WeighingTaskLabelData(item.Task);
 
 			// The checks run in a fixed order and the first matching interface wins, so an item
 			// implementing several of them is printed as the earliest one.

@@ -41,6 +41,12 @@ using PRIRONOR.Spectra.MtSics.Server;
 using PRIRONOR.Spectra.MtSics.Server.Command;
 
 using log4net;
+using I3Action = PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.I3Action;
+using I4Action = PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.I4Action;
+using I5Action = PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.I5Action;
+using XM0041Action = PRIRONOR.DaVinci.BusinessLogic.PellaLixServer.CommandActions.XM0041Action;
+using XM0050Action = PRIRONOR.DaVinci.BusinessLogic.PellaLixServer.CommandActions.XM0050Action;
+using XM0051Action = PRIRONOR.DaVinci.BusinessLogic.PellaLixServer.CommandActions.XM0051Action;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Production
 {
@@ -170,6 +176,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Production
             // merges above.
             SetupDependentCommands(OperatingModeWithAllCommands);
             SetForwardingStrategyAndUnknownCommandResponse(OperatingMode);
+        }
+
+        /// <summary>
+        /// Sends the I4 answer (the terminal serial number) to the client unasked.
+        /// </summary>
+        public void SendI4()
+        {
+            var sicsServer = _sicsServer;
+            if (sicsServer != null)
+            {
+                I4Action.SendAcceptResponse(sicsServer.TrySendCommandToClient);
+            }
         }
 
         /// <summary>

@@ -112,7 +112,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal
             {
                 // The loadcell below is built on these settings, so both must share one instance.
                 _loadcellSettings = new LoadcellSettings(RpcDispatcher, new WeightUnitConverter(), new CustomUnitValidator());
-                _loadcell = new Loadcell(_loadcellSettings, RpcDispatcher, new WeightUnitConverter());
+                _loadcell = new PRIRONOR.DaVinci.Devices.Loadcell.Loadcell(_loadcellSettings, RpcDispatcher, new WeightUnitConverter());
 
                 _door = deviceFactory.CreateDoor(RpcDispatcher, new List<DoorIdentifier>());
                 _weighingDisplay = new WeighingDisplay(RpcDispatcher);

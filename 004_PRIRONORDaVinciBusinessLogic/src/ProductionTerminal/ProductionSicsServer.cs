@@ -51,6 +51,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal
     using PRIRONOR.Spectra.MtSics.Server;
 
     using PRIRONOR.Spectra.MtSics.Server.Command;
+    using KAction = PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal.CommandActions.KAction;
 
     /// <summary>
 
@@ -519,6 +520,33 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// Attaches the client port of the production adapter and starts serving it. With
+        /// <paramref name="sendI4"/> the I4 answer (terminal serial number) is sent unasked, so the
+        /// production PC learns which terminal it is connected to.
+        /// </summary>
+        /// <remarks>Written by helper 004-C from its caller (DaVinciProductionBusinessLogic.StartSicsServer), as the counterpart of Stop.</remarks>
+        /// <param name="sicsPort">The SICS port on the adapter's serial port.</param>
+        /// <param name="portName">The adapter's port name (e.g. "COM3"), reported by ClientPortName.</param>
+        /// <param name="sendI4">Whether to send the I4 answer right away.</param>
+        public void Start(ISicsPort sicsPort, string portName, bool sendI4)
+        {
+            if (_disposed)
+            {
+                throw new ObjectDisposedException(this.GetType().Name);
+            }
+
+            ParameterHelper.ThrowIfNull(sicsPort, "sicsPort");
+
+            _sicsServer.ClientPort = sicsPort;
+            ClientPortName = portName;
+
+            if (sendI4)
+            {
+                I4Action.SendAcceptResponse(sicsPort.SendCommand);
+            }
+        }
 
         /// <summary>
         /// Stops this instance.

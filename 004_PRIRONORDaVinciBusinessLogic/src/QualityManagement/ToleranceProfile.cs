@@ -125,7 +125,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement
         /// all of them allowed.
         /// </summary>
         private static readonly WeightUnit[] PossibleUnitsList = EnumHelper.GetValues<WeightUnit>()
-                                                                           .Where(u => u != WeightUnit.NoUnit
+                                                                           .Where(u => u != WeightUnit.None
                                                                                        && u != WeightUnit.Pieces
                                                                                        && u != WeightUnit.Percent
                                                                                        && u != WeightUnit.Unknown)
@@ -363,7 +363,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement
 
         public bool IsCustomUnitAllowed
         {
-            get { return _allowedUnits.Contains(WeightUnit.Custom); }
+            get { return _allowedUnits.Contains(WeightUnit.Custom1); }
         }
 
         public IMinWeighConfiguration MinWeigh

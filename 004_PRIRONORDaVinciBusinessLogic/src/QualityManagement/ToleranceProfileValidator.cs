@@ -24,7 +24,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement
     /// <summary>
     /// Implementes validation rool for ToleranceProfile
     /// </summary>
-    public class ToleranceProfileValidator : BaseValidator<ToleranceProfileValidator>
+    public partial class ToleranceProfileValidator : BaseValidator<ToleranceProfileValidator>
     {
         /// <summary>
         /// Validates the name of the tolerance profile.

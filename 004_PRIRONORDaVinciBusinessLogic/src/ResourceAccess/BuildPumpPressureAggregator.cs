@@ -63,7 +63,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ResourceAccess
 
         private void PumpConnectionStateChanged(object sender, StateChangedEventArgs<UsbRpcPeripheralConnectionState> e)
         {
-            if (e.State == UsbRpcPeripheralConnectionState.Detached)
+            if (e.State == UsbRpcPeripheralConnectionState.Disconnected)
             {
                 var pump = (IPump)sender;
                 if (UnregisterConnectionStateChangeIfNotYetProcessed(pump))

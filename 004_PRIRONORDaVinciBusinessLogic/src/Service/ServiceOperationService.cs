@@ -204,8 +204,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
         {
             var balanceInfoFileName = Path.Combine(directory, "BalanceInfo.xml");
             BalanceInfoFile.Create(balanceInfoFileName);
-            new ZipFileService(_fileSystem).AppendFilesToZipArchive(archiveFileName, new[] { balanceInfoFileName }, includeBaseDirectory: false,
-                                                                                   overwriteDestinationDirectoryName: string.Empty);
+            new ZipFileService(_fileSystem).AppendFilesToZipArchive(archiveFileName, new[] { balanceInfoFileName }, preserveDirectoryHierarchy: false,
+                                                                                   directoryPathInArchive: string.Empty);
             _fileSystem.File.Delete(balanceInfoFileName);
         }
 
@@ -213,8 +213,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
         {
             var systemMessagesFileName = Path.Combine(directory, "SystemMessages.xml");
             SystemMessagesFile.Create(systemMessagesFileName);
-            new ZipFileService(_fileSystem).AppendFilesToZipArchive(archiveFileName, new[] { systemMessagesFileName }, includeBaseDirectory: false,
-                                                                                   overwriteDestinationDirectoryName: string.Empty);
+            new ZipFileService(_fileSystem).AppendFilesToZipArchive(archiveFileName, new[] { systemMessagesFileName }, preserveDirectoryHierarchy: false,
+                                                                                   directoryPathInArchive: string.Empty);
             _fileSystem.File.Delete(systemMessagesFileName);
         }
         #endregion

@@ -33,6 +33,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.StaticDetect
     using PRIRONOR.Spectra.BaseFramework;
     using StaticDetectionStatus = PRIRONOR.DaVinci.Devices.StaticDetection.StaticDetectionStatus;
     using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
+    using EnvironmentMode = PRIRONOR.DaVinci.Devices.StaticDetection.Generated.EnvironmentMode;
 
     #endregion
 

@@ -5,7 +5,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.UserManagement
     /// <summary>
     /// Authorization plus local-login state and settings blocking.
     /// </summary>
-    public interface IPermissionService : IAuthorization
+    public interface IPermissionService : IAuthorization, Base.IActivatableService
     {
         bool IsLocallyLoggedIn { get; }
 

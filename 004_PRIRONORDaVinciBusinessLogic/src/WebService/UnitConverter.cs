@@ -1,5 +1,6 @@
 using System;
 using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
+using PRIRONOR.DaVinci.Devices.Utilities;
 using PRIRONOR.DaVinci.WebServiceContracts.Common;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService
@@ -10,7 +11,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService
     /// </summary>
     public static class UnitConverter
     {
-        public static WeightUnit ToBlService(Unit unit)
+        public static WeightUnit ToBlService(this Unit unit)
         {
             WeightUnit result;
             if (!Enum.TryParse(unit.ToString(), out result) || !Enum.IsDefined(typeof(WeightUnit), result))
@@ -21,7 +22,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService
             return result;
         }
 
-        public static Unit ToWebServiceContract(WeightUnit unit)
+        public static Unit ToWebServiceContract(this WeightUnit unit)
         {
             Unit result;
             if (!Enum.TryParse(unit.ToString(), out result) || !Enum.IsDefined(typeof(Unit), result))
@@ -30,6 +31,33 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// The weight of a request, or null when the request leaves value or unit unspecified (an unspecified
+        /// tolerance or target weight).
+        /// </summary>
+        public static Weight ToWeight(this WeightWithUnit weightWithUnit)
+        {
+            if (weightWithUnit == null || !weightWithUnit.Value.HasValue)
+            {
+                return null;
+            }
+
+            return Weight.Create(weightWithUnit.Value, weightWithUnit.Unit.ToBlService());
+        }
+
+        /// <summary>
+        /// The weight as the contract carries it; a missing weight gives null.
+        /// </summary>
+        public static WeightWithUnit ToWeightWithUnit(this Weight weight)
+        {
+            if (weight == null)
+            {
+                return null;
+            }
+
+            return new WeightWithUnit { Value = weight.Value, Unit = weight.Unit.ToWebServiceContract() };
         }
     }
 }

@@ -186,7 +186,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService
         public void Activate()
         {
             _communicationSettings.PropertyChanged += CommunicationSettingsPropertyChanged;
-            if (_communicationSettings.WebServiceMode != WebServiceMode.Disabled)
+            if (_communicationSettings.WebServiceMode != WebServiceMode.Inactive)
             {
                 StartWebServiceAndUpdateOperatingMode();
             }
@@ -220,7 +220,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService
         {
             if (args.IsPropertyNotified("WebServiceMode"))
             {
-                if (_communicationSettings.WebServiceMode == WebServiceMode.Disabled)
+                if (_communicationSettings.WebServiceMode == WebServiceMode.Inactive)
                 {
                     StopWebService();
                 }
@@ -238,7 +238,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService
         /// </summary>
         public void UpdateConnection()
         {
-            if (_communicationSettings.WebServiceMode != WebServiceMode.Disabled)
+            if (_communicationSettings.WebServiceMode != WebServiceMode.Inactive)
             {
                 _webServiceHost.Deactivate();
                 _sessionFacade.CloseAllSessions();

@@ -23,7 +23,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
             string readability = "1";
             
             CustomUnitDefinition customUnitDefinition = new CustomUnitDefinition(
-                "PCS", CustomUnitFormula.OneDividedByX, customUnitFactor, readability, new CustomUnitValidator());
+                "PCS", CustomUnitFormula.Divisive, customUnitFactor, readability, new CustomUnitValidator());
             return customUnitDefinition;
         }
     }

@@ -145,7 +145,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
 					{
 						decimal weight = Configuration.TargetWeight.Value;
 						WeightUnit unit2 = unit.Value;
-						weight = unit2.ConvertTo(WeightUnit.g, weight, Configuration.CustomUnit).Value;
+						weight = unit2.ConvertTo(WeightUnit.Gram, weight, Configuration.CustomUnit).Value;
 
 						// The target in grams is clamped to plus or minus MaximumWeight; the
 						// display-unit value is not clamped, so the two can disagree near the
@@ -266,14 +266,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
 				// 1000 %.
 				decimal percent = Math.Max(_rangePercentDefinition.Minimum, Math.Min(_rangePercentDefinition.Maximum, tolerance));
 				decimal? targetinGram =
-					WeightUnit.g.CalculatePercent(percent, target, Configuration.CustomUnit);
+					WeightUnit.Gram.CalculatePercent(percent, target, Configuration.CustomUnit);
 
 				return targetinGram == null ? (decimal?) null : Math.Abs(targetinGram.Value);
 			}
 			else
 			{
 				decimal toleranceinGram =
-					toleranceUnit.ConvertTo(WeightUnit.g, tolerance, Configuration.CustomUnit).Value;
+					toleranceUnit.ConvertTo(WeightUnit.Gram, tolerance, Configuration.CustomUnit).Value;
 
 				// Absolute tolerances are floored at zero and capped at MaximumWeight when one is
 				// given, so a negative entry counts as a zero tolerance.
@@ -355,12 +355,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
 		protected decimal ConvertNetWeightToGram(decimal weight, WeightUnit unit)
 		{
 			// Grams need no conversion, so this path works even with no configuration.
-			if (unit == WeightUnit.g)
+			if (unit == WeightUnit.Gram)
 				return weight;
 
 			CustomUnitDefinition customUnit = Configuration != null ? Configuration.CustomUnit : null;
 
-			return unit.ConvertTo(WeightUnit.g, weight, customUnit).Value;
+			return unit.ConvertTo(WeightUnit.Gram, weight, customUnit).Value;
 		}
 
 		public void ClearCache()
@@ -437,7 +437,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
 					{
 						if (LowerToleranceAbsolute != null)
 						{
-							lower = WeightUnit.g.ConvertTo(Configuration.TargetWeight.Unit, LowerToleranceAbsolute, Configuration.CustomUnit);
+							lower = WeightUnit.Gram.ConvertTo(Configuration.TargetWeight.Unit, LowerToleranceAbsolute, Configuration.CustomUnit);
 						}
 					}
 
@@ -466,7 +466,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
 					{
 						if (UpperToleranceAbsolute != null)
 						{
-							upper = WeightUnit.g.ConvertTo(Configuration.TargetWeight.Unit, UpperToleranceAbsolute, Configuration.CustomUnit);
+							upper = WeightUnit.Gram.ConvertTo(Configuration.TargetWeight.Unit, UpperToleranceAbsolute, Configuration.CustomUnit);
 						}
 					}
 

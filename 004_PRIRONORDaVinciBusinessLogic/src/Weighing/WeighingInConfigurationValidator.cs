@@ -4,6 +4,7 @@ using PRIRONOR.DaVinci.Base.Helpers;
 using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 using PRIRONOR.DaVinci.Devices.Utilities;
 using PRIRONOR.Spectra.BaseFramework;
+using CustomUnitDefinition = PRIRONOR.DaVinci.Devices.Helpers.CustomUnitDefinition;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
 {

@@ -177,7 +177,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
 
         private static string GetNetIndicator(IWeighingResult weighingResult)
         {
-            if (weighingResult.TareStatus == TareStatus.NoTare)
+            if (weighingResult.TareStatus == TareStatus.TareNo)
             {
                 // A space keeps the net column the same width for gross results.
                 return " ";

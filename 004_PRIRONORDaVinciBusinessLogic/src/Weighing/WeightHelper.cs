@@ -31,7 +31,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
                 { LftMode.Lft100001, 5 }
             };
 
-        public static decimal? GetWeightValueNormalized(string value)
+        public static decimal? GetWeightValueNormalized(this string value)
         {
             return NumberHelper.ParseDecimalNormalized(value);
         }
@@ -390,7 +390,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
 
         private static bool IsIrrelevantUnit(WeightUnit displayUnit)
         {
-            return displayUnit == WeightUnit.Percent2 || displayUnit == WeightUnit.Custom || displayUnit == WeightUnit.Percent || displayUnit == WeightUnit.RateFrequency || displayUnit == WeightUnit.Items;
+            return displayUnit == WeightUnit.Percent2 || displayUnit == WeightUnit.Custom1 || displayUnit == WeightUnit.Percent || displayUnit == WeightUnit.RateFrequency || displayUnit == WeightUnit.Items;
         }
 
         private static bool IsUnitNotAllowed(WeightUnit displayUnit)

@@ -19,13 +19,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
         private static decimal GetReadability(this WeightUnit unit, CustomUnitDefinition customUnitData)
         {
             decimal readability;
-            if (unit == WeightUnit.CustomUnit)
+            if (unit == WeightUnit.Custom1)
             {
                 readability = NumberHelper.ParseDecimalNormalized(customUnitData.Step) ?? 1m;
             }
             else
             {
-                throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "WeightUnit must be '{0}'.", WeightUnit.CustomUnit));
+                throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "WeightUnit must be '{0}'.", WeightUnit.Custom1));
             }
 
             return readability;
@@ -42,7 +42,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
         /// <param name="unit">The unit to get the precision for.</param>
         /// <param name="customUnit">The custom unit definition or null if custom units are not used.</param>
         /// <returns>The precision of the passed unit.</returns>
-        public static int GetPrecision(this WeightUnit unit, CustomUnitDefinition customUnit)
+        public static int GetPrecision(this WeightUnit unit, CustomUnitDefinition customUnit = null)
         {
             ILoadcellSettings settings = ServiceLocator.Default.GetInstance<ILoadcellSettings>();
             return settings.BalancePrecision + unit.GetPrecisionOffset(customUnit);
@@ -70,7 +70,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
         {
             // Create cache key
             string unitString = unit.ToString();
-            if (unit == WeightUnit.CustomUnit && customUnit != null)
+            if (unit == WeightUnit.Custom1 && customUnit != null)
             {
                 unitString = string.Format(CultureInfo.InvariantCulture, "{0}_{1}_{2}_{3}", customUnit.Name, (int)customUnit.Formula, customUnit.Factor, customUnit.Step);
             }
@@ -90,7 +90,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
             {
                 precision = 0;
             }
-            else if (unit == WeightUnit.CustomUnit)
+            else if (unit == WeightUnit.Custom1)
             {
                 decimal decimalStep = WeightHelper.GetWeightValueNormalized(ParameterHelper.ThrowIfNull(customUnit, "customUnit").Step) ?? 0m;
                 int decimalOffset = 0;
@@ -228,7 +228,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
                 // Invalid values annotated as 'None' for now.
                 case WeightUnit.None:
                 case WeightUnit.Percent:
-                case WeightUnit.CustomUnit:
+                case WeightUnit.Custom1:
                 case WeightUnit.Accumulated:
                 case WeightUnit.PercentCode:
                 case WeightUnit.CustomUnitCode:
@@ -277,9 +277,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
 
             if (value != null)
             {
-                if (sourceUnit == WeightUnit.CustomUnit)
+                if (sourceUnit == WeightUnit.Custom1)
                 {
-                    MassValue mv = new MassValue(value.Value, default(MassUnit), GetReadability(WeightUnit.CustomUnit, customUnitData));
+                    MassValue mv = new MassValue(value.Value, default(MassUnit), GetReadability(WeightUnit.Custom1, customUnitData));
                     value = mv.RoundedValue;
                 }
                 else
@@ -303,7 +303,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
         /// <param name="round">Indicates whether to round the result.</param>
         /// <returns>The converted value in target unit.</returns>
         /// <exception cref="ArgumentOutOfRangeException">Thrown if the passed unit is not convertible.</exception>
-        public static decimal? ConvertTo(this WeightUnit sourceUnit, WeightUnit targetUnit, decimal? value, bool round)
+        public static decimal? ConvertTo(this WeightUnit sourceUnit, WeightUnit targetUnit, decimal? value, bool round = false)
         {
             return sourceUnit.ConvertTo(targetUnit, value, null, round);
         }
@@ -336,7 +336,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
         /// <param name="round">Indicates whether to round the result.</param>
         /// <returns>The converted value in target unit.</returns>
         /// <exception cref="ArgumentOutOfRangeException">Thrown if the passed unit is not convertible.</exception>
-        public static decimal? ConvertTo(this WeightUnit sourceUnit, WeightUnit targetUnit, decimal? value, CustomUnitDefinition customUnit, bool round)
+        public static decimal? ConvertTo(this WeightUnit sourceUnit, WeightUnit targetUnit, decimal? value, CustomUnitDefinition customUnit, bool round = false)
         {
             return sourceUnit.ConvertTo(targetUnit, value, customUnit, round, false);
         }
@@ -547,24 +547,24 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
             try
             {
                 // Custom units are convertible, if the custom unit is defined and if the target is also convertible.
-                if (sourceUnit == WeightUnit.CustomUnit)
+                if (sourceUnit == WeightUnit.Custom1)
                 {
-                    if ((sourceCustomUnit == null) || (sourceCustomUnit.Formula == CustomUnitFormula.None))
+                    if ((sourceCustomUnit == null) || (sourceCustomUnit.Formula == CustomUnitFormula.UnitDeactivated))
                     {
                         return false;
                     }
 
-                    if (targetUnit == WeightUnit.CustomUnit)
+                    if (targetUnit == WeightUnit.Custom1)
                     {
-                        return (targetCustomUnit != null) && (targetCustomUnit.Formula != CustomUnitFormula.None);
+                        return (targetCustomUnit != null) && (targetCustomUnit.Formula != CustomUnitFormula.UnitDeactivated);
                     }
 
                     return CanConvert(targetUnit, WeightUnit.Gram);
                 }
 
-                if (targetUnit == WeightUnit.CustomUnit)
+                if (targetUnit == WeightUnit.Custom1)
                 {
-                    if ((targetCustomUnit == null) || (targetCustomUnit.Formula == CustomUnitFormula.None))
+                    if ((targetCustomUnit == null) || (targetCustomUnit.Formula == CustomUnitFormula.UnitDeactivated))
                     {
                         return false;
                     }
@@ -611,17 +611,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
                 return null;
             }
 
-            if ((sourceUnit == WeightUnit.CustomUnit) && (targetUnit != WeightUnit.CustomUnit) && sourceUnit.CanConvert(targetUnit, sourceCustomUnitDefinition))
+            if ((sourceUnit == WeightUnit.Custom1) && (targetUnit != WeightUnit.Custom1) && sourceUnit.CanConvert(targetUnit, sourceCustomUnitDefinition))
             {
                 return ConvertFromCustomUnit(targetUnit, value, sourceCustomUnitDefinition);
             }
 
-            if ((sourceUnit != WeightUnit.CustomUnit) && (targetUnit == WeightUnit.CustomUnit) && sourceUnit.CanConvert(targetUnit, null, targetCustomUnitDefinition))
+            if ((sourceUnit != WeightUnit.Custom1) && (targetUnit == WeightUnit.Custom1) && sourceUnit.CanConvert(targetUnit, null, targetCustomUnitDefinition))
             {
                 return ConvertToCustomUnit(sourceUnit, value, targetCustomUnitDefinition);
             }
 
-            if ((sourceUnit == WeightUnit.CustomUnit) && (targetUnit == WeightUnit.CustomUnit) && sourceUnit.CanConvert(targetUnit, sourceCustomUnitDefinition, targetCustomUnitDefinition))
+            if ((sourceUnit == WeightUnit.Custom1) && (targetUnit == WeightUnit.Custom1) && sourceUnit.CanConvert(targetUnit, sourceCustomUnitDefinition, targetCustomUnitDefinition))
             {
                 return ConvertCustomUnit(value, sourceCustomUnitDefinition, targetCustomUnitDefinition);
             }
@@ -654,17 +654,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
             decimal source = value ?? 0m;
 
             // Custom unit to custom unit does make no sense, use bare weight value instead.
-            if (targetUnit == WeightUnit.CustomUnit)
+            if (targetUnit == WeightUnit.Custom1)
             {
                 return new MassValue(source, 0, WeightHelper.GetWeightValueNormalized(customUnit.Step) ?? 0m);
             }
 
             switch (customUnit.Formula)
             {
-                case CustomUnitFormula.Multiply:
+                case CustomUnitFormula.Multiplicative:
                     source /= WeightHelper.GetWeightValueNormalized(customUnit.Factor) ?? 1m;
                     break;
-                case CustomUnitFormula.Divide:
+                case CustomUnitFormula.Divisive:
                     source = source == 0 ? 0m : (WeightHelper.GetWeightValueNormalized(customUnit.Factor) ?? 1m) / source;
                     break;
             }
@@ -686,7 +686,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
         private static MassValue ConvertToCustomUnit(WeightUnit sourceUnit, decimal? value, CustomUnitDefinition customUnit)
         {
             decimal source = value ?? 0m;
-            if (sourceUnit != WeightUnit.CustomUnit)
+            if (sourceUnit != WeightUnit.Custom1)
             {
                 // Use device unit readability as "source precision"
                 int sourcePrecision = sourceUnit.GetPrecision(customUnit);
@@ -697,16 +697,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
 
                 switch (customUnit.Formula)
                 {
-                    case CustomUnitFormula.Multiply:
+                    case CustomUnitFormula.Multiplicative:
                         source *= WeightHelper.GetWeightValueNormalized(customUnit.Factor) ?? 1m;
                         break;
-                    case CustomUnitFormula.Divide:
+                    case CustomUnitFormula.Divisive:
                         source = source == 0 ? 0m : (WeightHelper.GetWeightValueNormalized(customUnit.Factor) ?? 1m) / source;
                         break;
                 }
             }
 
-            return new MassValue(source, 0, WeightUnit.CustomUnit.GetReadability(customUnit));
+            return new MassValue(source, 0, WeightUnit.Custom1.GetReadability(customUnit));
         }
 
         private static MassValue ConvertCustomUnit(decimal? value, CustomUnitDefinition sourceCustomUnitDefinition, CustomUnitDefinition targetCustomUnitDefinition)
@@ -716,11 +716,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
 
             switch (sourceCustomUnitDefinition.Formula)
             {
-                case CustomUnitFormula.Multiply:
+                case CustomUnitFormula.Multiplicative:
                     factor = WeightHelper.GetWeightValueNormalized(sourceCustomUnitDefinition.Factor) ?? 1m;
                     source = source / factor.GetValueOrDefault(1);
                     break;
-                case CustomUnitFormula.Divide:
+                case CustomUnitFormula.Divisive:
                     factor = source == 0 ? 0m : (WeightHelper.GetWeightValueNormalized(sourceCustomUnitDefinition.Factor) ?? 1m) / source;
                     source = factor.GetValueOrDefault(1);
                     break;
@@ -728,15 +728,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
 
             switch (targetCustomUnitDefinition.Formula)
             {
-                case CustomUnitFormula.Multiply:
+                case CustomUnitFormula.Multiplicative:
                     source *= WeightHelper.GetWeightValueNormalized(targetCustomUnitDefinition.Factor) ?? 1m;
                     break;
-                case CustomUnitFormula.Divide:
+                case CustomUnitFormula.Divisive:
                     source = source == 0 ? 0m : (WeightHelper.GetWeightValueNormalized(targetCustomUnitDefinition.Factor) ?? 1m) / source;
                     break;
             }
 
-            return new MassValue(source, 0, WeightUnit.CustomUnit.GetReadability(targetCustomUnitDefinition));
+            return new MassValue(source, 0, WeightUnit.Custom1.GetReadability(targetCustomUnitDefinition));
         }
     }
 }

@@ -18,7 +18,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WeighingDisplay
         
         public WeighingDisplayMock()
         {
-            ServiceStatus = ServiceStatus.Off;
+            ServiceStatus = ServiceStatus.Stopped;
         }
 
         public void Deactivate()

@@ -51,7 +51,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WeighingDisplay
 
         public bool IsInErrorState
         {
-            get { return _weighingDisplay.ServiceStatus == ServiceStatus.InError; }
+            get { return _weighingDisplay.ServiceStatus == ServiceStatus.Error; }
         }
 
         public bool IsDeactivated
@@ -182,23 +182,23 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WeighingDisplay
                 // values.
                 if (smartTracConfiguration == null)
                 {
-                    smartTracProperties.Mode = ToleranceMode.Inactive;
+                    smartTracProperties.Mode = ToleranceMode.None;
                 }
                 else
                 {
                     switch (smartTracConfiguration.State)
                     {
                         case WeighingInState.TargetIsSet:
-                            smartTracProperties.Mode = ToleranceMode.TargetWeight;
+                            smartTracProperties.Mode = ToleranceMode.Nominal;
                             break;
                         case WeighingInState.TargetAndBothTolerancesAreSet:
-                            smartTracProperties.Mode = ToleranceMode.BothTolerances;
+                            smartTracProperties.Mode = ToleranceMode.Both;
                             break;
                         case WeighingInState.TargetAndLowerToleranceAreSet:
-                            smartTracProperties.Mode = ToleranceMode.LowerTolerance;
+                            smartTracProperties.Mode = ToleranceMode.Lower;
                             break;
                         case WeighingInState.TargetAndUpperToleranceAreSet:
-                            smartTracProperties.Mode = ToleranceMode.UpperTolerance;
+                            smartTracProperties.Mode = ToleranceMode.Upper;
                             break;
                         default:
                             throw new InvalidOperationException(
@@ -208,7 +208,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WeighingDisplay
                 
                 if (smartTracConfiguration != null)
                 {
-                    PRIRONOR.DaVinci.Devices.MtRpc.Weighing.WeightUnit weightUnit = PRIRONOR.DaVinci.Devices.MtRpc.Weighing.WeightUnit.g;
+                    PRIRONOR.DaVinci.Devices.MtRpc.Weighing.WeightUnit weightUnit = PRIRONOR.DaVinci.Devices.MtRpc.Weighing.WeightUnit.Gram;
                     // The unit falls back to grams when no target weight is set.
                     if (_weighingInConfiguration.TargetWeight != null)
                     {
@@ -244,8 +244,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WeighingDisplay
 
                     // Lower tolerance values are sent only in modes that define them. In other
                     // modes those fields stay unset.
-                    if (smartTracProperties.Mode == ToleranceMode.BothTolerances
-                        || smartTracProperties.Mode == ToleranceMode.LowerTolerance)
+                    if (smartTracProperties.Mode == ToleranceMode.Both
+                        || smartTracProperties.Mode == ToleranceMode.Lower)
                     {
                         smartTracProperties.LowerTolerance = WeightHelper.FormatClip(
                             smartTracConfiguration.LowerToleranceAbsolute,
@@ -256,8 +256,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WeighingDisplay
                             12);
                     }
 
-                    if (smartTracProperties.Mode == ToleranceMode.BothTolerances
-                        || smartTracProperties.Mode == ToleranceMode.UpperTolerance)
+                    if (smartTracProperties.Mode == ToleranceMode.Both
+                        || smartTracProperties.Mode == ToleranceMode.Upper)
                     {
                         smartTracProperties.UpperTolerance = WeightHelper.FormatClip(
                             smartTracConfiguration.UpperToleranceAbsolute,

@@ -289,14 +289,14 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
         {
             get
             {
-                // Returns Success only in Finished. Every other state, aborted ones included,
-                // shows Normal.
+                // Returns Confirm (success) only in Finished. Every other state, aborted ones included,
+                // shows Initial (normal).
                 using (new LockScope(ServiceLock.Instance))
                 {
 
                     return _itemWorkflow.State == DensityDeterminationWeighingItemWorkflowState.Finished
-                        ? StatusBarMode.Success
-                        : StatusBarMode.Normal;
+                        ? StatusBarMode.Confirm
+                        : StatusBarMode.Initial;
                 }
             }
         }
@@ -451,7 +451,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
         /// </summary>
         private TextArea CreateTextArea(string textKey)
         {
-            return new TextArea(new TextElement(_localization.Translate(textKey), TextType.Normal, TextStyle.Normal));
+            return new TextArea(new TextElement(_localization.Translate(textKey), 1, TextStyle.Normal));
         }
 
         /// <inheritdoc/>
@@ -471,8 +471,8 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                 }
                 var textAreas = new[]
                 {
-                    new TextArea(new TextElement(_localization.Translate("{DensityWorkflowMessageBoxContentCancelWithResult}"), TextType.Normal, TextStyle.Normal)),
-                    new TextArea(new TextElement(_localization.Translate("{PopupTaskExcludeItemMessageWarning}"), TextType.Normal, TextStyle.Emphasize))
+                    new TextArea(new TextElement(_localization.Translate("{DensityWorkflowMessageBoxContentCancelWithResult}"), 1, TextStyle.Normal)),
+                    new TextArea(new TextElement(_localization.Translate("{PopupTaskExcludeItemMessageWarning}"), 1, TextStyle.Emphasize))
                 };
                 // The callback runs later, after the user answers, so it takes the lock again
                 // itself. Only Yes cancels the workflow.
@@ -605,8 +605,8 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     new List<Workaction> { Workaction.Close },
                     new List<TextArea>
                     {
-                        new TextArea(new TextElement(content, TextType.Normal, TextStyle.Normal)),
-                        new TextArea(new TextElement(coach, TextType.Normal, TextStyle.Emphasize))
+                        new TextArea(new TextElement(content, 1, TextStyle.Normal)),
+                        new TextArea(new TextElement(coach, 1, TextStyle.Emphasize))
                     },
                     workaction => { });
         }

@@ -76,7 +76,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
             {
                 using(new LockScope(ServiceLock.Instance))
                 {
-                    return _solutionWeighingItemWorkflow.IsManualSoluteTaring ? StatusBarMode.Taring : StatusBarMode.Default;
+                    return _solutionWeighingItemWorkflow.IsManualSoluteTaring ? StatusBarMode.Hint : StatusBarMode.Initial;
                 }
             }
         }

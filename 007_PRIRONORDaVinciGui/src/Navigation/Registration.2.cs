@@ -18,7 +18,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterContext<InternalAdjustmentProgressWizardPopupViewModel>(
                 ScopeKeys.Adjustment,
                 ContextKeys.InternalAdjustmentProgressWizardPopup,
-                ViewKeys.InternalAdjustmentProgressWizardPopup);
+                new[] { ViewKeys.InternalAdjustmentProgressWizardPopup });
 
             // The completion view is listed with the overlay frame and also with the frame that
             // the data and selection views below target. It is PerContext, while those two views
@@ -27,7 +27,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                 ViewKeys.AdjustmentCompletion,
                 InstanceLifetime.PerActiveContext,
                 FrameKeys.MainPageAdjustmentOverlay,
-                FrameKeys.AdjustmentCompletionAdjustmentData);
+                new[] { FrameKeys.AdjustmentCompletionAdjustmentData });
 
             // The string argument ties this view to the AdjustmentDataViewModel name.
             // AdjustmentSelection, registered next, is given no such string.
@@ -47,9 +47,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterContext<AdjustmentCompletionViewModel>(
                 ScopeKeys.Adjustment,
                 ContextKeys.AdjustmentCompletion,
-                ViewKeys.AdjustmentCompletion,
-                ViewKeys.AdjustmentData,
-                ViewKeys.AdjustmentSelection);
+                new[] { ViewKeys.AdjustmentCompletion, ViewKeys.AdjustmentData, ViewKeys.AdjustmentSelection });
 
             // Every external adjustment step view targets the same work-screen content frame. Each
             // step has its own context in the Adjustment scope, bound to exactly one view key.
@@ -61,7 +59,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterContext<ExternalAdjustmentZeroViewModel>(
                 ScopeKeys.Adjustment,
                 ContextKeys.ExternalAdjustmentZeroStep,
-                ViewKeys.ExternalAdjustmentZeroStep);
+                new[] { ViewKeys.ExternalAdjustmentZeroStep });
 
             _navigationRoot.RegisterView<ExternalAdjustmentPushLoadView>(
                 ViewKeys.ExternalAdjustmentPushLoadStep,
@@ -71,7 +69,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterContext<ExternalAdjustmentPushLoadViewModel>(
                 ScopeKeys.Adjustment,
                 ContextKeys.ExternalAdjustmentPushLoadStep,
-                ViewKeys.ExternalAdjustmentPushLoadStep);
+                new[] { ViewKeys.ExternalAdjustmentPushLoadStep });
 
             _navigationRoot.RegisterView<ExternalAdjustmentWeightView>(
                 ViewKeys.ExternalAdjustmentWeightStep,
@@ -81,7 +79,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterContext<ExternalAdjustmentWeightViewModel>(
                 ScopeKeys.Adjustment,
                 ContextKeys.ExternalAdjustmentWeightStep,
-                ViewKeys.ExternalAdjustmentWeightStep);
+                new[] { ViewKeys.ExternalAdjustmentWeightStep });
 
             _navigationRoot.RegisterView<ExternalAdjustment3PtFineLinearizationLoadView>(
                 ViewKeys.ExternalAdjustment3PtFineLinearizationLoadStep,
@@ -91,7 +89,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterContext<ExternalAdjustment3PtFineLinearizationLoadViewModel>(
                 ScopeKeys.Adjustment,
                 ContextKeys.ExternalAdjustment3PtFineLinearizationLoadStep,
-                ViewKeys.ExternalAdjustment3PtFineLinearizationLoadStep);
+                new[] { ViewKeys.ExternalAdjustment3PtFineLinearizationLoadStep });
 
             _navigationRoot.RegisterView<ExternalAdjustmentFactoryExternal5PtFineLinLoadView>(
                 ViewKeys.ExternalAdjustmentFactoryExternal5PtFineLinLoadStep,
@@ -101,7 +99,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterContext<ExternalAdjustmentFactoryExternal5PtFineLinLoadViewModel>(
                 ScopeKeys.Adjustment,
                 ContextKeys.ExternalAdjustmentFactoryExternal5PtFineLinLoadStep,
-                ViewKeys.ExternalAdjustmentFactoryExternal5PtFineLinLoadStep);
+                new[] { ViewKeys.ExternalAdjustmentFactoryExternal5PtFineLinLoadStep });
 
             // The weight input wizard is PerContext and shares the work-screen frame with the step
             // views. Its keyboard is registered into a separate main-page frame.
@@ -120,8 +118,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterContext<WeightInputWizardViewModel>(
                 ScopeKeys.Adjustment,
                 ContextKeys.WeightInputWizardExternalAdjustment,
-                ViewKeys.WeightInputWizardExternalAdjustment,
-                ViewKeys.WeightSelectionKeyboardExternalAdjustment);
+                new[] { ViewKeys.WeightInputWizardExternalAdjustment, ViewKeys.WeightSelectionKeyboardExternalAdjustment });
         }
 
         private void RegisterTopFlyInScope()
@@ -143,8 +140,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                 ViewKeys.TopFlyInContent,
                 InstanceLifetime.PerActiveContext,
                 FrameKeys.TopFlyInStandalone,
-                FrameKeys.TopFlyInStandaloneCenterContent,
-                FrameKeys.TopFlyInStandaloneBottomContent);
+                new[] { FrameKeys.TopFlyInStandaloneCenterContent, FrameKeys.TopFlyInStandaloneBottomContent });
 
             // Each list view and its work-actions view are registered with the same string as the
             // last argument. Keep the string identical within a pair when renaming.
@@ -217,14 +213,14 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterContext<TopFlyInViewModel>(
                 ScopeKeys.TopFlyIn,
                 ContextKeys.TopFlyIn,
-                ViewKeys.TopFlyIn);
+                new[] { ViewKeys.TopFlyIn });
 
             // The same view model type as the standalone top fly-in is registered here under the
             // LabX context key. Each context is bound only to its own view key.
             _navigationRoot.RegisterContext<TopFlyInViewModel>(
                 ScopeKeys.TopFlyIn,
                 ContextKeys.TopFlyInLabX,
-                ViewKeys.TopFlyInLabX);
+                new[] { ViewKeys.TopFlyInLabX });
 
             // This list names every view the standalone top fly-in content context owns. A view
             // registered above into the standalone center or bottom frames but left out of this
@@ -270,8 +266,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                 ViewKeys.LeftFlyIn,
                 InstanceLifetime.PerApplication,
                 FrameKeys.MainPageLeftFlyIn,
-                FrameKeys.LeftFlyInStandalone,
-                FrameKeys.LeftFlyInLabX);
+                new[] { FrameKeys.LeftFlyInStandalone, FrameKeys.LeftFlyInLabX });
 
             RegisterView<LeftFlyInContentViewXpr, LeftFlyInContentViewXsr>(
                 ViewKeys.LeftFlyInContent,
@@ -283,12 +278,12 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterContext<LeftFlyInContentViewModel>(
                 ScopeKeys.LeftFlyInContent,
                 ContextKeys.LeftFlyInStandaloneContent,
-                ViewKeys.LeftFlyInContent);
+                new[] { ViewKeys.LeftFlyInContent });
 
             _navigationRoot.RegisterContext<LeftFlyInViewModel>(
                 ScopeKeys.LeftFlyIn,
                 ContextKeys.LeftFlyIn,
-                ViewKeys.LeftFlyIn);
+                new[] { ViewKeys.LeftFlyIn });
         }
 
         private void RegisterRightFlyInScope()
@@ -311,29 +306,26 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                 ViewKeys.RightFlyInContent,
                 InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandalone,
-                FrameKeys.RightFlyInStandaloneHeader,
-                FrameKeys.RightFlyInStandaloneList,
-                FrameKeys.RightFlyInStandaloneDetails,
-                FrameKeys.RightFlyInStandaloneFooter);
+                new[] { FrameKeys.RightFlyInStandaloneHeader, FrameKeys.RightFlyInStandaloneList, FrameKeys.RightFlyInStandaloneDetails, FrameKeys.RightFlyInStandaloneFooter });
 
             _navigationRoot.RegisterContext<RightFlyInViewModel>(
                 ScopeKeys.RightFlyIn,
                 ContextKeys.RightFlyIn,
-                ViewKeys.RightFlyIn);
+                new[] { ViewKeys.RightFlyIn });
 
             // The right fly-in reuses RightFlyInViewModel for the LabX variant, in the same way
             // the top fly-in does.
             _navigationRoot.RegisterContext<RightFlyInViewModel>(
                 ScopeKeys.RightFlyIn,
                 ContextKeys.RightFlyInLabX,
-                ViewKeys.RightFlyInLabX);
+                new[] { ViewKeys.RightFlyInLabX });
 
             // The content context uses the RightFlyInContainer scope. The protocol and steps
             // contexts below use RightFlyInContent instead.
             _navigationRoot.RegisterContext<RightFlyInContentViewModel>(
                 ScopeKeys.RightFlyInContainer,
                 ContextKeys.RightFlyInStandalone,
-                ViewKeys.RightFlyInContent);
+                new[] { ViewKeys.RightFlyInContent });
 
             _navigationRoot.RegisterView<TaskProtocolWeighingItemDetailsView>(
                 ViewKeys.TaskProtocolWeighingItemDetails,
@@ -380,8 +372,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                 ViewKeys.TaskProtocolFooter,
                 InstanceLifetime.PerActiveContext,
                 FrameKeys.RightFlyInStandaloneFooter,
-                FrameKeys.TaskProtocolFooterWeighingItemWorkflowPrimaryActionXpr,
-                FrameKeys.TaskProtocolFooterSampleChangerActionButton);
+                new[] { FrameKeys.TaskProtocolFooterWeighingItemWorkflowPrimaryActionXpr, FrameKeys.TaskProtocolFooterSampleChangerActionButton });
 
             // The task protocol context owns the four details views as well as its header, list
             // and footer. A new details view for the details frame must be added here too.
@@ -389,14 +380,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                 ScopeKeys.RightFlyInContent,
                 ContextKeys.TaskProtocol,
 
-                ViewKeys.TaskProtocolWeighingItemDetails,
-                ViewKeys.TaskProtocolDensityDeterminationItemDetails,
-                ViewKeys.TaskProtocolWeighingTaskStatisticsDetails,
-                ViewKeys.TaskProtocolWeighingBatchStatisticsDetails,
-
-                ViewKeys.TaskProtocolHeader,
-                ViewKeys.TaskProtocolList,
-                ViewKeys.TaskProtocolFooter);
+                new[] { ViewKeys.TaskProtocolWeighingItemDetails, ViewKeys.TaskProtocolDensityDeterminationItemDetails, ViewKeys.TaskProtocolWeighingTaskStatisticsDetails, ViewKeys.TaskProtocolWeighingBatchStatisticsDetails, ViewKeys.TaskProtocolHeader, ViewKeys.TaskProtocolList, ViewKeys.TaskProtocolFooter });
 
             _navigationRoot.RegisterView<RoutineTestStepsHeaderView>(
                 ViewKeys.RoutineTestStepsHeader,
@@ -420,9 +404,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                 ScopeKeys.RightFlyInContent,
                 ContextKeys.RoutineTestSteps,
 
-                ViewKeys.RoutineTestStepsHeader,
-                ViewKeys.RoutineTestStepsList,
-                ViewKeys.RoutineTestStepsFooter);
+                new[] { ViewKeys.RoutineTestStepsHeader, ViewKeys.RoutineTestStepsList, ViewKeys.RoutineTestStepsFooter });
 
             _navigationRoot.RegisterView<ExternalAdjustmentStepsHeaderView>(
                 ViewKeys.ExternalAdjustmentStepsHeader,
@@ -443,9 +425,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                 ScopeKeys.RightFlyInContent,
                 ContextKeys.ExternalAdjustmentSteps,
 
-                ViewKeys.ExternalAdjustmentStepsHeader,
-                ViewKeys.ExternalAdjustmentStepsList,
-                ViewKeys.ExternalAdjustmentStepsFooter);
+                new[] { ViewKeys.ExternalAdjustmentStepsHeader, ViewKeys.ExternalAdjustmentStepsList, ViewKeys.ExternalAdjustmentStepsFooter });
         }
     }
 }

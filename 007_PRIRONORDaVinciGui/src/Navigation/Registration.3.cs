@@ -70,23 +70,23 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterView<FirmwareUpdateEntryView>(ViewKeys.FirmwareUpdateEntry, InstanceLifetime.PerVisibility, FrameKeys.MainPageOverlay);
             _navigationRoot.RegisterContext<FirmwareUpdateEntryViewModel>(ScopeKeys.Overlay, ContextKeys.FirmwareUpdateEntry, new[] { ViewKeys.FirmwareUpdateEntry });
 
-            _navigationRoot.RegisterView<FirmwareUpdateWizardView>(ViewKeys.FirmwareUpdateWizard, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, FrameKeys.FirmwareUpdateWizardStages, FrameKeys.FirmwareUpdateWizardStageContent);
+            _navigationRoot.RegisterView<FirmwareUpdateWizardView>(ViewKeys.FirmwareUpdateWizard, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, new[] { FrameKeys.FirmwareUpdateWizardStages, FrameKeys.FirmwareUpdateWizardStageContent });
             // WizardStagesViewXpr and WizardStagesViewXsr are registered through this class's
             // two-type RegisterView overload rather than _navigationRoot directly. The same pair
             // is registered again for the peripheral update, method wizard, routine test and user
             // adjustment wizards. Each registration uses its own view key and its own stages
             // frame, so the stage strip of one wizard never lands in another's frame.
             RegisterView<WizardStagesViewXpr, WizardStagesViewXsr>(ViewKeys.FirmwareUpdateWizardStages, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStages, nameof(WizardStagesViewModel));
-            _navigationRoot.RegisterView<FirmwareUpdateUsbSourceListView>(ViewKeys.FirmwareUpdateUsbSourceList, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStageContent, nameof(UsbSourceListViewModel));
-            _navigationRoot.RegisterView<FirmwareUpdatePackageListView>(ViewKeys.FirmwareUpdatePackageList, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStageContent, nameof(PackageListViewModel));
-            _navigationRoot.RegisterView<FirmwareUpdateRollbackView>(ViewKeys.FirmwareUpdateRollback, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStageContent, nameof(RollbackViewModel));
-            RegisterView<FirmwareUpdateProgressViewXpr, FirmwareUpdateProgressViewXsr>(ViewKeys.FirmwareUpdateProgress, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStageContent, nameof(ProgressViewModel));
+            _navigationRoot.RegisterView<FirmwareUpdateUsbSourceListView>(ViewKeys.FirmwareUpdateUsbSourceList, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStageContent, "UsbSourceListViewModel");
+            _navigationRoot.RegisterView<FirmwareUpdatePackageListView>(ViewKeys.FirmwareUpdatePackageList, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStageContent, "PackageListViewModel");
+            _navigationRoot.RegisterView<FirmwareUpdateRollbackView>(ViewKeys.FirmwareUpdateRollback, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStageContent, "RollbackViewModel");
+            RegisterView<FirmwareUpdateProgressViewXpr, FirmwareUpdateProgressViewXsr>(ViewKeys.FirmwareUpdateProgress, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStageContent, "ProgressViewModel");
             _navigationRoot.RegisterView<FirmwareUpdateIncompatibilityView>(ViewKeys.FirmwareUpdateIncompatibility, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStageContent);
             _navigationRoot.RegisterView<FirmwareUpdateLegalForTradeView>(ViewKeys.FirmwareUpdateLegalForTrade, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStageContent);
             _navigationRoot.RegisterView<FirmwareUpdateConfirmationView>(ViewKeys.FirmwareUpdateConfirmation, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStageContent);
             _navigationRoot.RegisterView<FirmwareUpdateValidationErrorView>(ViewKeys.FirmwareUpdateValidationError, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStageContent);
             _navigationRoot.RegisterView<FirmwareUpdateSourceErrorView>(ViewKeys.FirmwareUpdateSourceError, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStageContent);
-            RegisterView<FirmwareUpdatePackageDetailsViewXpr, FirmwareUpdatePackageDetailsViewXsr>(ViewKeys.FirmwareUpdatePackageDetails, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStageContent, nameof(PackageDetailsViewModel));
+            RegisterView<FirmwareUpdatePackageDetailsViewXpr, FirmwareUpdatePackageDetailsViewXsr>(ViewKeys.FirmwareUpdatePackageDetails, InstanceLifetime.PerVisibility, FrameKeys.FirmwareUpdateWizardStageContent, "PackageDetailsViewModel");
             // Every view key registered for the firmware update wizard must appear in this array,
             // or that page cannot be shown within the wizard's context. The same applies to each
             // RegisterContext and RegisterContextAndFactoryMethod call in this method.
@@ -94,16 +94,16 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             // The frame key is spelled PeripheralUpdateWizardStatges. It must match the key used
             // by the stages registration on the next line, so both lines change together.
-            _navigationRoot.RegisterView<PeripheralUpdateWizardView>(ViewKeys.PeripheralUpdateWizard, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, FrameKeys.PeripheralUpdateWizardStatges, FrameKeys.PeripheralUpdateWizardStageContent);
+            _navigationRoot.RegisterView<PeripheralUpdateWizardView>(ViewKeys.PeripheralUpdateWizard, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, new[] { FrameKeys.PeripheralUpdateWizardStatges, FrameKeys.PeripheralUpdateWizardStageContent });
             RegisterView<WizardStagesViewXpr, WizardStagesViewXsr>(ViewKeys.PeripheralUpdateWizardStages, InstanceLifetime.PerVisibility, FrameKeys.PeripheralUpdateWizardStatges, nameof(WizardStagesViewModel));
-            _navigationRoot.RegisterView<PeripheralUpdateDeviceVersionView>(ViewKeys.PeripheralUpdateDeviceVersion, InstanceLifetime.PerVisibility, FrameKeys.PeripheralUpdateWizardStageContent, nameof(WizardDeviceVersionViewModel));
-            _navigationRoot.RegisterView<PeripheralUpdateProgressView>(ViewKeys.PeripheralUpdateProgress, InstanceLifetime.PerVisibility, FrameKeys.PeripheralUpdateWizardStageContent, nameof(WizardProgressViewModel));
+            _navigationRoot.RegisterView<PeripheralUpdateDeviceVersionView>(ViewKeys.PeripheralUpdateDeviceVersion, InstanceLifetime.PerVisibility, FrameKeys.PeripheralUpdateWizardStageContent, "WizardDeviceVersionViewModel");
+            _navigationRoot.RegisterView<PeripheralUpdateProgressView>(ViewKeys.PeripheralUpdateProgress, InstanceLifetime.PerVisibility, FrameKeys.PeripheralUpdateWizardStageContent, "WizardProgressViewModel");
             _navigationRoot.RegisterContext<PeripheralUpdateWizardViewModel>(ScopeKeys.Overlay, ContextKeys.PeripheralUpdateWizard, new[] { ViewKeys.PeripheralUpdateWizard, ViewKeys.PeripheralUpdateWizardStages, ViewKeys.PeripheralUpdateDeviceVersion, ViewKeys.PeripheralUpdateProgress });
 
             // The method wizard provides three frames: stages, center content and the item
             // template editor. The editor frame is a separate region, so it can be shown beside
             // whatever page currently fills the center content.
-            _navigationRoot.RegisterView<MethodWizardView>(ViewKeys.MethodWizard, InstanceLifetime.PerVisibility, FrameKeys.MainPageOverlay, FrameKeys.MethodWizardWizardStages, FrameKeys.MethodWizardCenterContent, FrameKeys.MethodWizardItemTemplateEditor);
+            _navigationRoot.RegisterView<MethodWizardView>(ViewKeys.MethodWizard, InstanceLifetime.PerVisibility, FrameKeys.MainPageOverlay, new[] { FrameKeys.MethodWizardWizardStages, FrameKeys.MethodWizardCenterContent, FrameKeys.MethodWizardItemTemplateEditor });
             RegisterView<WizardStagesViewXpr, WizardStagesViewXsr>(ViewKeys.MethodWizardWizardStages, InstanceLifetime.PerVisibility, FrameKeys.MethodWizardWizardStages, nameof(WizardStagesViewModel));
             _navigationRoot.RegisterView<MethodWizardTypeView>(ViewKeys.MethodWizardType, InstanceLifetime.PerVisibility, FrameKeys.MethodWizardCenterContent);
             _navigationRoot.RegisterView<MethodWizardIdentificationView>(ViewKeys.MethodWizardIdentification, InstanceLifetime.PerVisibility, FrameKeys.MethodWizardCenterContent);
@@ -117,7 +117,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterView<MethodWizardConfirmationView>(ViewKeys.MethodWizardConfirmation, InstanceLifetime.PerVisibility, FrameKeys.MethodWizardCenterContent);
             _navigationRoot.RegisterContext<MethodWizardViewModel>(ScopeKeys.Overlay, ContextKeys.MethodWizard, new[] { ViewKeys.MethodWizard, ViewKeys.MethodWizardWizardStages, ViewKeys.MethodWizardType, ViewKeys.MethodWizardIdentification, ViewKeys.MethodWizardConfiguration, ViewKeys.MethodWizardItemDefaultConfiguration, ViewKeys.MethodWizardItemDefaultConfigurationForSolution, ViewKeys.MethodWizardItemTemplateEditor, ViewKeys.MethodWizardConfirmation });
 
-            _navigationRoot.RegisterView<MethodSettingsView>(ViewKeys.MethodSettings, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, FrameKeys.MethodSettingsCenterContent, FrameKeys.MethodSettingsItemTemplateEditor);
+            _navigationRoot.RegisterView<MethodSettingsView>(ViewKeys.MethodSettings, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, new[] { FrameKeys.MethodSettingsCenterContent, FrameKeys.MethodSettingsItemTemplateEditor });
             _navigationRoot.RegisterView<MethodSettingsBaseConfigurationView>(ViewKeys.MethodSettingsBaseConfiguration, InstanceLifetime.PerActiveContext, FrameKeys.MethodSettingsCenterContent);
             // From here on, the method-settings pages use InstanceLifetime.PerApplication, while the host
             // and base configuration use PerContext. This differs from the wizard pages, which are
@@ -179,7 +179,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // weights page, which is PerContext. It provides three frames: wizard stages, center
             // content and bottom content. The work-actions wizard and editor both target the
             // bottom frame, so only one of them is visible there at a time.
-            _navigationRoot.RegisterView<RoutineTestSettingsView>(ViewKeys.RoutineTestSettings, InstanceLifetime.PerApplication, FrameKeys.MainPageOverlay, FrameKeys.RoutineTestSettingsWizardStages, FrameKeys.RoutineTestSettingsCenterContent, FrameKeys.RoutineTestSettingsBottomContent);
+            _navigationRoot.RegisterView<RoutineTestSettingsView>(ViewKeys.RoutineTestSettings, InstanceLifetime.PerApplication, FrameKeys.MainPageOverlay, new[] { FrameKeys.RoutineTestSettingsWizardStages, FrameKeys.RoutineTestSettingsCenterContent, FrameKeys.RoutineTestSettingsBottomContent });
             RegisterView<WizardStagesViewXpr, WizardStagesViewXsr>(ViewKeys.RoutineTestSettingsWizardStages, InstanceLifetime.PerVisibility, FrameKeys.RoutineTestSettingsWizardStages, nameof(WizardStagesViewModel));
             _navigationRoot.RegisterView<RoutineTestSettingsNameAndTypeView>(ViewKeys.RoutineTestSettingsNameAndType, InstanceLifetime.PerVisibility, FrameKeys.RoutineTestSettingsCenterContent);
             _navigationRoot.RegisterView<RoutineTestSettingsSpecificationView>(ViewKeys.RoutineTestSettingsSpecification, InstanceLifetime.PerVisibility, FrameKeys.RoutineTestSettingsCenterContent);
@@ -205,7 +205,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
 
             // User adjustment settings follows the routine test layout: a Shared host, a stages
             // strip, PerRequest center pages and a single work-actions page in the bottom frame.
-            _navigationRoot.RegisterView<UserAdjustmentSettingsView>(ViewKeys.UserAdjustmentSettings, InstanceLifetime.PerApplication, FrameKeys.MainPageOverlay, FrameKeys.UserAdjustmentSettingsWizardStages, FrameKeys.UserAdjustmentSettingsCenterContent, FrameKeys.UserAdjustmentSettingsBottomContent);
+            _navigationRoot.RegisterView<UserAdjustmentSettingsView>(ViewKeys.UserAdjustmentSettings, InstanceLifetime.PerApplication, FrameKeys.MainPageOverlay, new[] { FrameKeys.UserAdjustmentSettingsWizardStages, FrameKeys.UserAdjustmentSettingsCenterContent, FrameKeys.UserAdjustmentSettingsBottomContent });
             RegisterView<WizardStagesViewXpr, WizardStagesViewXsr>(ViewKeys.UserAdjustmentSettingsWizardStages, InstanceLifetime.PerVisibility, FrameKeys.UserAdjustmentSettingsWizardStages, nameof(WizardStagesViewModel));
             _navigationRoot.RegisterView<UserAdjustmentSettingsStrategyView>(ViewKeys.UserAdjustmentSettingsStrategy, InstanceLifetime.PerVisibility, FrameKeys.UserAdjustmentSettingsCenterContent);
             _navigationRoot.RegisterView<UserAdjustmentSettingsSpecificationView>(ViewKeys.UserAdjustmentSettingsSpecification, InstanceLifetime.PerVisibility, FrameKeys.UserAdjustmentSettingsCenterContent);
@@ -227,10 +227,10 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // System settings and user management register only their host view. The content and
             // boundary frames they provide are filled by registrations in other scopes, not by
             // anything in this method.
-            _navigationRoot.RegisterView<SystemSettingsHostView>(ViewKeys.SystemSettingsHost, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, FrameKeys.SystemSettingsContent, FrameKeys.SystemSettingsBoundary);
+            _navigationRoot.RegisterView<SystemSettingsHostView>(ViewKeys.SystemSettingsHost, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, new[] { FrameKeys.SystemSettingsContent, FrameKeys.SystemSettingsBoundary });
             _navigationRoot.RegisterContext<SystemSettingsHostViewModel>(ScopeKeys.Overlay, ContextKeys.SystemSettingsHost, new[] { ViewKeys.SystemSettingsHost });
 
-            _navigationRoot.RegisterView<UserManagementHostView>(ViewKeys.UserManagementHost, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, FrameKeys.UserManagementContent, FrameKeys.UserManagementBoundary);
+            _navigationRoot.RegisterView<UserManagementHostView>(ViewKeys.UserManagementHost, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, new[] { FrameKeys.UserManagementContent, FrameKeys.UserManagementBoundary });
             _navigationRoot.RegisterContext<UserManagementHostViewModel>(ScopeKeys.Overlay, ContextKeys.UserManagementHost, new[] { ViewKeys.UserManagementHost });
 
             // Balance info and licenses are both shown directly in MainPageOverlay under a single

@@ -323,13 +323,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // page means a new frame key here, a new view registration and a new entry in the
             // context's view list.
             _navigationRoot.RegisterView<LabXShortcutPagesView>(ViewKeys.LabXShortcutPages, InstanceLifetime.PerActiveContext, FrameKeys.LabXHomeShortcutPages,
-                                                                FrameKeys.LabXShortcutPagesShortcutPage0,
-                                                                FrameKeys.LabXShortcutPagesShortcutPage1,
-                                                                FrameKeys.LabXShortcutPagesShortcutPage2,
-                                                                FrameKeys.LabXShortcutPagesShortcutPage3,
-                                                                FrameKeys.LabXShortcutPagesShortcutPage4,
-                                                                FrameKeys.LabXShortcutPagesShortcutPage5,
-                                                                FrameKeys.LabXShortcutPagesShortcutPage6);
+                                                                new[] { FrameKeys.LabXShortcutPagesShortcutPage0, FrameKeys.LabXShortcutPagesShortcutPage1, FrameKeys.LabXShortcutPagesShortcutPage2, FrameKeys.LabXShortcutPagesShortcutPage3, FrameKeys.LabXShortcutPagesShortcutPage4, FrameKeys.LabXShortcutPagesShortcutPage5, FrameKeys.LabXShortcutPagesShortcutPage6 });
             // The trailing string names the view model each page binds to, from
             // "ShortcutPageViewModel0" to "ShortcutPageViewModel6". The digit must match the view
             // key and frame key on the same line, because all seven pages share one view type and

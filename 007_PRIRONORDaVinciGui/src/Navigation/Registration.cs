@@ -220,11 +220,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // frames. The parameter, info, guidance and small display primary action views below
             // target these frames, so they can only be shown while this screen is present.
             RegisterView<TaskWorkScreenViewXpr, TaskWorkScreenViewXsr>(ViewKeys.TaskWorkScreen, InstanceLifetime.PerVisibility, FrameKeys.MainPageStandaloneContent,
-                                                                       FrameKeys.TaskWorkScreenImportantParameters,
-                                                                       FrameKeys.TaskWorkScreenInfo,
-                                                                       FrameKeys.TaskWorkScreenWeighingItemWorkflowGuidanceImage,
-                                                                       FrameKeys.TaskWorkScreenWeighingItemWorkflowGuidanceInstruction,
-                                                                       FrameKeys.TaskWorkScreenWeighingItemWorkflowPrimaryActionXsr);
+                                                                       new[] { FrameKeys.TaskWorkScreenImportantParameters, FrameKeys.TaskWorkScreenInfo, FrameKeys.TaskWorkScreenWeighingItemWorkflowGuidanceImage, FrameKeys.TaskWorkScreenWeighingItemWorkflowGuidanceInstruction, FrameKeys.TaskWorkScreenWeighingItemWorkflowPrimaryActionXsr });
 
             // Important Parameters
             RegisterView<TaskParametersImportantGeneralWeighingViewXpr, TaskParametersImportantDynamicViewXsr>(ViewKeys.TaskParametersImportantGeneralWeighing, InstanceLifetime.PerVisibility,

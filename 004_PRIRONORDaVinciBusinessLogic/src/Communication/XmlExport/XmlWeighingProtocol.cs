@@ -164,7 +164,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.XmlExport
         private static XAttribute CreateResultQuickStateAttribute(QuickState quickState)
         {
             // OK is the default and is omitted, so a missing quickState attribute means OK.
-            if (quickState == QuickState.OK)
+            if (quickState == QuickState.Ok)
             {
                 return null;
             }
@@ -224,7 +224,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.XmlExport
             // chooses the mass-based or volumetric unit.
             string unitAsString = solutionMethod.SolutionType == SolutionType.DilutedStockSolution
                                       ? solutionTask.StockSolutionConcentrationUnit
-                                      : solutionMethod.TargetConcentrationUnitType == TargetConcentrationUnitType.Undefined
+                                      : solutionMethod.TargetConcentrationUnitType == ConcentrationUnitType.Gravimetric
                                             ? GetConcentrationUnitAsString(
                                                        solutionMethod.ConcentrationUnit)
                                             : GetConcentrationUnitAsString(
@@ -233,7 +233,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.XmlExport
 
             // The value is picked with the same unit-type test as the unit, so the number and the
             // unit always match.
-            var value = solutionMethod.TargetConcentrationUnitType == TargetConcentrationUnitType.Undefined
+            var value = solutionMethod.TargetConcentrationUnitType == ConcentrationUnitType.Gravimetric
                                             ? solutionItem.ActualConcentration
                                             : solutionItem.ActualVolumetricConcentration;
 
@@ -265,7 +265,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.XmlExport
             }
             var method = (IDensityDeterminationMethod) effectiveDensity.Task.Method;
             string unitAsString = GetDensityUnitAsString(method.DensityUnit);
-            string value = NumberHelper.ToString(densityValue);
+            string value = NumberHelper.ToString(densityValue.Value);
 
             var element = CreateElement("Density",
                                         new XAttribute("unit", unitAsString),

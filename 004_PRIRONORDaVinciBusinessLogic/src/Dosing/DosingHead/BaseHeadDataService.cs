@@ -321,7 +321,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
             // result whose command state is not Completed becomes an RfidReadWriteException.
             writeTagDataResult.HandleWithNotCompleted((AsyncCallback<CommandState>)(completed =>
             {
-                if (completed.Result == CommandState.Completed)
+                if (completed.Result == CommandState.Ok)
                 {
                     AsyncResult.NotifyCompleted(onDataWritten);
                 }

@@ -325,7 +325,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                                         // the caller can read it as soon as it sees
                                         // FinishedWithError.
                                         Exception = failed.Exception;
-                                        CallOnExecutionFinishedAction(ProcessOutcome.FinishedWithError);
+                                        CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                                     }
                                 });
                         });
@@ -336,7 +336,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 // The exception is stored before the callback, so a caller sees it together with
                 // the error outcome.
                 Exception = spectraException;
-                CallOnExecutionFinishedAction(ProcessOutcome.FinishedWithError);
+                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
             }
         }
 
@@ -374,7 +374,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                                 catch (SpectraException)
                                 {
                                     Exception = failed.Exception;
-                                    CallOnExecutionFinishedAction(ProcessOutcome.FinishedWithError);
+                                    CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                                 }
                             });
                     });

@@ -106,7 +106,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 catch (SpectraException)
                 {
                   AbortReason = DosingProcessAbortReason.RfidTagError;
-                  CallOnExecutionFinishedAction(ProcessOutcome.Failed);
+                  CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                 }
               }));
     }
@@ -121,7 +121,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
 
       if (stepCanceled)
       {
-        CallOnExecutionFinishedAction(ProcessOutcome.Cancelled);
+        CallOnExecutionFinishedAction(ProcessOutcome.Canceled);
         return;
       }
 
@@ -134,7 +134,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
           pumpPressure,
           result => result.Handle(
               completed => OnBuildPressureFinished(completed.Result),
-              canceled => CallOnExecutionFinishedAction(ProcessOutcome.Cancelled),
+              canceled => CallOnExecutionFinishedAction(ProcessOutcome.Canceled),
               failed =>
               {
                 try
@@ -146,7 +146,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                   // Error, not Failed, is reported here, with the exception kept instead of an
                   // abort reason.
                   Exception = failed.Exception;
-                  CallOnExecutionFinishedAction(ProcessOutcome.Error);
+                  CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                 }
               }));
     }
@@ -159,7 +159,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
 
       if (stepCanceled)
       {
-        CallOnExecutionFinishedAction(ProcessOutcome.Cancelled);
+        CallOnExecutionFinishedAction(ProcessOutcome.Canceled);
         return;
       }
 
@@ -174,7 +174,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
         case BuildPressureResult.NoPumpAvailable:
         case BuildPressureResult.AllError:
           AbortReason = DosingProcessAbortReason.PumpError;
-          CallOnExecutionFinishedAction(ProcessOutcome.Failed);
+          CallOnExecutionFinishedAction(ProcessOutcome.Abort);
           break;
         // Guards against new enum values being silently treated as success or failure.
         default:

@@ -115,7 +115,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 Exception = ex;
                 // The lift is still sent home after a door failure. The callback is cleared here,
                 // so the later lift result cannot report a second outcome.
-                CallOnExecutionFinishedAction(ProcessOutcome.Failed);
+                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
             }
 
             // Set before GoToPosition so that a Cancel arriving during the move also stops the
@@ -130,7 +130,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 gotoPositionResult =>
                     gotoPositionResult.Handle(
                         completed => OnMoveLiftToHomePositionFinished(completed.Result),
-                        canceled => CallOnExecutionFinishedAction(ProcessOutcome.Aborted),
+                        canceled => CallOnExecutionFinishedAction(ProcessOutcome.Abort),
                         faulted =>
                         {
                             try
@@ -142,7 +142,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                             catch (Spectra.BaseFramework.Exceptions.SpectraException)
                             {
                                 Exception = faulted.Exception;
-                                CallOnExecutionFinishedAction(ProcessOutcome.Failed);
+                                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                             }
                         }));
         }
@@ -158,9 +158,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
 
             // A canceled step, or a lift result of Ok, is reported as Aborted. In this file Ok
             // never means the target was reached.
-            if (stepCanceled || result == DosingLiftResult.Ok)
+            if (stepCanceled || result == DosingLiftResult.Positioned)
             {
-                CallOnExecutionFinishedAction(ProcessOutcome.Aborted);
+                CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                 return;
             }
 
@@ -185,7 +185,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             catch (Spectra.BaseFramework.Exceptions.SpectraException ex)
             {
                 Exception = ex;
-                CallOnExecutionFinishedAction(ProcessOutcome.Failed);
+                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
             }
 
             if (_uncoupleHead)
@@ -196,7 +196,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 return;
             }
 
-            CallOnExecutionFinishedAction(ProcessOutcome.Finished);
+            CallOnExecutionFinishedAction(ProcessOutcome.Success);
         }
 
         private void DecoupleHead()
@@ -205,8 +205,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 _dosingModuleReservationProvider.Reservation,
                 decoupleResult =>
                     decoupleResult.Handle(
-                        completed => CallOnExecutionFinishedAction(ProcessOutcome.Finished),
-                        canceled => CallOnExecutionFinishedAction(ProcessOutcome.Aborted),
+                        completed => CallOnExecutionFinishedAction(ProcessOutcome.Success),
+                        canceled => CallOnExecutionFinishedAction(ProcessOutcome.Abort),
                         faulted =>
                         {
                             try
@@ -216,7 +216,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                             catch (Spectra.BaseFramework.Exceptions.SpectraException)
                             {
                                 Exception = faulted.Exception;
-                                CallOnExecutionFinishedAction(ProcessOutcome.Failed);
+                                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                             }
                         }));
         }

@@ -49,7 +49,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             // results become abort reasons, and an unknown status becomes a failure.
             switch (completedResult.Result.DosingLiftResult)
             {
-                case DosingLiftResult.TargetPositionReached:
+                case DosingLiftResult.Positioned:
 	                // The height callback runs before Finished is reported, so consumers have the
 	                // height when the step completes.
 	                if (_onVialDetected != null)
@@ -60,12 +60,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
 		                _onVialDetected(detectedHeight);
 	                }
 
-                    CallOnExecutionFinishedAction(ProcessOutcome.Finished);
+                    CallOnExecutionFinishedAction(ProcessOutcome.Success);
                     break;
                 // A result of Ok means the move ended without reaching the vial target, so it is
                 // treated as aborted.
                 case DosingLiftResult.Ok:
-                    CallOnExecutionFinishedAction(ProcessOutcome.Aborted);
+                    CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                     break;
                 case DosingLiftResult.NoVialDetected:
                     CallOnExecutionFinishedAction(DetectVialAbortReason.NoVialDetected);
@@ -93,7 +93,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
         private void HandleCanceledVialDetection(AsyncResult<VialDetectionResult> canceledResult)
         {
             // A canceled lift operation, including one started by OnCancel, reports Aborted.
-            CallOnExecutionFinishedAction(ProcessOutcome.Aborted);
+            CallOnExecutionFinishedAction(ProcessOutcome.Abort);
         }
     }
 }

@@ -149,7 +149,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             // Any dosing stream still running is stopped before the tag is read and restarted only
             // after a successful read.
             _dosingStreamHelper.StopDosingStreamIfNecessary();
-            _doseStepStrategy.ReadRfidData(readResult => readResult.Handle(completed => OnReadRfidDataFinished(), canceled => CallOnExecutionFinishedAction(ProcessOutcome.UserCanceled), faulted =>
+            _doseStepStrategy.ReadRfidData(readResult => readResult.Handle(completed => OnReadRfidDataFinished(), canceled => CallOnExecutionFinishedAction(ProcessOutcome.Canceled), faulted =>
                 {
                     try
                     {
@@ -158,7 +158,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                     catch (SpectraException)
                     {
                         AbortReason = DosingProcessAbortReason.RfidTagError;
-                        CallOnExecutionFinishedAction(ProcessOutcome.Failed);
+                        CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                     }
                 }));
         }
@@ -174,11 +174,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             }
             if (stepCanceled)
             {
-                CallOnExecutionFinishedAction(ProcessOutcome.UserCanceled);
+                CallOnExecutionFinishedAction(ProcessOutcome.Canceled);
                 return;
             }
             _dosingStreamHelper.StartDosingStreamIfNecessary();
-            if (_algorithmType == AlgorithmType.DesktopDosing)
+            if (_algorithmType == AlgorithmType.Powder)
             {
                 CoupleDosingHead();
             }
@@ -204,7 +204,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                                                                 catch (SpectraException)
                                                                 {
                                                                     Exception = failed.Exception;
-                                                                    CallOnExecutionFinishedAction(ProcessOutcome.Error);
+                                                                    CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                                                                 }
                                                             }));
             }
@@ -226,7 +226,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                     }
                     if (stepCanceled)
                     {
-                        CallOnExecutionFinishedAction(ProcessOutcome.UserCanceled);
+                        CallOnExecutionFinishedAction(ProcessOutcome.Canceled);
                         return;
                     }
                     StartDosing();
@@ -236,7 +236,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                     // can see it, in addition to the abort reason.
                     _dosingProcessInfo.IsHeadCouplingFailed = true;
                     AbortReason = DosingProcessAbortReason.HeadCouplingOperationError;
-                    CallOnExecutionFinishedAction(ProcessOutcome.Failed);
+                    CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                     break;
                 default:
                     var msg = "Coupling result {0} is not supported.".FormatInvariant(couplingResult);
@@ -285,7 +285,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                     catch (SpectraException)
                     {
                         Exception = faulted.Exception;
-                        UpdateRemainingQuantityAndCallOnExecutionFinishedAction(ProcessOutcome.Error);
+                        UpdateRemainingQuantityAndCallOnExecutionFinishedAction(ProcessOutcome.Exception);
                     }
                 });
         }
@@ -300,55 +300,55 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             }
             if (stepCanceled)
             {
-                doseOutcome = ProcessOutcome.UserCanceled;
+                doseOutcome = ProcessOutcome.Canceled;
             }
             else
             {
                 switch (dosingResult)
                 {
-                    case DosingResult.Success:
-                        doseOutcome = ProcessOutcome.Successful;
+                    case DosingResult.Finished:
+                        doseOutcome = ProcessOutcome.Success;
                         break;
                     case DosingResult.Canceled:
-                        doseOutcome = ProcessOutcome.UserCanceled;
+                        doseOutcome = ProcessOutcome.Canceled;
                         break;
                     case DosingResult.PowderTooHard:
                         AbortReason = DosingProcessAbortReason.PowderTooHard;
-                        doseOutcome = ProcessOutcome.Failed;
+                        doseOutcome = ProcessOutcome.Abort;
                         break;
-                    case DosingResult.FlowTooLow:
+                    case DosingResult.TimeoutFlowTooLow:
                         switch (_algorithmType)
                         {
-                            case AlgorithmType.DesktopDosing:
+                            case AlgorithmType.Powder:
                                 AbortReason = DosingProcessAbortReason.PowderFlowTooLow;
                                 break;
-                            case AlgorithmType.LiquidDosing:
+                            case AlgorithmType.Liquid:
                                 AbortReason = DosingProcessAbortReason.LiquidFlowTooLow;
                                 break;
                             default:
                                 var algorithmTypeMsg = "AlgorithmType {0} is not supported.".FormatInvariant(_algorithmType);
                                 throw new NotSupportedException(algorithmTypeMsg);
                         }
-                        doseOutcome = ProcessOutcome.Failed;
+                        doseOutcome = ProcessOutcome.Abort;
                         break;
                     case DosingResult.Error:
                         AbortReason = DosingProcessAbortReason.DosingError;
-                        doseOutcome = ProcessOutcome.Failed;
+                        doseOutcome = ProcessOutcome.Abort;
                         break;
                     case DosingResult.Overload:
                         AbortReason = DosingProcessAbortReason.DosingOverload;
-                        doseOutcome = ProcessOutcome.Failed;
+                        doseOutcome = ProcessOutcome.Abort;
                         break;
                     case DosingResult.Underload:
                         AbortReason = DosingProcessAbortReason.DosingUnderload;
-                        doseOutcome = ProcessOutcome.Failed;
+                        doseOutcome = ProcessOutcome.Abort;
                         break;
                     default:
                         var msg = "Dosing result {0} is not supported.".FormatInvariant(dosingResult);
                         throw new NotSupportedException(msg);
                 }
             }
-            if (doseOutcome == ProcessOutcome.Successful)
+            if (doseOutcome == ProcessOutcome.Success)
             {
                 DecideWhetherToMoveLiftToSafePositionOrCaptureWeight();
             }
@@ -380,7 +380,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 catch (SpectraException spectraException)
                 {
                     Exception = spectraException;
-                    UpdateRemainingQuantityAndCallOnExecutionFinishedAction(ProcessOutcome.Error);
+                    UpdateRemainingQuantityAndCallOnExecutionFinishedAction(ProcessOutcome.Exception);
                     return;
                 }
             }
@@ -400,7 +400,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             {
                 _cancelAction = () => _dosingLiftService.Cancel(_dosingLiftReservationProvider.Reservation);
                 _dosingLiftService.GoToPositionWithReducedVelocity(_dosingLiftReservationProvider.Reservation, position,
-                    gotoPositionResult => gotoPositionResult.Handle(completed => OnMoveLiftToSafePositionFinished(completed.Result), canceled => CallOnExecutionFinishedAction(ProcessOutcome.UserCanceled),
+                    gotoPositionResult => gotoPositionResult.Handle(completed => OnMoveLiftToSafePositionFinished(completed.Result), canceled => CallOnExecutionFinishedAction(ProcessOutcome.Canceled),
                         faulted =>
                             {
                                 try
@@ -410,7 +410,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                                 catch (SpectraException)
                                 {
                                     Exception = faulted.Exception;
-                                    CallOnExecutionFinishedAction(ProcessOutcome.Error);
+                                    CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                                 }
                             }));
             }
@@ -429,7 +429,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             }
             if (stepCanceled || result == DosingLiftResult.Canceled)
             {
-                UpdateRemainingQuantityAndCallOnExecutionFinishedAction(ProcessOutcome.UserCanceled);
+                UpdateRemainingQuantityAndCallOnExecutionFinishedAction(ProcessOutcome.Canceled);
                 return;
             }
             DosingProcessAbortReason? abortReasonIfAny = DosingLiftResultConverter.GetAbortReasonIfAny(result);
@@ -438,7 +438,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 // Only when there is an error in moving lift to safe position we look if DosingLiftResult indicates a lift blocked situation
                 _dosingProcessInfo.IsLiftBlocked = DosingLiftResultConverter.IsDosingLiftBlocked(result);
                 AbortReason = abortReasonIfAny.Value;
-                UpdateRemainingQuantityAndCallOnExecutionFinishedAction(ProcessOutcome.Failed);
+                UpdateRemainingQuantityAndCallOnExecutionFinishedAction(ProcessOutcome.Abort);
             }
             else
             {
@@ -459,17 +459,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                     if (_alibiMemory.IsEnabled && _alibiMemory.IsInErrorState)
                     {
                         AbortReason = DosingProcessAbortReason.CaptureWeightAlibiBusy;
-                        outcome = ProcessOutcome.Failed;
+                        outcome = ProcessOutcome.Abort;
                     }
                     else
                     {
                         _cancelAction = () => _weighingService.CancelMainResult();
                         switch (_algorithmType)
                         {
-                            case AlgorithmType.DesktopDosing:
+                            case AlgorithmType.Powder:
                                 _weighingService.CreateMainResultWithDosingStability(_suppressAlibiId, OnWeightCaptured);
                                 break;
-                            case AlgorithmType.LiquidDosing:
+                            case AlgorithmType.Liquid:
                                 // Liquid dosing uses the plain main result call with the fixed
                                 // arguments 0 and -1 instead of dosing stability.
                                 _weighingService.CreateMainResult(0, -1, _suppressAlibiId, OnWeightCaptured);
@@ -483,12 +483,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 catch (OperationRefusedAlibiException)
                 {
                     AbortReason = DosingProcessAbortReason.CaptureWeightAlibiBusy;
-                    outcome = ProcessOutcome.Failed;
+                    outcome = ProcessOutcome.Abort;
                 }
                 catch (SpectraException spectraException)
                 {
                     Exception = spectraException;
-                    outcome = ProcessOutcome.Error;
+                    outcome = ProcessOutcome.Exception;
                 }
             }
             if (outcome.HasValue)
@@ -514,37 +514,37 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             }
             if (stepCanceled)
             {
-                UpdateRemainingQuantityAndCallOnExecutionFinishedAction(ProcessOutcome.UserCanceled);
+                UpdateRemainingQuantityAndCallOnExecutionFinishedAction(ProcessOutcome.Canceled);
                 return;
             }
             if (Result == null)
             {
                 AbortReason = DosingProcessAbortReason.CaptureWeightFailed;
-                UpdateRemainingQuantityAndCallOnExecutionFinishedAction(ProcessOutcome.Failed);
+                UpdateRemainingQuantityAndCallOnExecutionFinishedAction(ProcessOutcome.Abort);
                 return;
             }
             switch (Result.MainResult.Properties.State)
             {
-                case ResultState.Successful:
-                    captureWeightOutcome = ProcessOutcome.Successful;
+                case ResultState.Ok:
+                    captureWeightOutcome = ProcessOutcome.Success;
                     break;
-                case ResultState.Canceled:
-                    captureWeightOutcome = ProcessOutcome.UserCanceled;
+                case ResultState.Cancel:
+                    captureWeightOutcome = ProcessOutcome.Canceled;
                     break;
                 case ResultState.Failed:
                     AbortReason = DosingProcessAbortReason.CaptureWeightFailed;
-                    captureWeightOutcome = ProcessOutcome.Failed;
+                    captureWeightOutcome = ProcessOutcome.Abort;
                     break;
                 case ResultState.Timeout:
                     // A timeout is classified by the net weight status into overload, underload or
                     // not stable; those three reasons make the full target the remaining quantity.
                     AbortReason = GetCaptureWeightTimeoutAbortReason(mainResult.DisplayWeight);
-                    captureWeightOutcome = ProcessOutcome.Failed;
+                    captureWeightOutcome = ProcessOutcome.Abort;
                     break;
                 case ResultState.GlobalAlibiScreenshotFailed:
                 case ResultState.CaptureWeightAlibiScreenshotFailed:
                     AbortReason = DosingProcessAbortReason.CaptureWeightAlibiError;
-                    captureWeightOutcome = ProcessOutcome.Failed;
+                    captureWeightOutcome = ProcessOutcome.Abort;
                     break;
                 default:
                     var msg = "Result state {0} is not supported.".FormatInvariant(Result.MainResult.Properties.State);
@@ -561,7 +561,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             // Capture weight overload, underload or instability means the captured value cannot be
             // used, so the full target is written back as the remaining quantity instead of the
             // measured weight.
-            if (processOutcome == ProcessOutcome.Failed
+            if (processOutcome == ProcessOutcome.Abort
                 && (abortReason == DosingProcessAbortReason.CaptureWeightOverload
                     || abortReason == DosingProcessAbortReason.CaptureWeightUnderload
                     || abortReason == DosingProcessAbortReason.CaptureWeightNotStable))
@@ -575,7 +575,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 {
                     decimal? value = WeightHelper.GetWeightValueNormalized(result.MainResult.DisplayWeight.NetValue.Value);
                     WeightUnit unit = result.MainResult.DisplayWeight.Properties.Unit;
-                    actualWeightInG = unit.ConvertTo(WeightUnit.G, value, false);
+                    actualWeightInG = unit.ConvertTo(WeightUnit.Gram, value, false);
                     if (actualWeightInG.HasValue)
                     {
                         // A negative net weight is not taken as a dosed amount; the target is
@@ -590,7 +590,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                         // successful outcome without a weight.
                         AbortReason = DosingProcessAbortReason.CaptureWeightFailed;
                         remainingQuantityInG = _targetWeightInG;
-                        processOutcome = ProcessOutcome.Failed;
+                        processOutcome = ProcessOutcome.Abort;
                     }
                 }
                 else
@@ -600,11 +600,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             }
             _dosingStreamHelper.StopDosingStreamIfNecessary();
             LogDosingInfoAfterDosing(processOutcome, actualWeightInG);
-            bool dosingSucceeded = processOutcome == ProcessOutcome.Successful;
+            bool dosingSucceeded = processOutcome == ProcessOutcome.Success;
             // The tag is written on every path that reached dosing, including cancel and failure;
             // a write error overrides the earlier outcome with RfidTagError.
             _doseStepStrategy.UpdateAndWriteRfidData(remainingQuantityInG, dosingSucceeded, writeResult =>
-                    writeResult.Handle(completed => CallOnExecutionFinishedAction(processOutcome), canceled => CallOnExecutionFinishedAction(ProcessOutcome.UserCanceled), faulted =>
+                    writeResult.Handle(completed => CallOnExecutionFinishedAction(processOutcome), canceled => CallOnExecutionFinishedAction(ProcessOutcome.Canceled), faulted =>
                         {
                             try
                             {
@@ -614,7 +614,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                             {
                                 Exception = spectraException;
                                 AbortReason = DosingProcessAbortReason.RfidTagError;
-                                CallOnExecutionFinishedAction(ProcessOutcome.Failed);
+                                CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                             }
                         }));
         }
@@ -623,7 +623,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
         {
             switch (processOutcome)
             {
-                case ProcessOutcome.Successful:
+                case ProcessOutcome.Success:
                     if (!actualWeightInG.HasValue)
                     {
                         throw new InvalidOperationException("Invalid weight");
@@ -639,10 +639,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                         _dosingLiftService != null && _dosingLiftPositionHelper.IsSafePositionDifferentFromDosingPosition(), _isAntistaticKitAvailableAndEnabled);
                     Logger.Info(dosingFinishedWithSuccessMsg);
                     break;
-                case ProcessOutcome.UserCanceled:
+                case ProcessOutcome.Canceled:
                     Logger.Info("Dosing was canceled");
                     break;
-                case ProcessOutcome.Failed:
+                case ProcessOutcome.Abort:
                     string dosingFinishedWithErrorMsg = AbortReason.HasValue ? string.Format(CultureInfo.CurrentCulture, "Dosing aborted with abort reason {0}", AbortReason.Value) : "Dosing aborted";
                     Logger.Info(dosingFinishedWithErrorMsg);
                     break;
@@ -657,11 +657,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
         /// </summary>
         private static DosingProcessAbortReason GetCaptureWeightTimeoutAbortReason(FullWeightSample weight)
         {
-            if (weight.NetValue.Status == Devices.MtRpc.Weighing.WeightStatus.HeavyOverload || weight.NetValue.Status == Devices.MtRpc.Weighing.WeightStatus.LightOverload)
+            if (weight.NetValue.Status == Devices.MtRpc.Weighing.WeightStatus.Overload || weight.NetValue.Status == Devices.MtRpc.Weighing.WeightStatus.Overload)
             {
                 return DosingProcessAbortReason.CaptureWeightOverload;
             }
-            if (weight.NetValue.Status == Devices.MtRpc.Weighing.WeightStatus.HeavyUnderload || weight.NetValue.Status == Devices.MtRpc.Weighing.WeightStatus.LightUnderload)
+            if (weight.NetValue.Status == Devices.MtRpc.Weighing.WeightStatus.Underload || weight.NetValue.Status == Devices.MtRpc.Weighing.WeightStatus.Underload)
             {
                 return DosingProcessAbortReason.CaptureWeightUnderload;
             }

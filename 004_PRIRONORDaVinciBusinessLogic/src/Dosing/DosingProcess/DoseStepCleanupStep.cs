@@ -128,12 +128,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
       catch (TransactionAbortedException)
       {
         AbortReason = DosingProcessAbortReason.PersistingFailed;
-        onExecutionFinished(ProcessOutcome.Aborted);
+        onExecutionFinished(ProcessOutcome.Abort);
       }
       catch (SpectraException exception)
       {
         Exception = exception;
-        onExecutionFinished(ProcessOutcome.Failed);
+        onExecutionFinished(ProcessOutcome.Exception);
       }
     }
   }

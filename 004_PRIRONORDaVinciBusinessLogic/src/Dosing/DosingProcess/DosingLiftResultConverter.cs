@@ -11,7 +11,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
   {
     /// <summary>
     /// Returns the <see cref="DosingProcessAbortReason"/> for given <see cref="DosingLiftResult"/> or <c>null</c> if
-    /// the <see cref="DosingLiftResult"/> is <see cref="DosingLiftResult.Success"/> or <see cref="DosingLiftResult.Canceled"/>.
+    /// the <see cref="DosingLiftResult"/> is <see cref="DosingLiftResult.Positioned"/> or <see cref="DosingLiftResult.Canceled"/>.
     /// </summary>
     public static DosingProcessAbortReason? GetAbortReasonIfAny(DosingLiftResult result)
     {
@@ -19,14 +19,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
       // so new lift results must be mapped here.
       switch (result)
       {
-        case DosingLiftResult.Success:
+        case DosingLiftResult.Positioned:
         case DosingLiftResult.Canceled:
           return null;
         case DosingLiftResult.NoVialDetected:
           return DosingProcessAbortReason.NoVialDetected;
-        case DosingLiftResult.Blocked:
+        case DosingLiftResult.PositionedDueToBlocking:
           return DosingProcessAbortReason.DosingLiftBlocked;
-        case DosingLiftResult.Overload:
+        case DosingLiftResult.PositionedDueToOverload:
           return DosingProcessAbortReason.DosingLiftOverload;
         default:
           // The invariant culture keeps the message the same whatever the thread culture.
@@ -37,7 +37,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
 
     public static bool IsDosingLiftBlocked(DosingLiftResult result)
     {
-      bool isBlocked = result == DosingLiftResult.Blocked;
+      bool isBlocked = result == DosingLiftResult.PositionedDueToBlocking;
       return isBlocked;
     }
   }

@@ -147,7 +147,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             // The tare step works in grams, but the load cell range is given in its definition
             // unit. This converts the range maximum once, so the tare step can check the target
             // weight plus the tare weight against the balance capacity.
-            var loadCellDefinitionUnitMaximumWeightInGram = WeightUnitExtensions.ConvertTo(_loadcellSettings.DefinitionUnit, WeightUnit.g, _loadcellSettings.TotalRange.Range.Maximum, false);
+            var loadCellDefinitionUnitMaximumWeightInGram = WeightUnitExtensions.ConvertTo(_loadcellSettings.DefinitionUnit, WeightUnit.Gram, _loadcellSettings.TotalRange.Range.Maximum, false);
             // A failed conversion leaves no capacity to check against, so creating the step fails
             // instead of building a tare step with an unknown limit.
             if (!loadCellDefinitionUnitMaximumWeightInGram.HasValue)
@@ -233,7 +233,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 dosingProcessInfo,
                 algorithmType: AlgorithmType.Powder,
                 dosingStreamHelper: doseStepParameter.DosingStreamHelper,
-                alibiMemoryService: _alibiMemory,
+                alibiMemory: _alibiMemory,
                 isAntistaticKitAvailableAndEnabled: isAntistaticKitAvailableAndEnabled,
                 suppressAlibiId: suppressAlibiId);
 
@@ -274,7 +274,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 dosingProcessInfo,
                 algorithmType: AlgorithmType.Liquid,
                 dosingStreamHelper: doseStepParameter.DosingStreamHelper,
-                alibiMemoryService: _alibiMemory,
+                alibiMemory: _alibiMemory,
                 isAntistaticKitAvailableAndEnabled: isAntistaticKitAvailableAndEnabled,
                 suppressAlibiId: suppressAlibiId);
 
@@ -308,7 +308,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 doseStepParameter.UpperToleranceInPercent,
                 algorithmType: AlgorithmType.Liquid,
                 dosingStreamHelper: doseStepParameter.DosingStreamHelper,
-                alibiMemoryService: _alibiMemory,
+                alibiMemory: _alibiMemory,
                 isAntistaticKitAvailableAndEnabled: isAntistaticKitAvailableAndEnabled,
                 suppressAlibiId: suppressAlibiId);
 

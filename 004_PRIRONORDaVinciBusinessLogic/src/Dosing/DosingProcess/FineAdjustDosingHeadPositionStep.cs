@@ -54,7 +54,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
       decimal oldPosition = this._dosingLiftService.GetCurrentPosition();
       // Completed results are mapped by HandleCompletedDosingLiftMovement, cancelled ones finish
       // as Cancelled and failures go to HandleFailed.
-      this._dosingLiftService.Move(this._dosingLiftReservationProvider.Reservation, newPosision, (AsyncCallback<DosingLiftResult>) (moveResult => moveResult.Handle((AsyncCallback<DosingLiftResult>) (completedResult => this.HandleCompletedDosingLiftMovement(completedResult, oldPosition)), (AsyncCallback<DosingLiftResult>) (canceledResult => this.CallOnExecutionFinishedAction(ProcessOutcome.Cancelled)), new AsyncCallback<DosingLiftResult>(this.HandleFailed))));
+      this._dosingLiftService.Move(this._dosingLiftReservationProvider.Reservation, newPosision, (AsyncCallback<DosingLiftResult>) (moveResult => moveResult.Handle((AsyncCallback<DosingLiftResult>) (completedResult => this.HandleCompletedDosingLiftMovement(completedResult, oldPosition)), (AsyncCallback<DosingLiftResult>) (canceledResult => this.CallOnExecutionFinishedAction(ProcessOutcome.Canceled)), new AsyncCallback<DosingLiftResult>(this.HandleFailed))));
     }
 
     protected override void OnCancel()
@@ -70,7 +70,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
     {
       switch (completedResult.Result)
       {
-        case DosingLiftResult.Success:
+        case DosingLiftResult.Positioned:
           if (this._onLiftMovedByOffset != null)
           {
             // The position is read again after the move, so a blocked or shortened move reports
@@ -79,10 +79,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             decimal tof = newPostion - oldPosition;
             this._onLiftMovedByOffset(tof);
           }
-          this.CallOnExecutionFinishedAction(ProcessOutcome.Succeeded);
+          this.CallOnExecutionFinishedAction(ProcessOutcome.Success);
           break;
-        case DosingLiftResult.Cancelled:
-          this.CallOnExecutionFinishedAction(ProcessOutcome.Cancelled);
+        case DosingLiftResult.Canceled:
+          this.CallOnExecutionFinishedAction(ProcessOutcome.Canceled);
           break;
         case DosingLiftResult.PositionedDueToBlocking:
           this.CallOnExecutionFinishedAction(FineAdjustDosingHeadPositionAbortReason.PositionedDueToBlocking);

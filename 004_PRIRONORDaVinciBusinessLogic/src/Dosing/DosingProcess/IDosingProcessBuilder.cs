@@ -91,7 +91,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
         /// <param name="numberOfPositions">Number of positions to move.</param>
         /// <param name="abortReasonMapper">Maps the downstream <see cref="SampleChangerMoveAbortReason" /> to <see cref="TProcessAbortReason" />.</param>
         /// <returns>This instance.</returns>
-        IDosingProcessBuilder<TProcessAbortReason, TStepIdentifier> AddSampleChangerMoveStep(TStepIdentifier stepIdentifier, MoveDirection direction, int numberOfPositions, AbortReasonMapper<SampleChangerMoveAbortReason, TProcessAbortReason> abortReasonMapper);
+        IDosingProcessBuilder<TProcessAbortReason, TStepIdentifier> AddSampleChangerMoveStep(TStepIdentifier stepIdentifier, MoveDirection direction, int numberOfPositions, AbortReasonMapper<SampleChangerMoveAbortReason, TProcessAbortReason> abortReasonMapper = null);
 
         /// <summary>
         /// Adds a sample changer move to vial position step which moves the sample changer to the position where the specified vial position is Vial One.
@@ -100,7 +100,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
         /// <param name="vialPosition">Vial position to move to Vial One.</param>
         /// <param name="abortReasonMapper">Maps the downstream <see cref="SampleChangerMoveAbortReason" /> to <see cref="TProcessAbortReason" />.</param>
         /// <returns>This instance.</returns>
-        IDosingProcessBuilder<TProcessAbortReason, TStepIdentifier> AddSampleChangerMoveToVialPositionStep(TStepIdentifier stepIdentifier, int vialPosition, AbortReasonMapper<SampleChangerMoveAbortReason, TProcessAbortReason> abortReasonMapper);
+        IDosingProcessBuilder<TProcessAbortReason, TStepIdentifier> AddSampleChangerMoveToVialPositionStep(TStepIdentifier stepIdentifier, int vialPosition, AbortReasonMapper<SampleChangerMoveAbortReason, TProcessAbortReason> abortReasonMapper = null);
 
         /// <summary>
         /// Adds a move vial to position step which moves the sample changer to the position where the specified vial position is the target position.
@@ -110,7 +110,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
         /// <param name="targetPosition">Target position.</param>
         /// <param name="abortReasonMapper">Maps the downstream <see cref="SampleChangerMoveAbortReason" /> to <see cref="TProcessAbortReason" />.</param>
         /// <returns>This instance.</returns>
-        IDosingProcessBuilder<TProcessAbortReason, TStepIdentifier> AddSampleChangerMoveVialToPositionStep(TStepIdentifier stepIdentifier, int vialPosition, int targetPosition, AbortReasonMapper<SampleChangerMoveAbortReason, TProcessAbortReason> abortReasonMapper);
+        IDosingProcessBuilder<TProcessAbortReason, TStepIdentifier> AddSampleChangerMoveVialToPositionStep(TStepIdentifier stepIdentifier, int vialPosition, int targetPosition, AbortReasonMapper<SampleChangerMoveAbortReason, TProcessAbortReason> abortReasonMapper = null);
 
         /// <summary>
         /// Adds a sample changer adjustment step which moves the sample changer in the specified direction.

@@ -113,7 +113,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                             catch (SpectraException)
                             {
                                 AbortReason = DosingProcessAbortReason.RfidTagError;
-                                CallOnExecutionFinishedAction(ProcessOutcome.Failed);
+                                CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                             }
                         }));
         }
@@ -184,7 +184,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 if (isInSoftlimit == false)
                 {
                     AbortReason = DosingProcessAbortReason.DosingPositionNotReachable;
-                    processOutcomeAfterMove = ProcessOutcome.Failed;
+                    processOutcomeAfterMove = ProcessOutcome.Abort;
                 }
                 else if (calculatedPosition.HasValue)
                 {
@@ -210,13 +210,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                                     catch (SpectraException)
                                     {
                                         Exception = faultedResult.Exception;
-                                        CallOnExecutionFinishedAction(ProcessOutcome.Error);
+                                        CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                                     }
                                 }));
                 }
                 else
                 {
-                    processOutcomeAfterMove = ProcessOutcome.Successful;
+                    processOutcomeAfterMove = ProcessOutcome.Success;
                 }
             }
 
@@ -252,7 +252,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 // cleared, so the next run does not reuse a position the lift could not reach.
                 if (_useLastVialDetectPositionIfVialDetectIsEnabled
                     && _dosingLiftPositionHelper.IsVialDetectEnabled
-                    && result == DosingLiftResult.Overloaded)
+                    && result == DosingLiftResult.PositionedDueToOverload)
                 {
                     _dosingLiftService.ClearVialDetectedPosition();
                 }
@@ -262,11 +262,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 _dosingProcessInfo.IsLiftBlocked = DosingLiftResultConverter.IsDosingLiftBlocked(result);
 
                 AbortReason = abortReason.Value;
-                CallOnExecutionFinishedAction(ProcessOutcome.Failed);
+                CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                 return;
             }
 
-            CallOnExecutionFinishedAction(ProcessOutcome.Successful);
+            CallOnExecutionFinishedAction(ProcessOutcome.Success);
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
         {
             switch (completedResult.Result)
             {
-                case DosingLiftResult.Successful:
+                case DosingLiftResult.Positioned:
                     if (_onLiftPositioned != null)
                     {
                         // The position is read back from the lift after the move rather than taken
@@ -74,17 +74,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                         _onLiftPositioned(position);
                     }
 
-                    CallOnExecutionFinishedAction(ProcessOutcome.Successful);
+                    CallOnExecutionFinishedAction(ProcessOutcome.Success);
                     return;
                 case DosingLiftResult.Canceled:
                     CallOnExecutionFinishedAction(ProcessOutcome.Canceled);
                     return;
                 // Blocked and Overloaded are abort reasons here, not failures. Each names the
                 // cause that stopped the lift where it is.
-                case DosingLiftResult.Blocked:
+                case DosingLiftResult.PositionedDueToBlocking:
                     CallOnExecutionFinishedAction(MoveLiftToPositionAbortReason.PositionedDueToBlocking);
                     return;
-                case DosingLiftResult.Overloaded:
+                case DosingLiftResult.PositionedDueToOverload:
                     CallOnExecutionFinishedAction(MoveLiftToPositionAbortReason.PositionedDueToOverload);
                     return;
                 default:

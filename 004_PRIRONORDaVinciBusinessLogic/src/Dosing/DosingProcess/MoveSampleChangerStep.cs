@@ -53,15 +53,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
         {
             switch (completedResult.Result)
             {
-                case SampleChangerMoveResult.Completed:
-                    CallOnExecutionFinishedAction(ProcessOutcome.Successful);
+                case SampleChangerMoveResult.Positioned:
+                    CallOnExecutionFinishedAction(ProcessOutcome.Success);
                     return;
-                case SampleChangerMoveResult.Cancelled:
+                case SampleChangerMoveResult.Canceled:
                     CallOnExecutionFinishedAction(ProcessOutcome.Canceled);
                     return;
                 // Too strong resistance ends the step with an abort reason. Any status not named
                 // here becomes an InvalidOperationException.
-                case SampleChangerMoveResult.TooStrongResistance:
+                case SampleChangerMoveResult.TooStrongResistanceError:
                     CallOnExecutionFinishedAction(SampleChangerMoveAbortReason.TooStrongResistanceError);
                     return;
                 default:

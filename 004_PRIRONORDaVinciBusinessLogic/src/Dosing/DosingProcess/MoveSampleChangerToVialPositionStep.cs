@@ -39,7 +39,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             // detected there. At the right position with no vial detected, the move is still made.
             if (_vialPosition == currentPositionAndStatus.Position && currentPositionAndStatus.Status == SampleChangerVialPositionStatus.VialDetected)
             {
-                CallOnExecutionFinishedAction(ProcessOutcome.Successful);
+                CallOnExecutionFinishedAction(ProcessOutcome.Success);
                 return;
             }
 
@@ -59,15 +59,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
         {
             switch (completedResult.Result)
             {
-                case SampleChangerMoveResult.Completed:
-                    CallOnExecutionFinishedAction(ProcessOutcome.Successful);
+                case SampleChangerMoveResult.Positioned:
+                    CallOnExecutionFinishedAction(ProcessOutcome.Success);
                     return;
-                case SampleChangerMoveResult.Cancelled:
+                case SampleChangerMoveResult.Canceled:
                     CallOnExecutionFinishedAction(ProcessOutcome.Canceled);
                     return;
                 // Too strong resistance ends the step with an abort reason. Any status not named
                 // here becomes an InvalidOperationException that carries the status.
-                case SampleChangerMoveResult.TooStrongResistance:
+                case SampleChangerMoveResult.TooStrongResistanceError:
                     CallOnExecutionFinishedAction(SampleChangerMoveAbortReason.TooStrongResistanceError);
                     return;
                 default:

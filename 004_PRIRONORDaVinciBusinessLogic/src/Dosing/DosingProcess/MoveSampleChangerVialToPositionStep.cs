@@ -61,10 +61,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
         {
             switch (completedResult.Result)
             {
-                case SampleChangerMoveResult.Success:
-                    CallOnExecutionFinishedAction(ProcessOutcome.Succeeded);
+                case SampleChangerMoveResult.Positioned:
+                    CallOnExecutionFinishedAction(ProcessOutcome.Success);
                     break;
-                case SampleChangerMoveResult.Cancelled:
+                case SampleChangerMoveResult.Canceled:
                     CallOnExecutionFinishedAction(ProcessOutcome.Canceled);
                     break;
                 case SampleChangerMoveResult.TooStrongResistanceError:

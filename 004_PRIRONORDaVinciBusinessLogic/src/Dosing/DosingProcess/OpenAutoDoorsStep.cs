@@ -80,12 +80,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                     }
                 }
 
-                CallOnExecutionFinishedAction(ProcessOutcome.Succeeded);
+                CallOnExecutionFinishedAction(ProcessOutcome.Success);
             }
             catch (SpectraException exception)
             {
                 Exception = exception;
-                CallOnExecutionFinishedAction(ProcessOutcome.Failed);
+                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
             }
         }
 

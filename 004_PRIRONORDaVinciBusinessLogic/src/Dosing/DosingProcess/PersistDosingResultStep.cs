@@ -51,7 +51,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
 
         private void FinishStepSuccessfully(Action<ProcessOutcome> onExecutionFinished)
         {
-            var processOutcome = ProcessOutcome.Succeeded;
+            var processOutcome = ProcessOutcome.Success;
             var isCanceled = false;
             lock (_lock)
             {
@@ -81,12 +81,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             catch (TransactionAbortedException)
             {
                 AbortReason = DosingProcessAbortReason.PersistingFailed;
-                onExecutionFinished(ProcessOutcome.Aborted);
+                onExecutionFinished(ProcessOutcome.Abort);
             }
             catch (SpectraException exception)
             {
                 Exception = exception;
-                onExecutionFinished(ProcessOutcome.Failed);
+                onExecutionFinished(ProcessOutcome.Exception);
             }
         }
 

@@ -16,6 +16,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
     using System.Globalization;
     using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
     using DosingResult = PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.DosingResult;
+    using AlgorithmType = PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.AlgorithmType;
 
     /// <summary>
     /// Powder dosing strategy that reads the head's algorithm, substance and production data from

@@ -152,7 +152,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             catch (SpectraException e)
             {
                 Exception = e;
-                CallOnExecutionFinishedAction(ProcessOutcome.Failure);
+                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                 return;
             }
 
@@ -173,7 +173,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 lock (_lock)
                 {
                     _antistaticServiceReservationProvider.Reservation.StartDischargingExternal();
-                    _ionizerDurationTimer = _timerFactory.CreateTimer(OnIonizingTimeReached, null, IonizingTimeInMs);
+                    _ionizerDurationTimer = _timerFactory.CreateTimer(OnIonizingTimeReached, null, IonizingTimeInMs, System.Threading.Timeout.Infinite);
                 }
             }
         }
@@ -302,7 +302,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                             catch (SpectraException)
                             {
                                 Exception = faultedResult.Exception;
-                                CallOnExecutionFinishedAction(ProcessOutcome.Failure);
+                                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                             }
                         }));
             }
@@ -332,7 +332,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             {
                 _dosingProcessInfo.IsLiftBlocked = DosingLiftResultConverter.IsDosingLiftBlocked(result);
                 AbortReason = abortReason.Value;
-                CallOnExecutionFinishedAction(ProcessOutcome.AbortReason);
+                CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                 return;
             }
 
@@ -359,7 +359,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                     Exception = e;
                     // This runs while _lock is held. The failure is posted to the worker rather
                     // than reported inline, so the callback does not run under the lock.
-                    _businessWorker.DoTask(() => CallOnExecutionFinishedAction(ProcessOutcome.Failure));
+                    _businessWorker.DoTask(() => CallOnExecutionFinishedAction(ProcessOutcome.Exception));
                     return;
                 }
 
@@ -380,7 +380,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                             catch (SpectraException)
                             {
                                 Exception = faultedResult.Exception;
-                                CallOnExecutionFinishedAction(ProcessOutcome.Failure);
+                                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                             }
                         }));
             }
@@ -406,7 +406,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             {
                 _dosingProcessInfo.IsLiftBlocked = DosingLiftResultConverter.IsDosingLiftBlocked(vialDetectionResult.DosingLiftResult);
                 AbortReason = abortReason;
-                CallOnExecutionFinishedAction(ProcessOutcome.AbortReason);
+                CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                 return;
             }
 
@@ -446,7 +446,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                         Exception = e;
                         // The failure is deferred to the worker for the same reason as in
                         // DetectVial: the lock is still held here.
-                        _businessWorker.DoTask(() => CallOnExecutionFinishedAction(ProcessOutcome.Failure));
+                        _businessWorker.DoTask(() => CallOnExecutionFinishedAction(ProcessOutcome.Exception));
                         return;
                     }
                 }
@@ -467,7 +467,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                             catch (SpectraException)
                             {
                                 Exception = faultedResult.Exception;
-                                CallOnExecutionFinishedAction(ProcessOutcome.Failure);
+                                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                             }
                         }));
             }
@@ -509,7 +509,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
 
                 _dosingProcessInfo.IsLiftBlocked = DosingLiftResultConverter.IsDosingLiftBlocked(result);
                 AbortReason = abortReason.Value;
-                CallOnExecutionFinishedAction(ProcessOutcome.AbortReason);
+                CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                 return;
             }
         }
@@ -539,7 +539,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 Logger.Error("OnTargetPositionReached(): DoorAutomationService call failed.", e);
 
                 Exception = e;
-                CallOnExecutionFinishedAction(ProcessOutcome.Failure);
+                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                 return;
             }
 
@@ -626,7 +626,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             catch (SpectraException e)
             {
                 Exception = e;
-                CallOnExecutionFinishedAction(ProcessOutcome.Failure);
+                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                 return;
             }
 

@@ -111,7 +111,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 catch (SpectraException e)
                 {
                     Exception = e;
-                    CallOnExecutionFinishedAction(ProcessOutcome.Error);
+                    CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                 }
             }
             else
@@ -178,13 +178,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             catch (SpectraException e)
             {
                 Exception = e;
-                CallOnExecutionFinishedAction(ProcessOutcome.Error);
+                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                 return;
             }
 
             if (stepCanceled)
             {
-                CallOnExecutionFinishedAction(ProcessOutcome.Cancelled);
+                CallOnExecutionFinishedAction(ProcessOutcome.Canceled);
                 return;
             }
 

@@ -165,7 +165,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 catch (SpectraException e)
                 {
                     Exception = e;
-                    stepOutcome = ProcessOutcome.Error;
+                    stepOutcome = ProcessOutcome.Exception;
                 }
             }
 
@@ -192,7 +192,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             // After a cancel the detection result is discarded and not stored.
             if (stepCanceled)
             {
-                stepOutcome = ProcessOutcome.Cancelled;
+                stepOutcome = ProcessOutcome.Canceled;
             }
             else
             {
@@ -208,7 +208,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                     if (_abortStepIfFailed == true)
                     {
                         AbortReason = DosingProcessAbortReason.StaticDetectionFailed;
-                        stepOutcome = ProcessOutcome.Failure;
+                        stepOutcome = ProcessOutcome.Exception;
                     }
                     else
                     {
@@ -258,7 +258,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             // While waiting, nothing is running to cancel, so Cancelled is reported here directly.
             if (waitingForContinuation)
             {
-                CallOnExecutionFinishedAction(ProcessOutcome.Cancelled);
+                CallOnExecutionFinishedAction(ProcessOutcome.Canceled);
                 return;
             }
             if (cancelAction != null)

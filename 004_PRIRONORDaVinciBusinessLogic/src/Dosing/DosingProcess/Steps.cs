@@ -16,6 +16,7 @@ using PRIRONOR.DaVinci.Devices.MtRpc.EventCollector;
 using PRIRONOR.DaVinci.Base.Payload;
 using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 using DosingResult = PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.DosingResult;
+using AlgorithmType = PRIRONOR.DaVinci.Devices.MtRpc.DosingModule.AlgorithmType;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
 {
@@ -198,7 +199,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
 
       this.LogHeadInfo();
 
-      this._dosingModuleService.StartDosing(this._dosingModuleReservationProvider.Reservation, AlgorithmType.GenericLiquid, targetWeightG, lowerToleranceInPercent, upperToleranceInPercent, isSafePosEqualDosingPos, (AsyncCallback<DosingResult>) delegate(AsyncResult<DosingResult> dosingResult)
+      this._dosingModuleService.StartDosing(this._dosingModuleReservationProvider.Reservation, AlgorithmType.Liquid, targetWeightG, lowerToleranceInPercent, upperToleranceInPercent, isSafePosEqualDosingPos, (AsyncCallback<DosingResult>) delegate(AsyncResult<DosingResult> dosingResult)
       {
         try
         {

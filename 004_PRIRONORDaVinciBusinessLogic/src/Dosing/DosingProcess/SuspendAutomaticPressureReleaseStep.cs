@@ -80,13 +80,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             }
             catch (SpectraOperationFailedException)
             {
-                finalOutcome = ProcessOutcome.Failure;
+                finalOutcome = ProcessOutcome.Exception;
 
                 AbortReason = DosingProcessAbortReason.PumpError;
             }
             catch (SpectraException e)
             {
-                finalOutcome = ProcessOutcome.Error;
+                finalOutcome = ProcessOutcome.Exception;
 
                 Exception = e;
             }

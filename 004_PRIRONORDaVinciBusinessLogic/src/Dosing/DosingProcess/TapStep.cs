@@ -134,7 +134,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                             catch (SpectraException)
                             {
                                 AbortReason = DosingProcessAbortReason.RfidTagError;
-                                CallOnExecutionFinishedAction(ProcessOutcome.Aborted);
+                                CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                             }
                         });
                 });
@@ -185,7 +185,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             catch (SpectraException exception)
             {
                 Exception = exception;
-                CallOnExecutionFinishedAction(ProcessOutcome.Faulted);
+                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
             }
         }
 
@@ -226,7 +226,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             catch (SpectraException exception)
             {
                 Exception = exception;
-                CallOnExecutionFinishedAction(ProcessOutcome.Faulted);
+                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
                 return;
             }
 

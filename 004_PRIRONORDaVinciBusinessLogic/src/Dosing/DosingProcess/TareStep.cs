@@ -101,7 +101,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
 
                 // Commands from an external system are tagged as Command and all others as
                 // GuiClient when they reach the weighing service.
-                var initiator = _initiatorIsExternalSystem ? Initiator.Command : Initiator.GuiClient;
+                var initiator = _initiatorIsExternalSystem ? Initiator.ExternalSystem : Initiator.User;
 
                 if (_useZeroInsteadOfTare)
                 {
@@ -115,7 +115,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             catch (SpectraException exception)
             {
                 Exception = exception;
-                CallOnExecutionFinishedAction(ProcessOutcome.Faulted);
+                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
             }
         }
 
@@ -153,22 +153,22 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 case AdjustmentState.MaximalAdjustmentWeightExceeded:
                 case AdjustmentState.MaximalAutomaticAdjustmentWeightExceeded:
                     AbortReason = DosingProcessAbortReason.TareOverload;
-                    processOutcome = ProcessOutcome.Aborted;
+                    processOutcome = ProcessOutcome.Abort;
                     break;
                 case AdjustmentState.MinimalAdjustmentWeightNotAchieved:
                 case AdjustmentState.MinimalAutomaticAdjustmentWeightNotAchieved:
                     AbortReason = DosingProcessAbortReason.TareUnderload;
-                    processOutcome = ProcessOutcome.Aborted;
+                    processOutcome = ProcessOutcome.Abort;
                     break;
                 case AdjustmentState.GrossWeightBelowZero:
                     AbortReason = DosingProcessAbortReason.TareNegativeGrossWeight;
-                    processOutcome = ProcessOutcome.Aborted;
+                    processOutcome = ProcessOutcome.Abort;
                     break;
                 // Any state not listed above, including states added later, aborts with the
                 // generic TareAborted reason.
                 default:
                     AbortReason = DosingProcessAbortReason.TareAborted;
-                    processOutcome = ProcessOutcome.Aborted;
+                    processOutcome = ProcessOutcome.Abort;
                     break;
             }
 
@@ -184,7 +184,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             var tareWeightResult = _weighingService.GetTare();
             // Value is read without a null check, so a tare result without a value throws here.
             decimal? tareWeightNormalized = tareWeightResult.TareWeight.Value.GetWeightValueNormalized();
-            decimal? tareWeightInG = tareWeightResult.TareWeight.Unit.ConvertTo(WeightUnit.G, tareWeightNormalized);
+            decimal? tareWeightInG = tareWeightResult.TareWeight.Unit.ConvertTo(WeightUnit.Gram, tareWeightNormalized);
 
             // A unit that cannot be converted to grams throws instead of aborting; the exception
             // leaves the result callback.
@@ -198,7 +198,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             if (weightInGExcludingZeroThreshold >= _maxCapacityInG)
             {
                 AbortReason = DosingProcessAbortReason.TargetWeightPlusTareWeightExceedBalanceCapacity;
-                return ProcessOutcome.Aborted;
+                return ProcessOutcome.Abort;
             }
 
             return ProcessOutcome.Success;

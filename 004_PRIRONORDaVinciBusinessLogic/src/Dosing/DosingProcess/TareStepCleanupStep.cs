@@ -85,12 +85,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             catch (TransactionAbortedException)
             {
                 AbortReason = DosingProcessAbortReason.PersistingFailed;
-                onExecutionFinished(ProcessOutcome.Aborted);
+                onExecutionFinished(ProcessOutcome.Abort);
             }
             catch (SpectraException exception)
             {
                 Exception = exception;
-                onExecutionFinished(ProcessOutcome.Faulted);
+                onExecutionFinished(ProcessOutcome.Exception);
             }
         }
 

@@ -102,7 +102,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.GoToHomeProcess
             }
             else
             {
-                CallOnExecutionFinishedAction(ProcessOutcome.Successful);
+                CallOnExecutionFinishedAction(ProcessOutcome.Success);
             }
         }
 
@@ -143,7 +143,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.GoToHomeProcess
             // Any result other than Successful is reported as Aborted with DecouplingError.
             if (decouplingResult == CouplingResult.Successful)
             {
-                CallOnExecutionFinishedAction(ProcessOutcome.Successful);
+                CallOnExecutionFinishedAction(ProcessOutcome.Success);
             }
             else
             {
@@ -157,7 +157,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.GoToHomeProcess
         private void CallOnExecutionFinishedAction(Exception exception)
         {
             Exception = exception;
-            CallOnExecutionFinishedAction(ProcessOutcome.InvalidDueToError);
+            CallOnExecutionFinishedAction(ProcessOutcome.Exception);
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.GoToHomeProcess
         private void CallOnExecutionFinishedAction(GoToHomeProcessAbortReason abortReason)
         {
             AbortReason = abortReason;
-            CallOnExecutionFinishedAction(ProcessOutcome.Aborted);
+            CallOnExecutionFinishedAction(ProcessOutcome.Abort);
         }
 
         private void CallOnExecutionFinishedAction(ProcessOutcome processOutcome)

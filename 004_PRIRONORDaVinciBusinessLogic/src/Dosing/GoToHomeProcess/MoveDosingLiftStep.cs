@@ -172,12 +172,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.GoToHomeProcess
                 _dosingLiftService.GoToPosition(
                     _dosingLiftReservationProvider.Reservation, (decimal)_movePosition,
                     gotoPositionResult => gotoPositionResult.Handle( HandleCompletedDosingLiftMovement,
-                                                                     canceledResult => CallOnExecutionFinishedAction( ProcessOutcome.Cancelled ),
+                                                                     canceledResult => CallOnExecutionFinishedAction( ProcessOutcome.Canceled ),
                                                                      HandleFailedDosingLiftMovement ) );
             }
             else
             {
-                CallOnExecutionFinishedAction( ProcessOutcome.Cancelled );
+                CallOnExecutionFinishedAction( ProcessOutcome.Canceled );
             }
         }
 
@@ -205,11 +205,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.GoToHomeProcess
 
             switch ( completedResult.Result )
             {
-                case DosingLiftResult.CompletedPositionReached:
+                case DosingLiftResult.Positioned:
                     CallOnExecutionFinishedAction( ProcessOutcome.Success );
                     break;
-                case DosingLiftResult.Cancelled:
-                    CallOnExecutionFinishedAction( ProcessOutcome.Cancelled );
+                case DosingLiftResult.Canceled:
+                    CallOnExecutionFinishedAction( ProcessOutcome.Canceled );
                     break;
                 // Both lift error kinds map to an Aborted outcome with LiftMovementError, not to
                 // an exception.
@@ -255,7 +255,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.GoToHomeProcess
         private void CallOnExecutionFinishedAction( Exception exception )
         {
             Exception = exception;
-            CallOnExecutionFinishedAction( ProcessOutcome.Error );
+            CallOnExecutionFinishedAction( ProcessOutcome.Exception );
         }
 
         /// <summary>
@@ -265,7 +265,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.GoToHomeProcess
         private void CallOnExecutionFinishedAction( GoToHomeProcessAbortReason abortReason )
         {
             AbortReason = abortReason;
-            CallOnExecutionFinishedAction( ProcessOutcome.Aborted );
+            CallOnExecutionFinishedAction( ProcessOutcome.Abort );
         }
 
         /// <summary>

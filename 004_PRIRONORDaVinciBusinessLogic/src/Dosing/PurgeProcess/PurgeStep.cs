@@ -84,7 +84,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.PurgeProcess
 
             if (isCancelRequested)
             {
-                CallOnExecutionFinishedAction(ProcessOutcome.Aborted);
+                CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                 return;
             }
 
@@ -103,7 +103,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.PurgeProcess
 
                 if (isCancelRequested)
                 {
-                    CallOnExecutionFinishedAction(ProcessOutcome.Aborted);
+                    CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                     return;
                 }
 
@@ -127,7 +127,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.PurgeProcess
                     _durationInMilliseconds,
                     purgeResult => purgeResult.Handle(
                         HandleCompletedPurge,
-                        canceledResult => CallOnExecutionFinishedAction(ProcessOutcome.Aborted),
+                        canceledResult => CallOnExecutionFinishedAction(ProcessOutcome.Abort),
                         HandleFailed));
             }
         }
@@ -156,12 +156,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.PurgeProcess
             switch (completedResult.Result)
             {
                 case PurgeStatus.Completed:
-                    CallOnExecutionFinishedAction(ProcessOutcome.Completed);
+                    CallOnExecutionFinishedAction(ProcessOutcome.Success);
                     break;
 
                 // A timeout from the device counts as an abort, not as an error.
                 case PurgeStatus.Timeout:
-                    CallOnExecutionFinishedAction(ProcessOutcome.Aborted);
+                    CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                     break;
 
                 // Any status this switch does not know ends the step with an error instead of a

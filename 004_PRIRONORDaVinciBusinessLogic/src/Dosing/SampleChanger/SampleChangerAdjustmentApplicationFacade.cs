@@ -102,7 +102,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger
 		/// <returns>True, if the dosing head is connected, false otherwise.</returns>
 		public bool IsDosingHeadConnected()
 		{
-			var tag = _rfidReaderService.GetAttachedTag(RfidReaderType.DosingHead);
+			var tag = _rfidReaderService.GetAttachedTag(RfidReaderType.Dosing);
 			return tag != null && tag.TagConnState == Devices.MtRpc.RfidReader.Generated.TagConnState.Connected;
 		}
 
@@ -170,7 +170,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger
 				{
 					// Queued is only an intermediate state; the callback is reported once the
 					// request reaches a final state.
-					if (requestState == RequestState.Queued) return;
+					if (requestState == RequestState.Accepted) return;
 					if (requestState == RequestState.Executed)
 					{
 						AsyncResult.NotifyCompleted(onStartFinished);

@@ -234,7 +234,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger
             {
               DosingLiftResult moveToHomeDosingLiftResult = completedResult.Result;
 
-              if (moveToHomeDosingLiftResult == DosingLiftResult.DestinationReached)
+              if (moveToHomeDosingLiftResult == DosingLiftResult.Positioned)
               {
                 initializeSampleChanger();
               }
@@ -318,7 +318,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger
                   // The dead load is set in the zero callback whatever AdjustmentState is
                   // reported.
                   _sampleChangerService.SetInitialDeadLoad();
-                }, Initiator.ZeroPointSampleChanger);
+                }, Initiator.Balance);
               }
               else
               {

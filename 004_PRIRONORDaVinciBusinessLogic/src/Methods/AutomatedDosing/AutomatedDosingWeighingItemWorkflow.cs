@@ -23,7 +23,7 @@ using PRIRONOR.Spectra.BaseFramework.Exceptions;
 namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
 {
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
-    public class AutomatedDosingWeighingItemWorkflow : IAutomatedDosingWeighingItemWorkflow
+    public class AutomatedDosingWeighingItemWorkflow : IAutomatedDosingWeighingItemWorkflow, IInternalWeighingItemWorkflow
     {
         private static readonly ILog Logger = LogManager.GetLogger(typeof(AutomatedDosingWeighingItemWorkflow));
 
@@ -163,7 +163,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
                 if (_isStarted != value)
                 {
                     _isStarted = value;
-                    State = _isStarted ? AutomatedDosingWeighingItemWorkflowState.InProgress : AutomatedDosingWeighingItemWorkflowState.Ready;
+                    State = _isStarted ? AutomatedDosingWeighingItemWorkflowState.Started : AutomatedDosingWeighingItemWorkflowState.NotStarted;
                     Logger.InfoFormat("Automated dosing weighing item workflow state changed: {0}", State);
                 }
 
@@ -554,7 +554,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
             IsStarted = false;
             IsProcessing = false;
 
-            if (processOutcome == ProcessOutcome.Faulted)
+            if (processOutcome == ProcessOutcome.Exception)
             {
                 Logger.Error("Dosing failed with an unexpected error.", _dosingStepExecutor.Process.Exception);
                 // A SpectraException is turned into a DosingProcessFailed message, and that

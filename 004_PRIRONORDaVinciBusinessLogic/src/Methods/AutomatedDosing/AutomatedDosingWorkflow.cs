@@ -36,6 +36,7 @@ using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
 
 using IInternalDosingItem = PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Dosing.IInternalDosingItem;
+using Component = PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.SampleChanger.Component;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
 {
@@ -1300,7 +1301,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
             // propagating.
             try
             {
-                isSampleChangerReady = _sampleChangerService.IsSampleChangerAvailable && _sampleChangerService.GetStatus() == SampleChangerStatus.Ready;
+                isSampleChangerReady = _sampleChangerService.IsSampleChangerAvailable && _sampleChangerService.GetStatus() == SampleChangerStatus.Ok;
             }
             catch (SpectraException)
             {

@@ -6,7 +6,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
     /// <summary>
     /// Dosing task whose current item can be filled from data read from the attached dosing head.
     /// </summary>
-    public interface IAutomatedDosingTask : IDosingTask
+    public interface IAutomatedDosingTask : IDosingTask, Fundamentals.Statistics.ITaskStatisticsProvider
     {
         /// <summary>
         /// Copies substance data read from the dosing head into the item currently being dosed.

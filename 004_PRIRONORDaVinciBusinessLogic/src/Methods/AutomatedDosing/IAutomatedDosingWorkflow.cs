@@ -13,6 +13,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
     /// </summary>
     public interface IAutomatedDosingWorkflow : ISampleChangerWorkflow<AutomatedDosingWorkflowState>, IDosingWorkflowPreconditionStateProvider, IDosingProcessStateProvider
     {
+        /// <summary>
+        /// The substance data of the dosing head the process uses.
+        /// </summary>
+        global::PRIRONOR.DaVinci.BusinessLogic.Rfid.TagData.DosingHeadSubstanceData CurrentSubstanceData { get; }
+
+        /// <summary>
+        /// Occurs after <see cref="CurrentSubstanceData"/> has changed.
+        /// </summary>
+        event global::System.EventHandler<global::PRIRONOR.DaVinci.Base.Events.DataEventArgs<global::PRIRONOR.DaVinci.BusinessLogic.Rfid.TagData.DosingHeadSubstanceData>> CurrentSubstanceDataChanged;
+
         void Cancel();
 
         void Pause();

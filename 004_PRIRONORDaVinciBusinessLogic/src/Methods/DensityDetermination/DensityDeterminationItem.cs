@@ -224,7 +224,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
                 OnPropertyChanged("Temperature");
 
                 // Distilled water density is derived from the temperature, so it changes too.
-                if (AuxiliaryLiquid == PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination.AuxiliaryLiquid.DestilledWater)
+                if (AuxiliaryLiquid == PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination.AuxiliaryLiquid.DistilledWater)
                 {
                     OnPropertyChanged("AuxiliaryLiquidDensity");
                 }
@@ -354,7 +354,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
 
                 // Distilled water has a fixed, translated name, and a stored String1 is ignored
                 // for it.
-                if (AuxiliaryLiquid == PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination.AuxiliaryLiquid.DestilledWater)
+                if (AuxiliaryLiquid == PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination.AuxiliaryLiquid.DistilledWater)
                 {
                     return MethodsValueTranslator.Translate(AuxiliaryLiquid.Value);
                 }
@@ -380,7 +380,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
                     throw new InvalidOperationException("Auxiliary liquid is not available for determination type " + _determinationType);
                 }
 
-                if (AuxiliaryLiquid == PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination.AuxiliaryLiquid.DestilledWater)
+                if (AuxiliaryLiquid == PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination.AuxiliaryLiquid.DistilledWater)
                 {
                     throw new InvalidOperationException("Name of distilled water can't be changed");
                 }
@@ -411,7 +411,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
                     return null;
                 }
 
-                if (AuxiliaryLiquid == PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination.AuxiliaryLiquid.DestilledWater)
+                if (AuxiliaryLiquid == PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination.AuxiliaryLiquid.DistilledWater)
                 {
                     if (!Temperature.HasValue)
                     {
@@ -448,7 +448,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
                     throw new InvalidOperationException("Auxiliary liquid is not available for determination type " + _determinationType);
                 }
 
-                if (AuxiliaryLiquid == PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination.AuxiliaryLiquid.DestilledWater)
+                if (AuxiliaryLiquid == PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination.AuxiliaryLiquid.DistilledWater)
                 {
                     throw new InvalidOperationException("Density of destilled water can't be changed");
                 }

@@ -278,7 +278,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
         public IEnumerable<WeighingCaptureMode> SupportedCaptureModes
         {
             // Only no capture and immediate capture are offered.
-            get { return new[] { WeighingCaptureMode.None, WeighingCaptureMode.Immediate }; }
+            get { return new[] { WeighingCaptureMode.StableWeight, WeighingCaptureMode.Immediate }; }
         }
 
         /// <summary>

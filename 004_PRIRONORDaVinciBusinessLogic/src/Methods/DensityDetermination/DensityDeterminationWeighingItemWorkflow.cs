@@ -24,7 +24,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
     /// under ServiceLock.Instance, and once disposed, queued work is dropped. Pycno: zero, then
     /// weigh once. Sinker: tare, then weigh once. Solid: tare, then weigh twice.
     /// </summary>
-    internal class DensityDeterminationWeighingItemWorkflow : IDensityDeterminationWeighingItemWorkflow
+    internal class DensityDeterminationWeighingItemWorkflow : IDensityDeterminationWeighingItemWorkflow, IInternalWeighingItemWorkflow
     {
         private readonly IWorker _worker;
 
@@ -538,7 +538,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
                 }
             }));
 
-            _environmentAwareWeighingService.StartZeroEnvironmentAware(processProgress, Initiator.MtSicsRemote);
+            _environmentAwareWeighingService.StartZeroEnvironmentAware(processProgress, Initiator.ExternalSystem);
         }
 
         private void ZeroingFinishedCallback(IWeighingProcessProgress<EnvironmentAwareAdjustmentState> zeroProcessProgress, ProcessOutcome zeroOutcome)
@@ -547,18 +547,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
                            {
                                switch (zeroOutcome)
                                {
-                                   case ProcessOutcome.Completed:
+                                   case ProcessOutcome.Success:
                                        // A zero process can complete without adjusting. That case
                                        // returns to ZeroingConfirmationPending, the same as an
                                        // abort, so the user can confirm again.
                                        Trigger nextTrigger = zeroProcessProgress.ProcessResult.AdjustmentState == AdjustmentState.Adjusted ? Trigger.ZeroingCompleted : Trigger.ZeroingAborted;
                                        _stateMachine.Fire(nextTrigger);
                                        break;
-                                   case ProcessOutcome.Cancelled:
-                                   case ProcessOutcome.TimedOut:
+                                   case ProcessOutcome.Canceled:
+                                   case ProcessOutcome.Abort:
                                        _stateMachine.Fire(Trigger.ZeroingAborted);
                                        break;
-                                   case ProcessOutcome.ExceptionOccurred:
+                                   case ProcessOutcome.Exception:
                                        // Only the refused and alibi exceptions are logged. Any
                                        // other exception is rethrown from
                                        // HandleWeighingProcessException, and the abort trigger
@@ -586,14 +586,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
                 }
             }));
 
-            _environmentAwareWeighingService.StartTareEnvironmentAware(processProgress, Initiator.MtSicsRemote);
+            _environmentAwareWeighingService.StartTareEnvironmentAware(processProgress, Initiator.ExternalSystem);
         }
 
         private void TaringFinishedCallback(IWeighingProcessProgress<EnvironmentAwareAdjustmentState> tareProcessProgress, ProcessOutcome tareOutcome)
         {
             DoTaskOnWorker(() => {
                 switch (tareOutcome) {
-                    case ProcessOutcome.Completed:
+                    case ProcessOutcome.Success:
                         AdjustmentState tareAdjustmentState = tareProcessProgress.ProcessResult.AdjustmentState;
                         // The reason is stored before firing so that StateChanged handlers for
                         // TaringAborted can read it. Adjusted maps to None.
@@ -603,12 +603,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
                         Trigger nextTrigger = tareAdjustmentState == AdjustmentState.Adjusted ? Trigger.TaringCompleted : Trigger.TaringAborted;
                         _stateMachine.Fire(nextTrigger);
                         break;
-                    case ProcessOutcome.Cancelled:
-                    case ProcessOutcome.TimedOut:
+                    case ProcessOutcome.Canceled:
+                    case ProcessOutcome.Abort:
                         // Cancel and timeout leave _tareAbortReason unchanged.
                         _stateMachine.Fire(Trigger.TaringAborted);
                         break;
-                    case ProcessOutcome.ExceptionOccurred:
+                    case ProcessOutcome.Exception:
                         HandleWeighingProcessException(tareProcessProgress.Exception, "Taring");
                         _stateMachine.Fire(Trigger.TaringAborted);
                         break;
@@ -646,7 +646,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
                 WeighingFinishedCallback(outcome, progress, validationFailedCallback);
             }));
 
-            _weighingResultAdder.StartAddResult(processProgress, Initiator.MtSicsRemote);
+            _weighingResultAdder.StartAddResult(processProgress, Initiator.ExternalSystem);
         }
 
         private void WeighingFinishedCallback(ProcessOutcome weighingOutcome, IProcessProgress<EnvironmentAwareWeighingState, AddToProtocolResult, WeighingProcessAbortReason> weighingProcessProgress, Action<object> validationFailedCallback)
@@ -659,7 +659,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
 
                 switch (weighingOutcome)
                 {
-                    case ProcessOutcome.Completed:
+                    case ProcessOutcome.Success:
                         // A completed process without output counts as an abort. The machine
                         // returns to the confirmation state of the same weighing step.
                         if (weighingProcessProgress.ProcessResult.ResultState == ResultState.OutputAvailable)
@@ -674,11 +674,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
                             _stateMachine.Fire(Trigger.WeighingAborted);
                         }
                         break;
-                    case ProcessOutcome.Cancelled:
-                    case ProcessOutcome.TimedOut:
+                    case ProcessOutcome.Canceled:
+                    case ProcessOutcome.Abort:
                         _stateMachine.Fire(Trigger.WeighingAborted);
                         break;
-                    case ProcessOutcome.ExceptionOccurred:
+                    case ProcessOutcome.Exception:
                         HandleWeighingProcessException(weighingProcessProgress.Exception, "Weighing");
                         _stateMachine.Fire(Trigger.WeighingAborted);
                         break;

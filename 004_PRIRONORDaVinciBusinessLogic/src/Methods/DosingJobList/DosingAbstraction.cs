@@ -422,7 +422,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
         {
             switch (processOutcome)
             {
-                case ProcessOutcome.Completed:
+                case ProcessOutcome.Success:
                     onSuccess();
                     break;
                 case ProcessOutcome.Canceled:
@@ -430,14 +430,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
                     // message, so callers can tell it apart from go-to-home errors.
                     onError(new DosingJobError(DosingJobErrorState.SubProcessCancelled, String.Empty));
                     break;
-                case ProcessOutcome.Aborted:
+                case ProcessOutcome.Abort:
                     // An abort carries the process's abort reason instead of a message.
                     onError(new DosingJobError(DosingJobErrorState.GoToHomeError, String.Empty)
                     {
                         GoToHomeProcessAbortReason = goToHomeProcess.AbortReason
                     });
                     break;
-                case ProcessOutcome.Failed:
+                case ProcessOutcome.Exception:
                     // A failed outcome reads the process's Exception, so a Failed process is
                     // expected to have one set.
                     onError(new DosingJobError(DosingJobErrorState.GoToHomeError, "GoToHome failed: " + goToHomeProcess.Exception.Message));
@@ -453,7 +453,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
         {
             switch (processOutcome)
             {
-                case ProcessOutcome.Completed:
+                case ProcessOutcome.Success:
                     // Single throws unless the process yields exactly one DosingProcessResult.
                     var dosingProcessResult = (DosingProcessResult)dosingProcess.GetResults(typeof(DosingProcessResult)).Single();
                     onSuccess(dosingProcessResult);
@@ -461,7 +461,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
                 case ProcessOutcome.Canceled:
                     onError(new DosingJobError(DosingJobErrorState.SubProcessCancelled, String.Empty));
                     break;
-                case ProcessOutcome.Aborted:
+                case ProcessOutcome.Abort:
                     // A dosing abort is reported as DosingError with the dosing abort reason
                     // attached.
                     onError(new DosingJobError(DosingJobErrorState.DosingError, String.Empty)
@@ -469,7 +469,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
                         DosingProcessAbortReason = dosingProcess.AbortReason
                     });
                     break;
-                case ProcessOutcome.Failed:
+                case ProcessOutcome.Exception:
                     onError(new DosingJobError(DosingJobErrorState.DosingError, "Dosing failed: " + dosingProcess.Exception.Message));
                     break;
                 default:

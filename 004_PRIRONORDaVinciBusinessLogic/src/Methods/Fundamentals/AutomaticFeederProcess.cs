@@ -312,17 +312,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 switch (_feederConfiguration.AutomaticFeederFeedRate.Value)
                 {
                     case FeedRate.Slow:
-                        return FeedRateLevel.Slow;
+                        return FeedRateLevel.Level1;
 
                     case FeedRate.Fast:
-                        return FeedRateLevel.Fast;
+                        return FeedRateLevel.Level3;
 
                     case FeedRate.VeryFast:
-                        return FeedRateLevel.VeryFast;
+                        return FeedRateLevel.Level4;
 
                     // Any other configured value runs the feeder at medium rate.
                     default:
-                        return FeedRateLevel.Medium;
+                        return FeedRateLevel.Level2;
                 }
             }
         }
@@ -548,7 +548,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 // The callback can arrive on another thread; TareResultCallback dispatches to the
                 // worker before touching state.
                 var progress = new WeighingProcessProgress<EnvironmentAwareAdjustmentState>((prog, outcome) => TareResultCallback((IWeighingProcessProgress<EnvironmentAwareAdjustmentState>)prog, outcome));
-                _environmentAwareWeighingService.StartTareEnvironmentAware(progress, Initiator.AutomaticFeeder);
+                _environmentAwareWeighingService.StartTareEnvironmentAware(progress, Initiator.Balance);
             }
             catch (OperationRefusedException)
             {
@@ -592,7 +592,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                                 break;
                             }
 
-                        case ProcessOutcome.Aborted:
+                        case ProcessOutcome.Abort:
                             {
                                 if (progress.Exception is OperationRefusedException)
                                 {
@@ -796,7 +796,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                             try
                             {
                                 var progress = new WeighingProcessProgress<AddToProtocolResult>((prog, outcome) => OnAutomaticResultFinished(prog.ProcessResult));
-                                Task.StartAddResult(progress, Initiator.AutomaticResult);
+                                Task.StartAddResult(progress, Initiator.Balance);
                             }
                             catch (OperationRefusedException)
                             {

@@ -13,6 +13,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
     /// </summary>
     internal interface IInternalWeighingItem : IWeighingItem, INotifyPropertyChanged, IDatabaseObject<ItemEntity>, IDisposable
     {
+        new bool IsDeleted { get; }
+
         /// <summary>
         /// Marks the item as deleted.
         /// </summary>

@@ -12,6 +12,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
     /// </summary>
     internal interface IInternalWeighingItemTemplate : IWeighingItemTemplate, IDatabaseObject<ItemTemplateEntity>, IDisposable
     {
+        new bool IsDeleted { get; }
+
         /// <summary>
         /// Id of the item template group that this template belongs to.
         /// </summary>

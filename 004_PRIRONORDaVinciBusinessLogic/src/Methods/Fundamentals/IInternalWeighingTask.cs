@@ -11,6 +11,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
     /// </summary>
     internal interface IInternalWeighingTask : IWeighingTask, IDatabaseObject<TaskEntity>
     {
+        new bool IsNew { get; }
+
+        new bool IsDeleted { get; }
+
         /// <summary>
         /// event for watching if any item was added or removed from the current task
         /// </summary>

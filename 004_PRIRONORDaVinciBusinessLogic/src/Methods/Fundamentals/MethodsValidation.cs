@@ -154,7 +154,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             decimal tolerance, WeightUnit unit, CustomUnitDefinition customUnitData)
         {
             // Piece-count units have no weight range, so any tolerance is accepted.
-            if (unit == WeightUnit.Piece
+            if (unit == WeightUnit.Pieces
                 || unit == WeightUnit.ApproxPiece)
             {
                 // No validation for piece
@@ -594,7 +594,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 
             // Absolute tolerance
             if (nominalWeight.Unit != tolerance.Unit ||
-                 (tolerance.Unit == WeightUnit.CustomUnit && !tolerance.CustomUnit.Equals(nominalWeight.CustomUnit)))
+                 (tolerance.Unit == WeightUnit.Custom1 && !tolerance.CustomUnit.Equals(nominalWeight.CustomUnit)))
             {
                 // Unit of the tolerance and the nominal weight must be equal (except for percents)
                 throw new ArgumentException(
@@ -671,8 +671,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 }
 
                 WeightUnit[] availableDisplayUnits =
-                    ParameterHelper.ThrowIfNull(method, "method").AvailableDisplayUnits;
-                if (!availableDisplayUnits.Contains(WeightUnit.CustomUnit))
+                    ParameterHelper.ThrowIfNull(method, "method").AvailableDisplayUnits.ToArray();
+                if (!availableDisplayUnits.Contains(WeightUnit.Custom1))
                 {
                     // No custom unit in used
                     return null;
@@ -684,7 +684,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 // The remaining units exclude CustomUnit and Dynamic. The method and each of its
                 // tasks must still be valid with only these units.
                 WeightUnit[] units =
-                    method.AvailableDisplayUnits.Where(u => u != WeightUnit.CustomUnit && u != WeightUnit.Dynamic)
+                    method.AvailableDisplayUnits.Where(u => u != WeightUnit.Custom1 && u != WeightUnit.Dynamic)
                         .ToArray();
                 if (!method.ValidateActiveUnits(units) ||
                     !weighingTaskApplicationFacade.Tasks.Where(task => task.Method == method).All(task => task.ValidateActiveUnits(units)))
@@ -1115,7 +1115,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                          : balanceMaximum;
             // The result is converted from the definition unit into the requested unit and rounded
             // to a displayable value, so the bound matches what the user can enter.
-            return loadcell.DefinitionUnit.ConvertTo(unit, result, roundToDisplayableValue: true).Value;
+            return loadcell.DefinitionUnit.ConvertTo(unit, result, round: true).Value;
         }
 
         /// <summary>
@@ -2239,13 +2239,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 WeightUnit.Gram.ConvertTo(
                     WeightUnit.Milligram,
                     minimmThreshold,
-                    roundToDisplayableValue: false).Value;
+                    round: false).Value;
 
             decimal maximumWeight =
                 WeightUnit.Gram.ConvertTo(
                     WeightUnit.Milligram,
                     maximumThreshold,
-                    roundToDisplayableValue: false).Value;
+                    round: false).Value;
 
             return ValidateRangeAndPrecisionProvidedByUnit(
                 threshold,
@@ -2521,7 +2521,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// </summary>
         /// <param name="temperature">Temperature.</param>
         /// <returns>An error message if there is an error, otherwise a null reference.</returns>
-        public static string ValidateDensityDeterminationTemperature(decimal? temperature)
+        public static string ValidateDensityDeterminationTemperature(this decimal? temperature)
         {
             if (!temperature.HasValue)
             {
@@ -2564,7 +2564,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// </summary>
         /// <param name="sinkerVolume">Sinker volume.</param>
         /// <returns>An error message if there is an error, otherwise a null reference.</returns>
-        public static string ValidateDensityDeterminationSinkerVolume(ValueWithPrecision sinkerVolume)
+        public static string ValidateDensityDeterminationSinkerVolume(this ValueWithPrecision sinkerVolume)
         {
             if (sinkerVolume == null)
             {
@@ -2581,7 +2581,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// </summary>
         /// <param name="auxiliaryLiquidName">Auxiliary liquid name.</param>
         /// <returns>An error message if there is an error, otherwise a null reference.</returns>
-        public static string ValidateDensityDeterminationAuxiliaryLiquidName(string auxiliaryLiquidName)
+        public static string ValidateDensityDeterminationAuxiliaryLiquidName(this string auxiliaryLiquidName)
         {
             string result = ValidationHelper.ValidateTextLength(auxiliaryLiquidName, 22);
 
@@ -2616,7 +2616,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// </summary>
         /// <param name="auxiliaryLiquidDensity">Auxiliary liquid density.</param>
         /// <returns>An error message if there is an error, otherwise a null reference.</returns>
-        public static string ValidateDensityDeterminationAuxiliaryLiquidDensity(decimal? auxiliaryLiquidDensity)
+        public static string ValidateDensityDeterminationAuxiliaryLiquidDensity(this decimal? auxiliaryLiquidDensity)
         {
             if (auxiliaryLiquidDensity == null)
             {
@@ -2658,7 +2658,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// </summary>
         /// <param name="pycnometerVolume">Pycnometer volume.</param>
         /// <returns>An error message if there is an error, otherwise a null reference.</returns>
-        public static string ValidateDensityDeterminationPycnometerVolume(ValueWithPrecision pycnometerVolume)
+        public static string ValidateDensityDeterminationPycnometerVolume(this ValueWithPrecision pycnometerVolume)
         {
             if (pycnometerVolume == null)
             {
@@ -2701,7 +2701,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// </summary>
         /// <param name="pycnometerWeight">Pycnometer weight.</param>
         /// <returns>An error message if there is an error, otherwise a null reference.</returns>
-        public static string ValidateDensityDeterminationPycnometerWeight(Weight pycnometerWeight)
+        public static string ValidateDensityDeterminationPycnometerWeight(this Weight pycnometerWeight)
         {
             if (pycnometerWeight == null)
             {
@@ -2741,7 +2741,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 loadcellSettings.DefinitionUnit.ConvertTo(
                     pycnometerWeight.Unit,
                     minimalWeightInDefinitionUnit,
-                    roundToDisplayableValue: true).Value;
+                    round: true).Value;
             return minimalWeight;
         }
 
@@ -2876,7 +2876,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             // to the unit's precision. For example, a resolution of 0.001 g gives 0.01 g.
             decimal resolution = 
                 WeightUnit.Gram.ConvertTo(
-                    unit, loadcellSettings.BalanceResolution, null, roundToDisplayableValue: false).Value;
+                    unit, loadcellSettings.BalanceResolution, null, round: false).Value;
             decimal minimalWeight = resolution * 10;
             decimal minimalWeightWithTrailingZeros =
                 NumberHelper.RoundUpAndAddUnwantedTrailingZeros(
@@ -3281,7 +3281,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             SoluteWeightSource source = ((ISolutionMethod)itemTemplate.Method).SoluteWeightSource;
 
             // A null purity with weighed solute is accepted. Stored records may lack it.
-            if (purity == null && source == SoluteWeightSource.FromWeighing)
+            if (purity == null && source == SoluteWeightSource.Automated)
             {
                 // to stay compatible with already stored data
                 return null;
@@ -3343,7 +3343,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         {
             SoluteWeightSource source = ((ISolutionMethod)solutionItem.Task.Method).SoluteWeightSource;
 
-            if (purity == null && source == SoluteWeightSource.FromWeighing)
+            if (purity == null && source == SoluteWeightSource.Automated)
             {
                 // to stay compatible with already stored data
                 return null;

@@ -29,7 +29,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             return LocalizationHelper.Translate("{MethodSettingsIdMode" + identifierSuffix + "}");
         }
 
-        public static string Translate(IdentifierRfidTagField identifierRfidTagField)
+        public static string Translate(this IdentifierRfidTagField identifierRfidTagField)
         {
             return LocalizationHelper.Translate("{MethodSettingsIdRfidTagField" + identifierRfidTagField + "}");
         }
@@ -60,17 +60,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             return LocalizationHelper.Translate("{GlobalMethodAutomaticResultTrigger" + automaticResultTrigger + "}");
         }
 
-        public static string Translate(ConcentrationUnit concentrationUnit)
+        public static string Translate(this ConcentrationUnit concentrationUnit)
         {
             return LocalizationHelper.Translate("{GlobalConcentrationUnit" + concentrationUnit + "}");
         }
 
-        public static string Translate(ProductionMode productionMode)
+        public static string Translate(this ProductionMode productionMode)
         {
             return LocalizationHelper.Translate("{MethodSettingsProductionMode" + productionMode + "}");
         }
 
-        public static string Translate(ExpiryMode expiryMode)
+        public static string Translate(this ExpiryMode expiryMode)
         {
             return LocalizationHelper.Translate("{MethodSettingsExpiryMode" + expiryMode + "}");
         }
@@ -85,7 +85,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             return LocalizationHelper.Translate("{GlobalTargetWeightCalculationMode" + targetWeightCalculationMode + "}");
         }
 
-        public static string Translate(TitrationRfidMode rfidMode)
+        public static string Translate(this TitrationRfidMode rfidMode)
         {
             return LocalizationHelper.Translate("{GlobalTitrationRfidMode" + rfidMode + "}");
         }
@@ -95,12 +95,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             return LocalizationHelper.Translate("{GlobalWeighingCaptureMode" + weighingCaptureMode + "}");
         }
 
-        public static string Translate(DensityDeterminationType densityDeterminationType)
+        public static string Translate(this DensityDeterminationType densityDeterminationType)
         {
             return LocalizationHelper.Translate("{GlobalDensityDeterminationType" + densityDeterminationType + "}");
         }
 
-        public static string Translate(DensityUnit densityUnit)
+        public static string Translate(this DensityUnit densityUnit)
         {
             return LocalizationHelper.Translate("{GlobalDensityUnit" + densityUnit + "}");
         }
@@ -121,7 +121,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// the type name and value fill the placeholders of the shared format string. The value
         /// must not be null, since its runtime type is read.
         /// </summary>
-        public static string TranslateLabelPrintoutEnum(object value)
+        public static string TranslateLabelPrintoutEnum(this object value)
         {
             return LocalizationHelper.Translate(StringHelper.Format("{{" + ValueTranslator.LabelPrintoutEnumFormatString + "}}", value.GetType().Name, value));
         }
@@ -130,14 +130,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// Weight and tare captions depend on how the weighing was tared; every other field falls
         /// back to the generic label text of its own enum name.
         /// </summary>
-        public static string TranslateLabelPrintoutEnum(LabelFieldId textFieldId, TareStatus tareStatus)
+        public static string TranslateLabelPrintoutEnum(this LabelFieldId textFieldId, TareStatus tareStatus)
         {
             switch (textFieldId)
             {
                 case LabelFieldId.Weight:
                     // Any tared state, pre-tared included, labels the weight as net; only an
                     // untared weighing shows gross.
-                    if (tareStatus != TareStatus.NotTared)
+                    if (tareStatus != TareStatus.TareNo)
                     {
                         return LocalizationHelper.Translate("{LabelPrintoutLabelFieldIdNetWeight_FixedText_LFT}");
                     }
@@ -146,7 +146,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 case LabelFieldId.TareWeight:
                     // Only a pre-tared weighing renames the tare field; every other state keeps
                     // the plain tare caption.
-                    if (tareStatus != TareStatus.PreTared)
+                    if (tareStatus != TareStatus.Pretared)
                     {
                         return LocalizationHelper.Translate("{LabelPrintoutLabelFieldIdTareWeight_FixedText_LFT}");
                     }
@@ -181,22 +181,22 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             }
         }
 
-        public static string Translate(SoluteWeightSource soluteWeightSource)
+        public static string Translate(this SoluteWeightSource soluteWeightSource)
         {
             return ValueTranslator.TranslateEnum(soluteWeightSource);
         }
 
-        public static string Translate(SolutionType solutionType)
+        public static string Translate(this SolutionType solutionType)
         {
             return ValueTranslator.TranslateEnum(solutionType);
         }
 
-        public static string Translate(DosingConcentrationUnit concentrationUnit)
+        public static string Translate(this DosingConcentrationUnit concentrationUnit)
         {
             return ValueTranslator.TranslateEnum(concentrationUnit);
         }
 
-        public static string Translate(DosingVolumetricConcentrationUnit concentrationUnit)
+        public static string Translate(this DosingVolumetricConcentrationUnit concentrationUnit)
         {
             return ValueTranslator.TranslateEnum(concentrationUnit);
         }

@@ -26,7 +26,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 return value;
             }
 
-            if (suffixMode == IdentifierSuffix.DefaultOfCurrentMethod)
+            if (suffixMode == IdentifierSuffix.None)
             {
                 value = LocalizationHelper.Translate(templateDefault);
             }

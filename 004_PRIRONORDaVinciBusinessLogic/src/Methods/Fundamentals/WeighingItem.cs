@@ -13,7 +13,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
     /// <summary>
     /// Base class for weighing order items. Those items can be either a <see cref="WeighingMaterial"/> or a <see cref="WeighingScale"/>
     /// </summary>
-    internal abstract class WeighingItem : DatabaseObject<IInternalWeighingItem, ItemEntity>, IInternalWeighingItem, INotifyPropertyChanged
+    internal abstract partial class WeighingItem : DatabaseObject<IInternalWeighingItem, ItemEntity>, IInternalWeighingItem, INotifyPropertyChanged
     {
         private readonly IWeighingMethodService _weighingMethodService;
         

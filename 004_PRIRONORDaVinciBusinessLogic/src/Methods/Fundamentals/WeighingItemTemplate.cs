@@ -267,7 +267,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 // Auditing requires a method with audit trail on that is not deleted, has a group
                 // other than -1, and is Valid or Editing.
                 bool auditTrailEnabled = Method != null && ((IDatabaseObject<MethodEntity>)Method).IsAuditTrailEnabled && !Method.IsDeleted && Method.MethodGroup != -1
-                                         && (Method.Status == MethodStatus.Valid || Method.Status == MethodStatus.Editing);
+                                         && (Method.Status == MethodStatus.Active || Method.Status == MethodStatus.Editing);
                 return auditTrailEnabled;
             }
         }

@@ -16,8 +16,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         {
             var units = activeUnits.ThrowIfNull("activeUnits").ToArray();
             return AllItemTemplates
-                .Cast<IInternalWeighingItemTemplate>()
                 .Where(template => !template.IsDeleted)
+                .Cast<IInternalWeighingItemTemplate>()
                 .All(template => template.ValidateActiveUnits(units));
         }
 

@@ -188,7 +188,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 int originalStatus = Entity.Status;
                 // The original status is restored right after the update, so the entity ends up
                 // with the status it was loaded with.
-                Entity.Status = (int) EntityStatus.NewFromUser;
+                Entity.Status = (int) MethodStatus.Active;
                 InitializeProtocolSectionConfigurationPropertiesOfEntityWithDefaults();
                 // The protocol configuration is recorded as changed in general, without old or new
                 // values.
@@ -2227,7 +2227,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                                                                                       IEnumerable<WeightUnit> activeUnits )
         {
             // When the trigger is off the threshold is not used, so its unit is not checked.
-            if (configuration.AutomaticResultTrigger == AutomaticResultTrigger.Off)
+            if (configuration.AutomaticResultTrigger == AutomaticResultTrigger.None)
             {
                 return;
             }
@@ -2250,7 +2250,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         protected bool AutomaticResultTriggerConfigurationValidateActiveUnits( AutomaticResultTriggerConfiguration configuration,
                                                                                IEnumerable<WeightUnit> activeUnits )
         {
-            if (configuration.AutomaticResultTrigger == AutomaticResultTrigger.Off)
+            if (configuration.AutomaticResultTrigger == AutomaticResultTrigger.None)
             {
                 return true;
             }
@@ -2556,7 +2556,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             entity.LastEditedBy = userName;
             // New entities start at version 1, whereas CreateEntityCopy starts copies at 0.
             entity.Version = 1;
-            entity.Status = (int) EntityStatus.NewFromUser;
+            entity.Status = (int) MethodStatus.Active;
             //no default for Method Group as MethodId required for that
         }
 
@@ -2590,7 +2590,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             // A copy is a new, independent method. Group -1 makes Save give it its own group, the
             // version starts at 0, and it is never an LFT startup method.
             var result = (MethodEntity)original.Clone();
-            result.Status = (int) EntityStatus.NewFromUser;
+            result.Status = (int) MethodStatus.Active;
             result.MethodGroup = EmptyMethodGroup;
             result.SortOrder = 0;
             result.Version = 0;
@@ -4379,8 +4379,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             // Only Editing state is required; lock and permission are not checked.
             CheckWriteAccess(false, true, false);
 
-            balanceConfiguration.SetPart(MethodProtocolPart.BalanceId, add: true);
-            balanceConfiguration.SetPart(MethodProtocolPart.BalanceSerialNumber, add: true);
+            balanceConfiguration.SetPart(MethodProtocolPart.BalanceId, active: true);
+            balanceConfiguration.SetPart(MethodProtocolPart.BalanceSerialNumber, active: true);
 
             // Writes the entity directly and registers a single general change, instead of going
             // through the property setters.

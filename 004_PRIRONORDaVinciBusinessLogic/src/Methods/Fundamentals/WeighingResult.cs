@@ -525,7 +525,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         {
             get
             {
-                Weight weight = Weight.Create(Entity.ApproximateWeighingError, Entity.ApproximateWeighingErrorPrecision, WeightUnit.Gramm);
+                Weight weight = Weight.Create(Entity.ApproximateWeighingError, Entity.ApproximateWeighingErrorPrecision, WeightUnit.Gram);
 
                 return weight;
             }
@@ -538,9 +538,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                     {
                         // The error is always stored and read back in grams. Any other unit is
                         // rejected before the entity changes, with no conversion.
-                        if (value.Unit != WeightUnit.Gramm)
+                        if (value.Unit != WeightUnit.Gram)
                         {
-                            throw new ArgumentException("Expecting value in " + WeightUnit.Gramm,
+                            throw new ArgumentException("Expecting value in " + WeightUnit.Gram,
                                                         "ApproximateWeighingError");
                         }
                         Entity.ApproximateWeighingError = value.Value;

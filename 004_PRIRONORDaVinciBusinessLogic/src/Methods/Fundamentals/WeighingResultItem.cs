@@ -1148,15 +1148,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 
       IWeighingMethod method = template.Method;
       var resultTemplate = (IWeighingResultItemTemplate) template;
-      if (method.ResultIdMode1 == ResultIdMode.Manual)
+      if (method.ResultIdMode1 == IdentifierSuffix.None)
       {
         resultTemplate.ResultIdValue1 = ResultIdValue1;
       }
-      if (method.ResultIdMode2 == ResultIdMode.Manual)
+      if (method.ResultIdMode2 == IdentifierSuffix.None)
       {
         resultTemplate.ResultIdValue2 = ResultIdValue2;
       }
-      if (method.ResultIdMode3 == ResultIdMode.Manual)
+      if (method.ResultIdMode3 == IdentifierSuffix.None)
       {
         resultTemplate.ResultIdValue3 = ResultIdValue3;
       }
@@ -1211,7 +1211,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
       }
 
       // Custom units are excluded because they are not part of the active unit list.
-      bool invalidUnitFound = necessaryUnits.Where(unit => unit != WeightUnit.CustomUnit).Distinct()
+      bool invalidUnitFound = necessaryUnits.Where(unit => unit != WeightUnit.Custom1).Distinct()
                                             .Except(validteUnits).Any();
       return !invalidUnitFound;
     }
@@ -1316,7 +1316,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
     private void UpdateInvalidToleranceUnits(IList<WeightUnit> toleranceUnits)
     {
       // Custom-unit tolerances are left untouched because they cannot be converted here.
-      const WeightUnit invalidUnit = WeightUnit.CustomUnit;
+      const WeightUnit invalidUnit = WeightUnit.Custom1;
 
       _suspendResultCheck = true;
       try

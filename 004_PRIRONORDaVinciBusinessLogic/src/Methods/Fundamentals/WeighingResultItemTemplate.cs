@@ -54,8 +54,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         protected static ItemTemplateEntity CreateAndInitializeDefaultEntityForResults(ILoadcellSettings loadcellSettings)
         {
             var entity = CreateAndInitializeDefaultEntity(loadcellSettings);
-            entity.LowerToleranceUnit = (Int32)WeightUnit.NotDefined;
-            entity.UpperToleranceUnit = (Int32)WeightUnit.NotDefined;
+            entity.LowerToleranceUnit = (Int32)WeightUnit.None;
+            entity.UpperToleranceUnit = (Int32)WeightUnit.None;
             return entity;
         }
 
@@ -515,7 +515,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             {
                 definedUnits.Add(UpperTolerance.Unit);
             }
-            var missingUnits = definedUnits.Where(u => u != WeightUnit.NotDefined).Distinct().Except(activeUnitsArray).Any();
+            var missingUnits = definedUnits.Where(u => u != WeightUnit.None).Distinct().Except(activeUnitsArray).Any();
             return !missingUnits;
         }
 
@@ -569,7 +569,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 
             if (LowerTolerance != null)
             {
-                if ((LowerTolerance.Unit != WeightUnit.NotDefined) && !activeUnitsArray.Contains(LowerTolerance.Unit))
+                if ((LowerTolerance.Unit != WeightUnit.None) && !activeUnitsArray.Contains(LowerTolerance.Unit))
                 {
                     LowerTolerance = LowerTolerance.ConvertTo(newCommonUnit);
                 }
@@ -577,7 +577,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 
             if (UpperTolerance != null)
             {
-                if ((UpperTolerance.Unit != WeightUnit.NotDefined) && !activeUnitsArray.Contains(UpperTolerance.Unit))
+                if ((UpperTolerance.Unit != WeightUnit.None) && !activeUnitsArray.Contains(UpperTolerance.Unit))
                 {
                     UpperTolerance = UpperTolerance.ConvertTo(newCommonUnit);
                 }
@@ -685,7 +685,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 
         void ApplyResultIdModeChange(Int32 resultId, IdentifierSuffix mode)
         {
-            if (mode == IdentifierSuffix.Iterator)
+            if (mode == IdentifierSuffix.Counter)
             {
                 // Method stores the current iterator
                 return;

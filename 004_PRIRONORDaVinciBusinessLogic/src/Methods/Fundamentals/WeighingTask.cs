@@ -723,10 +723,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                         var tare = EnvironmentAwareWeighingService.GetTare();
                         // The automatic tare starts only when no tare is currently set on the
                         // loadcell.
-                        if (tare == null || tare.TareWeight == null || tare.TareWeight.Status == TareStatus.Empty)
+                        if (tare == null || tare.TareWeight == null || tare.TareWeight.Status == TareStatus.TareNo)
                         {
                             var tareProgress = new WeighingProcessProgress<EnvironmentAwareAdjustmentState>((progress, outcome) => HandleStartAutomaticTareOrZeroFinished(progress, outcome, "AutomaticTare"));
-                            EnvironmentAwareWeighingService.StartTareEnvironmentAware(tareProgress, Devices.Loadcell.Initiator.ApplicationTriggerManual);
+                            EnvironmentAwareWeighingService.StartTareEnvironmentAware(tareProgress, Devices.Loadcell.Initiator.User);
                         }
                     },
                     () => CancelEnvironmentAwareWeighingAndExecuteWeighingAction(EnvironmentAwareWeighingService.ClearTare));
@@ -756,12 +756,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         private void StartAutomaticZero()
         {
             var zeroProgress = new WeighingProcessProgress<EnvironmentAwareAdjustmentState>((progress, outcome) => HandleStartAutomaticTareOrZeroFinished(progress, outcome, "AutomaticZero"));
-            EnvironmentAwareWeighingService.StartZeroEnvironmentAware(zeroProgress, Devices.Loadcell.Initiator.ApplicationTriggerManual);
+            EnvironmentAwareWeighingService.StartZeroEnvironmentAware(zeroProgress, Devices.Loadcell.Initiator.User);
         }
 
         private static void HandleStartAutomaticTareOrZeroFinished(IProcessProgress<EnvironmentAwareWeighingState, EnvironmentAwareAdjustmentState, WeighingProcessAbortReason> progress, ProcessOutcome outcome, string functionName)
         {
-            if (outcome == ProcessOutcome.Failed)
+            if (outcome == ProcessOutcome.Exception)
             {
                 // A refusal is only logged, while any other failure is thrown again.
                 if (progress.Exception is OperationRefusedException)
@@ -1090,9 +1090,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             {
                 CreatedBy = user == null ? "Example Vendor" : user.Name,
                 Status = (int) TaskStatus.New,
-                TaskIdValue1 = taskIdCount > 0 && method.TaskIdMode1 == IdentifierSuffix.Name ? method.TaskIdDefault1 : null,
-                TaskIdValue2 = taskIdCount > 1 && method.TaskIdMode2 == IdentifierSuffix.Name ? method.TaskIdDefault2 : null,
-                TaskIdValue3 = taskIdCount > 2 && method.TaskIdMode3 == IdentifierSuffix.Name ? method.TaskIdDefault3 : null
+                TaskIdValue1 = taskIdCount > 0 && method.TaskIdMode1 == IdentifierSuffix.None ? method.TaskIdDefault1 : null,
+                TaskIdValue2 = taskIdCount > 1 && method.TaskIdMode2 == IdentifierSuffix.None ? method.TaskIdDefault2 : null,
+                TaskIdValue3 = taskIdCount > 2 && method.TaskIdMode3 == IdentifierSuffix.None ? method.TaskIdDefault3 : null
             };
         }
 
@@ -1733,7 +1733,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             // For modes other than Name the stored value is left alone. Only a notification is
             // raised, without marking the task changed, because the shown value built from the
             // default may differ.
-            if (Method.TaskIdCount >= id && mode != IdentifierSuffix.Name)
+            if (Method.TaskIdCount >= id && mode != IdentifierSuffix.None)
             {
                 OnPropertyChanged("TaskIdValue" + id, false);
             }
@@ -1988,7 +1988,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 var tare = _loadcell.GetTare();
                 if (tare != null && tare.TareWeight != null)
                 {
-                    result = tare.TareWeight.Status == TareStatus.Set;
+                    result = tare.TareWeight.Status == TareStatus.TareDone;
                 }
             }
             catch (OperationRefusedException ex)

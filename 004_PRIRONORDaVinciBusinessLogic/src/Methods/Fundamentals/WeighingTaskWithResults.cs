@@ -213,7 +213,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             {
                 // Templates marked deleted are handled after the others. They produce an item only
                 // if one was already stored, so those items are appended at the end.
-                if (itemTemplateEntity.Status == (int)ItemStatus.Deleted)
+                if (itemTemplateEntity.Status == (int)ItemTemplateStatus.Deleted)
                 {
                     templatesWithoutItemCreated.Add(itemTemplateEntity);
                     continue;
@@ -676,7 +676,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             // A missing last weight does not block adding. Any net status other than Valid or
             // BelowMinWeigh does.
             var isStillInTare = lastDisplayWeight == null
-                || lastDisplayWeight.NetValue.Status == WeightStatus.Valid
+                || lastDisplayWeight.NetValue.Status == WeightStatus.Available
                 || lastDisplayWeight.NetValue.Status == WeightStatus.BelowMinWeigh;
 
             var isItemNotExcluded = currentItem != null && !currentItem.Excluded;
@@ -877,14 +877,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 
             switch (processOutcome)
             {
-                case ProcessOutcome.Finished:
+                case ProcessOutcome.Success:
                     AddResultAndUpdateStatistics(addToProtocolProcessProgress, environmentAwareWeighingProcessProgress.ProcessResult);
                     break;
                 case ProcessOutcome.Canceled:
                     addToProtocolProcessProgress.NotifyCanceled();
 
                     break;
-                case ProcessOutcome.Aborted:
+                case ProcessOutcome.Abort:
                     addToProtocolProcessProgress.NotifyAbort(environmentAwareWeighingProcessProgress.AbortReason.Value);
 
                     break;
@@ -976,7 +976,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                                         new ProcessProgress<EnvironmentAwareWeighingState, EnvironmentAwareAdjustmentState, WeighingProcessAbortReason>.ProcessFinishedNotifier(
                                             (progress, outcome) => HandleStartAutomaticTareAfterResultFinished(progress, outcome, "AutomaticTareAfterResult")));
 
-                                    EnvironmentAwareWeighingService.StartTareEnvironmentAware(tareProcessProgress, Initiator.AutomaticResult);
+                                    EnvironmentAwareWeighingService.StartTareEnvironmentAware(tareProcessProgress, Initiator.Balance);
                                 }
 
                                 // Update all items after adding the result but before resuming the changed notification
@@ -1218,7 +1218,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 var resultGwpApprovedState = QualityStateService.GetResultGwpApprovedState(result.InLevel, displayWeight);
                 // NotChecked maps to null, Approved to true, and every other state to false. This
                 // is what lets the task-level GwpApproved fold tell "unknown" apart from "failed".
-                result.GwpApproved = resultGwpApprovedState == GwpApprovedState.NotChecked
+                result.GwpApproved = resultGwpApprovedState == GwpApprovedState.Disabled
                     ? (bool?)null 
                     : resultGwpApprovedState == GwpApprovedState.Approved;
                 
@@ -1249,7 +1249,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                     // is strictly later than now. With no routine tests at all, AreAllTestsPassed
                     // is left untouched.
                     result.AreAllTestsPassed = routineTests.All(test =>
-                        test.LastResult != null && (test.LastResult == RoutineTestResult.Passed || test.LastResult == RoutineTestResult.Reduced)
+                        test.LastResult != null && (test.LastResult == RoutineTestResult.Passed || test.LastResult == RoutineTestResult.PassedWithWarning)
                     && (test.DueDate == null || test.DueDate > _dateTimeAccess.Now));
                 }
             }
@@ -1541,7 +1541,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                     new ProcessProgress<EnvironmentAwareWeighingState, AddToProtocolResult, WeighingProcessAbortReason>.ProcessFinishedNotifier(
                         (progress, outcome) => HandleAddResultFinished((IWeighingProcessProgress<AddToProtocolResult>)progress, outcome)));
 
-                StartAddResult(weighingProcessProgress, Initiator.AutomaticResult);
+                StartAddResult(weighingProcessProgress, Initiator.Balance);
             }
         }
 
@@ -1671,7 +1671,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 var weighingProcessProgress = new WeighingProcessProgress<EnvironmentAwareAdjustmentState>(
                     progressFinishedNotifier);
 
-                EnvironmentAwareWeighingService.StartTareEnvironmentAware(weighingProcessProgress, Initiator.AutomaticResult);
+                EnvironmentAwareWeighingService.StartTareEnvironmentAware(weighingProcessProgress, Initiator.Balance);
             }
         }
 

@@ -50,19 +50,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing
             {
                 // A null value has no unit and is left as it is, so an item without a tolerance or
                 // target reports no change.
-                if (this.LowerTolerance != null && this.LowerTolerance.Unit == WeightUnit.Custom)
+                if (this.LowerTolerance != null && this.LowerTolerance.Unit == WeightUnit.Custom1)
                 {
                     this.LowerTolerance = null;
                     resultChanged = true;
                 }
 
-                if (this.UpperTolerance != null && this.UpperTolerance.Unit == WeightUnit.Custom)
+                if (this.UpperTolerance != null && this.UpperTolerance.Unit == WeightUnit.Custom1)
                 {
                     this.UpperTolerance = null;
                     resultChanged = true;
                 }
 
-                if (this.TargetWeight != null && this.TargetWeight.Unit == WeightUnit.Custom)
+                if (this.TargetWeight != null && this.TargetWeight.Unit == WeightUnit.Custom1)
                 {
                     this.TargetWeight = null;
                     resultChanged = true;
@@ -70,7 +70,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing
 
                 // A custom display unit counts as a result change even though this method does not
                 // reset the display unit.
-                if (this.DisplayUnit == WeightUnit.Custom)
+                if (this.DisplayUnit == WeightUnit.Custom1)
                 {
                     resultChanged = true;
                 }

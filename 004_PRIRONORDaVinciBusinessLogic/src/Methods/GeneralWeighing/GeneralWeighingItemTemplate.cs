@@ -52,17 +52,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing
         {
             // Unlike the item version, this suspends no change lock and reports nothing, so
             // callers cannot tell whether anything was cleared. Null values are skipped.
-            if (this.LowerTolerance != null && this.LowerTolerance.Unit == WeightUnit.Custom)
+            if (this.LowerTolerance != null && this.LowerTolerance.Unit == WeightUnit.Custom1)
             {
                 this.LowerTolerance = null;
             }
 
-            if (this.UpperTolerance != null && this.UpperTolerance.Unit == WeightUnit.Custom)
+            if (this.UpperTolerance != null && this.UpperTolerance.Unit == WeightUnit.Custom1)
             {
                 this.UpperTolerance = null;
             }
 
-            if (this.TargetWeight != null && this.TargetWeight.Unit == WeightUnit.Custom)
+            if (this.TargetWeight != null && this.TargetWeight.Unit == WeightUnit.Custom1)
             {
                 this.TargetWeight = null;
             }

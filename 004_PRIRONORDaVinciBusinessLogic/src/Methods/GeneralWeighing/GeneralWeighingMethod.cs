@@ -42,7 +42,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing
         private AutomaticTaskCompletionConfiguration _automaticTaskCompletionConfiguration;
         private AutomaticFeederConfiguration _automaticFeederConfiguration;
         private TaskStatisticsConfiguration _taskStatisticsConfiguration;
-        private static readonly CustomUnitDefinition EmptyCustomUnit = new CustomUnitDefinition(string.Empty, CustomUnitFormula.None, string.Empty, string.Empty,string.Empty, CustomUnitRounding.Nearest, new CustomUnitValidator());
+        private static readonly CustomUnitDefinition EmptyCustomUnit = new CustomUnitDefinition(string.Empty, CustomUnitFormula.UnitDeactivated, string.Empty, string.Empty,string.Empty, CustomUnitRounding.Nearest, new CustomUnitValidator());
         
         /// <summary>
         /// Copy constructor used by Clone. Configurations are copied as references, and the copy
@@ -211,7 +211,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing
                     decimal factor = Entity.Decimal1 ?? 0;
                     _customUnit = new CustomUnitDefinition(
                         name,
-                        (Entity.Int2 == null ? null : (CustomUnitFormula?) checked((ushort) Entity.Int2)) ?? CustomUnitFormula.None,
+                        (Entity.Int2 == null ? null : (CustomUnitFormula?) checked((ushort) Entity.Int2)) ?? CustomUnitFormula.UnitDeactivated,
                         NumberHelper.EnsurePrecision(factor, Entity.Int11 ?? NumberHelper.GetPrecision(factor)).ToString(CultureInfo.InvariantCulture),
                         Entity.Decimal2 > 0 ? (Entity.Decimal2 ?? 1).ToString(CultureInfo.InvariantCulture) : "1", new CustomUnitValidator());
                 }
@@ -256,7 +256,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing
 
                     // A definition without a formula clears all stored custom unit fields instead
                     // of saving them.
-                    var removeCustomUnit = value.Formula == CustomUnitFormula.None;
+                    var removeCustomUnit = value.Formula == CustomUnitFormula.UnitDeactivated;
 
                     if (removeCustomUnit)
                     {
@@ -317,8 +317,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing
             oldUnit = oldUnit ?? EmptyCustomUnit;
             newUnit = newUnit ?? EmptyCustomUnit;
 
-            var isOldUnitDeactivated = oldUnit.Formula == CustomUnitFormula.None;
-            var isNewUnitDeactivated = newUnit.Formula == CustomUnitFormula.None;
+            var isOldUnitDeactivated = oldUnit.Formula == CustomUnitFormula.UnitDeactivated;
+            var isNewUnitDeactivated = newUnit.Formula == CustomUnitFormula.UnitDeactivated;
 
             RegisterChange("CustomUnit", !isOldUnitDeactivated, !isNewUnitDeactivated);
 
@@ -509,13 +509,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing
             entity.TaskIdName1 = "{GeneralWeighingTaskIdName1}";
             entity.TaskIdName2 = "{GeneralWeighingTaskIdName2}";
             entity.TaskIdName3 = "{GeneralWeighingTaskIdName3}";
-            entity.TaskIdMode1 = (int) (ValueSetMode.UserDefinableVariable);
+            entity.TaskIdMode1 = (int) (IdentifierSuffix.None);
             entity.ResultIdCount = 1;
             entity.ResultIdName1 =  "{GeneralWeighingResultIdName1}";
             entity.ResultIdName2 =  "{GeneralWeighingResultIdName2}";
             entity.ResultIdName3 =  "{GeneralWeighingResultIdName3}";
-            entity.ResultIdMode1 = (int) (ValueSetMode.UserDefinableVariable);
-            entity.Int2 = (int) CustomUnitFormula.None;
+            entity.ResultIdMode1 = (int) (IdentifierSuffix.None);
+            entity.Int2 = (int) CustomUnitFormula.UnitDeactivated;
             return entity;
         }
 
@@ -658,9 +658,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing
             var displayUnits = base.BuildDisplayUnits();
 
             // Without an active custom unit, both custom unit slots are removed from the choices.
-            if (CustomUnit == null || CustomUnit.Formula == CustomUnitFormula.None)
+            if (CustomUnit == null || CustomUnit.Formula == CustomUnitFormula.UnitDeactivated)
             {
-                displayUnits = displayUnits.Where(u => u != WeightUnit.CustomUnit0 && u != WeightUnit.CustomUnit1);
+                displayUnits = displayUnits.Where(u => u != WeightUnit.Custom1 && u != WeightUnit.Custom2);
             }
 
             // The display units are returned in reverse of the order built by the base class.
@@ -671,9 +671,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing
         {
             var infoUnits = base.BuildInfoUnits();
 
-            if (CustomUnit == null || CustomUnit.Formula == CustomUnitFormula.None)
+            if (CustomUnit == null || CustomUnit.Formula == CustomUnitFormula.UnitDeactivated)
             {
-                infoUnits = infoUnits.Where(u => u != WeightUnit.CustomUnit0 && u != WeightUnit.CustomUnit1);
+                infoUnits = infoUnits.Where(u => u != WeightUnit.Custom1 && u != WeightUnit.Custom2);
             }
 
             return infoUnits;

@@ -148,7 +148,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing
         /// </summary>
         public override IAutomaticFeederPlausibilityChecker PlausibilityChecker
         {
-            get { return _generalWeighingPlausibilityCheckerFactory.Create(Method); }
+            get { return _generalWeighingPlausibilityCheckerFactory.Create((IGeneralWeighingMethod)Method); }
         }
 
         protected override ITaskStatisticsCalculator TaskStatisticsCalculator

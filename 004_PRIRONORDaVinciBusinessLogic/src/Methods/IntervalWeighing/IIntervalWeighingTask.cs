@@ -35,5 +35,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.IntervalWeighing
         Boolean? InLevelAtEnd { get; set; }
 
         Int32 LoadcellStreamDownSamplingRatio { get; }
+
+        ValueWithPrecision ApproximateIntervalBetweenWeights { get; set; }
     }
 }

@@ -56,9 +56,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.PieceCounting
             List<WeightUnit> finalActiveUnits = activeUnits.ToList();
             // Custom is the fixed display unit of piece counting, so it is added before the base
             // check whatever the caller passed. It is not added twice if already present.
-            if (!finalActiveUnits.Contains(WeightUnit.Custom))
+            if (!finalActiveUnits.Contains(WeightUnit.Custom1))
             {
-                finalActiveUnits.Add(WeightUnit.Custom);
+                finalActiveUnits.Add(WeightUnit.Custom1);
             }
 
             // Perform normal validation

@@ -22,7 +22,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.PieceCounting
         /// Piece counting always shows counts in the custom unit; DisplayUnit and TargetWeight are
         /// tied to it.
         /// </summary>
-        private const WeightUnit FixedDisplayUnit = WeightUnit.Custom;
+        private const WeightUnit FixedDisplayUnit = WeightUnit.Custom1;
         #endregion
 
         #region Constructors/Destructors

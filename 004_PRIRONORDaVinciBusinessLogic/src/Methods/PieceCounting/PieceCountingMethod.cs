@@ -285,7 +285,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.PieceCounting
             get
             {
                 // A new array is returned on each read, so callers cannot alter the supported set.
-                return new[] {AutomaticResultTrigger.Off, AutomaticResultTrigger.WithoutSampleTareBelowThreshold, AutomaticResultTrigger.WithoutSampleTareExceedThreshold};
+                return new[] {AutomaticResultTrigger.None, AutomaticResultTrigger.WithoutSampleTareBelowThreshold, AutomaticResultTrigger.WithoutSampleTareExceedThreshold};
             }
         }
 
@@ -377,7 +377,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.PieceCounting
         {
             get
             {
-                return new[] {WeighingCaptureMode.Immediate, WeighingCaptureMode.Stable};
+                return new[] {WeighingCaptureMode.Immediate, WeighingCaptureMode.StableWeight};
             }
         }
 
@@ -658,7 +658,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.PieceCounting
         protected override IEnumerable<WeightUnit> BuildDisplayUnits()
         {
             // The only display unit is pieces. The base display units are not included.
-            var displayUnits = new List<WeightUnit> {WeightUnit.PieceCountingPcs};
+            var displayUnits = new List<WeightUnit> {WeightUnit.Pieces};
             return displayUnits;
         }
 
@@ -666,7 +666,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.PieceCounting
         {
             // Piece units are removed from info units so they appear only as the display unit.
             // Both the piece and thousand-piece units are excluded.
-            return base.BuildInfoUnits().Where(u => u != WeightUnit.PieceCountingPcs &&
+            return base.BuildInfoUnits().Where(u => u != WeightUnit.Pieces &&
                                                     u != WeightUnit.PieceCounting1000Pcs);
         }
 

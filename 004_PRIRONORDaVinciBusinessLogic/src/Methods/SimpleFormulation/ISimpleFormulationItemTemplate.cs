@@ -22,5 +22,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation
         ValueWithPrecision MolarMass { get; set; }
 
         ValueWithPrecision Purity { get; set; }
+
+        void ResetTargetConcentrationDueToConcentrationUnitChange(ConcentrationUnit oldConcentrationUnit, ConcentrationUnit newConcentrationUnit);
     }
 }

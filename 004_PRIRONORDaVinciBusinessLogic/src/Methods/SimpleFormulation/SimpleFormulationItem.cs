@@ -425,7 +425,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation
                 case "ReferenceWeight":
                     // Flask volume and reference weight affect the target unit, concentration and
                     // the flask-based target weight.
-                    OnPropertyChanged("TargetUnit", mayBeNonEntityProperty: false);
+                    OnPropertyChanged("TargetUnit", setChanged: false);
                     UpdateCalculatedLocalProperties();
                     break;
             }
@@ -521,7 +521,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation
                 // through lifted decimal arithmetic.
                 decimal? weightConcentration = referenceWeight * SimpleFormulationTask.FlaskVolume;
                 var convertedWeightConcentration = weightConcentration / SimpleFormulationMethod.FlaskVolume;
-                var convertedWeight = targetWeightUnit.ConvertTo(targetWeightUnit, convertedWeightConcentration, useMilliScale: true);
+                var convertedWeight = targetWeightUnit.ConvertTo(targetWeightUnit, convertedWeightConcentration, round: true);
                 calculatedTargetWeight = Weight.Create(convertedWeight, targetWeightUnit);
             }
             else if (SimpleFormulationMethod.TargetWeightCalculationMode == TargetWeightCalculationMode.TargetConcentrationBased)
@@ -576,10 +576,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation
 
             // The calculated target is updated only before weighing. After a result it stays
             // fixed, and in manual mode the stored target is used instead.
-            if( !HasResult && SimpleFormulationMethod.TargetWeightCalculationMode != TargetWeightCalculationMode.ManuallyEntered)
+            if( !HasResult && SimpleFormulationMethod.TargetWeightCalculationMode != TargetWeightCalculationMode.None)
             {
                 _calculatedTargetWeight = CalculateTargetWeight();
-                OnPropertyChanged("TargetWeight", mayBeNonEntityProperty: false );
+                OnPropertyChanged("TargetWeight", setChanged: false );
             }
         }
 

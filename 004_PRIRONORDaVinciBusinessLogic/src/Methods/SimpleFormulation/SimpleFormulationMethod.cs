@@ -240,7 +240,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation
     {
       // Int1 is shared with ExpiryDateMode. Only in calendar-days mode does it hold a day count,
       // which defaults to 1 when null. In every other mode the day count reads as 0.
-      get { return ExpiryDateMode == ExpiryMode.CalendarDays ? Entity.Int1 ?? 1 : 0; }
+      get { return ExpiryDateMode == ExpiryMode.Days ? Entity.Int1 ?? 1 : 0; }
       set
       {
         int oldExpiryDays = ExpiryDays;
@@ -697,12 +697,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation
       methodEntity.TaskIdName1 = "{SimpleFormulationTaskIdName1}";
       methodEntity.TaskIdName2 = "{SimpleFormulationTaskIdName2}";
       methodEntity.TaskIdName3 = "{SimpleFormulationTaskIdName3}";
-      methodEntity.TaskIdMode1 = (int) TaskResultIdMode.Readonly;
+      methodEntity.TaskIdMode1 = (int) IdentifierSuffix.None;
       methodEntity.ResultIdCount = 1;
       methodEntity.ResultIdName1 = "{SimpleFormulationResultIdName1}";
       methodEntity.ResultIdName2 = "{SimpleFormulationResultIdName2}";
       methodEntity.ResultIdName3 = "{SimpleFormulationResultIdName3}";
-      methodEntity.ResultIdMode1 = (int) TaskResultIdMode.Readonly;
+      methodEntity.ResultIdMode1 = (int) IdentifierSuffix.None;
 
       // -1 is the expiry-mode value that a null slot is also read as.
       methodEntity.Int1 = -1;

@@ -81,6 +81,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
     public interface ISolutionWorkflow : ISampleChangerWorkflow<SolutionWorkflowState>
     {
         /// <summary>
+        /// The substance data of the dosing head the process uses.
+        /// </summary>
+        global::PRIRONOR.DaVinci.BusinessLogic.Rfid.TagData.DosingHeadSubstanceData CurrentSubstanceData { get; }
+
+        /// <summary>
+        /// Occurs after <see cref="CurrentSubstanceData"/> has changed.
+        /// </summary>
+        event global::System.EventHandler<global::PRIRONOR.DaVinci.Base.Events.DataEventArgs<global::PRIRONOR.DaVinci.BusinessLogic.Rfid.TagData.DosingHeadSubstanceData>> CurrentSubstanceDataChanged;
+
+        /// <summary>
         /// Cancels this workflow immediately and reports it as cancelled.
         /// All items in the sample changer config are cancelled.
         /// </summary>

@@ -547,7 +547,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
                 }
 
                 bool isWithinTolerance = _concentrationCalculator.IsConcentrationWithinTolerance(targetSubstanceToSolutionRatio.Value, ConcentrationTolerance.Value, actualConcentrationOfCurrentUnit.Value);
-                return (isWithinTolerance ? BusinessLogic.Methods.Solution.ConcentrationState.Ok : BusinessLogic.Methods.Solution.ConcentrationState.TooHighOrTooLow);
+                return (isWithinTolerance ? BusinessLogic.Methods.Solution.ConcentrationState.Ok : BusinessLogic.Methods.Solution.ConcentrationState.NotOk);
             }
         }
 
@@ -751,7 +751,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
             }
             // The target weight is computed, not stored on the template, so the notification does
             // not depend on a template change.
-            OnPropertyChanged("TargetWeightSolute", notifyOnlyIfTemplateChanged: false);
+            OnPropertyChanged("TargetWeightSolute", setChanged: false);
         }
 
         private void UpdateCalculatedTargetWeightSolvent()
@@ -766,7 +766,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
 
                 _targetWeightSolvent = _targetWeightCalculator.CalculateSolventTargetWeight(
                     soluteToSolutionTargetRatio, gravimetricConcentrationUnit, Purity, Result.NetWeight, DisplayUnit);
-                OnPropertyChanged("TargetWeightSolvent", notifyOnlyIfTemplateChanged: false);
+                OnPropertyChanged("TargetWeightSolvent", setChanged: false);
             }
         }
 
@@ -1163,7 +1163,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
             }
 
             QuickState quickStateStep2 = CalculateQuickState(ResultOfSecondWeighingStep);
-            if (quickStateStep2 == QuickState.None)
+            if (quickStateStep2 == QuickState.Undefined)
             {
                 QuickState = quickStateStep1;
                 return;
@@ -1177,7 +1177,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
             ConcentrationState? concentrationState = ConcentrationState;
             // Only an evaluated ConcentrationState of Ok gives Ok; a null state (missing target,
             // tolerance or actual concentration) counts as Error once both steps have results.
-            QuickState = concentrationState == BusinessLogic.Methods.Solution.ConcentrationState.Ok && concentrationState != null ? QuickState.Ok : QuickState.Error;
+            QuickState = concentrationState == BusinessLogic.Methods.Solution.ConcentrationState.Ok && concentrationState != null ? QuickState.Ok : QuickState.NotOk;
         }
 
         public override void WriteBackToItemTemplate(IInternalWeighingItemTemplate template)

@@ -515,7 +515,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
             get
             {
                 // only gravimetric solutions have a target concentration
-                if (SolutionMethod.SolutionType != SolutionType.Gravimetric)
+                if (SolutionMethod.SolutionType != SolutionType.Solution)
                 {
                     return null;
                 }

@@ -188,10 +188,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         private void CreateRfidTagFieldConfiguration()
         {
             // Int5, Int6 and Int7 hold the tag field used for result identifiers 1 to 3. Missing
-            // values fall back to Off.
-            IdentifierRfidTagField resultId1RfidTagField = (IdentifierRfidTagField?)Entity.Int5 ?? IdentifierRfidTagField.Off;
-            IdentifierRfidTagField resultId2RfidTagField = (IdentifierRfidTagField?)Entity.Int6 ?? IdentifierRfidTagField.Off;
-            IdentifierRfidTagField resultId3RfidTagField = (IdentifierRfidTagField?)Entity.Int7 ?? IdentifierRfidTagField.Off;
+            // values fall back to Substance.
+            IdentifierRfidTagField resultId1RfidTagField = (IdentifierRfidTagField?)Entity.Int5 ?? IdentifierRfidTagField.Substance;
+            IdentifierRfidTagField resultId2RfidTagField = (IdentifierRfidTagField?)Entity.Int6 ?? IdentifierRfidTagField.Substance;
+            IdentifierRfidTagField resultId3RfidTagField = (IdentifierRfidTagField?)Entity.Int7 ?? IdentifierRfidTagField.Substance;
             _rfidTagFieldConfiguration = new RfidTagFieldConfiguration(AvailableRfidTagFields, resultId1RfidTagField, resultId2RfidTagField, resultId3RfidTagField);
         }
         #endregion
@@ -779,7 +779,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
             {
                 // The day count is meaningful only in the days-from-production-date mode. In every
                 // other mode it reads as 0. A null entry in that mode reads as 1.
-                if (ExpiryDateMode == ExpiryMode.DaysFromProductionDateOnTemplate)
+                if (ExpiryDateMode == ExpiryMode.Days)
                 {
                     return (int?)Entity.Int1 ?? 1;
                 }
@@ -1006,7 +1006,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
             entity.TaskIdName1 = "{SolutionTaskIdName1}";
             entity.TaskIdName2 = "{SolutionTaskIdName2}";
             entity.TaskIdName3 = "{SolutionTaskIdName3}";
-            entity.AntistaticStaticDetectMode = (int)StaticDetectMode.On;
+            entity.AntistaticStaticDetectMode = (int)StaticDetectMode.Enabled;
             return entity;
         }
 

@@ -395,7 +395,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         {
             // A stock solution copies the target concentration, and a dilution copies the dilution
             // factor.
-            if (SolutionMethod.SolutionType == SolutionType.Stock)
+            if (SolutionMethod.SolutionType == SolutionType.Solution)
             {
                 newSolutionItem.TargetConcentration = lastSolutionItem.TargetConcentration;
             }
@@ -423,7 +423,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
                 return;
             }
 
-            if (SolutionMethod.SolutionType == SolutionType.Stock)
+            if (SolutionMethod.SolutionType == SolutionType.Solution)
             {
                 if (itemTemplate.TargetConcentration == null)
                 {
@@ -489,7 +489,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
             UpdateResultIdsOnCurrentItemFromDosingHead(newResultIds);
 
             // set purity of solute
-            if (method.SolutionType == SolutionType.Stock)
+            if (method.SolutionType == SolutionType.Solution)
             {
                 // Purity is set only for stock solutions. A dilution uses only the name and the
                 // lot.
@@ -498,7 +498,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
             }
 
             // set molar mass of solute
-            if (method.SolutionType == SolutionType.Stock && method.IsVolumetricConcentrationUnitMolar)
+            if (method.SolutionType == SolutionType.Solution && method.IsVolumetricConcentrationUnitMolar)
             {
                 var soluteMolarMass = ValueWithPrecision.Create(dosingHeadSubstanceData.MolarMass);
                 currentItem.SetMolarMass(soluteMolarMass);

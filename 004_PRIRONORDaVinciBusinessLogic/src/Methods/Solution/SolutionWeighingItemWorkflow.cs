@@ -37,7 +37,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
     /// An instance of this class is created for each weighing item in solution.
     /// </summary>
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
-    internal class SolutionWeighingItemWorkflow : ISolutionWeighingItemWorkflow
+    internal class SolutionWeighingItemWorkflow : ISolutionWeighingItemWorkflow, IInternalWeighingItemWorkflow
     {
         #region Constants, Enums
 
@@ -532,7 +532,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
 
             var currentMethod = (ISolutionMethod)_task.Method;
 
-            if (currentMethod.SolutionType == SolutionType.Concentration)
+            if (currentMethod.SolutionType == SolutionType.Solution)
             {
                 if (solutionItem.TargetConcentration == null)
                 {
@@ -658,13 +658,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
                             // Liquid is that default.
                             return isDosingHeadConnectedDataNotInvalidAndCompatible &&
                                    _dosingStepExecutor.DosingHeadType.GetValueOrDefault() ==
-                                   DosingHeadType.Liquid &&
+                                   BusinessLogic.Dosing.DosingHead.DosingHeadType.Liquid &&
                                    _dosingStepExecutor.DosingHeadType != null;
 
                         case SolutionWeighingItemWorkflowState.WaitingForManualWeighingContainerPlacedConfirmation:
                             return isDosingHeadConnectedDataNotInvalidAndCompatible &&
                                    _dosingStepExecutor.DosingHeadType.GetValueOrDefault() ==
-                                   DosingHeadType.Liquid &&
+                                   BusinessLogic.Dosing.DosingHead.DosingHeadType.Liquid &&
                                    _dosingStepExecutor.DosingHeadType != null &&
                                    _task.AllowAddResult;
 
@@ -675,7 +675,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
                                    _manualWeighingContainerPlacedAndTareState ==
                                    ManualWeighingTaringState.Tared &&
                                    _dosingStepExecutor.DosingHeadType.GetValueOrDefault() ==
-                                   DosingHeadType.Liquid &&
+                                   BusinessLogic.Dosing.DosingHead.DosingHeadType.Liquid &&
                                    _dosingStepExecutor.DosingHeadType != null &&
                                    _task.AllowAddResult;
                     }
@@ -761,7 +761,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
                     // capture and the solvent step.
                     _task.StartAddMainResult(
                         weighingProcessProgress,
-                        Initiator.Workflow,
+                        Initiator.Balance,
                         acceptResultAutomatically: true);
                 }
             });
@@ -778,11 +778,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
 
             switch (weighingOutcome)
             {
-                case ProcessOutcome.Succeeded:
+                case ProcessOutcome.Success:
                     // Succeeded alone is not enough. The loadcell result must be ResultOkay and
                     // the item must not be excluded.
                     var success = weighingProcessProgress.ProcessResult.ResultState ==
-                                  Devices.Loadcell.Generated.ResultState.ResultOkay;
+                                  Devices.Loadcell.Generated.ResultState.Ok;
                     if (success && !item.Excluded)
                     {
                         // Fires Start again with the same callback. CapturingSoluteWeight moves to
@@ -798,8 +798,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
 
                     break;
 
-                case ProcessOutcome.Failed:
-                case ProcessOutcome.Aborted:
+                case ProcessOutcome.Canceled:
+                case ProcessOutcome.Abort:
                     // A failed or aborted capture returns to settings confirmation. The
                     // item-change handler runs only if the item was excluded.
                     StateMachineFireAndExecuteAction(
@@ -807,7 +807,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
                         () => HandleItemChangeFinishedIf(item.Excluded));
                     break;
 
-                case ProcessOutcome.Faulted:
+                case ProcessOutcome.Exception:
                     // A faulted capture fires no trigger, so the workflow stays in
                     // CapturingSoluteWeight.
                     HandleWeighingProcessException(weighingProcessProgress.Exception, "Weighing");
@@ -1027,13 +1027,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
             // value.
             var isItemExcluded = solutionItem.Excluded;
 
-            if (processOutcome == ProcessOutcome.Succeeded)
+            if (processOutcome == ProcessOutcome.Success)
             {
                 OnDosingProcessResultPersistedAndProcessed(isItemExcluded);
                 return;
             }
 
-            if (processOutcome == ProcessOutcome.Faulted)
+            if (processOutcome == ProcessOutcome.Exception)
             {
                 Logger.Error("Dosing failed with an unexpected error.", _dosingStepExecutor.Process.Exception);
                 // Only SpectraException posts the DosingProcessFailed message. That message then
@@ -1435,7 +1435,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
                     var checkMolarMass =
                         (this.State == SolutionWeighingItemWorkflowState.WaitingForStartSoluteDosing ||
                          this.State == SolutionWeighingItemWorkflowState.SoluteDosing) &&
-                        (method.SolutionType == SolutionType.Concentration) &&
+                        (method.SolutionType == SolutionType.Solution) &&
                         method.SoluteWeightSource == default(SoluteWeightSource) &&
                         method.IsVolumetricConcentrationUnitMolar;
 
@@ -1446,7 +1446,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
                         this.State == SolutionWeighingItemWorkflowState.CapturingSoluteWeight ||
                         this.State == SolutionWeighingItemWorkflowState.WaitingForStartSolventDosing ||
                         this.State == SolutionWeighingItemWorkflowState.SolventDosing) &&
-                        (method.SolutionType == SolutionType.Concentration) &&
+                        (method.SolutionType == SolutionType.Solution) &&
                         method.VolumetricConcentrationUnit != DosingVolumetricConcentrationUnit.None;
 
                     var targetValidation = new DosingValidationTarget(
@@ -1656,7 +1656,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
             {
                 // A manual solute is never dosed from a head, so only the liquid solvent head
                 // counts in every part of the workflow.
-                isRequiredHeadTypeConnected = _dosingStepExecutor.DosingHeadType.GetValueOrDefault() == DosingHeadType.Liquid && _dosingStepExecutor.DosingHeadType != null;
+                isRequiredHeadTypeConnected = _dosingStepExecutor.DosingHeadType.GetValueOrDefault() == BusinessLogic.Dosing.DosingHead.DosingHeadType.Liquid && _dosingStepExecutor.DosingHeadType != null;
             }
             else
             {
@@ -1664,7 +1664,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
                 // for no head. In the Solvent or None part a liquid head is required.
                 isRequiredHeadTypeConnected = this.SolutionPart == SolutionPart.Solute ||
                                               _dosingStepExecutor.DosingHeadType.GetValueOrDefault() ==
-                                           DosingHeadType.Liquid && _dosingStepExecutor.DosingHeadType != null;
+                                           BusinessLogic.Dosing.DosingHead.DosingHeadType.Liquid && _dosingStepExecutor.DosingHeadType != null;
             }
 
             var newPreconditionState = this.PreconditionState.ChangeIsRequiredHeadTypeConnected(isRequiredHeadTypeConnected);
@@ -1705,7 +1705,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
                 {
                     // Solvent data is taken only from a liquid head. Any other head type leaves
                     // the item unchanged.
-                    if (dosingHeadType.Value == DosingHeadType.Liquid)
+                    if (dosingHeadType.Value == BusinessLogic.Dosing.DosingHead.DosingHeadType.Liquid)
                     {
                         _task.UpdateCurrentItemFromSolventDosingHead(dosingHeadType.Value, dosingHeadSubstanceData);
                     }
@@ -1903,7 +1903,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
 
                 _environmentAwareWeighingService.StartTareEnvironmentAware(
                     adjustmentProgress,
-                    Initiator.Workflow);
+                    Initiator.Balance);
             }
         }
 
@@ -1913,7 +1913,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         {
             switch (outcome)
             {
-                case ProcessOutcome.Succeeded:
+                case ProcessOutcome.Success:
                     var adjustmentState = progress.ProcessResult.AdjustmentState;
                     // A successful process whose adjustment did not finish counts as not tared and
                     // sends the item back to settings.
@@ -1937,13 +1937,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
 
                     break;
 
-                case ProcessOutcome.Failed:
-                case ProcessOutcome.Aborted:
+                case ProcessOutcome.Canceled:
+                case ProcessOutcome.Abort:
                     _manualWeighingContainerPlacedAndTareState = ManualWeighingTaringState.NotTared;
                     StateMachineFire(Trigger.CancelItemWorkflow);
                     break;
 
-                case ProcessOutcome.Faulted:
+                case ProcessOutcome.Exception:
                     _manualWeighingContainerPlacedAndTareState = ManualWeighingTaringState.NotTared;
                     // Unknown exceptions are rethrown here, before the trigger, so no trigger
                     // fires for them. Known refusals are swallowed and the item still returns to

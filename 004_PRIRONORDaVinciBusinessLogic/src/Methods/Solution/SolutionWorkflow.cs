@@ -1366,7 +1366,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
                 }
 
                 var method = (ISolutionMethod)_solutionTask.Method;
-                if (method.SolutionType == SolutionType.Standard)
+                if (method.SolutionType == SolutionType.Solution)
                 {
                     if (solutionItem.TargetConcentration == null)
                     {
@@ -1445,7 +1445,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
             // A failing status query counts as not ready, so validation still completes.
             try
             {
-                isSampleChangerReady = _sampleChangerService.IsSampleChangerAvailable && (_sampleChangerService.GetStatus() == SampleChangerStatus.Ready);
+                isSampleChangerReady = _sampleChangerService.IsSampleChangerAvailable && (_sampleChangerService.GetStatus() == SampleChangerStatus.Ok);
             }
             catch (SpectraException)
             {

@@ -69,7 +69,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc
 
             // Because we convert the packaging tare in the grams there is no rounding by customunit validator at all
             decimal calculateMinimumCustomUnitReadability =
-                customUnitValidator.CalculateMinimumCustomUnitReadability(CustomUnitFormula.Linear, factor);
+                customUnitValidator.CalculateMinimumCustomUnitReadability(CustomUnitFormula.Multiplicative, factor);
 
             // Readability and factor are stored as strings in the definition, so both are
             // formatted through NumberHelper.
@@ -79,7 +79,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc
             // The unit name comes from LiquidUnitStringMapper, so every unit handled in the switch
             // needs a mapping there too.
             CustomUnitDefinition customUnitDefinition = new CustomUnitDefinition(
-                LiquidUnitStringMapper.GetStringValue(liquidUnit), CustomUnitFormula.Linear,
+                LiquidUnitStringMapper.GetStringValue(liquidUnit), CustomUnitFormula.Multiplicative,
                 numberFormat, "0", minimumReadability,
                 CustomUnitRounding.RoundDecimals, customUnitValidator);
             return customUnitDefinition;

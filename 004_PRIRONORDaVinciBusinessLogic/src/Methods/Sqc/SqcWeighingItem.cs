@@ -51,7 +51,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc
                 if (SqcToleranceState != value)
                 {
                     Entity.Int1 = (int)value;
-                    OnPropertyChanged();
+                    OnPropertyChanged(nameof(SqcToleranceState));
                 }
             }
         }
@@ -134,8 +134,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc
             {
                 // Every liquid setting other than Mass is shown in grams, whatever the base unit
                 // is.
-                WeightUnit result = SqcWeighingItemTemplate.LiquidUnit == LiquidUnit.Mass
-                  ? base.DisplayUnit : WeightUnit.G;
+                WeightUnit result = SqcWeighingItemTemplate.LiquidUnit == LiquidUnit.None
+                  ? base.DisplayUnit : WeightUnit.Gram;
 
                 return result;
             }
@@ -158,7 +158,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc
                 if (template == null) return null;
                 // With a packaging tare or a liquid unit, the item weight is the net without
                 // packaging. This stays null until UpdateNetExcludingPackaging has produced it.
-                var isTare = PackagingTare != null || template.LiquidUnit != LiquidUnit.Mass;
+                var isTare = PackagingTare != null || template.LiquidUnit != LiquidUnit.None;
                 return isTare ? NetExcludingPackagingTare : Result == null ? null : Result.NetWeight;
             }
         }
@@ -202,9 +202,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc
 
             // Conversion is skipped when the unit is already grams. CustomUnit is passed so custom
             // units can be converted too.
-            decimal valueInGram = result.Unit == WeightUnit.G
+            decimal valueInGram = result.Unit == WeightUnit.Gram
               ? result.Value
-              : result.Unit.ConvertTo(WeightUnit.G, result.Value, CustomUnit).Value;
+              : result.Unit.ConvertTo(WeightUnit.Gram, result.Value, CustomUnit).Value;
 
             NetExcludingPackagingTare = result;
             NetExcludingPackagingTareInGram = valueInGram;
@@ -248,7 +248,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc
 
             // Excluded and NotSet are kept as the base set them. From here Marginal turns Ok into
             // ItemSpecific, and NotOk always wins over any other state.
-            if (QuickState == QuickState.Excluded || QuickState == QuickState.NotSet) return;
+            if (QuickState == QuickState.Excluded || QuickState == QuickState.Undefined) return;
             if (QuickState == QuickState.Ok && SqcToleranceState == SqcToleranceState.Marginal)
             {
                 QuickState = QuickState.ItemSpecific;

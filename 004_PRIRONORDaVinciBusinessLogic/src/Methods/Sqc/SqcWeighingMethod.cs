@@ -404,7 +404,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc
                 // Only triggers that do not use a sample tare are supported.
                 return new[]
                            {
-                               AutomaticResultTrigger.Off,
+                               AutomaticResultTrigger.None,
                                AutomaticResultTrigger.WithoutSampleTareBelowThreshold,
                                AutomaticResultTrigger.WithoutSampleTareExceedThreshold
                            };
@@ -709,7 +709,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc
             // units that are both displayable and allowed by the tolerance profile.
             return LoadcellSettings.AvailableDisplayUnits
                 .Intersect(AllowedUnitsProvider.AllowedUnits)
-                .Where(u => u != WeightUnit.Piece && u != WeightUnit.ColorIndex);
+                .Where(u => u != WeightUnit.Pieces && u != WeightUnit.ColorIndex);
         }
 
         private LiquidUnit LiquidUnitFromItemTemplate
@@ -759,9 +759,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc
                 // used when available, else the first built display unit, or the enum default when
                 // that list is empty.
                 WeightUnit Unit = this.IsLiquidSampleEnabled
-                    ? WeightUnit.Piece
+                    ? WeightUnit.Pieces
                     : BuildDisplayUnits().Contains(WeightUnit.Gram) ? WeightUnit.Gram : BuildDisplayUnits().FirstOrDefault();
-                var liquidUnit = this.IsLiquidSampleEnabled ? LiquidUnit.Density : LiquidUnit.None;
+                var liquidUnit = this.IsLiquidSampleEnabled ? LiquidUnit.Milliliter : LiquidUnit.None;
                 sqcItemTemplate.SetDisplayAndLiquidUnit(liquidUnit, Unit);
             }
         }
@@ -774,21 +774,21 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc
             // Defaults for a new SQC method: no auto protocol, one editable task ID, and no result
             // IDs. The placeholder names remain for IDs that are enabled later.
             entity.AutoProtocol = 0;
-            entity.MethodType = (int)MethodType.SqcWeighing;
+            entity.MethodType = (int)MethodType.Sqc;
 
             entity.TaskIdCount = 1;
             entity.TaskIdName1 = "{SqcWeighingTaskIdName1}";
             entity.TaskIdName2 = "{SqcWeighingTaskIdName2}";
             entity.TaskIdName3 = "{SqcWeighingTaskIdName3}";
-            entity.TaskIdMode1 = (int)IdMode.TextEditable;
+            entity.TaskIdMode1 = (int)IdentifierSuffix.None;
 
             entity.ResultIdCount = 0;
             entity.ResultIdName1 = "{SqcWeighingResultIdName1}";
             entity.ResultIdName2 = "{SqcWeighingResultIdName2}";
             entity.ResultIdName3 = "{SqcWeighingResultIdName3}";
-            entity.ResultIdMode1 = (int)IdMode.TextEditable;
+            entity.ResultIdMode1 = (int)IdentifierSuffix.None;
 
-            entity.AntistaticStaticDetectMode = (int)AntistaticStaticDetectionMode.Turns;
+            entity.AntistaticStaticDetectMode = (int)StaticDetectMode.Enabled;
 
             return entity;
         }

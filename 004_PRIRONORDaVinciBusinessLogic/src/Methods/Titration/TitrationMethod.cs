@@ -45,7 +45,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
         /// <param name="original">Original instance to be copied.</param>
         [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors", Justification = "OnPropertyChanged is called after complete initialization of base. No override foreseen.")]
         private TitrationMethod(TitrationMethod original)
-            : base(original: ParameterHelper.ThrowIfNull(original, "original"), isSmartTracEnabled: original.IsSmartTracEnabled)
+            : base(original: ParameterHelper.ThrowIfNull(original, "original"), originalIsSmartTracEnabled: original.IsSmartTracEnabled)
         {
             _titrationMethodComponentFactory = original._titrationMethodComponentFactory;
 
@@ -361,7 +361,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
                 return new[]
                 {
                     WeighingCaptureMode.Immediate,
-                    WeighingCaptureMode.Stable,
+                    WeighingCaptureMode.StableWeight,
                 };
             }
         }
@@ -422,13 +422,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
         protected override IEnumerable<WeightUnit> BuildDisplayUnits()
         {
             IEnumerable<WeightUnit> units = base.BuildDisplayUnits()
-                                            .Where(u => u != WeightUnit.percent && u != WeightUnit.charge);
+                                            .Where(u => u != WeightUnit.Percent && u != WeightUnit.charge);
             return units;
         }
         protected override IEnumerable<WeightUnit> BuildInfoUnits()
         {
             IEnumerable<WeightUnit> units = base.BuildInfoUnits()
-                                                .Where(u => u != WeightUnit.percent && u != WeightUnit.charge);
+                                                .Where(u => u != WeightUnit.Percent && u != WeightUnit.charge);
             return units;
         }
 
@@ -449,14 +449,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
             entity.ResultIdName1 = "ID 1";
             entity.ResultIdName2 = "ID 2";
             entity.ResultIdName3 = "ID 3";
-            entity.ResultIdMode1 = (Int32)IdMode.Manual;
-            entity.ResultIdMode2 = (Int32)IdMode.Manual;
+            entity.ResultIdMode1 = (Int32)IdentifierSuffix.None;
+            entity.ResultIdMode2 = (Int32)IdentifierSuffix.None;
             entity.TaskIdCount = 1;
             entity.TaskIdName1 = "TITRATION";
             // The brace-wrapped names are stored as they are and are not resolved here.
             entity.TaskIdName2 = "{TitrationTaskIdName2}";
             entity.TaskIdName3 = "{TitrationTaskIdName3}";
-            entity.TaskIdMode1 = (Int32)IdMode.Manual;
+            entity.TaskIdMode1 = (Int32)IdentifierSuffix.None;
             return entity;
         }
 

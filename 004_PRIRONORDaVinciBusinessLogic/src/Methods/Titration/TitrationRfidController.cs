@@ -34,7 +34,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
         /// <summary>
         /// Only tags whose driver matches this protocol's driver are handled.
         /// </summary>
-        private const Protocol SupportedProtocol = PRIRONOR.DaVinci.Devices.MtRpc.RfidReader.Generated.Protocol.Iso14443a;
+        private const Protocol SupportedProtocol = PRIRONOR.DaVinci.Devices.MtRpc.RfidReader.Generated.Protocol.ISO_14443A;
         private const int RfidReservationTimeout = 5000;
         private const int MaximumTagDataSize = 128;
 
@@ -455,7 +455,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
                         if (StateTrigger == TitrationRfidControllerStateTrigger.RfidTagReaderConnected && _isProtocolSupported)
                         {
                             var tagInfo = _rfidReaderService.GetAttachedTag(Type);
-                            if (tagInfo != null && tagInfo.TagConnState == TagConnState.Conneted &&
+                            if (tagInfo != null && tagInfo.TagConnState == TagConnState.Connected &&
                                 tagInfo.Driver == _driverOfSupportedProtocol && _driverOfSupportedProtocol != null)
                             {
                                 _stateMachine.Fire(_tagConnectedTrigger, tagInfo);
@@ -1218,7 +1218,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
                             return;
                         }
 
-                        if (tagInfo.TagConnState == TagConnState.Conneted)
+                        if (tagInfo.TagConnState == TagConnState.Connected)
                         {
                             _stateMachine.Fire(_tagConnectedTrigger, tagInfo);
                         }

@@ -1,4 +1,5 @@
 using System;
+using PRIRONOR.DaVinci.BusinessLogic.Rfid;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
 {
@@ -22,6 +23,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
         public TitrationRfidControllerStateTrigger StateTrigger
         {
             get { return Snapshot.StateTrigger; }
+        }
+
+        public RfidTagData DataCache
+        {
+            get { return Snapshot.DataCache; }
         }
     }
 }

@@ -17,7 +17,7 @@ using PRIRONOR.Spectra.Database.Datasets.EnvironmentAwareness;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration 
 { 
-    internal class TitrationWeighingItemWorkflow : ITitrationWeighingItemWorkflow
+    internal class TitrationWeighingItemWorkflow : ITitrationWeighingItemWorkflow, IInternalWeighingItemWorkflow
     {
         #region Fields
 

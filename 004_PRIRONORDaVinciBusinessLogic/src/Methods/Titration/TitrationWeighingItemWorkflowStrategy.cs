@@ -128,7 +128,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
                         // Only blank-typed (Unknown) or titration tags keep the cached data and
                         // allow weighing. Every other type clears InitialRfidTagData so data from
                         // an earlier tag does not carry over.
-                        if (rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.Unknown || rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.TitrationTag)
+                        if (rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.EmptyTag || rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.TitrationTag)
                         {
                             InitialRfidTagData = rfidControllerSnapshot.DataCache;
 

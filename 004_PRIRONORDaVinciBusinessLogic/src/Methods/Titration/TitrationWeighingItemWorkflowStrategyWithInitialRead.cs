@@ -201,7 +201,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
                 case TitrationRfidControllerState.TagRead:
                     // Undefined data is accepted along with titration data, so an empty or
                     // unformatted tag still lets weighing begin.
-                    if (rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.Undefined ||
+                    if (rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.EmptyTag ||
                         rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.TitrationTag)
                     {
                         return TitrationWeighingItemWorkflowState.Weighing;
@@ -257,7 +257,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
                 case TitrationRfidControllerState.NotSupportedTagTypeRecognized:
                     return TitrationWeighingItemWorkflowState.NotSupportedTagTypeRecognizedForWriting;
                 case TitrationRfidControllerState.TagRead:
-                    if (rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.Undefined ||
+                    if (rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.EmptyTag ||
                         rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.TitrationTag)
                     {
                         return TitrationWeighingItemWorkflowState.WritingTag;
@@ -340,13 +340,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
                 // Result IDs from the tag are only applied when the method defines one ID for all
                 // items; otherwise the item keeps its own value.
                 if (this.TitrationItemUsedByCurrentWorkflow.ItemTemplate.Method.ResultIdMode1 ==
-                    ResultIdMode.DefinedResultIdIsUsedForAllItems)
+                    Fundamentals.IdentifierSuffix.FromRfidTag)
                 {
                     this.TitrationItemUsedByCurrentWorkflow.ResultIdValue1 = titrationRfidData.Id1;
                 }
 
                 if (this.TitrationItemUsedByCurrentWorkflow.ItemTemplate.Method.ResultIdMode2 ==
-                    ResultIdMode.DefinedResultIdIsUsedForAllItems)
+                    Fundamentals.IdentifierSuffix.FromRfidTag)
                 {
                     this.TitrationItemUsedByCurrentWorkflow.ResultIdValue2 = titrationRfidData.Id2;
                 }

@@ -98,7 +98,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
                 case TitrationRfidControllerState.TagRead:
                     // Unlike the read-first mode there is no reference UID to compare here, so
                     // only the tag type decides whether writing can start.
-                    if (rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.Undefined || 
+                    if (rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.EmptyTag || 
                         rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.TitrationTag)
                         return TitrationWeighingItemWorkflowState.WritingTag;
                     if (rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.PipetteTag)
@@ -178,7 +178,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
                 case TitrationRfidControllerState.NotSupportedTagTypeRecognized:
                     return TitrationWeighingItemWorkflowState.NotSupportedTagTypeRecognizedForWriting;
                 case TitrationRfidControllerState.TagRead:
-                    if (rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.Undefined ||
+                    if (rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.EmptyTag ||
                         rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.TitrationTag)
                     {
                         // without an initial reading the first tag read here becomes the reference tag

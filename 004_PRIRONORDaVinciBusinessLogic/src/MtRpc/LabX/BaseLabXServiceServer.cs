@@ -31,9 +31,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
 		/// Runs the action like <see cref="InvokeWithLog"/>: an argument fault of the instrument (an
 		/// ArgumentException) reaches the client as InstrumentArgumentException.
 		/// </summary>
-		protected void InvokeWithLogAndInstrumentArgumentExceptionHandling(string methodName, Action action)
+		protected void InvokeWithLogAndInstrumentArgumentExceptionHandling(string methodName, Action action, Func<string> parameterInfo = null)
 		{
-			InvokeWithLog(methodName, null, action);
+			InvokeWithLog(methodName, parameterInfo, action);
 		}
 
 		protected void InvokeWithLog(string methodName, Func<string> parameterInfo, Action action)

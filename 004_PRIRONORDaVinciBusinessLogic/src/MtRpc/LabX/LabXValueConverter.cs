@@ -89,23 +89,23 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         {
             switch (weightDetectionMode)
             {
-                case MidlWeightDetectionMode.None:
+                case MidlWeightDetectionMode.Undefined:
                     return WeightDetectionMode.Undefined;
-                case MidlWeightDetectionMode.OverCapacity:
+                case MidlWeightDetectionMode.AboveOrEqual:
                     return WeightDetectionMode.AboveOrEqual;
-                case MidlWeightDetectionMode.UnderCapacity:
+                case MidlWeightDetectionMode.BelowOrEqual:
                     return WeightDetectionMode.BelowOrEqual;
-                case MidlWeightDetectionMode.LoadPicked:
+                case MidlWeightDetectionMode.PositiveTransition:
                     return WeightDetectionMode.PositiveTransition;
-                case MidlWeightDetectionMode.LoadSet:
+                case MidlWeightDetectionMode.NegativeTransition:
                     return WeightDetectionMode.NegativeTransition;
-                case MidlWeightDetectionMode.LoadChanged:
+                case MidlWeightDetectionMode.AnyTransition:
                     return WeightDetectionMode.AnyTransition;
-                case MidlWeightDetectionMode.Weight_up:
+                case MidlWeightDetectionMode.PositiveDelta:
                     return WeightDetectionMode.PositiveDelta;
-                case MidlWeightDetectionMode.Weight_down:
+                case MidlWeightDetectionMode.NegativeDelta:
                     return WeightDetectionMode.NegativeDelta;
-                case MidlWeightDetectionMode.Weight_changed:
+                case MidlWeightDetectionMode.AnyDelta:
                     return WeightDetectionMode.AnyDelta;
                 default:
                     throw new ArgumentOutOfRangeException("weightDetectionMode");
@@ -179,8 +179,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                     return MidlMassUnit.Pound;
                 case WeightUnit.PoundOunce:
                     return MidlMassUnit.PoundOunce;
-                case WeightUnit.Troy:
-                    return MidlMassUnit.Troy;
+                case WeightUnit.TroyOunce:
+                    return MidlMassUnit.TroyOunce;
                 case WeightUnit.Carat:
                     return MidlMassUnit.Carat;
                 case WeightUnit.MesghalOfficial:
@@ -201,8 +201,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                     return MidlMassUnit.Don;
                 case WeightUnit.TontokOrMun:
                     return MidlMassUnit.TontokOrMun;
-                case WeightUnit.Ticals:
-                    return MidlMassUnit.Ticals;
+                case WeightUnit.Tical:
+                    return MidlMassUnit.Tical;
                 case WeightUnit.Percent:
                     return MidlMassUnit.Percent;
                 case WeightUnit.Grain:
@@ -258,8 +258,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                     return WeightUnit.Pound;
                 case MidlMassUnit.PoundOunce:
                     return WeightUnit.PoundOunce;
-                case MidlMassUnit.Troy:
-                    return WeightUnit.Troy;
+                case MidlMassUnit.TroyOunce:
+                    return WeightUnit.TroyOunce;
                 case MidlMassUnit.Carat:
                     return WeightUnit.Carat;
                 case MidlMassUnit.MesghalOfficial:
@@ -280,8 +280,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                     return WeightUnit.Don;
                 case MidlMassUnit.TontokOrMun:
                     return WeightUnit.TontokOrMun;
-                case MidlMassUnit.Ticals:
-                    return WeightUnit.Ticals;
+                case MidlMassUnit.Tical:
+                    return WeightUnit.Tical;
                 case MidlMassUnit.Percent:
                     return WeightUnit.Percent;
                 case MidlMassUnit.Grain:
@@ -699,7 +699,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                     return WeightState.ZeroRange;
                 case AdjustmentState.Started:
                     return WeightState.ZeroRange;
-                case AdjustmentState.Aborted:
+                case AdjustmentState.AbortedUndefined:
                     return WeightState.Underload;
                 default:
                     return WeightState.ZeroRange;
@@ -717,7 +717,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
             {
                 case AdjustmentState.ZeroPointSettingSuccessful:
                 case AdjustmentState.ZeroPointCheckSuccessful:
-                    return ZeroingResult.Succeeded;
+                    return ZeroingResult.Done;
                 case AdjustmentState.TaringSuccessful:
                     return ZeroingResult.Imbalanced;
                 case AdjustmentState.ZeroPointSettingError:
@@ -725,11 +725,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                 case AdjustmentState.TaringError:
                     return ZeroingResult.BelowMinimumRange;
                 case AdjustmentState.ZeroPointCheckError:
-                    return ZeroingResult.OutOfRange;
+                    return ZeroingResult.OutOfZeroRange;
                 case AdjustmentState.Started:
                     return ZeroingResult.Undefined;
-                case AdjustmentState.Aborted:
-                    return ZeroingResult.Aborted;
+                case AdjustmentState.AbortedUndefined:
+                    return ZeroingResult.Canceled;
                 case AdjustmentState.Stable:
                 case AdjustmentState.StillNotStableAfterCancelling:
                 case AdjustmentState.TaringSuccessfulSwitchToInactive:
@@ -762,8 +762,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                 case AdjustmentState.Started:
                     return TaringResult.Undefined;
 
-                case AdjustmentState.Aborted:
-                    return TaringResult.Aborted;
+                case AdjustmentState.AbortedUndefined:
+                    return TaringResult.Canceled;
 
                 case AdjustmentState.ZeroPointCheckError:
                     return TaringResult.OutOfRange;
@@ -812,10 +812,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                     return MidlWeighingResult.Overrange;
                 case ResultState.UNDEFINED:
                     return MidlWeighingResult.NotYetWeighed;
-                case ResultState.CANCELED:
-                    return MidlWeighingResult.Canceled;
-                case ResultState.ERROR:
-                    return MidlWeighingResult.Error;
+                case ResultState.Cancel:
+                    return MidlWeighingResult.Cancel;
+                case ResultState.Failed:
+                    return MidlWeighingResult.Failed;
                 default:
                     Log.ErrorFormat("Invalid {0} '{1}' received.", resultState.GetType().Name, resultState);
                     throw new ArgumentOutOfRangeException("resultState");
@@ -838,7 +838,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                 case BusinessLogic.Loadcell.DetectWeightResult.Undefined:
                     return ResultState.UNDEFINED;
                 case BusinessLogic.Loadcell.DetectWeightResult.Canceled:
-                    return ResultState.CANCELED;
+                    return ResultState.Cancel;
                 default:
                     Log.ErrorFormat("Invalid {0} '{1}' received.", detectWeightResult.GetType().Name, detectWeightResult);
                     throw new ArgumentOutOfRangeException("detectWeightResult");
@@ -853,11 +853,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         {
             switch (processOutcome)
             {
-                case ProcessOutcome.Succeeded:
+                case ProcessOutcome.Success:
                     return ResultState.STABLE;
                 case ProcessOutcome.Canceled:
-                    return ResultState.CANCELED;
-                case ProcessOutcome.Failed:
+                    return ResultState.Cancel;
+                case ProcessOutcome.Exception:
                 case ProcessOutcome.Cleared:
                     return ResultState.UNDEFINED;
                 default:
@@ -875,13 +875,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
             {
                 case SchedulingWeekdayOccurrences.All:
                     return 0;
-                case SchedulingWeekdayOccurrences.OccurrenceOf1:
+                case SchedulingWeekdayOccurrences.First:
                     return 1;
-                case SchedulingWeekdayOccurrences.OccurrenceOf2:
+                case SchedulingWeekdayOccurrences.Second:
                     return 2;
-                case SchedulingWeekdayOccurrences.OccurrenceOf3:
+                case SchedulingWeekdayOccurrences.Third:
                     return 3;
-                case SchedulingWeekdayOccurrences.OccurrenceOf4:
+                case SchedulingWeekdayOccurrences.Fourth:
                     return 4;
                 default:
                     Log.ErrorFormat("Invalid {0} '{1}' received.", weekdayOccurrence.GetType().Name, weekdayOccurrence);
@@ -901,13 +901,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                 case 0:
                     return SchedulingWeekdayOccurrences.All;
                 case 1:
-                    return SchedulingWeekdayOccurrences.OccurrenceOf1;
+                    return SchedulingWeekdayOccurrences.First;
                 case 2:
-                    return SchedulingWeekdayOccurrences.OccurrenceOf2;
+                    return SchedulingWeekdayOccurrences.Second;
                 case 3:
-                    return SchedulingWeekdayOccurrences.OccurrenceOf3;
+                    return SchedulingWeekdayOccurrences.Third;
                 case 4:
-                    return SchedulingWeekdayOccurrences.OccurrenceOf4;
+                    return SchedulingWeekdayOccurrences.Fourth;
                 default:
                     return SchedulingWeekdayOccurrences.All;
             }
@@ -991,9 +991,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                 case LevelingWarningMode.Off:
                     return MidlLevellingWarningModeEnum.Off;
                 case LevelingWarningMode.OptionalLeveling:
-                    return MidlLevellingWarningModeEnum.OptionalLeveling;
+                    return MidlLevellingWarningModeEnum.Optional;
                 case LevelingWarningMode.ForcedLeveling:
-                    return MidlLevellingWarningModeEnum.ForcedLeveling;
+                    return MidlLevellingWarningModeEnum.Forced;
                 default:
                     throw new ArgumentOutOfRangeException("value");
             }
@@ -1004,9 +1004,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         {
             switch (value)
             {
-                case MidlLevellingWarningModeEnum.ForcedLeveling:
+                case MidlLevellingWarningModeEnum.Forced:
                     return LevelingWarningMode.ForcedLeveling;
-                case MidlLevellingWarningModeEnum.OptionalLeveling:
+                case MidlLevellingWarningModeEnum.Optional:
                     return LevelingWarningMode.OptionalLeveling;
                 case MidlLevellingWarningModeEnum.Off:
                     return LevelingWarningMode.Off;
@@ -1134,7 +1134,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         /// </summary>
         public static MidlRpcDecimal ToRpcDecimal(this double value, int decimalPlaces)
         {
-            return ((decimal)value).RoundAndAddUnwantedTrailingZeros(decimalPlaces).ToRpcDecimal();
+            return NumberHelper.RoundAndAddUnwantedTrailingZeros((decimal)value, decimalPlaces).ToRpcDecimal();
         }
 
         /// <summary>
@@ -1143,12 +1143,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         /// </summary>
         public static MidlRpcDecimal ToRpcDecimal(this float value, int decimalPlaces)
         {
-            return ((decimal)value).RoundAndAddUnwantedTrailingZeros(decimalPlaces).ToRpcDecimal();
+            return NumberHelper.RoundAndAddUnwantedTrailingZeros((decimal)value, decimalPlaces).ToRpcDecimal();
         }
 
         public static MidlRpcDecimal ToRpcDecimal(this decimal value, int decimalPlaces)
         {
-            return value.RoundAndAddUnwantedTrailingZeros(decimalPlaces).ToRpcDecimal();
+            return NumberHelper.RoundAndAddUnwantedTrailingZeros(value, decimalPlaces).ToRpcDecimal();
         }
 
         /// <summary>

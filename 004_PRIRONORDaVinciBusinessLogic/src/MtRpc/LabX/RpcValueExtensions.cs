@@ -24,6 +24,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
             };
         }
 
+        public static RpcDecimal ToRpcDecimal(this decimal? value)
+        {
+            return value.HasValue ? value.Value.ToRpcDecimal() : null;
+        }
+
         public static decimal ToDecimal(this RpcDecimal value)
         {
             if (value == null)
@@ -40,13 +45,28 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         }
 
         /// <summary>
-        /// Rounds half away from zero to the given number of decimal places and keeps exactly that many places,
-        /// adding trailing zeros where the value has fewer (1.5 with 3 places gives 1.500).
+        /// Rounds up (away from zero) to the given number of decimal places and keeps exactly that many
+        /// places: 0.33333 with 2 places gives 0.34, 0.5 with 3 places gives 0.500.
         /// </summary>
-        public static decimal RoundAndAddUnwantedTrailingZeros(this decimal value, int decimalPlaces)
+        public static decimal RoundUpAndAddUnwantedTrailingZeros(this decimal value, int decimalPlaces)
         {
-            var rounded = Math.Round(value, decimalPlaces, MidpointRounding.AwayFromZero);
-            return rounded + new decimal(0, 0, 0, false, (byte)decimalPlaces);
+            decimal factor = 1m;
+            for (int i = 0; i < decimalPlaces; i++)
+            {
+                factor *= 10m;
+            }
+
+            decimal scaled = value * factor;
+            decimal rounded = (scaled < 0 ? Math.Floor(scaled) : Math.Ceiling(scaled)) / factor;
+            return Math.Round(rounded, decimalPlaces) + new decimal(0, 0, 0, false, (byte)decimalPlaces);
+        }
+
+        /// <summary>
+        /// The value as invariant text for log lines, or null when the protocol value is missing.
+        /// </summary>
+        public static string ToStringOrNull(this RpcDecimal value)
+        {
+            return value == null ? null : value.ToDecimal().ToString(CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -55,6 +75,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         public static RpcGuid ToRpcGuid(this Guid value)
         {
             return new RpcGuid { GuidBytes = Encoding.ASCII.GetBytes(value.ToString("N", CultureInfo.InvariantCulture)) };
+        }
+
+        /// <summary>
+        /// As <see cref="ToRpcGuid(Guid)"/>; with <paramref name="emptyAsNull"/> the empty GUID maps to null.
+        /// </summary>
+        public static RpcGuid ToRpcGuid(this Guid value, bool emptyAsNull)
+        {
+            return emptyAsNull && value == Guid.Empty ? null : value.ToRpcGuid();
+        }
+
+        public static RpcGuid ToRpcGuid(this Guid? value, bool emptyAsNull)
+        {
+            return value.HasValue ? value.Value.ToRpcGuid(emptyAsNull) : null;
         }
 
         public static RpcGuid ToRpcGuid(this Guid? value)
@@ -117,6 +150,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
 
             return new DateTime(value.Year, value.Month, value.Day, value.Hour, value.Minute, value.Second, value.Millisecond,
                 value.Kind == RpcDateTimeKind.Utc ? DateTimeKind.Utc : DateTimeKind.Local);
+        }
+
+        /// <summary>
+        /// The time of day an RpcDateTime carries.
+        /// </summary>
+        public static TimeSpan ToTimeSpan(this RpcDateTime value)
+        {
+            if (value == null)
+            {
+                throw new ArgumentNullException("value");
+            }
+
+            return new TimeSpan(0, value.Hour, value.Minute, value.Second, value.Millisecond);
         }
 
         public static DateTime? ToNullableDateTime(this RpcDateTime value)

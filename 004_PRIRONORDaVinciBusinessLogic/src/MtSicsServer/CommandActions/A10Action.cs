@@ -175,7 +175,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         private static WeightUnit GetUnit(SicsCommand command)
         {
             var parsedCommandArguments = command.ParseArgumentList();
-            return parsedCommandArguments[2].GetWeightUnit();
+            return WeightUnitStringMapper.GetWeightUnit(parsedCommandArguments[2]);
         }
 
         /// <summary>
@@ -341,7 +341,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         private static string CreateSmartTracConfigurationResponse(SmartTracPart part, decimal? weight, WeightUnit? unit, bool isLastItem)
         {
             var formattedValue = Weighing.WeightHelper.GetFormattedWeight(weight);
-            var asciiUnit = unit.GetAsciiStringValue();
+            var asciiUnit = WeightUnitStringMapper.GetAsciiStringValue(unit);
             // The format is "A" or "B" (final or intermediate), the part number, the value and the
             // unit, for example "B 0 12.5 g". Missing fields are written as "" so the line keeps
             // four fields.

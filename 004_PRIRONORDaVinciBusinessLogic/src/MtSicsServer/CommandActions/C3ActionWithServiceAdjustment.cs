@@ -86,7 +86,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                     // Any execution result ends the run; only AdjustmentStoppedBySuccess answers
                     // "A".
                     _isExecuting = false;
-                    if (result.State == AdjustmentState.AdjustmentStoppedBySuccess)
+                    if (result.State == AdjustmentState.Done)
                     {
                         responseSender(CommandName, "A");
                     }

@@ -42,7 +42,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         {
             // On failure or abort, the callback still runs with an empty HostResult, so a waiting
             // caller is always answered.
-            if (outcome == ProcessOutcome.Successful)
+            if (outcome == ProcessOutcome.Success)
             {
                 resultCallback(progress.ProcessResult.HostResult);
             }

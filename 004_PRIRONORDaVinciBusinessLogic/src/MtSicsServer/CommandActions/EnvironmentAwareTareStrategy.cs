@@ -62,7 +62,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             AdjustmentState adjustmentState;
             // Any outcome other than Successful, including an abort, is reported as
             // AdjustmentErrorZero. This also holds for a tare.
-            if (outcome == ProcessOutcome.Successful)
+            if (outcome == ProcessOutcome.Success)
             {
                 adjustmentState = progress.ProcessResult.AdjustmentState;
             }

@@ -55,7 +55,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         {
             AdjustmentState adjustmentState;
             // Every outcome that is not Successful is reported as AdjustmentErrorZero.
-            if (outcome == ProcessOutcome.Successful)
+            if (outcome == ProcessOutcome.Success)
             {
                 adjustmentState = progress.ProcessResult.AdjustmentState;
             }

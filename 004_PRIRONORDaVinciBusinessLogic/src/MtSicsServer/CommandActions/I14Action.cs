@@ -123,17 +123,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             {
                 switch (internalDevice.DeviceType)
                 {
-                    case DeviceType.CellConnector:
-                    case DeviceType.WeighingDisplay:
-                    case DeviceType.Inclinometer:
-                    case DeviceType.CalDoorInclino:
-                    case DeviceType.DosingLift:
-                    case DeviceType.PowderDosing:
-                    case DeviceType.LiquidDosing:
-                    case DeviceType.RfidSmartSample:
-                    case DeviceType.TopDoor:
-                    case DeviceType.InnerDoor:
-                    case DeviceType.Peltier:
+                    case DeviceType.MagnusCellConnector:
+                    case DeviceType.MagnusWeighingDisplay:
+                    case DeviceType.PreciousInclinometer:
+                    case DeviceType.ModulusCalDoorInclino:
+                    case DeviceType.ModulusDosingLift:
+                    case DeviceType.ModulusPowderDosing:
+                    case DeviceType.ModulusLiquidDosing:
+                    case DeviceType.ModulusRfidSmartSample:
+                    case DeviceType.ModulusTopDoor:
+                    case DeviceType.ModulusInnerDoor:
+                    case DeviceType.ModulusPeltier:
                     case DeviceType.PolyBase:
                         // Dictionary.Add throws on a duplicate key, but systemIndex grows after
                         // each add, so keys stay unique.
@@ -183,27 +183,27 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         {
             switch (deviceInfo.DeviceType)
             {
-                case DeviceType.CellConnector:
+                case DeviceType.MagnusCellConnector:
                     return "CellConnector";
-                case DeviceType.CalDoorInclino:
+                case DeviceType.ModulusCalDoorInclino:
                     return "CalDoorInclino";
-                case DeviceType.WeighingDisplay:
+                case DeviceType.MagnusWeighingDisplay:
                     return "WeighingDisplay";
-                case DeviceType.DosingLift:
+                case DeviceType.ModulusDosingLift:
                     return "DosingLift";
-                case DeviceType.InnerDoor:
+                case DeviceType.ModulusInnerDoor:
                     return "InnerDoor";
-                case DeviceType.Peltier:
+                case DeviceType.ModulusPeltier:
                     return "Peltier";
-                case DeviceType.RfidSmartSample:
+                case DeviceType.ModulusRfidSmartSample:
                     return "RfidSmartSample";
-                case DeviceType.TopDoor:
+                case DeviceType.ModulusTopDoor:
                     return "TopDoor";
-                case DeviceType.Inclinometer:
+                case DeviceType.PreciousInclinometer:
                     return "Inclinometer";
-                case DeviceType.LiquidDosing:
+                case DeviceType.ModulusLiquidDosing:
                     return "LiquidDosing";
-                case DeviceType.PowderDosing:
+                case DeviceType.ModulusPowderDosing:
                     return "PowderDosing";
                 case DeviceType.PolyBase:
                     return "MCP-R";
@@ -220,9 +220,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         {
             switch (deviceInfo.DeviceType)
             {
-                case DeviceType.LiquidDosing:
+                case DeviceType.ModulusLiquidDosing:
                     return "QLX3";
-                case DeviceType.PowderDosing:
+                case DeviceType.ModulusPowderDosing:
                     return "Q3";
             }
 

@@ -121,7 +121,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
             // Only an OK state yields a weight; a missing Properties or any other state falls back
             // to an error code.
-            string responseArgument = mainResult.Properties != null && mainResult.Properties.State == ResultState.OK
+            string responseArgument = mainResult.Properties != null && mainResult.Properties.State == ResultState.Ok
                 ? SicsResponseArgument.CreateDynamicResultArgumentForFullWeightSample(mainResult.DisplayWeight)
                 : GetErrorResponseArgument(mainResult);
             responseSender.Invoke(WeightResponseCommandName, responseArgument);

@@ -406,7 +406,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             var isInOverloadOrUnderload = IsWeightInOverloadOrUnderload(fullWeightSample);
 
             // S* causes an immediate response with "overload", "underload" or instable weight
-            if (resultState != ResultState.FinishedOk)
+            if (resultState != ResultState.Ok)
             {
                 // Any non-OK state first sends an intermediate line on the S command name: the
                 // weight when over or under load, otherwise "I".
@@ -422,7 +422,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 && SendInstableWeightValue;
 
             // actual response as final result of this command
-            if (resultState == ResultState.FinishedOk || instableSend)
+            if (resultState == ResultState.Ok || instableSend)
             {
                 string response = SicsResponseArgument.CreateForFullWeightSample(fullWeightSample, this._loadcellSettings.GetCustomUnit(CustomUnit.Unit3));
                 this.Logger.DebugFormat("OnStableResultCreated() 'S {0}'", response);
@@ -436,7 +436,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                     // so we delay S*x answer until weight is really stable
                     this.CreateStableResult();
                     break;
-                case ResultState.FinishedOk:
+                case ResultState.Ok:
                     // Storing the reference weight and dead load and setting the expecting flag
                     // arms OnWeightUpdate for the next change.
                     this._lastStableFullWeight = fullWeightSample;

@@ -67,3 +67,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         public const short SetWithParameterAndTrigger = 2;
     }
 }
+
+namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
+{
+    /// <summary>
+    /// MT-SICS command levels of the test commands.
+    /// </summary>
+    public static class SicsSupportedOperations
+    {
+        /// <summary>Test commands that only execute (TST commands are level 2, like the C and M commands).</summary>
+        public const short Execute = 2;
+    }
+}

@@ -100,13 +100,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
             if (!_tareStrategy.IsTarePossible)
             {
-                SendResponse(AdjustmentState.NotDefined);
+                SendResponse(AdjustmentState.Undefined);
                 return;
             }
 
             if (!_remoteWeighingService.IsTareOrZeroAllowed)
             {
-                SendResponse(AdjustmentState.NotDefined);
+                SendResponse(AdjustmentState.Undefined);
                 return;
             }
 
@@ -161,7 +161,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             // failures answer "I".
             switch (adjustmentState)
             {
-                case AdjustmentState.FinishedOk:
+                case AdjustmentState.Done:
                     try
                     {
                         var pretareWeight = _tareStrategy.GetTare().TareWeight;
@@ -184,7 +184,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                     SendResponseAndComplete("-");
                     break;
 
-                case AdjustmentState.NotDefined:
+                case AdjustmentState.Undefined:
                 case AdjustmentState.SystemError:
                 case AdjustmentState.SystemNotReady:
                 case AdjustmentState.LoadNotStable:

@@ -61,7 +61,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                     break;
                 case CommandRightOpen:
                 {
-                    var doorSelection = new[] {DoorIdentifier.Right, DoorIdentifier.RightTop, DoorIdentifier.RightOuter};
+                    var doorSelection = new[] {DoorIdentifier.RightOuter, DoorIdentifier.RightTop, DoorIdentifier.RightOuter};
                     // Intersecting with the available doors opens only the doors this instrument
                     // has, so a selection naming absent doors still succeeds with the rest.
                     var doorsToOpen = _doorService.AvailableDoors.Intersect(doorSelection);
@@ -70,7 +70,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 }
                 case CommandLeftOpen:
                 {
-                    var doorSelection = new[] {DoorIdentifier.Left, DoorIdentifier.RightBottom};
+                    var doorSelection = new[] {DoorIdentifier.LeftOuter, DoorIdentifier.RightBottom};
                     var doorsToOpen = _doorService.AvailableDoors.Intersect(doorSelection);
                     _doorService.Open(ToOpenDictionary(doorsToOpen));
                     break;
@@ -83,7 +83,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                     break;
                 case CommandLeftRightOpen:
                 {
-                    var doorSelection = new[] {DoorIdentifier.Left, DoorIdentifier.RightBottom, DoorIdentifier.RightTop, DoorIdentifier.Right};
+                    var doorSelection = new[] {DoorIdentifier.LeftOuter, DoorIdentifier.RightBottom, DoorIdentifier.RightTop, DoorIdentifier.RightOuter};
                     var doorsToOpen = _doorService.AvailableDoors.Intersect(doorSelection);
                     _doorService.Open(ToOpenDictionary(doorsToOpen));
                     break;
@@ -92,10 +92,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 {
                     var doorSelection = new[]
                     {
-                        DoorIdentifier.Left,
+                        DoorIdentifier.LeftOuter,
                         DoorIdentifier.RightBottom,
                         DoorIdentifier.RightTop,
-                        DoorIdentifier.Right,
+                        DoorIdentifier.RightOuter,
                         DoorIdentifier.Top,
                     };
                     var doorsToOpen = _doorService.AvailableDoors.Intersect(doorSelection);
@@ -104,14 +104,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 }
                 case CommandRightTopOpen:
                 {
-                    var doorSelection = new[] {DoorIdentifier.RightTop, DoorIdentifier.Right, DoorIdentifier.Top};
+                    var doorSelection = new[] {DoorIdentifier.RightTop, DoorIdentifier.RightOuter, DoorIdentifier.Top};
                     var doorsToOpen = _doorService.AvailableDoors.Intersect(doorSelection);
                     _doorService.Open(ToOpenDictionary(doorsToOpen));
                     break;
                 }
                 case CommandLeftTopOpen:
                 {
-                    var doorSelection = new[] {DoorIdentifier.Left, DoorIdentifier.RightBottom, DoorIdentifier.Top};
+                    var doorSelection = new[] {DoorIdentifier.LeftOuter, DoorIdentifier.RightBottom, DoorIdentifier.Top};
                     var doorsToOpen = _doorService.AvailableDoors.Intersect(doorSelection);
                     _doorService.Open(ToOpenDictionary(doorsToOpen));
                     break;

@@ -88,7 +88,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             {
                 case Generated.Status.Closed:
                     return StatusClosed;
-                case Generated.Status.Opened:
+                case Generated.Status.Open:
                     return StatusRightOpen;
                 // NotClosed counts as open, the same as Opened.
                 case Generated.Status.NotClosed:
@@ -155,14 +155,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             {
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.Right
+                        DoorIdentifier.RightOuter
                     }))
                 {
                     return StatusRightOpen;
                 }
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.Left
+                        DoorIdentifier.LeftOuter
                     }))
                 {
                     return StatusLeftOpen;
@@ -176,28 +176,28 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 }
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.Left, DoorIdentifier.Right
+                        DoorIdentifier.LeftOuter, DoorIdentifier.RightOuter
                     }))
                 {
                     return StatusLeftRightOpen;
                 }
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.Left, DoorIdentifier.Right, DoorIdentifier.Top
+                        DoorIdentifier.LeftOuter, DoorIdentifier.RightOuter, DoorIdentifier.Top
                     }))
                 {
                     return StatusLeftRightTopOpen;
                 }
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.Right, DoorIdentifier.Top
+                        DoorIdentifier.RightOuter, DoorIdentifier.Top
                     }))
                 {
                     return StatusRightTopOpen;
                 }
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.Left, DoorIdentifier.Top
+                        DoorIdentifier.LeftOuter, DoorIdentifier.Top
                     }))
                 {
                     return StatusLeftTopOpen;
@@ -210,14 +210,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             {
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.Right, DoorIdentifier.RightOuter
+                        DoorIdentifier.RightOuter, DoorIdentifier.RightOuter
                     }))
                 {
                     return StatusRightOpen;
                 }
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.Left, DoorIdentifier.LeftOuter
+                        DoorIdentifier.LeftOuter, DoorIdentifier.LeftOuter
                     }))
                 {
                     return StatusLeftOpen;
@@ -231,28 +231,28 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 }
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.Left, DoorIdentifier.LeftOuter, DoorIdentifier.Right, DoorIdentifier.RightOuter
+                        DoorIdentifier.LeftOuter, DoorIdentifier.LeftOuter, DoorIdentifier.RightOuter, DoorIdentifier.RightOuter
                     }))
                 {
                     return StatusLeftRightOpen;
                 }
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.Left, DoorIdentifier.LeftOuter, DoorIdentifier.Right, DoorIdentifier.RightOuter, DoorIdentifier.Top
+                        DoorIdentifier.LeftOuter, DoorIdentifier.LeftOuter, DoorIdentifier.RightOuter, DoorIdentifier.RightOuter, DoorIdentifier.Top
                     }))
                 {
                     return StatusLeftRightTopOpen;
                 }
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.Right, DoorIdentifier.RightOuter, DoorIdentifier.Top
+                        DoorIdentifier.RightOuter, DoorIdentifier.RightOuter, DoorIdentifier.Top
                     }))
                 {
                     return StatusRightTopOpen;
                 }
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.Left, DoorIdentifier.LeftOuter, DoorIdentifier.Top
+                        DoorIdentifier.LeftOuter, DoorIdentifier.LeftOuter, DoorIdentifier.Top
                     }))
                 {
                     return StatusLeftTopOpen;
@@ -279,7 +279,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         private bool IsLinearDoorOpened(DoorIdentifier doorId)
         {
             var status = _doorService.GetDoorStatus(doorId);
-            return status == Generated.Status.Opened;
+            return status == Generated.Status.Open;
         }
 
         /// <summary>

@@ -98,7 +98,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                             case RotationStatus.ErrorTemperatureOrCurrentFault:
                                 SendSpecificErrorResponse(responseSender, TemperatureOrCurrentFaultErrorCode);
                                 break;
-                            case RotationStatus.ErrorTargetRotationalSpeedNotReached:
+                            case RotationStatus.SpeedNotReached:
                                 SendSpecificErrorResponse(responseSender, SpeedNotReachedErrorCode);
                                 break;
                             // A finished set operation is not expected to report Busy; treating it
@@ -183,7 +183,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 case RotationStatus.TargetRotationalSpeedReached:
                     statusCode = 0;
                     break;
-                case RotationStatus.ErrorTargetRotationalSpeedNotReached:
+                case RotationStatus.SpeedNotReached:
                     statusCode = 1;
                     break;
                 case RotationStatus.ErrorTemperatureOrCurrentFault:

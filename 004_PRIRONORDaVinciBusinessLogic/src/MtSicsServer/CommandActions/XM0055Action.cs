@@ -185,7 +185,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                             sampleChangerPositionAndStatus.Position,
                             Positioned);
                         break;
-                    case SampleChangerVialPositionStatus.IntermediatePosition:
+                    case SampleChangerVialPositionStatus.Intermediate:
                         arguments = "I";  // info
                         break;
                     default:

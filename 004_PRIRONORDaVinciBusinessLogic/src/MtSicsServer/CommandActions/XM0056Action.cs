@@ -220,7 +220,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
             switch (processOutcome)
             {
-                case ProcessOutcome.Succeeded:
+                case ProcessOutcome.Success:
                     // A successful outcome must carry exactly one DosingProcessResult. A missing
                     // result throws instead of sending an answer. SingleOrDefault also throws if
                     // more than one result is present.
@@ -235,12 +235,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                     break;
 
                 // A cancelled job is answered with "I", the same code used for a busy rejection.
-                case ProcessOutcome.Cancelled:
+                case ProcessOutcome.Canceled:
                     responseSender(Descriptor.CommandName, "I");
                     InvokeCancelCompletedCallbackWithInfo(cancelCompletedCallback, "Dosing process canceled.");
                     break;
 
-                case ProcessOutcome.Aborted:
+                case ProcessOutcome.Abort:
                     // An abort without a reason is reported as "I". An abort with a reason is
                     // mapped to an XM0056 error code and its text.
                     if (dosingProcessAbortReason != null)
@@ -258,7 +258,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
                 // A faulted process sends no response. The process exception is rethrown to the
                 // caller of this callback.
-                case ProcessOutcome.Faulted:
+                case ProcessOutcome.Exception:
                     throw dosingProcessException;
 
                 default:

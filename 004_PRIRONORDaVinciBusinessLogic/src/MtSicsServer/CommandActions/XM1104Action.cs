@@ -275,17 +275,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                     return null;
 
                 case DevicesWithSerialNumber.SampleChanger:
-                    if (availableDevices.Contains(DeviceType.SampleChanger))
+                    if (availableDevices.Contains(DeviceType.ModulusSampleChanger))
                     {
-                        return DeviceType.SampleChanger;
+                        return DeviceType.ModulusSampleChanger;
                     }
 
                     return null;
 
                 case DevicesWithSerialNumber.Mcp:
-                    if (availableDevices.Contains(DeviceType.Mcp))
+                    if (availableDevices.Contains(DeviceType.ModulusMcp))
                     {
-                        return DeviceType.Mcp;
+                        return DeviceType.ModulusMcp;
                     }
 
                     return null;
@@ -308,10 +308,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 case DeviceType.DosingModuleTop:
                     return DevicesWithSerialNumber.DosingModule;
 
-                case DeviceType.SampleChanger:
+                case DeviceType.ModulusSampleChanger:
                     return DevicesWithSerialNumber.SampleChanger;
 
-                case DeviceType.Mcp:
+                case DeviceType.ModulusMcp:
                     return DevicesWithSerialNumber.Mcp;
             }
 

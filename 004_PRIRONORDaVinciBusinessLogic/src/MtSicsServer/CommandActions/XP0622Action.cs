@@ -52,7 +52,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 			// Numbers valid in the switch are still rejected unless the constructor offered them.
 			if (!AvailableMethodNumbers.Contains(methodNumber))
 			{
-				return AdjustmentMethod.None;
+				return AdjustmentMethod.Undefined;
 			}
 
 			switch (methodNumber)
@@ -65,7 +65,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 					return AdjustmentMethod.AdjustPartialWeightsMin;
 				// Method 3 has no mapping and yields None.
 				default:
-					return AdjustmentMethod.None;
+					return AdjustmentMethod.Undefined;
 			}
 		}
 

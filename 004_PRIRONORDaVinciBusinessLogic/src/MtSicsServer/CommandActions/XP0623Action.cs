@@ -32,7 +32,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 			// Every number other than 1 maps to None.
 			if (methodNumber == 1)
 				return AdjustmentMethod.AdjustScaleTempComp;
-			return AdjustmentMethod.None;
+			return AdjustmentMethod.Undefined;
 		}
 
 		public override bool IsAdjustmentCurrentlyAvailable

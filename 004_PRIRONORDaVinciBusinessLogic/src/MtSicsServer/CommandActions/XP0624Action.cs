@@ -47,7 +47,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 			_adjustmentMethodAvailableInUserMode = (methodNumber == 1);
 
 			if (!AvailableMethodNumbers.Contains(methodNumber))
-				return AdjustmentMethod.None;
+				return AdjustmentMethod.Undefined;
 
 			switch (methodNumber)
 			{
@@ -56,7 +56,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 				case 2:
 					return AdjustmentMethod.AdjustScaleTempSpan;
 				default:
-					return AdjustmentMethod.None;
+					return AdjustmentMethod.Undefined;
 			}
 		}
 

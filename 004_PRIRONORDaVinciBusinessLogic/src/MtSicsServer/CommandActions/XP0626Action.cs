@@ -48,7 +48,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 		{
 			if (!AvailableMethodNumbers.Contains(methodNumber))
 			{
-				return AdjustmentMethod.None;
+				return AdjustmentMethod.Undefined;
 			}
 
 			switch (methodNumber)
@@ -58,7 +58,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 				case 2:
 					return AdjustmentMethod.AdjustAccessoryCorrection;
 				default:
-					return AdjustmentMethod.None;
+					return AdjustmentMethod.Undefined;
 			}
 		}
 	}

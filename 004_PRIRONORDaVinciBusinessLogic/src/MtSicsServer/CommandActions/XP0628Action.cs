@@ -57,14 +57,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             // Unknown method numbers map to WaitingToStart instead of throwing.
             if (!this.AvailableMethodNumbers.Contains(methodNumber))
             {
-                return AdjustmentMethod.WaitingToStart;
+                return AdjustmentMethod.Undefined;
             }
 
             switch (methodNumber)
             {
                 case 1: return AdjustmentMethod.LeverIDZeroWeightGain;
 
-                default: return AdjustmentMethod.WaitingToStart;
+                default: return AdjustmentMethod.Undefined;
             }
         }
     }

@@ -140,7 +140,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
          // already holds _lock.
          lock (_lock)
          {
-            if (_result == Devices.AlibiMemory.Generated.AlibiError.Success)
+            if (_result == Devices.AlibiMemory.Generated.AlibiError.None)
             {
                _responseSender(XP0704Descriptor.CommandName, "A");
             }
@@ -151,20 +151,20 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                var error = 0;
                switch (_result)
                {
-                  case Devices.AlibiMemory.Generated.AlibiError.WriteError:
+                  case Devices.AlibiMemory.Generated.AlibiError.ReadWriteError:
                   case Devices.AlibiMemory.Generated.AlibiError.NotEnterBlockingCommunication:
                   case Devices.AlibiMemory.Generated.AlibiError.ServiceUnavailable:
                   case Devices.AlibiMemory.Generated.AlibiError.Timeout:
                      error = 2;
                      break;
-                  case Devices.AlibiMemory.Generated.AlibiError.MemoryFull:
+                  case Devices.AlibiMemory.Generated.AlibiError.MediaFull:
                      error = 3;
                      break;
                   case Devices.AlibiMemory.Generated.AlibiError.InternalDeviceError:
                   case Devices.AlibiMemory.Generated.AlibiError.InternalTrapError:
                      error = 1;
                      break;
-                  case Devices.AlibiMemory.Generated.AlibiError.Success:
+                  case Devices.AlibiMemory.Generated.AlibiError.None:
                   case Devices.AlibiMemory.Generated.AlibiError.InvalidRequest:
                      error = 0;
                      break;
@@ -198,7 +198,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
       private void SetIdle()
       {
          _state = XP0704State.Idle;
-         _result = Devices.AlibiMemory.Generated.AlibiError.Success;
+         _result = Devices.AlibiMemory.Generated.AlibiError.None;
          _responseSender = null;
          // Unsubscribing here means state changes are only observed during a request.
          _daVinciApplication.OperationStateChanged -= DaVinciApplicationOnOperationStateChanged;

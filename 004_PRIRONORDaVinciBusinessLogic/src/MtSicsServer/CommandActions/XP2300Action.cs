@@ -52,19 +52,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                     result.AppendFormat(CultureInfo.InvariantCulture, "A {0} ", _loadcell.InternalWeightCount);
                     switch (_loadcell.InternalWeightPosition)
                     {
-                        case InternalWeightPosition.Out:
+                        case InternalWeightPosition.NoWeightPlaced:
                             result.Append("0");
                             break;
-                        case InternalWeightPosition.Under:
+                        case InternalWeightPosition.TotalWeightPlaced:
                             result.Append("1");
                             break;
-                        case InternalWeightPosition.Left:
+                        case InternalWeightPosition.FirstPartialWeightPlaced:
                             result.Append("2");
                             break;
-                        case InternalWeightPosition.Right:
+                        case InternalWeightPosition.SecondPartialWeightPlaced:
                             result.Append("3");
                             break;
-                        case InternalWeightPosition.NotIdentifiable:
+                        case InternalWeightPosition.NotDetermined:
                             result.Append("9");
                             break;
                         default:
@@ -91,18 +91,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                     switch (position)
                     {
                         case "0":
-                            _loadcell.InternalWeightPosition = InternalWeightPosition.Out;
+                            _loadcell.InternalWeightPosition = InternalWeightPosition.NoWeightPlaced;
                             responseSender(XP2300Descriptor.CommandName, "A");
                             break;
                         case "1":
-                            _loadcell.InternalWeightPosition = InternalWeightPosition.Under;
+                            _loadcell.InternalWeightPosition = InternalWeightPosition.TotalWeightPlaced;
                             responseSender(XP2300Descriptor.CommandName, "A");
                             break;
                         case "2":
-                            SetPartialWeightPlaced(responseSender, InternalWeightPosition.Left);
+                            SetPartialWeightPlaced(responseSender, InternalWeightPosition.FirstPartialWeightPlaced);
                             break;
                         case "3":
-                            SetPartialWeightPlaced(responseSender, InternalWeightPosition.Right);
+                            SetPartialWeightPlaced(responseSender, InternalWeightPosition.SecondPartialWeightPlaced);
                             break;
                         // Code 9 is read-only; setting it, or any unknown text, answers "L".
                         default:

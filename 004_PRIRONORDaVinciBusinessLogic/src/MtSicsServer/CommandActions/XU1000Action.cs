@@ -48,7 +48,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 {
                     // An unrecognised language argument sets DE instead of being rejected, and
                     // still replies "A".
-                    _defaultLanguage.Value = command.TryGetTerminalLanguage(0, out requestedLanguage) ? requestedLanguage : Language.DE;
+                    _defaultLanguage.Value = command.TryGetTerminalLanguage(0, out requestedLanguage) ? requestedLanguage : Language.German;
                     responseStatus = "A";
                 }
             }

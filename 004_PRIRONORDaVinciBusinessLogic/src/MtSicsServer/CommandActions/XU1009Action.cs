@@ -91,7 +91,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 serviceActivated |= ServiceActivated.MtSics;
             }
 
-            if (SystemSettings.Communication.WebServiceMode != WebServiceMode.Off)
+            if (SystemSettings.Communication.WebServiceMode != WebServiceMode.Inactive)
             {
                 serviceActivated |= ServiceActivated.WebService;
             }

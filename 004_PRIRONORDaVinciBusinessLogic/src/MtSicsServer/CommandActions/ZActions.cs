@@ -113,14 +113,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
             if (!_zeroStrategy.IsZeroPossible)
             {
-                SendResponse(AdjustmentState.Unknown);
+                SendResponse(AdjustmentState.Undefined);
                 return;
             }
 
             if (!_remoteWeighingService.IsTareOrZeroAllowed)
             {
                 // zero is only possible if the weighing mode is in weigh or accumulate state
-                SendResponse(AdjustmentState.Unknown);
+                SendResponse(AdjustmentState.Undefined);
                 return;
             }
 
@@ -156,7 +156,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 // instead of waiting.
                 if (e.HostWeight == null)
                 {
-                    SendResponse(AdjustmentState.Unknown);
+                    SendResponse(AdjustmentState.Undefined);
                     return;
                 }
 
@@ -217,12 +217,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             // pending.
             switch (adjustmentState)
             {
-                case AdjustmentState.Succeeded:
+                case AdjustmentState.Done:
                     //A
                     SendResponseAndComplete("A");
                     break;
                 case AdjustmentState.ProcessedButStabilityNotAchieved:
-                case AdjustmentState.Unknown:
+                case AdjustmentState.Undefined:
                     //I
                     SendResponseAndComplete("I");
                     break;
@@ -231,12 +231,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 case AdjustmentState.InternalAdjustmentInProgress:
                     SendResponseAndComplete("I");
                     break;
-                case AdjustmentState.OverloadRange:
+                case AdjustmentState.AbortedOverload:
                 case AdjustmentState.ExceedingGravityCoefficientMaxAbsoluteValue:
                     //+
                     SendResponseAndComplete("+");
                     break;
-                case AdjustmentState.UnderloadRange:
+                case AdjustmentState.AbortedUnderload:
                 case AdjustmentState.NotEnoughStatistics:
                 case AdjustmentState.LoadNotWithinAdjustmentTolerance:
                     //-
@@ -316,7 +316,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             catch (OutOfLimitException ex)
             {
                 // A lower-limit violation is answered with "-", and any other limit with "+".
-                if (ex.Limit == Limit.LowerLimit)
+                if (ex.Limit == Limit.Lower)
                 {
                     responseSender(CommandDescriptor.CommandName, "-");
                 }

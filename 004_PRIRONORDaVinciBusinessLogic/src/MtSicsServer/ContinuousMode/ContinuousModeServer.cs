@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Globalization;
 using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.Base.Communication;
+using PRIRONOR.DaVinci.Base.Helpers;
 using PRIRONOR.DaVinci.BusinessLogic.Application;
 using PRIRONOR.DaVinci.BusinessLogic.Assemblers;
 using PRIRONOR.DaVinci.BusinessLogic.Inactivity;

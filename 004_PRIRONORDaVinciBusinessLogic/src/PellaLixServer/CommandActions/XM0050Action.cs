@@ -4,6 +4,7 @@ using log4net;
 using PRIRONOR.DaVinci.Devices.Engineering;
 using PRIRONOR.DaVinci.Devices.MtRpc.Engineering;
 using PRIRONOR.Spectra.BaseFramework;
+using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions;
 using PRIRONOR.Spectra.PellaLix.Core;
 using PRIRONOR.Spectra.PellaLix.Server;
 

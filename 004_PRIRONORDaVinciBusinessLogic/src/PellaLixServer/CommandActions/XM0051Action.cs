@@ -3,6 +3,7 @@ using System.Globalization;
 using log4net;
 using PRIRONOR.DaVinci.Devices.Engineering;
 using PRIRONOR.Spectra.BaseFramework;
+using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions;
 using PRIRONOR.Spectra.PellaLix.Core;
 using PRIRONOR.Spectra.PellaLix.Server;
 

@@ -5,6 +5,7 @@ using PRIRONOR.DaVinci.Devices.MtRpc.DosingModule;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.PellaLix.Core;
 using PRIRONOR.Spectra.PellaLix.Server;
+using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.PellaLixServer.CommandActions
 {

@@ -60,7 +60,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.AntistaticKit
                 UsbProductId = 0x2105,
                 UsbSerialNumber = name,
                 PeripheralType = (int)PeripheralType.AntiStaticKit,
-                ConnectionType = (int)Peripheral.Connection.Usb,
+                ConnectionType = (int)ConnectionType.Usb,
                 AntiStaticActivation = (int)(ServiceLocator.Default.GetInstance<IBridgeInfo>().BridgeType == BridgeType.Analyzer ? AntistaticKitActivation.EthylOrSample : AntistaticKitActivation.Sample),
                 AntiStaticMaxDuration = 600, // 10 minutes in seconds
                 AntiStaticAfterDoorClosedDuration = 0,

@@ -85,7 +85,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.BarcodeScanner
                 UsbProductId = args.ProductId,
                 UsbSerialNumber = args.SerialNumber,
                 PeripheralType = (int)PeripheralType.BarcodeScanner,
-                ConnectionType = (int)Peripheral.Connection.UsbHid,
+                ConnectionType = (int)ConnectionType.UsbHid,
                 Name = LocalizationHelper.Translate("{BarcodeScannerDefaultName}")
             };
             // Stays Unknown for any other vendor or product id, and the scanner is still created.

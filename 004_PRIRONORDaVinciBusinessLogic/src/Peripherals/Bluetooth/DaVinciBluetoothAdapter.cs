@@ -476,7 +476,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Bluetooth
                         // PairDevice only starts pairing. Waiting for the PairingDevices
                         // (non-idle) signal makes sure the surrounding idle wait covers the
                         // pairing itself.
-                        WaitNonIdleStateSignal(BluetoothAdapterState.PairingDevices);
+                        WaitNonIdleStateSignal(BluetoothAdapterState.Pairing);
                     });
                 if (result != BluetoothReturnCode.Success)
                 {
@@ -673,8 +673,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Bluetooth
                 // The adapter counts as active only when the radio is on and the adapter is
                 // neither starting up nor invalid.
                 return _bluetoothAdapter.RadioMode != BluetoothRadioMode.Off &&
-                    _bluetoothAdapter.AdapterState != BluetoothAdapterState.StartingUp &&
-                    _bluetoothAdapter.AdapterState != BluetoothAdapterState.Invalid;
+                    _bluetoothAdapter.AdapterState != BluetoothAdapterState.NotReady &&
+                    _bluetoothAdapter.AdapterState != BluetoothAdapterState.Unknown;
             }
         }
 

@@ -408,7 +408,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                 // A device still initializing has no reliable firmware status yet. The check waits
                 // for its next connection state change or for the one-shot timer, whichever comes
                 // first.
-                if (device.SoftwareStatus == DeviceSoftwareStatus.Initializing)
+                if (device.SoftwareStatus == DeviceSoftwareStatus.Unknown)
                 {
                     device.ConnectionStateChanged += RpcDeviceOnConnectionStateChanged;
 
@@ -561,12 +561,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                 return;
             }
 
-            // StateChanged only marks the process as in progress. Any other status is final, so
+            // InProgress only marks the process as in progress. Any other status is final, so
             // the progress handler is detached. The connection handler stays until FinishUpdate or
             // a failed start.
             switch (e.Status)
             {
-                case SoftwareUpdateProgressStatus.StateChanged:
+                case SoftwareUpdateProgressStatus.InProgress:
                     UpdateProcessState = SoftwareUpdateProcessStatus.InProgress;
                     break;
 

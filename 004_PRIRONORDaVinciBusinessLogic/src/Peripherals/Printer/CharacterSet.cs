@@ -2,7 +2,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
 {
     /// <summary>
     /// Character set of a printer; stored as int in the peripheral entity. Ascii and Latin1 select
-    /// the strip printer code pages, the seven and eight bit sets are offered for the other models.
+    /// the strip printer code pages, the seven and eight bit sets are offered for the other models, Cp858 is a further code page.
     /// </summary>
     public enum CharacterSet
     {
@@ -11,6 +11,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
         Latin1,
         SevenBitA,
         SevenBitB,
-        EightBit
+        EightBit,
+        Cp858
     }
 }

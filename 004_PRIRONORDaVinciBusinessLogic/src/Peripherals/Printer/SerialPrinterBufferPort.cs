@@ -54,7 +54,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
                 Timeout.Infinite, Timeout.Infinite, "OnSerialPrinterBufferPollingTimer");
 
             Encoding = Encoding.UTF8;
-            NewLine = NewLine.LineFeed;
+            NewLine = NewLine.Lf;
         }
 
         private void OnSerialPrinterBufferPollingTimer()

@@ -309,7 +309,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Pump
                 if ( StartTimerUpdateCurrentPressure(pressure) )
                 {
                     var isBuildingUp = (_currentPressure < _targetPressure);
-                    newStatus = isBuildingUp ? PumpStatus.BuildingPressure : PumpStatus.ReleasingPressure;
+                    newStatus = isBuildingUp ? PumpStatus.Pumping : PumpStatus.ReleasingPressure;
                     buildupDuration = isBuildingUp ? TimerBuildPressureDuration : TimerReleasePressureDuration;   
                 }
 

@@ -7,7 +7,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.RfidReader
     /// <summary>
     /// DeviceNumber is a byte.
     /// </summary>
-    public interface IRfidReaderPeripheral : IRfidReaderDevice, IUsbRpcPeripheral
+    public interface IRfidReaderPeripheral : IRfidReaderDevice, IUsbRpcPeripheral, IUsbPeripheral
     {
         byte DeviceNumber { get; }
 

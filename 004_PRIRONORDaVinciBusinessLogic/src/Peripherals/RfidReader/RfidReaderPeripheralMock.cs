@@ -158,8 +158,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.RfidReader
                     UsbVendorId = 3768,
                     UsbProductId = 0x00,
                     UsbSerialNumber = name,
-                    PeripheralType = PeripheralType.RfidReader,
-                    ConnectionType = PeripheralConnectionType.Usb,
+                    PeripheralType = (int)PeripheralType.RfidReader,
+                    ConnectionType = (int)ConnectionType.Usb,
                     Model = (int)RfidReaderModel.PeripheralMock,
                     IsEnabled = true
                 };

@@ -505,7 +505,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.SampleChanger
             {
                 this._deadLoadMock.DeadLoad = new Devices.Loadcell.Generated.SignalProcessingSample()
                 {
-                    Value = NumberHelper.ToString((decimal?)1),
+                    Value = NumberHelper.ToString(1m),
                     Stable = true,
                     Status = Devices.MtRpc.Weighing.WeightStatus.Normal
                 };
@@ -537,7 +537,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.SampleChanger
         {
             this._deadLoadMock.DeadLoad = new Devices.Loadcell.Generated.SignalProcessingSample()
             {
-                Value = NumberHelper.ToString((int?)0),
+                Value = NumberHelper.ToString(0m),
                 Stable = true,
                 Status = Devices.MtRpc.Weighing.WeightStatus.Normal
             };

@@ -77,11 +77,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.Adjustment {
         /// </summary>
         public string Result {
             get {
-                if (_data.Result == Base.AdjustmentOutcome.NotDefined) {
+                if (_data.Result == Base.AdjustmentOutcome.Unknown) {
                     return ValueNotDefined;
                 }
                 if (IsCanceled) {
-                    return ValueTranslator.TranslateEnum(Base.AdjustmentOutcome.Aborted);
+                    return ValueTranslator.TranslateEnum(Base.AdjustmentOutcome.Canceled);
                 }
 
                 return ValueTranslator.TranslateEnum(_data.Result);
@@ -96,7 +96,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.Adjustment {
         }
 
         public bool IsCanceled {
-            get { return BaseAdjustment.GetAdjustmentOutcomeSummary(_data.Result) == Base.AdjustmentOutcome.Aborted; }
+            get { return BaseAdjustment.GetAdjustmentOutcomeSummary(_data.Result) == Base.AdjustmentOutcome.Canceled; }
         }
 
         public bool IsAdjustmentDoneIndicator {
@@ -234,15 +234,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.Adjustment {
             get {
                 // A missing or NotDefined As Found outcome prints as not available, so the
                 // NotPerformed branch further down is never reached.
-                if (_data.AsFoundResult == null || _data.AsFoundResult == AdjustmentOutcome.NotDefined) {
+                if (_data.AsFoundResult == null || _data.AsFoundResult == AdjustmentOutcome.Unknown) {
                     return ValueNotAvailable;
                 }
                 // Abort variants collapse to a single Aborted text, matching the main Result.
                 if (BaseAdjustment.GetAdjustmentOutcomeSummary((AdjustmentOutcome) _data.AsFoundResult) ==
-                    AdjustmentOutcome.Aborted) {
-                    return ValueTranslator.TranslateEnum(AdjustmentOutcome.Aborted);
+                    AdjustmentOutcome.Canceled) {
+                    return ValueTranslator.TranslateEnum(AdjustmentOutcome.Canceled);
                 }
-                if (_data.AsFoundResult == AdjustmentOutcome.NotDefined) {
+                if (_data.AsFoundResult == AdjustmentOutcome.Unknown) {
                     return LocalizationHelper.Translate("{GlobalAdjustmentOutcomeNotPerformed}");
                 }
 
@@ -254,14 +254,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.Adjustment {
             get {
                 // Same rules as AsFoundResult: a missing or NotDefined outcome prints as not
                 // available, and any abort variant prints as Aborted.
-                if (_data.AsLeftResult == null || _data.AsLeftResult == AdjustmentOutcome.NotDefined) {
+                if (_data.AsLeftResult == null || _data.AsLeftResult == AdjustmentOutcome.Unknown) {
                     return ValueNotAvailable;
                 }
                 if (BaseAdjustment.GetAdjustmentOutcomeSummary((AdjustmentOutcome) _data.AsLeftResult) ==
-                    AdjustmentOutcome.Aborted) {
-                    return ValueTranslator.TranslateEnum(AdjustmentOutcome.Aborted);
+                    AdjustmentOutcome.Canceled) {
+                    return ValueTranslator.TranslateEnum(AdjustmentOutcome.Canceled);
                 }
-                if (_data.AsLeftResult == AdjustmentOutcome.NotDefined) {
+                if (_data.AsLeftResult == AdjustmentOutcome.Unknown) {
                     return LocalizationHelper.Translate("{GlobalAdjustmentOutcomeNotPerformed}");
                 }
 

@@ -67,14 +67,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.Label
             if (hasPrintDateTimeLabelFieldAttribute)
             {
                 // Asian date settings are replaced by the western equivalent for the printed date.
-                if(SystemSettings.Balance.IsDateFormatAsian())
+                if(Settings.SystemSettings.Balance.IsDateFormatAsian())
                 {
-                    var westernDateFormat = SystemSettings.Balance.GetWesternDateFormat();
+                    var westernDateFormat = Settings.SystemSettings.Balance.GetWesternDateFormat();
                     // The time is read when the field is resolved, so fields printed on one label
                     // can differ by the time taken between them.
                     return DateTime.Now.ToDateTimeString(false, westernDateFormat);
                 }
-                return DateTime.Now.ToDateTimeString(false, SystemSettings.Balance.DateFormat);
+                return DateTime.Now.ToDateTimeString(false, Settings.SystemSettings.Balance.DateFormat);
             }
             var hasCurrentUserLabelFieldAttribute = attributes.OfType<CurrentUserLabelFieldAttribute>().Any();
             if (hasCurrentUserLabelFieldAttribute)

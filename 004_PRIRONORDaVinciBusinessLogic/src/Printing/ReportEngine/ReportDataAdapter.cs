@@ -361,7 +361,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.ReportEngine
             // software info still leaves these fields filled before it throws.
             _balanceModelDesignation = loadcellSettings.BalanceModelDesignation;
             _bridgeSerialNumber = loadcellSettings.BridgeSerialNumber;
-            _balanceId =  SystemSettings.Balance.BalanceId;
+            _balanceId =  Settings.SystemSettings.Balance.BalanceId;
             _terminalSerialNumber = TypeDataSettings.TerminalSerialNumber;
 
             // The out parameter writes the static cache directly.

@@ -48,16 +48,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.RoutineTest
             // Uses the same backward search as for the zero step. The tare step is the most recent
             // tare before this weighing step.
             int tareStepIndex = stepDatas.FindLastIndex(Math.Max(0, stepDataIndex - 1), testStep =>
-                testStep.StepType == RoutineTestStepType.TareStep);
+                testStep.StepType == RoutineTestStepType.Tare);
             // Null means the report prints no tare; HasTare depends on this.
             _tareStepData = tareStepIndex == -1 ? null : stepDatas[tareStepIndex];
 
             // Only weighing steps get a number. For any other step type, _weightStepIndex stays 0.
-            if (stepData.StepType == RoutineTestStepType.WeightingStep)
+            if (stepData.StepType == RoutineTestStepType.Weight)
             {
                 // The number is one-based among weighing steps only, ignoring zero and tare steps
                 // in between. For example, the third weighing step in the list becomes 3.
-                _weightStepIndex = 1 + stepDatas.Where(step => step.StepType == RoutineTestStepType.WeightingStep).IndexOf(
+                _weightStepIndex = 1 + stepDatas.Where(step => step.StepType == RoutineTestStepType.Weight).IndexOf(
                     step => step == stepData);
             }
 

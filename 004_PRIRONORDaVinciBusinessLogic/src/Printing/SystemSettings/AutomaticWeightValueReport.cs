@@ -14,7 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.SystemSettings
 		/// </summary>
 		public static IReportPart GetReportBody(BalanceSettingsReportDataAdapter adapter)
 		{
-			AutomaticWeightValueReportDataAdapter[] collection = adapter.AutomaticWeightValueReportDataAdapters;
+			var collection = adapter.AutomaticWeightValueReportDataAdapters;
 
 			// Nesting follows the settings: target and field lines only under protocol mode, HID
 			// fields only for the USB HID or Both target, and the custom PRIRONOR-SICS fields only

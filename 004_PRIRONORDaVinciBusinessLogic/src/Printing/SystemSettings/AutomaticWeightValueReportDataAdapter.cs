@@ -57,7 +57,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.SystemSettings
 		/// Both counts as HID, so the HID field block prints for both UsbHid and Both. Both does
 		/// not show the PRIRONOR-SICS block, because that block needs MtSicsCustom exactly.
 		/// </summary>
-		public bool IsHidTargetActive => CommunicationSettings.ResultTransferTarget == ResultTransferTarget.UsbHid || CommunicationSettings.ResultTransferTarget == ResultTransferTarget.Both;
+		public bool IsHidTargetActive => CommunicationSettings.ResultTransferTarget == ResultTransferTarget.Hid || CommunicationSettings.ResultTransferTarget == ResultTransferTarget.Both;
 
 		public bool IsCustomMtSicsTargetActive => CommunicationSettings.ResultTransferTarget == ResultTransferTarget.MtSicsCustom;
 

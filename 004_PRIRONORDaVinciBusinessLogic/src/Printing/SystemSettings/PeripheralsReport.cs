@@ -49,7 +49,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.SystemSettings
                 case PeripheralType.DoorSwitch:
                 case PeripheralType.OperatingMode:
                     return new SwitchReport();
-                case PeripheralType.AntistaticKit:
+                case PeripheralType.AntiStaticKit:
                     return new AntistaticKitReport();
                 case PeripheralType.Feeder:
                     return new FeederReport();

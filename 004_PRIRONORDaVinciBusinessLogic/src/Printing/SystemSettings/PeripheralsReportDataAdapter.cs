@@ -52,7 +52,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.SystemSettings
                 case PeripheralType.DoorSwitch:
                 case PeripheralType.OperatingMode:
                     return new SwitchReportDataAdapter(peripheral);
-                case PeripheralType.AntistaticKit:
+                case PeripheralType.AntiStaticKit:
                     return new AntistaticKitReportDataAdapter(peripheral);
                 case PeripheralType.Feeder:
                     return new FeederReportDataAdapter(peripheral);

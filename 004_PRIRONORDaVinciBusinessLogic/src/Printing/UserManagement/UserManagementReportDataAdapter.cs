@@ -35,7 +35,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.UserManagement
         {
             get
             {
-                return ValueTranslator.Translate(SystemSettings.Security.AutomaticLogOffEnabled);
+                return ValueTranslator.Translate(Settings.SystemSettings.Security.AutomaticLogOffEnabled);
             }
         }
 
@@ -45,7 +45,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.UserManagement
             {
                 // The timeout is inserted into a localized text, so any unit comes from the
                 // translation rather than from this code.
-                return LocalizationHelper.Translate("{StripPrintoutUserManagementAutomaticLogOffTimeoutValue}", SystemSettings.Security.AutomaticLogOffTimeout);
+                return LocalizationHelper.Translate("{StripPrintoutUserManagementAutomaticLogOffTimeoutValue}", Settings.SystemSettings.Security.AutomaticLogOffTimeout);
             }
         }
 
@@ -53,7 +53,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.UserManagement
         {
             get
             {
-                return ValueTranslator.Translate(SystemSettings.Security.UsersProposalListEnabled);
+                return ValueTranslator.Translate(Settings.SystemSettings.Security.UsersProposalListEnabled);
             }
         }
 
@@ -62,7 +62,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.UserManagement
             get
             {
                 // This value prints as allowed or not allowed, unlike the other security settings.
-                return ValueTranslator.TranslateAllowedNotAllowed(SystemSettings.Security.PasswordResetAllowed);
+                return ValueTranslator.TranslateAllowedNotAllowed(Settings.SystemSettings.Security.PasswordResetAllowed);
             }
         }
     }

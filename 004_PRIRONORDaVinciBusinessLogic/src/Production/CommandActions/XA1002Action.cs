@@ -14,7 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Production.CommandActions
     public class XA1002Action : ISicsCommandAction
     {
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes", Justification = "SicsCommandDescriptor is immutable.")]
-        public static readonly SicsCommandDescriptor XA1002Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XA1002");
+        public static readonly SicsCommandDescriptor XA1002Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XA1002");
 
         public void Execute(SicsCommand command, CommandSender responseSender)
         {

@@ -16,7 +16,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Production.CommandActions
 	{
 		#region Constants and Fields
 
-		private static readonly SicsCommandDescriptor XU0013Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XU0013");
+		private static readonly SicsCommandDescriptor XU0013Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XU0013");
 
 		private readonly IDaVinciApplication _daVinciApplication;
 		private readonly IWorker _worker;

@@ -14,7 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Production.CommandActions
 	{
 		#region Constants and Fields
 
-		private static readonly SicsCommandDescriptor XU0014Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XU0014");
+		private static readonly SicsCommandDescriptor XU0014Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XU0014");
 
 		private readonly IWorker _worker;
 

@@ -14,7 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Production.CommandActions
 	{
 		#region Constants and Fields
 
-		private static readonly SicsCommandDescriptor XU0015Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XU0015");
+		private static readonly SicsCommandDescriptor XU0015Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XU0015");
 
 		private readonly IWorker _worker;
 

@@ -14,7 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Production.CommandActions
         /// Built once and shared: the base class receives it and the "L" reply uses its command
         /// name.
         /// </summary>
-        private static readonly SicsCommandDescriptor XU0017Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XU0017");
+        private static readonly SicsCommandDescriptor XU0017Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XU0017");
 
         public XU0017Action(IWorker worker, IFunctionalTestService functionalTestService) : base(functionalTestService, XU0017Descriptor)
         {

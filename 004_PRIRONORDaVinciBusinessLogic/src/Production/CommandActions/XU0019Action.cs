@@ -14,7 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Production.CommandActions
         /// Built once and shared: the base class receives it and the "L" reply uses its command
         /// name.
         /// </summary>
-        private static readonly SicsCommandDescriptor XU0019Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XU0019");
+        private static readonly SicsCommandDescriptor XU0019Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XU0019");
 
         public XU0019Action(IWorker worker, IFunctionalTestService functionalTestService)
             : base(functionalTestService, XU0019Descriptor)

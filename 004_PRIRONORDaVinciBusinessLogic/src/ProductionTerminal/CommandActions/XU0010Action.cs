@@ -19,7 +19,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal.CommandActions
         private readonly IAis _ais;
 
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes", Justification = "SicsCommandDescriptor is immutable.")]
-        public static readonly SicsCommandDescriptor XU0010Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XU0010");
+        public static readonly SicsCommandDescriptor XU0010Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XU0010");
 
         #endregion
 

@@ -21,7 +21,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal.CommandActions
         private readonly IAis _ais;
 
         [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes", Justification = "SicsCommandDescriptor is immutable.")]
-        public static readonly SicsCommandDescriptor XU0011Descriptor = SicsCommandDescriptor.FromMtSicsPCommand("XU0011");
+        public static readonly SicsCommandDescriptor XU0011Descriptor = SicsCommandDescriptor.FromPellaLixPCommand("XU0011");
 
         #endregion
 

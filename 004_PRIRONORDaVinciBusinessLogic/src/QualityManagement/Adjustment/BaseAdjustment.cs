@@ -53,6 +53,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
         }
 
         /// <summary>
+        /// Whether a failed run blocks the balance, as the configuration says.
+        /// </summary>
+        public bool BlockOnError
+        {
+            get { return AdjustmentConfiguration.BlockOnError; }
+        }
+
+        /// <summary>
         /// Whether the adjustment may be started now; by default when it is allowed at all.
         /// </summary>
         internal virtual bool IsStartConditionOk

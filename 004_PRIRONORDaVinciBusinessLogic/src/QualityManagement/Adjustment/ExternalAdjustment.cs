@@ -243,7 +243,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
         private void LoadcellStateChanged(object sender, StateChangedEventArgs e)
         {
             // States outside Adjustment mode are ignored.
-            if (e.OperatingState == OperatingState.Adjustment)
+            if (e.OperatingState == OperatingState.Adjusting)
             {
                 switch (e.AdjustmentState)
                 {
@@ -311,11 +311,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
             if (_testWeight != null && _testWeight.ActualWeight != null && _testWeight.ActualWeightUnit != null)
             {
                 //Use 0 as new load because factor error screen will appear immediately the load is unloaded
-                _weighingStabilityDetectionDoorService.TriggerDoorAutomationWhenStableWithPreviousLoad(0, WeightUnit.g, _testWeight.ActualWeight.Value, _testWeight.ActualWeightUnit.Value);
+                _weighingStabilityDetectionDoorService.TriggerDoorAutomationWhenStableWithPreviousLoad(0, WeightUnit.Gram, _testWeight.ActualWeight.Value, _testWeight.ActualWeightUnit.Value);
             }
             else
             {
-                _weighingStabilityDetectionDoorService.TriggerDoorAutomationWhenStable(0, WeightUnit.g);
+                _weighingStabilityDetectionDoorService.TriggerDoorAutomationWhenStable(0, WeightUnit.Gram);
             }
         }
 

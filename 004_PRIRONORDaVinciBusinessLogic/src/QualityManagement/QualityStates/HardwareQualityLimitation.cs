@@ -82,7 +82,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates
 
             // Door, optional hardware and almost-full memory only lower the light to Warning; the
             // other problems force Error. When nothing is met the light still shows Warning.
-            var statusLightState = (problemWithBalance || !balanceIsGwpApproved || AlibiMemoryFull || AlibiMemoryNotWorking) ? StatusLightState.Error : StatusLightState.Warning;
+            var statusLightState = (problemWithBalance || !balanceIsGwpApproved || AlibiMemoryFull || AlibiMemoryNotWorking) ? StatusLightState.Error : StatusLightState.ActionRequired;
             if (StatusLightState != statusLightState)
             {
                 StatusLightState = statusLightState;

@@ -68,7 +68,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates
       _businessWorker = ServiceLocator.Default.GetInstance<IWorker>("BusinessWorker");
       _systemMessageService = ServiceLocator.Default.GetInstance<ISystemMessageService>();
       _daVinciApplication = ServiceLocator.Default.GetInstance<IDaVinciApplication>();
-      _lastLevelStatus = LevelStatus.Inactive;
+      _lastLevelStatus = LevelStatus.Unknown;
       _warningMode = LevelingWarningMode.Off;
       _levelingAvailable = true;
     }
@@ -319,7 +319,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates
 
       switch (currentLevelStatus)
       {
-        case LevelStatus.Inactive:
+        case LevelStatus.Unknown:
           BalanceInLevel = false;
           IsLevelingAvailable = false;
           // The sensor reports Inactive, so the countdown starts. If no active status arrives
@@ -329,9 +329,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates
           StartTimeoutTimer();
           break;
 
-        case LevelStatus.Level:
-        case LevelStatus.WithinWarningAngle:
-        case LevelStatus.OutOfScaleRange:
+        case LevelStatus.PerfectlyInLevel:
+        case LevelStatus.InLevel:
+        case LevelStatus.InLegalLimits:
           BalanceInLevel = true;
           IsLevelingAvailable = true;
           StopTimeoutTimer();

@@ -50,7 +50,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates
 
             // The light depends on the warning mode, not on the level itself, so an unlevel
             // balance can still show Ok.
-            var statusLightState = _levelingMonitor.WarningMode == LevelingWarningMode.NoWarning ? StatusLightState.Ok : StatusLightState.Error;
+            var statusLightState = _levelingMonitor.WarningMode == LevelingWarningMode.Off ? StatusLightState.Ok : StatusLightState.Error;
             if (StatusLightState != statusLightState)
             {
                 StatusLightState = statusLightState;

@@ -89,7 +89,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates
 
             // The light is chosen independently of IsMet, so a paused process can set the paused
             // light even while IsMet is false.
-            var stateLightState = (isPaused) ? StatusLightState.GWPPaused : StatusLightState.Busy;
+            var stateLightState = (isPaused) ? StatusLightState.BusyWithActionRequired : StatusLightState.Busy;
             if (StatusLightState != stateLightState)
             {
                 StatusLightState = stateLightState;

@@ -60,7 +60,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates
 
             // While service mode is active the light shows GWPApproved and both approvals below
             // are withdrawn.
-            var statusLightState = _serviceMonitor.IsServiceModeActive ? StatusLightState.GWPApproved : StatusLightState.ActionRequired;
+            var statusLightState = _serviceMonitor.IsServiceModeActive ? StatusLightState.PrioritizedBusy : StatusLightState.ActionRequired;
             if (StatusLightState != statusLightState)
             {
                 StatusLightState = statusLightState;

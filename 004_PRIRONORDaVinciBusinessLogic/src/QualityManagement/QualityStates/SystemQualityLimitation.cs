@@ -47,7 +47,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates
 
             // Computed even when the limitation is not met, so StatusLightState reads Warning
             // whenever nothing is Critical.
-            var statusLightState = isCriticalStorage || isCriticalMemory ? StatusLightState.Error : StatusLightState.Warning;
+            var statusLightState = isCriticalStorage || isCriticalMemory ? StatusLightState.Error : StatusLightState.ActionRequired;
             if (StatusLightState != statusLightState)
             {
                 StatusLightState = statusLightState;

@@ -8,6 +8,7 @@ using log4net;
 using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.Base.Localization;
+using PRIRONOR.DaVinci.Base.Progress;
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.DaVinci.BusinessLogic.Helpers;
 using PRIRONOR.DaVinci.BusinessLogic.Loadcell;
@@ -28,7 +29,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
     /// A routine test of the balance: its stored definition with its steps and schedule, its
     /// execution step by step with a result record, and the configuration of its protocol.
     /// </summary>
-    public abstract class BaseRoutineTest : DatabaseObject<BaseRoutineTest, RoutineTestEntity>, IDisposable
+    public abstract class BaseRoutineTest : DatabaseObject<BaseRoutineTest, RoutineTestEntity>, IProtocolSectionConfigurationProvider<RoutineTestProtocolSection>, IDisposable
     {
         /// <summary>
         /// The protocol configuration a stored test carries while its protocol parts were never
@@ -79,9 +80,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         public event EventHandler<TestStepExecutedEventArgs> TestStepExecuted;
 
         /// <summary>
+        /// Raised when a step starts executing.
+        /// </summary>
+        public event EventHandler TestStepExecuting;
+
+        /// <summary>
         /// Raised when the printing or export of the test result makes progress.
         /// </summary>
-        public event EventHandler OutputProgressChanged;
+        public event EventHandler<ProgressEventArgs> OutputProgressChanged;
 
         /// <summary>
         /// Whether results may be created at all; false while the balance is blocked.
@@ -319,6 +325,30 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         }
 
         /// <summary>
+        /// Drops the outcome of earlier executions, so the test counts as never executed.
+        /// </summary>
+        public void ResetResult()
+        {
+            Entity.LastExecuted = null;
+            Entity.LastExecutedSuccessfully = null;
+            Entity.LastResult = null;
+            OnPropertyChanged("LastResult");
+        }
+
+        /// <summary>
+        /// Restarts the schedule at <paramref name="dueDate"/>; a null date leaves the schedule as it
+        /// is.
+        /// </summary>
+        public void UpdateDueDate(DateTime? dueDate)
+        {
+            if (dueDate.HasValue)
+            {
+                StartTime = dueDate.Value;
+                OnPropertyChanged("DueDate");
+            }
+        }
+
+        /// <summary>
         /// The steps of the test in execution order.
         /// </summary>
         public IEnumerable<BaseRoutineTestStep> TestSteps
@@ -403,7 +433,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         /// <summary>
         /// All stored routine tests.
         /// </summary>
-        public static ICollection<BaseRoutineTest> Load()
+        public static IList<BaseRoutineTest> Load()
         {
             var dal = ServiceLocator.Default.GetInstance<IQualityManagementDal>();
             return dal.RoutineTestEntityRepository.ToList()
@@ -632,6 +662,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         protected bool IsCloningTestStepsForExecution { get; set; }
 
         /// <summary>
+        /// The execution support of the running execution; null while the test does not execute.
+        /// </summary>
+        protected IRoutineTestExecutionSupport RoutineTestExecutionSupport => _executionSupport;
+
+        /// <summary>
         /// Opens the result record and starts with the first executable step once the execution
         /// is prepared. Returns false, and changes nothing, while the test executes or when it is
         /// not configured.
@@ -770,6 +805,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             {
                 newStep.PropertyChanged += ExecutingStepPropertyChanged;
                 StartStepExecution(newStep, oldStep);
+
+                var handler = TestStepExecuting;
+                if (handler != null)
+                {
+                    handler(this, EventArgs.Empty);
+                }
             }
         }
 
@@ -891,12 +932,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             FinishExecution(RoutineTestExecutionState.Completed, null);
         }
 
-        protected void OnOutputProgressChanged()
+        protected void OnOutputProgressChanged(int totalSteps, int currentStep)
         {
             var handler = OutputProgressChanged;
             if (handler != null)
             {
-                handler(this, EventArgs.Empty);
+                handler(this, new ProgressEventArgs(totalSteps, currentStep));
             }
         }
 
@@ -909,6 +950,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             }
 
             TestStepExecuted = null;
+            TestStepExecuting = null;
             OutputProgressChanged = null;
         }
 
@@ -1206,6 +1248,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             RoutineTestProtocolSection section, ReadOnlyCollection<TProtocolPart> availableParts)
         {
             return new ProtocolSectionConfiguration<RoutineTestProtocolSection, TProtocolPart>(section, availableParts);
+        }
+
+        /// <summary>
+        /// A section configuration that also carries the protocol title; an empty title stands for
+        /// the default title of the test.
+        /// </summary>
+        protected ProtocolSectionConfigurationWithTitle<RoutineTestProtocolSection, RoutineTestProtocolPart> CreateProtocolSectionConfiguration(
+            RoutineTestProtocolSection section, ReadOnlyCollection<RoutineTestProtocolPart> availableParts, string protocolTitle)
+        {
+            return new ProtocolSectionConfigurationWithTitle<RoutineTestProtocolSection, RoutineTestProtocolPart>(
+                ServiceLocator.Default.GetInstance<ILocalization>(), section, availableParts, protocolTitle, DefaultProtocolTitleKey);
         }
 
         private List<IProtocolSectionConfiguration<RoutineTestProtocolSection>> ModifiableProtocolSectionConfigurations

@@ -228,18 +228,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             {
                 // Overload and underload commands return no MainResult, so a null result is
                 // recorded as NoResult rather than failing.
-                routineTestStepData.Result = RoutineTestStepResult.NoResult;
+                routineTestStepData.Result = RoutineTestStepResult.Unknown;
                 return;
             }
 
             switch (result.Properties.State)
             {
-                case ResultState.Completed:
-                    routineTestStepData.Result = RoutineTestStepResult.Passed;
+                case ResultState.Ok:
+                    routineTestStepData.Result = RoutineTestStepResult.Ok;
                     break;
 
                 default:
-                    routineTestStepData.Result = RoutineTestStepResult.NoResult;
+                    routineTestStepData.Result = RoutineTestStepResult.Unknown;
                     break;
             }
         }
@@ -256,18 +256,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 switch (result.DisplayWeight.NetValue.Status)
                 {
                     case WeightStatus.OverloadImplausible:
-                    case WeightStatus.OverloadPlausible:
+                    case WeightStatus.Overload:
                         return TestStepError.Overload;
                     case WeightStatus.UnderloadImplausible:
-                    case WeightStatus.UnderloadPlausible:
+                    case WeightStatus.Underload:
                         return TestStepError.Underload;
                 }
 
                 switch (result.Properties.State)
                 {
-                    case ResultState.Completed:
+                    case ResultState.Ok:
                         return TestStepError.None;
-                    case ResultState.Canceled:
+                    case ResultState.Cancel:
                         return TestStepError.Canceled;
                     case ResultState.Timeout:
                         // On timeout, a negative gross weight on a legal-for-trade balance means

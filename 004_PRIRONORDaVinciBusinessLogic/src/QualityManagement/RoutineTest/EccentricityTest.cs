@@ -101,7 +101,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 			if (referenceStep != null)
 			{
 				RoutineTestStepData referenceStepData = referenceStep.ResultData;
-				if (referenceStepData != null && (referenceStepData.Result != RoutineTestStepResult.NotSpecified))
+				if (referenceStepData != null && (referenceStepData.Result != RoutineTestStepResult.Unknown))
 				{
 					if (referenceStepData.NetWeightValue.HasValue)
 					{
@@ -181,7 +181,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     WeightUnit referenceWeightUnit = referenceStep.ResultData.WeightUnit.Value;
 
 					RoutineTestStepData resultData = weightTestStep.ResultData;
-					if (resultData != null && resultData.Result == RoutineTestStepResult.Pass)
+					if (resultData != null && resultData.Result == RoutineTestStepResult.Ok)
 					{
 						if (resultData.GrossWeightValue.HasValue)
 						{
@@ -196,21 +196,21 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                                             weightTestStep.ErrorToleranceValue.Value, weightTestStep.ErrorToleranceUnit.Value,
                                             referenceWeight, referenceWeightUnit, resultData.GrossWeightValue.Value, resultData.WeightUnit.Value))
 									{
-										deviationResult = RoutineTestDeviationResult.Error;
-										testResult = RoutineTestStepResult.Fail;
+										deviationResult = RoutineTestDeviationResult.OutsideControlLimits;
+										testResult = RoutineTestStepResult.Error;
 									}
 								}
 								// The warning check is skipped once an error was found, so an
 								// error is never downgraded to a warning.
-								if (deviationResult != RoutineTestDeviationResult.Error && weightTestStep.WarningToleranceValue.HasValue && weightTestStep.WarningToleranceUnit.HasValue)
+								if (deviationResult != RoutineTestDeviationResult.OutsideControlLimits && weightTestStep.WarningToleranceValue.HasValue && weightTestStep.WarningToleranceUnit.HasValue)
 								{
 									if (
 										!WeightHelper.IsInsideLimit(
                                             weightTestStep.WarningToleranceValue.Value, weightTestStep.WarningToleranceUnit.Value,
                                             referenceWeight, referenceWeightUnit, resultData.GrossWeightValue.Value, resultData.WeightUnit.Value))
 									{
-										deviationResult = RoutineTestDeviationResult.Warning;
-										testResult = RoutineTestStepResult.PassedWithWarnings;
+										deviationResult = RoutineTestDeviationResult.OutsideWarningLimits;
+										testResult = RoutineTestStepResult.Warning;
 									}
 								}
 								resultData.DeviationResult = deviationResult;

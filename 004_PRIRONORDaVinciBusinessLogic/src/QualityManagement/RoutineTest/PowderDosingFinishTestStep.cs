@@ -15,7 +15,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
     /// </summary>
     [SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
     public PowderDosingFinishTestStep()
-      : base(new RoutineTestStepEntity { StepType = (int)RoutineTestStepType.PowderDosingFinish })
+      : base(new RoutineTestStepEntity { StepType = (int)RoutineTestStepType.FinishPowderDosing })
     {
       // Executable from creation; ResetChanged then clears the change tracking raised by this
       // setup so a fresh step does not start out modified.

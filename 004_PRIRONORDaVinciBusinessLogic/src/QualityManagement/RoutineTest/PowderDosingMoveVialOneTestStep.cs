@@ -26,7 +26,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
     /// </summary>
     [SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
     public PowderDosingMoveVialOneTestStep( SampleChangerPredefinedPosition predefinedPosition, bool isLoadingVial, bool isExecutable )
-      : base(new RoutineTestStepEntity { StepType = (int)RoutineTestStepType.MoveVialOne} )
+      : base(new RoutineTestStepEntity { StepType = (int)RoutineTestStepType.PowderDosingMoveSampleChanger} )
     {
       _predefinedPosition = predefinedPosition;
       IsLoadingVial = isLoadingVial;
@@ -128,7 +128,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         }
         _abortReason = result.AbortReason;
         // Any abort reason, whatever its value, turns the step into a process error.
-        var testStepError = _abortReason.HasValue ? TestStepError.ProcessError : TestStepError.None;
+        var testStepError = _abortReason.HasValue ? TestStepError.Error : TestStepError.None;
 
         IsExecuting = false;
         IsExecutionDone = true;

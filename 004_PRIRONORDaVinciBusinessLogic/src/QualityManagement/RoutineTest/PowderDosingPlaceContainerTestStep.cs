@@ -15,7 +15,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
     /// </summary>
     [SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
     public PowderDosingPlaceContainerTestStep()
-      : base(new RoutineTestStepEntity { StepType = (int)RoutineTestStepType.PlacingContainer })
+      : base(new RoutineTestStepEntity { StepType = (int)RoutineTestStepType.PowderDosingPlaceContainer })
     {
       IsExecutable = true;
       ResetChanged();

@@ -153,18 +153,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
         public override RoutineTestResult GetCancelResult()
         {
-            RoutineTestResult result = ResultData != null ? ResultData.Result : RoutineTestResult.None;
+            RoutineTestResult result = ResultData != null ? ResultData.Result : RoutineTestResult.Unknown;
             if (ExecutionState == RoutineTestExecutionState.Executing)
             {
                 // While executing, a cancel is judged on the results so far; a passing partial
                 // result is kept as Pass.
                 result = GetResult(TestStepError.None);
-                if (result != RoutineTestResult.Pass)
+                if (result != RoutineTestResult.Passed)
                 {
                     bool anyStepFinished = TestSteps.OfType<PowderDosingTestStep>().Any(step => step.ResultData != null);
                     // Fail if at least one dosing (including initialization) produced data,
                     // otherwise there is nothing to judge and the cancel has no result.
-                    result = anyStepFinished ? RoutineTestResult.Fail : RoutineTestResult.AbortNoResult;
+                    result = anyStepFinished ? RoutineTestResult.Failed : RoutineTestResult.Canceled;
                 }
             }
 
@@ -203,7 +203,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                             Logger.Warn("DosePowderTest() finished with exception.", spectraException);
                         }
 
-                        FailTest(RoutineTestResult.Fail);
+                        FailTest(RoutineTestResult.Failed);
                     });
             });
         }
@@ -222,7 +222,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             if (_sampleChangerService.ConnectionState == UsbRpcPeripheralConnectionState.Disconnecting
                 || _sampleChangerService.ConnectionState == UsbRpcPeripheralConnectionState.Disconnected)
             {
-                FailTest(RoutineTestResult.Fail);
+                FailTest(RoutineTestResult.Failed);
                 return;
             }
 
@@ -253,7 +253,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                             Logger.Warn("MoveVialOneToPosition() finished with exception.", spectraException);
                         }
 
-                        FailTest(RoutineTestResult.Fail);
+                        FailTest(RoutineTestResult.Failed);
                     });
                 });
         }
@@ -305,7 +305,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             base.OnExecutingStepChanged(newStep, oldStep);
 
             // Vial moves start automatically whenever they become executable.
-            if (newStep != null && newStep.StepType == RoutineTestStepType.PowderDosingMoveVialOne
+            if (newStep != null && newStep.StepType == RoutineTestStepType.PowderDosingMoveSampleChanger
                 && newStep.IsExecutable)
             {
                 IsAutoStepActive = true;
@@ -330,7 +330,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             // Head removal overrides every measured result.
             if (IsAbortedDueToHeadRemove)
             {
-                return RoutineTestResult.AbortNoResult;
+                return RoutineTestResult.Canceled;
             }
 
             // Must run before the statistics so the step-count flag reflects the current step
@@ -373,20 +373,20 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     // The limit is checked against the rounded value, so a spread that rounds onto
                     // the limit is judged by the stored figure.
                     RoutineTestData.DeviationResult = CalculateDeviationResult(StandardDeviationLimit, roundedStandardDeviation);
-                    if (RoutineTestData.DeviationResult != RoutineTestDeviationResult.Satisfactory)
+                    if (RoutineTestData.DeviationResult != RoutineTestDeviationResult.Ok)
                     {
-                        return RoutineTestResult.Fail;
+                        return RoutineTestResult.Failed;
                     }
                 }
 
                 if (IsAnyDosingDurationOutsideOfLimit(availableResults))
                 {
-                    return RoutineTestResult.Fail;
+                    return RoutineTestResult.Failed;
                 }
 
                 if (IsAnyDosedWeightOutsideOfLimit(availableResults))
                 {
-                    return RoutineTestResult.Fail;
+                    return RoutineTestResult.Failed;
                 }
             }
 
@@ -394,10 +394,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             // measured value is within limits.
             if (RoutineTestData.PowderTestData.IsDosingStepCountError)
             {
-                return RoutineTestResult.Fail;
+                return RoutineTestResult.Failed;
             }
 
-            return RoutineTestResult.Pass;
+            return RoutineTestResult.Passed;
         }
 
         private void UpdatePowderTestDataStatistic(RoutineTestStepData[] availableResults, WeightUnit weightUnit, int precision)
@@ -443,22 +443,22 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             // deviation must already be in that unit.
             if (WeightHelper.IsInsideLimit(standardDeviationLimit.Value, standardDeviationLimit.Unit, 0m, standardDeviationLimit.Unit, standardDeviation, standardDeviationLimit.Unit))
             {
-                return RoutineTestDeviationResult.Satisfactory;
+                return RoutineTestDeviationResult.Ok;
             }
             else
             {
-                return RoutineTestDeviationResult.Unsatisfactory;
+                return RoutineTestDeviationResult.OutsideControlLimits;
             }
         }
 
         private static bool IsAnyDosingDurationOutsideOfLimit(IEnumerable<RoutineTestStepData> availableResults)
         {
-            return availableResults.Any(resultData => resultData.DosingDurationResult != RoutineTestDosingDurationResult.Satisfactory);
+            return availableResults.Any(resultData => resultData.DosingDurationResult != RoutineTestDosingDurationResult.Ok);
         }
 
         private static bool IsAnyDosedWeightOutsideOfLimit(IEnumerable<RoutineTestStepData> availableResults)
         {
-            return availableResults.Any(resultData => resultData.DosingResult != RoutineTestDosingResult.Satisfactory);
+            return availableResults.Any(resultData => resultData.DosingResult != RoutineTestDosingResult.Ok);
         }
 
         private void UpdateDosingStepCountError()
@@ -466,7 +466,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             IEnumerable<PowderDosingTestStep> powderDosingSteps = TestSteps.OfType<PowderDosingTestStep>().Where(step => !step.IsInitializationStep);
             // A dosing without result data counts as an error as well as one whose step did not
             // pass.
-            bool isDosingStepCountError = powderDosingSteps.Any(step => step.ResultData == null || step.ResultData.Result != RoutineTestStepResult.Pass);
+            bool isDosingStepCountError = powderDosingSteps.Any(step => step.ResultData == null || step.ResultData.Result != RoutineTestStepResult.Ok);
             RoutineTestData.PowderTestData.IsDosingStepCountError = isDosingStepCountError;
         }
 

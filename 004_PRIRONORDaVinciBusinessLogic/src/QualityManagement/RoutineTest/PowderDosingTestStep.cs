@@ -194,7 +194,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                         CreateAndAssignResult(dosePowderTestResult.DosingProcessResult);
                         // Only a valid main result completes the step. Otherwise the step stays
                         // executable so it can be run again.
-                        IsExecutionDone = dosePowderTestResult.DosingProcessResult.MainResult.Properties.State == ResultState.Valid;
+                        IsExecutionDone = dosePowderTestResult.DosingProcessResult.MainResult.Properties.State == ResultState.Ok;
                         IsExecutable = !IsExecutionDone;
                     }
 
@@ -224,7 +224,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         {
             var routineTestStepData = CreateData(dosePowderTestResult.MainResult);
 
-            if (dosePowderTestResult.MainResult.Properties.State == ResultState.Valid)
+            if (dosePowderTestResult.MainResult.Properties.State == ResultState.Ok)
             {
                 // The cast is checked, so a duration beyond the int range throws instead of
                 // wrapping. For example, 71 s against the 70 s limit is an error, and exactly 70 s
@@ -234,7 +234,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 int dosingTimeLimitInS = PowderDosingTest.DosingTimeLimitInS;
                 bool dosingDurationInvalid = dosingDurationInSeconds > dosingTimeLimitInS && dosingDurationInSeconds != null;
                 routineTestStepData.DosingDurationResult = dosingDurationInvalid ?
-                    RoutineTestDosingDurationResult.Error : RoutineTestDosingDurationResult.Valid;
+                    RoutineTestDosingDurationResult.LimitExceeded : RoutineTestDosingDurationResult.Ok;
             }
             else
             {
@@ -243,7 +243,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 routineTestStepData.DosingDurationInS = null;
             }
 
-            if (dosePowderTestResult.MainResult.Properties.State == ResultState.Valid)
+            if (dosePowderTestResult.MainResult.Properties.State == ResultState.Ok)
             {
                 Weight tolerance = PowderDosingTest.Tolerance;
                 Weight target = PowderDosingTest.TargetWeight;
@@ -257,7 +257,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     target.Unit,
                     routineTestStepData.NetWeightValue.Value,
                     routineTestStepData.WeightUnit.Value);
-                routineTestStepData.DosingResult = isInsideLimit ? RoutineTestDosingResult.Valid : RoutineTestDosingResult.Error;
+                routineTestStepData.DosingResult = isInsideLimit ? RoutineTestDosingResult.Ok : RoutineTestDosingResult.OutsideControlLimits;
             }
             else
             {
@@ -278,9 +278,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         {
             // Ok only when the state is valid and both the duration and weight checks are Valid. A
             // null result on either check counts as Error.
-            if (result.Properties.State == ResultState.Valid
-                    && routineTestStepData.DosingDurationResult == RoutineTestDosingDurationResult.Valid
-                    && routineTestStepData.DosingResult == RoutineTestDosingResult.Valid)
+            if (result.Properties.State == ResultState.Ok
+                    && routineTestStepData.DosingDurationResult == RoutineTestDosingDurationResult.Ok
+                    && routineTestStepData.DosingResult == RoutineTestDosingResult.Ok)
             {
                 routineTestStepData.Result = RoutineTestStepResult.Ok;
             }

@@ -76,7 +76,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             // are ignored.
             AssignIfFailureAndNotAssignedYet(ref _sampleChangerStatusFailure,
                 sampleChangerStatus,
-                SampleChangerStatus.Ready);
+                SampleChangerStatus.Ok);
         }
 
         private SampleChangerMoveResult? _sampleChangerMoveFailure;
@@ -100,15 +100,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             // Set before the assignment below, which throws on a frozen instance; an Abort both
             // marks the result canceled and is excluded from the stored move failures, so a
             // canceled run alone does not count in HasAnyFailure.
-            if (moveResult == SampleChangerMoveResult.Abort)
+            if (moveResult == SampleChangerMoveResult.Canceled)
             {
                 SetCanceled();
             }
 
             AssignIfFailureAndNotAssignedYet(ref _sampleChangerMoveFailure,
                 moveResult,
-                SampleChangerMoveResult.OK,
-                SampleChangerMoveResult.Abort);
+                SampleChangerMoveResult.Positioned,
+                SampleChangerMoveResult.Canceled);
         }
 
         private DosingLiftResult? _dosingLiftFailure;
@@ -138,7 +138,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
             AssignIfFailureAndNotAssignedYet(ref _dosingLiftFailure,
                 dosingLiftResult,
-                DosingLiftResult.Complete,
+                DosingLiftResult.Positioned,
                 DosingLiftResult.Canceled);
         }
 

@@ -153,7 +153,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     RoutineTest = this,
                     ErrorToleranceUnit = WeightUnit.Kilogram,
                     ErrorToleranceValue = defaultErrorTolerance,
-                    WeightClass = WeightClass.NotSpecified
+                    WeightClass = WeightClass.None
                 });
             return steps;
         }
@@ -332,14 +332,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                         standardDeviation + mainNetWeight,
                         unit))
                     {
-                        RoutineTestData.DeviationResult = RoutineTestDeviationResult.Error;
+                        RoutineTestData.DeviationResult = RoutineTestDeviationResult.OutsideControlLimits;
                         // The error limit is checked first and returns immediately, so a Fail
                         // never also records a Warning.
-                        return RoutineTestResult.Fail;
+                        return RoutineTestResult.Failed;
                     }
                 }
 
-                var returnValue = RoutineTestResult.Pass;
+                var returnValue = RoutineTestResult.Passed;
                 if (mainWeightStep.WarningToleranceUnit.HasValue
                    && mainWeightStep.WarningToleranceValue.HasValue
                    && !WeightHelper.IsInsideLimit(
@@ -350,25 +350,25 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                         standardDeviation + mainNetWeight,
                         unit))
                 {
-                    RoutineTestData.DeviationResult = RoutineTestDeviationResult.Warning;
-                    returnValue = RoutineTestResult.PassWithWarning;
+                    RoutineTestData.DeviationResult = RoutineTestDeviationResult.OutsideWarningLimits;
+                    returnValue = RoutineTestResult.PassedWithWarning;
                 }
 
                 // This reads ResultData while the branches above write RoutineTestData. OK is only
                 // set when neither branch assigned a deviation result.
                 if (ResultData.DeviationResult == null)
                 {
-                    this.RoutineTestData.DeviationResult = RoutineTestDeviationResult.OK;
+                    this.RoutineTestData.DeviationResult = RoutineTestDeviationResult.Ok;
                 }
 
                 // Any weighing reported as out of level fails the whole test, even when the
                 // deviation is within limits. The deviation result is still kept.
                 var result = CheckIfWeightStepsHaveAnOutOfLevelError();
-                return result ? RoutineTestResult.Fail : returnValue;
+                return result ? RoutineTestResult.Failed : returnValue;
             }
 
             // If execution is unattended then we can treat an error as a Fail
-            return UnattendedExecution && lastStepError != TestStepError.NoError ? RoutineTestResult.Fail : RoutineTestResult.Error;
+            return UnattendedExecution && lastStepError != TestStepError.None ? RoutineTestResult.Failed : RoutineTestResult.Failed;
         }
 
         private bool CheckIfWeightStepsHaveAnOutOfLevelError()
@@ -423,7 +423,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             // Result. Any step still at None also counts as not executed.
             if (TestSteps.Count(s => s.ResultData == null) == 0)
             {
-                return TestSteps.Count(s => s.ResultData.Result == RoutineTestStepResult.None) == 0;
+                return TestSteps.Count(s => s.ResultData.Result == RoutineTestStepResult.Unknown) == 0;
             }
 
             return false;

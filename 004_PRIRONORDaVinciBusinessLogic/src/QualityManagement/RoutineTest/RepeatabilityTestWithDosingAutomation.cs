@@ -44,7 +44,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             : this(new RoutineTestEntity
             {
                 TestType = (int)RoutineTestType.RepeatabilityTestWithDosingAutomation,
-                Automation = (int)RoutineTestAutomation.FullyAutomatic
+                Automation = (int)RoutineTestAutomation.Dosing
             }, null, true, isTransient)
         {
             // The abbreviation doubles as the default name; ResetChanged afterwards keeps these
@@ -220,13 +220,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         private void HandleMovePinCompleted(MovePinResult movePinResult, Action<BaseRoutineTestStep, TestStepError> resultCallback)
         {
             // Any pin result other than Ok stops the test rather than confirming the step.
-            if (movePinResult == MovePinResult.Ok)
+            if (movePinResult == MovePinResult.Success)
             {
                 base.ConfirmStep(resultCallback);
             }
             else
             {
-                FailTest(RoutineTestResult.Stopped);
+                FailTest(RoutineTestResult.Canceled);
             }
         }
 
@@ -238,7 +238,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             }
             catch (SpectraException)
             {
-                FailTest(RoutineTestResult.Stopped);
+                FailTest(RoutineTestResult.Canceled);
             }
         }
 
@@ -298,7 +298,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             }
             else
             {
-                FailTest(RoutineTestResult.Stopped);
+                FailTest(RoutineTestResult.Canceled);
             }
         }
 
@@ -376,13 +376,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 {
                     Log.Warn("SpectraException has occurred. => Test failed.", result.Exception);
                 }
-                FailTest(RoutineTestResult.Stopped);
+                FailTest(RoutineTestResult.Canceled);
             }
 
             switch (result.Status)
             {
-                case AsyncResultStatus.Ok:
-                    if (result.Result == MovePinResult.Ok)
+                case AsyncResultStatus.Completed:
+                    if (result.Result == MovePinResult.Success)
                     {
                         // When result creation is globally disallowed the step is not executed and
                         // processing simply ends.
@@ -396,13 +396,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     else
                     {
                         Log.Warn("Weight movement not positioned. => Test failed.");
-                        FailTest(RoutineTestResult.Stopped);
+                        FailTest(RoutineTestResult.Canceled);
                     }
                     break;
 
                 case AsyncResultStatus.Faulted:
                     Log.Warn("Weight movement failed. => Test failed.", result.Exception);
-                    FailTest(RoutineTestResult.Stopped);
+                    FailTest(RoutineTestResult.Canceled);
                     break;
 
                 // Running means the move has not finished; nothing is done until a final result
@@ -466,7 +466,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 {
                     if (gotoResult.Result == false)
                     {
-                        FailTest(RoutineTestResult.Stopped);
+                        FailTest(RoutineTestResult.Canceled);
                     }
                 },
                 canceled => { },
@@ -478,7 +478,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     }
                     catch (SpectraException)
                     {
-                        FailTest(RoutineTestResult.Stopped);
+                        FailTest(RoutineTestResult.Canceled);
                     }
                 });
             IsProcessing = false;

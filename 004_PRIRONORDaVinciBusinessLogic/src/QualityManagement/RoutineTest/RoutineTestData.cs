@@ -154,7 +154,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
         public RoutineTestAutomation Automation
         {
-            get { return Entity.Automation == null ? RoutineTestAutomation.NotSpecified : (RoutineTestAutomation)Entity.Automation.Value; }
+            get { return Entity.Automation == null ? RoutineTestAutomation.None : (RoutineTestAutomation)Entity.Automation.Value; }
             internal set
             {
                 if (Entity.Automation == null || (int)value != Entity.Automation.Value)

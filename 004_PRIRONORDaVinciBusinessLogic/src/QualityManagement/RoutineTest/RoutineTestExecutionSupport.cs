@@ -441,7 +441,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                         // Home counts as reached only for a Completed result with Success; a
                         // canceled lift move never triggers the sample changer move.
                         var homePositionReached = notFailedResult.Status == AsyncResultStatus.Completed &&
-                                          notFailedResult.Result == DosingLiftResult.Success;
+                                          notFailedResult.Result == DosingLiftResult.Positioned;
 
                         if (notFailedResult.Status == AsyncResultStatus.Completed)
                         {
@@ -767,7 +767,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         private static void OnGoToPositionFinished(AsyncResult<DosingLiftResult> gotoPositionResult, AsyncCallback<bool> onGoToRepeatabilityPositionDone)
         {
             gotoPositionResult.Handle(
-                completed => AsyncResult<bool>.NotifyCompleted(onGoToRepeatabilityPositionDone, completed.Result == DosingLiftResult.Success),
+                completed => AsyncResult<bool>.NotifyCompleted(onGoToRepeatabilityPositionDone, completed.Result == DosingLiftResult.Positioned),
                 canceled => AsyncResult<bool>.NotifyCanceled(onGoToRepeatabilityPositionDone),
                 faulted =>
                 {
@@ -984,10 +984,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 var dosingProcessResult = process.GetResults(typeof(DosingProcessResult)).SingleOrDefault() as DosingProcessResult;
                 switch (processOutcome)
                 {
-                    case ProcessOutcome.Completed:
+                    case ProcessOutcome.Success:
                     // Aborted is reported as completed, with the abort reason carried in the
                     // result instead of a canceled or faulted notification.
-                    case ProcessOutcome.Aborted:
+                    case ProcessOutcome.Abort:
                         {
                             var result = new DosePowderTestResult(dosingProcessResult, process.AbortReason);
                             AsyncResult<DosePowderTestResult>.NotifyCompleted(asyncCallback, result);
@@ -1009,7 +1009,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                             break;
                         }
 
-                    case ProcessOutcome.Faulted:
+                    case ProcessOutcome.Exception:
                         {
                             AsyncResult<DosePowderTestResult>.NotifyFaulted(asyncCallback, processException);
                             break;
@@ -1042,8 +1042,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
                 switch (processOutcome)
                 {
-                    case ProcessOutcome.Completed:
-                    case ProcessOutcome.Aborted:
+                    case ProcessOutcome.Success:
+                    case ProcessOutcome.Abort:
                         {
                             AsyncResult<SampleChangerMoveAbortReason?>.NotifyCompleted(asyncCallback, abortReason);
                             break;
@@ -1061,7 +1061,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                             break;
                         }
 
-                    case ProcessOutcome.Faulted:
+                    case ProcessOutcome.Exception:
                         {
                             AsyncResult<SampleChangerMoveAbortReason?>.NotifyFaulted(asyncCallback, processException);
                             break;

@@ -309,7 +309,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             var app = _application;
             // Notifications are reset only for a real GUI user on an unblocked instrument. No
             // user, the LabX user or any blocked state leaves the messages untouched.
-            if (app == null || app.GuiUser == null || app.GuiUser == DefaultAuthenticatedUser.LabXUser || app.BlockState != BlockState.NotBlocked)
+            if (app == null || app.GuiUser == null || app.GuiUser == DefaultAuthenticatedUser.LabXUser || app.BlockState != BlockState.Unblocked)
             {
                 return;
             }
@@ -483,7 +483,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         private void UpdateHasNotExecutedGwpTest(bool gwpApprovedModeEnabled)
         {
             // A test with no result yet counts the same as NotExecuted.
-            var hasNotExecutedGwpTest = RoutineTests.Any(rt => (rt.IsGwpTest && gwpApprovedModeEnabled && (rt.LastResult == RoutineTestResult.NotExecuted || rt.LastResult == null)));
+            var hasNotExecutedGwpTest = RoutineTests.Any(rt => (rt.IsGwpTest && gwpApprovedModeEnabled && (rt.LastResult == RoutineTestResult.Unknown || rt.LastResult == null)));
             HasNotExecutedGwpTest = hasNotExecutedGwpTest;
         }
 
@@ -512,7 +512,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             systemMessage = GetSystemMessageForRoutineTest(messageService, test);
             if (systemMessage == null)
             {
-                if (hasValidStoredErrors && test.IsConfigured && test.ExecutionState == RoutineTestExecutionState.NotExecuted)
+                if (hasValidStoredErrors && test.IsConfigured && test.ExecutionState == RoutineTestExecutionState.NotExecuting)
                 {
                     systemMessage = new RoutineTestSystemMessage(test);
                     systemMessage.PropertyChanged += SystemMessagePropertyChanged;

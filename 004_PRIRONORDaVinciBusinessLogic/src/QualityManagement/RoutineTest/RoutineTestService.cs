@@ -777,7 +777,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 // running.
                 canDeleteTest = routineTest != null && !routineTest.IsNew && !ReferenceEquals(routineTest, ExecutingTest) &&
                                 _application != null &&
-                                (_application.BlockState == BlockState.Clear || _isImporting) &&
+                                (_application.BlockState == BlockState.Unblocked || _isImporting) &&
                                 CanConfigureRoutineTest && !routineTest.IsGwpLocked;
             }
             return canDeleteTest;
@@ -885,7 +885,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 // both converted between the definition unit and the weight's unit. If the
                 // resolution cannot be converted, -0.1 is used, which always passes that lower
                 // check. Example: resolution 0.0001, weight 200 and maximum 220 give true.
-                var currentBalanceResolution = internalWeights.Unit.ConvertTo(_loadcellSettings.DefinitionUnit, _loadcellSettings.BalanceResolution, roundResult: true) ?? -.1m;
+                var currentBalanceResolution = internalWeights.Unit.ConvertTo(_loadcellSettings.DefinitionUnit, _loadcellSettings.BalanceResolution, round: true) ?? -.1m;
                 var maxRange = internalWeights.Unit.ConvertTo(_loadcellSettings.DefinitionUnit, _loadcellSettings.TotalRange.Range.Maximum);
                 var internalWeightValue = Convert.ToDecimal(internalWeights.Weight);
                 return currentBalanceResolution <= internalWeightValue && maxRange >= internalWeightValue;

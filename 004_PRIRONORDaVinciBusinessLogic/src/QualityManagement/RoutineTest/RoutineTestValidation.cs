@@ -59,7 +59,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             {
                 // A missing unit defaults to Kg. The unit is read under the service lock, and the
                 // range check that follows runs after the lock is released.
-                unit = weighingTestStep.NominalWeightUnit ?? WeightUnit.Kg;
+                unit = weighingTestStep.NominalWeightUnit ?? WeightUnit.Kilogram;
             }
             return ValidateRoutineTestNominalWeight(value, unit);
         }
@@ -113,8 +113,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             bool isRepeatablitiyTest;
             using (new LockScope(ServiceLock.Instance))
             {
-                warningUnit = weighingTestStep.WarningToleranceUnit ?? WeightUnit.Kg;
-                errorUnit = weighingTestStep.ErrorToleranceUnit ?? WeightUnit.Kg;
+                warningUnit = weighingTestStep.WarningToleranceUnit ?? WeightUnit.Kilogram;
+                errorUnit = weighingTestStep.ErrorToleranceUnit ?? WeightUnit.Kilogram;
                 warningValue = weighingTestStep.WarningToleranceValue;
             }
             // This is read outside the lock, unlike the unit and value fields above. A missing
@@ -161,8 +161,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             bool isRepeatablitiyTest;
             using (new LockScope(ServiceLock.Instance))
             {
-                warningUnit = weighingTestStep.WarningToleranceUnit ?? WeightUnit.Kg;
-                errorUnit = weighingTestStep.ErrorToleranceUnit ?? WeightUnit.Kg;
+                warningUnit = weighingTestStep.WarningToleranceUnit ?? WeightUnit.Kilogram;
+                errorUnit = weighingTestStep.ErrorToleranceUnit ?? WeightUnit.Kilogram;
                 errorValue = weighingTestStep.ErrorToleranceValue;
             }
             isRepeatablitiyTest = weighingTestStep.RoutineTest != null

@@ -40,7 +40,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         /// <param name="useTare">The use tare.</param>
         /// <param name="isTransient">Indicates whether this instance is transient.</param>
         public SensitivityTest(int testPoints, bool useTare, bool isTransient)
-            : this(new RoutineTestEntity { TestType = (int)RoutineTestType.SensitivityTest }, null, true, isTransient)
+            : this(new RoutineTestEntity { TestType = (int)RoutineTestType.Sensitivity }, null, true, isTransient)
         {
             // Steps are built before the abbreviation and the protocol defaults, because the
             // default section configuration asks TestSteps whether a tare step exists.

@@ -78,7 +78,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     _routineTest.TestStepExecuted += RoutineTestOnTestStepExecuted;
                     _routineTest.OutputProgressChanged += RoutineTestOnOutputProgressChanged;
 
-                    _routineTestApplicationFacade.StartTest(_routineTest, RoutineTestTrigger.Manually, true,
+                    _routineTestApplicationFacade.StartTest(_routineTest, RoutineTestTrigger.Manual, true,
                         started => {
                             if (started) {
                                 // The completion callback is kept only if the test really started.
@@ -148,7 +148,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             testWeight.Name = "InternalWeight";
             testWeight.NominalWeight = weight;
             testWeight.NominalWeightUnit = unit;
-            testWeight.WeightClass = WeightClass.Unknown;
+            testWeight.WeightClass = WeightClass.None;
             testWeight.ActualWeight = weight;
             testWeight.ActualWeightUnit = unit;
             testWeight.NextCalibrationDate = DateTime.Now.Date;
@@ -179,9 +179,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                                 // Only a final result completes the test. Any other result leaves
                                 // it open.
                                 switch (result) {
-                                    case RoutineTestResult.Fail:
-                                    case RoutineTestResult.Pass:
-                                    case RoutineTestResult.Verify:
+                                    case RoutineTestResult.Failed:
+                                    case RoutineTestResult.Passed:
+                                    case RoutineTestResult.PassedWithWarning:
                                         _routineTest.Complete();
                                         break;
                                 }
@@ -211,11 +211,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         }
 
         private void PlaceInternalWeight() {
-            _weighingService.SetInternalWeightPosition(InternalWeightPosition.Place);
+            _weighingService.SetInternalWeightPosition(InternalWeightPosition.TotalWeightPlaced);
         }
 
         private void RemoveInternalWeight() {
-            _weighingService.SetInternalWeightPosition(InternalWeightPosition.Remove);
+            _weighingService.SetInternalWeightPosition(InternalWeightPosition.NoWeightPlaced);
             // Polls immediately, then every 250 ms, until the balance reports the weight removed.
             _internalWeightPositionPollingTimer.Change(0, 250);
         }
@@ -230,7 +230,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         private void Test() {
             // Ticks already queued after FinishTest find _routineTest null and do nothing.
             if (_routineTest != null) {
-                bool isComplete = _weighingService.GetInternalWeightPosition() == InternalWeightPosition.Remove;
+                bool isComplete = _weighingService.GetInternalWeightPosition() == InternalWeightPosition.NoWeightPlaced;
                 if (isComplete) {
                     // The timer is stopped before finishing so later ticks do not start another
                     // finish.

@@ -304,7 +304,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 try
                 {
                     RoutineTestStepData stepData = CreateData(result);
-                    stepData.Result = RoutineTestResult.Failed;
+                    stepData.Result = RoutineTestResult.Error;
 
                     ResultData = stepData;
                 }
@@ -328,7 +328,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             {
                 // The callback runs when the tare operation ends; execution is finished only there
                 // or in the catch blocks below.
-                _environmentAwareWeighingService.StartTare(state => EvaluateResultAndFetchWeight(resultCallback, state), Initiator.RoutineTest);
+                _environmentAwareWeighingService.StartTare(state => EvaluateResultAndFetchWeight(resultCallback, state), Initiator.Balance);
             }
             catch (OperationRefusedException ex)
             {

@@ -24,7 +24,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
     /// <summary>
     /// A test step executing a weighing (output data: weight readout value).
     /// </summary>
-    public class WeightTestStep : BaseRoutineTestStep
+    public partial class WeightTestStep : BaseRoutineTestStep
     {
         /// <summary>
         /// The log.
@@ -59,7 +59,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 new RoutineTestStepEntity
                 {
                     StepType = (byte)RoutineTestStepType.Weight,
-                    WeightClass = (int)PRIRONOR.DaVinci.Database.MedTrace.Device.WeightClass.Undefined
+                    WeightClass = (int)PRIRONOR.DaVinci.Database.WeightClass.None
                 })
         {
             // A step created without an entity is not yet configured, so it starts as not
@@ -124,7 +124,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
                     // Validation uses the current unit, so setting the unit first lets the value
                     // be checked against it; with no unit set, Undefined is passed.
-                    string errorMessage = RoutineTestValidation.ValidateRoutineTestNominalWeight(value, NominalWeightUnit ?? WeightUnit.Undefined);
+                    string errorMessage = RoutineTestValidation.ValidateRoutineTestNominalWeight(value, NominalWeightUnit ?? WeightUnit.None);
 
                     if (!string.IsNullOrEmpty(errorMessage))
                     {
@@ -224,7 +224,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
                     string errorMessage = RoutineTestValidation.ValidateRoutineTestWarningTolerance(
                         value,
-                        WarningToleranceUnit ?? WeightUnit.Undefined,
+                        WarningToleranceUnit ?? WeightUnit.None,
                         isVerificationTest);
                     if (!string.IsNullOrEmpty(errorMessage))
                     {
@@ -235,7 +235,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     {
                         // This reads the unit already stored, so a value set before its unit
                         // becomes Percentage is adjusted when that unit is set.
-                        if (Entity.WarnLimitUnit != null && Entity.WarnLimitUnit == (int)WeightUnit.Percentage)
+                        if (Entity.WarnLimitUnit != null && Entity.WarnLimitUnit == (int)WeightUnit.Percent)
                         {
                             // For percentage limits the value is held to three decimal places, for
                             // example 0.12345 % becomes a value with three decimals.
@@ -280,7 +280,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
                     // Switching to Percentage reassigns the current value through its own setter
                     // so it is reduced to three decimal places.
-                    if (value != null && value == WeightUnit.Percentage)
+                    if (value != null && value == WeightUnit.Percent)
                     {
                         if (WarningToleranceValue != null)
                         {
@@ -316,7 +316,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
                     string errorMessage = RoutineTestValidation.ValidateRoutineTestErrorTolerance(
                         value,
-                        ErrorToleranceUnit ?? WeightUnit.Undefined,
+                        ErrorToleranceUnit ?? WeightUnit.None,
                         isVerificationTest);
                     if (!string.IsNullOrEmpty(errorMessage))
                     {
@@ -325,7 +325,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
                     if (value != null)
                     {
-                        if (Entity.ErrorLimitUnit != null && Entity.ErrorLimitUnit == (int)WeightUnit.Percentage)
+                        if (Entity.ErrorLimitUnit != null && Entity.ErrorLimitUnit == (int)WeightUnit.Percent)
                         {
                             value = NumberHelper.EnsurePrecision(value.Value, 3);
                         }
@@ -366,7 +366,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     var oldValue = ErrorToleranceUnit;
                     Entity.ErrorLimitUnit = value == null ? (int?)null : (int)value.GetValueOrDefault();
 
-                    if (value != null && value == WeightUnit.Percentage)
+                    if (value != null && value == WeightUnit.Percent)
                     {
                         if (ErrorToleranceValue != null)
                         {
@@ -493,7 +493,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             // Only a step the base class already judged as Passed is re-judged against the
             // tolerances; any other base result stays as it is, and IgnoreTolerances leaves the
             // base verdict untouched.
-            if (routineTestStepData.Result == RoutineTestStepResult.Passed && !IgnoreTolerances)
+            if (routineTestStepData.Result == RoutineTestStepResult.Ok && !IgnoreTolerances)
             {
                 if (TestWeight != null)
                 {
@@ -510,30 +510,30 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     {
                         routineTestStepData.Result =
                             WeightHelper.IsInsideLimit(ErrorToleranceValue.Value, ErrorToleranceUnit.Value, nominalWeight, nominalWeightUnit, measuredWeight, measuredWeightUnit)
-                            ? RoutineTestStepResult.Passed
-                            : RoutineTestStepResult.Failed;
+                            ? RoutineTestStepResult.Ok
+                            : RoutineTestStepResult.Error;
                     }
 
                     // The warning check runs only when the error check left the step Passed, so a
                     // failed step is never softened to Warning.
-                    if (routineTestStepData.Result == RoutineTestStepResult.Passed && WarningToleranceValue != null && WarningToleranceUnit != null)
+                    if (routineTestStepData.Result == RoutineTestStepResult.Ok && WarningToleranceValue != null && WarningToleranceUnit != null)
                     {
                         routineTestStepData.Result =
                             WeightHelper.IsInsideLimit(WarningToleranceValue.Value, WarningToleranceUnit.Value, nominalWeight, nominalWeightUnit, measuredWeight, measuredWeightUnit)
-                            ? RoutineTestStepResult.Passed
+                            ? RoutineTestStepResult.Ok
                             : RoutineTestStepResult.Warning;
                     }
 
                     switch (routineTestStepData.Result)
                     {
-                        case RoutineTestStepResult.Failed:
-                            routineTestStepData.DeviationResult = RoutineTestDeviationResult.Fail;
+                        case RoutineTestStepResult.Error:
+                            routineTestStepData.DeviationResult = RoutineTestDeviationResult.OutsideControlLimits;
                             break;
                         case RoutineTestStepResult.Warning:
-                            routineTestStepData.DeviationResult = RoutineTestDeviationResult.Warn;
+                            routineTestStepData.DeviationResult = RoutineTestDeviationResult.OutsideWarningLimits;
                             break;
                         default:
-                            routineTestStepData.DeviationResult = RoutineTestDeviationResult.Pass;
+                            routineTestStepData.DeviationResult = RoutineTestDeviationResult.Ok;
                             break;
                     }
 
@@ -542,14 +542,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     // verdict while the overall result is Failed.
                     if (routineTestStepData.IsInLevelRequirementFulfilled != null && !routineTestStepData.IsInLevelRequirementFulfilled.Value)
                     {
-                        routineTestStepData.Result = RoutineTestStepResult.Failed;
+                        routineTestStepData.Result = RoutineTestStepResult.Error;
                     }
                 }
                 else
                 {
                     // Without a test weight there is no reference to compare against, so a step
                     // the base judged as Passed is failed.
-                    routineTestStepData.Result = RoutineTestStepResult.Failed;
+                    routineTestStepData.Result = RoutineTestStepResult.Error;
                 }
             }
         }
@@ -728,7 +728,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     // load, separate from the configured tolerances: a reading outside it means
                     // the wrong weight or no weight is on the pan, and is reported as
                     // OutOfSpecification rather than as a failed step.
-                    isOutOfSpecification = !WeightHelper.IsInsideLimit(new decimal(30), WeightUnit.Percentage, rw, rwu, wt.Value.GetWeightValueNormalized() ?? new decimal(-1, -1, -1, false, 0), result.DisplayWeight.Properties.Unit);
+                    isOutOfSpecification = !WeightHelper.IsInsideLimit(new decimal(30), WeightUnit.Percent, rw, rwu, wt.Value.GetWeightValueNormalized() ?? new decimal(-1, -1, -1, false, 0), result.DisplayWeight.Properties.Unit);
 
                     routineTestStepData = CreateData(result);
                     SetResult(result, routineTestStepData);
@@ -758,13 +758,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                                 // In an attended, non-automated run the doors are opened and the
                                 // data discarded so the operator can correct the load and weigh
                                 // again.
-                                if (!RoutineTest.UnattendedExecution && RoutineTest.Automation == RoutineTestAutomation.Disabled)
+                                if (!RoutineTest.UnattendedExecution && RoutineTest.Automation == RoutineTestAutomation.None)
                                 {
                                     OpenAutoDoors();
                                     routineTestStepData = null;
                                 }
                             }
-                            else if (routineTestStepData.Result == RoutineTestStepResult.Failed)
+                            else if (routineTestStepData.Result == RoutineTestStepResult.Error)
                             {
                                 testStepError = TestStepError.Error;
                             }

@@ -25,7 +25,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         private readonly object _lock = new object();
         private readonly IEnvironmentAwareWeighingService _environmentAwareWeighingService;
 
-        public ZeroTestStep() : this(new RoutineTestStepEntity { StepType = RoutineTestStepType.Zero })
+        public ZeroTestStep() : this(new RoutineTestStepEntity { StepType = (int)RoutineTestStepType.Zero })
         {
         }
 
@@ -98,7 +98,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
             try
             {
-                _environmentAwareWeighingService.StartZero(state => EvaluateResultAndFetchWeight(resultCallback, state), Initiator.Method);
+                _environmentAwareWeighingService.StartZero(state => EvaluateResultAndFetchWeight(resultCallback, state), Initiator.Balance);
             }
             catch (OperationRefusedException ex)
             {
@@ -163,7 +163,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     // stored record from looking valid.
                     if (state != AdjustmentState.Ok)
                     {
-                        result.Properties.State = ResultState.Error;
+                        result.Properties.State = ResultState.Failed;
                     }
 
                     var data = CreateData(result);

@@ -196,7 +196,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
             {
                 return TestWeightValidation.IsNameValid(this) &&
                        (NominalWeight > 0) &&
-                       (WeightClass != WeightClass.NoMapping) &&
+                       (WeightClass != WeightClass.None) &&
                        TestWeightValidation.IsRelationCountValid(this) &&
                        TestWeightValidation.IsCombinedWeightClassValid(this.WeightClass, IndividualTestWeights);
             }
@@ -847,7 +847,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
         {
             if (weights.Count == 0 || weights.Any(w => w == null))
             {
-                return Weight.Create(0, WeightUnit.NoUnit);
+                return Weight.Create(0, WeightUnit.None);
             }
 
             // Get maximum given precision

@@ -87,7 +87,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
             _qualityManagementDal = qualityManagementDal.ThrowIfNull("qualityManagementDal");
 
             // set default values
-            Entity.WeightClass = (int)WeightClass.Undefined;
+            Entity.WeightClass = (int)WeightClass.None;
             // CreatedAt is stored in UTC here, just as the calibration dates below are stored in
             // UTC.
             Entity.CreatedAt = _dateTimeAccess.UtcNow;
@@ -509,7 +509,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
 
                     // Only the units G, Kg, Lb and Lbozoz are accepted, and the actual unit
                     // follows the same rule.
-                    if (value != WeightUnit.G && value != WeightUnit.Kg && value != WeightUnit.Lb && value != WeightUnit.Lbozoz)
+                    if (value != WeightUnit.Gram && value != WeightUnit.Kilogram && value != WeightUnit.Pound && value != WeightUnit.PoundOunce)
                     {
                         throw new ArgumentOutOfRangeException("value");
                     }
@@ -580,7 +580,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
 
                     if (value != null)
                     {
-                        if (value != WeightUnit.G && value != WeightUnit.Kg && value != WeightUnit.Lb && value != WeightUnit.Lbozoz)
+                        if (value != WeightUnit.Gram && value != WeightUnit.Kilogram && value != WeightUnit.Pound && value != WeightUnit.PoundOunce)
                         {
                             throw new ArgumentOutOfRangeException("value");
                         }

@@ -285,12 +285,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
         }
 
         /// <summary>
-        /// WeightClass.NotUsed is excluded. The list is built on first access and then reused.
+        /// WeightClass.None is excluded. The list is built on first access and then reused.
         /// </summary>
         public IEnumerable<WeightClass> AvailableWeightClasses => _availableWeightClasses
                                                                   ?? (_availableWeightClasses =
                                                                       ((WeightClass[]) EnumHelper.GetValues(typeof (WeightClass)))
-                                                                          .Where(wc => wc != WeightClass.NotUsed)
+                                                                          .Where(wc => wc != WeightClass.None)
                                                                           .ToList());
 
         public void SaveAllChanges(IList<ITestWeight> testWeightsToSave)

@@ -86,7 +86,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
         /// Validates the calibration date of a test weight by checking if the date is after or equal to the current day
         /// </summary>
         /// <returns>true if valid</returns>
-        public static bool IsCalibrationDateValid(ITestWeight testWeight, bool isCalibrationDateRequired)
+        public static bool IsCalibrationDateValid(this ITestWeight testWeight, bool isCalibrationDateRequired)
         {
             // A combined weight is valid only if every part is valid; its own date is not checked.
             var combinedTestWeight = testWeight as ICombinedTestWeight;

@@ -32,7 +32,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
 			switch (weightClass)
 			{
 				// NonSpecified and Block are matched before the ranges, since they lie in neither.
-				case WeightClass.NonSpecified:
+				case WeightClass.None:
 					return WeightClassSystem.NonSpecified;
 				case WeightClass.Block:
 					return WeightClassSystem.Block;
@@ -54,7 +54,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
 		/// </summary>
 		public static bool IsAcceptable(this WeightClass requiredWeightClass, WeightClass classToCheck)
 		{
-			if (classToCheck == WeightClass.NonSpecified)
+			if (classToCheck == WeightClass.None)
 				return false;
 			// Both classes must be in the same system, and a lower or equal enum value is
 			// accepted, so the check assumes lower numbers are better.
@@ -68,8 +68,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
 		public static bool IsEqualOrBetterThan(this WeightClass reference, WeightClass classEvaluated)
 		{
 			// NonSpecified and Block equal only themselves.
-			if (reference == WeightClass.NonSpecified)
-				return classEvaluated == WeightClass.NonSpecified;
+			if (reference == WeightClass.None)
+				return classEvaluated == WeightClass.None;
 
 			if (reference == WeightClass.Block)
 				return classEvaluated == WeightClass.Block;
@@ -123,7 +123,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
 			if (!TranslatedStringToWeightClassMap.TryGetValue(translation, out weightClass))
 			{
 				// Unknown or stale text maps to NonSpecified rather than throwing.
-				return WeightClass.NonSpecified;
+				return WeightClass.None;
 			}
 			return weightClass;
 		}

@@ -118,12 +118,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger
                         _reservationManager.RegisterSubject(_sampleChangerDevice);
                     }
                 }
-                callback.NotifyCompleted();
+                AsyncResult.NotifyCompleted(callback);
             }
             catch (Exception exception)
             {
                 Log.Error("Detecting sample changer failed.", exception);
-                callback.NotifyFaulted(exception);
+                AsyncResult.NotifyFaulted(callback, exception);
             }
         }
 

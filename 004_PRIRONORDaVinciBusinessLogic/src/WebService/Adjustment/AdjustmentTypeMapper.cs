@@ -157,18 +157,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
         /// </returns>
         public static PRIRONOR.DaVinci.WebServiceContracts.Adjustment.AdjustmentType ToWebServiceContract(this PRIRONOR.DaVinci.Base.AdjustmentType adjustmentType)
         {
-            // Undefined and NoAdjustment both become NoAdjustment, so converting back never yields
-            // Undefined.
+            // None (no adjustment) becomes NoAdjustment.
             var adjType = adjustmentType;
             switch (adjType)
             {
-                case PRIRONOR.DaVinci.Base.AdjustmentType.NoAdjustment:
-                case PRIRONOR.DaVinci.Base.AdjustmentType.Undefined:
+                case PRIRONOR.DaVinci.Base.AdjustmentType.None:
                     return PRIRONOR.DaVinci.WebServiceContracts.Adjustment.AdjustmentType.NoAdjustment;
                 case PRIRONOR.DaVinci.Base.AdjustmentType.Internal:
-                    return PRIRONOR.DaVinci.WebServiceContracts.Adjustment.AdjustmentType.InternalAdjustment;
+                    return PRIRONOR.DaVinci.WebServiceContracts.Adjustment.AdjustmentType.Internal;
                 case PRIRONOR.DaVinci.Base.AdjustmentType.External:
-                    return PRIRONOR.DaVinci.WebServiceContracts.Adjustment.AdjustmentType.ExternalAdjustment;
+                    return PRIRONOR.DaVinci.WebServiceContracts.Adjustment.AdjustmentType.External;
                 // Any Base value not listed above, including a newly added enum member, throws
                 // here instead of being mapped silently.
                 default:
@@ -191,10 +189,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
             switch (adjType)
             {
                 case PRIRONOR.DaVinci.WebServiceContracts.Adjustment.AdjustmentType.NoAdjustment:
-                    return PRIRONOR.DaVinci.Base.AdjustmentType.NoAdjustment;
-                case PRIRONOR.DaVinci.WebServiceContracts.Adjustment.AdjustmentType.InternalAdjustment:
+                    return PRIRONOR.DaVinci.Base.AdjustmentType.None;
+                case PRIRONOR.DaVinci.WebServiceContracts.Adjustment.AdjustmentType.Internal:
                     return PRIRONOR.DaVinci.Base.AdjustmentType.Internal;
-                case PRIRONOR.DaVinci.WebServiceContracts.Adjustment.AdjustmentType.ExternalAdjustment:
+                case PRIRONOR.DaVinci.WebServiceContracts.Adjustment.AdjustmentType.External:
                     return PRIRONOR.DaVinci.Base.AdjustmentType.External;
                 // The contract has no Undefined member to map, so any unknown numeric value sent
                 // by a client throws here.

@@ -51,15 +51,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
                 case AdjustmentType.NoAdjustment:
                     response.AdjustmentType = AdjustmentType.NoAdjustment;
                     break;
-                case AdjustmentType.InternalAdjustment:
-                    response.AdjustmentType = AdjustmentType.InternalAdjustment;
+                case AdjustmentType.Internal:
+                    response.AdjustmentType = AdjustmentType.Internal;
                     // The property is read again and cast with as. If the object is not an
                     // InternalAdjustmentConfiguration, null is passed on.
                     QualityManagement.Adjustment.InternalAdjustmentConfiguration internalAdjustment = this._adjustmentService.AdjustmentConfiguration as QualityManagement.Adjustment.InternalAdjustmentConfiguration;
                     response.InternalAdjustmentConfiguration = CreateInternalAdjustmentConfiguration(internalAdjustment);
                     break;
-                case AdjustmentType.ExternalAdjustment:
-                    response.AdjustmentType = AdjustmentType.ExternalAdjustment;
+                case AdjustmentType.External:
+                    response.AdjustmentType = AdjustmentType.External;
                     QualityManagement.Adjustment.ExternalAdjustmentConfiguration externalAdjustment = this._adjustmentService.AdjustmentConfiguration as QualityManagement.Adjustment.ExternalAdjustmentConfiguration;
                     // Throws rather than returning an Error response when the configured object is
                     // not an external configuration.
@@ -77,7 +77,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
             // unit is copied even when WarnLimit is null.
             return new WebServiceContracts.Adjustment.InternalAdjustmentConfiguration
             {
-                AdjustmentType = AdjustmentType.InternalAdjustment,
+                AdjustmentType = AdjustmentType.Internal,
                 BlockOnError = internalAdjustment.BlockOnError,
                 AsFoundActive = internalAdjustment.AsFoundActive,
                 AsLeftActive = internalAdjustment.AsLeftActive,
@@ -101,7 +101,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
             // client.
             return new WebServiceContracts.Adjustment.ExternalAdjustmentConfiguration
             {
-                AdjustmentType = AdjustmentType.ExternalAdjustment,
+                AdjustmentType = AdjustmentType.External,
                 BlockOnError = externalAdjustment.BlockOnError,
                 ShouldPrintToStrip = externalAdjustment.ShouldPrintToStrip
             };

@@ -96,7 +96,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
 
             // Only internal configurations get field validation. External and NoAdjustment
             // requests skip it.
-            if (request.AdjustmentType == AdjustmentType.InternalAdjustment)
+            if (request.AdjustmentType == AdjustmentType.Internal)
             {
                 string validationResult = AdjustmentConfigurationValidator.ValidateInternalAdjustmentConfiguration(request.InternalAdjustmentConfiguration);
                 if (!string.IsNullOrEmpty(validationResult))
@@ -129,7 +129,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
         {
             // Applies only to internal adjustments. The service decides whether the requested
             // temperature-change trigger setting is accepted.
-            if (request.AdjustmentType == AdjustmentType.InternalAdjustment && !_adjustmentService.IsStartAfterTemperatureChangeValid(request.InternalAdjustmentConfiguration.StartAfterTemperatureChange))
+            if (request.AdjustmentType == AdjustmentType.Internal && !_adjustmentService.IsStartAfterTemperatureChangeValid(request.InternalAdjustmentConfiguration.StartAfterTemperatureChange))
             {
                 string ErrorMessage = WebServiceValidationResources.SetAdjustmentStrategyCannotSwitchOffTemperatureChangeTriggerForLft;
                 return ErrorMessage;
@@ -143,10 +143,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
             switch (request.AdjustmentType)
             {
                 case AdjustmentType.NoAdjustment:
-                    return _adjustmentService.CreateEmptyAdjustmentConfiguration(Base.AdjustmentType.NoAdjustment);
-                case AdjustmentType.InternalAdjustment:
+                    return _adjustmentService.CreateEmptyAdjustmentConfiguration(Base.AdjustmentType.None);
+                case AdjustmentType.Internal:
                     return this.CreateAndSetInternalAdjustmentConfiguration(request.InternalAdjustmentConfiguration);
-                case AdjustmentType.ExternalAdjustment:
+                case AdjustmentType.External:
                     return this.CreateAndSetExternalAdjustmentConfiguration(request.ExternalAdjustmentConfiguration);
                 default:
                     // Unknown type values throw instead of returning an Error response.

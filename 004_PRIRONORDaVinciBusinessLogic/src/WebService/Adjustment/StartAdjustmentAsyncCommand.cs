@@ -22,6 +22,7 @@ using PRIRONOR.DaVinci.WebServiceContracts.Notification;
 using PRIRONOR.DaVinci.WebServiceContracts.Responses;
 using PRIRONOR.Spectra.BaseFramework;
 using IAdjustmentService = PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment.IAdjustmentService;
+using AdjustmentType = PRIRONOR.DaVinci.Base.AdjustmentType;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
 {
@@ -141,7 +142,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
                 // A pending start counts as started. For an external adjustment the launcher is
                 // told to continue at once, and a refusal fails the command.
                 case AdjustmentStartResult.StartPending:
-                    if (_adjustmentService.AdjustmentConfiguration.AdjustmentType == AdjustmentType.ExternalAdjustment)
+                    if (_adjustmentService.AdjustmentConfiguration.AdjustmentType == AdjustmentType.External)
                     {
                         _adjustmentLauncher.ContinueExternalAdjustment((continued) =>
                         {
@@ -171,7 +172,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
                 return WebServiceValidationResources.NoAdjustmentConfigured;
             }
 
-            if (_adjustmentService.AdjustmentConfiguration.AdjustmentType == AdjustmentType.ExternalAdjustment)
+            if (_adjustmentService.AdjustmentConfiguration.AdjustmentType == AdjustmentType.External)
             {
                 WeightWithUnit testWeight = request.TestWeight;
                 if (testWeight == null || testWeight.Value == null)
@@ -264,7 +265,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
 
         private void CancelCompleted()
         {
-            if (AdjustmentInExecution.AdjustmentType == AdjustmentType.ExternalAdjustment)
+            if (AdjustmentInExecution.AdjustmentType == AdjustmentType.External)
             {
                 _waitForSetTestWeight.Set();
             }
@@ -282,7 +283,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
         {
             // Only a Successful summary maps to Successful. Every other outcome is reported as
             // Failed.
-            AdjustmentResult result = BaseAdjustment.GetAdjustmentOutcomeSummary(AdjustmentInExecution.ResultData.Result) == AdjustmentOutcome.Successful
+            AdjustmentResult result = BaseAdjustment.GetAdjustmentOutcomeSummary(AdjustmentInExecution.ResultData.Result) == AdjustmentOutcome.Passed
                                           ? AdjustmentResult.Successful
                                           : AdjustmentResult.Failed;
             
@@ -296,7 +297,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
         private void HandleAdjustmentState(AdjustmentState adjustmentState)
         {
             // Internal adjustments send no step instructions, only the final result.
-            if (AdjustmentInExecution.AdjustmentType != AdjustmentType.ExternalAdjustment)
+            if (AdjustmentInExecution.AdjustmentType != AdjustmentType.External)
             {
                 return;
             }
@@ -319,7 +320,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
 
                 // No notification here. The final result is sent when ExecutionState becomes
                 // Completed.
-                case AdjustmentState.Completed:
+                case AdjustmentState.Done:
                 case AdjustmentState.Failed:
                     {
                         break;
@@ -362,7 +363,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
 
         private ITestWeight LoadTestWeightDefinition()
         {
-            if (_adjustmentService.AdjustmentConfiguration.AdjustmentType == AdjustmentType.ExternalAdjustment)
+            if (_adjustmentService.AdjustmentConfiguration.AdjustmentType == AdjustmentType.External)
             {
                 // A transient test weight built from the request, so nothing has to be defined
                 // beforehand.

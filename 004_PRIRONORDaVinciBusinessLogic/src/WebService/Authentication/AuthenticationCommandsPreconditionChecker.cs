@@ -48,7 +48,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Authentication
                 string commandExecutionMessage = WebServiceValidationResources.BalanceIsNotInUserMode;
                 return commandExecutionMessage;
             }
-            if (_daVinciApplication.BlockState != BlockState.None)
+            if (_daVinciApplication.BlockState != BlockState.Unblocked)
             {
                 string commandExecutionMessage = WebServiceValidationResources.BalanceIsBlocked;
                 return commandExecutionMessage;

@@ -126,7 +126,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
                 {
                     var resolution = minimalReadability*balanceRange.Step;
                     var formattedResolution = StringHelper.Format(
-                        "{0}{1}", resolution, _loadcellSettings.DefinitionUnit.GetStringValue());
+                        "{0}{1}", resolution, WeightUnitStringMapper.GetStringValue(_loadcellSettings.DefinitionUnit));
                     resolutions.Add(formattedResolution);
                 }
             }
@@ -160,7 +160,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
             return _peripheralManager.Peripherals.Select(peripheral => new PeripheralInfo
                     {
                         Name = peripheral.Name,
-                        PeripheralType = peripheral.PeripheralType.ToContract(),
+                        PeripheralType = BasicServiceTypeConverter.ToContract(peripheral.PeripheralType),
                         Version = GetPeripheralVersion(peripheral)
                     }).ToArray();
         }

@@ -21,7 +21,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
             PrintTextOnStripPrinterResponse response = CreateResponse();
             // Text is validated only when a strip printer is attached; otherwise the printer error
             // is returned whatever the text.
-            if (_printService.IsPrinterConfiguredAndAttached(PrinterCategory.Strip))
+            if (_printService.IsPrinterConfiguredAndAttached(PrinterCategory.StripPrinter))
             {
                 var text = request.Text;
                 // The mandatory-value check yields null when the text passes, or a message to
@@ -29,7 +29,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
                 var validationMessage = WebServiceValidation.ValidateMandatoryValue("Text", request.Text);
                 if (validationMessage == null)
                 {
-                    _printService.PrintText(PrinterCategory.Strip, text);
+                    _printService.PrintText(PrinterCategory.StripPrinter, text);
                 }
                 else
                 {

@@ -152,7 +152,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution
         /// <param name="terminateCommand">
         /// If notification is sent as last one specify true to terminate command otherwise false.
         /// </param>
-        protected void SendNotification(TNotification notification, bool terminateCommand)
+        protected void SendNotification(TNotification notification, bool terminateCommand = false)
         {
             // Notifications after termination or a successful cancel are silently discarded.
             if (!_isTerminated)

@@ -358,7 +358,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution
         {
             // The request is logged before validation, so requests with an invalid session are
             // logged too.
-            HighFrequencyLogger.Log(request);
+            HighFrequencyLogger.Log(typeof(TRequest));
             ICommandExecuter commandExecuter;
 
             lock (_lock)
@@ -386,7 +386,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution
             }
 
             // The error response from the restrictor is logged here as well.
-            HighFrequencyLogger.Log(result);
+            HighFrequencyLogger.Log(typeof(TResponse));
             return result;
         }
 
@@ -394,7 +394,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution
             where TRequest : BaseRequest
             where TResponse : AsynchronousResponse, new()
         {
-            HighFrequencyLogger.Log(request);
+            HighFrequencyLogger.Log(typeof(TRequest));
             ICommandExecuter commandExecuter;
 
             lock (_lock)
@@ -417,7 +417,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution
                 result = commandExecuter.ExecuteAsync(asyncCommand, request);
             }
 
-            HighFrequencyLogger.Log(result);
+            HighFrequencyLogger.Log(typeof(TResponse));
             return result;
         }
 

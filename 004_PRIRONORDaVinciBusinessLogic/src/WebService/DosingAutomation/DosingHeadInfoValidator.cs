@@ -25,10 +25,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
         {
             switch (targetDosingHeadType)
             {
-                case DosingHeadType.PowderDosingHead:
+                case DosingHeadType.Powder:
                     return ValidateWritePowderDosingHeadRequest(dosingHeadInfo, dosingHeadDataValidator);
 
-                case DosingHeadType.LiquidDosingHead:
+                case DosingHeadType.Liquid:
                     return ValidateWriteLiquidDosingHeadRequest(dosingHeadInfo, dosingHeadDataValidator);
 
                 // Any value other than powder or liquid is rejected before the info is touched, so
@@ -176,8 +176,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
 
             // Liquid-only properties must be absent on a powder head; any non-null value is an
             // error, even a valid one.
-            yield return () => ValidatePropertyNotAllowedForType("DensityOfLiquid", dosingHeadInfo.DensityOfLiquid, DosingHeadType.PowderDosingHead);
-            yield return () => ValidatePropertyNotAllowedForType("PumpPressure", dosingHeadInfo.PumpPressure, DosingHeadType.PowderDosingHead);
+            yield return () => ValidatePropertyNotAllowedForType("DensityOfLiquid", dosingHeadInfo.DensityOfLiquid, DosingHeadType.Powder);
+            yield return () => ValidatePropertyNotAllowedForType("PumpPressure", dosingHeadInfo.PumpPressure, DosingHeadType.Powder);
         }
 
         private static IEnumerable<Func<string>> LiquidDosingHeadValidationList(EditableDosingHeadInfo dosingHeadInfo, IDosingHeadDataValidator dosingHeadDataValidator)
@@ -199,9 +199,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
 
             // Powder-only properties must be absent on a liquid head; any non-null value is an
             // error, even a valid one.
-            yield return () => ValidatePropertyNotAllowedForType("DosingLimit", dosingHeadInfo.DosingLimit, DosingHeadType.LiquidDosingHead);
-            yield return () => ValidatePropertyNotAllowedForType("TappingWhileDosing", dosingHeadInfo.TappingWhileDosing, DosingHeadType.LiquidDosingHead);
-            yield return () => ValidatePropertyNotAllowedForType("TappingBeforeDosing", dosingHeadInfo.TappingBeforeDosing, DosingHeadType.LiquidDosingHead);
+            yield return () => ValidatePropertyNotAllowedForType("DosingLimit", dosingHeadInfo.DosingLimit, DosingHeadType.Liquid);
+            yield return () => ValidatePropertyNotAllowedForType("TappingWhileDosing", dosingHeadInfo.TappingWhileDosing, DosingHeadType.Liquid);
+            yield return () => ValidatePropertyNotAllowedForType("TappingBeforeDosing", dosingHeadInfo.TappingBeforeDosing, DosingHeadType.Liquid);
         }
 
         /// <summary>

@@ -33,16 +33,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
                     return GetWebServiceDosingJobListError(dosingJobError.GoToHomeProcessAbortReason);
 
                 case DosingJobErrorState.AdjustmentFailed:
-                    return DosingJobListError.AdjustmentMoveFailed;
+                    return DosingJobListError.AdjustmentFailed;
 
                 case DosingJobErrorState.DoorOpeningError:
-                    return DosingJobListError.DosingDoorOpenError;
+                    return DosingJobListError.DoorOpeningError;
 
                 case DosingJobErrorState.DoorClosingError:
-                    return DosingJobListError.DosingDoorCloseError;
+                    return DosingJobListError.DoorClosingError;
 
                 case DosingJobErrorState.PlacedVialInvalid:
-                    return DosingJobListError.VialError;
+                    return DosingJobListError.PlacedVialInvalid;
 
                 case DosingJobErrorState.DosingHeadInvalid:
                     // A head reported invalid without a read error state gives no job-list error,
@@ -65,7 +65,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
                     return null;
 
                 case DosingJobErrorState.AbortedDueToRefusedInteraction:
-                    return DosingJobListError.WeighInteractionRefused;
+                    return DosingJobListError.AbortedDueToRefusedInteraction;
 
                 // New DosingJobErrorState values must be added here explicitly, otherwise mapping
                 // throws.
@@ -88,7 +88,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
                         return DosingJobListError.LiftMovementError;
 
                     case GoToHomeProcessAbortReason.DecouplingError:
-                        return DosingJobListError.HeadDecouplingError;
+                        return DosingJobListError.HeadCouplingOperationError;
 
                     // Only lift movement and decoupling failures are known homing abort reasons;
                     // any other value throws.
@@ -98,7 +98,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
             }
             else
             {
-                return DosingJobListError.Unknown;
+                return DosingJobListError.UnexpectedError;
             }
         }
 
@@ -169,13 +169,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
             switch (dosingWorkflowValidationError)
             {
                 case DosingWorkflowValidationError.SubstanceDoesNotMatch:
-                    return DosingHeadError.WrongSubstance;
+                    return DosingHeadError.SubstanceDoesNotMatch;
 
                 case DosingWorkflowValidationError.SubstanceExpired:
-                    return DosingHeadError.SubstanceIsExpired;
+                    return DosingHeadError.SubstanceExpired;
 
                 case DosingWorkflowValidationError.InsufficientSubstanceQuantity:
-                    return DosingHeadError.InsufficientContentInHead;
+                    return DosingHeadError.InsufficientSubstanceQuantity;
 
                 case DosingWorkflowValidationError.DosingLimitExceeded:
                     return DosingHeadError.DosingLimitExceeded;
@@ -184,7 +184,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
                 // invalid-data code.
                 case DosingWorkflowValidationError.InvalidDosingHeadData:
                 case DosingWorkflowValidationError.CorruptDosingHeadData:
-                    return DosingHeadError.InvalidDosingHeadData;
+                    return DosingHeadError.CorruptDosingHeadData;
                 
                 case DosingWorkflowValidationError.IncompatibleDataVersion:
                     return DosingHeadError.IncompatibleDataVersion;
@@ -227,7 +227,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
             switch (goToHomeProcessAbortReason)
             {
                 case GoToHomeProcessAbortReason.LiftMovementError:
-                    return DosingError.LiftCannotGoInTargetPosition;
+                    return DosingError.DosingLiftBlocked;
 
                 case GoToHomeProcessAbortReason.DecouplingError:
                     return DosingError.HeadCouplingOperationError;
@@ -247,22 +247,22 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
             switch (dosingProcessAbortReason)
             {
                 case DosingProcessAbortReason.DosingLiftBlocked:
-                    return DosingError.LiftCannotGoInTargetPosition;
+                    return DosingError.DosingLiftBlocked;
 
                 case DosingProcessAbortReason.DosingLiftOverload:
-                    return DosingError.LiftFrictionForceError;
+                    return DosingError.DosingLiftOverload;
 
                 case DosingProcessAbortReason.NoVialDetected:
-                    return DosingError.VialNotDetected;
+                    return DosingError.NoVialDetected;
 
                 case DosingProcessAbortReason.DosingPositionNotReachable:
-                    return DosingError.TargetDosingPositionError;
+                    return DosingError.DosingPositionNotReachable;
 
                 case DosingProcessAbortReason.StaticDetectionFailed:
-                    return DosingError.DetectStaticEmptyError;
+                    return DosingError.StaticDetectionFailed;
 
                 case DosingProcessAbortReason.TareNegativeGrossWeight:
-                    return DosingError.TareGrossWeightNegative;
+                    return DosingError.TareNegativeGrossWeight;
 
                 case DosingProcessAbortReason.TareUnderload:
                     return DosingError.TareUnderload;
@@ -274,7 +274,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
                     return DosingError.TareAborted;
 
                 case DosingProcessAbortReason.TargetWeightPlusTareWeightExceedBalanceCapacity:
-                    return DosingError.TotalExceedsBalanceCapacity;
+                    return DosingError.TargetWeightPlusTareWeightExceedBalanceCapacity;
 
                 case DosingProcessAbortReason.RfidTagError:
                     return DosingError.RfidTagError;
@@ -289,7 +289,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
                 // cannot tell them apart.
                 case DosingProcessAbortReason.PowderFlowTooLow:
                 case DosingProcessAbortReason.LiquidFlowTooLow:
-                    return DosingError.FlowTooLow;
+                    return DosingError.SubstanceFlowTooLow;
                 
                 case DosingProcessAbortReason.DosingUnderload:
                     return DosingError.DosingUnderload;

@@ -7,6 +7,7 @@ using PRIRONOR.DaVinci.WebServiceContracts.Common;
 using PRIRONOR.DaVinci.WebServiceContracts.DosingAutomation;
 using PRIRONOR.DaVinci.WebServiceContracts.Responses;
 using PRIRONOR.Spectra.BaseFramework;
+using DosingHeadInfo = PRIRONOR.DaVinci.WebServiceContracts.DosingAutomation.DosingHeadInfo;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
 {

@@ -277,7 +277,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
                 notification.FailureReason = DosingJobListErrorTypeMapper.GetJobListError(error);
                 // Free-text description is added only for UnknownError, where the mapped reason
                 // alone tells the client nothing specific.
-                if ((notification.FailureReason != null) && (notification.FailureReason == DosingJobListError.UnknownError))
+                if ((notification.FailureReason != null) && (notification.FailureReason == DosingJobListError.UnexpectedError))
                 {
                     notification.FailureDescription = error.ErrorDescription;
                 }

@@ -72,10 +72,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
         {
             switch (status)
             {
-                case Status.LeftOpen:
-                    return OpeningSide.LeftSide;
-                case Status.RightOpen:
-                    return OpeningSide.RightSide;
+                case Status.OpenLeft:
+                    return OpeningSide.OpenLeft;
+                case Status.OpenRight:
+                    return OpeningSide.OpenRight;
                 default:
                     throw new NotSupportedException(string.Format(CultureInfo.InvariantCulture, "status: {0}", status));
             }
@@ -88,10 +88,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
         {
             switch (openingSide)
             {
-                case OpeningSide.RightSide:
-                    return Status.RightOpen;
-                case OpeningSide.LeftSide:
-                    return Status.LeftOpen;
+                case OpeningSide.OpenRight:
+                    return Status.OpenRight;
+                case OpeningSide.OpenLeft:
+                    return Status.OpenLeft;
                 default:
                     throw new NotSupportedException(string.Format(CultureInfo.InvariantCulture, "openingSide: {0}", openingSide));
             }

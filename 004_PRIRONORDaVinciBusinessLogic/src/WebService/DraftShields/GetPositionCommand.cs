@@ -132,11 +132,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
                 // any other status is NotDetermined.
                 case Status.HalfOpen:
                 case Status.CompletelyOpen:
-                case Status.LeftOpen:
-                case Status.RightOpen:
-                    return PositionDeterminationOutcome.Successful;
+                case Status.OpenLeft:
+                case Status.OpenRight:
+                    return PositionDeterminationOutcome.Success;
                 case Status.RepairStatus:
-                    return PositionDeterminationOutcome.Fault;
+                    return PositionDeterminationOutcome.Error;
                 default:
                     return PositionDeterminationOutcome.NotDetermined;
             }
@@ -150,10 +150,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
             // For linear doors, every status except RepairStatus counts as successful.
             if (status == Status.RepairStatus)
             {
-                return PositionDeterminationOutcome.Fault;
+                return PositionDeterminationOutcome.Error;
             }
 
-            return PositionDeterminationOutcome.Successful;
+            return PositionDeterminationOutcome.Success;
         }
     }
 }

@@ -131,7 +131,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
                     return StringHelper.Format(WebServiceValidationResources.DraftShieldIsNotAvailable, draftShieldPosition.DraftShieldId);
                 }
 
-                if (draftShieldPosition.DraftShieldId == DraftShieldIdentifier.FlapDrive)
+                if (draftShieldPosition.DraftShieldId == DraftShieldIdentifier.Flap)
                 {
                     // The flap drive only supports closed (0) or fully open (100); values in
                     // between are rejected.
@@ -212,12 +212,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
         {
             switch (openingSide)
             {
-                case OpeningSide.Right: 
+                case OpeningSide.OpenRight: 
                     _doorService.OpenRadialRight(result => result.HandleWithNotCompleted(
                         completedResult => HandleDoorServiceResponse(completedResult.Result, setPositionResponse),
                         notcompletedResult => FinishWithSpecificErrorResponse(notcompletedResult, "OpenRadialRight", setPositionResponse)));
                     break;
-                case OpeningSide.Left:
+                case OpeningSide.OpenLeft:
                     _doorService.OpenRadialLeft(result => result.HandleWithNotCompleted(
                         completedResult => HandleDoorServiceResponse(completedResult.Result, setPositionResponse),
                         notcompletedResult => FinishWithSpecificErrorResponse(notcompletedResult, "OpenRadialLeft", setPositionResponse)));

@@ -413,19 +413,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Event
         private void ProcessWeighingServiceOnStateChanged(StateChangedEventArgs stateChangedEventArgs)
         {
             if (stateChangedEventArgs.OperatingState != stateChangedEventArgs.PreviousOperatingState &&
-                stateChangedEventArgs.OperatingState == OperatingState.Weighting &&
+                stateChangedEventArgs.OperatingState == OperatingState.Weighing &&
                 stateChangedEventArgs.PreviousAdjustmentState == AdjustmentState.Valid)
             {
                 switch (stateChangedEventArgs.PreviousOperatingState)
                 {
-                    case OperatingState.Zero:
+                    case OperatingState.Zeroing:
                         if (EnumHelper.HasFlag(_registeredEventTypes, EventTypes.Zero))
                         {
                             SendNotification(EventNotificationType.Zero);
                         }
                         break;
 
-                    case OperatingState.Tare:
+                    case OperatingState.Taring:
                         if (EnumHelper.HasFlag(_registeredEventTypes, EventTypes.Tare))
                         {
                             SendNotification(EventNotificationType.Tare);

@@ -50,13 +50,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Feeder
             switch (feedRateLevel)
             {
                 case WebServiceContracts.Feeder.FeedRateLevel.Level1:
-                    return DeviceFeedRateLevel.Level_MinusOne;
+                    return DeviceFeedRateLevel.Level1;
                 case WebServiceContracts.Feeder.FeedRateLevel.Level2:
-                    return DeviceFeedRateLevel.Level_MinusTwo;
+                    return DeviceFeedRateLevel.Level2;
                 case WebServiceContracts.Feeder.FeedRateLevel.Level3:
-                    return DeviceFeedRateLevel.Level_MinusThree;
+                    return DeviceFeedRateLevel.Level3;
                 case WebServiceContracts.Feeder.FeedRateLevel.Level4:
-                    return DeviceFeedRateLevel.Level_MinusFour;
+                    return DeviceFeedRateLevel.Level4;
                 // Any other contract value throws instead of producing a response.
                 default:
                     throw new ArgumentOutOfRangeException("feedRateLevel", feedRateLevel.ToString());

@@ -52,7 +52,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.MCLink
                     _weighingService.SetInternalWeightPosition(InternalWeightPosition.Load);
                     break;
                 case InternalWeightsAction.Unload:
-                    _weighingService.SetInternalWeightPosition(InternalWeightPosition.NoWeight);
+                    _weighingService.SetInternalWeightPosition(InternalWeightPosition.NoWeightPlaced);
                     // Due time 0 polls at once, then every 200 ms until the position reads
                     // NoWeight.
                     _internalWeightPositionSetToNoWeightPoolingTimer.Change(0, WaitPeriodInMiliseconds);
@@ -71,7 +71,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.MCLink
             // The position query runs on the business worker, not on the timer's thread.
             _businessWorker.DoTask(() =>
                                        {
-                                           bool isInternalWeightPositionSetToNoWeight = _weighingService.GetInternalWeightPosition() == InternalWeightPosition.NoWeight;
+                                           bool isInternalWeightPositionSetToNoWeight = _weighingService.GetInternalWeightPosition() == InternalWeightPosition.NoWeightPlaced;
                                            if (isInternalWeightPositionSetToNoWeight)
                                            {
                                                // Stops the timer before signalling so no further

@@ -41,7 +41,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Mcp
                 return CreateErrorResponse(McpDeviceError.Communication);
             }
 
-            if (mcpPositionAndState.PositionState == McpPositionState.InError)
+            if (mcpPositionAndState.PositionState == McpPositionState.Error)
             {
                 return CreateErrorResponse(McpDeviceError.Communication);
             }

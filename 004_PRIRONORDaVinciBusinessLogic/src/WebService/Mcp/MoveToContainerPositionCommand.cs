@@ -41,7 +41,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Mcp
         {
             if (moveToContainerPositionRequest.ContainerPosition < 0 || moveToContainerPositionRequest.ContainerPosition > 12)
             {
-                return CreateErrorResponse(McpDeviceMoveError.InvalidPositionIndex);
+                return CreateErrorResponse(McpDeviceMoveError.InvalidPosition);
             }
 
             try

@@ -61,10 +61,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.RoutineTest
                     return RoutineTestType.AbsoluteLinearityTest;
                 case Database.RoutineTestType.LoadcellReplacementTest:
                     return RoutineTestType.LoadcellReplacementTest;
-                case Database.RoutineTestType.SensitivityTest:
-                    return RoutineTestType.SensitivityTest;
-                case Database.RoutineTestType.RepeatabilityTest:
-                    return RoutineTestType.RepeatabilityTest;
+                case Database.RoutineTestType.Sensitivity:
+                    return RoutineTestType.Sensitivity;
+                case Database.RoutineTestType.Repeatability:
+                    return RoutineTestType.Repeatability;
             }
 
             // Any value without a case, including a new database type, ends here and fails the

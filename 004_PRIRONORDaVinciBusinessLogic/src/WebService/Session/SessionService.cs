@@ -94,10 +94,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Session
                 case CancelType.All:
                     cancelResponse = CancelAll(cancelRequest.SessionId);
                     break;
-                case CancelType.CurrentSync:
+                case CancelType.CurrentSynchronous:
                     cancelResponse = CancelCurrentSync(cancelRequest.SessionId);
                     break;
-                case CancelType.Async:
+                case CancelType.Asynchronous:
                     string validationMessage = WebServiceValidation.ValidateMandatoryValue("CommandId", cancelRequest.CommandId);
                     if (validationMessage == null)
                     {

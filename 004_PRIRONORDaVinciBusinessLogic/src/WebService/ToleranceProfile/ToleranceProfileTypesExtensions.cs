@@ -28,21 +28,21 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.ToleranceProfile
             switch (indicatorColor)
             {
                 case IndicatorColor.None:
-                    return ScreenMarkColor.none;
+                    return ScreenMarkColor.None;
                 case IndicatorColor.Neutral:
-                    return ScreenMarkColor.neutral;
+                    return ScreenMarkColor.Neutral;
                 case IndicatorColor.White:
-                    return ScreenMarkColor.white;
+                    return ScreenMarkColor.White;
                 case IndicatorColor.Yellow:
-                    return ScreenMarkColor.yellow;
+                    return ScreenMarkColor.Yellow;
                 case IndicatorColor.Red:
-                    return ScreenMarkColor.red;
+                    return ScreenMarkColor.Red;
                 case IndicatorColor.Blue:
-                    return ScreenMarkColor.blue;
+                    return ScreenMarkColor.Blue;
                 case IndicatorColor.Green:
-                    return ScreenMarkColor.green;
+                    return ScreenMarkColor.Green;
                 case IndicatorColor.Black:
-                    return ScreenMarkColor.black;
+                    return ScreenMarkColor.Black;
 
                 // Reached for any value without a case, including integers cast to the enum that
                 // match no named member. The value goes into the message in invariant culture so
@@ -65,15 +65,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.ToleranceProfile
             switch (environmentMode)
             {
                 case Devices.Loadcell.Generated.EnvironmentMode.VeryUnstable:
-                    return EnvironmentMode.veryUnstable;
+                    return EnvironmentMode.VeryUnstable;
                 case Devices.Loadcell.Generated.EnvironmentMode.Unstable:
-                    return EnvironmentMode.unstable;
+                    return EnvironmentMode.Unstable;
                 case Devices.Loadcell.Generated.EnvironmentMode.TolerablyUnstable:
                     return EnvironmentMode.tolerablyUnstable;
                 case Devices.Loadcell.Generated.EnvironmentMode.Stable:
-                    return EnvironmentMode.stable;
+                    return EnvironmentMode.Stable;
                 case Devices.Loadcell.Generated.EnvironmentMode.VeryStable:
-                    return EnvironmentMode.veryStable;
+                    return EnvironmentMode.VeryStable;
                 case Devices.Loadcell.Generated.EnvironmentMode.UltraStable:
                     return EnvironmentMode.ultraStable;
 
@@ -103,8 +103,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.ToleranceProfile
                     return WeighingMode.smart;
                 case Devices.Loadcell.Generated.WeighingMode.Swift:
                     return WeighingMode.swift;
-                case Devices.Loadcell.Generated.WeighingMode.Dynamic:
-                    return WeighingMode.dynamic;
+                case Devices.Loadcell.Generated.WeighingMode.DynamicWeighing:
+                    return WeighingMode.DynamicWeighing;
 
                 // Throws instead of falling back to a default mode, so a wrong mode is never
                 // reported to the client.
@@ -131,9 +131,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.ToleranceProfile
                 case Devices.Loadcell.Generated.ValueReleaseMode.Dynamic:
                     return ValueReleaseMode.dynamic;
                 case Devices.Loadcell.Generated.ValueReleaseMode.Fast:
-                    return ValueReleaseMode.fast;
+                    return ValueReleaseMode.Fast;
                 case Devices.Loadcell.Generated.ValueReleaseMode.VeryFast:
-                    return ValueReleaseMode.veryFast;
+                    return ValueReleaseMode.VeryFast;
 
                 // Throws instead of guessing, so the client never sees a release mode the device
                 // did not report.
@@ -154,26 +154,26 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.ToleranceProfile
             // the default and throws.
             switch (readability)
             {
-                case Devices.Loadcell.Generated.Readability.d1:
-                    return Readability.d1;
-                case Devices.Loadcell.Generated.Readability.d2:
-                    return Readability.d2;
-                case Devices.Loadcell.Generated.Readability.d5:
-                    return Readability.d5;
-                case Devices.Loadcell.Generated.Readability.d10:
-                    return Readability.d10;
-                case Devices.Loadcell.Generated.Readability.d20:
-                    return Readability.d20;
-                case Devices.Loadcell.Generated.Readability.d50:
-                    return Readability.d50;
-                case Devices.Loadcell.Generated.Readability.d100:
-                    return Readability.d100;
-                case Devices.Loadcell.Generated.Readability.d200:
-                    return Readability.d200;
-                case Devices.Loadcell.Generated.Readability.d500:
-                    return Readability.d500;
-                case Devices.Loadcell.Generated.Readability.d1000:
-                    return Readability.d1000;
+                case Devices.Loadcell.Generated.Readability.Readability1d:
+                    return Readability.Readability1d;
+                case Devices.Loadcell.Generated.Readability.Readability2d:
+                    return Readability.Readability2d;
+                case Devices.Loadcell.Generated.Readability.Readability5d:
+                    return Readability.Readability5d;
+                case Devices.Loadcell.Generated.Readability.Readability10d:
+                    return Readability.Readability10d;
+                case Devices.Loadcell.Generated.Readability.Readability20d:
+                    return Readability.Readability20d;
+                case Devices.Loadcell.Generated.Readability.Readability50d:
+                    return Readability.Readability50d;
+                case Devices.Loadcell.Generated.Readability.Readability100d:
+                    return Readability.Readability100d;
+                case Devices.Loadcell.Generated.Readability.Readability200d:
+                    return Readability.Readability200d;
+                case Devices.Loadcell.Generated.Readability.Readability500d:
+                    return Readability.Readability500d;
+                case Devices.Loadcell.Generated.Readability.Readability1000d:
+                    return Readability.Readability1000d;
 
                 // Any other readability, including d-values between the listed steps, is rejected
                 // with its value in the message.

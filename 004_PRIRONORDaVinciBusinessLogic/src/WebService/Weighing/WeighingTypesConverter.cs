@@ -51,7 +51,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing
 			}
 		}
 
-		public static WebServiceContracts.Weighing.WeightSample ToWeightSample(FullWeightSample fullWeightSample, CustomUnitDefinition customUnitDefinition)
+		public static WebServiceContracts.Weighing.WeightSample ToWeightSample(this FullWeightSample fullWeightSample, CustomUnitDefinition customUnitDefinition)
 		{
 			// A null sample is returned as NotWeighed and not as an error, so callers always get a
 			// sample object.
@@ -97,7 +97,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing
 
 					weightSample.TareWeight = new TareWeight
 					{
-						PreTare = fullWeightSample.TareValue.Status == TareStatus.PreTare,
+						PreTare = fullWeightSample.TareValue.Status == TareStatus.Pretared,
 						Value = fullWeightSample.TareValue.Value,
 						Unit = fullWeightSample.TareValue.Unit.ToWebServiceContract(),
 						CustomUnitName = tareSampleServiceUnitName
@@ -148,7 +148,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing
 		/// </summary>
 		/// <param name="weighingResult">Input weight from remote weighing service</param>
 		/// <returns>Weight sample for webservice</returns>
-		public static WebServiceContracts.Weighing.WeightSample ToWeightSample(IWeighingResult weighingResult)
+		public static WebServiceContracts.Weighing.WeightSample ToWeightSample(this IWeighingResult weighingResult)
 		{
 			// Status is always set to Valid here, because this overload carries no weight status
 			// of its own.
@@ -191,7 +191,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing
 
 				var customUnitName = GetCustomUnitName(weight);
 
-				tareWeight = new TareWeight { Value = value, Unit = serviceUnit, CustomUnitName = customUnitName, PreTare = (tareStatus == TareStatus.PreTare) };
+				tareWeight = new TareWeight { Value = value, Unit = serviceUnit, CustomUnitName = customUnitName, PreTare = (tareStatus == TareStatus.Pretared) };
 			}
 
 			return tareWeight;

@@ -96,7 +96,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing
                                     // Runs on the callback's thread. The response is only read
                                     // after WaitOne, so the Set call orders the write before the
                                     // return.
-                                    response = CreateResponse(p, outcome);
+                                    response = CreateResponse((IWeighingProcessProgress<EnvironmentAwareAdjustmentState>)p, outcome);
                                     waitHandle.Set();
                                 },
                             true,
@@ -126,7 +126,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing
 
             // Success is reported without any outcome from the device. Failures reach the caller
             // only as the exceptions handled in Execute.
-            ZeroResponse response = CreateResponseFromAdjustmentAndDetectionState(AdjustmentState.Success, null);
+            ZeroResponse response = CreateResponseFromAdjustmentAndDetectionState(AdjustmentState.Done, null);
             return response;
         }
 

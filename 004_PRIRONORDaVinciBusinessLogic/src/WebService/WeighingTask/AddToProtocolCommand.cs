@@ -16,6 +16,7 @@ using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 using PRIRONOR.DaVinci.WebServiceContracts.Responses;
 using PRIRONOR.DaVinci.WebServiceContracts.WeighingTask;
 using PRIRONOR.Spectra.BaseFramework;
+using ResultState = PRIRONOR.DaVinci.Devices.Loadcell.Generated.ResultState;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
 {
@@ -234,7 +235,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
       {
         switch (addToProtocolResult.ResultState)
         {
-          case ResultState.Result:
+          case ResultState.Ok:
             return new AddToProtocolResponse
             {
               Outcome = Outcome.Success,
@@ -247,7 +248,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
               Outcome = Outcome.Success,
               ResultOutput = ResultOutput.ResultTerminatedButAccepted,
             };
-          case ResultState.Error:
+          case ResultState.Failed:
             // An error with a gross weight status still counts as accepted. Any other weight
             // status is a plain failure.
             if (addToProtocolResult.WeightStatus == WeightStatus.Gross || addToProtocolResult.WeightStatus == WeightStatus.GrossStable)
@@ -261,7 +262,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
 
             return CreateErrorResponse(WebServiceValidationResources.AddingToResultFailed);
 
-          case ResultState.Canceled:
+          case ResultState.Cancel:
             return CreateErrorResponse(WebServiceValidationResources.AddingToResultFailed);
 
           // Countdown and protocollizing in progress both report that adding took too long.

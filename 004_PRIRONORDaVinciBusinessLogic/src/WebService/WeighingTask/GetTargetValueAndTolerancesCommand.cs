@@ -78,9 +78,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
                 return new GetTargetValueAndTolerancesResponse
                 {
                     Outcome = WebServiceContracts.Responses.Outcome.Success,
-                    TargetWeight = CreateWeight(weighingResultItem.TargetWeight == null ? default(decimal?) : weighingResultItem.TargetWeight.Value, weighingResultItem.TargetWeight == null ? WeightUnit.g : weighingResultItem.TargetWeight.Unit, customUnitDefintionName),
-                    LowerTolerance = CreateWeight(weighingResultItem.LowerTolerance == null ? default(decimal?) : weighingResultItem.LowerTolerance.Value, weighingResultItem.LowerTolerance == null ? WeightUnit.g : weighingResultItem.LowerTolerance.Unit, customUnitDefintionName),
-                    UpperTolerance = CreateWeight(weighingResultItem.UpperTolerance == null ? default(decimal?) : weighingResultItem.UpperTolerance.Value, weighingResultItem.UpperTolerance == null ? WeightUnit.g : weighingResultItem.UpperTolerance.Unit, customUnitDefintionName)
+                    TargetWeight = CreateWeight(weighingResultItem.TargetWeight == null ? default(decimal?) : weighingResultItem.TargetWeight.Value, weighingResultItem.TargetWeight == null ? WeightUnit.Gram : weighingResultItem.TargetWeight.Unit, customUnitDefintionName),
+                    LowerTolerance = CreateWeight(weighingResultItem.LowerTolerance == null ? default(decimal?) : weighingResultItem.LowerTolerance.Value, weighingResultItem.LowerTolerance == null ? WeightUnit.Gram : weighingResultItem.LowerTolerance.Unit, customUnitDefintionName),
+                    UpperTolerance = CreateWeight(weighingResultItem.UpperTolerance == null ? default(decimal?) : weighingResultItem.UpperTolerance.Value, weighingResultItem.UpperTolerance == null ? WeightUnit.Gram : weighingResultItem.UpperTolerance.Unit, customUnitDefintionName)
                 };
             }
         }

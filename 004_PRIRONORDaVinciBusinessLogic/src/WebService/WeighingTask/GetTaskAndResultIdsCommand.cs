@@ -8,6 +8,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
     using PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution;
     using PRIRONOR.DaVinci.BusinessLogic.WebService.Validation;
     using PRIRONOR.DaVinci.WebServiceContracts.WeighingTask;
+    using LabelFieldId = PRIRONOR.DaVinci.WebServiceContracts.WeighingTask.LabelFieldId;
 
     /// <summary>
     /// Provides a command that when executed retrieves the task and result ids, and populates the <seealso cref="GetTaskAndResultIdsResponse" />

@@ -7,6 +7,8 @@ using PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.Validation;
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.DaVinci.WebServiceContracts.WeighingTask;
+using LabelFieldId = PRIRONOR.DaVinci.WebServiceContracts.WeighingTask.LabelFieldId;
+using MethodType = PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.MethodType;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
 {

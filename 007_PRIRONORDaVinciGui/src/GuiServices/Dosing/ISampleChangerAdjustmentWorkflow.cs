@@ -34,7 +34,9 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing {
         ManualAdjustmentInProgress,
         FinishAdjustmentInProgress,
         WaitForServiceHeadDisconnected,
-        AdjustmentFinished
+        AdjustmentFinished,
+        MovePositionOneToTakeOutPositionFinished,
+        AdjustPositionCanceled
     }
 
     /// <summary>

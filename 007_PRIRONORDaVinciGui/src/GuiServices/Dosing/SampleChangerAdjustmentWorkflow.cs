@@ -376,20 +376,20 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing
 							default:
 								throw new InvalidOperationException("Unexpected {0}: {1}".FormatInvariant(typeof(SampleChangerMoveAbortReason), completed.Result));
 						}
-						onMoveFinished.NotifyCompleted(completed.Result);
+						AsyncResult<SampleChangerMoveAbortReason?>.NotifyCompleted(onMoveFinished, completed.Result);
 						OnSampleChangerPositionChanged();
 					},
 					canceled =>
 					{
 						CurrentStep = initialStep;
-						onMoveFinished.NotifyCanceled();
+						AsyncResult<SampleChangerMoveAbortReason?>.NotifyCanceled(onMoveFinished);
 						OnSampleChangerPositionChanged();
 					},
 					faulted =>
 					{
 						// The default result from HandleFaulted is dropped, and the original
 						// exception is forwarded as a fault instead.
-						HandleFaulted(faulted, result => onMoveFinished.NotifyFaulted(faulted.Exception), "MovePositionOneToHomePosition");
+						HandleFaulted(faulted, result => AsyncResult<SampleChangerMoveAbortReason?>.NotifyFaulted(onMoveFinished, faulted.Exception), "MovePositionOneToHomePosition");
 						OnSampleChangerPositionChanged();
 					});
 			});

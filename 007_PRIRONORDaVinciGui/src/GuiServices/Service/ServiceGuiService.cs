@@ -141,7 +141,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
                     break;
                 case ServiceContext.DeactivateServiceMode:
                     _navigationRoot.LeaveContext(ScopeKeys.Dialog);
-                    GoToDeactivateServiceModeContext();
+                    GoToDeactivateServiceModeContext(_serviceModeController.ActivateUserMode);
                     break;
                 case ServiceContext.DeactivateServiceModeWithoutUiCheck:
                     _navigationRoot.LeaveContext(ScopeKeys.Dialog);
@@ -1215,6 +1215,15 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
                     });
         }
 
+        /// <summary>
+        /// Same confirmation as <see cref="GoToDeactivateServiceModeContext"/>, but Accept
+        /// switches to user mode without the UI check.
+        /// </summary>
+        private void GoToDeactivateServiceModeWithoutUiCheck()
+        {
+            GoToDeactivateServiceModeContext(_serviceModeController.ActivateUserModeWithoutUiCheck);
+        }
+
         #endregion Service Mode
 
         #region GWP
@@ -1297,7 +1306,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
             // can be true and the log names only the first element found blocking. The order of
             // this chain sets both the evaluation order and which reason is logged. A new
             // condition must be chained the same way and added to the final OR.
-            var isContextActive = Check(() => !applicationGuiService.GetContextsActive(
+            var isContextActive = Check(() => !applicationGuiService.GetContextsActive(new[] {
                     ContextKeys.TopFlyIn,
                     ContextKeys.TopFlyInStandaloneContent,
                     ContextKeys.TaskProtocol,
@@ -1314,7 +1323,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
                     ContextKeys.StatusBar,
                     ContextKeys.BusyIndicator,
                     ContextKeys.Header,
-                    ContextKeys.SampleChangerWorkflowActionButton), "Context");
+                    ContextKeys.SampleChangerWorkflowActionButton }), "Context");
 
             var isAnyStandaloneFlyInOpen = false;
             if (!isContextActive)

@@ -507,7 +507,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
             this._statusBarService.Hide(this._initZeroStatusBarId);
             this._statusBarService.Hide(this._operatingStateStatusBarId);
             this._operatingStateStatusBarId = Guid.Empty;
-            this._lastVisualizedOperatingState = OperatingState.NoOperatingState;
+            this._lastVisualizedOperatingState = OperatingState.Undefined;
 
             this._statusBarService.Hide(this._environmentAwareWeighingStateStatusBarId);
             this._environmentAwareWeighingStateStatusBarId = Guid.Empty;
@@ -536,7 +536,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
                 switch (args.OperatingState)
                 {
                     case OperatingState.Zeroing:
-                    case OperatingState.InitialZeroStarted:
+                    case OperatingState.Initzero:
                         this._weighingResultHandler.HandleZeroResult(args.AdjustmentState, operatingInitiator);
                         break;
                     case OperatingState.Taring:
@@ -650,7 +650,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
                 return;
             }
 
-            if (operatingState == OperatingState.InitialZeroStarted)
+            if (operatingState == OperatingState.Initzero)
             {
                 this._environmentAwareWeighingService.BalanceWeightStateUpdate += this.HandleEnvironmentAwareWeighingServiceBalanceWeightStateUpdate;
                 this.UpdateInitZero(this._environmentAwareWeighingService.BalanceWeightState);
@@ -658,7 +658,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
 
             // This checks the previous state, which is why _operatingState is assigned only at the
             // end.
-            if (this._operatingState == OperatingState.InitialZeroStarted)
+            if (this._operatingState == OperatingState.Initzero)
             {
                 this._environmentAwareWeighingService.BalanceWeightStateUpdate -= this.HandleEnvironmentAwareWeighingServiceBalanceWeightStateUpdate;
                 this._statusBarService.Hide(this._initZeroStatusBarId);
@@ -673,7 +673,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
             this.HandleEventIfStatusIsShown("HandleEnvironmentAwareWeighingServiceBalanceWeightStateUpdate", () =>
             {
                 // Updates that arrive after leaving InitialZeroStarted are ignored.
-                if (this._operatingState == OperatingState.InitialZeroStarted)
+                if (this._operatingState == OperatingState.Initzero)
                 {
                     this.UpdateInitZero(args.BalanceWeightState);
                 }

@@ -1,6 +1,7 @@
 namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
 {
   using System;
+  using PRIRONOR.DaVinci.Base.Helpers;
   using System.Collections.Generic;
   using System.Diagnostics.CodeAnalysis;
   using Base;
@@ -1706,10 +1707,10 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
       substanceData = substanceData.ChangeId3Name(this.Id3Label);
       substanceData = substanceData.ChangeId3Value(this.Id3Value);
 
-      decimal? molarMass = this.MolarMass.ParseDecimalNormalized();
+      decimal? molarMass = Base.Helpers.NumberHelper.ParseDecimalNormalized(this.MolarMass);
       substanceData = substanceData.ChangeMolarMass(molarMass);
 
-      decimal? purity = this.Purity.ParseDecimalNormalized();
+      decimal? purity = Base.Helpers.NumberHelper.ParseDecimalNormalized(this.Purity);
       substanceData = substanceData.ChangePurity(purity);
 
       substanceData = this.UpdateRemainingQuantity(substanceData);
@@ -1727,7 +1728,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
     {
       if (this._remainingQuantityChanged)
       {
-        decimal remainingQuantity = this.RemainingQuantity.ParseDecimal() ?? 0m;
+        decimal remainingQuantity = NumberHelper.ParseDecimal(this.RemainingQuantity) ?? 0m;
         substanceData = substanceData.ChangeRemainingQuantity(remainingQuantity);
         substanceData = substanceData.ChangeFilledUpQuantity(remainingQuantity);
         this._remainingQuantityChanged = false;
@@ -1747,10 +1748,10 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
       substanceData = substanceData.ChangeId3Name(this.Id3Label);
       substanceData = substanceData.ChangeId3Value(this.Id3Value);
 
-      decimal? molarMass = this.MolarMass.ParseDecimalNormalized();
+      decimal? molarMass = Base.Helpers.NumberHelper.ParseDecimalNormalized(this.MolarMass);
       substanceData = substanceData.ChangeMolarMass(molarMass);
 
-      decimal? purity = this.Purity.ParseDecimalNormalized();
+      decimal? purity = Base.Helpers.NumberHelper.ParseDecimalNormalized(this.Purity);
       substanceData = substanceData.ChangePurity(purity);
 
       substanceData = this.UpdateRemainingQuantity(substanceData);
@@ -1762,7 +1763,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
     {
       if (this._remainingQuantityChanged)
       {
-        decimal remainingQuantity = this.RemainingQuantity.ParseDecimal() ?? 0m;
+        decimal remainingQuantity = NumberHelper.ParseDecimal(this.RemainingQuantity) ?? 0m;
         substanceData = substanceData.ChangeRemainingQuantity(remainingQuantity);
         substanceData = substanceData.ChangeFilledUpQuantity(remainingQuantity);
         this._remainingQuantityChanged = false;
@@ -1779,7 +1780,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
     private PowderDosingHeadSubstanceData UpdatePowderHeadDataFromViewModel(PowderDosingHeadSubstanceData substanceData, PowderAlgorithmParameterData algoData)
     {
       substanceData = this.UpdateHeadDataFromViewModel(substanceData);
-      uint dosingLimit = this.DoseLimit.ParseUInt() ?? 0u;
+      uint dosingLimit = NumberHelper.ParseUInt(this.DoseLimit) ?? 0u;
       substanceData = substanceData.ChangeDosingLimit(dosingLimit);
 
       algoData.AutoTapper = this.TappingDuringDosing;
@@ -1792,11 +1793,11 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
     {
       substanceData = this.UpdateHeadDataFromViewModel(substanceData);
 
-      decimal? density = this.Density.ParseDecimalNormalized();
+      decimal? density = Base.Helpers.NumberHelper.ParseDecimalNormalized(this.Density);
       substanceData = substanceData.ChangeDensity(density);
 
       // An empty or unparsable pump pressure is written as 0.
-      algoData.PumpPressure = this.PumpPressure.ParseDecimalNormalized() ?? 0m;
+      algoData.PumpPressure = Base.Helpers.NumberHelper.ParseDecimalNormalized(this.PumpPressure) ?? 0m;
 
       return substanceData;
     }

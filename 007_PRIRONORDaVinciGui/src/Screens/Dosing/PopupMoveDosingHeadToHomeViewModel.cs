@@ -83,19 +83,19 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
     public string StatusBarText
     {
       get { return _statusBarText; }
-      set { SetPropertyValue(ref _statusBarText, value); }
+      set { SetPropertyValue(ref _statusBarText, value, "StatusBarText"); }
     }
 
     public bool IsMovementToHomeRunning
     {
       get { return _isMovementToHomeRunning; }
-      set { SetPropertyValue(ref _isMovementToHomeRunning, value); }
+      set { SetPropertyValue(ref _isMovementToHomeRunning, value, "IsMovementToHomeRunning"); }
     }
 
     public bool IsMovementToHomeCanceling
     {
       get { return _isMovementToHomeCanceling; }
-      set { SetPropertyValue(ref _isMovementToHomeCanceling, value); }
+      set { SetPropertyValue(ref _isMovementToHomeCanceling, value, "IsMovementToHomeCanceling"); }
     }
 
     #endregion Properties

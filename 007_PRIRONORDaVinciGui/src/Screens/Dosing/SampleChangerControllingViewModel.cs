@@ -37,7 +37,9 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
         {
             Default,
             ReplaceVessels,
-            RemoveVessels
+            RemoveVessels,
+            AllSamplesProcessed,
+            HalfRunFinished
         }
 
         private static readonly ITypeDescriptor<SampleChangerControllingViewModel> TypeDescriptor;

@@ -66,7 +66,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Peripherals
             ConfirmCommand = new RelayCommand(HandleConfirmCommand);
             // Captured at construction so service events raised on other threads can be marshalled
             // back to the UI thread.
-            _dispatcher = View.Application.Current.Dispatcher;
+            _dispatcher = PRIRONOR.Spectra.XamlBridge.Framework.View.Application.Current.Dispatcher;
         }
 
         /// <summary>

@@ -21,6 +21,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Export
 
     using PRIRONOR.DaVinci.BusinessLogic.Communication.FileServer;
     using PRIRONOR.DaVinci.BusinessLogic.Communication.FileService;
+    using MethodStatus = PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.MethodStatus;
 
     /// <summary>
     /// Exports the selected configuration areas as one file. The live database is backed up into a

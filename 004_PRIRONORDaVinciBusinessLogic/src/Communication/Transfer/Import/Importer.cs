@@ -534,6 +534,24 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import
             EndImport(true, string.Empty);
         }
 
+        /// <summary>
+        /// An import needs the attached import database, a selection of areas and every conflict of those areas
+        /// resolved; otherwise it fails before any area is touched.
+        /// </summary>
+        private void CheckReadinessForImport()
+        {
+            AttachImportDb();
+            if (_importConfigurationAreas == null)
+            {
+                throw new InvalidOperationException("No configuration areas are selected for the import.");
+            }
+
+            if (ConflictsPresent(_importConfigurationAreas))
+            {
+                throw new InvalidOperationException("Import conflicts are not resolved.");
+            }
+        }
+
         private void LoadImportFile()
         {
             AttachImportDb();

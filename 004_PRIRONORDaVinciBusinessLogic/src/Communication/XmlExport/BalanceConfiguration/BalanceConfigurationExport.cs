@@ -115,11 +115,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.XmlExport.BalanceConfigur
 				{
 					ActiveItems = new List<Item>
 					{
-						new Item("BalanceType", "{StripPrintoutBalanceType}", Printing.ReportEngine.ReportDataAdapter.BalanceModelDesignation),
-						new Item("BalanceId", "{StripPrintoutBalanceId}", Printing.ReportEngine.ReportDataAdapter.BalanceId),
-						new Item("TerminalSerialNumber", "{StripPrintoutTerminalSerialNumber}", Printing.ReportEngine.ReportDataAdapter.TerminalSerialNumber),
-						new Item("BridgeSerialNumber", "{StripPrintoutBridgeSerialNumber}", Printing.ReportEngine.ReportDataAdapter.BridgeSerialNumber),
-                        new Item("BalanceSoftwareVersion", "{StripPrintoutBalanceSoftwareVersion}", Printing.ReportEngine.ReportDataAdapter.BalanceSoftwareVersion),
+						new Item("BalanceType", "{StripPrintoutBalanceType}", BusinessLogic.Printing.ReportEngine.ReportDataAdapter.BalanceModelDesignation),
+						new Item("BalanceId", "{StripPrintoutBalanceId}", BusinessLogic.Printing.ReportEngine.ReportDataAdapter.BalanceId),
+						new Item("TerminalSerialNumber", "{StripPrintoutTerminalSerialNumber}", BusinessLogic.Printing.ReportEngine.ReportDataAdapter.TerminalSerialNumber),
+						new Item("BridgeSerialNumber", "{StripPrintoutBridgeSerialNumber}", BusinessLogic.Printing.ReportEngine.ReportDataAdapter.BridgeSerialNumber),
+                        new Item("BalanceSoftwareVersion", "{StripPrintoutBalanceSoftwareVersion}", BusinessLogic.Printing.ReportEngine.ReportDataAdapter.BalanceSoftwareVersion),
 					}
 				};
 

@@ -7,9 +7,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess.Configuration
     {
         public AntistaticConfiguration(
             bool isIonizerEnabled,
-            bool isStaticDetectionEnabled,
-            decimal? staticDetectionThreshold,
-            int? ionizingTimeoutOnDoorOpen)
+            bool isStaticDetectionEnabled = false,
+            decimal? staticDetectionThreshold = null,
+            int? ionizingTimeoutOnDoorOpen = null)
         {
             IsIonizerEnabled = isIonizerEnabled;
             IsStaticDetectionEnabled = isStaticDetectionEnabled;

@@ -36,7 +36,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination.Report
                     case DensityDeterminationType.Solid:
                         return CreateSolidTemplateParts();
                     // The Gas type prints the pycnometer settings.
-                    case DensityDeterminationType.Gas:
+                    case DensityDeterminationType.Pycno:
                         return CreatePycnoTemplateParts();
                     // Unknown types print an empty report rather than failing.
                     default:

@@ -43,7 +43,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination.Statistics
         protected override WeightUnit? GetWeightUnit(IWeighingResultItem item)
         {
             // Always Custom, so the base class uses GetCustomUnitDefinition for every item.
-            return WeightUnit.Custom;
+            return WeightUnit.Custom1;
         }
 
         protected override CustomUnitDefinition GetCustomUnitDefinition(IWeighingResultItem item)

@@ -26,7 +26,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Dosing
     /// <summary>
     /// Executes dosing steps using a dosing process and uses the interface to the dosing head.
     /// </summary>
-    public class DosingStepExecutor: IDosingStepExecutor
+    public class DosingStepExecutor: IDosingStepExecutor, IDosingProcessStateProviderWithStaticChargeDetectedResponseHandler
     {
         #region Fields and Properties
 
@@ -374,7 +374,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Dosing
         /// </summary>
         private void OnReadReadDosingHeadDataFinished(AsyncResult asyncResult, AsyncCallback onDosingHeadDataRead)
         {
-            if (asyncResult.Status == AsyncResultStatus.Succeeded && CurrentSubstanceData != null)
+            if (asyncResult.Status == AsyncResultStatus.Completed && CurrentSubstanceData != null)
             {
                 _validationHandler.WhenNotNull(handler => handler());
             }
@@ -419,7 +419,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Dosing
                     if (_disposed)
                     {
                         Logger.Warn("StartDosingProcessAsync: DosingStepExecutor is already disposed. Process is not executed.");
-                        processFinishedCallback(ProcessOutcome.Aborted);
+                        processFinishedCallback(ProcessOutcome.Abort);
                         return;
                     }
 
@@ -443,7 +443,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Dosing
                         if (_disposed)
                         {
                             Logger.Warn("StartDosingProcessAsync: DosingStepExecutor is already disposed. OnProcessExecuted is not executed.");
-                            processFinishedCallback(ProcessOutcome.Aborted);
+                            processFinishedCallback(ProcessOutcome.Abort);
                             return;
                         }
 
@@ -478,8 +478,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Dosing
             DosingProcessState = new DosingProcessState(DosingProcessStep.Initializing);
 
             DosingProcessType dosingProcessType = dosingHeadType == global::PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead.DosingHeadType.Liquid
-                ? DosingProcessType.LiquidDosing
-                : DosingProcessType.SolidDosing;
+                ? DosingProcessType.Liquid
+                : DosingProcessType.Powder;
 
             Process = _processCreator.CreateDosingProcess(dosingProcessType,
                                                           parameter.TargetWeight,

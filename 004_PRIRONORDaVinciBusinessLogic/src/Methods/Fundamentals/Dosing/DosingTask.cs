@@ -367,7 +367,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Dosing
                 {
                     // Only a main result in state OK is stored; any other state leaves the item
                     // without a new result and the callback is reported as canceled, not faulted.
-                    var isResultValid = dosingProcessResult.MainResult.Properties.State == ResultState.OK;
+                    var isResultValid = dosingProcessResult.MainResult.Properties.State == ResultState.Ok;
                     // Task and item notifications stay suspended until
                     // ResumeNotificationsAndUpdateStatistics runs, which every path below calls
                     // exactly once, either inside the ProcessResult continuation or in a catch
@@ -718,7 +718,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Dosing
 
         private void OnExecutionFinished(Exception exception, ProcessOutcome outcome)
         {
-            if (outcome == ProcessOutcome.Aborted)
+            if (outcome == ProcessOutcome.Abort)
             {
                 Logger.Warn("Go to home process failed with exception.", exception);
 

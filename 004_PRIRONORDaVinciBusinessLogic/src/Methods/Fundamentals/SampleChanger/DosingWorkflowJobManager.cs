@@ -601,13 +601,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.SampleChanger
                 // give 501.5 mg.
                 if (jobWeight != null)
                 {
-                    var weightInMg = jobWeight.ConvertTo(Devices.MtRpc.Weighing.WeightUnit.Mg);
+                    var weightInMg = jobWeight.ConvertTo(Devices.MtRpc.Weighing.WeightUnit.Milligram);
                     totalWeight += weightInMg.Value;
                 }
             }
 
             // With no jobs the result is 0 mg rather than null.
-            var weight = Weight.Create(totalWeight, Devices.MtRpc.Weighing.WeightUnit.Mg);
+            var weight = Weight.Create(totalWeight, Devices.MtRpc.Weighing.WeightUnit.Milligram);
             return weight;
         }
         #endregion

@@ -16,5 +16,25 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Statistics
         bool IsSumAvailable { get; }
 
         bool AreLowerAndUpperToleranceAvailable { get; }
+
+        bool IsRangeAvailable { get; }
+
+        bool AreSecondLowerAndUpperToleranceAvailable { get; }
+
+        string BelowLowerToleranceLabelKey { get; }
+
+        string AboveUpperToleranceLabelKey { get; }
+
+        string BelowUpperToleranceLabelKey { get; }
+
+        string InToleranceLabelKey { get; }
+
+        string AboveLowerToleranceLabelKey { get; }
+
+        bool IsTaskInfoAvailable { get; }
+
+        bool IsTaskCountAvailable { get; }
+
+        bool IsDosingStatisticsAvailable { get; }
     }
 }

@@ -383,7 +383,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Statistics
 
             return weighingResultItems.Select(
                 item => item.Result.NetWeight.ConvertToWithSourcePrecision(unit.Value, customUnit))
-                .ToList();
+                .ToList<ValueWithPrecision>();
         }
 
         /// <summary>

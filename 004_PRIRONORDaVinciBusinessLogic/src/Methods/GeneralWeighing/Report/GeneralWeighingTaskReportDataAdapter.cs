@@ -53,7 +53,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing.Report
 			var customUnitFactor = method.CustomUnit != null && method.CustomUnit.Factor != null ? method.CustomUnit.Factor : ValueNotDefined;
 			// The custom unit block prints only when a formula other than NoFormula is set; name
 			// and factor alone never make it visible.
-			var isCustomUnitFormulaSet = (method.CustomUnit != null && method.CustomUnit.Formula != CustomUnitFormula.NoFormula);
+			var isCustomUnitFormulaSet = (method.CustomUnit != null && method.CustomUnit.Formula != CustomUnitFormula.UnitDeactivated);
 			var automaticResultTriggerConfigurationReportDataAdapter = new AutomaticResultTriggerConfigurationReportDataAdapter(method);
 			var isAnyStatisticalEvaluationActive = IsAnyStatisticalEvaluationActive(configuration);
 
@@ -109,7 +109,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing.Report
 			{
 				switch (generalWeighingMethod.CustomUnit.Formula)
 				{
-					case CustomUnitFormula.NoFormula:
+					case CustomUnitFormula.UnitDeactivated:
 						return ValueNotAvailable;
 
 					case CustomUnitFormula.Multiplicative:

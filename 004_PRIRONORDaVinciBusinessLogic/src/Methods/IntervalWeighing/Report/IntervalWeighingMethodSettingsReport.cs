@@ -20,7 +20,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.IntervalWeighing.Report
 			ParameterHelper.ThrowIfNull(adapter, "adapter");
 
 
-			return new Printing.ReportEngine.Report
+			return new BusinessLogic.Printing.ReportEngine.Report
 			{
 				ReportParts = new IReportPart[]
 				{

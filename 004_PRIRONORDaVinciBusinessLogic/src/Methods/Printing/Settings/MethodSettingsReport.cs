@@ -101,7 +101,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
             // its place, so ReportBody never holds a null part.
             IReportPart methodSpecificSettingsReport = Adapter.MethodSpecificSettingsReportDataAdapter != null ?
                             Adapter.MethodSpecificSettingsReportDataAdapter.MethodSpecificParts : 
-                            new Report(isVisible: false, reportParts: new IReportPart[0]);
+                            new Report(isReportActiveFlag: false, reportParts: new IReportPart[0]);
 
             return methodSpecificSettingsReport;
         }
@@ -144,7 +144,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                              new ReportLine(Outline.Header2, "{StripPrintoutMethodSettingsIdFormatHeader}"),
                                              new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsTaskIds}"),
                                              new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsNumberOfTaskIds}", Adapter.TaskIdCount),
-                                             new Report(isVisible: Adapter.HasTaskId1, reportParts: new IReportPart[0])
+                                             new Report(isReportActiveFlag: Adapter.HasTaskId1, reportParts: new IReportPart[0])
                                              {
                                                  ReportParts = new IReportPart[]
                                                                {
@@ -153,7 +153,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                                                    new ReportLine(Outline.Body4, Adapter.TaskIdDefaultLabel1, Adapter.TaskIdDefault1)
                                                                }
                                              },
-                                             new Report(isVisible: Adapter.HasTaskId2, reportParts: new IReportPart[0])
+                                             new Report(isReportActiveFlag: Adapter.HasTaskId2, reportParts: new IReportPart[0])
                                              {
                                                  ReportParts = new IReportPart[]
                                                                {
@@ -162,7 +162,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                                                    new ReportLine(Outline.Body4, Adapter.TaskIdDefaultLabel2, Adapter.TaskIdDefault2)
                                                                }
                                              },
-                                             new Report(isVisible: Adapter.HasTaskId3, reportParts: new IReportPart[0])
+                                             new Report(isReportActiveFlag: Adapter.HasTaskId3, reportParts: new IReportPart[0])
                                              {
                                                  ReportParts = new IReportPart[]
                                                                {
@@ -171,13 +171,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                                                    new ReportLine(Outline.Body4, Adapter.TaskIdDefaultLabel3, Adapter.TaskIdDefault3)
                                                                }
                                              },
-                                             new Report(isVisible: Adapter.AreResultIdsDefinable, reportParts: new IReportPart[0])
+                                             new Report(isReportActiveFlag: Adapter.AreResultIdsDefinable, reportParts: new IReportPart[0])
                                              {
                                                  ReportParts = new IReportPart[]
                                                                {
                                                                    new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsResultIds}"),
                                                                    new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsNumberOfResultIds}", Adapter.ResultIdCount),
-                                                                   new Report(isVisible: Adapter.HasResultId1, reportParts: new IReportPart[0])
+                                                                   new Report(isReportActiveFlag: Adapter.HasResultId1, reportParts: new IReportPart[0])
                                                                    {
                                                                        ReportParts = new IReportPart[]
                                                                                      {
@@ -186,7 +186,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                                                                          new ReportLine(Outline.Body4, Adapter.ResultIdDefaultLabel1, Adapter.ResultIdDefault1)
                                                                                      }
                                                                    },
-                                                                   new Report(isVisible: Adapter.HasResultId2, reportParts: new IReportPart[0])
+                                                                   new Report(isReportActiveFlag: Adapter.HasResultId2, reportParts: new IReportPart[0])
                                                                    {
                                                                        ReportParts = new IReportPart[]
                                                                                      {
@@ -195,7 +195,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                                                                          new ReportLine(Outline.Body4, Adapter.ResultIdDefaultLabel2, Adapter.ResultIdDefault2)
                                                                                      }
                                                                    },
-                                                                   new Report(isVisible: Adapter.HasResultId3, reportParts: new IReportPart[0])
+                                                                   new Report(isReportActiveFlag: Adapter.HasResultId3, reportParts: new IReportPart[0])
                                                                    {
                                                                        ReportParts = new IReportPart[]
                                                                                      {
@@ -221,7 +221,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                 // printed twice.
                 if (Adapter.HasPredefinedItems)
                 {
-                    return new Report(isVisible: false, reportParts: new IReportPart[0]);
+                    return new Report(isReportActiveFlag: false, reportParts: new IReportPart[0]);
                 }
 
                 return new Report()
@@ -260,7 +260,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                 // its result ID values.
                 if (!Adapter.HasPredefinedItems)
                 {
-                    return new Report(isVisible: false, reportParts: new IReportPart[0]);
+                    return new Report(isReportActiveFlag: false, reportParts: new IReportPart[0]);
                 }
 
                 return new Report()
@@ -273,21 +273,21 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                                                                                                               ReportParts = new IReportPart[]
                                                                                                                                             {
                                                                                                                                                 new ReportLine(Outline.Body2, adapter.ResultId),
-                                                                                                                                                new Report(isVisible: Adapter.HasResultId1, reportParts: new IReportPart[0])
+                                                                                                                                                new Report(isReportActiveFlag: Adapter.HasResultId1, reportParts: new IReportPart[0])
                                                                                                                                                 {
                                                                                                                                                     ReportParts = new IReportPart[]
                                                                                                                                                                   {
                                                                                                                                                                       new ReportLine(Outline.Body4, Adapter.ResultIdName1, adapter.ResultIdValue1)
                                                                                                                                                                   }
                                                                                                                                                 },
-                                                                                                                                                new Report(isVisible: Adapter.HasResultId2, reportParts: new IReportPart[0])
+                                                                                                                                                new Report(isReportActiveFlag: Adapter.HasResultId2, reportParts: new IReportPart[0])
                                                                                                                                                 {
                                                                                                                                                     ReportParts = new IReportPart[]
                                                                                                                                                                   {
                                                                                                                                                                       new ReportLine(Outline.Body4, Adapter.ResultIdName2, adapter.ResultIdValue2)
                                                                                                                                                                   }
                                                                                                                                                 },
-                                                                                                                                                new Report(isVisible: Adapter.HasResultId3, reportParts: new IReportPart[0])
+                                                                                                                                                new Report(isReportActiveFlag: Adapter.HasResultId3, reportParts: new IReportPart[0])
                                                                                                                                                 {
                                                                                                                                                     ReportParts = new IReportPart[]
                                                                                                                                                                   {
@@ -349,14 +349,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                                            }
                                          },
                                          CreateSolutionItemTemplateReportPart(adapter),
-                                         new Report(isVisible: !adapter.IsPieceCounting && !adapter.IsSqc && !adapter.IsSolution, reportParts: new IReportPart[0])
+                                         new Report(isReportActiveFlag: !adapter.IsPieceCounting && !adapter.IsSqc && !adapter.IsSolution, reportParts: new IReportPart[0])
                                          {
                                              ReportParts = new IReportPart[]
                                                            {
                                                                new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsDisplayUnit}", adapter.DisplayUnit)
                                                            }
                                          },
-                                         new Report(isVisible: adapter.RequiresTargetWeightAndTolerancesDefinition && !adapter.IsSolution, reportParts: new IReportPart[0])
+                                         new Report(isReportActiveFlag: adapter.RequiresTargetWeightAndTolerancesDefinition && !adapter.IsSolution, reportParts: new IReportPart[0])
                                          {
                                              ReportParts = new IReportPart[]
                                                            {
@@ -393,19 +393,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
         /// </summary>
         private static Report CreateSolutionItemTemplateReportPart(WeighingItemTemplateReportDataAdapter adapter)
         {
-            return new Report(isVisible: adapter.IsSolution, reportParts: new IReportPart[0])
+            return new Report(isReportActiveFlag: adapter.IsSolution, reportParts: new IReportPart[0])
             {
                 ReportParts = new IReportPart[]
                               {
                                   new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsSolutionHeader}"),
-                                  new Report(isVisible: adapter.IsSolutionTargetConcentrationDefinable, reportParts: new IReportPart[0])
+                                  new Report(isReportActiveFlag: adapter.IsSolutionTargetConcentrationDefinable, reportParts: new IReportPart[0])
                                   {
                                       ReportParts = new IReportPart[]
                                                     {
                                                         new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSolutionTargetConcentration}", adapter.SolutionTargetConcentration)
                                                     }
                                   },
-                                  new Report(isVisible: adapter.IsDilutionFactorDefinable, reportParts: new IReportPart[0])
+                                  new Report(isReportActiveFlag: adapter.IsDilutionFactorDefinable, reportParts: new IReportPart[0])
                                   {
                                       ReportParts = new IReportPart[]
                                                     {
@@ -414,7 +414,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                   },
                                   new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSolutionConcentrationTolerance}", adapter.SolutionConcentrationTolerance),
                                   new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSolutionTarget}", adapter.SolutionTargetWeight),
-                                  new Report(isVisible: adapter.IsSolutionDensityDefinable, reportParts: new IReportPart[0])
+                                  new Report(isReportActiveFlag: adapter.IsSolutionDensityDefinable, reportParts: new IReportPart[0])
                                   {
                                       ReportParts = new IReportPart[]
                                                     {
@@ -426,14 +426,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                   new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSubstanceName}", adapter.SubstanceNameSolvent),
                                   new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsSoluteHeader}"),
                                   new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSubstanceName}", adapter.SubstanceNameSolute),
-                                  new Report(isVisible: adapter.IsSolutionPurityMandatory, reportParts: new IReportPart[0])
+                                  new Report(isReportActiveFlag: adapter.IsSolutionPurityMandatory, reportParts: new IReportPart[0])
                                   {
                                       ReportParts = new IReportPart[]
                                                     {
                                                         new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSolutePurity}", adapter.SolutionPurity)
                                                     }
                                   },
-                                  new Report(isVisible: adapter.IsSolutionMolarMassDefinable, reportParts: new IReportPart[0])
+                                  new Report(isReportActiveFlag: adapter.IsSolutionMolarMassDefinable, reportParts: new IReportPart[0])
                                   {
                                       ReportParts = new IReportPart[]
                                                     {
@@ -461,19 +461,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                     ReportParts = new IReportPart[]
                     {
                         new ReportLine(Outline.Header2, "{StripPrintoutMethodSettingsWeighingHeader}"),
-                        new Report(isVisible: Adapter.IsSmartTracDefinable, reportParts: new IReportPart[0])
+                        new Report(isReportActiveFlag: Adapter.IsSmartTracDefinable, reportParts: new IReportPart[0])
                         {
                             ReportParts = new IReportPart[]
                             {
                               new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsSmartTrac}", Adapter.SmartTracEnabled),
                             },
                         },
-                        new Report(isVisible: Adapter.IsInfoUnitDefinable, reportParts: new IReportPart[0])
+                        new Report(isReportActiveFlag: Adapter.IsInfoUnitDefinable, reportParts: new IReportPart[0])
                         {
                             ReportParts = new IReportPart[]
                             {
                                 new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsShowInfoWeight}", Adapter.InfoUnitEnabled),
-                                new Report(isVisible: Adapter.IsInfoUnitEnabled, reportParts: new IReportPart[0])
+                                new Report(isReportActiveFlag: Adapter.IsInfoUnitEnabled, reportParts: new IReportPart[0])
                                 {
                                     ReportParts = new IReportPart[]
                                     {
@@ -482,13 +482,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                 },
                             },
                         },
-                        new Report(isVisible: Adapter.IsCustomUnitDefinable, reportParts: new IReportPart[0])
+                        new Report(isReportActiveFlag: Adapter.IsCustomUnitDefinable, reportParts: new IReportPart[0])
                         {
                             ReportParts = new IReportPart[]
                             {
                                 new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsCustomUnit}"),
                                 new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsDefineCustomUnit}", Adapter.CustomUnitEnabled),
-                                new Report(isVisible: Adapter.IsCustomUnitEnabled, reportParts: new IReportPart[0])
+                                new Report(isReportActiveFlag: Adapter.IsCustomUnitEnabled, reportParts: new IReportPart[0])
                                 {
                                     ReportParts = new IReportPart[]
                                     {
@@ -502,26 +502,26 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                         },
                         new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsToleranceProfile}"),
                         new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsMethodProfileUsage}", Adapter.ToleranceProfileName),
-                        new Report(isVisible: Adapter.IsLiquidDosingToleranceProfileConfigurable, reportParts: new IReportPart[0])
+                        new Report(isReportActiveFlag: Adapter.IsLiquidDosingToleranceProfileConfigurable, reportParts: new IReportPart[0])
                         {
                             ReportParts = new IReportPart[]
                             {
                               new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsLiquidDosingProfile}", Adapter.LiquidDosingToleranceProfileName),
                             },
                         },
-                        new Report(isVisible: Adapter.IsWeighingCaptureModeDefinable, reportParts: new IReportPart[0])
+                        new Report(isReportActiveFlag: Adapter.IsWeighingCaptureModeDefinable, reportParts: new IReportPart[0])
                         {
                             ReportParts = new IReportPart[]
                             {
                                 new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsWeightCaptureMode}", Adapter.CaptureModeName),
-                                new Report(isVisible: Adapter.IsCaptureDelayMandatory, reportParts: new IReportPart[0])
+                                new Report(isReportActiveFlag: Adapter.IsCaptureDelayMandatory, reportParts: new IReportPart[0])
                                 {
                                     ReportParts = new IReportPart[]
                                     {
                                       new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsWeightCaptureDelay}", Adapter.CaptureDelay),
                                     },
                                 },
-                                new Report(isVisible: Adapter.IsCaptureDurationMandatory, reportParts: new IReportPart[0])
+                                new Report(isReportActiveFlag: Adapter.IsCaptureDurationMandatory, reportParts: new IReportPart[0])
                                 {
                                     ReportParts = new IReportPart[]
                                     {
@@ -530,19 +530,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                 },
                             },
                         },
-                        new Report(isVisible: Adapter.IsTaskStatisticsAvailable, reportParts: new IReportPart[0])
+                        new Report(isReportActiveFlag: Adapter.IsTaskStatisticsAvailable, reportParts: new IReportPart[0])
                         {
                             ReportParts = new IReportPart[]
                             {
                                 new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsTaskStatisticsLabel}", Adapter.IsTaskStatisticEnabled),
                             },
                         },
-                        new Report(isVisible: Adapter.IsBatchStatisticsAvailable, reportParts: new IReportPart[0])
+                        new Report(isReportActiveFlag: Adapter.IsBatchStatisticsAvailable, reportParts: new IReportPart[0])
                         {
                             ReportParts = new IReportPart[]
                             {
                                new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsBatch1StatisticsLabel}", Adapter.IsBatch1StatisticEnabledStringValue),
-                                new Report(isVisible: Adapter.IsBatch1StatisticEnabled, reportParts: new IReportPart[0])
+                                new Report(isReportActiveFlag: Adapter.IsBatch1StatisticEnabled, reportParts: new IReportPart[0])
                                 {
                                     ReportParts = new IReportPart[]
                                     {
@@ -550,7 +550,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                     },
                                 },
                                 new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsBatch2StatisticsLabel}", Adapter.IsBatch2StatisticEnabledStringValue),
-                                new Report(isVisible: Adapter.IsBatch2StatisticEnabled, reportParts: new IReportPart[0])
+                                new Report(isReportActiveFlag: Adapter.IsBatch2StatisticEnabled, reportParts: new IReportPart[0])
                                 {
                                     ReportParts = new IReportPart[]
                                     {
@@ -559,25 +559,25 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                 },
                             },
                         },
-                        new Report(isVisible: Adapter.HasAntistaticConfiguration, reportParts: new IReportPart[0])
+                        new Report(isReportActiveFlag: Adapter.HasAntistaticConfiguration, reportParts: new IReportPart[0])
                         {
                             ReportParts = new IReportPart[]
                             {
                                new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsAntistaticConfiguration}"),
                                new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsAntistaticIonizerState}", Adapter.AntistaticConfigurationIonizerState),
-                               new Report(isVisible: Adapter.IsAntistaticConfigurationIonizerStateEnabled, reportParts: new IReportPart[0])
+                               new Report(isReportActiveFlag: Adapter.IsAntistaticConfigurationIonizerStateEnabled, reportParts: new IReportPart[0])
                                 {
                                     ReportParts = new IReportPart[]
                                     {
                                       new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsAntistaticIonizerDuration}", Adapter.AntistaticConfigurationIonizerDuration),
                                     },
                                 },
-                               new Report(isVisible: Adapter.IsAntistaticConfigurationStaticDetectAvailable, reportParts: new IReportPart[0])
+                               new Report(isReportActiveFlag: Adapter.IsAntistaticConfigurationStaticDetectAvailable, reportParts: new IReportPart[0])
                                 {
                                     ReportParts = new IReportPart[]
                                     {
                                       new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsAntistaticStaticDetectMode}", Adapter.AntistaticConfigurationStaticDetectMode),
-                                      new Report(isVisible: Adapter.IsAntistaticConfigurationStaticDetectModeEnabled, reportParts: new IReportPart[0])
+                                      new Report(isReportActiveFlag: Adapter.IsAntistaticConfigurationStaticDetectModeEnabled, reportParts: new IReportPart[0])
                                       {
                                           ReportParts = new IReportPart[]
                                                         {
@@ -609,17 +609,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                          {
                                              new ReportLine(Outline.Header2, "{StripPrintoutMethodSettingsAutomationHeader}"),
                                              new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsBarcodeScannerDataDestination}", Adapter.BarcodeScannerDataDestinationName),
-                                             new Report(isVisible: Adapter.IsAutomaticFeederDefinable, reportParts: new IReportPart[0])
+                                             new Report(isReportActiveFlag: Adapter.IsAutomaticFeederDefinable, reportParts: new IReportPart[0])
                                              {
                                                  ReportParts = new IReportPart[]
                                                                {
                                                                    new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsFeederSupport}", Adapter.AutomaticFeederSupport),
-                                                                   new Report(isVisible: Adapter.IsAutomaticFeederSupport, reportParts: new IReportPart[0])
+                                                                   new Report(isReportActiveFlag: Adapter.IsAutomaticFeederSupport, reportParts: new IReportPart[0])
                                                                    {
                                                                        ReportParts = new IReportPart[]
                                                                                      {
                                                                                          new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsFeederNumberOfItemsToFeed}", Adapter.AutomaticFeederNumberOfItemsToFeed),
-                                                                                         new Report(isVisible: Adapter.AutomaticFeederIsPlausibilityDefinable, reportParts: new IReportPart[0])
+                                                                                         new Report(isReportActiveFlag: Adapter.AutomaticFeederIsPlausibilityDefinable, reportParts: new IReportPart[0])
                                                                                          {
                                                                                              ReportParts = new IReportPart[]
                                                                                                            {
@@ -632,18 +632,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                                                    }
                                                                }
                                              },
-                                             new Report(isVisible: Adapter.IsSampleSeriesConfigurable, reportParts: new IReportPart[0])
+                                             new Report(isReportActiveFlag: Adapter.IsSampleSeriesConfigurable, reportParts: new IReportPart[0])
                                              {
                                                  ReportParts = new IReportPart[]
                                                                {
                                                                    new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsNumberOfItemsToFeedManually}", Adapter.NumberOfItemsToFeedManually),
                                                                }
                                              },
-                                             new Report(isVisible: Adapter.IsWeighingAutomationDefinable, reportParts: new IReportPart[0])
+                                             new Report(isReportActiveFlag: Adapter.IsWeighingAutomationDefinable, reportParts: new IReportPart[0])
                                              {
                                                  ReportParts = new IReportPart[]
                                                                {
-                                                                   new Report(isVisible: Adapter.IsAutomaticResultDefinable, reportParts: new IReportPart[0])
+                                                                   new Report(isReportActiveFlag: Adapter.IsAutomaticResultDefinable, reportParts: new IReportPart[0])
                                                                    {
                                                                        // The threshold and the weight-trigger lines are
                                                                        // gated independently, so either one can be printed
@@ -651,14 +651,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                                                        ReportParts = new IReportPart[]
                                                                                      {
                                                                                          new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsAutomaticResult}", Adapter.AutomaticResultTriggerName),
-                                                                                         new Report(isVisible: Adapter.IsAutomaticResultEnabled, reportParts: new IReportPart[0])
+                                                                                         new Report(isReportActiveFlag: Adapter.IsAutomaticResultEnabled, reportParts: new IReportPart[0])
                                                                                          {
                                                                                              ReportParts = new IReportPart[]
                                                                                                            {
                                                                                                                new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsAutomaticResultThreshold}", Adapter.AutomaticResultThreshold)
                                                                                                            }
                                                                                          },
-                                                                                         new Report(isVisible: Adapter.IsWeightTriggerMandatory, reportParts: new IReportPart[0])
+                                                                                         new Report(isReportActiveFlag: Adapter.IsWeightTriggerMandatory, reportParts: new IReportPart[0])
                                                                                          {
                                                                                              ReportParts = new IReportPart[]
                                                                                                            {
@@ -668,12 +668,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                                                                          }
                                                                                      }
                                                                    },
-                                                                   new Report(isVisible: Adapter.IsAutomaticZeroDefinable, reportParts: new IReportPart[0])
+                                                                   new Report(isReportActiveFlag: Adapter.IsAutomaticZeroDefinable, reportParts: new IReportPart[0])
                                                                    {
                                                                        ReportParts = new IReportPart[]
                                                                                      {
                                                                                          new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsAutomaticZero}", Adapter.AutomaticZero),
-                                                                                         new Report(isVisible: Adapter.IsAutomaticZero, reportParts: new IReportPart[0])
+                                                                                         new Report(isReportActiveFlag: Adapter.IsAutomaticZero, reportParts: new IReportPart[0])
                                                                                          {
                                                                                              ReportParts = new IReportPart[]
                                                                                                            {
@@ -682,19 +682,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                                                                          }
                                                                                      }
                                                                    },
-                                                                   new Report(isVisible: Adapter.IsTareDefinable, reportParts: new IReportPart[0])
+                                                                   new Report(isReportActiveFlag: Adapter.IsTareDefinable, reportParts: new IReportPart[0])
                                                                    {
                                                                        ReportParts = new IReportPart[]
                                                                                      {
                                                                                          new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsAutomaticTareMode}", Adapter.TareModeName),
-                                                                                         new Report(isVisible: Adapter.IsAutomaticTare, reportParts: new IReportPart[0])
+                                                                                         new Report(isReportActiveFlag: Adapter.IsAutomaticTare, reportParts: new IReportPart[0])
                                                                                          {
                                                                                              ReportParts = new IReportPart[]
                                                                                                            {
                                                                                                                new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsAutomaticTareThreshold}", Adapter.AutomaticTareThreshold)
                                                                                                            }
                                                                                          },
-                                                                                         new Report(isVisible: Adapter.IsPreTare, reportParts: new IReportPart[0])
+                                                                                         new Report(isReportActiveFlag: Adapter.IsPreTare, reportParts: new IReportPart[0])
                                                                                          {
                                                                                              ReportParts = new IReportPart[]
                                                                                                            {
@@ -703,14 +703,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                                                                          },
                                                                                      }
                                                                    },
-                                                                   new Report(isVisible: Adapter.IsAutomaticTareAfterResultDefinable, reportParts: new IReportPart[0])
+                                                                   new Report(isReportActiveFlag: Adapter.IsAutomaticTareAfterResultDefinable, reportParts: new IReportPart[0])
                                                                    {
                                                                        ReportParts = new IReportPart[]
                                                                                      {
                                                                                          new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsAutomaticTareAfterResult}", Adapter.AutomaticTareAfterResult)
                                                                                      }
                                                                    },
-                                                                   new Report(isVisible: Adapter.IsAutomaticTaskCompletionConfigurable, reportParts: new IReportPart[0])
+                                                                   new Report(isReportActiveFlag: Adapter.IsAutomaticTaskCompletionConfigurable, reportParts: new IReportPart[0])
                                                                    {
                                                                        ReportParts = new IReportPart[]
                                                                                      {
@@ -738,28 +738,28 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                          {
                                              new ReportLine(Outline.Header2, "{StripPrintoutMethodSettingsPrintExportHeader}"),
                                              new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsPrintExportAutomaticOutputCategory}"),
-                                             new Report(isVisible: Adapter.IsProtocolPrintingAvailable, reportParts: new IReportPart[0])
+                                             new Report(isReportActiveFlag: Adapter.IsProtocolPrintingAvailable, reportParts: new IReportPart[0])
                                              {
                                                  ReportParts = new IReportPart[]
                                                                {
                                                                    new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsPrintExportAutomaticStripProtocol}", Adapter.AutomaticStripProtocol)
                                                                }
                                              },
-                                             new Report(isVisible: Adapter.IsProtocolExportAvailable, reportParts: new IReportPart[0])
+                                             new Report(isReportActiveFlag: Adapter.IsProtocolExportAvailable, reportParts: new IReportPart[0])
                                              {
                                                  ReportParts = new IReportPart[]
                                                                {
                                                                    new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsPrintExportAutomaticExport}", Adapter.AutomaticExport)
                                                                }
                                              },
-                                             new Report(isVisible: Adapter.IsWeightTransferAvailable, reportParts: new IReportPart[0])
+                                             new Report(isReportActiveFlag: Adapter.IsWeightTransferAvailable, reportParts: new IReportPart[0])
                                              {
                                                  ReportParts = new IReportPart[]
                                                                {
                                                                    new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsPrintExportAutomaticWeightTransfer}", Adapter.AutomaticWeightTransfer)
                                                                }
                                              },
-                                             new Report(isVisible: Adapter.IsProtocolPrintingAvailable, reportParts: new IReportPart[0])
+                                             new Report(isReportActiveFlag: Adapter.IsProtocolPrintingAvailable, reportParts: new IReportPart[0])
                                              {
                                                  ReportParts = new IReportPart[]
                                                                {
@@ -768,7 +768,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                                              },
                                              GetLabelExportReportPart(Adapter.TaskLabelReportDataAdapter, "{StripPrintoutMethodSettingsLabelTaskHeader}"),
                                              GetLabelExportReportPart(Adapter.ItemLabelReportDataAdapter, "{StripPrintoutMethodSettingsLabelItemHeader}"),
-                                             new Report(isVisible: Adapter.IsLabelCuttingAvailable, reportParts: new IReportPart[0])
+                                             new Report(isReportActiveFlag: Adapter.IsLabelCuttingAvailable, reportParts: new IReportPart[0])
                                              {
                                                  ReportParts = new IReportPart[]
                                                                {

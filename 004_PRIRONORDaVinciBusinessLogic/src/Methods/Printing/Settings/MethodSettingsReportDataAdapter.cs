@@ -327,11 +327,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                     case MethodType.GeneralWeighing:
                         // A general weighing method is shown as order control when its items are
                         // predefined and as audit control when they are not.
-                        method = _method.PredefinedItems ? SelectableMethodType.OrderControl : SelectableMethodType.AuditControl;
+                        method = _method.PredefinedItems ? SelectableMethodType.GeneralWeighingWithTemplates : SelectableMethodType.GeneralWeighing;
                         break;
 
                     case MethodType.SimpleFormulation:
-                        method = _method.PredefinedItems ? SelectableMethodType.SimpleFormulationPredefinedItems : SelectableMethodType.SimpleFormulation;
+                        method = _method.PredefinedItems ? SelectableMethodType.SimpleFormulationWithTemplates : SelectableMethodType.SimpleFormulation;
                         break;
 
                     case MethodType.PieceCounting:
@@ -347,7 +347,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                         break;
 
                     case MethodType.AutomatedDosing:
-                        method = _method.PredefinedItems ? SelectableMethodType.AutomatedDosingPredefinedItems : SelectableMethodType.AutomatedDosing;
+                        method = _method.PredefinedItems ? SelectableMethodType.AutomatedDosingWithTemplates : SelectableMethodType.AutomatedDosing;
                         break;
 
                     case MethodType.Sqc:
@@ -355,7 +355,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
                         break;
 
                     case MethodType.Solution:
-                        method = _method.PredefinedItems ? SelectableMethodType.SolutionPredefinedItems : SelectableMethodType.Solution;
+                        method = _method.PredefinedItems ? SelectableMethodType.SolutionWithTemplates : SelectableMethodType.Solution;
                         break;
 
                     // Types without their own case, for example density determination, take their
@@ -928,7 +928,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
         {
             // A custom unit counts as enabled only when it is definable and its formula is set. An
             // Undefined formula means no custom unit is in use.
-            get { return IsCustomUnitDefinable && _method.CurrentCustomUnitDefinition.Formula != PRIRONOR.DaVinci.Devices.Loadcell.Generated.CustomUnitFormula.Undefined; }
+            get { return IsCustomUnitDefinable && _method.CurrentCustomUnitDefinition.Formula != PRIRONOR.DaVinci.Devices.Loadcell.Generated.CustomUnitFormula.UnitDeactivated; }
         }
 
         /// <summary>
@@ -1317,7 +1317,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Settings
 
                 // The limit is converted to decimal and always printed in grams, regardless of the
                 // method's display unit.
-                return FormatNotMeasuredWeight((decimal)_automaticFeederConfigurationProvider.AutomaticFeederConfiguration.AutomaticFeederPlausibilityLimits, WeightUnit.g);
+                return FormatNotMeasuredWeight((decimal)_automaticFeederConfigurationProvider.AutomaticFeederConfiguration.AutomaticFeederPlausibilityLimits, WeightUnit.Gram);
             }
         }
         

@@ -52,14 +52,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                     {
                         // A pass with a warning still prints as passed, because the printout has
                         // only the two result texts.
-                        case Database.RoutineTestResult.Pass:
-                        case Database.RoutineTestResult.PassWithWarning:
+                        case Database.RoutineTestResult.Passed:
+                        case Database.RoutineTestResult.PassedWithWarning:
                             return "{StripPrintoutRoutineTestSummaryResultPassed}".Translate();
                         // An aborted run prints as failed, not as not available.
-                        case Database.RoutineTestResult.Fail:
-                        case Database.RoutineTestResult.Aborted:
+                        case Database.RoutineTestResult.Failed:
+                        case Database.RoutineTestResult.Canceled:
                             return "{StripPrintoutRoutineTestSummaryResultFailed}".Translate();
-                        case Database.RoutineTestResult.NotExecuted:
+                        case Database.RoutineTestResult.Unknown:
                             return ValueNotAvailable;
                         default:
                             // Any result value not listed above throws instead of printing a

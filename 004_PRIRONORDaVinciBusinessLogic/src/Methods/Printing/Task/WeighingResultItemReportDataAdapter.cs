@@ -107,7 +107,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
             get
             {
                 // An item without a result counts as not tared.
-                return Item.Result != null && Item.Result.TareStatus != TareStatus.NotTared;
+                return Item.Result != null && Item.Result.TareStatus != TareStatus.TareNo;
             }
         }
 
@@ -116,7 +116,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
         {
             get
             {
-                return Item.Result != null && Item.Result.TareStatus == TareStatus.PreTared;
+                return Item.Result != null && Item.Result.TareStatus == TareStatus.Pretared;
             }
         }
 

@@ -99,7 +99,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
             {
                 // Any tare status other than NoTareKnown counts as tared, including a pretare.
                 // That is why the net-weight line replaces the gross line in that case.
-                return Result != null && Result.TareStatus != TareStatus.NoTareKnown;
+                return Result != null && Result.TareStatus != TareStatus.TareNo;
             }
         }
 
@@ -123,7 +123,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
             {
                 // A pretare gets its own label, so the report tells it apart from a tare taken on
                 // the balance. Without a result, the plain tare label is used.
-                if (Result != null && Result.TareStatus == TareStatus.PreTare)
+                if (Result != null && Result.TareStatus == TareStatus.Pretared)
                 {
                     return LocalizationHelper.Translate("{StripPrintoutTaskPreTareWeight_FixedText_LFT}");
                 }

@@ -58,7 +58,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
 
             // The order of this array is the printed order. The footer must stay last, because it
             // supplies the closing EndOfReport1 line when no signature footer is printed.
-            this.ReportParts = new[]
+            this.ReportParts = new IReportPart[]
                 {
                     new ReportLine(Outline.EndOfReport1, string.Empty),
                    
@@ -118,7 +118,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
             // print.
             var ret = new Report
                 {
-                    ReportParts = new[]
+                    ReportParts = new IReportPart[]
                         {   
                             new Report(
                                 areGroupTitlesActive)
@@ -126,7 +126,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                 // The title is the text passed in by the caller, mostly a
                                 // localization key such as "{StripPrintoutTaskQualityHeader}". For
                                 // weighing items it is an already composed title.
-                                ReportParts = new[]
+                                ReportParts = new IReportPart[]
                                 { 
                                     new ReportLine(headerOutline, title),
                                 }
@@ -181,19 +181,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
             // it.
             var balance = new Report
                 {
-                    ReportParts = new[]
+                    ReportParts = new IReportPart[]
                         {
                             new Report(
                                 IsAnyBalanceSectionActive(configuration))
                             {
                                 // The group title is wrapped separately so it can be hidden while
                                 // the balance content stays visible.
-                                ReportParts = new[]
+                                ReportParts = new IReportPart[]
                                     { 
                                         new Report(
                                             areGroupTitlesActive)
                                         {
-                                            ReportParts = new[]
+                                            ReportParts = new IReportPart[]
                                             { 
                                                 ReportTemplate.GetBalanceInfoHeader()
                                             }   
@@ -292,12 +292,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
             // prints nothing.
             var quality = new Report(IsAnyQualitySectionActive(configuration))
                 {
-                    ReportParts = new[]
+                    ReportParts = new IReportPart[]
                         {
                             new Report(
                                 configuration.IsPartActive(MethodProtocolPart.ToleranceProfile))
                             {
-                                ReportParts = new[]
+                                ReportParts = new IReportPart[]
                                     { 
                                         new ReportLine(Outline.Header3, "{StripPrintoutTaskToleranceProfileHeader}"),      
                                         new ReportLine(Outline.Body3, "{StripPrintoutTaskToleranceProfileName}", adapter.ToleranceProfileName)
@@ -308,7 +308,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                 configuration.IsPartActive(MethodProtocolPart.ToleranceProfileLiquid)
                                 && (ad2 != null || adSolution != null))
                             {
-                                ReportParts = new[]
+                                ReportParts = new IReportPart[]
                                     { 
                                         new ReportLine(Outline.Header3, "{StripPrintoutTaskToleranceProfileLiquidHeader}"),      
                                         new ReportLine(Outline.Body3, "{StripPrintoutTaskToleranceProfileLiquidName}", device)
@@ -317,7 +317,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                             new Report(
                                 configuration.IsPartActive(MethodProtocolPart.AdjustmentDateAndTime))
                             {
-                                ReportParts = new[]
+                                ReportParts = new IReportPart[]
                                     { 
                                         new ReportLine(Outline.Header3, "{StripPrintoutTaskLastAdjustmentHeader}"),      
                                         new ReportLine(Outline.Body3, "{StripPrintoutTaskLastAdjustmentTimestamp}", adapter.LastAdjustmentTimestamp)
@@ -331,14 +331,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                 // One block is printed per routine test summary, each with its own
                                 // header line. The name, result and date lines inside each block
                                 // follow the same three switches that enabled the group.
-                                ReportParts = new[]
+                                ReportParts = new IReportPart[]
                                     { 
                                         new ReportLine(Outline.Header3, "{StripPrintoutTaskRoutineTestsHeader}"),
                                         ReportList.Create(
                                             adapter.RoutineTestSummaryReportDataAdapters,
                                             routineTestSummaryReportAdapter => new Report
                                             {
-                                                ReportParts = new[]
+                                                ReportParts = new IReportPart[]
                                                     {
                                                         new ReportLine(
                                                             Outline.Header4,
@@ -347,7 +347,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                                             configuration.IsPartActive(
                                                                 MethodProtocolPart.RoutineTestName))
                                                         {
-                                                            ReportParts = new[]
+                                                            ReportParts = new IReportPart[]
                                                                 {
                                                                     new ReportLine(
                                                                         Outline.Body4,
@@ -359,7 +359,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                                             configuration.IsPartActive(
                                                                 MethodProtocolPart.RoutineTestResult))
                                                         {
-                                                            ReportParts = new[]
+                                                            ReportParts = new IReportPart[]
                                                                 {
                                                                     new ReportLine(
                                                                         Outline.Body4,
@@ -371,7 +371,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                                             configuration.IsPartActive(
                                                                 MethodProtocolPart.RoutineTestLastExecutionDate))
                                                         {
-                                                            ReportParts = new[]
+                                                            ReportParts = new IReportPart[]
                                                                 {
                                                                     new ReportLine(
                                                                         Outline.Body4,
@@ -386,7 +386,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                             new Report(
                                 configuration.IsPartActive(MethodProtocolPart.TaskGwpApprovedState))
                             {
-                                ReportParts = new[]
+                                ReportParts = new IReportPart[]
                                     { 
                                         new ReportLine(Outline.Body1, "{StripPrintoutTaskGwpApprovedState" + body + "}", adapter.GwpApproved)
                                     }
@@ -394,7 +394,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                             new Report(
                                 configuration.IsPartActive(MethodProtocolPart.TaskLevelingState))
                             {
-                                ReportParts = new[]
+                                ReportParts = new IReportPart[]
                                     { 
                                         new ReportLine(Outline.Body1, "{StripPrintoutTaskLevelingState" + body + "}", adapter.LevelingState)
                                     }
@@ -402,7 +402,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                              new Report(
                                 configuration.IsPartActive(MethodProtocolPart.TaskMinWeighState))
                             {
-                                ReportParts = new[]
+                                ReportParts = new IReportPart[]
                                     { 
                                         new ReportLine(Outline.Body1, "{StripPrintoutTaskMinWeighState" + body + "}", adapter.MinWeigh)
                                     }
@@ -446,14 +446,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
             // therefore leaves no stray break.
             var task = new Report
                 {
-                    ReportParts = new[]
+                    ReportParts = new IReportPart[]
                         { 
                             sqcTimeSpanReport,
 
                             // present method name
                             new Report(configuration.IsPartActive(MethodProtocolPartTask.MethodName))
                             {
-                                ReportParts = new[]
+                                ReportParts = new IReportPart[]
                                     { 
                                         new ReportLine(
                                             Outline.Body1,
@@ -461,7 +461,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                             adapter.MethodName),
                                         new Report(configuration.IsPartActive(MethodProtocolPartTask.MethodName))
                                             {
-                                                ReportParts = new[]
+                                                ReportParts = new IReportPart[]
                                                     { 
                                                         new ReportLine(Outline.SectionBreak1, string.Empty)
                                                     }
@@ -471,7 +471,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
 
                              new Report(configuration.IsPartActive(MethodProtocolPartTask.MethodComment))
                             {
-                                ReportParts = new[]
+                                ReportParts = new IReportPart[]
                                     { 
                                         new ReportLine(
                                             Outline.Body1,
@@ -479,7 +479,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                             adapter.MethodComment),
                                         new Report(configuration.IsPartActive(MethodProtocolPartTask.MethodComment))
                                             {
-                                                ReportParts = new[]
+                                                ReportParts = new IReportPart[]
                                                     { 
                                                         new ReportLine(Outline.SectionBreak1, string.Empty)
                                                     }
@@ -490,7 +490,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                             new Report(configuration.IsPartActive(MethodProtocolPartTask.TaskIdentifiers) && 
                                         (adapter.IsIdentifier1Available || adapter.IsIdentifier2Available || adapter.IsIdentifier3Available))
                             {
-                                ReportParts = new[]
+                                ReportParts = new IReportPart[]
                                     { 
                                         new Report(
                                             adapter.IsIdentifier1Available)
@@ -500,7 +500,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                                 // identifier then prints only its own line, so a gap
                                                 // such as identifier 2 missing shows just lines 1
                                                 // and 3.
-                                                ReportParts = new[]
+                                                ReportParts = new IReportPart[]
                                                     { 
                                                         new ReportLine(
                                                             Outline.Body1,
@@ -511,7 +511,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                         new Report(
                                             adapter.IsIdentifier2Available)
                                             {
-                                                ReportParts = new[]
+                                                ReportParts = new IReportPart[]
                                                     { 
                                                         new ReportLine(
                                                             Outline.Body1,
@@ -522,7 +522,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                         new Report(
                                             adapter.IsIdentifier3Available)
                                             {
-                                                ReportParts = new[]
+                                                ReportParts = new IReportPart[]
                                                     { 
                                                         new ReportLine(
                                                             Outline.Body1,
@@ -534,7 +534,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                                     configuration.IsPartActive(MethodProtocolPartTask.TaskIdentifiers) && 
                                                    (adapter.IsIdentifier1Available || adapter.IsIdentifier2Available || adapter.IsIdentifier3Available))
                                             {
-                                                ReportParts = new[]
+                                                ReportParts = new IReportPart[]
                                                     { 
                                                         new ReportLine(Outline.SectionBreak1, string.Empty)
                                                     }
@@ -728,7 +728,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                     new Report(
                                         adapter.IsIdentifier1Available)
                                         {
-                                            ReportParts = new[]
+                                            ReportParts = new IReportPart[]
                                                 { 
                                                     new ReportLine(
                                                         Outline.Body1,
@@ -739,7 +739,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                     new Report(
                                         adapter.IsIdentifier2Available)
                                         {
-                                            ReportParts = new[]
+                                            ReportParts = new IReportPart[]
                                                 { 
                                                     new ReportLine(
                                                         Outline.Body1,
@@ -750,7 +750,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                     new Report(
                                         adapter.IsIdentifier3Available)
                                         {
-                                            ReportParts = new[]
+                                            ReportParts = new IReportPart[]
                                                 { 
                                                     new ReportLine(
                                                         Outline.Body1,
@@ -772,14 +772,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
             var ret = new Report(
                 isInvisibleExcludedItem == false)
                 {
-                    ReportParts = new[]
+                    ReportParts = new IReportPart[]
                     { 
                         itemSpecificPart,
 
                         new Report(
                             configuration.IsPartActive(MethodProtocolPartItem.QuickState))
                         {
-                            ReportParts = new[]
+                            ReportParts = new IReportPart[]
                                 { 
                                     new ReportLine(
                                         Outline.Body1,
@@ -790,7 +790,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
 
                         new Report(adapter.IsExcluded)
                         {
-                            ReportParts = new[]
+                            ReportParts = new IReportPart[]
                                 {
                                     new ReportLine(
                                         Outline.Body1,
@@ -798,7 +798,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                         "{StripPrintoutTaskItemExcludedYes}"),
                                     new Report(adapter.IsExcluded)
                                         {
-                                            ReportParts = new[]
+                                            ReportParts = new IReportPart[]
                                                 { 
                                                     new ReportLine(Outline.SectionBreak1, string.Empty),
                                                 }
@@ -809,7 +809,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                         adapter.Comment),
                                     new Report(adapter.IsExcluded)
                                         {
-                                            ReportParts = new[]
+                                            ReportParts = new IReportPart[]
                                                                    {
                                                                        new ReportLine(
                                                                            Outline.SectionBreak1,
@@ -856,7 +856,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                     // The signature caption is followed by an empty line, which
                                     // leaves space for a handwritten signature, and then by the
                                     // shared report footer.
-                                    ReportParts = new[]
+                                    ReportParts = new IReportPart[]
                                                       {
                                                           new ReportLine(
                                                               Outline.ReportHeader1, 
@@ -868,7 +868,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
                                 },
                             new Report(!configuration.IsPartActive(MethodProtocolPart.Footer))
                                 {
-                                    ReportParts = new[]
+                                    ReportParts = new IReportPart[]
                                                       {
                                                           new ReportLine(Outline.EndOfReport1, string.Empty)
                                                       }

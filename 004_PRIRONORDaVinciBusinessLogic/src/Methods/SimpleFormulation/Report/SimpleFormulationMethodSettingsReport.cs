@@ -29,13 +29,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation.Report
 
             // Each optional line is wrapped in a nested report whose constructor flag decides
             // whether it prints, so a setting appears only when its mandatory or mode flag holds.
-            var result = new Printing.ReportEngine.Report
+            var result = new BusinessLogic.Printing.ReportEngine.Report
             {
                 ReportParts =
                     new IReportPart[]
                     {
                         new ReportLine(Outline.Header2, "{StripPrintoutMethodSettingsSimpleFormulationHeader}"),
-                        new Printing.ReportEngine.Report(hasPredefinedItems)
+                        new BusinessLogic.Printing.ReportEngine.Report(hasPredefinedItems)
                         {
                             ReportParts =
                                 new IReportPart[]
@@ -54,7 +54,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation.Report
                             Outline.Body2,
                             "{StripPrintoutMethodSettingsCalculateSubstanceAmount}",
                             adapter.CalculateSubstanceAmount),
-                        new Printing.ReportEngine.Report(adapter.IsConcentrationUnitMandatory)
+                        new BusinessLogic.Printing.ReportEngine.Report(adapter.IsConcentrationUnitMandatory)
                         {
                             ReportParts =
                                 new IReportPart[]
@@ -65,7 +65,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation.Report
                                         adapter.ConcentrationUnit)
                                 }
                         },
-                        new Printing.ReportEngine.Report(adapter.IsFlaskVolumeMandatory)
+                        new BusinessLogic.Printing.ReportEngine.Report(adapter.IsFlaskVolumeMandatory)
                         {
                             ReportParts =
                                 new IReportPart[]
@@ -76,7 +76,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation.Report
                                         adapter.FlaskVolume)
                                 }
                         },
-                        new Printing.ReportEngine.Report(adapter.IsReferenceWeightMandatory)
+                        new BusinessLogic.Printing.ReportEngine.Report(adapter.IsReferenceWeightMandatory)
                         {
                             ReportParts =
                                 new IReportPart[]
@@ -95,7 +95,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation.Report
                             Outline.Body2,
                             "{StripPrintoutMethodSettingsExpiryDateMode}",
                             adapter.ExpiryDateMode),
-                        new Printing.ReportEngine.Report(adapter.IsExpiryDateModeDays)
+                        new BusinessLogic.Printing.ReportEngine.Report(adapter.IsExpiryDateModeDays)
                         {
                             ReportParts =
                                 new IReportPart[]
@@ -211,7 +211,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation.Report
             {
                 // The reference weight is formatted by its own Format extension rather than a
                 // culture-specific number format.
-                return _method.ReferenceWeight.Format();
+                return _method.ReferenceWeight.Format(ReportDataAdapter.ValueNotDefined);
             }
         }
 

@@ -73,32 +73,32 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation.Report
 
             // The outer condition is the OR of the four inner conditions, so the block is omitted
             // entirely when no inner line would print; change it together with them.
-            var result = new Printing.ReportEngine.Report(configuration.IsPartActive(MethodProtocolPartTask.CurrentFlaskVolume) && flaskVolumeMandatory || configuration.IsPartActive(MethodProtocolPartTask.CurrentReferenceWeight) && referenceWeightMandatory || configuration.IsPartActive(MethodProtocolPartTask.ExpiryDate) && expiryDateAvailable || configuration.IsPartActive(MethodProtocolPartTask.ProductionDate) && productionDateAvailable)
+            var result = new BusinessLogic.Printing.ReportEngine.Report(configuration.IsPartActive(MethodProtocolPartTask.CurrentFlaskVolume) && flaskVolumeMandatory || configuration.IsPartActive(MethodProtocolPartTask.CurrentReferenceWeight) && referenceWeightMandatory || configuration.IsPartActive(MethodProtocolPartTask.ExpiryDate) && expiryDateAvailable || configuration.IsPartActive(MethodProtocolPartTask.ProductionDate) && productionDateAvailable)
             {
                 ReportParts = new IReportPart[]
                 {
-                    new Printing.ReportEngine.Report(configuration.IsPartActive(MethodProtocolPartTask.CurrentFlaskVolume) && flaskVolumeMandatory)
+                    new BusinessLogic.Printing.ReportEngine.Report(configuration.IsPartActive(MethodProtocolPartTask.CurrentFlaskVolume) && flaskVolumeMandatory)
                     {
                         ReportParts = new IReportPart[]
                         {
                             new ReportLine(Outline.Body3, "{StripPrintoutTaskItemFlaskVolume}", flaskVolume)
                         }
                     },
-                    new Printing.ReportEngine.Report(configuration.IsPartActive(MethodProtocolPartTask.CurrentReferenceWeight) && referenceWeightMandatory)
+                    new BusinessLogic.Printing.ReportEngine.Report(configuration.IsPartActive(MethodProtocolPartTask.CurrentReferenceWeight) && referenceWeightMandatory)
                     {
                         ReportParts = new IReportPart[]
                         {
                             new ReportLine(Outline.Body3, "{StripPrintoutTaskItemReferenceWeight}", referenceWeight)
                         }
                     },
-                    new Printing.ReportEngine.Report(configuration.IsPartActive(MethodProtocolPartTask.ExpiryDate) && expiryDateAvailable)
+                    new BusinessLogic.Printing.ReportEngine.Report(configuration.IsPartActive(MethodProtocolPartTask.ExpiryDate) && expiryDateAvailable)
                     {
                         ReportParts = new IReportPart[]
                         {
                             new ReportLine(Outline.Body3, "{StripPrintoutTaskItemExpiryDate}", expiryDate)
                         }
                     },
-                    new Printing.ReportEngine.Report(configuration.IsPartActive(MethodProtocolPartTask.ProductionDate) && productionDateAvailable)
+                    new BusinessLogic.Printing.ReportEngine.Report(configuration.IsPartActive(MethodProtocolPartTask.ProductionDate) && productionDateAvailable)
                     {
                         ReportParts = new IReportPart[]
                         {

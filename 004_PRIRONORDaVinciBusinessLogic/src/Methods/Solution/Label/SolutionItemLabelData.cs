@@ -388,7 +388,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution.Label
         /// </summary>
         private static string GetConcentrationUnitLabel(ISolutionMethod solutionMethod)
         {
-            return (solutionMethod.SolutionType == SolutionType.Standard)
+            return (solutionMethod.SolutionType == SolutionType.Solution)
                        ? MethodsValueTranslator.Translate(solutionMethod.ConcentrationUnit)
                        : solutionMethod.StockSolutionConcentrationUnit;
         }

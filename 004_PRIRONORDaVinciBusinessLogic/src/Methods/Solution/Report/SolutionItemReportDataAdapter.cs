@@ -93,7 +93,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution.Report
         /// </summary>
         public override IReportPart GetItemSpecificBody(IEnumerable<IProtocolSectionConfiguration<MethodProtocolSection>> configurations)
         {
-            var itemConfiguration = GetConfiguration(configurations, MethodProtocolSection.Item);
+            var itemConfiguration = GetConfiguration<MethodProtocolPartItem>(configurations, MethodProtocolSection.Item);
 
             ISolutionTask solutionTask = (ISolutionTask)(((IWeighingItem)Item).Task);
             var solutionMethod = (ISolutionMethod)((IWeighingItem)Item).Task.Method;
@@ -114,7 +114,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution.Report
             // The target concentration uses the actual-solution unit when the target refers to the
             // actual solution. Otherwise it uses the volumetric concentration unit, so the same
             // number can print under two different units depending on the method.
-            string targetConcentration = solutionMethod.TargetConcentrationUnitType == TargetConcentrationUnitType.ActualSolution ? solutionItem.TargetConcentration.Format(ValueNotDefined, concentrationUnit) : solutionItem.TargetConcentration.Format(ValueNotDefined, solutionConcentrationUnit);
+            string targetConcentration = solutionMethod.TargetConcentrationUnitType == ConcentrationUnitType.Gravimetric ? solutionItem.TargetConcentration.Format(ValueNotDefined, concentrationUnit) : solutionItem.TargetConcentration.Format(ValueNotDefined, solutionConcentrationUnit);
             string dilutionFactor = NumberHelper.ToString(solutionItem.DilutionFactor) ?? ValueNotDefined;
             string concentrationTolerance = solutionItem.ConcentrationTolerance.Format(ValueNotDefined, "%");
             // The actual solution weight is formatted without a unit argument, unlike the target
@@ -220,9 +220,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution.Report
         /// </summary>
         private IReportPart GetResultSpecificBody(IEnumerable<IProtocolSectionConfiguration<MethodProtocolSection>> configurations, IProtocolSectionConfiguration<MethodProtocolSection, MethodProtocolPartItem> itemConfiguration)
         {
-            var headerFooterConfiguration = GetConfiguration(configurations, MethodProtocolSection.HeaderFooter);
-            var firstResultConfiguration = GetConfiguration(configurations, MethodProtocolSection.ResultFirstStep);
-            var secondResultConfiguration = GetConfiguration(configurations, MethodProtocolSection.ResultSecondStep);
+            var headerFooterConfiguration = GetConfiguration<MethodProtocolPart>(configurations, MethodProtocolSection.HeaderFooter);
+            var firstResultConfiguration = GetConfiguration<MethodProtocolPart>(configurations, MethodProtocolSection.ResultFirstStep);
+            var secondResultConfiguration = GetConfiguration<MethodProtocolPart>(configurations, MethodProtocolSection.ResultSecondStep);
 
             // The solute block always comes before the solvent block.
             return new Report

@@ -17,18 +17,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution.Report
         {
             adapter.ThrowIfNull("adapter");
 
-            return new Printing.ReportEngine.Report{ReportParts = new IReportPart[]{
+            return new BusinessLogic.Printing.ReportEngine.Report{ReportParts = new IReportPart[]{
                                 new ReportLine(Outline.Header2, "{StripPrintoutMethodSettingsSolutionHeader}"),
-                                new Printing.ReportEngine.Report(adapter.DosingPositionConfigurationReportDataAdapter.IsDosingPositionConfigurable){ReportParts=new IReportPart[]{
+                                new BusinessLogic.Printing.ReportEngine.Report(adapter.DosingPositionConfigurationReportDataAdapter.IsDosingPositionConfigurable){ReportParts=new IReportPart[]{
                                     new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsVialDetectLabel}", adapter.DosingPositionConfigurationReportDataAdapter.IsVialDetectEnabledValue),
-                                    new Printing.ReportEngine.Report(!adapter.DosingPositionConfigurationReportDataAdapter.IsVialDetectEnabled){ ReportParts = new[]{
+                                    new BusinessLogic.Printing.ReportEngine.Report(!adapter.DosingPositionConfigurationReportDataAdapter.IsVialDetectEnabled){ ReportParts = new[]{
                                         new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSafePositionLabel}", adapter.DosingPositionConfigurationReportDataAdapter.IsSafePositionEnabled),
                                     }},
-                                    new Printing.ReportEngine.Report(adapter.DosingPositionConfigurationReportDataAdapter.IsVialDetectEnabled){ ReportParts = new[]{
+                                    new BusinessLogic.Printing.ReportEngine.Report(adapter.DosingPositionConfigurationReportDataAdapter.IsVialDetectEnabled){ ReportParts = new[]{
                                         new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsVialDetectFineAdjustmentLabel}", adapter.DosingPositionConfigurationReportDataAdapter.IsVialDetectFineAdjustmentEnabledValue),
                                     }},
                                 }},
-                                new Printing.ReportEngine.Report(adapter.IsNumberOfSamplesDefinable){ReportParts = new[]{
+                                new BusinessLogic.Printing.ReportEngine.Report(adapter.IsNumberOfSamplesDefinable){ReportParts = new[]{
                                     new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsNumberOfSamplesLabel}", adapter.NumberOfSamples),
                                 }},
 
@@ -37,26 +37,26 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution.Report
 
                                 new ReportLine(Outline.Body2, "{StripPrintoutMethodSettingsSolutionHeader}"),
                                 new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSolutionType}", adapter.SolutionType),
-                                new Printing.ReportEngine.Report(adapter.IsSolutionType(SolutionType.Solution)){ ReportParts=new[]{
+                                new BusinessLogic.Printing.ReportEngine.Report(adapter.IsSolutionType(SolutionType.Solution)){ ReportParts=new[]{
                                     new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSolutionConcentrationUnit}", adapter.SolutionConcentrationUnit),
                                 }},
-                                new Printing.ReportEngine.Report(adapter.IsSolutionType(SolutionType.DilutedStockSolution)){ ReportParts=new[]{
+                                new BusinessLogic.Printing.ReportEngine.Report(adapter.IsSolutionType(SolutionType.DilutedStockSolution)){ ReportParts=new[]{
                                     new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSolutionDilutedStockSolutionConcentrationUnit}", adapter.DilutedStockSolutionConcentrationUnit),
                                 }},
                                 new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSolutionStockSolutionConcentration}", adapter.StockSolutionConcentration),
-                                new Printing.ReportEngine.Report(adapter.IsSolutionType(SolutionType.Solution)){ ReportParts=new[]{
+                                new BusinessLogic.Printing.ReportEngine.Report(adapter.IsSolutionType(SolutionType.Solution)){ ReportParts=new[]{
                                     new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSolutionVolumetricConcentrationUnit}", adapter.VolumetricConcentrationUnit),
                                 }},
-                                new Printing.ReportEngine.Report(adapter.IsTargetConcentrationUnitTypeDefinable){ ReportParts=new[]{
+                                new BusinessLogic.Printing.ReportEngine.Report(adapter.IsTargetConcentrationUnitTypeDefinable){ ReportParts=new[]{
                                     new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSolutionTargetConcentrationUnitType}", adapter.TargetConcentrationUnitType),
                                 }},
-                                new Printing.ReportEngine.Report(adapter.IsUseDensityFromDosingHeadDefinable){ ReportParts=new[]{
+                                new BusinessLogic.Printing.ReportEngine.Report(adapter.IsUseDensityFromDosingHeadDefinable){ ReportParts=new[]{
                                     new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSolutionUseDensityFromDosingHead}", adapter.UseDensityFromDosingHead),
                                 }},
                                 new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSolutionCheckOverflow}", adapter.CheckSpillover),
                                 new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSolutionProductionDateMode}", adapter.ProductionDateMode),
                                 new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSolutionExpiryDateMode}", adapter.ExpiryDateMode),
-                                new Printing.ReportEngine.Report(adapter.IsExpiryDateModeDays){ReportParts=new[]{
+                                new BusinessLogic.Printing.ReportEngine.Report(adapter.IsExpiryDateModeDays){ReportParts=new[]{
                                     new ReportLine(Outline.Body4, "{StripPrintoutMethodSettingsSolutionExpiryPeriod}", adapter.ExpiryDays),
                                 }},
             }};

@@ -53,15 +53,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution.Report
 
             // The outer section is shown when at least one of the two date lines is shown, so no
             // empty section is emitted.
-            var report = new Printing.ReportEngine.Report((isSolutionExpiryDateActive && isExpiryDateModeEnabled != false) || (isSolutionProductionDateActive && isProductionDateModeEnabled != false));
+            var report = new BusinessLogic.Printing.ReportEngine.Report((isSolutionExpiryDateActive && isExpiryDateModeEnabled != false) || (isSolutionProductionDateActive && isProductionDateModeEnabled != false));
 
-                var solutionExpiryDateReport = new Printing.ReportEngine.Report(isSolutionExpiryDateActive && isExpiryDateModeEnabled != false);
+                var solutionExpiryDateReport = new BusinessLogic.Printing.ReportEngine.Report(isSolutionExpiryDateActive && isExpiryDateModeEnabled != false);
 
                     solutionExpiryDateReport.ReportParts = new[]{
                             new ReportLine(Outline.Body1, "{StripPrintoutTaskSolutionExpiryDate}", solutionExpiryDate),
                     };
 
-                var productionDateReport = new Printing.ReportEngine.Report(isSolutionProductionDateActive && isProductionDateModeEnabled != false);
+                var productionDateReport = new BusinessLogic.Printing.ReportEngine.Report(isSolutionProductionDateActive && isProductionDateModeEnabled != false);
 
                     productionDateReport.ReportParts = new[]{
                             new ReportLine(Outline.Body1, "{StripPrintoutTaskSolutionProductionDate}", solutionProductionDate),

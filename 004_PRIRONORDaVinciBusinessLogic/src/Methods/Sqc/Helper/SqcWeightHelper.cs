@@ -20,7 +20,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc.Helper
         /// <param name="customUnitDefinition">The custom unit definition.</param>
         /// <param name="packageTare">The packaging tare.</param>
         /// <returns>The net weight without packaging tare.</returns>
-        public static Weight CalculateNetExcludingPackagingTare(Weight netWeight, WeightUnit targetUnit,
+        public static Weight CalculateNetExcludingPackagingTare(this Weight netWeight, WeightUnit targetUnit,
             CustomUnitDefinition customUnitDefinition, Weight packageTare)
         {
             // create a new weight that has the package tare subtracted for the conditions below
@@ -40,7 +40,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc.Helper
                 // is equal to or greater than the grams.
                 // Therefore no information would be lost at this point.
                 // D640-3926
-                if (targetUnit != WeightUnit.Custom)
+                if (targetUnit != WeightUnit.Custom1)
                 {
                     // Returned as is, without conversion or rounding, since nothing was subtracted
                     // and the unit is not custom.
@@ -77,7 +77,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc.Helper
 
             // Custom units keep the unrounded converted value instead of being re-created with the
             // net precision.
-            if (targetUnit == WeightUnit.Custom)
+            if (targetUnit == WeightUnit.Custom1)
             {
                 // Unrounded here
                 Weight weightInTargetUnit = subtractTare.ConvertTo(targetUnit, customUnitDefinition);

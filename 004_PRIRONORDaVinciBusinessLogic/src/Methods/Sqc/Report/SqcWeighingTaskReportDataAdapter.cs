@@ -122,7 +122,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc.Report
             {
                 // Weighed items are listed only on the task printout. Batch printouts get an empty
                 // list.
-                if (this._batchStatisticsIdentifier != BatchStatisticsIdentifier.Task)
+                if (this._batchStatisticsIdentifier != BatchStatisticsIdentifier.None)
                 {
                     return new List<WeighingResultItemReportDataAdapter>();
                 }
@@ -257,7 +257,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc.Report
             // Counts are left out when there is no statistics data. They are also left out for
             // batch printouts that use the average as nominal.
             if (this._statisticsData == null
-                || (this._batchStatisticsIdentifier != BatchStatisticsIdentifier.Task && this.SqcWeighingItemTemplate.UsesAverageAsNominal))
+                || (this._batchStatisticsIdentifier != BatchStatisticsIdentifier.None && this.SqcWeighingItemTemplate.UsesAverageAsNominal))
             {
                 return ReportDataAdapter.EmptyReport;
             }
@@ -477,7 +477,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc.Report
 
             // This chart is printed only for the task printout, when the part is active and at
             // least one non-excluded item has a result.
-            if (this._batchStatisticsIdentifier != BatchStatisticsIdentifier.Task
+            if (this._batchStatisticsIdentifier != BatchStatisticsIdentifier.None
                 || !configuration.IsPartActive(MethodProtocolPartTask.ToleranceChart)
                 || sqcWeighingItemForStatistics == null)
             {
@@ -570,7 +570,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc.Report
         {
             // The distribution chart is printed only for batch printouts with statistics data and
             // both tolerances available. It is skipped when the average is used as nominal.
-            if (this._batchStatisticsIdentifier == BatchStatisticsIdentifier.Task
+            if (this._batchStatisticsIdentifier == BatchStatisticsIdentifier.None
                 || this._statisticsData == null
                 || !this._statisticsConfiguration.AreLowerAndUpperToleranceAvailable
                 || this.SqcWeighingItemTemplate.UsesAverageAsNominal)
@@ -769,7 +769,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc.Report
             var batchStatistics = this._statisticsData as IBatchStatisticsData;
             // The R and X charts need batch statistics from a batch printout with at least one
             // item. Task printouts never get them.
-            if (this._batchStatisticsIdentifier == BatchStatisticsIdentifier.Task
+            if (this._batchStatisticsIdentifier == BatchStatisticsIdentifier.None
                 || batchStatistics == null
                 || batchStatistics.NumberOfItemsUsedForStatistics == 0)
             {

@@ -32,12 +32,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration.Report
         {
             // Density and factor come from the first item template, so the method must have at
             // least one template or this throws.
-            get { return string.Format(CultureInfo.InvariantCulture, "{0} {1}", _method.ItemTemplates[0].Density, "g/ml"); }
+            get { return string.Format(CultureInfo.InvariantCulture, "{0} {1}", ((ITitrationItemTemplate)_method.ItemTemplates[0]).Density, "g/ml"); }
         }
 
         public string Factor
         {
-            get { return NumberHelper.ToString(_method.ItemTemplates[0].Factor); }
+            get { return NumberHelper.ToString(((ITitrationItemTemplate)_method.ItemTemplates[0]).Factor); }
         }
     }
 }

@@ -147,7 +147,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                 // InternalToleranceExceeded.
                 case AdjustmentOutcome.AdjustmentToleranceExceeded:
                     return AdjustmentResultState.InternalToleranceExceeded;
-                case AdjustmentOutcome.Aborted:
+                case AdjustmentOutcome.Canceled:
                     return AdjustmentResultState.Aborted;
                 case AdjustmentOutcome.Timeout:
                     return AdjustmentResultState.Timeout;

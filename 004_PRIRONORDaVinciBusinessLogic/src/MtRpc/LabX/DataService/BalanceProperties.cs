@@ -124,7 +124,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                                         this._loadcellSettings.TotalRange.Resolution.ToRpcDecimal(coarseRangePrecision);
             // A single-range balance reports fine precision 0 and null fine capacity and
             // resolution, so clients can tell that no fine range exists.
-            var fineRangePrecision = rangeType != RangeType.SingleRange ? this._loadcellSettings.FinestRange.Precision : 0;
+            var fineRangePrecision = rangeType != RangeType.Single ? this._loadcellSettings.FinestRange.Precision : 0;
             var weighingRanges = new WeighingRanges
             {
                 BalancePrecision = this._loadcellSettings.DefinitionDP,
@@ -134,9 +134,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                 ExternalAdjustmentWeightRange = new WeightRange { Max = maxExtAdjWeightRange, Min = minExtAdjWeightRange },
                 ExternalTestWeightRange = new WeightRange { Max = maxExtTestWeightRange, Min = minExtTestWeightRange },
                 FineRangePrecision = fineRangePrecision,
-                FineRangeCapacity = rangeType != RangeType.SingleRange ?
+                FineRangeCapacity = rangeType != RangeType.Single ?
                                     this._loadcellSettings.FinestRange.Range.Maximum.ToRpcDecimal(fineRangePrecision) : null,
-                FineRangeResolution = rangeType != RangeType.SingleRange ?
+                FineRangeResolution = rangeType != RangeType.Single ?
                                       this._loadcellSettings.FinestRange.Resolution.ToRpcDecimal(fineRangePrecision) : null,
                 CoarseRangePrecision = coarseRangePrecision,
                 CoarseRangeResolution = coarseRangeResolution,
@@ -216,6 +216,23 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic")]
+        /// <summary>
+        /// The capabilities LabX asks for that the terminal keeps: legal for trade, the alibi memory and its
+        /// retention period, and whether static charge detection is present. The others keep their defaults.
+        /// </summary>
+        public BalanceCapabilities GetCapabilities()
+        {
+            var capabilities = new BalanceCapabilities
+            {
+                IsLegalForTrade = this._loadcellSettings.IsLegalForTrade,
+                IsAlibiMemoryEnabled = this._alibiMemory != null && this._alibiMemory.IsEnabled,
+                AlibiMemoryRetentionPeriod = this._alibiMemory != null ? this._alibiMemory.RetentionPeriodInDays.GetValueOrDefault() : 0,
+                HasEsDetection = this._readOnlyStaticDetectionService != null
+            };
+
+            return capabilities;
+        }
+
         public BalanceStatusInfo GetStatusInfo()
         {
             var status = new BalanceStatusInfo
@@ -261,7 +278,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                     softwareVersionList.Add(new DosingModuleSoftwareComponentInfo
                     {
                         SoftwareComponentName = "SampleChangerSerialNumber",
-                        SoftwareComponentVersion = GetSerialNumberOfDevice(DeviceType.SampleChanger)
+                        SoftwareComponentVersion = GetSerialNumberOfDevice(DeviceType.ModulusSampleChanger)
                     });
 
                     softwareVersionList.Add(new DosingModuleSoftwareComponentInfo
@@ -290,7 +307,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 
         private static RangeType GetRangeType(BalanceRange totalRange, ICollection<BalanceRange> fineRanges)
         {
-            var loadcellType = RangeType.SingleRange;
+            var loadcellType = RangeType.Single;
 
             // A single fine range counts as a real fine range only when it is narrower than the
             // total range. For example, a total range of 0 to 220 with one fine range of 0 to 220

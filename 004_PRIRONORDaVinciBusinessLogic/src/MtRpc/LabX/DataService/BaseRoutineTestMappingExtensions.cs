@@ -131,7 +131,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
             switch (routineTest.TestType)
             {
                 case RoutineTestType.Eccentricity:
-                    output = TestType.Eccentricity;
+                    output = TestType.EC;
                     break;
                 case RoutineTestType.Repeatability:
                     // Repeatability with one weighing and one tare step becomes dosing or plain
@@ -142,12 +142,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                         if (routineTest.TestSteps.Count(step => step.StepType == RoutineTestStepType.Tare) == 1)
                         {
                             output = routineTest.Automation == RoutineTestAutomation.Dosing
-                                         ? TestType.RepeatabilityWithDosingAutomation
-                                         : TestType.Repeatability;
+                                         ? TestType.ARPT1
+                                         : TestType.RPT1;
                         }
                         else
                         {
-                            output = TestType.RepeatabilityWithoutTare;
+                            output = TestType.RP1;
                         }
                     }
                     break;
@@ -157,14 +157,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                         // For sensitivity, one weighing step maps to the "1" variants and any
                         // other count to the "2" variants.
                         output = routineTest.TestSteps.Count(s => s.StepType == RoutineTestStepType.Weighing) == 1
-                                     ? TestType.Sensitivity1WithTare
-                                     : TestType.Sensitivity2WithTare;
+                                     ? TestType.SET1
+                                     : TestType.SET2;
                     }
                     else
                     {
                         output = routineTest.TestSteps.Count(s => s.StepType == RoutineTestStepType.Weighing) == 1
-                                     ? TestType.Sensitivity1WithoutTare
-                                     : TestType.Sensitivity2WithoutTare;
+                                     ? TestType.SE1
+                                     : TestType.SE2;
                     }
                     break;
             }
@@ -286,42 +286,42 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
             BaseRoutineTest routineTest = null;
             switch (definition.TestType)
             {
-                case TestType.Eccentricity:
+                case TestType.EC:
                     CheckTestDefinitionParameter(definition, 1, false);
                     routineTest = new EccentricityTest(isTransient);
                     break;
 
-                case TestType.Repeatability:
+                case TestType.RPT1:
                     CheckTestDefinitionParameter(definition, 1, true);
                     routineTest = new RepeatabilityTest(true, isTransient);
                     break;
 
-                case TestType.RepeatabilityWithoutTare:
+                case TestType.RP1:
                     CheckTestDefinitionParameter(definition, 1, false);
                     routineTest = new RepeatabilityTest(false, isTransient);
                     break;
 
-                case TestType.Sensitivity2WithoutTare:
+                case TestType.SE2:
                     CheckTestDefinitionParameter(definition, 2, false);
                     routineTest = new SensitivityTest(2, false, isTransient);
                     break;
 
-                case TestType.Sensitivity1WithoutTare:
+                case TestType.SE1:
                     CheckTestDefinitionParameter(definition, 1, false);
                     routineTest = new SensitivityTest(1, false, isTransient);
                     break;
 
-                case TestType.Sensitivity2WithTare:
+                case TestType.SET2:
                     CheckTestDefinitionParameter(definition, 2, true);
                     routineTest = new SensitivityTest(2, true, isTransient);
                     break;
 
-                case TestType.Sensitivity1WithTare:
+                case TestType.SET1:
                     CheckTestDefinitionParameter(definition, 1, true);
                     routineTest = new SensitivityTest(1, true, isTransient);
                     break;
 
-                case TestType.RepeatabilityWithDosingAutomation:
+                case TestType.ARPT1:
                     CheckTestDefinitionParameter(definition, 1, true);
                     routineTest = new RepeatabilityTestWithDosingAutomation(isTransient);
                     break;

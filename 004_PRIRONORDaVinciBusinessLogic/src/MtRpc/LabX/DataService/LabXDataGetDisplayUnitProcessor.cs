@@ -51,7 +51,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 					Output.ReferenceWeight = new Midl.MassValue
 					{
 						Value = referenceWeightRounded.ToRpcDecimal(),
-						Unit = Midl.MassUnit.Kg
+						Unit = Midl.MassUnit.Kilogram
 					};
 				}
 				else
@@ -59,7 +59,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 					Output.ReferenceWeight = new Midl.MassValue
 					{
 						Value = balanceUnitReferenceWeightValueAsDecimal.ToRpcDecimal(),
-						Unit = Midl.MassUnit.Kg
+						Unit = Midl.MassUnit.Kilogram
 					};
 				}
 			}

@@ -290,7 +290,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 		{
 			switch (color)
 			{
-				case PRIRONOR.DaVinci.LabXContracts.Midl.StatusLightColor.Yellow:
+				case PRIRONOR.DaVinci.LabXContracts.Midl.StatusLightColor.Orange:
 					return StatusLightColor.Yellow;
 				case PRIRONOR.DaVinci.LabXContracts.Midl.StatusLightColor.Red:
 					return StatusLightColor.Red;
@@ -298,7 +298,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 					return StatusLightColor.Green;
 				case PRIRONOR.DaVinci.LabXContracts.Midl.StatusLightColor.Blue:
 					return StatusLightColor.Blue;
-				case PRIRONOR.DaVinci.LabXContracts.Midl.StatusLightColor.Black:
+				case PRIRONOR.DaVinci.LabXContracts.Midl.StatusLightColor.Off:
 					return StatusLightColor.Black;
 				default:
 					throw new ArgumentOutOfRangeException("color");
@@ -832,7 +832,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 
 			// Blinking is started only for a non-black color. Black with IsBlinking set gives a
 			// steady black light, and any steady color first stops a running blink.
-			if (parameters.IsBlinking && parameters.Color != PRIRONOR.DaVinci.LabXContracts.Midl.StatusLightColor.Black)
+			if (parameters.IsBlinking && parameters.Color != PRIRONOR.DaVinci.LabXContracts.Midl.StatusLightColor.Off)
 			{
 				statusLight.StartBlinking(color);
 			}

@@ -58,7 +58,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
             {
                 // Requests name pieces as Piece, while the settings list them as
                 // CustomPieceCounting. The alias lets the checks below accept Piece.
-                allowUnits.Add(WeightUnit.Piece);
+                allowUnits.Add(WeightUnit.Pieces);
             }
 
             if (!allowUnits.Contains(balanceDisplayUnit))
@@ -81,7 +81,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 
             // Piece is only valid as the display unit. It is rejected for the info unit even when
             // it is in the allowed list.
-            if (infoDisplayUnit.HasValue && infoDisplayUnit.Value == WeightUnit.Piece)
+            if (infoDisplayUnit.HasValue && infoDisplayUnit.Value == WeightUnit.Pieces)
             {
                 Log.Error("SetDisplayUnit failed. The unit 'Pieces' is not allowed for the info unit.");
                 throw new InstrumentArgumentException();
@@ -116,7 +116,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                     throw new InstrumentArgumentException();
                 }
             }
-            else if (balanceDisplayUnit == WeightUnit.Piece)
+            else if (balanceDisplayUnit == WeightUnit.Pieces)
             {
                 Log.Error("Reference weight cannot be null if display unit is 'Pieces'.");
                 throw new InstrumentArgumentException();

@@ -156,7 +156,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                     // reports OPEN, or ERROR if its Result is false. A not-completed result always
                     // reports ERROR.
                     DoorService.Open(doorsToOpen, result => result.HandleWithNotCompleted(
-                        completedResult => HandleDoorServiceCompleted(completedResult.Result, Status.OPEN),
+                        completedResult => HandleDoorServiceCompleted(completedResult.Result, Status.Open),
                         notcompletedResult => HandleDoorServiceError(notcompletedResult, "Open")
                         )
                     );
@@ -164,7 +164,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                 else
                 {
                     Logger.Info("OpenDraftShields: No doors to be opened.");
-                    FireDoorStatusChanged(this, Status.OPEN);
+                    FireDoorStatusChanged(this, Status.Open);
                     // The finished notification is handed to the business worker rather than sent
                     // directly from inside the lock.
                     BusinessWorker.DoTask(() => DataNotifier.SendDraftShieldOperationFinished(new OnDraftShieldOperationFinishedAnswer()));
@@ -189,7 +189,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                 if (doorsToClose.Any())
                 {
                     DoorService.Close(doorsToClose, result => result.HandleWithNotCompleted(
-                        completedResult => HandleDoorServiceCompleted(completedResult.Result, Status.CLOSED),
+                        completedResult => HandleDoorServiceCompleted(completedResult.Result, Status.Closed),
                         notcompletedResult => HandleDoorServiceError(notcompletedResult, "Close")
                         )
                     );
@@ -197,7 +197,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                 else
                 {
                     Logger.Info("CloseDraftShields: No doors to be closed.");
-                    FireDoorStatusChanged(this, Status.CLOSED);
+                    FireDoorStatusChanged(this, Status.Closed);
                     BusinessWorker.DoTask(() => DataNotifier.SendDraftShieldOperationFinished(new OnDraftShieldOperationFinishedAnswer()));
                 }
             }
@@ -220,9 +220,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                     // Only doors in some other state are commanded. A door that is closed, unknown
                     // or in error is skipped. If every candidate is skipped, the operation is
                     // reported finished at once.
-                    case Status.CLOSED:
+                    case Status.Closed:
                     case Status.UNKNOWN:
-                    case Status.ERROR:
+                    case Status.Error:
                         continue;
                     default:
                         doorsToClose.Add(door);
@@ -324,11 +324,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                 }
             }
 
-            if (configuration.OpenTopDoor && DoorService.AvailableDoors.Contains(DoorIdentifier.TopDoor))
+            if (configuration.OpenTopDoor && DoorService.AvailableDoors.Contains(DoorIdentifier.Top))
             {
                 if (configuration.TopDoorOpeningWidth >= 0)
                 {
-                    doorsToOpen.Add(DoorIdentifier.TopDoor, configuration.TopDoorOpeningWidth);
+                    doorsToOpen.Add(DoorIdentifier.Top, configuration.TopDoorOpeningWidth);
                 }
             }
 
@@ -449,14 +449,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 
         private void UpdateTopDoorState()
         {
-            if (DoorService.AvailableDoors.Contains(DoorIdentifier.TopDoor))
+            if (DoorService.AvailableDoors.Contains(DoorIdentifier.Top))
             {
                 CurrentDoorState.IsTopTareZeroResultActive =
-                    ConfigurationController.LinearDoorSettings.First(d => d.Identifier == DoorIdentifier.TopDoor).GetDoorAutomationActionForTrigger(DoorTrigger.TareZeroAddResult) != DoorAutomationAction.NoAction;
+                    ConfigurationController.LinearDoorSettings.First(d => d.Identifier == DoorIdentifier.Top).GetDoorAutomationActionForTrigger(DoorTrigger.TareZeroAddResult) != DoorAutomationAction.NoAction;
                 CurrentDoorState.IsTopDoorControllable = true;
-                CurrentDoorState.TopDoorState = LabXValueConverter.ToDoorState(DoorService.GetDoorStatus(DoorIdentifier.TopDoor));
+                CurrentDoorState.TopDoorState = LabXValueConverter.ToDoorState(DoorService.GetDoorStatus(DoorIdentifier.Top));
                 CurrentDoorState.TopDoorMode =
-                    LabXValueConverter.ToDoorMode(ConfigurationController.LinearDoorSettings.First(d => d.Identifier == DoorIdentifier.TopDoor).DoorMode);
+                    LabXValueConverter.ToDoorMode(ConfigurationController.LinearDoorSettings.First(d => d.Identifier == DoorIdentifier.Top).DoorMode);
             }
         }
 
@@ -480,8 +480,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                 case DoorIdentifier.RightInner:
                     CurrentDoorState.RightInnerDoorState = LabXValueConverter.ToDoorState(DoorService.GetDoorStatus(DoorIdentifier.RightInner));
                     break;
-                case DoorIdentifier.TopDoor:
-                    CurrentDoorState.TopDoorState = LabXValueConverter.ToDoorState(DoorService.GetDoorStatus(DoorIdentifier.TopDoor));
+                case DoorIdentifier.Top:
+                    CurrentDoorState.TopDoorState = LabXValueConverter.ToDoorState(DoorService.GetDoorStatus(DoorIdentifier.Top));
                     break;
                 default:
                     throw new ArgumentOutOfRangeException("args");
@@ -501,7 +501,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                 IsErrorOnDraftShieldOperation = !success
             };
 
-            FireDoorStatusChanged(this, success ? expectedStatus : Status.ERROR);
+            FireDoorStatusChanged(this, success ? expectedStatus : Status.Error);
 
             DataNotifier.SendDraftShieldOperationFinished(answer);
         }
@@ -523,7 +523,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                 }
             }
 
-            FireDoorStatusChanged(this, Status.ERROR);
+            FireDoorStatusChanged(this, Status.Error);
 
             DataNotifier.SendDraftShieldOperationFinished(new OnDraftShieldOperationFinishedAnswer {IsErrorOnDraftShieldOperation = true});
         }

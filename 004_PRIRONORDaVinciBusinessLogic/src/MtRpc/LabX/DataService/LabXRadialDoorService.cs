@@ -70,11 +70,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                     {
                     case DoorAutomationAction.Toggle:
                     case DoorAutomationAction.ToggleRight:
-                        _expectedOpenStatus = Status.Right;
+                        _expectedOpenStatus = Status.OpenRight;
                         DoorService.OpenRadialRight();
                         break;
                     case DoorAutomationAction.ToggleLeft:
-                        _expectedOpenStatus = Status.Left;
+                        _expectedOpenStatus = Status.OpenLeft;
                         DoorService.OpenRadialLeft();
                         break;
                     case DoorAutomationAction.NoAction:
@@ -96,7 +96,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                 // includes the right or top door opens to the right.
                 if (request.DrafShieldConfiguration.OpenLeftDoor && !request.DrafShieldConfiguration.OpenRightDoor && !request.DrafShieldConfiguration.OpenTopDoor)
                 {
-                    _expectedOpenStatus = Status.Left;
+                    _expectedOpenStatus = Status.OpenLeft;
                     DoorService.OpenRadialLeft();
                 }
                 else if (!request.DrafShieldConfiguration.OpenLeftDoor && !request.DrafShieldConfiguration.OpenRightDoor && !request.DrafShieldConfiguration.OpenTopDoor)
@@ -112,7 +112,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                 }
                 else
                 {
-                    _expectedOpenStatus = Status.Right;
+                    _expectedOpenStatus = Status.OpenRight;
                     DoorService.OpenRadialRight();
                 }
             }
@@ -242,8 +242,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
             if (_expectedOpenStatus != null)
             {
                 // Any other status leaves the request pending.
-                if (eventArgs.DoorStatus == Status.Left ||
-                    eventArgs.DoorStatus == Status.Right ||
+                if (eventArgs.DoorStatus == Status.OpenLeft ||
+                    eventArgs.DoorStatus == Status.OpenRight ||
                     eventArgs.DoorStatus == Status.Error ||
                     eventArgs.DoorStatus == Status.Closed)
                 {
@@ -267,13 +267,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
             if (_expectedCloseStatus != null)
             {
                 if (eventArgs.DoorStatus == Status.Closed ||
-                    eventArgs.DoorStatus == Status.Left ||
-                    eventArgs.DoorStatus == Status.Right ||
+                    eventArgs.DoorStatus == Status.OpenLeft ||
+                    eventArgs.DoorStatus == Status.OpenRight ||
                     eventArgs.DoorStatus == Status.Error)
                 {
                     // If the door ends at Left or Right while closing, this counts as failure
                     // locally. The LabX answer still flags an error only for Status.Error.
-                    bool error = eventArgs.DoorStatus == Status.Error || eventArgs.DoorStatus == Status.Left || eventArgs.DoorStatus == Status.Right;
+                    bool error = eventArgs.DoorStatus == Status.Error || eventArgs.DoorStatus == Status.OpenLeft || eventArgs.DoorStatus == Status.OpenRight;
                     FireDoorStatusChanged(this, error ? Status.Error : Status.Closed);
                     _expectedCloseStatus = null;
 

@@ -95,7 +95,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                     statusLightNotification.IsBlinking = true;
                     break;
                 case StatusLightState.ActionRequired:
-                    statusLightNotification.Color = StatusLightColor.Yellow;
+                    statusLightNotification.Color = StatusLightColor.Orange;
                     statusLightNotification.IsBlinking = false;
                     break;
                 // Shown the same as Busy, green and blinking.

@@ -373,51 +373,51 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
             switch (infoMsgType)
             {
                 case InfoSystemMessageType.OutOfLevel:
-                    return new[] { SystemState.Level };
+                    return new[] { SystemState.InclinometerOutOfLevel };
 
                 case InfoSystemMessageType.DateNotSetOrLost:
-                    return new[] { SystemState.Time };
+                    return new[] { SystemState.DateNotSetOrLost };
 
                 case InfoSystemMessageType.WeighingBridgeError:
                     return new[] { SystemState.Air, SystemState.WeighingChamber };
                 case InfoSystemMessageType.LevelingSensorError:
-                    return new[] { SystemState.LevelingInstrument };
+                    return new[] { SystemState.CommunicationWithLevelingSensorNotPossible };
                 case InfoSystemMessageType.AutomaticDoorNotWorking:
-                    return new[] { SystemState.AutomaticDraftShieldDoor };
+                    return new[] { SystemState.AutomaticDoorNotWorking };
                 case InfoSystemMessageType.WeighingDisplayNotWorking:
-                    return new[] { SystemState.DisplayProtocol };
+                    return new[] { SystemState.WeighingDisplayNotWorking };
                 case InfoSystemMessageType.SmartSensNotWorking:
-                    return new[] { SystemState.SmartSens };
+                    return new[] { SystemState.SmartSensNotWorking };
                 case InfoSystemMessageType.ServiceReminder:
-                    return new[] { SystemState.Service };
+                    return new[] { SystemState.ServiceReminder };
                 case InfoSystemMessageType.HighMemoryUsage:
-                    return new[] { SystemState.MemoryWarning };
+                    return new[] { SystemState.HighMemoryUsage };
                 case InfoSystemMessageType.CriticalMemoryUsage:
-                    return new[] { SystemState.MemoryError };
+                    return new[] { SystemState.CriticalMemoryUsage };
                 case InfoSystemMessageType.HighSystemStorageUsage:
                     return new[] { SystemState.SystemdiscspacewarningWarning };
                 case InfoSystemMessageType.CriticalSystemStorageUsage:
                     return new[] { SystemState.SystemdiscspacewarningError };
                 case InfoSystemMessageType.AlibiMemoryAlmostFull:
-                    return new[] { SystemState.AlibiMemoryWarning };
+                    return new[] { SystemState.AlibiMemoryAlmostFull };
                 case InfoSystemMessageType.AlibiMemoryFull:
-                    return new[] { SystemState.AlibiMemoryError };
+                    return new[] { SystemState.AlibiMemoryFull };
                 case InfoSystemMessageType.AlibiMemoryNotWorking:
                     return new[] { SystemState.AlibiMemoryNotWorking };
                 case InfoSystemMessageType.PumpNoPressureIncreaseError:
-                    return new[] { SystemState.PumpError };
+                    return new[] { SystemState.PumpNoPressureIncrease };
                 case InfoSystemMessageType.PumpOverpressureError:
-                    return new[] { SystemState.PumpOverpressureError };
+                    return new[] { SystemState.PumpOverPressure };
                 case InfoSystemMessageType.PumpNoPressureDecreaseWithOpenValveError:
-                    return new[] { SystemState.PumpNoPressureDecreaseWithOpenValveError };
+                    return new[] { SystemState.PumpNoPressureDecrease };
                 case InfoSystemMessageType.SampleChangerInitializeError:
-                    return new[] { SystemState.SkinnerInitializeError };
+                    return new[] { SystemState.SampleChangerInitializeError };
                 case InfoSystemMessageType.SampleChangerTooStrongResistanceError:
-                    return new[] { SystemState.SkinnerResistanceError };
+                    return new[] { SystemState.SampleChangerTooStrongResistanceError };
                 case InfoSystemMessageType.SampleChangerMissingError:
-                    return new[] { SystemState.SkinnerModuleMissing };
+                    return new[] { SystemState.SampleChangerMissingError };
                 case InfoSystemMessageType.DosingLiftMovingDueToBlocking:
-                    return new[] { SystemState.DosingLiftMovingDueToBlockingError };
+                    return new[] { SystemState.DosingLiftBlocked };
 
                 case InfoSystemMessageType.DosingLiftNotWorking:
                 case InfoSystemMessageType.GwpModeHasError:
@@ -534,8 +534,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
         {
             // Only IsActive is set here. The severity of these entries stays at the None given
             // when the cache was built.
-            _systemMessageCache[SystemState.NetWeighingRangeWarning].SetIsActive(_weighingMonitor.IsBelowMinWeigh);
-            _systemMessageCache[SystemState.GeneralWarnings].SetIsActive(_weighingMonitor.IsOverload || _weighingMonitor.IsUnderload);
+            _systemMessageCache[SystemState.WeightBelowMinWeigh].SetIsActive(_weighingMonitor.IsBelowMinWeigh);
+            _systemMessageCache[SystemState.WeightNotOk].SetIsActive(_weighingMonitor.IsOverload || _weighingMonitor.IsUnderload);
         }
 
         #endregion WeighingMonitor Changed Handling
@@ -570,7 +570,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
             // fields so each updater can combine its own result with the other's last known value.
             // For example, if an adjustment ends while a test runs, the state stays active.
             _isTestRunning = _routineTestService.ExecutingTest != null;
-            _systemMessageCache[SystemState.GeneralTasks].SetIsActive(_isAdjustmentRunning || _isTestRunning);
+            _systemMessageCache[SystemState.AdjustmentOrTestRunning].SetIsActive(_isAdjustmentRunning || _isTestRunning);
         }
 
         #endregion RoutineTest Changed Handling
@@ -604,7 +604,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
             _isAdjustmentRunning = _adjustmentService.AdjustmentInExecution != null;
             // At construction UpdateState runs the routine-test update first, while
             // _isAdjustmentRunning is still false. This second evaluation sets the combined value.
-            _systemMessageCache[SystemState.GeneralTasks].SetIsActive(_isAdjustmentRunning || _isTestRunning);
+            _systemMessageCache[SystemState.AdjustmentOrTestRunning].SetIsActive(_isAdjustmentRunning || _isTestRunning);
         }
 
         #endregion Adjustment Changed Handling
@@ -619,7 +619,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
             // This handler is not dispatched, so the flag and the subscription are changed on the
             // thread raising the event. Weight-state updates are listened to only while the
             // loadcell is in StandBy.
-            if (stateChangedEventArgs.OperatingState == Devices.Loadcell.Generated.OperatingState.StandBy)
+            if (stateChangedEventArgs.OperatingState == Devices.Loadcell.Generated.OperatingState.Standby)
             {
                 _isInitZeroRunning = true;
                 _loadcell.BalanceWeightStateUpdate += LoadcellOnBalanceWeightStateUpdate;
@@ -678,16 +678,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
         private void UpdateStateBasedOnLoadcell(Devices.Loadcell.Generated.BalanceWeightState state)
         {
             // Update correct message
-            _systemMessageCache[SystemState.InitZeroStableWeight].SetIsActive(false);
+            _systemMessageCache[SystemState.InitialZero].SetIsActive(false);
             // All three InitZero states are cleared first, so at most one is active afterwards. An
             // entry that was already active is switched off and on again here. It is therefore
             // marked changed and sent again with the same values.
-            _systemMessageCache[SystemState.InitZeroOverKernel].SetIsActive(false);
-            _systemMessageCache[SystemState.InitZeroUnderKernel].SetIsActive(false);
+            _systemMessageCache[SystemState.InitialZeroAbove].SetIsActive(false);
+            _systemMessageCache[SystemState.InitialZeroBelow].SetIsActive(false);
 
             // Outside StandBy no init zero is running, so the three states stay off whatever
             // weight state was passed in.
-            if (_loadcell.OperatingState != Devices.Loadcell.Generated.OperatingState.StandBy)
+            if (_loadcell.OperatingState != Devices.Loadcell.Generated.OperatingState.Standby)
             {
                 return;
             }
@@ -697,17 +697,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
             switch (state)
             {
                     case Devices.Loadcell.Generated.BalanceWeightState.UnderZero:
-                    entry = _systemMessageCache[SystemState.InitZeroUnderKernel];
+                    entry = _systemMessageCache[SystemState.InitialZeroBelow];
                     break;
 
                 case Devices.Loadcell.Generated.BalanceWeightState.OverZero:
-                    entry = _systemMessageCache[SystemState.InitZeroOverKernel];
+                    entry = _systemMessageCache[SystemState.InitialZeroAbove];
                     break;
 
                 case Devices.Loadcell.Generated.BalanceWeightState.AtZero:
                 // AtZero and StableAtZero are both reported as InitZeroStableWeight.
                 case Devices.Loadcell.Generated.BalanceWeightState.StableAtZero:
-                    entry = _systemMessageCache[SystemState.InitZeroStableWeight];
+                    entry = _systemMessageCache[SystemState.InitialZero];
                     break;
 
                 default:

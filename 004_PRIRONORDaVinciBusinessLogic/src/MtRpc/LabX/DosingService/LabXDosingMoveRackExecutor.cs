@@ -145,7 +145,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
                 case MoveTarget.Home:
                     MoveToHome(reservationId, completedCallback);
                     break;
-                case MoveTarget.AbsolutePosition:
+                case MoveTarget.Absolute:
                     // Absolute targets outside 0 to 30 are rejected with an Error result without
                     // moving; the reservation is still released.
                     if (parameters.Position < 0 || parameters.Position > 30)
@@ -161,7 +161,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
                         MoveAbsolute(reservationId, parameters.Position, completedCallback);
                     }
                     break;
-                case MoveTarget.RelativePosition:
+                case MoveTarget.Relative:
                     MoveRelative(reservationId, parameters.Position, completedCallback);
                     break;
                 case MoveTarget.NextSample:
@@ -241,7 +241,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
 
                                 // NoVialDetected maps to Cancelled, which still reports the
                                 // position with vialAvailable false.
-                                if (moveRackResultState == MoveRackResultState.Ok || moveRackResultState == MoveRackResultState.Cancelled)
+                                if (moveRackResultState == MoveRackResultState.Success || moveRackResultState == MoveRackResultState.Cancelled)
                                 {
                                     position = currentPosition;
                                     vialAvailable = completedResult.Result == VialDetectionResult.VialDetected;
@@ -276,10 +276,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
                     var position = -1;
 
                     // A cancelled home move is still reported as Ok with the current position.
-                    if (moveRackResultState == MoveRackResultState.Ok || moveRackResultState == MoveRackResultState.Cancelled)
+                    if (moveRackResultState == MoveRackResultState.Success || moveRackResultState == MoveRackResultState.Cancelled)
                     {
                         position = GetCurrentSampleChangerPosition();
-                        moveRackResultState = MoveRackResultState.Ok;
+                        moveRackResultState = MoveRackResultState.Success;
                     }
 
                     SendNotification(moveRackResultState, position, false);
@@ -310,11 +310,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
                     var vialAvailable = false;
 
                     // NoVialDetected is reported as Ok with the position and vialAvailable false.
-                    if (moveRackResultState == MoveRackResultState.Ok || moveRackResultState == MoveRackResultState.Cancelled)
+                    if (moveRackResultState == MoveRackResultState.Success || moveRackResultState == MoveRackResultState.Cancelled)
                     {
                         position = GetCurrentSampleChangerPosition();
                         vialAvailable = completedResult.Result == VialDetectionResult.VialDetected;
-                        moveRackResultState = MoveRackResultState.Ok;
+                        moveRackResultState = MoveRackResultState.Success;
                     }
 
                     SendNotification(moveRackResultState, position, vialAvailable);
@@ -368,7 +368,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
                 case VialDetectionResult.VialDetected:
                 // A cancelled detection is reported as Ok with the current position.
                 case VialDetectionResult.Canceled:
-                    return MoveRackResultState.Ok;
+                    return MoveRackResultState.Success;
                 case VialDetectionResult.NoVialDetected:
                     return MoveRackResultState.Cancelled;
                 case VialDetectionResult.TooStrongResistance:
@@ -384,7 +384,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
             {
                 case SampleChangerMoveResult.Success:
                 case SampleChangerMoveResult.Cancelled:
-                    return MoveRackResultState.Ok;
+                    return MoveRackResultState.Success;
                 case SampleChangerMoveResult.FindHomeFailed:
                     return MoveRackResultState.Error;
                 default:

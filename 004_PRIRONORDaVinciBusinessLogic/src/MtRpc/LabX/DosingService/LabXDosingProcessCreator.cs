@@ -151,11 +151,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
 
             switch (parameters.SubstanceType)
             {
-                case SubstanceType.SubstanceTypeLiquid:
+                case SubstanceType.Liquid:
                     dosingProcessType = DosingProcessType.Liquid;
                     dosingHeadType = DosingHeadType.Liquid;
                     break;
-                case SubstanceType.SubstanceTypePowder:
+                case SubstanceType.Powder:
                     dosingProcessType = DosingProcessType.Powder;
                     dosingHeadType = DosingHeadType.Powder;
                     break;
@@ -232,7 +232,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
                 return DosingStartResultState.DosingModuleNotAttached;
             }
 
-            if (substanceType == SubstanceType.SubstanceTypePowder &&
+            if (substanceType == SubstanceType.Powder &&
                 _dosingModuleService.ModuleType == DosingModuleType.Libs)
             {
                 return DosingStartResultState.DosingModuleNotCompatible;
@@ -273,9 +273,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
         {
             switch (substanceType)
             {
-                case SubstanceType.SubstanceTypePowder:
+                case SubstanceType.Powder:
                     return ValidateSubstanceTypeAndDosingHeadId(headId, _powderDosingHeadDataService);
-                case SubstanceType.SubstanceTypeLiquid:
+                case SubstanceType.Liquid:
                     return ValidateSubstanceTypeAndDosingHeadId(headId, _liquidDosingHeadDataService);
                 default:
                     throw new NotSupportedException(
@@ -382,6 +382,31 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
         /// Checks only that a non-percent tolerance unit can be converted to gram. Percent
         /// tolerances always pass, and the converted value is not kept.
         /// </summary>
+        /// <summary>
+        /// The SmartTrac display settings are optional. When given, the target must be a positive value and the
+        /// tolerances must not be negative.
+        /// </summary>
+        private static DosingStartResultState ValidateSmartTrac(LabXSmartTrac smartTrac)
+        {
+            if (smartTrac == null)
+            {
+                return DosingStartResultState.Ok;
+            }
+
+            if (smartTrac.TargetValue == null || smartTrac.TargetValue.ToDecimal() <= 0)
+            {
+                return DosingStartResultState.DosingParameterInvalid;
+            }
+
+            if ((smartTrac.LowerTolerance != null && smartTrac.LowerTolerance.ToDecimal() < 0) ||
+                (smartTrac.UpperTolerance != null && smartTrac.UpperTolerance.ToDecimal() < 0))
+            {
+                return DosingStartResultState.DosingToleranceInvalid;
+            }
+
+            return DosingStartResultState.Ok;
+        }
+
         private static DosingStartResultState ValidateTolerances(MassValue lowerTolerance, MassValue upperTolerance)
         {
             if (lowerTolerance != null && lowerTolerance.Unit != MassUnit.Percent)
@@ -472,7 +497,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
         /// </summary>
         private void ReadSubstanceData(SubstanceType substanceType, Action<DosingHeadSubstanceData, LiquidAlgorithmParameterData> finishedAction)
         {
-            if (substanceType == SubstanceType.SubstanceTypePowder)
+            if (substanceType == SubstanceType.Powder)
             {
                 Guid dosingHeadId = _powderDosingHeadDataService.GetAttachedCompatibleDosingHeadId(DosingHeadLocation.DosingModule);
                 // On a failed reservation nothing is released, because no reservation id was
@@ -677,7 +702,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
         /// </summary>
         private Guid GetDosingHeadId(SubstanceType substanceType)
         {
-            if (substanceType == SubstanceType.SubstanceTypePowder)
+            if (substanceType == SubstanceType.Powder)
             {
                 Guid attachedCompatibleDosingHeadId =
                     _powderDosingHeadDataService.GetAttachedCompatibleDosingHeadId(DosingHeadLocation.DosingModule);

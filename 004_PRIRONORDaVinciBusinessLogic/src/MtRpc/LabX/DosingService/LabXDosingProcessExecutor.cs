@@ -118,8 +118,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
             _resultFinderChain = new SuccessFinder(ProcessOutcome.Success);
             _resultFinderChain
                 .SetNext(new CancelFinder(ProcessOutcome.Canceled))
-                .SetNext(new AbortFinder(ProcessOutcome.Aborted))
-                .SetNext(new ExceptionFinder(ProcessOutcome.Failed));
+                .SetNext(new AbortFinder(ProcessOutcome.Abort))
+                .SetNext(new ExceptionFinder(ProcessOutcome.Exception));
             // Passing the shared Logger means that head-read messages are logged under this
             // class's name.
             _headReader = new LabXDosingHeadReader(rfidReaderService, Logger);
@@ -514,7 +514,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
                         DosingHeadBeforeDosing = null,
                         DosingHeadAfterDosing = null,
                         WeightMeasurement = null,
-                        WeightResultState = WeighingResult.Aborted,
+                        WeightResultState = WeighingResult.Cancel,
                         SampleChangerPosition = -1
                     };
             }
@@ -599,7 +599,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
                                 ((IStaticChargeDetectionStep)staticChargeDetectionStep).Continue();
                                 break;
 
-                            case ViolationAction.Prompt:
+                            case ViolationAction.PromptForAction:
                                 // With no PromptForAction subscriber the step keeps waiting. The
                                 // user's answer is expected to set
                                 // PromptForActionCanceledByUserState and continue or cancel the
@@ -657,10 +657,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
                     return WeighingResult.Stable;
 
                 case ProcessOutcome.Canceled:
-                    return WeighingResult.Aborted;
+                    return WeighingResult.Cancel;
 
-                case ProcessOutcome.Aborted:
-                case ProcessOutcome.Failed:
+                case ProcessOutcome.Abort:
+                case ProcessOutcome.Exception:
                     return WeighingResult.Unstable;
 
                 default:

@@ -232,9 +232,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
             // must eventually queue that trigger. Cancel and BuildPumpPressure re-enter the
             // current state so their OnEntryFrom actions run again. BuildPumpPressure is not
             // permitted in Dosing.
+            var state = InternalLabXDosingState.Idle;
             _stateMachine = new WorkerStateMachine<InternalLabXDosingState, Trigger>(
                 worker,
-                InternalLabXDosingState.Idle);
+                () => state,
+                newState => state = newState);
 
             // Any trigger a state does not permit, or whose guard is false at that moment, lands
             // here. A refused request therefore still gets a result notification.
@@ -479,7 +481,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
                                                         // decouples it.
                                                         case DosingLiftResult.Success:
                                                             SendOnMoveDosingHeadCompleted(
-                                                            MoveDosingHeadResultState.Finished);
+                                                            MoveDosingHeadResultState.Success);
                                                             break;
                                                         default:
                                                             SendOnMoveDosingHeadCompleted(
@@ -697,7 +699,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
                                         if (detectVialResult.Result.DosingLiftResult == DosingLiftResult.Blocked)
                                         {
                                             _stateMachine.QueueTrigger(Trigger.LiftMoveFinished);
-                                            SendOnMoveDosingHeadCompleted(MoveDosingHeadResultState.Blocked);
+                                            SendOnMoveDosingHeadCompleted(MoveDosingHeadResultState.LiftBlocked);
                                             return;
                                         }
 
@@ -720,7 +722,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
                                                     {
                                                         case DosingLiftResult.Success:
                                                             SendOnMoveDosingHeadCompleted(
-                                                                MoveDosingHeadResultState.Finished);
+                                                                MoveDosingHeadResultState.Success);
                                                             break;
                                                         default:
                                                             SendOnMoveDosingHeadCompleted(

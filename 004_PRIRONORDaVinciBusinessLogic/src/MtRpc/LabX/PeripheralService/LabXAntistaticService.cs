@@ -456,7 +456,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
           };
           _peripheralNotifier.SendStopStaticDetectNotification(stopStaticDetectAnswer);
         }
-        else if (args.DetectionStatus != DetectionStatus.Running && args.DetectionStatus != DetectionStatus.None)
+        else if (args.DetectionStatus != DetectionStatus.Running && args.DetectionStatus != DetectionStatus.Unknown)
         {
           DetectStaticChargeAnswer detectStaticChargeAnswer = new DetectStaticChargeAnswer
           {
@@ -479,7 +479,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         }
         // None is never recorded. So Running, None, Stopped still counts as stopped after a run
         // and sends the final result.
-        if (args.DetectionStatus != DetectionStatus.None)
+        if (args.DetectionStatus != DetectionStatus.Unknown)
         {
           _previousDetectionStatus = args.DetectionStatus;
         }

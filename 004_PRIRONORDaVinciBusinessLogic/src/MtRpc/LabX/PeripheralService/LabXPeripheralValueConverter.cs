@@ -152,14 +152,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         {
             switch (protocol)
             {
-                case Protocol.Iso15693:
-                    return RfidProtocol.Iso15693;
+                case Protocol.ISO_15693:
+                    return RfidProtocol.ISO_15693;
 
-                case Protocol.Iso14443A:
-                    return RfidProtocol.Iso14443A;
+                case Protocol.ISO_14443A:
+                    return RfidProtocol.ISO_14443A;
 
-                case Protocol.Iso14443B:
-                    return RfidProtocol.Iso14443B;
+                case Protocol.ISO_14443B:
+                    return RfidProtocol.ISO_14443B;
 
                 // ProtocolUnknown is passed through as a valid value. Only values that are not
                 // listed at all throw.
@@ -253,7 +253,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
                     return StaticDetectStatus.BelowThreshold;
 
                 case DetectionStatus.Stopped:
-                    return StaticDetectStatus.NotBusy;
+                    return StaticDetectStatus.Stopped;
 
                 case DetectionStatus.LowerContactsOpen:
                 // Open lower contacts and open upper contacts are merged into one ContactsOpen
@@ -264,7 +264,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
                 // An unstable reading means detection is still running, so it is reported as Busy.
                 // Stopped, above, is reported as NotBusy.
                 case DetectionStatus.Unstable:
-                    return StaticDetectStatus.Busy;
+                    return StaticDetectStatus.Unstable;
 
                 case DetectionStatus.Unknown:
                     return StaticDetectStatus.Unknown;

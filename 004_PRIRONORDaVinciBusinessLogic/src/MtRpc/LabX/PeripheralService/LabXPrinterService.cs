@@ -60,7 +60,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
                 lock (_lockObj)
                 {
                     // Every status other than Success is reported as a failure.
-                    var peripheralPrintStatus = printJob.JobStatus == PrintJobStatus.Success
+                    var peripheralPrintStatus = printJob.JobStatus == PrintJobStatus.Completed
                                                     ? PrintStatus.PrintedSuccessfully
                                                     : PrintStatus.PrintingFailed;
                     SendPrintLinesAnswer(peripheralPrintStatus, deviceType);
@@ -86,7 +86,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
             {
                 lock (_lockObj)
                 {
-                    var peripheralPrintStatus = printJob.JobStatus == PrintJobStatus.Success
+                    var peripheralPrintStatus = printJob.JobStatus == PrintJobStatus.Completed
                                                     ? PrintStatus.PrintedSuccessfully
                                                     : PrintStatus.PrintingFailed;
                     // Unhooking and removing the job under the lock means only one answer goes out

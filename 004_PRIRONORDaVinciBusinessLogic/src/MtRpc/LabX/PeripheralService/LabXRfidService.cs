@@ -133,7 +133,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
                     if (reader.Value == _dosingRfidDevice)
                     {
                         rfidDeviceInfo.Name = DosingReaderDeviceName;
-                        rfidDeviceInfo.ReaderType = LabXRfidReaderType.Dosing;
+                        rfidDeviceInfo.ReaderType = LabXRfidReaderType.DosingModule;
                     }
                     else if (reader.Value == _smartSampleRfidDevice)
                     {
@@ -155,6 +155,20 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
                 (info) => LabXPeripheralValueConverter.ToRfidDriverInfo(info))
                 .ToArray();
             return rfidDriverInfos;
+        }
+
+        /// <summary>
+        /// The driver numbers of the given reader device, for a scan request that names no drivers.
+        /// </summary>
+        public IEnumerable<int> GetRfidDriverList(byte deviceNumber)
+        {
+            var device = GetDevice(deviceNumber);
+            if (device == null)
+            {
+                throw new PlugAndPlayDeviceException();
+            }
+
+            return GetRfidDriverInfos(device).Select(info => (int)info.Driver).ToList();
         }
 
         public void StartScanning(byte deviceNumber, IEnumerable<int> drivers)
@@ -330,7 +344,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
             
             var tagReadData = new RfidTagReadData
             {
-                CommandState = RfidCommandState.Successful,
+                CommandState = RfidCommandState.Ok,
                 Driver = driverNumber,
                 RequestId = requestId,
                 TagData = tagDataBlocks.Single().Data.ToArray()

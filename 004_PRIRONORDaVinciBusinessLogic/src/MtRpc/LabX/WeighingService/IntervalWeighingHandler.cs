@@ -99,12 +99,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                 _startDelayTimer = GetStartDelayTimer();
                 if (_startDetection != null)
                 {
-                    State = IntervalWeighingState.WaitingForStartDetection;
+                    State = IntervalWeighingState.DetectingWeight;
                     _startDetection.StartDetectionIgnoreOverUnderload(
                         LabXValueConverter.ToWeightDetectionMode(parameters.StartDetectionParameters.Mode),
                         parameters.StartDetectionParameters.Threshold.Value.ToDecimal(),
                         LabXValueConverter.ToWeightUnit(parameters.StartDetectionParameters.Threshold.Unit),
-                        DetectWeightReferenceStream.Weight1, (result, sample) => HandleStartDetectionWeightDetected(result));
+                        DetectWeightReferenceStream.DisplayWeight, (result, sample) => HandleStartDetectionWeightDetected(result));
                     // A zero or negative timeout means waiting for start detection without limit.
                     if (parameters.StartTimeoutInSeconds > 0)
                     {
@@ -136,7 +136,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                     StopIntervalWeighing(IntervalWeighingState.Error);
                     break;
                 case DetectWeightResult.Canceled:
-                    StopIntervalWeighing(IntervalWeighingState.Cancel);
+                    StopIntervalWeighing(IntervalWeighingState.Canceled);
                     break;
                 default:
                     Log.ErrorFormat("DetectWeightHandler for start returned with result {0}.", result);
@@ -150,7 +150,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
             {
                 // The timeout only matters while still waiting; if detection already moved on, the
                 // elapsed timer is ignored.
-                if (State == IntervalWeighingState.WaitingForStartDetection)
+                if (State == IntervalWeighingState.DetectingWeight)
                 {
                     StopIntervalWeighing(IntervalWeighingState.Timeout);
                 }
@@ -172,7 +172,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
         {
             _worker.DoTask(() =>
             {
-                StopIntervalWeighing(IntervalWeighingState.Cancel);
+                StopIntervalWeighing(IntervalWeighingState.Canceled);
                 completedCallback.WhenNotNull(callback => callback());
             });
         }
@@ -183,13 +183,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
             {
                 // Guards against a second start trigger; relies on the enum order of
                 // IntervalWeighingState.
-                if (State > IntervalWeighingState.WaitingForStartDetection)
+                if (State > IntervalWeighingState.DetectingWeight)
                 {
                     return;
                 }
                 if (_startDelayTimer != null)
                 {
-                    State = IntervalWeighingState.WaitingForTimerToElapse;
+                    State = IntervalWeighingState.Delay;
                     // One-shot: the delay timer fires once and runs StartAquiring on the worker.
                     _startDelayTimer.Change((int)_startDelayInSeconds * 1000, Timeout.Infinite);
                 }
@@ -206,7 +206,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
             {
                 // Prevents acquiring twice, e.g. if the delay timer fires after a stop; also
                 // relies on enum order.
-                if (State > IntervalWeighingState.WaitingForTimerToElapse)
+                if (State > IntervalWeighingState.Delay)
                 {
                     return;
                 }
@@ -218,10 +218,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                         LabXValueConverter.ToWeightDetectionMode(_stopDetectionParameters.Mode),
                         _stopDetectionParameters.Threshold.Value.ToDecimal(),
                         LabXValueConverter.ToWeightUnit(_stopDetectionParameters.Threshold.Unit),
-                        DetectWeightReferenceStream.Weight1,
+                        DetectWeightReferenceStream.DisplayWeight,
                         (result, sample) => HandleStopDetectionWeightDetected(result));
                 }
-                State = IntervalWeighingState.Aquiring;
+                State = IntervalWeighingState.Acquiring;
                 // State is set before subscribing, so the first update already passes the Aquiring
                 // check in the handler.
                 _weighingService.IntervalWeighingUpdate += WeighingServiceOnIntervalWeighingUpdate;
@@ -234,7 +234,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
             switch (result)
             {
                 case DetectWeightResult.Ok:
-                    StopIntervalWeighing(IntervalWeighingState.Finished);
+                    StopIntervalWeighing(IntervalWeighingState.Done);
                     break;
                 case DetectWeightResult.Error:
                 case DetectWeightResult.Overload:
@@ -244,7 +244,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                     StopIntervalWeighing(IntervalWeighingState.Error);
                     break;
                 case DetectWeightResult.Canceled:
-                    StopIntervalWeighing(IntervalWeighingState.Cancel);
+                    StopIntervalWeighing(IntervalWeighingState.Canceled);
                     break;
                 default:
                     Log.ErrorFormat("DetectWeightHandler for stop returned with result {0}.", result);
@@ -258,7 +258,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
             {
                 // Updates arriving after stop or before acquiring are dropped; only the state
                 // check is under the lock, sample handling is not.
-                if (State != IntervalWeighingState.Aquiring)
+                if (State != IntervalWeighingState.Acquiring)
                 {
                     return;
                 }
@@ -322,7 +322,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                 SendSamples();
                 // The first terminal state wins: once Finished or later is reached, a later stop
                 // reason does not overwrite it (relies on enum order).
-                if (State < IntervalWeighingState.Finished)
+                if (State < IntervalWeighingState.Done)
                 {
                     State = state;
                 }
@@ -411,7 +411,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
         public void Dispose()
         {
             // Disposing cancels a running session and releases timers and detection handlers.
-            StopIntervalWeighing(IntervalWeighingState.Cancel);
+            StopIntervalWeighing(IntervalWeighingState.Canceled);
             GC.SuppressFinalize(this);
         }
     }

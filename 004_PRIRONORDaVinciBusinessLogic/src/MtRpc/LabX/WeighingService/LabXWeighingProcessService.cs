@@ -171,7 +171,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
 					Value = NumberHelper.ParseDecimalNormalized(weight).ToRpcDecimal(),
 					Unit = unit.ToMassUnit()
 				},
-				Precision = weight.GetWeightPrecision() ?? 0,
+				Precision = WeightHelper.GetWeightPrecision(weight) ?? 0,
 				Resolution = resolution.ToRpcDecimal()
 		   };
 		}

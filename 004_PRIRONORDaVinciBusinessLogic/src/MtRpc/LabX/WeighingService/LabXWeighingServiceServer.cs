@@ -164,7 +164,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
             // measurement.
             if (result.OperationRefusedReason.HasValue || result.MainResult.DisplayWeight == null)
             {
-                _labXWeightNotifier.SendGetWeightNotification(new GetWeightMeasurementAnswer { Result = WeighingResult.FatalError });
+                _labXWeightNotifier.SendGetWeightNotification(new GetWeightMeasurementAnswer { Result = WeighingResult.Failed });
                 return;
             }
 
@@ -191,7 +191,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                     || result.MainResult.DisplayWeight.GrossValue.Status == WeightStatus.BelowRange
                     || result.MainResult.DisplayWeight.GrossValue.Status == WeightStatus.AboveMinusRange))
             {
-                _labXWeightNotifier.SendGetWeightNotification(new GetWeightMeasurementAnswer {Result = WeighingResult.FatalError, Measurement = measurement});
+                _labXWeightNotifier.SendGetWeightNotification(new GetWeightMeasurementAnswer {Result = WeighingResult.Failed, Measurement = measurement});
             }
             else
             {
@@ -202,7 +202,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                 GetWeightMeasurementAnswer answer = new GetWeightMeasurementAnswer
                 {
                     Result = weighingResult,
-                    Measurement = (weighingResult == WeighingResult.Success || weighingResult == WeighingResult.NotStable ? measurement : null),
+                    Measurement = (weighingResult == WeighingResult.Ok || weighingResult == WeighingResult.NotStable ? measurement : null),
                     NumberOfPieces = pieceCountingQuantityFromMainResult.HasValue ? (int)pieceCountingQuantityFromMainResult.Value : 0,
                     ReferenceWeight = averageWeightOfOnePiece.HasValue ? new MassValue
                     {
@@ -234,7 +234,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
         /// </summary>
         private static decimal? AdaptMainResultForPieceCounting(MainResult mainResult)
         {
-            decimal? quantity = mainResult.DisplayWeight.NetValue.Value.ParseDecimalNormalized();
+            decimal? quantity = NumberHelper.ParseDecimalNormalized(mainResult.DisplayWeight.NetValue.Value);
             mainResult.DisplayWeight.GrossValue.Value = mainResult.WeightInGram.GrossWeight;
             mainResult.DisplayWeight.NetValue.Value = mainResult.WeightInGram.NetWeight;
             mainResult.DisplayWeight.TareValue.Value = mainResult.WeightInGram.TareWeight;
@@ -287,16 +287,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                 && ("PCS".Equals(customUnit.Name))
                 && (fullWeightSample.GrossValue.Status == WeightStatus.InPieceCountingRange))
             {
-                quantity = fullWeightSample.GrossValue.Value.ParseDecimalNormalized();
-                decimal? grossWeight = fullWeightSample.NetValue.Value.ParseDecimalNormalized();
+                quantity = NumberHelper.ParseDecimalNormalized(fullWeightSample.GrossValue.Value);
+                decimal? grossWeight = NumberHelper.ParseDecimalNormalized(fullWeightSample.NetValue.Value);
                 // Both values are converted from the pieces unit to grams through the custom unit
                 // definition before the unit is switched to Gram. The measurement is built from
                 // grams, while NumberOfPieces keeps the count.
                 decimal? convertedGrossWeightValue = WeightUnit.Custom2.ConvertTo(WeightUnit.Gram, quantity, customUnit, true);
                 decimal? convertedNetWeightValue = WeightUnit.Custom2.ConvertTo(WeightUnit.Gram, grossWeight, customUnit, true);
 
-                fullWeightSample.GrossValue.Value = convertedGrossWeightValue.GetFormattedWeight();
-                fullWeightSample.NetValue.Value = convertedNetWeightValue.GetFormattedWeight();
+                fullWeightSample.GrossValue.Value = WeightHelper.GetFormattedWeight(convertedGrossWeightValue);
+                fullWeightSample.NetValue.Value = WeightHelper.GetFormattedWeight(convertedNetWeightValue);
                 fullWeightSample.Properties.Unit = WeightUnit.Gram;
             }
 
@@ -354,7 +354,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
             Range<Decimal> balanceRange = _loadcellSettings.TotalRange.Range;
             if(weightInBalanceUnit > balanceRange.Maximum || weightInBalanceUnit < balanceRange.Minimum)
             {
-                Log.ErrorFormat("Weight {0} {1} exceeds balance capacity", weight.Weight, weight.Unit.GetStringValue());
+                Log.ErrorFormat("Weight {0} {1} exceeds balance capacity", weight.Weight, WeightUnitStringMapper.GetStringValue(weight.Unit));
                 throw new InstrumentArgumentException();
             }
         }
@@ -396,7 +396,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                             try
                             {
                                 isStable = _remoteWeighingService.ZeroImmediately();
-                                CreateMainResultAndSendZeroAnswer(ZeroingResult.Success, isStable);
+                                CreateMainResultAndSendZeroAnswer(ZeroingResult.Done, isStable);
                             }
                             catch (OutOfLimitException)
                             {
@@ -419,7 +419,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                             // without a measurement and with a null stability.
                             _remoteWeighingService.StartZero((x) => {
                                 ZeroingResult result = LabXValueConverter.ToZeroingResult(x);
-                                if(result != ZeroingResult.Success)
+                                if(result != ZeroingResult.Done)
                                 {
                                     SendZeroAnswer(ExecuteMode.Immediately, result, null, null);
                                     OpenAutoDoors();
@@ -495,7 +495,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
             _labXWeightNotifier.SendZeroNotification(new DoZeroAnswer
                 {
                     Result = zeroingResult,
-                    IsStable = zeroingResult == ZeroingResult.Success || zeroingResult == ZeroingResult.NotExecuted ? isStable.ToRpcBool() : null,
+                    IsStable = zeroingResult == ZeroingResult.Done || zeroingResult == ZeroingResult.NotExecuted ? isStable.ToRpcBool() : null,
                     Measurement = measurement
                 });
         }
@@ -518,7 +518,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                             try
                             {
                                 isStable = _remoteWeighingService.TareImmediately();
-                                CreateMainResultAndSendTareAnswer(TaringResult.Success, isStable);
+                                CreateMainResultAndSendTareAnswer(TaringResult.Done, isStable);
                             }
                             catch (OutOfLimitException)
                             {
@@ -538,7 +538,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                                 // InOverloadRange takes the success path and builds a main result.
                                 // SendTareAnswer attaches IsStable and the measurement only for
                                 // Success, so an overload answer carries neither.
-                                if(result != TaringResult.Success && result != TaringResult.InOverloadRange)
+                                if(result != TaringResult.Done && result != TaringResult.InOverloadRange)
                                 {
                                     SendTareAnswer(ExecuteMode.Immediately, result, null, null);
                                     OpenAutoDoors();
@@ -604,7 +604,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
 
             RpcBool rpcStable = null;
             // Stability and measurement are reported for Success only.
-            if (taringResult == TaringResult.Success)
+            if (taringResult == TaringResult.Done)
             {
                 rpcStable = isStable.ToRpcBool();
             }
@@ -614,7 +614,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                 {
                     Result = taringResult,
                     IsStable = rpcStable,
-                    Measurement = taringResult == TaringResult.Success ? measurement : null
+                    Measurement = taringResult == TaringResult.Done ? measurement : null
                 });
         }
 
@@ -827,7 +827,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
             {
                 _labXWeightNotifier.SendGetFilteredDynamicWeightNotification(new GetFilteredDynamicWeightNotification
                     {
-                        WeighingResult = WeighingResult.FatalError
+                        WeighingResult = WeighingResult.Failed
                     });
             }
             else
@@ -841,8 +841,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
 
                 GetFilteredDynamicWeightNotification notification = new GetFilteredDynamicWeightNotification
                     {
-                        WeighingResult = mainResult.Properties == null ? WeighingResult.FatalError : mainResult.Properties.State.ToWeighingResult(),
-                        Measurement = weighingResult == WeighingResult.Success || weighingResult == WeighingResult.NotStable ? measurement : null
+                        WeighingResult = mainResult.Properties == null ? WeighingResult.Failed : mainResult.Properties.State.ToWeighingResult(),
+                        Measurement = weighingResult == WeighingResult.Ok || weighingResult == WeighingResult.NotStable ? measurement : null
                     };
                 _labXWeightNotifier.SendGetFilteredDynamicWeightNotification(notification);
             }
@@ -852,7 +852,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
         {
             // Unlike GetWeight, an out-of-level dynamic weight is reported as FatalError, with
             // OutOfLevel set and no temperature.
-            _labXWeightNotifier.SendGetFilteredDynamicWeightNotification(new GetFilteredDynamicWeightNotification { WeighingResult = WeighingResult.FatalError, Measurement = new WeightMeasurement { State = new WeightMeasurementResultState { State = WeightState.Invalid, Stable = false, OutOfLevel = true.ToRpcBool() } } });
+            _labXWeightNotifier.SendGetFilteredDynamicWeightNotification(new GetFilteredDynamicWeightNotification { WeighingResult = WeighingResult.Failed, Measurement = new WeightMeasurement { State = new WeightMeasurementResultState { State = WeightState.Invalid, Stable = false, OutOfLevel = true.ToRpcBool() } } });
         }
 
         /// <summary>
@@ -901,7 +901,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
             {
                 _labXWeightNotifier.SendGetTimedDynamicWeightNotification(new GetTimedDynamicWeightNotification
                     {
-                        WeighingResult = WeighingResult.FatalError
+                        WeighingResult = WeighingResult.Failed
                     });
             }
             else
@@ -912,7 +912,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                 GetTimedDynamicWeightNotification notification = new GetTimedDynamicWeightNotification
                     {
                         Measurement = measurement,
-                        WeighingResult = mainResult.Properties == null ? WeighingResult.FatalError : mainResult.Properties.State.ToWeighingResult()
+                        WeighingResult = mainResult.Properties == null ? WeighingResult.Failed : mainResult.Properties.State.ToWeighingResult()
                     };
                 _labXWeightNotifier.SendGetTimedDynamicWeightNotification(notification);
             }
@@ -920,7 +920,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
 
         private void SendOutOfLevelGetTimedDynamicWeightNotification()
         {
-            _labXWeightNotifier.SendGetTimedDynamicWeightNotification(new GetTimedDynamicWeightNotification { WeighingResult = WeighingResult.FatalError, Measurement = new WeightMeasurement { State = new WeightMeasurementResultState { State = WeightState.Invalid, Stable = false, OutOfLevel = true.ToRpcBool() } } });
+            _labXWeightNotifier.SendGetTimedDynamicWeightNotification(new GetTimedDynamicWeightNotification { WeighingResult = WeighingResult.Failed, Measurement = new WeightMeasurement { State = new WeightMeasurementResultState { State = WeightState.Invalid, Stable = false, OutOfLevel = true.ToRpcBool() } } });
         }
 
         /// <summary>
@@ -1211,7 +1211,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
             // no measurement.
             if (result == null || result.Properties == null)
             {
-                return WeighingResult.RegularError;
+                return WeighingResult.Failed;
             }
 
             return result.Properties.State.ToWeighingResult();

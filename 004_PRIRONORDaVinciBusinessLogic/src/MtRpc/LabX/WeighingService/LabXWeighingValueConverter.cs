@@ -24,11 +24,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
         {
             switch (value)
             {
-                case RoutineTestResult.Pass:
-                    return TestResultState.Pass;
+                case RoutineTestResult.Passed:
+                    return TestResultState.Passed;
 
-                case RoutineTestResult.Fail:
-                    return TestResultState.Fail;
+                case RoutineTestResult.Failed:
+                    return TestResultState.Failed;
 
                 case RoutineTestResult.CancelledByUser:
                     return TestResultState.CancelledByUser;
@@ -127,7 +127,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
         {
             List<GwpNokReason> nokReasons = new List<GwpNokReason>();
 
-            if (gwp == GwpApprovedState.None)
+            if (gwp == GwpApprovedState.Disabled)
             {
                 nokReasons.Add(GwpNokReason.NotMonitored);
             }

@@ -71,7 +71,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                     result.MaxDeviationFromCenter = new MassValue
                     {
                         Value = maxDeviationStep.WeightDeviationValue.HasValue ? Math.Abs(maxDeviationStep.WeightDeviationValue.Value).ToRpcDecimal() : 0m.ToRpcDecimal(),
-                        Unit = maxDeviationStep.WeightUnit.HasValue ? maxDeviationStep.WeightUnit.Value.ToMassUnit() : MassUnit.G
+                        Unit = maxDeviationStep.WeightUnit.HasValue ? maxDeviationStep.WeightUnit.Value.ToMassUnit() : MassUnit.Gram
                     };
                     // The position is the step's index in the full StepData list, not among
                     // positional steps, so non-positional steps before it shift the value; e.g. an
@@ -183,7 +183,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                     Value = new MassValue
                     {
                         Value = weight.ToRpcDecimal(),
-                        Unit = unit != null ? unit.Value.ToMassUnit() : MassUnit.G
+                        Unit = unit != null ? unit.Value.ToMassUnit() : MassUnit.Gram
                     },
                     Precision = precision ?? 0
                 };

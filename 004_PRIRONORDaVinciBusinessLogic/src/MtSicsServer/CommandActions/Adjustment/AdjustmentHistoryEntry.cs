@@ -89,14 +89,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment
                     case AdjustmentMethod.UserExternal5PtFineLin:
                         return "5";
                     case AdjustmentMethod.FactoryExternalFineLinearization:
-                    case AdjustmentMethod.FactoryExternal5PtFineLinearization:
+                    case AdjustmentMethod.FactoryExternal5PtFineLin:
                     case AdjustmentMethod.FactoryInternalFineLinearization:
                     case AdjustmentMethod.FactoryInternal5PtFineLinearization:
                         return "1";
                     case AdjustmentMethod.FactoryStandardCalOnInit:
                         return "2";
-                    case AdjustmentMethod.FactoryExternalCalibration:
-                    case AdjustmentMethod.FactoryInternalCalibration:
+                    case AdjustmentMethod.FactoryExternalCal:
+                    case AdjustmentMethod.FactoryInternalCal:
                         return "3";
                     case AdjustmentMethod.RestoreFactorySettings:
                         return "6";
@@ -120,7 +120,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment
                 {
                     case AdjustmentMethod.FactoryInternalFineLinearization:
                     case AdjustmentMethod.FactoryStandardCalOnInit:
-                    case AdjustmentMethod.FactoryInternalCalibration:
+                    case AdjustmentMethod.FactoryInternalCal:
                     case AdjustmentMethod.UserInternal3PtFineLin:
                     case AdjustmentMethod.RestoreFactorySettings:
                     case AdjustmentMethod.UserInternalCal:
@@ -129,13 +129,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment
                     case AdjustmentMethod.ExternalCalibration:
                     case AdjustmentMethod.FactoryCalibration:
                     case AdjustmentMethod.FactoryExternalFineLinearization:
-                    case AdjustmentMethod.FactoryExternalCalibration:
+                    case AdjustmentMethod.FactoryExternalCal:
                     case AdjustmentMethod.UserExternal3PtFineLin:
                         return "2";
                     case AdjustmentMethod.UserExternal3PtUpLinFine:
                     case AdjustmentMethod.FactoryInternal5PtFineLinearization:
                         return "3";
-                    case AdjustmentMethod.FactoryExternal5PtFineLinearization:
+                    case AdjustmentMethod.FactoryExternal5PtFineLin:
                     case AdjustmentMethod.UserExternal5PtFineLin:
                         return "4";
                 }
@@ -157,7 +157,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment
                     case AdjustmentTrigger.NotDefined:
                         return "0";
                     case AdjustmentTrigger.Auto:
-                    case AdjustmentTrigger.Time:
+                    case AdjustmentTrigger.Timer:
                         return "1";
                     case AdjustmentTrigger.Temperature:
                         return "2";

@@ -76,17 +76,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment
                     return new UserExternal3PtUpLinResponseSender(commandName, responseSender);
                 case AdjustmentMethod.UserInternal3PtFineLin:
                     return new UserInternal3PtFineLin1ResponseSender(commandName, responseSender);
-                case AdjustmentMethod.FactoryExternalCalibration:
+                case AdjustmentMethod.FactoryExternalCal:
                     return new FactoryExternalCalResponseSender(commandName, responseSender);
                 case AdjustmentMethod.UserInternalCal:
                     return new UserInternalCalResponseSender(commandName, responseSender);
-                case AdjustmentMethod.FactoryInternalCalibration:
+                case AdjustmentMethod.FactoryInternalCal:
                     return new FactoryInternalCalResponseSender(commandName, responseSender);
                 case AdjustmentMethod.FactoryStandardCalOnInit:
                     return new FactoryStandardCalResponseSender(commandName, responseSender);
                 case AdjustmentMethod.FactoryExternalFineLinearization:
                     return new FactoryExternal3PtFineLinResponseSender(commandName, responseSender);
-                case AdjustmentMethod.FactoryExternal5PtFineLinearization:
+                case AdjustmentMethod.FactoryExternal5PtFineLin:
                     return new FactoryExternal5PtFineLinResponseSender(commandName, responseSender);
                 case AdjustmentMethod.FactoryInternalFineLinearization:
                     return new FactoryInternal3PtFineLinResponseSender(commandName, responseSender);
@@ -140,11 +140,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment
         /// </summary>
         public void ResultCallback(AdjustmentResult adjustmentResult)
         {
-            AdjustmentState result = adjustmentResult != null ? adjustmentResult.State : AdjustmentState.Aborted;
+            AdjustmentState result = adjustmentResult != null ? adjustmentResult.State : AdjustmentState.AbortedUndefined;
 
             switch (result)
             {
-                case AdjustmentState.Succeeded:
+                case AdjustmentState.Done:
                     // Only subclasses that set ResultLoadInstruction send the final "C" line.
                     if (this.ResultLoadInstruction != null)
                     {
@@ -171,11 +171,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment
                 return;
             }
 
-            if (e.OperatingState == OperatingState.Adjustment)
+            if (e.OperatingState == OperatingState.Adjusting)
             {
                 // Unset and repeated states are ignored, so duplicate notifications do not advance
                 // the sequence.
-                if (e.AdjustmentState != AdjustmentState.Unset && e.AdjustmentState != this.currentAdjustmentState)
+                if (e.AdjustmentState != AdjustmentState.Undefined && e.AdjustmentState != this.currentAdjustmentState)
                 {
                     // Only states from StabilizingCenter up to, but not including, Adjusted count
                     // as steps. Other states are recorded without bumping the sequence.
@@ -229,7 +229,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment
         /// An Unknown weight state is reported as "D" with a blank weight. Otherwise the state is
         /// "R", and the weight is shown only for external steps or while StabilizingCenter.
         /// </summary>
-        protected string GetResponseArguments(bool externalStep, string loadInstruction, decimal? weight)
+        protected string GetResponseArguments(bool externalStep, string loadInstruction, decimal? weight = null)
         {
             bool isBalanceWeightStateUnstable = this.currentBalanceWeightState == BalanceWeightState.Unknown;
             bool adjustmentStepActive = !isBalanceWeightStateUnstable && (externalStep || this.currentAdjustmentState == AdjustmentState.StabilizingCenter);

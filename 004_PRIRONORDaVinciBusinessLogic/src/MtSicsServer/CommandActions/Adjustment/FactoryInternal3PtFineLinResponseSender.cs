@@ -24,12 +24,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment
                         string.Empty,
                         0.0M);
 
-                case AdjustmentState.Cancelled:
+                case AdjustmentState.Canceled:
                 case AdjustmentState.At500Load:
                 case AdjustmentState.At300Load:
                 case AdjustmentState.AdjustmentError:
                 case AdjustmentState.AtDeferredAdjInCal500:
-                case AdjustmentState.TimeoutError:
+                case AdjustmentState.AbortedTimeout:
                     // Cancelled is reported as a failure, like the error states. Failure replies
                     // use the overload that takes no load value.
                     return GetResponseArguments(false,

@@ -23,7 +23,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment
                 case AdjustmentState.At300Load:
                 case AdjustmentState.At300LoadInUser:
                 case AdjustmentState.AdjustmentError:
-                case AdjustmentState.TimeoutError:
+                case AdjustmentState.AbortedTimeout:
                     return GetResponseArguments(false,
                         string.Empty);
 

@@ -29,8 +29,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment
                     return GetResponseArguments(true, string.Empty, 0.1M);
                 // All four failure states share one reply, so the caller cannot tell them apart
                 // from the arguments.
-                case AdjustmentState.UserCanceled:
-                case AdjustmentState.TimedOut:
+                case AdjustmentState.Canceled:
+                case AdjustmentState.AbortedTimeout:
                 case AdjustmentState.IdReject:
                 case AdjustmentState.Failed:
                     return GetResponseArguments(false, string.Empty);

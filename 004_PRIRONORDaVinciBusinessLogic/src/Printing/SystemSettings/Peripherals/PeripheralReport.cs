@@ -32,7 +32,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.SystemSettings.Peripherals
         {
             return new Report
             {
-                ReportParts = new[]
+                ReportParts = new IReportPart[]
                 {
                     new ReportLine(Outline.Header2,
                                    adapter.HeaderLabel,

@@ -2,7 +2,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail
 {
     /// <summary>
     /// Kind of action an audit trail entry records; stored as int with the entry. A stored value
-    /// that is no member reads back as Unknown.
+    /// that is no member reads back as Unknown. Changed is the name the user audit trail reads for
+    /// the Updated entries that DatabaseObject writes.
     /// </summary>
     public enum ActionType
     {
@@ -15,7 +16,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail
         Change,
         ChangeSettings,
         ChangeSystemSettings,
-        Changed,
         ConfigurationExport,
         Configure,
         ConfigureSettings,
@@ -42,6 +42,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail
         StartModify,
         StartNewAdd,
         Update,
-        Updated
+        Updated,
+        Changed = Updated
     }
 }

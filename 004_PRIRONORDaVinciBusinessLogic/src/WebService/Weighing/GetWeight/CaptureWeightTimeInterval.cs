@@ -127,9 +127,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing.GetWeight
         {
             switch (resultState)
             {
-                case ResultState.Done:
+                case ResultState.Ok:
                     return CaptureWeightResult.SuccessAndFinished;
-                case ResultState.Canceled:
+                case ResultState.Cancel:
                     return CaptureWeightResult.Canceled;
                 case ResultState.Overtime:
                     return CaptureWeightResult.Timeout;

@@ -1037,6 +1037,22 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import.Settings
             return namesOfMethodsToReplace;
         }
 
+        /// <summary>
+        /// Names of the methods that resolved conflicts matching the predicate are about: for a method conflict
+        /// the description holds the method name.
+        /// </summary>
+        private static IEnumerable<string> GetNamesOfMethodsWithConflicts(Func<ImportConflict, bool> predicate)
+        {
+            if (ResolvedConflicts == null)
+            {
+                return Enumerable.Empty<string>();
+            }
+
+            return ResolvedConflicts.Where(conflict => conflict.IsResolved && predicate(conflict))
+                                    .Select(conflict => conflict.Description)
+                                    .ToList();
+        }
+
         private static IEnumerable<string> GetNamesOfAllMethodsWithConflicts()
         {
             return GetNamesOfMethodsWithConflicts(conflict => true);

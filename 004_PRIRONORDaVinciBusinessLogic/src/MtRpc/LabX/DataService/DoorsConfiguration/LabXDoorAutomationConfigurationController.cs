@@ -169,17 +169,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService.DoorsConfigurati
                         // The inner door is listed before the outer door for a type that has both.
                         case AutomaticDoorSettingsType.LeftWithInner:
                             settingsAdapters.Add(new DoorSettingsAdapter(settings, DoorIdentifier.Inner));
-                            settingsAdapters.Add(new DoorSettingsAdapter(settings, DoorIdentifier.Left));
+                            settingsAdapters.Add(new DoorSettingsAdapter(settings, DoorIdentifier.LeftOuter));
                             break;
                         case AutomaticDoorSettingsType.LeftWithoutInner:
-                            settingsAdapters.Add(new DoorSettingsAdapter(settings, DoorIdentifier.Left));
+                            settingsAdapters.Add(new DoorSettingsAdapter(settings, DoorIdentifier.LeftOuter));
                             break;
                         case AutomaticDoorSettingsType.RightWithInner:
                             settingsAdapters.Add(new DoorSettingsAdapter(settings, DoorIdentifier.RightInner));
-                            settingsAdapters.Add(new DoorSettingsAdapter(settings, DoorIdentifier.Right));
+                            settingsAdapters.Add(new DoorSettingsAdapter(settings, DoorIdentifier.RightOuter));
                             break;
                         case AutomaticDoorSettingsType.RightWithoutInner:
-                            settingsAdapters.Add(new DoorSettingsAdapter(settings, DoorIdentifier.Right));
+                            settingsAdapters.Add(new DoorSettingsAdapter(settings, DoorIdentifier.RightOuter));
                             break;
                         case AutomaticDoorSettingsType.Top:
                             settingsAdapters.Add(new DoorSettingsAdapter(settings, DoorIdentifier.Top));
