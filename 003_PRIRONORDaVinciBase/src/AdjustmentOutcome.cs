@@ -19,5 +19,28 @@ namespace PRIRONOR.DaVinci.Base
         CanceledSecondZeroDrift = 6,
         CanceledInvalidPreload = 10,
         FailedOutOfTolerance = 20,
+
+        // Detailed results (AdjustmentData.Result2 keeps them, Result their coarse value).
+        NotPerformed = 7,
+        Aborted = 8,
+        Timeout = 9,
+        Voided = 11,
+        LockedTolerance = 12,
+        AsFoundInTol = 13,
+        AsFoundInTolLeftWarning = 14,
+        AsFoundInTolLeftError = 15,
+        AdjustmentError = 16,
+        NoLimitationsDefined = 17,
+        InconclusiveLimits = 18,
+
+        // Outcomes of starting an internal adjustment (IAdjustmentLauncher).
+        Executed = 30,
+        SuccessWithException = 31,
+        Suppressed = 32,
+        AdjustmentPreparationFailed = 33,
+        CanceledBecauseOfCurrentFullAdjustmentBeingArranged = 34,
+        AbortedBecauseOfFullAdjustmentPrecondtionsNotCompatibleWithParallelExecutionOfAdjustments = 35,
+        FullAdjustmentStartConditionsNotFullfilled = 36,
+        AbortedBecauseOfPreviousAdjustmentAbort = 37,
     }
 }

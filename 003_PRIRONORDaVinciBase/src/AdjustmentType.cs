@@ -12,6 +12,15 @@ namespace PRIRONOR.DaVinci.Base
         None = -1,
         Internal = 0,
         External = 1,
-        Service = 2
+        Service = 2,
+        Testweight = 3,
+        Demo = 4,
+        User = 5,
+        HardwareTemperature = 6,
+        PhEcLevel = 7,
+        PhEcModuleTemperature = 8,
+        Abort = 9,
+        Recalibration = 10,
+        Adjustment = 11
     }
 }

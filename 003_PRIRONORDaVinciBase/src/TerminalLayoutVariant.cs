@@ -5,6 +5,11 @@ namespace PRIRONOR.DaVinci.Base
       ProfessionalWithDoorKeys,
       ProfessionalWithoutDoorKeys,
       StandardWithDoorKeys,
-      StandardWithoutDoorKeys
+      StandardWithoutDoorKeys,
+
+      // Display and key layout: Portrait has no door keys, PassPort is the small display.
+      Portrait = ProfessionalWithoutDoorKeys,
+      PassPort = StandardWithDoorKeys,
+      PassPortPortrait = StandardWithoutDoorKeys
    }
 }

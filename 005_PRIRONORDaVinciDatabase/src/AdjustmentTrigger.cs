@@ -8,6 +8,29 @@ namespace PRIRONOR.DaVinci.Database
 		Manual,
 		PowerOn,
 		Temperature,
-		Timer
+		Timer,
+		NotDefined,
+		Auto,
+		ForceRestart,
+		Scheduled,
+		Direct,
+		SicsCommand,
+		ManualSelection,
+		Calibration,
+		Service,
+		System,
+		Verification,
+		// Schedule settings exchanged with LabX.
+		Never,
+		Minute,
+		Hourly,
+		Daily,
+		WeighingStart,
+		BeforeWeighing,
+		// Other names callers use for the values above.
+		None = NotDefined,
+		Time = Timer,
+		Automatic = Auto,
+		User = Manual
 	}
 }

@@ -10,7 +10,12 @@ namespace PRIRONOR.DaVinci.Database
 		Ftdi,
 		Ethernet,
 		Bluetooth,
-		LAN,
-		RS232
+		// The printer stores Ethernet and Rs232; the report adapter reads them under these names.
+		LAN = Ethernet,
+		RS232 = Rs232,
+		UsbSerial = 5,
+		Rs232AndUsb,
+		UsbHid,
+		USB = Usb
 	}
 }

@@ -11,6 +11,17 @@ namespace PRIRONOR.DaVinci.Database
       /// </summary>
       StripPrinter, 
       LabelPrinter, 
-      OfficePrinter 
+      OfficePrinter,
+      // Reported to LabX apart from label printers.
+      MonitorPrinter,
+      // Short names the printer code uses; reports go to the strip printer.
+      Tp = StripPrinter,
+      Report = StripPrinter,
+      // The default category (0); task protocols and statistics print on it like reports.
+      Undefined = StripPrinter,
+      Lp = LabelPrinter,
+      Pp = OfficePrinter,
+      Strip = StripPrinter,
+      Label = LabelPrinter
    }
 }

@@ -11,6 +11,8 @@ namespace PRIRONOR.DaVinci.Database
       /// </summary>
       None, 
       InternalWeights,
-      Dosing
+      Dosing,
+      Manual_Robot = Dosing,
+      WithDosing = Dosing
    }
 }

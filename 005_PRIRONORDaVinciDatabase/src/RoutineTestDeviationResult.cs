@@ -11,6 +11,10 @@ namespace PRIRONOR.DaVinci.Database
       /// Implicit values continue from Ok, giving 1 and 2; keep this order.
       /// </summary>
       OutsideWarningLimits, 
-      OutsideControlLimits 
+      OutsideControlLimits,
+      // Before the limits are checked; a deviation inside both limits stays at Ok.
+      NotSpecified = Ok,
+      Acceptable = Ok,
+      Error = OutsideControlLimits
    }
 }

@@ -12,6 +12,12 @@ namespace PRIRONOR.DaVinci.Database
 		Unknown = 0, 
 		Ok = 1, 
 		Warning = 2, 
-		Error = 3
+		Error = 3,
+		CancelledByUser = 4,
+		CancelledByNewWeighing = 5,
+		Pass = Ok,
+		Fail = Error,
+		NotExecuted = Unknown,
+		None = Unknown
 	}
 }

@@ -14,6 +14,23 @@ namespace PRIRONOR.DaVinci.Database
 	    PowderDosingMoveSampleChanger = 99,
 	    PowderDosingPlaceContainer = 100,
 		PowderDosing = 101,
-	    FinishPowderDosing = 102
+	    FinishPowderDosing = 102,
+		// Coupling the min weigh test head, and the linearity steps LabX knows.
+		CouplingPinDown = 3,
+		Preload = 4,
+		Measurepoint = 5,
+		Postload = 6,
+		// Other names callers use for the steps above.
+		Weighing = Weight,
+		WeightNumber = Weight,
+		WeightTest = Weight,
+		Test = Weight,
+		Positional = Weight,
+		ZeroCalibrationStep = Zero,
+		TarePinUp = Tare,
+		PowderDosingMoveVialTwo = PowderDosingMoveSampleChanger,
+		MoveVialOne = PowderDosingMoveSampleChanger,
+		PowderDosingStep = PowderDosing,
+		WeightTestStepTare = Tare
 	}
 }

@@ -9,6 +9,10 @@ namespace PRIRONOR.DaVinci.Database
       /// Manual is 0, the default; values follow declaration order.
       /// </summary>
       Manual, 
-      Automatic
+      Automatic,
+      // A test started through the web service.
+      None,
+      Manually = Manual,
+      Automatically = Automatic
    }
 }

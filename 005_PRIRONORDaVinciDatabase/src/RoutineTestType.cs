@@ -11,6 +11,17 @@ namespace PRIRONOR.DaVinci.Database
       Sensitivity, 
       Repeatability, 
       Eccentricity, 
-      Linearity
+      Linearity,
+      PowderDosing,
+      // The repeatability test with the min weigh test head on the dosing automation.
+      RepeatabilityTestWithDosingAutomation,
+      Verification,
+      HighPrecisionTest,
+      Span,
+      LoadcellReplacementTest,
+      // Other names callers use for the types above.
+      SensitivityTest = Sensitivity,
+      AbsoluteLinearityTest = Linearity,
+      MinWeigh = RepeatabilityTestWithDosingAutomation
    }
 }

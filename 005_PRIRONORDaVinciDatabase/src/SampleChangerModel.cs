@@ -9,6 +9,10 @@ namespace PRIRONOR.DaVinci.Database
       /// Undefined is 0, so an unset SampleChangerModel reads as Undefined.
       /// </summary>
       Undefined, 
-      QS3
+      QS3,
+      // The sample changer of the terminal's own USB id.
+      Default = QS3,
+      Davinci = QS3,
+      Unknown = Undefined
    }
 }

@@ -14,5 +14,13 @@ namespace PRIRONOR.DaVinci.Database
       Monthly = 3, 
       Quarterly = 4, 
       Annually = 5, 
+      Hourly = 6,
+      Once = 7,
+      Custom = 8,
+      // Scheduled by the completion of another test; no due date.
+      Completion = 9,
+      NoScheduling = None,
+      // A test without schedule is started by hand only.
+      Manual = None,
    }
 }

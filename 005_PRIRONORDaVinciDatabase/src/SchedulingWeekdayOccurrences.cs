@@ -15,6 +15,7 @@ namespace PRIRONOR.DaVinci.Database
       First = 1, 
       Second = 2, 
       Third = 4, 
-      Fourth = 8
+      Fourth = 8,
+      All = First | Second | Third | Fourth
    }
 }

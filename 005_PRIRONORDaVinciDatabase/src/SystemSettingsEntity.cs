@@ -5,7 +5,7 @@ namespace PRIRONOR.DaVinci.Database
     /// <summary>
     /// Row of the "SystemSettingsEntity" table.
     /// </summary>
-    public class SystemSettingsEntity
+    public class SystemSettingsEntity : ICloneable
     {
         [System.CodeDom.Compiler.GeneratedCodeAttribute("SQLCodeGenerator", "4.1.177.4")]
         public long? EntityId { get; internal set; }
@@ -24,5 +24,13 @@ namespace PRIRONOR.DaVinci.Database
         /// </summary>
         [System.CodeDom.Compiler.GeneratedCodeAttribute("SQLCodeGenerator", "4.1.177.4")]
         public bool IsNew { get { return this.EntityId == null; } }
+
+        /// <summary>
+        /// Copy without EntityId, so saving it adds a new record.
+        /// </summary>
+        public object Clone()
+        {
+            return new SystemSettingsEntity() { CreatedAt = CreatedAt, Key = Key, Value = Value };
+        }
     }
 }

@@ -18,6 +18,21 @@ namespace PRIRONOR.DaVinci.Database
 		/// these values fixed.
 		/// </summary>
 		[SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "InCompletion")]
-		EnterInCompletion = 10
+		EnterInCompletion = 10,
+
+		// Names 004's task code uses. Open is the running task; Completing is the output phase
+		// before InCompletion; a Paused task has left completion and is no longer loaded; a
+		// Discarded task was canceled.
+		Open = Running,
+		New = Running,
+		Created = Running,
+		Default = Running,
+		Completing = EnterInCompletion,
+		Complete = Completed,
+		Finished = Completed,
+		Paused = Completed,
+		Cancelled = Canceled,
+		Aborted = Canceled,
+		Discarded = Canceled
 	}
 }

@@ -5,7 +5,7 @@ namespace PRIRONOR.DaVinci.Database
     /// <summary>
     /// Row of the "TestWeightEntity" table.
     /// </summary>
-    public class TestWeightEntity
+    public class TestWeightEntity : ICloneable
     {
         [System.CodeDom.Compiler.GeneratedCodeAttribute("SQLCodeGenerator", "4.1.177.4")]
         public long? EntityId { get; internal set; }
@@ -69,5 +69,33 @@ namespace PRIRONOR.DaVinci.Database
         /// </summary>
         [System.CodeDom.Compiler.GeneratedCodeAttribute("SQLCodeGenerator", "4.1.177.4")]
         public bool IsNew { get { return this.EntityId == null; } }
+
+        /// <summary>
+        /// Copy without EntityId, so saving it adds a new record.
+        /// </summary>
+        public object Clone()
+        {
+            return new TestWeightEntity()
+            {
+                SortOrder = SortOrder,
+                CreatedAt = CreatedAt,
+                Name = Name,
+                WeightClass = WeightClass,
+                NominalWeight = NominalWeight,
+                NominalWeightUnit = NominalWeightUnit,
+                ActualWeight = ActualWeight,
+                ActualWeightUnit = ActualWeightUnit,
+                WeightId = WeightId,
+                WeightSetId = WeightSetId,
+                CertificateId = CertificateId,
+                CertificateDate = CertificateDate,
+                NextCalibrationDate = NextCalibrationDate,
+                Revision = Revision,
+                ExternalId = ExternalId,
+                ModificationId = ModificationId,
+                NominalWeightPrecision = NominalWeightPrecision,
+                ActualWeightPrecision = ActualWeightPrecision,
+            };
+        }
     }
 }

@@ -98,5 +98,12 @@ namespace PRIRONOR.DaVinci.Database
 		ASTM7 = 236, 
 
 		Own = 999,
+
+		// Names callers use: no class known for a weight from an MT-SICS command or the web
+		// service. (No alias of Own: the test weight service lists all values but None, and its
+		// translation map takes each value once.)
+		Unknown = None,
+		MtSics = None,
+		Undefined = None,
 	}
 }

@@ -12,5 +12,10 @@ namespace PRIRONOR.DaVinci.Database
       Own, 
       OIML,
       ASTM,
+      // Names the weight class extensions use: EU classes are legal, ASTM classes commercial.
+      NonSpecified = None,
+      Block = Own,
+      Legal = OIML,
+      Commercial = ASTM,
    }
 }

@@ -13,6 +13,16 @@ namespace PRIRONOR.DaVinci.Devices
 
         Error,
 
-        Deactivated
+        Deactivated,
+        // values read by 004 BusinessLogic
+        Available,
+        NotGranted,
+        Activated,
+        ShutDown,
+        Ready,
+        NotConnected,
+        Initializing,
+        IncompatibleInterfaceVersion,
+        ConnectionError
     }
 }

@@ -227,7 +227,7 @@ namespace PRIRONOR.DaVinci.Gui
                 case TitrationRfidControllerState.WaitingForTag:
                     ShowView(ViewKeys.AccessRfidTagWaitingForTag);
                     break;
-                case TitrationRfidControllerState.ReadingTagData:
+                case TitrationRfidControllerState.ReadingTag:
                     ShowView(ViewKeys.AccessRfidTagAccessingTag);
                     break;
                 case TitrationRfidControllerState.ErrorByReadingTagData:
@@ -244,7 +244,7 @@ namespace PRIRONOR.DaVinci.Gui
                     break;
                 // Write-related states cannot be reached while only viewing, so they leave the
                 // current view in place instead of throwing.
-                case TitrationRfidControllerState.WritingTagData:
+                case TitrationRfidControllerState.WritingTag:
                 case TitrationRfidControllerState.FormattingTag:
                 case TitrationRfidControllerState.WritingFinished:
                 case TitrationRfidControllerState.ErrorByWritingTagData:
@@ -296,12 +296,12 @@ namespace PRIRONOR.DaVinci.Gui
                     ShowView(ViewKeys.AccessRfidTagWaitingForTag);
                     break;
 
-                case TitrationRfidControllerState.ReadingTagData:
+                case TitrationRfidControllerState.ReadingTag:
 
                     // After formatting completes the controller reads the tag back. The accessing
                     // view is skipped so the formatting screen stays up until the TagDataRead
                     // state chooses the result view.
-                    if (trigger != TitrationRfidControllerStateTrigger.FormattingTagCompleted)
+                    if (trigger != TitrationRfidControllerStateTrigger.FormattingTagComplete)
                     {
                         ShowView(ViewKeys.AccessRfidTagAccessingTag);
                     }
@@ -352,7 +352,7 @@ namespace PRIRONOR.DaVinci.Gui
                     break;
 
                 // Writing shows no view of its own; whichever screen was showing remains.
-                case TitrationRfidControllerState.WritingTagData:
+                case TitrationRfidControllerState.WritingTag:
                     break;
 
                 default:

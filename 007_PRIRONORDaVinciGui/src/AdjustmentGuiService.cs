@@ -357,7 +357,7 @@ namespace PRIRONOR.DaVinci.Gui
                     break;
                 case AdjustmentStartResult.Success:
                     break;
-                case AdjustmentStartResult.Blocked:
+                case AdjustmentStartResult.BalanceBlocked:
                     break;
                 case AdjustmentStartResult.AnotherAdjustmentIsRunning:
                     break;
@@ -545,7 +545,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             switch (result)
             {
-                case AdjustmentStartResult.Blocked:
+                case AdjustmentStartResult.BalanceBlocked:
                     message = LocalizationHelper.Translate("{AdjustmentStartFailedMessageBalanceBlocked}");
                     break;
                 case AdjustmentStartResult.RoutineTestRunning:
@@ -565,7 +565,7 @@ namespace PRIRONOR.DaVinci.Gui
                     message = LocalizationHelper.Translate("{AdjustmentStartFailedMessageAnotherAdjustmentIsRunning}");
                     showServiceRequestButton = true;
                     break;
-                case AdjustmentStartResult.FirmwareUpdateActive:
+                case AdjustmentStartResult.FirmwareUpdate:
                     message = LocalizationHelper.Translate("{AdjustmentStartFailedMessageFirmwareUpdate}");
                     break;
                 case AdjustmentStartResult.OperationRefusedByDlc:

@@ -220,7 +220,7 @@ namespace PRIRONOR.DaVinci.Gui
             // entry.
             AdjustmentDataViewModel.Update(SelectedItem.DataObject, false);
 
-            ShowView(ViewKeys.AdjustmentHistoryDetail, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.PopupShow));
+            ShowView(ViewKeys.AdjustmentHistoryDetail, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Immediately));
             ShowView(ViewKeys.AdjustmentHistoryAdjustmentData, new NavigationTicket());
         }
 
@@ -231,7 +231,7 @@ namespace PRIRONOR.DaVinci.Gui
         protected override void HideDetail()
         {
             HideView(ViewKeys.AdjustmentHistoryAdjustmentData, new NavigationTicket());
-            HideView(ViewKeys.AdjustmentHistoryDetail, new NavigationTicket("SlideOutRight", NavigationTriggerStrategy.PopupShow));
+            HideView(ViewKeys.AdjustmentHistoryDetail, new NavigationTicket("SlideOutRight", NavigationTriggerStrategy.Immediately));
         }
 
         /// <inheritdoc/>

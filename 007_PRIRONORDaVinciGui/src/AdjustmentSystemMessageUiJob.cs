@@ -33,7 +33,7 @@ namespace PRIRONOR.DaVinci.Gui
             // End severity adds no conditions, so only the base rules apply to it.
             switch (message.Severity)
             {
-                case SystemMessageSeverity.Info:
+                case SystemMessageSeverity.Information:
                 case SystemMessageSeverity.Warning:
                 case SystemMessageSeverity.Error:
                     _conditions.Add(IsApplicationNotInUserMode);

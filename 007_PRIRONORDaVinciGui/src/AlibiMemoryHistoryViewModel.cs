@@ -245,7 +245,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         protected override ICollection<DataFilterConfigurationType> VisibleFilterTypes
         {
-            get { return new[] { DataFilterConfigurationType.DateRange, DataFilterConfigurationType.IdRange }; }
+            get { return new[] { DataFilterConfigurationType.DateRange, DataFilterConfigurationType.IdRangeFilter }; }
         }
 
         /// <summary> Id range limitation is ranged between 1 and max record id. </summary>
@@ -259,14 +259,14 @@ namespace PRIRONOR.DaVinci.Gui
         protected override void ShowDetail()
         {
             AlibiMemoryDataViewModel.Update(SelectedItem.DataObject);
-            ShowView(ViewKeys.AlibiMemoryHistoryDetail, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Hardwire));
+            ShowView(ViewKeys.AlibiMemoryHistoryDetail, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Immediately));
             ShowView(ViewKeys.AlibiMemoryHistoryAlibiMemoryData, new NavigationTicket());
         }
 
         protected override void HideDetail()
         {
             HideView(ViewKeys.AlibiMemoryHistoryAlibiMemoryData, new NavigationTicket());
-            HideView(ViewKeys.AlibiMemoryHistoryDetail, new NavigationTicket("SlideOutRight", NavigationTriggerStrategy.Hardwire));
+            HideView(ViewKeys.AlibiMemoryHistoryDetail, new NavigationTicket("SlideOutRight", NavigationTriggerStrategy.Immediately));
         }
 
         /// <summary>
@@ -291,7 +291,7 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         private void OnViewNavigated(object sender, NavigatedEventArgs e)
         {
-            if (e.ViewKey != ViewKeys.AlibiMemoryHistoryList || e.NavigationType != NavigationType.Hide)
+            if (e.ViewKey != ViewKeys.AlibiMemoryHistoryList || e.NavigationType != NavigationType.HideView)
             {
                 return;
             }
@@ -366,7 +366,7 @@ namespace PRIRONOR.DaVinci.Gui
                 case AlibiMemoryOperationResult.Failure:
                     text = LocalizationHelper.Translate("{GlobalMessageBoxMessageAlibiFailed}");
                     break;
-                case AlibiMemoryOperationResult.Refused:
+                case AlibiMemoryOperationResult.OperationRefused:
                     text = LocalizationHelper.Translate("{GlobalMessageBoxMessageAlibiOperationRefused}");
                     break;
                 default:
@@ -406,7 +406,7 @@ namespace PRIRONOR.DaVinci.Gui
         private bool StartAlibiMemoryQuery()
         {
             AlibiMemoryOperationResult result;
-            if (DataFilterConfiguration.FilterType == DataFilterConfigurationType.IdRange)
+            if (DataFilterConfiguration.FilterType == DataFilterConfigurationType.IdRangeFilter)
             {
                 // A missing bound falls back to 0, below MinIdRange, leaving it to the memory
                 // service to accept or refuse.
@@ -720,7 +720,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 case DataFilterConfigurationType.DateRange:
                     return DataFilterConfiguration.MinDate == null ? String.Empty : GetDateTimeString(DataFilterConfiguration.MinDate.Value, true);
-                case DataFilterConfigurationType.IdRange:
+                case DataFilterConfigurationType.IdRangeFilter:
                     return DataFilterConfiguration.FromId == null ? String.Empty : DataFilterConfiguration.FromId.Value.ToString(CultureInfo.InvariantCulture);
                 default:
                     // The user-name filter has no range, so the names are listed comma-separated
@@ -737,7 +737,7 @@ namespace PRIRONOR.DaVinci.Gui
                     // Same exclusive-end convention as the query: one second is taken off so a
                     // MaxDate of 5th 00:00 is written as 4th 23:59:59.
                     return DataFilterConfiguration.MaxDate == null ? String.Empty : " - " + GetDateTimeString(DataFilterConfiguration.MaxDate.Value.Subtract(TimeSpan.FromSeconds(1)), true);
-                case DataFilterConfigurationType.IdRange:
+                case DataFilterConfigurationType.IdRangeFilter:
                     return DataFilterConfiguration.ToId == null ? String.Empty : " - " + DataFilterConfiguration.ToId.Value.ToString(CultureInfo.InvariantCulture);
                 default:
                     return String.Empty;

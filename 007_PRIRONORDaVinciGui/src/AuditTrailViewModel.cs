@@ -203,7 +203,7 @@ namespace PRIRONOR.DaVinci.Gui
             // HideDetail, so list items do not hold them.
             SelectedDataItem.LoadParameters();
 
-            ShowView(ViewKeys.AuditTrailDetail, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.SpeedUp));
+            ShowView(ViewKeys.AuditTrailDetail, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Immediately));
         }
 
         protected override void HideDetail()
@@ -215,7 +215,7 @@ namespace PRIRONOR.DaVinci.Gui
                 SelectedDataItem.ReleaseParameters();
             }
 
-            HideView(ViewKeys.AuditTrailDetail, new NavigationTicket("SlideOutRight", NavigationTriggerStrategy.SpeedUp));
+            HideView(ViewKeys.AuditTrailDetail, new NavigationTicket("SlideOutRight", NavigationTriggerStrategy.Immediately));
         }
 
         protected override void OnReleaseResources()

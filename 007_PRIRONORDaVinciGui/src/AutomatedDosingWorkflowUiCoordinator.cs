@@ -320,7 +320,7 @@ namespace PRIRONOR.DaVinci.Gui
 			                     };
 
 			// The two empty actions mean the visualizer's other callbacks have no effect here.
-			return _processStateVisualizerFactory.Create(workflow, abortAction, () => {}, () => {});
+			return (IDosingProcessStateSampleChangerVisualizer)_processStateVisualizerFactory.Create(workflow, abortAction, () => {}, () => {});
 		}
 
 		private void UpdateCurrentAutomatedDosingWorkflow()
@@ -356,7 +356,7 @@ namespace PRIRONOR.DaVinci.Gui
 
 			switch (eventArgs.Data)
 	        {
-                case SubstanceProcessorRoundFailure.MoveToHomeFailedWithLiftBlockedError:
+                case SubstanceProcessorRoundFailure.MoveToHomeFailedWithLiftBlocked:
 	                _dosingProcessStateVisualizer.ShowMoveToHomeFailedWithLiftBlockedErrorMessage();
 	                break;
                 case SubstanceProcessorRoundFailure.MoveToHomeFailedWithDecouplingError:

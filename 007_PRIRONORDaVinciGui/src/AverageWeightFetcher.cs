@@ -69,7 +69,7 @@ namespace PRIRONOR.DaVinci.Gui
             // error texts are in grams. The previous unit is restored in UpdateAverageWeight,
             // whatever the outcome.
             _previousUnit = _weighingService.DisplayUnit;
-            _weighingService.DisplayUnit = WeightUnit.Gramms;
+            _weighingService.DisplayUnit = WeightUnit.Gram;
 
             WeighingProcessProgress<EnvironmentAwareMainResult> createMainResultProcessProgress = new WeighingProcessProgress<EnvironmentAwareMainResult>
                 (
@@ -219,8 +219,8 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void ShowInvalidAverageWeightCapturedMessage(decimal totalWeightOfAllPieces, decimal roundedAverageWeightOfOnePiece, string validationError)
         {
-            var formattedInvalidAverageWeight = WeightHelper.FormatMeasuredWeight(totalWeightOfAllPieces, WeightUnit.Gramms, String.Empty);
-            var formattedRoundedAverageWeightOfOnePiece = WeightHelper.FormatMeasuredWeight(roundedAverageWeightOfOnePiece, WeightUnit.Gramms, String.Empty);
+            var formattedInvalidAverageWeight = WeightHelper.FormatMeasuredWeight(totalWeightOfAllPieces, WeightUnit.Gram, String.Empty);
+            var formattedRoundedAverageWeightOfOnePiece = WeightHelper.FormatMeasuredWeight(roundedAverageWeightOfOnePiece, WeightUnit.Gram, String.Empty);
             var errorMessage = LocalizationHelper.Translate("{CaptureWeightInvalidAverageWeightCapturedMessage}", formattedRoundedAverageWeightOfOnePiece, formattedInvalidAverageWeight) + " " + validationError;
             _capturedWeightErrorMessageHandler.ShowErrorMessage(errorMessage);
         }

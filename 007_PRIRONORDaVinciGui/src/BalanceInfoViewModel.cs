@@ -81,7 +81,7 @@ namespace PRIRONOR.DaVinci.Gui
             EulaLicenseVersionText = PRIRONOR.DaVinci.BusinessLogic.Utilities.BlUtilities.Localization.Translate("{BalanceInfoLicenseVersion}", EulaVersion);
 
             ExitCommand = new PRIRONOR.Spectra.XamlBridge.Framework.Input.RelayCommand(() =>
-                LeaveContext(new PRIRONOR.Spectra.GuiFramework.Navigation.NavigationTicket("SlideOutLeft", PRIRONOR.Spectra.GuiFramework.Navigation.NavigationTriggerStrategy.Deferred)));
+                LeaveContext(new PRIRONOR.Spectra.GuiFramework.Navigation.NavigationTicket("SlideOutLeft", PRIRONOR.Spectra.GuiFramework.Navigation.NavigationTriggerStrategy.Sequential)));
             ShowLicensesCommand = new PRIRONOR.Spectra.XamlBridge.Framework.Input.RelayCommand(HandleShowLicensesCommand);
             // Leaving the licences view returns to the info view with a default ticket, without
             // leaving the context.

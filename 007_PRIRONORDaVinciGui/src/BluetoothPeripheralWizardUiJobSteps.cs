@@ -51,9 +51,9 @@ namespace PRIRONOR.DaVinci.Gui
         /// Next is shown in the busy box but is not meant to be used, so Cancel is the button that
         /// ends a wait.
         /// </summary>
-        private static readonly Workaction DisabledNextWorkaction = new Workaction("{GlobalWorkactionNext}", isDefault: true,
-            icon: "next_workaction_re", securedIcon: "next_workaction_prim_re", presentAsProcessWorkaction: false,
-            isAttentRequired: false);
+        private static readonly Workaction DisabledNextWorkaction = new Workaction("{GlobalWorkactionNext}", doLocalize: true,
+            iconRegular: "next_workaction_re", primaryIconRegular: "next_workaction_prim_re", isDestructive: false,
+            isEnabled: false);
 
         private readonly object _synchObject = new object();
 

@@ -862,7 +862,7 @@ namespace PRIRONOR.DaVinci.Gui
 		private void RecreateViewsIfNecessary(IUserSettings userSettings)
 		{
 			Application application = Application.Current;
-			Language currentLanguage = _localization.Culture.MapCultureToLanguage();
+			Language currentLanguage = LanguageHelper.MapCultureToLanguage(_localization.Culture);
 			bool shouldReloadFontResources = application.ShouldReloadFontResources(userSettings);
 			if (shouldReloadFontResources || !currentLanguage.Equals(_lastRecreateAllCachedViewsLanguage))
 			{

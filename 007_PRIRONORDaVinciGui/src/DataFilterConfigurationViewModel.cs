@@ -581,13 +581,13 @@ namespace PRIRONOR.DaVinci.Gui
             // Outside date mode the start date falls back to the configured default, or to today's
             // midnight if there is none, so the date page never opens blank. In date mode the
             // stored minimum is shown unchanged.
-            _newDateFrom = _newDataFilterConfiguration.FilterType != DataFilterConfigurationType.Date ? _newDataFilterConfiguration.DefaultMinDate ?? DateTime.Now.Date : _newDataFilterConfiguration.MinDate;
+            _newDateFrom = _newDataFilterConfiguration.FilterType != DataFilterConfigurationType.DateFilter ? _newDataFilterConfiguration.DefaultMinDate ?? DateTime.Now.Date : _newDataFilterConfiguration.MinDate;
             // A stored date filter keeps its upper bound exclusive, at midnight of the day after
             // the last included day. One day is subtracted here so the picker shows the last
             // included day. HandleApplyCommand adds the day back. For example, a stored maximum at
             // midnight of day 11 is shown as day 10. In date mode a null MaxDate becomes
             // DateTime.MinValue, because GetValueOrDefault is used before AddDays.
-            _newDateTo = _newDataFilterConfiguration.FilterType == DataFilterConfigurationType.Date ? _newDataFilterConfiguration.MaxDate.GetValueOrDefault().AddDays(-1) : _newDataFilterConfiguration.DefaultMaxDate;
+            _newDateTo = _newDataFilterConfiguration.FilterType == DataFilterConfigurationType.DateFilter ? _newDataFilterConfiguration.MaxDate.GetValueOrDefault().AddDays(-1) : _newDataFilterConfiguration.DefaultMaxDate;
         }
 
         /// <summary>
@@ -625,7 +625,7 @@ namespace PRIRONOR.DaVinci.Gui
             // Previously chosen names are compared in translated form and without duplicates. They
             // are only taken over when the old filter is a user filter. In any other mode no user
             // starts checked.
-            var existingUserNames = _newDataFilterConfiguration.FilterType == DataFilterConfigurationType.User ? _newDataFilterConfiguration.UserNames.Select(s => LocalizationHelper.Translate(s)).Distinct().ToList() : new List<string>();
+            var existingUserNames = _newDataFilterConfiguration.FilterType == DataFilterConfigurationType.UsersFilter ? _newDataFilterConfiguration.UserNames.Select(s => LocalizationHelper.Translate(s)).Distinct().ToList() : new List<string>();
             var currentUserNames = availableUserNames.ToList();
 
             // User administration can contain changed user names within the meantime.
@@ -659,10 +659,10 @@ namespace PRIRONOR.DaVinci.Gui
             // type is rejected, so Next always finds one flag set.
             switch (_oldDataFilterConfiguration.FilterType)
             {
-                case DataFilterConfigurationType.Date:
+                case DataFilterConfigurationType.DateFilter:
                     IsDateSelected = true;
                     break;
-                case DataFilterConfigurationType.User:
+                case DataFilterConfigurationType.UsersFilter:
                     IsUsersSelected = true;
                     break;
                 case DataFilterConfigurationType.UserAndId:

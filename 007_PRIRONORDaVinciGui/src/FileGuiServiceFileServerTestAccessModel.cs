@@ -377,7 +377,7 @@ namespace PRIRONOR.DaVinci.Gui
                 case BusinessLogic.Communication.FileServer.WNetError.LogonFailure:
                 // Locked shares the invalid-credentials title with the four credential codes, but
                 // GetErrorMessage gives it its own locked-account message.
-                case BusinessLogic.Communication.FileServer.WNetError.Locked:
+                case BusinessLogic.Communication.FileServer.WNetError.UserLockedOut:
                     mb = Base.Localization.LocalizationHelper.Translate("{FileGuiServiceInvalidCredentialsTitle}");
                     break;
                 case BusinessLogic.Communication.FileServer.WNetError.BadNetName:
@@ -421,7 +421,7 @@ namespace PRIRONOR.DaVinci.Gui
                              ? Base.Localization.LocalizationHelper.Translate("{FileGuiServiceCheckImportNetworkConnectionMsg}")
                              : Base.Localization.LocalizationHelper.Translate("{FileGuiServiceCheckExportNetworkConnectionMsg}");
                     break;
-                case BusinessLogic.Communication.FileServer.WNetError.Locked:
+                case BusinessLogic.Communication.FileServer.WNetError.UserLockedOut:
                     mb = Base.Localization.LocalizationHelper.Translate("{SystemSettingsServicesFileServerLockedCredentialsMessage}");
                     break;
                 default:

@@ -287,7 +287,7 @@ namespace PRIRONOR.DaVinci.Gui
                     }
                     else if (selectedOption.LocalizationKey == _usbRsTypePassThroughOption.LocalizationKey)
                     {
-                        Peripheral = PeripheralManagementService.ConfigurePeripheral(FtdiDeviceArgs.UsbDeviceChangedEventArgs, FtdiDevice.UsbRsPassThrough);
+                        Peripheral = PeripheralManagementService.ConfigurePeripheral(FtdiDeviceArgs.UsbDeviceChangedEventArgs, FtdiDevice.PassThrough);
                     }
                     else
                     {

@@ -463,7 +463,7 @@ namespace PRIRONOR.DaVinci.Gui
          {
             // Collapsed when the fly-in is hidden or not shown at all; either flag alone collapses
             // it.
-            IsRightFlyInCollapsed = _flyInGuiService.RightFlyInState == PRIRONOR.DaVinci.Gui.Animations.FlyInState.Hidden || !_flyInGuiService.IsRightFlyInShown;
+            IsRightFlyInCollapsed = _flyInGuiService.RightFlyInState == PRIRONOR.DaVinci.Gui.RightFlyInState.Hidden || !_flyInGuiService.IsRightFlyInShown;
          }
          else if (args.PropertyName == "TopFlyInState")
          {

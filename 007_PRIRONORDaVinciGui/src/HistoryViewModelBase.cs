@@ -423,7 +423,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void HandleExitCommand()
         {
-            LeaveContext(new NavigationTicket("SlideOutLeft", NavigationTriggerStrategy.All));
+            LeaveContext(new NavigationTicket("SlideOutLeft", NavigationTriggerStrategy.Auto));
         }
 
         private void HandleFilterCommand()
@@ -443,7 +443,7 @@ namespace PRIRONOR.DaVinci.Gui
                 IdRangeFilterLabel = LocalizationHelper.Translate("{DataFilterConfigurationByIdRange}"),
                 IsDateRangeFilterEnabled = VisibleFilterTypes.Contains(DataFilterConfigurationType.DateRange),
                 IsUserNamesFilterEnabled = VisibleFilterTypes.Contains(DataFilterConfigurationType.UserNames),
-                IsIdRangeFilterEnabled = VisibleFilterTypes.Contains(DataFilterConfigurationType.IdRange),
+                IsIdRangeFilterEnabled = VisibleFilterTypes.Contains(DataFilterConfigurationType.IdRangeFilter),
             };
 
             provider.Show(title, argument, OnFilterChanged);
@@ -528,7 +528,7 @@ namespace PRIRONOR.DaVinci.Gui
                 case DataFilterConfigurationType.UserNames:
                     suffix = ListViewTitleSuffixUsersFilter;
                     break;
-                case DataFilterConfigurationType.IdRange:
+                case DataFilterConfigurationType.IdRangeFilter:
                     // The ID range title uses the date filter suffix, followed by the from and to
                     // IDs.
                     suffix = ListViewTitleSuffixDateFilter + " " + 

@@ -26,7 +26,7 @@ namespace PRIRONOR.DaVinci.Gui
             // End severity adds no conditions, and an unknown severity throws.
             switch (message.Severity)
             {
-                case SystemMessageSeverity.Info:
+                case SystemMessageSeverity.Information:
                 case SystemMessageSeverity.Warning:
                 case SystemMessageSeverity.Error:
                     _conditions.Add(IsApplicationNotInUserMode);

@@ -539,7 +539,7 @@ namespace PRIRONOR.DaVinci.Gui
                     // Later messages for another fly-in reuse that same name.
                     var scrollAreaName = GetScrollAreaName(message, "PropertyEditorScrollArea");
                     PropertyEditorViewModel = new LabXPropertyEditorViewModel(
-                        inputData => InputNotifier.SendInputNotification(inputData.CreateInputNotification(this._windowId), inputData.ForceSend), scrollAreaName);
+                        inputData => InputNotifier.SendInputNotification(inputData.CreateInputNotification(this._windowId), inputData.ForceSend), scrollAreaName, false);
                 }
 
                 PropertyEditorViewModel.Update(propertyEditor);

@@ -88,7 +88,7 @@ namespace PRIRONOR.DaVinci.Gui
                                 canceledCallback();
                             }
                         },
-						includeHiddenProcesses: true);
+						forceCancel: true);
         }
     }
 }

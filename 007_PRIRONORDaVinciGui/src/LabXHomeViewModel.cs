@@ -196,8 +196,7 @@ namespace PRIRONOR.DaVinci.Gui
 						_weighingService,
 						_weighingTaskApplicationFacade,
 						() => new GwpIconStatus(_qualityStateService, _loadcell),
-						_guiWorker,
-						isOnLabXView: true);
+						_guiWorker);
 			}
 
 			if (ToleranceProfileIndicatorViewModel == null)

@@ -39,7 +39,7 @@ namespace PRIRONOR.DaVinci.Gui
         }
 
         public LabXMessageInputBoxViewModel(int index)
-            : base(TypeDescriptor, index, definesOwnCoachmarkMargins: true)
+            : base(TypeDescriptor, index, false)
         {
             MessageLines = new ObservableCollection<LabXMessageLineViewModel>();
         }

@@ -53,7 +53,7 @@ namespace PRIRONOR.DaVinci.Gui
         }
 
         public LabXNumericInputBoxViewModel(int index)
-            : base(TypeDescriptor, index, definesOwnCoachmarkMargins: true)
+            : base(TypeDescriptor, index, true)
         {
             // DecimalSigned is used until the first update, so a layout name is always set.
             _requestedKeyboardType = NumericKeyboardType.DecimalSigned;

@@ -1,3 +1,4 @@
+using PRIRONOR.DaVinci.Base.Helpers;
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;

@@ -1049,7 +1049,7 @@ namespace PRIRONOR.DaVinci.Gui
                     GuiWorker.DoTask(() =>
                     {
                         var ticket = new NavigationTicket(TransitionKeys.SlideInLeft,
-                                                          NavigationTriggerStrategy.CancelsCurrentNavigation);
+                                                          NavigationTriggerStrategy.Immediately);
                         NavigationRoot.NavigateToContext(ScopeKeys.Overlay, ContextKeys.AlibiMemoryHistory, ticket);
                     });
                 }, false);
@@ -1082,7 +1082,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 GuiWorker.DoTask(() =>
                 {
-                    var ticket = new NavigationTicket(TransitionKeys.SlideInLeft, NavigationTriggerStrategy.CancelsCurrentNavigation);
+                    var ticket = new NavigationTicket(TransitionKeys.SlideInLeft, NavigationTriggerStrategy.Immediately);
                     NavigationRoot.NavigateToContext(ScopeKeys.Overlay, ContextKeys.BalanceInfo, ticket);
                 });
             }, false);
@@ -1374,7 +1374,7 @@ namespace PRIRONOR.DaVinci.Gui
                     // passed in ties the show and hide together.
                     _busyIndicatorService.ShowAndApplyInitialDelay(busyIndicatorId =>
                     {
-                        var ticket = new NavigationTicket(TransitionKeys.SlideInLeft, NavigationTriggerStrategy.CancelsCurrentNavigation);
+                        var ticket = new NavigationTicket(TransitionKeys.SlideInLeft, NavigationTriggerStrategy.Immediately);
                         NavigationRoot.NavigateToContext(ScopeKeys.Overlay, contextKey, ticket, () =>
                         {
                             _busyIndicatorService.Hide(busyIndicatorId);
@@ -1411,7 +1411,7 @@ namespace PRIRONOR.DaVinci.Gui
             // command does nothing.
             if (IsDeveloperMenuAllowed())
             {
-                NavigationRoot.NavigateToContext(ScopeKeys.Overlay, ContextKeys.DeveloperTools, new NavigationTicket(TransitionKeys.SlideInLeft, NavigationTriggerStrategy.CancelsCurrentNavigation));
+                NavigationRoot.NavigateToContext(ScopeKeys.Overlay, ContextKeys.DeveloperTools, new NavigationTicket(TransitionKeys.SlideInLeft, NavigationTriggerStrategy.Immediately));
             }
         }
 
@@ -1453,7 +1453,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             bool isUserManagementEnabled = SystemSettings.Security.UserManagementEnabled;
             bool isOperatingAllowed = _permissionService.IsPermitted(Operation.Operate);
-            bool isEdcrAllowed = _permissionService.IsPermitted(Operation.ExecuteServiceProcedure);
+            bool isEdcrAllowed = _permissionService.IsPermitted(Operation.ExecuteService);
             bool isInBlockedState = blockState != BlockState.Unblocked;
             bool isAuditTrailEnabled = HistorySettings.General.AuditTrailEnabled;
             bool areSettingsBlocked = SystemSettings.Security.BlockSettingsState == BlockSettingsState.Blocked;
@@ -1479,7 +1479,7 @@ namespace PRIRONOR.DaVinci.Gui
             // This depends on IsUserSettingsButtonVisible having been assigned on the line above,
             // so the two lines must keep this order.
             IsUserSettingsButtonEnabled = IsUserSettingsButtonVisible && !isInBlockedState;
-            IsServiceMenuVisible = _permissionService.IsPermitted(Operation.ExecuteServiceProcedure);
+            IsServiceMenuVisible = _permissionService.IsPermitted(Operation.ExecuteService);
 
             IsImportExportButtonVisible = _permissionService.IsPermitted(Operation.ConfigureSystem)
                                           || _permissionService.IsPermitted(Operation.CreateBackup)

@@ -40,7 +40,7 @@ namespace PRIRONOR.DaVinci.Gui
             // is ignored.
             _listenForLeave = false;
 
-            _navigationRoot.NavigateToContext(ScopeKeys.Overlay, ContextKeys.LevelingAid, new NavigationTicket("SlideInLeft", NavigationTriggerStrategy.DispatcherSync));
+            _navigationRoot.NavigateToContext(ScopeKeys.Overlay, ContextKeys.LevelingAid, new NavigationTicket("SlideInLeft", NavigationTriggerStrategy.Immediately));
             FirePropertyChanged("IsLevelingAidShown");
         }
 
@@ -55,7 +55,7 @@ namespace PRIRONOR.DaVinci.Gui
             // closed.
             if (_isShown && ContextKeys.LevelingAid.Equals(_navigationRoot.GetActiveContextKey(ScopeKeys.Overlay)))
             {
-                _navigationRoot.LeaveContext(ScopeKeys.Overlay, new NavigationTicket("SlideOutLeft", NavigationTriggerStrategy.DispatcherSync));
+                _navigationRoot.LeaveContext(ScopeKeys.Overlay, new NavigationTicket("SlideOutLeft", NavigationTriggerStrategy.Immediately));
             }
         }
 

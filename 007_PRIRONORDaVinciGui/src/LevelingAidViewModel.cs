@@ -499,7 +499,7 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         private void HandleExitCommand()
         {
-            this.LeaveContext(new NavigationTicket("SlideOutLeft", NavigationTriggerStrategy.AfterTransition));
+            this.LeaveContext(new NavigationTicket("SlideOutLeft", NavigationTriggerStrategy.Sequential));
 
             this.Result = true;
         }

@@ -647,13 +647,13 @@ namespace PRIRONOR.DaVinci.Gui {
                 }
 
                 switch (_daVinciApplication.BlockState) {
-                    case BlockState.AdjustmentFailed:
+                    case BlockState.BlockedAdjustmentFailed:
                         reason = "{BalanceBlockReasonAdjustmentFailed}";
                         break;
-                    case BlockState.TestFailed:
+                    case BlockState.BlockedTestFailed:
                         reason = "{BalanceBlockReasonTestFailed}";
                         break;
-                    case BlockState.CalibrationExpired:
+                    case BlockState.BlockedCalibrationExpired:
                         reason = "{BalanceBlockReasonCalibrationExpired}";
                         break;
                 }

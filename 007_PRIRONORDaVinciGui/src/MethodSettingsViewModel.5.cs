@@ -203,7 +203,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 using (new LockScope(Lock))
                 {
-                    mandatory = _automaticResultTriggerConfigurationProvider.AutomaticResultTriggerConfiguration.AutomaticResultTrigger == AutomaticResultTrigger.WeightTriggerWithSampleTare ||
+                    mandatory = _automaticResultTriggerConfigurationProvider.AutomaticResultTriggerConfiguration.AutomaticResultTrigger == AutomaticResultTrigger.WithSampleTare ||
                                 _automaticResultTriggerConfigurationProvider.AutomaticResultTriggerConfiguration.AutomaticResultTrigger == AutomaticResultTrigger.WeightTriggerWithoutSampleTare;
                 }
 
@@ -256,7 +256,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // Returns a name only for the two weight triggers and an empty string for every
                 // other trigger.
                 if(_automaticResultTriggerConfigurationProvider.AutomaticResultTriggerConfiguration.AutomaticResultTrigger == AutomaticResultTrigger.WeightTriggerWithoutSampleTare ||
-                   _automaticResultTriggerConfigurationProvider.AutomaticResultTriggerConfiguration.AutomaticResultTrigger == AutomaticResultTrigger.WeightTriggerWithSampleTare)
+                   _automaticResultTriggerConfigurationProvider.AutomaticResultTriggerConfiguration.AutomaticResultTrigger == AutomaticResultTrigger.WithSampleTare)
                 {
                     translated = MethodsValueTranslator.Translate(_automaticResultTriggerConfigurationProvider.AutomaticResultTriggerConfiguration.AutomaticResultTrigger);
                 }

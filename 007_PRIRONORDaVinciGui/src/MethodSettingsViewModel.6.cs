@@ -102,7 +102,7 @@ namespace PRIRONOR.DaVinci.Gui
             // entering the context continues either way.
             using (new LockScope(Lock))
             {
-                if (Method.Status == MethodStatus.HasBeenHistoricized)
+                if (Method.Status == MethodStatus.Historicized)
                 {
                     ServiceLocator.Default.GetInstance<IWeighingTaskGuiService>().ShowMethodHistoricizedPopup();
                 }
@@ -459,7 +459,7 @@ namespace PRIRONOR.DaVinci.Gui
                     break;
 
                 case MethodType.DensityDetermination:
-                    SpecificConfigurationViewModel = new MethodSettingsDensityDeterminationViewModel(Method as IDensityDeterminationMethod);
+                    SpecificConfigurationViewModel = new MethodSettingsDensityDeterminationViewModel(Method as IDensityDeterminationMethod, false, null);
                     selectableMethodType = SelectableMethodType.DensityDetermination;
                     _isWeightTransferAvailable = false;
                     break;
@@ -474,7 +474,7 @@ namespace PRIRONOR.DaVinci.Gui
                 case MethodType.Solution:
                     SpecificConfigurationViewModel = new MethodSettingsSolutionViewModel(NavigationRoot, Method as ISolutionMethod,
                                                                                          _weighingTaskApplicationFacade, _toleranceProfileService, _messageBoxGuiService,
-                                                                                         _localization, _selectionService);
+                                                                                         _localization, _selectionService, false);
                     selectableMethodType = Method.PredefinedItems ? SelectableMethodType.SolutionPredefinedItems : SelectableMethodType.Solution;
                     break;
                 case MethodType.AdHoc:

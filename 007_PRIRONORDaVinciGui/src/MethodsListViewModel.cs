@@ -1106,7 +1106,7 @@ namespace PRIRONOR.DaVinci.Gui
           if (workaction == Workaction.ServiceRequest)
           {
             var dialogTitle = _localization.Translate("{ServiceRequestContactInfoTitle}");
-            _messageBoxGuiService.ShowServiceRequestMessageBox(dialogTitle, isSqcDeviceProblem:true);
+            _messageBoxGuiService.ShowServiceRequestMessageBox(dialogTitle);
           }
         }
       );

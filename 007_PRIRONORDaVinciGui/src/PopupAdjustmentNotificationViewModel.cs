@@ -206,7 +206,7 @@ namespace PRIRONOR.DaVinci.Gui
           case AdjustmentSystemMessageType.AdjustmentTestFailedAsLeft:
             return LocalizationHelper.Translate("{GlobalAdjustmentErrorLimit}");
           case AdjustmentSystemMessageType.AdjustmentDue:
-          case AdjustmentSystemMessageType.AdjustmentGeneralFailure:
+          case AdjustmentSystemMessageType.GeneralFailure:
           case AdjustmentSystemMessageType.SystemLimitsExceeded:
             // Only test failures have an error limit, so the other known types show no label; an
             // unknown type throws.
@@ -246,7 +246,7 @@ namespace PRIRONOR.DaVinci.Gui
             // shown instead of a limit.
             Log.Warn("LimitValue: AdjustmentData not available.");
             return LocalizationHelper.Translate("{GlobalValueNotAvailable}");
-          case AdjustmentSystemMessageType.AdjustmentGeneralFailure:
+          case AdjustmentSystemMessageType.GeneralFailure:
           case AdjustmentSystemMessageType.SystemLimitsExceeded:
             return LocalizationHelper.Translate("{GlobalValueNotAvailable}");
           default:
@@ -536,7 +536,7 @@ namespace PRIRONOR.DaVinci.Gui
           Title = LocalizationHelper.Translate("{PopupAdjustmentNotificationFailedTestTitel}");
           Description = LocalizationHelper.Translate("{PopupAdjustmentAsLeftFailedNotificationMessage}");
           break;
-        case AdjustmentSystemMessageType.AdjustmentGeneralFailure:
+        case AdjustmentSystemMessageType.GeneralFailure:
           TitleIcon = PathProvider.GetIconPath("system_critical_re_no");
           Title = LocalizationHelper.Translate("{PopupAdjustmentNotificationGeneralFailureTitel}");
           Description = LocalizationHelper.Translate("{PopupAdjustmentNotificationGeneralFailureMessage}");
@@ -594,7 +594,7 @@ namespace PRIRONOR.DaVinci.Gui
         case AdjustmentSystemMessageType.SystemLimitsExceeded:
         case AdjustmentSystemMessageType.AdjustmentTestFailedAsFound:
         case AdjustmentSystemMessageType.AdjustmentTestFailedAsLeft:
-        case AdjustmentSystemMessageType.AdjustmentGeneralFailure:
+        case AdjustmentSystemMessageType.GeneralFailure:
           ShowPostponementAction = false;
           // Blocking is offered only to a logged-in user, while no adjustment runs, when the
           // configuration blocks on error, and only while the balance is unblocked, so an already
@@ -602,7 +602,7 @@ namespace PRIRONOR.DaVinci.Gui
           ShowBlockAction = IsLoggedIn 
             && !_adjustmentService.IsExecuting 
             && _adjustmentService.AdjustmentConfiguration.BlockOnError
-            && ServiceLocator.Default.GetInstance<IDaVinciApplication>().BlockState == BlockState.UnBlocked;
+            && ServiceLocator.Default.GetInstance<IDaVinciApplication>().BlockState == BlockState.Unblocked;
           // For failure messages there is one standard work action only while an adjustment is
           // executing, because the start/retry label is cleared then.
           HasOneStandardWorkaction = _adjustmentService.IsExecuting;

@@ -106,7 +106,7 @@ namespace PRIRONOR.DaVinci.Gui
                         message = LocalizationHelper.Translate("{GlobalMessageBoxMessageAlibiFailed}");
                         break;
 
-                    case AlibiMemoryOperationResult.Refused:
+                    case AlibiMemoryOperationResult.OperationRefused:
                         message = LocalizationHelper.Translate("{GlobalMessageBoxMessageAlibiOperationRefused}");
                         break;
 

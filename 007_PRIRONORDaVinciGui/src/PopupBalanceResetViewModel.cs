@@ -1,3 +1,4 @@
+using System;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 
@@ -18,6 +19,31 @@ namespace PRIRONOR.DaVinci.Gui
         public PopupBalanceResetViewModel(IContext context, INavigationRoot navigationRoot)
             : base(TypeDescriptor, context, navigationRoot)
         {
+        }
+
+        private Action _closeAction;
+
+        /// <summary>
+        /// Shows the popup view; <paramref name="closeAction"/> (may be null) runs when the popup
+        /// is closed through <see cref="Close"/>.
+        /// </summary>
+        public void ShowView(string viewKey, Action closeAction)
+        {
+            _closeAction = closeAction;
+            base.ShowView(viewKey, new NavigationTicket());
+        }
+
+        /// <summary>
+        /// Closes the popup: runs the close action given to ShowView once.
+        /// </summary>
+        public void Close()
+        {
+            var closeAction = _closeAction;
+            _closeAction = null;
+            if (closeAction != null)
+            {
+                closeAction();
+            }
         }
 
         public override void OnEnterContext(NavigationTicket navigationTicket)

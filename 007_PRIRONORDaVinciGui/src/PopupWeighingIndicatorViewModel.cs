@@ -370,7 +370,7 @@ namespace PRIRONOR.DaVinci.Gui
             // pre-tare therefore sets both IsTared and IsCalculated.
             IsTared = !(netValue.TareValue.Status == TareStatus.None);
             
-            bool isPreTared = (netValue.TareValue.Status == TareStatus.PreTared);
+            bool isPreTared = (netValue.TareValue.Status == TareStatus.Pretared);
             IsCalculated = isPreTared;
             if (IsCalculated)
             {

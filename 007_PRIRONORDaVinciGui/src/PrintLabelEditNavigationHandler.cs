@@ -246,7 +246,7 @@ namespace PRIRONOR.DaVinci.Gui
 			{
 				// The label page is hidden with KeepInLoad only when it is the page being left, so
 				// it is not left open under the main settings page.
-				_mainViewModel.HideView(_viewKeyLabelSettings, new NavigationTicket(null, NavigationTriggerStrategy.KeepInLoad));
+				_mainViewModel.HideView(_viewKeyLabelSettings, new NavigationTicket(null, NavigationTriggerStrategy.Sequential));
 			}
 
 			ShowView(_viewKeyMainSettings, "SlideOutRight");
@@ -262,7 +262,7 @@ namespace PRIRONOR.DaVinci.Gui
 			// ShownView is set before the view model is asked to show the page, so
 			// ShownViewChanged handlers already see the new key.
 			ShownView = viewToShow;
-			_mainViewModel.ShowView(viewToShow, new NavigationTicket(animationName, NavigationTriggerStrategy.KeepInLoad));
+			_mainViewModel.ShowView(viewToShow, new NavigationTicket(animationName, NavigationTriggerStrategy.Sequential));
 		}
 
 		protected virtual void OnShownViewChanged()

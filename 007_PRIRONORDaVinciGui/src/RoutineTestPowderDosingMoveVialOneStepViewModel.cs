@@ -127,7 +127,7 @@ namespace PRIRONOR.DaVinci.Gui
                     instructionCommentText = "{RoutineTestPowderDosingMoveVialOneToTakeOutStepInstructionComment}";
                 }
             }
-            else if (moveVialOneTestStep.PredefinedPosition == SampleChangerPredefinedPosition.HomePosition)
+            else if (moveVialOneTestStep.PredefinedPosition == SampleChangerPredefinedPosition.Home)
             {
                 instructionText = "{RoutineTestPowderDosingMovingVialOneToHomeStepInstruction}";
                 instructionCommentText = "{RoutineTestPowderDosingMovingVialOneToHomeStepInstructionComment}";

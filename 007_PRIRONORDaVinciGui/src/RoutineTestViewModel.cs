@@ -206,7 +206,7 @@ namespace PRIRONOR.DaVinci.Gui
                 var permissionService = ServiceLocator.Default.GetInstance<IPermissionService>();
                 // The entry is blocked unless the user holds both the configure and the execute
                 // permission, and the test is not locked.
-                CannotExecuteOrConfigureRoutineTest = !permissionService.IsPermitted(Operation.ChangeRoutineTestConfiguration) || !permissionService.IsPermitted(Operation.ExecuteRoutineTest) || RoutineTest.IsGwpLocked;
+                CannotExecuteOrConfigureRoutineTest = !permissionService.IsPermitted(Operation.ChangeRoutineTestConfiguration) || !permissionService.IsPermitted(Operation.ExecuteRoutineTests) || RoutineTest.IsGwpLocked;
 
                 // Priority order for the status icon is: executing, then overdue, then pending,
                 // then scheduled. A disabled test gets a transparent icon.

@@ -28,7 +28,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // The result is only as current as the next binding refresh, since no change
                 // notification is raised for it.
                 var bridgeInfo = ServiceLocator.Default.GetInstance<IBridgeInfo>();
-                return bridgeInfo.BridgeType == BridgeType.MagnusBridge;
+                return bridgeInfo.BridgeType == BridgeType.Magnus;
             }
         }
 
@@ -41,7 +41,7 @@ namespace PRIRONOR.DaVinci.Gui
             get
             {
                 var bridgeInfo = ServiceLocator.Default.GetInstance<IBridgeInfo>();
-                return bridgeInfo.BridgeType == BridgeType.PreciousBridge;
+                return bridgeInfo.BridgeType == BridgeType.Precious;
             }
         }
 
@@ -54,7 +54,7 @@ namespace PRIRONOR.DaVinci.Gui
             get
             {
                 var bridgeInfo = ServiceLocator.Default.GetInstance<IBridgeInfo>();
-                return bridgeInfo.BridgeType == BridgeType.ModulusBridge;
+                return bridgeInfo.BridgeType == BridgeType.Modulus;
             }
         }
 

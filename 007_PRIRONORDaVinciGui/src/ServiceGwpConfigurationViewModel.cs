@@ -447,13 +447,13 @@ namespace PRIRONOR.DaVinci.Gui
                 foreach (BaseRoutineTest routineTest in testsSetToLock)
                 {
                     routineTest.IsGwpTest = true;
-                    routineTest.Save();
+                    routineTest.Save(true);
                 }
 
                 foreach (BaseRoutineTest routineTest in testsUnsetFromLock)
                 {
                     routineTest.IsGwpTest = false;
-                    routineTest.Save();
+                    routineTest.Save(true);
                 }
 
                 // Complete is the last step, after all profiles and tests have been written.

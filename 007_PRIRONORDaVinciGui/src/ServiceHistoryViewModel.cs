@@ -107,7 +107,7 @@ namespace PRIRONOR.DaVinci.Gui
             // Data must be loaded before items are shown and the title is built from the active
             // filter.
             LoadDataObjects();
-            ShowItems();
+            ShowItems(0, false, false);
             UpdateListViewTitle();
 
             SelectedItem = null;

@@ -240,7 +240,7 @@ namespace PRIRONOR.DaVinci.Gui
             // Each entry into the context starts clean and re-reads block state and permission,
             // because both can change while the page is away.
             HasChanges = false;
-            IsBalanceBlocked = ServiceLocator.Default.GetInstance<IDaVinciApplication>().BlockState != BlockState.UnBlocked;
+            IsBalanceBlocked = ServiceLocator.Default.GetInstance<IDaVinciApplication>().BlockState != BlockState.Unblocked;
             CannotConfigureSystem = !ServiceLocator.Default.GetInstance<IPermissionService>().IsPermitted(Operation.ConfigureSystem);
             _busyIndicatorService = ServiceLocator.Default.GetInstance<IBusyIndicatorService>();
             // The entered context counts as pending until ContextNavigated reports it, keeping the

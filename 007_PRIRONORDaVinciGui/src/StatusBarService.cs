@@ -45,7 +45,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             // A plain status is never a progress and never enables the workflow action button; it
             // has no secondary button.
-            this.RetrieveViewModel().Show(id, isProgress:false, enableWorkflowActionButton:false, mode: mode, message: message, primaryButtonText: buttonText, primaryButtonCallback: buttonCallback);
+            this.RetrieveViewModel().Show(id, isProgress:false, enableWorkflowActionButton:false, mode: mode, message: message, buttonText: buttonText, buttonCallback: buttonCallback);
 
             this._shownStatuses.Add(id);
 

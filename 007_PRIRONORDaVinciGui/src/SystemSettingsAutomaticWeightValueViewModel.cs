@@ -1803,7 +1803,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 { ValueTranslator.Translate(HidSpecialCharacter.None), HidSpecialCharacter.None },
                 { ValueTranslator.Translate(HidSpecialCharacter.XPlusx), HidSpecialCharacter.XPlusx },
-                { ValueTranslator.Translate(HidSpecialCharacter.TabulatorValue), HidSpecialCharacter.TabulatorValue },
+                { ValueTranslator.Translate(HidSpecialCharacter.Tabulator), HidSpecialCharacter.Tabulator },
                 { ValueTranslator.Translate(HidSpecialCharacter.Colon), HidSpecialCharacter.Colon },
                 { ValueTranslator.Translate(HidSpecialCharacter.Semicolon), HidSpecialCharacter.Semicolon }
             };
@@ -1836,7 +1836,7 @@ namespace PRIRONOR.DaVinci.Gui
                 { ValueTranslator.Translate(HidSpecialCharacter.CrLf), HidSpecialCharacter.CrLf },
                 { ValueTranslator.Translate(HidSpecialCharacter.Cr), HidSpecialCharacter.Cr },
                 { ValueTranslator.Translate(HidSpecialCharacter.Lf), HidSpecialCharacter.Lf },
-                { ValueTranslator.Translate(HidSpecialCharacter.TabulatorValue), HidSpecialCharacter.TabulatorValue },
+                { ValueTranslator.Translate(HidSpecialCharacter.Tabulator), HidSpecialCharacter.Tabulator },
                 { ValueTranslator.Translate(HidSpecialCharacter.None), HidSpecialCharacter.None },
                 { ValueTranslator.Translate(HidSpecialCharacter.Space), HidSpecialCharacter.Space }
             };

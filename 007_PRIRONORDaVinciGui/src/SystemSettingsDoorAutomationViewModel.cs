@@ -396,7 +396,7 @@ namespace PRIRONOR.DaVinci.Gui
 
 			// The content view gets the slide-in ticket and the boundary view a plain one. A plain
 			// ticket here would lose the drill-down animation.
-			ShowView(viewKey, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.BackwardNavigation));
+			ShowView(viewKey, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Sequential));
 			ShowView(ViewKeys.SystemSettingsDoorAutomationUserSettingsBoundary, new NavigationTicket());
 		}
 
@@ -406,7 +406,7 @@ namespace PRIRONOR.DaVinci.Gui
 				? ViewKeys.SystemSettingsDoorAutomationDefaultSettingsLinearContent
 				: ViewKeys.SystemSettingsDoorAutomationDefaultSettingsRadialContent;
 
-			ShowView(viewKey, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.BackwardNavigation));
+			ShowView(viewKey, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Sequential));
 			ShowView(ViewKeys.SystemSettingsDoorAutomationDefaultSettingsBoundary, new NavigationTicket());
 		}
 

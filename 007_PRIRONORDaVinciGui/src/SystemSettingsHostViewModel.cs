@@ -413,7 +413,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // called more than once.
                 if (!_disposed)
                 {
-                    NavigationRoot.LeaveContext(ScopeKeys.SystemSettings, new NavigationTicket(triggerStrategy: NavigationTriggerStrategy.TriggerDomainOnLeaveOperation));
+                    NavigationRoot.LeaveContext(ScopeKeys.SystemSettings, new NavigationTicket(null, NavigationTriggerStrategy.Sequential));
                     ReleaseResources();
                     _disposed = true;
                 }

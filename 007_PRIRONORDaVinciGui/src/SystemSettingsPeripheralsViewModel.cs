@@ -397,7 +397,7 @@ namespace PRIRONOR.DaVinci.Gui
          if (SelectedPeripheralViewModel != null)
          {
             Title = StringHelper.Format("{0} - {1}", LocalizationHelper.Translate("{SystemSettingsHostViewTitle}"), SelectedPeripheralViewModel.Name);
-            ShowView(ViewKeys.SystemSettingsPeripheralDetailsContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Direct));
+            ShowView(ViewKeys.SystemSettingsPeripheralDetailsContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Immediately));
             ShowView(ViewKeys.SystemSettingsPeripheralDetailsBoundary, new NavigationTicket());
          }
       }
@@ -589,7 +589,7 @@ namespace PRIRONOR.DaVinci.Gui
       {
          Title = StringHelper.Format("{0} - {1}", LocalizationHelper.Translate("{SystemSettingsHostViewTitle}"), LocalizationHelper.Translate("{SystemSettingsPeripheralDetailsViewPeripheralPrinterSettings}"));
 
-         ShowView(ViewKeys.SystemSettingsPrinterSettingsContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Direct));
+         ShowView(ViewKeys.SystemSettingsPrinterSettingsContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Immediately));
          ShowView(ViewKeys.SystemSettingsPrinterSettingsBoundary, new NavigationTicket());
       }
 
@@ -600,7 +600,7 @@ namespace PRIRONOR.DaVinci.Gui
       {
          Title = StringHelper.Format("{0} - {1}", LocalizationHelper.Translate("{SystemSettingsHostViewTitle}"), LocalizationHelper.Translate("{SystemSettingsPeripheralDetailsViewPeripheralPassThroughDeviceSettings}"));
 
-         ShowView(ViewKeys.SystemSettingsPassThroughSettingsContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Direct));
+         ShowView(ViewKeys.SystemSettingsPassThroughSettingsContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Immediately));
          ShowView(ViewKeys.SystemSettingsPassThroughSettingsBoundary, new NavigationTicket());
       }
 
@@ -611,7 +611,7 @@ namespace PRIRONOR.DaVinci.Gui
       {
          Title = StringHelper.Format("{0} - {1}", LocalizationHelper.Translate("{SystemSettingsHostViewTitle}"), LocalizationHelper.Translate("{SystemSettingsPeripheralDetailsViewPeripheralRs232Interface}"));
 
-         ShowView(ViewKeys.SystemSettingsPeripheralRs232SettingsContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Direct));
+         ShowView(ViewKeys.SystemSettingsPeripheralRs232SettingsContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Immediately));
          ShowView(ViewKeys.SystemSettingsPeripheralRs232SettingsBoundary, new NavigationTicket());
       }
 

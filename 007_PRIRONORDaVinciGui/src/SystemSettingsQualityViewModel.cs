@@ -1065,7 +1065,7 @@ namespace PRIRONOR.DaVinci.Gui
                         // Computed when the editor opens, so later changes to the list or
                         // permissions do not update it until reselection.
                         ToleranceProfilesViewModel.SelectedToleranceProfile.CanBeDeleted = CalculateCanBeDeleted();
-                        ShowView(ViewKeys.SystemSettingsToleranceProfileEditorContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.DestroyPreviousView));
+                        ShowView(ViewKeys.SystemSettingsToleranceProfileEditorContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Immediately));
                         ShowView(ViewKeys.SystemSettingsToleranceProfileEditorBoundary, new NavigationTicket());
                     }
                     break;
@@ -1261,14 +1261,14 @@ namespace PRIRONOR.DaVinci.Gui
             // list view is built.
             Application.Current.Dispatcher.BeginInvoke(() =>
                                             {
-                                                ShowView(ViewKeys.SystemSettingsToleranceProfilesListContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.DestroyPreviousView));
+                                                ShowView(ViewKeys.SystemSettingsToleranceProfilesListContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Immediately));
                                                 ShowView(ViewKeys.SystemSettingsToleranceProfilesListBoundary, new NavigationTicket());
                                             });
         }
 
         private void ToleranceProfileListShownHandler(object sender, NavigatedEventArgs args)
         {
-            if (args.NavigationType == NavigationType.Show
+            if (args.NavigationType == NavigationType.ShowView
                 && args.ViewKey == ViewKeys.SystemSettingsToleranceProfilesListContent)
             {
                 ServiceLocator.Default.GetInstance<IBusyIndicatorService>().Hide();
@@ -1371,13 +1371,13 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void HandleToleranceProfileEditorShowMinWeighCommand()
         {
-            ShowView(ViewKeys.SystemSettingsToleranceProfileMinWeighContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.DestroyPreviousView));
+            ShowView(ViewKeys.SystemSettingsToleranceProfileMinWeighContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Immediately));
             ShowView(ViewKeys.SystemSettingsToleranceProfileMinWeighBoundary, new NavigationTicket());
         }
 
         private void HandleToleranceProfileEditorShowUnitsCommand()
         {
-            ShowView(ViewKeys.SystemSettingsToleranceProfileUnitsContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.DestroyPreviousView));
+            ShowView(ViewKeys.SystemSettingsToleranceProfileUnitsContent, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Immediately));
             ShowView(ViewKeys.SystemSettingsToleranceProfileUnitsBoundary, new NavigationTicket());
         }
 

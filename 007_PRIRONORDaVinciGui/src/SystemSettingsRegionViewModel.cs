@@ -957,7 +957,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             ShowView(
                 ViewKeys.SystemSettingsRegionDefaultsContent,
-                new NavigationTicket("SlideInRight", NavigationTriggerStrategy.UserInput));
+                new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Immediately));
             ShowView(ViewKeys.SystemSettingsRegionDefaultsBoundary, new NavigationTicket());
         }
 

@@ -691,7 +691,7 @@ namespace PRIRONOR.DaVinci.Gui
     /// </summary>
     private void HandleWebServiceConfigurationCommand()
     {
-      ServiceLocator.Default.GetInstance<IBusyIndicatorService>().Show(showSearch: false);
+      ServiceLocator.Default.GetInstance<IBusyIndicatorService>().Show(false);
       NavigationRoot.ViewNavigated += SubViewSettingsShownHandler;
       Title = WebServiceViewModel.Title;
       ShowView(ViewKeys.SystemSettingsServicesWebServiceBoundary, new NavigationTicket());
@@ -868,7 +868,7 @@ namespace PRIRONOR.DaVinci.Gui
 
     private void HandleFileServerConfigurationCommand()
     {
-      ServiceLocator.Default.GetInstance<IBusyIndicatorService>().Show(showSearch: false);
+      ServiceLocator.Default.GetInstance<IBusyIndicatorService>().Show(false);
       NavigationRoot.ViewNavigated += SubViewSettingsShownHandler;
       Title = FileServerViewModel.Title;
       ShowView(ViewKeys.SystemSettingsServicesFileServerBoundary, new NavigationTicket());
@@ -958,7 +958,7 @@ namespace PRIRONOR.DaVinci.Gui
             errorTitle = LocalizationHelper.Translate("{FileGuiServiceNoServerFoundTitle}");
             errorMessage = LocalizationHelper.Translate("{SystemSettingsServicesFileServerNoServerFoundMsg}");
             break;
-          case WNetError.NoNetworkFound:
+          case WNetError.NoNetwork:
             errorTitle = LocalizationHelper.Translate("{FileGuiServiceCheckNetworkConnectionTitle}");
             errorMessage = LocalizationHelper.Translate("{SystemSettingsServicesFileServerCheckNetworkConnectionMsg}");
             break;

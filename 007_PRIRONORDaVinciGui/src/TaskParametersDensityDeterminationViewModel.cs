@@ -532,15 +532,15 @@ namespace PRIRONOR.DaVinci.Gui
 
         switch (determinationType)
         {
-          case DensityDeterminationType.WithSolid:
+          case DensityDeterminationType.Solid:
             this.SaveDeterminationOfSolidParameters(densityDeterminationItem);
             break;
 
-          case DensityDeterminationType.WithSinker:
+          case DensityDeterminationType.Sinker:
             this.SaveDeterminationWithSinkerParameters(densityDeterminationItem);
             break;
 
-          case DensityDeterminationType.WithPycnometer:
+          case DensityDeterminationType.Pycno:
             this.SaveDeterminationWithPycnometerParameters(densityDeterminationItem);
             break;
 
@@ -621,9 +621,9 @@ namespace PRIRONOR.DaVinci.Gui
       var densityDeterminationMethod = (IDensityDeterminationMethod)this.CurrentMethod;
       // The three flags are set together from one value, so at most one of them is true at a time.
       this.DeterminationType = MethodsValueTranslator.Translate(densityDeterminationMethod.DeterminationType);
-      this.IsDensityDeterminationWithSolid = densityDeterminationMethod.DeterminationType == DensityDeterminationType.WithSolid;
-      this.IsDensityDeterminationWithSinker = densityDeterminationMethod.DeterminationType == DensityDeterminationType.WithSinker;
-      this.IsDensityDeterminationWithPycno = densityDeterminationMethod.DeterminationType == DensityDeterminationType.WithPycnometer;
+      this.IsDensityDeterminationWithSolid = densityDeterminationMethod.DeterminationType == DensityDeterminationType.Solid;
+      this.IsDensityDeterminationWithSinker = densityDeterminationMethod.DeterminationType == DensityDeterminationType.Sinker;
+      this.IsDensityDeterminationWithPycno = densityDeterminationMethod.DeterminationType == DensityDeterminationType.Pycno;
     }
 
     protected override void OnUpdateCurrentItemParameterValues()
@@ -633,15 +633,15 @@ namespace PRIRONOR.DaVinci.Gui
         var densityDeterminationItem = (IDensityDeterminationItem)this.WeighingTaskApplicationFacade.CurrentItem;
         var densityDeterminationMethod = (IDensityDeterminationMethod)this.CurrentMethod;
 
-        if (densityDeterminationMethod.DeterminationType == DensityDeterminationType.WithSolid)
+        if (densityDeterminationMethod.DeterminationType == DensityDeterminationType.Solid)
         {
           this.UpdateDeterminationOfSolidParameters(densityDeterminationItem);
         }
-        else if (densityDeterminationMethod.DeterminationType == DensityDeterminationType.WithSinker)
+        else if (densityDeterminationMethod.DeterminationType == DensityDeterminationType.Sinker)
         {
           this.UpdateDeterminationWithSinkerParameters(densityDeterminationItem);
         }
-        else if (densityDeterminationMethod.DeterminationType == DensityDeterminationType.WithPycnometer)
+        else if (densityDeterminationMethod.DeterminationType == DensityDeterminationType.Pycno)
         {
           this.UpdateDeterminationWithPycnoParameters(densityDeterminationItem, densityDeterminationMethod.CurrentCustomUnitDefinition);
         }
@@ -716,7 +716,7 @@ namespace PRIRONOR.DaVinci.Gui
       var method = this.CurrentMethod as IDensityDeterminationMethod;
 
       if (method == null ||
-          method.DeterminationType != DensityDeterminationType.WithSolid)
+          method.DeterminationType != DensityDeterminationType.Solid)
       {
         return false;
       }
@@ -744,7 +744,7 @@ namespace PRIRONOR.DaVinci.Gui
       var method = this.CurrentMethod as IDensityDeterminationMethod;
 
       if (method == null ||
-          method.DeterminationType != DensityDeterminationType.WithSinker)
+          method.DeterminationType != DensityDeterminationType.Sinker)
       {
         return false;
       }
@@ -766,7 +766,7 @@ namespace PRIRONOR.DaVinci.Gui
       var method = this.CurrentMethod as IDensityDeterminationMethod;
 
       if (method == null ||
-          method.DeterminationType != DensityDeterminationType.WithPycnometer)
+          method.DeterminationType != DensityDeterminationType.Pycno)
       {
         return false;
       }

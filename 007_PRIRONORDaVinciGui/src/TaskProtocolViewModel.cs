@@ -411,7 +411,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                return _sampleChangerWorkflowActive && _sampleChangerControlService.TakeOutSide == TakeOutSide.LeftSide;
+                return _sampleChangerWorkflowActive && _sampleChangerControlService.TakeOutSide == TakeOutSide.Left;
             }
         }
 
@@ -420,7 +420,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                return _sampleChangerWorkflowActive && _sampleChangerControlService.TakeOutSide == TakeOutSide.RightSide;
+                return _sampleChangerWorkflowActive && _sampleChangerControlService.TakeOutSide == TakeOutSide.Right;
             }
         }
 
@@ -493,7 +493,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                return _weighingTaskGuiService != null && _weighingTaskGuiService.WeighingTaskProcessType == WeighingTaskProcessType.Interval;
+                return _weighingTaskGuiService != null && _weighingTaskGuiService.WeighingTaskProcessType == WeighingTaskProcessType.IntervalWeighing;
             }
         }
 
@@ -1462,7 +1462,7 @@ namespace PRIRONOR.DaVinci.Gui
                         if (solutionTaskInSecondStep)
                         {
                             var itemsToBeExcluded = new List<IWeighingResultItem> { selectedItem };
-                            currentSolutionTask.ExcludeItems(itemsToBeExcluded, OnItemExcluded);
+                            currentSolutionTask.ExcludeItems(itemsToBeExcluded, OnItemExcluded, string.Empty);
                         }
                         else
                         {

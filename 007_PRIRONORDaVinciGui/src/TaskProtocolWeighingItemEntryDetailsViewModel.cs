@@ -576,7 +576,7 @@ namespace PRIRONOR.DaVinci.Gui
 			TargetWeight = Format(item.TargetWeightSolution, item.TargetWeightSolutionUnit);
 			// A volumetric target is labelled as a volume and every other type as a weight, even
 			// though both bind to the same TargetWeight value.
-			TargetWeightLabel = method.TargetConcentrationUnitType == ConcentrationUnitType.VolumetricConcentration
+			TargetWeightLabel = method.TargetConcentrationUnitType == ConcentrationUnitType.Volumetric
 				? BlUtilities.Localization.Translate("{TaskProtocolTargetVolumeLabel}")
 				: BlUtilities.Localization.Translate("{TaskProtocolTargetWeightLabel}");
 			Density = Format(item.DensityOfSolution, "g/ml");

@@ -222,7 +222,7 @@ namespace PRIRONOR.DaVinci.Gui
             bool isQuickStateNotOk;
             using (new LockScope(ServiceLock.Instance))
             {
-                isQuickStateNotOk = WeighingItem.QuickState == QuickState.QuickStateNotOk;
+                isQuickStateNotOk = WeighingItem.QuickState == QuickState.NotOk;
             }
 
             IsQuickStateNotOk = isQuickStateNotOk;
@@ -236,7 +236,7 @@ namespace PRIRONOR.DaVinci.Gui
             bool isQuickStateExcluded;
             using (new LockScope(ServiceLock.Instance))
             {
-                isQuickStateExcluded = WeighingItem.QuickState == QuickState.QuickStateExcluded;
+                isQuickStateExcluded = WeighingItem.QuickState == QuickState.Excluded;
             }
 
             IsQuickStateExcluded = isQuickStateExcluded;
@@ -548,7 +548,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // is a solution method; anything else throws an invalid cast exception.
                 var solutionTask = (ISolutionTask)solutionItem.Task;
                 var method = (ISolutionMethod)solutionItem.Task.Method;
-                var isVolumetricConcentrationUnitSelected = method.TargetConcentrationUnitType == ConcentrationUnitType.VolumetricConcentration;
+                var isVolumetricConcentrationUnitSelected = method.TargetConcentrationUnitType == ConcentrationUnitType.Volumetric;
                 // With a volumetric target unit, the volumetric concentration and its unit are
                 // shown; otherwise the plain actual concentration is shown, with the method's
                 // concentration unit for direct input or the task's stock solution unit for other

@@ -394,7 +394,7 @@ namespace PRIRONOR.DaVinci.Gui
                         // continuing the task was successfull
                         _guiWorker.DoTask(() => _flyInGuiService.TopFlyInState = FlyInState.Hidden);
                     }
-                    else if (continueTaskPreventionReason == StartTaskPreventionReason.QuantosModuleNotAvailable)
+                    else if (continueTaskPreventionReason == StartTaskPreventionReason.RequiredQuantosModuleNotAvailable)
                     {
                         // QuantosModuleNotAvailable
                         _guiWorker.DoTask(ShowQuantosNotAvailableMessage);

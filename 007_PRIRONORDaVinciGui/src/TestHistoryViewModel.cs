@@ -241,7 +241,7 @@ namespace PRIRONOR.DaVinci.Gui
                     {
                         RoutineTestDataViewModel.Update(SelectedItem.DataObject, false);
                         ShowView(
-                                ViewKeys.TestHistoryDetail, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.CompleteUnfreeze));
+                                ViewKeys.TestHistoryDetail, new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Sequential));
                         ShowView(ViewKeys.TestHistoryRoutineTestData, new NavigationTicket());
                     });
         }
@@ -252,7 +252,7 @@ namespace PRIRONOR.DaVinci.Gui
             // used in ShowDetail.
             HideView(ViewKeys.TestHistoryRoutineTestData, new NavigationTicket());
             HideView(
-                    ViewKeys.TestHistoryDetail, new NavigationTicket("SlideOutRight", NavigationTriggerStrategy.CompleteUnfreeze));
+                    ViewKeys.TestHistoryDetail, new NavigationTicket("SlideOutRight", NavigationTriggerStrategy.Sequential));
         }
 
         protected override void OnReleaseResources()

@@ -220,7 +220,7 @@ namespace PRIRONOR.DaVinci.Gui
       ITestWeight firstTestWeight = newWeightsToAdd.FirstOrDefault();
 
       _requiredNominalWeight = firstTestWeight?.NominalWeight ?? 0;
-      _requiredNominalWeightUnit = firstTestWeight?.NominalWeightUnit ?? Devices.MtRpc.Weighing.WeightUnit.Grams;
+      _requiredNominalWeightUnit = firstTestWeight?.NominalWeightUnit ?? Devices.MtRpc.Weighing.WeightUnit.Gram;
       _requiredWeightClass = firstTestWeight?.WeightClass ?? WeightClass.Undefined;
     }
 
@@ -271,16 +271,16 @@ namespace PRIRONOR.DaVinci.Gui
         if (testWeights.Count(AdjustmentValidation.IsNominalWeightValidForAdjustment) < 1)
         {
           // The range is always shown in grams, whatever unit the weights use.
-          decimal minimalTestWeightValue = AdjustmentValidation.GetMinimalAdjustmentWeight(Devices.MtRpc.Weighing.WeightUnit.Grams);
-          decimal maximalTestWeightValue = AdjustmentValidation.GetMaximalAdjustmentWeight(Devices.MtRpc.Weighing.WeightUnit.Grams);
-          errorMessages.Add(_localization.Translate("{TestWeightEditorEnterNominalWeightRangeMessageBoxMessage}", minimalTestWeightValue, maximalTestWeightValue, Devices.MtRpc.Weighing.WeightUnit.Grams));
+          decimal minimalTestWeightValue = AdjustmentValidation.GetMinimalAdjustmentWeight(Devices.MtRpc.Weighing.WeightUnit.Gram);
+          decimal maximalTestWeightValue = AdjustmentValidation.GetMaximalAdjustmentWeight(Devices.MtRpc.Weighing.WeightUnit.Gram);
+          errorMessages.Add(_localization.Translate("{TestWeightEditorEnterNominalWeightRangeMessageBoxMessage}", minimalTestWeightValue, maximalTestWeightValue, Devices.MtRpc.Weighing.WeightUnit.Gram));
         }
 
         if (testWeights.Count(AdjustmentValidation.IsActualWeightValidForAdjustment) < 1)
         {
-          decimal minimalActualWeightValue = AdjustmentValidation.GetMinimalAdjustmentWeight(Devices.MtRpc.Weighing.WeightUnit.Grams);
-          decimal maximalActualWeightValue = AdjustmentValidation.GetMaximalAdjustmentWeight(Devices.MtRpc.Weighing.WeightUnit.Grams);
-          errorMessages.Add(_localization.Translate("{TestWeightEditorEnterActualWeightRangeMessageBoxMessage}", minimalActualWeightValue, maximalActualWeightValue, Devices.MtRpc.Weighing.WeightUnit.Grams));
+          decimal minimalActualWeightValue = AdjustmentValidation.GetMinimalAdjustmentWeight(Devices.MtRpc.Weighing.WeightUnit.Gram);
+          decimal maximalActualWeightValue = AdjustmentValidation.GetMaximalAdjustmentWeight(Devices.MtRpc.Weighing.WeightUnit.Gram);
+          errorMessages.Add(_localization.Translate("{TestWeightEditorEnterActualWeightRangeMessageBoxMessage}", minimalActualWeightValue, maximalActualWeightValue, Devices.MtRpc.Weighing.WeightUnit.Gram));
         }
 
         if (testWeights.Count(AdjustmentValidation.IsCalibrationDateValidForAdjustment) < 1)

@@ -367,7 +367,7 @@ namespace PRIRONOR.DaVinci.Gui
             SelectedGroup = groupViewModel;
             IsNewGroup = groupViewModel.Group.IsNew;
             ShowView(ViewKeys.UserManagementGroupContent,
-                new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Push));
+                new NavigationTicket("SlideInRight", NavigationTriggerStrategy.Sequential));
             ShowView(ViewKeys.UserManagementGroupBoundary, new NavigationTicket());
         }
 

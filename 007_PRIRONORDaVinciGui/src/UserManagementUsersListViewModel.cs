@@ -543,7 +543,7 @@ namespace PRIRONOR.DaVinci.Gui
 		private void HandleGroupAssignmentsCommand()
 		{
 			SelectedUser.SynchronizeGroupAssignments(HasModifyUserManagementPermission);
-			ShowView(ViewKeys.UserManagementUserAssignedGroupsContent, new NavigationTicket(auxiliaryAllowMergeTarget: "SlideInRight", navigationTriggerStrategy: NavigationTriggerStrategy.FireAndForgetASynchronously));
+			ShowView(ViewKeys.UserManagementUserAssignedGroupsContent, new NavigationTicket(animationName: "SlideInRight", trigger: NavigationTriggerStrategy.Sequential));
 			ShowView(ViewKeys.UserManagementUserAssignedGroupsBoundary, new NavigationTicket());
 		}
 
@@ -694,7 +694,7 @@ namespace PRIRONOR.DaVinci.Gui
 			// The slide-in animation is used only when coming from the list. The own-account view
 			// for users without permission opens without it.
 			var auxField = HasModifyUserManagementPermission ? "SlideInRight" : null;
-			ShowView(ViewKeys.UserManagementUserContent, new NavigationTicket(auxiliaryAllowMergeTarget: auxField, navigationTriggerStrategy: NavigationTriggerStrategy.FireAndForgetASynchronously));
+			ShowView(ViewKeys.UserManagementUserContent, new NavigationTicket(animationName: auxField, trigger: NavigationTriggerStrategy.Sequential));
 			ShowView(ViewKeys.UserManagementUserBoundary, new NavigationTicket());
 		}
 

@@ -960,15 +960,15 @@ namespace PRIRONOR.DaVinci.Gui
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Meters), UnitFontSize.Standard },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Feet), UnitFontSize.Standard },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Yards), UnitFontSize.Standard },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Grams), UnitFontSize.Large },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Pounds), UnitFontSize.Large },
+                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Gram), UnitFontSize.Large },
+                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Pound), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Milligrams), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Newton), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Oz), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.GrAvoirdupois), UnitFontSize.Large },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Ounces), UnitFontSize.Large },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.GrainsTroy), UnitFontSize.Large },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Penny), UnitFontSize.Large },
+                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Ounce), UnitFontSize.Large },
+                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Grain), UnitFontSize.Large },
+                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Pennyweight), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Tola), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.HKTael), UnitFontSize.Large }
             };
@@ -1328,7 +1328,7 @@ namespace PRIRONOR.DaVinci.Gui
                         {
                             // The gross value is converted to grams so it can be compared with the
                             // capacity, which is also converted to grams.
-                            decimal grossWeightInDefinitionUnit = weightUnit.ConvertTo(WeightUnit.Grams, grossWeightInSpecifiedUnit, _customUnit, false).Value;
+                            decimal grossWeightInDefinitionUnit = weightUnit.ConvertTo(WeightUnit.Gram, grossWeightInSpecifiedUnit, _customUnit, false).Value;
                             result = CalculateCapacityIndicatorFillPercent(grossWeightInDefinitionUnit);
                         }
 
@@ -1455,7 +1455,7 @@ namespace PRIRONOR.DaVinci.Gui
                 return 0f;
             }
 
-            decimal? maxCapacity = _loadcellSettings.DefinitionUnit.ConvertTo(WeightUnit.Grams, totalRange.Maximum, null, false);
+            decimal? maxCapacity = _loadcellSettings.DefinitionUnit.ConvertTo(WeightUnit.Gram, totalRange.Maximum, null, false);
             if (!maxCapacity.HasValue)
             {
                 return 0f;

@@ -11,5 +11,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         MMddyyyy = 2,
         DdMMmmmmyyyy = 3,
         MMmmmmDdyyyy = 4,
+        yyyyMMdd = 5,
+        yyyyMMdd2 = 6,
     }
 }

@@ -9,5 +9,6 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         Left = 0,
         Top = 1,
         Right = 2,
+        kFlyInHandleTop = Top,
     }
 }

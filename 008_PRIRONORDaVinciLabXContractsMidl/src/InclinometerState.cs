@@ -12,5 +12,13 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         Levelled = 2,
         None = 1,
         Undefined = 0,
+        Inactive = 5,
+        Warning = 6,
+        Error = Malfunction,
+        WithinRange = Levelled,
+        OutOfRange = OutOfLevel,
+        NotLeveled = OutOfLevel,
+        Leveled = Levelled,
+        Leveling = 7,
     }
 }

@@ -12,5 +12,6 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         Automatic = 2,
         None = 1,
         Undefined = 0,
+        OnDemand = 5,
     }
 }

@@ -12,5 +12,8 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         Off = 2,
         On = 1,
         Undefined = 0,
+        Charged = On,
+        Discharged = Off,
+        NotAvailable = NotConnected,
     }
 }

@@ -170,5 +170,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         labx_tasklist_state_empty = 2,
         placeholder = 1,
         Undefined = 0,
+        ItembarMore = 163,
+        ClearZ01Mw = 164,
     }
 }

@@ -10,5 +10,6 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         Forced = 2,
         Optional = 1,
         Inactive = 0,
+        Off = Inactive,
     }
 }

@@ -9,5 +9,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
     public enum LogOnButton : ushort {
         LabX = 1,
         Standalone = 0,
+        LogOn = LabX,
+        Offline = Standalone,
     }
 }

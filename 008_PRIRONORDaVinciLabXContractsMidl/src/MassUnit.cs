@@ -36,5 +36,16 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         Kilogram = 2,
         Gram = 1,
         Undefined = 0,
+        PieceWeight = Pieces,
+        Any = 29,
+        External = 30,
+        MilliEntier = 31,
+        MicroEntier = 32,
+        MesghalOfficial = 33,
+        MesghalCommercial = 34,
+        Tael = 35,
+        Covan = 36,
+        Don = 37,
+        TontokOrMun = 38,
     }
 }

@@ -11,5 +11,8 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         StaticThirdParty = 2,
         Static = 1,
         Undefined = 0,
+        IsoGold = 4,
+        IsoSilver = 5,
+        IsoMercury = 6,
     }
 }

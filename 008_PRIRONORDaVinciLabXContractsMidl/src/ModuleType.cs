@@ -11,5 +11,12 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         QLX3 = 2,
         Q3 = 1,
         Undefined = 0,
+        Met650 = 4,
+        Met2100 = 5,
+        MetMl = 6,
+        Terminal = 7,
+        DosingAndSampleChangerModule = 8,
+        DosingModuleManually = 9,
+        DosingModuleAutomatically = 10,
     }
 }

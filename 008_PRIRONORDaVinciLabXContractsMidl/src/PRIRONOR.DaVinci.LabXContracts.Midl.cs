@@ -49,6 +49,9 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Lift successful
         /// </summary>
         Success = 0,
+        DeviceError = 5,
+        DeviceNotReady = 6,
+        NoMovementNeeded = 7,
     }
     
     /// <summary>
@@ -76,6 +79,11 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Movement executed.
         /// </summary>
         Success = 0,
+        DeviceNotReady = NoSampleChangerAvailable,
+        Error = 4,
+        DeviceError = 5,
+        Cancelled = 6,
+        InstrumentNotSupported = 7,
     }
     
     /// <summary>
@@ -103,6 +111,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Moves only to the Home position
         /// </summary>
         Home = 0,
+        NextSample = 4,
     }
     
     /// <summary>
@@ -130,6 +139,9 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Number including sign; no decimal digits; no thousands separator.
         /// </summary>
         Int = 0,
+        DecimalSigned = 4,
+        IntegerSigned = Int,
+        Integer = UnsignedInt,
     }
     
     /// <summary>
@@ -194,6 +206,12 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Device of undefined type.
         /// </summary>
         Undefined = 0,
+        MonitorPrinter = 7,
+        Balance = 8,
+        Feeder = 9,
+        Microscope = 10,
+        RfidReader = 11,
+        Unknown = Undefined,
     }
     
     /// <summary>
@@ -211,6 +229,8 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Permission to use resources (keys)
         /// </summary>
         ResourcesEdit = 0,
+        Visible = 2,
+        UpdateSettings = SettingsEdit,
     }
     
     /// <summary>
@@ -243,6 +263,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Wizard state not known
         /// </summary>
         Undefined = 0,
+        Error = CanceledByError,
     }
     
     /// <summary>
@@ -260,6 +281,8 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Printing completed.
         /// </summary>
         Completed = 0,
+        PrintedSuccessfully = Completed,
+        PrintingFailed = Error,
     }
     
     /// <summary>
@@ -287,6 +310,8 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Value range type not known.
         /// </summary>
         Undefined = 0,
+        MultiRange = 4,
+        MultiPointRange = 5,
     }
     
     /// <summary>
@@ -349,6 +374,16 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// No or unknown readability
         /// </summary>
         Undefined = 0,
+        MINUS_1_MICROGRAMS = 11,
+        ZERO_MICROGRAMS = 12,
+        PLUS_1_MICROGRAMS = 13,
+        PLUS_2_MICROGRAMS = 14,
+        PLUS_3_MICROGRAMS = 15,
+        PLUS_4_MICROGRAMS = 16,
+        Max1us = 17,
+        Max10us = 18,
+        Max100us = 19,
+        Max1mgus = 20,
     }
     
     /// <summary>
@@ -371,6 +406,8 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Show result message and wait for OK button click.
         /// </summary>
         ShowMessage = 0,
+        Off = NoMessage,
+        OneMessageForwholeRun = 3,
     }
     
     /// <summary>
@@ -388,6 +425,8 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Carrier frequency 125 kHz
         /// </summary>
         Rf_125kHz = 0,
+        RfidCarrierFrequency1356MHz = Rf_13_56MHz,
+        RfidCarrierFrequencyUnknown = 2,
     }
     
     /// <summary>
@@ -445,6 +484,15 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// RFID command state not known.
         /// </summary>
         Undefined = 0,
+        Error = 10,
+        Rejected_busy = 11,
+        Busy = 12,
+        Idle = 13,
+        ReaderNotAvailable = 14,
+        ReaderNotReady = 15,
+        TagIsProtected = 16,
+        TagLost = 17,
+        Timeout = 18,
     }
     
     /// <summary>
@@ -472,6 +520,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// ISO 14223 protocol.
         /// </summary>
         ISO_14223 = 0,
+        ProtocolUnknown = 4,
     }
     
     /// <summary>
@@ -494,6 +543,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// External RFID reader device.
         /// </summary>
         External = 0,
+        Bluetooth = 3,
     }
     
     /// <summary>
@@ -521,6 +571,9 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// RFID scanning mode not known.
         /// </summary>
         Undefined = 0,
+        ActiveInventory = 4,
+        SingleScan = 5,
+        Stopped = NotActive,
     }
     
     /// <summary>
@@ -543,6 +596,8 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Connection state not known.
         /// </summary>
         Undefined = 0,
+        NoTag = Disconnected,
+        TagPresent = Connected,
     }
     
     /// <summary>
@@ -644,6 +699,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Shortcut not known.
         /// </summary>
         Undefined = 0,
+        Immediate = ImmediateStart,
     }
     
     /// <summary>
@@ -735,6 +791,11 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Unknown result. Always check if updated before evaluating.
         /// </summary>
         Undefined = 0,
+        Error = Failed,
+        DetectionError = 7,
+        ContactsOpen = 8,
+        Unknown = Undefined,
+        Disabled = 9,
     }
     
     /// <summary>
@@ -772,6 +833,8 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Undefined
         /// </summary>
         Undefined = 0,
+        Progress = Busy,
+        Information = Info,
     }
     
     /// <summary>
@@ -841,6 +904,8 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Undefined status.
         /// </summary>
         Undefined = 0,
+        SuccessfullySent = Ok,
+        SendingOfStringFailed = Error,
     }
     
     /// <summary>
@@ -1050,6 +1115,13 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Undefined system state
         /// </summary>
         Undefined = 0,
+        Air = 37,
+        WeighingChamber = 38,
+        Display = 39,
+        LeftInputsOutputs = 40,
+        NaturalWeighment = 41,
+        SystemdiscspacewarningWarning = 42,
+        SystemdiscspacewarningError = 43,
     }
     
     /// <summary>
@@ -1077,6 +1149,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Undefined
         /// </summary>
         Undefined = 0,
+        None = Undefined,
     }
     
     /// <summary>
@@ -1104,6 +1177,9 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Unknown tare type.
         /// </summary>
         Undefined = 0,
+        ActiveTaringOneTime = 4,
+        ActiveConstant = 5,
+        Automatic = 6,
     }
     
     /// <summary>
@@ -1151,6 +1227,13 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Unknown result.
         /// </summary>
         Undefined = 0,
+        InOverloadRange = Overload,
+        NotExecuted = 8,
+        TaringSucceededAndWeightStable = 9,
+        TaringSucceededAndWeightChanging = 10,
+        AboveMaximumRange = 11,
+        BelowMinimumRange = 12,
+        OutOfRange = 13,
     }
     
     /// <summary>
@@ -1183,6 +1266,9 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Test state not known.
         /// </summary>
         Undefined = 0,
+        CancelledByUser = Canceled,
+        CancelledByNewWeighing = 5,
+        ScaleCodeChanged = 6,
     }
     
     /// <summary>
@@ -1225,6 +1311,8 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Test schedule not known.
         /// </summary>
         Undefined = 0,
+        Once = 7,
+        Custom = 8,
     }
     
     /// <summary>
@@ -1257,6 +1345,10 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Test result state not known.
         /// </summary>
         Undefined = 0,
+        Pass = Ok,
+        Fail = Error,
+        CancelledByUser = 5,
+        CancelledByNewWeighing = 6,
     }
     
     /// <summary>
@@ -1284,6 +1376,10 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Test step type unknown.
         /// </summary>
         Undefined = 0,
+        Preload = 4,
+        Measurepoint = 5,
+        Postload = 6,
+        Positional = 7,
     }
     
     /// <summary>
@@ -1390,6 +1486,11 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Default system format
         /// </summary>
         Default = 0,
+        Unspecified = Default,
+        HHdotMMdotssAP = HH12DotMM,
+        HHdotMM = HH24DotMM,
+        hhcolonMMcolonssAP = HH12ColonMM,
+        HHcolonMM = HH24ColonMM,
     }
     
     /// <summary>
@@ -1442,6 +1543,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Unknown color
         /// </summary>
         Undefined = 0,
+        UnchangedSinceLastPrint = 9,
     }
     
     /// <summary>
@@ -1479,6 +1581,10 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Value release not known.
         /// </summary>
         Undefined = 0,
+        Filtered = 6,
+        Minimum = 7,
+        TimeExpanded = 8,
+        ValueExpanded = 9,
     }
     
     /// <summary>
@@ -1501,6 +1607,8 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Accept without restrictions.
         /// </summary>
         Accept = 0,
+        Ignore = Accept,
+        Cancel = DoNotAccept,
     }
     
     /// <summary>
@@ -1523,6 +1631,10 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// New scroll position is the item number at the top of view port
         /// </summary>
         ScrollPositionTop = 0,
+        Default = ScrollPositionCurrent,
+        Override = ScrollPositionVisualState,
+        Initialized = ScrollPositionVisualState,
+        ScrollToTop = ScrollPositionTop,
     }
     
     /// <summary>
@@ -1565,6 +1677,9 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Weighing environment not known.
         /// </summary>
         Undefined = 0,
+        Disturbed = 7,
+        Normal = 8,
+        AbioCalm = 9,
     }
     
     /// <summary>
@@ -1602,6 +1717,11 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Undefined.
         /// </summary>
         Undefined = 0,
+        Fast = 6,
+        Standard = 7,
+        Fine = 8,
+        PanCarrierFast = 9,
+        PanCarrierStandard = 10,
     }
     
     /// <summary>
@@ -1644,6 +1764,13 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Unknown.
         /// </summary>
         Undefined = 0,
+        NotStable = 7,
+        Unstable = NotStable,
+        WeightNotStable = NotStable,
+        Stable = Ok,
+        StableWeight = Ok,
+        Overrange = 8,
+        NotYetWeighed = 9,
     }
     
     /// <summary>
@@ -1746,6 +1873,20 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// None / undefined.
         /// </summary>
         Undefined = 0,
+        WeightClass1 = 19,
+        WeightClass2 = 20,
+        WeightClass3 = 21,
+        WeightClass4 = 22,
+        WeightClassM1_1 = 23,
+        WeightClassM1_2 = 24,
+        WeightClassM1_3 = 25,
+        WeightClassM2_1 = 26,
+        WeightClassM2_2 = 27,
+        WeightClassM2_3 = 28,
+        WeightClassM3_1 = 29,
+        WeightClassM3_2 = 30,
+        WeightClassM3_3 = 31,
+        WeightClassOther = 32,
     }
     
     /// <summary>
@@ -1835,6 +1976,12 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Weight state not known.
         /// </summary>
         Undefined = 0,
+        Gross = Available,
+        Invalid = 6,
+        ZeroRange = 7,
+        InclusiveTaringRange = 8,
+        ExceededZeroSettingCapacity = 9,
+        ExceededTaringCapacity = 10,
     }
     
     /// <summary>
@@ -1882,5 +2029,10 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Unknown result.
         /// </summary>
         Undefined = 0,
+        OutOfLimit = OutOfZeroRange,
+        NotExecuted = 8,
+        Imbalanced = 9,
+        AboveMaximumRange = 10,
+        BelowMinimumRange = 11,
     }
 }

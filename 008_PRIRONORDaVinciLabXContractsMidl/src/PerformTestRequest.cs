@@ -75,6 +75,16 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             set;
         }
 
+        /// <summary>
+        /// Ids of the test weights to use for the test.
+        /// </summary>
+        [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+        public string[] TestWeightIds
+        {
+            get;
+            set;
+        }
+
         [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public override bool Equals(object obj)
         {
@@ -130,6 +140,11 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
                 return false;
             }
 
+            if (!EqualsHelper.Equals<string>(this.TestWeightIds, typedObject.TestWeightIds))
+            {
+                return false;
+            }
+
             return true;
         }
 
@@ -144,6 +159,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             hash = (hash * 23) + this.Trigger.GetHashCode();
             hash = (hash * 23) + HashCodeHelper.GetHashCode(this.UserName);
             hash = (hash * 23) + this.ShowResultMessage.GetHashCode();
+            hash = (hash * 23) + HashCodeHelper.GetHashCode(this.TestWeightIds);
 
             return hash;
         }
@@ -166,6 +182,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             writer.Write(this.Trigger);
             writer.Write(this.UserName, 1024);
             writer.Write(this.ShowResultMessage);
+            writer.Write(this.TestWeightIds, 1024, 100);
         }
 
         [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
@@ -177,6 +194,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             this.Trigger = reader.ReadEnum<TestTrigger>();
             this.UserName = reader.ReadString();
             this.ShowResultMessage = reader.ReadBool();
+            this.TestWeightIds = reader.ReadArrayString();
         }
     }
 }

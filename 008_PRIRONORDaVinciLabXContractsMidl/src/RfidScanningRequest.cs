@@ -24,6 +24,22 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             set;
         }
 
+        /// <summary>
+        /// True when no driver list was sent (nil), so all drivers of the device are scanned.
+        /// </summary>
+        public bool IsDriverListNil
+        {
+            get { return this.Driver == null; }
+        }
+
+        /// <summary>
+        /// The sent driver list (the driver numbers are the reader's port numbers).
+        /// </summary>
+        public int[] PortNumber
+        {
+            get { return this.Driver == null ? null : Array.ConvertAll(this.Driver, driver => (int)driver); }
+        }
+
         [GeneratedCode("MT.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public override bool Equals(object obj)
         {

@@ -20,6 +20,9 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
         
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
         public int SetIonizationTimeAfterDoorClosedInSeconds { get; set; }
+
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
+        public byte IonizerNumber { get; set; }
         
         #region Equals, GetHashCode
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
@@ -59,6 +62,10 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             {
                 return false;
             }
+            if (this.IonizerNumber != typedObject.IonizerNumber)
+            {
+                return false;
+            }
             return true;
         }
 
@@ -70,6 +77,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             hash = hash * 23 + this.IsIonizerAutomaticActive.GetHashCode();
             hash = hash * 23 + this.SetIonizerActiveAfterDoorOpened.GetHashCode();
             hash = hash * 23 + this.SetIonizationTimeAfterDoorClosedInSeconds.GetHashCode();
+            hash = hash * 23 + this.IonizerNumber.GetHashCode();
             return hash;
         }
         #endregion
@@ -89,6 +97,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             writer.Write(this.IsIonizerAutomaticActive);
             writer.Write(this.SetIonizerActiveAfterDoorOpened);
             writer.Write(this.SetIonizationTimeAfterDoorClosedInSeconds);
+            writer.Write(this.IonizerNumber);
         }
 
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
@@ -97,6 +106,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl
             this.IsIonizerAutomaticActive = reader.ReadBool();
             this.SetIonizerActiveAfterDoorOpened = reader.ReadBool();
             this.SetIonizationTimeAfterDoorClosedInSeconds = reader.ReadInt32();
+            this.IonizerNumber = reader.ReadUInt8();
         }
         #endregion
     }

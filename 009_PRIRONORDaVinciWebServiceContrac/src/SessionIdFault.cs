@@ -28,5 +28,7 @@ namespace PRIRONOR.DaVinci.WebServiceContracts
         [MultilineDescription(
             Lines = new[] { "The session ID is not valid. (Was the session closed because of a time-out?)." })]
         NoValidSessionId,
+        [XmlIgnore] NullSessionId = NoSessionId,
+        [XmlIgnore] InvalidSessionId = NoValidSessionId,
     }
 }

@@ -197,6 +197,29 @@ namespace PRIRONOR.DaVinci.Database.Tests
         }
 
         [Fact]
+        public void ClonedEntityIsNewAndCarriesEveryOtherColumn()
+        {
+            // The settings and test weight importers save clones of the import file's records.
+            foreach (Type entity in new[] { typeof(SystemSettingsEntity), typeof(TestWeightEntity) })
+            {
+                object source = Activator.CreateInstance(entity);
+                PropertyInfo[] columns = entity.GetProperties().Where(p => p.CanWrite && p.GetSetMethod() != null).ToArray();
+                foreach (PropertyInfo column in columns)
+                {
+                    Type type = Nullable.GetUnderlyingType(column.PropertyType) ?? column.PropertyType;
+                    column.SetValue(source, type == typeof(string) ? "x" : type == typeof(Guid) ? Guid.NewGuid()
+                        : type == typeof(DateTime) ? new DateTime(2020, 1, 2) : Convert.ChangeType(7, type), null);
+                }
+                entity.GetProperty("EntityId").SetValue(source, (long?)5, null);
+
+                object clone = ((ICloneable)source).Clone();
+
+                Assert.Null(entity.GetProperty("EntityId").GetValue(clone, null));
+                Assert.All(columns, c => Assert.Equal(c.GetValue(source, null), c.GetValue(clone, null)));
+            }
+        }
+
+        [Fact]
         public void FileWithoutVersionTableIsRecreated()
         {
             File.WriteAllText(DatabaseFile, "not a database");

@@ -46,5 +46,29 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl.Tests
             Assert.Null(back.Measurement.TareTimestamp);
             Assert.Equal(12345, back.Measurement.NetWeight.Value.Value.Low);
         }
+
+        [Fact]
+        public void PerformTestRequestCarriesTheTestWeightIds()
+        {
+            var request = new PerformTestRequest { UserName = "u", TestWeightIds = new[] { "TW-1", "TW-2" } };
+
+            PerformTestRequest back = RoundTrip(request);
+
+            Assert.Equal(request, back);
+            Assert.Equal(new[] { "TW-1", "TW-2" }, back.TestWeightIds);
+            Assert.NotEqual(request, RoundTrip(new PerformTestRequest { UserName = "u", TestWeightIds = new[] { "TW-1" } }));
+            Assert.Null(RoundTrip(new PerformTestRequest()).TestWeightIds);
+        }
+
+        [Fact]
+        public void RfidScanningRequestTellsANilDriverListFromASentOne()
+        {
+            RfidScanningRequest all = RoundTrip(new RfidScanningRequest { DeviceNumber = 1 });
+            RfidScanningRequest some = RoundTrip(new RfidScanningRequest { DeviceNumber = 1, Driver = new byte[] { 2, 5 } });
+
+            Assert.True(all.IsDriverListNil);
+            Assert.False(some.IsDriverListNil);
+            Assert.Equal(new[] { 2, 5 }, some.PortNumber);
+        }
     }
 }

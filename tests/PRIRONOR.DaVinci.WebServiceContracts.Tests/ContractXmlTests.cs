@@ -33,5 +33,19 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Tests
             Assert.True(back.Stable);
             Assert.Equal(WeightSampleStatus.Overload, back.Status);
         }
+
+        [Fact]
+        public void StatusNamesThatMeanAnExistingValueGoOutUnderTheContractName()
+        {
+            var serializer = new XmlSerializer(typeof(WeightSample));
+            var writer = new StringWriter();
+            serializer.Serialize(writer, new WeightSample { Status = WeightSampleStatus.Valid });
+            Assert.Contains(">Ok</Status>", writer.ToString());
+
+            writer = new StringWriter();
+            serializer.Serialize(writer, new WeightSample { Status = WeightSampleStatus.NotWeighed });
+            var back = (WeightSample)serializer.Deserialize(new StringReader(writer.ToString()));
+            Assert.Equal(WeightSampleStatus.NotWeighed, back.Status);
+        }
     }
 }

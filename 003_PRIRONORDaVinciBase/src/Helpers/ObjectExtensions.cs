@@ -22,5 +22,12 @@ namespace PRIRONOR.DaVinci.Base.Helpers
         {
             return value != null ? function(value) : default(TResult);
         }
+        /// <summary>
+        /// The function's result for the value, or the given default when the value is null.
+        /// </summary>
+        public static TResult WhenNotNull<T, TResult>(this T value, Func<T, TResult> function, TResult defaultValue)
+        {
+            return value != null ? function(value) : defaultValue;
+        }
     }
 }

@@ -8,6 +8,25 @@ namespace PRIRONOR.DaVinci.Base.Progress
       Success,
       Canceled,
       Abort,
-      Exception
+      Exception,
+      Cleared,
+      TimedOut,
+
+      // Names under which callers read the values above.
+      Successful = Success,
+      ExecutionFinished = Success,
+      Result = Success,
+      Cancel = Canceled,
+      Cancelled = Canceled,
+      CancelRequested = Canceled,
+      ExecutionCanceled = Canceled,
+      NotCompleted = Canceled,
+      // Stopped from outside (e.g. by the host); with a result the result still counts.
+      StopExternal = Canceled,
+      Aborted = Abort,
+      InvalidProcessControllerState = Abort,
+      Failed = Exception,
+      FailedWithException = Exception,
+      ExecutionFailed = Exception
    }
 }

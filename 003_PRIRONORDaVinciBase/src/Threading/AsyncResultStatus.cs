@@ -17,6 +17,8 @@ namespace PRIRONOR.DaVinci.Base.Threading
       /// <remarks>
       /// Note: An operation can both be canceled and faulted. In this case, the operation returns with an exception.
       /// </remarks>
-      Faulted
+      Faulted,
+      Running,
+      Succeeded = Completed
    }
 }

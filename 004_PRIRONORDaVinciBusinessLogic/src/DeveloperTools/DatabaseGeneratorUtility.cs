@@ -429,7 +429,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DeveloperTools
                     PeripheralType.LabelSwitch,
                     PeripheralType.AntiStaticKit,
                     PeripheralType.BarcodeScanner,
-                    PeripheralType.MtSicsClientSerial
+                    PeripheralType.MtSicsClient
                 };
 
             // Types cycle by index modulo 7, so with ten peripherals indexes 0 and 7 are printers,
@@ -446,7 +446,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DeveloperTools
 
             switch (type)
             {
-                case PeripheralType.MtSicsClientSerial:
+                case PeripheralType.MtSicsClient:
                     peripheral = CreateMtSicsClient(index, serialNumber);
                     break;
                 case PeripheralType.Printer:
@@ -741,7 +741,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DeveloperTools
                 testWeight.Name = StringHelper.Format("T{1}{0:00}", i, formattedType);
                 testWeight.NominalWeight = i % 4 + 1;
                 testWeight.NominalWeightUnit = WeightUnit.Milligram;
-                testWeight.WeightClass = i % 2 > 0 ? WeightClass.OtherWeightClass : WeightClass.E1;
+                testWeight.WeightClass = i % 2 > 0 ? WeightClass.Own : WeightClass.E1;
                 testWeightService.AddIndividualTestWeight(testWeight);
                 _realTestWeights.Add((IInternalIndividualTestWeight)testWeight);
             }
@@ -859,7 +859,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DeveloperTools
             // Skips the first AdjustmentOutcome value. Outcomes cycle through the remaining values
             // by index.
             var result = outcomes[index % (outcomes.Length - 1) + 1];
-            var hasFinalResult = result == AdjustmentOutcome.Pass || result == AdjustmentOutcome.Fail;
+            var hasFinalResult = result == AdjustmentOutcome.Passed || result == AdjustmentOutcome.Failed;
             // As-found results appear for index % 10 in 4 to 7 and as-left results for 2 to 5, so
             // 4 and 5 have both.
             var hasAsFoundResult = (index % 10) >= 4 && (index % 10) <= 7;
@@ -878,7 +878,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DeveloperTools
                                   ReferenceWeightUnit =
                                       isAdjustmentWithInternal ? (int?)WeightUnit.Milligram : weight.ActualWeightUnit,
                                   AdjustmentType = isAdjustmentWithInternal ? 0 : 1,
-                                  Method = isAdjustmentWithInternal ? (int)AdjustmentMethod.InternalAdjustmentWithInternal : (int)AdjustmentMethod.ExternalCheckWithCentric100G,
+                                  Method = isAdjustmentWithInternal ? (int)PRIRONOR.DaVinci.Devices.MtRpc.Adjustment.AdjustmentMethod.UserInternalCal : (int)PRIRONOR.DaVinci.Devices.MtRpc.Adjustment.AdjustmentMethod.UserExternalTest,
                                   Trigger = (int)triggers[index % triggers.Length],
                                   UserName = GetUserName(index),
                                   Result = (int)result,
@@ -1004,10 +1004,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DeveloperTools
                                   EndDate = creationTime.AddMinutes((index % 10) * 5),
                                   Result = (int)result,
                                   InLevel =
-                                      result == RoutineTestResult.Pass && result == RoutineTestResult.Warning || Random.Next(0, 2) < 2,
+                                      result == RoutineTestResult.Passed && result == RoutineTestResult.PassedWithWarning || Random.Next(0, 2) < 2,
                                   StandardDeviation = (index % 10) / 1000m,
                                   Temperature = 22m + (index % 10) / 1000m,
-                                  Trigger = Random.Next(0, 2) < 2 ? (int)RoutineTestTrigger.Manually : (int)RoutineTestTrigger.Automatically
+                                  Trigger = Random.Next(0, 2) < 2 ? (int)RoutineTestTrigger.Manual : (int)RoutineTestTrigger.Automatic
                               };
             // The history must be saved before its step history, which uses its EntityId.
             _daVinciDatabase.QualityManagementDal.RoutineTestHistoryRepository.Save(history);
@@ -1038,7 +1038,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DeveloperTools
                     throw new ArgumentOutOfRangeException("Unexpected test type: " + routineTest.TestType);
             }
 
-            var previousStepResult = RoutineTestStepResult.Pass;
+            var previousStepResult = RoutineTestStepResult.Ok;
             // The counter runs across all repetitions, so result ids stay unique within one test
             // history, for example Weight1 to Weight8.
             var resultCounter = 1;
@@ -1133,29 +1133,29 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DeveloperTools
                                                                  BaseRoutineTestStep step,
                                                                  RoutineTestHistory routineTestHistory)
         {
-            if (previousStepResult == RoutineTestStepResult.Pass || previousStepResult == RoutineTestStepResult.Warning)
+            if (previousStepResult == RoutineTestStepResult.Ok || previousStepResult == RoutineTestStepResult.Warning)
             {
                 switch (step.StepType)
                 {
                     case RoutineTestStepType.Zero:
-                        previousStepResult = RoutineTestStepResult.Pass;
+                        previousStepResult = RoutineTestStepResult.Ok;
                         break;
                     default:
                         // ReSharper disable PossibleInvalidOperationException
                         var result = (RoutineTestResult)routineTestHistory.Result;
                         switch (result)
                         {
-                            case RoutineTestResult.Pass:
-                                previousStepResult = RoutineTestStepResult.Pass;
+                            case RoutineTestResult.Passed:
+                                previousStepResult = RoutineTestStepResult.Ok;
                                 break;
-                            case RoutineTestResult.Warning:
+                            case RoutineTestResult.PassedWithWarning:
                                 previousStepResult = RoutineTestStepResult.Warning;
                                 break;
-                            case RoutineTestResult.Fail:
-                                previousStepResult = RoutineTestStepResult.Fail;
+                            case RoutineTestResult.Failed:
+                                previousStepResult = RoutineTestStepResult.Error;
                                 break;
-                            case RoutineTestResult.NotExecuted:
-                                previousStepResult = RoutineTestStepResult.NotExecuted;
+                            case RoutineTestResult.Unknown:
+                                previousStepResult = RoutineTestStepResult.Unknown;
                                 break;
                             default:
                                 throw new ArgumentOutOfRangeException("Unexpected test result: " + result);
@@ -1166,7 +1166,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DeveloperTools
             }
             else
             {
-                previousStepResult = RoutineTestStepResult.NotExecuted;
+                previousStepResult = RoutineTestStepResult.Unknown;
             }
 
             return previousStepResult;

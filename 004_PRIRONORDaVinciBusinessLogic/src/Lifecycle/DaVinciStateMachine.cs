@@ -423,7 +423,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
                 var serverSideSicsRpcPort = _iocContainer.GetInstance<ServerSideSicsRpcPort>();
                 if (serverSideSicsRpcPort != null)
                 {
-                    serverSideSicsRpcPort.State = RpcPortState.Online;
+                    serverSideSicsRpcPort.State = RpcPortState.Open;
                 }
                 _iocContainer.GetInstance<ICreatorAndActivator>("LabXServerCreator").Deactivate();
                 _iocContainer.UnregisterEntries<ILabXDoorAutomationConfiguration>();

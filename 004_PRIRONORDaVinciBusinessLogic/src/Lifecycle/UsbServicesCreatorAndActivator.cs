@@ -112,7 +112,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
                 // The command channel is marked disposed and detached from the command service
                 // before the serial port closes, so the service never holds a channel whose port
                 // is already shut.
-                usbWritableServerSideSicsRpcPort.State = RpcPortState.Dispose;
+                usbWritableServerSideSicsRpcPort.State = RpcPortState.Closed;
                 var mtSicsService = (MtSicsService.MtSicsService) _container.GetInstance<IMtSicsService>();
                 mtSicsService.UsbDeviceSicsPort = null;               
                 usbSystemSerialPort.Close();

@@ -293,9 +293,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
 
                             _result.WeightInGram = new WeightWithoutUnit
                             {
-                                GrossWeight = grossGram.GetFormattedWeight(),
-                                NetWeight = netGram.GetFormattedWeight(),
-                                TareWeight = tareGram.GetFormattedWeight()
+                                GrossWeight = WeightHelper.GetFormattedWeight(grossGram),
+                                NetWeight = WeightHelper.GetFormattedWeight(netGram),
+                                TareWeight = WeightHelper.GetFormattedWeight(tareGram)
                             };
                         }
                     }
@@ -347,7 +347,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             var random = (decimal)(RandomGenerator.NextDouble() * (double)(_rangeDefinition.Maximum - tareNative));
             var adjustedRandom = _rangeUnit.ConvertTo(DisplayUnit, random, customUnit);
 
-            var formattedRandom = adjustedRandom.GetFormattedWeight();
+            var formattedRandom = WeightHelper.GetFormattedWeight(adjustedRandom);
             var result = AdjustWithReadability(formattedRandom);
             return result;
         }
@@ -385,7 +385,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
         /// </summary>
         private DateTime _lastFactCheck = DateTime.MinValue;
 
-        // Written by helper 004-C: the timer callback was missing. Every FactTriggerFrequency it
+        // Every FactTriggerFrequency it
         // raises a pending Timer adjustment when one of today's enabled FACT times (settings mock)
         // has passed since the previous check. The first tick only sets the starting point.
         private void OnFactTriggerTimer(object state)
@@ -2235,9 +2235,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
 
                     _result.WeightInGram = new WeightWithoutUnit
                     {
-                        GrossWeight = grossGram.GetFormattedWeight(),
-                        NetWeight = netGram.GetFormattedWeight(),
-                        TareWeight = tareGram.GetFormattedWeight()
+                        GrossWeight = WeightHelper.GetFormattedWeight(grossGram),
+                        NetWeight = WeightHelper.GetFormattedWeight(netGram),
+                        TareWeight = WeightHelper.GetFormattedWeight(tareGram)
                     };
                 }
         }

@@ -526,7 +526,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal
         /// <paramref name="sendI4"/> the I4 answer (terminal serial number) is sent unasked, so the
         /// production PC learns which terminal it is connected to.
         /// </summary>
-        /// <remarks>Written by helper 004-C from its caller (DaVinciProductionBusinessLogic.StartSicsServer), as the counterpart of Stop.</remarks>
+        /// <remarks>Written from its caller (DaVinciProductionBusinessLogic.StartSicsServer), as the counterpart of Stop.</remarks>
         /// <param name="sicsPort">The SICS port on the adapter's serial port.</param>
         /// <param name="portName">The adapter's port name (e.g. "COM3"), reported by ClientPortName.</param>
         /// <param name="sendI4">Whether to send the I4 answer right away.</param>

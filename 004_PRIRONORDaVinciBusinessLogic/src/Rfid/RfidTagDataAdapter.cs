@@ -174,7 +174,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Rfid
             }
             Array.Copy(DecimalNumber.ConvertDecimalToDecimal64(rfidTagData.CorrectionFactor), 0, titrationRfidTagData, 85, 8);
             Array.Copy(DecimalNumber.ConvertDecimalToDecimal32(rfidTagData.Density), 0, titrationRfidTagData, 93, 4);
-            Array.Copy(DecimalNumber.ConvertDecimalToDecimal64(rfidTagData.SampleSize), 0, titrationRfidTagData, 97, 8);
+            // (004-C) SampleSize is optional: no value is written as decimal64 NaN (0x7C00000000000000),
+            // which ConvertDecimal64ToDecimal reads back as null.
+            Array.Copy(rfidTagData.SampleSize.HasValue
+                           ? DecimalNumber.ConvertDecimalToDecimal64(rfidTagData.SampleSize.Value)
+                           : BitConverter.GetBytes(0x7C00000000000000UL), 0, titrationRfidTagData, 97, 8);
             // The CRC must be computed last, after every field has been written, because
             // FromByteArray checks it over bytes 0-104.
             Array.Copy(BitConverter.GetBytes(Crc16.ComputeChecksum(titrationRfidTagData.SubArray(0, 105))), 0,

@@ -12,7 +12,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
     /// SystemMessages.xml: the terminal's type data and, when a loadcell is registered, the bridge's.
     /// </summary>
     /// <remarks>
-    /// Written by helper 004-C from its only caller (ServiceOperationService.AddBalanceInfoToZipArchive);
+    /// Written from its only caller (ServiceOperationService.AddBalanceInfoToZipArchive);
     /// the original element set is unknown. It is built like <see cref="SystemMessagesFile"/>.
     /// </remarks>
     public class BalanceInfoFile

@@ -902,7 +902,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
             {
                 get
                 {
-                    return SettingsProvider.GetDefinedEnumPropertyOrUpdateWithDefault(MtSicsModePropertyName, MtSicsMode.Off);
+                    return SettingsProvider.GetDefinedEnumPropertyOrUpdateWithDefault(MtSicsModePropertyName, MtSicsMode.Inactive);
                 }
 
                 set

@@ -52,6 +52,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.SystemMessage
         McpTempOrOverCurrentError,
         McpConnectionError,
         RfidReaderConnectionError,
-        UnknownSubDeviceDetected
+        UnknownSubDeviceDetected,
+
+        /// <summary>
+        /// Name under which 007's GUI (BalanceInfoViewModel) reads LicenseAgreementMissing.
+        /// </summary>
+        EulaNotAgreed = LicenseAgreementMissing
     }
 }

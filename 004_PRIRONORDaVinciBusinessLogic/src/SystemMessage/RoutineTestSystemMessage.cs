@@ -99,7 +99,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.SystemMessage
         // The lock is reentrant, so these getters can be called from code that already holds it,
         // such as Description and Update.
         return Lock.DoSafe(
-          () => Test.LastResult == RoutineTestResult.Fail && Test.LastResult.HasValue);
+          () => Test.LastResult == RoutineTestResult.Failed && Test.LastResult.HasValue);
       }
     }
 

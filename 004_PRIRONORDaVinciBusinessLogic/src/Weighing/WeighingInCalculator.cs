@@ -266,7 +266,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
 				// 1000 %.
 				decimal percent = Math.Max(_rangePercentDefinition.Minimum, Math.Min(_rangePercentDefinition.Maximum, tolerance));
 				decimal? targetinGram =
-					WeightUnit.Gram.CalculatePercent(percent, target, Configuration.CustomUnit);
+					WeightUnit.Gram.CalculatePercent(percent, target, Configuration.CustomUnit, true);
 
 				return targetinGram == null ? (decimal?) null : Math.Abs(targetinGram.Value);
 			}

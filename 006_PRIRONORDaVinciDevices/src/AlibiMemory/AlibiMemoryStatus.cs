@@ -11,6 +11,9 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory
 
         AlmostFull = 1,
 
-        Full = 2
+        Full = 2,
+        // values read by 004 BusinessLogic
+        NeedsToBeCleared = 3,
+        IsNotWorking = 4
     }
 }

@@ -11,6 +11,29 @@ namespace PRIRONOR.DaVinci.Devices.Bridge
 
         Precious,
 
-        Modulus
+        Modulus,
+        // values read by 004 BusinessLogic
+        Smd,
+        Pms,
+        WiBox,
+        ThreeLinearDoors,
+        OneRadialDoor,
+        HighPerformance,
+        XsrDosingEmbedded,
+        XsrDosing,
+        XsTwoRadialDoors,
+        XTB01,
+        Simulator,
+        NonLinear,
+        New,
+        METML,
+        MET650,
+        MET2100,
+        Extended,
+        Dibas2ch,
+        DataBridge,
+        Auto,
+        Analyzer,
+        None = Unknown
     }
 }

@@ -15,6 +15,10 @@ namespace PRIRONOR.DaVinci.Devices.DigitalIO
 
         LightBarrier,
 
-        AntistaticKit
+        AntistaticKit,
+        // values read by 004 BusinessLogic
+        Parallel_8_bits,
+        ReadPin,
+        BitBang
     }
 }

@@ -6,6 +6,9 @@ namespace PRIRONOR.DaVinci.Devices.Door
     public enum DoorCommandType
     {
         Open,
-        Close
+        Close,
+        // values read by 004 BusinessLogic
+        OpenAll,
+        CloseAll
     }
 }

@@ -17,6 +17,39 @@ namespace PRIRONOR.DaVinci.Devices.Door
 
         Radial,
 
-        Flap
+        Flap,
+        // values read by 004 BusinessLogic
+        RightTop,
+        RightBottom,
+        MidRange,
+        WeighingRef,
+        Weighing,
+        SecondaryMassSpec,
+        PrimaryMassSpec,
+        MidRight,
+        LightRefB,
+        LightRefA,
+        Bypass,
+        WindshieldRight,
+        WindshieldLeft,
+        Windshield,
+        Sleeve,
+        ResultSideOuter,
+        ResultSideInner,
+        RailSideOuter,
+        RailSideInner,
+        RadialInner,
+        Radial2,
+        Left,
+        Inner,
+        Drive,
+        OuterRight = RightOuter,
+        OuterLeft = LeftOuter,
+        InnerLeft = LeftInner,
+        InnerRight = RightInner,
+        InnerRightDoor = RightInner,
+        InnerLeftDoor = LeftInner,
+        DoorInnerRight = RightInner,
+        DoorInnerLeft = LeftInner
     }
 }

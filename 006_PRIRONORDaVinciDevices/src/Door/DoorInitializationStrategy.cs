@@ -7,6 +7,9 @@ namespace PRIRONOR.DaVinci.Devices.Door
     {
         OpenDoorsAndShowErrors,
 
-        CloseDoorsAndShowNoErrors
+        CloseDoorsAndShowNoErrors,
+        // values read by 004 BusinessLogic
+        SampleChanger,
+        Mcp
     }
 }

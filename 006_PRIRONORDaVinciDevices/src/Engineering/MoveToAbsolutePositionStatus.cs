@@ -13,6 +13,9 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
         /// <summary>
         ///Error (includes timeout).
         /// </summary>
-        Error
+        Error,
+        // values read by 004 BusinessLogic
+        Success,
+        PositionNotReachedError
     }
 }

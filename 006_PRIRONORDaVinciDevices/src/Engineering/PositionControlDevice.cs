@@ -31,6 +31,8 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
         ///Mechanical clamping pin device.
         /// </summary>
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Mcp")]
-        Mcp = 9 
+        Mcp = 9,
+        // values read by 004 BusinessLogic
+        Window = 10 
     }
 }

@@ -28,6 +28,11 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
         /// <summary>
         ///Target rotational speed has been reached.
         /// </summary>
-        Rotating
+        Rotating,
+        // values read by 004 BusinessLogic
+        TargetRotationalSpeedReached,
+        NotOperating,
+        ErrorTemperatureOrCurrentFault,
+        Busy
     }
 }

@@ -33,7 +33,13 @@ namespace PRIRONOR.DaVinci.Devices.Inclinometer
         /// <summary>
         /// Device is outside the level specification.
         /// </summary>
-        OutOfLevel
+        OutOfLevel,
+        // values read by 004 BusinessLogic
+        OutOfRangeToTheTop,
+        OutOfRangeToRight,
+        OutOfRangeOverLevel,
+        OutOfRange,
+        InRange
     }
 
     /// <summary>

@@ -11,6 +11,11 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell
       None,
       User,
       Balance,
-      ExternalSystem
+      ExternalSystem,
+      // values read by 004 BusinessLogic
+      Sics,
+      Service,
+      KeyEnter,
+      AddToResultCommand
    }
 }

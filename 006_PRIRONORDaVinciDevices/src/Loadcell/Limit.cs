@@ -6,6 +6,10 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell
       /// Lower is 0, so a default Limit value means Lower.
       /// </summary>
       Lower,
-      Upper
+      Upper,
+      // values read by 004 BusinessLogic
+      Zero,
+      Minimum,
+      Max
    }
 }

@@ -20,6 +20,12 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell
       /// <summary>
       /// The result will be created as soon as the URS-indicator signals stability.
       /// </summary>
-      Delayed // PressPrint
+      Delayed, // PressPrint
+      // values read by 004 BusinessLogic
+      Idle,
+      Active,
+      Stopped,
+      Success,
+      Inactive = Off
    }
 }

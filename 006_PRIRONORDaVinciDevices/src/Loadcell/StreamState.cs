@@ -8,6 +8,14 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell
       Error,
       Starting,
       Running,
-      Stopped
+      Stopped,
+      // values read by 004 BusinessLogic
+      Ok,
+      BufferFilling,
+      WeightStableUpdate,
+      Suspended,
+      Started,
+      Ignore,
+      Active = Running
    }
 }

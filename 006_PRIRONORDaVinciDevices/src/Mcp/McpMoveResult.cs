@@ -8,6 +8,11 @@ namespace PRIRONOR.DaVinci.Devices.Mcp
         DeviceInUse,
         PositionNotReached,
         MovementCancelled,
-        Success
+        Success,
+        // values read by 004 BusinessLogic
+        WrongContainerPosition,
+        DeviceError,
+        Cancel,
+        Ok = Success
     }
 }

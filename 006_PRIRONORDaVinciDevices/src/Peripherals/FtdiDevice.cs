@@ -38,5 +38,15 @@ namespace PRIRONOR.DaVinci.Devices.Peripherals {
         /// A device for a sonifier with Spectra.
         /// </summary>
         P58 = 58,
+        // values read by 004 BusinessLogic
+        TM_U295 = 59,
+        TM_U220 = 60,
+        TM_T88V = 61,
+        TM_T20 = 62,
+        Default = 63,
+        DavinciRmPrinter = 64,
+        DavinciRePrinter = 65,
+        EpsonP58 = P58,
+        EpsonP56 = P56
     }
 }

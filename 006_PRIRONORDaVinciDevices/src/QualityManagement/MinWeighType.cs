@@ -22,6 +22,16 @@ namespace PRIRONOR.DaVinci.Devices.QualityManagement {
         /// <summary>
         /// A dynamic minimum weight among all weighings of the result as calculated by the application software.
         /// </summary>
-        Dynamic
+        Dynamic,
+        // values read by 004 BusinessLogic
+        Undefined,
+        NoMinWeigh,
+        IsoSilver,
+        IsoMercury,
+        IsoGold,
+        FixedStaticTare,
+        FixedStaticExternalUnknownMethod,
+        FixedDynamic,
+        DynamicUser
     }
 }

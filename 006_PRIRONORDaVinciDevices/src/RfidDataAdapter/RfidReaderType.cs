@@ -16,6 +16,16 @@ namespace PRIRONOR.DaVinci.Devices.RfidDataAdapter {
         /// <summary>
         /// Tag Reader for dosing application for dedicated dosing door (long reading distance).
         /// </summary>
-        Dosing
+        Dosing,
+        // values read by 004 BusinessLogic
+        SmartScan,
+        FerAccessoryHead,
+        EasyScan,
+        Nfc,
+        XoroM200,
+        SmartSample,
+        RFIDUSB,
+        None,
+        Bluetooth
     }
 }

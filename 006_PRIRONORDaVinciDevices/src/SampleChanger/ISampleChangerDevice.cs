@@ -6,23 +6,44 @@ namespace PRIRONOR.DaVinci.Devices.SampleChanger {
     public enum SampleChangerStatus {
         NotInitialized,
         Ok,
-        InitializationError
+        InitializationError,
+        // values read by 004 BusinessLogic
+        Error,
+        RackAvailable,
+        Ready = Ok
     }
 
     public enum SampleChangerInitializeResult {
         Successful,
-        Failed
+        Failed,
+        // values read by 004 BusinessLogic
+        Success = Successful,
+        Error = Failed,
+        Done = Successful
     }
 
     public enum SampleChangerMoveResult {
         Positioned,
         Canceled,
-        TooStrongResistanceError
+        TooStrongResistanceError,
+        // values read by 004 BusinessLogic
+        MissingVial,
+        FindHomeFailed,
+        Success = Positioned,
+        Completed = Positioned,
+        TooStrongResistance = TooStrongResistanceError,
+        Cancelled = Canceled
     }
 
     public enum SampleChangerVialPositionStatus {
         Positioned,
-        Intermediate
+        Intermediate,
+        // values read by 004 BusinessLogic
+        Moving,
+        Found,
+        VialFound,
+        VialDetected,
+        Valid
     }
 
     /// <summary>

@@ -9,6 +9,11 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice
     /// </summary>
     public static class DeviceTypes
     {
+        /// <summary>
+        /// RPC interface id of the device state service (read by 004's device state lookup).
+        /// </summary>
+        public const short DeviceState = RpcDeviceType.DeviceState;
+
         private static readonly IDictionary<string, DeviceType> HardwareIdToDeviceTypeMap;
         /// <summary>
         /// Dictionary.Add throws on a duplicate key, so listing one identifier twice fails type

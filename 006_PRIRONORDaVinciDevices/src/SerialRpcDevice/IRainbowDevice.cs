@@ -67,6 +67,41 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice {
         ModulusPeltier = 17,
 
         [SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Mcp")]
-        ModulusMcp = 18
+        ModulusMcp = 18,
+        // values read by 004 BusinessLogic
+        ManualDosingCommunicationModule = 19,
+        DosingModuleTop = 20,
+        DosingModuleBottom = 21,
+        CarrierPuck = 22,
+        AutomaticDosingCommunicationModule = 23,
+        SampleChangerCommunication = 24,
+        PolyBase = 25,
+        WashArm = 26,
+        ValveSrb = 27,
+        ValveManifold = 28,
+        ValveInk = 29,
+        ValveDye = 30,
+        Tip = 31,
+        TemperatureSensorBlock = 32,
+        TemperatureSensor = 33,
+        SyringePumpHead = 34,
+        SyringePump = 35,
+        SmartScanReader = 36,
+        SamplePump = 37,
+        PressureSensor = 38,
+        PressurePumpSensor = 39,
+        NozzleSrb = 40,
+        NozzleInk = 41,
+        NozzleDye = 42,
+        GasSensor = 43,
+        Dm = 44,
+        DeviceUnderTest = 45,
+        BottleSensorSmall = 46,
+        BottleSensorLarge = 47,
+        Barcode = 48,
+        Undefined = Unknown,
+        SampleChanger = ModulusSampleChanger,
+        Mcp = ModulusMcp,
+        Dlift = ModulusDosingLift
     }
 }

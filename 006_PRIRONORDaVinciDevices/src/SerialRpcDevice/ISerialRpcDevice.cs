@@ -8,20 +8,33 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice {
     public enum SoftwareUpdateStrategy {
         Update,
         DoNotUpdate,
-        Ignore
+        Ignore,
+        // values read by 004 BusinessLogic
+        Force,
+        Yes,
+        Download,
+        BlockBootloader,
+        AskIfOutdated
     }
 
     public enum SoftwareStatus {
         Unknown,
         UpToDate,
         Outdated,
-        Ignored
+        Ignored,
+        // values read by 004 BusinessLogic
+        Valid,
+        ModuleCompletelySupported,
+        UpdateRequired = Outdated,
+        Current = UpToDate
     }
 
     public enum SoftwareDownloadProgressStatus {
         InProgress,
         Failed,
-        Succeeded
+        Succeeded,
+        // values read by 004 BusinessLogic
+        Downloading = InProgress
     }
 
     public enum SerialRpcDeviceState {
@@ -36,7 +49,19 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice {
         /// </summary>
         DownloadingDeviceSoftware = 5,
         Error = 4,
-        Disconnected = 6
+        Disconnected = 6,
+        // values read by 004 BusinessLogic
+        UpdateError = 7,
+        RpcDeviceReady = 8,
+        DevicesUp = 9,
+        Aborted = 10,
+        StartupError = 11,
+        Started = 12,
+        RpcDeviceError = 13,
+        Ready = 14,
+        LowLevelDevice = 15,
+        InternalDevice = 16,
+        FourthHandshake = 17
     }
 
     public interface ISerialRpcDevice : IDisposable {

@@ -5,6 +5,11 @@ namespace PRIRONOR.DaVinci.Devices.TerminalSpeaker {
     public enum BeepVariant {
         Low,
         Medium,
-        High
+        High,
+        // values read by 004 BusinessLogic
+        Warning,
+        Info,
+        Error,
+        BeepBeep
     }
 }

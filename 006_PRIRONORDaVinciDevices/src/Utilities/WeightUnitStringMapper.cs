@@ -112,7 +112,7 @@ namespace PRIRONOR.DaVinci.Devices.Utilities
         /// <param name="unit">The input weight unit.</param>
         /// <returns>The equivalent string or an empty string if the parameter provided
         /// was WeightUnit.None</returns>
-        public static String GetStringValue(WeightUnit unit)
+        public static String GetStringValue(this WeightUnit unit)
         {
             String retVal;
             if (WeightUnitToStringMap.TryGetValue(unit, out retVal))
@@ -130,7 +130,7 @@ namespace PRIRONOR.DaVinci.Devices.Utilities
         /// <param name="unit">The input weight unit.</param>
         /// <returns>The equivalent string or an empty string if the parameter provided
         /// was WeightUnit.None</returns>
-        public static String GetAsciiStringValue(WeightUnit unit)
+        public static String GetAsciiStringValue(this WeightUnit unit)
         {
             if (unit == WeightUnit.Microgram)
             {
@@ -145,7 +145,7 @@ namespace PRIRONOR.DaVinci.Devices.Utilities
         /// <param name="unit">The input weight unit.</param>
         /// <returns>The equivalent string or an empty string if the parameter provided
         /// was WeightUnit.None</returns>
-        public static String GetStringValue(WeightUnit? unit)
+        public static String GetStringValue(this WeightUnit? unit)
         {
             if (unit == null)
             {
@@ -161,7 +161,7 @@ namespace PRIRONOR.DaVinci.Devices.Utilities
         /// <param name="unit">The input weight unit.</param>
         /// <returns>The equivalent string or an empty string if the parameter provided
         /// was WeightUnit.None</returns>
-        public static String GetAsciiStringValue(WeightUnit? unit)
+        public static String GetAsciiStringValue(this WeightUnit? unit)
         {
             if (unit == null)
             {
@@ -177,7 +177,7 @@ namespace PRIRONOR.DaVinci.Devices.Utilities
         /// <param name="customUnitData">The custom data if the unit is a custom weight unit.</param>
         /// <returns>The equivalent string or an empty string if the parameter provided
         /// was WeightUnit.None</returns>
-        public static String GetStringValue(WeightUnit? unit, CustomUnitDefinition customUnitData)
+        public static String GetStringValue(this WeightUnit? unit, CustomUnitDefinition customUnitData)
         {
             if (unit == null)
             {
@@ -193,7 +193,7 @@ namespace PRIRONOR.DaVinci.Devices.Utilities
         /// <param name="customUnitData">The custom data if the unit is a custom weight unit.</param>
         /// <returns>The equivalent string or an empty string if the parameter provided
         /// was WeightUnit.None</returns>
-        public static String GetAsciiStringValue(WeightUnit? unit, CustomUnitDefinition customUnitData)
+        public static String GetAsciiStringValue(this WeightUnit? unit, CustomUnitDefinition customUnitData)
         {
             if (unit == null)
             {
@@ -209,7 +209,7 @@ namespace PRIRONOR.DaVinci.Devices.Utilities
         /// <param name="customUnitData">The custom data if the unit is a custom weight unit.</param>
         /// <returns>The equivalent string or an empty string if the parameter provided
         /// was WeightUnit.None</returns>
-        public static String GetStringValue(WeightUnit unit, CustomUnitDefinition customUnitData)
+        public static String GetStringValue(this WeightUnit unit, CustomUnitDefinition customUnitData)
         {
             switch (unit)
             {
@@ -229,7 +229,7 @@ namespace PRIRONOR.DaVinci.Devices.Utilities
         /// <param name="customUnitData">The custom data if the unit is a custom weight unit.</param>
         /// <returns>The equivalent string or an empty string if the parameter provided
         /// was WeightUnit.None</returns>
-        public static String GetAsciiStringValue(WeightUnit unit, CustomUnitDefinition customUnitData)
+        public static String GetAsciiStringValue(this WeightUnit unit, CustomUnitDefinition customUnitData)
         {
             switch (unit)
             {

@@ -7,7 +7,12 @@ namespace PRIRONOR.DaVinci.Devices.WeighingDisplay {
         TopRight,
         BottomRight,
         TopLeft,
-        BottomLeft
+        BottomLeft,
+        // values read by 004 BusinessLogic
+        Zero,
+        Transfer,
+        Tare,
+        Door
     }
 
 

@@ -60,7 +60,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
 
         public void ShowPositionNotReachableCriticalMessage(Action closeAction)
         {
-            ShowCriticalMessageWithOneArea(DosingProcessAbortReason.PositionNotReachable, closeAction: closeAction);
+            ShowCriticalMessageWithOneArea(DosingProcessAbortReason.DosingPositionNotReachable, closeAction: closeAction);
         }
 
         public void ShowRfidTagErrorWarningMessage()
@@ -174,7 +174,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
 
         public void ShowSampleChangerTooStrongResistanceWarningMessage()
         {
-            ShowTwoAreaSystemInfoMessage(MessageBoxIcon.Warning, InfoSystemMessageType.SampleChangerTooStrongResistance);
+            ShowTwoAreaSystemInfoMessage(MessageBoxIcon.Warning, InfoSystemMessageType.SampleChangerTooStrongResistanceError);
         }
 
         private void ShowWarningMessageWithOneArea(DosingProcessAbortReason reason, bool includeServiceRequestButton = false, Action closeAction = null)

@@ -171,13 +171,13 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
 			switch (dosingProcessAbortReason.Value)
 			{
 				case DosingProcessAbortReason.DosingLiftHighPowerError:
-					DosingProcessFailureVisualizer.ShowDosingLiftOverloadCriticalMessage();
+					DosingProcessFailureVisualizer.ShowDosingLiftOverloadCriticalMessage(null);
 					break;
 				case DosingProcessAbortReason.NoCartridgeDetected:
-					DosingProcessFailureVisualizer.ShowNoVialDetectedCriticalMessage();
+					DosingProcessFailureVisualizer.ShowNoVialDetectedCriticalMessage(false, null);
 					break;
-				case DosingProcessAbortReason.PositionNotReachable:
-					DosingProcessFailureVisualizer.ShowPositionNotReachableCriticalMessage();
+				case DosingProcessAbortReason.DosingPositionNotReachable:
+					DosingProcessFailureVisualizer.ShowPositionNotReachableCriticalMessage(null);
 					break;
 				case DosingProcessAbortReason.RfidTagIdMissed:
 					DosingProcessFailureVisualizer.ShowRfidTagErrorWarningMessage();
@@ -218,20 +218,20 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
 				case DosingProcessAbortReason.AbortedAlibiError:
 					DosingProcessFailureVisualizer.ShowCaptureWeightAlibiErrorWarningMessage();
 					break;
-				case DosingProcessAbortReason.NegativeGrossWeight:
+				case DosingProcessAbortReason.TareNegativeGrossWeight:
 					DosingProcessFailureVisualizer.ShowTareNegativeGrossWeightWarningMessage();
 					break;
-				case DosingProcessAbortReason.AbortedTareUnderload:
+				case DosingProcessAbortReason.TareUnderload:
 					DosingProcessFailureVisualizer.ShowTareUnderloadWarningMessage();
 					break;
-				case DosingProcessAbortReason.AbortedTareOverload:
+				case DosingProcessAbortReason.TareOverload:
 					DosingProcessFailureVisualizer.ShowTareOverloadWarningMessage();
 					break;
 				case DosingProcessAbortReason.AbortedTareTimeout:
 					DosingProcessFailureVisualizer.ShowTareTimeoutWarningMessage();
 					break;
 				case DosingProcessAbortReason.DosingLiftLowPowerError:
-					DosingProcessFailureVisualizer.ShowDosingLiftBlockedWarningMessage();
+					DosingProcessFailureVisualizer.ShowDosingLiftBlockedWarningMessage(null);
 					break;
 				case DosingProcessAbortReason.CartridgeAttachDetach:
 					DosingProcessFailureVisualizer.ShowHeadCouplingOperationWarningMessage();

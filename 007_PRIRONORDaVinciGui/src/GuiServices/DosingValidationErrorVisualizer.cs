@@ -192,27 +192,27 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorTargetWeightUndefined}") + counterSuffix;
                 case DosingWorkflowValidationError.LiquidToleranceProfileMissing:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorLiquidToleranceProfileMissing}");
-                case DosingWorkflowValidationError.VialDetectPositionUndefinedErrorMessage:
+                case DosingWorkflowValidationError.VialDetectPositionUndefined:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorVialDetectPositionUndefined}");
-                case DosingWorkflowValidationError.TargetWeightSolutionUndefinedErrorMessage:
+                case DosingWorkflowValidationError.TargetWeightSolutionUndefined:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorTargetWeightSolutionUndefined}") + counterSuffix;
-                case DosingWorkflowValidationError.TargetVolumeSolutionUndefinedErrorMessage:
+                case DosingWorkflowValidationError.TargetVolumeSolutionUndefined:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorTargetVolumeSolutionUndefined}") + counterSuffix;
-                case DosingWorkflowValidationError.TargetVolumeSolutionExceedsBalanceCapacityErrorMessage:
+                case DosingWorkflowValidationError.TargetVolumeSolutionExceedsBalanceCapacity:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorTargetVolumeSolutionExceedsBalanceCapacity}") + counterSuffix;
-                case DosingWorkflowValidationError.TargetVolumeSolutionBelowMinimumValueErrorMessage:
+                case DosingWorkflowValidationError.TargetVolumeSolutionBelowMinimumValue:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorTargetVolumeSolutionBelowMinimumValue}") + counterSuffix;
-                case DosingWorkflowValidationError.TargetConcentrationUndefinedErrorMessage:
+                case DosingWorkflowValidationError.TargetConcentrationUndefined:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorTargetConcentrationUndefined}") + counterSuffix;
                 case DosingWorkflowValidationError.DilutionFactorSolutionUndefinedErrorMessage:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorDilutionFactorUndefined}") + counterSuffix;
-                case DosingWorkflowValidationError.TargetWeightSoluteTooLowErrorMessage:
+                case DosingWorkflowValidationError.TargetWeightSoluteTooLow:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorTargetWeightSoluteTooLow}") + counterSuffix;
                 case DosingWorkflowValidationError.MolarMassSolutionUndefinedErrorMessage:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorMolarMassUndefined}") + counterSuffix;
                 case DosingWorkflowValidationError.InvalidTargetWeightCalculationErrorMessage:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorInvalidTargetWeightCalculationHeader}") + counterSuffix;
-                case DosingWorkflowValidationError.InitialSolutionConcentrationUndefinedErrorMessage:
+                case DosingWorkflowValidationError.InitialSolutionConcentrationUndefined:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorInitialSolutionConcentrationUndefined}");
                 case DosingWorkflowValidationError.RfidMolarMassSolutionUndefinedErrorMessage:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorMolarMassOnRfidUndefined}");
@@ -339,7 +339,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     occurencesTargetWeightError);
             }
 
-            if (errors.Contains(DosingWorkflowValidationError.VialDetectPositionUndefinedErrorMessage))
+            if (errors.Contains(DosingWorkflowValidationError.VialDetectPositionUndefined))
             {
                 AddTaskDataErrorMessageEntry(invalidTaskDataErrorMessage, 
                     "{AutomatedDosingWeighingItemWorkflowStartValidationErrorVialDetectPositionUndefined}", 
@@ -362,7 +362,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     isAdhoc);
             }
 
-            var occurencesTargetWeightSolutionError = errors.Count(error => error.Equals(DosingWorkflowValidationError.TargetWeightSolutionUndefinedErrorMessage));
+            var occurencesTargetWeightSolutionError = errors.Count(error => error.Equals(DosingWorkflowValidationError.TargetWeightSolutionUndefined));
             if (occurencesTargetWeightSolutionError > 0)
             {
                 AddTaskDataErrorMessageEntry(invalidTaskDataErrorMessage, 
@@ -371,7 +371,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     occurencesTargetWeightSolutionError);
             }
 
-            var occurcencesTargetVolumeSolutionError = errors.Count(error => error.Equals(DosingWorkflowValidationError.TargetVolumeSolutionUndefinedErrorMessage));
+            var occurcencesTargetVolumeSolutionError = errors.Count(error => error.Equals(DosingWorkflowValidationError.TargetVolumeSolutionUndefined));
             if (occurcencesTargetVolumeSolutionError > 0)
             {
                 AddTaskDataErrorMessageEntry(invalidTaskDataErrorMessage, 
@@ -380,7 +380,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     occurcencesTargetVolumeSolutionError);
             }
 
-            var occurencesTargetVolumeSolutionExceedsBalanceCapacity = errors.Count(error => error.Equals(DosingWorkflowValidationError.TargetVolumeSolutionExceedsBalanceCapacityErrorMessage));
+            var occurencesTargetVolumeSolutionExceedsBalanceCapacity = errors.Count(error => error.Equals(DosingWorkflowValidationError.TargetVolumeSolutionExceedsBalanceCapacity));
             if (occurencesTargetVolumeSolutionExceedsBalanceCapacity > 0)
             {
                 AddTaskDataErrorMessageEntry(invalidTaskDataErrorMessage,
@@ -389,7 +389,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     occurencesTargetVolumeSolutionExceedsBalanceCapacity);
             }
 
-            var occurencesTargetVolumeSolutionBelowMinimumValue = errors.Count(error => error.Equals(DosingWorkflowValidationError.TargetVolumeSolutionBelowMinimumValueErrorMessage));
+            var occurencesTargetVolumeSolutionBelowMinimumValue = errors.Count(error => error.Equals(DosingWorkflowValidationError.TargetVolumeSolutionBelowMinimumValue));
             if (occurencesTargetVolumeSolutionBelowMinimumValue > 0)
             {
                 AddTaskDataErrorMessageEntry(invalidTaskDataErrorMessage,
@@ -398,7 +398,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     occurencesTargetVolumeSolutionBelowMinimumValue);
             }
 
-            var occurcencesTargetConcentrationError = errors.Count(error => error.Equals(DosingWorkflowValidationError.TargetConcentrationUndefinedErrorMessage));
+            var occurcencesTargetConcentrationError = errors.Count(error => error.Equals(DosingWorkflowValidationError.TargetConcentrationUndefined));
             if (occurcencesTargetConcentrationError > 0)
             {
                 AddTaskDataErrorMessageEntry(invalidTaskDataErrorMessage, 
@@ -416,7 +416,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     occurcencesDilutionFactorError);
             }
 
-            var occurcencesMinTargetWeightError = errors.Count(error => error.Equals(DosingWorkflowValidationError.TargetWeightSoluteTooLowErrorMessage));
+            var occurcencesMinTargetWeightError = errors.Count(error => error.Equals(DosingWorkflowValidationError.TargetWeightSoluteTooLow));
             if (occurcencesMinTargetWeightError > 0)
             {
                 AddTaskDataErrorMessageEntry(invalidTaskDataErrorMessage,
@@ -434,7 +434,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     occurcencesMolarMassError);
             }
 
-            if (errors.Contains(DosingWorkflowValidationError.InitialSolutionConcentrationUndefinedErrorMessage))
+            if (errors.Contains(DosingWorkflowValidationError.InitialSolutionConcentrationUndefined))
             {
                 AddTaskDataErrorMessageEntry(invalidTaskDataErrorMessage, 
                     "{AutomatedDosingWeighingItemWorkflowStartValidationErrorInitialSolutionConcentrationUndefined}", 

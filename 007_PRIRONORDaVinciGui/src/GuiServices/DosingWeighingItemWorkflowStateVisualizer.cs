@@ -146,10 +146,10 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                         var targetWeight = solutionWorkflow.TargetWeightSolvent.Format("---");
                         MessageBoxGuiService.ShowSmallMessageBox(
                             title: "{AutomatedDosingWeighingItemWorkflowSpilloverDetectedTitle}".Translate(),
-                            image: MessageBoxIcon.Information,
-                            defaultAction: Workaction.Yes,
-                            enabledWorkactions: new[] { Workaction.No },
-                            textAreas:
+                            icon: MessageBoxIcon.Information,
+                            primaryWorkaction: Workaction.Yes,
+                            workactions: new[] { Workaction.No },
+                            content:
                                 new[]
                                 {
                                     new TextArea(
@@ -163,7 +163,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                                             1,
                                             TextStyle.Destructive))
                                 },
-                            doAfterClose: wa =>
+                            resultCallback: wa =>
                                 {
                                     // The dialog closes later, after the outer lock scope has
                                     // ended, so the lock is taken again before the workflow is
@@ -254,10 +254,10 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
         {
             MessageBoxGuiService.ShowSmallMessageBox(
                                 title: "{LiquidToleranceProfileMissingMessageBoxTitle}".Translate(),
-                                image: MessageBoxIcon.Information,
-                                defaultAction: null,
-                                enabledWorkactions: new[] { Workaction.Close },
-                                textAreas: new List<TextArea>
+                                icon: MessageBoxIcon.Information,
+                                primaryWorkaction: null,
+                                workactions: new[] { Workaction.Close },
+                                content: new List<TextArea>
                                                {
                                                    new TextArea(new TextElement("{LiquidToleranceProfileMissingMessageBoxMessage}".Translate(), 1, TextStyle.Normal)),
                                                    new TextArea(new TextElement("{LiquidToleranceProfileMissingCorrectiveActionMessageBoxMessage}".Translate(), 1, TextStyle.Normal))

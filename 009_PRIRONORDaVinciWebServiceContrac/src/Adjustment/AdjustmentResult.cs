@@ -42,5 +42,6 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Adjustment
         [MultilineDescription(
             Lines = new[] { "The adjustment was canceled." })]
         Canceled,
+        [XmlIgnore] Successful = Done,
     }
 }

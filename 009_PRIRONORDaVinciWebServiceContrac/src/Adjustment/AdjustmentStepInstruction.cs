@@ -35,5 +35,7 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Adjustment
         [MultilineDescription(
             Lines = new[] { "The adjustment is finished." })]
         Finished,
+        [XmlIgnore] PutTestWeight = PlaceTestWeight,
+        [XmlIgnore] AdjustmentFinished = Finished,
     }
 }

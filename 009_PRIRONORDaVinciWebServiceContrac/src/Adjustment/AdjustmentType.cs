@@ -34,5 +34,6 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Adjustment
         [MultilineDescription(
             Lines = new[] { "External adjustment." })]
         External,
+        [XmlIgnore] NoAdjustment = None,
     }
 }

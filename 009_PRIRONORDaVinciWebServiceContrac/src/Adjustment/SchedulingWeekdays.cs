@@ -50,5 +50,6 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Adjustment
         [MultilineDescription(
             Lines = new[] { "Sunday" })]
         Sunday = 64,
+        [XmlIgnore] NoDay = None,
     }
 }

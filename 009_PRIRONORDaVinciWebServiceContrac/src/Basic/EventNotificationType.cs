@@ -78,6 +78,13 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Basic
         /// </summary>
         [MultilineDescription(
             Lines = new[] { "A new entry was added to the result protocol." })]
-        ResultProtocolEntryAdded = 8
+        ResultProtocolEntryAdded = 8,
+
+        [MultilineDescription("The alibi memory is not working.")]
+        AlibiMemoryNotWorking = 9,
+        [XmlIgnore] MemoryHigh = SystemMemoryLow,
+        [XmlIgnore] MemoryCritical = SystemMemoryCritical,
+        [XmlIgnore] Zero = ZeroExecuted,
+        [XmlIgnore] Tare = TareExecuted,
     }
 }

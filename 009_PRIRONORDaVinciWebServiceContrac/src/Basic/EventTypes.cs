@@ -72,6 +72,12 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Basic
         /// </summary>
         [MultilineDescription(
             Lines = new[] { "Sends an event when the alibi memory is low or full." })]
-        AlibiMemory = 128
+        AlibiMemory = 128,
+        [XmlIgnore] User = UserLoggedOut,
+        [XmlIgnore] Memory = SystemMemory,
+        [XmlIgnore] ResultProtocol = ResultProtocolEntryAdded,
+        [XmlIgnore] Zero = ZeroExecuted,
+        [XmlIgnore] Tare = TareExecuted,
+        [XmlIgnore] ZeroTare = ZeroExecuted | TareExecuted,
     }
 }

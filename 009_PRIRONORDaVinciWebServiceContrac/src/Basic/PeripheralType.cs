@@ -118,5 +118,38 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Basic
         [MultilineDescription(
             Lines = new[] { "A light barrier." })]
         LightBarrier = 12,
+
+        [MultilineDescription("A terminal.")]
+        Terminal = 13,
+
+        [MultilineDescription("A badge reader.")]
+        Badgereader = 14,
+
+        [MultilineDescription("A balance.")]
+        Balance = 15,
+
+        [MultilineDescription("A dispenser.")]
+        Dispenser = 16,
+
+        [MultilineDescription("An external screen.")]
+        Externalscreen = 17,
+
+        [MultilineDescription("A harness controller.")]
+        HarnessController = 18,
+
+        [MultilineDescription("A strip printer.")]
+        StripPrinter = 19,
+
+        [MultilineDescription("A bar code printer.")]
+        BarcodePrinter = 20,
+
+        [MultilineDescription("A stack light.")]
+        StackLight = 21,
+
+        [MultilineDescription("A sample bell.")]
+        SampleBell = 22,
+
+        [MultilineDescription("A solvent dispenser.")]
+        SolventDispenser = 23,
     }
 }

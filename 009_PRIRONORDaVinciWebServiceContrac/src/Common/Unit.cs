@@ -236,5 +236,22 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Common
         [MultilineDescription(
             Lines = new[] { "g/ml" })]
         GramPerMilliliter = 34,
+
+        [MultilineDescription("ml")]
+        MILLILITRE = 35,
+
+        [MultilineDescription("l")]
+        l = 36,
+
+        [MultilineDescription("The unit is chosen automatically.")]
+        Automatic = 37,
+        [XmlIgnore] GRAM_PER_MOL = GramPerMol,
+        [XmlIgnore] PERCENT = Percent,
+        [XmlIgnore] GRAMM = Gram,
+        [XmlIgnore] GRAM_PER_MILLILITRE = GramPerMilliliter,
+        [XmlIgnore] NEWTON = Newton,
+        [XmlIgnore] mgPerMmol = GramPerMol,
+        [XmlIgnore] g = Gram,
+        [XmlIgnore] gPerMl = GramPerMilliliter,
     }
 }

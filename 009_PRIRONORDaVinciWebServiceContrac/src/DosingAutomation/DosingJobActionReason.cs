@@ -22,6 +22,15 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.DosingAutomation
 
 		/// <summary>An adjustment is pending and needs to be performed.</summary>
 		[MultilineDescription("An adjustment is pending and needs to be performed.")]
-		AdjustmentPending
+		AdjustmentPending,
+
+		[MultilineDescription("No action needed.")]
+		None,
+
+		[MultilineDescription("The vial position is empty.")]
+		EmptyVialPosition,
+
+		[MultilineDescription("The dosing job has validation errors.")]
+		ValidationErrors,
 	}
 }

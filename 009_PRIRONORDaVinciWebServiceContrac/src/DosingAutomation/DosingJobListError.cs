@@ -46,6 +46,15 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.DosingAutomation
 
 		/// <summary>An unexpected error occurred.</summary>
 		[MultilineDescription("An unexpected error occurred.")]
-		UnexpectedError
+		UnexpectedError,
+
+		[MultilineDescription("The dosing failed.")]
+		DosingError,
+
+		[MultilineDescription("The dosing head failed.")]
+		DosingHeadError,
+
+		[MultilineDescription("The lift movement failed.")]
+		LiftMovementError,
 	}
 }

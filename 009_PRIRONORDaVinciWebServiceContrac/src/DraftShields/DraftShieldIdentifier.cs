@@ -34,6 +34,30 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.DraftShields
 
 		/// <summary>Flap door.</summary>
 		[MultilineDescription("Flap door.")]
-		Flap
+		Flap,
+
+		[MultilineDescription("The primary mass-spec door.")]
+		PrimaryMassSpec,
+
+		[MultilineDescription("The secondary mass-spec door.")]
+		SecondaryMassSpec,
+
+		[MultilineDescription("The weighing door.")]
+		Weighing,
+
+		[MultilineDescription("The weighing reference door.")]
+		WeighingRef,
+
+		[MultilineDescription("The light reference A door.")]
+		LightRefA,
+
+		[MultilineDescription("The light reference B door.")]
+		LightRefB,
+
+		[MultilineDescription("The mid-range door.")]
+		MidRange,
+
+		[MultilineDescription("The second radial door.")]
+		Radial2,
 	}
 }

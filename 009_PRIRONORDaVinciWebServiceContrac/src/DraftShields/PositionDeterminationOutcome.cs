@@ -18,6 +18,9 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.DraftShields
 
 		/// <summary>The draft shield is blocked or in error state.</summary>
 		[MultilineDescription("The draft shield is blocked or in error state.")]
-		Error
+		Error,
+
+		[MultilineDescription("The position could not be determined.")]
+		NotDetermined,
 	}
 }

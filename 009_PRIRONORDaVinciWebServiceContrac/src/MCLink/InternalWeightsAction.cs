@@ -14,6 +14,8 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.MCLink
 		/// <summary>
 		///  Raise internal weights.
 		/// </summary>
-		Raise
+		Raise,
+		[XmlIgnore] Load = Lower,
+		[XmlIgnore] Unload = Raise,
 	}
 }

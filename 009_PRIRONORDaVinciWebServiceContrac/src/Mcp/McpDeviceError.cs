@@ -15,5 +15,11 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Mcp
 		/// <summary>The MCP-device container position could not be determined.</summary>
 		[MultilineDescription("The MCP-device container position could not be determined.")]
 		DeviceError,
+
+		[MultilineDescription("An unspecified error occurred.")]
+		Unspecified,
+
+		[MultilineDescription("The communication with the MCP-device failed.")]
+		Communication,
 	}
 }

@@ -22,6 +22,15 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Mcp
 
 		/// <summary>The requested position could not be reached.</summary>
 		[MultilineDescription("The requested position could not be reached.")]
-		DeviceError
+		DeviceError,
+
+		[MultilineDescription("An unspecified error occurred.")]
+		Unspecified,
+
+		[MultilineDescription("The communication with the MCP-device failed.")]
+		Communication,
+
+		[MultilineDescription("The container is on a wrong position.")]
+		WrongContainerPosition,
 	}
 }

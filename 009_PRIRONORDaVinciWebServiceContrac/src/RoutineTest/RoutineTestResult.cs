@@ -38,6 +38,13 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.RoutineTest
     /// The test was canceled.
     /// </summary>
     [MultilineDescription ("The test was canceled.")]
-    Canceled = 4
+    Canceled = 4,
+
+    [MultilineDescription("The result is indifferent.")]
+    Indifferent = 5,
+
+    [MultilineDescription("The test ended with an error.")]
+    Error = 6,
+    [XmlIgnore] NotDefined = Unknown,
   }
 }

@@ -34,5 +34,11 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.RoutineTest
     [MultilineDescription ("The test is finished.")]
     Finished = 3,
 
+    [MultilineDescription("Empty the weighing pan.")]
+    PlaceEmptyWeighPan = 4,
+
+    [MultilineDescription("Tare the balance.")]
+    Tare = 5,
+
   }
 }

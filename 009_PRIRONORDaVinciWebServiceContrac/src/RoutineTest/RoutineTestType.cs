@@ -33,5 +33,11 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.RoutineTest
     /// </summary>
     [MultilineDescription ("The linearity test.")]
     Linearity = 3,
+
+    [MultilineDescription("Absolute linearity test.")]
+    AbsoluteLinearityTest = 4,
+
+    [MultilineDescription("Loadcell replacement test.")]
+    LoadcellReplacementTest = 5,
   }
 }

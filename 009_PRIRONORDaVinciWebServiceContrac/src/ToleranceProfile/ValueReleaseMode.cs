@@ -38,6 +38,15 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.ToleranceProfile
     /// Very fast mode.
     /// </summary>
     [MultilineDescription ("Very fast mode.")]
-    VeryFast = 4
+    VeryFast = 4,
+
+    [MultilineDescription("Strict.")]
+    strict = 5,
+
+    [MultilineDescription("Normal.")]
+    normal = 6,
+
+    [MultilineDescription("Dynamic.")]
+    dynamic = 7,
   }
 }

@@ -35,5 +35,8 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Weighing
     /// </summary>
     [MultilineDescription ("Not possible because of current weighing workflow state.")]
     NotPossibleDueToCurrentWeighingWorkflowState = 4,
+
+    [MultilineDescription("The weighing method does not allow tare.")]
+    WeighingMethodDoesNotAllowTare = 5,
   }
 }

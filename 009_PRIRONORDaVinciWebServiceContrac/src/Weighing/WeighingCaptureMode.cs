@@ -29,6 +29,9 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Weighing
     /// Captures the weight after a change.
     /// </summary>
     [MultilineDescription ("Captures the weight after a change.")]
-    WeightChange = 3
+    WeightChange = 3,
+
+    [MultilineDescription("Standard capture.")]
+    Standard = 4,
   }
 }

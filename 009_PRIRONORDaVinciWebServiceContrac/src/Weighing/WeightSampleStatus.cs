@@ -34,6 +34,13 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Weighing
     /// No defined status.
     /// </summary>
     [MultilineDescription ("No defined status.")]        
-    Undefined = 4
+    Undefined = 4,
+
+    [MultilineDescription("Not weighed yet.")]
+    NotWeighed = 5,
+
+    [MultilineDescription("The weight is not valid.")]
+    Invalid = 6,
+    [XmlIgnore] Valid = Ok,
   }
 }

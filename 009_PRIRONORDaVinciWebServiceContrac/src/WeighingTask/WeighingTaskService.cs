@@ -212,6 +212,12 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.WeighingTask
         [MultilineDescription(
             @"The result ID3 field.")]
         ResultId3,
+        [XmlIgnore] TaskIdValue1 = TaskId1,
+        [XmlIgnore] TaskIdValue2 = TaskId2,
+        [XmlIgnore] TaskIdValue3 = TaskId3,
+        [XmlIgnore] ResultIdValue1 = ResultId1,
+        [XmlIgnore] ResultIdValue2 = ResultId2,
+        [XmlIgnore] ResultIdValue3 = ResultId3,
     }
 
     [MultilineDescription(
@@ -299,5 +305,24 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.WeighingTask
         [MultilineDescription(
             @"Not possible because of current weighing workflow state.")]
         NotPossibleDueToCurrentWeighingWorkflowState,
+
+        [MultilineDescription("No result output.")]
+        None,
+
+        [MultilineDescription("Adding to the result is not allowed.")]
+        AddingToResultNotAllowed,
+
+        [MultilineDescription("The result expired.")]
+        ResultExpired,
+
+        [MultilineDescription("The result was terminated but accepted.")]
+        ResultTerminatedButAccepted,
+
+        [MultilineDescription("The result was calculated but accepted.")]
+        ResultCalculatedButAccepted,
+
+        [MultilineDescription("Adding to the result takes too long.")]
+        AddingToResultTakingTooLong,
+        [XmlIgnore] ResultAddedToProtocol = Ok,
     }
 }

@@ -33,10 +33,10 @@ public class DosingProcessBuilder<TProcessAbortReason, TStepIdentifier> : IDosin
     public DosingProcessBuilder(IDosingLiftService dosingLiftService, ISampleChangerService sampleChangerService,
         Factory<IList<KeyValuePair<TStepIdentifier, object>>, IList<KeyValuePair<TStepIdentifier, object>>, IEnumerable<IReserver>, IProcess<TProcessAbortReason, TStepIdentifier>> processFactory)
     {
-        _dosingLiftService = ParameterHelper.ThrowIfNull(dosingLiftService);
-        _sampleChangerService = ParameterHelper.ThrowIfNull(sampleChangerService);
+        _dosingLiftService = ParameterHelper.ThrowIfNull(dosingLiftService, "dosingLiftService");
+        _sampleChangerService = ParameterHelper.ThrowIfNull(sampleChangerService, "sampleChangerService");
 
-        _processFactory = ParameterHelper.ThrowIfNull(processFactory);
+        _processFactory = ParameterHelper.ThrowIfNull(processFactory, "processFactory");
 
         _steps = [];
         _postAbortSteps = [];
@@ -44,7 +44,7 @@ public class DosingProcessBuilder<TProcessAbortReason, TStepIdentifier> : IDosin
 
     public IDosingProcessBuilder<TProcessAbortReason, TStepIdentifier> WithSpecificDosingLiftReserver(IReservableResourceReserver<Guid> reservableResourceReserver)
     {
-        ParameterHelper.ThrowIfNull(reservableResourceReserver);
+        ParameterHelper.ThrowIfNull(reservableResourceReserver, "reservableResourceReserver");
 
         // A reserver is created lazily as soon as the first lift step is added, so this check also
         // rejects calls made after any lift step, including a post-abort step.
@@ -127,7 +127,7 @@ public class DosingProcessBuilder<TProcessAbortReason, TStepIdentifier> : IDosin
 
     public IDosingProcessBuilder<TProcessAbortReason, TStepIdentifier> WithSpecificSampleChangerReserver(IReservableResourceReserver<Guid> reservableResourceReserver)
     {
-        ParameterHelper.ThrowIfNull(reservableResourceReserver);
+        ParameterHelper.ThrowIfNull(reservableResourceReserver, "reservableResourceReserver");
 
         if (_sampleChangerReserver != null)
         {
@@ -272,7 +272,7 @@ public class DosingProcessBuilder<TProcessAbortReason, TStepIdentifier> : IDosin
                 abortReasonMapper = NoAbortReasonMapper;
             }
 
-            ParameterHelper.ThrowIfNull(abortReasonMapper);
+            ParameterHelper.ThrowIfNull(abortReasonMapper, "abortReasonMapper");
         }
         else if (abortReasonMapper != null)
         {

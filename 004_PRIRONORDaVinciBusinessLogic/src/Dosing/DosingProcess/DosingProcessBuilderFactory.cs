@@ -22,10 +22,10 @@ public class DosingProcessBuilderFactory : IDosingProcessBuilderFactory
     public DosingProcessBuilderFactory(IDosingLiftService dosingLiftService, ISampleChangerService sampleChangerService, IResourcesReserverFactory resourcesReserverFactory,
         IWorker backgroundWorker)
     {
-        _dosingLiftService = ParameterHelper.ThrowIfNull(dosingLiftService);
-        _sampleChangerService = ParameterHelper.ThrowIfNull(sampleChangerService);
-        _resourcesReserverFactory = ParameterHelper.ThrowIfNull(resourcesReserverFactory);
-        _backgroundWorker = ParameterHelper.ThrowIfNull(backgroundWorker);
+        _dosingLiftService = ParameterHelper.ThrowIfNull(dosingLiftService, "dosingLiftService");
+        _sampleChangerService = ParameterHelper.ThrowIfNull(sampleChangerService, "sampleChangerService");
+        _resourcesReserverFactory = ParameterHelper.ThrowIfNull(resourcesReserverFactory, "resourcesReserverFactory");
+        _backgroundWorker = ParameterHelper.ThrowIfNull(backgroundWorker, "backgroundWorker");
     }
 
     [SuppressMessage("Microsoft.Design", "CA1004:GenericMethodsShouldProvideTypeParameter")]

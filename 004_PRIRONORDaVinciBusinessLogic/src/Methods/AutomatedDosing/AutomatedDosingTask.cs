@@ -97,15 +97,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
                 dosingModuleType)
         {
             _automatedDosingTaskComponentFactory =
-                ParameterHelper.ThrowIfNull(automatedDosingTaskComponentFactory, () =>
-                                                                                 automatedDosingTaskComponentFactory);
+                ParameterHelper.ThrowIfNull(automatedDosingTaskComponentFactory, "automatedDosingTaskComponentFactory");
 
             _taskStatisticsCalculator =
-                ParameterHelper.ThrowIfNull(taskStatisticsCalculator, () => taskStatisticsCalculator);
+                ParameterHelper.ThrowIfNull(taskStatisticsCalculator, "taskStatisticsCalculator");
 
             TaskStatisticsConfigurationProvider =
                 ParameterHelper.ThrowIfNull(taskStatisticsConfigurationProvider,
-                                            () => taskStatisticsConfigurationProvider
+                                            "taskStatisticsConfigurationProvider"
                     );
 
             // Runs after the fields above are assigned because it is overridable and reads the
@@ -171,13 +170,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
         {
             TaskStatisticsConfigurationProvider =
                 ParameterHelper.ThrowIfNull(taskStatisticsConfigurationProviders, 
-                () => taskStatisticsConfigurationProviders);
+                "taskStatisticsConfigurationProviders");
 
             _automatedDosingTaskComponentFactory =
-                ParameterHelper.ThrowIfNull(automatedDosingTaskComponentFactory, () => automatedDosingTaskComponentFactory);
+                ParameterHelper.ThrowIfNull(automatedDosingTaskComponentFactory, "automatedDosingTaskComponentFactory");
 
             _taskStatisticsCalculator =
-                ParameterHelper.ThrowIfNull(taskStatisticsCalculator, () => taskStatisticsCalculator);
+                ParameterHelper.ThrowIfNull(taskStatisticsCalculator, "taskStatisticsCalculator");
 
             // Same ordering rule as the other constructor: the calculator and configuration
             // provider must be set before statistics are computed.
@@ -272,8 +271,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
                 _automatedDosingTaskComponentFactory.CreateAutomatedDosingItemFromTemplate(this,
                                                                                            ParameterHelper
                                                                                                .ThrowIfNull((IAutomatedDosingItemTemplate)template,
-                                                                                                            () =>
-                                                                                                            template));
+                                                                                                            "template"));
             return newItem;
         }
 

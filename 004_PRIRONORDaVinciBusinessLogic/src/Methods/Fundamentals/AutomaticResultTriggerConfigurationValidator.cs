@@ -38,7 +38,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 				{
 					throw new ArgumentOutOfRangeException("AutomaticResultThreshold", "Unit not in available threshold unit list!");
 				}
-				string message = MethodsValidation.ValidateThreshold(configuration.AutomaticResultThreshold.Value, configuration.AutomaticResultThreshold.Unit);
+				string message = MethodsValidation.ValidateThreshold(configuration.AutomaticResultThreshold.Value, configuration.AutomaticResultThreshold.Unit, configuration.AutomaticResultThreshold.CustomUnit);
 				if (!String.IsNullOrEmpty(message))
 				{
 					throw new ArgumentOutOfRangeException("AutomaticResultThreshold", message);

@@ -34,7 +34,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 				{
 					throw new ArgumentOutOfRangeException(propertyName, "Unit not in available threshold unit list!");
 				}
-				string message = MethodsValidation.ValidateThreshold(threshold.Value, threshold.Unit);
+				string message = MethodsValidation.ValidateThreshold(threshold.Value, threshold.Unit, threshold.CustomUnit);
 				if (!String.IsNullOrEmpty(message))
 				{
 					throw new ArgumentOutOfRangeException(propertyName, message);

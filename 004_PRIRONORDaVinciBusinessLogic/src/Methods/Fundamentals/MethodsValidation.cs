@@ -166,7 +166,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             if (unit == WeightUnit.Percent)
             {
                 // Validate percent
-                string result = ValidationHelper.ValidatePercentageValue(tolerance);
+                string result = ValidationHelper.ValidatePercentageValue(tolerance, 0M, 1000M);
                 if (result != null)
                 {
                     return result;
@@ -1316,7 +1316,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         private static string ValidateReferenceWeightRange(Weight referenceWeight)
         {
             ILoadcellSettings loadcell = ServiceLocator.Default.GetInstance<ILoadcellSettings>();
-            decimal maximalReferenceWeight = ValidationHelper.GetMaximalWeight(referenceWeight.Unit, loadcell);
+            decimal maximalReferenceWeight = ValidationHelper.GetMaximalWeight(referenceWeight.Unit, loadcell, referenceWeight.CustomUnit);
             // The lowest allowed reference weight is one balance resolution step, converted from
             // the loadcell definition unit into the reference weight's own unit.
             decimal minimalReferenceWeight = loadcell.DefinitionUnit.ConvertTo(referenceWeight.Unit, loadcell.BalanceResolution).Value;
@@ -2712,7 +2712,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             decimal resolution = loadcellSettings.BalanceResolution;
 
             decimal minimalWeight = GetMinimalWeight(pycnometerWeight, loadcellSettings, resolution);
-            decimal maximalWeight = ValidationHelper.GetMaximalWeight(pycnometerWeight.Unit, loadcellSettings);
+            decimal maximalWeight = ValidationHelper.GetMaximalWeight(pycnometerWeight.Unit, loadcellSettings, pycnometerWeight.CustomUnit);
             // Precision comes from the weight unit, and the minimum is one balance resolution
             // converted and rounded into that unit.
             int precision = pycnometerWeight.Unit.GetPrecision();
@@ -2826,7 +2826,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 
             // A pre-tare may be zero but may not exceed the balance maximum in the given unit.
             decimal minimumReceptacleWeight = 0;
-            decimal maximumReceptacleWeight = ValidationHelper.GetMaximalWeight(unit, loadcellSettings);
+            decimal maximumReceptacleWeight = ValidationHelper.GetMaximalWeight(unit, loadcellSettings, null);
             string result = ValidateRangeAndPrecisionProvidedByUnit(preTareWeight, unit, null, minimumReceptacleWeight, maximumReceptacleWeight);
 
             return result;
@@ -3727,7 +3727,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 
             // A packaging tare uses the same 0 to maximum range as the pre-tare, with precision
             // from the standard unit only.
-            return ValidateRangeAndPrecisionProvidedByUnit(packageTareWeight, unit, null, 0, ValidationHelper.GetMaximalWeight(unit, loadcellSettings));
+            return ValidateRangeAndPrecisionProvidedByUnit(packageTareWeight, unit, null, 0, ValidationHelper.GetMaximalWeight(unit, loadcellSettings, null));
         }
 
         /// <summary>

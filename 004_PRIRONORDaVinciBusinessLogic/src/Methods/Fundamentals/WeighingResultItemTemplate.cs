@@ -212,7 +212,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 if ((weightFromEntity != null) && (weightFromEntity.Unit != DisplayUnit))
                 {
                     var convertedWeight = weightFromEntity.ConvertTo(DisplayUnit, CustomUnit);
-                    _targetWeightConvertedToDisplayUnit = convertedWeight.GetNearestValidTargetWeightIfOutOfRange();
+                    _targetWeightConvertedToDisplayUnit = ValidationHelper.GetNearestValidTargetWeightIfOutOfRange(convertedWeight);
                     return _targetWeightConvertedToDisplayUnit;
                 }
                 return weightFromEntity;
@@ -467,8 +467,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// <returns>The converted weight.</returns>
         protected virtual Weight ConvertTargetWeightToNewDisplayUnit(Weight targetWeight, WeightUnit newDisplayUnit)
         {
-            var maximalWeight = targetWeight.Unit.GetMaximalWeight(LoadcellSettings, targetWeight.CustomUnit);
-            var minimumWeight = targetWeight.Unit.GetMinimumWeight(LoadcellSettings, targetWeight.CustomUnit);
+            var maximalWeight = ValidationHelper.GetMaximalWeight(targetWeight.Unit, LoadcellSettings, targetWeight.CustomUnit);
+            var minimumWeight = ValidationHelper.GetMinimumWeight(targetWeight.Unit, LoadcellSettings, targetWeight.CustomUnit);
 
             var preConvertedWeight = targetWeight;
             if (targetWeight.Value > maximalWeight)

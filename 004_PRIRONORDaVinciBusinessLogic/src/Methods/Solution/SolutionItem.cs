@@ -169,7 +169,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
             }
 
             // Names may be empty but longer than 20 characters are rejected.
-            string errorMessage = ValidationHelper.ValidateTextLength(substanceNameSolute, minLength: 0, maxLength: 20);
+            string errorMessage = ValidationHelper.ValidateTextLength(substanceNameSolute, minTextLength: 0, maxTextLength: 20);
             if (!string.IsNullOrEmpty(errorMessage))
             {
                 throw new ArgumentOutOfRangeException("substanceNameSolute", errorMessage);
@@ -203,7 +203,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
                 ThrowIfChangingIsNotAllowed();
             }
 
-            string errorMessage = ValidationHelper.ValidateTextLength(substanceNameSolvent, minLength: 0, maxLength: 20);
+            string errorMessage = ValidationHelper.ValidateTextLength(substanceNameSolvent, minTextLength: 0, maxTextLength: 20);
             if (!string.IsNullOrEmpty(errorMessage))
             {
                 throw new ArgumentOutOfRangeException("substanceNameSolvent", errorMessage);

@@ -126,7 +126,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
             // matching case, including SampleChanger, reaches the default branch and throws.
             switch (entity.PeripheralType)
             {
-                case (int)PeripheralType.Ergosens:
+                case (int)PeripheralType.ErgoSens:
                     return new ErgoSens(entity, this._commandService, this._blockableBusinessWorker, this._digitalIODeviceFactory);
                 case (int)PeripheralType.FootSwitch:
                     return new FootSwitch(entity, this._commandService, this._blockableBusinessWorker, this._digitalIODeviceFactory);
@@ -138,18 +138,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                     return new BarcodeScanner(entity);
                 case (int)PeripheralType.Printer:
                     return new Printer(entity);
-                case (int)PeripheralType.Sics:
+                case (int)PeripheralType.MtSicsClient:
                     // The server factory is wrapped in a lambda here, whereas the mock factory
                     // passes it directly; both hand the client a way to build a server for a
                     // description and port.
                     return new MtSicsClient(entity, _writableSicsPortFactory, (description, port) => _mtSicsServerFactory.Invoke(description, port), this._continuousModeServerFactory);
-                case (int)PeripheralType.PassThroughDevice:
+                case (int)PeripheralType.PassThrough:
                     return new PassThroughDevice(entity);
                 case (int)PeripheralType.Feeder:
                     return new Feeder(entity, this._deviceFactory);
                 case (int)PeripheralType.RfidReader:
                     return new RfidReaderPeripheral(entity, this._deviceFactory);
-                case (int)PeripheralType.PumpPeripheral:
+                case (int)PeripheralType.Pump:
                     return new PumpPeripheral(entity, this._deviceFactory);
                 default:
                     // Unknown types throw instead of returning null, so callers loading stored
@@ -279,7 +279,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                 UsbProductId = productId,
                 UsbSerialNumber = serialNumber,
                 PeripheralType = (int)PeripheralType.AntiStaticKit,
-                ConnectionType = (int)ConnectionType.USB,
+                ConnectionType = (int)ConnectionType.Usb,
                 AntiStaticActivation =
                                 (this._bridgeType == BridgeType.HighPerformance ? (int)AntistaticKitActivation.Full : (int)AntistaticKitActivation.MassCheckpointReached),
                 AntiStaticMaxDuration = 600,
@@ -314,8 +314,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                 UsbVendorId = vendorId,
                 UsbProductId = productId,
                 UsbSerialNumber = serialNumber,
-                PeripheralType = (int)PeripheralType.Ergosens,
-                ConnectionType = (int)ConnectionType.USB,
+                PeripheralType = (int)PeripheralType.ErgoSens,
+                ConnectionType = (int)ConnectionType.Usb,
                 SwitchAction = (int)SwitchAction.TareZeroStart,
                 Name = LocalizationHelper.Translate("{ErgoSensDefaultName}")
             };
@@ -346,7 +346,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                 UsbProductId = productId,
                 UsbSerialNumber = serialNumber,
                 PeripheralType = (int)PeripheralType.FootSwitch,
-                ConnectionType = (int)ConnectionType.USB,
+                ConnectionType = (int)ConnectionType.Usb,
                 SwitchAction = (int)SwitchAction.TareZeroStart,
                 Name = LocalizationHelper.Translate("{FootSwitchDefaultName}")
             };
@@ -379,7 +379,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                 UsbProductId = productId,
                 UsbSerialNumber = serialNumber,
                 PeripheralType = (int)PeripheralType.LightBarrier,
-                ConnectionType = (int)ConnectionType.USB,
+                ConnectionType = (int)ConnectionType.Usb,
                 SwitchAction = (int)SwitchAction.Start,
                 Name = LocalizationHelper.Translate("{LightBarrierDefaultName}")
             };
@@ -399,7 +399,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
             // The model stays Unknown unless the vendor and product id match the high performance
             // dosing unit; the switch calls this only for that id, so the check only matters if
             // another caller is added.
-            var pumpModel = PumpModel.Unknown;
+            var pumpModel = PumpModel.Undefined;
             if (vendorId == UsbIdentities.MT_USB_VENDOR_ID && productId == UsbIdentities.USB_PRODUCT_ID_DOSINGUNIT_HIGH_PERFORMANCE)
             {
                 pumpModel = PumpModel.HighPerformance;
@@ -410,7 +410,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                 UsbVendorId = vendorId,
                 UsbProductId = productId,
                 UsbSerialNumber = serialNumber,
-                PeripheralType = (int)PeripheralType.PumpPeripheral,
+                PeripheralType = (int)PeripheralType.Pump,
                 ConnectionType = (int)ConnectionType.UsbSerial,
                 Model = (int)pumpModel,
                 Name = LocalizationHelper.Translate("{PumpDefaultName}"),
@@ -430,7 +430,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
         {
             // As with the pump, the model is Default only for the known sample changer id and
             // Unknown otherwise.
-            var sampleChangerModel = SampleChangerModel.Unknown;
+            var sampleChangerModel = SampleChangerModel.Undefined;
             if (vendorId == UsbIdentities.MT_USB_VENDOR_ID && productId == UsbIdentities.USB_PRODUCT_ID_SAMPLE_CHANGER)
             {
                 sampleChangerModel = SampleChangerModel.Default;

@@ -126,7 +126,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
             switch (entity.PeripheralType)
             {
                     /* Switches */
-                case (int)PeripheralType.Ergosens:
+                case (int)PeripheralType.ErgoSens:
                     // ErgoSens and foot switch both use the same generic switch mock, so any
                     // behaviour they differ in on the real device is not simulated.
                     return new SwitchMock(entity, this._commandService);
@@ -147,12 +147,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                 case (int)PeripheralType.Printer:
                     return new Printer(entity);
 
-                case (int)PeripheralType.Sics:
+                case (int)PeripheralType.MtSicsClient:
                     // The SICS client is real, not mocked, so it still builds ports and servers
                     // through the injected factories.
                     return new MtSicsClient(entity, this._writableSicsPortFactory, this._mtSicsServerFactory, this._continuousModeServerFactory);
                    
-                case (int)PeripheralType.PassThroughDevice:
+                case (int)PeripheralType.PassThrough:
                     return new PassThroughDeviceMock(entity);
                 case (int)PeripheralType.Feeder:
                     return new FeederMock(entity);
@@ -164,7 +164,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                     return new RfidReaderPeripheralMock(entity, new RfidReaderMock(this._blockableBusinessWorker));
 
                     /* PumpDevice */
-                case (int)PeripheralType.PumpPeripheral:
+                case (int)PeripheralType.Pump:
                     return new PumpMock(entity, this._productSoftwareInfo);
                 // SampleChanger has no case here, so a stored sample changer throws, even though a
                 // detected one is created by the scan overload.
@@ -267,7 +267,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                 UsbProductId = productId, 
                 UsbSerialNumber = serialNumber, 
                 PeripheralType = (int)PeripheralType.AntiStaticKit,
-                ConnectionType = (int)ConnectionType.USB, 
+                ConnectionType = (int)ConnectionType.Usb, 
                 AntiStaticActivation = (this._bridgeType == BridgeType.HighPerformance ? (int)AntistaticKitActivation.Full : (int)AntistaticKitActivation.MassCheckpointReached), 
                 AntiStaticMaxDuration = 600, 
                 AntiStaticAfterDoorClosedDuration = 0,
@@ -291,8 +291,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                 UsbVendorId = vendorId,
                 UsbProductId = productId,
                 UsbSerialNumber = serialNumber, 
-                PeripheralType = (int)PeripheralType.Ergosens, 
-                ConnectionType = (int)ConnectionType.USB, 
+                PeripheralType = (int)PeripheralType.ErgoSens, 
+                ConnectionType = (int)ConnectionType.Usb, 
                 SwitchAction = (int)SwitchAction.TareZeroStart,
                 Name = LocalizationHelper.Translate("{ErgoSensDefaultName}"),     
             };
@@ -315,7 +315,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                                            UsbProductId = productId, 
                                            UsbSerialNumber = serialNumber, 
                                            PeripheralType = (int)PeripheralType.FootSwitch, 
-                                           ConnectionType = (int)ConnectionType.USB, 
+                                           ConnectionType = (int)ConnectionType.Usb, 
                                            SwitchAction = (int)SwitchAction.TareZeroStart, 
                                            Name = LocalizationHelper.Translate("{FootSwitchDefaultName}"), 
                                        };
@@ -338,7 +338,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                                            UsbProductId = productId, 
                                            UsbSerialNumber = serialNumber, 
                                            PeripheralType = (int)PeripheralType.LightBarrier, 
-                                           ConnectionType = (int)ConnectionType.USB, 
+                                           ConnectionType = (int)ConnectionType.Usb, 
                                            SwitchAction = (int)SwitchAction.Start, 
                                            Name = LocalizationHelper.Translate("{LightBarrierDefaultName}"), 
                                        };
@@ -362,8 +362,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                                         UsbVendorId = vendorId,
                                         UsbProductId = productId,
                                         UsbSerialNumber = serialNumber,
-                                        PeripheralType = (int)PeripheralType.PumpPeripheral,
-                                        ConnectionType = (int)ConnectionType.USB,
+                                        PeripheralType = (int)PeripheralType.Pump,
+                                        ConnectionType = (int)ConnectionType.Usb,
                                         Name = LocalizationHelper.Translate("{PumpDefaultName}"),
                                     };
 
@@ -387,7 +387,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                 UsbProductId = productId,
                 UsbSerialNumber = serialNumber,
                 PeripheralType = (int)PeripheralType.SampleChanger,
-                ConnectionType = (int)ConnectionType.USB,
+                ConnectionType = (int)ConnectionType.Usb,
                 Name = LocalizationHelper.Translate("{SampleChangerDefaultName}"),
             };
 

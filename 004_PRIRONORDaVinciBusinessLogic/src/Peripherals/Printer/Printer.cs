@@ -75,19 +75,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
 
             switch (Model)
             {
-                case PrinterModel.Gutenberg52:
+                case PrinterModel.P52:
                     _printer = new StripPrinterGutenbergP52(printQueue);
                     break;
-                case PrinterModel.Excellence42:
+                case PrinterModel.P42:
                     _printer = new StripPrinterExcellenceP42(printQueue);
                     break;
-                case PrinterModel.Gutenberg56:
+                case PrinterModel.P56:
                     _printer = new StripPrinterGutenbergP56(printQueue);
                     break;
-                case PrinterModel.Gutenberg58:
+                case PrinterModel.P58:
                     _printer = new StripPrinterGutenbergP58(printQueue);
                     break;
-                case PrinterModel.CitizenClpx631:
+                case PrinterModel.ClS631:
                     _printer = new StripPrinterCitizenClp631(printQueue);
                     break;
                 default:
@@ -168,7 +168,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
                 // Only the P56 and P58 can switch between the Tp and Lp categories.
                 // UpdatePrinterProperties sets an Lp code page just for these two models and the
                 // Citizen.
-                return Model == PrinterModel.Gutenberg56 || Model == PrinterModel.Gutenberg58;
+                return Model == PrinterModel.P56 || Model == PrinterModel.P58;
             }
         }
 
@@ -275,12 +275,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
                 var defaultCharacterSet = CharacterSet.Default;
                 switch (Model)
                 {
-                    case PrinterModel.Gutenberg52:
-                    case PrinterModel.Gutenberg56:
-                    case PrinterModel.Gutenberg58:
+                    case PrinterModel.P52:
+                    case PrinterModel.P56:
+                    case PrinterModel.P58:
                         defaultCharacterSet = CharacterSet.Latin1;
                         break;
-                    case PrinterModel.Excellence42:
+                    case PrinterModel.P42:
                     default:
                         break;
                 }
@@ -323,7 +323,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
             string testPagePattern = "{0}\r\n{1}\r\n{2}\r\n{3}";
             var texts = new List<string> { "-TESTPAGE START-", "SYNEREX ALNOLOR", "TEST PRINT", "-TESTPAGE END-" };
             // The P52 over Bluetooth gets an extra leading CRLF in front of the first line.
-            if (Model == PrinterModel.Gutenberg52 && ConnectionType == ConnectionType.Bluetooth)
+            if (Model == PrinterModel.P52 && ConnectionType == ConnectionType.Bluetooth)
             {
                 testPagePattern = "\r\n" + testPagePattern;
             }
@@ -331,14 +331,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
             // Label printers replace the text layout with a label format that places each of the
             // four texts at its own position. Lp models other than P56, P58 and the Citizen keep
             // the plain layout.
-            if (Category == PrinterCategory.Lp)
+            if (Category == PrinterCategory.LabelPrinter)
             {
-                if (Model == PrinterModel.Gutenberg56 || Model == PrinterModel.Gutenberg58)
+                if (Model == PrinterModel.P56 || Model == PrinterModel.P58)
                 {
                     // XPL format with barcode
                     testPagePattern = "I8,A\r\nq431\r\nOD\r\nJF\r\nfB0\r\nWN\r\nZT\r\nQ144,25\r\nN\r\nA1,6,0,2,1,1,N,\"{0}\"\r\nA1,31,0,2,1,1,N,\"{1}\"\r\nA1,57,0,2,1,1,N,\"{2}\"\r\nA1,82,0,2,1,1,N,\"{3}\"\r\nA1,108,0,2,1,1,N,\"\"\r\nb336,8,D,c44,r44,h2,\"\"\r\nP1\r\n";
                 }
-                else if (Model == PrinterModel.CitizenClpx631)
+                else if (Model == PrinterModel.ClS631)
                 {
                     // XPrinter XPML
                     testPagePattern = "<xpml><page quantity='0' pitch='15.1 mm'></xpml>\x02\x1BG0\r\n\x02n\r\n\x02M0500\r\n\x02O0214\r\n\x02V0\r\n\x02\x1Bt1\r\n\x02Kf0070\r\n<xpml></page></xpml><xpml><page quantity='1' pitch='15.1 mm'></xpml>\x02L\r\nD11\r\nA2\r\n1W1c33000000501862000044044\r\nySPM\r\n1911C0600430005{0}\r\n1911C0600320005{1}\r\n1911C0600220005{2}\r\n1911C0600120005{3}\r\n1911C0600020005\r\nQ0001\r\nE\r\n<xpml></page></xpml><xpml><end/></xpml>";
@@ -358,7 +358,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
         /// </returns>
         public IPrintJob<IPrinter> CutLabel()
         {
-            if (Model == PrinterModel.CitizenClpx631)
+            if (Model == PrinterModel.ClS631)
             {
                 string cutCommand = GenerateCutLabelCommand();
                 return PrintText(cutCommand);
@@ -437,7 +437,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
         {
             // Only the Citizen CLP 631 supports cutting. All other models throw without touching
             // the text.
-            if (Model == PrinterModel.CitizenClpx631)
+            if (Model == PrinterModel.ClS631)
             {
                 ParameterHelper.ThrowIfNullOrEmpty(text, "text");
 
@@ -478,12 +478,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
         {
             // Tp printers receive plain text, while Lp printers receive the text as a label
             // format. Any other category cannot print single texts.
-            if (Category == PrinterCategory.Tp)
+            if (Category == PrinterCategory.StripPrinter)
             {
                 return new PrintJob(this, _printer.PrintText(text));
             }
 
-            if (Category == PrinterCategory.Lp)
+            if (Category == PrinterCategory.LabelPrinter)
             {
                 return new PrintJob(this, _printer.PrintLabel(text));
             }
@@ -495,7 +495,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
         {
             // The line stream is printed the same way for Tp and Lp. Pp and any other category
             // throw.
-            if (Category == PrinterCategory.Tp || Category == PrinterCategory.Lp)
+            if (Category == PrinterCategory.StripPrinter || Category == PrinterCategory.LabelPrinter)
             {
                 return new PrintJob(this, _printer.PrintTextLines(lines));
             }
@@ -1014,8 +1014,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
                 productId == CitizenClp631ProductId)
             {
                 entity.Name = LocalizationHelper.Translate("{PrinterDefaultName}");
-                entity.PrintCategory = (int)PRIRONOR.DaVinci.Database.PrinterCategory.Lp;
-                entity.Model = (int)PRIRONOR.DaVinci.Database.PrinterModel.CitizenClpx631;
+                entity.PrintCategory = (int)PRIRONOR.DaVinci.Database.PrinterCategory.LabelPrinter;
+                entity.Model = (int)PRIRONOR.DaVinci.Database.PrinterModel.ClS631;
                 return new Printer(entity);
             }
 
@@ -1069,7 +1069,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
             switch (deviceType)
             {
                 case FtdiDevice.DavinciRePrinter:
-                    entity.Model = (int)PrinterModel.Excellence42;
+                    entity.Model = (int)PrinterModel.P42;
                     entity.ConnectionType = (int)PRIRONOR.DaVinci.Database.ConnectionType.Rs232;
 
                     // The Excellence P42 uses 2400 baud, 7 data bits, even parity, one stop bit
@@ -1082,17 +1082,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
                     break;
 
                 case FtdiDevice.DavinciRmPrinter:
-                    entity.Model = (int)PrinterModel.Gutenberg52;
+                    entity.Model = (int)PrinterModel.P52;
                     SetGutenbergP5XSerialPortConfiguration(entity);
                     break;
 
                 case FtdiDevice.EpsonP56:
-                    entity.Model = (int)PrinterModel.Gutenberg56;
+                    entity.Model = (int)PrinterModel.P56;
                     SetGutenbergP5XSerialPortConfiguration(entity);
                     break;
 
                 case FtdiDevice.EpsonP58:
-                    entity.Model = (int)PrinterModel.Gutenberg58;
+                    entity.Model = (int)PrinterModel.P58;
                     SetGutenbergP5XSerialPortConfiguration(entity);
                     break;
 
@@ -1130,15 +1130,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
             switch (model)
             {
                 case PrinterModel.Generic:
-                    entity.PrintCategory = (int)PRIRONOR.DaVinci.Database.PrinterCategory.Pp;
+                    entity.PrintCategory = (int)PRIRONOR.DaVinci.Database.PrinterCategory.OfficePrinter;
                     break;
-                case PrinterModel.Gutenberg52:
-                case PrinterModel.Gutenberg56:
-                case PrinterModel.Gutenberg58:
-                    entity.PrintCategory = (int)PRIRONOR.DaVinci.Database.PrinterCategory.Tp;
+                case PrinterModel.P52:
+                case PrinterModel.P56:
+                case PrinterModel.P58:
+                    entity.PrintCategory = (int)PRIRONOR.DaVinci.Database.PrinterCategory.StripPrinter;
                     break;
-                case PrinterModel.CitizenClpx631:
-                    entity.PrintCategory = (int)PRIRONOR.DaVinci.Database.PrinterCategory.Lp;
+                case PrinterModel.ClS631:
+                    entity.PrintCategory = (int)PRIRONOR.DaVinci.Database.PrinterCategory.LabelPrinter;
                     break;
 
                 default:
@@ -1165,7 +1165,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
         {
             if (entity != null)
             {
-                entity.PrintCategory = (int)PRIRONOR.DaVinci.Database.PrinterCategory.Tp;
+                entity.PrintCategory = (int)PRIRONOR.DaVinci.Database.PrinterCategory.StripPrinter;
                 entity.ConnectionType = (int)PRIRONOR.DaVinci.Database.ConnectionType.Ftdi;
 
                 entity.Rs232BaudRate = GutenbergP5XSerialPortConfig.Baudrate;
@@ -1220,7 +1220,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
         {
             // Category is checked before the null test on _printer. As a result, a printer in the
             // Lp category with an unhandled model falls through with no code page set.
-            if (Category == PrinterCategory.Tp)
+            if (Category == PrinterCategory.StripPrinter)
             {
                 // The constructor leaves _printer null for models it does not handle, such as
                 // Generic. Such Tp printers simply keep no code page.
@@ -1251,13 +1251,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
                     _printer.CodePage = codePage;
                 }
             }
-            else if (Category == PrinterCategory.Lp)
+            else if (Category == PrinterCategory.LabelPrinter)
             {
-                if (Model == PrinterModel.Gutenberg56 || Model == PrinterModel.Gutenberg58)
+                if (Model == PrinterModel.P56 || Model == PrinterModel.P58)
                 {
                     _printer.CodePage = StripPrinterCodePage.CWI100;
                 }
-                else if (Model == PrinterModel.CitizenClpx631)
+                else if (Model == PrinterModel.ClS631)
                 {
                     _printer.CodePage = StripPrinterCodePage.CWU100;
                 }
@@ -1339,7 +1339,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
                     printer.ConfigureVirtualSerialPort(printer, serialPort);
                     // The P52 gets a buffered port that writes one line every 750 ms and starts to
                     // block PrintLine once 100 lines are queued. All other models write directly.
-                    IPrinterPort printerPort = printer.Model == PrinterModel.Gutenberg52
+                    IPrinterPort printerPort = printer.Model == PrinterModel.P52
                                                    ? (IPrinterPort)
                                                      new SerialPrinterBufferPort(
                                                          serialPort,
@@ -1371,10 +1371,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
                 {
                     switch (printer.Model)
                     {
-                        case PrinterModel.Gutenberg52:
-                        case PrinterModel.Gutenberg56:
-                        case PrinterModel.Gutenberg58:
-                        case PrinterModel.CitizenClpx631:
+                        case PrinterModel.P52:
+                        case PrinterModel.P56:
+                        case PrinterModel.P58:
+                        case PrinterModel.ClS631:
                             try
                             {
                                 return CreateStreamPrinterPort(printer, CreateNetworkStream(printer));
@@ -1406,16 +1406,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
                 {
                     switch (printer.Model)
                     {
-                        case PrinterModel.Excellence42:
-                        case PrinterModel.Gutenberg52:
-                        case PrinterModel.Gutenberg56:
-                        case PrinterModel.Gutenberg58:
+                        case PrinterModel.P42:
+                        case PrinterModel.P52:
+                        case PrinterModel.P56:
+                        case PrinterModel.P58:
                             // Create arround Serial Port
                             // will use USB reseting IOCTL in case of unresponsive printer
                             try
                             {
                                 IVirtualSerialPort serialPort = printer.CreateVirtualSerialPort(printer);
-                                IPrinterPort printerPort = printer.Model == PrinterModel.Gutenberg52
+                                IPrinterPort printerPort = printer.Model == PrinterModel.P52
                                                                ? (IPrinterPort)
                                                                  new SerialPrinterBufferPort(
                                                                      serialPort,
@@ -1430,7 +1430,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
                                 return null;
                             }
 
-                        case PrinterModel.CitizenClpx631:
+                        case PrinterModel.ClS631:
                             // The Citizen is written to through a file stream. Unlike the serial
                             // models, its IOException is not caught here.
                             FileStream fileStream = CreateFileStream(printer);

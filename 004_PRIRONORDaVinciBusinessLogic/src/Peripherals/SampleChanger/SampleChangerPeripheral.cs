@@ -34,7 +34,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.SampleChanger
         #region Constructor
 
         public SampleChangerPeripheral(PeripheralEntity entity, IDeviceFactory deviceFactory)
-            : base(entity, SerialRpcDevice.SoftwareUpdateStrategy.BlockBootloader)
+            : base(entity, PRIRONOR.DaVinci.Devices.SerialRpcDevice.SoftwareUpdateStrategy.BlockBootloader)
         {
             _deviceFactory = ParameterHelper.ThrowIfNull(deviceFactory, "deviceFactory");
             // The peripheral is marked as not persistent, so it is not treated as a device that
@@ -138,12 +138,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.SampleChanger
         public DeviceSoftwareStatus SoftwareStatus
         {
             get {
-                // Only Actual and Old map to a known state; any other value is reported as
+                // Only UpToDate and Outdated (written Actual/Old here before 004-C's mend) map to a known state; any other value is reported as
                 // Unknown.
                 switch (this.DeviceSoftwareStatus)
                 {
-                    case SerialRpcDevice.SoftwareStatus.Actual: return Peripherals.DeviceSoftwareStatus.UpToDate;
-                    case SerialRpcDevice.SoftwareStatus.Old: return Peripherals.DeviceSoftwareStatus.Outdated;
+                    case PRIRONOR.DaVinci.Devices.SerialRpcDevice.SoftwareStatus.UpToDate: return Peripherals.DeviceSoftwareStatus.UpToDate;
+                    case PRIRONOR.DaVinci.Devices.SerialRpcDevice.SoftwareStatus.Outdated: return Peripherals.DeviceSoftwareStatus.Outdated;
                 }
                 return Peripherals.DeviceSoftwareStatus.Unknown;
             }

@@ -85,7 +85,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Switches
                 case SwitchAction.AddResult:
                     StartAddResult();
                     break;
-                case SwitchAction.DoorAutomation:
+                case SwitchAction.Door:
                     StartDoorAutomation();
                     break;
             }

@@ -35,6 +35,41 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
 
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>
+        /// Raised while the adjustment report is printed.
+        /// </summary>
+        public event EventHandler<Base.Progress.ProgressEventArgs> OutputProgressChanged;
+
+        private Printing.IPrintJobWithProgressFeedback _printJob;
+
+        /// <summary>
+        /// Prints the execution report of this adjustment; the progress goes to OutputProgressChanged.
+        /// </summary>
+        public void PrintProtocol(PrinterCategory category, Output.Common.OutputResultCallback completionCallback)
+        {
+            var printService = ServiceLocator.Default.GetInstance<IAdjustmentPrintService>();
+            Printing.IPrintJobWithProgressFeedback printJob;
+            lock (_lock)
+            {
+                _printJob = printService.CreatePrintJobWithProgressFeedback()
+                    .Setup(() => printService.PrintAdjustmentExecutionReport(this), category)
+                    .SetProgressConfiguration(new Printing.ProgressConfiguration(1, 0, false));
+                printJob = _printJob;
+            }
+            printJob.Process(category, (sender, args) => OutputProgressChanged?.Invoke(this, args), completionCallback);
+        }
+
+        /// <summary>
+        /// Cancels a running output of the execution report.
+        /// </summary>
+        public void CancelOutput()
+        {
+            lock (_lock)
+            {
+                _printJob?.Cancel();
+            }
+        }
+
         public BaseAdjustmentConfiguration AdjustmentConfiguration { get; private set; }
 
         public AdjustmentType AdjustmentType

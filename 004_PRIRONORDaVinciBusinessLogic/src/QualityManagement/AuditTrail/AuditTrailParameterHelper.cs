@@ -138,215 +138,215 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.AuditTrail {
 
             {BalanceSettingsMap.TimeZone.PropertyName, new TranslationParameter(new AsIs(Identity), "{SystemSettingsRegionTimeZoneLabel}")},
 
-            {nameof(AutomaticWeighingSettings.AutomaticWeightValueOutputMode),
+            {nameof(ICommunicationSettings.AutomaticWeightValueOutputMode),
                   new TranslationParameter(new Func<AutomaticWeightValueOutputMode, string>(ValueTranslator.Translate),
                     "{SystemSettingsAutomaticWeightValueAuditTrailParameterOutputMode}")},
 
-            {nameof(AutomaticWeighingSettings.ContinuousModeUpdatesPerSecond), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(ICommunicationSettings.ContinuousModeUpdatesPerSecond), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsAuditTrailParameterContinuousModeUpdatesPerSecond}")},
 
-            {nameof(AutomaticWeighingSettings.ContinuousModeOutputFormat), new TranslationParameter(new Func<ContinuousModeOutputFormat, string>(ValueTranslator.Translate),
+            {nameof(ICommunicationSettings.ContinuousModeOutputFormat), new TranslationParameter(new Func<ContinuousModeOutputFormat, string>(ValueTranslator.Translate),
                     "{SystemSettingsAuditTrailParameterContinuousWeightOutputFormat}")},
 
-            {nameof(DataTransferSettingsMap.ResultTransferTarget), new TranslationParameter(new Func<ResultTransferTarget, string>(ValueTranslator.Translate),
+            {nameof(ICommunicationSettings.ResultTransferTarget), new TranslationParameter(new Func<ResultTransferTarget, string>(ValueTranslator.Translate),
                     "{SystemSettingsQualityAuditTrailParameterResultTransferTarget}")},
 
-            {nameof(DataTransferSettingsMap.UsbHidWeightValueFieldLength), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(ICommunicationSettings.UsbHidWeightValueFieldLength), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsQualityAuditTrailParameterUsbHidWeightValueLength}")},
 
-            {nameof(DataTransferSettingsMap.UsbHidIsPlusSignEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyHidSign),
+            {nameof(ICommunicationSettings.UsbHidIsPlusSignEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyHidSign),
                     "{SystemSettingsQualityAuditTrailParameterUsbHidSign}")},
 
-            {nameof(DataTransferSettingsMap.UsbHidIsSignPositionDetached), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyHidSignPosition),
+            {nameof(ICommunicationSettings.UsbHidIsSignPositionDetached), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyHidSignPosition),
                     "{SystemSettingsQualityAuditTrailParameterUsbHidSignPosition}")},
 
-            {nameof(DataTransferSettingsMap.UsbHidDecimalDelimiter), new TranslationParameter(new Func<HidSpecialCharacter, string>(ValueTranslator.Translate),
+            {nameof(ICommunicationSettings.UsbHidDecimalDelimiter), new TranslationParameter(new Func<HidSpecialCharacter, string>(ValueTranslator.Translate),
                     "{SystemSettingsQualityAuditTrailParameterUsbHidDecimalDelimiter}")},
 
-            {nameof(DataTransferSettingsMap.UsbHidIsNetIndicatorEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
+            {nameof(ICommunicationSettings.UsbHidIsNetIndicatorEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
                     "{SystemSettingsQualityAuditTrailParameterUsbHidNetIndicator}")},
 
-            {nameof(DataTransferSettingsMap.UsbHidNetIndicatorFieldLength), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(ICommunicationSettings.UsbHidNetIndicatorFieldLength), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsQualityAuditTrailParameterUsbHidNetIndicatorFieldLength}")},
 
-            {nameof(DataTransferSettingsMap.UsbHidIsUnitFieldEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
+            {nameof(ICommunicationSettings.UsbHidIsUnitFieldEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
                     "{SystemSettingsQualityAuditTrailParameterUsbHidUnit}")},
 
-            {nameof(DataTransferSettingsMap.UsbHidUnitFieldLength), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(ICommunicationSettings.UsbHidUnitFieldLength), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsQualityAuditTrailParameterUsbHidUnitFieldLength}")},
 
-            {nameof(DataTransferSettingsMap.UsbHidIsResultId1Enabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
+            {nameof(ICommunicationSettings.UsbHidIsResultId1Enabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
                     "{SystemSettingsQualityAuditTrailParameterUsbHidResultId1}")},
 
-            {nameof(DataTransferSettingsMap.UsbHidIsResultId2Enabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
+            {nameof(ICommunicationSettings.UsbHidIsResultId2Enabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
                     "{SystemSettingsQualityAuditTrailParameterUsbHidResultId2}")},
 
-            {nameof(DataTransferSettingsMap.UsbHidIsDateEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
+            {nameof(ICommunicationSettings.UsbHidIsDateEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
                     "{SystemSettingsQualityAuditTrailParameterUsbHidDate}")},
 
-            {nameof(DataTransferSettingsMap.UsbHidIsTimeEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
+            {nameof(ICommunicationSettings.UsbHidIsTimeEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
                     "{SystemSettingsQualityAuditTrailParameterUsbHidTime}")},
 
-            {nameof(DataTransferSettingsMap.UsbHidFieldDelimiter), new TranslationParameter(new Func<HidSpecialCharacter, string>(ValueTranslator.Translate),
+            {nameof(ICommunicationSettings.UsbHidFieldDelimiter), new TranslationParameter(new Func<HidSpecialCharacter, string>(ValueTranslator.Translate),
                     "{SystemSettingsQualityAuditTrailParameterUsbHidFieldDelimiter}")},
 
-            {nameof(DataTransferSettingsMap.UsbHidEndOfLineCharacter), new TranslationParameter(new Func<HidSpecialCharacter, string>(ValueTranslator.Translate),
+            {nameof(ICommunicationSettings.UsbHidEndOfLineCharacter), new TranslationParameter(new Func<HidSpecialCharacter, string>(ValueTranslator.Translate),
                     "{SystemSettingsQualityAuditTrailParameterUsbHidEndOfLineCharacter}")},
 
-            {nameof(DataTransferSettingsMap.SicsWeightFieldLength), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(ICommunicationSettings.SicsWeightFieldLength), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsQualityAuditTrailParameterCustomMtSicsWeightValueLength}")},
 
-            {nameof(DataTransferSettingsMap.SicsIsPlusSignEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeySicsSign),
+            {nameof(ICommunicationSettings.SicsIsPlusSignEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeySicsSign),
                     "{SystemSettingsQualityAuditTrailParameterCustomMtSicsSign}")},
 
-            {nameof(DataTransferSettingsMap.SicsIsSignPositionDetached), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeySicsSignPosition),
+            {nameof(ICommunicationSettings.SicsIsSignPositionDetached), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeySicsSignPosition),
                     "{SystemSettingsQualityAuditTrailParameterCustomMtSicsSignPosition}")},
 
-            {nameof(DataTransferSettingsMap.SicsDecimalDelimiter), new TranslationParameter(new Func<HidSpecialCharacter, string>(ValueTranslator.Translate),
+            {nameof(ICommunicationSettings.SicsDecimalDelimiter), new TranslationParameter(new Func<HidSpecialCharacter, string>(ValueTranslator.Translate),
                     "{SystemSettingsQualityAuditTrailParameterCustomMtSicsDecimalDelimiter}")},
 
-            {nameof(DataTransferSettingsMap.SicsIsNetIndicatorEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
+            {nameof(ICommunicationSettings.SicsIsNetIndicatorEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
                     "{SystemSettingsQualityAuditTrailParameterCustomMtSicsNetIndicator}")},
 
-            {nameof(DataTransferSettingsMap.SicsNetIndicatorFieldLength), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(ICommunicationSettings.SicsNetIndicatorFieldLength), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsQualityAuditTrailParameterCustomMtSicsNetIndicatorFieldLength}")},
 
-            {nameof(DataTransferSettingsMap.SicsIsUnitFieldEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
+            {nameof(ICommunicationSettings.SicsIsUnitFieldEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
                     "{SystemSettingsQualityAuditTrailParameterCustomMtSicsUnit}")},
 
-            {nameof(DataTransferSettingsMap.SicsUnitFieldLength), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(ICommunicationSettings.SicsUnitFieldLength), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsQualityAuditTrailParameterCustomMtSicsUnitFieldLength}")},
 
-            {nameof(StandardBalanceSettings.IsAutomaticFirmwareUpdateDisabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslateAllowedNotAllowed),
+            {nameof(FirmwareUpdate.CommonWithUpdater.FirmwareUpdateFlagsCommon.IsAutomaticFirmwareUpdateDisabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslateAllowedNotAllowed),
                     "{SystemSettingsGeneralViewContentAutomaticFirmwareUpdate}")},
 
-            {nameof(StandardBalanceSettings.AutomaticExportTarget), new TranslationParameter(new Func<FileTransferType, string>(ValueTranslator.Translate),
+            {nameof(ICommunicationSettings.AutomaticExportTarget), new TranslationParameter(new Func<FileTransferType, string>(ValueTranslator.Translate),
                     "{SystemSettingsGeneralViewContentAutomaticExportTarget}")},
 
-            {nameof(StandardBalanceSettings.UserManagementEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
+            {nameof(ISecuritySettings.UserManagementEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
                     "{SystemSettingsGeneralViewContentUserManagementMode}")},
 
-            {nameof(StandardBalanceSettings.LabXMode), new TranslationParameter(new Func<LabXMode, string>(ValueTranslator.TranslationKeyLabXMode),
+            {nameof(ICommunicationSettings.LabXMode), new TranslationParameter(new Func<LabXMode, string>(ValueTranslator.TranslationKeyLabXMode),
                     "{SystemSettingsServicesViewContentLabXServiceMode}")},
 
-            {nameof(StandardBalanceSettings.LabXServicePort), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(ICommunicationSettings.LabXServicePort), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsServicesViewContentLabXServicePort}")},
 
-            {nameof(StandardBalanceSettings.MtSicsMode), new TranslationParameter(new Func<MtSicsMode, string>(ValueTranslator.TranslationKeyMtSicsMode),
+            {nameof(ICommunicationSettings.MtSicsMode), new TranslationParameter(new Func<MtSicsMode, string>(ValueTranslator.TranslationKeyMtSicsMode),
                     "{SystemSettingsServicesViewContentMtSicsServiceMode}")},
 
-            {nameof(StandardBalanceSettings.MtSicsPort), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(ICommunicationSettings.MtSicsPort), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsServicesViewContentMtSicsServicePort}")},
 
-            {nameof(StandardBalanceSettings.WebServiceConnectionType), new TranslationParameter(new Func<object, string>(ValueTranslator.TranslateEnum),
+            {nameof(ICommunicationSettings.WebServiceConnectionType), new TranslationParameter(new Func<object, string>(ValueTranslator.TranslateEnum),
                     "{SystemSettingsServicesViewContentWebServiceConnectionType}")},
 
-            {nameof(StandardBalanceSettings.WebServiceMode), new TranslationParameter(new Func<object, string>(ValueTranslator.TranslateEnum),
+            {nameof(ICommunicationSettings.WebServiceMode), new TranslationParameter(new Func<object, string>(ValueTranslator.TranslateEnum),
                     "{SystemSettingsServicesViewContentWebServiceMode}")},
 
-            {nameof(StandardBalanceSettings.WebServicePort), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(ICommunicationSettings.WebServicePort), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsServicesViewContentWebServicePort}")},
 
-            {nameof(StandardBalanceSettings.WebServiceHttpsPort), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(ICommunicationSettings.WebServiceHttpsPort), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsServicesViewContentWebServiceHttpsPort}")},
 
-            {nameof(StandardBalanceSettings.WebServiceSessionTimeout), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(ICommunicationSettings.WebServiceSessionTimeout), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsServicesViewContentWebServiceSessionTimeoutInMinutes}")},
 
-            {nameof(StandardBalanceSettings.WebServiceSessionClientPassword), new TranslationParameter(new AsIs(MaskPassword), "{SystemSettingsServicesViewContentWebServiceSessionPassword}")},
+            {nameof(ICommunicationSettings.WebServiceSessionClientPassword), new TranslationParameter(new AsIs(MaskPassword), "{SystemSettingsServicesViewContentWebServiceSessionPassword}")},
 
-            {nameof(StandardBalanceSettings.WebServiceCertificateInstalled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslateInstalledNotInstalled),
+            {nameof(ICommunicationSettings.WebServiceCertificateInstalled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslateInstalledNotInstalled),
                     "{SystemSettingsServicesViewContentWebServiceHttpsCertificate}")},
 
-            {nameof(StandardBalanceSettings.WebServiceCertificatePassword), new TranslationParameter(new AsIs(MaskPassword), "{SystemSettingsServicesViewContentWebServiceCertificatePassword}")},
+            {nameof(ICommunicationSettings.WebServiceCertificatePassword), new TranslationParameter(new AsIs(MaskPassword), "{SystemSettingsServicesViewContentWebServiceCertificatePassword}")},
 
-            {nameof(StandardBalanceSettings.FileServerEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
+            {nameof(ICommunicationSettings.FileServerEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
                     "{SystemSettingsServicesFileServerEnabled}")},
 
-            {nameof(StandardBalanceSettings.FileServerAddress), new TranslationParameter(new AsIs(Identity),
+            {nameof(ICommunicationSettings.FileServerAddress), new TranslationParameter(new AsIs(Identity),
                     "{SystemSettingsServicesFileServerName}")},
 
-            {nameof(StandardBalanceSettings.FileServerShareName), new TranslationParameter(new AsIs(Identity),
+            {nameof(ICommunicationSettings.FileServerShareName), new TranslationParameter(new AsIs(Identity),
                     "{SystemSettingsServicesFileServerShareName}")},
 
-            {nameof(StandardBalanceSettings.FileServerCredentialDomainName), new TranslationParameter(new AsIs(Identity),
+            {nameof(ICommunicationSettings.FileServerCredentialDomainName), new TranslationParameter(new AsIs(Identity),
                     "{SystemSettingsServicesFileServerCredentialDomainName}")},
 
-            {nameof(StandardBalanceSettings.FileServerImportPath), new TranslationParameter(new AsIs(Identity), "{SystemSettingsServicesFileServerImportPath}")},
+            {nameof(ICommunicationSettings.FileServerImportPath), new TranslationParameter(new AsIs(Identity), "{SystemSettingsServicesFileServerImportPath}")},
 
-            {nameof(StandardBalanceSettings.FileServerExportPath), new TranslationParameter(new AsIs(Identity), "{SystemSettingsServicesFileServerExportPath}")},
+            {nameof(ICommunicationSettings.FileServerExportPath), new TranslationParameter(new AsIs(Identity), "{SystemSettingsServicesFileServerExportPath}")},
 
-            {nameof(StandardBalanceSettings.FileServerCredentialUserId), new TranslationParameter(new AsIs(Identity),
+            {nameof(ICommunicationSettings.FileServerCredentialUserId), new TranslationParameter(new AsIs(Identity),
                     "{SystemSettingsServicesFileServerCredentialUserId}")},
 
-            {nameof(StandardBalanceSettings.FileServerCredentialPassword), new TranslationParameter(new AsIs(MaskPassword),
+            {"FileServerCredentialPassword", new TranslationParameter(new AsIs(MaskPassword),
                     "{SystemSettingsServicesFileServerCredentialPassword}")},
 
-            {nameof(StandardBalanceSettings.GwpApprovedModeEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
+            {nameof(IQualityManagementSettings.GwpApprovedModeEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
                     "{SystemSettingsQualityViewContentGwpApprovedMode}")},
 
-            {nameof(StandardBalanceSettings.RobustStaticDetectionModeEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslateRobustStaticDetectionMode),
+            {nameof(IQualityManagementSettings.RobustStaticDetectionModeEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslateRobustStaticDetectionMode),
                     "{SystemSettingsQualityContentViewElectrostaticDetectionTitle}")},
 
-            {nameof(StandardBalanceSettings.AuditTrailEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
+            {nameof(IHistorySettings.AuditTrailEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
                     "{SystemSettingsQualityViewContentAuditTrailMode}")},
 
-            {nameof(StandardBalanceSettings.ServiceReminderEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyReminder),
+            {nameof(IServiceSettings.ServiceReminderEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyReminder),
                     "{SystemSettingsQualityAuditTrailParameterServiceReminder}")},
 
-            {nameof(StandardBalanceSettings.ServiceReminderLeadTime), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(IServiceSettings.ServiceReminderLeadTime), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsQualityAuditTrailParameterServiceReminderLeadTime}")},
 
-            {nameof(StandardBalanceSettings.CalibrationReminderEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyReminder),
+            {nameof(IQualityManagementSettings.CalibrationReminderEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyReminder),
                     "{SystemSettingsQualityAuditTrailParameterBalanceRecalibrationReminder}")},
 
-            {nameof(StandardBalanceSettings.CalibrationReminderLeadTime), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(IQualityManagementSettings.CalibrationReminderLeadTime), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsQualityAuditTrailParameterBalanceRecalibrationReminderLeadTime}")},
 
-            {nameof(StandardBalanceSettings.CalibrationBlockingEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyBalanceCalibrationExpiryMeasures),
+            {nameof(IQualityManagementSettings.CalibrationBlockingEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyBalanceCalibrationExpiryMeasures),
                     "{SystemSettingsQualityAuditTrailParameterBalanceCalibrationExpiryMeasures}")},
 
-            {nameof(StandardBalanceSettings.CalibrationBlockingDeadline), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(IQualityManagementSettings.CalibrationBlockingDeadline), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsQualityAuditTrailParameterBalanceCalibrationExpiryMeasuresDeadline}")},
 
-            {nameof(StandardBalanceSettings.TestWeightReminderLeadTime), new TranslationParameter(new TranslationIntToString(IntToString),
+            {nameof(IQualityManagementSettings.TestWeightReminderLeadTime), new TranslationParameter(new TranslationIntToString(IntToString),
                     "{SystemSettingsQualityAuditTrailParameterTestWeightReminderLeadTime}")},
 
-            {nameof(StandardBalanceSettings.TestWeightReminderEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyReminder),
+            {nameof(IQualityManagementSettings.TestWeightReminderEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyReminder),
                     "{SystemSettingsQualityAuditTrailParameterTestWeightReminder}")},
 
-            {nameof(StandardBalanceSettings.AutomaticLogOffTimeout), new TranslationParameter(new TranslationIntToString(IntToStringCultureFromLocalizationService),
+            {nameof(ISecuritySettings.AutomaticLogOffTimeout), new TranslationParameter(new TranslationIntToString(IntToStringCultureFromLocalizationService),
                     "{UserManagementGeneralViewContentAutomaticLogOffTimeout}")},
 
-            {nameof(StandardBalanceSettings.AutomaticLogOffEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
+            {nameof(ISecuritySettings.AutomaticLogOffEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
                     "{UserManagementGeneralViewContentAutomaticLogOff}")},
 
-            {nameof(StandardBalanceSettings.UsersProposalListEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
+            {nameof(ISecuritySettings.UsersProposalListEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
                     "{UserManagementGeneralViewContentUsersProposalList}")},
 
-            {nameof(StandardBalanceSettings.PasswordResetAllowed), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslateAllowedNotAllowed),
+            {nameof(ISecuritySettings.PasswordResetAllowed), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslateAllowedNotAllowed),
                     "{UserManagementGeneralViewContentPasswordResetLabel}")},
 
 
-            {nameof(NetworkConfigurationSettings.IsDhcpEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyIsDhcpEnabled),
+            {nameof(Network.INetworkAdapterSettings.IsDhcpEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyIsDhcpEnabled),
                     "{SystemSettingsEthernetViewContentNetworkConfiguration}")},
 
-            {nameof(NetworkConfigurationSettings.IPAddress), new TranslationParameter(new AsIs(Identity), "{SystemSettingsEthernetViewContentIpAddress}")},
+            {"IPAddress", new TranslationParameter(new AsIs(Identity), "{SystemSettingsEthernetViewContentIpAddress}")},
 
-            {nameof(NetworkConfigurationSettings.SubnetMask), new TranslationParameter(new AsIs(Identity), "{SystemSettingsEthernetViewContentSubnetMask}")},
+            {nameof(Network.INetworkAdapterSettings.SubnetMask), new TranslationParameter(new AsIs(Identity), "{SystemSettingsEthernetViewContentSubnetMask}")},
 
-            {nameof(NetworkConfigurationSettings.PrimaryDns), new TranslationParameter(new AsIs(Identity), "{SystemSettingsEthernetViewContentPrimaryDnsServer}")},
+            {nameof(Network.INetworkAdapterSettings.PrimaryDns), new TranslationParameter(new AsIs(Identity), "{SystemSettingsEthernetViewContentPrimaryDnsServer}")},
 
-            {nameof(NetworkConfigurationSettings.SecondaryDns), new TranslationParameter(new AsIs(Identity), "{SystemSettingsEthernetViewContentSecondaryDnsServer}")},
+            {nameof(Network.INetworkAdapterSettings.SecondaryDns), new TranslationParameter(new AsIs(Identity), "{SystemSettingsEthernetViewContentSecondaryDnsServer}")},
 
-            {nameof(NetworkConfigurationSettings.DefaultGateway), new TranslationParameter(new AsIs(Identity), "{SystemSettingsEthernetViewContentDefaultGateway}")},
+            {nameof(Network.INetworkAdapterSettings.DefaultGateway), new TranslationParameter(new AsIs(Identity), "{SystemSettingsEthernetViewContentDefaultGateway}")},
 
-            {nameof(NetworkConfigurationSettings.HostName), new TranslationParameter(new AsIs(Identity), "{SystemSettingsEthernetViewContentHostName}")},
+            {nameof(ICommunicationSettings.HostName), new TranslationParameter(new AsIs(Identity), "{SystemSettingsEthernetViewContentHostName}")},
 
-            {nameof(BluetoothSettings.IsBluetoothEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
+            {nameof(ICommunicationSettings.IsBluetoothEnabled), new TranslationParameter(new Func<bool, string>(ValueTranslator.TranslationKeyActiveInactive),
                     "{SystemSettingsBluetoothViewContentActivation}")},
 
-            {nameof(BluetoothSettings.BluetoothId), new TranslationParameter(new AsIs(Identity), "{SystemSettingsBluetoothViewContentBluetoothIdentification}")},
+            {nameof(ICommunicationSettings.BluetoothId), new TranslationParameter(new AsIs(Identity), "{SystemSettingsBluetoothViewContentBluetoothIdentification}")},
 
             {AdjustmentSettingsMap.AdjustmentType.PropertyName, new TranslationParameter(new Func<AdjustmentType, string>(ValueTranslator.Translate),
                     "{UserAdjustmentSettingsStrategy}")},

@@ -941,6 +941,36 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             }
         }
 
+        private Printing.IPrintJobWithProgressFeedback _printJob;
+
+        /// <summary>
+        /// Prints the execution report of this test; the progress goes to OutputProgressChanged.
+        /// </summary>
+        public void PrintProtocol(PrinterCategory category, Output.Common.OutputResultCallback completionCallback)
+        {
+            var printService = ServiceLocator.Default.GetInstance<IRoutineTestPrintService>();
+            Printing.IPrintJobWithProgressFeedback printJob;
+            lock (_lock)
+            {
+                _printJob = printService.CreatePrintJobWithProgressFeedback()
+                    .Setup(() => printService.PrintRoutineTestExecutionReport(this), category)
+                    .SetProgressConfiguration(new Printing.ProgressConfiguration(1, 0, false));
+                printJob = _printJob;
+            }
+            printJob.Process(category, (sender, args) => OutputProgressChanged?.Invoke(this, args), completionCallback);
+        }
+
+        /// <summary>
+        /// Cancels a running output of the execution report.
+        /// </summary>
+        public void CancelOutput()
+        {
+            lock (_lock)
+            {
+                _printJob?.Cancel();
+            }
+        }
+
         public void Dispose()
         {
             DisposeWeightTrigger();

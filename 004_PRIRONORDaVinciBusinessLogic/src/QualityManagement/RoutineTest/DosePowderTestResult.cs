@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
+using PRIRONOR.DaVinci.Base.Helpers;
 using PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess;
 using PRIRONOR.DaVinci.BusinessLogic.Weighing;
 using PRIRONOR.DaVinci.Database;

@@ -1126,9 +1126,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     .WithExistingSampleChangerReservation(sampleChangerReservationId)
                     .AddSampleChangerMoveVialToPositionStep(
                         SingleStepProcessIdentifier.SingleStep,
-                        vialId: 1, 
+                        vialPosition: 1, 
                         targetPosition: targetPosition, 
-                        config: null)
+                        abortReasonMapper: null)
                 .Build();
 
             return testProcess;

@@ -102,7 +102,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             // conversion yields null, -1 + 1 makes the minimum 0. For example, a converted
             // resolution of 2 gives a minimum of 3.
             var minValue = (settings.DefinitionUnit.ConvertTo(unit, settings.BalanceResolution, round: true) ?? -1) + 1;
-            return ValidationHelper.ValidateRangeAndPrecision(value, minValue, ValidationHelper.GetMaximalWeight(unit, settings), unit.GetPrecision());
+            return ValidationHelper.ValidateRangeAndPrecision(value, minValue, ValidationHelper.GetMaximalWeight(unit, settings, null), unit.GetPrecision());
         }
 
         public static string ValidateRoutineTestErrorTolerance(string errorToleranceValue, WeightTestStep weighingTestStep)
@@ -243,7 +243,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 // step. For example, a resolution of 0.5 g gives a minimum of 0.2 g.
                 minValue *= (decimal) 0.4; // 40% Waagenauflösung für Wiederholpräzission
             }
-            return ValidationHelper.ValidateRangeAndPrecision(value, minValue, ValidationHelper.GetMaximalWeight(unit, settings), precision);
+            return ValidationHelper.ValidateRangeAndPrecision(value, minValue, ValidationHelper.GetMaximalWeight(unit, settings, null), precision);
         }
 
         public static string ValidateRoutineTestNotificationTime(BaseRoutineTest routineTest, string time)
@@ -372,7 +372,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
             var settings = ServiceLocator.Default.GetInstance<ILoadcellSettings>();
             var minValue = 0.0m;
-            var maxValue = ValidationHelper.GetMaximalWeight(unit, settings);
+            var maxValue = ValidationHelper.GetMaximalWeight(unit, settings, null);
             var precision = unit.GetPrecision();
             return ValidationHelper.ValidateRangeAndPrecision(value, minValue, maxValue, precision);
         }

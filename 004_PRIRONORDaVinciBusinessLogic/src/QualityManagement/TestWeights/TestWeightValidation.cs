@@ -64,7 +64,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
         {
             // Boundary spaces are checked first; the length check runs only if that passes, so at
             // most one message is returned.
-            var errorMessage = ValidationHelper.ValidateBoundarySpaces(name) ?? ValidationHelper.ValidateTextLength(name, minLength: 1, maxLength: 22);
+            var errorMessage = ValidationHelper.ValidateBoundarySpaces(name) ?? ValidationHelper.ValidateTextLength(name, minTextLength: 1, maxTextLength: 22);
             if (errorMessage != null)
             {
                 return errorMessage;

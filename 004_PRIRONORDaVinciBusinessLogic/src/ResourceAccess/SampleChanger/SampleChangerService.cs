@@ -131,7 +131,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger
         {
             // Device info is built only when the software is up to date and node information
             // exists. Otherwise the previous value stays, which is null at first.
-            if (_sampleChangerDevice.SoftwareStatus == DeviceSoftwareStatus.UpToDate)
+            if (((IUpdateableDevice)_sampleChangerDevice).SoftwareStatus == DeviceSoftwareStatus.UpToDate)
             {
                 var device = _sampleChangerDevice as IUsbRpcPeripheral;
 
@@ -197,7 +197,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger
             {
                 lock (_lock)
                 {
-                    return _sampleChangerDevice != null ? _sampleChangerDevice.ConnectionState : (UsbRpcPeripheralConnectionState?) null;
+                    return _sampleChangerDevice != null ? ((IUsbRpcPeripheral)_sampleChangerDevice).ConnectionState : (UsbRpcPeripheralConnectionState?) null;
                 }
             }
         }
@@ -266,7 +266,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger
 
                 sampleChangerDevice.Initialize(asyncResult =>
                                                    {
-                                                       var success = asyncResult.Status == AsyncResultStatus.Succeeded &&
+                                                       var success = asyncResult.Status == AsyncResultStatus.Completed &&
                                                                      asyncResult.Result == SampleChangerInitializeResult.Success;
 
                                                        // A faulted result and a non-success result both
@@ -953,7 +953,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger
 
             lock (_lock)
             {
-                var isSampleChangerConnected = _sampleChangerDevice.ConnectionState == UsbRpcPeripheralConnectionState.Connected;
+                var isSampleChangerConnected = ((IUsbRpcPeripheral)_sampleChangerDevice).ConnectionState == UsbRpcPeripheralConnectionState.Connected;
                 return isSampleChangerConnected;
             }
         }
@@ -997,7 +997,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger
             // note the device is not ours, so don't dispose it
             sampleChangerDevice.WhenNotNull(device =>
                                          {
-                                             device.ConnectionStateChanged -= OnSampleChangerUsbRpcPeripheralConnectionStateChanged;
+                                             ((IUsbRpcPeripheral)device).ConnectionStateChanged -= OnSampleChangerUsbRpcPeripheralConnectionStateChanged;
                                              device.SampleChangerMoveFinished -= OnSampleChangerDeviceSampleChangerMoveFinished;
                                              _reservationManager.UnregisterSubject(device);
                                          });

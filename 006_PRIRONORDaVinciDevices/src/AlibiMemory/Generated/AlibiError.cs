@@ -14,6 +14,13 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory.Generated
         MediaUnavailable = 0x0003,
         GeneralError = 0x0002,
         Disabled = 0x0001,
-        None = 0x0000
+        None = 0x0000,
+        // values read by 004 BusinessLogic
+        Timeout = 9,
+        ServiceUnavailable = 10,
+        NotEnterBlockingCommunication = 11,
+        InvalidRequest = 12,
+        InternalTrapError = 13,
+        InternalDeviceError = 14
     }
 }

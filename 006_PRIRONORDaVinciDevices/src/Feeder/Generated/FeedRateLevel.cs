@@ -7,6 +7,11 @@ namespace PRIRONOR.DaVinci.Devices.Feeder.Generated
     Level4 = 4,
     Level3 = 3,
     Level2 = 2,
-    Level1 = 1
+    Level1 = 1,
+    // values read by 004 BusinessLogic
+    Off = 5,
+    Middle = 6,
+    Low = 7,
+    High = 8
     }
 }

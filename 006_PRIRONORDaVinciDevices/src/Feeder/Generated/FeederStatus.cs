@@ -11,6 +11,16 @@ namespace PRIRONOR.DaVinci.Devices.Feeder.Generated
     PieceDetected = 3,
     Discharging = 2,
     VibrateUntilStop = 1,
-    VibrateUntilLightBarrierSignal = 0
+    VibrateUntilLightBarrierSignal = 0,
+    // values read by 004 BusinessLogic
+    Unloading = 8,
+    StartRequested = 9,
+    SamplingComplete = 10,
+    Ready = 11,
+    FinalStop = 12,
+    Error = 13,
+    Delayed = 14,
+    ChamberEmpty = 15,
+    Busy = 16
     }
 }

@@ -11,6 +11,19 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
       InTolerance = 3,
       AboveTolerance = 2,
       BelowTolerance = 1,
-      Undefined = 0
+      Undefined = 0,
+      // values read by 004 BusinessLogic
+      MeanValueStableWaiting = 4,
+      LoadDecrementTResumed = 5,
+      LoadIncrementTResumed = 6,
+      UnderZero = 7,
+      StableAtZero = 8,
+      Plus = 9,
+      OverZero = 10,
+      Minus = 11,
+      AtZero = 12,
+      None = Undefined,
+      Unset = Undefined,
+      Unknown = Undefined
    }
 }

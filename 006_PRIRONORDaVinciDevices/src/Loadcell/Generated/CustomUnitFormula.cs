@@ -6,6 +6,9 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
    {
       Divisive = 2,
       Multiplicative = 1,
-      UnitDeactivated = 0
+      UnitDeactivated = 0,
+      // values read by 004 BusinessLogic
+      Undefined = 3,
+      GrossToNet = 4
    }
 }

@@ -6,6 +6,9 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
    {
       BaseRounded = 2,
       RangeRounded = 1,
-      NotRounded = 0
+      NotRounded = 0,
+      // values read by 004 BusinessLogic
+      RoundDecimals = 3,
+      Nearest = 4
    }
 }

@@ -21,7 +21,15 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// <summary>
         /// InclinationControl off. Does not lock the balance if it becomes uncoupled.
         /// </summary>
-        Off = 0
+        Off = 0,
+        // values read by 004 BusinessLogic
+        On = 3,
+        Alibi = 4,
+        OnDemand = 5,
+        Enabled = 6,
+        AutomaticLeveling = 7,
+        Automatic = 8,
+        AdjustmentSensor = 9
     }
 
     #endregion

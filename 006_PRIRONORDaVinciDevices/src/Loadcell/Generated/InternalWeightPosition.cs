@@ -36,7 +36,10 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// <summary>
         /// No weight is set on the internal adjustment mechanism
         /// </summary>
-        NoWeightPlaced = 0
+        NoWeightPlaced = 0,
+        // values read by 004 BusinessLogic
+        Unknown = 6,
+        Load = 7
     }
 
     #endregion

@@ -16,7 +16,9 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// <summary>
         /// MinWeigh is deactivated.
         /// </summary>
-        Deactivated = 0
+        Deactivated = 0,
+        // values read by 004 BusinessLogic
+        SystemStandard = 2
     }
 
     #endregion

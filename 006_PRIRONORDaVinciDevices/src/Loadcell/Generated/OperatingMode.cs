@@ -26,7 +26,14 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// <summary>
         /// Default  and normal operation mode.
         /// </summary>
-        User = 0
+        User = 0,
+        // values read by 004 BusinessLogic
+        LegalForTrade = 4,
+        Normal = 5,
+        SetupEnd = 6,
+        Uninitialized = 7,
+        OperatingModeUser = User,
+        ServiceMode = Service
     }
 
     #endregion

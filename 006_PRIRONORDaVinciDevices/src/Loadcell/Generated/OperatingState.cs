@@ -41,7 +41,14 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// <summary>
         /// Undefined operating state
         /// </summary>
-        Undefined = 0
+        Undefined = 0,
+        // values read by 004 BusinessLogic
+        Idle = 7,
+        GeneralOperationState = 8,
+        Stable = 9,
+        Running = 10,
+        RequestsProcessed = 11,
+        InitialZeroing = Initzero
     }
 
     #endregion

@@ -41,7 +41,15 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// <summary>
         /// Not defined.
         /// </summary>
-        NotDefined = 0
+        NotDefined = 0,
+        // values read by 004 BusinessLogic
+        Option6 = FixedPointFrontWithoutLockingMicro,
+        Option5 = NoFixedPoint4PositionFeetSensorUnderPan,
+        Option4 = NoFixedPoint4PositionFeet,
+        Option3 = FixedPointFrontWithoutLocking,
+        Option2 = FixedPointBackWithoutLocking,
+        Option1 = FixedPointBackWithLocking,
+        Option0 = NotDefined
     }
 
     #endregion

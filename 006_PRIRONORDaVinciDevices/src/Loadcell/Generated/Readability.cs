@@ -56,7 +56,51 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// <summary>
         /// Readability of 1 mg
         /// </summary>
-        Readability1d = 0
+        Readability1d = 0,
+        // values read by 004 BusinessLogic
+        max1us = 10,
+        max1u = 11,
+        max1mgus = 12,
+        max1mg = 13,
+        max10us = 14,
+        max10u = 15,
+        max10mg = 16,
+        max100us = 17,
+        max100u = 18,
+        max01u = 19,
+        U = 20,
+        Tenthousandth = 21,
+        Tc50Millionths = 22,
+        Tc2Millionths = 23,
+        Tc15Millionths = 24,
+        Tc10Millionths = 25,
+        Standard = 26,
+        Normal = 27,
+        Min = 28,
+        Millionths = 29,
+        Hundredthousandth = 30,
+        Gascale = 31,
+        File = 32,
+        FactorTwoHundred = 33,
+        FactorTwenty = 34,
+        FactorTen = 35,
+        FactorOne = 36,
+        FactorKilo = 37,
+        FactorHundredth = 38,
+        FactorHalf = 39,
+        FactorFiveHundred = 40,
+        FactorFifty = 41,
+        FactorFifth = 42,
+        Readability_1d = Readability1d,
+        Readability_5d = Readability5d,
+        Readability_50d = Readability50d,
+        Readability_500d = Readability500d,
+        Readability_2d = Readability2d,
+        Readability_20d = Readability20d,
+        Readability_200d = Readability200d,
+        Readability_10d = Readability10d,
+        Readability_100d = Readability100d,
+        Readability_1000d = Readability1000d
     }
 
     #endregion

@@ -36,7 +36,32 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// <summary>
         /// General Failure
         /// </summary>
-        Failed = 0
+        Failed = 0,
+        // values read by 004 BusinessLogic
+        UNDEFINED = 6,
+        STABLE = 7,
+        Valid = 8,
+        FinishedWeightInKgNotStable = 9,
+        Weighing = 10,
+        Undefined = 11,
+        Terminated = 12,
+        Stable = 13,
+        RESULT_OK_MAX_CAPACITY = 14,
+        RESULT_OK_CAPACITY_RESTRICTED = 15,
+        ProtocollizingInProgress = 16,
+        Overtime = 17,
+        Overrun = 18,
+        OutputAvailable = 19,
+        OVERLOAD = 20,
+        NotAvailable = 21,
+        NoResult = 22,
+        NOT_STABLE = 23,
+        InvalidationInProgress = 24,
+        Instable = 25,
+        GlobalAlibiScreenshotFailed = 26,
+        Countdown = 27,
+        CaptureWeightAlibiScreenshotFailed = 28,
+        AutoZeroOff = 29
     }
 
     #endregion

@@ -21,7 +21,15 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Adjustment
         PendingFactTriggerNotification = 10,
         AdjustmentIdle = 2,
         AdjustmentInitial = 1,
-        Undefined = 0
+        Undefined = 0,
+        // values read by 004 BusinessLogic
+        StateUserAutostartNotExecuted = 33,
+        StateServiceAutostartNotExecuted = 34,
+        StateUserWaitHigherPriorityCallFinish = 35,
+        StateUserInternalPostponeAdjustment = 36,
+        StateUserExternalAdjustmentRunning = 37,
+        StateUserAdjustmentRunning = 38,
+        StateServiceAdjustmentRunning = 39
     }
 
     #endregion

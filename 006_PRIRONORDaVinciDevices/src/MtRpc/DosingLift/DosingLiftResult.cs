@@ -12,6 +12,20 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift
         NoVialDetected,
         PositionedDueToOverload,
         PositionedDueToBlocking,
-        Positioned
+        Positioned,
+        // values read by 004 BusinessLogic
+        Ok,
+        SequenceSucceeded,
+        ManualDecouple,
+        Error,
+        VialNotDetected,
+        SequenceNotExecuted,
+        OverloadError,
+        MovementError,
+        InitializationError,
+        Failure,
+        Blocked,
+        BlockageError,
+        Success = Positioned
     }
 }

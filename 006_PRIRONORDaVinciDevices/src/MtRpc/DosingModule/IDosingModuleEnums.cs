@@ -16,7 +16,10 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
         /// <summary>
         /// Indicates a dosing of a powder.
         /// </summary>
-        Powder = 1
+        Powder = 1,
+        // values read by 004 BusinessLogic
+        NirV2 = 2,
+        NirV1 = 3
     }
 
     /// <summary>
@@ -34,6 +37,10 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
         /// </summary>
         [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "PinUp")]
         PinUpDownMotorError = 1,
+        // values read by 004 BusinessLogic
+        Failed = 2,
+        Error = 3,
+        Successful = Success
     }
 
     /// <summary>
@@ -64,7 +71,11 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
         /// <summary>
         /// The dosing module is in decoupled state.
         /// </summary>
-        Decoupled = 0
+        Decoupled = 0,
+        // values read by 004 BusinessLogic
+        ToDecoupled = 5,
+        ToCoupled = 6,
+        NotCoupled = Decoupled
     }
 
     /// <summary>
@@ -87,6 +98,29 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
         /// Q3 dosing module.
         /// </summary>
         Q3 = 2,
+        // values read by 004 BusinessLogic
+        MicroPowder = 3,
+        LiquidDosingModule = 4,
+        TransAir = 5,
+        TameModule = 6,
+        QuadraPowder = 7,
+        DosingModule = 8,
+        Dosieren = 9,
+        VialPusher = 10,
+        SmallDosingModule = 11,
+        QuadraLiquid3Part = 12,
+        Q3Module = 13,
+        NumeroSeven = 14,
+        NotAttached = 15,
+        MicroLiquid = 16,
+        Manual = 17,
+        Libs = 18,
+        HandlingTool = 19,
+        DosingHead = 20,
+        DM200 = 21,
+        Cha = 22,
+        Automatic = 23,
+        NONE = None
     }
 
     /// <summary>
@@ -197,7 +231,10 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
         /// <summary>
         /// Is being returned when the successfully run procedure hasn't been finished and has been interrupted.
         /// </summary>
-        Canceled = 1
+        Canceled = 1,
+        // values read by 004 BusinessLogic
+        Timeout = 2,
+        Completed = Finished
     }
     #endregion
 }

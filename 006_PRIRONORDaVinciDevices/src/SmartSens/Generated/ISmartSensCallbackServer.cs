@@ -6,7 +6,9 @@ namespace PRIRONOR.DaVinci.Devices.SmartSens.Generated {
     [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
     public enum Event : ushort {
         Left  = 1,
-        Right = 0
+        Right = 0,
+        // values read by 004 BusinessLogic
+        ActivatedL = 2
     }
 
     [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]

@@ -8,7 +8,10 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection.Generated
     public enum StaticDetectionServiceType : ushort {
         EsdServiceMicro = 2,
         EsdServicAnalytical = 1,
-        EsdServiceNone = 0
+        EsdServiceNone = 0,
+        // values read by 004 BusinessLogic
+        SimulationService = 3,
+        Service = 4
     }
 
     [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]

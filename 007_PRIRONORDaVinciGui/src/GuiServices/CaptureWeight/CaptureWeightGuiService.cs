@@ -138,7 +138,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CaptureWeight
                 {
                     PrepareLoadcellForCustomUnit(requestedUnit);
                     // Every custom unit is measured through the single slot CustomUnit1.
-                    weightUnit = WeightUnit.CustomUnit1;
+                    weightUnit = WeightUnit.CustomUnit_1;
                 }
             }
 

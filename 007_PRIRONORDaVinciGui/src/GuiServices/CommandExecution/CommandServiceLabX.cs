@@ -111,9 +111,9 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
         {
             switch (key)
             {
-                case Key.ManualStandby:
+                case Key.Standby:
                     return this._standbyService.IsStandbyActive;
-                case Key.ManualPowerOn:
+                case Key.PowerOn:
                     return !this._standbyService.IsStandbyActive;
                 default:
                     return false;
@@ -146,14 +146,14 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
         /// <returns>The mapped key value.</returns>
         private static Key MapToLabXCommand(Key key)
         {
-            return key == Key.ManualPowerOn ? Key.ManualStandby : key;
+            return key == Key.PowerOn ? Key.Standby : key;
         }
 
         private void Notify(Key key)
         {
             // After mapping, only ManualStandby reaches this point. The current standby state is
             // sent before the hard-key event.
-            if (key == Key.ManualPowerOn || key == Key.ManualStandby)
+            if (key == Key.PowerOn || key == Key.Standby)
             {
                 this._labXGuiNotifier.SendStandbyStateChangedNotification(this._standbyService.IsStandbyActive);
             }
@@ -174,8 +174,8 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
         {
             switch (key)
             {
-                case Key.ManualPowerOn:
-                case Key.ManualStandby:
+                case Key.PowerOn:
+                case Key.Standby:
                     return HardKey.SoftPower;
                 case Key.Tare:
                     return HardKey.Tare;

@@ -273,12 +273,12 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
                 Log.DebugFormat(content + ": {0}", ex.Message);
             }
 
-            _messageBoxGuiService.ShowExtraSmallMessageBox(title, MessageBoxIcon.Critical, null, new[] { Spectra.GuiFramework.Dialog.Workaction.Close }, content, null);
+            _messageBoxGuiService.ShowExtraSmallMessageBox(title, MessageBoxIcon.Critical, null, new[] { Workaction.Close }, content, null);
         }
 
         private void ShowInformationMessageBox(string title, string content)
         {
-            _messageBoxGuiService.ShowExtraSmallMessageBox(title, MessageBoxIcon.Information, null, new[] { Spectra.GuiFramework.Dialog.Workaction.Close }, content, null);
+            _messageBoxGuiService.ShowExtraSmallMessageBox(title, MessageBoxIcon.Information, null, new[] { Workaction.Close }, content, null);
         }
 
         /// <summary>

@@ -224,10 +224,10 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
                 case Key.LeftFlyIn:
                     this.OnHandleLeftFlyIn();
                     break;
-                case Key.ManualStandby:
+                case Key.Standby:
                     this.OnHandleStandby();
                     break;
-                case Key.ManualPowerOn:
+                case Key.PowerOn:
                     this.OnHandlePowerOn();
                     break;
                 case Key.Tare:
@@ -296,9 +296,9 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
 
             switch (key)
             {
-                case Key.ManualStandby:
+                case Key.Standby:
                     return CommandExecutionStrategy.IsManualStandbyAllowed;
-                case Key.ManualPowerOn:
+                case Key.PowerOn:
                     // Power-on also requires manual standby to be permitted, and is only
                     // meaningful while standby is active.
                     return CommandExecutionStrategy.IsManualStandbyAllowed && StandbyService.IsStandbyActive;

@@ -268,7 +268,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing
 			SampleChangerAdjustmentWorkflowStep initialStep = EnsureCurrentStepIs(SampleChangerAdjustmentWorkflowStep.AdjustmentStarted);
 			CurrentStep = SampleChangerAdjustmentWorkflowStep.MovePositionOneToTakeOutPositionInProgress;
 
-			_applicationFacade.MoveVialOneToPosition(SampleChangerPredefinedPosition.TakeOutPosition, onMoveFinishedResult =>
+			_applicationFacade.MoveVialOneToPosition(SampleChangerPredefinedPosition.TakeOut, onMoveFinishedResult =>
 			{
 				onMoveFinishedResult.Handle(
 					completed =>

@@ -1442,7 +1442,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
                 case ModeChangeApprovalResult.Forbidden:
                     ShowErrorMessage(title, LocalizationHelper.Translate("{ServiceGuiServiceNotInUserModeErrorMessage}"));
                     break;
-                case ModeChangeApprovalResult.LegalForTradeRestrictions:
+                case ModeChangeApprovalResult.LegalForTradeRestriction:
                     ShowErrorMessage(title, LocalizationHelper.Translate("{ServiceGuiServiceLegalForTradeRestrictionsErrorMessage}"));
                     break;
                 case ModeChangeApprovalResult.InternalError:

@@ -780,7 +780,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
                     case DosingHeadLocation.DosingModule:
                         IsDosingModuleUsed = true;
                         break;
-                    case DosingHeadLocation.EasyScanModule:
+                    case DosingHeadLocation.EasyScan:
                         IsEasyScanUsed = true;
                         break;
                 }

@@ -981,7 +981,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
                         {
                             ShowNoVialDetectedCriticalMessage();
                         }
-                        else if (completedResult.Result == DosingLiftConfigurationResult.PositionNotReachable)
+                        else if (completedResult.Result == DosingLiftConfigurationResult.DosingPositionNotReachable)
                         {
                             _dosingProcessFailureVisualizer.ShowPositionNotReachableCriticalMessage(null);
                         }
@@ -1084,7 +1084,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
                 {
                     ShowNoVialDetectedCriticalMessage(closeAction);
                 }
-                else if (vialDetectResult.Result == DosingLiftConfigurationResult.PositionNotReachable)
+                else if (vialDetectResult.Result == DosingLiftConfigurationResult.DosingPositionNotReachable)
                 {
                     _dosingProcessFailureVisualizer.ShowPositionNotReachableCriticalMessage(closeAction);
                 }
@@ -1242,10 +1242,10 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
             _dosingLiftNotWorkingMessageBoxId = _messageBoxGuiService.ShowSmallMessageBox(
                 title: _localization.Translate("{SystemMessageTitleDosingLiftNotWorking}"),
                 icon: MessageBoxIcon.Critical,
-                workaction: null,
+                primaryWorkaction: null,
                 workactions: new[] { Workaction.Close, Workaction.ServiceRequest },
-                text: new[] { new TextArea(new TextElement(_localization.Translate("{SystemMessageDescriptionDosingLiftNotWorking}"), 1, TextStyle.Normal)) },
-                closeAction: workaction =>
+                content: new[] { new TextArea(new TextElement(_localization.Translate("{SystemMessageDescriptionDosingLiftNotWorking}"), 1, TextStyle.Normal)) },
+                resultCallback: workaction =>
                 {
                     if (workaction == Workaction.ServiceRequest)
                     {

@@ -1293,7 +1293,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
          MessageBoxIcon.Warning,
          null,
          new[] { Workaction.Close },
-         new[] { new TextArea(new TextElement(undeclaredParametersWarning, depth: 1, style: TextStyle.Normal)) },
+         new[] { new TextArea(new TextElement(undeclaredParametersWarning, lines: 1, style: TextStyle.Normal)) },
          wa => { });
 
         return false;
@@ -1581,7 +1581,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
               break;
 
             default:
-              this._keyboardService.HideAnyKeyboard(shouldAnimate: false);
+              this._keyboardService.HideAnyKeyboard(confirmChanges: false);
               this.SetViewState(ViewState.WrongHeadTypeAttached);
               break;
           }
@@ -1591,8 +1591,8 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
       {
         // No head is attached. Keyboards, pickers and message boxes are closed without animation
         // so that the wait-for-head view is not covered by stale input overlays.
-        this._keyboardService.HideAnyKeyboard(shouldAnimate: false);
-        this._pickerService.HideAnyPicker(shouldAnimate: false);
+        this._keyboardService.HideAnyKeyboard(confirmChanges: false);
+        this._pickerService.HideAnyPicker(acceptInput: false);
         this._messageBoxGuiService.HideAllMessageBoxes();
 
         this.SetViewState(ViewState.WaitForHead);

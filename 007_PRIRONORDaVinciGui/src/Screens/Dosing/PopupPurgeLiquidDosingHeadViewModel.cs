@@ -514,7 +514,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
             {
               _dosingProcessFailureVisualizer.ShowNoVialDetectedCriticalMessage(false, () => HandleClosePopupCommand());
             }
-            else if (vialDetectResult.Result == DosingLiftConfigurationResult.PositionNotReachable)
+            else if (vialDetectResult.Result == DosingLiftConfigurationResult.DosingPositionNotReachable)
             {
               _dosingProcessFailureVisualizer.ShowPositionNotReachableCriticalMessage(() => HandleClosePopupCommand());
             }
@@ -569,7 +569,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
             // Warning message, terminate the purge and popup if a problem occured (tag error)
             switch (completedResult.Result.Value)
             {
-              case PurgeProcessAbortReason.TagError:
+              case PurgeProcessAbortReason.RfidTagError:
                 ShowRfidTagErrorWarningMessage();
                 break;
 

@@ -1408,7 +1408,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
             // Other locations set none of the wait flags, so no illustration is shown.
             switch (dosingHeadLocation.Value)
             {
-                case DosingHeadLocation.AttachedToDosingModule:
+                case DosingHeadLocation.DosingModule:
                     IsWaitingForHeadOnDosingModule = true;
                     break;
                 case DosingHeadLocation.AttachedToReader:
@@ -1430,7 +1430,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
             var dosingHeadLocation = _manageDosingHeadDataGuiService.PrioritizedDosingHeadLocation();
             switch (dosingHeadLocation)
             {
-                case DosingHeadLocation.AttachedToDosingModule:
+                case DosingHeadLocation.DosingModule:
                     IsDosingHeadAttachedToDosingModule = true;
                     break;
                 case DosingHeadLocation.AttachedToReader:

@@ -531,7 +531,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
                 _statusBarService.Hide(_statusBarId);
                 switch (abortReason)
                 {
-                    case SampleChangerMoveAbortReason.TooStrongResistance:
+                    case SampleChangerMoveAbortReason.TooStrongResistanceError:
                         _dosingProcessFailureVisualizer.ShowSampleChangerTooStrongResistanceWarningMessage();
                         break;
                     case null:
@@ -560,7 +560,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
             {
                 switch (asyncResult.Result)
                 {
-                    case SampleChangerMoveAbortReason.TooStrongResistance:
+                    case SampleChangerMoveAbortReason.TooStrongResistanceError:
                         _dosingProcessFailureVisualizer.ShowSampleChangerTooStrongResistanceWarningMessage();
                         break;
                     case null:
@@ -603,10 +603,10 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
                     case AdjustSampleChangerAbortReason.LiftBlocked:
                         _dosingProcessFailureVisualizer.ShowDosingLiftBlockedWarningMessage(null);
                         break;
-                    case AdjustSampleChangerAbortReason.TooStrongResistance:
+                    case AdjustSampleChangerAbortReason.TooStrongResistanceError:
                         _dosingProcessFailureVisualizer.ShowSampleChangerTooStrongResistanceWarningMessage();
                         break;
-                    case AdjustSampleChangerAbortReason.PositionNotReachable:
+                    case AdjustSampleChangerAbortReason.DosingLiftPositionNotReachable:
                         _dosingProcessFailureVisualizer.ShowPositionNotReachableCriticalMessage(null);
                         break;
                     case null:

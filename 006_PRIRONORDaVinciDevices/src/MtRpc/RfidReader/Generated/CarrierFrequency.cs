@@ -8,5 +8,8 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.RfidReader.Generated {
         Rf_13_56MHz = 1,
         
         Rf_125kHz = 0,
+        // values read by 004 BusinessLogic
+        RfidCarrierFrequenzyUnknown = 2,
+        RfidCarrierFrequenzy13Db56MHz = Rf_13_56MHz
     }
 }

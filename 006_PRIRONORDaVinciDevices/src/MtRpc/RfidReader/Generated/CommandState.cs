@@ -22,5 +22,16 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.RfidReader.Generated {
         AntennaError = 1,
         
         Ok = 0,
+        // values read by 004 BusinessLogic
+        InvalidAddress = 9,
+        Timeout = 10,
+        TagLost = 11,
+        TagIsProtected = 12,
+        ReaderNotReady = 13,
+        ReaderNotAvailable = 14,
+        Idle = 15,
+        Error = 16,
+        Busy = 17,
+        Success = Ok
     }
 }

@@ -12,5 +12,9 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.RfidReader.Generated {
         ISO_14443A = 1,
         
         ISO_14223 = 0,
+        // values read by 004 BusinessLogic
+        ProtocolUnknown = 4,
+        EpcClass1Generation2 = 5,
+        Iso15693 = ISO_15693
     }
 }

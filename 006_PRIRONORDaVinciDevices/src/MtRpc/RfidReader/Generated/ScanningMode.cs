@@ -10,5 +10,10 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.RfidReader.Generated {
         Running = 1,
         
         NotActiv = 0,
+        // values read by 004 BusinessLogic
+        StopScanning = 3,
+        SingleScan = 4,
+        ActiveInventory = 5,
+        Stopped = NotActiv
     }
 }

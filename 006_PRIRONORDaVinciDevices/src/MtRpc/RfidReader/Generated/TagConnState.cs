@@ -7,5 +7,9 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.RfidReader.Generated {
         Connected = 1,
         
         Disconnected = 0,
+        // values read by 004 BusinessLogic
+        ready = 2,
+        TagPresent = Connected,
+        NoTag = Disconnected
     }
 }

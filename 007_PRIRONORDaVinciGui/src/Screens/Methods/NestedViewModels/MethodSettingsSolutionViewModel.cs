@@ -169,7 +169,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Methods.NestedViewModels
 			_expiryDateModes = new Dictionary<string, ExpiryMode>
 			{
 				{ MethodsValueTranslator.Translate(ExpiryMode.DoNotUpdate), ExpiryMode.DoNotUpdate },
-				{ MethodsValueTranslator.Translate(ExpiryMode.UpdateByNumberOfDays), ExpiryMode.UpdateByNumberOfDays },
+				{ MethodsValueTranslator.Translate(ExpiryMode.Days), ExpiryMode.Days },
 				{ MethodsValueTranslator.Translate(ExpiryMode.UpdateByMonthsAndYears), ExpiryMode.UpdateByMonthsAndYears },
 			};
 		}
@@ -363,7 +363,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Methods.NestedViewModels
 
 		public bool IsExpiryDateModeDays
 		{
-			get { using (new LockScope(ServiceLock.Instance)) return _solutionMethod.ExpiryDateMode == ExpiryMode.UpdateByNumberOfDays; }
+			get { using (new LockScope(ServiceLock.Instance)) return _solutionMethod.ExpiryDateMode == ExpiryMode.Days; }
 		}
 
 		public string ExpiryDays

@@ -144,7 +144,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Methods.NestedViewModels
           // Only switching a batch statistic off is checked; switching it on never consults the
           // validator. When the validator reports the change is not allowed (and has already told
           // the user), the configuration is left as it was.
-          bool preventChange = !value && _methodChangePreventionValidator.CheckAndInformUserIfNotPossibleToChangeMethod(BatchStatisticsIdentifier.Batch1Statistic, _methodGroup);
+          bool preventChange = !value && _methodChangePreventionValidator.CheckAndInformUserIfNotPossibleToChangeMethod(BatchStatisticsIdentifier.Batch1, _methodGroup);
           if (!preventChange)
           {
             _batchStatisticsConfigurationProvider.BatchStatisticsConfiguration = _batchStatisticsConfigurationProvider.BatchStatisticsConfiguration.ChangeIsBatch1StatisticEnabled(value);
@@ -183,7 +183,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Methods.NestedViewModels
 
           // Same rule as batch statistic 1: only switching off is checked against the method
           // group, and a refused change leaves the configuration untouched.
-          bool preventChange = !value && _methodChangePreventionValidator.CheckAndInformUserIfNotPossibleToChangeMethod(BatchStatisticsIdentifier.Batch2Statistic, _methodGroup);
+          bool preventChange = !value && _methodChangePreventionValidator.CheckAndInformUserIfNotPossibleToChangeMethod(BatchStatisticsIdentifier.Batch2, _methodGroup);
           if (!preventChange)
           {
             _batchStatisticsConfigurationProvider.BatchStatisticsConfiguration = _batchStatisticsConfigurationProvider.BatchStatisticsConfiguration.ChangeIsBatch2StatisticEnabled(value);
