@@ -43,9 +43,32 @@ namespace PRIRONOR.DaVinci.Base.Helpers
             return (decimal.GetBits(value)[3] >> 16) & 0xFF;
         }
 
+        public static int? GetPrecision(this decimal? value)
+        {
+            return value == null ? (int?)null : GetPrecision(value.Value);
+        }
+
         public static string ToString(decimal value)
         {
             return value.ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The invariant text of the value; null without a value.
+        /// </summary>
+        public static string ToString(decimal? value)
+        {
+            return value == null ? null : ToString(value.Value);
+        }
+
+        public static string ToString(int value)
+        {
+            return value.ToString(CultureInfo.InvariantCulture);
+        }
+
+        public static string ToString(int? value)
+        {
+            return value == null ? null : ToString(value.Value);
         }
 
         /// <summary>

@@ -99,12 +99,5 @@ namespace PRIRONOR.DaVinci.Base.Helpers
             // current thread culture is.
             return string.Format(CultureInfo.InvariantCulture, format, args);
         }
-        /// <summary>
-        /// String formatting in the culture of the user interface (the current UI culture).
-        /// </summary>
-        public static string FormatUi(this string format, params object[] args)
-        {
-            return string.Format(CultureInfo.CurrentUICulture, format, args);
-        }
     }
 }

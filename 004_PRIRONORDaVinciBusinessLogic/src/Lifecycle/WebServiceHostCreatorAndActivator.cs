@@ -282,7 +282,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
                 webServiceStandardRequestWorker, 0);
 
             IToleranceProfileService toleranceProfileService = _container.GetInstance<IToleranceProfileService>();
-            var webToleranceProfileService = new ToleranceProfileService(commandExecutionFacade, toleranceProfileService,
+            var webToleranceProfileService = new WebService.ToleranceProfile.ToleranceProfileService(commandExecutionFacade, toleranceProfileService,
                 weighingTaskApplicationFacade, weighingMethodService, loadcellSettings, permissionService);
             // This is fully qualified to keep it apart from the business IToleranceProfileService
             // that the service wraps.

@@ -173,10 +173,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
                     return MassUnit.Kilogram;
 
                 case WeightUnit.Ounce:
-                    return MassUnit.Ounce;
+                    return MassUnit.OunceAvdp;
 
                 case WeightUnit.Pound:
-                    return MassUnit.Pound;
+                    return MassUnit.PoundAvdp;
 
                 case WeightUnit.Carat:
                     return MassUnit.Carat;
@@ -197,10 +197,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
                     return MassUnit.TroyPoung;
 
                 case WeightUnit.TroyGrain:
-                    return MassUnit.TroyGrain;
+                    return MassUnit.Grain;
 
                 case WeightUnit.Tonne:
-                    return MassUnit.Tonne;
+                    return MassUnit.Ton;
 
                 case WeightUnit.ShortTonne:
                     return MassUnit.ShortTonne;
@@ -221,7 +221,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
                     return MassUnit.Momme;
 
                 case WeightUnit.Pieces:
-                    return MassUnit.None;
+                    return MassUnit.Undefined;
 
                 // Following enum members have no value representation at the moment.
                 // In general, the Value system should be completed by this, as we seem to use such units.
@@ -240,7 +240,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
                         throw new ArgumentException(unit.ToString(), "unit");
                     }
 
-                    return MassUnit.None;
+                    return MassUnit.Undefined;
 
                 default:
                     if (throwIfInvalid)
@@ -248,7 +248,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
                         throw new ArgumentOutOfRangeException("unit");
                     }
 
-                    return MassUnit.None;
+                    return MassUnit.Undefined;
             }
         }
 

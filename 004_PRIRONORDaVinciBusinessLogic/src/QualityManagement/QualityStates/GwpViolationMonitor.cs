@@ -12,14 +12,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates
     /// </summary>
     public class GwpViolationMonitor : IGwpViolationMonitor
     {
-        private readonly IDaVinciApplication _daVinciApplication;
         private readonly IQualityStateService _qualityStateService;
         private readonly ISystemMessageService _systemMessageService;
         private bool _started;
 
         public GwpViolationMonitor(IDaVinciApplication daVinciApplication, IQualityStateService qualityStateService, ISystemMessageService systemMessageService)
         {
-            _daVinciApplication = ParameterHelper.ThrowIfNull(daVinciApplication, "daVinciApplication");
+            ParameterHelper.ThrowIfNull(daVinciApplication, "daVinciApplication");
             _qualityStateService = ParameterHelper.ThrowIfNull(qualityStateService, "qualityStateService");
             _systemMessageService = ParameterHelper.ThrowIfNull(systemMessageService, "systemMessageService");
             // The creator registers the monitor without starting it; it runs from construction on.
