@@ -128,7 +128,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // IsNextButtonVisible reads the adjustment's own BlockOnError.
                 return _adjustmentInExecution.AdjustmentConfiguration.BlockOnError &&
                        BaseAdjustment.GetAdjustmentOutcomeSummary(_adjustmentInExecution.ResultData.Result) ==
-                       AdjustmentOutcome.NotOK;
+                       AdjustmentOutcome.Failed;
             }
         }
 
@@ -154,7 +154,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 return _adjustmentInExecution.BlockOnError == false &&
                        BaseAdjustment.GetAdjustmentOutcomeSummary(_adjustmentInExecution.ResultData.Result) ==
-                       AdjustmentOutcome.NotOK;
+                       AdjustmentOutcome.Failed;
             }
         }
 
@@ -167,7 +167,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // failure.
                 return _adjustmentInExecution == null ||
                        BaseAdjustment.GetAdjustmentOutcomeSummary(_adjustmentInExecution.ResultData.Result) !=
-                       AdjustmentOutcome.NotOK;
+                       AdjustmentOutcome.Failed;
             }
         }
 

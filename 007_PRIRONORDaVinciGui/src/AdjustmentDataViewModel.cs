@@ -154,7 +154,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         public bool IsAdjustmentPassedOrPassedWithWarning => IsAdjustmentPassed || IsAdjustmentPassedWithWarning;
 
-        public bool IsAdjustmentPassed => _adjustmentData != null && _adjustmentData.Result == AdjustmentOutcome.Success;
+        public bool IsAdjustmentPassed => _adjustmentData != null && _adjustmentData.Result == AdjustmentOutcome.Passed;
 
         public bool IsServiceAdjustment => _adjustmentType == PRIRONOR.DaVinci.Base.AdjustmentType.Service;
 
@@ -172,7 +172,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         public bool IsAdjustmentFailedOrCanceled => IsAdjustmentFailed || IsAdjustmentCanceled;
 
-        public bool IsAdjustmentPassedWithWarning => _adjustmentData != null && _adjustmentData.Result == AdjustmentOutcome.Warning;
+        public bool IsAdjustmentPassedWithWarning => _adjustmentData != null && _adjustmentData.Result == AdjustmentOutcome.PassedWithWarning;
 
         public bool IsBlockingEnabledAndAdjustmentFailed
         {
@@ -199,11 +199,11 @@ namespace PRIRONOR.DaVinci.Gui
 
         public bool IsAsFoundTestFailed => _adjustmentData?.AsFoundResult == AdjustmentOutcome.Failed;
 
-        private bool IsAsFoundTestPassedWithWarning => _adjustmentData?.AsFoundResult == AdjustmentOutcome.Warning;
+        private bool IsAsFoundTestPassedWithWarning => _adjustmentData?.AsFoundResult == AdjustmentOutcome.PassedWithWarning;
 
         public bool IsAsLeftTestFailed => _adjustmentData?.AsLeftResult == AdjustmentOutcome.Failed;
 
-        private bool IsAsLeftTestPassedWithWarning => _adjustmentData?.AsLeftResult == AdjustmentOutcome.Warning;
+        private bool IsAsLeftTestPassedWithWarning => _adjustmentData?.AsLeftResult == AdjustmentOutcome.PassedWithWarning;
 
         public string AdjustmentTrigger
         {
@@ -259,19 +259,18 @@ namespace PRIRONOR.DaVinci.Gui
                     // canceled message. CancelationReason gives the specific cause for each of
                     // them.
                     case AdjustmentOutcome.Canceled:
-                    case AdjustmentOutcome.SecondZeroDriftFailed:
-                    case AdjustmentOutcome.Instability:
-                    case AdjustmentOutcome.InvalidPreloadSetting:
+                    case AdjustmentOutcome.CanceledSecondZeroDrift:
+                    case AdjustmentOutcome.CanceledUnstable:
+                    case AdjustmentOutcome.CanceledInvalidPreload:
                         result = LocalizationHelper.Translate("{AdjustmentCanceledMessage}");
                         break;
                     case AdjustmentOutcome.Failed:
-                    case AdjustmentOutcome.FailedInternal:
                         result = LocalizationHelper.Translate("{AdjustmentFailureMessage}");
                         break;
-                    case AdjustmentOutcome.Success:
+                    case AdjustmentOutcome.Passed:
                         result = LocalizationHelper.Translate("{AdjustmentSuccessMessage}");
                         break;
-                    case AdjustmentOutcome.Warning:
+                    case AdjustmentOutcome.PassedWithWarning:
                         result = LocalizationHelper.Translate("{AdjustmentWarningMessage}");
                         break;
                 }
@@ -297,13 +296,13 @@ namespace PRIRONOR.DaVinci.Gui
                     case AdjustmentOutcome.Canceled:
                         result = LocalizationHelper.Translate("{AdjustmentDataCancelReasonUser}");
                         break;
-                    case AdjustmentOutcome.Instability:
+                    case AdjustmentOutcome.CanceledUnstable:
                         result = LocalizationHelper.Translate("{AdjustmentDataCancelReasonInstability}");
                         break;
-                    case AdjustmentOutcome.SecondZeroDriftFailed:
+                    case AdjustmentOutcome.CanceledSecondZeroDrift:
                         result = LocalizationHelper.Translate("{AdjustmentDataCancelReasonSecondZeroDrift}");
                         break;
-                    case AdjustmentOutcome.InvalidPreloadSetting:
+                    case AdjustmentOutcome.CanceledInvalidPreload:
                         result = LocalizationHelper.Translate("{AdjustmentDataCancelReasonInvalidPreload}");
                         break;
                 }

@@ -152,15 +152,15 @@ namespace PRIRONOR.DaVinci.Gui
 
             switch(_adjustmentService.AdjustmentConfiguration.AdjustmentType)
             {
-                case AdjustmentType.InternalAdjustment:
+                case AdjustmentType.Internal:
                     // Show busy indicator until started to block all GUI interaction
                     ShowBusyIndicator();
 
                     // Starts the adjustment
-                    _adjustmentLauncher.StartAdjustment(_adjustmentService.AdjustmentConfiguration, trigger, null, _adjustmentStartedByUserInteraction, enforceAdjustment);
+                    _adjustmentLauncher.StartAdjustment(_adjustmentService.AdjustmentConfiguration, trigger, null, _adjustmentStartedByUserInteraction, enforceAdjustment, SuppressUserInteractions.None);
 
                     break;
-                case AdjustmentType.ExternalAdjustment:
+                case AdjustmentType.External:
                     // Show busy indicator until started to block all GUI interaction
                     ShowBusyIndicator();
 
@@ -196,7 +196,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             switch (_adjustmentService.AdjustmentConfiguration.AdjustmentType)
             {
-                case AdjustmentType.InternalAdjustment:
+                case AdjustmentType.Internal:
                     // Show busy indicator until started to block all GUI interaction
                     ShowBusyIndicator();
 
@@ -204,7 +204,7 @@ namespace PRIRONOR.DaVinci.Gui
                     _adjustmentLauncher.StartAdjustment(_adjustmentService.AdjustmentConfiguration, trigger, result => startCallback.WhenNotNull(x => x(result == AdjustmentStartResult.Success)), _adjustmentStartedByUserInteraction, enforceAdjustment, SuppressUserInteractions.None);
 
                     break;
-                case AdjustmentType.ExternalAdjustment:
+                case AdjustmentType.External:
                     // Show busy indicator until started to block all GUI interaction
                     ShowBusyIndicator();
 
@@ -696,7 +696,7 @@ namespace PRIRONOR.DaVinci.Gui
             Logger.Debug("Navigate to initial screen.");
             switch (adjustmentInExecution.AdjustmentType)
             {
-                case AdjustmentType.InternalAdjustment:
+                case AdjustmentType.Internal:
                     // The keyboard is hidden before the popup opens.
                     ServiceLocator.Default.GetInstance<IKeyboardService>().HideAnyKeyboard(false);
                     // The processing-UI flag is set in the navigation completion callback.
@@ -705,7 +705,7 @@ namespace PRIRONOR.DaVinci.Gui
                     _navigationRoot.NavigateToContext(ScopeKeys.Adjustment, ContextKeys.InternalAdjustmentProgressWizardPopup, () => IsInternalAdjustmentProcessingUiShown = true);    
                     break;
 
-                case AdjustmentType.ExternalAdjustment:
+                case AdjustmentType.External:
                     // Once the first load navigation has been triggered, a repeated IsExecuting
                     // change does not send the operator back to the zero step.
                     if (!_externalAdjustmentFirstLoadNavigationTriggered)
@@ -726,7 +726,7 @@ namespace PRIRONOR.DaVinci.Gui
                     }
 
                     break;
-                case AdjustmentType.ServiceRequestedAdjustment:
+                case AdjustmentType.Service:
                     switch (adjustmentInExecution.Method)
                     {
                         case AdjustmentMethod.FactoryExternal3PtFineLin:
@@ -828,7 +828,7 @@ namespace PRIRONOR.DaVinci.Gui
                 var isAdjustmentCompletionUiActive = _navigationRoot.GetActiveContextKey(ScopeKeys.Adjustment) == ContextKeys.AdjustmentCompletion;
                     // The null check comes first so that ResultData is read only while an
                     // adjustment is tracked.
-                    var isOutcomeSuccessful = _adjustmentInExecution != null && BaseAdjustment.GetAdjustmentOutcomeSummary(_adjustmentInExecution.ResultData.Result) == AdjustmentOutcome.Succeeded;
+                    var isOutcomeSuccessful = _adjustmentInExecution != null && BaseAdjustment.GetAdjustmentOutcomeSummary(_adjustmentInExecution.ResultData.Result) == AdjustmentOutcome.Passed;
                 var isBlockOnError = _adjustmentInExecution != null && _adjustmentInExecution.BlockOnError;
 
                 if (isAdjustmentCompletionUiActive && isOutcomeSuccessful && isBlockOnError)
@@ -872,7 +872,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // which OnAdjustmentStateChanged could not act on at the time.
                 _externalAdjustmentFirstZeroNavigated = true;
 
-                if (!_externalAdjustmentFirstLoadNavigationTriggered && _adjustmentInExecution != null && _adjustmentInExecution.AdjustmentType == AdjustmentType.ExternalAdjustment && _adjustmentInExecution.AdjustmentState == Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentAfterZeroStep)
+                if (!_externalAdjustmentFirstLoadNavigationTriggered && _adjustmentInExecution != null && _adjustmentInExecution.AdjustmentType == AdjustmentType.External && _adjustmentInExecution.AdjustmentState == Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentAfterZeroStep)
                 {
                     NavigateToExternalAdjustmentFirstLoad();
                 }
@@ -915,7 +915,7 @@ namespace PRIRONOR.DaVinci.Gui
                 case "AdjustmentState":
                     {
                         // State changes of internal adjustments drive no screen here.
-                        if (adjustment.AdjustmentType == AdjustmentType.InternalAdjustment)
+                        if (adjustment.AdjustmentType == AdjustmentType.Internal)
                         {
                             return;
                         }
@@ -1000,7 +1000,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             // External adjustments use the generic external mapping and return. Every other type
             // is routed by its method.
-            if (adjustment.AdjustmentType == AdjustmentType.ExternalAdjustment)
+            if (adjustment.AdjustmentType == AdjustmentType.External)
             {
                 switch (wizardState)
                 {
@@ -1205,7 +1205,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             // Service-requested adjustments skip result evaluation: the scope is left and the
             // adjustment is stopped under the busy indicator.
-            if (adjustment.AdjustmentType == AdjustmentType.ServiceRequestedAdjustment)
+            if (adjustment.AdjustmentType == AdjustmentType.Service)
             {
                 OnServiceAdjustmentFinished();
                 return;
@@ -1215,11 +1215,11 @@ namespace PRIRONOR.DaVinci.Gui
             // Each outcome maps either to finishing directly or to an error box offering Retry.
             switch (adjustment.ResultData.Result)
             {
-                case AdjustmentOutcome.Succeeded:
+                case AdjustmentOutcome.Passed:
                     Finish();
                     break;
 
-                case AdjustmentOutcome.CanceledInvalidPreloadAdjOk:
+                case AdjustmentOutcome.CanceledInvalidPreload:
                     // A preload cancel finishes without a dialog while the application is in the
                     // connection operation state or when the adjustment suppresses that
                     // interaction. Otherwise the weight-on-scale box offers Retry.
@@ -1234,7 +1234,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                     break;
 
-                case AdjustmentOutcome.CanceledNoStableWeight:
+                case AdjustmentOutcome.CanceledUnstable:
                 case AdjustmentOutcome.CanceledSecondZeroDrift:
                     if (isInOperationStateLabX || IsCanceledUnstableAndSecondZeroDriftUserInteractionSuppressed)
                     {
@@ -1248,7 +1248,7 @@ namespace PRIRONOR.DaVinci.Gui
                     break;
 
                 // FailedInfo neither finishes nor shows a dialog here.
-                case AdjustmentOutcome.FailedInfo:
+                case AdjustmentOutcome.Failed:
                     break;
 
                 // Every outcome not listed, including other failures, goes through Finish and
@@ -1358,7 +1358,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void ShowCanceledMessageBox(AdjustmentOutcome outcome)
         {
-            var stableWeight = outcome == AdjustmentOutcome.CanceledNoStableWeight;
+            var stableWeight = outcome == AdjustmentOutcome.CanceledUnstable;
             _navigationRoot.LeaveContext(ScopeKeys.Adjustment);
 
             // Unlike the weight-on-scale box, this box declines the pending cancel request before

@@ -94,18 +94,17 @@ namespace PRIRONOR.DaVinci.Gui
                         return PathProvider.GetIconPath("status_ok_passed_contentbtn_re");
                     case AdjustmentOutcome.PassedWithWarning:
                         return PathProvider.GetIconPath("status_warning_contentbtn_re");
-                    case AdjustmentOutcome.SuccessfullyAborted:
-                    case AdjustmentOutcome.CancelledByUser:
-                    case AdjustmentOutcome.NotYetEvaluated:
-                    case AdjustmentOutcome.StartupFailed:
+                    case AdjustmentOutcome.Aborted:
+                    case AdjustmentOutcome.Canceled:
+                    case AdjustmentOutcome.Unknown:
+                    case AdjustmentOutcome.AdjustmentPreparationFailed:
                         // Runs that ended without an evaluated result, including a failed startup,
                         // share the cancelled icon rather than the error icon.
                         return PathProvider.GetIconPath("status_cancelled_contentbtn_re");
                     case AdjustmentOutcome.Failed:
-                    case AdjustmentOutcome.RangeExceeded:
-                    case AdjustmentOutcome.Undefined:
-                        // Undefined is grouped with the failures, so a run without a known result
-                        // shows the error icon.
+                    case AdjustmentOutcome.FailedOutOfTolerance:
+                        // Undefined and NotYetEvaluated both became Unknown (003's name), which
+                        // is listed with the cancelled runs above.
                         return PathProvider.GetIconPath("status_error_failed_contentbtn_re");
                     default:
                         throw new System.InvalidOperationException("Unknown adjustment result: " + this.DataObject.Result);
@@ -133,14 +132,13 @@ namespace PRIRONOR.DaVinci.Gui
                         return PathProvider.GetIconPath("status_ok_passed_contentbtn_pr");
                     case AdjustmentOutcome.PassedWithWarning:
                         return PathProvider.GetIconPath("status_warning_contentbtn_pr");
-                    case AdjustmentOutcome.SuccessfullyAborted:
-                    case AdjustmentOutcome.CancelledByUser:
-                    case AdjustmentOutcome.NotYetEvaluated:
-                    case AdjustmentOutcome.StartupFailed:
+                    case AdjustmentOutcome.Aborted:
+                    case AdjustmentOutcome.Canceled:
+                    case AdjustmentOutcome.Unknown:
+                    case AdjustmentOutcome.AdjustmentPreparationFailed:
                         return PathProvider.GetIconPath("status_cancelled_contentbtn_pr");
                     case AdjustmentOutcome.Failed:
-                    case AdjustmentOutcome.RangeExceeded:
-                    case AdjustmentOutcome.Undefined:
+                    case AdjustmentOutcome.FailedOutOfTolerance:
                         return PathProvider.GetIconPath("status_error_failed_contentbtn_pr");
                     default:
                         throw new System.InvalidOperationException("Unknown adjustment result: " + this.DataObject.Result);

@@ -161,7 +161,7 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         private void OnViewNavigated(object sender, NavigatedEventArgs e)
         {
-            if (e.ViewKey != ViewKeys.AdjustmentHistoryList || e.NavigationType != NavigationType.PopupClose)
+            if (e.ViewKey != ViewKeys.AdjustmentHistoryList || e.NavigationType != NavigationType.HideView)
             {
                 return;
             }

@@ -148,7 +148,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void OnViewNavigated(object sender, NavigatedEventArgs e)
         {
-            if (e.ViewKey != ViewKeys.AuditTrailList || e.NavigationType != NavigationType.HideComplete)
+            if (e.ViewKey != ViewKeys.AuditTrailList || e.NavigationType != NavigationType.HideView)
             {
                 return;
             }

@@ -403,7 +403,7 @@ namespace PRIRONOR.DaVinci.Gui
 
 			_labXMode = SystemSettings.Communication.LabXMode;
 
-			if (_labXMode != LabXMode.Disabled)
+			if (_labXMode != LabXMode.Inactive)
 			{
 				// Resolved only when LabX is not disabled, so a disabled configuration never
 				// requires these services.

@@ -140,11 +140,19 @@ namespace PRIRONOR.DaVinci.Gui
             get { return (ServiceLocator.Default.GetInstance<ILocalization>().Culture); }
         }
 
+        /// <summary>
+        /// The status light service takes a System.Drawing colour; the channels are copied.
+        /// </summary>
+        private static System.Drawing.Color ToDrawingColor(Colour color)
+        {
+            return System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B);
+        }
+
         private Colour GetCurrentColor()
         {
             // The three strings are parsed with the localisation culture. The selector only offers
             // whole numbers from 0 to 255, which stay within the range of a colour channel.
-            Colour color = Colour.FromArgb(Convert.ToInt32(_redValue, CurrentCulture), Convert.ToInt32(_greenValue, CurrentCulture), Convert.ToInt32(_blueValue, CurrentCulture));
+            Colour color = Colour.FromArgb(Convert.ToByte(_redValue, CurrentCulture), Convert.ToByte(_greenValue, CurrentCulture), Convert.ToByte(_blueValue, CurrentCulture));
             return color;
         }
 
@@ -608,7 +616,7 @@ namespace PRIRONOR.DaVinci.Gui
                     OnPropertyChanged("RedValue");
                     // The whole colour is rebuilt from all three channel fields, not only the one
                     // that changed.
-                    StatuslightControl.Color = GetCurrentColor().InnerObject;
+                    StatuslightControl.Color = ToDrawingColor(GetCurrentColor());
                 }
             }
         }
@@ -629,7 +637,7 @@ namespace PRIRONOR.DaVinci.Gui
                 {
                     _greenValue = value;
                     OnPropertyChanged("GreenValue");
-                    StatuslightControl.Color = GetCurrentColor().InnerObject;
+                    StatuslightControl.Color = ToDrawingColor(GetCurrentColor());
                 }
             }
         }
@@ -650,7 +658,7 @@ namespace PRIRONOR.DaVinci.Gui
                 {
                     _blueValue = value;
                     OnPropertyChanged("BlueValue");
-                    StatuslightControl.Color = GetCurrentColor().InnerObject;
+                    StatuslightControl.Color = ToDrawingColor(GetCurrentColor());
                 }
             }
         }

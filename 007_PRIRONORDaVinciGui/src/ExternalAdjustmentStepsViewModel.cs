@@ -109,7 +109,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // Only a factory adjustment selects its step list by Method. Any other adjustment
                 // type, or no running adjustment, leaves the method null, which shows the single
                 // user-adjustment item.
-                _currentMethod = _adjustmentInExecution.AdjustmentType == AdjustmentType.FactoryAdjustment
+                _currentMethod = _adjustmentInExecution.AdjustmentType == AdjustmentType.Service
                     ? _adjustmentInExecution.Method
                     : (AdjustmentMethod?)null;
             }

@@ -430,7 +430,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // Deregistering the FileService scope ends a search session. One subscription is
             // removed and the listener is stopped.
-            if (e.ScopeKey.Equals(ScopeKeys.FileService) && e.NavigationType.Equals(NavigationType.Deregister))
+            if (e.ScopeKey.Equals(ScopeKeys.FileService) && e.NavigationType.Equals(NavigationType.LeaveContext))
             {
                 _navigationRoot.ContextNavigated -= HandleContextNavigated;
                 _deviceNotificationService.StopListener();

@@ -317,9 +317,9 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         static bool IsUsbRsTypeSicsClientOptionAllowed()
         {
-            if (SystemSettings.Communication.LabXMode != LabXMode.Off || (SystemSettings.Communication.WebServiceMode != WebServiceMode.Off))
+            if (SystemSettings.Communication.LabXMode != LabXMode.Inactive || (SystemSettings.Communication.WebServiceMode != WebServiceMode.Off))
             {
-                var infoText = SystemSettings.Communication.LabXMode != LabXMode.Off
+                var infoText = SystemSettings.Communication.LabXMode != LabXMode.Inactive
                     ? LocalizationHelper.Translate("{ActivateMtSicserviceDeactivateLabXServiceInfoText}")
                     : LocalizationHelper.Translate("{ActivateMtSicserviceDeactivateWebServiceInfoText}");
 

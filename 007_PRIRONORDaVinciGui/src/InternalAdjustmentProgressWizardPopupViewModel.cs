@@ -486,7 +486,7 @@ namespace PRIRONOR.DaVinci.Gui
             // flags stay as they were until the first state event arrives.
             switch (_adjustmentType)
             {
-                case AdjustmentType.GlobalAdjustment:
+                case AdjustmentType.Internal:
                     switch (_adjustmentMethod)
                     {
                         case AdjustmentMethod.GainFactor:
@@ -502,7 +502,7 @@ namespace PRIRONOR.DaVinci.Gui
                     }
 
                     break;
-                case AdjustmentType.PartialAdjustment:
+                case AdjustmentType.Recalibration:
                     switch (_adjustmentMethod)
                     {
                         case AdjustmentMethod.GainFactor:
@@ -546,7 +546,7 @@ namespace PRIRONOR.DaVinci.Gui
             var adjustmentType = _adjustmentType;
             // Global adjustments use one fixed title. All other types show the translated name of
             // the adjustment method.
-            return adjustmentType == AdjustmentType.GlobalAdjustment ? LocalizationHelper.Translate("{GlobalAdjustmentInternal}") : ValueTranslator.TranslateEnum(_adjustmentMethod);
+            return adjustmentType == AdjustmentType.Internal ? LocalizationHelper.Translate("{GlobalAdjustmentInternal}") : ValueTranslator.TranslateEnum(_adjustmentMethod);
         }
 
         /// <summary>

@@ -63,7 +63,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             CheckUiThread();
 
-            if (args.NavigationType == NavigationType.Changed
+            if (args.NavigationType == NavigationType.NavigateToContext
                 && args.ScopeKey == ScopeKeys.Overlay
                 && args.ContextKey == ContextKeys.LevelingAid)
             {
@@ -74,7 +74,7 @@ namespace PRIRONOR.DaVinci.Gui
                 return;
 
             // Any leave in the overlay scope counts, whatever its context key.
-            if (args.NavigationType == NavigationType.Left
+            if (args.NavigationType == NavigationType.LeaveContext
                 && args.ScopeKey == ScopeKeys.Overlay)
             {
                 _isShown = false;

@@ -232,7 +232,7 @@ namespace PRIRONOR.DaVinci.Gui
             // most one record.
             var data = _adjustmentService.FilterNewestByOutcomeAndType(
               new[] { AdjustmentOutcome.Passed, AdjustmentOutcome.Failed },
-              new[] { AdjustmentType.Guided },
+              new[] { AdjustmentType.Adjustment },
               1);
             if (data.Any())
             {
@@ -563,8 +563,8 @@ namespace PRIRONOR.DaVinci.Gui
         var adjustmentType = _adjustmentService.AdjustmentConfiguration.AdjustmentType;
         // Guided adjustments need no permission; manual adjustments need the
         // ExecuteManualAdjustment permission. Any other adjustment type is never allowed to start.
-        var isAdjustmentTypePermitted = adjustmentType == AdjustmentType.Guided
-                                 || (adjustmentType == AdjustmentType.Manual 
+        var isAdjustmentTypePermitted = adjustmentType == AdjustmentType.Adjustment
+                                 || (adjustmentType == AdjustmentType.User 
                                  && ServiceLocator.Default.GetInstance<IPermissionService>().IsPermitted(Operation.ExecuteManualAdjustment));
         return IsLoggedIn && isAdjustmentTypePermitted && !_adjustmentService.IsExecuting;
       }

@@ -130,7 +130,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 // Any deactivation in the overlay scope ends the GUI operation, whichever context
                 // left.
-                if (args.NavigationType == NavigationType.Deactivated)
+                if (args.NavigationType == NavigationType.LeaveContext)
                 {
                     _guiOperation.Stop();
                 }

@@ -128,7 +128,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void OnViewNavigated(object sender, PRIRONOR.Spectra.GuiFramework.Navigation.NavigatedEventArgs e)
         {
-            if (e.ViewKey != ViewKeys.ServiceHistoryList || e.NavigationType != PRIRONOR.Spectra.GuiFramework.Navigation.NavigationType.PaneSelected)
+            if (e.ViewKey != ViewKeys.ServiceHistoryList || e.NavigationType != PRIRONOR.Spectra.GuiFramework.Navigation.NavigationType.HideView)
             {
                 return;
             }

@@ -158,11 +158,11 @@ namespace PRIRONOR.DaVinci.Gui
 				return;
 			}
 			// Watch if navigation changes into service transition.
-			if (args.NavigationType == NavigationType.Left && args.ScopeKey == ScopeKeys.StandaloneContent)
+			if (args.NavigationType == NavigationType.LeaveContext && args.ScopeKey == ScopeKeys.StandaloneContent)
 			{
 				_navigationStandaloneContentLeft = true;
 			}
-			if (args.NavigationType == NavigationType.Entered && args.ContextKey == ContextKeys.ServiceStateTransition)
+			if (args.NavigationType == NavigationType.NavigateToContext && args.ContextKey == ContextKeys.ServiceStateTransition)
 			{
 				_navigationServiceTransitionEntered = true;
 			}

@@ -152,7 +152,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // Other navigation events are ignored and the handler stays attached until the quality
             // page is actually entered.
-            if (args.NavigationType == PRIRONOR.Spectra.GuiFramework.Navigation.NavigationType.Entered && args.ContextKey == PRIRONOR.DaVinci.Gui.Navigation.ContextKeys.SystemSettingsQuality)
+            if (args.NavigationType == PRIRONOR.Spectra.GuiFramework.Navigation.NavigationType.NavigateToContext && args.ContextKey == PRIRONOR.DaVinci.Gui.Navigation.ContextKeys.SystemSettingsQuality)
             {
                 ServiceLocator.Default.GetInstance<IBusyIndicatorService>().Hide();
                 // Unsubscribing here keeps one handler per command call; if the quality page is

@@ -268,7 +268,7 @@ namespace PRIRONOR.DaVinci.Gui
 
 			// Ignores other navigation events, and stays subscribed until the overlay context is
 			// left.
-			if (e.NavigationType != NavigationType.ContextLeft || e.ScopeKey != ScopeKeys.Overlay)
+			if (e.NavigationType != NavigationType.LeaveContext || e.ScopeKey != ScopeKeys.Overlay)
 			{
 				return;
 			}

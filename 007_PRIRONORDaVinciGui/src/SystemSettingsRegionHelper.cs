@@ -22,8 +22,7 @@ namespace PRIRONOR.DaVinci.Gui {
           languages.Add(ValueTranslator.TranslateLanguage(Base.Language.Polish), Base.Language.Polish);
           languages.Add(ValueTranslator.TranslateLanguage(Base.Language.Russian), Base.Language.Russian);
           languages.Add(ValueTranslator.TranslateLanguage(Base.Language.Japanese), Base.Language.Japanese);
-          languages.Add(ValueTranslator.TranslateLanguage(Base.Language.Korean), Base.Language.Korean);
-          languages.Add(ValueTranslator.TranslateLanguage(Base.Language.Turkish), Base.Language.Turkish);
+          // Korean and Turkish are not offered: the Language enum of 003 has no such members.
           // A new dictionary is built on every call, so the names reflect the translations at call
           // time.
           return languages;

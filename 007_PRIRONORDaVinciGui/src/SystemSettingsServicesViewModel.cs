@@ -448,9 +448,9 @@ namespace PRIRONOR.DaVinci.Gui
     {
       var selectionValues = new Dictionary<string, LabXMode>
       {
-        { LocalizationHelper.Translate(ValueTranslator.TranslationKeyLabXMode(LabXMode.NoLabXSupport)), LabXMode.NoLabXSupport },
+        { LocalizationHelper.Translate(ValueTranslator.TranslationKeyLabXMode(LabXMode.Inactive)), LabXMode.Inactive },
         { LocalizationHelper.Translate(ValueTranslator.TranslationKeyLabXMode(LabXMode.Network)), LabXMode.Network },
-        { LocalizationHelper.Translate(ValueTranslator.TranslationKeyLabXMode(LabXMode.Websocket)), LabXMode.Websocket }
+        { LocalizationHelper.Translate(ValueTranslator.TranslationKeyLabXMode(LabXMode.Network)), LabXMode.Network }
       };
 
       this.ShowSelection(
@@ -484,7 +484,7 @@ namespace PRIRONOR.DaVinci.Gui
     /// </summary>
     private bool IsLabXServiceActivationAllowed(LabXMode labXServiceMode)
     {
-      if (labXServiceMode != LabXMode.NoLabXSupport)
+      if (labXServiceMode != LabXMode.Inactive)
       {
         var peripheralManager = ServiceLocator.Default.GetInstance<IPeripheralManager>();
         // Connected MetaSics peripherals also block LabX. This check runs first, so its message
@@ -506,7 +506,7 @@ namespace PRIRONOR.DaVinci.Gui
           return false;
         }
 
-        if (_mtSicsServiceMode != MtSicsMode.NoMtSicsSupport
+        if (_mtSicsServiceMode != MtSicsMode.Inactive
             || _webServiceMode != PRIRONOR.DaVinci.BusinessLogic.Settings.WebServiceMode.NoWebServiceSupport)
         {
           var infoText = GetLabXActivationInfoText(labXServiceMode);
@@ -532,9 +532,9 @@ namespace PRIRONOR.DaVinci.Gui
     {
       var selectionValues = new Dictionary<string, MtSicsMode>
       {
-        { LocalizationHelper.Translate(ValueTranslator.TranslationKeyMtSicsMode(MtSicsMode.NoMtSicsSupport)), MtSicsMode.NoMtSicsSupport },
+        { LocalizationHelper.Translate(ValueTranslator.TranslationKeyMtSicsMode(MtSicsMode.Inactive)), MtSicsMode.Inactive },
         { LocalizationHelper.Translate(ValueTranslator.TranslationKeyMtSicsMode(MtSicsMode.Network)), MtSicsMode.Network },
-        { LocalizationHelper.Translate(ValueTranslator.TranslationKeyMtSicsMode(MtSicsMode.Websocket)), MtSicsMode.Websocket }
+        { LocalizationHelper.Translate(ValueTranslator.TranslationKeyMtSicsMode(MtSicsMode.Network)), MtSicsMode.Network }
       };
 
       this.ShowSelection(
@@ -565,9 +565,9 @@ namespace PRIRONOR.DaVinci.Gui
     /// </summary>
     private bool IsMtSicsServiceActivationAllowed(MtSicsMode mtSicsServiceMode)
     {
-      if (mtSicsServiceMode != MtSicsMode.NoMtSicsSupport)
+      if (mtSicsServiceMode != MtSicsMode.Inactive)
       {
-        if (_labXServiceMode != LabXMode.NoLabXSupport
+        if (_labXServiceMode != LabXMode.Inactive
             || _webServiceMode != PRIRONOR.DaVinci.BusinessLogic.Settings.WebServiceMode.NoWebServiceSupport)
         {
           var infoText = GetMtSicsActivationInfoText(mtSicsServiceMode);
@@ -662,8 +662,8 @@ namespace PRIRONOR.DaVinci.Gui
           return false;
         }
 
-        if (_mtSicsServiceMode != MtSicsMode.NoMtSicsSupport
-            || _labXServiceMode != LabXMode.NoLabXSupport)
+        if (_mtSicsServiceMode != MtSicsMode.Inactive
+            || _labXServiceMode != LabXMode.Inactive)
         {
           var infoText = GetWebServiceActivationInfoText(webServiceMode);
 
@@ -757,9 +757,9 @@ namespace PRIRONOR.DaVinci.Gui
     /// </summary>
     private string GetLabXActivationInfoText(LabXMode labXMode)
     {
-      if (labXMode != LabXMode.NoLabXSupport)
+      if (labXMode != LabXMode.Inactive)
       {
-        if (_mtSicsServiceMode != MtSicsMode.NoMtSicsSupport)
+        if (_mtSicsServiceMode != MtSicsMode.Inactive)
         {
           return LocalizationHelper.Translate("{ActivateLabXServiceDeactivateMtSicsServiceInfoText}");
         }
@@ -775,9 +775,9 @@ namespace PRIRONOR.DaVinci.Gui
 
     private string GetMtSicsActivationInfoText(MtSicsMode mtSicsMode)
     {
-      if (mtSicsMode != MtSicsMode.NoMtSicsSupport)
+      if (mtSicsMode != MtSicsMode.Inactive)
       {
-        if (_labXServiceMode != LabXMode.NoLabXSupport)
+        if (_labXServiceMode != LabXMode.Inactive)
         {
           return LocalizationHelper.Translate("{ActivateMtSicserviceDeactivateLabXServiceInfoText}");
         }
@@ -795,12 +795,12 @@ namespace PRIRONOR.DaVinci.Gui
     {
       if (webServiceMode != PRIRONOR.DaVinci.BusinessLogic.Settings.WebServiceMode.NoWebServiceSupport)
       {
-        if (_labXServiceMode != LabXMode.NoLabXSupport)
+        if (_labXServiceMode != LabXMode.Inactive)
         {
           return LocalizationHelper.Translate("{ActivateWebServiceDeactivateLabXServiceInfoText}");
         }
 
-        if (_mtSicsServiceMode != MtSicsMode.NoMtSicsSupport)
+        if (_mtSicsServiceMode != MtSicsMode.Inactive)
         {
           return LocalizationHelper.Translate("{ActivateWebServiceDeactivateMtSicsServiceInfoText}");
         }
@@ -1062,7 +1062,7 @@ namespace PRIRONOR.DaVinci.Gui
     /// </summary>
     private void SubViewSettingsShownHandler(object sender, NavigatedEventArgs args)
     {
-      if (args.NavigationType == NavigationType.Shown)
+      if (args.NavigationType == NavigationType.ShowView)
       {
         if (args.ViewKey == ViewKeys.SystemSettingsServicesFileServerContent || 
             args.ViewKey == ViewKeys.SystemSettingsServicesWebServiceContent)

@@ -170,7 +170,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // Only the completed hide of the list view counts; other navigation events keep the
             // handler subscribed.
-            if (e.ViewKey != ViewKeys.TestHistoryList || e.NavigationType != NavigationType.HideDone)
+            if (e.ViewKey != ViewKeys.TestHistoryList || e.NavigationType != NavigationType.HideView)
             {
                 return;
             }

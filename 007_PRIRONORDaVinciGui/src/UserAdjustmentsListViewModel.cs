@@ -158,7 +158,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                return AdjustmentConfiguration.AdjustmentType != AdjustmentType.NotConfigured;
+                return AdjustmentConfiguration.AdjustmentType != AdjustmentType.None;
             }
         }
 
@@ -208,7 +208,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // When no configuration is held, a fresh empty NotConfigured configuration is
                 // created on every read, so callers never see null. Changes to that temporary
                 // object are not observed and are not kept.
-                return _adjustmentConfiguration ?? _adjustmentService.CreateEmptyAdjustmentConfiguration(AdjustmentType.NotConfigured);
+                return _adjustmentConfiguration ?? _adjustmentService.CreateEmptyAdjustmentConfiguration(AdjustmentType.None);
             }
 
             set
@@ -382,7 +382,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // Starting is not allowed without a configuration. This throws instead of showing a
             // message box.
-            if (AdjustmentConfiguration.AdjustmentType == AdjustmentType.NotConfigured)
+            if (AdjustmentConfiguration.AdjustmentType == AdjustmentType.None)
             {
                 throw new InvalidOperationException("Adjustment is not configured");
             }

@@ -169,7 +169,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             // Other navigations are ignored and the handler stays subscribed until a Left
             // navigation in the overlay scope arrives.
-            if (e.NavigationType != NavigationType.Left || e.ScopeKey != ScopeKeys.Overlay)
+            if (e.NavigationType != NavigationType.LeaveContext || e.ScopeKey != ScopeKeys.Overlay)
             {
                 return;
             }

@@ -8,7 +8,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
     /// <summary>
     /// Lists the running processes with their executable paths.
     /// </summary>
-    internal static class ProcessCE
+    public static class ProcessCE
     {
         public static ProcessInfo[] GetProcesses()
         {
@@ -41,7 +41,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
     /// <summary>
     /// One running process.
     /// </summary>
-    internal class ProcessInfo
+    public class ProcessInfo
     {
         public ProcessInfo(int pid, string fullPath)
         {

@@ -20,6 +20,13 @@ namespace PRIRONOR.Spectra.Printing
         IPrintJob Restart();
 
         void Cancel();
+
+        /// <summary>
+        /// Stops the job without cancelling it (e.g. the queue goes away or the printer's stop button).
+        /// </summary>
+        void Interrupt();
+
+        IPrintQueue PrintQueue { get; }
     }
 
     public interface IPrintJob<TPrinter> : IPrintJob
@@ -34,9 +41,5 @@ namespace PRIRONOR.Spectra.Printing
     /// </summary>
     internal interface IPrintQueueJob : IPrintJob
     {
-        /// <summary>
-        /// Stops the job because the queue goes away.
-        /// </summary>
-        void Interrupt();
     }
 }

@@ -273,7 +273,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
         {
             // Compared by culture name, so only the exact cultures mapped from these languages
             // count as unsupported.
-            var unsupportedLanguages = new[] { Language.Chinese, Language.Japanese, Language.LANGUAGE_KO };
+            var unsupportedLanguages = new[] { Language.Chinese, Language.Japanese };
             foreach (var unsupportedLanguage in unsupportedLanguages)
             {
                 if (LanguageHelper.MapLanguageToCulture(unsupportedLanguage).Name == culture.Name)

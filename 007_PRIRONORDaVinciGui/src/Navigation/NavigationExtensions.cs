@@ -53,7 +53,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                 {
                     // Other scopes and contexts raise this event too; only the activation of the
                     // requested context may consume the handler and run the callback.
-                    if (args.NavigationType != NavigationType.ScopeActivated || args.ContextKey != contextKey)
+                    if (args.NavigationType != NavigationType.NavigateToContext || args.ContextKey != contextKey)
                     {
                         return;
                     }

@@ -1232,7 +1232,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 var userAdjustmentResultData = AdjustmentService.LatestNotCanceledUserAdjustmentResultData;
                 var adjustmentConfiguration = AdjustmentService.AdjustmentConfiguration;
 
-                if (adjustmentConfiguration != null && adjustmentConfiguration.AdjustmentType != AdjustmentType.NoAdjustment)
+                if (adjustmentConfiguration != null && adjustmentConfiguration.AdjustmentType != AdjustmentType.None)
                 {
                     // IsAdjusted is only written when an adjustment type is configured. Otherwise
                     // a reused result keeps whatever value it had before. The result is true only

@@ -520,43 +520,52 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         }
 
         /// <summary>
-        /// The Roman-numeral classes map in order to WeightClass1 to WeightClass4, so IIII becomes
-        /// WeightClass3 and IIIIplus becomes WeightClass4. The reverse overload must keep the same
-        /// pairing.
+        /// Each class maps to the contract class of the same name (None to Undefined). The reverse
+        /// overload must keep the same pairing.
         /// </summary>
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]
         public static MidlWeightClass ToWeightClass(this Database.WeightClass value)
         {
             switch (value)
             {
-                case Database.WeightClass.I:
-                    return MidlWeightClass.WeightClass1;
-                case Database.WeightClass.II:
-                    return MidlWeightClass.WeightClass2;
-                case Database.WeightClass.IIII:
-                    return MidlWeightClass.WeightClass3;
-                case Database.WeightClass.IIIIplus:
-                    return MidlWeightClass.WeightClass4;
-                case Database.WeightClass.M1_1:
-                    return MidlWeightClass.WeightClassM1_1;
-                case Database.WeightClass.M1_2:
-                    return MidlWeightClass.WeightClassM1_2;
-                case Database.WeightClass.M1_3:
-                    return MidlWeightClass.WeightClassM1_3;
-                case Database.WeightClass.M2_1:
-                    return MidlWeightClass.WeightClassM2_1;
-                case Database.WeightClass.M2_2:
-                    return MidlWeightClass.WeightClassM2_2;
-                case Database.WeightClass.M2_3:
-                    return MidlWeightClass.WeightClassM2_3;
-                case Database.WeightClass.M3_1:
-                    return MidlWeightClass.WeightClassM3_1;
-                case Database.WeightClass.M3_2:
-                    return MidlWeightClass.WeightClassM3_2;
-                case Database.WeightClass.M3_3:
-                    return MidlWeightClass.WeightClassM3_3;
-                case Database.WeightClass.Other:
-                    return MidlWeightClass.WeightClassOther;
+                case Database.WeightClass.None:
+                    return MidlWeightClass.Undefined;
+                case Database.WeightClass.E1:
+                    return MidlWeightClass.E1;
+                case Database.WeightClass.E2:
+                    return MidlWeightClass.E2;
+                case Database.WeightClass.F1:
+                    return MidlWeightClass.F1;
+                case Database.WeightClass.F2:
+                    return MidlWeightClass.F2;
+                case Database.WeightClass.M1:
+                    return MidlWeightClass.M1;
+                case Database.WeightClass.M2:
+                    return MidlWeightClass.M2;
+                case Database.WeightClass.M3:
+                    return MidlWeightClass.M3;
+                case Database.WeightClass.ASTM000:
+                    return MidlWeightClass.ASTM000;
+                case Database.WeightClass.ASTM00:
+                    return MidlWeightClass.ASTM00;
+                case Database.WeightClass.ASTM0:
+                    return MidlWeightClass.ASTM0;
+                case Database.WeightClass.ASTM1:
+                    return MidlWeightClass.ASTM1;
+                case Database.WeightClass.ASTM2:
+                    return MidlWeightClass.ASTM2;
+                case Database.WeightClass.ASTM3:
+                    return MidlWeightClass.ASTM3;
+                case Database.WeightClass.ASTM4:
+                    return MidlWeightClass.ASTM4;
+                case Database.WeightClass.ASTM5:
+                    return MidlWeightClass.ASTM5;
+                case Database.WeightClass.ASTM6:
+                    return MidlWeightClass.ASTM6;
+                case Database.WeightClass.ASTM7:
+                    return MidlWeightClass.ASTM7;
+                case Database.WeightClass.Own:
+                    return MidlWeightClass.Own;
                 default:
                     Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
                     throw new ArgumentOutOfRangeException("value");
@@ -567,34 +576,44 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         {
             switch (value)
             {
-                case MidlWeightClass.WeightClass1:
-                    return Database.WeightClass.I;
-                case MidlWeightClass.WeightClass2:
-                    return Database.WeightClass.II;
-                case MidlWeightClass.WeightClass3:
-                    return Database.WeightClass.IIII;
-                case MidlWeightClass.WeightClass4:
-                    return Database.WeightClass.IIIIplus;
-                case MidlWeightClass.WeightClassM1_1:
-                    return Database.WeightClass.M1_1;
-                case MidlWeightClass.WeightClassM1_2:
-                    return Database.WeightClass.M1_2;
-                case MidlWeightClass.WeightClassM1_3:
-                    return Database.WeightClass.M1_3;
-                case MidlWeightClass.WeightClassM2_1:
-                    return Database.WeightClass.M2_1;
-                case MidlWeightClass.WeightClassM2_2:
-                    return Database.WeightClass.M2_2;
-                case MidlWeightClass.WeightClassM2_3:
-                    return Database.WeightClass.M2_3;
-                case MidlWeightClass.WeightClassM3_1:
-                    return Database.WeightClass.M3_1;
-                case MidlWeightClass.WeightClassM3_2:
-                    return Database.WeightClass.M3_2;
-                case MidlWeightClass.WeightClassM3_3:
-                    return Database.WeightClass.M3_3;
-                case MidlWeightClass.WeightClassOther:
-                    return Database.WeightClass.Other;
+                case MidlWeightClass.Undefined:
+                    return Database.WeightClass.None;
+                case MidlWeightClass.E1:
+                    return Database.WeightClass.E1;
+                case MidlWeightClass.E2:
+                    return Database.WeightClass.E2;
+                case MidlWeightClass.F1:
+                    return Database.WeightClass.F1;
+                case MidlWeightClass.F2:
+                    return Database.WeightClass.F2;
+                case MidlWeightClass.M1:
+                    return Database.WeightClass.M1;
+                case MidlWeightClass.M2:
+                    return Database.WeightClass.M2;
+                case MidlWeightClass.M3:
+                    return Database.WeightClass.M3;
+                case MidlWeightClass.ASTM000:
+                    return Database.WeightClass.ASTM000;
+                case MidlWeightClass.ASTM00:
+                    return Database.WeightClass.ASTM00;
+                case MidlWeightClass.ASTM0:
+                    return Database.WeightClass.ASTM0;
+                case MidlWeightClass.ASTM1:
+                    return Database.WeightClass.ASTM1;
+                case MidlWeightClass.ASTM2:
+                    return Database.WeightClass.ASTM2;
+                case MidlWeightClass.ASTM3:
+                    return Database.WeightClass.ASTM3;
+                case MidlWeightClass.ASTM4:
+                    return Database.WeightClass.ASTM4;
+                case MidlWeightClass.ASTM5:
+                    return Database.WeightClass.ASTM5;
+                case MidlWeightClass.ASTM6:
+                    return Database.WeightClass.ASTM6;
+                case MidlWeightClass.ASTM7:
+                    return Database.WeightClass.ASTM7;
+                case MidlWeightClass.Own:
+                    return Database.WeightClass.Own;
                 default:
                     Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
                     throw new ArgumentOutOfRangeException("value");

@@ -539,13 +539,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
         /// <summary>
         /// Reads the argument as a protocol language enum and maps it to the terminal's Language.
-        /// An enum value with no terminal counterpart fails and leaves Language.None.
+        /// An enum value with no terminal counterpart fails and leaves the default Language.
         /// </summary>
         public static bool TryGetTerminalLanguage(this SicsCommand command, int index, out Language value)
         {
             ParameterHelper.ThrowIfNull(command, "command");
 
-            value = Language.None;
+            value = default(Language);
 
             MtSicsLanguage mtSicsEnum;
             if (command.TryGetEnumArgument(index, out mtSicsEnum))

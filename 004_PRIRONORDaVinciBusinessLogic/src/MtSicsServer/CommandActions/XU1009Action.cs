@@ -81,12 +81,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         {
             ServiceActivated serviceActivated = ServiceActivated.None;
 
-            if (SystemSettings.Communication.LabXMode != LabXMode.Off)
+            if (SystemSettings.Communication.LabXMode != LabXMode.Inactive)
             {
                 serviceActivated |= ServiceActivated.LabX;
             }
 
-            if (SystemSettings.Communication.MtSicsMode != MtSicsMode.Off)
+            if (SystemSettings.Communication.MtSicsMode != MtSicsMode.Inactive)
             {
                 serviceActivated |= ServiceActivated.MtSics;
             }

@@ -293,10 +293,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.ContinuousMode
     }
 
     /// <summary>
-    /// A USB port only serves continuous mode while MtSicsMode is Managed.
+    /// A USB port only serves continuous mode while MtSicsMode is Usb.
     /// </summary>
     private Boolean IsInactive =>
-      _isUsbMtSics && _communicationSettings.MtSicsMode != MtSicsMode.Managed;
+      _isUsbMtSics && _communicationSettings.MtSicsMode != MtSicsMode.Usb;
 
     private void ApplyContinuousModeSystemSettings()
     {

@@ -161,11 +161,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.RoutineTest
 
         public bool HasPlanningInformation { get { return _data.Frequency != PRIRONOR.DaVinci.Database.SchedulingFrequency.NoScheduling; } }
 
-        /// <summary>
-        /// StartTime is a time of day, so it is added to DateTime.MinValue only so that it can be
-        /// formatted as a clock time.
-        /// </summary>
-        public string StartTime { get { return (DateTime.MinValue + _data.StartTime).ToTimeString(); } }
+        public string StartTime { get { return _data.StartTime.ToTimeString(); } }
 
         public string NotificationTime { get { return _data.NotificationTime.ToString(CultureInfo.InvariantCulture); } }
 

@@ -322,6 +322,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
         }
 
         /// <summary>
+        /// Takes over the values kept in the adjustment settings of this configuration.
+        /// </summary>
+        internal void LoadSettings()
+        {
+            ApplySettings(AdjustmentSettings);
+        }
+
+        /// <summary>
         /// Takes over the values kept in <paramref name="settings"/>.
         /// </summary>
         protected virtual void ApplySettings(IAdjustmentSettings settings)

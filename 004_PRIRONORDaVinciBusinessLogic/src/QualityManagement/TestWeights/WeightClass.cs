@@ -34,7 +34,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
 				// NonSpecified and Block are matched before the ranges, since they lie in neither.
 				case WeightClass.None:
 					return WeightClassSystem.NonSpecified;
-				case WeightClass.Block:
+				case WeightClass.Own:
 					return WeightClassSystem.Block;
 			}
 
@@ -71,8 +71,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
 			if (reference == WeightClass.None)
 				return classEvaluated == WeightClass.None;
 
-			if (reference == WeightClass.Block)
-				return classEvaluated == WeightClass.Block;
+			if (reference == WeightClass.Own)
+				return classEvaluated == WeightClass.Own;
 
 			// Within a range a higher or equal enum value counts as equal or better here, the
 			// opposite direction to IsAcceptable.

@@ -22,7 +22,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
             // The result starts empty and gains one contract flag per Base flag found, so bits
             // without a named weekday are dropped rather than copied across.
             var resultContract = PRIRONOR.DaVinci.WebServiceContracts.Adjustment.SchedulingWeekdays.NoDay;
-            const PRIRONOR.DaVinci.Base.SchedulingWeekdays no_day = PRIRONOR.DaVinci.Base.SchedulingWeekdays.NoDay;
+            const PRIRONOR.DaVinci.Base.SchedulingWeekdays no_day = PRIRONOR.DaVinci.Base.SchedulingWeekdays.None;
             // A mask check against NoDay always succeeds, because any value ANDed with zero equals
             // zero, so this branch never changes the result.
             if (IsWeekdaySelected(schedulingWeekdays, no_day))
@@ -91,7 +91,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment
         {
             // This mirrors the conversion into the contract type. Only the seven named days are
             // carried over, so a round trip keeps exactly those days.
-            PRIRONOR.DaVinci.Base.SchedulingWeekdays resultBlService = PRIRONOR.DaVinci.Base.SchedulingWeekdays.NoDay;
+            PRIRONOR.DaVinci.Base.SchedulingWeekdays resultBlService = PRIRONOR.DaVinci.Base.SchedulingWeekdays.None;
             const PRIRONOR.DaVinci.WebServiceContracts.Adjustment.SchedulingWeekdays no_day = PRIRONOR.DaVinci.WebServiceContracts.Adjustment.SchedulingWeekdays.NoDay;
             // As in the other direction, this test against NoDay always passes and leaves the
             // result unchanged.

@@ -94,10 +94,11 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Localization
                 return;
             }
 
-            // With a production terminal enabled, the device language is replaced by Language.None
-            // as the fallback when no user is logged in.
+            // With a production terminal enabled, the device language is replaced by English
+            // (what LanguageHelper maps an unset language to) as the fallback when no user is
+            // logged in.
             var language = SystemSettings.General.ProductionTerminalEnabled
-                               ? Language.None
+                               ? Language.English
                                : SystemSettings.Balance.Language;
 
             // A logged-in user with settings always overrides the device language.

@@ -94,7 +94,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Rfid
         {
             _guiWorker.EnsureAccess();
 
-            if (args.NavigationType == NavigationType.Activated
+            if (args.NavigationType == NavigationType.NavigateToContext
                 && args.ScopeKey.Equals(ScopeKeys.Dialog)
                 && args.ContextKey.Equals(ContextKeys.AccessRfidTag))
             {
@@ -106,7 +106,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Rfid
 
             // Any deactivation in the dialog scope counts as leaving, not only one of this
             // context. Resetting _isShown makes the next call subscribe again.
-            if (args.NavigationType == NavigationType.Deactivated && args.ScopeKey.Equals(ScopeKeys.Dialog))
+            if (args.NavigationType == NavigationType.LeaveContext && args.ScopeKey.Equals(ScopeKeys.Dialog))
             {
                 _isShown = false;
                 _navigationRoot.ContextNavigated -= NavigationRootOnContextNavigated;

@@ -130,7 +130,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
         return;
       }
 
-      if (navigatedEventArgs.NavigationType == NavigationType.ExitCurrent)
+      if (navigatedEventArgs.NavigationType == NavigationType.LeaveContext)
       {
         NavigationRoot.ViewNavigated -= NavigationRootOnViewNavigated;
       }

@@ -469,7 +469,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Export
 
         private void DoTransactionedActionOnExportDb(Action<IDaVinciDatabase> action)
         {
-            using (var databaseOfConfigurationFile = _createDaVinciDatabase(DatabaseAbsoluteFilePath, HistoryAbsoluteFilePath, TypeDataAbsoluteFilePath))
+            var databaseOfConfigurationFile = _createDaVinciDatabase(DatabaseAbsoluteFilePath, HistoryAbsoluteFilePath, TypeDataAbsoluteFilePath);
+            using (databaseOfConfigurationFile as IDisposable)
             {
                 using (var scope = _lockTransactionScopeFactory.CreateLockTransactionScope())
                 {

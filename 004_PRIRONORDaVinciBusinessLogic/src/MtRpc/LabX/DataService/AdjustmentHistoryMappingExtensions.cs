@@ -141,11 +141,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                     return AdjustmentResultState.Passed;
                 case AdjustmentOutcome.Failed:
                     return AdjustmentResultState.Failed;
-                case AdjustmentOutcome.WarningToleranceExceeded:
+                case AdjustmentOutcome.PassedWithWarning:
                     return AdjustmentResultState.WarningToleranceExceeded;
                 // The adjustment tolerance outcome is reported to the interface as
                 // InternalToleranceExceeded.
-                case AdjustmentOutcome.AdjustmentToleranceExceeded:
+                case AdjustmentOutcome.FailedOutOfTolerance:
                     return AdjustmentResultState.InternalToleranceExceeded;
                 case AdjustmentOutcome.Canceled:
                     return AdjustmentResultState.Aborted;

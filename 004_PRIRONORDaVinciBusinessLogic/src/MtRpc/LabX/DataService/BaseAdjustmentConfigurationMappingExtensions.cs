@@ -128,7 +128,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                     internalAdjustmentConfig.ApplyLastAdjustmentTriggers();
                     return internalAdjustmentConfig;
                 case AdjustmentType.Unspecified:
-                    return adjustmentService.CreateEmptyAdjustmentConfiguration(Base.AdjustmentType.Unspecified);
+                    return adjustmentService.CreateEmptyAdjustmentConfiguration(Base.AdjustmentType.None);
                 default:
                     // Any contract value outside the three known types is rejected instead of
                     // producing a configuration.

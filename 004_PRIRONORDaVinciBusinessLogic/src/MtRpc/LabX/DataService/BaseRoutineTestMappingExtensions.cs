@@ -35,9 +35,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                                                 TestScheduleType = routineTest.Frequency.ToTestScheduleType(),
                                                 StartTime = new RpcDateTime
                                                             {
-                                                                Hour = routineTest.StartTime.Hours,
-                                                                Minute = routineTest.StartTime.Minutes,
-                                                                Second = routineTest.StartTime.Seconds
+                                                                Hour = routineTest.StartTime.Hour,
+                                                                Minute = routineTest.StartTime.Minute,
+                                                                Second = routineTest.StartTime.Second
                                                             },
                                                 NotificationHoursBeforeTest = routineTest.NotificationTime,
                                                 NotificationRepetitionIntervalHours = routineTest.NotificationInterval,
@@ -104,10 +104,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
             routineTest.Frequency = testDefinition.TestSchedule.TestScheduleType.ToSchedulingFrequency();
             // The start time defaults to 06:00 when the definition has no StartTime. If that were
             // left out, an update would keep the old start time instead.
-            routineTest.StartTime = new TimeSpan(6, 0, 0);
+            routineTest.StartTime = routineTest.StartTime.Date + new TimeSpan(6, 0, 0);
             if (testDefinition.TestSchedule.StartTime != null)
             {
-                routineTest.StartTime = new TimeSpan(
+                routineTest.StartTime = routineTest.StartTime.Date + new TimeSpan(
                     testDefinition.TestSchedule.StartTime.Hour,
                     testDefinition.TestSchedule.StartTime.Minute, 
                     testDefinition.TestSchedule.StartTime.Second);

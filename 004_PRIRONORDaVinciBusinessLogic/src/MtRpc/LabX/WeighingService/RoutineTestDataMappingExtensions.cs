@@ -42,7 +42,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                 result.StandardDeviation = new MassValue
                 {
                     Value = testData.StandardDeviation.ToRpcDecimal(),
-                    Unit = testData.StepData.First(step => step.StepType == RoutineTestStepType.Empty).WeightUnit.ToMassUnit()
+                    Unit = testData.StepData.First(step => step.StepType == RoutineTestStepType.Weight).WeightUnit.ToMassUnit()
                 };
             }
 

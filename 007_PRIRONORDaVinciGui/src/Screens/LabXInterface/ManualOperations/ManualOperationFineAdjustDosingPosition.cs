@@ -72,9 +72,9 @@ namespace PRIRONOR.DaVinci.Gui.Screens.LabXInterface.ManualOperations
             viewModel.SaveDosingPositionCallback = null;
             viewModel.SaveVialDetectionOffsetCallback = OnSaveVialDetectionOffsetCallback;
             viewModel.CancelDosingPositionCallback = OnCancelDosingPosition;
-            // goBackNeeded false means there is no earlier screen to return to from the LabX
-            // dialog.
-            viewModel.PrepareWizard(dosingPositionConfiguration, goBackNeeded: false);
+            // As in ManualOperationSetDosingPosition, no warning title is shown for an undefined
+            // position (the LabX dialog has no earlier screen to return to).
+            viewModel.PrepareWizard(dosingPositionConfiguration, false);
             _navigationRoot.NavigateToContext(ScopeKeys.LabXDialog, ContextKeys.DosingWizard);
             IsRunning = true;
         }
