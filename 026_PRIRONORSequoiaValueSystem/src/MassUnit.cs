@@ -1,7 +1,7 @@
 namespace PRIRONOR.Sequoia.ValueSystem
 {
     /// <summary>
-    /// Members have implicit values in declaration order, so Gram is 0 and Undefined is 21. Insert
+    /// Members have implicit values in declaration order, so Gram is 0 and Undefined is 27. Insert
     /// new units only before Custom, and remember that this renumbers Custom and Undefined.
     /// </summary>
     [System.Serializable]
@@ -57,6 +57,30 @@ namespace PRIRONOR.Sequoia.ValueSystem
         TaelTaiwan,
         Tola,
         Baht,
+        /// <summary>
+        /// A troy pound is 12 troy ounces (373.2417216 g)
+        /// </summary>
+        TroyPound,
+        /// <summary>
+        /// A short ton is 2,000 pounds (907.18474 kg)
+        /// </summary>
+        ShortTonne,
+        /// <summary>
+        /// A long ton is 2,240 pounds (1,016.0469088 kg)
+        /// </summary>
+        LongTonne,
+        /// <summary>
+        /// A quintal is 100 kilograms
+        /// </summary>
+        Quintal,
+        /// <summary>
+        /// A slug is the mass that 1 lbf accelerates by 1 ft/s² (about 14.5939 kg)
+        /// </summary>
+        Slug,
+        /// <summary>
+        /// Mass of one US fluid ounce (29.5735295625 ml) of water at 1 g/ml
+        /// </summary>
+        Fluidounce,
         /// <summary>
         /// Custom and Undefined sit last, so their numbers shift whenever a unit is inserted above
         /// them.

@@ -78,6 +78,24 @@ namespace PRIRONOR.Sequoia.ValueSystem
 				case MassUnit.Baht:
 					return "baht";
 
+                case MassUnit.TroyPound:
+                    return "lbt";
+
+                case MassUnit.ShortTonne:
+                    return "sh tn";
+
+                case MassUnit.LongTonne:
+                    return "long tn";
+
+                case MassUnit.Quintal:
+                    return "q";
+
+                case MassUnit.Slug:
+                    return "slug";
+
+                case MassUnit.Fluidounce:
+                    return "fl oz";
+
                 case MassUnit.Custom:
                     return "custom";
 
@@ -153,6 +171,24 @@ namespace PRIRONOR.Sequoia.ValueSystem
 
 				case "baht":
 					return MassUnit.Baht;
+
+                case "lbt":
+                    return MassUnit.TroyPound;
+
+                case "sh tn":
+                    return MassUnit.ShortTonne;
+
+                case "long tn":
+                    return MassUnit.LongTonne;
+
+                case "q":
+                    return MassUnit.Quintal;
+
+                case "slug":
+                    return MassUnit.Slug;
+
+                case "fl oz":
+                    return MassUnit.Fluidounce;
             }
             // Unknown symbols and null both end here as Custom instead of throwing.
             return MassUnit.Custom;

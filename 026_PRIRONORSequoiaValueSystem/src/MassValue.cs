@@ -43,6 +43,17 @@ namespace PRIRONOR.Sequoia.ValueSystem
         }
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="MassValue"/> class without a readability;
+        /// the precision is that of the value.
+        /// </summary>
+        /// <param name="currentValue">The current value.</param>
+        /// <param name="unit">The unit.</param>
+        public MassValue(decimal currentValue, MassUnit unit)
+            : base(currentValue, unit, (decimal?)null)
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="MassValue"/> class.
         /// </summary>
         /// <param name="currentValue">The current value.</param>

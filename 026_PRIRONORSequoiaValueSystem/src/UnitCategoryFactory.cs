@@ -145,6 +145,13 @@ namespace PRIRONOR.Sequoia.ValueSystem
             massUnitCategory.AddUnitDefinition(new UnitDefinition<MassUnit>(massUnitCategory, MassUnit.TaelTaiwan.Abbreviate(), 1.0m, 37.5m, 37.5m, 0.0266666666666667m, 2, 0.05m));
             massUnitCategory.AddUnitDefinition(new UnitDefinition<MassUnit>(massUnitCategory, MassUnit.Tola.Abbreviate(), 50m, 583.19019m, 11.6638038m, 0.0857353241830079m, 1, 0.1m));
             massUnitCategory.AddUnitDefinition(new UnitDefinition<MassUnit>(massUnitCategory, MassUnit.Baht.Abbreviate(), 1.0m, 15.16m, 15.16m, 0.0659630606860158m, 1, 0.1m));
+            massUnitCategory.AddUnitDefinition(new UnitDefinition<MassUnit>(massUnitCategory, MassUnit.TroyPound.Abbreviate(), 1.0m, 373.2417216m, 373.2417216m, 0.00267922888071900m, 3, 0.005m));
+            massUnitCategory.AddUnitDefinition(new UnitDefinition<MassUnit>(massUnitCategory, MassUnit.ShortTonne.Abbreviate(), 1.0m, 907184.74m, 907184.74m, 0.00000110231131092439m, 6, 0.000001m));
+            massUnitCategory.AddUnitDefinition(new UnitDefinition<MassUnit>(massUnitCategory, MassUnit.LongTonne.Abbreviate(), 1.0m, 1016046.9088m, 1016046.9088m, 0.000000984206527611061m, 6, 0.000001m));
+            massUnitCategory.AddUnitDefinition(new UnitDefinition<MassUnit>(massUnitCategory, MassUnit.Quintal.Abbreviate(), 1.0m, 100000.0m, 100000.0m, 0.00001m, 5, 0.00001m));
+            // 1 slug = 0.45359237 kg × 9.80665 m/s² / 0.3048 m.
+            massUnitCategory.AddUnitDefinition(new UnitDefinition<MassUnit>(massUnitCategory, MassUnit.Slug.Abbreviate(), 1.0m, 14593.9029372064m, 14593.9029372064m, 0.0000685217658567918m, 5, 0.00005m));
+            massUnitCategory.AddUnitDefinition(new UnitDefinition<MassUnit>(massUnitCategory, MassUnit.Fluidounce.Abbreviate(), 1.0m, 29.5735295625m, 29.5735295625m, 0.0338140227018430m, 2, 0.05m));
         }
 
         private static void InitializeTemperatureUnitDefinitions()

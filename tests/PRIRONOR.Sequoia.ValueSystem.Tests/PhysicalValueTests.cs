@@ -23,6 +23,22 @@ namespace PRIRONOR.Sequoia.ValueSystem.Tests
             Assert.Equal(4, pounds.Precision);
         }
 
+        [Theory]
+        [InlineData(MassUnit.TroyPound, 373.2417216)]
+        [InlineData(MassUnit.ShortTonne, 907184.74)]
+        [InlineData(MassUnit.LongTonne, 1016046.9088)]
+        [InlineData(MassUnit.Quintal, 100000)]
+        [InlineData(MassUnit.Slug, 14593.9029372064)]
+        [InlineData(MassUnit.Fluidounce, 29.5735295625)]
+        public void Convert_ImperialAndTradeUnitsRoundTripThroughGrams(MassUnit unit, double gramsPerUnit)
+        {
+            var grams = new MassValue(2m, unit).Convert(MassUnit.Gram);
+
+            Assert.Equal(2m * (decimal)gramsPerUnit, grams.Value);
+            Assert.Equal(unit, MassUnitExtension.ParseUnit(unit.Abbreviate()));
+            Assert.Equal(2m, Math.Round(grams.Convert(unit).Value, 12));
+        }
+
         [Fact]
         public void Temperature_ConvertsWithTheUnitOffsets()
         {

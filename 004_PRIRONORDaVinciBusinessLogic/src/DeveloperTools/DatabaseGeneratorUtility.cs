@@ -612,7 +612,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DeveloperTools
             // Generated printers are saved disabled.
             peripheral.IsEnabled = false;
             PopulatePeripheral(peripheral, RandomString("PRT ", 12) + index);
-            peripheral.Category = PrinterCategory.Textile;
+            peripheral.Category = PrinterCategory.StripPrinter;
             peripheral.CharacterSet = PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer.CharacterSet.Cp858;
             peripheral.EndOfLine = EndOfLine.Cr;
         }

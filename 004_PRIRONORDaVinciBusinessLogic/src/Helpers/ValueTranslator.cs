@@ -320,7 +320,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
             // EnumFormatString wrapped in braces gives "{Global{0}{1}}", so TareStatus.Tared
             // becomes "{GlobalTareStatusTared}". An undefined numeric enum value puts its number
             // into the key.
-            return StringHelper.Format("{{"+EnumFormatString+"}}", value.GetType().Name, value);
+            // An enum value with alias names is named by its first declared field (aliases follow
+            // the original member), so the key keeps the original name.
+            return StringHelper.Format("{{"+EnumFormatString+"}}", value.GetType().Name, DeclaredName(value));
+        }
+
+        private static object DeclaredName(object value)
+        {
+            var field = !value.GetType().IsEnum ? null : System.Linq.Enumerable.FirstOrDefault(value.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static), f => f.GetValue(null).Equals(value));
+            return field != null ? (object)field.Name : value;
         }
 
         /// <summary>
@@ -681,7 +689,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
         {
             // Gives "{StripPrintout<TypeName><Value>}". It follows the generic enum rule, with a
             // different prefix and no special cases.
-            return LocalizationHelper.Translate(StringHelper.Format("{{"+StripPrintoutEnumFormatString+"}}", value.GetType().Name, value));
+            return LocalizationHelper.Translate(StringHelper.Format("{{"+StripPrintoutEnumFormatString+"}}", value.GetType().Name, DeclaredName(value)));
         }
 
         public static string TranslateKeyboardLayout(string keyboardLanguageCode)

@@ -34,7 +34,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.License
         /// <param name="methodType">Type of the method to check.</param>
         /// <param name="licenseCheck">Reference to license check.</param>
         /// <returns>State of the license for the this kind of method.</returns>
-        public static MethodLicenseState GetLicenseStateOfMethodType(MethodType methodType, ILicenseCheck licenseCheck)
+        public static MethodLicenseState GetLicenseStateOfMethodType(this MethodType methodType, ILicenseCheck licenseCheck)
         {
             // Only the SQC method needs a license. Every other method type reports that no license
             // is required and does not query the license check.

@@ -73,6 +73,7 @@ using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard;
 using PRIRONOR.Spectra.WebService;
+using AdjustmentService = PRIRONOR.DaVinci.BusinessLogic.WebService.Adjustment.AdjustmentService;
 namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 {
     /// <summary>

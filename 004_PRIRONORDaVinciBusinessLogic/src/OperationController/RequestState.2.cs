@@ -15,6 +15,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.OperationController
 
         AbortedStartFailed,
 
-        AbortedCancelResult
+        AbortedCancelResult,
+
+        // Not resolved yet (the state a request has while it is accepted); the web service logout names it so.
+        Unresolved = Accepted
     }
 }

@@ -111,7 +111,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal
             
             // UpdateLanguage reads ILocalization from the container, so it must be registered
             // first.
-            iocContainer.RegisterStaticInstance<ILocalization>(new Localization.Localization());
+            iocContainer.RegisterStaticInstance<ILocalization>(new PRIRONOR.DaVinci.Base.Localization.Localization());
             UpdateLanguage();
 
             _deviceStateResourceAccessCreatorAndActivator = new DeviceStateResourceAccessCreatorAndActivator(_iocContainer);

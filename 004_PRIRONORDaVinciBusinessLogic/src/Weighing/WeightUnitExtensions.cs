@@ -194,7 +194,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
                     return MassUnit.Grain;
 
                 case WeightUnit.TroyPoung:
-                    return MassUnit.TroyPoung;
+                    return MassUnit.TroyPound;
 
                 case WeightUnit.TroyGrain:
                     return MassUnit.Grain;
@@ -507,6 +507,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
             }
 
             return value;
+        }
+
+        /// <summary>
+        /// Determines whether the unit is a unit of mass that the value system converts (not pieces, percent, custom...).
+        /// </summary>
+        /// <param name="unit">The unit to check.</param>
+        /// <returns>True if the unit has a <see cref="MassUnit"/>, otherwise false.</returns>
+        public static bool IsPhysicalUnit(this WeightUnit unit)
+        {
+            return unit.ToMassUnit(false) != MassUnit.Undefined;
         }
 
         /// <summary>

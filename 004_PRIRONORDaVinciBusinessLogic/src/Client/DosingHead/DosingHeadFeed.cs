@@ -162,7 +162,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Client.DosingHead
 				// module affects hardware validation and the running workflows.
 				if (location == DosingHeadLocation.DosingModule)
 				{
-					_dosingService.ValidateHardwareSetupForDosingHead();
+					_dosingService.ValidateHardwareSetupForDosingHead(null);
 
 					// Both workflows are read and changed under ServiceLock, so the current item
 					// and sample-changer workflows cannot change between the read and the
@@ -218,7 +218,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Client.DosingHead
 
 				if (location == DosingHeadLocation.DosingModule)
 				{
-					_dosingService.ValidateHardwareSetupForDosingHead();
+					_dosingService.ValidateHardwareSetupForDosingHead(null);
 
 					using (new LockScope(ServiceLock.Instance))
 					{
@@ -372,7 +372,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Client.DosingHead
 
 				if (location == DosingHeadLocation.DosingModule)
 				{
-					_dosingService.ValidateHardwareSetupForDosingHead();
+					_dosingService.ValidateHardwareSetupForDosingHead(null);
 					// Unlike the powder path, a liquid head leaving the dosing module also goes to
 					// the purge service before the workflows are updated.
 					_dosingHeadPurgeService.HandleDosingHeadDisconnectedFromDosingModule();

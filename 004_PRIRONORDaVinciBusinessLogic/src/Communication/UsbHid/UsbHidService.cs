@@ -74,7 +74,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.UsbHid
 
             // Only per-method-result output aimed at the USB keyboard, alone or via Both,
             // continues. Every other mode or target returns without writing.
-            if (_communicationSettings.AutomaticWeightValueOutputMode != AutomaticOutputMode.EachMethodResult
+            if (_communicationSettings.AutomaticWeightValueOutputMode != AutomaticWeightValueOutputMode.Protocol
                 || (_communicationSettings.ResultTransferTarget != ResultTransferTarget.Hid && _communicationSettings.ResultTransferTarget != ResultTransferTarget.Both))
             {
                 return;

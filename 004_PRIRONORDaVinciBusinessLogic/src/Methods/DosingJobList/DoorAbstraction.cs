@@ -87,7 +87,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
                 asyncCallback.HandleWithNotCompleted(
                     completedResult => ContinueOrStopOpenDoors(completedResult.Result), // Success
                     notCompletedResult =>
-                        HandleAsyncError(notCompletedResult, nameof(DeviceHelper.OpenAllAutomatedMotorizedLinearDoors), ContinueOrStopOpenDoors))); // Error
+                        HandleAsyncError(notCompletedResult, nameof(IDoorAutomationService.OpenAllLinearAutoDoors), ContinueOrStopOpenDoors))); // Error
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
                 asyncCallback.HandleWithNotCompleted(
                     completedResult => ContinueOrStopCloseDoors(completedResult.Result), // Success
                     notCompletedResult =>
-                        HandleAsyncError(notCompletedResult, nameof(DeviceHelper.CloseAllAutomatedMotorizedLinearDoors), ContinueOrStopCloseDoors))); // Error
+                        HandleAsyncError(notCompletedResult, nameof(IDoorAutomationService.CloseAllLinearDoorsIfAnyAutoDoor), ContinueOrStopCloseDoors))); // Error
         }
 
         /// <summary>

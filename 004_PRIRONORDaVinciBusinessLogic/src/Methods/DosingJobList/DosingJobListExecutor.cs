@@ -687,7 +687,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
                                                        SuppressUserInteractions.All,
                                                        (adjustmentOutcome) =>
                                                            {
-                                                               if (adjustmentOutcome == AdjustmentOutcome.Success ||
+                                                               if (adjustmentOutcome == AdjustmentOutcome.Passed ||
                                                                    adjustmentOutcome == AdjustmentOutcome.SuccessWithException)
                                                                {
                                                                    FireTrigger(Trigger.AdjustmentPerformed);

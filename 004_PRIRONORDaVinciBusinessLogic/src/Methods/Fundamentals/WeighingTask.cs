@@ -1889,7 +1889,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             // no limitations all allow it.
             var adjustmentResultCreationAllowed = latestUserAdjustmentResultData == null ||
                                                latestUserAdjustmentResultData.Result == AdjustmentOutcome.NoLimitationsDefined ||
-                                               latestUserAdjustmentResultData.Result == AdjustmentOutcome.Success ||
+                                               latestUserAdjustmentResultData.Result == AdjustmentOutcome.Passed ||
                                                !AdjustmentService.AdjustmentConfiguration.BlockOnError;
 
             // Both the leveling monitor and the adjustment state must allow it. Either one alone

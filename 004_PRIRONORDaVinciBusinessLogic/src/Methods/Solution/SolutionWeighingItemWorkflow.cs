@@ -757,12 +757,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
                                 ProcessFinishedNotifier(
                                     (progress, outcome) => OnCaptureSoluteWeightFinished(outcome, currentItem, progress, validationFailedCallback)));
 
-                    // acceptResultAutomatically is true, so there is no confirmation step between
-                    // capture and the solvent step.
+                    // The doors stay closed after the capture, so the solvent step follows without
+                    // a confirmation step between capture and solvent dosing.
                     _task.StartAddMainResult(
                         weighingProcessProgress,
                         Initiator.Balance,
-                        acceptResultAutomatically: true);
+                        keepDoorsClosedWhenFinished: true);
                 }
             });
         }

@@ -149,12 +149,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
         /// <summary>
         /// Active always sends. Method sends only for automatic results that are not routed to the
-        /// HID target. Inactive never sends. All of this applies only in Sics output mode.
+        /// HID target. Inactive never sends. All of this applies only in Protocol output mode.
         /// </summary>
         private bool DoSendWeighingResults(bool automaticResultTransfer)
         {
             // Only output weighing results if automatic transfer of weighing results activity is only possible via SICS ST command
-            return _communicationSettings.AutomaticWeightValueOutputMode == AutomaticWeightValueOutputMode.Sics &&
+            return _communicationSettings.AutomaticWeightValueOutputMode == AutomaticWeightValueOutputMode.Protocol &&
                 (
                     _currentTransferStatus == TransferStatus.Active ||
                     (

@@ -62,7 +62,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.SystemSettings
         {
             get
             {
-                bool isSmartViewDoorKeyAvailable = _settings.SettingsType == AutomaticDoorSettingsType.Left ||
+                bool isSmartViewDoorKeyAvailable = _settings.SettingsType == AutomaticDoorSettingsType.LeftWithInner ||
+                                                    _settings.SettingsType == AutomaticDoorSettingsType.LeftWithoutInner ||
                                                     _settings.SettingsType == AutomaticDoorSettingsType.Flap;
                 return isSmartViewDoorKeyAvailable;
             }

@@ -72,18 +72,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
         {
             get
             {
-                if (Result == AdjustmentOutcome.Success || Result == AdjustmentOutcome.AsFoundInTol ||
-                    AsFoundResult == AdjustmentOutcome.Success || AsFoundResult == AdjustmentOutcome.AsFoundInTol)
+                if (Result == AdjustmentOutcome.Passed || Result == AdjustmentOutcome.AsFoundInTol ||
+                    AsFoundResult == AdjustmentOutcome.Passed || AsFoundResult == AdjustmentOutcome.AsFoundInTol)
                     return true;
 
-                if (Result == AdjustmentOutcome.Cancel ||
-                    (AsFoundResult.HasValue && AsFoundResult != AdjustmentOutcome.Cancel) ||
+                if (Result == AdjustmentOutcome.Canceled ||
+                    (AsFoundResult.HasValue && AsFoundResult != AdjustmentOutcome.Canceled) ||
                     !AsLeftResult.HasValue)
                     return false;
 
                 // Only reached with no as-found result (or a cancelled one) and an as-left result
                 // present, so the as-left outcome alone decides.
-                return AsLeftResult != AdjustmentOutcome.Cancel;
+                return AsLeftResult != AdjustmentOutcome.Canceled;
             }
         }
         /// <summary>
@@ -113,16 +113,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
 
                     AdjustmentOutcome adjustmentOutcome;
                     // Result keeps only the coarse outcome: both AsFoundInTolLeftError and
-                    // AdjustmentError are stored as Error, AsFoundInTolLeftWarning as Warning, and
+                    // AdjustmentError are stored as Failed, AsFoundInTolLeftWarning as PassedWithWarning, and
                     // every other value unchanged. Result2 keeps the exact value.
                     switch (value)
                     {
                         case AdjustmentOutcome.AsFoundInTolLeftError:
                         case AdjustmentOutcome.AdjustmentError:
-                            adjustmentOutcome = AdjustmentOutcome.Error;
+                            adjustmentOutcome = AdjustmentOutcome.Failed;
                             break;
                         case AdjustmentOutcome.AsFoundInTolLeftWarning:
-                            adjustmentOutcome = AdjustmentOutcome.Warning;
+                            adjustmentOutcome = AdjustmentOutcome.PassedWithWarning;
                             break;
                         default:
                             adjustmentOutcome = value;

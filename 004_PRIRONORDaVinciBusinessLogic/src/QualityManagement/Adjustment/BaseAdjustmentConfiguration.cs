@@ -31,6 +31,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
         private const string AuditTrailParameterFormat = "{{AdjustmentAuditTrailParameter{0}}}";
 
         private readonly Dictionary<string, AuditTrailParameter> _parameterChanges = new Dictionary<string, AuditTrailParameter>();
+        private bool _isAuditTrailSuppressed;
         private List<IProtocolSectionConfiguration<AdjustmentProtocolSection>> _protocolSectionConfigurations;
         private Guid _externalId;
         private Guid _modificationId;
@@ -256,6 +257,29 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
             Save(!IsNew, AdjustmentSettings);
         }
 
+        /// <summary>
+        /// Saves as <see cref="Save()"/>; the audit trail entry is written only with
+        /// <paramref name="triggerAuditTrail"/>, and a given <paramref name="keepModificationId"/>
+        /// is stored as the configuration's modification id.
+        /// </summary>
+        public void Save(bool triggerAuditTrail, Guid? keepModificationId = null)
+        {
+            if (keepModificationId.HasValue)
+            {
+                ModificationId = keepModificationId.Value;
+            }
+
+            _isAuditTrailSuppressed = !triggerAuditTrail;
+            try
+            {
+                Save();
+            }
+            finally
+            {
+                _isAuditTrailSuppressed = false;
+            }
+        }
+
         protected virtual void Save(bool updateOnly, IAdjustmentSettings adjustmentSettings)
         {
             adjustmentSettings.ThrowIfNull("adjustmentSettings");
@@ -265,7 +289,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
             }
 
             StoreSettings(adjustmentSettings);
-            WriteAuditTrail();
+            if (!_isAuditTrailSuppressed)
+            {
+                WriteAuditTrail();
+            }
             IsNew = false;
             ResetChanged();
         }

@@ -127,9 +127,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
         {
             value = Math.Abs(value);
             if (value > errorLimit)
-                return AdjustmentOutcome.Error;
+                return AdjustmentOutcome.Failed;
             if (value > warnLimit)
-                return AdjustmentOutcome.Warning;
+                return AdjustmentOutcome.PassedWithWarning;
             return AdjustmentOutcome.Passed;
         }
 
@@ -213,11 +213,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
             {
                 switch (ResultData.AsFoundResult.Value)
                 {
-                    case AdjustmentOutcome.Warning:
-                        ResultData.Result = AdjustmentOutcome.Warning;
+                    case AdjustmentOutcome.PassedWithWarning:
+                        ResultData.Result = AdjustmentOutcome.PassedWithWarning;
                         break;
-                    case AdjustmentOutcome.Error:
-                        ResultData.Result = AdjustmentOutcome.Maintenance;
+                    case AdjustmentOutcome.Failed:
+                        ResultData.Result = AdjustmentOutcome.FailedOutOfTolerance;
                         return;
                 }
             }
@@ -226,11 +226,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
             {
                 switch (ResultData.AsLeftResult.Value)
                 {
-                    case AdjustmentOutcome.Warning:
-                        ResultData.Result = AdjustmentOutcome.Warning;
+                    case AdjustmentOutcome.PassedWithWarning:
+                        ResultData.Result = AdjustmentOutcome.PassedWithWarning;
                         break;
-                    case AdjustmentOutcome.Error:
-                        ResultData.Result = AdjustmentOutcome.Maintenance;
+                    case AdjustmentOutcome.Failed:
+                        ResultData.Result = AdjustmentOutcome.FailedOutOfTolerance;
                         break;
                 }
             }
@@ -245,7 +245,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
 
             if (EnforceAdjustment)
             {
-                data.AsFoundResult = AdjustmentOutcome.Cancelled;
+                data.AsFoundResult = AdjustmentOutcome.Canceled;
                 return;
             }
             // Going through float first means the deviation carries only single precision, so the
@@ -258,12 +258,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
             {
                 if (result.State == AdjustmentState.CancelledZeroTolerance)
                 {
-                    data.AsFoundResult = AdjustmentOutcome.Error;
+                    data.AsFoundResult = AdjustmentOutcome.Failed;
                     return;
                 }
                 if (data.Result != AdjustmentOutcome.Passed && result.State != AdjustmentState.CancelledAdjustmentTolerance)
                 {
-                    data.AsFoundResult = AdjustmentOutcome.Cancelled;
+                    data.AsFoundResult = AdjustmentOutcome.Canceled;
                     return;
                 }
             }
@@ -273,7 +273,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
             // and pass. A missing tolerance becomes decimal.MaxValue, which means that limit never
             // trips.
             data.AsFoundResult = result.State == AdjustmentState.CancelledZeroTolerance
-                                     ? AdjustmentOutcome.Error
+                                     ? AdjustmentOutcome.Failed
                                      : AssessValue(roundedDeviation, data.WarningToleranceValue ?? decimal.MaxValue, data.ErrorToleranceValue ?? decimal.MaxValue);
             data.AsFoundDeviation = roundedDeviation;
             data.AsFoundDeviationUnit = WeightUnit.Gram;
@@ -289,7 +289,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
             // Cancelled and not a graded deviation.
             if (!_asLeftStarted)
             {
-                data.AsLeftResult = AdjustmentOutcome.Cancelled;
+                data.AsLeftResult = AdjustmentOutcome.Canceled;
                 return;
             }
 
@@ -300,13 +300,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
             {
                 // For as-left, the adjustment-tolerance cancel is the failure that counts as
                 // Error, which is the reverse of the as-found case.
-                data.AsLeftResult = result.State == AdjustmentState.CancelledAdjustmentTolerance ? AdjustmentOutcome.Error : AdjustmentOutcome.Cancelled;
+                data.AsLeftResult = result.State == AdjustmentState.CancelledAdjustmentTolerance ? AdjustmentOutcome.Failed : AdjustmentOutcome.Canceled;
                 return;
             }
 
             decimal roundedDeviation = NumberHelper.RoundAndAddUnwantedTrailingZeros(deviation, GetAdjustmentCorrectionPrecision(deviation));
             data.AsLeftResult  = result.State == AdjustmentState.CancelledAdjustmentTolerance
-                                     ? AdjustmentOutcome.Error
+                                     ? AdjustmentOutcome.Failed
                                      : AssessValue(roundedDeviation, data.WarningToleranceValue ?? decimal.MaxValue, data.ErrorToleranceValue ?? decimal.MaxValue);
             data.AsLeftDeviation = roundedDeviation;
             data.AsLeftDeviationUnit = WeightUnit.Gram;

@@ -517,6 +517,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         }
 
         /// <summary>
+        /// Saves as <see cref="Save(bool)"/> with <paramref name="modificationId"/> as the test's modification id.
+        /// </summary>
+        public void Save(bool saveHistory, Guid modificationId)
+        {
+            ModificationId = modificationId;
+            Save(saveHistory);
+        }
+
+        /// <summary>
         /// Removes the stored test and its steps.
         /// </summary>
         public void Delete()

@@ -83,7 +83,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 					RoutineTest = this,
 					ErrorToleranceUnit = WeightUnit.ActiveUnitOfBalance,
 					ErrorToleranceValue = 0.2M,
-					WeightClass = WeightClass.ActualWeight
+					WeightClass = WeightClass.None
                 }
 			};
 			return steps;

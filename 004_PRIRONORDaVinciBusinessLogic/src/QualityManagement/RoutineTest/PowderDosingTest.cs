@@ -512,15 +512,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             {
                 routineTestSteps.Add(new PowderDosingMoveVialOneTestStep(
                     SampleChangerPredefinedPosition.TakeOut,
-                    isArrivalStep: true,
-                    isBackStep: false));
+                    isLoadingVial: true,
+                    isExecutable: true));
 
                 routineTestSteps.Add(new PowderDosingPlaceContainerTestStep());
 
                 routineTestSteps.Add(new PowderDosingMoveVialOneTestStep(
                     SampleChangerPredefinedPosition.Home,
-                    isArrivalStep: false,
-                    isBackStep: true));
+                    isLoadingVial: false,
+                    isExecutable: true));
             }
             else
             {
@@ -545,8 +545,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             {
                 routineTestSteps.Add(new PowderDosingMoveVialOneTestStep(
                     SampleChangerPredefinedPosition.TakeOut,
-                    isArrivalStep: false,
-                    isBackStep: true));
+                    isLoadingVial: false,
+                    isExecutable: true));
             }
 
             routineTestSteps.Add(new PowderDosingFinishTestStep());

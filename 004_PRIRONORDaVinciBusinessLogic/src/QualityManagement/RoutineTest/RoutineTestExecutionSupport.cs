@@ -1097,20 +1097,23 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             // The last argument, 60, is passed as given to the antistatic configuration.
             var antistaticConfiguration = new AntistaticConfiguration(true, false, null, 60);
 
-            var reservationHandlers = new ReservationHandlers(dosingLiftReservation: dosingLiftReserver, dosingModuleReservation: dosingModuleReserver, dosingHeadReservation: dosingHeadReserver);
+            var reservationHandlers = new ReservationHandlers(antistaticReserver: null, staticDetectionReserver: null, dosingModuleReserver: dosingModuleReserver, dosingLiftReserver: dosingLiftReserver, pumpReserver: null, dosingHeadReserver: dosingHeadReserver);
+            // The test judges the dosed weights against its own limits, so the process gets no
+            // tolerance; the lift stays at its last valid position (no concluding home) and the
+            // repeatability lift speed is not used.
             var dosingProcessParameters = new DosingProcessParameters(
-                type: DosingProcessType.Powder,
-                targetAmount: 0.05m,    // 50 milligram
-                repeatabilityDosingLiftSpeed: 1.2m, // 12000 ustep/sec 
-                postDosingLiftSpeed: 1.2m,          // 12000 ustep/sec 
-                useRepeatabilityDosingLiftSpeed: false,
-                dosingLiftActionAfterDosing: DosingLiftAction.MoveToLastValidPosition,
+                processType: DosingProcessType.Powder,
+                targetWeightInG: 0.05m,    // 50 milligram
+                lowerToleranceInPercent: 0m,
+                upperToleranceInPercent: 0m,
+                concludingHome: false,
+                abortDosingLiftAction: DosingLiftAction.MoveToLastValidPosition,
                 dosingPositionConfiguration: dosingPositionConfiguration,
                 antistaticConfiguration: antistaticConfiguration,
                 dosingHeadType: DosingHeadType.PowderTest,
                 dosingHeadId: dosingHeadId,
-                reservations: reservationHandlers,
-                connectPowderDosingPanToPan: false);
+                reservationHandlers: reservationHandlers,
+                suppressAlibiId: true);
 
             IProcess<DosingProcessAbortReason, DosingProcessStepIdentifier> testProcess = dosingProcessFactory.CreateDosingProcess(dosingProcessParameters);
             return testProcess;

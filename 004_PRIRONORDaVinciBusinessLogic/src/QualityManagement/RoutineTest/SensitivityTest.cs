@@ -128,14 +128,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     steps.Add(new TareTestStep());
                 }
 
-            	// Every weight step starts with a tolerance of 0.2 percent and the minimum weight
+            	// Every weight step starts with a tolerance of 0.2 percent and no weight
             	// class.
             	steps.Add(new WeightTestStep
 				{
             		RoutineTest = this,
 					ErrorToleranceUnit = WeightUnit.Percent,
 					ErrorToleranceValue = 0.2M,
-					WeightClass = WeightClass.Minimum.ToDatabase()
+					WeightClass = WeightClass.None
 				});
             }
 

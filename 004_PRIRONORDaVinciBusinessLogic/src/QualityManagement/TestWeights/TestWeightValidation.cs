@@ -31,6 +31,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
             return combinedTestWeights.All(w => weightClass.IsEqualOrBetterThan(w.WeightClass));
         }
 
+        /// <summary>
+        /// Checks that every id names one of the test weights (by its <see cref="ITestWeight.WeightId"/>).
+        /// </summary>
+        public static bool IsTestWeightIdsValid(this IEnumerable<ITestWeight> testWeights, IEnumerable<string> testWeightIds)
+        {
+            var knownIds = new HashSet<string>(testWeights.Select(w => w.WeightId).Where(id => id != null));
+            return testWeightIds.All(knownIds.Contains);
+        }
+
         public static bool IsNameValid(this ITestWeight testWeight)
         {
             return !string.IsNullOrEmpty(testWeight.Name);

@@ -123,10 +123,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
             Logger.Info("CloseDraftShields.");
 
             Status currentStatus = DoorService.GetDoorStatus(DoorIdentifier.Radial);
-            // The door moves only if user configuration is ignored or the mode is AlwaysClose, and
+            // The door moves only if user configuration is ignored or the mode is Automated, and
             // the door is neither Closed nor Disabled. In every other case Closed is reported
             // without error and nothing moves.
-            if ((!parameters.UseUserConfiguration || ConfigurationController.RadialDoorSettings.DoorMode == DoorHandling.AlwaysClose) && currentStatus != Status.Closed && currentStatus != Status.Disabled)
+            if ((!parameters.UseUserConfiguration || ConfigurationController.RadialDoorSettings.DoorMode == PRIRONOR.DaVinci.BusinessLogic.Door.AutomaticDoorMode.Automated) && currentStatus != Status.Closed && currentStatus != Status.Disabled)
             {
                 _expectedCloseStatus = Status.Closed;
                 DoorService.Close();

@@ -121,7 +121,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment
             var launcherResult = new LauncherResult(resultCallback, _adjustmentLauncher);
 
             _adjustmentConfiguration = _adjustmentService.CreateServiceAdjustmentConfiguration(method, nominalLoad, isLegalForTrade, isLarsConnected, canStartAsInternalAdjustment, launcherResult.AdjustmentCompleted);
-            _adjustmentLauncher.StartAdjustment(_adjustmentConfiguration, AdjustmentTrigger.Direct, StartResultCallback, siecaBreakIsAllowed: true, forceBreakOfForbiddenBranch: false,suppressedUserInteractions: SuppressUserInteractions.None);
+            _adjustmentLauncher.StartAdjustment(_adjustmentConfiguration, AdjustmentTrigger.Direct, StartResultCallback, isStartedByUser: true, enforceAdjustment: false, suppressUserInteractions: SuppressUserInteractions.None);
         }
 
         private void StartResultCallback(AdjustmentStartResult adjustmentStartResult)

@@ -303,7 +303,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import.Settings
             AdjustSystemTime(actualTimeZone, importedTimeZone);
             // FileServerEnabled is always switched off after an import, whatever value the file
             // carried.
-            systemSettings.SetProperty(nameof(SystemSettings.General.FileServerEnabled), false);
+            systemSettings.SetProperty(nameof(SystemSettings.Communication.FileServerEnabled), false);
         }
 
         private void AdjustSystemTime(string oldTimeZone, string newTimeZone)

@@ -297,7 +297,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import.Settings
         {
             var allMethodTypes = EnumHelper.GetValues<MethodType>();
             var allNotLicensedMethodTypes = allMethodTypes
-                .Where(methodType => methodType.GetLicenseStateOfMethodType(_licenseCheck) == MethodLicenseState.NotLicensed)
+                .Where(methodType => DaVinciLicenseInfo.GetLicenseStateOfMethodType(methodType, _licenseCheck) == MethodLicenseState.NotLicensed)
                 .ToList();
 
             var namesOfMethodsHavingNoLicenseOnTargetDevice = GetEntitiesOfAllMethodsOrWhichHaveNoConflictAndAreReplaceable()
@@ -435,7 +435,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import.Settings
                             weighingMethod.MethodName,
                             "Automatic result trigger threshold",
                             resultTriggerThreshold,
-                            () => MethodsValidation.ValidateThreshold(resultTriggerThreshold.Value, resultTriggerThreshold.Unit));
+                            () => MethodsValidation.ValidateThreshold(resultTriggerThreshold.Value, resultTriggerThreshold.Unit, resultTriggerThreshold.CustomUnit));
                 }
             }
             return isInBalanceRange;
@@ -464,7 +464,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import.Settings
                             weighingMethod.MethodName,
                             "Automatic tare threshold",
                             zeroTareConfiguration.AutomaticTareThreshold,
-                            () => MethodsValidation.ValidateThreshold(zeroTareConfiguration.AutomaticTareThreshold.Value, zeroTareConfiguration.AutomaticTareThreshold.Unit));
+                            () => MethodsValidation.ValidateThreshold(zeroTareConfiguration.AutomaticTareThreshold.Value, zeroTareConfiguration.AutomaticTareThreshold.Unit, zeroTareConfiguration.AutomaticTareThreshold.CustomUnit));
                 }
                 if (isInBalanceRange && zeroTareConfiguration.AutomaticZeroThreshold != null)
                 {
@@ -472,7 +472,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import.Settings
                         weighingMethod.MethodName,
                         "Automatic zero threshold",
                         zeroTareConfiguration.AutomaticZeroThreshold,
-                        () => MethodsValidation.ValidateThreshold(zeroTareConfiguration.AutomaticZeroThreshold.Value, zeroTareConfiguration.AutomaticZeroThreshold.Unit));
+                        () => MethodsValidation.ValidateThreshold(zeroTareConfiguration.AutomaticZeroThreshold.Value, zeroTareConfiguration.AutomaticZeroThreshold.Unit, zeroTareConfiguration.AutomaticZeroThreshold.CustomUnit));
                 }
             }
             return isInBalanceRange;
