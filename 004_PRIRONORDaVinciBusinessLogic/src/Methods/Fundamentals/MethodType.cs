@@ -48,6 +48,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// <summary>
         /// An SQC method.
         /// </summary>
-        Sqc
+        Sqc,
+
+        /// <summary>
+        /// Unsupported. A liquid dosing method, met only in methods imported from a backup.
+        /// </summary>
+        LiquidDosing
     }
 }

@@ -18,12 +18,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
         public void CreateMainResult(ushort timeout, int captureDelay, bool suppressAlibiId, Action<MainResultWithState> resultCallback)
         {
-            // The progress object resumes on both result and abort, so the callback is reached
-            // either way.
+            // The progress object ignores a bad and an unknown environment (as the host result
+            // strategy does), so the callback is reached either way.
             _weighingService.CreateMainResultEnvironmentAware(timeout, captureDelay, suppressAlibiId,
                 new WeighingProcessProgress<EnvironmentAwareMainResult>(
                 new ProcessProgress<EnvironmentAwareWeighingState, EnvironmentAwareMainResult, WeighingProcessAbortReason>.ProcessFinishedNotifier((progress, outcome) =>
-                    ProcessResult((IWeighingProcessProgress<EnvironmentAwareMainResult>)progress, outcome, mainResult => resultCallback(new MainResultWithState(mainResult)))), resumeWhenResult: true, resumeWhenAborting: true));
+                    ProcessResult((IWeighingProcessProgress<EnvironmentAwareMainResult>)progress, outcome, mainResult => resultCallback(new MainResultWithState(mainResult)))), ignoreBadEnvironment: true, ignoreUnknownEnvironment: true));
         }
 
         /// <summary>

@@ -57,9 +57,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             if (_responseSender != null)
             {
                 _powderDosingProcess.Cancel(
-                    cancelStartedResult: (cancelStartedResult) => cancelStartedResult.HandleWithNotCompleted(
-                        completedCallback: (completed) => { },
-                        notCompletedCallback: (notCompleted) =>
+                    onCancelStarted: (cancelStartedResult) => cancelStartedResult.HandleWithNotCompleted(
+                        handleCompleted: (completed) => { },
+                        handleNotCompleted: (notCompleted) =>
                         {
                             // A failed cancel start is only logged, because the process still
                             // finishes later and the completion callback fires then.
@@ -72,7 +72,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                                 Logger.WarnFormat("Cancel start failed. {0}. Cancel completed callback will be invoked when the powder dosing process finishes.", e.GetFullMessage());
                             }
                         }),
-                    cancelCompletedCallback: () => InvokeCancelCompletedCallback(cancelCompletedCallback));
+                    onCancelFinished: () => InvokeCancelCompletedCallback(cancelCompletedCallback));
 
                 return;
             }
@@ -152,18 +152,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
             var dosingPositionConfigurationDefaultsProvider = new DosingPositionConfigurationDefaultsProvider();
             var dosingPositionConfiguration = new DosingPositionConfiguration(
-                defaultsProvider: dosingPositionConfigurationDefaultsProvider,
-                isDosingPositionDetectionEnabled: true,
-                isInitializationSkipped: false,
-                verifyObstacle: true,
-                dosingPositionSurfaceDistance: null,
-                dosingPositionDepth: null);
+                dosingPositionConfigurationDefaultsProvider,
+                true,
+                false,
+                true,
+                null,
+                null);
 
-            var antistaticConfiguration = new AntistaticConfiguration(
-                isIonizerEnabled: isIonizerEnabled,
-                isHumidificationEnabled: false,
-                min5CmHumidityInPercent: null,
-                tenCMHumidityInPercent: null);
+            var antistaticConfiguration = new AntistaticConfiguration(isIonizerEnabled, false, null, null);
 
             // Positional arguments are fixed here: powder type, 0.050 and 0, the caller's
             // tolerance, and homing per argument. The position handling and head come from the

@@ -71,7 +71,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
                 }
 
                 // Messages may not be sent asynchronous since the call should be pending.
-                _weighingTaskApplicationFacade.StartTask(weighingMethod, startTaskPreventionReason => { response = StartTaskCallback(startTaskPreventionReason, weighingMethod.MethodName); _taskStartedEvent.Set(); }, displaySuccessImmediatly: true);
+                _weighingTaskApplicationFacade.StartTask(weighingMethod, startTaskPreventionReason => { response = StartTaskCallback(startTaskPreventionReason, weighingMethod.MethodName); _taskStartedEvent.Set(); }, forceCancel: false);
             }
             else
             {
