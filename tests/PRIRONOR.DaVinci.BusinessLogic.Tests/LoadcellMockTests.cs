@@ -1,0 +1,86 @@
+using System;
+using System.Threading;
+using PRIRONOR.DaVinci.Devices.Loadcell;
+using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
+using PRIRONOR.DaVinci.Devices.MtRpc.Adjustment;
+using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
+using Xunit;
+
+namespace PRIRONOR.DaVinci.BusinessLogic.Tests
+{
+    /// <summary>
+    /// 004's LoadcellMock on the balance model the mock settings choose, read through the weighing service.
+    /// </summary>
+    public sealed class LoadcellMockTests : IDisposable
+    {
+        private readonly SimulatedBalance _balance = new SimulatedBalance();
+
+        [Fact(Skip = SimulatedBalance.StartFault)]
+        public void AWeightOnThePanIsStreamedAsStableOrDynamic()
+        {
+            Assert.Equal("XPR205", _balance.Settings.BalanceModelDesignation);
+            _balance.Start();
+            FullWeightSample last = null;
+            _balance.WeighingService.MainWeightUpdate += (s, e) => last = e.DisplayWeight;
+
+            _balance.Put(12.5m, false);
+            Assert.True(SpinWait.SpinUntil(() => last != null && last.NetValue.Value == "12.50000", 3000));
+            Assert.False(last.Properties.Stable);
+
+            _balance.Put(12.5m, true);
+            Assert.True(SpinWait.SpinUntil(() => last.Properties.Stable, 3000));
+            Assert.Equal("12.50000", _balance.WeighingService.DisplayWeight.NetValue.Value);
+            Assert.Equal(WeightStatus.Stable, _balance.WeighingService.DisplayWeight.NetValue.Status);
+        }
+
+        [Fact(Skip = SimulatedBalance.StartFault)]
+        public void AResultAskedWithNegativeCaptureDelayWaitsUntilTheWeightSettles()
+        {
+            _balance.Start();
+            _balance.Put(3m, false);
+            MainResult result = null;
+
+            _balance.WeighingService.CreateMainResult(3000, -1, true, r => result = r);
+            Thread.Sleep(700);
+            Assert.Null(result);
+            Assert.Equal(ResultCreationState.Active, _balance.WeighingService.MainResultCreationState);
+
+            _balance.Put(3m, true);
+            Assert.True(SpinWait.SpinUntil(() => result != null, 3000));
+            Assert.True(result.DisplayWeight.Properties.Stable);
+            Assert.Equal("3.00000", result.DisplayWeight.NetValue.Value);
+        }
+
+        [Fact(Skip = SimulatedBalance.StartFault + "; and WeighingService reports a tare as succeeded only for AdjustmentState.ACCEPTED, "
+            + "which 006 added as a value apart from Ok (Done), the state every load cell reports")]
+        public void TareTakesTheGrossAsTareAndZeroClearsIt()
+        {
+            var tareStates = new System.Collections.Generic.List<PRIRONOR.DaVinci.BusinessLogic.Loadcell.TareActionState>();
+            _balance.WeighingService.TareActionStateChanged += (s, e) => tareStates.Add(e.State);
+            _balance.Start();
+            _balance.Put(20m, true);
+            Assert.True(SpinWait.SpinUntil(() => _balance.Loadcell.HostWeight != null, 3000));
+
+            var tare = SimulatedBalance.Await<object>(done => _balance.WeighingService.StartTare(s => done(s), Initiator.User));
+            Assert.Equal(AdjustmentState.Ok, (AdjustmentState)tare);
+            Assert.Equal(new[] { PRIRONOR.DaVinci.BusinessLogic.Loadcell.TareActionState.Requested, PRIRONOR.DaVinci.BusinessLogic.Loadcell.TareActionState.Succeeded }, tareStates.ToArray());
+            Assert.True(SpinWait.SpinUntil(() => _balance.WeighingService.DisplayWeight.TareValue.Status == TareStatus.Tared, 3000));
+            var weight = _balance.WeighingService.DisplayWeight;
+            Assert.Equal(20m, decimal.Parse(weight.TareValue.Value, System.Globalization.CultureInfo.InvariantCulture));
+            Assert.Equal(0m, decimal.Parse(weight.NetValue.Value, System.Globalization.CultureInfo.InvariantCulture));
+
+            _balance.Put(25m, true);
+            Assert.True(SpinWait.SpinUntil(() => _balance.WeighingService.DisplayWeight.NetValue.Value == "5.00000", 3000));
+
+            var zero = SimulatedBalance.Await<object>(done => _balance.WeighingService.StartZero(s => done(s), Initiator.User));
+            Assert.Equal(AdjustmentState.Ok, (AdjustmentState)zero);
+            Assert.True(SpinWait.SpinUntil(() => _balance.WeighingService.DisplayWeight.TareValue.Status == TareStatus.NoTare, 3000));
+            Assert.Equal(0m, decimal.Parse(_balance.WeighingService.DisplayWeight.TareValue.Value, System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        public void Dispose()
+        {
+            _balance.Dispose();
+        }
+    }
+}
