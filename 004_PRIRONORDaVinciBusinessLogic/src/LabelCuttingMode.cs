@@ -18,6 +18,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// <summary>
         /// after finishing task.
         /// </summary>
-        AfterFinishingTask
+        AfterFinishingTask,
+        AllOnSinglePage,
+        MultiplePerPage,
+        OnePerPage,
     }
 }

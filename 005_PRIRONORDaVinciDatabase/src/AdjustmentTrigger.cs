@@ -31,6 +31,7 @@ namespace PRIRONOR.DaVinci.Database
 		None = NotDefined,
 		Time = Timer,
 		Automatic = Auto,
-		User = Manual
+		User = Manual,
+		Security = 21,
 	}
 }

@@ -22,6 +22,15 @@ namespace PRIRONOR.DaVinci.Database
       Lp = LabelPrinter,
       Pp = OfficePrinter,
       Strip = StripPrinter,
-      Label = LabelPrinter
+      Label = LabelPrinter,
+      Puc = 4,
+      Scroll = 5,
+      Draft = 6,
+      HumanReadable = 7,
+      Manual = 8,
+      Plain = 9,
+      Print = 10,
+      Receipt = 11,
+      Standard = 12,
    }
 }

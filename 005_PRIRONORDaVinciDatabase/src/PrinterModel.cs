@@ -35,6 +35,11 @@ namespace PRIRONOR.DaVinci.Database
       TM_U295 = 1009,
       TM_P20 = 1010,
       TM_U220 = 1011,
-      TM_T20 = 1012
+      TM_T20 = 1012,
+      LU40 = 1013,
+      SLIP = 1014,
+      SRP770 = 1015,
+      LL20 = 1016,
+      PcFarge78Pro = 1017,
    }
 }

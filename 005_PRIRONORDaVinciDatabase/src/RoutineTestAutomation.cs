@@ -13,6 +13,8 @@ namespace PRIRONOR.DaVinci.Database
       InternalWeights,
       Dosing,
       Manual_Robot = Dosing,
-      WithDosing = Dosing
+      WithDosing = Dosing,
+      Complete = 3,
+      Automated = 4,
    }
 }

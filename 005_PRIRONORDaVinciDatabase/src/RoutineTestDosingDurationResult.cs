@@ -10,6 +10,7 @@ namespace PRIRONOR.DaVinci.Database
 		/// Ok is 0, so a default value reads as within the limit.
 		/// </summary>
 		Ok = 0, 
-		LimitExceeded = 1
+		LimitExceeded = 1,
+		Error = 2,
 	}
 }

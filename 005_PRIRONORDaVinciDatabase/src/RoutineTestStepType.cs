@@ -31,6 +31,15 @@ namespace PRIRONOR.DaVinci.Database
 		PowderDosingMoveVialTwo = PowderDosingMoveSampleChanger,
 		MoveVialOne = PowderDosingMoveSampleChanger,
 		PowderDosingStep = PowderDosing,
-		WeightTestStepTare = Tare
+		WeightTestStepTare = Tare,
+		IndividualWeight = 103,
+		AddTestWeight = 104,
+		DosePowder = 105,
+		LoadingStep = 106,
+		PrepareTestPoint = 107,
+		RemoveTestWeight = 108,
+		TareScale = 109,
+		WeighTestWeight = 110,
+		WeightTestStepCompleted = 111,
 	}
 }

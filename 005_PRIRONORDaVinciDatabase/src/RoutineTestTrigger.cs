@@ -13,6 +13,7 @@ namespace PRIRONOR.DaVinci.Database
       // A test started through the web service.
       None,
       Manually = Manual,
-      Automatically = Automatic
+      Automatically = Automatic,
+      ScheduleStart = 3,
    }
 }

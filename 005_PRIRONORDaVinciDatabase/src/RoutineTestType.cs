@@ -22,6 +22,12 @@ namespace PRIRONOR.DaVinci.Database
       // Other names callers use for the types above.
       SensitivityTest = Sensitivity,
       AbsoluteLinearityTest = Linearity,
-      MinWeigh = RepeatabilityTestWithDosingAutomation
+      MinWeigh = RepeatabilityTestWithDosingAutomation,
+      Tare = 10,
+      Gross = 11,
+      Net = 12,
+      Reporting = 13,
+      ShowLoading = 14,
+      SpecificEvent = 15,
    }
 }

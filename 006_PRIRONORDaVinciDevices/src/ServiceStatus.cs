@@ -23,6 +23,7 @@ namespace PRIRONOR.DaVinci.Devices
         NotConnected,
         Initializing,
         IncompatibleInterfaceVersion,
-        ConnectionError
+        ConnectionError,
+        Running,
     }
 }

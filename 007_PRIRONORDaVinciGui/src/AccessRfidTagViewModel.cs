@@ -236,7 +236,7 @@ namespace PRIRONOR.DaVinci.Gui
                 case TitrationRfidControllerState.TagDataRead:
                     ShowViewForViewTagUseCaseWithTagReadState(data);
                     break;
-                case TitrationRfidControllerState.ReaderNotConnected:
+                case TitrationRfidControllerState.ReaderDisconnected:
                     ShowReaderNotConnectedView(ViewKeys.AccessRfidTagRfidTagReaderNotAvailable);
                     break;
                 case TitrationRfidControllerState.InvalidRfidTagType:
@@ -347,7 +347,7 @@ namespace PRIRONOR.DaVinci.Gui
                     ShowView(ViewKeys.AccessRfidTagTagNotAvailable);
                     break;
 
-                case TitrationRfidControllerState.ReaderNotConnected:
+                case TitrationRfidControllerState.ReaderDisconnected:
                     ShowReaderNotConnectedView(ViewKeys.AccessRfidTagRfidTagReaderNotAvailable);
                     break;
 

@@ -256,7 +256,7 @@ namespace PRIRONOR.DaVinci.Gui
             AdjustmentDataViewModel = new AdjustmentDataViewModel();
             _adjustmentInExecution = ServiceLocator.Default.GetInstance<IAdjustmentService>().AdjustmentInExecution;
             var isServiceMode = ServiceLocator.Default.GetInstance<IDaVinciApplication>().OperationState ==
-                                OperationState.ServiceMode;
+                                OperationState.Service;
             // Confirmation is withheld only for an internal adjustment that failed outside service
             // mode. In that case the user has to go through Next and pick an action first.
             IsConfirmationPossible = isServiceMode || IsAdjustmentSucceeded || _adjustmentInExecution == null ||
@@ -336,7 +336,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             LeaveContext();
             var adjustmentGuiService = ServiceLocator.Default.GetInstance<IAdjustmentGuiService>();
-            adjustmentGuiService.Stop(AdjustmentStopAction.Blocked);
+            adjustmentGuiService.Stop(AdjustmentStopAction.Block);
         }
 
         /// <summary>

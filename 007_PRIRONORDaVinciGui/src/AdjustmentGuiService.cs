@@ -18,6 +18,7 @@ namespace PRIRONOR.DaVinci.Gui
     using Database;
     using Devices.MtRpc.Adjustment;
     using LabXContracts;
+    using ILabXServerConnection = PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.ILabXServerConnection;
     using log4net;
     using Navigation;
     using Spectra.BaseFramework;
@@ -551,7 +552,7 @@ namespace PRIRONOR.DaVinci.Gui
                 case AdjustmentStartResult.RoutineTestRunning:
                     message = LocalizationHelper.Translate("{AdjustmentStartFailedMessageRoutineTestRunning}");
                     break;
-                case AdjustmentStartResult.WeighingOperationRunning:
+                case AdjustmentStartResult.WeighingTaskOperationRunning:
                     message = LocalizationHelper.Translate("{AdjustmentStartFailedMessageWeighingOperationRunning}");
                     break;
                 case AdjustmentStartResult.OperationStartingOrCancelling:
@@ -967,7 +968,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 // On cancel, the pending cancel request is declined after the UI is torn down, so
                 // nothing stays waiting for an answer from this screen.
-                case AdjustmentExecutionState.Cancelled:
+                case AdjustmentExecutionState.Canceled:
                     IsInternalAdjustmentProcessingUiShown = false;
                     HideProgress();
                     _navigationRoot.LeaveContext(ScopeKeys.Adjustment);

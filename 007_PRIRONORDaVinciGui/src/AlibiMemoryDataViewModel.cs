@@ -115,7 +115,7 @@ namespace PRIRONOR.DaVinci.Gui
                     return "---";
                 }
 
-                return _alibiRecord.TareStatus.Translate();
+                return ValueTranslator.Translate(_alibiRecord.TareStatus);
             }
         }
 

@@ -957,7 +957,7 @@ namespace PRIRONOR.DaVinci.Gui
 			var daVinciApplication = _iocContainer.GetInstance<IDaVinciApplication>();
 
 			// Any block state other than NotBlocked clears the GUI user.
-			if (daVinciApplication.BlockState != BlockState.NotBlocked)
+			if (daVinciApplication.BlockState != BlockState.Unblocked)
 			{
 				daVinciApplication.GuiUser = null;
 			}

@@ -80,7 +80,7 @@ namespace PRIRONOR.DaVinci.Gui
           this.CloseDosingHeadInitializationMessageBox();
 
           // No warning is shown while the application operation state is Initialized.
-          if (this._application.OperationState != OperationState.Initialized)
+          if (this._application.OperationState != OperationState.Initial)
           {
             // The Guid is kept so that a later Ok state can close this box. The close callback
             // does nothing.

@@ -154,7 +154,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             switch (currentMethod)
             {
-                case AdjustmentMethod.External3PtFineLin:
+                case AdjustmentMethod.UserExternal3PtFineLin:
                 case AdjustmentMethod.FactoryExternal3PtFineLin:
                     InitializeFactoryExternal3PtFineLinItems();
                     return;
@@ -327,7 +327,7 @@ namespace PRIRONOR.DaVinci.Gui
             // case leaves the items unchanged.
             switch (_currentMethod)
             {
-                case AdjustmentMethod.External3PtFineLin:
+                case AdjustmentMethod.UserExternal3PtFineLin:
                 case AdjustmentMethod.FactoryExternal3PtFineLin:
                     UpdateFactoryExternal3PtFineLinItem(adjustmentState);
                     return;

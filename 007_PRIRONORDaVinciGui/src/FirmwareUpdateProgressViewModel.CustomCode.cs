@@ -633,7 +633,7 @@ namespace PRIRONOR.DaVinci.Gui
                         IsInstallingDeviceSoftwarePending = true;
                         IsInstallationFinished = false;
                         break;
-                    case FirmwareUpdateState.TransferPackage:
+                    case FirmwareUpdateState.TransferringPackage:
                         IsTransferringPackageDone = true;
                         IsExtractingUpdaterDone = false;
                         IsCheckingApplicationDone = false;

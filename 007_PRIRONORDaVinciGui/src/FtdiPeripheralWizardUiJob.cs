@@ -13,6 +13,7 @@ using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.DaVinci.LabXContracts;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
+using PrinterModel = PRIRONOR.DaVinci.Database.PrinterModel;
 
 namespace PRIRONOR.DaVinci.Gui
 {

@@ -512,10 +512,10 @@ namespace PRIRONOR.DaVinci.Gui
                         case AdjustmentMethod.PartialAsFound:
                             this.EnterStep(InternalAdjustmentStep.AsFoundFirstZero);
                             break;
-                        case AdjustmentMethod.FactoryInternal:
+                        case AdjustmentMethod.FactoryInternalCal:
                             this.EnterStep(InternalAdjustmentStep.FactoryInternalCalFirstZero);
                             break;
-                        case AdjustmentMethod.FactoryStandard:
+                        case AdjustmentMethod.FactoryStandardCal:
                             this.EnterStep(InternalAdjustmentStep.FactoryStandardCalFirstZero);
                             break;
                         case AdjustmentMethod.Linearization:
@@ -617,13 +617,13 @@ namespace PRIRONOR.DaVinci.Gui
                 this.EnterDefaultAdjustmentStep(adjustmentState);
             }
 
-            if (adjustmentMethod == AdjustmentMethod.FactoryStandard)
+            if (adjustmentMethod == AdjustmentMethod.FactoryStandardCal)
             {
                 this.EnterFactoryStandardCalStep(adjustmentState);
                 return;
             }
 
-            if (adjustmentMethod == AdjustmentMethod.FactoryInternal)
+            if (adjustmentMethod == AdjustmentMethod.FactoryInternalCal)
             {
                 this.EnterFactoryInternalCalStep(adjustmentState);
                 return;
@@ -917,7 +917,7 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         public void UpdateStep(AdjustmentState state, AdjustmentMethod method)
         {
-            if (method == AdjustmentMethod.FactoryStandard)
+            if (method == AdjustmentMethod.FactoryStandardCal)
             {
                 if (state != AdjustmentState.ThirdLoad)
                 {

@@ -9,6 +9,7 @@ using PRIRONOR.DaVinci.LabXContracts.Midl;
 using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.BusinessLogic;
+using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX;
 
 
 namespace PRIRONOR.DaVinci.Gui

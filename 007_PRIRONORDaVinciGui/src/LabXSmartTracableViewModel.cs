@@ -141,10 +141,10 @@ namespace PRIRONOR.DaVinci.Gui
       {
         // A custom unit needs its definition from the load cell settings to produce its label; all
         // other units map directly.
-        if (value.Value == WeightUnit.CustomUnit)
+        if (value.Value == WeightUnit.Custom1)
         {
             ILoadcellSettings loadcellSettings = ServiceLocator.Default.GetInstance<ILoadcellSettings>();
-            var customUnitDefinition = loadcellSettings.GetCustomUnit(CustomUnit.CustomUnit);
+            var customUnitDefinition = loadcellSettings.GetCustomUnit(CustomUnit.CustomUnit1);
           return WeightUnitStringMapper.GetStringValue(value.Value, customUnitDefinition);
         }
         return WeightUnitStringMapper.GetStringValue(value.Value);

@@ -142,7 +142,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // Bindings go through this descriptor, so a bound property that is missing here is not
             // visible to the view. Read-only entries can only be read by bindings.
-            TypeDescriptor = NotifyPropertyChangedBase.GetTypeDescriptor<LeftFlyInContentViewModel>();
+            TypeDescriptor = Spectra.XamlBridge.Framework.Mvvm.NotifyPropertyChangedBase.GetTypeDescriptor<LeftFlyInContentViewModel>();
             TypeDescriptor.MapProperty(
                 "TranslateXStop3"
                 , vm => vm.TranslateXStop3

@@ -31,7 +31,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             // Every string that is not percent maps to CustomUnit, including unknown strings,
             // whose validity is decided only in ConvertToCustomUnitDefinition.
-            return WeightUnit.CustomUnit;
+            return WeightUnit.Custom1;
         }
 
         public CustomUnitDefinition ConvertToCustomUnitDefinition(string weightUnit)

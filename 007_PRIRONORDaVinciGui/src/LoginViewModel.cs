@@ -235,7 +235,7 @@ namespace PRIRONOR.DaVinci.Gui {
 
             if (_daVinciApplication.OperationState == OperationState.Error_Pairing) {
                 IsPairingErrorMode = true;
-            } else if (_daVinciApplication.BlockState != BlockState.NotBlocked) {
+            } else if (_daVinciApplication.BlockState != BlockState.Unblocked) {
                 IsBlockingMode = true;
             } else {
                 IsLoginMode = true;
@@ -313,7 +313,7 @@ namespace PRIRONOR.DaVinci.Gui {
                 }
             }
 
-            if (_daVinciApplication.BlockState != BlockState.NotBlocked) {
+            if (_daVinciApplication.BlockState != BlockState.Unblocked) {
                 TryLoginToBlockedMode(user, forceUnblockDialog);
                 return;
             }
@@ -498,7 +498,7 @@ namespace PRIRONOR.DaVinci.Gui {
 
         /// <summary> Logs in the user and shows the unblock dialog if the balance is blocked. </summary>
         private void UnblockBalance(IUser user, bool enforceNewPassword) {
-            var isBalanceBlocked = _daVinciApplication.BlockState != BlockState.NotBlocked;
+            var isBalanceBlocked = _daVinciApplication.BlockState != BlockState.Unblocked;
             LoginUser(user, enforceNewPassword, isBalanceBlocked);
         }
 
@@ -541,7 +541,7 @@ namespace PRIRONOR.DaVinci.Gui {
                     ResetPassword(user, pwd);
 
                     // If we enforced unblock balance dialog, show again the balance block at the top
-                    if (_daVinciApplication.BlockState != BlockState.NotBlocked) {
+                    if (_daVinciApplication.BlockState != BlockState.Unblocked) {
                         // Only show unblock dialog if user has unblock permissions
                         if (user.IsOperationAllowed(Operation.BlockingRelease) || user.IsOperationAllowed(Operation.Service)) {
                             Application.Current.Dispatcher.BeginInvoke(() =>
@@ -618,7 +618,7 @@ namespace PRIRONOR.DaVinci.Gui {
             }
 
             ModeSelectionVisible = SystemSettings.Communication.LabXModeEnabled;
-            ModeSelectionEnabled = _daVinciApplication.OperationState == OperationState.Standby && _daVinciApplication.BlockState == BlockState.NotBlocked;
+            ModeSelectionEnabled = _daVinciApplication.OperationState == OperationState.Standby && _daVinciApplication.BlockState == BlockState.Unblocked;
          
             Message = GetMessage();
 

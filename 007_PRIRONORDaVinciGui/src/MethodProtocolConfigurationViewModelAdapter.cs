@@ -235,7 +235,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             // Results and Solution sections both get the quality state heading, whatever the
             // method type.
-            if (configuration.Section == MethodProtocolSection.Results || configuration.Section == MethodProtocolSection.Solution)
+            if (configuration.Section == MethodProtocolSection.Result || configuration.Section == MethodProtocolSection.Solution)
             {
                 list.Add(ProtocolSectionViewElement<T>.CreateSettingsGroupTitle(SettingsGroupTitleQualityStateKey));
             }
@@ -293,7 +293,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 MethodProtocolSection.Header,
                 MethodProtocolSection.Calibration,
-                MethodProtocolSection.Results,
+                MethodProtocolSection.Result,
                 MethodProtocolSection.Statistics,
                 MethodProtocolSection.TracingTool,
                 MethodProtocolSection.TracingCalibration,

@@ -165,7 +165,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // deferred change notification makes the binding read back the stored threshold,
                 // discarding the typed text. It is deferred because raising it inside the
                 // binding's own set would be ignored or re-entrant.
-                if (!string.IsNullOrEmpty(value.ValidateAntistaticStaticDetectDetectionThreshold()))
+                if (!string.IsNullOrEmpty(MethodsValidation.ValidateAntistaticStaticDetectDetectionThreshold(value)))
                 {
                     BeginInvokePropertyChangedEventAndExecuteIfNotDisposed(nameof(AntistaticStaticDetectDetectionThreshold));
                     return;

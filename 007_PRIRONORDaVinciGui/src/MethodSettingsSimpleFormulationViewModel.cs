@@ -154,7 +154,7 @@ namespace PRIRONOR.DaVinci.Gui
                 { MethodsValueTranslator.Translate(ConcentrationUnitValue.mgPerPersentage), ConcentrationUnitValue.mgPerPersentage},
                 { MethodsValueTranslator.Translate(ConcentrationUnitValue.mgPerg), ConcentrationUnitValue.mgPerg},
                 { MethodsValueTranslator.Translate(ConcentrationUnitValue.mgPerml), ConcentrationUnitValue.mgPerml},
-                { MethodsValueTranslator.Translate(ConcentrationUnitValue.Percentage), ConcentrationUnitValue.Percentage},
+                { MethodsValueTranslator.Translate(ConcentrationUnitValue.Percent), ConcentrationUnitValue.Percent},
                 { MethodsValueTranslator.Translate(ConcentrationUnitValue.ugPerg), ConcentrationUnitValue.ugPerg}
             };
 

@@ -180,7 +180,7 @@ namespace PRIRONOR.DaVinci.Gui
                 _weightUnitStringConverter);
 
             AutomaticTareThresholdViewModel = new WeightInputViewModel(
-                (weightValue, weightUnit) => string.IsNullOrEmpty(MethodsValidation.ValidateThreshold(weightValue, weightUnit)),
+                (weightValue, weightUnit) => string.IsNullOrEmpty(MethodsValidation.ValidateThreshold(weightValue, weightUnit, CurrentCustomUnitDefinition)),
                 weight =>
                 {
                     using (new LockScope(Lock))
@@ -192,7 +192,7 @@ namespace PRIRONOR.DaVinci.Gui
                 _weightUnitStringConverter);
 
             AutomaticZeroThresholdViewModel = new WeightInputViewModel(
-                (weightValue, weightUnit) => string.IsNullOrEmpty(MethodsValidation.ValidateThreshold(weightValue, weightUnit)),
+                (weightValue, weightUnit) => string.IsNullOrEmpty(MethodsValidation.ValidateThreshold(weightValue, weightUnit, CurrentCustomUnitDefinition)),
                 weight =>
                 {
                     using (new LockScope(Lock))
@@ -207,7 +207,7 @@ namespace PRIRONOR.DaVinci.Gui
         private void CreateAutomaticResultTriggerViewModel()
         {
             AutomaticResultThresholdViewModel = new WeightInputViewModel(
-                (weightValue, weightUnit) => string.IsNullOrEmpty(MethodsValidation.ValidateThreshold(weightValue, weightUnit)),
+                (weightValue, weightUnit) => string.IsNullOrEmpty(MethodsValidation.ValidateThreshold(weightValue, weightUnit, CurrentCustomUnitDefinition)),
                 weight =>
                 {
                     using (new LockScope(Lock))

@@ -303,7 +303,7 @@ namespace PRIRONOR.DaVinci.Gui {
             }
 
 			switch (e.PropertyName) {
-                case nameof(WeighingMethod.MethodName):
+                case nameof(IWeighingMethod.MethodName):
                     // The method may be disposed between the event and its handling. In that case
                     // the handler returns early, and even the generic notification at the end is
                     // skipped.
@@ -315,7 +315,7 @@ namespace PRIRONOR.DaVinci.Gui {
                     }
                     OnPropertyChanged(nameof(TitleText));
                     break;
-				case nameof(WeighingMethod.Locked):
+				case nameof(IWeighingMethod.Locked):
                     using (new LockScope(Lock)) {
                         if (this.Method.IsDisposed) {
                             return;
@@ -328,20 +328,20 @@ namespace PRIRONOR.DaVinci.Gui {
                     OnPropertyChanged("IsEnabledAndNotLft");
                     OnPropertyChanged(nameof(IsToleranceProfileEnabled));
                     break;
-				case nameof(WeighingMethod.InfoUnit):
+				case nameof(IWeighingMethod.InfoUnit):
 					OnPropertyChanged(nameof(IsInfoUnitEnabled));
 					break;
-				case nameof(WeighingMethod.CustomUnit):
+				case nameof(BusinessLogic.Methods.GeneralWeighing.IGeneralWeighingMethod.CustomUnit):
 					OnPropertyChanged(nameof(IsCustomUnitEnabled));
 					OnPropertyChanged(nameof(CustomUnitName));
 					OnPropertyChanged(nameof(CustomUnitFormulaName));
 					OnPropertyChanged(nameof(CustomUnitFactor));
 					OnPropertyChanged(nameof(CustomUnitReadability));
 					break;
-				case nameof(WeighingMethod.AutomaticFeederConfiguration):
+				case nameof(IAutomaticFeederConfigurationProvider.AutomaticFeederConfiguration):
                 // A feeder configuration change is handled like a trigger change and refreshes the
                 // same trigger properties.
-                case nameof(WeighingMethod.AutomaticResultTriggerConfiguration):
+                case nameof(IAutomaticResultTriggerConfigurationProvider.AutomaticResultTriggerConfiguration):
                     OnPropertyChanged(nameof(AutomaticResultTriggerName));
                     OnPropertyChanged(nameof(IsAutomaticResultEnabled));
                     OnPropertyChanged(nameof(IsAutomaticResultChangeable));
@@ -349,8 +349,8 @@ namespace PRIRONOR.DaVinci.Gui {
                     OnPropertyChanged(nameof(WeightTriggerName));
                     OnAutomaticResultTriggerConfigurationChanged();
                     break;
-				case nameof(WeighingMethod.AutomaticZeroTareConfiguration):
-                case nameof(WeighingMethod.IsAutomaticZeroTareConfigurable):
+				case nameof(IAutomaticZeroTareConfigurationProvider.AutomaticZeroTareConfiguration):
+                case nameof(IAutomaticZeroTareConfigurationProvider.IsAutomaticZeroTareConfigurable):
                     // This name is passed as a string literal rather than through nameof.
                     OnPropertyChanged("AutomaticZero");
                     OnPropertyChanged(nameof(IsAutomaticZeroDefinable));
@@ -359,7 +359,7 @@ namespace PRIRONOR.DaVinci.Gui {
                     OnPropertyChanged(nameof(TareModeName));
                     OnAutomaticZeroTareConfigurationChanged();
                     break;
-                case nameof(WeighingMethod.CaptureModeConfiguration):
+                case nameof(ICaptureModeConfigurationProvider.CaptureModeConfiguration):
 				    OnPropertyChanged(nameof(CaptureModeName));
 				    OnPropertyChanged(nameof(CaptureDelay));
 					OnPropertyChanged(nameof(CaptureDuration));
@@ -367,10 +367,10 @@ namespace PRIRONOR.DaVinci.Gui {
 					OnPropertyChanged(nameof(IsCaptureDurationMandatory));
 					OnPropertyChanged(nameof(IsCaptureDelayEnabled));
 					break;
-                case nameof(WeighingMethod.ToleranceProfileConfiguration):
+                case nameof(IToleranceProfileConfigurationProvider.ToleranceProfileConfiguration):
                     OnPropertyChanged(nameof(ToleranceProfileName));
                     break;
-				case nameof(WeighingMethod.AvailableThresholdUnits):
+				case nameof(IWeighingMethod.AvailableThresholdUnits):
                     using (new LockScope(Lock)) {
                         if (this.Method.IsDisposed) {
                             return;
@@ -379,7 +379,7 @@ namespace PRIRONOR.DaVinci.Gui {
                     }
                     OnPropertyChanged("SelectedAutomaticResultThresholdUnitIndex");
 					break;
-				case nameof(WeighingMethod.ResultIdCount):
+				case nameof(IWeighingMethod.ResultIdCount):
 					OnPropertyChanged(nameof(HasResultId1));
 					OnPropertyChanged(nameof(HasResultId2));
 					OnPropertyChanged(nameof(HasResultId3));
@@ -387,25 +387,25 @@ namespace PRIRONOR.DaVinci.Gui {
 					OnPropertyChanged(nameof(HasResultId2Option));
 					OnPropertyChanged(nameof(HasResultId3Option));
 					break;
-				case nameof(WeighingMethod.ResultIdMode1):
+				case nameof(IWeighingMethod.ResultIdMode1):
 					OnPropertyChanged(nameof(ResultIdDefaultLabel1));
 					OnPropertyChanged(nameof(HasResultId1Option));
                     OnPropertyChanged(nameof(ResultId1Option));
                     break;
-				case nameof(WeighingMethod.ResultIdMode2):
+				case nameof(IWeighingMethod.ResultIdMode2):
 					OnPropertyChanged(nameof(ResultIdDefaultLabel2));
 					OnPropertyChanged(nameof(HasResultId2Option));
                     OnPropertyChanged(nameof(ResultId2Option));
                     break;
-				case nameof(WeighingMethod.ResultIdMode3):
+				case nameof(IWeighingMethod.ResultIdMode3):
 					OnPropertyChanged(nameof(ResultIdDefaultLabel3));
 					OnPropertyChanged(nameof(HasResultId3Option));
                     OnPropertyChanged(nameof(ResultId3Option));
                     break;
-				case nameof(WeighingMethod.BarcodeScannerDataDestination):
+				case nameof(IWeighingMethod.BarcodeScannerDataDestination):
 					OnPropertyChanged(nameof(BarcodeScannerDataDestinationName));
 					break;
-                case nameof(WeighingMethod.LabelCuttingMode):
+                case nameof(IWeighingMethod.LabelCuttingMode):
                     OnPropertyChanged(nameof(LabelCuttingModeName));
                     break;
 			}

@@ -264,14 +264,14 @@ namespace PRIRONOR.DaVinci.Gui
 		{
 			var selections = new Dictionary<string, CharacterSet>
 			{
-				{ ValueTranslator.Translate(PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer.CharacterSet.SevenBitA), PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer.CharacterSet.SevenBitA },
-				{ ValueTranslator.Translate(PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer.CharacterSet.SevenBitB), PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer.CharacterSet.SevenBitB }
+				{ ValueTranslator.TranslateEnum(PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer.CharacterSet.SevenBitA), PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer.CharacterSet.SevenBitA },
+				{ ValueTranslator.TranslateEnum(PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer.CharacterSet.SevenBitB), PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer.CharacterSet.SevenBitB }
 			};
 
 			// LU40 is offered only the two seven-bit sets; all other models also get EightBit.
 			if (Printer.Model != PrinterModel.LU40)
 			{
-				selections.Add(ValueTranslator.Translate(PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer.CharacterSet.EightBit), PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer.CharacterSet.EightBit);
+				selections.Add(ValueTranslator.TranslateEnum(PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer.CharacterSet.EightBit), PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer.CharacterSet.EightBit);
 			}
 
 			ServiceLocator.Default.GetInstance<ISelectionService>().ShowSelection(LocalizationHelper.Translate("{SystemSettingsPrinterSettingsViewCharacterSet}"), selections.Keys, CharacterSet, delegate (string selected, bool isInputAccepted)
@@ -318,7 +318,7 @@ namespace PRIRONOR.DaVinci.Gui
 				}
 				ActivationState = ValueTranslator.TranslateActivatedDeactivated(Printer.IsEnabled);
 				LineEnd = ValueTranslator.Translate(Printer.EndOfLine);
-				CharacterSet = ValueTranslator.Translate(Printer.CharacterSet);
+				CharacterSet = ValueTranslator.TranslateEnum(Printer.CharacterSet);
 				IsStripPrinter = (Printer.Category == PrinterCategory.Strip);
 
 				// Passing null raises change notification for every property, so bindings to the

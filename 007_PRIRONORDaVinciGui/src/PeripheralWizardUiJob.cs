@@ -154,7 +154,7 @@ namespace PRIRONOR.DaVinci.Gui
                 return false;
             }
 
-            if (application.BlockState != BlockState.NotBlocked)
+            if (application.BlockState != BlockState.Unblocked)
             {
                 ServiceLocator.Default.GetInstance<IPeripheralGuiService>().ShowBalanceBlockedMessageBox(finishAction);
                 return false;

@@ -114,7 +114,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 // The custom unit is left out of the selectable units, but the converter below
                 // still gets the method's custom unit definition.
-                foreach (var weightUnit in method.AvailableThresholdUnits.Where(unit => unit != WeightUnit.UnitCustom))
+                foreach (var weightUnit in method.AvailableThresholdUnits.Where(unit => unit != WeightUnit.Custom1))
                 {
                     _availableUnits.Add(new GridSelectorItemViewModel { ItemContent = WeightUnitStringMapper.GetStringValue(weightUnit), IsEnabled = true });
                 }
@@ -132,17 +132,17 @@ namespace PRIRONOR.DaVinci.Gui
                 _tareModes = new Dictionary<string, TareMode>();
                 foreach (var availableTareMode in availableModes)
                 {
-                    _tareModes.Add(availableTareMode.Translate(), availableTareMode);
+                    _tareModes.Add(MethodsValueTranslator.Translate(availableTareMode), availableTareMode);
                 }
 
                 var unitConverter = new DefaultWeightUnitStringConverter(method.CurrentCustomUnitDefinition);
                 PreTareWeightViewModel = new WeightInputViewModel((weightValue, weightUnit) =>
-                    string.IsNullOrEmpty(weightValue.ValidatePreTareWeight(weightUnit)), unitConverter)
+                    string.IsNullOrEmpty(MethodsValidation.ValidatePreTareWeight(weightValue, weightUnit)), unitConverter)
                 {
                     Weight = automaticZeroTareConfigurationProvider.AutomaticZeroTareConfiguration.PreTareWeight
                 };
                 AutomaticTareThresholdViewModel = new WeightInputViewModel((weightValue, weightUnit) =>
-                    string.IsNullOrEmpty(weightValue.ValidateThreshold(weightUnit, null)), unitConverter)
+                    string.IsNullOrEmpty(MethodsValidation.ValidateThreshold(weightValue, weightUnit, null)), unitConverter)
                 {
                     Weight = automaticZeroTareConfigurationProvider.AutomaticZeroTareConfiguration.AutomaticTareThreshold
                 };
@@ -235,11 +235,11 @@ namespace PRIRONOR.DaVinci.Gui
             // weights typed before the switch are lost.
             switch (_tareMode)
             {
-                case TareMode.None:
+                case TareMode.NoTare:
                     PreTareWeightViewModel.Weight = null;
                     AutomaticTareThresholdViewModel.Weight = null;
                     break;
-                case TareMode.Pretare:
+                case TareMode.PreTare:
                     PreTareWeightViewModel.Weight = automaticZeroTareConfigurationDefaultsProvider.DefaultPreTareWeight;
                     AutomaticTareThresholdViewModel.Weight = null;
                     break;
@@ -349,10 +349,10 @@ namespace PRIRONOR.DaVinci.Gui
 
                     switch (TareMode)
                     {
-                        case TareMode.None:
+                        case TareMode.NoTare:
                             // Nothing to save when the method already has no tare; any other
                             // stored mode falls through and is switched to no tare.
-                            if (automaticZeroTareConfigurationProvider.AutomaticZeroTareConfiguration.TareMode == TareMode.None)
+                            if (automaticZeroTareConfigurationProvider.AutomaticZeroTareConfiguration.TareMode == TareMode.NoTare)
                             {
                                 return;
                             }
@@ -371,7 +371,7 @@ namespace PRIRONOR.DaVinci.Gui
                             }
 
                             break;
-                        case TareMode.Pretare:
+                        case TareMode.PreTare:
                             // Pretare case: when the entered weight equals the method's stored
                             // pretare, nothing is saved, but the pretare is still pushed to the
                             // running task. Accepting with an unchanged pretare therefore
@@ -400,11 +400,11 @@ namespace PRIRONOR.DaVinci.Gui
                             automaticZeroTareConfigurationProvider.AutomaticZeroTareConfiguration =
                                automaticZeroTareConfigurationProvider.AutomaticZeroTareConfiguration.ChangeAutomaticTareThreshold(automaticTareThreshold);
                             break;
-                        case TareMode.Pretare:
+                        case TareMode.PreTare:
                              automaticZeroTareConfigurationProvider.AutomaticZeroTareConfiguration =
                                 automaticZeroTareConfigurationProvider.AutomaticZeroTareConfiguration.ChangePreTareWeight(pretareWeight);
                             break;
-                        case TareMode.None:
+                        case TareMode.NoTare:
                             automaticZeroTareConfigurationProvider.AutomaticZeroTareConfiguration =
                                 automaticZeroTareConfigurationProvider.AutomaticZeroTareConfiguration.ChangeTareModeToNoTare();
                             break;
@@ -442,7 +442,7 @@ namespace PRIRONOR.DaVinci.Gui
         private void EnsurePretareIsApplied(Weight pretareWeight)
         {
             // Only the pretare mode applies a weight to the task.
-            var taretodoes = TareMode != TareMode.Pretare;
+            var taretodoes = TareMode != TareMode.PreTare;
             if (taretodoes)
             {
                 return;

@@ -170,7 +170,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 Finish(false, JobTerminationReason.CompletionConditionsNotMet);
             }
-            else if (executionState == RoutineTestExecutionState.Cancelled)
+            else if (executionState == RoutineTestExecutionState.Canceled)
             {
                 // After a head removal the job ends only when the user closes the message box.
                 if (_powderDosingTest.IsAbortedDueToHeadRemove)

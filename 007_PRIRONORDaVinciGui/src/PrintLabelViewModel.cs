@@ -621,27 +621,27 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 LabelTemplateId? labelTemplateId = null;
                 // The null template id comes first, so "no template" is always offered.
-                AddTemplateItem(labelTemplateId.Translate(), labelTemplateId);
+                AddTemplateItem(PrintLabelTranslator.Translate(labelTemplateId), labelTemplateId);
 
                 // In legal-for-trade mode, only a subset of the templates is offered.
                 if (isLegalForTrade)
                 {
-                    AddTemplateItem(LabelTemplateId.Equals1.Translate(), LabelTemplateId.Equals1);
-                    AddTemplateItem(LabelTemplateId.Qualitative6.Translate(), LabelTemplateId.Qualitative6);
-                    AddTemplateItem(LabelTemplateId.Equals3.Translate(), LabelTemplateId.Equals3);
+                    AddTemplateItem(PrintLabelTranslator.Translate(LabelTemplateId.Equals1), LabelTemplateId.Equals1);
+                    AddTemplateItem(PrintLabelTranslator.Translate(LabelTemplateId.Qualitative6), LabelTemplateId.Qualitative6);
+                    AddTemplateItem(PrintLabelTranslator.Translate(LabelTemplateId.Equals3), LabelTemplateId.Equals3);
                 }
                 else
                 {
-                    AddTemplateItem(LabelTemplateId.Equals1.Translate(), LabelTemplateId.Equals1);
-                    AddTemplateItem(LabelTemplateId.Qualitative3.Translate(), LabelTemplateId.Qualitative3);
-                    AddTemplateItem(LabelTemplateId.ImmunAss6.Translate(), LabelTemplateId.ImmunAss6);
-                    AddTemplateItem(LabelTemplateId.Qualitative6.Translate(), LabelTemplateId.Qualitative6);
-                    AddTemplateItem(LabelTemplateId.IndirectIse9.Translate(), LabelTemplateId.IndirectIse9);
-                    AddTemplateItem(LabelTemplateId.Equals6.Translate(), LabelTemplateId.Equals6);
-                    AddTemplateItem(LabelTemplateId.Equals3.Translate(), LabelTemplateId.Equals3);
-                    AddTemplateItem(LabelTemplateId.IndirectIse3.Translate(), LabelTemplateId.IndirectIse3);
-                    AddTemplateItem(LabelTemplateId.IndirectIse6.Translate(), LabelTemplateId.IndirectIse6);
-                    AddTemplateItem(LabelTemplateId.Equals9.Translate(), LabelTemplateId.Equals9);
+                    AddTemplateItem(PrintLabelTranslator.Translate(LabelTemplateId.Equals1), LabelTemplateId.Equals1);
+                    AddTemplateItem(PrintLabelTranslator.Translate(LabelTemplateId.Qualitative3), LabelTemplateId.Qualitative3);
+                    AddTemplateItem(PrintLabelTranslator.Translate(LabelTemplateId.ImmunAss6), LabelTemplateId.ImmunAss6);
+                    AddTemplateItem(PrintLabelTranslator.Translate(LabelTemplateId.Qualitative6), LabelTemplateId.Qualitative6);
+                    AddTemplateItem(PrintLabelTranslator.Translate(LabelTemplateId.IndirectIse9), LabelTemplateId.IndirectIse9);
+                    AddTemplateItem(PrintLabelTranslator.Translate(LabelTemplateId.Equals6), LabelTemplateId.Equals6);
+                    AddTemplateItem(PrintLabelTranslator.Translate(LabelTemplateId.Equals3), LabelTemplateId.Equals3);
+                    AddTemplateItem(PrintLabelTranslator.Translate(LabelTemplateId.IndirectIse3), LabelTemplateId.IndirectIse3);
+                    AddTemplateItem(PrintLabelTranslator.Translate(LabelTemplateId.IndirectIse6), LabelTemplateId.IndirectIse6);
+                    AddTemplateItem(PrintLabelTranslator.Translate(LabelTemplateId.Equals9), LabelTemplateId.Equals9);
                 }
 
                 // Nullable Equals also matches the null template id, so a configuration without a

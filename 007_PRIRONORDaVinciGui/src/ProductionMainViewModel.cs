@@ -35,6 +35,7 @@ using ILoadcellSettings = PRIRONOR.DaVinci.Devices.Loadcell.ILoadcellSettings;
 using IProduction = PRIRONOR.DaVinci.Devices.Production.IProduction;
 using OperatingState = PRIRONOR.DaVinci.Devices.Loadcell.Generated.OperatingState;
 using ServiceLocator = PRIRONOR.DaVinci.Base.Ioc.ServiceLocator;
+using KeyMode = PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal.KeyMode;
 
 namespace PRIRONOR.DaVinci.Gui
 {
@@ -1209,8 +1210,8 @@ namespace PRIRONOR.DaVinci.Gui
 
     private void UpdateCommands()
     {
-      AisProcessCommandsEnabled = (_ais.KeyMode == KeyMode.UisAndLis || _ais.KeyMode == KeyMode.LisOnly);
-      CommandExecutionEnabled = (_ais.KeyMode == KeyMode.UisOnly || _ais.KeyMode == KeyMode.LisOnly);
+      AisProcessCommandsEnabled = (_ais.KeyMode == KeyMode.ExecuteAndSend || _ais.KeyMode == KeyMode.Send);
+      CommandExecutionEnabled = (_ais.KeyMode == KeyMode.Execute || _ais.KeyMode == KeyMode.Send);
     }
 
     private void AisOnKeyModeChanged(object sender, EventArgs e)

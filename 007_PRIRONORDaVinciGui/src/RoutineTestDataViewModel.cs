@@ -311,7 +311,7 @@ namespace PRIRONOR.DaVinci.Gui
                     // The unit comes from the first step's weight, so null is returned when there
                     // are no steps, even if a standard deviation is set.
                     return StepDetailsViewModel0 == null ? null : WeightHelper.FormatNotMeasuredWeight(_routineTestData.StandardDeviation,
-                        StepDetailsViewModel0.WeightStep.WeightUnit);
+                        StepDetailsViewModel0.WeightStep.WeightUnit, "---");
                 }
             }
         }
@@ -386,7 +386,7 @@ namespace PRIRONOR.DaVinci.Gui
                 using (new LockScope(ServiceLock.Instance))
                 {
                     Weight minimum = _routineTestData.PowderTestData != null ? _routineTestData.PowderTestData.Minimum : null;
-                    return WeightHelper.FormatMeasuredWeight(minimum);
+                    return WeightHelper.FormatMeasuredWeight(minimum, "---");
                 }
             }
         }
@@ -398,7 +398,7 @@ namespace PRIRONOR.DaVinci.Gui
                 using (new LockScope(ServiceLock.Instance))
                 {
                     Weight maximum = _routineTestData.PowderTestData != null ? _routineTestData.PowderTestData.Maximum : null;
-                    return WeightHelper.FormatMeasuredWeight(maximum);
+                    return WeightHelper.FormatMeasuredWeight(maximum, "---");
                 }
             }
         }
@@ -410,7 +410,7 @@ namespace PRIRONOR.DaVinci.Gui
                 using (new LockScope(ServiceLock.Instance))
                 {
                     Weight average = _routineTestData.PowderTestData != null ? _routineTestData.PowderTestData.Average : null;
-                    return WeightHelper.FormatNotMeasuredWeight(average);
+                    return WeightHelper.FormatNotMeasuredWeight(average, "---");
                 }
             }
         }
@@ -422,7 +422,7 @@ namespace PRIRONOR.DaVinci.Gui
                 using (new LockScope(ServiceLock.Instance))
                 {
                     Weight standardDeviation = _routineTestData.PowderTestData != null ? _routineTestData.PowderTestData.StandardDeviation : null;
-                    return WeightHelper.FormatNotMeasuredWeight(standardDeviation);
+                    return WeightHelper.FormatNotMeasuredWeight(standardDeviation, "---");
                 }
             }
         }
@@ -462,7 +462,7 @@ namespace PRIRONOR.DaVinci.Gui
                 using (new LockScope(ServiceLock.Instance))
                 {
                     Weight targetWeight = _routineTestData.PowderTestData != null ? _routineTestData.PowderTestData.TargetWeight : null;
-                    return WeightHelper.FormatNotMeasuredWeight(targetWeight);
+                    return WeightHelper.FormatNotMeasuredWeight(targetWeight, "---");
                 }
             }
         }
@@ -487,7 +487,7 @@ namespace PRIRONOR.DaVinci.Gui
                     Weight tolerance = _routineTestData.PowderTestData != null ? _routineTestData.PowderTestData.Tolerance : null;
                     // A missing tolerance shows "---" instead of going through the weight
                     // formatter.
-                    return tolerance == null ? "---" : "±{0}".FormatInvariant(WeightHelper.FormatNotMeasuredWeight(tolerance));
+                    return tolerance == null ? "---" : "±{0}".FormatInvariant(WeightHelper.FormatNotMeasuredWeight(tolerance, "---"));
                 }
             }
         }
@@ -500,7 +500,7 @@ namespace PRIRONOR.DaVinci.Gui
                 {
                     Weight standardDeviationLimit = _routineTestData.PowderTestData != null ?
                         _routineTestData.PowderTestData.StandardDeviationLimit : null;
-                    return WeightHelper.FormatNotMeasuredWeight(standardDeviationLimit);
+                    return WeightHelper.FormatNotMeasuredWeight(standardDeviationLimit, "---");
                 }
             }
         }

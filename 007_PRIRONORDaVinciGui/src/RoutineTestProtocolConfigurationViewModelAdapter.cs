@@ -211,7 +211,7 @@ namespace PRIRONOR.DaVinci.Gui
                                        _adapterHelper.CreateCheckBoxElement(RoutineTestProtocolPart.SettingsTechPrintDate),
                                        ProtocolSectionViewElement<RoutineTestProtocolPart>.CreateSettingsGroupTitle(SettingsGroupTitleLayoutKey),
                                        _adapterHelper.CreateCheckBoxElement(RoutineTestProtocolPart.ProtocolFootnotes),
-                                       _adapterHelper.CreateCheckBoxElement(RoutineTestProtocolPart.SignaturePage)
+                                       _adapterHelper.CreateCheckBoxElement(RoutineTestProtocolPart.Signature)
                                    };
 
             var chemicalElements = new List<ProtocolSectionViewElement<RoutineTestProtocolPart>>

@@ -18,6 +18,7 @@ namespace PRIRONOR.DaVinci.Gui {
   using PRIRONOR.Spectra.XamlBridge.Framework.Input;
   using PRIRONOR.Spectra.XamlBridge.Framework.View;
   using ViewKeys = PRIRONOR.DaVinci.Gui.Navigation.ViewKeys;
+  using RoutineTestResult = PRIRONOR.DaVinci.Database.RoutineTestResult;
 
 
   /// <summary>

@@ -631,7 +631,7 @@ namespace PRIRONOR.DaVinci.Gui
             // _fileServiceType holds the enum value that is saved, and _automaticExportTarget
             // holds only its translated display text. Both must be set together.
             _fileServiceType = SystemSettings.Communication.AutomaticExportTarget;
-            _automaticExportTarget = SystemSettings.Communication.AutomaticExportTarget.Translate();
+            _automaticExportTarget = ValueTranslator.Translate(SystemSettings.Communication.AutomaticExportTarget);
             this.OnPropertyChanged((string)null);
         }
 
@@ -659,7 +659,7 @@ namespace PRIRONOR.DaVinci.Gui
             var selections = CreateAutomaticExportTargetSelection();
             this.ShowSelection(LocalizationHelper.Translate("{SystemSettingsGeneralViewContentAutomaticExportTarget}")
                         , selections.Keys
-                        , _fileServiceType.Translate()
+                        , ValueTranslator.Translate(_fileServiceType)
                         , (selected, isInputAccepted) =>
                         {
                             // The selected text is mapped back to the enum through the same
@@ -683,12 +683,12 @@ namespace PRIRONOR.DaVinci.Gui
         {
             var selections = new Dictionary<string, FileTransferType>
                                  {
-                                    { FileTransferType.None.Translate(), FileTransferType.None },
+                                    { ValueTranslator.Translate(FileTransferType.None), FileTransferType.None },
                                  };
 
             if (SystemSettings.Communication.FileServerEnabled)
             {
-                selections.Add(FileTransferType.FileServer.Translate(), FileTransferType.FileServer);
+                selections.Add(ValueTranslator.Translate(FileTransferType.FileServer), FileTransferType.FileServer);
             }
 
             return selections;
@@ -701,7 +701,7 @@ namespace PRIRONOR.DaVinci.Gui
         private void HandleUserManagementModeCommand()
         {
             // 61805: Disallow modifying user management settings at runtime if device is blocked
-            if (ServiceLocator.Default.GetInstance<IDaVinciApplication>().BlockState != BlockState.NotBlocked)
+            if (ServiceLocator.Default.GetInstance<IDaVinciApplication>().BlockState != BlockState.Unblocked)
             {
                 var messageBox = ServiceLocator.Default.GetInstance<IMessageBoxGuiService>();
 

@@ -298,12 +298,12 @@ namespace PRIRONOR.DaVinci.Gui {
       // the switch below throws.
       IsDeterminationTypeSolid = method.DeterminationType == DensityDeterminationType.Solid;
       IsDeterminationTypeSinker = method.DeterminationType == DensityDeterminationType.Sinker;
-      IsDeterminationTypePycno = method.DeterminationType == DensityDeterminationType.Pycnometer;
+      IsDeterminationTypePycno = method.DeterminationType == DensityDeterminationType.Pycno;
 
       // Only the branch for the current type writes its fields. Fields of the other types keep
       // whatever they held before, so they must stay hidden when their flag is false.
       switch(method.DeterminationType) {
-        case DensityDeterminationType.Pycnometer:
+        case DensityDeterminationType.Pycno:
           UpdateDeterminationWithPycnoProperties(item);
           break;
 

@@ -1328,7 +1328,7 @@ namespace PRIRONOR.DaVinci.Gui
                     // The band between the first and second upper tolerance shares the "above
                     // upper tolerance" text fields; only the visibility flag tells the view which
                     // band the count belongs to.
-                    case ToleranceStateStatisticsLevel.BetweenFirstAndSecondUpperTolerance:
+                    case ToleranceStateStatisticsLevel.BetweenUpperAndSecondUpperTolerance:
                         this.IsNumberOfItemsBetweenFirstAndSecondUpperToleranceVisible = true;
                         this.NumberOfItemsAboveUpperTolerance = statistics.Count.ToString(CultureInfo.InvariantCulture);
                         this.NumberOfItemsAboveUpperToleranceInPercent = StringHelper.Format("{0} {1}", statistics.CountInPercent, "%");
@@ -1366,7 +1366,7 @@ namespace PRIRONOR.DaVinci.Gui
                         break;
                     // The band between the first and second lower tolerance reuses the "below
                     // lower tolerance" text fields, as the upper band does.
-                    case ToleranceStateStatisticsLevel.BetweenFirstAndSecondLowerTolerance:
+                    case ToleranceStateStatisticsLevel.BetweenLowerAndSecondLowerTolerance:
                         this.IsNumberOfItemsBetweenFirstAndSecondLowerToleranceVisible = true;
                         this.NumberOfItemsBelowLowerTolerance = statistics.Count.ToString(CultureInfo.InvariantCulture);
                         this.NumberOfItemsBelowLowerToleranceInPercent = StringHelper.Format("{0} {1}", statistics.CountInPercent, "%");

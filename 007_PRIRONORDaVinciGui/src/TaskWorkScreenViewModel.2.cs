@@ -173,7 +173,7 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         void OnSystemSettingsBalancePropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.IsPropertyNotified(nameof(BalanceSettings.DateFormat))
+            if (e.IsPropertyNotified(nameof(IBalanceSettings.DateFormat))
                         && _currentMethod != null)
             {
                 // The parameter view model is rebuilt rather than updated, so it picks up the

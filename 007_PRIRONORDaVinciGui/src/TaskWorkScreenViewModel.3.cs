@@ -370,7 +370,7 @@ namespace PRIRONOR.DaVinci.Gui
 
       // The sample changer workflow takes precedence over the item workflow's dosing process
       // provider.
-      var processState = currentSampleChangerWorkflow as IDosingProcessStateProvider
+      var processState = currentSampleChangerWorkflow as BusinessLogic.DosingWorkflow.IDosingProcessStateProvider
                          ?? (currentItemWorkflow as IDosingWeighingItemWorkflow)?.DosingProcessStateProvider;
 
       if (processState != null)

@@ -612,8 +612,8 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                // The indicator text is hidden only for IndicatorColor.Undefined.
-                return _indicatorColor != IndicatorColor.Undefined;
+                // The indicator text is hidden only for IndicatorColor.None.
+                return _indicatorColor != IndicatorColor.None;
             }
         }
 
@@ -1048,14 +1048,14 @@ namespace PRIRONOR.DaVinci.Gui
         {
             var selections = new Dictionary<string, IndicatorColor>
             {
-                { ToleranceProfileValueTranslator.Translate(IndicatorColor.Undefined), IndicatorColor.Undefined },
+                { ToleranceProfileValueTranslator.Translate(IndicatorColor.None), IndicatorColor.None },
                 { ToleranceProfileValueTranslator.Translate(IndicatorColor.White), IndicatorColor.White },
                 { ToleranceProfileValueTranslator.Translate(IndicatorColor.Black), IndicatorColor.Black },
                 { ToleranceProfileValueTranslator.Translate(IndicatorColor.Green), IndicatorColor.Green },
                 { ToleranceProfileValueTranslator.Translate(IndicatorColor.Blue), IndicatorColor.Blue },
                 { ToleranceProfileValueTranslator.Translate(IndicatorColor.Yellow), IndicatorColor.Yellow },
                 { ToleranceProfileValueTranslator.Translate(IndicatorColor.Red), IndicatorColor.Red },
-                { ToleranceProfileValueTranslator.Translate(IndicatorColor.Grey), IndicatorColor.Grey }
+                { ToleranceProfileValueTranslator.Translate(IndicatorColor.Neutral), IndicatorColor.Neutral }
             };
 
             var selectionService = ServiceLocator.Default.GetInstance<ISelectionService>();

@@ -664,7 +664,7 @@ namespace PRIRONOR.DaVinci.Gui
     {
       // While the application is in any state other than NotBlocked, only routine tests are
       // offered: the routine tests list is selected and user-defined methods are not.
-      IsBlocked = ServiceLocator.Default.GetInstance<IDaVinciApplication>().BlockState != BlockState.NotBlocked;
+      IsBlocked = ServiceLocator.Default.GetInstance<IDaVinciApplication>().BlockState != BlockState.Unblocked;
 
       // Selecting one list clears the others through its setter, so the false assignments that
       // follow only take effect when neither list is selected here. Manual operations are not

@@ -962,7 +962,7 @@ namespace PRIRONOR.DaVinci.Gui
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Yards), UnitFontSize.Standard },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Gram), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Pound), UnitFontSize.Large },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Milligrams), UnitFontSize.Large },
+                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Milligram), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Newton), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Oz), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.GrAvoirdupois), UnitFontSize.Large },

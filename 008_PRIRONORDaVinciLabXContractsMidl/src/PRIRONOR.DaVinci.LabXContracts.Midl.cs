@@ -677,6 +677,8 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Default
         /// </summary>
         Default = 0,
+        ConvertToForegroundColor = 9,
+        ConvertToBackgroundColor = 10,
     }
     
     /// <summary>

@@ -11,5 +11,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Application
         BlockedTestFailed,
         BlockedAdjustmentFailed,
         BlockedCalibrationExpired,
+        Activated,
+        Blocked,
+        Free,
+        InstrumentBlocked,
+        Unblocking,
     }
 }

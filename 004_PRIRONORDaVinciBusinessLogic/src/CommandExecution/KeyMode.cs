@@ -8,6 +8,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.CommandExecution
         Disabled,
         NotifyOnly,
         NotifyAndExecute,
-        ExecuteOnly
+        ExecuteOnly,
+        AccessIsDenied,
+        Enabled,
+        Hidden,
+        Normal,
+        NotUsable,
+        VisibleDisabled,
     }
 }

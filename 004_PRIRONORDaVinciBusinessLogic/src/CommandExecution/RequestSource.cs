@@ -6,6 +6,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.CommandExecution
     public enum RequestSource
     {
         Gui,
-        Switch
+        Switch,
+        System,
     }
 }

@@ -3,6 +3,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
     public enum AutomaticDoorMode
     {
         Automated,
-        Manual
+        Manual,
+        ApertureSelect,
     }
 }

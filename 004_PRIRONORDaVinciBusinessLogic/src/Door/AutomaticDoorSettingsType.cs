@@ -8,6 +8,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
         RightWithInner,
         RightWithoutInner,
         Top,
-        Flap
+        Flap,
+        Default,
+        InnerDoor,
+        TopDoor,
+        LeftDoor,
+        LinearShelve,
+        OuterDoor,
+        RightDoor,
+        ViennaExpansion,
     }
 }

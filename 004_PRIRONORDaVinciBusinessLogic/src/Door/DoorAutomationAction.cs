@@ -8,6 +8,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
         NoAction,
         Toggle,
         ToggleLeft,
-        ToggleRight
+        ToggleRight,
+        Enabled,
     }
 }

@@ -7,6 +7,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
     {
         Started,
         NoLiquidHeadAttached,
-        NoPumpConnected
+        NoPumpConnected,
+        Done,
+        NoLiquidHeadFound,
     }
 }

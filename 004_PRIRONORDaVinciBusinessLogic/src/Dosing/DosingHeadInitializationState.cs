@@ -6,6 +6,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
     public enum DosingHeadInitializationState
     {
         Finished,
-        Failed
+        Failed,
+        Ok,
     }
 }

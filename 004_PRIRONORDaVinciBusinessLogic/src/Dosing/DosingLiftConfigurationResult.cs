@@ -10,6 +10,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
         DosingPositionNotReachable,
         PositionedDueToOverload,
         PositionedDueToBlocking,
-        Positioned
+        Positioned,
+        CannotMoveToOverloadPosition,
+        DosingLiftOverloaded,
+        DosingLiftBlocked,
+        DosingLiftOverload,
+        TimeoutOccured,
     }
 }

@@ -11,6 +11,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
         PositionedDueToBlocking,
         Positioned,
         [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "PinUp")]
-        PinUpDownMotorError
+        PinUpDownMotorError,
+        DosingLiftBlocked,
+        HeadCouplingNotPossible,
+        Successful,
 	}
 }

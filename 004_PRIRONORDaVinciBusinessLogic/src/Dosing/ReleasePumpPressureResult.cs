@@ -6,6 +6,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
     public enum ReleasePumpPressureResult
     {
         Started,
-        NoPumpConnected
+        NoPumpConnected,
+        Done,
     }
 }

@@ -44,5 +44,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
         /// Wrong drip tray mounted.
         /// </summary>
         WrongDripTrayMounted,
+        ElectrostaticDetectionElectrodeFastLower,
+        ElectrostaticDetectionElectrodeFastUpper,
+        ElectrostaticDetectionNotSupportedWithSmartSample,
+        ElectrostaticDetectionPositive,
+        ElectrostaticDetectionUnknown,
+        ElectrostaticDetectionWeightChangeWhileMeasuring,
+        Unknown,
     }
 }

@@ -18,6 +18,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
     /// <summary>
     /// Paused because an adjustment failed.
     /// </summary>
-    AdjustmentFailed
+    AdjustmentFailed,
+    UserRequestedPause,
   }
 }

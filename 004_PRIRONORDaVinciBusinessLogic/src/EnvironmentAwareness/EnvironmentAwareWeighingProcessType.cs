@@ -17,6 +17,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness
     CreateMeanValueResultDelayed,
     Tare,
     Zero,
-    InitialZero
+    InitialZero,
+    AdjustingInitialZero,
   }
 }

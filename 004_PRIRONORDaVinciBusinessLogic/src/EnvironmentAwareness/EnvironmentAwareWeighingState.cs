@@ -70,6 +70,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness
     /// <summary>
     /// Waiting until the evaluation of the static detection state was canceled.
     /// </summary>
-    CancelingEvaluatingStaticDetectionState
+    CancelingEvaluatingStaticDetectionState,
+    CancellingInitialZero,
+    CancellingMeasurement,
+    CancellingStaticDetection,
+    CancellingTaring,
+    CancellingZeroing,
+    DetectingStaticAfterNeutralization,
+    DetectingStaticForFirstTime,
+    Measuring,
+    Neutralizing,
+    TaringBalance,
+    WaitingForDecision,
+    ZeroingBalance,
   }
 }

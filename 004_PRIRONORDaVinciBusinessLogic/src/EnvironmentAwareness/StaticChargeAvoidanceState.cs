@@ -23,6 +23,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness
     /// <summary>
     /// Static charges are being removed.
     /// </summary>
-    Removing
+    Removing,
+    Detecting,
   }
 }

@@ -43,6 +43,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness
     /// <summary>
     /// Static charges are being removed by internal ionizers only.
     /// </summary>
-    RemovingOnlyInternal
+    RemovingOnlyInternal,
+    AntiStatic,
+    DischargingExternalAndInternal,
+    AntiStaticFirstWrong,
+    AntiStaticSecondWrong,
+    ChargeDetection,
+    DischargingExternal,
+    DischargingInternal,
+    NoDetectionPossible,
+    NoStaticCharge,
+    StaticChargeDetected,
+    StaticChargeRemoval_Completed,
+    StaticChargeRemoval_Hold,
+    StaticChargeRemoval_Operation,
   }
 }

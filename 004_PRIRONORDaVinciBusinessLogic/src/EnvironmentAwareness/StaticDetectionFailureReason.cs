@@ -38,6 +38,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness
     /// <summary>
     /// A wrong drip tray is mounted.
     /// </summary>
-    WrongDripTrayMounted
+    WrongDripTrayMounted,
+    ProbeResistanceToLow,
+    BalanceModelNotSupported,
+    DetectionNotDoneYet,
+    InternalStateFailure,
+    NoDetectableMaterialOnBalance,
+    ProbeResistanceToHigh,
+    SinkVoltageError,
+    SourceVoltageError,
+    StaticIndicatorIsNotStable,
+    StaticMeasurementWithSmartsampleNotPossible,
+    StaticValueIsToReceiving,
+    UnstableWeighingResult,
   }
 }

@@ -33,6 +33,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.FirmwareUpdate
     /// <summary>
     /// Firmware update (new device FW &gt; terminal) performed automatically after start-up due to device replacement
     /// </summary>
-    AutomaticRollback
+    AutomaticRollback,
+    ManualInstallationAfterReplacement,
+    UpdateOverInternet,
+    UpdateOverStorage,
+    AdditionalInstallation,
+    Regular,
+    RetryRollback,
+    RollBackAsNotASupportedPlatform,
+    RollBackOverInternet,
+    UpdateAtStart,
   }
 }

@@ -93,6 +93,31 @@ namespace PRIRONOR.DaVinci.BusinessLogic.FirmwareUpdate
     /// <summary>
     /// Waiting for confirmations
     /// </summary>
-    ConfirmingInstallationFinish
+    ConfirmingInstallationFinish,
+    PackageSelection,
+    SourceSelection,
+    ApplyingCancelled,
+    ApplyingCompletionChecking,
+    ApplyingConfirmation,
+    ApplyingFinished,
+    ApplyingGoingBack,
+    ApplyingStarted,
+    ExtractConfig,
+    Incompatibility,
+    Initializing,
+    LegalForTrade,
+    PackageError,
+    ProcessError,
+    Restart,
+    RestartWebserver,
+    RollbackCancelling,
+    RollbackGoingBack,
+    RollbackListing,
+    SourceError,
+    AbleToUpdate,
+    AskingForUpdating,
+    Cancelling,
+    ConfigureSourceNetworkSettings,
+    NotApplicable,
   }
 }

@@ -8,5 +8,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
     DateFilter, 
     UsersFilter,
     IdRangeFilter,
+    DateRange,
+    UserAndId,
+    UserNames,
   }
 }

@@ -22,6 +22,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
     /// <summary>
     /// Values are stored and compared by name, so renaming one affects persisted selections.
     /// </summary>
-    Sqc
+    Sqc,
+    AdHoc,
+    AutomatedDosingPredefinedItems,
+    SimpleFormulationPredefinedItems,
+    SolutionPredefinedItems,
+    Weighing,
+    WeighingPredefinedItems,
   }
 }

@@ -23,6 +23,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
     OperationCouldNotBeCanceled,
 
     // A quantos backend module needs to be available, but is not.
-    RequiredQuantosModuleNotAvailable
+    RequiredQuantosModuleNotAvailable,
+    QuantosPortNotAvailable,
   }
 }

@@ -15,6 +15,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
     /// <summary>
     /// Interval weighing drives a stream of sampled weights.
     /// </summary>
-    IntervalWeighing
+    IntervalWeighing,
+    Automatic,
   }
 }

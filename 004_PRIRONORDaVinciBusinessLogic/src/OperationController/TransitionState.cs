@@ -9,6 +9,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.OperationController
         RequestingStart,
         Starting,
         RequestingCancel,
-        Cancelling
+        Cancelling,
+        Busy,
+        Backtesting,
+        NotRunning,
+        TransitionFinished,
     }
 }

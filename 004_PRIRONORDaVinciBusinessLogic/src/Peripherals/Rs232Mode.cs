@@ -8,6 +8,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
         No7,
         Even7,
         Odd7,
-        No8
+        No8,
+        CashdrawerControl,
+        FullFunctionality,
+        GrayMarkCtrl,
+        Keyboard,
+        LibHm,
+        RS232,
+        RS232_9Bit,
+        TransmitData,
     }
 }

@@ -10,6 +10,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
         Connected,
         Disconnecting,
         Error,
-        SoftwareUpdateInProgress
+        SoftwareUpdateInProgress,
+        NotConnected,
     }
 }

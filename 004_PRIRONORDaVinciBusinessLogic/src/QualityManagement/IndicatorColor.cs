@@ -43,6 +43,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement
         /// <summary>
         /// Black color.
         /// </summary>
-        Black
+        Black,
+        Off,
     }
 }

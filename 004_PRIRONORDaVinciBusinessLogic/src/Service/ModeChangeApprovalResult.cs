@@ -18,5 +18,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
         OperationIsRunning,
         UiNotReady,
         BalanceResetRequested,
+        Denied,
+        Forbidden,
     }
 }

@@ -24,5 +24,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
         /// StartLarsConnection.
         /// </summary>
         StartLarsConnection,
+        LarsModeActivation,
+        ServiceModeActivation,
+        ServiceModeDeactivation,
+        UserModeActivation,
     }
 }

@@ -13,6 +13,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
         /// <summary>
         /// The weight value in output continuously.
         /// </summary>
-        Continuous = 1
+        Continuous = 1,
+        Custom = 2,
     }
 }

@@ -13,6 +13,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
         Pm,
 
         /// <summary>AT+PRIRONOR command format.</summary>
-        AtMt
+        AtMt,
+        Custom,
+        Extended,
+        Simple,
     }
 }

@@ -18,6 +18,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
         /// <summary>
         /// The media transfer protocol
         /// </summary>
-        MediaTransferProtocol = 2
+        MediaTransferProtocol = 2,
+        FileServer = 3,
+        None = 4,
+        LocalFileTransfer = 5,
+        UsbTransfer = 6,
     }
 }

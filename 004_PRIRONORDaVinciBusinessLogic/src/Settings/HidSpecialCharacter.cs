@@ -39,6 +39,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
         Enter,
 
         /// <summary>Space</summary>
-        Space
+        Space,
+        Colon,
+        XPlusx,
     }
 }

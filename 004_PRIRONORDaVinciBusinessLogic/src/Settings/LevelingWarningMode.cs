@@ -7,6 +7,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
     {
         Off,
         OptionalLeveling,
-        ForcedLeveling
+        ForcedLeveling,
+        On,
+        Simple,
+        SimpleWarningOnlyOnWeighingAction,
+        DeactivateWarning,
+        EnforceWarning,
     }
 }

@@ -9,6 +9,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
         Hid = 0,
         MtSics = 1,
         MtSicsCustom = 2,
-        Both = 100
+        Both = 100,
+        UsbHidPlusFakeKeyboard = 101,
+        UsbHid = 102,
+        ComPort = 103,
     }
 }

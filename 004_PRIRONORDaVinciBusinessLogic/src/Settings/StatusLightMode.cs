@@ -7,6 +7,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
     {
         Active,
         ActiveWithoutGreen,
-        Inactive
+        Inactive,
+        AlwaysOff,
+        AlwaysOn,
+        AuthenticationPending,
     }
 }

@@ -7,6 +7,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
         /// </summary>
         Inactive,
         Public,
-        MCLink
+        MCLink,
+        NoWebServiceSupport,
+        Local,
+        Off,
+        Remote,
     }
 }

@@ -9,6 +9,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.SystemMessage
         SystemTolerance,
         AsFoundFailure,
         AsLeftFailure,
-        GeneralFailure
+        GeneralFailure,
+        AdjustmentTestFailedAsFound,
+        AdjustmentTestFailedAsLeft,
+        AdjustmentDue,
+        SystemLimitsExceeded,
+        LevelingAid,
     }
 }

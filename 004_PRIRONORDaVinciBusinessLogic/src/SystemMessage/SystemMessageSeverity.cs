@@ -8,6 +8,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.SystemMessage
         Information,
         Warning,
         Error,
-        Fatal
+        Fatal,
+        Critical,
+        AutoServiceCritical,
+        End,
+        Failure,
+        Fault,
+        Maintenance,
     }
 }

@@ -24,6 +24,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
         /// <summary>
         /// No target is set.
         /// </summary>
-        NothingIsSet
+        NothingIsSet,
+        CountingBack,
+        EndlessMinus,
+        EndlessPlus,
+        None,
+        UntilNextNetWeight,
     }
 }

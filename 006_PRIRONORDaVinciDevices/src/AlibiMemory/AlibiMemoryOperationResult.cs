@@ -10,6 +10,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory
 
         GeneralError,
 
-        OperationRefused
+        OperationRefused,
+        None,
     }
 }

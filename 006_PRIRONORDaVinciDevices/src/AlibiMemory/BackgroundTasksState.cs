@@ -8,6 +8,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory
         /// </summary>
         Idle,
 
-        Running
+        Running,
+        Working,
     }
 }

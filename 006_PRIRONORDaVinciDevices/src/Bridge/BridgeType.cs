@@ -34,6 +34,13 @@ namespace PRIRONOR.DaVinci.Devices.Bridge
         DataBridge,
         Auto,
         Analyzer,
-        None = Unknown
+        None = Unknown,
+        MT80_120_200Delta_410 = 25,
+        ANT = 26,
+        DAL = 27,
+        MM26rc535 = 28,
+        ModuleBridge = 29,
+        MTSmallModulo = 30,
+        XBR150 = 31,
     }
 }

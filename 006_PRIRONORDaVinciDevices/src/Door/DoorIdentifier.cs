@@ -50,6 +50,10 @@ namespace PRIRONOR.DaVinci.Devices.Door
         InnerRightDoor = RightInner,
         InnerLeftDoor = LeftInner,
         DoorInnerRight = RightInner,
-        DoorInnerLeft = LeftInner
+        DoorInnerLeft = LeftInner,
+        LowerCenter = 31,
+        Right = 32,
+        UpperLeft = 33,
+        UpperRight = 34,
     }
 }

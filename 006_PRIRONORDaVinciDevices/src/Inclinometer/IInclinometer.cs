@@ -39,7 +39,7 @@ namespace PRIRONOR.DaVinci.Devices.Inclinometer
         OutOfRangeToRight,
         OutOfRangeOverLevel,
         OutOfRange,
-        InRange
+        InRange,
     }
 
     /// <summary>

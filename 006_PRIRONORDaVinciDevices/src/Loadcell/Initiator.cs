@@ -16,6 +16,11 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell
       Sics,
       Service,
       KeyEnter,
-      AddToResultCommand
+      AddToResultCommand,
+      Application,
+      Command,
+      Unknown,
+      Cover,
+      Manual,
    }
 }

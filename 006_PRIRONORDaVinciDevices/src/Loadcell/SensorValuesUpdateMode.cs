@@ -7,6 +7,8 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell
       /// </summary>
       Off,
       Slow,
-      Fast
+      Fast,
+      Full,
+      Weighing,
    }
 }

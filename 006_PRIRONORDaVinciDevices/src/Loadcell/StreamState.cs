@@ -16,6 +16,9 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell
       Suspended,
       Started,
       Ignore,
-      Active = Running
+      Active = Running,
+      Invalid = 10,
+      Undefined = 11,
+      Valid = 12,
    }
 }

@@ -47,6 +47,11 @@ namespace PRIRONOR.DaVinci.Devices.Peripherals {
         DavinciRmPrinter = 64,
         DavinciRePrinter = 65,
         EpsonP58 = P58,
-        EpsonP56 = P56
+        EpsonP56 = P56,
+        UsbHostP52 = 66,
+        UsbHostP56 = 67,
+        UsbHostP58 = 68,
+        UsbRsP42 = 69,
+        UsbRsSics = 70,
     }
 }

@@ -32,6 +32,8 @@ namespace PRIRONOR.DaVinci.Devices.QualityManagement {
         FixedStaticTare,
         FixedStaticExternalUnknownMethod,
         FixedDynamic,
-        DynamicUser
+        DynamicUser,
+        None,
+        Off,
     }
 }

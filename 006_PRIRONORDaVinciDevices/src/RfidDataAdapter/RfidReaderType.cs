@@ -26,6 +26,13 @@ namespace PRIRONOR.DaVinci.Devices.RfidDataAdapter {
         SmartSample,
         RFIDUSB,
         None,
-        Bluetooth
+        Bluetooth,
+        Low,
+        Smart,
+        DosingModule,
+        Easy,
+        EasyScanModule,
+        Mobile,
+        Usb,
     }
 }

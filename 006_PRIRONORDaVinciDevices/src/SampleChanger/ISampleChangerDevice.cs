@@ -10,7 +10,12 @@ namespace PRIRONOR.DaVinci.Devices.SampleChanger {
         // values read by 004 BusinessLogic
         Error,
         RackAvailable,
-        Ready = Ok
+        Ready = Ok,
+        Initialized = 5,
+        Busy = 6,
+        NotConnected = 7,
+        NotReady = 8,
+        Off = 9,
     }
 
     public enum SampleChangerInitializeResult {

@@ -102,6 +102,8 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice {
         Undefined = Unknown,
         SampleChanger = ModulusSampleChanger,
         Mcp = ModulusMcp,
-        Dlift = ModulusDosingLift
+        Dlift = ModulusDosingLift,
+        LiquidDosingModule = 49,
+        PowderDosingModule = 50,
     }
 }

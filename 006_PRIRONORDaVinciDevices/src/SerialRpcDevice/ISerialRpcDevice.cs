@@ -26,7 +26,8 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice {
         Valid,
         ModuleCompletelySupported,
         UpdateRequired = Outdated,
-        Current = UpToDate
+        Current = UpToDate,
+        Actual = 6,
     }
 
     public enum SoftwareDownloadProgressStatus {
@@ -34,7 +35,9 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice {
         Failed,
         Succeeded,
         // values read by 004 BusinessLogic
-        Downloading = InProgress
+        Downloading = InProgress,
+        Canceled = 3,
+        Started = 4,
     }
 
     public enum SerialRpcDeviceState {
@@ -61,7 +64,10 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice {
         Ready = 14,
         LowLevelDevice = 15,
         InternalDevice = 16,
-        FourthHandshake = 17
+        FourthHandshake = 17,
+        Available = 18,
+        Closed = 19,
+        DataExchange = 20,
     }
 
     public interface ISerialRpcDevice : IDisposable {

@@ -81,7 +81,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     case DensityDeterminationWeighingItemWorkflowState.Zero:
                     case DensityDeterminationWeighingItemWorkflowState.Taring:
                     case DensityDeterminationWeighingItemWorkflowState.Tare:
-                    case DensityDeterminationWeighingItemWorkflowState.TareAborted:
+                    case DensityDeterminationWeighingItemWorkflowState.TaringAborted:
                     case DensityDeterminationWeighingItemWorkflowState.Weighing:
                     case DensityDeterminationWeighingItemWorkflowState.Weight:
                     case DensityDeterminationWeighingItemWorkflowState.WeightInAir:
@@ -122,7 +122,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
 
                     case DensityDeterminationWeighingItemWorkflowState.Taring:
                     case DensityDeterminationWeighingItemWorkflowState.Tare:
-                    case DensityDeterminationWeighingItemWorkflowState.TareAborted:
+                    case DensityDeterminationWeighingItemWorkflowState.TaringAborted:
                         // Only PowderInSolidLiquid gets the solid picture for taring. Pycnometer
                         // and sinker determinations both show the sinker picture.
                         var imageName = _determinationType == DensityDeterminationType.PowderInSolidLiquid ? "illustration_density_solid_1_place" : "illustration_density_sinker_1";
@@ -185,7 +185,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
 
                         case DensityDeterminationWeighingItemWorkflowState.Taring:
                         case DensityDeterminationWeighingItemWorkflowState.Tare:
-                        case DensityDeterminationWeighingItemWorkflowState.TareAborted:
+                        case DensityDeterminationWeighingItemWorkflowState.TaringAborted:
                             return _determinationType == DensityDeterminationType.PowderInSolidLiquid ?
                                 _localization.Translate("{DensityWorkflowInstructionTaringSolid}") :
                                 _localization.Translate("{DensityWorkflowInstructionTaringSinker}");
@@ -264,7 +264,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
 
                     case DensityDeterminationWeighingItemWorkflowState.Taring:
                     case DensityDeterminationWeighingItemWorkflowState.Tare:
-                    case DensityDeterminationWeighingItemWorkflowState.TareAborted:
+                    case DensityDeterminationWeighingItemWorkflowState.TaringAborted:
                         return _localization.Translate("{DensityWorkflowInstructionCommentTaring}", ok);
 
                     case DensityDeterminationWeighingItemWorkflowState.Weighing:
@@ -384,7 +384,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                 using (new LockScope(ServiceLock.Instance))
                 {
                     // Reset messagebox display
-                    if (_itemWorkflow.State != DensityDeterminationWeighingItemWorkflowState.TareAborted)
+                    if (_itemWorkflow.State != DensityDeterminationWeighingItemWorkflowState.TaringAborted)
                     {
                         // Leaving TareAborted clears the flag, so a later tare abort shows its box
                         // again.
@@ -519,7 +519,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
 
                     case DensityDeterminationWeighingItemWorkflowState.Taring:
                     case DensityDeterminationWeighingItemWorkflowState.Tare:
-                    case DensityDeterminationWeighingItemWorkflowState.TareAborted:
+                    case DensityDeterminationWeighingItemWorkflowState.TaringAborted:
                         return _localization.Translate("{DensityWorkflowStateTextTare}");
 
                     case DensityDeterminationWeighingItemWorkflowState.WeightInAir:

@@ -152,7 +152,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
         {
             // Uses the two-area layout with a warning icon, no service button and no close
             // callback.
-            ShowTwoAreaMessage(MessageBoxIcon.Warning, DosingProcessAbortReason.TargetWeightPlusTareWeightExceedsBalanceCapacity);
+            ShowTwoAreaMessage(MessageBoxIcon.Warning, DosingProcessAbortReason.TargetWeightPlusTareWeightExceedBalanceCapacity);
         }
 
         public void ShowCaptureWeightFailedWarningMessage()

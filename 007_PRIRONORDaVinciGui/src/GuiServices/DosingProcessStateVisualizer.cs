@@ -114,7 +114,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
 				case DosingProcessStep.DetectingStaticCharge:
 					DosingProcessStepVisualizer.VisualizeDetectingStaticCharge();
 					break;
-				case DosingProcessStep.WaitingForStaticChargeDetectionHandling:
+				case DosingProcessStep.WaitingForStaticChargeDetectedHandling:
 					// This step requires an interruption reason on the state. If it is null, Value
 					// throws InvalidOperationException.
 					DosingProcessStepVisualizer.VisualizeWaitingForStaticChargeDetectionHandling(nextProcessState.DosingProcessInterruptionReason.Value);
@@ -197,7 +197,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
 				case DosingProcessAbortReason.AbortedTargetWeightOverload:
 					DosingProcessFailureVisualizer.ShowDosingOverloadWarningMessage();
 					break;
-				case DosingProcessAbortReason.TargetWeightPlusTareWeightExceedsBalanceCapacity:
+				case DosingProcessAbortReason.TargetWeightPlusTareWeightExceedBalanceCapacity:
 					DosingProcessFailureVisualizer.ShowTargetWeightPlusTareWeightExceedsBalanceCapacityWarningMessage();
 					break;
 				case DosingProcessAbortReason.CaptureWeightFailed:

@@ -184,7 +184,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorDosingPositionUndefined}");
                 case DosingWorkflowValidationError.InsufficientRemainingQuantity:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorInsufficientRemainingQuantity}");
-                case DosingWorkflowValidationError.SubstanceNotMatching:
+                case DosingWorkflowValidationError.SubstanceDoesNotMatch:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorSubstanceNotMatching}");
                 case DosingWorkflowValidationError.SubstanceExpired:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorSubstanceExpired}");
@@ -220,7 +220,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorDensityOnRfidUndefined}");
                 case DosingWorkflowValidationError.InvalidDosingHeadData:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorInvalidDosingHeadData}");
-                case DosingWorkflowValidationError.IncompatibleDosingHeadDataVersion:
+                case DosingWorkflowValidationError.IncompatibleDataVersion:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorIncompatibleDataVersion}");
                 case DosingWorkflowValidationError.CorruptDosingHeadData:
                     return _localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorCorruptDosingHeadData}");
@@ -241,7 +241,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
         {
             StringBuilder invalidDosingHeadDataErrorMessage = new StringBuilder();
 
-            if (errors.Contains(DosingWorkflowValidationError.SubstanceNotMatching))
+            if (errors.Contains(DosingWorkflowValidationError.SubstanceDoesNotMatch))
             {
                 // The builder is still empty here, so the header is written directly, just as the
                 // helper would write it.
@@ -282,7 +282,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                 invalidDosingHeadDataErrorMessage.Append(_localization.Translate("{AutomatedDosingWeighingItemWorkflowStartValidationErrorInvalidDosingHeadData}"));
             }
 
-            if (errors.Contains(DosingWorkflowValidationError.IncompatibleDosingHeadDataVersion))
+            if (errors.Contains(DosingWorkflowValidationError.IncompatibleDataVersion))
             {
                 AddInvalidDosingHeadDataHeaderIfNecessary(invalidDosingHeadDataErrorMessage);
 

@@ -93,12 +93,12 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     case TitrationWeighingItemWorkflowState.NewContainerWaitingForRfidReader:
                     case TitrationWeighingItemWorkflowState.WaitingForRfidReader:
                     case TitrationWeighingItemWorkflowState.ProtectedRfidTagUsed:
-                    case TitrationWeighingItemWorkflowState.ReadingRfidTagFailed:
+                    case TitrationWeighingItemWorkflowState.ReadingTagFailed:
                     case TitrationWeighingItemWorkflowState.WaitingForRfidReaderToWrite:
                     case TitrationWeighingItemWorkflowState.RfidReaderNotFoundWhileWriting:
                     case TitrationWeighingItemWorkflowState.WritingToRfidTagFailed:
                     case TitrationWeighingItemWorkflowState.WritingToRfidTagWrongTagType:
-                    case TitrationWeighingItemWorkflowState.WrongRfidTagUsedForWriting:
+                    case TitrationWeighingItemWorkflowState.WrongTagForWriting:
                     case TitrationWeighingItemWorkflowState.WriteConfirmationsMissing:
                         return true;
                     // These tag-type failures are not error states here. They are reported through
@@ -200,9 +200,9 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     case TitrationWeighingItemWorkflowState.WritingToRfidTagFailedUnknownTagType:
                         illustrationPath = BuildIllustrationPath("illustration_RFID_read_write_container_{0}");
                         break;
-                    case TitrationWeighingItemWorkflowState.ReadingRfidTagFailed:
+                    case TitrationWeighingItemWorkflowState.ReadingTagFailed:
                     case TitrationWeighingItemWorkflowState.WritingToRfidTagFailed:
-                    case TitrationWeighingItemWorkflowState.WrongRfidTagUsedForWriting:
+                    case TitrationWeighingItemWorkflowState.WrongTagForWriting:
                     case TitrationWeighingItemWorkflowState.WriteConfirmationsMissing:
                         illustrationPath = BuildIllustrationPath("illustration_RFID_error_tag_position_container_{0}");
                         break;
@@ -281,11 +281,11 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                         titrationWorkflowImageTitle = LocalizationHelper.Translate("{TitrationWorkflowImageTitleCurrentContainer}");
                         break;
                     case TitrationWeighingItemWorkflowState.ProtectedRfidTagUsed:
-                    case TitrationWeighingItemWorkflowState.ReadingRfidTagFailed:
+                    case TitrationWeighingItemWorkflowState.ReadingTagFailed:
                     case TitrationWeighingItemWorkflowState.RfidReaderNotFoundWhileWriting:
                     case TitrationWeighingItemWorkflowState.WritingToRfidTagFailed:
                     case TitrationWeighingItemWorkflowState.WritingToRfidTagWrongTagType:
-                    case TitrationWeighingItemWorkflowState.WrongRfidTagUsedForWriting:
+                    case TitrationWeighingItemWorkflowState.WrongTagForWriting:
                     case TitrationWeighingItemWorkflowState.WriteConfirmationsMissing:
                         titrationWorkflowImageTitle = string.Empty;
                         break;
@@ -352,7 +352,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                                             ? LocalizationHelper.Translate("{TitrationWorkflowImageTextRfidTagSmartScan}")
                                             : LocalizationHelper.Translate("{TitrationWorkflowImageTextRfidTagEasyScan}");
                             break;
-                        case TitrationWeighingItemWorkflowState.ReadingRfidTagFailed:
+                        case TitrationWeighingItemWorkflowState.ReadingTagFailed:
                             titrationWorkflowImageText = LocalizationHelper.Translate("{TitrationWorkflowImageTextRfidReadingFailed}");
                             break;
                         case TitrationWeighingItemWorkflowState.ProtectedRfidTagUsed:
@@ -364,7 +364,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                         case TitrationWeighingItemWorkflowState.WriteConfirmationsMissing:
                             titrationWorkflowImageText = LocalizationHelper.Translate("{AccessRfidWritingFailed}");
                             break;
-                        case TitrationWeighingItemWorkflowState.WrongRfidTagUsedForWriting:
+                        case TitrationWeighingItemWorkflowState.WrongTagForWriting:
                             titrationWorkflowImageText = LocalizationHelper.Translate("{AccessRfidWrongRfidTag}");
                             break;
                         case TitrationWeighingItemWorkflowState.RfidReaderNotFoundWhileWriting:
@@ -435,7 +435,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     case TitrationWeighingItemWorkflowState.ProtectedRfidTagUsed:
                         titrationWorkflowInstruction = LocalizationHelper.Translate("{AccessRfidRequestToUseAnotherTag}");
                         break;
-                    case TitrationWeighingItemWorkflowState.ReadingRfidTagFailed:
+                    case TitrationWeighingItemWorkflowState.ReadingTagFailed:
                         titrationWorkflowInstruction = LocalizationHelper.Translate("{TitrationWorkflowInstructionRequestToAdjustPositionOrUseAnotherTag}");
                         break;
                     case TitrationWeighingItemWorkflowState.WritingToRfidTag:
@@ -450,7 +450,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     case TitrationWeighingItemWorkflowState.WriteConfirmationsMissing:
                         titrationWorkflowInstruction = LocalizationHelper.Translate("{AccessRfidRequestToAdjustTagPosition}");
                         break;
-                    case TitrationWeighingItemWorkflowState.WrongRfidTagUsedForWriting:
+                    case TitrationWeighingItemWorkflowState.WrongTagForWriting:
                         titrationWorkflowInstruction = LocalizationHelper.Translate("{AccessRfidRequestToPlaceCorrectTag}");
                         break;
                     case TitrationWeighingItemWorkflowState.RfidReaderNotFoundWhileWriting:
@@ -505,7 +505,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     case TitrationWeighingItemWorkflowState.ReadingRfidTagFailedPipetteTagType:
                     case TitrationWeighingItemWorkflowState.ReadingRfidTagFailedUnknownTagType:
                     case TitrationWeighingItemWorkflowState.ProtectedRfidTagUsed:
-                    case TitrationWeighingItemWorkflowState.ReadingRfidTagFailed:
+                    case TitrationWeighingItemWorkflowState.ReadingTagFailed:
                     case TitrationWeighingItemWorkflowState.WaitingForRfidReaderToWrite:
                     case TitrationWeighingItemWorkflowState.WaitingForRfidTagToWrite:
                     case TitrationWeighingItemWorkflowState.WritingToRfidTag:
@@ -521,7 +521,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     case TitrationWeighingItemWorkflowState.RfidReaderNotFoundWhileWriting:
                     case TitrationWeighingItemWorkflowState.WritingToRfidTagFailed:
                     case TitrationWeighingItemWorkflowState.WritingToRfidTagWrongTagType:
-                    case TitrationWeighingItemWorkflowState.WrongRfidTagUsedForWriting:
+                    case TitrationWeighingItemWorkflowState.WrongTagForWriting:
                     case TitrationWeighingItemWorkflowState.WriteConfirmationsMissing:
                         titrationWorkflowInstructionComment = LocalizationHelper.Translate("{AccessRfidWarningCancelingWillCorruptTag}");
                         break;
@@ -657,7 +657,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                         case TitrationWeighingItemWorkflowState.WritingToRfidTagFailedPipetteTagType:
                         case TitrationWeighingItemWorkflowState.WritingToRfidTagFailedUnknownTagType:
                         case TitrationWeighingItemWorkflowState.WritingToRfidTagWrongTagType:
-                        case TitrationWeighingItemWorkflowState.WrongRfidTagUsedForWriting:
+                        case TitrationWeighingItemWorkflowState.WrongTagForWriting:
                         case TitrationWeighingItemWorkflowState.WriteConfirmationsMissing:
                             var textAreas = new List<TextArea>
                             {

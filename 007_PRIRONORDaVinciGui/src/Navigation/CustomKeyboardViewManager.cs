@@ -62,7 +62,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                     (CaptureWeightKeyboardViewModel)_navigationRoot.GetContextViewModel(ScopeKeys.KeyboardScopeKey, ContextKeys.CaptureWeightKeyboard);
                 // Sets the unit to milligrams with two decimals before the key is returned, so the
                 // keyboard opens already configured for this entry.
-                captureWeightKeyboardViewModel.Prepare(WeightUnit.Mg, 2);
+                captureWeightKeyboardViewModel.Prepare(WeightUnit.Milligram, 2);
                 return ContextKeys.CaptureWeightKeyboard;
             }
             // An empty string means no custom keyboard handles the context.

@@ -14,5 +14,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Enums
         ExistingLftMethodCannotBeReplaced,
         ImportRestrictionsOnGwpBalance,
         UserManagementChanged,
+        MethodExists,
+        TotalIdMissmatch,
+        TestSettingsConflict,
+        TestWeightsConflict,
+        UserManagementConflict,
+        GwpTestsConflict,
+        SoftwareVersionConflict,
     }
 }

@@ -7,6 +7,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Enums
     {
         Undefined,
         Continue,
-        Abort
+        Abort,
+        Import,
+        Keep,
     }
 }

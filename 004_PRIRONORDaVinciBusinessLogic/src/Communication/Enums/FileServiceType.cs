@@ -8,6 +8,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Enums
         None,
         UsbDevice,
         FileServer,
-        LocalFileSystem
+        LocalFileSystem,
+        Usb,
+        UsbDisk,
+        Network,
+        Default,
+        MeConnect,
+        UsbStorageDevice,
+        Invalid,
+        UsbStorage,
     }
 }

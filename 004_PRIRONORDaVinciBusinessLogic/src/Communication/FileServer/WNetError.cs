@@ -44,5 +44,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.FileServer
         WrongPassword = 1326,
         UserLockedOut = 1909,
         WrongUser = 2019,
+        BadNetPassword = 2020,
+        BadUsername = 2021,
+        LogonFailure = 2022,
+        BadNetResource = 2023,
+        BadPassword = 2024,
+        LogonFailureAccountRestrictions = 2025,
+        LogonFailureNoGroup = 2026,
+        NotSupported = 2027,
+        PasswordExpired = 2028,
     }
 }

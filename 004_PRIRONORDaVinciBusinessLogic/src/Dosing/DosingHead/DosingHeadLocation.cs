@@ -6,6 +6,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
     public enum DosingHeadLocation
     {
         DosingModule,
-        EasyScan
+        EasyScan,
+        AttachedToReader,
+        CoverTop,
+        Dosing,
+        FrontRight,
+        Left,
+        Module,
     }
 }

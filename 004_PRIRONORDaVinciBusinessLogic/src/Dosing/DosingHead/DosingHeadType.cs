@@ -10,5 +10,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
         Liquid,
         MinWeighTest,
         Service,
+        LiquidStandard,
+        PowderStandard,
 	}
 }

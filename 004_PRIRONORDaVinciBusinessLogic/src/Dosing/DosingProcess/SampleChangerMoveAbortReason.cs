@@ -9,5 +9,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
         /// Sample changer was blocked by an extern object.
         /// </summary>
         TooStrongResistanceError,
+        UserAborted,
+        ResistanceMonitoring,
     }
 }

@@ -14,5 +14,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.PurgeProcess
         /// A pump error occured.
         /// </summary>
         PumpError,
+        None,
     }
 }

@@ -24,5 +24,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger
         /// Dosing lift was not positioned at a position that allows adjustment
         /// </summary>
         DosingLiftPositionNotReachable,
+        DosingPositionExceeded,
+        LiftBlocked,
+        LiftOverload,
+        LimitExceeded,
+        SampleChangerEndStopExceeded,
+        UserAborted,
     }
 }

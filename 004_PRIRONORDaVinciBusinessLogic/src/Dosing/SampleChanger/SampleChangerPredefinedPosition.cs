@@ -13,6 +13,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger
         /// <summary>
         /// Position to place vials one at a time.
         /// </summary>
-        TakeOut
+        TakeOut,
+        TakeOutSidePosition1,
     }
 }

@@ -14,5 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger
         /// Right side.
         /// </summary>
         Right,
+        Back,
+        Side,
     }
 }

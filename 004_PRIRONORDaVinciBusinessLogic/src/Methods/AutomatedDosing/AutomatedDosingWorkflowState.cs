@@ -18,6 +18,21 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
     Pausing,
 
     // The workflow is in the state paused.
-    Paused
+    Paused,
+    Inactive,
+    Canceling,
+    ManualWeighingRunning,
+    ProcessingStarted,
+    ReadyForManualWeighing,
+    Delivering,
+    Dosing,
+    Failure,
+    Idle,
+    Idling,
+    Receiving,
+    Running,
+    Start,
+    Stopped,
+    Stopping,
   }
 }

@@ -11,7 +11,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
     /// Sample changer workflow for automated dosing that also reports dosing preconditions and
     /// process state.
     /// </summary>
-    public interface IAutomatedDosingWorkflow : ISampleChangerWorkflow<AutomatedDosingWorkflowState>, IDosingWorkflowPreconditionStateProvider, IDosingProcessStateProvider
+    public interface IAutomatedDosingWorkflow : ISampleChangerWorkflow<AutomatedDosingWorkflowState>, IDosingWorkflowPreconditionStateProvider, IDosingProcessStateProvider, Fundamentals.Dosing.IDosingHeadInformationProvider
     {
         /// <summary>
         /// The substance data of the dosing head the process uses.

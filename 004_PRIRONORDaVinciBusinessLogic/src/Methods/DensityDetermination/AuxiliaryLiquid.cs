@@ -11,6 +11,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
         /// </summary>
         DistilledWater,
 
-        Custom
+        Custom,
+        None,
+        Outsider,
     }
 }

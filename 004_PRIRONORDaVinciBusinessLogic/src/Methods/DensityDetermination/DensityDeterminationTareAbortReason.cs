@@ -15,6 +15,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
 
         Timeout,
 
-        Undefined
+        Undefined,
+        Unstable,
     }
 }

@@ -12,6 +12,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
 
         Sinker,
 
-        Solid
+        Solid,
+        PowderInSolidLiquid,
+        PowderAsSinker,
+        PowderPackedInPycnometer,
+        DensityOfLiquids,
+        DensityOfSolidsKnownLiquidDensity,
+        DensityOfSolidsSinker,
     }
 }

@@ -32,6 +32,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
 
         Weighing2Of2,
 
-        DensityConfirmationPending
+        DensityConfirmationPending,
+        Finished,
+        WeightInLiquid,
+        ItemParameters,
+        NewWorkflow,
+        Tare,
+        Weighing,
+        Weight,
+        WeightInAir,
+        WeightInAirAborted,
+        WeightInLiquidAborted,
+        Zero,
     }
 }

@@ -7,6 +7,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
     {
         UndefinedParameters,
 
-        PlausibilityError
+        PlausibilityError,
+        ItemParameterValidationFailed,
+        PlausibilityValidationFailed,
     }
 }

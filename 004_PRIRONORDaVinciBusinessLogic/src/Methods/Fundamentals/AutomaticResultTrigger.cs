@@ -15,6 +15,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 
         WithoutSampleTareBelowThreshold,
 
-        WithSampleTare
+        WithSampleTare,
+        OnSampleCloseOrExternalTrigger,
+        OnSampleCloseOrSampleTare,
+        WeightTriggerWithoutSampleTare,
+        TaskTrigger,
     }
 }

@@ -18,6 +18,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// <summary>
         /// X Days from the creation of result
         /// </summary>
-        Days = 0
+        Days = 0,
+        DoNotUpdate = 1,
+        Manual = 2,
+        NoExpiryDate = 3,
+        UpdateByMonthsAndYears = 4,
     }
 }

@@ -8,6 +8,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         Slow,
         Normal,
         Fast,
-        VeryFast
+        VeryFast,
+        Off,
+        Optimal,
+        Safe,
     }
 }

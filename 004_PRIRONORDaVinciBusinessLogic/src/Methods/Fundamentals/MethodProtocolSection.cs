@@ -60,5 +60,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// Result part for solution second step
         /// </summary>
         ResultSecondStep = 10,
+        Solution = 11,
+        Header = 12,
+        Statistics = 13,
+        Calibration = 14,
+        Footer = 15,
+        LinearityCheck = 16,
+        SampleRecords = 17,
+        Settings = 18,
+        TracingCalibration = 19,
+        TracingTool = 20,
     }
 }

@@ -53,6 +53,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// <summary>
         /// Unsupported. A liquid dosing method, met only in methods imported from a backup.
         /// </summary>
-        LiquidDosing
+        LiquidDosing,
+        Weighing = 10,
+        AdHoc = 11,
+        Density = 12,
+        Dosing = 13,
+        Formulation = 14,
     }
 }

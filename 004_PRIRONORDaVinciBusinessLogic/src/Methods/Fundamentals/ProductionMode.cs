@@ -18,6 +18,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// <summary>
         /// Today's date is used.
         /// </summary>
-        Today = 0
+        Today = 0,
+        DoNotUpdate = 1,
+        Manual = 2,
+        NoProductionDate = 3,
+        UpdateInSettlingTime = 4,
+        UpdateWithCurrentTime = 5,
+        Weighing = 6,
     }
 }

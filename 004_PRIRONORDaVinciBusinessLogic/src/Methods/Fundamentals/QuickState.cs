@@ -18,6 +18,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         Excluded = 3,
 
         /// <summary>Item specific (only to indicate different combined states in layouter).</summary>
-        ItemSpecific = 4
+        ItemSpecific = 4,
+        BetweenOkAndNotOk = 5,
+        QuickStateBetweenOkAndNotOk = 6,
     }
 }

@@ -18,6 +18,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// <summary>
         /// The result gets captured at a fixed time interval.
         /// </summary>
-        TimeInterval
+        TimeInterval,
+        Cast = 3,
+        Settling = 4,
     }
 }

@@ -33,6 +33,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// <summary>
         /// The process was canceled.
         /// </summary>
-        Canceled
+        Canceled,
+        None,
+        Initialized,
+        Pausing,
+        Started,
     }
 }

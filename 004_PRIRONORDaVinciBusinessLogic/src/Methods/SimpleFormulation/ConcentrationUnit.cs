@@ -13,6 +13,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation
         MicrogramPerMilliliter,
         MilligramPerLiter,
         MillimolPerLiter,
-        MolPerLiter
+        MolPerLiter,
+        Exponential,
+        gPerG,
+        mgPerg,
+        mgPerPersentage,
+        ugPerg,
     }
 }

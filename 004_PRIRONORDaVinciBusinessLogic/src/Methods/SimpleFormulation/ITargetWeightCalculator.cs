@@ -22,7 +22,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation
         /// <summary>
         /// The target weight calculation is based on the target concentration.
         /// </summary>
-        TargetConcentrationBased
+        TargetConcentrationBased,
+        NoCalculation,
+        TOCWithoutTolerance,
+        TOCWithTolerance,
     }
 
     /// <summary>

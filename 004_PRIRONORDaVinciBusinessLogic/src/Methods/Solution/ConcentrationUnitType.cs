@@ -13,6 +13,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         /// <summary>
         /// Volumetric concentration
         /// </summary>
-        Volumetric
+        Volumetric,
+        MassConcentration,
     }
 }

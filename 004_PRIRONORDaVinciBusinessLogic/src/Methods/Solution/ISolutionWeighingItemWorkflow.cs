@@ -79,8 +79,30 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         /// <summary>
         /// Both parts are dosed and the item is complete.
         /// </summary>
-        SolutionFinished
+        SolutionFinished,
         #endregion
+        Idle = 13,
+        AwaitingManualSoluteTaringConfirmation = 14,
+        AttachLiquidHead = 15,
+        AttachPowderHead = 16,
+        CalculatingResult = 17,
+        DosingCompleted = 18,
+        DosingControlVesselWeight = 19,
+        DosingSoluteWithoutWaitingRepWeighing = 20,
+        DosingSoluteWithWaitingRepWeighing = 21,
+        FinalizingByMovingBalanceToPosition = 22,
+        PendingSoluteDosingSettledWeight = 23,
+        PressStartAndThenPlacePowderVessel = 24,
+        RepeatingSoluteWeighing = 25,
+        ResumingSoluteDosing = 26,
+        StartingContinuousSoluteDosing = 27,
+        WaitingForProcessingBegin = 28,
+        WaitingForUserForConfirmation = 29,
+        WaitingForVesselLift = 30,
+        WaitingToResumeSoluteDosing = 31,
+        Weighing = 32,
+        WeighingItemCommonOutputSaved = 33,
+        WeighingPauseBeforeEvaluation = 34,
     }
 
     /// <summary>
@@ -101,7 +123,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         /// <summary>
         /// The liquid added after the solute.
         /// </summary>
-        Solvent
+        Solvent,
+        PreWeighing,
     }
 
     /// <summary>

@@ -20,7 +20,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         /// <summary>
         /// Solute weight source is defined manual
         /// </summary>
-        Manual
+        Manual,
+        ByDifference,
+        Dosed,
+        Measured,
     }
 
     /// <summary>
@@ -36,7 +39,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         /// <summary>
         /// this will be a new kind of formula with a calculation without purity correction
         /// </summary>
-        DilutedStockSolution = 1
+        DilutedStockSolution = 1,
+        Stock = 2,
+        Default = 3,
+        Molar = 4,
+        Dilution = 5,
+        DirectInput = 6,
+        PureSolvent = 7,
     }
 
     /// <summary>
@@ -72,13 +81,26 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         /// <summary>
         /// The workflow is stopped until it is resumed.
         /// </summary>
-        Paused
+        Paused,
+        Idle,
+        AutoAdd,
+        Canceling,
+        Delivering,
+        DuringItemChanged,
+        Failure,
+        Flush,
+        Idling,
+        Main,
+        MeasurementComplete,
+        Receiving,
+        Stopped,
+        VoidingComponent1,
     }
 
     /// <summary>
     /// Interface of Solution Workflow.
     /// </summary>
-    public interface ISolutionWorkflow : ISampleChangerWorkflow<SolutionWorkflowState>
+    public interface ISolutionWorkflow : ISampleChangerWorkflow<SolutionWorkflowState>, Fundamentals.Dosing.IDosingHeadInformationProvider
     {
         /// <summary>
         /// The substance data of the dosing head the process uses.

@@ -31,6 +31,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
         Off,
         OnlyWrite,
         ReadAndWrite,
+        NotUsed,
+        RecommendedForSingleMethod,
+        RequiredForSingleMethod,
     }
 
     /// <summary>
@@ -60,7 +63,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
         ReaderDisconnectedWhileFormattingTag,
         TagDisconnectedWhileFormattingAndWaitingForTagToFormat,
         FormattingTagFailed,
-        WaitingForTagToFormat
+        WaitingForTagToFormat,
+        ErrorByReadingTagData,
+        ErrorByWritingTagData,
+        InvalidRfidTagType,
+        ReaderReconnected,
+        TagRemovedBeforeModificationDone,
+        WaitingForTag,
+        WritingFinished,
     }
 
     /// <summary>
@@ -94,6 +104,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
         Cancel,
         Retry,
         [SuppressMessage("Microsoft.Design", "CA1720:IdentifiersShouldNotContainTypeNames")]
-        TagDataUpdated
+        TagDataUpdated,
+        InitialReadCompleted,
+        LowLevelControllerReaderWriterReady,
+        ReadingTagAfterFormattingCompleted,
     }
 }

@@ -9,6 +9,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
         InProgress,
         Failed,
         Succeeded,
-        StartRequested
+        StartRequested,
+        ConnectingToDevice,
+        ErrorWhileUpdating,
+        Unsuccessful,
     }
 }

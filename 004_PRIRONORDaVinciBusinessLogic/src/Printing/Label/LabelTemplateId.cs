@@ -38,8 +38,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.Label
         Type9 = 9,
 
         /// <summary>The type 10.</summary>
-        Type10 = 10
+        Type10 = 10,
 
         #endregion
+        Equals1 = 11,
+        Equals3 = 12,
+        Qualitative6 = 13,
+        Equals6 = 14,
+        Equals9 = 15,
+        ImmunAss6 = 16,
+        IndirectIse3 = 17,
+        IndirectIse6 = 18,
+        IndirectIse9 = 19,
+        Qualitative3 = 20,
     }
 }

@@ -23,6 +23,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
         /// <summary>
         /// Adjustment was cancelled
         /// </summary>
-        Canceled
+        Canceled,
+        Finishing,
+        Failed,
     }
 }

@@ -24,6 +24,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
         AdjustmentLimits = 5,
 
         /// <summary>The results.</summary>
-        Results = 6
+        Results = 6,
+        GeneralSettingsGroup = 7,
+        Weighing = 8,
+        GeneralData = 9,
+        OffloadWindow = 10,
+        PinMat = 11,
+        Strength = 12,
+        WeightingCell = 13,
     }
 }

@@ -48,6 +48,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
         StartPending = 13,
 
         /// <summary>The adjustment is suppressed.</summary>
-        AdjustmentSuppressed = 14
+        AdjustmentSuppressed = 14,
+        ExternalAdjustmentStarted = 15,
+        Cancelled = 16,
+        InternalError = 17,
     }
 }

@@ -18,6 +18,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
         Retry = 3,
 
         /// <summary>Retry the adjustment enforced.</summary>
-        RetryEnforced = 4
+        RetryEnforced = 4,
+        Confirm = 5,
+        KeepResult = 6,
+        ConfirmForceRetryAdjustment = 7,
+        ConfirmRetryAdjustment = 8,
+        RetryUnblocked = 9,
     }
 }

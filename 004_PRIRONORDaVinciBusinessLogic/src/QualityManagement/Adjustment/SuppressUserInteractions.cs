@@ -36,6 +36,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
         /// <summary>
         /// All are supressed.
         /// </summary>
-        All = StartRequestedFailure | CanceledInvalidPreload | CanceledUnstableAndSecondZeroDrift | AdjustmentCompletion
+        All = StartRequestedFailure | CanceledInvalidPreload | CanceledUnstableAndSecondZeroDrift | AdjustmentCompletion,
+        TransferMessages = 16,
     }
 }

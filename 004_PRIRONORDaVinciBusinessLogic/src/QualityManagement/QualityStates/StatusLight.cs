@@ -28,6 +28,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates
             _statusLightService = statusLightService.ThrowIfNull("statusLightService");
         }
 
+        /// <summary>
+        /// Raised after the set color has changed.
+        /// </summary>
+        public event EventHandler<EventArgs> ColorChanged;
+
         public StatusLightColor StatusLightColor
         {
             get
@@ -37,13 +42,21 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates
 
             set
             {
+                bool changed;
                 lock (_lock)
                 {
+                    changed = _statusLightColor != value;
                     _statusLightColor = value;
                     if (_blinkTimer == null)
                     {
                         _statusLightService.Color = ToColor(value);
                     }
+                }
+
+                var handler = ColorChanged;
+                if (changed && handler != null)
+                {
+                    handler(this, EventArgs.Empty);
                 }
             }
         }

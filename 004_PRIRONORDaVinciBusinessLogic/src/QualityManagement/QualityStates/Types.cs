@@ -222,7 +222,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates
         /// <summary>
         /// GWP requirements are not fulfilled.
         /// </summary>
-        NotApproved
+        NotApproved,
+        Error,
     }
 
     /// <summary>
@@ -532,7 +533,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates
         /// <summary>
         /// Blue color.
         /// </summary>
-        Blue
+        Blue,
+        Inactive,
+        Information,
+        Off,
+        Pass,
+        Warning,
     }
 
     /// <summary>

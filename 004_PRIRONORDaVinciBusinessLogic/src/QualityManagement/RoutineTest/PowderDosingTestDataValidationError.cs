@@ -18,6 +18,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         /// <summary>
         /// The dosing limit is insufficient.
         /// </summary>
-        InsufficientDosingLimit
+        InsufficientDosingLimit,
+        DosingLimitTooLow,
+        RemainingQuantityInsufficient,
     }
 }

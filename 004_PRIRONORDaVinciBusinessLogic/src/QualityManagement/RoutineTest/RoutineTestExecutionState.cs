@@ -23,6 +23,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         /// <summary>
         /// Test execution has been cancelled.
         /// </summary>
-        Canceled
+        Canceled,
+        Failed,
+        AbleToStart,
+        Aborted,
+        Pending,
+        Stopped,
     }
 }

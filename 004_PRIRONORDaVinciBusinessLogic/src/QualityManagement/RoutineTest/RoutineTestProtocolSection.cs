@@ -43,6 +43,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         /// <summary>
         /// The results section.
         /// </summary>
-        Results
+        Results,
+        CombinedWeight,
+        Settings,
+        Antioxidants,
+        Biological,
+        Chemical,
+        Manufacturer,
+        Preservatives,
+        Sweeteners,
     }
 }

@@ -26,6 +26,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         /// <summary>
         /// Cancels the current test and retries to start the test again.
         /// </summary>
-        Retry
+        Retry,
+        Repeat,
+        Keep,
+        Reject,
+        AutomaticEndCall,
+        Soft,
+        UserPaused,
     }
 }

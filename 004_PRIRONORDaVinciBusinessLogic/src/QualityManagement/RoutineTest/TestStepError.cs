@@ -59,5 +59,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         /// The test has been canceled ( = TestStepResult.MinWeighTestHeadNotAttached).
         /// </summary>
         MinWeighTestHeadNotAttached,
+        Confirmed,
+        Rejected,
     }
 }

@@ -17,5 +17,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger
         /// A Movement is done counterclockwise.
         /// </summary>
         Counterclockwise,
+        Down,
+        Up,
     }
 }

@@ -9,6 +9,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Configuration
         InvalidPassword,
         Error,
         InvalidPfxFormat,
-        InvalidPasswordLength
+        InvalidPasswordLength,
+        KeyLengthInvalid,
+        PasswordMismatch,
+        PasswordToLong,
     }
 }

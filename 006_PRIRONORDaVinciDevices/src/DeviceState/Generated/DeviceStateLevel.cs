@@ -9,6 +9,7 @@ namespace PRIRONOR.DaVinci.Devices.DeviceState.Generated
         Fatal = 0x0003,
         Error = 0x0002,
         Warning = 0x0001,
-        Info = 0x0000
+        Info = 0x0000,
+        Critical = 4,
     }
 }

@@ -44,6 +44,7 @@ namespace PRIRONOR.DaVinci.Devices.Door.Generated
         Buffering = 34,
         FullOpen = Open,
         Opened = Open,
-        CompletelyOpen = Open
+        CompletelyOpen = Open,
+        FailedPositionInfoNotReceived = 35,
     }
 }

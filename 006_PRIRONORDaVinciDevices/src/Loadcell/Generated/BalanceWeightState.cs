@@ -24,6 +24,8 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
       AtZero = 12,
       None = Undefined,
       Unset = Undefined,
-      Unknown = Undefined
+      Unknown = Undefined,
+      Capturing = 13,
+      Fetching = 14,
    }
 }

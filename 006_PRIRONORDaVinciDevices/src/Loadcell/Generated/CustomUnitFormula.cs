@@ -9,6 +9,13 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
       UnitDeactivated = 0,
       // values read by 004 BusinessLogic
       Undefined = 3,
-      GrossToNet = 4
+      GrossToNet = 4,
+      None = 5,
+      PowerAsD = 6,
+      PowerAsQ = 7,
+      ScaleDivision = 8,
+      Disabled = 9,
+      PowerOf10 = 10,
+      Unknown = 11,
    }
 }

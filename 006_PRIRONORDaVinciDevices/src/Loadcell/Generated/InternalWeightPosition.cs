@@ -39,7 +39,12 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         NoWeightPlaced = 0,
         // values read by 004 BusinessLogic
         Unknown = 6,
-        Load = 7
+        Load = 7,
+        Zero = 8,
+        AdjustmentMass = 9,
+        Calibrated = 10,
+        CalibrationMass = 11,
+        NotPresent = 12,
     }
 
     #endregion

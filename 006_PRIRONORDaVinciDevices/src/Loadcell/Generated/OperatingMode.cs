@@ -33,7 +33,8 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         SetupEnd = 6,
         Uninitialized = 7,
         OperatingModeUser = User,
-        ServiceMode = Service
+        ServiceMode = Service,
+        LabX = 8,
     }
 
     #endregion

@@ -48,7 +48,13 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         Stable = 9,
         Running = 10,
         RequestsProcessed = 11,
-        InitialZeroing = Initzero
+        InitialZeroing = Initzero,
+        Ready = 12,
+        Active = 13,
+        Ok = 14,
+        Preloading = 15,
+        Sleeping = 16,
+        Starting = 17,
     }
 
     #endregion

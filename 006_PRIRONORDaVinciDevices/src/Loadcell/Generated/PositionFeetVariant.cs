@@ -49,7 +49,11 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         Option3 = FixedPointFrontWithoutLocking,
         Option2 = FixedPointBackWithoutLocking,
         Option1 = FixedPointBackWithLocking,
-        Option0 = NotDefined
+        Option0 = NotDefined,
+        SBridgeWithClipsInside = 7,
+        LBridgeWithoutClips_SBridgeAttachedToMonoblock = 8,
+        LBridgeWithoutClips_SBridgeAttachedToPrecisePlate = 9,
+        SBridgeWithoutClips = 10,
     }
 
     #endregion

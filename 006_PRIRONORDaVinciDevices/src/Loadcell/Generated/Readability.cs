@@ -100,7 +100,8 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         Readability_200d = Readability200d,
         Readability_10d = Readability10d,
         Readability_100d = Readability100d,
-        Readability_1000d = Readability1000d
+        Readability_1000d = Readability1000d,
+        Undefined = 43,
     }
 
     #endregion

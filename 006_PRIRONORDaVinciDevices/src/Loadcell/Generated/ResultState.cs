@@ -61,7 +61,8 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         GlobalAlibiScreenshotFailed = 26,
         Countdown = 27,
         CaptureWeightAlibiScreenshotFailed = 28,
-        AutoZeroOff = 29
+        AutoZeroOff = 29,
+        Weight = 31,
     }
 
     #endregion

@@ -139,7 +139,16 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Adjustment
         None = Undefined,
         UserInternalCalibration = UserInternalCal,
         FactoryInternalCalibration = FactoryInternalCal,
-        FactoryExternalCalibration = FactoryExternalCal
+        FactoryExternalCalibration = FactoryExternalCal,
+        InternalUser = 99,
+        Linearization = 100,
+        GainFactor = 104,
+        LinearizationReduced = 105,
+        PartialAsFound = 106,
+        Standard = 107,
+        AdjustedToGainFactor = 108,
+        FactoryCalibrateInternalFineLin = 109,
+        StandardPartial = 110,
     }
 
     #endregion

@@ -120,7 +120,12 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
         DM200 = 21,
         Cha = 22,
         Automatic = 23,
-        NONE = None
+        NONE = None,
+        SfdpMyril = 24,
+        SimultaneousDosingModule = 25,
+        Dispensing = 26,
+        SequentialDosingModule = 27,
+        SfdpStandard = 28,
     }
 
     /// <summary>

@@ -21,6 +21,8 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Weighing {
         ActiveConstant = 10,
         NoTare = TareNo,
         Tared = TareDone,
-        None = TareNo
+        None = TareNo,
+        Gross = 11,
+        PresetCalculated = 12,
     }
 }

@@ -97,6 +97,18 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Weighing {
         Normal = Available,
         WeightOk = Available,
         WeightNotAvailable = Undefined,
-        NoWeightAvailable = Undefined
+        NoWeightAvailable = Undefined,
+        BelowHalfCapacity = 76,
+        BelowScale = 77,
+        OverloadLegalLimit = 78,
+        BelowCalibZero = 79,
+        HardwareMalfunction = 80,
+        Invalid = 81,
+        BelowMinimumWeighingLimit = 82,
+        LowerThanMinWeigh = 83,
+        PartialOverload = 84,
+        PossibleOverload = 85,
+        PossibleUnderload = 86,
+        WeighingControllerMalfunction = 87,
     }
 }

@@ -9,7 +9,11 @@ namespace PRIRONOR.DaVinci.Devices.WeighingDisplay.Generated {
         GwpWeightInvalid = 3,
         GwpBalanceInvalid = 2,
         MinWeigh = 1,
-        None = 0
+        None = 0,
+        ApprovedMode = 5,
+        Balance = 6,
+        WeightLowerThanMinWeigh = 7,
+        WeightSet = 8,
     }
 
     [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
@@ -17,7 +21,8 @@ namespace PRIRONOR.DaVinci.Devices.WeighingDisplay.Generated {
         Error = 3,
         Warning = 2,
         Information = 1,
-        None = 0
+        None = 0,
+        Message = 5,
     }
 
     [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]

@@ -6,6 +6,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Application;
 using PRIRONOR.DaVinci.BusinessLogic.CommandExecution;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals;
 using PRIRONOR.DaVinci.LabXContracts;
+using ILabXServerConnection = PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.ILabXServerConnection;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 

@@ -116,12 +116,12 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
                     ProductionTerminalError("Home function is not available in production terminal!");
                     break;
 
-                case Key.DoorOpenRight:
-                    ToggleDoor(Key.DoorOpenRight);
+                case Key.DoorRight:
+                    ToggleDoor(Key.DoorRight);
                     break;
 
-                case Key.DoorOpenLeft:
-                    ToggleDoor(Key.DoorOpenLeft);
+                case Key.DoorLeft:
+                    ToggleDoor(Key.DoorLeft);
                     break;
 
                 case Key.DoorOpenTop:
@@ -203,7 +203,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
             // else goes right.
             if (ContainsOnlyRadialDoor(affectedDoors))
             {
-                if (doorKey == Key.DoorOpenLeft)
+                if (doorKey == Key.DoorLeft)
                 {
                     _doorService.OpenRadialLeft();
                 }
@@ -237,14 +237,14 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
                 return _doorService.AvailableDoors.Where(identifier => identifier == DoorIdentifier.Radial).ToList();
             }
 
-            if (doorKey == Key.DoorOpenLeft)
+            if (doorKey == Key.DoorLeft)
             {
                 return _doorService.AvailableDoors
                     .Where(identifier => identifier == DoorIdentifier.UpperLeft ||
                                          identifier == DoorIdentifier.Left ||
                                          identifier == DoorIdentifier.LowerCenter).ToList();
             }
-            if (doorKey == Key.DoorOpenRight)
+            if (doorKey == Key.DoorRight)
             {
                 return _doorService.AvailableDoors
                     .Where(identifier => identifier == DoorIdentifier.UpperRight ||

@@ -501,7 +501,8 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
                             // At least the OperationControllerCallback must be executed to prevent blocking other Cancel requests
                             // thus allow to always run into normal callback flow.
                             return PreconditionResult.GetResult(isAdjustmentRunning);
-                        });
+                        },
+                    null);
             }
         }
 

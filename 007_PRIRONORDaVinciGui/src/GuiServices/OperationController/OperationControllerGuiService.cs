@@ -325,8 +325,8 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.OperationController
                     _requestingStartBusyIndicator = _busyIndicatorService.ShowInvisible();
                     break;
                 case TransitionState.Idle:
-                case TransitionState.Started:
-                case TransitionState.Running:
+                case TransitionState.Starting:
+                case TransitionState.Cancelling:
                     break;
                 default:
                     // Any TransitionState added later must be listed here, or every change into it

@@ -1474,8 +1474,8 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
         /// </summary>
         private void DaVinciApplicationOnOperationStateChanged(object sender, OperationStateChangedEventArgs operationStateChangedEventArgs)
         {
-            if (operationStateChangedEventArgs.PreviousState == OperationState.ServiceMode ||
-                operationStateChangedEventArgs.CurrentState == OperationState.ServiceMode)
+            if (operationStateChangedEventArgs.PreviousState == OperationState.Service ||
+                operationStateChangedEventArgs.CurrentState == OperationState.Service)
             {
                 HandleDeviceErrors();
             }
@@ -1504,7 +1504,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
             RemoveObsoleteDeviceErrorUiJob();
 
             // Device errors are queued for display only in service mode.
-            if (_daVinciApplication.OperationState != OperationState.ServiceMode)
+            if (_daVinciApplication.OperationState != OperationState.Service)
             {
                 return;
             }

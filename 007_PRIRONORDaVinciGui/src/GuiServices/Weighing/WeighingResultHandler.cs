@@ -90,8 +90,8 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
 					throw new InvalidOperationException("AbortedAboveZeroRange state is not expected for tare");
 				case PRIRONOR.DaVinci.Devices.MtRpc.Adjustment.AdjustmentState.AbortedBelowZeroRange:
 					throw new InvalidOperationException("AbortedBelowZeroRange state is not expected for tare");
-				case PRIRONOR.DaVinci.Devices.MtRpc.Adjustment.AdjustmentState.Successful:              //fall through
-				case PRIRONOR.DaVinci.Devices.MtRpc.Adjustment.AdjustmentState.Cancelled:
+				case PRIRONOR.DaVinci.Devices.MtRpc.Adjustment.AdjustmentState.Done:              //fall through
+				case PRIRONOR.DaVinci.Devices.MtRpc.Adjustment.AdjustmentState.Canceled:
 					return;
 				default:
 					return;
@@ -165,8 +165,8 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
 					title = "{GlobalMessageBoxTitleZeroTimeout}".Translate();
 					message = "{GlobalMessageBoxMessageZeroTimeoutBelowZeroRange}".Translate();
 					break;
-				case PRIRONOR.DaVinci.Devices.MtRpc.Adjustment.AdjustmentState.Successful:
-				case PRIRONOR.DaVinci.Devices.MtRpc.Adjustment.AdjustmentState.Cancelled:
+				case PRIRONOR.DaVinci.Devices.MtRpc.Adjustment.AdjustmentState.Done:
+				case PRIRONOR.DaVinci.Devices.MtRpc.Adjustment.AdjustmentState.Canceled:
 					return;
 				default:
 					return;

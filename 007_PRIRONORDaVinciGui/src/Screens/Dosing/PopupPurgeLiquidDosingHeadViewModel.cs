@@ -420,7 +420,8 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
       SetMovingDosingHeadMode();
       // Vial detection is requested for this move. The lift result then reports a missing vial as
       // NoVialDetected instead of moving on.
-      var dosingPositionConfiguration = new DosingPositionConfiguration(new DosingPositionConfigurationDefaultsProvider(), detectVial: true);
+      var defaultsProvider = new DosingPositionConfigurationDefaultsProvider();
+      var dosingPositionConfiguration = new DosingPositionConfiguration(defaultsProvider, true, defaultsProvider.DefaultIsVialDetectFineAdjustmentEnabled, defaultsProvider.DefaultIsSafePositionEnabled, defaultsProvider.DefaultDosingPosition, defaultsProvider.DefaultVialDetectPositionOffset);
 
       _dosingLiftConfigurationService.GoToPurgePosition(dosingPositionConfiguration, OnVialDetectionMoveFinished);
     }

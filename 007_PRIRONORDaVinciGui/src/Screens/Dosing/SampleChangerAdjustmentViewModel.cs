@@ -97,7 +97,8 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
             _statusBarService = statusBarService.ThrowIfNull("statusBarService");
             // A fresh configuration built from the defaults, owned by this screen, which the
             // dosing wizard fills in.
-            _dosingPositionConfiguration = new DosingPositionConfiguration(new DosingPositionConfigurationDefaultsProvider());
+            var defaultsProvider = new DosingPositionConfigurationDefaultsProvider();
+            _dosingPositionConfiguration = new DosingPositionConfiguration(defaultsProvider, defaultsProvider.DefaultIsVialDetectEnabled, defaultsProvider.DefaultIsVialDetectFineAdjustmentEnabled, defaultsProvider.DefaultIsSafePositionEnabled, defaultsProvider.DefaultDosingPosition, defaultsProvider.DefaultVialDetectPositionOffset);
             _dosingProcessFailureVisualizer = dosingProcessFailureVisualizer.ThrowIfNull("dosingProcessFailureVisualizer"); 
             _adjustmentApplicationFacade = adjustmentApplicationFacade.ThrowIfNull("adjustmentApplicationFacade");
 

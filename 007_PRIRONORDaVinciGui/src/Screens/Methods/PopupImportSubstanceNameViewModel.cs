@@ -3,6 +3,7 @@ using log4net;
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.DaVinci.BusinessLogic.Dosing;
+using DosingHead = PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead;
 using PRIRONOR.DaVinci.BusinessLogic.Rfid.TagData;
 using PRIRONOR.DaVinci.Devices.RfidDataAdapter;
 using PRIRONOR.DaVinci.Gui.Navigation;

@@ -414,7 +414,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Peripherals
         private void HandleCloseCommand()
         {
             SoftwareUpdateProcessStatus processStatus = _peripheralManagementService.UpdateProcessState;
-            if (processStatus == SoftwareUpdateProcessStatus.NotStarted)
+            if (processStatus == SoftwareUpdateProcessStatus.NoUpdateStarted)
             {
                 LeaveContext();
                 _cancelAction();

@@ -74,6 +74,15 @@ namespace PRIRONOR.Spectra.XamlBridge.Framework.View
         }
 
         /// <summary>
+        /// Finds the element of the given name in this element's name scope.
+        /// </summary>
+        public TDependencyObject FindName<TDependencyObject>(string name)
+            where TDependencyObject : DependencyObject
+        {
+            return Bridge.FindDependencyObject<TDependencyObject>(this, name);
+        }
+
+        /// <summary>
         /// Keeps a child proxy referenced as long as it is part of this object.
         /// </summary>
         internal void AddComponent(IDependencyObjectProxy component)

@@ -75,6 +75,24 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Dosing
         TargetVolumeSolutionExceedsBalanceCapacity = 22,
 
         /// <summary>The target volume of the solution was below the minimum value.</summary>
-        TargetVolumeSolutionBelowMinimumValue = 23
+        TargetVolumeSolutionBelowMinimumValue = 23,
+        CorruptCapillaryData = 24,
+        DilutionFactorSolutionUndefinedErrorMessage = 25,
+        DosingLimitTooLow = 26,
+        InsufficientRemainingQuantity = 27,
+        InvalidCapillaryData = 28,
+        InvalidCapillaryDataVersion = 29,
+        InvalidTargetWeightCalculationErrorMessage = 30,
+        MolarMassSolutionUndefinedErrorMessage = 31,
+        RfidDensitySolutionUndefinedErrorMessage = 32,
+        RfidMolarMassSolutionUndefinedErrorMessage = 33,
+        SampleChangerNoPumpFound = 34,
+        InvalidDosingLimit = 35,
+        LiquidToleranceProfileNotSpecified = 36,
+        NoDensity = 37,
+        NoExpiryDate = 38,
+        NoMolarWeight = 39,
+        NoRemainingQuantity = 40,
+        NoSubstanceName = 41,
     }
 }

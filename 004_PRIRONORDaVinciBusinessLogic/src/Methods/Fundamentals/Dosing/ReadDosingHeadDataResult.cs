@@ -15,6 +15,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Dosing
         Aborted,
 
         /// <summary>Reading of dosing head data failed.</summary>
-        Failed
+        Failed,
     }
 }

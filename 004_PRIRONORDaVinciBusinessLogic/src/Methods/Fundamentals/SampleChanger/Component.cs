@@ -13,6 +13,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.SampleChanger
         /// <summary>
         /// The second component of a solution.
         /// </summary>
-        SecondComponent = 1
+        SecondComponent = 1,
+        Sensor = 4,
+        Dosing = 5,
     }
 }

@@ -24,6 +24,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Statistics
         /// <summary>
         /// All items belonging to the same method group (= overall statistic) and to batch 2
         /// </summary>
-        Batch2
+        Batch2,
+        Fundamental = 4,
+        Preselection = 5,
+        Postselection = 6,
+        SpecificMethodGroup = 7,
     }
 }

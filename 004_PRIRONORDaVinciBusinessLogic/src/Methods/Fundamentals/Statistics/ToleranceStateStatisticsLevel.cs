@@ -13,6 +13,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Statistics
         AboveLowerTolerance,
         BelowLowerTolerance,
         BetweenLowerAndSecondLowerTolerance,
-        BelowSecondLowerTolerance
+        BelowSecondLowerTolerance,
+        InToleranceAboveLowerTolerance,
+        InToleranceBelowUpperTolerance,
     }
 }

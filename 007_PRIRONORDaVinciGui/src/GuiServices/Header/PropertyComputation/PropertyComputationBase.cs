@@ -431,7 +431,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Header.PropertyComputation
             // Only transitions into Idle or ServiceMode recompute the state, since service
             // activity suppresses it. Other operation states leave it unchanged.
             if (e.CurrentState == OperationState.Idle ||
-                e.CurrentState == OperationState.ServiceMode)
+                e.CurrentState == OperationState.Service)
             {
                 UpdateSystemMessageState();
             }

@@ -65,7 +65,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.LabXInterface.ManualOperations
             var dosingPositionConfigurationDefaultsProvider = new DosingPositionConfigurationDefaultsProvider();
             // A fresh configuration built from defaults is used for each run, so values from a
             // previous wizard run are not reused.
-            var dosingPositionConfiguration = new DosingPositionConfiguration(dosingPositionConfigurationDefaultsProvider);
+            var dosingPositionConfiguration = new DosingPositionConfiguration(dosingPositionConfigurationDefaultsProvider, dosingPositionConfigurationDefaultsProvider.DefaultIsVialDetectEnabled, dosingPositionConfigurationDefaultsProvider.DefaultIsVialDetectFineAdjustmentEnabled, dosingPositionConfigurationDefaultsProvider.DefaultIsSafePositionEnabled, dosingPositionConfigurationDefaultsProvider.DefaultDosingPosition, dosingPositionConfigurationDefaultsProvider.DefaultVialDetectPositionOffset);
             // The save-position callback is cleared because the view model is shared: a callback
             // left by another operation would otherwise fire. This run ends through the offset
             // save or through cancel.

@@ -90,7 +90,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.LabXInterface.ManualOperations
 			var configurationDefaultsProvider = new DosingPositionConfigurationDefaultsProvider();
 			// A new configuration with built-in defaults is created per run, so settings from an
 			// earlier wizard run are not reused.
-			var configuration = new DosingPositionConfiguration(configurationDefaultsProvider, false, false, true);
+			var configuration = new DosingPositionConfiguration(configurationDefaultsProvider, false, false, true, configurationDefaultsProvider.DefaultDosingPosition, configurationDefaultsProvider.DefaultVialDetectPositionOffset);
 			viewModel.SaveDosingPositionCallback = this.OnSaveDosingPosition;
 			// Clearing this callback means no vial detection offset is saved from this
 			// remote-triggered run.

@@ -199,7 +199,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Peripherals.NestedViewModels
             TaskDescriptionDetail = taskDescriptionDetail;
             TaskDescription = LocalizationHelper.Translate("{PeripheralUpdateLoadingDeviceTitle}");
             // Each event also replaces the title set by Activate with the loading-device title.
-            TaskProgress = LocalizationHelper.Translate("{PeripheralUpdateTaskProgress}", e.ProgressInPercent);
+            TaskProgress = LocalizationHelper.Translate("{PeripheralUpdateTaskProgress}", e.Progress);
         }
 
         private volatile bool _disposed;
