@@ -21,6 +21,7 @@ namespace PRIRONOR.DaVinci.Base
         PhEcModuleTemperature = 8,
         Abort = 9,
         Recalibration = 10,
-        Adjustment = 11
+        Adjustment = 11,
+        Zero = 12,
     }
 }

@@ -188,7 +188,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 int originalStatus = Entity.Status;
                 // The original status is restored right after the update, so the entity ends up
                 // with the status it was loaded with.
-                Entity.Status = (int) MethodStatus.Active;
+                Entity.Status = (int) MethodStatus.Editing;
                 InitializeProtocolSectionConfigurationPropertiesOfEntityWithDefaults();
                 // The protocol configuration is recorded as changed in general, without old or new
                 // values.
@@ -2556,7 +2556,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             entity.LastEditedBy = userName;
             // New entities start at version 1, whereas CreateEntityCopy starts copies at 0.
             entity.Version = 1;
-            entity.Status = (int) MethodStatus.Active;
+            entity.Status = (int) MethodStatus.Editing;
             //no default for Method Group as MethodId required for that
         }
 
@@ -2590,7 +2590,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             // A copy is a new, independent method. Group -1 makes Save give it its own group, the
             // version starts at 0, and it is never an LFT startup method.
             var result = (MethodEntity)original.Clone();
-            result.Status = (int) MethodStatus.Active;
+            result.Status = (int) MethodStatus.Editing;
             result.MethodGroup = EmptyMethodGroup;
             result.SortOrder = 0;
             result.Version = 0;

@@ -245,7 +245,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
                 CustomUnitDefinition definition;
                 return _customUnits.TryGetValue(customUnit, out definition)
                     ? definition
-                    : new CustomUnitDefinition(customUnit.ToString(), _customUnitValidator);
+                    : new CustomUnitDefinition(string.Empty, _customUnitValidator);
             }
         }
 
