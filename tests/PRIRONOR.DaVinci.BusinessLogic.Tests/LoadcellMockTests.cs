@@ -51,7 +51,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             Assert.Equal("3.00000", result.DisplayWeight.NetValue.Value);
         }
 
-        [Fact(Skip = SimulatedBalance.StartFault + "; and WeighingService reports a tare as succeeded only for AdjustmentState.ACCEPTED, "
+        [Fact(Skip = SimulatedBalance.StartFault + "; and (fault C) WeighingService reports a tare as succeeded only for AdjustmentState.ACCEPTED, "
             + "which 006 added as a value apart from Ok (Done), the state every load cell reports")]
         public void TareTakesTheGrossAsTareAndZeroClearsIt()
         {

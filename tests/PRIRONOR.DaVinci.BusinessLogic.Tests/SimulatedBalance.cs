@@ -33,8 +33,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
     public sealed class SimulatedBalance : IDisposable
     {
         /// <summary>Why the tests that start the load cell mock are skipped until 006 is mended.</summary>
-        public const string StartFault = "006 faults: LoadcellSettingsMock.GetCustomUnit names a missing custom unit after the enum value "
-            + "(CustomUnit.Loadcell2, 9 characters; CustomUnitDefinition allows 6) and throws, and LoadcellMock's readability table "
+        public const string StartFault = "006 fault B: LoadcellMock's readability table "
             + "holds none of the Readability values the balance mocks offer (Readability1d...500d, default 1d), so LoadcellMock.Start throws";
 
         private static readonly DeviceSoftwareInfo[] Software = new[]

@@ -116,7 +116,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             }
         }
 
-        [Fact(Skip = "004 fault: WeighingMethodService.StartEdit calls CreateEditingInstance, which sets Version on the still Active clone before InitializeNewInstance puts it into Editing, so it always throws")]
+        [Fact]
         public void AnEditedMethodIsSavedAsNewVersionOfItsGroup()
         {
             MethodFactory factory;
