@@ -233,7 +233,7 @@ namespace PRIRONOR.DaVinci.Gui
                 case TitrationRfidControllerState.ErrorByReadingTagData:
                     ShowView(ViewKeys.AccessRfidTagErrorByInitialReading);
                     break;
-                case TitrationRfidControllerState.TagDataRead:
+                case TitrationRfidControllerState.TagRead:
                     ShowViewForViewTagUseCaseWithTagReadState(data);
                     break;
                 case TitrationRfidControllerState.ReaderDisconnected:
@@ -312,7 +312,7 @@ namespace PRIRONOR.DaVinci.Gui
                     ShowView(ViewKeys.AccessRfidTagErrorByInitialReading);
                     break;
 
-                case TitrationRfidControllerState.TagDataRead:
+                case TitrationRfidControllerState.TagRead:
                     ShowViewForFormatUseCaseWithTagReadState(trigger, data);
                     break;
 

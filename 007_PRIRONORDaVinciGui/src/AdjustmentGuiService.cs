@@ -731,14 +731,14 @@ namespace PRIRONOR.DaVinci.Gui
                     switch (adjustmentInExecution.Method)
                     {
                         case AdjustmentMethod.FactoryExternal3PtFineLin:
-                        case AdjustmentMethod.FactoryCalibrateExternal:
-                        case AdjustmentMethod.FactoryCalibrateExternal3Pt:
-                        case AdjustmentMethod.FactoryCalibrateExternal5Pt:
+                        case AdjustmentMethod.FactoryExternalCal:
+                        case AdjustmentMethod.ExternalCalibration3Points:
+                        case AdjustmentMethod.FactoryExternal5PtFineLin:
                             _navigationRoot.NavigateToContext(ScopeKeys.StandaloneContent, ContextKeys.ExternalAdjustmentWorkScreen);
                             _navigationRoot.NavigateToContext(ScopeKeys.Adjustment, ContextKeys.ExternalAdjustmentZeroStep);
 
                             // A service-requested external adjustment that is already past zero
-                            // fast-starts to its load step. FactoryCalibrateExternal has no case
+                            // fast-starts to its load step. FactoryExternalCal has no case
                             // in HandleFastStart, so it stays on the zero step.
                             if (adjustmentInExecution.AdjustmentState == Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentAfterZeroStep)
                             {
@@ -749,9 +749,9 @@ namespace PRIRONOR.DaVinci.Gui
 
                         case AdjustmentMethod.FactoryCalibrateInternalFineLin:
                         case AdjustmentMethod.FactoryInternal3PtFineLin:
-                        case AdjustmentMethod.FactoryCalibrateInternal:
-                        case AdjustmentMethod.FactoryCalibrateInternal3Pt:
-                        case AdjustmentMethod.FactoryStandardCalibrateInternal:
+                        case AdjustmentMethod.FactoryInternalCal:
+                        case AdjustmentMethod.InternalCalibration3Points:
+                        case AdjustmentMethod.FactoryStandardCal:
                             // No completion callback is passed here, so
                             // IsInternalAdjustmentProcessingUiShown is not set for
                             // service-requested internal adjustments.
@@ -768,10 +768,10 @@ namespace PRIRONOR.DaVinci.Gui
             switch (method)
             {
                 case AdjustmentMethod.FactoryExternal3PtFineLin:
-                case AdjustmentMethod.FactoryCalibrateExternal3Pt:
+                case AdjustmentMethod.ExternalCalibration3Points:
                     _navigationRoot.NavigateToContext(ScopeKeys.Adjustment, ContextKeys.ExternalAdjustment3PtFineLinearizationLoadStep);
                     break;
-                case AdjustmentMethod.FactoryCalibrateExternal5Pt:
+                case AdjustmentMethod.FactoryExternal5PtFineLin:
                     _navigationRoot.NavigateToContext(ScopeKeys.Adjustment, ContextKeys.ExternalAdjustmentFactoryExternal5PtFineLinLoadStep);
                     break;
             }
@@ -977,7 +977,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 // Finished and Failed take the same path. OnAdjustmentFinished then branches on
                 // ResultData.Result, not on which of the two states arrived.
-                case AdjustmentExecutionState.Finished:
+                case AdjustmentExecutionState.Completed:
                 case AdjustmentExecutionState.Failed:
                     OnAdjustmentFinished(adjustment);
                     break;
@@ -1026,24 +1026,24 @@ namespace PRIRONOR.DaVinci.Gui
 
             switch ((AdjustmentMethod)adjustment.Method)
             {
-                case AdjustmentMethod.FactoryCalibrateExternal:
+                case AdjustmentMethod.FactoryExternalCal:
                     UpdateFactoryExternalCalState(wizardState);
                     break;
-                case AdjustmentMethod.FactoryCalibrateExternal5Pt:
+                case AdjustmentMethod.FactoryExternal5PtFineLin:
                     UpdateFactoryExternal5PtFineLinState(wizardState);
                     break;
-                case AdjustmentMethod.FactoryCalibrateInternal:
+                case AdjustmentMethod.FactoryInternalCal:
                     UpdateFactoryInternalCalState(wizardState);
                     break;
-                case AdjustmentMethod.FactoryStandardCalibrateInternal:
+                case AdjustmentMethod.FactoryStandardCal:
                     UpdateFactoryStandardCalState(wizardState);
                     break;
                 case AdjustmentMethod.FactoryExternal3PtFineLin:
-                case AdjustmentMethod.FactoryCalibrateExternal3Pt:
+                case AdjustmentMethod.ExternalCalibration3Points:
                     UpdateFactoryExternal3PtFineLinState(wizardState);
                     break;
                 case AdjustmentMethod.FactoryInternal3PtFineLin:
-                case AdjustmentMethod.FactoryCalibrateInternal3Pt:
+                case AdjustmentMethod.InternalCalibration3Points:
                     UpdateFactoryInternal3PtFineLinState(wizardState);
                     break;
             }
@@ -1183,7 +1183,7 @@ namespace PRIRONOR.DaVinci.Gui
                     var internalContext = _navigationRoot.GetContextViewModel(ScopeKeys.Adjustment, ContextKeys.InternalAdjustmentProgressWizardPopup) as InternalAdjustmentProgressWizardPopupViewModel;
                     if (internalContext != null)
                     {
-                        internalContext.UpdateStep(Devices.MtRpc.Adjustment.AdjustmentState.FactoryStandardAdjZeroing2, AdjustmentMethod.FactoryStandardCalibrateInternal);
+                        internalContext.UpdateStep(Devices.MtRpc.Adjustment.AdjustmentState.FactoryStandardAdjZeroing2, AdjustmentMethod.FactoryStandardCal);
                     }
 
                     break;

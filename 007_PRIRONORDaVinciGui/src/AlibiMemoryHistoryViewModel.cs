@@ -363,7 +363,7 @@ namespace PRIRONOR.DaVinci.Gui
             string text;
             switch (operationResult)
             {
-                case AlibiMemoryOperationResult.Failure:
+                case AlibiMemoryOperationResult.GeneralError:
                     text = LocalizationHelper.Translate("{GlobalMessageBoxMessageAlibiFailed}");
                     break;
                 case AlibiMemoryOperationResult.OperationRefused:

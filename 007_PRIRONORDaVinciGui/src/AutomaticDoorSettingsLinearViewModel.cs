@@ -368,7 +368,7 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         private static bool ToBool(DoorAutomationAction doorAutomationAction)
         {
-            return doorAutomationAction != DoorAutomationAction.None;
+            return doorAutomationAction != DoorAutomationAction.NoAction;
         }
 
         /// <summary>
@@ -377,7 +377,7 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         private static DoorAutomationAction ToAction(bool doorAutomationAction)
         {
-            return doorAutomationAction ? DoorAutomationAction.Enabled : DoorAutomationAction.None;
+            return doorAutomationAction ? DoorAutomationAction.Enabled : DoorAutomationAction.NoAction;
         }
         
         private void HandleDoorModeCommand()

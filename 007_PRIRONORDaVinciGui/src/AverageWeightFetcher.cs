@@ -141,7 +141,7 @@ namespace PRIRONOR.DaVinci.Gui
         private void HandleSuccessOutcome(MainResult mainResult)
         {
             ResultState resultState = mainResult.Properties.State;
-            if (resultState == ResultState.Success)
+            if (resultState == ResultState.Ok)
             {
                 ValidateAverageWeightAndUpdateIfValid(mainResult);
             }

@@ -371,7 +371,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // pass-through device.
                 if (printer != null)
                 {
-                    settings.CharacterSet = printer.CharacterSet;
+                    settings.CharacterSet = (PRIRONOR.DaVinci.Database.CharacterSet)printer.CharacterSet;
                 }
                 else if (passThrough != null)
                 {
@@ -430,7 +430,7 @@ namespace PRIRONOR.DaVinci.Gui
                     {
                         if (printer != null)
                         {
-                            printer.CharacterSet = settings.CharacterSet.Value;
+                            printer.CharacterSet = (BusinessLogic.Peripherals.Printer.CharacterSet)settings.CharacterSet.Value;
                         }
                         else if (passThrough != null)
                         {

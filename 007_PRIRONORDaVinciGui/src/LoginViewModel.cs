@@ -331,7 +331,7 @@ namespace PRIRONOR.DaVinci.Gui {
         /// </summary>
         /// <param name="enforcePasswordChange">True to force the change of the password</param>
         private void TryLoginToBlockedMode(IUser user, bool enforcePasswordChange) {
-            if (user.IsOperationAllowed(Operation.BlockingRelease) || user.IsOperationAllowed(Operation.Service)) {
+            if (user.IsOperationAllowed(Operation.BlockingRelease) || user.IsOperationAllowed(Operation.ExecuteService)) {
                 UnblockBalance(user, enforcePasswordChange);
             } else {
                 MessageBoxGuiService.ShowExtraSmallMessageBox(LocalizationHelper.Translate("{LoginViewBlockedMessageBoxTitle}"),
@@ -345,7 +345,7 @@ namespace PRIRONOR.DaVinci.Gui {
         /// </summary>
         /// <param name="enforcePasswordChange">True to force the change of the password</param>
         private void TryLoginToServiceMode(IUser user, bool enforcePasswordChange) {
-            if (user.IsOperationAllowed(Operation.Service)) {
+            if (user.IsOperationAllowed(Operation.ExecuteService)) {
                 LoginUser(user, enforcePasswordChange, false);
             } else {
                 MessageBoxGuiService.ShowExtraSmallMessageBox(
@@ -543,7 +543,7 @@ namespace PRIRONOR.DaVinci.Gui {
                     // If we enforced unblock balance dialog, show again the balance block at the top
                     if (_daVinciApplication.BlockState != BlockState.Unblocked) {
                         // Only show unblock dialog if user has unblock permissions
-                        if (user.IsOperationAllowed(Operation.BlockingRelease) || user.IsOperationAllowed(Operation.Service)) {
+                        if (user.IsOperationAllowed(Operation.BlockingRelease) || user.IsOperationAllowed(Operation.ExecuteService)) {
                             Application.Current.Dispatcher.BeginInvoke(() =>
                                 NavigationRoot.NavigateToContext(Navigation.ScopeKeys.Dialog, 
                                                                  Navigation.ContextKeys.PopupUnblock,

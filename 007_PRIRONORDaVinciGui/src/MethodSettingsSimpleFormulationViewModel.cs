@@ -150,10 +150,10 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 { MethodsValueTranslator.Translate(ConcentrationUnitValue.Exponential), ConcentrationUnitValue.Exponential},
                 { MethodsValueTranslator.Translate(ConcentrationUnitValue.gPerG), ConcentrationUnitValue.gPerG},
-                { MethodsValueTranslator.Translate(ConcentrationUnitValue.gPerml), ConcentrationUnitValue.gPerml},
+                { MethodsValueTranslator.Translate(ConcentrationUnitValue.GramPerMilliliter), ConcentrationUnitValue.GramPerMilliliter},
                 { MethodsValueTranslator.Translate(ConcentrationUnitValue.mgPerPersentage), ConcentrationUnitValue.mgPerPersentage},
                 { MethodsValueTranslator.Translate(ConcentrationUnitValue.mgPerg), ConcentrationUnitValue.mgPerg},
-                { MethodsValueTranslator.Translate(ConcentrationUnitValue.mgPerml), ConcentrationUnitValue.mgPerml},
+                { MethodsValueTranslator.Translate(ConcentrationUnitValue.MilligramPerMilliliter), ConcentrationUnitValue.MilligramPerMilliliter},
                 { MethodsValueTranslator.Translate(ConcentrationUnitValue.Percent), ConcentrationUnitValue.Percent},
                 { MethodsValueTranslator.Translate(ConcentrationUnitValue.ugPerg), ConcentrationUnitValue.ugPerg}
             };

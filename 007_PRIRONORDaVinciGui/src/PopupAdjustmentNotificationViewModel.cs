@@ -678,7 +678,7 @@ namespace PRIRONOR.DaVinci.Gui
       else if (workaction == BlockBalanceWorkaction)
       {
         ClosePopup();
-        ServiceLocator.Default.GetInstance<IDaVinciApplication>().BlockState = BlockState.ManualBlocked;
+        ServiceLocator.Default.GetInstance<IDaVinciApplication>().BlockState = BlockState.BlockedManually;
       }
     }
 

@@ -102,7 +102,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 switch (operationResult)
                 {
-                    case AlibiMemoryOperationResult.Failed:
+                    case AlibiMemoryOperationResult.GeneralError:
                         message = LocalizationHelper.Translate("{GlobalMessageBoxMessageAlibiFailed}");
                         break;
 

@@ -986,9 +986,9 @@ namespace PRIRONOR.DaVinci.Gui
           switch (e.PropertyName)
           {
             case "LevelStatus":
-              IsBalanceInLevel = _inclinometer.LevelStatus != Devices.Inclinometer.LevelStatus.OutOfLevel && _inclinometer.LevelStatus != Devices.Inclinometer.LevelStatus.Undefined;
+              IsBalanceInLevel = _inclinometer.LevelStatus != Devices.Inclinometer.LevelStatus.OutOfLevel && _inclinometer.LevelStatus != Devices.Inclinometer.LevelStatus.Unknown;
 
-              if (_inclinometer.LevelStatus == Devices.Inclinometer.LevelStatus.Undefined)
+              if (_inclinometer.LevelStatus == Devices.Inclinometer.LevelStatus.Unknown)
               {
                 ServiceLocator.Default.GetInstance<IMessageBoxGuiService>().ShowExtraSmallMessageBox("Production", MessageBoxIcon.Critical, null, new[] { Workaction.Close }, "Lost connection to inclinometer!", null);
               }
@@ -996,7 +996,7 @@ namespace PRIRONOR.DaVinci.Gui
               break;
             case "TiltX":
             case "TiltY":
-              InclinometerTilt = _inclinometer.LevelStatus != Devices.Inclinometer.LevelStatus.Undefined ? Spectra.BaseFramework.StringHelper.Format("({0:0.0}, {1:0.0})", _inclinometer.TiltX, _inclinometer.TiltY) : "-";
+              InclinometerTilt = _inclinometer.LevelStatus != Devices.Inclinometer.LevelStatus.Unknown ? Spectra.BaseFramework.StringHelper.Format("({0:0.0}, {1:0.0})", _inclinometer.TiltX, _inclinometer.TiltY) : "-";
               break;
           }
         }

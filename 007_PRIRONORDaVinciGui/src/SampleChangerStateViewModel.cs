@@ -513,7 +513,7 @@ namespace PRIRONOR.DaVinci.Gui
       Component currentComponent = workflowState.Component;
       // Any component other than Component1 selects the Component1 label and Component1 selects
       // the Component2 label; the shown state therefore never matches the label of the same name.
-      if (currentComponent != Component.Component1)
+      if (currentComponent != Component.FirstComponent)
       {
         this.SubstanceDataLabel = _localization.Translate("{SolutionWorkflowStateTextComponent1}");
       }

@@ -719,7 +719,7 @@ namespace PRIRONOR.DaVinci.Gui
                 case SolutionWorkflowState.Idling:
                     // A new run needs both the first component and sample 0. For example,
                     // Component1 at sample 3, or any later component at sample 0, shows Resume.
-                    if (_solutionWorkflow.WorkflowState.Component == Component.Component1 &&
+                    if (_solutionWorkflow.WorkflowState.Component == Component.FirstComponent &&
                         _solutionWorkflow.WorkflowState.CurrentSample == 0)
                     {
                         return isDosingPossible ? UiDisplayState.StartEnabled : UiDisplayState.StartDisabled;

@@ -1801,7 +1801,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             var selections = new Dictionary<string, HidSpecialCharacter>
             {
-                { ValueTranslator.Translate(HidSpecialCharacter.None), HidSpecialCharacter.None },
+                { ValueTranslator.Translate(HidSpecialCharacter.NoCharacter), HidSpecialCharacter.NoCharacter },
                 { ValueTranslator.Translate(HidSpecialCharacter.XPlusx), HidSpecialCharacter.XPlusx },
                 { ValueTranslator.Translate(HidSpecialCharacter.Tabulator), HidSpecialCharacter.Tabulator },
                 { ValueTranslator.Translate(HidSpecialCharacter.Colon), HidSpecialCharacter.Colon },
@@ -1833,11 +1833,11 @@ namespace PRIRONOR.DaVinci.Gui
         {
             var selections = new Dictionary<string, HidSpecialCharacter>
             {
-                { ValueTranslator.Translate(HidSpecialCharacter.CrLf), HidSpecialCharacter.CrLf },
-                { ValueTranslator.Translate(HidSpecialCharacter.Cr), HidSpecialCharacter.Cr },
-                { ValueTranslator.Translate(HidSpecialCharacter.Lf), HidSpecialCharacter.Lf },
+                { ValueTranslator.Translate(HidSpecialCharacter.CarriageReturnLineFeed), HidSpecialCharacter.CarriageReturnLineFeed },
+                { ValueTranslator.Translate(HidSpecialCharacter.CarriageReturn), HidSpecialCharacter.CarriageReturn },
+                { ValueTranslator.Translate(HidSpecialCharacter.LineFeed), HidSpecialCharacter.LineFeed },
                 { ValueTranslator.Translate(HidSpecialCharacter.Tabulator), HidSpecialCharacter.Tabulator },
-                { ValueTranslator.Translate(HidSpecialCharacter.None), HidSpecialCharacter.None },
+                { ValueTranslator.Translate(HidSpecialCharacter.NoCharacter), HidSpecialCharacter.NoCharacter },
                 { ValueTranslator.Translate(HidSpecialCharacter.Space), HidSpecialCharacter.Space }
             };
 

@@ -463,11 +463,11 @@ namespace PRIRONOR.DaVinci.Gui
                 Component component = GetSolutionComponent(dosingWorkflowPreconditionStateProvider);
                 switch (component)
                 {
-                  case Component.Component1:
+                  case Component.FirstComponent:
                     return substanceNameEmpty
                       ? Localization.Translate("{TaskParametersAttachDosingHeadForComponent1}")
                       : Localization.Translate("{TaskParametersAttachDosingHeadForComponent1WithSubstance}", substanceName);
-                  case Component.Component2:
+                  case Component.SecondComponent:
                     return substanceNameEmpty
                       ? Localization.Translate("{TaskParametersAttachLiquidHeadForComponent2}")
                       : Localization.Translate("{TaskParametersAttachLiquidHeadForComponent2WithSubstance}", substanceName);
@@ -509,7 +509,7 @@ namespace PRIRONOR.DaVinci.Gui
         // A manual solute always maps to Component2, whatever the solution part is.
         if (solutionWeighingItemWorkflow.IsManualSolute)
         {
-          return Component.Component2;
+          return Component.SecondComponent;
         }
 
         switch (solutionWeighingItemWorkflow.SolutionPart)
@@ -517,12 +517,12 @@ namespace PRIRONOR.DaVinci.Gui
           case SolutionPart.PreWeighing:
           case SolutionPart.Solute:
           {
-            return Component.Component1;
+            return Component.FirstComponent;
           }
 
           case SolutionPart.Solvent:
           {
-            return Component.Component2;
+            return Component.SecondComponent;
           }
 
           default:

@@ -1567,7 +1567,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             // The leveling warning mode is read from the system settings on each update rather
             // than cached, so a change in the settings applies at the next refresh.
-            var isLevelingWarningActive = SystemSettings.Balance.GetLevelingWarningMode() != LevelingWarningMode.Disabled;
+            var isLevelingWarningActive = SystemSettings.Balance.GetLevelingWarningMode() != LevelingWarningMode.Off;
 
             // Reads as (InLevelAtStart ?? false) ? false : warningActive, so the warning flag is
             // raised when the balance was not level or the state is unknown (null), and only while

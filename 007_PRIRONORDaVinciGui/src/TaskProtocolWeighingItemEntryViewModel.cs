@@ -208,7 +208,7 @@ namespace PRIRONOR.DaVinci.Gui
             bool isQuickStateOk;
             using (new LockScope(ServiceLock.Instance))
             {
-                isQuickStateOk = WeighingItem.QuickState == QuickState.QuickStateOk;
+                isQuickStateOk = WeighingItem.QuickState == QuickState.Ok;
             }
 
             IsQuickStateOk = isQuickStateOk;

@@ -224,8 +224,8 @@ namespace PRIRONOR.DaVinci.Gui {
                     tolerance = WeightHelper.FormatControlAndWarningWeight(TestPoint.WarningToleranceValue,
                                                                            TestPoint.WarningToleranceUnit,
                                                                            String.Empty,
-                                                                           isDot: false,
-                                                                           isNegative: isNegative);
+                                                                           includeUnitInResult: false,
+                                                                           addExtraDecimalPlaces: isNegative);
                 }
 
                 return tolerance;
@@ -297,8 +297,8 @@ namespace PRIRONOR.DaVinci.Gui {
                     tolerance = WeightHelper.FormatControlAndWarningWeight(TestPoint.ErrorToleranceValue,
                                                                            TestPoint.ErrorToleranceUnit,
                                                                            String.Empty,
-                                                                           isDot: false,
-                                                                           isNegative: isNegative);
+                                                                           includeUnitInResult: false,
+                                                                           addExtraDecimalPlaces: isNegative);
                 }
 
                 return tolerance;

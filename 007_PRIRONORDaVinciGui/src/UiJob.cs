@@ -73,7 +73,7 @@ namespace PRIRONOR.DaVinci.Gui
 
 		protected bool IsBlocked()
 		{
-			return _application.BlockState != BlockState.NoBlock;
+			return _application.BlockState != BlockState.Unblocked;
 		}
 
 		protected bool IsOverlayShown()

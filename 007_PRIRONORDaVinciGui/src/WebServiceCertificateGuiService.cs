@@ -327,7 +327,7 @@ namespace PRIRONOR.DaVinci.Gui
                 case CertificatePasswordValidation.PasswordToLong:
                     // Only a password that is too long carries a specific localized message.
                     return new PasswordVerificationResult(false, PasswordLengthValidationFailed);
-                case CertificatePasswordValidation.Ok:
+                case CertificatePasswordValidation.Success:
                     return new PasswordVerificationResult(true);
                 default:
                     // Any other validation result counts as a rejected password.

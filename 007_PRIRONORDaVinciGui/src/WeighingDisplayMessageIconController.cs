@@ -135,7 +135,7 @@ namespace PRIRONOR.DaVinci.Gui
 			// For example, one Error and one Maintenance message show Fault.
 			if (systemMessages.Any(m => m.Severity == SystemMessageSeverity.Fault || m.Severity == SystemMessageSeverity.Maintenance))
 			{
-				_weighingDisplay.MessageIcon = Devices.WeighingDisplay.Generated.MessageIcon.Fault;
+				_weighingDisplay.MessageIcon = Devices.WeighingDisplay.Generated.MessageIcon.Error;
 			}
 			else if (systemMessages.Any(m => m.Severity == SystemMessageSeverity.Error))
 			{

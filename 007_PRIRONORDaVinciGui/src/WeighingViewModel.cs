@@ -382,7 +382,7 @@ namespace PRIRONOR.DaVinci.Gui
             IsStaticChargeDetecting = state == StaticChargeEnvironmentState.ChargeDetection;
             IsStaticChargeNotOk = state == StaticChargeEnvironmentState.NotOk;
             IsStaticChargeOk = state == StaticChargeEnvironmentState.Ok;
-            HasStaticChargeDetectionFailed = state == StaticChargeEnvironmentState.Failed;
+            HasStaticChargeDetectionFailed = state == StaticChargeEnvironmentState.DetectionFailed;
         }
 
         protected override void Dispose(bool disposing)

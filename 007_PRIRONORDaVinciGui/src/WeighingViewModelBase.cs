@@ -964,13 +964,13 @@ namespace PRIRONOR.DaVinci.Gui
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Pound), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Milligram), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Newton), UnitFontSize.Large },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Oz), UnitFontSize.Large },
+                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Ounce), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.GrAvoirdupois), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Ounce), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Grain), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Pennyweight), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Tola), UnitFontSize.Large },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.HKTael), UnitFontSize.Large }
+                    { WeightUnitStringMapper.GetStringValue(WeightUnit.HongKongTael), UnitFontSize.Large }
             };
         }
 

@@ -148,7 +148,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                 // shown as Completed rather than as an interruption.
                 if (currentState == null || (currentState.DosingProcessStep == DosingProcessStep.Interruption && !currentState.DosingProcessAbortReason.HasValue))
                 {
-                    nextState = new DosingProcessState(DosingProcessStep.Completed);
+                    nextState = new DosingProcessState(DosingProcessStep.Finished);
                     return true;
                 }
 

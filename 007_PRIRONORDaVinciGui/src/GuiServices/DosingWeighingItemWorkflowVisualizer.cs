@@ -44,12 +44,12 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
         // Checking the active dialog context prevents navigating to the popup twice. The else
         // branch leaves the dialog scope only when this popup is the active one, so other dialogs
         // stay open.
-        if ((_dosingWeighingItemWorkflow.ReadDosingHeadDataResult == ReadDosingHeadDataResult.Error)
+        if ((_dosingWeighingItemWorkflow.ReadDosingHeadDataResult == ReadDosingHeadDataResult.Failed)
           && (_navigationRoot.GetActiveContextKey(ScopeKeys.Dialog) != ContextKeys.PopupDosingHeadDataReadError))
         {
           _navigationRoot.NavigateToContext(ScopeKeys.Dialog, ContextKeys.PopupDosingHeadDataReadError);
         }
-        else if ((_dosingWeighingItemWorkflow.ReadDosingHeadDataResult != ReadDosingHeadDataResult.Error)
+        else if ((_dosingWeighingItemWorkflow.ReadDosingHeadDataResult != ReadDosingHeadDataResult.Failed)
           && (_navigationRoot.GetActiveContextKey(ScopeKeys.Dialog) == ContextKeys.PopupDosingHeadDataReadError))
         {
           _navigationRoot.LeaveContext(ScopeKeys.Dialog);

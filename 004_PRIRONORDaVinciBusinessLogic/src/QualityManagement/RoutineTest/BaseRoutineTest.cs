@@ -211,6 +211,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             }
         }
 
+        /// <summary>
+        /// A test can serve GWP when it blocks on error and is scheduled, as the GWP test GwpService creates does.
+        /// </summary>
+        public bool IsGwpCompatible
+        {
+            get { return BlockOnError && Frequency != SchedulingFrequency.None; }
+        }
+
         public bool ShouldPrintToStrip
         {
             get { return Entity.PrintToStrip; }

@@ -84,15 +84,15 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
 
             switch (key)
             {
-                case Key.FlyInTop:
+                case Key.TopFlyIn:
                     ProductionTerminalError("Top Fly-In function is not available in production terminal!");
                     break;
 
-                case Key.FlyInRight:
+                case Key.RightFlyIn:
                     ProductionTerminalError("Right Fly-In function is not available in production terminal!");
                     break;
 
-                case Key.FlyInLeft:
+                case Key.LeftFlyIn:
                     ProductionTerminalError("Left Fly-In function is not available in production terminal!");
                     break;
 

@@ -260,7 +260,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Peripherals
                 case SoftwareUpdateProcessStatus.ErrorWhileUpdating:
                     FinishJob(JobTerminationReason.Error);
                     break;
-                case SoftwareUpdateProcessStatus.Success:
+                case SoftwareUpdateProcessStatus.Succeeded:
                     FinishJob(JobTerminationReason.Completed);
                     break;
                 default:

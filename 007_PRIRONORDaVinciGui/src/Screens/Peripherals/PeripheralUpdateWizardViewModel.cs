@@ -284,7 +284,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Peripherals
                 EnableInProgressView();
             }
 
-            if (processStatus == SoftwareUpdateProcessStatus.Successful ||
+            if (processStatus == SoftwareUpdateProcessStatus.Succeeded ||
                 processStatus == SoftwareUpdateProcessStatus.Unsuccessful)
             {
                 EnableFinalizeView(processStatus);
@@ -358,7 +358,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Peripherals
             // The device is looked up again because its version may have changed after the update.
             // If it is missing, empty strings are shown instead.
             UpdateableDeviceInfo device = _peripheralManagementService.GetDeviceInfoForUpdateableDevice(_deviceSerialNumber);
-            bool isUpdateSuccess = processStatus == SoftwareUpdateProcessStatus.Successful;
+            bool isUpdateSuccess = processStatus == SoftwareUpdateProcessStatus.Succeeded;
             string typeName = string.Empty;
             string version = string.Empty;
             if (device != null)
