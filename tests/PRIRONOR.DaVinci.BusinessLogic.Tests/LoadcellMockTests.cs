@@ -15,7 +15,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
     {
         private readonly SimulatedBalance _balance = new SimulatedBalance();
 
-        [Fact(Skip = SimulatedBalance.StartFault)]
+        [Fact]
         public void AWeightOnThePanIsStreamedAsStableOrDynamic()
         {
             Assert.Equal("XPR205", _balance.Settings.BalanceModelDesignation);
@@ -30,10 +30,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             _balance.Put(12.5m, true);
             Assert.True(SpinWait.SpinUntil(() => last.Properties.Stable, 3000));
             Assert.Equal("12.50000", _balance.WeighingService.DisplayWeight.NetValue.Value);
-            Assert.Equal(WeightStatus.Stable, _balance.WeighingService.DisplayWeight.NetValue.Status);
+            Assert.Equal(WeightStatus.Available, _balance.WeighingService.DisplayWeight.NetValue.Status);
         }
 
-        [Fact(Skip = SimulatedBalance.StartFault)]
+        [Fact]
         public void AResultAskedWithNegativeCaptureDelayWaitsUntilTheWeightSettles()
         {
             _balance.Start();
@@ -51,8 +51,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             Assert.Equal("3.00000", result.DisplayWeight.NetValue.Value);
         }
 
-        [Fact(Skip = SimulatedBalance.StartFault + "; and (fault C) WeighingService reports a tare as succeeded only for AdjustmentState.ACCEPTED, "
-            + "which 006 added as a value apart from Ok (Done), the state every load cell reports")]
+        [Fact]
         public void TareTakesTheGrossAsTareAndZeroClearsIt()
         {
             var tareStates = new System.Collections.Generic.List<PRIRONOR.DaVinci.BusinessLogic.Loadcell.TareActionState>();

@@ -67,9 +67,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             Assert.Equal("SI L", Ask("SI 1"));
         }
 
-        [Fact(Skip = SimulatedBalance.StartFault + "; and (fault D) SIAction answers only in OperatingState.GeneralOperationState and "
-            + "SicsResponseArgument formats only WeightStatus.Overcap/Undercap, while LoadcellMock reports Idle and Stable: 006 added "
-            + "these names as separate values, so SI always answers \"S I\"")]
+        [Fact]
         public void SIAnswersTheCurrentWeightMarkedStableOrDynamic()
         {
             _balance.Start();

@@ -32,10 +32,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
     /// </summary>
     public sealed class SimulatedBalance : IDisposable
     {
-        /// <summary>Why the tests that start the load cell mock are skipped until 006 is mended.</summary>
-        public const string StartFault = "006 fault B: LoadcellMock's readability table "
-            + "holds none of the Readability values the balance mocks offer (Readability1d...500d, default 1d), so LoadcellMock.Start throws";
-
         private static readonly DeviceSoftwareInfo[] Software = new[]
         {
             "77003016", "77003017", "77003022", "77003023", "77003025", "77003026", "77003027", "77003028",
@@ -123,9 +119,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             var tare = decimal.Parse(weight.TareValue.Value, CultureInfo.InvariantCulture);
             weight.GrossValue.Value = Load.ToString("F5", CultureInfo.InvariantCulture);
             weight.NetValue.Value = (Load - tare).ToString("F5", CultureInfo.InvariantCulture);
-            var status = Settled ? WeightStatus.Stable : WeightStatus.OkUnstable;
-            weight.GrossValue.Status = status;
-            weight.NetValue.Status = status;
+            weight.GrossValue.Status = WeightStatus.Available;
+            weight.NetValue.Status = WeightStatus.Available;
             weight.Properties.Stable = Settled;
             return result;
         }

@@ -83,16 +83,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
         /// </summary>
         private static readonly Dictionary<Readability, int> ReadibilityDistanceValue = new Dictionary<Readability, int>
         {
-            { Readability.Min, 0 },
-            { Readability.File, 0 },
-            { Readability.Gascale, 0 },
-            { Readability.Millionths, 1 },
-            { Readability.Hundredthousandth, 2 },
-            { Readability.Tenthousandth, 3 },
-            { Readability.Tc50Millionths, 1 },
-            { Readability.Tc15Millionths, 1 },
-            { Readability.Tc10Millionths, 2 },
-            { Readability.Tc2Millionths, 2 },
+            { Readability.Readability1d, 0 },
+            { Readability.Readability2d, 0 },
+            { Readability.Readability5d, 0 },
+            { Readability.Readability10d, 1 },
+            { Readability.Readability20d, 1 },
+            { Readability.Readability50d, 1 },
+            { Readability.Readability100d, 2 },
+            { Readability.Readability200d, 2 },
+            { Readability.Readability500d, 2 },
+            { Readability.Readability1000d, 3 },
         };
 
         private DateTime _startTime;
@@ -605,7 +605,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             // Minimum weight is checked only in SystemStandard mode and only for a stable net. A
             // result already marked BelowMinWeight returns here, because the gate requires Stable.
             if (ls.MinWeighMode != MinWeighMode.SystemStandard
-                || result.DisplayWeight.NetValue.Status != WeightStatus.Stable)
+                || result.DisplayWeight.NetValue.Status != WeightStatus.Available)
             {
                 return;
             }
@@ -643,7 +643,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
 
             // When no band matches, the limit stays at -1, so only a net below -1 is flagged. A
             // null net compares false and stays Stable.
-            result.DisplayWeight.NetValue.Status = netKg < limitMin ? WeightStatus.BelowMinWeight : WeightStatus.Stable;
+            result.DisplayWeight.NetValue.Status = netKg < limitMin ? WeightStatus.BelowMinWeight : WeightStatus.Available;
             result.DisplayWeight.GrossValue.Status = result.DisplayWeight.NetValue.Status;
         }
 
@@ -658,12 +658,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             {
                 GrossValue = new RoundedWeight
                 {
-                    Status = WeightStatus.Stable,
+                    Status = WeightStatus.Available,
                     Value = StringHelper.Format(format, dweight + dtare),
                 },
                 NetValue = new RoundedWeight
                 {
-                    Status = WeightStatus.Stable,
+                    Status = WeightStatus.Available,
                     Value = StringHelper.Format(format, weight)
                 },
                 TareValue = new TareWeight
@@ -689,7 +689,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                 NetValue = new RoundedWeight()
                 {
                     Value = StringHelper.Format(format, weight),
-                    Status = WeightStatus.Stable
+                    Status = WeightStatus.Available
                 },
                 Properties = new WeightProperties()
                 {
@@ -1273,7 +1273,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                     // With no result yet, the weight counts as stable with Stable status, so none
                     // of the checks below fail.
                     var isResultStable = lastResult == null || lastResult.DisplayWeight.Properties.Stable;
-                    var weightStatus = lastResult != null ? lastResult.DisplayWeight.NetValue.Status : WeightStatus.Stable;
+                    var weightStatus = lastResult != null ? lastResult.DisplayWeight.NetValue.Status : WeightStatus.Available;
 
                     if (!isResultStable)
                     {
@@ -2395,7 +2395,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             var resolution = _settingsMock.BalanceResolution;
 
             // Scales the resolution by 10 per blanked digit. A resolution of 0.00001 g with
-            // Hundredthousandth gives 0.001 g. rangeIndex is not read.
+            // Readability100d gives 0.001 g. rangeIndex is not read.
             for (var i = 0; i < ReadibilityDistanceValue[Readability]; i++)
             {
                 resolution *= 10;

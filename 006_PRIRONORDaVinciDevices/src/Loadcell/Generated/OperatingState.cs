@@ -43,8 +43,8 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// </summary>
         Undefined = 0,
         // values read by 004 BusinessLogic
-        Idle = 7,
-        GeneralOperationState = 8,
+        Idle = Weighing,
+        GeneralOperationState = Weighing,
         Stable = 9,
         Running = 10,
         RequestsProcessed = 11,

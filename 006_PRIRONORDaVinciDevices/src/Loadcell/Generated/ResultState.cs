@@ -46,7 +46,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         Undefined = 11,
         Terminated = 12,
         Stable = 13,
-        RESULT_OK_MAX_CAPACITY = 14,
+        RESULT_OK_MAX_CAPACITY = Ok,
         RESULT_OK_CAPACITY_RESTRICTED = 15,
         ProtocollizingInProgress = 16,
         Overtime = 17,

@@ -57,7 +57,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Adjustment
         Started = 89,
         CancelledAdjustmentTolerance = 90,
         BeginTransitionPosition3 = 91,
-        ACCEPTED = 92,
+        ACCEPTED = Done,
         ZeroPointSettingSuccessful = 93,
         ZeroPointCheckSuccessful = 94,
         UndercurrentNotPossible = 95,
