@@ -719,26 +719,32 @@ BOOL OssBacklightBrightnessTarget(int *value) { *value = backlight_brightness; r
 BOOL OssBacklightConfigGet(int *speed, int *resolution) { *speed = backlight_speed; *resolution = backlight_resolution; return 1; }
 BOOL OssBacklightConfigSet(int speed, int resolution) { backlight_speed = speed; backlight_resolution = resolution; return 1; }
 
-/* ---------- OS services: GPIO (no on-board pins on this host) ---------- */
+/* ---------- OS services: GPIO (pins kept in memory; nothing is wired to them) ---------- */
+
+#define GPIO_PINS 256
+static int gpio_value[GPIO_PINS], gpio_output[GPIO_PINS], gpio_mask[GPIO_PINS], gpio_reset[GPIO_PINS];
+static int gpio_pwm_speed[GPIO_PINS], gpio_pwm_resolution[GPIO_PINS];
 
 static BOOL no_gpio(void) { errno = ERROR_INVALID_PARAMETER; return 0; }
+static BOOL gpio_ok(int id) { return id >= 0 && id < GPIO_PINS; }
+
 BOOL OssGpioInfo(int id, int *type, WCHAR *vendor, int *vendor_size, WCHAR *board, int *board_size) { return no_gpio(); }
-BOOL OssGpioGet(int id, int *value) { return no_gpio(); }
-BOOL OssGpioSet(int id, int value) { return no_gpio(); }
-BOOL OssGpioGetTarget(int id, int *value) { return no_gpio(); }
-BOOL OssGpioPwmInfo(int id, int *min, int *max) { return no_gpio(); }
-BOOL OssGpioPwmConfigGet(int id, int *speed, int *resolution) { return no_gpio(); }
-BOOL OssGpioPwmConfigSet(int id, int speed, int resolution) { return no_gpio(); }
-BOOL OssGpioResetConfigGet(int id, int *value) { return no_gpio(); }
-BOOL OssGpioResetConfigSet(int id, int value) { return no_gpio(); }
-BOOL OssGpioGetInputMask(int id, int *mask) { return no_gpio(); }
-BOOL OssGpioSetInputMask(int id, int mask) { return no_gpio(); }
-BOOL OssGpioReset(int id) { return no_gpio(); }
-BOOL OssGpioToOutput(int id) { return no_gpio(); }
-BOOL OssGpioToInput(int id) { return no_gpio(); }
+BOOL OssGpioGet(int id, int *value) { if (!gpio_ok(id)) return no_gpio(); *value = gpio_value[id]; return 1; }
+BOOL OssGpioSet(int id, int value) { if (!gpio_ok(id)) return no_gpio(); gpio_value[id] = value; return 1; }
+BOOL OssGpioGetTarget(int id, int *value) { return OssGpioGet(id, value); }
+BOOL OssGpioPwmInfo(int id, int *min, int *max) { if (!gpio_ok(id)) return no_gpio(); *min = 0; *max = 255; return 1; }
+BOOL OssGpioPwmConfigGet(int id, int *speed, int *resolution) { if (!gpio_ok(id)) return no_gpio(); *speed = gpio_pwm_speed[id]; *resolution = gpio_pwm_resolution[id]; return 1; }
+BOOL OssGpioPwmConfigSet(int id, int speed, int resolution) { if (!gpio_ok(id)) return no_gpio(); gpio_pwm_speed[id] = speed; gpio_pwm_resolution[id] = resolution; return 1; }
+BOOL OssGpioResetConfigGet(int id, int *value) { if (!gpio_ok(id)) return no_gpio(); *value = gpio_reset[id]; return 1; }
+BOOL OssGpioResetConfigSet(int id, int value) { if (!gpio_ok(id)) return no_gpio(); gpio_reset[id] = value; return 1; }
+BOOL OssGpioGetInputMask(int id, int *mask) { if (!gpio_ok(id)) return no_gpio(); *mask = gpio_mask[id]; return 1; }
+BOOL OssGpioSetInputMask(int id, int mask) { if (!gpio_ok(id)) return no_gpio(); gpio_mask[id] = mask; return 1; }
+BOOL OssGpioReset(int id) { if (!gpio_ok(id)) return no_gpio(); gpio_value[id] = gpio_reset[id]; return 1; }
+BOOL OssGpioToOutput(int id) { if (!gpio_ok(id)) return no_gpio(); gpio_output[id] = 1; return 1; }
+BOOL OssGpioToInput(int id) { if (!gpio_ok(id)) return no_gpio(); gpio_output[id] = 0; return 1; }
 BOOL OssGpioWaitInputEvent(int id, int *event) { return no_gpio(); }
 BOOL OssGpioWaitInputEventEx(int id, int timeout, int *event) { return no_gpio(); }
-BOOL OssGpioSetPullMode(int id, int mode) { return no_gpio(); }
+BOOL OssGpioSetPullMode(int id, int mode) { return gpio_ok(id) ? 1 : no_gpio(); }
 
 /* ---------- OS services: device information ---------- */
 

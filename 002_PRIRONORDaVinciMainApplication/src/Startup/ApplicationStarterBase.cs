@@ -37,6 +37,8 @@ using PRIRONOR.Spectra.OperatingSystemInterface;
 using PRIRONOR.Spectra.XamlBridge;
 using PRIRONOR.Spectra.XamlBridge.Framework.View;
 using TypeExtensions2 = PRIRONOR.DaVinci.Base.Helpers.TypeExtensions;
+using TransactionService = PRIRONOR.DaVinci.Base.TransactionService;
+using DaVinciStringHelper = PRIRONOR.DaVinci.BusinessLogic.DaVinciStringHelper;
 
 namespace PRIRONOR.DaVinci.MainApplication.Startup
 {
@@ -129,6 +131,9 @@ namespace PRIRONOR.DaVinci.MainApplication.Startup
 			_container.RegisterStaticInstance<IDeviceSettings>(SystemSettings.Devices);
 			_container.RegisterStaticInstance<IQualityManagementSettings>(SystemSettings.QualityManagement);
 			_container.RegisterStaticInstance<ISecuritySettings>(SystemSettings.Security);
+			var authentication = new BusinessLogic.Utilities.Authentication(SystemSettings.Security);
+			_container.RegisterStaticInstance<BusinessLogic.Utilities.IAuthenticatedUserProvider>(authentication);
+			_container.RegisterStaticInstance<BusinessLogic.Utilities.IAuthenticationProvider>(authentication);
 			_container.RegisterStaticInstance<IServiceSettings>(SystemSettings.Service);
 			_container.RegisterStaticInstance<ITransferSettings>(SystemSettings.Transfer);
 			_container.RegisterStaticInstance<ILicenseSettings>(SystemSettings.License);
@@ -161,7 +166,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Startup
 				BusinessLogic.MtRpc.LabX.CommonService.LabXInterfaceInformation.GetTerminalModuleVersion(productVersionInfo));
 
 			// Needs the DaVinciDatabase registered by InitializeDatabase.
-			ICommandFactory commandFactory = _container.GetInstance<DaVinciDatabase>().MethodDal;
+			ICommandFactory commandFactory = (ICommandFactory) _container.GetInstance<DaVinciDatabase>().MethodDal;
 			using (IDbCommand command = commandFactory.CreateCommand())
 			{
 				// Applies the SQLite soft heap limit of 512000 bytes to the connection behind

@@ -32,25 +32,25 @@ namespace PRIRONOR.DaVinci.MainApplication.Startup
 			string text = string.Empty;
 			switch (status)
 			{
-				case StorageLocationStatus.Nonexistent:
+				case StorageLocationStatus.NotAvailable:
 					text = "No SD card found";
 					break;
 				case StorageLocationStatus.Corrupt:
 					text = "SD card seems to be corrupt";
 					break;
-				case StorageLocationStatus.CapacityExceeded:
+				case StorageLocationStatus.Full:
 					text = "SD card seems to be full";
 					break;
-				case StorageLocationStatus.NoWriteAccess:
+				case StorageLocationStatus.WriteProtected:
 					text = "SD card seems to be write protected";
 					break;
-				case StorageLocationStatus.Ok:
+				case StorageLocationStatus.Available:
 					break;
 				default:
 					text = "Unknown SD card state";
 					break;
 			}
-			if (status == StorageLocationStatus.Ok)
+			if (status == StorageLocationStatus.Available)
 			{
 				return;
 			}
