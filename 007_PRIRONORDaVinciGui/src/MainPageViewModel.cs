@@ -80,7 +80,7 @@ namespace PRIRONOR.DaVinci.Gui
             PowerOnCommand = new RelayCommand(HandlePowerOnCommand);
             AddResultCommand = new RelayCommand(HandleAddResultCommand);
 
-            _keyConfigurator = ServiceLocator.Default.GetInstance<IKeyConfigurator>();
+            _keyConfigurator = ServiceLocator.Default.GetInstance<IKeyConfigurator>("KeyConfiguratorStandalone");
             _keyConfigurator.KeyConfigurationChanged += OnKeyConfiguratorPropertyChanged;
             ServiceLocator.Default.GetInstance<IDaVinciApplication>().OperationStateChanged += HandleOperationStateChanged;
         }
