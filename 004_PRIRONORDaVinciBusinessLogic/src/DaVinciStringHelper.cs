@@ -3,8 +3,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic
     using System.Globalization;
 
     /// <summary>
-    /// Case conversions of the business logic in the current UI culture (barcode text, strip
-    /// printout headers, property names, language codes). A null text stays null.
+    /// Case conversions in the current UI culture (barcode text, strip printout headers, property
+    /// names, language codes; a null text stays null), and values as invariant text.
     /// </summary>
     public static class DaVinciStringHelper
     {
@@ -16,6 +16,26 @@ namespace PRIRONOR.DaVinci.BusinessLogic
         public static string ToLower(string text)
         {
             return text == null ? null : text.ToLower(CultureInfo.CurrentCulture);
+        }
+
+        public static string ToString(bool value)
+        {
+            return value.ToString(CultureInfo.InvariantCulture);
+        }
+
+        public static string ToString(char value)
+        {
+            return value.ToString(CultureInfo.InvariantCulture);
+        }
+
+        public static string ToString(double value)
+        {
+            return value.ToString(CultureInfo.InvariantCulture);
+        }
+
+        public static string ToString(decimal value)
+        {
+            return value.ToString(CultureInfo.InvariantCulture);
         }
     }
 }
