@@ -12,10 +12,18 @@
  *    callback and returns; the exit code is kept.
  * Binding rule of the stand-in: a view object bound to a bag (directly or through its parent)
  * takes a bag property under the same name when the bag reports that property as changed.
- * Frames: the names in the environment variable XAMLBRIDGE_FRAMES (comma separated) are attached
- * as frames below the root when XamlBridgeRun starts, as a shell view declaring them would do.
+ * Named elements (frames among them): a name looked up below a host element is answered as the
+ * markup would: the first lookup creates the element below that host and keeps it, so the same
+ * name under the same host gives the same element.
+ * Output: each view a frame shows prints "[view] <frame>: <view type>" on stderr.
  * Input: there is no touch screen; the XamlBridgeStandIn* functions at the end stand for a user
- * touching a text box or pressing a button or hard key on the view.
+ * touching a text box or pressing a button or hard key on the view. Lines on standard input drive
+ * them (read once the startup callback has returned, each taken when the view is idle):
+ *   press <CommandName>        runs that command of the data context of the view shown last
+ *   type <BoundProperty> <text> touches that text box, types the text and confirms it
+ *   key <HardKey>              presses a hard key: runs <HardKey>Command of the main page
+ *   quit                       closes the renderer (exit code 0)
+ * A line it can't use is reported on stderr and ignored.
  * Strings are UTF-8 (Mono's marshalling of the project's default string arguments).
  */
 #define _GNU_SOURCE
@@ -27,6 +35,7 @@
 #include <stdlib.h>
 #include <string.h>
 #include <sys/syscall.h>
+#include <time.h>
 #include <unistd.h>
 
 #define EXPORT __attribute__((visibility("default")))
@@ -79,6 +88,7 @@ typedef struct Element {
     struct Element **slots;
     int slotCount;
     struct Element *content; /* frame content set by XamlBridgeViewChange */
+    long shownAt;            /* when the frame last took a view, for "the view shown last" */
     Bag *dataContext;
     Prop *props;
     struct Element *nextLive, *prevLive;
@@ -90,6 +100,7 @@ typedef struct Control { Guid iid; char *name; char *ns; int resourceId; int obj
 
 typedef struct NamedFloat { char *name; float h, v; struct NamedFloat *next; } NamedFloat;
 
+/* isEvent: 0 posted dispatcher operation, 1 view event, 2 an input line (eventName holds it). */
 typedef struct QueueItem { int isEvent; Element *element; char *eventName; struct QueueItem *next; } QueueItem;
 
 static const Guid PanelIid = { 0x06CE6596, 0x3F09, 0x458d, { 0x83, 0x61, 0xA5, 0xD0, 0xA0, 0x0E, 0x7E, 0x9F } };
@@ -114,12 +125,15 @@ static struct {
     int editState, keyboardSuspended, screenHeight, keyPressSound;
     Element *textBox; char *textProperty; char *text; char *originalText; size_t cursor;
     NamedFloat *scrollOffsets;
+    long shownCount;
+    int inputStarted;
     char lastError[512];
 } g;
 
 static pthread_mutex_t queueLock = PTHREAD_MUTEX_INITIALIZER;
 static pthread_cond_t queueSignal = PTHREAD_COND_INITIALIZER;
 static QueueItem *queueHead, *queueTail;
+static QueueItem *inputHead, *inputTail;
 
 static char *dupstr(const char *s) { return s ? strdup(s) : NULL; }
 
@@ -400,20 +414,53 @@ EXPORT int XamlBridgeRegisterUserControl(void *instance, int resourceId, Guid *i
     return S_OK;
 }
 
-static void attachConfiguredFrames(void)
+/* Input lines (standard input): read on their own thread, run on the UI thread at a user's pace. */
+#define INPUT_PAUSE_MS 500
+static struct timespec inputDue;
+static void runInput(char *line);
+
+static void dueIn(int ms)
 {
-    const char *frames = getenv("XAMLBRIDGE_FRAMES");
-    if (!frames) return;
-    char *list = strdup(frames), *save = NULL;
-    for (char *name = strtok_r(list, ", ", &save); name; name = strtok_r(NULL, ", ", &save)) {
-        Element *frame = elementCreate("Frame", NULL);
-        frame->name = strdup(name);
-        setSlot(g.root, g.root->slotCount, frame);
-        XRValue id = stringValue(name);
-        /* The managed Frame keeps the reference handed over here. */
-        if (raiseEvent(frame, "AttachFrame", &id, NULL, NULL) != S_OK) elementRelease(frame);
+    clock_gettime(CLOCK_REALTIME, &inputDue);
+    inputDue.tv_nsec += (ms % 1000) * 1000000L;
+    inputDue.tv_sec += ms / 1000 + inputDue.tv_nsec / 1000000000L;
+    inputDue.tv_nsec %= 1000000000L;
+}
+
+/* Called with queueLock held: waits until the next input line is due. Returns non-zero when work
+ * or a shutdown came first. */
+static int waitIdle(void)
+{
+    while (!queueHead && !g.shutdownRequested)
+        if (pthread_cond_timedwait(&queueSignal, &queueLock, &inputDue) == ETIMEDOUT) break;
+    return queueHead || g.shutdownRequested;
+}
+
+static void *readInput(void *unused)
+{
+    char line[1024];
+    (void)unused;
+    while (fgets(line, sizeof line, stdin)) {
+        line[strcspn(line, "\r\n")] = 0;
+        QueueItem *item = calloc(1, sizeof *item);
+        item->isEvent = 2;
+        item->eventName = strdup(line);
+        pthread_mutex_lock(&queueLock);
+        if (inputTail) inputTail->next = item; else inputHead = item;
+        inputTail = item;
+        pthread_cond_signal(&queueSignal);
+        pthread_mutex_unlock(&queueLock);
     }
-    free(list);
+    return NULL;
+}
+
+static void startInput(void)
+{
+    pthread_t reader;
+    dueIn(2 * INPUT_PAUSE_MS);
+    if (g.inputStarted) return;
+    g.inputStarted = 1;
+    if (pthread_create(&reader, NULL, readInput, NULL) == 0) pthread_detach(reader);
 }
 
 EXPORT int XamlBridgeRun(void *parentWindow, int allowMultipleThreadAccess, AppCallback startup, AppCallback exitCallback)
@@ -422,17 +469,33 @@ EXPORT int XamlBridgeRun(void *parentWindow, int allowMultipleThreadAccess, AppC
     if (!g.initialized) return fail(E_FAIL, "The XAML bridge is not initialized.");
     if (g.running) return fail(E_FAIL, "The user interface is already running.");
     g.running = 1;
-    attachConfiguredFrames();
     if (startup) startup();
+    startInput();
     for (;;) {
         pthread_mutex_lock(&queueLock);
-        while (!queueHead && !g.shutdownRequested) pthread_cond_wait(&queueSignal, &queueLock);
-        if (g.shutdownRequested) { pthread_mutex_unlock(&queueLock); break; }
-        QueueItem *item = queueHead;
-        queueHead = item->next;
-        if (!queueHead) queueTail = NULL;
+        QueueItem *item = NULL;
+        while (!item && !g.shutdownRequested) {
+            if (queueHead) {
+                item = queueHead;
+                queueHead = item->next;
+                if (!queueHead) queueTail = NULL;
+            } else if (inputHead && !waitIdle()) {
+                item = inputHead;
+                inputHead = item->next;
+                if (!inputHead) inputTail = NULL;
+            } else if (!inputHead) {
+                pthread_cond_wait(&queueSignal, &queueLock);
+            }
+        }
+        if (g.shutdownRequested) {
+            if (item) { if (item->element) elementRelease(item->element); free(item->eventName); free(item); }
+            pthread_mutex_unlock(&queueLock);
+            break;
+        }
         pthread_mutex_unlock(&queueLock);
-        if (item->isEvent) {
+        if (item->isEvent == 2) {
+            runInput(item->eventName);
+        } else if (item->isEvent) {
             raiseEvent(item->element, item->eventName, NULL, NULL, NULL);
             elementRelease(item->element);
         } else if (g.post) {
@@ -653,7 +716,9 @@ EXPORT int XamlBridgeViewCreate(Guid *viewType, void **element)
     const char *typeName = c ? c->name : guidEqual(viewType, &PanelIid) ? "Panel" : guidEqual(viewType, &BorderIid) ? "Border"
                            : guidEqual(viewType, &GridIid) ? "Grid" : NULL;
     if (!typeName) return fail(REGDB_E_CLASSNOTREG, "The view type has not been registered.");
-    *element = elementCreate(typeName, viewType);
+    char fullName[512];
+    snprintf(fullName, sizeof fullName, "%s%s%s", c && c->ns ? c->ns : "", c && c->ns ? "." : "", typeName);
+    *element = elementCreate(fullName, viewType);
     return S_OK;
 }
 
@@ -661,6 +726,14 @@ EXPORT int XamlBridgeViewFindDependencyObject(void *hostElement, const char *nam
 {
     if (!hostElement || !name) return fail(E_INVALIDARG, "No host element or name given.");
     Element *found = findByName(hostElement, name);
+    if (!found) {
+        /* As the markup would hold it: created below the host on the first lookup and kept there. */
+        Element *host = hostElement;
+        found = elementCreate(name, NULL);
+        found->name = strdup(name);
+        setSlot(host, host->slotCount, found);
+        elementRelease(found);
+    }
     if (found) found->hdr.refs++;
     *element = found;
     return S_OK;
@@ -686,7 +759,9 @@ EXPORT int XamlBridgeViewChange(void *elementHandle, void *viewHandle, const cha
     if (view) { view->hdr.refs++; view->parent = frame; }
     Element *old = frame->content;
     frame->content = view;
+    frame->shownAt = ++g.shownCount;
     if (old) { old->parent = NULL; elementRelease(old); }
+    if (view) fprintf(stderr, "[view] %s: %s\n", frame->name ? frame->name : "(frame)", view->typeName ? view->typeName : "(view)");
     enqueue(1, frame, "ContentChanged");
     return S_OK;
 }
@@ -1018,4 +1093,47 @@ EXPORT int XamlBridgeStandInPressHardKey(void *element, const char *commandName,
     Bag *bag = element ? effectiveDataContext(element) : NULL;
     if (!g.keyCommand) return fail(E_FAIL, "No key callback registered.");
     return g.keyCommand(bag ? bag->type->managed : NULL, bag ? bag->managed : NULL, commandName, 1, keyId);
+}
+
+/* The view that a frame took last and still shows. */
+static Element *lastShownView(void)
+{
+    Element *frame = NULL;
+    for (Element *e = g.liveElements; e; e = e->nextLive)
+        if (e->content && (!frame || e->shownAt > frame->shownAt)) frame = e;
+    return frame ? frame->content : NULL;
+}
+
+/* One input line, on the UI thread. */
+static void runInput(char *line)
+{
+    char *save = NULL, *verb = strtok_r(line, " ", &save), *arg = verb ? strtok_r(NULL, " ", &save) : NULL;
+    char *rest = save && *save ? save : "";
+    Element *view = lastShownView();
+    int hr = S_OK, handled = 0;
+    if (!verb) return;
+    if (strcmp(verb, "quit") == 0 && !arg) {
+        XamlBridgeShutdown(0);
+    } else if (strcmp(verb, "press") == 0 && arg && view) {
+        hr = XamlBridgeStandInPressButton(view, arg);
+    } else if (strcmp(verb, "type") == 0 && arg && view) {
+        hr = XamlBridgeStandInTouchTextBox(view, arg, "Alphanumeric");
+        if (hr == S_OK && g.textBox == view) {
+            textSet(rest);
+            hr = XamlBridgeViewKeyboardControlHide(&handled);
+            if (hr == S_OK && !handled) hr = fail(E_INVALIDARG, "The text was not taken.");
+            if (g.textBox == view) XamlBridgeViewKeyboardSetEditState(EDIT_CANCELED);
+        }
+    } else if (strcmp(verb, "key") == 0 && arg) {
+        char command[256];
+        Element *mainPage = findByName(g.root, "MainPage");
+        snprintf(command, sizeof command, "%sCommand", arg);
+        hr = XamlBridgeStandInPressHardKey(mainPage ? mainPage : view, command, 0);
+    } else {
+        fprintf(stderr, "[input] not used: %s%s%s\n", verb, arg ? " " : "", arg ? arg : "");
+        dueIn(INPUT_PAUSE_MS);
+        return;
+    }
+    if (hr != S_OK) fprintf(stderr, "[input] %s %s: failed (0x%08X) %s\n", verb, arg ? arg : "", (unsigned)hr, g.lastError);
+    dueIn(INPUT_PAUSE_MS);
 }

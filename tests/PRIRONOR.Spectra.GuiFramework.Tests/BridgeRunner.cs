@@ -10,8 +10,8 @@ using PRIRONOR.Spectra.XamlBridge.Framework.View;
 namespace PRIRONOR.Spectra.GuiFramework.Tests
 {
     /// <summary>
-    /// Runs a test inside the bridge's user interface on the native stand-in, with the named frames
-    /// attached. The body starts at startup on the UI thread and calls Done when the test is over;
+    /// Runs a test inside the bridge's user interface on the native stand-in (its frames are found by
+    /// name). The body starts at startup on the UI thread and calls Done when the test is over;
     /// after ten seconds the run is ended anyway.
     /// </summary>
     public class BridgeRunner : XRBridgeInitializer
@@ -25,9 +25,8 @@ namespace PRIRONOR.Spectra.GuiFramework.Tests
             _body = body;
         }
 
-        public static void Run(string frames, Action<BridgeRunner> body)
+        public static void Run(Action<BridgeRunner> body)
         {
-            Environment.SetEnvironmentVariable("XAMLBRIDGE_FRAMES", frames);
             var runner = new BridgeRunner(body);
             runner.Run();
             runner.Dispose();

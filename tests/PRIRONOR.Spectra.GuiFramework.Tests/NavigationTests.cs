@@ -70,7 +70,7 @@ namespace PRIRONOR.Spectra.GuiFramework.Tests
         {
             var contexts = new List<string>();
             RecordingView.Shown.Clear();
-            BridgeRunner.Run("MainFrame", runner =>
+            BridgeRunner.Run(runner =>
             {
                 var root = CreateNavigationRoot(new IocContainer());
                 root.ContextNavigated += (sender, e) =>
@@ -105,7 +105,7 @@ namespace PRIRONOR.Spectra.GuiFramework.Tests
         {
             PageViewModel page = null;
             bool shownWhileEditing = false, shownAfterConfirm = true;
-            BridgeRunner.Run("MainFrame,KeyboardFrame,Keyboard.ProposalsPopUp", runner =>
+            BridgeRunner.Run(runner =>
             {
                 var container = new IocContainer();
                 var root = CreateNavigationRoot(container);

@@ -103,7 +103,8 @@ namespace PRIRONOR.Spectra.XamlBridge.Bridge
         }
 
         /// <summary>
-        /// Frames by name; an unknown name gives null, and storing a frame gives it the name as key.
+        /// Frames by name; storing a frame gives it the name as key. A name the view has not
+        /// reported is looked up as a named element of the window root; where none is found, null.
         /// </summary>
         internal class FrameCollection
         {
@@ -114,7 +115,14 @@ namespace PRIRONOR.Spectra.XamlBridge.Bridge
                 get
                 {
                     Frame frame;
-                    _frames.TryGetValue(key, out frame);
+                    if (!_frames.TryGetValue(key, out frame) && WindowRoot != null)
+                    {
+                        frame = WindowRoot.FindName<Frame>(key);
+                        if (frame != null)
+                        {
+                            this[key] = frame;
+                        }
+                    }
                     return frame;
                 }
                 set
