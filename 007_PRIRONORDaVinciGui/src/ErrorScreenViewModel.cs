@@ -22,6 +22,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         public override void OnEnterContext(NavigationTicket navigationTicket)
         {
+            ShowView(Navigation.ViewKeys.ErrorScreen, navigationTicket);
         }
 
         public override void OnLeaveContext(NavigationTicket navigationTicket)

@@ -289,18 +289,18 @@ namespace PRIRONOR.DaVinci.Gui
                     break;
                 case InfoSystemMessageType.RfidReaderConnectionError:
                     RfidReaderInfoSystemMessage rfidMessage = (RfidReaderInfoSystemMessage)infoSystemMessage;
-                    // Easy and Mobile share one description with a reader-specific fragment
-                    // inserted. For example, Easy uses
-                    // "{SystemMessageDescriptionRfidReaderConnectionErrorEasyReaderDescription}".
-                    // EasyScan has its own full text.
+                    // The internal and the dosing reader share one description with a reader-specific
+                    // fragment inserted. For example, Internal uses
+                    // "{SystemMessageDescriptionRfidReaderConnectionErrorInternalReaderDescription}".
+                    // The external (EasyScan) reader has its own full text.
                     switch (rfidMessage.RfidReaderType)
                     {
-                        case RfidReaderType.Easy:
-                        case RfidReaderType.Mobile:
+                        case RfidReaderType.Internal:
+                        case RfidReaderType.Dosing:
                             string readerDescriptionTag = _localization.Translate("{SystemMessageDescriptionRfidReaderConnectionError" + rfidMessage.RfidReaderType + "ReaderDescription}");
                             Description = _localization.Translate("{SystemMessageDescriptionRfidReaderConnectionError}", readerDescriptionTag);
                             break;
-                        case RfidReaderType.EasyScan:
+                        case RfidReaderType.External:
                             Description = _localization.Translate("{SystemMessageDescriptionRfidReaderConnectionErrorEasyScan}");
                             break;
                         default:

@@ -34,7 +34,8 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                 );
             }
 
-            this.Handle = queueHandle;
+            // The queue owns the native handle and closes it; the wait handle only waits on it.
+            this.SafeWaitHandle = new Microsoft.Win32.SafeHandles.SafeWaitHandle(queueHandle, false);
         }
 
         /// <summary>

@@ -23,7 +23,9 @@
  *   type <BoundProperty> <text> touches that text box, types the text and confirms it
  *   key <HardKey>              presses a hard key: runs <HardKey>Command of the main page
  *   quit                       closes the renderer (exit code 0)
- * A line it can't use is reported on stderr and ignored.
+ * A line is taken once a view has been shown and the views have not changed for a moment, as a
+ * user waits for the screen before touching it. A line it can't use is reported on stderr and
+ * ignored.
  * Strings are UTF-8 (Mono's marshalling of the project's default string arguments).
  */
 #define _GNU_SOURCE
@@ -417,6 +419,7 @@ EXPORT int XamlBridgeRegisterUserControl(void *instance, int resourceId, Guid *i
 /* Input lines (standard input): read on their own thread, run on the UI thread at a user's pace. */
 #define INPUT_PAUSE_MS 500
 static struct timespec inputDue;
+static pthread_t inputReader;
 static void runInput(char *line);
 
 static void dueIn(int ms)
@@ -456,11 +459,22 @@ static void *readInput(void *unused)
 
 static void startInput(void)
 {
-    pthread_t reader;
-    dueIn(2 * INPUT_PAUSE_MS);
-    if (g.inputStarted) return;
-    g.inputStarted = 1;
-    if (pthread_create(&reader, NULL, readInput, NULL) == 0) pthread_detach(reader);
+    inputDue.tv_sec = (time_t)1 << 40; /* nothing shown yet */
+    inputDue.tv_nsec = 0;
+    g.inputStarted = pthread_create(&inputReader, NULL, readInput, NULL) == 0;
+}
+
+/* The reader waits on standard input; it ends with the run, so that the process can end. */
+static void stopInput(void)
+{
+    if (!g.inputStarted) return;
+    pthread_cancel(inputReader);
+    pthread_join(inputReader, NULL);
+    g.inputStarted = 0;
+    pthread_mutex_lock(&queueLock);
+    while (inputHead) { QueueItem *next = inputHead->next; free(inputHead->eventName); free(inputHead); inputHead = next; }
+    inputTail = NULL;
+    pthread_mutex_unlock(&queueLock);
 }
 
 EXPORT int XamlBridgeRun(void *parentWindow, int allowMultipleThreadAccess, AppCallback startup, AppCallback exitCallback)
@@ -505,6 +519,7 @@ EXPORT int XamlBridgeRun(void *parentWindow, int allowMultipleThreadAccess, AppC
         free(item);
     }
     queueDrop();
+    stopInput();
     if (exitCallback) exitCallback();
     g.running = 0;
     return S_OK;
@@ -749,8 +764,9 @@ EXPORT int XamlBridgeViewSetFrameworkElementContent(void *element, void *content
     return S_OK;
 }
 
-/* The new view replaces the frame's content; ContentChanged follows from the run loop, as after
- * a finished transition. */
+/* The new view replaces the frame's content. Without a storyboard the change is done at once and
+ * ContentChanged is raised before returning; with one it follows from the run loop, as after the
+ * finished transition. */
 EXPORT int XamlBridgeViewChange(void *elementHandle, void *viewHandle, const char *storyboardName)
 {
     Element *frame = elementHandle, *view = viewHandle;
@@ -762,7 +778,9 @@ EXPORT int XamlBridgeViewChange(void *elementHandle, void *viewHandle, const cha
     frame->shownAt = ++g.shownCount;
     if (old) { old->parent = NULL; elementRelease(old); }
     if (view) fprintf(stderr, "[view] %s: %s\n", frame->name ? frame->name : "(frame)", view->typeName ? view->typeName : "(view)");
-    enqueue(1, frame, "ContentChanged");
+    if (view) dueIn(INPUT_PAUSE_MS);
+    if (storyboardName && *storyboardName) enqueue(1, frame, "ContentChanged");
+    else raiseEvent(frame, "ContentChanged", NULL, NULL, NULL);
     return S_OK;
 }
 

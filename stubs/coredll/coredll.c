@@ -252,6 +252,15 @@ static int take_signal(object_t *o)
     return 0;
 }
 
+/* A process that ends takes its threads' waits with it. Under Mono the runtime waits at exit for
+ * its background threads to return to managed code, so a wait without end is taken in slices and
+ * gives up once the runtime shuts down. */
+static int runtime_shutting_down(void)
+{
+    int (*shutting_down)(void) = (int (*)(void))dlsym(RTLD_DEFAULT, "mono_runtime_is_shutting_down");
+    return shutting_down != NULL && shutting_down();
+}
+
 int WaitForMultipleObjects(int count, const HANDLE *handles, BOOL wait_all, unsigned int timeout)
 {
     struct timespec deadline;
@@ -288,7 +297,11 @@ int WaitForMultipleObjects(int count, const HANDLE *handles, BOOL wait_all, unsi
             break;
         }
         if (timeout == INFINITE) {
-            pthread_cond_wait(&changed, &lock);
+            struct timespec slice;
+            deadline_after(200, &slice);
+            if (pthread_cond_timedwait(&changed, &lock, &slice) == ETIMEDOUT && runtime_shutting_down()) {
+                break;
+            }
         } else if (pthread_cond_timedwait(&changed, &lock, &deadline) == ETIMEDOUT) {
             break;
         }

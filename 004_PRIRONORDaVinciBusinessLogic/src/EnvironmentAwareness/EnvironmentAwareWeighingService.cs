@@ -35,7 +35,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
     public class EnvironmentAwareWeighingService :
         IEnvironmentAwareWeighingService,
-        IEnvironmentAware
+        IEnvironmentAware,
+        IDisposable
     {
         /// <summary>
         /// Delay given to the safe-cancel timer. When it elapses, SafeCancelTimeoutElapsed moves a

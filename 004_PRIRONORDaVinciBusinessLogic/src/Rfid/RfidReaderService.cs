@@ -177,13 +177,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Rfid
 				if (_retryingSmartScanDevice != null)
 				{
 					RfidReaderStatus status = GetRfidReaderStatus(_retryingSmartScanDevice);
-                    rfidReaderStates.Add(RfidReaderType.SmartScan, status);
+                    rfidReaderStates.Add(RfidReaderType.Internal, status);
 				}
 
 				if (_retryingEasyScanDevice != null)
 				{
 					RfidReaderStatus status = GetRfidReaderStatus(_retryingEasyScanDevice);
-                    rfidReaderStates.Add(RfidReaderType.EasyScan, status);
+                    rfidReaderStates.Add(RfidReaderType.External, status);
 				}
 
 				return rfidReaderStates;
@@ -401,10 +401,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Rfid
 			{
 				switch (readerType)
 				{
-					case RfidReaderType.SmartScan:
+					case RfidReaderType.Internal:
 						result = _smartScanTagReader;
 						break;
-					case RfidReaderType.EasyScan:
+					case RfidReaderType.External:
 						result = _easyScanTagReader;
 						break;
 					case RfidReaderType.Dosing:
@@ -535,7 +535,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Rfid
 					_retryingSmartScanDevice = _rfidReaderFactory.CreateRetryingReaderDevice(_smartSampleDevice);
 					_retryingSmartScanDevice.ServiceStatusChanged += OnSmartScanDeviceServiceStatusChanged;
 
-					_smartScanTagReader = _rfidReaderFactory.CreateTagReader(_retryingSmartScanDevice, RfidReaderType.SmartScan, _businessWorker);
+					_smartScanTagReader = _rfidReaderFactory.CreateTagReader(_retryingSmartScanDevice, RfidReaderType.Internal, _businessWorker);
 					_smartScanTagReader.TagConnectionStateChanged += OnTagReaderTagConnectionStateChanged;
 				}
 
@@ -820,7 +820,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Rfid
 
 		private void OnSmartScanDeviceServiceStatusChanged(object sender, RpcServiceStatusChangedEventArgs serviceStatusEventArgs)
 		{
-			RaiseRfidReaderStatusChanged(RfidReaderType.SmartScan, serviceStatusEventArgs.Status);
+			RaiseRfidReaderStatusChanged(RfidReaderType.Internal, serviceStatusEventArgs.Status);
 		}
 
 		private void OnDosingReaderDeviceServiceStatusChanged(object sender, RpcServiceStatusChangedEventArgs serviceStatusEventArgs)
@@ -830,7 +830,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Rfid
 
 		private void OnEasyScanDeviceServiceStatusChanged(object sender, RpcServiceStatusChangedEventArgs serviceStatusEventArgs)
 		{
-			RaiseRfidReaderStatusChanged(RfidReaderType.EasyScan, serviceStatusEventArgs.Status);
+			RaiseRfidReaderStatusChanged(RfidReaderType.External, serviceStatusEventArgs.Status);
 		}
 
         private void RaiseRfidReaderStatusChanged(RfidReaderType rfidReaderType, ServiceStatus serviceStatus)
@@ -937,7 +937,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Rfid
 				_retryingEasyScanDevice.ServiceStatusChanged += OnEasyScanDeviceServiceStatusChanged;
 
 				_easyScanTagReader = _rfidReaderFactory.CreateTagReader(_retryingEasyScanDevice, 
-																		  RfidReaderType.EasyScan, 
+																		  RfidReaderType.External, 
 																		  _businessWorker);
 				_easyScanTagReader.TagConnectionStateChanged += OnTagReaderTagConnectionStateChanged;
 

@@ -16,12 +16,9 @@ namespace PRIRONOR.DaVinci.Devices.Bridge
         Smd,
         Pms,
         WiBox,
-        ThreeLinearDoors,
-        OneRadialDoor,
         HighPerformance,
         XsrDosingEmbedded,
         XsrDosing,
-        XsTwoRadialDoors,
         XTB01,
         Simulator,
         NonLinear,
@@ -42,5 +39,10 @@ namespace PRIRONOR.DaVinci.Devices.Bridge
         ModuleBridge = 29,
         MTSmallModulo = 30,
         XBR150 = 31,
+        // the door layouts that 004's door creators read: the micro bridge has the radial door,
+        // the analytical bridge the linear doors, the precision bridge two radial doors
+        OneRadialDoor = Magnus,
+        ThreeLinearDoors = Modulus,
+        XsTwoRadialDoors = Precious,
     }
 }

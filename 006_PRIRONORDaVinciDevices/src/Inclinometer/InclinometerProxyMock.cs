@@ -10,7 +10,7 @@ namespace PRIRONOR.DaVinci.Devices.Inclinometer
     /// Simulated tilt sensor whose tilt and error values are set directly, so tests can drive what
     /// the device software reads.
     /// </summary>
-    public sealed class InclinometerProxyMock : IInclinometerProxy
+    public sealed class InclinometerProxyMock : IInclinometerProxy, IDisposable
     {
         public short InterfaceId
         {

@@ -11,7 +11,7 @@ namespace PRIRONOR.DaVinci.Devices.InternalIonizer
     /// Simulated ionizer that switches itself off when the time given to SwitchOn runs out,
     /// reporting each status change to CallbackServer.
     /// </summary>
-    public class InternalIonizerProxyMock : IInternalIonizerProxy, IInternalIonizerCallbackStub
+    public class InternalIonizerProxyMock : IInternalIonizerProxy, IInternalIonizerCallbackStub, IDisposable
     {
         public InternalIonizerProxyMock(IMockSettings settings)
         {

@@ -16,23 +16,6 @@ namespace PRIRONOR.DaVinci.Devices.RfidDataAdapter {
         /// <summary>
         /// Tag Reader for dosing application for dedicated dosing door (long reading distance).
         /// </summary>
-        Dosing,
-        // values read by 004 BusinessLogic
-        SmartScan,
-        FerAccessoryHead,
-        EasyScan,
-        Nfc,
-        XoroM200,
-        SmartSample,
-        RFIDUSB,
-        None,
-        Bluetooth,
-        Low,
-        Smart,
-        DosingModule,
-        Easy,
-        EasyScanModule,
-        Mobile,
-        Usb,
+        Dosing
     }
 }

@@ -165,7 +165,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     // The reader type is read in the same lock as the state, so both come from one
                     // consistent snapshot. It selects the picture variant, for example "smart" for
                     // a smart reader and "easy" for any other type.
-                    readerType = (_itemWorkflow.RfidReaderType == RfidReaderType.Smart ? "smart" : "easy");
+                    readerType = (_itemWorkflow.RfidReaderType == RfidReaderType.Internal ? "smart" : "easy");
                     state = _itemWorkflow.State;
                 }
                 // Each path keeps a "{0}" placeholder that is filled with the reader type after
@@ -348,7 +348,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                         case TitrationWeighingItemWorkflowState.RemovingContainer:
                             // The scan hint depends on the reader type, in the same way as the
                             // picture variant in GuidanceImagePath.
-                            titrationWorkflowImageText = _itemWorkflow.RfidReaderType == RfidReaderType.Smart
+                            titrationWorkflowImageText = _itemWorkflow.RfidReaderType == RfidReaderType.Internal
                                             ? LocalizationHelper.Translate("{TitrationWorkflowImageTextRfidTagSmartScan}")
                                             : LocalizationHelper.Translate("{TitrationWorkflowImageTextRfidTagEasyScan}");
                             break;

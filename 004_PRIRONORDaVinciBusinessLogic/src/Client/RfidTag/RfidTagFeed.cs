@@ -36,7 +36,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Client.RfidTag
         {
             // Only the XoroM200 reader reaching the ready state counts. Other readers and other
             // connection states are ignored.
-            if (readerType == Devices.RfidDataAdapter.RfidReaderType.XoroM200 &&
+            if (readerType == Devices.RfidDataAdapter.RfidReaderType.External &&
                 tagInfo.TagConnState == Devices.MtRpc.RfidReader.Generated.TagConnState.ready)
             {
                 _systemSettingsService.HandleRfidTagConnectedOnExternalReader();

@@ -537,7 +537,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
 
         private void HandleTagConnectionStateChanged(RfidReaderType readerType, TagInfo tagInfo)
         {
-            bool ferAccessoryHead = readerType == RfidReaderType.FerAccessoryHead || readerType == RfidReaderType.Nfc;
+            bool ferAccessoryHead = readerType == RfidReaderType.Dosing || readerType == RfidReaderType.External;
             if (!ferAccessoryHead)
                 return;
             if (tagInfo.TagConnState == TagConnState.Connected)
@@ -686,7 +686,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
             {
                 // The module compatibility check applies only to heads on the dosing module. A
                 // supported head on the Nfc scanner is always added.
-                if (readerType == RfidReaderType.FerAccessoryHead)
+                if (readerType == RfidReaderType.Dosing)
                 {
                     DosingHeadModuleCompatibility dosingHeadTypeCompatibleWithModule = this.DosingHeadTypeCompatibleWithModule;
                     if (dosingHeadTypeCompatibleWithModule != DosingHeadModuleCompatibility.Compatible)
@@ -795,9 +795,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
         {
             switch (readerType)
             {
-                case RfidReaderType.FerAccessoryHead:
+                case RfidReaderType.Dosing:
                     return DosingHeadLocation.DosingModule;
-                case RfidReaderType.Nfc:
+                case RfidReaderType.External:
                     return DosingHeadLocation.EasyScan;
                 default:
                     throw new ArgumentOutOfRangeException("readerType");
@@ -812,9 +812,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
             switch (dosingHeadLocation)
             {
                 case DosingHeadLocation.DosingModule:
-                    return RfidReaderType.FerAccessoryHead;
+                    return RfidReaderType.Dosing;
                 case DosingHeadLocation.EasyScan:
-                    return RfidReaderType.Nfc;
+                    return RfidReaderType.External;
                 default:
                     throw new ArgumentOutOfRangeException("dosingHeadLocation");
             }

@@ -84,7 +84,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
                                                // RfidReaderType is then taken from the controller,
                                                // so it reflects the controller's reported type
                                                // rather than the value passed here.
-                                               _titrationRfidController = titrationRfidControllerFactory.CreateTitrationRfidController(RfidReaderType.None);
+                                               _titrationRfidController = titrationRfidControllerFactory.CreateTitrationRfidController(RfidReaderType.Internal);
                                                _titrationRfidController.StateChanged += OnTitrationRfidControllerStateChanged;
 
                                                RfidReaderType = _titrationRfidController.Type;

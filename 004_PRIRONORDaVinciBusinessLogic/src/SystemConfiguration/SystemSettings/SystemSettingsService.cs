@@ -71,7 +71,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.SystemConfiguration.SystemSettings
                 _easyScanTestRunning = true;
             }
 
-            var tagInfo = _rfidReaderService.GetAttachedTag(RfidReaderType.RFIDUSB);
+            var tagInfo = _rfidReaderService.GetAttachedTag(RfidReaderType.External);
 
             // A tag already present returns true, but the flag stays set, so a later tag event
             // still raises EasyScanTestFinished.

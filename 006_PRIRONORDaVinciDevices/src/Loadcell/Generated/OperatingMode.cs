@@ -29,7 +29,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         User = 0,
         // values read by 004 BusinessLogic
         LegalForTrade = 4,
-        Normal = 5,
+        Normal = User,
         SetupEnd = 6,
         Uninitialized = 7,
         OperatingModeUser = User,

@@ -16,7 +16,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift
     /// Simulated lift that moves in 0.2 steps on its own background thread; each step is queued as
     /// a message, so Cancel can stop a move by draining the queue.
     /// </summary>
-    public class DosingLiftProxyMock : IDosingLiftProxy, IDosingLiftCallbackStub
+    public class DosingLiftProxyMock : IDosingLiftProxy, IDosingLiftCallbackStub, IDisposable
     {
         private const float HomePosition = 0f;
 

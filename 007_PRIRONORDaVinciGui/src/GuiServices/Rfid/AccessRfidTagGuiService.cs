@@ -51,19 +51,19 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Rfid
         public void FormatRfidTagFromMenu()
         {
             _guiWorker.EnsureAccess();
-            AccessRfidTag(RfidReaderType.Usb, AccessRfidTagUseCase.FormatTagFromMenu);
+            AccessRfidTag(RfidReaderType.External, AccessRfidTagUseCase.FormatTagFromMenu);
         }
 
         public void FormatRfidTagFromItemWorkflow()
         {
             _guiWorker.EnsureAccess();
-            AccessRfidTag(RfidReaderType.Low, AccessRfidTagUseCase.FormatTagFromWorkflow);
+            AccessRfidTag(RfidReaderType.Internal, AccessRfidTagUseCase.FormatTagFromWorkflow);
         }
 
         public void ViewRfidTagFromItemWorkflow()
         {
             _guiWorker.EnsureAccess();
-            AccessRfidTag(RfidReaderType.Low, AccessRfidTagUseCase.ViewTagFromWorkflow);
+            AccessRfidTag(RfidReaderType.Internal, AccessRfidTagUseCase.ViewTagFromWorkflow);
         }
 
         private void AccessRfidTag(RfidReaderType preferredType, AccessRfidTagUseCase accessRfidTagUseCase)

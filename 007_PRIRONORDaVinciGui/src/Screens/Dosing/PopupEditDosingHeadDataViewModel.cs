@@ -1810,9 +1810,9 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
       switch (location)
       {
         case DosingHeadLocation.Dosing:
-          return RfidReaderType.DosingModule;
+          return RfidReaderType.Dosing;
         case DosingHeadLocation.EasyScan:
-          return RfidReaderType.EasyScanModule;
+          return RfidReaderType.External;
         default:
           throw new ArgumentOutOfRangeException("location");
       }

@@ -684,7 +684,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
 
             if (_smartSampleRfidDevice.IsAvailable)
             {
-                AddRfidReaderDevice(_smartSampleRfidDevice, RfidReaderType.SmartSample, deviceCounter);
+                AddRfidReaderDevice(_smartSampleRfidDevice, RfidReaderType.Internal, deviceCounter);
                 deviceCounter++;
             }
 
@@ -699,7 +699,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
                 
             if (rfidReaderPeripheral != null)
             {
-                AddRfidReaderDevice(rfidReaderPeripheral, RfidReaderType.Bluetooth, deviceCounter);
+                AddRfidReaderDevice(rfidReaderPeripheral, RfidReaderType.External, deviceCounter);
             }
         }
 
