@@ -237,14 +237,14 @@ namespace PRIRONOR.DaVinci.Gui
         private static bool IsCapturedWeightUnderload(FullWeightSample displayWeight)
         {
             var weightStatus = displayWeight.NetValue.Status;
-            var statusDependsOnCapturedWeight = weightStatus == WeightStatus.BelowScale || weightStatus == WeightStatus.BelowHalfCapacity;
+            var statusDependsOnCapturedWeight = weightStatus == WeightStatus.Underload || weightStatus == WeightStatus.TypeUnder;
             return statusDependsOnCapturedWeight;
         }
 
         private static bool IsCapturedWeightOverload(FullWeightSample displayWeight)
         {
             var weightStatus = displayWeight.NetValue.Status;
-            var statusDependsOnCapturedWeight = weightStatus == WeightStatus.Overload || weightStatus == WeightStatus.OverloadLegalLimit;
+            var statusDependsOnCapturedWeight = weightStatus == WeightStatus.Overload || weightStatus == WeightStatus.TypeOver;
             return statusDependsOnCapturedWeight;
         }
     }

@@ -63,13 +63,13 @@ namespace PRIRONOR.DaVinci.Gui
         private static bool IsWeightOutOfRange(FullWeightSample fullWeightSample)
         {
             return fullWeightSample.NetValue != null && (fullWeightSample.NetValue.Status == WeightStatus.Overload ||
-            fullWeightSample.NetValue.Status == WeightStatus.BelowHalfCapacity ||
-            fullWeightSample.NetValue.Status == WeightStatus.BelowScale ||
-            fullWeightSample.NetValue.Status == WeightStatus.OverloadLegalLimit);
+            fullWeightSample.NetValue.Status == WeightStatus.TypeUnder ||
+            fullWeightSample.NetValue.Status == WeightStatus.Underload ||
+            fullWeightSample.NetValue.Status == WeightStatus.TypeOver);
         }
 
         /// <summary>
-        /// Invalid and Undefined statuses fall through to the generic error message. Any status not
+        /// Startup and Undefined statuses fall through to the generic error message. Any status not
         /// listed throws, so new statuses must be added here.
         /// </summary>
         public void ShowCapturedWeightInvalidWeightErrorMessage(FullWeightSample displayWeight, bool isLegalForTrade)
@@ -80,14 +80,14 @@ namespace PRIRONOR.DaVinci.Gui
             switch (weightStatus)
             {
                 case WeightStatus.Overload:
-                case WeightStatus.OverloadLegalLimit:
+                case WeightStatus.TypeOver:
                     invalidReason = LocalizationHelper.Translate("{CaptureWeightOverloadMessage}");
                     break;
-                case WeightStatus.BelowScale:
-                case WeightStatus.BelowHalfCapacity:
+                case WeightStatus.Underload:
+                case WeightStatus.TypeUnder:
                     invalidReason = LocalizationHelper.Translate("{CaptureWeightUnderloadMessage}");
                     break;
-                case WeightStatus.Invalid:
+                case WeightStatus.Startup:
                 case WeightStatus.Undefined:
                     break;
                 default:

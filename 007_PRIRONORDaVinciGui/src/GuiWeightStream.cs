@@ -172,7 +172,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // Each valid reading restarts the 800 ms one-shot timeout. Any other state stops it,
             // so only silence after a valid reading marks the weight invalid.
-            if (args.StreamState == StreamState.Valid)
+            if (args.StreamState == StreamState.Running)
             {
                 _mainWeightTimeoutTimer.Change(GuiWeightStream.WeightInvalidTimeout, Timeout.Infinite);
             }

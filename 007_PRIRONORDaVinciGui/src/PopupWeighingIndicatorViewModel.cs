@@ -355,11 +355,11 @@ namespace PRIRONOR.DaVinci.Gui
                 
                 // The weight has a single Status value, so at most one of below-min-weigh,
                 // overload and underload can be true here.
-                IsBelowMinWeigh = (netValue.NetValue.Status == WeightStatus.BelowMinWeigh);
+                IsBelowMinWeigh = (netValue.NetValue.Status == WeightStatus.BelowMinWeight);
                 IsOutOfLevel = !ServiceLocator.Default.GetInstance<ILevelingMonitor>().BalanceInLevel;
                 
-                IsOverload = (netValue.NetValue.Status == WeightStatus.PossibleOverload);
-                IsUnderload = (netValue.NetValue.Status == WeightStatus.PossibleUnderload);                
+                IsOverload = (netValue.NetValue.Status == WeightStatus.Overload);
+                IsUnderload = (netValue.NetValue.Status == WeightStatus.Underload);                
             }
 
             UpdateElectrostaticChargeProperties();

@@ -357,14 +357,14 @@ namespace PRIRONOR.DaVinci.Gui
             var  unit             = WeightUnit.Unknown;
             decimal? netWeight    = null;
             decimal? grossWeight  = null;
-            // Only an Ok sample with a valid, non-overload and non-underload net value is used.
+            // Only a weighing sample with a valid, non-overload and non-underload net value is used.
             // Anything else clears the bar and marks the tolerance state as undefined.
             if (sample != null
-                && sample.OperatingState == OperatingState.Ok
+                && sample.OperatingState == OperatingState.Weighing
                 && sample.DisplayWeight != null
                 && sample.DisplayWeight.NetValue.Status != Devices.MtRpc.Weighing.WeightStatus.Overload
-                && sample.DisplayWeight.NetValue.Status != Devices.MtRpc.Weighing.WeightStatus.PartialOverload
-                && sample.DisplayWeight.NetValue.Status != Devices.MtRpc.Weighing.WeightStatus.Invalid
+                && sample.DisplayWeight.NetValue.Status != Devices.MtRpc.Weighing.WeightStatus.TypeOver
+                && sample.DisplayWeight.NetValue.Status != Devices.MtRpc.Weighing.WeightStatus.Startup
                 && sample.DisplayWeight.NetValue.Status != Devices.MtRpc.Weighing.WeightStatus.Underload)
             {
                 unit = sample.DisplayWeight.Properties.Unit;

@@ -127,7 +127,7 @@ namespace PRIRONOR.DaVinci.Gui
             HandleEvent(delegate
             {
                 // Update event when display weight are lower than minimum weighing range
-                _isWeightBelowMinWeigh = args.DisplayWeight != null && args.DisplayWeight.NetValue.Status == WeightStatus.BelowMinimumWeighingLimit;
+                _isWeightBelowMinWeigh = args.DisplayWeight != null && args.DisplayWeight.NetValue.Status == WeightStatus.BelowMinWeight;
                 UpdateGwpIcon();
             });
         }
@@ -191,7 +191,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 //Issue exists when "GuiUser != null" (issue arises when going back from "Settings" view to "Info" view)
                 if (_application.GuiUser != null
-                   && _loadcell.OperatingState == OperatingState.Active
+                   && _loadcell.OperatingState == OperatingState.Weighing
                    && _serviceModeController.IsServiceActive == false
                    && _adjustmentService.IsExecuting == false
                    && _isRoutineTestExecuting == false)

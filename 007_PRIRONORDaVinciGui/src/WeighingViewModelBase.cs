@@ -1085,11 +1085,11 @@ namespace PRIRONOR.DaVinci.Gui
             // a valid weight can be displayed. Update all information related to the weighing result
             IsWeightAvailable = true;
             IsWeightStable = _displayWeight.Properties.Stable;
-            IsWeightTared = _displayWeight.TareValue.Status != TareStatus.Off;
+            IsWeightTared = _displayWeight.TareValue.Status != TareStatus.TareNo;
 
-            IsWeightCalculated = _displayWeight.TareValue.Status == TareStatus.PresetCalculated;
+            IsWeightCalculated = _displayWeight.TareValue.Status == TareStatus.Pretared;
 
-            IsBelowMinWeigh = _displayWeight.NetValue.Status == WeightStatus.LowerThanMinWeigh;
+            IsBelowMinWeigh = _displayWeight.NetValue.Status == WeightStatus.BelowMinWeight;
 
             // When UseInfoWeightForNetWeight is set, the main display shows the info value and the
             // info unit instead of the net value and its unit.
@@ -1310,11 +1310,11 @@ namespace PRIRONOR.DaVinci.Gui
                     // Underload states pin the bar at 0, and overload or hardware malfunction pin
                     // it at 100, without looking at the value.
                     case WeightStatus.Underload:
-                    case WeightStatus.BelowCalibZero:
+                    case WeightStatus.TypeUnder:
                         result = 0;
                         break;
                     case WeightStatus.Overload:
-                    case WeightStatus.HardwareMalfunction:
+                    case WeightStatus.TypeOver:
                         result = 100;
                         break;
                     default:
@@ -1342,12 +1342,12 @@ namespace PRIRONOR.DaVinci.Gui
 
         private static bool IsRoundedWeightOverload(RoundedWeight weight)
         {
-            return weight.Status == WeightStatus.Overload || weight.Status == WeightStatus.HardwareMalfunction;
+            return weight.Status == WeightStatus.Overload || weight.Status == WeightStatus.TypeOver;
         }
 
         private static bool IsRoundedWeightUnderload(RoundedWeight weight)
         {
-            return weight.Status == WeightStatus.Underload || weight.Status == WeightStatus.BelowCalibZero;
+            return weight.Status == WeightStatus.Underload || weight.Status == WeightStatus.TypeUnder;
         }
 
         ////////////////////////////////////////////////////////////////////////////////

@@ -1179,9 +1179,6 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Unknown tare type.
         /// </summary>
         Undefined = 0,
-        ActiveTaringOneTime = 4,
-        ActiveConstant = 5,
-        Automatic = 6,
     }
     
     /// <summary>

@@ -41,11 +41,6 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Tests
             var writer = new StringWriter();
             serializer.Serialize(writer, new WeightSample { Status = WeightSampleStatus.Valid });
             Assert.Contains(">Ok</Status>", writer.ToString());
-
-            writer = new StringWriter();
-            serializer.Serialize(writer, new WeightSample { Status = WeightSampleStatus.NotWeighed });
-            var back = (WeightSample)serializer.Deserialize(new StringReader(writer.ToString()));
-            Assert.Equal(WeightSampleStatus.NotWeighed, back.Status);
         }
     }
 }

@@ -132,7 +132,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             _workerThread.DoTask(
                 () =>
                 {
-                    if (eventArgs.StreamState == StreamState.Started)
+                    if (eventArgs.StreamState == StreamState.Running)
                     {
                         if (eventArgs.DisplayWeight != null)
                         {
@@ -255,7 +255,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
 
         private static bool IsWeightValid(WeightStatus weightStatus, decimal? parsedValue)
         {
-            var valid = (weightStatus == WeightStatus.Ok || weightStatus == WeightStatus.OkUnstable)
+            var valid = (weightStatus == WeightStatus.Ok || weightStatus == WeightStatus.Inexact)
                       && parsedValue != null;
 
             return valid;
@@ -265,20 +265,20 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
         {
             switch (value)
             {
-                case WeightStatus.OkUnstable:
+                case WeightStatus.Inexact:
                 case WeightStatus.Ok:
                     return DetectWeightResult.Ok;
 
-                case WeightStatus.OverloadUnstable:
+                case WeightStatus.TypeOver:
                 case WeightStatus.Overload:
                     return DetectWeightResult.Overload;
 
-                case WeightStatus.UnderloadUnstable:
+                case WeightStatus.TypeUnder:
                 case WeightStatus.Underload:
                     return DetectWeightResult.Underload;
 
-                case WeightStatus.Error:
-                case WeightStatus.Zero:
+                case WeightStatus.Undefined:
+                case WeightStatus.Startup:
                     return DetectWeightResult.Error;
 
                 default:

@@ -867,7 +867,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                 // The net becomes zero and the tare takes the preset value, so gross equals the
                 // tare. The invariant culture keeps '.' for parsing. Exceptions are swallowed and
                 // leave _tareValue set.
-                UpdateMainResult(_emptyValue, tareValue.Weight.ToString(CultureInfo.InvariantCulture), TareStatus.Preset);
+                UpdateMainResult(_emptyValue, tareValue.Weight.ToString(CultureInfo.InvariantCulture), TareStatus.Pretared);
                 SetResult(_result);
             }
             catch (Exception)

@@ -76,7 +76,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.SmartSens
 
         /// <summary>
         /// Door requests are sent only when the strategy allows the door. Every event other than
-        /// ActivatedL, whatever its kind, maps to the right door.
+        /// Left, whatever its kind, maps to the right door.
         /// </summary>
         private void SmartSensOnSmartSensEvent(object sender, SmartSensEventArgs eventArgs)
         {
@@ -86,7 +86,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.SmartSens
                 return;
             }
 
-            if (eventArgs.Event == Event.ActivatedL)
+            if (eventArgs.Event == Event.Left)
             {
                 FireDoorAutomationRequest(DoorTrigger.SmartSensLeft);
             }

@@ -13,9 +13,6 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
         /// <summary>
         ///Error (includes timeout).
         /// </summary>
-        Error,
-        // values read by 004 BusinessLogic
-        Success,
-        PositionNotReachedError
+        Error
     }
 }

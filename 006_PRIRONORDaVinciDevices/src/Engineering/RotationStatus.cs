@@ -28,11 +28,6 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
         /// <summary>
         ///Target rotational speed has been reached.
         /// </summary>
-        Rotating,
-        // values read by 004 BusinessLogic
-        TargetRotationalSpeedReached,
-        NotOperating,
-        ErrorTemperatureOrCurrentFault,
-        Busy
+        Rotating
     }
 }

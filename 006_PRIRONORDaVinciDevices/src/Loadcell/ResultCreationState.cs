@@ -22,10 +22,8 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell
       /// </summary>
       Delayed, // PressPrint
       // values read by 004 BusinessLogic
-      Idle,
-      Active,
-      Stopped,
-      Success,
+      Active = 5,
+      Success = 7,
       Inactive = Off
    }
 }

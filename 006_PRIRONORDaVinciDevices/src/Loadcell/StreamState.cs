@@ -10,15 +10,13 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell
       Running,
       Stopped,
       // values read by 004 BusinessLogic
-      Ok,
-      BufferFilling,
+      BufferFilling = 5,
       WeightStableUpdate,
       Suspended,
-      Started,
-      Ignore,
-      Active = Running,
+      Ignore = 9,
+      Ok = Running,
+      Active = Starting,
       Invalid = 10,
       Undefined = 11,
-      Valid = 12,
    }
 }

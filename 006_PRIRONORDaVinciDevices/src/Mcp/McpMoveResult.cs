@@ -8,11 +8,6 @@ namespace PRIRONOR.DaVinci.Devices.Mcp
         DeviceInUse,
         PositionNotReached,
         MovementCancelled,
-        Success,
-        // values read by 004 BusinessLogic
-        WrongContainerPosition,
-        DeviceError,
-        Cancel,
-        Ok = Success
+        Success
     }
 }

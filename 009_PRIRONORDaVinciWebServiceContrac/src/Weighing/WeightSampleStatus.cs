@@ -35,12 +35,6 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Weighing
     /// </summary>
     [MultilineDescription ("No defined status.")]        
     Undefined = 4,
-
-    [MultilineDescription("Not weighed yet.")]
-    NotWeighed = 5,
-
-    [MultilineDescription("The weight is not valid.")]
-    Invalid = 6,
     [XmlIgnore] Valid = Ok,
   }
 }

@@ -254,18 +254,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.XmlExport
 
         private static XAttribute CreateWeightStatusAttribute(IntervalWeighingCaptureResult captureResult)
         {
-            // Low and smart variants collapse to one "Overload" or "Underload" value. Any other
+            // Plain and type-range variants collapse to one "Overload" or "Underload" value. Any other
             // status returns null, and LINQ to XML skips a null content item, so the weightStatus
             // attribute is simply absent.
             switch (captureResult.WeightStatus)
             {
-                case WeightStatus.OverloadLow:
-                case WeightStatus.OverloadSmart:
+                case WeightStatus.Overload:
+                case WeightStatus.TypeOver:
                     {
                         return new XAttribute("weightStatus", "Overload");
                     }
-                case WeightStatus.UnderloadLow:
-                case WeightStatus.UnderloadSmart:
+                case WeightStatus.Underload:
+                case WeightStatus.TypeUnder:
                     {
                         return new XAttribute("weightStatus", "Underload");
                     }

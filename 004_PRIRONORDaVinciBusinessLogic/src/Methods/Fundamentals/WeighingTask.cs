@@ -1948,10 +1948,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 
         private void UpdatePretareSettings()
         {
-            // The pretare can only be applied when the loadcell is in RequestsProcessed. Otherwise
+            // The pretare can only be applied when the loadcell is in Weighing. Otherwise
             // a single state-change subscription retries later: removing before adding prevents a
             // second one.
-            if (_loadcell.OperatingState != OperatingState.RequestsProcessed)
+            if (_loadcell.OperatingState != OperatingState.Weighing)
             {
                 _loadcell.StateChanged -= OnLoadcellStateChanged;
                 _loadcell.StateChanged += OnLoadcellStateChanged;

@@ -53,10 +53,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc
 
         public void Update(NetWeightSample netWeightSample, CustomUnitDefinition customUnit)
         {
-            // Only normal or filtration weighing yields a value. A missing sample or any other
+            // Only an available or inexact weight yields a value. A missing sample or any other
             // status clears all three outputs, so a stale reading is never left on screen.
             if (netWeightSample == null
-                || (netWeightSample.NetValue.Status != WeightStatus.NormalWeighing && netWeightSample.NetValue.Status != WeightStatus.FiltrationWeighing))
+                || (netWeightSample.NetValue.Status != WeightStatus.Available && netWeightSample.NetValue.Status != WeightStatus.Inexact))
             {
                 InfoValue = string.Empty;
                 InfoUnit = string.Empty;

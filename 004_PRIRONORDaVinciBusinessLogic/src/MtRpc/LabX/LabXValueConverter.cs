@@ -795,19 +795,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         }
 
         /// <summary>
-        /// The mapping of each status is fixed by the switch. Stable is reported as Overload, and
-        /// the stable and not-stable variants of each range collapse into one protocol state, so
-        /// stability is not carried in the result.
+        /// The mapping of each status is fixed by the switch. An inexact weight is reported as
+        /// available, and the stable and not-stable variants of the taring range collapse into one
+        /// protocol state, so stability is not carried in the result.
         /// </summary>
         public static MidlWeightState ToWeightState(this WeightStatus weightStatus)
         {
             switch (weightStatus)
             {
-                case WeightStatus.Stable:
+                case WeightStatus.Overload:
                     return MidlWeightState.Overload;
-                case WeightStatus.ZeroRangeNotStable:
-                case WeightStatus.ZeroRangeStable:
-                    return MidlWeightState.ZeroRange;
+                case WeightStatus.Available:
+                case WeightStatus.Inexact:
+                    return MidlWeightState.Available;
                 case WeightStatus.InclusiveTaringRangeNotStable:
                 case WeightStatus.InclusiveTaringRangeStable:
                     return MidlWeightState.InclusiveTaringRange;
@@ -1035,18 +1035,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         }
 
         /// <summary>
-        /// Inactive tare is reported as Automatic. There is no reverse mapping in this class.
+        /// No tare is reported as None. There is no reverse mapping in this class.
         /// </summary>
         public static MidlTareType ToTareType(this TareStatus value)
         {
             switch (value)
             {
-                case TareStatus.ActiveOneTime:
-                    return MidlTareType.ActiveTaringOneTime;
-                case TareStatus.ActiveConstant:
-                    return MidlTareType.ActiveConstant;
-                case TareStatus.Inactive:
-                    return MidlTareType.Automatic;
+                case TareStatus.TareDone:
+                    return MidlTareType.Tare;
+                case TareStatus.Pretared:
+                    return MidlTareType.Pretare;
+                case TareStatus.TareNo:
+                    return MidlTareType.None;
                 default:
                     throw new ArgumentOutOfRangeException("value");
             }

@@ -138,17 +138,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         /// </returns>
         private static string GetErrorResponseArgument(MainResult mainResult)
         {
-            // Overload and UnderNomminal map to "+", Overflow and Underflow to "-"; every other
+            // Overload and TypeOver map to "+", Underload and TypeUnder to "-"; every other
             // status, or a missing net value, gives "I".
             if (IsResultStateFailedAndNetValueAvailable(mainResult))
             {
                 switch (mainResult.DisplayWeight.NetValue.Status)
                 {
                     case WeightStatus.Overload:
-                    case WeightStatus.UnderNomminal:
+                    case WeightStatus.TypeOver:
                         return "+";
-                    case WeightStatus.Overflow:
-                    case WeightStatus.Underflow:
+                    case WeightStatus.Underload:
+                    case WeightStatus.TypeUnder:
                         return "-";
                 }
             }

@@ -472,10 +472,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             {
                 switch (weight.NetValue.Status)
                 {
-                        case WeightStatus.OverloadLow:
-                        case WeightStatus.OverloadHigh:
-                        case WeightStatus.UnderloadLow:
-                        case WeightStatus.UnderloadHigh:
+                        case WeightStatus.Overload:
+                        case WeightStatus.TypeOver:
+                        case WeightStatus.Underload:
+                        case WeightStatus.TypeUnder:
                             return true;
                         default:
                             break;

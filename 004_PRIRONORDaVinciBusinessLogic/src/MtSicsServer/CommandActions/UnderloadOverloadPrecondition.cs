@@ -55,10 +55,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 // itself; every other status counts as usable.
                 switch (e.HostWeight.NetValue.Status)
                 {
-                    case (WeightStatus.OverloadOk):
-                    case (WeightStatus.OverloadWarning):
-                    case (WeightStatus.UnderloadOk):
-                    case (WeightStatus.UnderloadWarning):
+                    case (WeightStatus.Overload):
+                    case (WeightStatus.TypeOver):
+                    case (WeightStatus.Underload):
+                    case (WeightStatus.TypeUnder):
                         responseSender.Invoke(commandName, SicsResponseArgument.CreateForNetWeightSample(e.HostWeight));
                         actionCallback(WeightCondition.UnderloadOrOverload);
                         break;
@@ -105,10 +105,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
                 switch (e.HostWeight.NetValue.Status)
                 {
-                    case (WeightStatus.OverloadOk):
-                    case (WeightStatus.OverloadWarning):
-                    case (WeightStatus.UnderloadOk):
-                    case (WeightStatus.UnderloadWarning):
+                    case (WeightStatus.Overload):
+                    case (WeightStatus.TypeOver):
+                    case (WeightStatus.Underload):
+                    case (WeightStatus.TypeUnder):
                         responseSender.Invoke(commandName, SicsResponseArgument.CreateForNetWeightSample(e.HostWeight));
                         actionCallback(WeightCondition.UnderloadOrOverload);
                         break;
@@ -154,10 +154,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
                 switch (e.DisplayWeight.NetValue.Status)
                 {
-                    case (WeightStatus.OverloadOk):
-                    case (WeightStatus.OverloadWarning):
-                    case (WeightStatus.UnderloadOk):
-                    case (WeightStatus.UnderloadWarning):
+                    case (WeightStatus.Overload):
+                    case (WeightStatus.TypeOver):
+                    case (WeightStatus.Underload):
+                    case (WeightStatus.TypeUnder):
                         responseSender.Invoke(commandName, SicsResponseArgument.CreateForFullWeightSample(e.DisplayWeight));
                         actionCallback(WeightCondition.UnderloadOrOverload);
                         break;

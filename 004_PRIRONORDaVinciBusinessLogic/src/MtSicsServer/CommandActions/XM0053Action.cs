@@ -89,22 +89,22 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                         var rotationalSpeedAndStatus = completed.Result;
                         switch (rotationalSpeedAndStatus.Status)
                         {
-                            // NotOperating counts as success, e.g. after setting speed 0, and
+                            // Stopped counts as success, e.g. after setting speed 0, and
                             // answers "A" with the device number and the reported speed.
-                            case RotationStatus.NotOperating:
-                            case RotationStatus.TargetRotationalSpeedReached:
+                            case RotationStatus.Stopped:
+                            case RotationStatus.Rotating:
                                 SendSuccessResponse(responseSender, "A", device, rotationalSpeedAndStatus.RotationalSpeed);
                                 break;
-                            case RotationStatus.ErrorTemperatureOrCurrentFault:
+                            case RotationStatus.StoppedDueToError:
                                 SendSpecificErrorResponse(responseSender, TemperatureOrCurrentFaultErrorCode);
                                 break;
                             case RotationStatus.SpeedNotReached:
                                 SendSpecificErrorResponse(responseSender, SpeedNotReachedErrorCode);
                                 break;
-                            // A finished set operation is not expected to report Busy; treating it
+                            // A finished set operation is not expected to report Intermediate; treating it
                             // as an error keeps the client from getting a success for an unsettled
                             // speed.
-                            case RotationStatus.Busy:
+                            case RotationStatus.Intermediate:
                                 throw new InvalidOperationException("Unexpected RotationStatus: " + rotationalSpeedAndStatus.Status);
                             default:
                                 throw new InvalidOperationException("Unknown RotationStatus: " + rotationalSpeedAndStatus.Status);
@@ -178,15 +178,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             int statusCode;
             switch (speedAndStatus.Status)
             {
-                case RotationStatus.NotOperating:
-                case RotationStatus.Busy:
-                case RotationStatus.TargetRotationalSpeedReached:
+                case RotationStatus.Stopped:
+                case RotationStatus.Intermediate:
+                case RotationStatus.Rotating:
                     statusCode = 0;
                     break;
                 case RotationStatus.SpeedNotReached:
                     statusCode = 1;
                     break;
-                case RotationStatus.ErrorTemperatureOrCurrentFault:
+                case RotationStatus.StoppedDueToError:
                     statusCode = 2;
                     break;
                 default:

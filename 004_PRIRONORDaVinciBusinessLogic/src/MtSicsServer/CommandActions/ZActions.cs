@@ -162,10 +162,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
                 switch (e.HostWeight.NetValue.Status)
                 {
-                    // Both under-load and over-load range are reported as "+". Only the plain
-                    // under-range status maps to "-".
-                    case WeightStatus.UnderLoadRange:
-                    case WeightStatus.OverLoadRange:
+                    // Both overload statuses are reported as "+". Only the plain under-range
+                    // status maps to "-".
+                    case WeightStatus.Overload:
+                    case WeightStatus.TypeOver:
                         SendResponseAndComplete("+"); //overload - unable to zero
                         break;
                     case WeightStatus.UnderRange:

@@ -66,16 +66,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.ContinuousMode
             // listed here falls through to the error response.
             switch (status)
             {
-                case WeightStatus.OverHighCapacityLimit:
-                case WeightStatus.OverLowCapacityLimit:
+                case WeightStatus.Overload:
+                case WeightStatus.TypeOver:
                     return OverloadResponse;
 
-                case WeightStatus.UnderHighCapacityLimit:
-                case WeightStatus.UnderLowCapacityLimit:
+                case WeightStatus.Underload:
+                case WeightStatus.TypeUnder:
                     return UnderloadResponse;
 
                 case WeightStatus.Valid:
-                case WeightStatus.Neutralized:
+                case WeightStatus.Inexact:
                     string uom = customUnitDefinition == null
                                      ? WeightUnitStringMapper.GetAsciiStringValue(weight.Properties.Unit)
                                      : WeightUnitStringMapper.GetAsciiStringValue(weight.Properties.Unit, customUnitDefinition);

@@ -217,7 +217,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.PellaLixServer.CommandActions
                         var result = completed.Result;
                         switch (result.Status)
                         {
-                            case MoveToAbsolutePositionStatus.Success:
+                            case MoveToAbsolutePositionStatus.Positioned:
                                 SendSuccessResponse(
                                     responseSender,
                                     "A",
@@ -225,7 +225,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.PellaLixServer.CommandActions
                                     result.Position);
                                 break;
 
-                            case MoveToAbsolutePositionStatus.PositionNotReachedError:
+                            case MoveToAbsolutePositionStatus.Error:
                                 SendSpecificErrorResponse(responseSender, PositionNotReachedErrorCode);
                                 break;
 

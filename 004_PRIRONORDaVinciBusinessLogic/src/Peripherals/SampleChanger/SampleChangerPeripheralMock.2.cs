@@ -280,7 +280,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.SampleChanger
         {
             // The move always reports success at the requested position, and the callback runs on
             // the worker rather than on the calling thread.
-            _worker.DoTask(() => AsyncResult<MoveToAbsolutePositionResult>.NotifyCompleted(asyncCallback, new MoveToAbsolutePositionResult(MoveToAbsolutePositionStatus.Success, position)));
+            _worker.DoTask(() => AsyncResult<MoveToAbsolutePositionResult>.NotifyCompleted(asyncCallback, new MoveToAbsolutePositionResult(MoveToAbsolutePositionStatus.Positioned, position)));
         }
 
         public void CancelMoveToAbsolutePosition(byte deviceIndex, AsyncCallback<bool> asyncCallback)

@@ -79,7 +79,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.AlibiMemory
         public bool IsTared
         {
             // Any tare status other than Off counts as tared.
-            get { return _data.TareStatus != Devices.MtRpc.Weighing.TareStatus.Off; }
+            get { return _data.TareStatus != Devices.MtRpc.Weighing.TareStatus.TareNo; }
         }
 
         public bool IsChecksumOk

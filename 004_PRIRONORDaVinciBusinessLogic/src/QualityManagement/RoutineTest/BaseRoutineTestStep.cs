@@ -255,10 +255,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 // Check if result is below or above the available measurement range (out of spec because outside available range).
                 switch (result.DisplayWeight.NetValue.Status)
                 {
-                    case WeightStatus.OverloadImplausible:
+                    case WeightStatus.TypeOver:
                     case WeightStatus.Overload:
                         return TestStepError.Overload;
-                    case WeightStatus.UnderloadImplausible:
+                    case WeightStatus.TypeUnder:
                     case WeightStatus.Underload:
                         return TestStepError.Underload;
                 }

@@ -481,7 +481,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
                         // A result still being created is cancelled; otherwise the load cell is
                         // cleared instead.
-                        if (loadcell.MainResultCreationState != ResultCreationState.Idle)
+                        if (loadcell.MainResultCreationState != ResultCreationState.Off)
                         {
                             loadcell.CancelMainResult();
                         }

@@ -626,7 +626,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 {
                     // A measurement is cancelled only when the loadcell is busy creating a result
                     // and this step started it; otherwise the callback is simply completed.
-                    if (loadcell.MainResultCreationState != ResultCreationState.Idle &&
+                    if (loadcell.MainResultCreationState != ResultCreationState.Off &&
                         IsExecuting)
                     {
                         // Cleared before cancelling so that a result callback arriving afterwards

@@ -60,7 +60,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                         var loadcell = ServiceLocator.Default.GetInstance<ILoadcell>();
                         // A result still being created is cancelled; otherwise the loadcell is
                         // cleared to stop the running zero.
-                        if (loadcell.MainResultCreationState != ResultCreationState.Idle)
+                        if (loadcell.MainResultCreationState != ResultCreationState.Off)
                         {
                             loadcell.CancelMainResult();
                         }

@@ -14,13 +14,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
         private static readonly Dictionary<DoorIdentifier, string> DoorIndentifierToDescriptionMapper =
             new Dictionary<DoorIdentifier, string>
         {
-            {DoorIdentifier.RailSideInner,"left inner door"},
-            {DoorIdentifier.RailSideOuter,"left outer door"},
-            {DoorIdentifier.ResultSideOuter,"right outer door"},
-            {DoorIdentifier.ResultSideInner,"right inner door"},
+            {DoorIdentifier.LeftInner,"left inner door"},
+            {DoorIdentifier.LeftOuter,"left outer door"},
+            {DoorIdentifier.RightOuter,"right outer door"},
+            {DoorIdentifier.RightInner,"right inner door"},
             {DoorIdentifier.Top ,"top door"},
             {DoorIdentifier.Radial,"radial door"},
-            {DoorIdentifier.Drive,"flap drive"}
+            {DoorIdentifier.Flap,"flap drive"}
         };
 
         public static string Description(this DoorIdentifier doorIdentifier)

@@ -104,18 +104,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Mcp
             {
                 switch (moveResult)
                 {
-                    case McpMoveResult.WrongContainerPosition:
+                    case McpMoveResult.PositionNotReached:
                         _moveResult.Outcome = Outcome.Error;
                         _moveResult.McpDeviceMoveError = McpDeviceMoveError.WrongContainerPosition;
                         break;
-                    case McpMoveResult.DeviceError:
+                    case McpMoveResult.DeviceInUse:
                         _moveResult.Outcome = Outcome.Error;
                         _moveResult.McpDeviceMoveError = McpDeviceMoveError.Communication;
                         break;
-                    case McpMoveResult.Cancel:
+                    case McpMoveResult.MovementCancelled:
                         _moveResult.Outcome = Outcome.Canceled;
                         break;
-                    case McpMoveResult.Ok:
+                    case McpMoveResult.Success:
                         _moveResult.Outcome = Outcome.Success;
                         break;
                     default:

@@ -53,11 +53,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing
 
 		public static WebServiceContracts.Weighing.WeightSample ToWeightSample(this FullWeightSample fullWeightSample, CustomUnitDefinition customUnitDefinition)
 		{
-			// A null sample is returned as NotWeighed and not as an error, so callers always get a
+			// A null sample is returned as Undefined and not as an error, so callers always get a
 			// sample object.
 			if (fullWeightSample == null)
 			{
-				return new WebServiceContracts.Weighing.WeightSample { Status = WebServiceContracts.Weighing.WeightSampleStatus.NotWeighed };
+				return new WebServiceContracts.Weighing.WeightSample { Status = WebServiceContracts.Weighing.WeightSampleStatus.Undefined };
 			}
 
 			// The whole sample's status comes from the net value status alone; the gross and tare
@@ -111,8 +111,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing
 		}
 
 		/// <summary>
-		/// Several loadcell statuses fold into one service status, for example both pending states
-		/// become Invalid and both error states become Error.
+		/// Several loadcell statuses fold into one service status, for example both underload states
+		/// become Underload and an overload of the type range or a balance starting up become Error.
 		/// </summary>
 		private static WebServiceContracts.Weighing.WeightSampleStatus GetWeightSampleStatusFromWeightStatus(WeightStatus weightStatus)
 		{
@@ -122,19 +122,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing
 					return WebServiceContracts.Weighing.WeightSampleStatus.Overload;
 
 				case WeightStatus.Valid:
-				case WeightStatus.ValidDetectable:
+				case WeightStatus.Inexact:
 					return WebServiceContracts.Weighing.WeightSampleStatus.Valid;
 
-				case WeightStatus.PendingSample:
-				case WeightStatus.PendingSampleOverload:
-					return WebServiceContracts.Weighing.WeightSampleStatus.Invalid;
+				case WeightStatus.Underload:
+				case WeightStatus.TypeUnder:
+					return WebServiceContracts.Weighing.WeightSampleStatus.Underload;
 
-				case WeightStatus.WeighingError:
-				case WeightStatus.UnknownCondition:
+				case WeightStatus.TypeOver:
+				case WeightStatus.Startup:
 					return WebServiceContracts.Weighing.WeightSampleStatus.Error;
 
-				case WeightStatus.NotWeighedYet:
-					return WebServiceContracts.Weighing.WeightSampleStatus.NotWeighed;
+				case WeightStatus.Undefined:
+					return WebServiceContracts.Weighing.WeightSampleStatus.Undefined;
 
 				// A weight status added later without a mapping here throws NotSupportedException
 				// instead of being passed through silently.

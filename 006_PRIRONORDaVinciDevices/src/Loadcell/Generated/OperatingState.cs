@@ -45,13 +45,8 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         // values read by 004 BusinessLogic
         Idle = Weighing,
         GeneralOperationState = Weighing,
-        Stable = 9,
         Running = 10,
-        RequestsProcessed = 11,
         InitialZeroing = Initzero,
-        Ready = 12,
-        Active = 13,
-        Ok = 14,
         Preloading = 15,
         Sleeping = 16,
         Starting = 17,

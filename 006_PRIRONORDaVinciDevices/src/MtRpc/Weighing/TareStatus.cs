@@ -12,17 +12,9 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Weighing {
         TareNo = 0,
         // values read by 004 BusinessLogic
         Unknown = 3,
-        TareSetManual = 4,
-        Preset = 5,
-        Off = 6,
-        Inactive = 7,
         AutomaticTareProcedure = 8,
-        ActiveOneTime = 9,
-        ActiveConstant = 10,
         NoTare = TareNo,
         Tared = TareDone,
         None = TareNo,
-        Gross = 11,
-        PresetCalculated = 12,
     }
 }

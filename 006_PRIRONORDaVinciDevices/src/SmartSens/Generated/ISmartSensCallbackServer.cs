@@ -6,9 +6,7 @@ namespace PRIRONOR.DaVinci.Devices.SmartSens.Generated {
     [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]
     public enum Event : ushort {
         Left  = 1,
-        Right = 0,
-        // values read by 004 BusinessLogic
-        ActivatedL = 2
+        Right = 0
     }
 
     [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]

@@ -125,7 +125,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Methods
         {
             WeightValue = ((Weight)WeighingResult.NetWeight).GetFormattedWeight();
             // Any tare status other than Gross counts as net.
-            IsNetValue = WeighingResult.TareStatus != Devices.MtRpc.Weighing.TareStatus.Gross;
+            IsNetValue = WeighingResult.TareStatus != Devices.MtRpc.Weighing.TareStatus.TareNo;
             IsCalculated = WeighingResult.NetWeight.IsCalculated;
             ShowView(ViewKeys.PopupDynamicWeighingEndResultScreen, navigationTicket);
         }
