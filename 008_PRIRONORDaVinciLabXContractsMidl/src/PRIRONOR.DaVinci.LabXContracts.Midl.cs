@@ -1580,10 +1580,6 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Value release not known.
         /// </summary>
         Undefined = 0,
-        Filtered = 6,
-        Minimum = 7,
-        TimeExpanded = 8,
-        ValueExpanded = 9,
     }
     
     /// <summary>
@@ -1676,9 +1672,6 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Weighing environment not known.
         /// </summary>
         Undefined = 0,
-        Disturbed = 7,
-        Normal = 8,
-        AbioCalm = 9,
     }
     
     /// <summary>
@@ -1716,11 +1709,6 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         /// Undefined.
         /// </summary>
         Undefined = 0,
-        Fast = 6,
-        Standard = 7,
-        Fine = 8,
-        PanCarrierFast = 9,
-        PanCarrierStandard = 10,
     }
     
     /// <summary>

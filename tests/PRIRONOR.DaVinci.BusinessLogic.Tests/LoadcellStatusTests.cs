@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using Moq;
 using PRIRONOR.DaVinci.Base;
+using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.BusinessLogic.Communication;
 using PRIRONOR.DaVinci.BusinessLogic.Loadcell;
 using PRIRONOR.DaVinci.BusinessLogic.Methods;
@@ -14,25 +15,30 @@ using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions;
 using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.ContinuousMode;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates;
+using PRIRONOR.DaVinci.BusinessLogic.WebService.ToleranceProfile;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing;
 using PRIRONOR.DaVinci.Devices.Loadcell;
 using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
 using PRIRONOR.DaVinci.Devices.MtRpc.Adjustment;
 using PRIRONOR.DaVinci.Devices.MtRpc.Weighing;
 using PRIRONOR.Spectra.BaseFramework;
+using PRIRONOR.Spectra.BaseFramework.Ioc;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.Spectra.MtSics.Core;
 using Xunit;
 using MidlTareType = PRIRONOR.DaVinci.LabXContracts.Midl.TareType;
 using MidlWeightState = PRIRONOR.DaVinci.LabXContracts.Midl.WeightState;
 using WeightSampleStatus = PRIRONOR.DaVinci.WebServiceContracts.Weighing.WeightSampleStatus;
+using Contract = PRIRONOR.DaVinci.WebServiceContracts.ToleranceProfile;
+using Midl = PRIRONOR.DaVinci.LabXContracts.Midl;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Tests
 {
     /// <summary>
     /// The jobs that read the load cell's samples read its weight, tare and stream states under the names the
     /// load cell sends: a running stream, Available and Inexact weights, Overload and TypeOver, Underload and
-    /// TypeUnder, Undefined and Startup, and the tares TareNo, TareDone and Pretared.
+    /// TypeUnder, Undefined and Startup, and the tares TareNo, TareDone and Pretared. The balance's environment,
+    /// weighing mode and value release go to LabX and the web service under the same names.
     /// </summary>
     public class LoadcellStatusTests
     {
@@ -63,6 +69,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
         [InlineData(WeightStatus.Startup, DetectWeightResult.Error)]
         public void WeightDetectionOnARunningStreamEndsWithTheSampleStatus(WeightStatus status, DetectWeightResult expected)
         {
+            var container = new IocContainer();
+            container.RegisterStaticInstance(new Mock<ILoadcellSettings>().Object);
+            ServiceLocator.Initialize(container, "BusinessLogic.Tests");
             var stream = new Mock<IWeightStreamProvider>();
             var worker = new SingleThreadedWorker("detect");
             worker.Start();
@@ -161,6 +170,22 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             Assert.Equal(WeightSampleStatus.Error, report(WeightStatus.Startup));
             Assert.Equal(WeightSampleStatus.Undefined, report(WeightStatus.Undefined));
             Assert.Equal(WeightSampleStatus.Undefined, ((FullWeightSample)null).ToWeightSample(null).Status);
+        }
+
+        [Fact]
+        public void TheBalanceSettingsGoOutUnderTheSameNamesAndComeBackFromLabX()
+        {
+            Assert.Equal(Contract.EnvironmentMode.Standard, EnvironmentMode.Standard.ToWebServiceContract());
+            Assert.Equal(Contract.EnvironmentMode.Automatic, EnvironmentMode.Automatic.ToWebServiceContract());
+            Assert.Equal(Contract.WeighingMode.Universal, WeighingMode.Universal.ToWebServiceContract());
+            Assert.Equal(Contract.ValueReleaseMode.VeryReliable, ValueReleaseMode.VeryReliable.ToWebServiceContract());
+
+            Assert.Equal(Midl.WeighingEnvironment.Standard, EnvironmentMode.Standard.ToWeighingEnvironment());
+            Assert.Equal(EnvironmentMode.VeryUnstable, Midl.WeighingEnvironment.VeryUnstable.ToEnvironmentMode());
+            Assert.Equal(Midl.WeighingMode.Dosing, WeighingMode.Dosing.ToWeighingMode());
+            Assert.Equal(WeighingMode.CheckWeighing, Midl.WeighingMode.CheckWeighing.ToWeighingMode());
+            Assert.Equal(Midl.ValueRelease.ReliableFast, ValueReleaseMode.ReliableAndFast.ToValueRelease());
+            Assert.Equal(ValueReleaseMode.Reliable, Midl.ValueRelease.Reliable.ToValueRelease());
         }
 
         [Fact]

@@ -44,12 +44,6 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.ToleranceProfile
     /// Very stable mode.
     /// </summary>
     [MultilineDescription ("Very stable mode.")]
-    VeryStable = 5,
-
-    [MultilineDescription("Tolerably unstable.")]
-    tolerablyUnstable = 6,
-
-    [MultilineDescription("Ultra stable.")]
-    ultraStable = 7,
+    VeryStable = 5
   }
 }

@@ -38,15 +38,6 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.ToleranceProfile
     /// Very fast mode.
     /// </summary>
     [MultilineDescription ("Very fast mode.")]
-    VeryFast = 4,
-
-    [MultilineDescription("Strict.")]
-    strict = 5,
-
-    [MultilineDescription("Normal.")]
-    normal = 6,
-
-    [MultilineDescription("Dynamic.")]
-    dynamic = 7,
+    VeryFast = 4
   }
 }

@@ -41,17 +41,5 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.ToleranceProfile
     /// </summary>
     [MultilineDescription ("Normal weighing mode.")]
     Universal = 4,
-
-    [MultilineDescription("Precise.")]
-    precise = 5,
-
-    [MultilineDescription("Standard.")]
-    standard = 6,
-
-    [MultilineDescription("Smart.")]
-    smart = 7,
-
-    [MultilineDescription("Swift.")]
-    swift = 8,
   }
 }

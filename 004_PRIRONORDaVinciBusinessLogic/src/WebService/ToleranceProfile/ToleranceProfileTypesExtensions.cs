@@ -68,14 +68,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.ToleranceProfile
                     return EnvironmentMode.VeryUnstable;
                 case Devices.Loadcell.Generated.EnvironmentMode.Unstable:
                     return EnvironmentMode.Unstable;
-                case Devices.Loadcell.Generated.EnvironmentMode.TolerablyUnstable:
-                    return EnvironmentMode.tolerablyUnstable;
+                case Devices.Loadcell.Generated.EnvironmentMode.Standard:
+                    return EnvironmentMode.Standard;
                 case Devices.Loadcell.Generated.EnvironmentMode.Stable:
                     return EnvironmentMode.Stable;
                 case Devices.Loadcell.Generated.EnvironmentMode.VeryStable:
                     return EnvironmentMode.VeryStable;
-                case Devices.Loadcell.Generated.EnvironmentMode.UltraStable:
-                    return EnvironmentMode.ultraStable;
+                case Devices.Loadcell.Generated.EnvironmentMode.Automatic:
+                    return EnvironmentMode.Automatic;
 
                 // An unmapped mode is rejected rather than passed on as a default, so the client
                 // never sees a stability setting the instrument does not have.
@@ -95,14 +95,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.ToleranceProfile
             // generated member needs a case here.
             switch (weighingMode)
             {
-                case Devices.Loadcell.Generated.WeighingMode.Precise:
-                    return WeighingMode.precise;
-                case Devices.Loadcell.Generated.WeighingMode.Standard:
-                    return WeighingMode.standard;
-                case Devices.Loadcell.Generated.WeighingMode.Smart:
-                    return WeighingMode.smart;
-                case Devices.Loadcell.Generated.WeighingMode.Swift:
-                    return WeighingMode.swift;
+                case Devices.Loadcell.Generated.WeighingMode.Universal:
+                    return WeighingMode.Universal;
+                case Devices.Loadcell.Generated.WeighingMode.Dosing:
+                    return WeighingMode.Dosing;
+                case Devices.Loadcell.Generated.WeighingMode.SensorMode:
+                    return WeighingMode.SensorMode;
+                case Devices.Loadcell.Generated.WeighingMode.CheckWeighing:
+                    return WeighingMode.CheckWeighing;
                 case Devices.Loadcell.Generated.WeighingMode.DynamicWeighing:
                     return WeighingMode.DynamicWeighing;
 
@@ -121,15 +121,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.ToleranceProfile
         public static ValueReleaseMode ToWebServiceContract(this Devices.Loadcell.Generated.ValueReleaseMode valueReleaseMode)
         {
             // Maps the generated value release mode onto the contract member of the same name,
-            // from strict to very fast. Each new generated member needs a case here.
+            // from very reliable to very fast. Each new generated member needs a case here.
             switch (valueReleaseMode)
             {
-                case Devices.Loadcell.Generated.ValueReleaseMode.Strict:
-                    return ValueReleaseMode.strict;
-                case Devices.Loadcell.Generated.ValueReleaseMode.Normal:
-                    return ValueReleaseMode.normal;
-                case Devices.Loadcell.Generated.ValueReleaseMode.Dynamic:
-                    return ValueReleaseMode.dynamic;
+                case Devices.Loadcell.Generated.ValueReleaseMode.VeryReliable:
+                    return ValueReleaseMode.VeryReliable;
+                case Devices.Loadcell.Generated.ValueReleaseMode.Reliable:
+                    return ValueReleaseMode.Reliable;
+                case Devices.Loadcell.Generated.ValueReleaseMode.ReliableAndFast:
+                    return ValueReleaseMode.ReliableAndFast;
                 case Devices.Loadcell.Generated.ValueReleaseMode.Fast:
                     return ValueReleaseMode.Fast;
                 case Devices.Loadcell.Generated.ValueReleaseMode.VeryFast:

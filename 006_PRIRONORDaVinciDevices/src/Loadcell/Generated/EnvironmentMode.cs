@@ -32,12 +32,6 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
       /// <summary>
       /// Very slow detection of instability. This is the least sensitive setting, suitable for very stable environments.
       /// </summary>
-      VeryStable = 0,
-      // values read by 004 BusinessLogic
-      Normal = 6,
-      Disturbed = 7,
-      ABIOption_Calm = 8,
-      UltraStable = 9,
-      TolerablyUnstable = 10
+      VeryStable = 0
    }
 }

@@ -31,15 +31,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// <summary>
         /// Dynamic response with very fast weighing value output.
         /// </summary>
-        VeryFast = 0,
-        // values read by 004 BusinessLogic
-        Value_Expanded = 5,
-        Time_Expanded = 6,
-        Minimum = 7,
-        Filtered = 8,
-        Strict = 9,
-        Normal = 10,
-        Dynamic = 11
+        VeryFast = 0
     }
 
     #endregion

@@ -31,16 +31,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// <summary>
         /// Universal
         /// </summary>
-        Universal = 0,
-        // values read by 004 BusinessLogic
-        Standard = 5,
-        Pan_Carrier_Standard = 6,
-        Pan_Carrier_Fast = 7,
-        Fine = 8,
-        Fast = 9,
-        Swift = 10,
-        Smart = 11,
-        Precise = 12
+        Universal = 0
     }
 
     #endregion
