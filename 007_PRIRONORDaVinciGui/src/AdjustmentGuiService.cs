@@ -1262,7 +1262,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private static bool IsInOperationStateLabX
         {
-            get { return ServiceLocator.Default.GetInstance<IDaVinciApplication>().OperationState == OperationState.LABX_CONNECTION; }
+            get { return ServiceLocator.Default.GetInstance<IDaVinciApplication>().OperationState == OperationState.LabX; }
         }
 
         private static bool IsInLabXConnectionScreen

@@ -148,7 +148,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                return _daVinciApplication.OperationState == OperationState.RequestedByLAB;
+                return _daVinciApplication.OperationState == OperationState.LabX;
             }
         }
     }

@@ -489,7 +489,7 @@ namespace PRIRONOR.DaVinci.Gui
         private static IMessageBoxGuiService GetMessageBoxGuiService()
         {
             return ServiceLocator.Default.GetInstance<IDaVinciApplication>()
-                .OperationState == OperationState.LabXBusy
+                .OperationState == OperationState.LabX
                 ? ServiceLocator.Default.GetInstance<IMessageBoxGuiService>("MessageBoxGuiServiceLabX")
                 : ServiceLocator.Default.GetInstance<IMessageBoxGuiService>();
         }

@@ -423,7 +423,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // This opens the GWP detail view and records it, so that closing a message box with
             // Back returns here instead of to the main view.
-            string popupViewKey = OperationState == OperationState.ControlMode ? ViewKeys.LabXPopupWeighingIndicatorGwp : ViewKeys.PopupWeighingIndicatorGwp;
+            string popupViewKey = OperationState == OperationState.LabX ? ViewKeys.LabXPopupWeighingIndicatorGwp : ViewKeys.PopupWeighingIndicatorGwp;
             ShowView(popupViewKey, new NavigationTicket());
             _currentNavigatableView = popupViewKey;
         }
@@ -437,12 +437,12 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // In ControlMode no corrective action is offered, so the message box only allows Back.
             // The same rule applies to the date and adjustment messages.
-            ShowMessageBox(_localization.Translate("{SystemMessageTitleOutOfLevel}"), "system_critical_re_no", OperationState == OperationState.ControlMode ? null : OutOfLevelWorkaction, _localization.Translate("{SystemMessageDescriptionOutOfLevel}"));
+            ShowMessageBox(_localization.Translate("{SystemMessageTitleOutOfLevel}"), "system_critical_re_no", OperationState == OperationState.LabX ? null : OutOfLevelWorkaction, _localization.Translate("{SystemMessageDescriptionOutOfLevel}"));
         }
 
         private void HandleDateNotSetOrLostCommand()
         {
-            ShowMessageBox(_localization.Translate("{SystemMessageTitleDateNotSetOrLost}"), "system_critical_re_no", OperationState == OperationState.ControlMode ? null : DateNotSetOrLostWorkaction, _localization.Translate("{SystemMessageDescriptionDateNotSetOrLost}"));
+            ShowMessageBox(_localization.Translate("{SystemMessageTitleDateNotSetOrLost}"), "system_critical_re_no", OperationState == OperationState.LabX ? null : DateNotSetOrLostWorkaction, _localization.Translate("{SystemMessageDescriptionDateNotSetOrLost}"));
         }
 
         private void HandleOverloadCommand()
@@ -462,12 +462,12 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void HandleInternalAdjustmentDueCommand()
         {
-            ShowMessageBox(_localization.Translate("{PopupAdjustmentNotificationDueTitel}"), "system_warning_re_wa", OperationState == OperationState.ControlMode ? null : InternalAdjustmentDueWorkaction, _localization.Translate("{PopupWeighingIndicatorDescriptionInternalAdjustmentDue}"));
+            ShowMessageBox(_localization.Translate("{PopupAdjustmentNotificationDueTitel}"), "system_warning_re_wa", OperationState == OperationState.LabX ? null : InternalAdjustmentDueWorkaction, _localization.Translate("{PopupWeighingIndicatorDescriptionInternalAdjustmentDue}"));
         }
 
         private void HandleInternalAdjustmentNeverExecutedCommand()
         {
-            ShowMessageBox(_localization.Translate("{PopupInternalAdjustmentNeverExecutedTitel}"), "system_warning_re_wa", OperationState == OperationState.ControlMode ? null : InternalAdjustmentNeverExecutedWorkaction, _localization.Translate("{PopupWeighingIndicatorDescriptionInternalAdjustmentNeverExecuted}"));
+            ShowMessageBox(_localization.Translate("{PopupInternalAdjustmentNeverExecutedTitel}"), "system_warning_re_wa", OperationState == OperationState.LabX ? null : InternalAdjustmentNeverExecutedWorkaction, _localization.Translate("{PopupWeighingIndicatorDescriptionInternalAdjustmentNeverExecuted}"));
         }
 
         private void HandleDefaultCalibrationExpiredCommand()
@@ -594,7 +594,7 @@ namespace PRIRONOR.DaVinci.Gui
             HideView(_currentNavigatableView);    
             // The same rule as for views applies here: standalone operation uses the small
             // standalone box, and ControlMode uses the LabX box.
-            if (OperationState != OperationState.ControlMode)
+            if (OperationState != OperationState.LabX)
             {
                 this.ShowSmallMessageBoxStandalone(title, icon, primaryAction, Workaction.Back, presentedLines, OnMessageBoxClosed);
             }
@@ -678,7 +678,7 @@ namespace PRIRONOR.DaVinci.Gui
         private void ShowMainView(NavigationTicket navigationTicket)
         {
             // The recorded key is what OnMessageBoxClosed shows again after Back.
-            string popupViewKey = OperationState == OperationState.ControlMode ? ViewKeys.LabXPopupWeighingIndicatorMain : ViewKeys.PopupWeighingIndicatorMain;
+            string popupViewKey = OperationState == OperationState.LabX ? ViewKeys.LabXPopupWeighingIndicatorMain : ViewKeys.PopupWeighingIndicatorMain;
             ShowView(popupViewKey, navigationTicket);
             _currentNavigatableView = popupViewKey;
         }

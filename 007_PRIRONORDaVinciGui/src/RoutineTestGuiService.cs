@@ -521,7 +521,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private static bool IsLabXControlled
         {
-            get { return ServiceLocator.Default.GetInstance<IDaVinciApplication>().OperationState == OperationState.LabXControlled; }
+            get { return ServiceLocator.Default.GetInstance<IDaVinciApplication>().OperationState == OperationState.LabX; }
         }
 
         private void ShowBlockBalanceMessageBox(BaseRoutineTest executingTest)

@@ -74,7 +74,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CaptureWeight
             _keyboardService.CustomButtons.Add(_captureWeightKeyboardButton);
         }
 
-        private bool IsLabXOperationState { get { return _daVinciApplication.OperationState == OperationState.LabXOperation; } }
+        private bool IsLabXOperationState { get { return _daVinciApplication.OperationState == OperationState.LabX; } }
 
         /// <summary>
         /// Providers stack up; a custom-unit capture uses only the most recently added one.
