@@ -13,10 +13,12 @@ using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX;
 using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService;
 using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions;
 using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.ContinuousMode;
+using PRIRONOR.DaVinci.BusinessLogic.Printing.AlibiMemory;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.ToleranceProfile;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing;
+using PRIRONOR.DaVinci.Devices.AlibiMemory;
 using PRIRONOR.DaVinci.Devices.Loadcell;
 using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
 using PRIRONOR.DaVinci.Devices.MtRpc.Adjustment;
@@ -170,6 +172,35 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             Assert.Equal(WeightSampleStatus.Error, report(WeightStatus.Startup));
             Assert.Equal(WeightSampleStatus.Undefined, report(WeightStatus.Undefined));
             Assert.Equal(WeightSampleStatus.Undefined, ((FullWeightSample)null).ToWeightSample(null).Status);
+        }
+
+        [Fact]
+        public void AnAlibiRecordCountsAsTaredUnlessItsTareStatusIsTareNo()
+        {
+            using (var balance = new SimulatedBalance())
+            {
+                balance.Container.RegisterStaticInstance(new Mock<PRIRONOR.DaVinci.Base.Localization.ILocalization>().Object);
+                PRIRONOR.DaVinci.BusinessLogic.Settings.SystemSettings.Provider = new MemoryConfiguration();
+                Func<TareStatus, bool> tared = status => new AlibiMemoryReportDataAdapter(new AlibiRecord(1, DateTime.Now, "1.0", "0.5", WeightUnit.Gram, status, true)).IsTared;
+
+                Assert.False(tared(TareStatus.TareNo));
+                Assert.True(tared(TareStatus.TareDone));
+            }
+        }
+
+        [Fact]
+        public void APresetTareOnTheSimulatedBalanceReachesTheWebServiceAsPretare()
+        {
+            using (var balance = new SimulatedBalance())
+            {
+                balance.Start();
+                balance.Put(5m, true);
+                balance.Loadcell.SetTare(new WeightValue { Weight = 2.5, Unit = WeightUnit.Gram });
+                balance.Put(5m, true);
+
+                Assert.True(SpinWait.SpinUntil(() => balance.WeighingService.DisplayWeight.TareValue.Status == TareStatus.Pretared, 3000));
+                Assert.True(balance.WeighingService.DisplayWeight.ToWeightSample(null).TareWeight.PreTare);
+            }
         }
 
         [Fact]
