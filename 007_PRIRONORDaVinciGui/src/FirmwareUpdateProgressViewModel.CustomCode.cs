@@ -707,12 +707,12 @@ namespace PRIRONOR.DaVinci.Gui
 
             // A missing device object counts as needing an update, so the DLC share is reserved
             // even when its status cannot be read.
-            _dlcUpdateRequired = dlcDevice == null || dlcDevice.SoftwareStatus != SoftwareStatus.Actual;
+            _dlcUpdateRequired = dlcDevice == null || dlcDevice.SoftwareStatus != SoftwareStatus.UpToDate;
 
-            // Internal devices are read only while the DLC is Available; otherwise the list is
+            // Internal devices are read only while the DLC is Running; otherwise the list is
             // empty, which sets the internal share to zero below.
-            _internalDevicesToBeUpdated = _dlcDevice.State == SerialRpcDeviceState.Available
-                ? _dlcDevice.InternalDevices.Where(device => device.SoftwareStatus != SoftwareStatus.Actual).ToList() : new List<IRpcDevice>();
+            _internalDevicesToBeUpdated = _dlcDevice.State == SerialRpcDeviceState.Running
+                ? _dlcDevice.InternalDevices.Where(device => device.SoftwareStatus != SoftwareStatus.UpToDate).ToList() : new List<IRpcDevice>();
             // A new list on each call, so a reactivated page starts counting finished devices from
             // zero.
             _updatedInternalDevices = new List<DeviceType>();

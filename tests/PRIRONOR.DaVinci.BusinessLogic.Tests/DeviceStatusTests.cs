@@ -5,6 +5,7 @@ using PRIRONOR.DaVinci.BusinessLogic.CommandExecution;
 using PRIRONOR.DaVinci.BusinessLogic.Door;
 using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions;
 using PRIRONOR.DaVinci.BusinessLogic.PellaLixServer.CommandActions;
+using PRIRONOR.DaVinci.BusinessLogic.Reset;
 using PRIRONOR.DaVinci.BusinessLogic.SmartSens;
 using PRIRONOR.DaVinci.BusinessLogic.SystemIntegration;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields;
@@ -12,11 +13,13 @@ using PRIRONOR.DaVinci.BusinessLogic.WebService.Mcp;
 using PRIRONOR.DaVinci.Devices.Door;
 using PRIRONOR.DaVinci.Devices.Engineering;
 using PRIRONOR.DaVinci.Devices.Mcp;
+using PRIRONOR.DaVinci.Devices.SerialRpcDevice;
 using PRIRONOR.DaVinci.Devices.SmartSens;
 using PRIRONOR.DaVinci.Devices.SmartSens.Generated;
 using PRIRONOR.DaVinci.WebServiceContracts.Mcp;
 using PRIRONOR.DaVinci.WebServiceContracts.Responses;
 using PRIRONOR.Spectra.MtSics.Core;
+using PRIRONOR.Spectra.OperatingSystemInterface;
 using Xunit;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Tests
@@ -24,7 +27,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
     /// <summary>
     /// Commands and services that act on what a device reports read its states under the device's own names:
     /// rotation (Stopped, Rotating, Intermediate, StoppedDueToError), position controller (Positioned, Error),
-    /// container positioner (Success, PositionNotReached, MovementCancelled), SmartSens (Left, Right) and doors.
+    /// container positioner (Success, PositionNotReached, MovementCancelled), SmartSens (Left, Right), doors and
+    /// the bridge's serial device (Running).
     /// </summary>
     public class DeviceStatusTests
     {
@@ -73,6 +77,24 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
 
             Assert.Equal(outcome, response.Outcome);
             Assert.Equal(error, response.McpDeviceMoveError);
+        }
+
+        [Fact]
+        public void XP0400RestartsTheRunningLoadCellBeforeTheTerminal()
+        {
+            var locator = new Mock<PRIRONOR.Spectra.BaseFramework.IServiceLocator>();
+            locator.Setup(l => l.GetInstance<IOperatingSystemImageInstallerService>()).Returns(new Mock<IOperatingSystemImageInstallerService>().Object);
+            OperatingSystemServicesLocator.Initialize(locator.Object);
+            var loadcell = new Mock<IRpcDevice>();
+            var bridge = new Mock<ISerialRpcDevice>();
+            bridge.Setup(b => b.State).Returns(SerialRpcDeviceState.Running);
+            bridge.Setup(b => b.Device).Returns(loadcell.Object);
+            var reset = new Mock<IResetService>();
+
+            new XP0400Action(reset.Object, bridge.Object).Execute(new SicsCommand("XP0400", string.Empty), (name, argument) => { });
+
+            loadcell.Verify(l => l.Restart());
+            reset.Verify(r => r.Reboot());
         }
 
         [Fact]

@@ -64,13 +64,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 			ITimerFactory timerFactory = container.GetInstance<ITimerFactory>();
 			IInactivityService inactivityService = container.GetInstance<IInactivityService>();
 
-			// The forwarding port is chosen once, here: if the device is not DevicesUp at
+			// The forwarding port is chosen once, here: if the device is not Running at
 			// creation, ForwardingPort stays null for this server even if the device comes up
 			// later.
 			ForwardingSicsServerWithActivityNotifier forwardingSicsServer =
 				new ForwardingSicsServerWithActivityNotifier(businessWorker, serverWorker, inactivityService)
 				{
-					ForwardingPort = (dlcDevice.State == SerialRpcDeviceState.DevicesUp) ? dlcDevice.SicsPort : null
+					ForwardingPort = (dlcDevice.State == SerialRpcDeviceState.Running) ? dlcDevice.SicsPort : null
 				};
 
 			IGeneralExceptionHandler exceptionHandler = container.GetInstance<IGeneralExceptionHandler>();
@@ -162,12 +162,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 			IInactivityService inactivityService = container.GetInstance<IInactivityService>();
 
 			// Same forwarding setup as in CreateMtSicsServer: the port is taken only when the
-			// device is DevicesUp at this moment, otherwise null.
+			// device is Running at this moment, otherwise null.
 			ForwardingSicsServerWithActivityNotifier forwardingSicsServer =
 				new ForwardingSicsServerWithActivityNotifier(businessWorker, serverWorker, inactivityService)
 				{
 					ForwardingPort =
-						(dlcDevice.State == SerialRpcDeviceState.DevicesUp) ? dlcDevice.SicsPort : null
+						(dlcDevice.State == SerialRpcDeviceState.Running) ? dlcDevice.SicsPort : null
 				};
 
 			IGeneralExceptionHandler exceptionHandler = container.GetInstance<IGeneralExceptionHandler>();

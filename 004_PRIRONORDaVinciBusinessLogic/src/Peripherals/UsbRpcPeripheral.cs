@@ -91,12 +91,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
         }
 
         LogActualSoftwareVersion();
-        // Only internal devices whose software is not Valid count toward overall progress. If the
-        // device is not RpcDeviceReady, the list stays empty and the main device alone makes up
+        // Only internal devices whose software is not UpToDate count toward overall progress. If the
+        // device is not Running, the list stays empty and the main device alone makes up
         // 100%.
-        _internalDevicesToBeUpdated = _serialRpcDevice.State == SerialRpcDeviceState.RpcDeviceReady ?
+        _internalDevicesToBeUpdated = _serialRpcDevice.State == SerialRpcDeviceState.Running ?
           _serialRpcDevice.InternalDevices
-          .Where(device => device.SoftwareStatus != SoftwareStatus.Valid)
+          .Where(device => device.SoftwareStatus != SoftwareStatus.UpToDate)
           .Select(device => device.DeviceType)
           .ToList() :
           new List<DeviceType>();
@@ -106,7 +106,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
         _serialRpcDevice.SoftwareDownloadProgress += SerialRpcDeviceOnSoftwareDownloadProgress;
         _serialRpcDevice.DownloadSoftware = SoftwareUpdateStrategy.Force;
         // Reset restarts the device with the Force strategy, which triggers the download.
-        // Completion arrives later as a StateChanged to RpcDeviceReady.
+        // Completion arrives later as a StateChanged to Running.
         _serialRpcDevice.Reset();
       }
     }
@@ -318,7 +318,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
     private void RpcDeviceOnStateChanged(object sender, StateChangedEventArgs<SerialRpcDeviceState> stateChangedEventArgs)
     {
       Logger.DebugFormat(CultureInfo.InvariantCulture, "Device state changed: {0}", stateChangedEventArgs.State);
-      if (stateChangedEventArgs.State == SerialRpcDeviceState.RpcDeviceReady)
+      if (stateChangedEventArgs.State == SerialRpcDeviceState.Running)
       {
         // The update is finalized on the event's own thread before the connect work is queued, so
         // the Force strategy is already cleared when OnConnected runs.
@@ -336,11 +336,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
           ConnectionState = UsbRpcPeripheralConnectionState.Connected;
         });
       }
-      else if (stateChangedEventArgs.State == SerialRpcDeviceState.InternalDevice || stateChangedEventArgs.State == SerialRpcDeviceState.LowLevelDevice)
+      else if (stateChangedEventArgs.State == SerialRpcDeviceState.DownloadingDeviceSoftware || stateChangedEventArgs.State == SerialRpcDeviceState.DownloadingSoftware)
       {
         ConnectionState = UsbRpcPeripheralConnectionState.SoftwareUpdateInProgress;
       }
-      else if (stateChangedEventArgs.State == SerialRpcDeviceState.RpcDeviceError)
+      else if (stateChangedEventArgs.State == SerialRpcDeviceState.Error)
       {
         lock (this)
         {

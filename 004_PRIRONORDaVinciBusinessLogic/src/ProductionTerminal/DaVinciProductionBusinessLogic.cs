@@ -243,7 +243,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal
 
             // Startup is marked finished here without running FinishDlcDeviceOnStateChanged, so
             // later Running or Aborted transitions do not retry initialization.
-            if (_dlcDevice.AllSoftwareStatus != SoftwareStatus.ModuleCompletelySupported)
+            if (_dlcDevice.AllSoftwareStatus != SoftwareStatus.UpToDate)
             {
                 Log.Warn("Brigde software outdated. Do not try to initilize the brdige.");
                 _dlcStartupFinished = true;

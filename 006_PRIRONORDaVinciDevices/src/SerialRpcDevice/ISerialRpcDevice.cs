@@ -23,11 +23,8 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice {
         Outdated,
         Ignored,
         // values read by 004 BusinessLogic
-        Valid,
-        ModuleCompletelySupported,
         UpdateRequired = Outdated,
         Current = UpToDate,
-        Actual = 6,
     }
 
     public enum SoftwareDownloadProgressStatus {
@@ -55,17 +52,10 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice {
         Disconnected = 6,
         // values read by 004 BusinessLogic
         UpdateError = 7,
-        RpcDeviceReady = 8,
-        DevicesUp = 9,
         Aborted = 10,
         StartupError = 11,
         Started = 12,
-        RpcDeviceError = 13,
-        Ready = 14,
-        LowLevelDevice = 15,
-        InternalDevice = 16,
         FourthHandshake = 17,
-        Available = 18,
         Closed = 19,
         DataExchange = 20,
     }

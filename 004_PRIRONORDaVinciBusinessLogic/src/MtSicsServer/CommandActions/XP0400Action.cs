@@ -43,7 +43,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 responseSender(XP0400Descriptor.CommandName, "I");
                 return;
 		    }
-		    if (_dlcDevice.State == SerialRpcDeviceState.Ready)
+		    if (_dlcDevice.State == SerialRpcDeviceState.Running)
 		    {
 		        // A failed load cell restart is only logged so the terminal reboot still happens.
 		        try
