@@ -658,7 +658,7 @@ namespace PRIRONOR.DaVinci.Gui
                 messageBoxGuiService.HideMessageBox(_exportSavingProgressPopup.Value);
             }
 
-            if (result == OutputResult.Success)
+            if (result == OutputResult.Completed)
             {
                 // The filter summary is written only after a successful export, next to the CSV
                 // with the same base name.

@@ -187,7 +187,7 @@ namespace PRIRONOR.DaVinci.Gui
           this._blockableBusinessWorker.DoTask(() =>
           {
             this.OnOutputProgressChanged(new PrintingProgressEventArgs(1, 0, string.Empty));
-            this.OnOutputProgressChanged(new OutputResultProgressEventArgs(1, 0, OutputResult.NoDosingHeadPrintLabelConfiguration));
+            this.OnOutputProgressChanged(new OutputResultProgressEventArgs(1, 0, OutputResult.NoDosingHeadLabelPrinterTemplateConfigured));
             // Disabling here frees the flag, so the next print request can start.
             this.DisableOutputProgressProcessing();
           });

@@ -266,7 +266,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         /// <summary>
         /// Results in the first group always show a dialog. The second group only shows one when
-        /// suppressNoPrinterMessage is false. Success does nothing, and any other value throws.
+        /// suppressNoPrinterMessage is false. Completed does nothing, and any other value throws.
         /// </summary>
         private void HandleOutputResult(T state, OutputResultProgressEventArgs outputResultArgs, bool suppressNoPrinterMessage)
         {
@@ -275,26 +275,26 @@ namespace PRIRONOR.DaVinci.Gui
 
             switch (outputResultArgs.Result)
             {
-                case OutputResult.PrintDevicePresentDeviceOfflineError:
+                case OutputResult.PrinterOffline:
                 case OutputResult.PrinterUnknownError:
-                case OutputResult.NoUsbDevicesError:
-                case OutputResult.DiskSpaceError:
+                case OutputResult.NoUsbDevicesFound:
+                case OutputResult.NotEnoughMemory:
                 case OutputResult.ExportUnknownError:
                 case OutputResult.FileServerConnectionError:
                     ShowErrorMessage(state, outputResultArgs);
                     break;
-                case OutputResult.NoStripPrinterError:
-                case OutputResult.NoLabelPrinterError:
-                case OutputResult.NoOfficePrinterError:
-                case OutputResult.NoLabelTemplateError:
+                case OutputResult.NoStripPrinterConfigured:
+                case OutputResult.NoLabelPrinterConfigured:
+                case OutputResult.NoOfficePrinterConfigured:
+                case OutputResult.NoLabelPrinterTemplateConfigured:
                 case OutputResult.ZebraPrintDeviceUnsecuredError:
                     if (!suppressNoPrinterMessage)
                         ShowErrorMessage(state, outputResultArgs);
                     break;
-                case OutputResult.MultipleUsbDevicesWarning:
+                case OutputResult.MultipleUsbDevicesFound:
                     HandleUsbDeviceSelection(state, outputResultArgs);
                     break;
-                case OutputResult.Success:
+                case OutputResult.Completed:
                     break;
                 default:
                     throw new NotSupportedException("Unknown output error: " + outputResultArgs.Result);
@@ -383,14 +383,14 @@ namespace PRIRONOR.DaVinci.Gui
 
                 switch (outputResultArgs.Result)
                 {
-                    case OutputResult.PrintDevicePresentDeviceOfflineError:
+                    case OutputResult.PrinterOffline:
                         showRetry = true;
                         title = LocalizationHelper.Translate(GetResourceKey("ErrorPrinterOfflineTitle", state));
                         message = LocalizationHelper.Translate(GetResourceKey("ErrorPrinterOfflineMessage", state));
                         rows = 1;
                         cancelWorkaction = _cancelPrintingWorkaction;
                         break;
-                    case OutputResult.NoStripPrinterError:
+                    case OutputResult.NoStripPrinterConfigured:
                         showRetry = false;
                         title = LocalizationHelper.Translate(GetResourceKey("ErrorNoStripPrinterTitle", state));
                         message = LocalizationHelper.Translate(GetResourceKey("ErrorNoPrinterMessage", state),
@@ -398,7 +398,7 @@ namespace PRIRONOR.DaVinci.Gui
                         rows = 3;
                         cancelWorkaction = Workaction.Close;
                         break;
-                    case OutputResult.NoOfficePrinterError:
+                    case OutputResult.NoOfficePrinterConfigured:
                         showRetry = false;
                         title = LocalizationHelper.Translate(GetResourceKey("ErrorNoOfficePrinterTitle", state));
                         message = LocalizationHelper.Translate(GetResourceKey("ErrorNoPrinterMessage", state),
@@ -406,7 +406,7 @@ namespace PRIRONOR.DaVinci.Gui
                         rows = 3;
                         cancelWorkaction = Workaction.Close;
                         break;
-                    case OutputResult.NoLabelPrinterError:
+                    case OutputResult.NoLabelPrinterConfigured:
                         showRetry = false;
                         title = LocalizationHelper.Translate(GetResourceKey("ErrorNoLabelPrinterTitle", state));
                         message = LocalizationHelper.Translate(GetResourceKey("ErrorNoPrinterMessage", state),
@@ -414,7 +414,7 @@ namespace PRIRONOR.DaVinci.Gui
                         rows = 3;
                         cancelWorkaction = Workaction.Close;
                         break;
-                    case OutputResult.NoLabelTemplateError:
+                    case OutputResult.NoLabelPrinterTemplateConfigured:
                         showRetry = false;
                         title = LocalizationHelper.Translate(GetResourceKey("ErrorNoLabelTemplateTitle", state));
                         message = LocalizationHelper.Translate(GetResourceKey("ErrorNoLabelTemplateMessage", state));
@@ -435,7 +435,7 @@ namespace PRIRONOR.DaVinci.Gui
                         rows = 1;
                         cancelWorkaction = _cancelPrintingWorkaction;
                         break;
-                    case OutputResult.NoUsbDevicesError:
+                    case OutputResult.NoUsbDevicesFound:
                         showRetry = true;
                         title = LocalizationHelper.Translate(GetResourceKey("ErrorNoUsbDevicesErrorTitle", state));
                         message = LocalizationHelper.Translate(GetResourceKey("ErrorNoUsbDevicesErrorMessage", state));
@@ -459,7 +459,7 @@ namespace PRIRONOR.DaVinci.Gui
                     // Rounds up to whole megabytes. For example, 5,242,881 bytes is 5 MB with a
                     // remainder of 1, so it shows 6. 1,048,576 bytes shows exactly 1, and 0 shows
                     // 0.
-                    case OutputResult.DiskSpaceError:
+                    case OutputResult.NotEnoughMemory:
                         showRetry = true;
                         ulong requiredDiskSpace = _requiredDiskSpace;
                         ulong megabytes = requiredDiskSpace/MegaByte;

@@ -974,7 +974,7 @@ namespace PRIRONOR.DaVinci.Gui
                     dispatcher.BeginInvoke(() =>
                         {
                             messageBoxGuiService.HideAllMessageBoxes();
-                            if (outputResult == OutputResult.None)
+                            if (outputResult == OutputResult.Completed)
                             {
                                 messageBoxGuiService.ShowLargeIconMessageBox(
                                     LocalizationHelper.Translate("{PopupExportIntegrationFileTitle}"),
@@ -1008,7 +1008,7 @@ namespace PRIRONOR.DaVinci.Gui
                 fileServiceType,
                 credential);
 
-            // The busy indicator is shown after the export has been started. OutputResult.None is
+            // The busy indicator is shown after the export has been started. OutputResult.Completed is
             // treated as success and any other result shows the failure box.
             var cancelWorkaction = new Workaction(
                 "{GlobalWorkactionCancel}", true, "cancel_workaction_re", string.Empty, false, false);
@@ -1115,7 +1115,7 @@ namespace PRIRONOR.DaVinci.Gui
                         () =>
                         {
                             messageBoxGuiService.HideAllMessageBoxes();
-                            if (outputResult == OutputResult.None)
+                            if (outputResult == OutputResult.Completed)
                             {
                                 messageBoxGuiService.ShowLargeIconMessageBox(
                                     LocalizationHelper.Translate("{PopupExportWebServicesDescriptionLanguageFileTitle}"),

@@ -26,18 +26,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Output.Common
         HandledError = 900,
 
         Completed = 1000,
-        DiskSpaceError = 1001,
-        NoLabelPrinterError = 1002,
-        NoLabelTemplateError = 1003,
-        None = 1004,
-        NoOfficePrinterError = 1005,
-        NoStripPrinterError = 1006,
-        NoUsbDevicesError = 1007,
-        PrintDevicePresentDeviceOfflineError = 1008,
-        Success = 1009,
         ZebraPrintDeviceUnsecuredError = 1010,
-        MultipleUsbDevicesWarning = 1011,
-        NoDosingHeadPrintLabelConfiguration = 1012,
         Preview = 1013,
     }
 }
