@@ -352,22 +352,22 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 if (IsRetryAdjustmentChecked)
                 {
-                    adjustmentGuiService.Stop(AdjustmentStopAction.ConfirmRetryAdjustment);
+                    adjustmentGuiService.Stop(AdjustmentStopAction.Retry);
                 }
                 else if (IsForceRetryAdjustmentChecked)
                 {
-                    adjustmentGuiService.Stop(AdjustmentStopAction.ConfirmForceRetryAdjustment);
+                    adjustmentGuiService.Stop(AdjustmentStopAction.RetryEnforced);
                 }
                 else if (IsAbortAdjustmentChecked)
                 {
                     LeaveContext();
-                    adjustmentGuiService.Stop(AdjustmentStopAction.Confirm);
+                    adjustmentGuiService.Stop(AdjustmentStopAction.None);
                 }
             }
             else
             {
                 LeaveContext();
-                adjustmentGuiService.Stop(AdjustmentStopAction.Confirm);
+                adjustmentGuiService.Stop(AdjustmentStopAction.None);
             }
         }
 

@@ -223,7 +223,7 @@ namespace PRIRONOR.DaVinci.Gui
         /// it reflects the current setting and not the one in force when the adjustment ran.
         /// </summary>
         [SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic", Justification = "Bound properties cannot be static")]
-        public bool IsLevelEnforced => SystemSettings.Balance.GetLevelingWarningMode() == LevelingWarningMode.EnforceWarning;
+        public bool IsLevelEnforced => SystemSettings.Balance.GetLevelingWarningMode() == LevelingWarningMode.ForcedLeveling;
 
         /// <summary>
         /// Deviations use the same precision as the correction value, so deviation and correction

@@ -37,7 +37,7 @@ namespace PRIRONOR.DaVinci.Gui
     {
         /// <summary>
         /// This is the timeout in milliseconds for the completion screen: 300000 ms = 300 s = 5
-        /// min. After it, the adjustment is stopped with KeepResult.
+        /// min. After it, the adjustment is stopped with None.
         /// </summary>
         private const int TimeoutTime = 300000;
 
@@ -286,7 +286,7 @@ namespace PRIRONOR.DaVinci.Gui
             }
 
             // The pending result-screen timeout is disarmed first. Otherwise it could still fire
-            // Stop(KeepResult) after this stop has already run.
+            // Stop(None) after this stop has already run.
             if (_timer != null)
             {
                 _timer.Change(Timeout.Infinite, Timeout.Infinite);
@@ -294,7 +294,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             switch (action)
             {
-                case AdjustmentStopAction.KeepResult:
+                case AdjustmentStopAction.None:
                     // Show busy indicator until stopped to block all GUI interaction during shut down.
                     ShowBusyIndicator();
 
@@ -329,11 +329,11 @@ namespace PRIRONOR.DaVinci.Gui
                     ShowBusyIndicator();
 
                     // The first argument is true only when the last adjustment failed and the
-                    // tracked adjustment has BlockOnError. RetryUnblocked below always passes
+                    // tracked adjustment has BlockOnError. RetryEnforced below always passes
                     // true.
                     _adjustmentLauncher.RestartAdjustment(_adjustmentMonitor.IsLastAdjustmentFailed && _adjustmentInExecution != null && _adjustmentInExecution.BlockOnError, CheckRestartResult);
                     break;
-                case AdjustmentStopAction.RetryUnblocked:
+                case AdjustmentStopAction.RetryEnforced:
                     // Show busy indicator until started to block all GUI interaction
                     ShowBusyIndicator();
 
@@ -1333,7 +1333,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 // The timeout keeps the result, and the scope is left even if the stop has not
                 // completed.
-                Stop(AdjustmentStopAction.KeepResult);
+                Stop(AdjustmentStopAction.None);
                 _navigationRoot.LeaveContext(ScopeKeys.Adjustment);
             }
             else

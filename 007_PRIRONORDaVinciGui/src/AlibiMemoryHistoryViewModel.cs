@@ -245,7 +245,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         protected override ICollection<DataFilterConfigurationType> VisibleFilterTypes
         {
-            get { return new[] { DataFilterConfigurationType.DateRange, DataFilterConfigurationType.IdRangeFilter }; }
+            get { return new[] { DataFilterConfigurationType.DateFilter, DataFilterConfigurationType.IdRangeFilter }; }
         }
 
         /// <summary> Id range limitation is ranged between 1 and max record id. </summary>
@@ -546,7 +546,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             switch (selectedFileServiceType)
             {
-                case FileServiceType.UsbStorageDevice:
+                case FileServiceType.UsbDevice:
                     // 1048576UL is passed as a byte count (1 MiB) to the USB disk search.
                     _fileGuiService.ShowUsbDiskSearch(LocalizationHelper.Translate("{PopupExportAlibiMemoryTitle}"), "save_titlebar_re", HandleUsbExportCallback, 1048576UL, false, true);
                     break;
@@ -561,7 +561,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // USB exports need no login, so an empty credential is passed to share the MeConnect
             // path.
-            HandleUsbExportCallback(workaction, directory, FileServiceType.UsbStorageDevice, new NetworkCredential());
+            HandleUsbExportCallback(workaction, directory, FileServiceType.UsbDevice, new NetworkCredential());
         }
 
         private void HandleUsbExportCallback(Workaction workaction, string directory, FileServiceType fileServiceType, NetworkCredential credential)
@@ -718,7 +718,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             switch (DataFilterConfiguration.FilterType)
             {
-                case DataFilterConfigurationType.DateRange:
+                case DataFilterConfigurationType.DateFilter:
                     return DataFilterConfiguration.MinDate == null ? String.Empty : GetDateTimeString(DataFilterConfiguration.MinDate.Value, true);
                 case DataFilterConfigurationType.IdRangeFilter:
                     return DataFilterConfiguration.FromId == null ? String.Empty : DataFilterConfiguration.FromId.Value.ToString(CultureInfo.InvariantCulture);
@@ -733,7 +733,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             switch (DataFilterConfiguration.FilterType)
             {
-                case DataFilterConfigurationType.DateRange:
+                case DataFilterConfigurationType.DateFilter:
                     // Same exclusive-end convention as the query: one second is taken off so a
                     // MaxDate of 5th 00:00 is written as 4th 23:59:59.
                     return DataFilterConfiguration.MaxDate == null ? String.Empty : " - " + GetDateTimeString(DataFilterConfiguration.MaxDate.Value.Subtract(TimeSpan.FromSeconds(1)), true);

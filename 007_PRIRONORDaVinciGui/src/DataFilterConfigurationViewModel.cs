@@ -598,8 +598,8 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // Stored IDs are only taken over when the old filter is an ID filter. Otherwise both
             // fields start empty, and Apply warns until both are entered.
-            _idFrom = _newDataFilterConfiguration.FilterType == DataFilterConfigurationType.UserAndId ? _newDataFilterConfiguration.FromId : null;
-            _idTo = _newDataFilterConfiguration.FilterType == DataFilterConfigurationType.UserAndId ? _newDataFilterConfiguration.ToId : null;
+            _idFrom = _newDataFilterConfiguration.FilterType == DataFilterConfigurationType.IdRangeFilter ? _newDataFilterConfiguration.FromId : null;
+            _idTo = _newDataFilterConfiguration.FilterType == DataFilterConfigurationType.IdRangeFilter ? _newDataFilterConfiguration.ToId : null;
 
             var idRangeMinimum = idRangeLimit.Minimum.CastToInt();
             var idRangeMaximum = idRangeLimit.Maximum.CastToInt();
@@ -665,7 +665,7 @@ namespace PRIRONOR.DaVinci.Gui
                 case DataFilterConfigurationType.UsersFilter:
                     IsUsersSelected = true;
                     break;
-                case DataFilterConfigurationType.UserAndId:
+                case DataFilterConfigurationType.IdRangeFilter:
                     IsIdRangeSelected = true;
                     break;
                 default:

@@ -270,8 +270,8 @@ namespace PRIRONOR.DaVinci.Gui
 
             // AutomaticExportTarget holds a single value, so at most one of these three is true; a
             // target outside these three leaves all false and Next disabled.
-            _isUsbStorageDeviceSelected = SystemSettings.Communication.AutomaticExportTarget == FileTransferType.UsbTransfer;
-            _isFileServerSelected       = SystemSettings.Communication.AutomaticExportTarget == FileTransferType.FileServer;
+            _isUsbStorageDeviceSelected = SystemSettings.Communication.AutomaticExportTarget == FileTransferType.UsbDisk;
+            _isFileServerSelected       = SystemSettings.Communication.AutomaticExportTarget == FileTransferType.NetworkShare;
             _isLocalFileSystemSelected = SystemSettings.Communication.AutomaticExportTarget == FileTransferType.LocalFileTransfer;
 
             ShowView(ViewKeys.FileServiceFileOptions, new NavigationTicket());
@@ -316,7 +316,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // When several flags are true, the last matching check wins: USB and file server
                 // together give FileServer, and local file system overrides both.
                 if(IsUsbStorageDeviceSelected)
-                    fileServiceType = FileServiceType.UsbStorage;
+                    fileServiceType = FileServiceType.UsbDevice;
                 if (IsFileServerSelected)
                     fileServiceType = FileServiceType.FileServer;
                 if (IsLocalFileSystemSelected)

@@ -318,7 +318,7 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         static bool IsUsbRsTypeSicsClientOptionAllowed()
         {
-            if (SystemSettings.Communication.LabXMode != LabXMode.Inactive || (SystemSettings.Communication.WebServiceMode != WebServiceMode.Off))
+            if (SystemSettings.Communication.LabXMode != LabXMode.Inactive || (SystemSettings.Communication.WebServiceMode != WebServiceMode.Inactive))
             {
                 var infoText = SystemSettings.Communication.LabXMode != LabXMode.Inactive
                     ? LocalizationHelper.Translate("{ActivateMtSicserviceDeactivateLabXServiceInfoText}")

@@ -667,7 +667,7 @@ namespace PRIRONOR.DaVinci.Gui
            {
                // The required-text check comes first, so empty text with a visible color reports
                // "not set" and not "too long".
-               if (indicatorColor != IndicatorColor.Off && string.IsNullOrEmpty(text))
+               if (indicatorColor != IndicatorColor.None && string.IsNullOrEmpty(text))
                {
                    return LocalizationHelper.Translate("{SystemSettingsToleranceProfileIndicatorTextNotSetValidationMessage}");
                }

@@ -359,7 +359,7 @@ namespace PRIRONOR.DaVinci.Gui
                     // not the result of a fresh query. Only TotalIdMissmatch and MethodExists
                     // count as method conflicts.
                     this.methodConflicts = this.transferService.GetImportConflicts(this.importFile, this.selectedAreas)
-                        .Where(importConflict => importConflict.Cause == ConflictCause.TotalIdMissmatch || importConflict.Cause == ConflictCause.MethodExists).ToList();
+                        .Where(importConflict => importConflict.Cause == ConflictCause.ReplaceExistingMethod || importConflict.Cause == ConflictCause.ExistingLftMethodCannotBeReplaced).ToList();
 
                     this.messageBoxGuiService.ShowLargeIconMessageBox(
                         "{ImportExportGuiServiceOptionImport}".Translate(),
@@ -380,7 +380,7 @@ namespace PRIRONOR.DaVinci.Gui
                             {
                                 foreach (var conflict in this.methodConflicts)
                                 {
-                                    conflict.ResolutionAnswer = ConflictResolutionAnswer.Import;
+                                    conflict.ResolutionAnswer = ConflictResolutionAnswer.Continue;
                                     this.resolvedConflicts.Add(conflict);
                                 }
 
@@ -447,7 +447,7 @@ namespace PRIRONOR.DaVinci.Gui
                 this.transferService.RestrictMethodsToImport(this.importFile, selectedMethods);
 
                 this.methodConflicts = this.transferService.GetImportConflicts(this.importFile, this.selectedAreas)
-                    .Where(importConflict => importConflict.Cause == ConflictCause.TotalIdMissmatch || importConflict.Cause == ConflictCause.MethodExists)
+                    .Where(importConflict => importConflict.Cause == ConflictCause.ReplaceExistingMethod || importConflict.Cause == ConflictCause.ExistingLftMethodCannotBeReplaced)
                     .ToList();
 
                 // Without method conflicts the wizard goes straight on to importing.
@@ -467,7 +467,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void ShowMethodConflictMessageBox(ImportConflict conflict)
         {
-            if (conflict.Cause == ConflictCause.TotalIdMissmatch)
+            if (conflict.Cause == ConflictCause.ReplaceExistingMethod)
             {
                 this.SetImportConflictViewModel();
                 this.NavigateImportConflict();
@@ -496,7 +496,7 @@ namespace PRIRONOR.DaVinci.Gui
                         });
                 }
             }
-            else if (conflict.Cause == ConflictCause.MethodExists)
+            else if (conflict.Cause == ConflictCause.ExistingLftMethodCannotBeReplaced)
             {
                 this.messageBoxGuiService.ShowSmallMessageBox(
                     "{BalanceConfigurationImportExistingLftMethodWarningTitle}".Translate(),
@@ -506,9 +506,9 @@ namespace PRIRONOR.DaVinci.Gui
                     new[] { new TextArea(new TextElement("{BalanceConfigurationImportExistingLftMethodMessage}".Translate(), 3, TextStyle.Normal)), new TextArea(new TextElement("{ImportConflictImportMethodPrefix}".Translate(conflict.Description.Translate()), 1, TextStyle.Emphasize)) },
                     wa =>
                     {
-                        // A MethodExists conflict offers no choice. Whichever button closes the
-                        // box, the method is imported.
-                        conflict.ResolutionAnswer = ConflictResolutionAnswer.Import;
+                        // An ExistingLftMethodCannotBeReplaced conflict offers no choice. Whichever
+                        // button closes the box, the method is imported.
+                        conflict.ResolutionAnswer = ConflictResolutionAnswer.Continue;
                         this.resolvedConflicts.Add(conflict);
                         if (this.methodConflictEnumerator.MoveNext())
                         {
@@ -526,7 +526,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // Accept imports the method from the file. Any other workaction keeps the existing
             // one.
-            var answer = importMethod ? ConflictResolutionAnswer.Import : ConflictResolutionAnswer.Keep;
+            var answer = importMethod ? ConflictResolutionAnswer.Continue : ConflictResolutionAnswer.Abort;
 
             if (useDecision)
             {
@@ -880,7 +880,7 @@ namespace PRIRONOR.DaVinci.Gui
                                 this.Reboot();
                             });
                 }
-                else if (this.resolvedConflicts.Any(c => c.Cause == ConflictCause.UserManagementConflict))
+                else if (this.resolvedConflicts.Any(c => c.Cause == ConflictCause.UserManagementChanged))
                 {
                     this.messageBoxGuiService.ShowLargeIconMessageBox(
                         "{ImportExportGuiServiceOptionImport}".Translate(),
@@ -967,7 +967,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 switch (this.selectedFileServiceType)
                 {
-                    case FileServiceType.Usb:
+                    case FileServiceType.UsbDevice:
                         // The required free space is the database file size. The checked
                         // conversion throws OverflowException rather than wrapping if that size is
                         // a negative signed value.
@@ -1037,7 +1037,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 switch (this.selectedFileServiceType)
                 {
-                    case FileServiceType.Usb:
+                    case FileServiceType.UsbDevice:
                         // Import asks for no free space on the USB disk.
                         this.fileGuiService.ShowUsbDiskSearch("{ImportExportGuiServiceOptionImport}".Translate(), "save_titlebar_re", this.HandleUsbSelectionCallback, 0, enableBackNavigation: true, isWriting: true);
                         break;
@@ -1093,7 +1093,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // USB selection carries no credential, so the type is fixed to Usb and an empty
             // NetworkCredential is used.
-            this.HandleUsbSelectionCallback(workaction, path, FileServiceType.Usb, new NetworkCredential());
+            this.HandleUsbSelectionCallback(workaction, path, FileServiceType.UsbDevice, new NetworkCredential());
         }
 
         private void HandleUsbSelectionCallback(Workaction workaction, string path, FileServiceType fileServerType, NetworkCredential credential)
@@ -1135,7 +1135,7 @@ namespace PRIRONOR.DaVinci.Gui
             this.messageBoxGuiService.ShowExtraSmallMessageBox(
                 "{ServiceGuiServiceFilesNotFoundMessageBoxTitle}".Translate(),
                 MessageBoxIcon.Critical,
-                this.selectedFileServiceType == FileServiceType.Usb ? Workaction.Retry : null,
+                this.selectedFileServiceType == FileServiceType.UsbDevice ? Workaction.Retry : null,
                 new[] { Workaction.Cancel },
                 "{ServiceGuiServiceFilesNotFoundMessageBoxMessage}".Translate(filePath),
                 selectedWorkaction =>
@@ -1144,7 +1144,7 @@ namespace PRIRONOR.DaVinci.Gui
                     {
                         switch (this.selectedFileServiceType)
                         {
-                            case FileServiceType.Usb:
+                            case FileServiceType.UsbDevice:
                                 this.dispatcher.BeginInvoke(this.ShowImportFileAccess);
                                 break;
 
@@ -1336,7 +1336,7 @@ namespace PRIRONOR.DaVinci.Gui
             // query only looks for a software version conflict.
             var conflicts = this.transferService.GetImportConflicts(this.importFile, new[] { ConfigurationArea.BalanceSettings });
             var softwareVersionConflict = conflicts
-                .FirstOrDefault(c => c.Cause == ConflictCause.SoftwareVersionConflict);
+                .FirstOrDefault(c => c.Cause == ConflictCause.DifferentSWVersion);
             if (softwareVersionConflict != null)
             {
                 this.messageBoxGuiService.ShowSmallMessageBox(
@@ -1349,7 +1349,7 @@ namespace PRIRONOR.DaVinci.Gui
                         {
                             if (wa == Workaction.Yes)
                             {
-                                softwareVersionConflict.ResolutionAnswer = ConflictResolutionAnswer.Import;
+                                softwareVersionConflict.ResolutionAnswer = ConflictResolutionAnswer.Continue;
                                 this.resolvedConflicts.Add(softwareVersionConflict);
                             }
 
@@ -1366,7 +1366,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void HandleExportFileAccessCallback(Workaction workaction, string path)
         {
-            this.HandleExportFileAccessCallback(workaction, path, FileServiceType.Usb, new NetworkCredential());
+            this.HandleExportFileAccessCallback(workaction, path, FileServiceType.UsbDevice, new NetworkCredential());
         }
 
         private void HandleExportFileAccessCallback(Workaction workaction, string path, FileServiceType fileServiceType, NetworkCredential credentials)
@@ -1522,7 +1522,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // A GWP test conflict blocks the import. A box is shown for each affected selected
                 // area, and the method returns without firing a trigger, so the wizard stays at
                 // area selection.
-                if (localConflicts.Any(i => i.Cause == ConflictCause.GwpTestsConflict))
+                if (localConflicts.Any(i => i.Cause == ConflictCause.ImportRestrictionsOnGwpBalance))
                 {
                     if (areasList.Contains(ConfigurationArea.TestSettings))
                     {
@@ -1565,7 +1565,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             if (localConflicts != null)
             {
-                if (localConflicts.Any(i => i.Cause == ConflictCause.TestWeightsConflict))
+                if (localConflicts.Any(i => i.Cause == ConflictCause.TestWeightsExceedBalanceCapacity))
                 {
                     this.configurationAreaImportConflicts.Add(ConfigurationArea.TestWeights);
                 }
@@ -1573,7 +1573,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             if (localConflicts != null)
             {
-                if (localConflicts.Any(i => i.Cause == ConflictCause.TestSettingsConflict))
+                if (localConflicts.Any(i => i.Cause == ConflictCause.TestsExceedBalanceCapacity))
                 {
                     this.configurationAreaImportConflicts.Add(ConfigurationArea.TestSettings);
                 }
@@ -1613,19 +1613,19 @@ namespace PRIRONOR.DaVinci.Gui
                     // With a user management conflict, confirming records it as answered Import.
                     // FinishImport later checks that answer to reset the GUI user. Without a
                     // conflict only a warning is shown and nothing is recorded.
-                    conflict = this.importConflicts.FirstOrDefault(c => c.Cause.Equals(ConflictCause.UserManagementConflict));
+                    conflict = this.importConflicts.FirstOrDefault(c => c.Cause.Equals(ConflictCause.UserManagementChanged));
                     message = conflict != null ? "{BalanceConfigurationImportUserManagementWarningMessage}".Translate() : "{BalanceConfigurationImportUserManagementDisabledWarningMessage}".Translate();
                     icon = "message_warning_large_contentpanel_re";
                     break;
 
                 case ConfigurationArea.TestWeights:
-                    conflict = this.importConflicts.FirstOrDefault(c => c.Cause.Equals(ConflictCause.TestWeightsConflict));
+                    conflict = this.importConflicts.FirstOrDefault(c => c.Cause.Equals(ConflictCause.TestWeightsExceedBalanceCapacity));
                     message = "{BalanceConfigurationImportTestWeightsInfoMessage}".Translate();
                     icon = "message_information_large_contentpanel_re";
                     break;
 
                 case ConfigurationArea.TestSettings:
-                    conflict = this.importConflicts.FirstOrDefault(c => c.Cause.Equals(ConflictCause.TestSettingsConflict));
+                    conflict = this.importConflicts.FirstOrDefault(c => c.Cause.Equals(ConflictCause.TestsExceedBalanceCapacity));
                     message = "{BalanceConfigurationImportTestSettingsInfoMessage}".Translate();
                     icon = "message_information_large_contentpanel_re";
                     break;
@@ -1646,7 +1646,7 @@ namespace PRIRONOR.DaVinci.Gui
                     {
                         if (conflict != null)
                         {
-                            conflict.ResolutionAnswer = ConflictResolutionAnswer.Import;
+                            conflict.ResolutionAnswer = ConflictResolutionAnswer.Continue;
                             this.resolvedConflicts.Add(conflict);
                         }
 

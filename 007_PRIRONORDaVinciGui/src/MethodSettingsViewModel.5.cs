@@ -705,7 +705,7 @@ namespace PRIRONOR.DaVinci.Gui
                 var notPermittedToEdit = method.Locked && !_permissionService.IsPermitted(Operation.LockedMethodChangeDefinition);
                 // Drafts are edited in place. A locked method the user may not change is also kept
                 // as is, not copied, so no edit session is started for it.
-                _startEditMethodRequired = method.Status != MethodStatus.Draft && !notPermittedToEdit;
+                _startEditMethodRequired = method.Status != MethodStatus.Editing && !notPermittedToEdit;
                 Method =  _startEditMethodRequired
                     ? ServiceLocator.Default.GetInstance<IWeighingMethodService>().StartEdit(method) as IWeighingMethod
                     : method;

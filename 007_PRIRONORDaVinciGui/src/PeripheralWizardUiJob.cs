@@ -258,7 +258,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             if (base.CanExecute() && _conditions.All(condition => !condition()))
             {
-                return ServiceLocator.Default.GetInstance<IOperationControllerGuiService>().TransitionState == TransitionState.NotRunning;
+                return ServiceLocator.Default.GetInstance<IOperationControllerGuiService>().TransitionState == TransitionState.Idle;
             }
 
             return false;

@@ -164,7 +164,7 @@ namespace PRIRONOR.DaVinci.Gui
     {
       get
       {
-        return AdjustmentSystemMessage.MessageType == AdjustmentSystemMessageType.AdjustmentDue;
+        return AdjustmentSystemMessage.MessageType == AdjustmentSystemMessageType.Due;
       }
     }
 
@@ -180,8 +180,8 @@ namespace PRIRONOR.DaVinci.Gui
     {
       get
       {
-        return AdjustmentSystemMessage.MessageType == AdjustmentSystemMessageType.AdjustmentTestFailedAsFound
-               || AdjustmentSystemMessage.MessageType == AdjustmentSystemMessageType.AdjustmentTestFailedAsLeft;
+        return AdjustmentSystemMessage.MessageType == AdjustmentSystemMessageType.AsFoundFailure
+               || AdjustmentSystemMessage.MessageType == AdjustmentSystemMessageType.AsLeftFailure;
       }
     }
 
@@ -202,12 +202,12 @@ namespace PRIRONOR.DaVinci.Gui
       {
         switch (AdjustmentSystemMessage.MessageType)
         {
-          case AdjustmentSystemMessageType.AdjustmentTestFailedAsFound:
-          case AdjustmentSystemMessageType.AdjustmentTestFailedAsLeft:
+          case AdjustmentSystemMessageType.AsFoundFailure:
+          case AdjustmentSystemMessageType.AsLeftFailure:
             return LocalizationHelper.Translate("{GlobalAdjustmentErrorLimit}");
-          case AdjustmentSystemMessageType.AdjustmentDue:
+          case AdjustmentSystemMessageType.Due:
           case AdjustmentSystemMessageType.GeneralFailure:
-          case AdjustmentSystemMessageType.SystemLimitsExceeded:
+          case AdjustmentSystemMessageType.SystemTolerance:
             // Only test failures have an error limit, so the other known types show no label; an
             // unknown type throws.
             return string.Empty;
@@ -223,11 +223,11 @@ namespace PRIRONOR.DaVinci.Gui
       {
         switch (AdjustmentSystemMessage.MessageType)
         {
-          case AdjustmentSystemMessageType.AdjustmentDue:
+          case AdjustmentSystemMessageType.Due:
             return string.Empty;
 
-          case AdjustmentSystemMessageType.AdjustmentTestFailedAsFound:
-          case AdjustmentSystemMessageType.AdjustmentTestFailedAsLeft:
+          case AdjustmentSystemMessageType.AsFoundFailure:
+          case AdjustmentSystemMessageType.AsLeftFailure:
             // Reads only the newest guided adjustment, passed or failed; a count of 1 means at
             // most one record.
             var data = _adjustmentService.FilterNewestByOutcomeAndType(
@@ -247,7 +247,7 @@ namespace PRIRONOR.DaVinci.Gui
             Log.Warn("LimitValue: AdjustmentData not available.");
             return LocalizationHelper.Translate("{GlobalValueNotAvailable}");
           case AdjustmentSystemMessageType.GeneralFailure:
-          case AdjustmentSystemMessageType.SystemLimitsExceeded:
+          case AdjustmentSystemMessageType.SystemTolerance:
             return LocalizationHelper.Translate("{GlobalValueNotAvailable}");
           default:
             throw new InvalidOperationException("Unknown message type " + AdjustmentSystemMessage.MessageType);
@@ -261,7 +261,7 @@ namespace PRIRONOR.DaVinci.Gui
       {
         switch (AdjustmentSystemMessage.MessageType)
         {
-          case AdjustmentSystemMessageType.AdjustmentTestFailedAsFound:
+          case AdjustmentSystemMessageType.AsFoundFailure:
             var afData = _adjustmentMonitor.LatestNotCanceledResultData;
             // A missing deviation for the failed test falls through to the "not available" text,
             // as do all message types other than the two test failures.
@@ -270,7 +270,7 @@ namespace PRIRONOR.DaVinci.Gui
               return GetDeviationValueText(afData, afData.AsFoundDeviation.Value);
             }
             break;
-          case AdjustmentSystemMessageType.AdjustmentTestFailedAsLeft:
+          case AdjustmentSystemMessageType.AsLeftFailure:
             var alData = _adjustmentMonitor.LatestNotCanceledResultData;
             if (alData.AsLeftDeviation != null)
             {
@@ -511,7 +511,7 @@ namespace PRIRONOR.DaVinci.Gui
 
       switch (AdjustmentSystemMessage.MessageType)
       {
-        case AdjustmentSystemMessageType.AdjustmentDue:
+        case AdjustmentSystemMessageType.Due:
           TitleIcon = PathProvider.GetIconPath("system_warning_re_wa");
           Title = LocalizationHelper.Translate("{PopupAdjustmentNotificationDueTitel}");
           // ShowPostponementAction still holds the value from the previous update here, because
@@ -521,17 +521,17 @@ namespace PRIRONOR.DaVinci.Gui
             LocalizationHelper.Translate("{PopupAdjustmentNotificationMessage}", PostponementInMinutes) :
             LocalizationHelper.Translate("{PopupAdjustmentNotificationPostponedMessage}", PostponementInMinutes);
           break;
-        case AdjustmentSystemMessageType.SystemLimitsExceeded:
+        case AdjustmentSystemMessageType.SystemTolerance:
           TitleIcon = PathProvider.GetIconPath("system_critical_re_no");
           Title = LocalizationHelper.Translate("{PopupAdjustmentNotificationLimitViolationTitel}");
           Description = LocalizationHelper.Translate("{PopupAdjustmentSystemLimitsNotificationMessage}");
           break;
-        case AdjustmentSystemMessageType.AdjustmentTestFailedAsFound:
+        case AdjustmentSystemMessageType.AsFoundFailure:
           TitleIcon = PathProvider.GetIconPath("system_critical_re_no");
           Title = LocalizationHelper.Translate("{PopupAdjustmentNotificationFailedTestTitel}");
           Description = LocalizationHelper.Translate("{PopupAdjustmentAsFoundFailedNotificationMessage}");
           break;
-        case AdjustmentSystemMessageType.AdjustmentTestFailedAsLeft:
+        case AdjustmentSystemMessageType.AsLeftFailure:
           TitleIcon = PathProvider.GetIconPath("system_critical_re_no");
           Title = LocalizationHelper.Translate("{PopupAdjustmentNotificationFailedTestTitel}");
           Description = LocalizationHelper.Translate("{PopupAdjustmentAsLeftFailedNotificationMessage}");
@@ -591,9 +591,9 @@ namespace PRIRONOR.DaVinci.Gui
 
       switch (AdjustmentSystemMessage.MessageType)
       {
-        case AdjustmentSystemMessageType.SystemLimitsExceeded:
-        case AdjustmentSystemMessageType.AdjustmentTestFailedAsFound:
-        case AdjustmentSystemMessageType.AdjustmentTestFailedAsLeft:
+        case AdjustmentSystemMessageType.SystemTolerance:
+        case AdjustmentSystemMessageType.AsFoundFailure:
+        case AdjustmentSystemMessageType.AsLeftFailure:
         case AdjustmentSystemMessageType.GeneralFailure:
           ShowPostponementAction = false;
           // Blocking is offered only to a logged-in user, while no adjustment runs, when the
@@ -607,7 +607,7 @@ namespace PRIRONOR.DaVinci.Gui
           // executing, because the start/retry label is cleared then.
           HasOneStandardWorkaction = _adjustmentService.IsExecuting;
           break;
-        case AdjustmentSystemMessageType.AdjustmentDue:
+        case AdjustmentSystemMessageType.Due:
           // Postponement is offered only when starting is allowed and the monitor reports no
           // postponement yet, so a due adjustment can be postponed at most once before the monitor
           // resets it.
@@ -695,7 +695,7 @@ namespace PRIRONOR.DaVinci.Gui
       // passes false.
       ServiceLocator.Default.GetInstance<IAdjustmentGuiService>().Start(
         _adjustmentSystemMessage.Trigger, 
-        AdjustmentSystemMessage.MessageType == AdjustmentSystemMessageType.AdjustmentTestFailedAsFound);
+        AdjustmentSystemMessage.MessageType == AdjustmentSystemMessageType.AsFoundFailure);
       ClosePopup();
     }
 

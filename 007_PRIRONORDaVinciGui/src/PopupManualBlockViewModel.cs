@@ -283,7 +283,7 @@ namespace PRIRONOR.DaVinci.Gui
                             IDaVinciApplication application = ServiceLocator.Default.GetInstance<IDaVinciApplication>();
                     // This is set only after the initial delay, so the watchdog has time to see
                     // that all side effects have ended.
-                    application.BlockState = BlockState.InstrumentBlocked;
+                    application.BlockState = BlockState.BlockedManually;
                             busyIndicatorService.Hide(showingCallback);
                         });
                         

@@ -403,13 +403,13 @@ namespace PRIRONOR.DaVinci.Gui
             StaticChargeEnvironmentState staticChargeEnvironmentState = _staticChargeAvoidanceGuiService.StaticChargeEnvironmentState;
 
             IsStaticChargeDetecting = (staticChargeEnvironmentState == StaticChargeEnvironmentState.Detecting);
-            IsStaticChargeOk = (staticChargeEnvironmentState == StaticChargeEnvironmentState.NoStaticCharge);
-            IsStaticChargeNotOk = (staticChargeEnvironmentState == StaticChargeEnvironmentState.StaticChargeDetected);
-            HasStaticChargeDetectionFailed = (staticChargeEnvironmentState == StaticChargeEnvironmentState.NoDetectionPossible);
-            IsDischargingExternal = (staticChargeEnvironmentState == StaticChargeEnvironmentState.DischargingExternal ||
-                staticChargeEnvironmentState == StaticChargeEnvironmentState.DischargingExternalAndInternal);
-            IsDischargingInternal = (staticChargeEnvironmentState == StaticChargeEnvironmentState.DischargingExternalAndInternal ||
-                staticChargeEnvironmentState == StaticChargeEnvironmentState.DischargingInternal);
+            IsStaticChargeOk = (staticChargeEnvironmentState == StaticChargeEnvironmentState.Ok);
+            IsStaticChargeNotOk = (staticChargeEnvironmentState == StaticChargeEnvironmentState.NotOk);
+            HasStaticChargeDetectionFailed = (staticChargeEnvironmentState == StaticChargeEnvironmentState.DetectionFailed);
+            IsDischargingExternal = (staticChargeEnvironmentState == StaticChargeEnvironmentState.RemovingOnlyExternal ||
+                staticChargeEnvironmentState == StaticChargeEnvironmentState.Removing);
+            IsDischargingInternal = (staticChargeEnvironmentState == StaticChargeEnvironmentState.Removing ||
+                staticChargeEnvironmentState == StaticChargeEnvironmentState.RemovingOnlyInternal);
 
             _approximateWeighingErrorInMilligram = _staticChargeAvoidanceGuiService.ApproximateWeighingErrorInMilligram;
             // This is nullable. Null means no reason was reported, and

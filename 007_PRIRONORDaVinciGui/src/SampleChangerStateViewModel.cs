@@ -537,7 +537,7 @@ namespace PRIRONOR.DaVinci.Gui
           this.PausedReason = null;
           break;
 
-        case SubstanceProcessorPausedReason.UserRequestedPause:
+        case SubstanceProcessorPausedReason.ByUser:
           this.PausedReason = _localization.Translate("{SampleChangerWorkflowStateTaskPausedByUser}");
           break;
 

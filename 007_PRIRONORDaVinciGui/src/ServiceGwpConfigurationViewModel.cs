@@ -224,7 +224,7 @@ namespace PRIRONOR.DaVinci.Gui
             IsNotOkPreconditionAdjustment = adjustmentConfiguration == null ||
                                             !adjustmentConfiguration.IsGwpCompatible;
             // Any leveling warning mode other than DeactivateWarning blocks configuration.
-            IsNotOkPreconditionLeveling = SystemSettings.Balance.GetLevelingWarningMode() != LevelingWarningMode.DeactivateWarning;
+            IsNotOkPreconditionLeveling = SystemSettings.Balance.GetLevelingWarningMode() != LevelingWarningMode.Off;
 
             bool conditionsFulfilled = IsNotOkPreconditionToleranceProfiles ||
                                        IsNotOkPreconditionRoutineTests ||

@@ -93,7 +93,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 // A device that is already connected, or in any other non-idle state, is handled
                 // at once. NotConnected returns true and leaves the wizard waiting for the event.
-                if (rpcPeripheral.ConnectionState != UsbRpcPeripheralConnectionState.NotConnected)
+                if (rpcPeripheral.ConnectionState != UsbRpcPeripheralConnectionState.Disconnected)
                 {
                     if (!TryAttachDevice(rpcPeripheral.ConnectionState))
                     {

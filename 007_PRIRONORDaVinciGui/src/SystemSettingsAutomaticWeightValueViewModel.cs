@@ -536,7 +536,7 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         public bool IsHidVisible
         {
-            get { return _outputMode == AutomaticWeightValueOutputMode.Custom && (_target == ResultTransferTarget.UsbHid || _target == ResultTransferTarget.UsbHidPlusFakeKeyboard); }
+            get { return _outputMode == AutomaticWeightValueOutputMode.Custom && (_target == ResultTransferTarget.Hid || _target == ResultTransferTarget.UsbHidPlusFakeKeyboard); }
         }
 
         /// <summary>
@@ -1527,7 +1527,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             var selections = new Dictionary<string, ResultTransferTarget>
             {
-                { ValueTranslator.Translate(ResultTransferTarget.UsbHid), ResultTransferTarget.UsbHid },
+                { ValueTranslator.Translate(ResultTransferTarget.Hid), ResultTransferTarget.Hid },
                 { ValueTranslator.Translate(ResultTransferTarget.UsbHidPlusFakeKeyboard), ResultTransferTarget.UsbHidPlusFakeKeyboard },
                 { ValueTranslator.Translate(ResultTransferTarget.ComPort), ResultTransferTarget.ComPort },
                 { ValueTranslator.Translate(ResultTransferTarget.MtSics), ResultTransferTarget.MtSics }

@@ -688,7 +688,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             if (SystemSettings.Communication.FileServerEnabled)
             {
-                selections.Add(ValueTranslator.Translate(FileTransferType.FileServer), FileTransferType.FileServer);
+                selections.Add(ValueTranslator.Translate(FileTransferType.NetworkShare), FileTransferType.NetworkShare);
             }
 
             return selections;
@@ -914,7 +914,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             switch (selectedServiceType)
             {
-                case FileServiceType.Usb:
+                case FileServiceType.UsbDevice:
                     fileGuiService.ShowUsbDiskSearch(
                         LocalizationHelper.Translate("{PopupExportIntegrationFileTitle}"),
                         "save_titlebar_re",
@@ -950,7 +950,7 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         private static void ContinueIntegrationFileExport(Workaction workaction, string directory)
         {
-            ContinueIntegrationFileExport(workaction, directory, FileServiceType.Usb, new NetworkCredential());
+            ContinueIntegrationFileExport(workaction, directory, FileServiceType.UsbDevice, new NetworkCredential());
         }
 
         private static void ContinueIntegrationFileExport(Workaction workaction, string directory, FileServiceType fileServiceType, NetworkCredential credential)
@@ -1055,7 +1055,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             switch (selectedServiceType)
             {
-                case FileServiceType.Usb:
+                case FileServiceType.UsbDevice:
                     fileGuiService.ShowUsbDiskSearch(
                         LocalizationHelper.Translate("{PopupExportWebServicesDescriptionLanguageFileTitle}"),
                         "save_titlebar_re",
@@ -1087,7 +1087,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private static void ContinueWsdlFileExport(Workaction workaction, string directory)
         {
-            ContinueWsdlFileExport(workaction, directory, FileServiceType.Usb, new NetworkCredential());
+            ContinueWsdlFileExport(workaction, directory, FileServiceType.UsbDevice, new NetworkCredential());
         }
 
         private static void ContinueWsdlFileExport(Workaction workaction, string directory, FileServiceType fileServiceType, NetworkCredential credential)

@@ -182,13 +182,13 @@ namespace PRIRONOR.DaVinci.Gui
             this.IsIntervalWeighing = weighingTask is IIntervalWeighingTask;
 
             // A task that provides a non-null sample series state counts as having a process even
-            // when the service reports WeighingTaskProcessState.None.
+            // when the service reports WeighingTaskProcessState.NotAvailable.
             var simpleInterpolationTask = weighingTask as ISampleSeriesStateProvider;
             var isSimpleInterpolationTask = simpleInterpolationTask != null && simpleInterpolationTask.SampleSeriesState != null;
             // The process section is shown only if the caller asks for it and either the service
             // has a process running or the task carries a sample series state.
             this.IsWeighingTaskProcessAvailable = handleWeighingTaskProcess
-                    && (_weighingTaskGuiService.WeighingTaskProcessState != WeighingTaskProcessState.None || isSimpleInterpolationTask);
+                    && (_weighingTaskGuiService.WeighingTaskProcessState != WeighingTaskProcessState.NotAvailable || isSimpleInterpolationTask);
 
             // This refresh runs for every task, even when the process section is hidden, so
             // leveling, timestamp and packaging fields always match the current task.
@@ -1552,7 +1552,7 @@ namespace PRIRONOR.DaVinci.Gui
             var intervalWeighingTask = this.WeighingTask as IIntervalWeighingTask;
             // None, Initialized and Started are treated as having no leveling information yet, so
             // both states show "---" until the process has moved past Started.
-            var isProcessNotAvailable = _weighingTaskGuiService.WeighingTaskProcessState == WeighingTaskProcessState.None ||
+            var isProcessNotAvailable = _weighingTaskGuiService.WeighingTaskProcessState == WeighingTaskProcessState.NotAvailable ||
                                         _weighingTaskGuiService.WeighingTaskProcessState == WeighingTaskProcessState.Initialized ||
                                         _weighingTaskGuiService.WeighingTaskProcessState == WeighingTaskProcessState.Started;
 

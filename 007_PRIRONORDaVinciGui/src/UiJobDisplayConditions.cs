@@ -26,7 +26,7 @@ namespace PRIRONOR.DaVinci.Gui
     {
       // Every state other than Free counts as blocked, so adding a new block state blocks jobs
       // without changing this method.
-      return _application.BlockState != BlockState.Free;
+      return _application.BlockState != BlockState.Unblocked;
     }
 
     public bool IsLoggedOut()

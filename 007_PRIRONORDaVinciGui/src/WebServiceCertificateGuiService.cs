@@ -135,13 +135,13 @@ namespace PRIRONOR.DaVinci.Gui
                 {
                     switch (selectedServiceType)
                     {
-                        case FileServiceType.Usb:
+                        case FileServiceType.UsbDevice:
                             _fileGuiService.ShowUsbDiskSearch(
                                  LocalizationHelper.Translate("{PopupWebServiceCertificateFileTitle}"),
                                 "save_titlebar_re", HandleFileSelectionCallback, RequiredDiskSpaceForPfxFile, true, true);
                             break;
 
-                        case FileServiceType.Network:
+                        case FileServiceType.FileServer:
                             // The target path is the share alone when FileServerCertificatesPath
                             // is empty, else the share combined with that subfolder.
                             _fileGuiService.TestFileServerAccess(LocalizationHelper.Translate("{PopupWebServiceCertificateFileTitle}"),
@@ -183,7 +183,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // The short overload always reports Usb with empty credentials; SearchPfxFiles uses
             // the stored _selectedFileServiceType, not this value.
-            HandleFileSelectionCallback(workaction, path, FileServiceType.Usb, new NetworkCredential());
+            HandleFileSelectionCallback(workaction, path, FileServiceType.UsbDevice, new NetworkCredential());
         }
 
 
@@ -233,7 +233,7 @@ namespace PRIRONOR.DaVinci.Gui
             _messageBoxGuiService.ShowExtraSmallMessageBox(
                 LocalizationHelper.Translate("{ServiceGuiServiceFilesNotFoundMessageBoxTitle}"),
                 MessageBoxIcon.Warning,
-                fileServiceType==FileServiceType.Usb ? Workaction.Retry : null,
+                fileServiceType==FileServiceType.UsbDevice ? Workaction.Retry : null,
                 new[] { Workaction.Cancel },
                 LocalizationHelper.Translate("{ServiceGuiServiceFilesNotFoundMessageBoxMessage}", directory),
                 (selectedWorkaction) =>
@@ -242,11 +242,11 @@ namespace PRIRONOR.DaVinci.Gui
                     {
                         switch(fileServiceType)
                         {
-                            case FileServiceType.Usb:
+                            case FileServiceType.UsbDevice:
                                 // For USB, Retry reopens the disk search without changing state.
                                 _dispatcher.BeginInvoke(ShowSelectCertificateFileAccess);
                                 break;
-                            case FileServiceType.Network:
+                            case FileServiceType.FileServer:
                                 _dispatcher.BeginInvoke(ShowSelectCertificateFileOperations);
                                 break;
                             default:

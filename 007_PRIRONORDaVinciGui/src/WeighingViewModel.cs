@@ -371,15 +371,15 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void UpdateStaticChargeAvoidanceProperties()
         {
-            // AntiStatic sets both discharging flags. AntiStaticFirstWrong sets only internal, and
-            // AntiStaticSecondWrong sets only external. At most one of the four remaining flags is
+            // Removing sets both discharging flags. RemovingOnlyInternal sets only internal, and
+            // RemovingOnlyExternal sets only external. At most one of the four remaining flags is
             // true for any state; states not listed here leave all six false.
             StaticChargeEnvironmentState state = _staticChargeAvoidanceGuiService.StaticChargeEnvironmentState;
-            IsDischargingExternal = state == StaticChargeEnvironmentState.AntiStatic
-                || state == StaticChargeEnvironmentState.AntiStaticSecondWrong;
-            IsDischargingInternal = state == StaticChargeEnvironmentState.AntiStatic
-                || state == StaticChargeEnvironmentState.AntiStaticFirstWrong;
-            IsStaticChargeDetecting = state == StaticChargeEnvironmentState.ChargeDetection;
+            IsDischargingExternal = state == StaticChargeEnvironmentState.Removing
+                || state == StaticChargeEnvironmentState.RemovingOnlyExternal;
+            IsDischargingInternal = state == StaticChargeEnvironmentState.Removing
+                || state == StaticChargeEnvironmentState.RemovingOnlyInternal;
+            IsStaticChargeDetecting = state == StaticChargeEnvironmentState.Detecting;
             IsStaticChargeNotOk = state == StaticChargeEnvironmentState.NotOk;
             IsStaticChargeOk = state == StaticChargeEnvironmentState.Ok;
             HasStaticChargeDetectionFailed = state == StaticChargeEnvironmentState.DetectionFailed;

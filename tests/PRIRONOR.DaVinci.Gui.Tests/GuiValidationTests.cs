@@ -39,7 +39,7 @@ namespace PRIRONOR.DaVinci.Gui.Tests
             statusBar.Verify(s => s.ShowStatus(StatusBarMode.Warning, "{SystemSettingsToleranceProfileIndicatorTextNotSetValidationMessage}"));
             statusBar.Verify(s => s.Hide(first));
 
-            Assert.True(GuiValidationHelper.ValidateIndicatorText(IndicatorColor.Off, null, false));
+            Assert.True(GuiValidationHelper.ValidateIndicatorText(IndicatorColor.None, null, false));
             Assert.True(GuiValidationHelper.ValidateIndicatorText(IndicatorColor.Red, "OK", false));
             statusBar.Verify(s => s.Hide(second), Times.Exactly(2));
             statusBar.Verify(s => s.ShowStatus(It.IsAny<StatusBarMode>(), It.IsAny<string>()), Times.Exactly(2));

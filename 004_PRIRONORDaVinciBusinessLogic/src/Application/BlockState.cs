@@ -13,8 +13,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Application
         BlockedCalibrationExpired,
         Activated,
         Blocked,
-        Free,
-        InstrumentBlocked,
-        Unblocking,
+        Unblocking = 9,
     }
 }

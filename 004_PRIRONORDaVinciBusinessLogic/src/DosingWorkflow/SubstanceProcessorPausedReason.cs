@@ -19,6 +19,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
     /// Paused because an adjustment failed.
     /// </summary>
     AdjustmentFailed,
-    UserRequestedPause,
   }
 }

@@ -18,6 +18,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness
     Tare,
     Zero,
     InitialZero,
-    AdjustingInitialZero,
   }
 }

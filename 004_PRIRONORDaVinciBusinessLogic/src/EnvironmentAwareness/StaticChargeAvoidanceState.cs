@@ -24,6 +24,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness
     /// Static charges are being removed.
     /// </summary>
     Removing,
-    Detecting,
   }
 }

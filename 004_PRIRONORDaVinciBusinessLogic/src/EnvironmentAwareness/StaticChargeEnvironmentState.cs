@@ -43,19 +43,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness
     /// <summary>
     /// Static charges are being removed by internal ionizers only.
     /// </summary>
-    RemovingOnlyInternal,
-    AntiStatic,
-    DischargingExternalAndInternal,
-    AntiStaticFirstWrong,
-    AntiStaticSecondWrong,
-    ChargeDetection,
-    DischargingExternal,
-    DischargingInternal,
-    NoDetectionPossible,
-    NoStaticCharge,
-    StaticChargeDetected,
-    StaticChargeRemoval_Completed,
-    StaticChargeRemoval_Hold,
-    StaticChargeRemoval_Operation,
+    RemovingOnlyInternal
   }
 }

@@ -8,8 +8,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
     DateFilter, 
     UsersFilter,
     IdRangeFilter,
-    DateRange,
-    UserAndId,
-    UserNames,
   }
 }

@@ -20,9 +20,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.OperationController
         // Not resolved yet (the state a request has while it is accepted); the web service logout names it so.
         Unresolved = Accepted,
         RequestCancelled = 7,
-        Completed = 8,
         Dequeued = 9,
-        Done = 10,
         Start = 11,
         Wait = 12,
     }

@@ -12,7 +12,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.OperationController
         Cancelling,
         Busy,
         Backtesting,
-        NotRunning,
         TransitionFinished,
     }
 }

@@ -11,6 +11,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
         Disconnecting,
         Error,
         SoftwareUpdateInProgress,
-        NotConnected,
     }
 }

@@ -44,6 +44,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement
         /// Black color.
         /// </summary>
         Black,
-        Off,
     }
 }

@@ -24,9 +24,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
         /// StartLarsConnection.
         /// </summary>
         StartLarsConnection,
-        LarsModeActivation,
-        ServiceModeActivation,
-        ServiceModeDeactivation,
-        UserModeActivation,
     }
 }

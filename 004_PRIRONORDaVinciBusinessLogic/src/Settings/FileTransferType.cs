@@ -19,9 +19,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
         /// The media transfer protocol
         /// </summary>
         MediaTransferProtocol = 2,
-        FileServer = 3,
         None = 4,
         LocalFileTransfer = 5,
-        UsbTransfer = 6,
     }
 }

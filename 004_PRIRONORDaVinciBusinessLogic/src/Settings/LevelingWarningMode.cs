@@ -11,7 +11,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
         On,
         Simple,
         SimpleWarningOnlyOnWeighingAction,
-        DeactivateWarning,
-        EnforceWarning,
     }
 }

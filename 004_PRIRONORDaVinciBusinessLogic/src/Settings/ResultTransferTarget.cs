@@ -11,7 +11,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
         MtSicsCustom = 2,
         Both = 100,
         UsbHidPlusFakeKeyboard = 101,
-        UsbHid = 102,
         ComPort = 103,
     }
 }

@@ -10,7 +10,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
         MCLink,
         NoWebServiceSupport,
         Local,
-        Off,
-        Remote,
+        Remote = 6,
     }
 }

@@ -10,10 +10,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.SystemMessage
         AsFoundFailure,
         AsLeftFailure,
         GeneralFailure,
-        AdjustmentTestFailedAsFound,
-        AdjustmentTestFailedAsLeft,
-        AdjustmentDue,
-        SystemLimitsExceeded,
         LevelingAid,
     }
 }

@@ -521,11 +521,11 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
         if (antistaticConfiguration.IsIonizerEnabled)
         {
           var state = _staticChargeAvoidanceGuiService.StaticChargeEnvironmentState;
-          // Discharge is offered unless removal is operating, holding or completed. Stop is
+          // Discharge is offered unless removal is running on both or on one ionizer. Stop is
           // offered exactly in those three states. Without an enabled ionizer neither is offered.
-          isDischargeWorkactionAvailable = state != StaticChargeEnvironmentState.StaticChargeRemoval_Operation
-                                           && state != StaticChargeEnvironmentState.StaticChargeRemoval_Hold
-                                           && state != StaticChargeEnvironmentState.StaticChargeRemoval_Completed;
+          isDischargeWorkactionAvailable = state != StaticChargeEnvironmentState.Removing
+                                           && state != StaticChargeEnvironmentState.RemovingOnlyExternal
+                                           && state != StaticChargeEnvironmentState.RemovingOnlyInternal;
           isStopDischargeWorkactionAvailable = !isDischargeWorkactionAvailable;
         }
       }

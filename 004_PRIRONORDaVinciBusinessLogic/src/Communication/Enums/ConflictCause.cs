@@ -14,12 +14,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Enums
         ExistingLftMethodCannotBeReplaced,
         ImportRestrictionsOnGwpBalance,
         UserManagementChanged,
-        MethodExists,
-        TotalIdMissmatch,
-        TestSettingsConflict,
-        TestWeightsConflict,
-        UserManagementConflict,
-        GwpTestsConflict,
-        SoftwareVersionConflict,
     }
 }

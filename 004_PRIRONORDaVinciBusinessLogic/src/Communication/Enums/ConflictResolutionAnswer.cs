@@ -7,8 +7,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Enums
     {
         Undefined,
         Continue,
-        Abort,
-        Import,
-        Keep,
+        Abort
     }
 }

@@ -9,13 +9,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Enums
         UsbDevice,
         FileServer,
         LocalFileSystem,
-        Usb,
-        UsbDisk,
-        Network,
-        Default,
+        Default = 7,
         MeConnect,
-        UsbStorageDevice,
-        Invalid,
-        UsbStorage,
+        Invalid = 10,
     }
 }

@@ -10,7 +10,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
         Liquid,
         MinWeighTest,
         Service,
-        LiquidStandard,
-        PowderStandard,
 	}
 }

@@ -25,6 +25,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// A method version, that has not yet been saved.
         /// </summary>
         Editing = int.MaxValue,
-        Draft = 3,
     }
 }

@@ -34,7 +34,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// The process was canceled.
         /// </summary>
         Canceled,
-        None,
         Initialized,
         Pausing,
         Started,

@@ -11,7 +11,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
         Succeeded,
         StartRequested,
         ConnectingToDevice,
-        ErrorWhileUpdating,
-        Unsuccessful,
     }
 }

@@ -19,10 +19,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
 
         /// <summary>Retry the adjustment enforced.</summary>
         RetryEnforced = 4,
-        Confirm = 5,
-        KeepResult = 6,
-        ConfirmForceRetryAdjustment = 7,
-        ConfirmRetryAdjustment = 8,
-        RetryUnblocked = 9,
     }
 }

@@ -257,7 +257,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Peripherals
             // other state throws and leaves the job running.
             switch (_peripheralManagementService.UpdateProcessState)
             {
-                case SoftwareUpdateProcessStatus.ErrorWhileUpdating:
+                case SoftwareUpdateProcessStatus.Failed:
                     FinishJob(JobTerminationReason.Error);
                     break;
                 case SoftwareUpdateProcessStatus.Succeeded:

@@ -282,7 +282,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
 
             switch (selectedServiceType)
             {
-                case FileServiceType.UsbDisk:
+                case FileServiceType.UsbDevice:
                     // Zero bytes are required because the import only reads from the disk.
                     _fileGuiService.ShowUsbDiskSearch(LocalizationHelper.Translate("{ServiceMenuImportLogConfigurationTitle}"),
                                                       "save_titlebar_re",
@@ -291,7 +291,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
                                                       freeSpaceNeeded: false,
                                                       isMustHaveEnoughTimeInRestore: true);
                     break;
-                case FileServiceType.Network:
+                case FileServiceType.FileServer:
                     _fileGuiService.TestFileServerAccess(LocalizationHelper.Translate("{ServiceMenuImportLogConfigurationTitle}"),
                                                          "save_titlebar_re",
                                                          HandleImportLogConfigurationUsbDiskSelectionCallback,
@@ -315,7 +315,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
         private void HandleImportLogConfigurationUsbDiskSelectionCallback(Workaction workaction, string directory)
         {
             HandleImportLogConfigurationUsbDiskSelectionCallback(
-                workaction, directory, FileServiceType.UsbDisk, new NetworkCredential());
+                workaction, directory, FileServiceType.UsbDevice, new NetworkCredential());
         }
 
         /// <summary>
@@ -330,7 +330,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
             {
                 _dispatcher.BeginInvoke(() =>
                 {
-                    if (fileServiceType == FileServiceType.Network)
+                    if (fileServiceType == FileServiceType.FileServer)
                     {
                         // If a Network Drive is used, make sure it is disconnected afterwards
                         using (new NetworkConnection(SystemSettings.Communication.GetNetShareName, credential))
@@ -491,7 +491,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
 
             switch (selectedServieType)
             {
-                case FileServiceType.UsbDisk:
+                case FileServiceType.UsbDevice:
                     _fileGuiService.ShowUsbDiskSearch(LocalizationHelper.Translate("{ServiceMenuSaveSupportFileTitle}"),
                                                       "save_titlebar_popup_re",
                                                       HandleSupportFileUsbDiskSelectionCallback,
@@ -499,7 +499,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
                                                       freeSpaceNeeded: false,
                                                       isMustHaveEnoughTimeInRestore: false);
                     break;
-                case FileServiceType.Network:
+                case FileServiceType.FileServer:
                     _fileGuiService.TestFileServerAccess(LocalizationHelper.Translate("{ServiceMenuSaveSupportFileTitle}"),
                                                          "save_titlebar_popup_re",
                                                          HandleSupportFileUsbDiskSelectionCallback,
@@ -516,7 +516,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
 
         private void HandleSupportFileUsbDiskSelectionCallback(Workaction workaction, string directory)
         {
-            HandleSupportFileUsbDiskSelectionCallback(workaction, directory, FileServiceType.UsbDisk, new NetworkCredential());
+            HandleSupportFileUsbDiskSelectionCallback(workaction, directory, FileServiceType.UsbDevice, new NetworkCredential());
         }
 
         private void HandleSupportFileUsbDiskSelectionCallback(
@@ -659,7 +659,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
 
             switch (selectedServiceType)
             {
-                case FileServiceType.UsbDisk:
+                case FileServiceType.UsbDevice:
                     IOperationalDataExporter exporter = ServiceLocator.Default.GetInstance<IOperationalDataExporter>();
                     _fileGuiService.ShowUsbDiskSearch(LocalizationHelper.Translate("{ServiceMenuExportBalanceConfigurationTitle}"),
                                                       "save_titlebar_popup_re",
@@ -669,7 +669,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
                                                       isMustHaveEnoughTimeInRestore: false);
                     break;
 
-                case FileServiceType.Network:
+                case FileServiceType.FileServer:
                     _fileGuiService.TestFileServerAccess(LocalizationHelper.Translate("{ServiceMenuExportBalanceConfigurationTitle}"),
                                                          "save_titlebar_popup_re",
                                                          HandleExportBalanceConfigurationUsbDiskSelectionCallback,
@@ -687,7 +687,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
         private void HandleExportBalanceConfigurationUsbDiskSelectionCallback(Workaction workaction, string directory)
         {
             HandleExportBalanceConfigurationUsbDiskSelectionCallback(
-                workaction, directory, FileServiceType.UsbDisk, new NetworkCredential());
+                workaction, directory, FileServiceType.UsbDevice, new NetworkCredential());
         }
 
         private void HandleExportBalanceConfigurationUsbDiskSelectionCallback(
@@ -817,7 +817,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
 
             switch (selectedServiceType)
             {
-                case FileServiceType.UsbDisk:
+                case FileServiceType.UsbDevice:
                     _fileGuiService.ShowUsbDiskSearch(LocalizationHelper.Translate("{ServiceMenuBackupRepairDataTitle}"),
                                                       "backup_titlebar_re",
                                                       HandleBackupUsbDiskSelectionCallback,
@@ -825,7 +825,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
                                                       freeSpaceNeeded: false,
                                                       isMustHaveEnoughTimeInRestore: false);
                     break;
-                case FileServiceType.Network:
+                case FileServiceType.FileServer:
                     _fileGuiService.TestFileServerAccess(LocalizationHelper.Translate("{ServiceMenuBackupRepairDataTitle}"),
                                                          "backup_titlebar_re",
                                                          HandleBackupUsbDiskSelectionCallback,
@@ -842,7 +842,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
 
         private void HandleBackupUsbDiskSelectionCallback(Workaction workaction, string directory)
         {
-            HandleBackupUsbDiskSelectionCallback(workaction, directory, FileServiceType.UsbDisk, new NetworkCredential());
+            HandleBackupUsbDiskSelectionCallback(workaction, directory, FileServiceType.UsbDevice, new NetworkCredential());
         }
 
         private void HandleBackupUsbDiskSelectionCallback(Workaction workaction, string directory, FileServiceType fileServiceType, NetworkCredential credential)
@@ -967,7 +967,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
 
             switch (selectedServiceType)
             {
-                case FileServiceType.UsbDisk:
+                case FileServiceType.UsbDevice:
                     // Zero bytes are required because a restore only reads from the disk.
                     _fileGuiService.ShowUsbDiskSearch(LocalizationHelper.Translate("{ServiceMenuRestoreRepairDataTitle}"),
                                                       "restore_titlebar_re",
@@ -976,7 +976,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
                                                       freeSpaceNeeded: false,
                                                       isMustHaveEnoughTimeInRestore: true);
                     break;
-                case FileServiceType.Network:
+                case FileServiceType.FileServer:
                     _fileGuiService.TestFileServerAccess(LocalizationHelper.Translate("{ServiceMenuRestoreRepairDataTitle}"),
                                                          "restore_titlebar_re",
                                                          HandleRestoreUsbDiskSelectionCallback,
@@ -993,7 +993,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
 
         private void HandleRestoreUsbDiskSelectionCallback(Workaction workaction, string path)
         {
-            HandleRestoreUsbDiskSelectionCallback(workaction, path, FileServiceType.UsbDisk, new NetworkCredential());
+            HandleRestoreUsbDiskSelectionCallback(workaction, path, FileServiceType.UsbDevice, new NetworkCredential());
         }
 
         /// <summary>
@@ -1409,16 +1409,16 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
             string title = string.Empty;
             switch (e.ModeChangeOperation)
             {
-                case ModeChangeOperation.ServiceModeActivation:
-                case ModeChangeOperation.ServiceModeDeactivation:
+                case ModeChangeOperation.ActivateServiceMode:
+                case ModeChangeOperation.ServiceModeButtonPressed:
                     title = LocalizationHelper.Translate("{ServiceGuiServiceServiceModeActivationErrorTitle}");
                     break;
 
-                case ModeChangeOperation.UserModeActivation:
+                case ModeChangeOperation.ActivateUserMode:
                     title = LocalizationHelper.Translate("{ServiceGuiServiceUserModeActivationErrorTitle}");
                     break;
 
-                case ModeChangeOperation.LarsModeActivation:
+                case ModeChangeOperation.StartLarsConnection:
                     title = LocalizationHelper.Translate("{ServiceGuiServiceLarsConnectionErrorTitle}");
                     break;
             }
@@ -1430,11 +1430,11 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
                 case ModeChangeApprovalResult.Denied:
                     switch (e.ModeChangeOperation)
                     {
-                        case ModeChangeOperation.ServiceModeActivation:
-                        case ModeChangeOperation.ServiceModeDeactivation:
+                        case ModeChangeOperation.ActivateServiceMode:
+                        case ModeChangeOperation.ServiceModeButtonPressed:
                             ShowErrorMessage(title, LocalizationHelper.Translate("{ServiceGuiServiceServiceModeActivationPermissionErrorMessage}"));
                             break;
-                        case ModeChangeOperation.LarsModeActivation:
+                        case ModeChangeOperation.StartLarsConnection:
                             ShowErrorMessage(title, LocalizationHelper.Translate("{ServiceGuiServiceLarsPermissionErrorMessage}"));
                             break;
                     }

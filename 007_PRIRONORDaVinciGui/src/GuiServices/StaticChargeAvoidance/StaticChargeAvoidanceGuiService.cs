@@ -126,7 +126,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.StaticChargeAvoidance
 
         private void UpdateStatusBar()
         {
-            if (_staticChargeAvoidance.State == StaticChargeAvoidanceState.Detecting)
+            if (_staticChargeAvoidance.State == StaticChargeAvoidanceState.DetectionProcessRunning)
             {
                 var message = LocalizationHelper.Translate("{GlobalStatusBarMessageDetectingStaticCharge}");
                 ShowDetectionProgress(message);

@@ -362,7 +362,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
                 // No progress bar is shown during AdjustingInitialZero, but the message is still
                 // remembered above. A later update with the same text therefore does not show one
                 // either.
-                if (message != null && weighingProcessType != EnvironmentAwareWeighingProcessType.AdjustingInitialZero)
+                if (message != null && weighingProcessType != EnvironmentAwareWeighingProcessType.InitialZero)
                 {
                     this._environmentAwareWeighingStateStatusBarId = this.ShowEnvironmentAwareWeighingProgressWithEnvironmentAwareCancel(message);
                 }
@@ -402,7 +402,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
                     message = LocalizationHelper.Translate(TaringStatusBarMessage);
                     break;
                 case EnvironmentAwareWeighingProcessType.Zero:
-                case EnvironmentAwareWeighingProcessType.AdjustingInitialZero:
+                case EnvironmentAwareWeighingProcessType.InitialZero:
                     message = LocalizationHelper.Translate(ZeroingStatusBarMessage);
                     break;
                 default:

@@ -53,7 +53,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
 		public void HandleTareResult(AdjustmentState adjustmentState, Initiator initiator)
 		{
 			// do not show this message box in the calibration dialog
-			if (_weighingTaskProcessController.ProcessState != WeighingTaskProcessState.None)
+			if (_weighingTaskProcessController.ProcessState != WeighingTaskProcessState.NotAvailable)
 			{
 				return;
 			}
@@ -129,7 +129,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
 		public void HandleZeroResult(AdjustmentState adjustmentState, Initiator initiator)
 		{
 			// do not show this message box in the calibration dialog
-			if (_weighingTaskProcessController.ProcessState != WeighingTaskProcessState.None)
+			if (_weighingTaskProcessController.ProcessState != WeighingTaskProcessState.NotAvailable)
 			{
 				return;
 			}

@@ -279,7 +279,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
       get
       {
         var prioritizedDosingHeadDescriptor = this._manageDosingHeadDataGuiService.PrioritizedDosingHead;
-        return prioritizedDosingHeadDescriptor != null && prioritizedDosingHeadDescriptor.DosingHeadType == DosingHeadType.PowderStandard;
+        return prioritizedDosingHeadDescriptor != null && prioritizedDosingHeadDescriptor.DosingHeadType == DosingHeadType.Powder;
       }
     }
 
@@ -288,7 +288,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
       get
       {
         var prioritizedDosingHeadDescriptor = this._manageDosingHeadDataGuiService.PrioritizedDosingHead;
-        return prioritizedDosingHeadDescriptor != null && prioritizedDosingHeadDescriptor.DosingHeadType == DosingHeadType.LiquidStandard;
+        return prioritizedDosingHeadDescriptor != null && prioritizedDosingHeadDescriptor.DosingHeadType == DosingHeadType.Liquid;
       }
     }
 
@@ -1013,7 +1013,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
       {
         this.SetViewState(ViewState.WaitForHead);
       }
-      else if (dosingHead.DosingHeadType == DosingHeadType.PowderStandard)
+      else if (dosingHead.DosingHeadType == DosingHeadType.Powder)
       {
         this.BusyIndicatorText = this._localization.Translate("{EditDosingHeadReadingDataLabel}");
         this.SetViewState(ViewState.ReadingHeadData);
@@ -1025,7 +1025,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
             completedResult => this.OnFinishedReadingPowderHeadData(completedResult.Result),
             failedResult => this.HandleHeadDataReadError(failedResult, "ReadPowderDosingHeadDataForEditing")));
       }
-      else if (dosingHead.DosingHeadType == DosingHeadType.LiquidStandard)
+      else if (dosingHead.DosingHeadType == DosingHeadType.Liquid)
       {
         this.BusyIndicatorText = this._localization.Translate("{EditDosingHeadReadingDataLabel}");
         this.SetViewState(ViewState.ReadingHeadData);
@@ -1556,7 +1556,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
         {
           switch (args.HeadType.Value)
           {
-            case DosingHeadType.PowderStandard:
+            case DosingHeadType.Powder:
               this.BusyIndicatorText = this._localization.Translate("{EditDosingHeadReadingDataLabel}");
               this.SetViewState(ViewState.ReadingHeadData);
 
@@ -1568,7 +1568,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
                   failedResult => this.HandleHeadDataReadError(failedResult, "ReadPowderDosingHeadDataForEditing")));
               break;
 
-            case DosingHeadType.LiquidStandard:
+            case DosingHeadType.Liquid:
               this.BusyIndicatorText = this._localization.Translate("{EditDosingHeadReadingDataLabel}");
               this.SetViewState(ViewState.ReadingHeadData);
 
@@ -1612,7 +1612,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
       this.BusyIndicatorText = this._localization.Translate("{EditDosingHeadWritingDataLabel}");
       this.SetViewState(ViewState.WritingHeadData);
 
-      if (dosingHeadType == DosingHeadType.PowderStandard)
+      if (dosingHeadType == DosingHeadType.Powder)
       {
         this._dosingHeadConfigurationService.RetryWritePowderDosingHead(
             this._currentTagUid,
@@ -1623,7 +1623,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
               completedResult => this.HandleWriteComplete(),
               notCompletedResult => this.HandleHeadDataWriteError(notCompletedResult, "WritePowderDosingHeadForEditing")));
       }
-      else if (dosingHeadType == DosingHeadType.LiquidStandard)
+      else if (dosingHeadType == DosingHeadType.Liquid)
       {
         this._dosingHeadConfigurationService.RetryWriteLiquidDosingHead(
             this._currentTagUid,

@@ -285,7 +285,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Peripherals
             }
 
             if (processStatus == SoftwareUpdateProcessStatus.Succeeded ||
-                processStatus == SoftwareUpdateProcessStatus.Unsuccessful)
+                processStatus == SoftwareUpdateProcessStatus.Failed)
             {
                 EnableFinalizeView(processStatus);
             }
