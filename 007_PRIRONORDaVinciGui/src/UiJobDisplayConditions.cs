@@ -24,7 +24,7 @@ namespace PRIRONOR.DaVinci.Gui
 
     public bool IsBlocked()
     {
-      // Every state other than Free counts as blocked, so adding a new block state blocks jobs
+      // Every state other than Unblocked counts as blocked, so adding a new block state blocks jobs
       // without changing this method.
       return _application.BlockState != BlockState.Unblocked;
     }
