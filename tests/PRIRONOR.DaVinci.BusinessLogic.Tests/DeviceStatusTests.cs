@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using Moq;
 using PRIRONOR.DaVinci.Base.Threading;
+using PRIRONOR.DaVinci.Database;
 using PRIRONOR.DaVinci.BusinessLogic.CommandExecution;
 using PRIRONOR.DaVinci.BusinessLogic.Door;
 using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions;
 using PRIRONOR.DaVinci.BusinessLogic.PellaLixServer.CommandActions;
+using PRIRONOR.DaVinci.BusinessLogic.Peripherals.BarcodeScanner;
 using PRIRONOR.DaVinci.BusinessLogic.Reset;
 using PRIRONOR.DaVinci.BusinessLogic.SmartSens;
 using PRIRONOR.DaVinci.BusinessLogic.SystemIntegration;
@@ -113,6 +115,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             sensor.Raise(s => s.SmartSensEvent += null, new SmartSensEventArgs(Event.Right));
 
             Assert.Equal(new List<DoorTrigger> { DoorTrigger.SmartSensLeft, DoorTrigger.SmartSensRight }, triggers);
+        }
+
+        [Fact]
+        public void APeripheralModelIsDesignatedByItsDeclaredName()
+        {
+            var scanner = new BarcodeScanner(new PeripheralEntity { Model = (int)BarcodeScannerModel.GD_4100 });
+
+            Assert.Equal("GD_4100", scanner.ModelDesignation);
         }
 
         [Fact]

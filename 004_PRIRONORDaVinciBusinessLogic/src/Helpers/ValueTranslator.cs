@@ -325,7 +325,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
             return StringHelper.Format("{{"+EnumFormatString+"}}", value.GetType().Name, DeclaredName(value));
         }
 
-        private static object DeclaredName(object value)
+        internal static object DeclaredName(object value)
         {
             var field = !value.GetType().IsEnum ? null : System.Linq.Enumerable.FirstOrDefault(value.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static), f => f.GetValue(null).Equals(value));
             return field != null ? (object)field.Name : value;

@@ -187,7 +187,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
 
         public override void WriteAuditTrail()
         {
-            WriteAuditTrail(PeripheralType.ToString(), Name);
+            WriteAuditTrail(Helpers.ValueTranslator.DeclaredName(PeripheralType).ToString(), Name);
         }
 
         public override void Commit()

@@ -639,7 +639,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             switch (infoIndex)
             {
                 case 0:
-                    content = peripheral.PeripheralType.ToString();
+                    content = Helpers.ValueTranslator.DeclaredName(peripheral.PeripheralType).ToString();
                     break;
                 case 1:
                     content = peripheral.ModelDesignation;

@@ -42,7 +42,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.BarcodeScanner
             }
         }
 
-        public override string ModelDesignation => Model.ToString();
+        public override string ModelDesignation => Helpers.ValueTranslator.DeclaredName(Model).ToString();
         #endregion
         #region Peripheral overrides
         protected override bool OnReconnect()

@@ -631,7 +631,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
         {
             get
             {
-                return Model.ToString();
+                return Helpers.ValueTranslator.DeclaredName(Model).ToString();
             }
         }
 

@@ -380,7 +380,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Pump
 
         public override string ModelDesignation
         {
-            get { return Model.ToString(); }
+            get { return Helpers.ValueTranslator.DeclaredName(Model).ToString(); }
         }
 
         protected override bool OnReconnect()

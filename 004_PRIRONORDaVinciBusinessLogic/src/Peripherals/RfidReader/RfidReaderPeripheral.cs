@@ -59,7 +59,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.RfidReader
 
         public override string ModelDesignation
         {
-            get { return Model.ToString(); }
+            get { return Helpers.ValueTranslator.DeclaredName(Model).ToString(); }
         }
 
         /// <summary>

@@ -81,7 +81,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.RfidReader
         {
             // Gives the enum member name of the entity's model code, or the bare number when the
             // code has no named member.
-            get { return Model.ToString(); }
+            get { return Helpers.ValueTranslator.DeclaredName(Model).ToString(); }
         }
 
         #endregion

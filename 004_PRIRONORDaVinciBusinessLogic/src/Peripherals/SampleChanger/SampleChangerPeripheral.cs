@@ -91,9 +91,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.SampleChanger
         }
 
         /// <summary>
-        /// Derived from Model, so it always yields the Davinci model name.
+        /// Derived from Model, so it always yields the QS3 model name.
         /// </summary>
-        public override string ModelDesignation { get { return Model.ToString(); } }
+        public override string ModelDesignation { get { return Helpers.ValueTranslator.DeclaredName(Model).ToString(); } }
 
         protected override void OnDisconnect()
         {

@@ -164,7 +164,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.SampleChanger
         
         public override string ModelDesignation
         {
-            get { return SampleChangerModel.Default.ToString(); }
+            get { return Helpers.ValueTranslator.DeclaredName(SampleChangerModel.Default).ToString(); }
         }
 
         protected override bool OnReconnect()

@@ -111,7 +111,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.RoutineTest
                 var tareCount = _data.TestSteps.Count(s => s.StepType == RoutineTestStepType.Tare);
                 var weightCount = _data.TestSteps.Count(s => s.StepType == RoutineTestStepType.Weight);
 
-                return StringHelper.Format("{0}{1}{2}", _data.TestType, weightCount, tareCount > 0 ? "Tare" + tareCount : string.Empty);
+                return StringHelper.Format("{0}{1}{2}", Helpers.ValueTranslator.DeclaredName(_data.TestType), weightCount, tareCount > 0 ? "Tare" + tareCount : string.Empty);
             }
         }
 
