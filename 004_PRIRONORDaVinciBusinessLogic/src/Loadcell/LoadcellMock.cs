@@ -664,7 +664,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                 NetValue = new RoundedWeight
                 {
                     Status = WeightStatus.Available,
-                    Value = StringHelper.Format(format, weight)
+                    Value = StringHelper.Format(format, dweight)
                 },
                 TareValue = new TareWeight
                 {
