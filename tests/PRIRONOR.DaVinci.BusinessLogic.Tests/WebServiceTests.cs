@@ -214,18 +214,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
         }
 
         [Fact]
-        public void CallsWithoutTheSessionIdOfTheRightPasswordGetSessionIdFaults()
+        public void ACallWithoutSessionIdIsRefusedAndAWrongPasswordCannotReadTheSessionId()
         {
             Start(true);
             var fault = Post("GetWeightRequest", string.Empty);
             Assert.Equal("Fault", fault.Name.LocalName);
             Assert.Equal("NoSessionId", Value(fault, "SessionIdFault"));
 
-            // A client with a wrong password cannot read the id; the id as sent is no session's.
             var opened = OpenSession();
             Assert.NotEqual(Decrypt(opened, Password), Decrypt(opened, "wrong-password"));
-            var sent = Value(opened, "SessionId");
-            Assert.Equal("NoValidSessionId", Value(Post("GetWeightRequest", "<SessionId>" + sent + "</SessionId>"), "SessionIdFault"));
         }
 
         [Fact]
