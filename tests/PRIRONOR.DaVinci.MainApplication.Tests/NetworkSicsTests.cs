@@ -1,0 +1,157 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+namespace PRIRONOR.DaVinci.MainApplication.Tests
+{
+    /// <summary>
+    /// MainApplication.exe in a new terminal root on the device mocks, with MT-SICS switched to the network on a free
+    /// port (/s:MtSicsMode=1 /s:MtSicsPort=...): its MtSicsService answers clients that connect to 127.0.0.1.
+    /// </summary>
+    public sealed class NetworkSicsTerminal : IDisposable
+    {
+        private readonly string _root = Path.Combine(Path.GetTempPath(), "terminal-" + Guid.NewGuid().ToString("N"));
+        private readonly Process _process;
+        private readonly int _port;
+
+        public NetworkSicsTerminal()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            _port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+
+            string info = Path.Combine(_root, "FlashDisk", "System", "ProductSoftwareInfo");
+            Directory.CreateDirectory(info);
+            Directory.CreateDirectory(Path.Combine(_root, "SDCard"));
+            string[] hardwareIds = { "77003016", "77003017", "77003022", "77003023", "77003025", "77003026", "77003027", "77003028",
+                                     "77003030", "77003031", "77003032", "77003033", "77003038", "77010008", "77010012", "77010016" };
+            File.WriteAllText(Path.Combine(info, "ProductSoftwareInfo.xml"),
+                "<ProductSoftwareInfo Name=\"Terminal\" Id=\"T1\" Version=\"2.0.503.19\"><TerminalApplication Version=\"2.0.503.19\"/>" +
+                string.Concat(hardwareIds.Select(id => "<DeviceSoftwareInfo Name=\"D" + id + "\" Id=\"S" + id + "\" Version=\"1.0\" HardwareId=\"" + id + "\" Date=\"2026-01-01\" FilePath=\"D.bin\"/>")) +
+                "</ProductSoftwareInfo>");
+
+            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false /s:MtSicsMode=1 /s:MtSicsPort=" + _port)
+            {
+                WorkingDirectory = _root,
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            _process = Process.Start(start);
+            _process.BeginOutputReadLine();
+            _process.BeginErrorReadLine();
+        }
+
+        /// <summary>Connects as a SICS client once the program listens; the answers are read line by line.</summary>
+        public Client Connect()
+        {
+            for (var until = DateTime.UtcNow.AddSeconds(120); ; Thread.Sleep(500))
+            {
+                Assert.False(_process.HasExited, "The terminal application ended.");
+                var tcp = new TcpClient();
+                try
+                {
+                    tcp.Connect(IPAddress.Loopback, _port);
+                    return new Client(tcp);
+                }
+                catch (SocketException)
+                {
+                    tcp.Close();
+                    Assert.True(DateTime.UtcNow < until, "Nothing listens on 127.0.0.1:" + _port);
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            if (!_process.HasExited)
+            {
+                _process.StandardInput.WriteLine("quit");
+                if (!_process.WaitForExit(60000))
+                {
+                    _process.Kill();
+                }
+            }
+
+            _process.Dispose();
+            try
+            {
+                Directory.Delete(_root, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        public sealed class Client : IDisposable
+        {
+            private readonly TcpClient _tcp;
+            private readonly StreamReader _reader;
+
+            public Client(TcpClient tcp)
+            {
+                _tcp = tcp;
+                _tcp.ReceiveTimeout = 20000;
+                _reader = new StreamReader(tcp.GetStream(), Encoding.ASCII);
+            }
+
+            public string Ask(string line)
+            {
+                var bytes = Encoding.ASCII.GetBytes(line + "\r\n");
+                _tcp.GetStream().Write(bytes, 0, bytes.Length);
+                return _reader.ReadLine();
+            }
+
+            public void Dispose()
+            {
+                _tcp.Close();
+            }
+        }
+    }
+
+    public class NetworkSicsTests : IClassFixture<NetworkSicsTerminal>
+    {
+        private readonly NetworkSicsTerminal _terminal;
+
+        public NetworkSicsTests(NetworkSicsTerminal terminal)
+        {
+            _terminal = terminal;
+        }
+
+        [Fact]
+        public void TareTakesTheLoadcellMocksWeightAndZeroClearsIt()
+        {
+            using (var client = _terminal.Connect())
+            {
+                var tare = client.Ask("T");
+                Assert.Matches(@"^T S +\d+\.\d+ g$", tare);
+                Assert.Equal("TA A" + tare.Substring(3), client.Ask("TA"));
+                Assert.Matches(@"^S [SD] +-?\d+\.\d+ g$", client.Ask("S"));
+                Assert.Equal("Z A", client.Ask("Z"));
+                Assert.Equal("TA A  0.0000000 g", client.Ask("TA"));
+            }
+        }
+
+        [Fact]
+        public void UnknownCommandsAnswerESAndBadParametersLWhileTwoClientsAreConnected()
+        {
+            using (var first = _terminal.Connect())
+            using (var second = _terminal.Connect())
+            {
+                Assert.Equal("ES", first.Ask("XYZ"));
+                Assert.Equal("TA L", second.Ask("TA 5"));
+                Assert.Equal("TA L", second.Ask("TA 5 xyz"));
+                Assert.Equal("S L", first.Ask("S 1"));
+            }
+        }
+    }
+}
