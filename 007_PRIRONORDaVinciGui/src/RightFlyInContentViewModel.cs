@@ -1,10 +1,12 @@
+using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 
 namespace PRIRONOR.DaVinci.Gui
 {
     /// <summary>
-    /// View model of the context that shows the RightFlyInContent view.
+    /// View model of the context that shows the RightFlyInContent view; its frames show the
+    /// protocol of the running task.
     /// </summary>
     public class RightFlyInContentViewModel : NavigatableViewModel
     {
@@ -22,6 +24,8 @@ namespace PRIRONOR.DaVinci.Gui
 
         public override void OnEnterContext(NavigationTicket navigationTicket)
         {
+            ShowView(ViewKeys.RightFlyInContent, navigationTicket);
+            NavigationRoot.NavigateToContext(ScopeKeys.RightFlyInContent, ContextKeys.TaskProtocol);
         }
 
         public override void OnLeaveContext(NavigationTicket navigationTicket)

@@ -1400,10 +1400,10 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void HandleAddResultCommand()
         {
-            // Forwards an Accept key press as a system request, only while the screen is active.
+            // Forwards an AddResult key press as a system request, only while the screen is active.
             if (_isActive)
             {
-                CommandService.Execute(Key.Accept, RequestSource.System);
+                CommandService.Execute(Key.AddResult, RequestSource.System);
             }
         }
 

@@ -19,8 +19,19 @@
  * Input: there is no touch screen; the XamlBridgeStandIn* functions at the end stand for a user
  * touching a text box or pressing a button or hard key on the view. Lines on standard input drive
  * them (read once the startup callback has returned, each taken when the view is idle):
- *   press <CommandName>        runs that command of the data context of the view shown last
- *   type <BoundProperty> <text> touches that text box, types the text and confirms it
+ *   press <CommandName>        touches the button bound to that command, on the view shown last
+ *                              whose data context has it
+ *   type <BoundProperty> <text> touches that text box, types the text and confirms it (the box is
+ *                              on the view shown last whose data context gives the property a
+ *                              value, else on the view shown last)
+ *   show <Property> [<Part>]   reads the screen: prints "[show] ..." with the value bound to that
+ *                              property (on the view shown last that gives it one); with <Part>,
+ *                              that property of each item of a list, or of a view model the
+ *                              property holds (a part of the view bound to it)
+ *   check <BoolProperty>       touches the toggle or radio button bound to that bool property
+ *                              (on the view shown last whose data context has it): it becomes true
+ *   select <ListProperty> <n>  touches the n-th item (from 1) of the list bound to that collection
+ *                              property: its IsChecked or IsSelected becomes true
  *   key <HardKey>              presses a hard key: runs <HardKey>Command of the main page
  *   quit                       closes the renderer (exit code 0)
  * A line is taken once a view has been shown and the views have not changed for a moment, as a
@@ -1113,13 +1124,106 @@ EXPORT int XamlBridgeStandInPressHardKey(void *element, const char *commandName,
     return g.keyCommand(bag ? bag->type->managed : NULL, bag ? bag->managed : NULL, commandName, 1, keyId);
 }
 
+/* The views the frames show, the one shown last first. */
+#define MAX_SHOWN 256
+static int shownViews(Element **views)
+{
+    Element *frames[MAX_SHOWN];
+    int n = 0;
+    for (Element *e = g.liveElements; e && n < MAX_SHOWN; e = e->nextLive) {
+        if (!e->content) continue;
+        int i = n++;
+        while (i > 0 && frames[i - 1]->shownAt < e->shownAt) { frames[i] = frames[i - 1]; i--; }
+        frames[i] = e;
+    }
+    for (int i = 0; i < n; i++) views[i] = frames[i]->content;
+    return n;
+}
+
 /* The view that a frame took last and still shows. */
 static Element *lastShownView(void)
 {
-    Element *frame = NULL;
-    for (Element *e = g.liveElements; e; e = e->nextLive)
-        if (e->content && (!frame || e->shownAt > frame->shownAt)) frame = e;
-    return frame ? frame->content : NULL;
+    Element *views[MAX_SHOWN];
+    return shownViews(views) ? views[0] : NULL;
+}
+
+/* The view shown last whose data context gives a value for the property (a list or a text). */
+static Element *viewWithValue(const char *property, int type, XRValue *value)
+{
+    Element *views[MAX_SHOWN];
+    int n = shownViews(views);
+    for (int i = 0; i < n; i++) {
+        Bag *bag = effectiveDataContext(views[i]);
+        if (bag && bagGet(bag, property, value) == S_OK && value->type != XR_NONE && (!type || value->type == type)) return views[i];
+        valueClear(value);
+    }
+    return NULL;
+}
+
+/* A press on a button: the user touches it on the view that shows it, the view shown last first. */
+static int pressOnShownView(const char *commandName)
+{
+    Element *views[MAX_SHOWN];
+    int n = shownViews(views), hr = fail(E_INVALIDARG, "No view shows a button bound to that command.");
+    for (int i = 0; i < n && (hr == E_FAIL || hr == E_INVALIDARG); i++) hr = XamlBridgeStandInPressButton(views[i], commandName);
+    return hr;
+}
+
+static void printValue(const char *property, int number, const char *itemProperty, const XRValue *v)
+{
+    char text[64] = "";
+    if (v->type == XR_INT) snprintf(text, sizeof text, "%d", v->i);
+    else if (v->type == XR_FLOAT) snprintf(text, sizeof text, "%g", (double)v->f);
+    else if (v->type == XR_BOOL) snprintf(text, sizeof text, "%s", v->i ? "true" : "false");
+    else if (v->type != XR_BSTR && v->type != XR_ROSTRING) snprintf(text, sizeof text, "(value of type %d)", v->type);
+    if (number) fprintf(stderr, "[show] %s %d %s: %s\n", property, number, itemProperty, *text ? text : v->s ? v->s : "");
+    else fprintf(stderr, "[show] %s%s%s: %s\n", property, itemProperty ? " " : "", itemProperty ? itemProperty : "", *text ? text : v->s ? v->s : "");
+}
+
+/* What a user reads on the screen: the value a bound property gives, or for a list the given
+ * property of each of its items. */
+static int showValue(const char *property, const char *itemProperty)
+{
+    XRValue value;
+    if (!viewWithValue(property, 0, &value)) return fail(E_INVALIDARG, "No view shows a value bound to that property.");
+    Collection *c = value.type == XR_ENUMERABLE && *itemProperty ? value.p : NULL;
+    XRValue part = { 0 };
+    if (value.type == XR_BAG && *itemProperty && bagGet(value.p, itemProperty, &part) == S_OK) printValue(property, 0, itemProperty, &part);
+    else if (!c) printValue(property, 0, NULL, &value);
+    valueClear(&part);
+    for (int i = 0; c && i < c->count; i++) {
+        XRValue item = { 0 };
+        if (c->items[i].type == XR_BAG && c->items[i].p && bagGet(c->items[i].p, itemProperty, &item) == S_OK) printValue(property, i + 1, itemProperty, &item);
+        valueClear(&item);
+    }
+    valueClear(&value);
+    return S_OK;
+}
+
+/* A touch on a toggle or radio button bound to a bool property: it becomes true. */
+static int checkToggle(const char *property)
+{
+    XRValue current, yes = { XR_BOOL, 1, 0, NULL, NULL };
+    Element *view = viewWithValue(property, XR_BOOL, &current);
+    Bag *bag = view ? effectiveDataContext(view) : NULL;
+    if (!bag || !g.setValue) return fail(E_INVALIDARG, "No view shows a toggle bound to that property.");
+    valueClear(&current);
+    return g.setValue(bag->type->managed, bag->managed, property, 0, &yes);
+}
+
+/* A touch on the n-th item (from 1) of a list bound to a collection property: the item's toggle
+ * checks it, setting the item's IsChecked or IsSelected (whichever its template binds) to true. */
+static int selectItem(const char *listProperty, int number)
+{
+    XRValue list, yes = { XR_BOOL, 1, 0, NULL, NULL };
+    if (!viewWithValue(listProperty, XR_ENUMERABLE, &list)) return fail(E_INVALIDARG, "No view shows a list bound to that property.");
+    Collection *c = list.p;
+    XRValue item = number >= 1 && c && number <= c->count ? c->items[number - 1] : (XRValue){ 0 };
+    valueClear(&list);
+    if (item.type != XR_BAG || !item.p || !g.setValue) return fail(E_INVALIDARG, "The list has no such item.");
+    Bag *bag = item.p;
+    int hr = g.setValue(bag->type->managed, bag->managed, "IsChecked", 0, &yes);
+    return hr == S_OK ? g.setValue(bag->type->managed, bag->managed, "IsSelected", 0, &yes) : hr;
 }
 
 /* One input line, on the UI thread. */
@@ -1133,8 +1237,17 @@ static void runInput(char *line)
     if (strcmp(verb, "quit") == 0 && !arg) {
         XamlBridgeShutdown(0);
     } else if (strcmp(verb, "press") == 0 && arg && view) {
-        hr = XamlBridgeStandInPressButton(view, arg);
+        hr = pressOnShownView(arg);
+    } else if (strcmp(verb, "show") == 0 && arg && view) {
+        hr = showValue(arg, rest);
+    } else if (strcmp(verb, "check") == 0 && arg && view) {
+        hr = checkToggle(arg);
+    } else if (strcmp(verb, "select") == 0 && arg && view) {
+        hr = selectItem(arg, atoi(rest));
     } else if (strcmp(verb, "type") == 0 && arg && view) {
+        XRValue current;
+        Element *box = viewWithValue(arg, 0, &current);
+        if (box) { valueClear(&current); view = box; }
         hr = XamlBridgeStandInTouchTextBox(view, arg, "Alphanumeric");
         if (hr == S_OK && g.textBox == view) {
             textSet(rest);

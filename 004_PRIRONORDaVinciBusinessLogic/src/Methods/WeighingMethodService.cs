@@ -32,8 +32,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
         /// <summary>Number of active methods that can be configured (the database generator fills up to it).</summary>
         private const int MaxMethodCount = 50;
 
-        // Types the method type enum marks as unsupported.
-        private static readonly MethodType[] UnsupportedMethodTypes = { MethodType.SimpleFormulation, MethodType.Titration, MethodType.DensityDetermination, MethodType.LiquidDosing };
+        // Types the method type enum marks as unsupported, and AdHoc, which no method here has.
+        private static readonly MethodType[] UnsupportedMethodTypes = { MethodType.SimpleFormulation, MethodType.Titration, MethodType.DensityDetermination, MethodType.LiquidDosing, MethodType.AdHoc };
 
         private readonly object _lock = new object();
         private readonly List<IWeighingMethod> _methods = new List<IWeighingMethod>();

@@ -4,6 +4,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices {
     using System.ComponentModel;
     using System.Linq;
     using PRIRONOR.DaVinci.Base.Localization;
+    using PRIRONOR.DaVinci.Base.Threading;
     using PRIRONOR.DaVinci.BusinessLogic.Application;
     using PRIRONOR.DaVinci.BusinessLogic.CommandExecution;
     using PRIRONOR.DaVinci.BusinessLogic.Communication.XmlExport;
@@ -178,7 +179,10 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices {
         public void CompleteTask() {
             var busyIndicatorId = _busyIndicatorService.Show();
             _businessWorker.DoTask(() => {
-                var preventionReason = _weighingTaskApplicationFacade.StartCompleteTask(() => _busyIndicatorService.Hide(busyIndicatorId));
+                var preventionReason = _weighingTaskApplicationFacade.StartCompleteTask(() => {
+                    ServiceLock.Instance.DoSafe(_weighingTaskApplicationFacade.FinishCompleteAndStartTask);
+                    _busyIndicatorService.Hide(busyIndicatorId);
+                });
                 if (preventionReason.HasValue) {
                     _busyIndicatorService.Hide(busyIndicatorId);
                 }
@@ -186,8 +190,9 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices {
         }
 
         public void AddResult() {
-            if (IsAddResultEnabled) {
-                _businessWorker.DoTask(() => _weighingTaskApplicationFacade.HandleAutomaticProceedAllowed(true));
+            var task = _weighingTaskApplicationFacade.CurrentTask as IWeighingTaskWithResults;
+            if (IsAddResultEnabled && task != null) {
+                _businessWorker.DoTask(() => ServiceLock.Instance.DoSafe(() => task.StartAddResult(new WeighingProcessProgress<AddToProtocolResult>((progress, outcome) => { }), Initiator.User)));
             }
         }
 

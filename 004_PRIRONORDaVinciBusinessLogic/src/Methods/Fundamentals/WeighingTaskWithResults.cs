@@ -667,17 +667,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             var currentItem = (IInternalWeighingResultItem)CurrentItem;
 
             // The balance counts as stable only if both the main-result and the mean-value
-            // creation are stopped, not just the operating state.
+            // creation are off, not just the operating state.
             var isLoadcellStable = loadcell != null
-                && loadcell.MainResultCreationState == ResultCreationState.Stopped
-                && loadcell.MeanValueResultCreationState == ResultCreationState.Stopped
-                && loadcell.OperatingState == OperatingState.Stable;
+                && loadcell.MainResultCreationState == ResultCreationState.Off
+                && loadcell.MeanValueResultCreationState == ResultCreationState.Off
+                && loadcell.OperatingState == OperatingState.Weighing;
 
             // A missing last weight does not block adding. Any net status other than Valid or
-            // BelowMinWeigh does.
+            // BelowMinWeight does.
             var isStillInTare = lastDisplayWeight == null
                 || lastDisplayWeight.NetValue.Status == WeightStatus.Available
-                || lastDisplayWeight.NetValue.Status == WeightStatus.BelowMinWeigh;
+                || lastDisplayWeight.NetValue.Status == WeightStatus.BelowMinWeight;
 
             var isItemNotExcluded = currentItem != null && !currentItem.Excluded;
 

@@ -6,7 +6,8 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.FlyInGuiService
 {
     /// <summary>
     /// Keeps the fly-ins on the layer of the screen shown: the LabX layer while a LabX view is
-    /// navigated, the standalone layer otherwise; ResetFlyIns hides all fly-ins.
+    /// navigated, the standalone layer otherwise. Start navigates the standalone fly-ins;
+    /// ResetFlyIns hides all fly-ins.
     /// </summary>
     internal class FlyInController : IFlyInController, IDisposable
     {
@@ -52,6 +53,13 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.FlyInGuiService
             _isStarted = true;
             _applicationGuiStateProvider.PropertyChanged += OnApplicationGuiStateProviderPropertyChanged;
             UpdateFlyInLayer();
+            // The standalone fly-ins are navigated at rest: top and left hidden, right in low detail.
+            if (FlyInLayer == FlyInLayer.Standalone)
+            {
+                _flyInGuiService.ShowFlyIn(FlyInPosition.Top, FlyInType.Standalone, FlyInState.Hidden);
+                _flyInGuiService.ShowFlyIn(FlyInPosition.Left, FlyInType.Standalone, FlyInState.Hidden);
+                _flyInGuiService.ShowFlyIn(FlyInPosition.Right, FlyInType.Standalone);
+            }
         }
 
         public void ResetFlyIns()

@@ -326,21 +326,21 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
             switch (this._environmentAwareWeighingService.EnvironmentAwareWeighingState)
             {
                 case EnvironmentAwareWeighingState.Idle:
-                case EnvironmentAwareWeighingState.WaitingForDecision:
+                case EnvironmentAwareWeighingState.EvaluatingStaticDetectionState:
                     break;
-                case EnvironmentAwareWeighingState.Measuring:
-                case EnvironmentAwareWeighingState.DetectingStaticForFirstTime:
-                case EnvironmentAwareWeighingState.ZeroingBalance:
-                case EnvironmentAwareWeighingState.Neutralizing:
-                case EnvironmentAwareWeighingState.DetectingStaticAfterNeutralization:
-                case EnvironmentAwareWeighingState.TaringBalance:
+                case EnvironmentAwareWeighingState.Weighing:
+                case EnvironmentAwareWeighingState.DeterminingStaticDetectionState:
+                case EnvironmentAwareWeighingState.ClosingAutoDoors:
+                case EnvironmentAwareWeighingState.EvaluatingStaticDetectionStateWithInternalIonizing:
+                case EnvironmentAwareWeighingState.DeterminingStaticDetectionStateAfterIonizing:
+                case EnvironmentAwareWeighingState.OpeningAutoDoors:
                     message = this.GetStatusBarMessageForWeighingState(weighingProcessType);
                     break;
-                case EnvironmentAwareWeighingState.CancellingStaticDetection:
-                case EnvironmentAwareWeighingState.CancellingMeasurement:
-                case EnvironmentAwareWeighingState.CancellingInitialZero:
-                case EnvironmentAwareWeighingState.CancellingTaring:
-                case EnvironmentAwareWeighingState.CancellingZeroing:
+                case EnvironmentAwareWeighingState.CancelingDeterminingStaticDetectionState:
+                case EnvironmentAwareWeighingState.CancelingWeighing:
+                case EnvironmentAwareWeighingState.CancelingClosingAutoDoors:
+                case EnvironmentAwareWeighingState.CancelingEvaluatingStaticDetectionStateWithInternalIonizing:
+                case EnvironmentAwareWeighingState.CancelingEvaluatingStaticDetectionState:
                     message = this._localization.Translate("{GlobalStatusBarMessageCanceling}");
                     break;
                 default:
@@ -348,7 +348,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
             }
 
             // Repeated state events with the same text leave the existing bar alone. A null
-            // message removes the bar; Idle and WaitingForDecision give null.
+            // message removes the bar; Idle and EvaluatingStaticDetectionState give null.
             if (message != this._environmentAwareWeighingStateStatusBarMessage)
             {
                 this._environmentAwareWeighingStateStatusBarMessage = message;
