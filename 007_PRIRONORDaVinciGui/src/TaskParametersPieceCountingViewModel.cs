@@ -160,8 +160,8 @@ namespace PRIRONOR.DaVinci.Gui
         IPieceCountingItem item = (IPieceCountingItem)WeighingTaskApplicationFacade.CurrentItem;
 
         item.ReferenceNumberOfPieces = _newReferenceNumberOfPieces;
-        // The average piece weight is always stored in milligrams.
-        item.AverageWeightForOnePiece = Weight.Create(_newAverageWeightForOnePiece, WeightUnit.Milligram);
+        // The average piece weight is always stored in grams, the unit the item requires.
+        item.AverageWeightForOnePiece = Weight.Create(_newAverageWeightForOnePiece, WeightUnit.Gram);
       }
     }
 

@@ -21,9 +21,9 @@
  * them (read once the startup callback has returned, each taken when the view is idle):
  *   press <CommandName>        touches the button bound to that command, on the view shown last
  *                              whose data context has it
- *   type <BoundProperty> <text> touches that text box, types the text and confirms it (the box is
- *                              on the view shown last whose data context gives the property a
- *                              value, else on the view shown last)
+ *   type <BoundProperty> <text> touches that text box on the view shown last, types the text and
+ *                              confirms it; a path Part.Property names a property of the view model
+ *                              that Part holds (on the view shown last that has Part)
  *   show <Property> [<Part>]   reads the screen: prints "[show] ..." with the value bound to that
  *                              property (on the view shown last that gives it one); with <Part>,
  *                              that property of each item of a list, or of a view model the
@@ -297,6 +297,22 @@ static int bagGet(Bag *bag, const char *name, XRValue *out)
     int hr = g.getValue(bag->type->managed, bag->managed, name, &info, &value);
     valueTake(out, value);
     return hr;
+}
+
+/* A binding path "Part.Property" names a property of the view model that the bag's property
+ * Part holds; returns the bag that holds the last property and points *property at its name. */
+static Bag *pathBag(Bag *bag, const char *path, const char **property)
+{
+    const char *dot;
+    for (*property = path; bag && (dot = strchr(*property, '.')); *property = dot + 1) {
+        char part[256];
+        XRValue v;
+        snprintf(part, sizeof part, "%.*s", (int)(dot - *property), *property);
+        bagGet(bag, part, &v);
+        bag = v.type == XR_BAG ? v.p : NULL;
+        valueClear(&v);
+    }
+    return bag;
 }
 
 static XRValue bagValue(Bag *bag)
@@ -923,17 +939,21 @@ EXPORT int XamlBridgeViewKeyboardControlDiscardChanges(int *handled)
 }
 
 /* Closing the keyboard confirms the input: the text box asks for validation, writes its text to
- * the bound bag property and ends the edit. A rejected text keeps the edit open. */
+ * the bound bag property and ends the edit. A rejected text keeps the edit open. The text box is
+ * named as the markup names it: its bound property (for a path, the first part) and "TextBox". */
 EXPORT int XamlBridgeViewKeyboardControlHide(int *handled)
 {
     *handled = 0;
     if (!g.textBox) return S_OK;
     Element *box = g.textBox;
-    Bag *bag = effectiveDataContext(box);
+    const char *leaf;
     char *property = strdup(g.textProperty), *text = strdup(g.text);
-    XRValue name = stringValue(property), value = stringValue(text), validate = { XR_BOOL, 1, 0, NULL, NULL };
+    Bag *bag = pathBag(effectiveDataContext(box), property, &leaf);
+    char boxName[300];
+    snprintf(boxName, sizeof boxName, "%.*sTextBox", (int)strcspn(property, "."), property);
+    XRValue name = stringValue(boxName), value = stringValue(text), validate = { XR_BOOL, 1, 0, NULL, NULL };
     if (raiseEvent(box, "TextBoxDeactivated", &name, &value, &validate) == S_OK) {
-        int hr = g.setValue && bag ? g.setValue(bag->type->managed, bag->managed, property, 0, &value) : E_FAIL;
+        int hr = g.setValue && bag ? g.setValue(bag->type->managed, bag->managed, leaf, 0, &value) : E_FAIL;
         if (hr == S_OK) propSet(box, property, &value);
         if (g.textBox == box) endTextBox();
         raiseEvent(box, "OnEndEdit", NULL, NULL, NULL);
@@ -1086,15 +1106,17 @@ EXPORT int XamlBridgeDispatcherGetUserInterfaceThreadID(int *uiThreadId)
 
 /* ---- stand-in input: what a user touching the view would cause ---- */
 
-/* A touch on a text box bound to a bag property: the box takes the property's text and asks the
- * application for the keyboard of the given type. */
+/* A touch on a text box bound to a bag property (or a path "Part.Property"): the box takes the
+ * property's text and asks the application for the keyboard of the given type. */
 EXPORT int XamlBridgeStandInTouchTextBox(void *element, const char *boundProperty, const char *keyboardType)
 {
     Element *e = element;
     Bag *bag = e ? effectiveDataContext(e) : NULL;
-    if (!bag || !boundProperty) return fail(E_INVALIDARG, "The text box is not bound to a bag property.");
+    const char *leaf;
+    Bag *owner = boundProperty ? pathBag(bag, boundProperty, &leaf) : NULL;
+    if (!owner) return fail(E_INVALIDARG, "The text box is not bound to a bag property.");
     XRValue current;
-    bagGet(bag, boundProperty, &current);
+    bagGet(owner, leaf, &current);
     endTextBox();
     g.textBox = e;
     g.textProperty = strdup(boundProperty);
@@ -1231,7 +1253,7 @@ static void runInput(char *line)
 {
     char *save = NULL, *verb = strtok_r(line, " ", &save), *arg = verb ? strtok_r(NULL, " ", &save) : NULL;
     char *rest = save && *save ? save : "";
-    Element *view = lastShownView();
+    Element *view = lastShownView(), *box;
     int hr = S_OK, handled = 0;
     if (!verb) return;
     if (strcmp(verb, "quit") == 0 && !arg) {
@@ -1245,9 +1267,10 @@ static void runInput(char *line)
     } else if (strcmp(verb, "select") == 0 && arg && view) {
         hr = selectItem(arg, atoi(rest));
     } else if (strcmp(verb, "type") == 0 && arg && view) {
-        XRValue current;
-        Element *box = viewWithValue(arg, 0, &current);
-        if (box) { valueClear(&current); view = box; }
+        char part[256];
+        XRValue holder;
+        snprintf(part, sizeof part, "%.*s", (int)strcspn(arg, "."), arg);
+        if (strchr(arg, '.') && (box = viewWithValue(part, XR_BAG, &holder)) != NULL) { valueClear(&holder); view = box; }
         hr = XamlBridgeStandInTouchTextBox(view, arg, "Alphanumeric");
         if (hr == S_OK && g.textBox == view) {
             textSet(rest);

@@ -77,6 +77,28 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             Assert.Equal(0m, decimal.Parse(_balance.WeighingService.DisplayWeight.TareValue.Value, System.Globalization.CultureInfo.InvariantCulture));
         }
 
+        [Fact]
+        public void TareAndZeroAnswerWithoutTheScriptedResultHookAsInTheRunningProgram()
+        {
+            _balance.Loadcell.SetResult = null;
+            _balance.Start();
+            Assert.True(SpinWait.SpinUntil(() => _balance.Loadcell.HostWeight != null, 3000));
+
+            var tare = SimulatedBalance.Await<object>(done => _balance.WeighingService.StartTare(s => done(s), Initiator.User));
+            Assert.Equal(AdjustmentState.Ok, (AdjustmentState)tare);
+            Assert.True(SpinWait.SpinUntil(() => _balance.WeighingService.DisplayWeight.TareValue.Status == TareStatus.Tared, 3000));
+            var zero = SimulatedBalance.Await<object>(done => _balance.WeighingService.StartZero(s => done(s), Initiator.User));
+            Assert.Equal(AdjustmentState.Ok, (AdjustmentState)zero);
+            Assert.True(SpinWait.SpinUntil(() => _balance.WeighingService.DisplayWeight.TareValue.Status == TareStatus.NoTare, 3000));
+        }
+
+        [Fact]
+        public void APieceReferenceTurnsGramsIntoPieces()
+        {
+            var pieces = PRIRONOR.DaVinci.BusinessLogic.Weighing.CustomUnitHelper.CreatePieceCountingCustomUnitDefinition(0.4m);
+            Assert.Equal(20m, PRIRONOR.DaVinci.BusinessLogic.Weighing.WeightUnitExtensions.ConvertTo(WeightUnit.Gram, WeightUnit.Custom1, 8m, pieces, true));
+        }
+
         public void Dispose()
         {
             _balance.Dispose();

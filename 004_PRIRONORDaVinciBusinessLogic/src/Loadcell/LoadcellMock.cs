@@ -202,7 +202,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
         }
 
         /// <summary>
-        /// These are test hooks. The tare and zero operations call SetResult only when it is set.
+        /// These are test hooks. The tare and zero operations call SetResult only when it is set;
+        /// SetTare swallows the exception that a missing one gives.
         /// </summary>
         public Func<bool> IsRandom { get; set; }
         public Func<MainResult, MainResult> GetNextResult { get; set; }
@@ -275,7 +276,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                             // changed the display values.
                             var ls = ServiceLocator.Default.GetInstance<ILoadcellSettings>();
 
-                            var customUnit = ls.GetCustomUnit(CustomUnit.Loadcell2);
+                            var customUnit = ls.GetCustomUnit(CustomUnit.CustomUnit1);
                             var grossGram = _result.DisplayWeight.Properties.Unit.ConvertTo(
                                                WeightUnit.Gram,
                                                WeightHelper.GetWeightValue(_result.DisplayWeight.GrossValue.Value),
@@ -335,7 +336,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
         private string GetRandomWeightValue()
         {
             var ls = ServiceLocator.Default.GetInstance<ILoadcellSettings>();
-            var customUnit = ls.GetCustomUnit(CustomUnit.Loadcell2);
+            var customUnit = ls.GetCustomUnit(CustomUnit.CustomUnit1);
             var tare = NumberHelper.ParseDecimalNormalized(_result.DisplayWeight.TareValue.Value) ?? 0;
             // .Value throws when the tare cannot be converted into the range unit.
             var tareNative = _displayUnit.ConvertTo(_rangeUnit, tare, customUnit).Value;
@@ -452,7 +453,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                     if (!_disposed && _result != null)
                     {
                         var ls = ServiceLocator.Default.GetInstance<ILoadcellSettings>();
-                        customUnitDefinition = ls.GetCustomUnit(CustomUnit.Loadcell2);
+                        customUnitDefinition = ls.GetCustomUnit(CustomUnit.CustomUnit1);
 
                         UpdateHostWeight();
 
@@ -867,7 +868,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                 // tare. The invariant culture keeps '.' for parsing. Exceptions are swallowed and
                 // leave _tareValue set.
                 UpdateMainResult(_emptyValue, tareValue.Weight.ToString(CultureInfo.InvariantCulture), TareStatus.Preset);
-                SetResult.InvokeIfNotNull(_result);
+                SetResult(_result);
             }
             catch (Exception)
             {
@@ -2209,7 +2210,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                 _result.Properties.TareTimestamp = ToSensorTimestamp(_tareTimestamp);
 
                 var ls = ServiceLocator.Default.GetInstance<ILoadcellSettings>();
-                var customUnit = ls.GetCustomUnit(CustomUnit.Loadcell2);
+                var customUnit = ls.GetCustomUnit(CustomUnit.CustomUnit1);
 
                 // DisplayWeight is rebuilt from scratch, so earlier status flags such as
                 // BelowMinWeight are replaced by Stable.

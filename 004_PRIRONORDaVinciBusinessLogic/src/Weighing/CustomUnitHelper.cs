@@ -8,7 +8,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
     public static class CustomUnitHelper
     {
         /// <summary>
-        /// With an average piece weight of 0.25 the factor is 1 / 0.25 = 4, and the OneDividedByX
+        /// With an average piece weight of 0.25 the factor is 1 / 0.25 = 4, and the multiplicative
         /// formula turns a weight of 1 into 4 PCS. A weight of zero throws DivideByZeroException.
         /// </summary>
         public static CustomUnitDefinition CreatePieceCountingCustomUnitDefinition(decimal averageWeightOfOnePiece)
@@ -23,7 +23,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
             string readability = "1";
             
             CustomUnitDefinition customUnitDefinition = new CustomUnitDefinition(
-                "PCS", CustomUnitFormula.Divisive, customUnitFactor, readability, new CustomUnitValidator());
+                "PCS", CustomUnitFormula.Multiplicative, customUnitFactor, readability, new CustomUnitValidator());
             return customUnitDefinition;
         }
     }

@@ -940,7 +940,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 if (customUnit != null)
                 {
                     // Update the loadcell setting to allows a measurement will be dosed.
-                    LoadcellSettings.SetCustomUnit(CustomUnit.Two, customUnit);
+                    LoadcellSettings.SetCustomUnit(CustomUnit.CustomUnit1, customUnit);
                 }
             }
 

@@ -657,8 +657,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.PieceCounting
 
         protected override IEnumerable<WeightUnit> BuildDisplayUnits()
         {
-            // The only display unit is pieces. The base display units are not included.
-            var displayUnits = new List<WeightUnit> {WeightUnit.Pieces};
+            // The only display unit is pieces, the custom unit PCS (Custom1) that the items use. The
+            // base display units are not included.
+            var displayUnits = new List<WeightUnit> {WeightUnit.Custom1};
             return displayUnits;
         }
 
@@ -666,7 +667,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.PieceCounting
         {
             // Piece units are removed from info units so they appear only as the display unit.
             // Both the piece and thousand-piece units are excluded.
-            return base.BuildInfoUnits().Where(u => u != WeightUnit.Pieces &&
+            return base.BuildInfoUnits().Where(u => u != WeightUnit.Custom1 &&
                                                     u != WeightUnit.PieceCounting1000Pcs);
         }
 

@@ -15,6 +15,7 @@ using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
 using PRIRONOR.DaVinci.BusinessLogic.Weighing;
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.DaVinci.Devices.Loadcell;
+using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.PieceCounting.Statistics;
@@ -112,6 +113,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.PieceCounting
         protected override IToleranceProfile GetActiveToleranceProfile()
         {
             return Method.ToleranceProfile;
+        }
+
+        /// <summary>
+        /// A new average piece weight (reference) of the current item changes its piece unit, so
+        /// the loadcell settings take the new unit; the display unit stays as it is.
+        /// </summary>
+        protected override void ApplyItemChanges(IWeighingItem weighingItem, string propertyName)
+        {
+            base.ApplyItemChanges(weighingItem, propertyName);
+            if (propertyName == "AverageWeightForOnePiece" && weighingItem == CurrentItem)
+            {
+                LoadcellSettings.SetCustomUnit(CustomUnit.CustomUnit1, ((IWeighingResultItem)weighingItem).CustomUnit);
+            }
         }
     }
 }

@@ -1,0 +1,88 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace PRIRONOR.DaVinci.MainApplication.Tests
+{
+    public class WeighingTaskTests
+    {
+        /// <summary>
+        /// A user session on MainApplication.exe with the balance on the device mocks and the renderer stand-in: a
+        /// general-weighing method is made in the method wizard, a task of it captures two weights of the load-cell
+        /// mock (which draws a new weight every 5 s), both are stored and shown in the task protocol, and the task list
+        /// holds the task. A number in the lines is a pause in seconds.
+        /// </summary>
+        [Fact]
+        public void AMethodMadeOnTheScreensRunsATaskWhoseTwoCapturedWeightsAreStoredAndShownInItsProtocol()
+        {
+            string output, views;
+            Run(out output, out views, "18", "key TopFlyIn", "press AddMethodCommand", "select MethodTypes 1", "press NextCommand",
+                "type MethodName Sample weighing", "press NextCommand", "press FinishCommand", "1", "show Methods MethodName",
+                "select Methods 2", "press StartTaskCommand", "2", "press AddResultCommand", "6", "press AddResultCommand", "2",
+                "key RightFlyIn", "show MethodName", "show ListEntries Line2Text", "key TopFlyIn", "check IsRunningMethodsListSelected",
+                "show Tasks MethodName", "quit");
+
+            Assert.Contains("[view] MainPageOverlay: PRIRONOR.DaVinci.Gui.MethodWizardView", views);
+            Assert.Contains("[show] Methods 2 MethodName: Sample weighing", views);
+            Assert.Contains("Start task of method Sample weighing", output);
+            var captured = Regex.Matches(output, @"CreateMainResult executed: .* net: ([0-9.]+),").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+            Assert.Equal(2, captured.Length);
+            Assert.NotEqual(captured[0], captured[1]);
+            Assert.Equal(2, Regex.Matches(output, "INSERT INTO \"ResultEntity\"").Count);
+            Assert.Contains("[show] MethodName: Sample weighing", views);
+            Assert.Contains("[show] ListEntries 1 Line2Text: " + captured[0], views);
+            Assert.Contains("[show] ListEntries 2 Line2Text: " + captured[1], views);
+            Assert.Contains("[show] Tasks 1 MethodName: Sample weighing", views);
+            Assert.DoesNotContain("[input]", views);
+        }
+
+        private static void Run(out string output, out string views, params string[] lines)
+        {
+            string root = Path.Combine(Path.GetTempPath(), "terminal-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo"));
+            Directory.CreateDirectory(Path.Combine(root, "SDCard"));
+            string[] hardwareIds = { "77003016", "77003017", "77003022", "77003023", "77003025", "77003026", "77003027", "77003028",
+                                     "77003030", "77003031", "77003032", "77003033", "77003038", "77010008", "77010012", "77010016" };
+            File.WriteAllText(Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo", "ProductSoftwareInfo.xml"),
+                "<ProductSoftwareInfo Name=\"Terminal\" Id=\"T1\" Version=\"2.0.503.19\"><TerminalApplication Version=\"2.0.503.19\"/>" +
+                string.Concat(hardwareIds.Select(id => "<DeviceSoftwareInfo Name=\"D" + id + "\" Id=\"S" + id + "\" Version=\"1.0\" HardwareId=\"" + id + "\" Date=\"2026-01-01\" FilePath=\"D.bin\"/>")) +
+                "</ProductSoftwareInfo>");
+
+            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false /s:IsLicenseAgreed=true")
+            {
+                WorkingDirectory = root,
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var process = Process.Start(start))
+            {
+                var log = process.StandardOutput.ReadToEndAsync();
+                var stderr = process.StandardError.ReadToEndAsync();
+                foreach (var line in lines)
+                {
+                    int seconds;
+                    if (int.TryParse(line, out seconds))
+                    {
+                        Thread.Sleep(seconds * 1000);
+                    }
+                    else
+                    {
+                        process.StandardInput.WriteLine(line);
+                    }
+                }
+
+                Assert.True(process.WaitForExit(120000), "The terminal application did not end.");
+                output = log.Result;
+                views = stderr.Result;
+                Assert.Equal(0, process.ExitCode);
+            }
+        }
+    }
+}
