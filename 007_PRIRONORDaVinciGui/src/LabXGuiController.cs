@@ -1,5 +1,6 @@
 using System;
 using PRIRONOR.DaVinci.Base.Localization;
+using PRIRONOR.DaVinci.BusinessLogic.LabXIntegration;
 using PRIRONOR.DaVinci.BusinessLogic.Methods;
 using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX;
 using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService;
@@ -13,6 +14,7 @@ using PRIRONOR.DaVinci.Gui.Screens.LabXInterface;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
+using PRIRONOR.Spectra.MtRpc;
 
 namespace PRIRONOR.DaVinci.Gui
 {
@@ -28,7 +30,8 @@ namespace PRIRONOR.DaVinci.Gui
 	/// contract; the DaVinci screen requests (test, adjustment, dosing, manual operation, settings,
 	/// wizards) are not routed to screens here.
 	/// </remarks>
-	internal sealed class LabXGuiController : ILabXGuiServiceServer, IDisposable
+	[RpcRequestHandler("GuiWorker")]
+	internal sealed class LabXGuiController : ILabXGuiServiceServer, ILabXGuiStateProvider, IDisposable
 	{
 		private static readonly log4net.ILog Log = log4net.LogManager.GetLogger(typeof(LabXGuiController));
 
@@ -266,6 +269,18 @@ namespace PRIRONOR.DaVinci.Gui
 
 		#endregion
 
+		#region ILabXGuiStateProvider
+
+		/// <summary>
+		/// Wizards run as DaVinci screens; none runs while no DaVinci screen scope is visible.
+		/// </summary>
+		public void CheckIsWizardNotRunning(string deviceId, bool isSoftwareUpdateNeeded, Action<bool> onCheckCompleted)
+		{
+			onCheckCompleted(_windowTransitionHandler.ScopeKeyOfVisibleDaVinciScreen == null);
+		}
+
+		#endregion
+
 		public void Dispose()
 		{
 			if (_disposed)
@@ -294,7 +309,8 @@ namespace PRIRONOR.DaVinci.Gui
 
 		/// <summary>
 		/// The reply is taken for the previously visible window before the view model is updated
-		/// (the same view model may be shown again), then the context is navigated to.
+		/// (the same view model may be shown again), then the context is navigated to and the
+		/// window shows its views.
 		/// </summary>
 		private ShowLabXWindowReply ShowLabXWindow<TRequest>(string scopeKey, string contextKey, TRequest request)
 			where TRequest : ShowLabXWindowRequestBase
@@ -314,6 +330,7 @@ namespace PRIRONOR.DaVinci.Gui
 			ShowLabXWindowReply reply = _windowTransitionHandler.SetLabXWindowVisibleAndGetReplyForPreviousWindow(viewModel);
 			viewModel.Update(request);
 			_navigationRoot.NavigateToContext(scopeKey, contextKey);
+			viewModel.Show(new NavigationTicket());
 			return reply;
 		}
 

@@ -81,9 +81,9 @@ namespace PRIRONOR.DaVinci.Gui
             _operationController.Cancel(
                         (result) =>
                         {
-                            // The callback fires only for Completed or Done; any other result
+                            // The callback fires only for Executed; any other result
                             // leaves the caller uncalled.
-                            if (result == RequestState.Completed || result == RequestState.Done)
+                            if (result == RequestState.Executed)
                             {
                                 canceledCallback();
                             }

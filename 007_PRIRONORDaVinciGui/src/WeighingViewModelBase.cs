@@ -949,23 +949,10 @@ namespace PRIRONOR.DaVinci.Gui
             _fixUnitFontSizes = new Dictionary<string, UnitFontSize>
                 {
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Percent), UnitFontSize.Small },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.cp_Perthousand), UnitFontSize.Small },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.cp_Permyriad), UnitFontSize.Small },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.cp_Percentstartextperage), UnitFontSize.Small },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.V2), UnitFontSize.Small },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.V2p4), UnitFontSize.Small },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.V2p5), UnitFontSize.Small },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.V3), UnitFontSize.Small },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.V4), UnitFontSize.Small },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Meters), UnitFontSize.Standard },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Feet), UnitFontSize.Standard },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Yards), UnitFontSize.Standard },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Gram), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Pound), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Milligram), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Newton), UnitFontSize.Large },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.Ounce), UnitFontSize.Large },
-                    { WeightUnitStringMapper.GetStringValue(WeightUnit.GrAvoirdupois), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Ounce), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Grain), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Pennyweight), UnitFontSize.Large },
@@ -1085,11 +1072,11 @@ namespace PRIRONOR.DaVinci.Gui
             // a valid weight can be displayed. Update all information related to the weighing result
             IsWeightAvailable = true;
             IsWeightStable = _displayWeight.Properties.Stable;
-            IsWeightTared = _displayWeight.TareValue.Status != TareStatus.Off;
+            IsWeightTared = _displayWeight.TareValue.Status != TareStatus.TareNo;
 
-            IsWeightCalculated = _displayWeight.TareValue.Status == TareStatus.PresetCalculated;
+            IsWeightCalculated = _displayWeight.TareValue.Status == TareStatus.Pretared;
 
-            IsBelowMinWeigh = _displayWeight.NetValue.Status == WeightStatus.LowerThanMinWeigh;
+            IsBelowMinWeigh = _displayWeight.NetValue.Status == WeightStatus.BelowMinWeight;
 
             // When UseInfoWeightForNetWeight is set, the main display shows the info value and the
             // info unit instead of the net value and its unit.
@@ -1310,11 +1297,11 @@ namespace PRIRONOR.DaVinci.Gui
                     // Underload states pin the bar at 0, and overload or hardware malfunction pin
                     // it at 100, without looking at the value.
                     case WeightStatus.Underload:
-                    case WeightStatus.BelowCalibZero:
+                    case WeightStatus.TypeUnder:
                         result = 0;
                         break;
                     case WeightStatus.Overload:
-                    case WeightStatus.HardwareMalfunction:
+                    case WeightStatus.TypeOver:
                         result = 100;
                         break;
                     default:
@@ -1342,12 +1329,12 @@ namespace PRIRONOR.DaVinci.Gui
 
         private static bool IsRoundedWeightOverload(RoundedWeight weight)
         {
-            return weight.Status == WeightStatus.Overload || weight.Status == WeightStatus.HardwareMalfunction;
+            return weight.Status == WeightStatus.Overload || weight.Status == WeightStatus.TypeOver;
         }
 
         private static bool IsRoundedWeightUnderload(RoundedWeight weight)
         {
-            return weight.Status == WeightStatus.Underload || weight.Status == WeightStatus.BelowCalibZero;
+            return weight.Status == WeightStatus.Underload || weight.Status == WeightStatus.TypeUnder;
         }
 
         ////////////////////////////////////////////////////////////////////////////////

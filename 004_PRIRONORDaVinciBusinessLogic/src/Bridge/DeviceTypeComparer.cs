@@ -39,6 +39,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Bridge
 				DeviceType.BottleSensorLarge,
 				DeviceType.BottleSensorSmall,
 				DeviceType.ValveManifold,
+				DeviceType.MagnusDlc, DeviceType.MagnusCellConnector, DeviceType.MagnusWeighingDisplay,
+				DeviceType.PreciousDlc, DeviceType.PreciousInclinometer,
+				DeviceType.ModulusDlc, DeviceType.ModulusCalDoorInclino, DeviceType.ModulusDosingLift, DeviceType.ModulusFlapDrive,
+				DeviceType.ModulusPowderDosing, DeviceType.ModulusLiquidDosing, DeviceType.ModulusSampleChanger, DeviceType.ModulusTopDoor,
+				DeviceType.ModulusRfidSmartSample, DeviceType.Pump, DeviceType.ModulusInnerDoor, DeviceType.ModulusPeltier, DeviceType.ModulusMcp,
+				DeviceType.ManualDosingCommunicationModule, DeviceType.DosingModuleTop, DeviceType.DosingModuleBottom, DeviceType.CarrierPuck,
+				DeviceType.AutomaticDosingCommunicationModule, DeviceType.SampleChangerCommunication, DeviceType.PolyBase, DeviceType.WashArm,
+				DeviceType.Tip, DeviceType.SmartScanReader, DeviceType.Dm, DeviceType.DeviceUnderTest, DeviceType.Barcode,
+				DeviceType.LiquidDosingModule, DeviceType.PowderDosingModule,
 				DeviceType.Undefined,
 			};
 
@@ -52,14 +61,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Bridge
 					throw new InvalidOperationException("Missing device type in order definition: " + deviceType);
 				}
 
-				DeviceTypeMap.Add(deviceType, pos);
+				// Names that share a value (Undefined and Unknown, ...) come once per name and keep
+				// the position of the first.
+				DeviceTypeMap[deviceType] = pos;
 			}
 		}
 
 		public int Compare(DeviceType deviceType1, DeviceType deviceType2)
 		{
-			// Indexes run from 0 to 17, so the checked subtraction stays between -17 and 17. For
-			// example, Undefined (17) against SyringePump (0) gives -17, so Undefined sorts first.
+			// Indexes run from 0 to 50, so the checked subtraction stays between -50 and 50. For
+			// example, Undefined (50) against SyringePump (0) gives -50, so Undefined sorts first.
 			return checked(DeviceTypeMap[deviceType2] - DeviceTypeMap[deviceType1]);
 		}
 	}

@@ -202,8 +202,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
         }
 
         /// <summary>
-        /// These are test hooks. ClearTare, SetTare, StartTare, StartZero and ZeroImmediately call
-        /// SetResult without a null check, and SetTare swallows the resulting exception.
+        /// These are test hooks. SetTare calls SetResult without a null check and swallows the
+        /// resulting exception.
         /// </summary>
         public Func<bool> IsRandom { get; set; }
         public Func<MainResult, MainResult> GetNextResult { get; set; }
@@ -664,7 +664,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                 NetValue = new RoundedWeight
                 {
                     Status = WeightStatus.Available,
-                    Value = StringHelper.Format(format, weight)
+                    Value = StringHelper.Format(format, dweight)
                 },
                 TareValue = new TareWeight
                 {
@@ -850,7 +850,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             {
                 _tareTimestamp = DateTime.UtcNow;
                 UpdateMainResult(_result.DisplayWeight.GrossValue.Value, _emptyValue, TareStatus.NoTare);
-                SetResult(_result);
+                SetResult.InvokeIfNotNull(_result);
             }
         }
 
@@ -867,7 +867,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                 // The net becomes zero and the tare takes the preset value, so gross equals the
                 // tare. The invariant culture keeps '.' for parsing. Exceptions are swallowed and
                 // leave _tareValue set.
-                UpdateMainResult(_emptyValue, tareValue.Weight.ToString(CultureInfo.InvariantCulture), TareStatus.Preset);
+                UpdateMainResult(_emptyValue, tareValue.Weight.ToString(CultureInfo.InvariantCulture), TareStatus.Pretared);
                 SetResult(_result);
             }
             catch (Exception)
@@ -1034,7 +1034,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                         // gross stays the same. With gross 120 and no tare, the result is net 0,
                         // tare 120 and gross 120.
                         UpdateMainResult(_emptyValue, _result.DisplayWeight.GrossValue.Value, TareStatus.Tared);
-                        SetResult(_result);
+                        SetResult.InvokeIfNotNull(_result);
 
                         // The initiator is reset before the return to Idle, so ZeroTareInitiator
                         // differs from None only while Taring is published.
@@ -1090,8 +1090,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                     Monitor.Exit(_lockObject);
                     UpdateState(OperatingState.Zeroing, AdjustmentState.None);
                     Monitor.Enter(_lockObject);
+                    _tareValue = null;
                     UpdateMainResult(_emptyValue, _emptyValue, TareStatus.NoTare);
-                    SetResult(_result);
+                    SetResult.InvokeIfNotNull(_result);
 
                     _zeroTareInitiator = Initiator.None;
                     Monitor.Exit(_lockObject);
@@ -1126,7 +1127,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                     UpdateState(OperatingState.Zeroing, AdjustmentState.None);
                     Monitor.Enter(_lockObject);
                     UpdateMainResult(_emptyValue, _emptyValue, TareStatus.NoTare);
-                    SetResult(_result);
+                    SetResult.InvokeIfNotNull(_result);
 
                     Monitor.Exit(_lockObject);
                     UpdateState(OperatingState.Idle, AdjustmentState.None);
@@ -1150,7 +1151,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                     UpdateState(OperatingState.InitialZeroing, AdjustmentState.None);
                     Monitor.Enter(_lockObject);
                     UpdateMainResult(_emptyValue, _emptyValue, TareStatus.NoTare);
-                    // Unlike the other zero operations, here SetResult may be null.
                     SetResult.InvokeIfNotNull(_result);
 
                     Monitor.Exit(_lockObject);

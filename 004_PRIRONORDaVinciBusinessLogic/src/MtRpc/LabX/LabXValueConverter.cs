@@ -335,16 +335,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         {
             switch (value)
             {
-                case WeighingMode.Fast:
-                    return MidlWeighingMode.Fast;
-                case WeighingMode.Standard:
-                    return MidlWeighingMode.Standard;
-                case WeighingMode.Fine:
-                    return MidlWeighingMode.Fine;
-                case WeighingMode.Pan_Carrier_Fast:
-                    return MidlWeighingMode.PanCarrierFast;
-                case WeighingMode.Pan_Carrier_Standard:
-                    return MidlWeighingMode.PanCarrierStandard;
+                case WeighingMode.Universal:
+                    return MidlWeighingMode.Universal;
+                case WeighingMode.Dosing:
+                    return MidlWeighingMode.Dosing;
+                case WeighingMode.SensorMode:
+                    return MidlWeighingMode.SensorMode;
+                case WeighingMode.CheckWeighing:
+                    return MidlWeighingMode.CheckWeighing;
+                case WeighingMode.DynamicWeighing:
+                    return MidlWeighingMode.DynamicWeighing;
                 default:
                     Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
                     throw new ArgumentOutOfRangeException("value");
@@ -355,16 +355,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         {
             switch (value)
             {
-                case MidlWeighingMode.Fast:
-                    return WeighingMode.Fast;
-                case MidlWeighingMode.Standard:
-                    return WeighingMode.Standard;
-                case MidlWeighingMode.Fine:
-                    return WeighingMode.Fine;
-                case MidlWeighingMode.PanCarrierFast:
-                    return WeighingMode.Pan_Carrier_Fast;
-                case MidlWeighingMode.PanCarrierStandard:
-                    return WeighingMode.Pan_Carrier_Standard;
+                case MidlWeighingMode.Universal:
+                    return WeighingMode.Universal;
+                case MidlWeighingMode.Dosing:
+                    return WeighingMode.Dosing;
+                case MidlWeighingMode.SensorMode:
+                    return WeighingMode.SensorMode;
+                case MidlWeighingMode.CheckWeighing:
+                    return WeighingMode.CheckWeighing;
+                case MidlWeighingMode.DynamicWeighing:
+                    return WeighingMode.DynamicWeighing;
                 default:
                     Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
                     throw new ArgumentOutOfRangeException("value");
@@ -377,12 +377,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
             {
                 case EnvironmentMode.Unstable:
                     return MidlWeighingEnvironment.Unstable;
-                case EnvironmentMode.Disturbed:
-                    return MidlWeighingEnvironment.Disturbed;
-                case EnvironmentMode.Normal:
-                    return MidlWeighingEnvironment.Normal;
-                case EnvironmentMode.ABIOption_Calm:
-                    return MidlWeighingEnvironment.AbioCalm;
+                case EnvironmentMode.VeryUnstable:
+                    return MidlWeighingEnvironment.VeryUnstable;
+                case EnvironmentMode.Standard:
+                    return MidlWeighingEnvironment.Standard;
+                case EnvironmentMode.Automatic:
+                    return MidlWeighingEnvironment.Automatic;
                 case EnvironmentMode.Stable:
                     return MidlWeighingEnvironment.Stable;
                 case EnvironmentMode.VeryStable:
@@ -401,12 +401,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                     return EnvironmentMode.VeryStable;
                 case MidlWeighingEnvironment.Stable:
                     return EnvironmentMode.Stable;
-                case MidlWeighingEnvironment.AbioCalm:
-                    return EnvironmentMode.ABIOption_Calm;
-                case MidlWeighingEnvironment.Normal:
-                    return EnvironmentMode.Normal;
-                case MidlWeighingEnvironment.Disturbed:
-                    return EnvironmentMode.Disturbed;
+                case MidlWeighingEnvironment.Automatic:
+                    return EnvironmentMode.Automatic;
+                case MidlWeighingEnvironment.Standard:
+                    return EnvironmentMode.Standard;
+                case MidlWeighingEnvironment.VeryUnstable:
+                    return EnvironmentMode.VeryUnstable;
                 case MidlWeighingEnvironment.Unstable:
                     return EnvironmentMode.Unstable;
                 default:
@@ -421,14 +421,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
             {
                 case ValueReleaseMode.Fast:
                     return MidlValueRelease.Fast;
-                case ValueReleaseMode.Filtered:
-                    return MidlValueRelease.Filtered;
-                case ValueReleaseMode.Minimum:
-                    return MidlValueRelease.Minimum;
-                case ValueReleaseMode.Time_Expanded:
-                    return MidlValueRelease.TimeExpanded;
-                case ValueReleaseMode.Value_Expanded:
-                    return MidlValueRelease.ValueExpanded;
+                case ValueReleaseMode.VeryReliable:
+                    return MidlValueRelease.VeryReliable;
+                case ValueReleaseMode.Reliable:
+                    return MidlValueRelease.Reliable;
+                case ValueReleaseMode.ReliableAndFast:
+                    return MidlValueRelease.ReliableFast;
+                case ValueReleaseMode.VeryFast:
+                    return MidlValueRelease.VeryFast;
                 default:
                     Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
                     throw new ArgumentOutOfRangeException("value");
@@ -441,14 +441,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
             {
                 case MidlValueRelease.Fast:
                     return ValueReleaseMode.Fast;
-                case MidlValueRelease.Filtered:
-                    return ValueReleaseMode.Filtered;
-                case MidlValueRelease.Minimum:
-                    return ValueReleaseMode.Minimum;
-                case MidlValueRelease.TimeExpanded:
-                    return ValueReleaseMode.Time_Expanded;
-                case MidlValueRelease.ValueExpanded:
-                    return ValueReleaseMode.Value_Expanded;
+                case MidlValueRelease.VeryReliable:
+                    return ValueReleaseMode.VeryReliable;
+                case MidlValueRelease.Reliable:
+                    return ValueReleaseMode.Reliable;
+                case MidlValueRelease.ReliableFast:
+                    return ValueReleaseMode.ReliableAndFast;
+                case MidlValueRelease.VeryFast:
+                    return ValueReleaseMode.VeryFast;
                 default:
                     Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
                     throw new ArgumentOutOfRangeException("value");
@@ -795,19 +795,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         }
 
         /// <summary>
-        /// The mapping of each status is fixed by the switch. Stable is reported as Overload, and
-        /// the stable and not-stable variants of each range collapse into one protocol state, so
-        /// stability is not carried in the result.
+        /// The mapping of each status is fixed by the switch. An inexact weight is reported as
+        /// available, and the stable and not-stable variants of the taring range collapse into one
+        /// protocol state, so stability is not carried in the result.
         /// </summary>
         public static MidlWeightState ToWeightState(this WeightStatus weightStatus)
         {
             switch (weightStatus)
             {
-                case WeightStatus.Stable:
+                case WeightStatus.Overload:
                     return MidlWeightState.Overload;
-                case WeightStatus.ZeroRangeNotStable:
-                case WeightStatus.ZeroRangeStable:
-                    return MidlWeightState.ZeroRange;
+                case WeightStatus.Available:
+                case WeightStatus.Inexact:
+                    return MidlWeightState.Available;
                 case WeightStatus.InclusiveTaringRangeNotStable:
                 case WeightStatus.InclusiveTaringRangeStable:
                     return MidlWeightState.InclusiveTaringRange;
@@ -823,8 +823,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         {
             switch (resultState)
             {
-                case ResultState.STABLE:
-                    return MidlWeighingResult.StableWeight;
+                case ResultState.Ok:
+                    return MidlWeighingResult.Ok;
                 case ResultState.NOT_STABLE:
                     return MidlWeighingResult.WeightNotStable;
                 case ResultState.OVERLOAD:
@@ -1035,18 +1035,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         }
 
         /// <summary>
-        /// Inactive tare is reported as Automatic. There is no reverse mapping in this class.
+        /// No tare is reported as None. There is no reverse mapping in this class.
         /// </summary>
         public static MidlTareType ToTareType(this TareStatus value)
         {
             switch (value)
             {
-                case TareStatus.ActiveOneTime:
-                    return MidlTareType.ActiveTaringOneTime;
-                case TareStatus.ActiveConstant:
-                    return MidlTareType.ActiveConstant;
-                case TareStatus.Inactive:
-                    return MidlTareType.Automatic;
+                case TareStatus.TareDone:
+                    return MidlTareType.Tare;
+                case TareStatus.Pretared:
+                    return MidlTareType.Pretare;
+                case TareStatus.TareNo:
+                    return MidlTareType.None;
                 default:
                     throw new ArgumentOutOfRangeException("value");
             }

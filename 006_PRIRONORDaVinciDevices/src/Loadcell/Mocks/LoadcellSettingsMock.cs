@@ -38,6 +38,9 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
             StabilityTimeout = 5000;
             SampleRate = 23;
             AdjustmentTolerance = 10;
+            // A model that names no external adjustment weights reports them as 0 g.
+            MinExternalAdjustmentWeight = new WeightValue();
+            MaxExternalAdjustmentWeight = new WeightValue();
             IsReadabilitySwitchable = true;
             IsAutomaticZeroDriftSwitchable = true;
             IsCustomDisplayUnitAvailable = true;

@@ -144,16 +144,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.CommonService
         public InstrumentInfoReply GetInstrumentInfo()
         {
             // Bridge types without a module type mapping throw NotSupportedException, which fails
-            // the whole request.
+            // the whole request. The bridges go by the device's names: the analytical bridge
+            // (Modulus) is the 650 g module, the precision bridge (Precious) the 2100 g module and
+            // the micro bridge (Magnus) the ML module.
             Func<BridgeType, int> convertBridgeTypeEnumToInt = ((BridgeType type) =>
             {
                 switch (type)
                 {
-                    case BridgeType.MET650:
+                    case BridgeType.Modulus:
                         return (int)ModuleType.Met650;
-                    case BridgeType.MET2100:
+                    case BridgeType.Precious:
                         return (int)ModuleType.Met2100;
-                    case BridgeType.METML:
+                    case BridgeType.Magnus:
                         return (int)ModuleType.MetMl;
                 }
                 throw new NotSupportedException();

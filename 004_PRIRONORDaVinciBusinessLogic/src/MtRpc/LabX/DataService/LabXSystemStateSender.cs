@@ -450,6 +450,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                 case InfoSystemMessageType.UnknownSubDeviceDetected:
                     return new[] { SystemState.LeftInputsOutputs };
 
+                case var guiOnlyType when guiOnlyType > InfoSystemMessageType.UnknownSubDeviceDetected:
+                    // The types after UnknownSubDeviceDetected are read by the GUI only; the
+                    // business logic raises none of them, so they map to no LabX state.
+                    return new SystemState[0];
+
                 default:
                     // Thrown for enum values with no mapping. Both mapping loops call this for
                     // every enum value.

@@ -76,10 +76,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
 				weightMeasurement.Timestamp = weightTimestamp.ToRpcDateTime();
 				weightMeasurement.TareTimestamp = tareTimestamp.ToRpcDateTime();
 
-				// Weight values are filled in only for WeightOk and WeightHighRes; for any other
+				// Weight values are filled in only for WeightOk and Inexact; for any other
 				// status the record carries its state and timestamps, but gross, net and tare stay
 				// null.
-				if (weightStatus == WeightStatus.WeightOk || weightStatus == WeightStatus.WeightHighRes)
+				if (weightStatus == WeightStatus.WeightOk || weightStatus == WeightStatus.Inexact)
 				{
 					// Value results are only reported when there is no result state or the result state is ok
 					bool holdValues = resultState.HasValue && resultState.Value != ResultState.Ok;
@@ -92,9 +92,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
 					
 					if (weightSample.TareValue != null)
 					{
-						// Pre-tare means the tare was entered by hand (TareSetManual), not taken
+						// Pre-tare means the tare was entered by hand (Pretared), not taken
 						// from a weighing; with no tare value the flag keeps its default.
-						weightMeasurement.State.IsPreTare = (weightSample.TareValue.Status == TareStatus.TareSetManual);
+						weightMeasurement.State.IsPreTare = (weightSample.TareValue.Status == TareStatus.Pretared);
 					}
 				}
 

@@ -186,10 +186,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
             // A gross value outside the weighing range is always reported as FatalError, but
             // unlike a refusal, the measurement is still attached.
             if (result.MainResult.DisplayWeight.GrossValue != null
-                && (result.MainResult.DisplayWeight.GrossValue.Status == WeightStatus.BelowMinusRange
-                    || result.MainResult.DisplayWeight.GrossValue.Status == WeightStatus.AboveRange
-                    || result.MainResult.DisplayWeight.GrossValue.Status == WeightStatus.BelowRange
-                    || result.MainResult.DisplayWeight.GrossValue.Status == WeightStatus.AboveMinusRange))
+                && (result.MainResult.DisplayWeight.GrossValue.Status == WeightStatus.Underload
+                    || result.MainResult.DisplayWeight.GrossValue.Status == WeightStatus.Overload
+                    || result.MainResult.DisplayWeight.GrossValue.Status == WeightStatus.TypeUnder
+                    || result.MainResult.DisplayWeight.GrossValue.Status == WeightStatus.TypeOver))
             {
                 _labXWeightNotifier.SendGetWeightNotification(new GetWeightMeasurementAnswer {Result = WeighingResult.Failed, Measurement = measurement});
             }
@@ -677,6 +677,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
         /// Sets the test weights. No answer via a notification.
         /// </summary>
         /// <param name="parameters">The parameters.</param>
+        [RpcRequestHandler( "BusinessWorker")]
         public void SetTestWeights(SetTestWeightsRequest parameters)
         {
             this.InvokeWithLog("SetTestWeights", null, () =>
@@ -751,6 +752,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
         /// Sets the test weight. No answer via a notification.
         /// </summary>
         /// <param name="parameters">The parameters.</param>
+        [RpcRequestHandler( "BusinessWorker")]
         public void SetTestWeight(SetTestWeightRequest parameters)
         {
             this.InvokeWithLog("SetTestWeight", null, () =>
