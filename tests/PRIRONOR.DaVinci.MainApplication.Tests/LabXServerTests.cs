@@ -1,0 +1,169 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Threading;
+using LabXHost;
+using PRIRONOR.DaVinci.LabXContracts.Midl;
+using PRIRONOR.Spectra.BaseFramework.Exceptions;
+using Xunit;
+
+namespace PRIRONOR.DaVinci.MainApplication.Tests
+{
+    /// <summary>
+    /// MainApplication.exe started in a new terminal root with LabX switched to the network on a free port, the balance
+    /// on the device mocks and the licence agreement stored, so that it starts in its LabX state and listens.
+    /// </summary>
+    public sealed class LabXTerminal : IDisposable
+    {
+        private readonly Process _process;
+
+        public LabXTerminal()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "labx-terminal-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo"));
+            Directory.CreateDirectory(Path.Combine(root, "SDCard"));
+            string[] hardwareIds = { "77003016", "77003017", "77003022", "77003023", "77003025", "77003026", "77003027", "77003028",
+                                     "77003030", "77003031", "77003032", "77003033", "77003038", "77010008", "77010012", "77010016" };
+            File.WriteAllText(Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo", "ProductSoftwareInfo.xml"),
+                "<ProductSoftwareInfo Name=\"Terminal\" Id=\"T1\" Version=\"2.0.503.19\"><TerminalApplication Version=\"2.0.503.19\"/>" +
+                string.Concat(hardwareIds.Select(id => "<DeviceSoftwareInfo Name=\"D" + id + "\" Id=\"S" + id + "\" Version=\"1.0\" HardwareId=\"" + id + "\" Date=\"2026-01-01\" FilePath=\"D.bin\"/>")) +
+                "</ProductSoftwareInfo>");
+
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false /s:IsLicenseAgreed=true /s:LabXMode=1 /s:LabXServicePort=" + Port)
+            {
+                WorkingDirectory = root,
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            _process = Process.Start(start);
+            _process.OutputDataReceived += (s, e) => { };
+            _process.ErrorDataReceived += (s, e) => { };
+            _process.BeginOutputReadLine();
+            _process.BeginErrorReadLine();
+        }
+
+        public int Port { get; private set; }
+
+        /// <summary>Connects a LabX client, waiting until the terminal listens and takes a new session.</summary>
+        public LabXClient Connect()
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(120);
+            while (true)
+            {
+                var client = new LabXClient("127.0.0.1", Port);
+                try
+                {
+                    client.Connect(TimeSpan.FromSeconds(5));
+                    return client;
+                }
+                catch (SpectraCommunicationException)
+                {
+                    client.Dispose();
+                    Assert.False(_process.HasExited, "The terminal application ended.");
+                    Assert.True(DateTime.UtcNow < end, "The terminal took no LabX session.");
+                    Thread.Sleep(500);
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            _process.StandardInput.WriteLine("quit");
+            if (!_process.WaitForExit(60000))
+            {
+                _process.Kill();
+            }
+
+            _process.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// A LabX session with the running terminal over TCP, through 008's client proxies on 017's channel (the LabX
+    /// stand-in's client): every answer comes from the terminal's LabX server.
+    /// </summary>
+    public sealed class LabXServerTests : IClassFixture<LabXTerminal>
+    {
+        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+        private readonly LabXTerminal _terminal;
+
+        public LabXServerTests(LabXTerminal terminal)
+        {
+            _terminal = terminal;
+        }
+
+        [Fact]
+        public void ASessionLogsInReadsTheTerminalAndAWeightAndRunsAnIntervalWeighingAsItsTask()
+        {
+            using (var rsa = new RSACryptoServiceProvider(1024))
+            using (var labX = _terminal.Connect())
+            {
+                RSAParameters key = rsa.ExportParameters(false);
+                labX.Common.RegisterClientPublicKey(new RegisterClientPublicKeyRequest { ClientType = "LabXWs", ClientPublicKeyModulus = key.Modulus, ClientPublicKeyExponent = key.Exponent });
+                Assert.NotNull(labX.Gui.ShowLoginScreen(new ShowLoginScreenRequest { WindowId = "Login", UserList = new[] { "Analyst" }, IsPasswordNeeded = true }));
+
+                InstrumentInfoReply info = labX.Common.GetInstrumentInfo();
+                Assert.Equal("XPR6U", info.InstrumentType);
+                Assert.Equal(new[] { (int)ModuleType.Terminal, (int)ModuleType.MetMl }, info.ModuleInfo.Select(m => m.ModuleType));
+                Assert.Equal("XPR6U", labX.Data.GetBalanceProperties().BalanceInfo.InstrumentType);
+
+                labX.Weighing.GetWeightMeasurement(new GetWeightMeasurementRequest { Immediate = true });
+                var weight = (GetWeightMeasurementAnswer)labX.Await("OnGetWeightMeasurement", Wait).Argument;
+                Assert.Equal(WeighingResult.Ok, weight.Result);
+                Assert.Equal(MassUnit.Gram, weight.Measurement.NetWeight.Value.Unit);
+
+                labX.Weighing.StartIntervalWeighing(new StartIntervalWeighingRequest { SampleRate = 10 });
+                Assert.NotNull(labX.Await("OnStartIntervalWeighing", Wait));
+                Assert.Equal(IntervalWeighingState.Acquiring, ((IntervalWeighingNotification)labX.Await("OnIntervalWeighingStateChanged", Wait).Argument).State);
+                Thread.Sleep(1000);
+                labX.Common.CancelAll();
+                var samples = ((IntervalDataNotification)labX.Await("OnIntervalData", Wait).Argument).Samples;
+                Assert.NotEmpty(samples);
+                Assert.Equal(IntervalWeighingState.Canceled, ((IntervalWeighingNotification)labX.Await("OnIntervalWeighingStateChanged", Wait).Argument).State);
+                Assert.NotNull(labX.Await("OnCancelAll", Wait));
+            }
+        }
+
+        [Fact]
+        public void CallsWithBadArgumentsAreRefusedAsInstrumentErrors()
+        {
+            using (var labX = _terminal.Connect())
+            {
+                Assert.Throws<InstrumentArgumentException>(() => labX.Weighing.StartIntervalWeighing(new StartIntervalWeighingRequest { SampleRate = 0 }));
+                // Only LabX's web service may register its key.
+                Assert.Throws<InstrumentNotSupportedException>(() => labX.Common.RegisterClientPublicKey(
+                    new RegisterClientPublicKeyRequest { ClientType = "Other", ClientPublicKeyModulus = new byte[] { 1 }, ClientPublicKeyExponent = new byte[] { 1 } }));
+
+                Assert.Equal("XPR6U", labX.Common.GetInstrumentInfo().InstrumentType);
+            }
+        }
+
+        [Fact]
+        public void ASecondIntervalWeighingWhileOneRunsIsRefusedAndTheFirstGoesOn()
+        {
+            using (var labX = _terminal.Connect())
+            {
+                labX.Weighing.StartIntervalWeighing(new StartIntervalWeighingRequest { SampleRate = 10 });
+                Assert.NotNull(labX.Await("OnStartIntervalWeighing", Wait));
+
+                Assert.Throws<InstrumentInvalidOperationException>(() => labX.Weighing.StartIntervalWeighing(new StartIntervalWeighingRequest { SampleRate = 10 }));
+
+                labX.Common.CancelAll();
+                Assert.NotEmpty(((IntervalDataNotification)labX.Await("OnIntervalData", Wait).Argument).Samples);
+                Assert.NotNull(labX.Await("OnCancelAll", Wait));
+            }
+        }
+    }
+}
