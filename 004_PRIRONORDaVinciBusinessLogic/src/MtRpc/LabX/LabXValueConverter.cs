@@ -823,8 +823,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         {
             switch (resultState)
             {
-                case ResultState.STABLE:
-                    return MidlWeighingResult.StableWeight;
+                case ResultState.Ok:
+                    return MidlWeighingResult.Ok;
                 case ResultState.NOT_STABLE:
                     return MidlWeighingResult.WeightNotStable;
                 case ResultState.OVERLOAD:

@@ -677,6 +677,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
         /// Sets the test weights. No answer via a notification.
         /// </summary>
         /// <param name="parameters">The parameters.</param>
+        [RpcRequestHandler( "BusinessWorker")]
         public void SetTestWeights(SetTestWeightsRequest parameters)
         {
             this.InvokeWithLog("SetTestWeights", null, () =>
@@ -751,6 +752,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
         /// Sets the test weight. No answer via a notification.
         /// </summary>
         /// <param name="parameters">The parameters.</param>
+        [RpcRequestHandler( "BusinessWorker")]
         public void SetTestWeight(SetTestWeightRequest parameters)
         {
             this.InvokeWithLog("SetTestWeight", null, () =>
