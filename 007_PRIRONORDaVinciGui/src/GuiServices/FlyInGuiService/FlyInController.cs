@@ -83,6 +83,9 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.FlyInGuiService
             FlyInLayer = _applicationGuiStateProvider.IsLabXViewNavigated || _daVinciApplication.OperationState == OperationState.LabX
                 ? FlyInLayer.LabX
                 : FlyInLayer.Standalone;
+
+            // The menu of the layer is entered hidden, so the menu key has a menu to open.
+            _flyInGuiService.ShowFlyIn(FlyInPosition.Left, FlyInLayer == FlyInLayer.LabX ? FlyInType.LabX : FlyInType.Standalone, FlyInState.Hidden);
         }
     }
 }
