@@ -19,8 +19,14 @@
  * Input: there is no touch screen; the XamlBridgeStandIn* functions at the end stand for a user
  * touching a text box or pressing a button or hard key on the view. Lines on standard input drive
  * them (read once the startup callback has returned, each taken when the view is idle):
- *   press <CommandName>        runs that command of the data context of the view shown last
+ *   press <CommandName>        runs that command of the data context of the view shown last, or
+ *                              of the latest shown view before it that has the command (a dotted
+ *                              name is a binding path: press PrimaryWorkactionViewModel.Command)
  *   type <BoundProperty> <text> touches that text box, types the text and confirms it
+ *   toggle <BoundProperty>     touches the check box or radio button bound to that bool property
+ *                              (the view shown last or the latest before it that has it)
+ *   select <BoundList> <n>     touches the n-th item (from 1) of the list bound to that collection
+ *                              property, which selects it (IsSelected of the item)
  *   key <HardKey>              presses a hard key: runs <HardKey>Command of the main page
  *   quit                       closes the renderer (exit code 0)
  * A line is taken once a view has been shown and the views have not changed for a moment, as a
@@ -1097,12 +1103,71 @@ EXPORT int XamlBridgeStandInTouchTextBox(void *element, const char *boundPropert
     return raiseEvent(e, "TextBoxActivated", &model, &type, &tag);
 }
 
-/* A press on a button whose command is bound to the named command of the element's bag. */
+/* A press on a button whose command is bound to the named command of the element's bag; a dotted
+ * name is a binding path through bag properties ("PrimaryWorkactionViewModel.Command"). */
 EXPORT int XamlBridgeStandInPressButton(void *element, const char *commandName)
 {
     Bag *bag = element ? effectiveDataContext(element) : NULL;
     if (!bag || !commandName || !g.command) return fail(E_INVALIDARG, "The button is not bound to a bag command.");
+    for (const char *dot; (dot = strchr(commandName, '.')) != NULL; commandName = dot + 1) {
+        char *name = strndup(commandName, (size_t)(dot - commandName));
+        XRValue inner = { 0 };
+        bag = bagGet(bag, name, &inner) == S_OK && inner.type == XR_BAG ? inner.p : NULL;
+        free(name);
+        valueClear(&inner);
+        if (!bag) return fail(E_INVALIDARG, "The binding path does not lead to a bag.");
+    }
     return g.command(bag->type->managed, bag->managed, commandName, NULL);
+}
+
+/* Writes a bool to a bag property, as a bound box or list item does when touched. */
+static int bagSetBool(Bag *bag, const char *name, int on)
+{
+    XRValue value = { XR_BOOL, on, 0, NULL, NULL };
+    return g.setValue(bag->type->managed, bag->managed, name, 0, &value);
+}
+
+/* A touch on a check box or radio button bound to a bool bag property: the box flips the value and
+ * writes it to the property. */
+EXPORT int XamlBridgeStandInToggleBox(void *element, const char *boundProperty)
+{
+    Element *e = element;
+    Bag *bag = e ? effectiveDataContext(e) : NULL;
+    XRValue current = { 0 };
+    if (!bag || !boundProperty || !g.setValue || bagGet(bag, boundProperty, &current) != S_OK || current.type != XR_BOOL) {
+        valueClear(&current);
+        return fail(E_INVALIDARG, "The box is not bound to a bool bag property.");
+    }
+    int on = !current.i, hr = bagSetBool(bag, boundProperty, on);
+    XRValue value = { XR_BOOL, on, 0, NULL, NULL };
+    valueClear(&current);
+    if (hr == S_OK) propSet(e, boundProperty, &value);
+    return hr;
+}
+
+/* A touch on the given item (counted from 1) of a list bound to a collection bag property: as a
+ * single-selection list box, the list unselects the item selected before and selects the touched
+ * one (the items' IsSelected). */
+EXPORT int XamlBridgeStandInSelectItem(void *element, const char *boundCollection, int number)
+{
+    Element *e = element;
+    Bag *bag = e ? effectiveDataContext(e) : NULL;
+    XRValue list = { 0 };
+    if (!bag || !boundCollection || !g.setValue || bagGet(bag, boundCollection, &list) != S_OK || list.type != XR_ENUMERABLE || !list.p) {
+        valueClear(&list);
+        return fail(E_INVALIDARG, "The list is not bound to a collection bag property.");
+    }
+    Collection *c = list.p;
+    valueClear(&list);
+    if (number < 1 || number > c->count || c->items[number - 1].type != XR_BAG || !c->items[number - 1].p)
+        return fail(E_FAIL, "The list has no such item.");
+    for (int i = 0; i < c->count; i++) {
+        XRValue selected = { 0 };
+        if (i != number - 1 && c->items[i].type == XR_BAG && c->items[i].p && bagGet(c->items[i].p, "IsSelected", &selected) == S_OK
+            && selected.type == XR_BOOL && selected.i) bagSetBool(c->items[i].p, "IsSelected", 0);
+        valueClear(&selected);
+    }
+    return bagSetBool(c->items[number - 1].p, "IsSelected", 1);
 }
 
 /* A hard key bound to the named command of the element's bag (no element: no command). */
@@ -1122,6 +1187,32 @@ static Element *lastShownView(void)
     return frame ? frame->content : NULL;
 }
 
+/* A touch on a button or box of the views the frames show: the view shown last first, then the
+ * views shown before it, until one has the command or property (a button of the menu or header
+ * stays touchable while a later view shows in another frame). */
+static int touchShownViews(int (*touch)(void *, const char *), const char *name)
+{
+    long before = -1;
+    int hr = fail(E_INVALIDARG, "No view is shown.");
+    for (;;) {
+        Element *frame = NULL;
+        for (Element *e = g.liveElements; e; e = e->nextLive)
+            if (e->content && (before < 0 || e->shownAt < before) && (!frame || e->shownAt > frame->shownAt)) frame = e;
+        if (!frame) return hr;
+        before = frame->shownAt;
+        hr = touch(frame->content, name);
+        if (hr != E_FAIL && hr != E_INVALIDARG) return hr;
+    }
+}
+
+/* The item number of the select line being run. */
+static int selectNumber;
+
+static int touchItem(void *element, const char *boundCollection)
+{
+    return XamlBridgeStandInSelectItem(element, boundCollection, selectNumber);
+}
+
 /* One input line, on the UI thread. */
 static void runInput(char *line)
 {
@@ -1133,7 +1224,12 @@ static void runInput(char *line)
     if (strcmp(verb, "quit") == 0 && !arg) {
         XamlBridgeShutdown(0);
     } else if (strcmp(verb, "press") == 0 && arg && view) {
-        hr = XamlBridgeStandInPressButton(view, arg);
+        hr = touchShownViews(XamlBridgeStandInPressButton, arg);
+    } else if (strcmp(verb, "toggle") == 0 && arg && view) {
+        hr = touchShownViews(XamlBridgeStandInToggleBox, arg);
+    } else if (strcmp(verb, "select") == 0 && arg && view) {
+        selectNumber = atoi(rest);
+        hr = touchShownViews(touchItem, arg);
     } else if (strcmp(verb, "type") == 0 && arg && view) {
         hr = XamlBridgeStandInTouchTextBox(view, arg, "Alphanumeric");
         if (hr == S_OK && g.textBox == view) {

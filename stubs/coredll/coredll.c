@@ -5,10 +5,12 @@
  * time and memory from the host, and the terminal hardware (status light, backlight, GPIO, splash
  * screen, image installer) as an in-process device model that keeps its state and writes what
  * the terminal would show to stderr. Nothing here touches the host's hardware or configuration:
- * reboot, factory reset and image installation are reported, not performed.
+ * reboot, factory reset and image installation are reported, not performed. The USB disks it
+ * reports attached are the "UsbDisk*" directories of the current directory (the terminal root).
  * Failures set errno to the Win32 error code, which Mono reports as Marshal.GetLastWin32Error().
  */
 #define _GNU_SOURCE
+#include <dirent.h>
 #include <dlfcn.h>
 #include <errno.h>
 #include <pthread.h>
@@ -440,7 +442,7 @@ BOOL WriteMsgQueue(HANDLE h, const unsigned char *buffer, int size, int timeout,
 }
 
 /* Notification registrations: the host has no terminal devices, power events or adapters to
- * report, so a registration is a handle that never produces messages. */
+ * report, so a registration is a handle that never produces messages, except the USB disks. */
 static HANDLE new_notification(void)
 {
     pthread_mutex_lock(&lock);
@@ -449,7 +451,37 @@ static HANDLE new_notification(void)
     return h;
 }
 
-HANDLE RequestDeviceNotifications(const void *device_class, HANDLE queue, BOOL all) { return new_notification(); }
+/* The attached USB disks are the "UsbDisk", "UsbDisk2", ... directories of the terminal root, the
+ * current directory (003's FileSystemCatalog). A registration for the disk drive class that asks
+ * for all devices gets each of them as an attached device (a DEVDETAIL message), as the terminal
+ * reports the disks already mounted. */
+static const unsigned char disk_drive_class[16] = { 0x48, 0x58, 0x11, 0xC1, 0xFD, 0x46, 0x76, 0x49, 0xBD, 0xE9, 0xD7, 0x94, 0x48, 0x45, 0x70, 0x04 };
+
+static int is_usb_disk(const struct dirent *entry)
+{
+    struct stat st;
+    return strncmp(entry->d_name, "UsbDisk", 7) == 0 && stat(entry->d_name, &st) == 0 && S_ISDIR(st.st_mode);
+}
+
+HANDLE RequestDeviceNotifications(const void *device_class, HANDLE queue, BOOL all)
+{
+    struct dirent **disks;
+    int count = all && memcmp(device_class, disk_drive_class, 16) == 0 ? scandir(".", &disks, is_usb_disk, alphasort) : 0;
+    for (int i = 0; i < count; i++) {
+        unsigned char detail[28 + 2 * 260] = { 0 };
+        int attached = 1, name_bytes = 2 * ((int)strlen(disks[i]->d_name) + 1);
+        memcpy(detail, disk_drive_class, 16);
+        memcpy(detail + 20, &attached, 4);
+        memcpy(detail + 24, &name_bytes, 4);
+        widen(disks[i]->d_name, (WCHAR *)(detail + 28), 260);
+        WriteMsgQueue(queue, detail, 28 + name_bytes, 0, 0);
+        free(disks[i]);
+    }
+    if (count > 0) {
+        free(disks);
+    }
+    return new_notification();
+}
 BOOL StopDeviceNotifications(HANDLE h) { return CloseHandle(h); }
 HANDLE RequestPowerNotifications(HANDLE queue, int flags) { return new_notification(); }
 int StopPowerNotifications(HANDLE h) { return CloseHandle(h); }
