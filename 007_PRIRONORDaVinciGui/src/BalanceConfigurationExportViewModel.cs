@@ -119,7 +119,7 @@ namespace PRIRONOR.DaVinci.Gui
             IsMethodsAvailable = TransferHelper.HasUserImportExportPermissions(ConfigurationArea.MethodSettings);
             IsMethodsChecked = IsMethodsAvailable;
 
-            IsTestsAndWeightsAvailable = TransferHelper.HasUserImportExportPermissions(ConfigurationArea.TestWeights);
+            IsTestsAndWeightsAvailable = TransferHelper.HasUserImportExportPermissions(ConfigurationArea.TestSettings);
             IsTestsAndWeightsChecked = IsTestsAndWeightsAvailable;
 
             // User management is never offered on an XSR terminal, whatever the user's rights.
@@ -319,7 +319,7 @@ namespace PRIRONOR.DaVinci.Gui
             get { return _isTestsAndWeightsChecked; }
             set
             {
-                UpdateSelectedAreas(ConfigurationArea.TestWeights, value);
+                UpdateSelectedAreas(ConfigurationArea.TestSettings, value);
                 if (_isTestsAndWeightsChecked == value) return;
                 _isTestsAndWeightsChecked = value;
                 OnPropertyChanged("IsTestsAndWeightsChecked");

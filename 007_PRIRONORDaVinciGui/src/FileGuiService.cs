@@ -93,7 +93,7 @@ namespace PRIRONOR.DaVinci.Gui
                 }
                 else
                 {
-                    resultCallback.Invoke(Workaction.Next, FileServiceType.UsbDisk);
+                    resultCallback.Invoke(Workaction.Next, FileServiceType.UsbDevice);
                 }
             }
         }

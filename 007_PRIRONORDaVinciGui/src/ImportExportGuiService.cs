@@ -967,7 +967,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 switch (this.selectedFileServiceType)
                 {
-                    case FileServiceType.Usb:
+                    case FileServiceType.UsbDevice:
                         // The required free space is the database file size. The checked
                         // conversion throws OverflowException rather than wrapping if that size is
                         // a negative signed value.
@@ -1037,7 +1037,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 switch (this.selectedFileServiceType)
                 {
-                    case FileServiceType.Usb:
+                    case FileServiceType.UsbDevice:
                         // Import asks for no free space on the USB disk.
                         this.fileGuiService.ShowUsbDiskSearch("{ImportExportGuiServiceOptionImport}".Translate(), "save_titlebar_re", this.HandleUsbSelectionCallback, 0, enableBackNavigation: true, isWriting: true);
                         break;
@@ -1093,7 +1093,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // USB selection carries no credential, so the type is fixed to Usb and an empty
             // NetworkCredential is used.
-            this.HandleUsbSelectionCallback(workaction, path, FileServiceType.Usb, new NetworkCredential());
+            this.HandleUsbSelectionCallback(workaction, path, FileServiceType.UsbDevice, new NetworkCredential());
         }
 
         private void HandleUsbSelectionCallback(Workaction workaction, string path, FileServiceType fileServerType, NetworkCredential credential)
@@ -1135,7 +1135,7 @@ namespace PRIRONOR.DaVinci.Gui
             this.messageBoxGuiService.ShowExtraSmallMessageBox(
                 "{ServiceGuiServiceFilesNotFoundMessageBoxTitle}".Translate(),
                 MessageBoxIcon.Critical,
-                this.selectedFileServiceType == FileServiceType.Usb ? Workaction.Retry : null,
+                this.selectedFileServiceType == FileServiceType.UsbDevice ? Workaction.Retry : null,
                 new[] { Workaction.Cancel },
                 "{ServiceGuiServiceFilesNotFoundMessageBoxMessage}".Translate(filePath),
                 selectedWorkaction =>
@@ -1144,7 +1144,7 @@ namespace PRIRONOR.DaVinci.Gui
                     {
                         switch (this.selectedFileServiceType)
                         {
-                            case FileServiceType.Usb:
+                            case FileServiceType.UsbDevice:
                                 this.dispatcher.BeginInvoke(this.ShowImportFileAccess);
                                 break;
 
@@ -1366,7 +1366,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void HandleExportFileAccessCallback(Workaction workaction, string path)
         {
-            this.HandleExportFileAccessCallback(workaction, path, FileServiceType.Usb, new NetworkCredential());
+            this.HandleExportFileAccessCallback(workaction, path, FileServiceType.UsbDevice, new NetworkCredential());
         }
 
         private void HandleExportFileAccessCallback(Workaction workaction, string path, FileServiceType fileServiceType, NetworkCredential credentials)

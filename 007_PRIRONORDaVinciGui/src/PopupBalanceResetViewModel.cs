@@ -1,6 +1,10 @@
 using System;
+using PRIRONOR.DaVinci.Base.Ioc;
+using PRIRONOR.DaVinci.BusinessLogic.Reset;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
+using PRIRONOR.Spectra.XamlBridge.Framework.Input;
+using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 
 namespace PRIRONOR.DaVinci.Gui
 {
@@ -14,12 +18,21 @@ namespace PRIRONOR.DaVinci.Gui
         static PopupBalanceResetViewModel()
         {
             TypeDescriptor = GetTypeDescriptor<PopupBalanceResetViewModel>();
+            TypeDescriptor.MapProperty("ClosePopupCommand", model => model.ClosePopupCommand);
+            TypeDescriptor.MapProperty("ResetBalanceCommand", model => model.ResetBalanceCommand);
         }
 
         public PopupBalanceResetViewModel(IContext context, INavigationRoot navigationRoot)
             : base(TypeDescriptor, context, navigationRoot)
         {
+            ClosePopupCommand = new RelayCommand(() => { LeaveContext(); Close(); });
+            // The balance reset is the factory reset, as in the login's reset popup.
+            ResetBalanceCommand = new RelayCommand(() => ServiceLocator.Default.GetInstance<IResetService>().PerformFactoryReset());
         }
+
+        public ICommand ClosePopupCommand { get; private set; }
+
+        public ICommand ResetBalanceCommand { get; private set; }
 
         private Action _closeAction;
 

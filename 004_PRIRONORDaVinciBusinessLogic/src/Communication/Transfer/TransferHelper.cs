@@ -31,13 +31,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer
 
         /// <summary>
         /// Names a new export file after the weighing bridge and the current local time, for example
-        /// "Configuration_B123456789_20240131_142500.zip".
+        /// "Configuration_B123456789_20240131_142500.dve".
         /// </summary>
         public static string CreateNewConfigurationExportFileName(string bridgeSerialNumber)
         {
             return string.Format(
                 CultureInfo.InvariantCulture,
-                "Configuration_{0}_{1:yyyyMMdd_HHmmss}.zip",
+                "Configuration_{0}_{1:yyyyMMdd_HHmmss}.dve",
                 bridgeSerialNumber,
                 DateTime.Now);
         }
