@@ -21,7 +21,8 @@
  * them (read once the startup callback has returned, each taken when the view is idle):
  *   press <CommandName>        runs that command of the data context of the view shown last, or
  *                              of the latest shown view before it that has the command (a dotted
- *                              name is a binding path: press PrimaryWorkactionViewModel.Command)
+ *                              name is a binding path: press PrimaryWorkactionViewModel.Command);
+ *                              the button of XCommand is disabled while the bag's IsXEnabled is false
  *   type <BoundProperty> <text> touches that text box, types the text and confirms it
  *   toggle <BoundProperty>     touches the check box or radio button bound to that bool property
  *                              (the view shown last or the latest before it that has it)
@@ -52,6 +53,7 @@
 #define S_FALSE 1
 #define E_FAIL ((int)0x80004005)
 #define E_INVALIDARG ((int)0x80070057)
+#define E_ACCESSDENIED ((int)0x80070005)
 #define E_OUTOFMEMORY ((int)0x8007000E)
 #define REGDB_E_CLASSNOTREG ((int)0x80040154)
 
@@ -1116,6 +1118,17 @@ EXPORT int XamlBridgeStandInPressButton(void *element, const char *commandName)
         free(name);
         valueClear(&inner);
         if (!bag) return fail(E_INVALIDARG, "The binding path does not lead to a bag.");
+    }
+    /* The button of XCommand is enabled by the bag's IsXEnabled where the bag has one; a disabled
+     * button does not react to a touch. */
+    size_t length = strlen(commandName);
+    if (length > 7 && strcmp(commandName + length - 7, "Command") == 0) {
+        char enabled[256];
+        XRValue on = { 0 };
+        snprintf(enabled, sizeof enabled, "Is%.*sEnabled", (int)(length - 7), commandName);
+        int disabled = bagGet(bag, enabled, &on) == S_OK && on.type == XR_BOOL && !on.i;
+        valueClear(&on);
+        if (disabled) return fail(E_ACCESSDENIED, "The button is disabled.");
     }
     return g.command(bag->type->managed, bag->managed, commandName, NULL);
 }

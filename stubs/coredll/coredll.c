@@ -6,7 +6,8 @@
  * screen, image installer) as an in-process device model that keeps its state and writes what
  * the terminal would show to stderr. Nothing here touches the host's hardware or configuration:
  * reboot, factory reset and image installation are reported, not performed. The USB disks it
- * reports attached are the "UsbDisk*" directories of the current directory (the terminal root).
+ * reports attached are the "UsbDisk*" directories of the current directory (the terminal root);
+ * its crypto store holds no key (security disabled).
  * Failures set errno to the Win32 error code, which Mono reports as Marshal.GetLastWin32Error().
  */
 #define _GNU_SOURCE
@@ -18,6 +19,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <strings.h>
 #include <sys/stat.h>
 #include <sys/statvfs.h>
 #include <sys/sysinfo.h>
@@ -502,12 +504,17 @@ BOOL DeviceIoControl(HANDLE h, unsigned int code, void *in, int in_size, void *o
 HANDLE RegisterDevice(const WCHAR *prefix, int index, const WCHAR *lib, void *info) { errno = ERROR_MOD_NOT_FOUND; return 0; }
 BOOL DeregisterDevice(HANDLE h) { errno = ERROR_INVALID_HANDLE; return 0; }
 
-/* Modules: the host's dynamic loader; terminal libraries (Oss.dll, wlanapi.dll, btdrt.dll) are
- * not present, so their features report themselves as unavailable. */
+/* Modules: the host's dynamic loader; Oss.dll is this library (as its dllmap says), the other
+ * terminal libraries (wlanapi.dll, btdrt.dll) are not present, so their features report
+ * themselves as unavailable. */
 static void *load(const WCHAR *name)
 {
     char n[260];
+    Dl_info self;
     narrow(name, n, sizeof n);
+    if (strcasecmp(n, "Oss.dll") == 0 && dladdr((void *)load, &self) != 0) {
+        strncpy(n, self.dli_fname, sizeof n - 1);
+    }
     void *module = dlopen(n, RTLD_LAZY | RTLD_LOCAL);
     if (module == NULL) {
         errno = ERROR_MOD_NOT_FOUND;
@@ -868,7 +875,7 @@ BOOL OssUsbGetDeviceInfo(const WCHAR *device, int *vid, int *pid, WCHAR *serial,
 BOOL OssUsbFnKeyboardIsConnected(BOOL *connected) { *connected = 0; return 1; }
 BOOL OssUsbFnWriteString(const char *data, int size) { errno = ERROR_NO_DATA; return 0; }
 
-/* ---------- OS services: logging and cryptography (not present: Oss.dll is not loadable) ---------- */
+/* ---------- OS services: logging and cryptography ---------- */
 
 void OssLogWriteMultiLine(const WCHAR *text)
 {
@@ -878,6 +885,11 @@ void OssLogWriteMultiLine(const WCHAR *text)
 }
 
 BOOL OssLogFlush(int timeout) { fflush(stderr); return 1; }
+
+/* The crypto store holds no key, as on a terminal whose store was never set up: the analysis
+ * reports security disabled (0); no session opens, so nothing is verified or signed here. */
+BOOL OssCryptAnalyzeSecurityStatus(int *status) { *status = 0; return 1; }
+HANDLE OssCryptOpenSession(void) { errno = ERROR_NOT_SUPPORTED; return (HANDLE)-1; }
 
 /* ---------- called by the updater (001) and the business logic (004) ---------- */
 
