@@ -282,10 +282,10 @@ namespace PRIRONOR.DaVinci.Gui
 
             switch (state)
             {
-                case FirmwareUpdateState.AskingForUpdating:
+                case FirmwareUpdateState.PackageChecked:
                     switch (scenario)
                     {
-                        case FirmwareUpdateScenario.UpdateOverInternet:
+                        case FirmwareUpdateScenario.ManualInstallation:
                             // Runs before the condition checks because the downgrade branch below
                             // reads IsSoftwareDowngrade, which this call computes. It also sets
                             // ShowVersionDetails to true, which the legal-for-trade and
@@ -329,7 +329,7 @@ namespace PRIRONOR.DaVinci.Gui
                                 Message = LocalizationHelper.Translate("{FirmwareUpdateWizardCompletionCheckingPackageMessageInstallation}");
                             }
                             break;
-                        case FirmwareUpdateScenario.UpdateOverStorage:
+                        case FirmwareUpdateScenario.ManualRollback:
                             if (firmwareUpdateService.IsIncompatibilityDetected)
                             {
                                 AssignWarningIconAndBackground();
@@ -357,22 +357,22 @@ namespace PRIRONOR.DaVinci.Gui
                                 AssignOkIconOnly();
                                 Title = LocalizationHelper.Translate("{FirmwareUpdateWizardCompletionCheckingPackageTitle}");
                                 Message = LocalizationHelper.Translate("{FirmwareUpdateWizardCompletionCheckingPackageMessageRollback}");
-                                // For storage packages the versions are only filled when the check
+                                // For a rollback package the versions are only filled when the check
                                 // passes. The warning branches leave version details hidden
                                 // because Refresh reset ShowVersionDetails to false at the start.
                                 AssignPackageSoftwareVersion(firmwareUpdateService.SelectedPackage);
                             }
                             break;
                         default:
-                            // Only internet and storage packages are checked in this state. Any
-                            // other scenario is a caller error and throws instead of showing a
+                            // Only installation and rollback packages are checked in this state.
+                            // Any other scenario is a caller error and throws instead of showing a
                             // half-filled page.
                             throw new InvalidOperationException($"Firmware update completion view model: not supported for scenario {scenario}");
                     }
                     break;
                 // An installation error takes precedence over the scenario, so any scenario,
                 // including ones the switch below does not list, shows the error page.
-                case FirmwareUpdateState.AbleToUpdate:
+                case FirmwareUpdateState.ConfirmingInstallationFinish:
                     if (firmwareUpdateService.IsErrorDuringDeviceSoftwareInstallationDetected)
                     {
                         AssignWarningIconAndBackground();
@@ -384,26 +384,26 @@ namespace PRIRONOR.DaVinci.Gui
                     {
                         switch (scenario)
                         {
-                            case FirmwareUpdateScenario.UpdateAtStart:
+                            case FirmwareUpdateScenario.AutomaticInstallation:
                                 AssignOkIconAndBackground();
                                 Title = LocalizationHelper.Translate("{FirmwareUpdateWizardCompletionAutomaticInstallationTitle}");
                                 Message = LocalizationHelper.Translate("{FirmwareUpdateWizardCompletionInstallationMessage}");
                                 AssignCurrentSoftwareVersion();
                                 break;
-                            case FirmwareUpdateScenario.UpdateOverInternet:
-                            case FirmwareUpdateScenario.RollBackOverInternet:
+                            case FirmwareUpdateScenario.ManualInstallation:
+                            case FirmwareUpdateScenario.AutomaticInstallationAfterReplacement:
                                 AssignOkIconAndBackground();
                                 Title = LocalizationHelper.Translate("{FirmwareUpdateWizardCompletionInstallationTitle}");
                                 Message = LocalizationHelper.Translate("{FirmwareUpdateWizardCompletionInstallationMessage}");
                                 AssignCurrentSoftwareVersion();
                                 break;
-                            case FirmwareUpdateScenario.UpdateOverStorage:
+                            case FirmwareUpdateScenario.ManualRollback:
                                 AssignOkIconAndBackground();
                                 Title = LocalizationHelper.Translate("{FirmwareUpdateWizardCompletionRollbackTitle}");
                                 Message = LocalizationHelper.Translate("{FirmwareUpdateWizardCompletionRollbackMessage}");
                                 AssignCurrentSoftwareVersion();
                                 break;
-                            case FirmwareUpdateScenario.RollBackAsNotASupportedPlatform:
+                            case FirmwareUpdateScenario.AutomaticRollback:
                                 AssignWarningIconAndBackground();
                                 Title = LocalizationHelper.Translate("{FirmwareUpdateWizardCompletionAutomaticRollbackTitle}");
                                 Message = LocalizationHelper.Translate("{FirmwareUpdateWizardCompletionAutomaticRollbackMessage}");

@@ -570,12 +570,12 @@ namespace PRIRONOR.DaVinci.Gui
                 return;
             }
 
-            // A state change redraws both the stage indicator and the content view. NotApplicable
-            // means there is nothing for this wizard to show, so it leaves and hands over to the
-            // firmware update entry context instead.
+            // A state change redraws both the stage indicator and the content view. Idle (the
+            // scenario was exited) means there is nothing for this wizard to show, so it leaves and
+            // hands over to the firmware update entry context instead.
             if (e.PropertyName == "CurrentState")
             {
-                if (_firmwareUpdateService.CurrentState == FirmwareUpdateState.NotApplicable)
+                if (_firmwareUpdateService.CurrentState == FirmwareUpdateState.Idle)
                 {
                     LeaveContext();
                     NavigateToContext(ContextKeys.FirmwareUpdateEntry);
@@ -586,12 +586,12 @@ namespace PRIRONOR.DaVinci.Gui
                     ShowContentAccordingToUpdateState();
                 }
             }
-            else if (e.PropertyName == "SelectedUsbSource" && _firmwareUpdateService.CurrentState == FirmwareUpdateState.SourceSelection)
+            else if (e.PropertyName == "SelectedUsbSource" && _firmwareUpdateService.CurrentState == FirmwareUpdateState.SelectingSource)
             {
                 // A null or empty source name counts as no selection.
                 IsNextEnabled = !string.IsNullOrEmpty(_firmwareUpdateService.SelectedUsbSource);
             }
-            else if (e.PropertyName == "SelectedPackage" && _firmwareUpdateService.CurrentState == FirmwareUpdateState.PackageSelection)
+            else if (e.PropertyName == "SelectedPackage" && _firmwareUpdateService.CurrentState == FirmwareUpdateState.SelectingPackage)
             {
                 IsNextEnabled = _firmwareUpdateService.SelectedPackage != null;
             }
@@ -693,26 +693,26 @@ namespace PRIRONOR.DaVinci.Gui
 
             switch (currentState)
             {
-                case FirmwareUpdateState.SourceSelection:
-                case FirmwareUpdateState.Initializing:
-                case FirmwareUpdateState.SourceError:
+                case FirmwareUpdateState.SelectingSource:
+                case FirmwareUpdateState.ScanningSource:
+                case FirmwareUpdateState.SourceRemoved:
                     selectedStageNumber = 1;
                     break;
 
-                case FirmwareUpdateState.PackageSelection:
+                case FirmwareUpdateState.SelectingPackage:
                     selectedStageNumber = 2;
                     break;
 
-                case FirmwareUpdateState.RollbackListing:
-                case FirmwareUpdateState.Incompatibility:
-                case FirmwareUpdateState.LegalForTrade:
+                case FirmwareUpdateState.ConfirmingManualRollback:
+                case FirmwareUpdateState.SoftwareIncompatibilityDetectedAfterReplacement:
+                case FirmwareUpdateState.LegalForTradeIncompatibilityDetectedAfterReplacement:
                     selectedStageNumber = 1;
                     break;
 
                 // These states are only expected in the manual installation and manual rollback
                 // scenarios. Any other scenario throws.
-                case FirmwareUpdateState.RollbackCancelling:
-                case FirmwareUpdateState.ApplyingConfirmation:
+                case FirmwareUpdateState.CheckingPackage:
+                case FirmwareUpdateState.PackageChecked:
                     switch (currentScenario)
                     {
                         case FirmwareUpdateScenario.ManualInstallation:
@@ -729,9 +729,9 @@ namespace PRIRONOR.DaVinci.Gui
 
                     break;
 
-                case FirmwareUpdateState.ApplyingStarted:
-                case FirmwareUpdateState.PackageError:
-                case FirmwareUpdateState.ProcessError:
+                case FirmwareUpdateState.TransferringPackage:
+                case FirmwareUpdateState.PackageValidationFailed:
+                case FirmwareUpdateState.ExtractingUpdater:
                     switch (currentScenario)
                     {
                         case FirmwareUpdateScenario.ManualInstallation:
@@ -748,7 +748,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                     break;
 
-                case FirmwareUpdateState.ApplyingGoingBack:
+                case FirmwareUpdateState.ExecutingFirstRun:
                     switch (currentScenario)
                     {
                         case FirmwareUpdateScenario.AutomaticInstallation:
@@ -770,11 +770,11 @@ namespace PRIRONOR.DaVinci.Gui
 
                     break;
 
-                case FirmwareUpdateState.ApplyingCancelled:
+                case FirmwareUpdateState.ConfirmingAutomaticInstallationAfterReplacement:
                     selectedStageNumber = 1;
                     break;
 
-                case FirmwareUpdateState.RollbackGoingBack:
+                case FirmwareUpdateState.InstallingDeviceSoftware:
                     switch (currentScenario)
                     {
                         case FirmwareUpdateScenario.AutomaticInstallation:
@@ -802,7 +802,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 // Completion checking is valid only for the manual installation scenarios, where
                 // it is stage 4 of 5.
-                case FirmwareUpdateState.ApplyingCompletionChecking:
+                case FirmwareUpdateState.InstallationFinished:
                     switch (currentScenario)
                     {
                         case FirmwareUpdateScenario.ManualInstallation:
@@ -816,7 +816,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                     break;
 
-                case FirmwareUpdateState.ApplyingFinished:
+                case FirmwareUpdateState.ConfirmingInstallationFinish:
                     switch (currentScenario)
                     {
                         case FirmwareUpdateScenario.AutomaticInstallation:
@@ -862,24 +862,24 @@ namespace PRIRONOR.DaVinci.Gui
 
             switch (_firmwareUpdateService.CurrentState)
             {
-                case FirmwareUpdateState.SourceSelection:
+                case FirmwareUpdateState.SelectingSource:
                     contentView = ViewKeys.FirmwareUpdateUsbSourceList;
                     SetActionButtonsSelectingState();
                     break;
 
-                case FirmwareUpdateState.Initializing:
+                case FirmwareUpdateState.ScanningSource:
                     contentView = ViewKeys.FirmwareUpdateProgress;
                     // Busy states without a cancellable operation hide Cancel as well as Back and
                     // Exit.
                     SetActionButtonsBusyState(false);
                     break;
 
-                case FirmwareUpdateState.PackageSelection:
+                case FirmwareUpdateState.SelectingPackage:
                     contentView = ViewKeys.FirmwareUpdatePackageList;
                     SetActionButtonsSelectingState();
                     break;
 
-                case FirmwareUpdateState.RollbackListing:
+                case FirmwareUpdateState.ConfirmingManualRollback:
                     contentView = ViewKeys.FirmwareUpdateRollback;
                     SetActionButtonsIdleState(true);
                     // Rollback is possible only when a previous package exists. With none, Next
@@ -887,12 +887,12 @@ namespace PRIRONOR.DaVinci.Gui
                     IsNextEnabled = _firmwareUpdateService.PreviousPackage != null;
                     break;
 
-                case FirmwareUpdateState.RollbackCancelling:
+                case FirmwareUpdateState.CheckingPackage:
                     contentView = ViewKeys.FirmwareUpdateProgress;
                     SetActionButtonsBusyState(false);
                     break;
 
-                case FirmwareUpdateState.ApplyingConfirmation:
+                case FirmwareUpdateState.PackageChecked:
                     contentView = ViewKeys.FirmwareUpdatePackageDetails;
                     SetActionButtonsIdleState(true);
 
@@ -909,27 +909,27 @@ namespace PRIRONOR.DaVinci.Gui
                     ShowGwpIncompatibilityMessageIfRequired();
                     break;
 
-                case FirmwareUpdateState.ApplyingStarted:
+                case FirmwareUpdateState.TransferringPackage:
                     contentView = ViewKeys.FirmwareUpdateProgress;
                     SetActionButtonsBusyState(true);
                     break;
 
-                case FirmwareUpdateState.PackageError:
+                case FirmwareUpdateState.PackageValidationFailed:
                     contentView = ViewKeys.FirmwareUpdateValidationError;
                     SetActionButtonsSelectingState();
                     break;
 
-                case FirmwareUpdateState.SourceError:
+                case FirmwareUpdateState.SourceRemoved:
                     contentView = ViewKeys.FirmwareUpdateSourceError;
                     SetActionButtonsSelectingState();
                     break;
 
-                case FirmwareUpdateState.ProcessError:
+                case FirmwareUpdateState.ExtractingUpdater:
                     contentView = ViewKeys.FirmwareUpdateProgress;
                     SetActionButtonsBusyState(false);
                     break;
 
-                case FirmwareUpdateState.Incompatibility:
+                case FirmwareUpdateState.SoftwareIncompatibilityDetectedAfterReplacement:
                     contentView = ViewKeys.FirmwareUpdateIncompatibility;
                     // Incompatibility and legal-for-trade block the update. Back is hidden and
                     // Next is forced off, so only Exit remains.
@@ -937,26 +937,26 @@ namespace PRIRONOR.DaVinci.Gui
                     IsNextEnabled = false;
                     break;
 
-                case FirmwareUpdateState.LegalForTrade:
+                case FirmwareUpdateState.LegalForTradeIncompatibilityDetectedAfterReplacement:
                     contentView = ViewKeys.FirmwareUpdateLegalForTrade;
                     SetActionButtonsIdleState(false);
                     IsNextEnabled = false;
                     break;
 
-                case FirmwareUpdateState.ApplyingCancelled:
+                case FirmwareUpdateState.ConfirmingAutomaticInstallationAfterReplacement:
                     contentView = ViewKeys.FirmwareUpdateConfirmation;
                     SetActionButtonsIdleState(false);
                     break;
 
-                case FirmwareUpdateState.ApplyingGoingBack:
-                case FirmwareUpdateState.RollbackGoingBack:
+                case FirmwareUpdateState.ExecutingFirstRun:
+                case FirmwareUpdateState.InstallingDeviceSoftware:
                     contentView = ViewKeys.FirmwareUpdateProgress;
                     SetActionButtonsBusyState(false);
                     break;
 
                 // While completion is being checked, only Next is available. Exit, Back, Cancel
                 // and Confirm are all withheld.
-                case FirmwareUpdateState.ApplyingCompletionChecking:
+                case FirmwareUpdateState.InstallationFinished:
                     contentView = ViewKeys.FirmwareUpdateProgress;
                     IsExitEnabled = false;
                     IsBackVisible = false;
@@ -967,7 +967,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 // The finished state offers Exit and Confirm only. For the automatic installation,
                 // the timer call below turns those off again and leaves by itself.
-                case FirmwareUpdateState.ApplyingFinished:
+                case FirmwareUpdateState.ConfirmingInstallationFinish:
                     contentView = ViewKeys.FirmwareUpdatePackageDetails;
                     IsExitEnabled = true;
                     IsBackVisible = false;

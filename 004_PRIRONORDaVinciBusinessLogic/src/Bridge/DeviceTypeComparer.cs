@@ -9,7 +9,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Bridge
 	/// <summary>
 	/// Gives each DeviceType its index in a fixed list. Compare returns second minus first, so
 	/// sorting goes from the end of the list to the start, with Undefined first and SyringePump
-	/// last.
+	/// last (device types after the list come before them).
 	/// </summary>
 	class DeviceTypeComparer : IComparer<DeviceType>
 	{
@@ -42,24 +42,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Bridge
 				DeviceType.Undefined,
 			};
 
-			// Every enum value must appear in the list. If one is missing, the static constructor
-			// throws, and the comparer fails with a TypeInitializationException on first use.
+			// The balance's own device types (the Magnus, Precious and Modulus devices) are not in
+			// the list; they rank after it, by their value. A value with two names is taken once.
 			foreach (var deviceType in EnumHelper.GetValues<DeviceType>())
 			{
 				int pos = deviceTypeOrder.IndexOf(deviceType);
-				if (pos < 0)
-				{
-					throw new InvalidOperationException("Missing device type in order definition: " + deviceType);
-				}
-
-				DeviceTypeMap.Add(deviceType, pos);
+				DeviceTypeMap[deviceType] = pos >= 0 ? pos : deviceTypeOrder.Count + (int)deviceType;
 			}
 		}
 
 		public int Compare(DeviceType deviceType1, DeviceType deviceType2)
 		{
-			// Indexes run from 0 to 17, so the checked subtraction stays between -17 and 17. For
-			// example, Undefined (17) against SyringePump (0) gives -17, so Undefined sorts first.
+			// For example, Undefined (17) against SyringePump (0) gives -17, so Undefined sorts
+			// first; a device type after the list sorts before Undefined.
 			return checked(DeviceTypeMap[deviceType2] - DeviceTypeMap[deviceType1]);
 		}
 	}

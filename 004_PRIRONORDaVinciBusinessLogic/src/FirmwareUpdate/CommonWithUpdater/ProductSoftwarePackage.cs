@@ -205,13 +205,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.FirmwareUpdate.CommonWithUpdater
 
             var cryptographyService = OperatingSystemServicesLocator.Current.GetInstance<ICryptographyService>();
             var securityStatus = cryptographyService.AnalyzeSecurityStatus(CryptoStoreType.public_store);
-            if (securityStatus == SecurityStatus.NothingInstalled || securityStatus == SecurityStatus.Unknown)
+            if (securityStatus == SecurityStatus.Disabled || securityStatus == SecurityStatus.None)
             {
                 Log.InfoFormat("No validation: securityStatus={0}", securityStatus);
                 return true;
             }
 
-            if (securityStatus == SecurityStatus.Damaged)
+            if (securityStatus == SecurityStatus.Corrupt)
             {
                 Log.Error("Validation error: Cryptography status is corrupt");
                 return false;
