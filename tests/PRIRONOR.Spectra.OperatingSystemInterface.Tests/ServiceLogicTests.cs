@@ -36,7 +36,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface.Tests
             var service = new CryptographyService();
 
             Assert.Throws<InvalidOperationException>(() => service.AnalyzeSecurityStatus(CryptoStoreType.Mandatory));
-            Assert.Equal(SecurityStatus.NotAvailable, service.AnalyzeSecurityStatus(CryptoStoreType.DeviceUpdate));
+            Assert.Equal(SecurityStatus.Disabled, service.AnalyzeSecurityStatus(CryptoStoreType.DeviceUpdate));
             Assert.Null(service.OpenSession(CryptoStoreType.DeviceUpdate));
         }
 
