@@ -20,7 +20,9 @@
  * touching a text box or pressing a button or hard key on the view. Lines on standard input drive
  * them (read once the startup callback has returned, each taken when the view is idle):
  *   press <CommandName>        touches the button bound to that command, on the view shown last
- *                              whose data context has it
+ *                              whose data context has it (a dotted name is a binding path:
+ *                              press PrimaryWorkactionViewModel.Command); the button of XCommand is
+ *                              disabled while the bag's IsXEnabled is false
  *   type <BoundProperty> <text> touches that text box on the view shown last, types the text and
  *                              confirms it; a path Part.Property names a property of the view model
  *                              that Part holds (on the view shown last that has Part)
@@ -30,8 +32,10 @@
  *                              property holds (a part of the view bound to it)
  *   check <BoolProperty>       touches the toggle or radio button bound to that bool property
  *                              (on the view shown last whose data context has it): it becomes true
+ *   toggle <BoolProperty>      touches the check box bound to that bool property: it flips
  *   select <ListProperty> <n>  touches the n-th item (from 1) of the list bound to that collection
- *                              property: its IsChecked or IsSelected becomes true
+ *                              property: its IsChecked and IsSelected become true where its
+ *                              template binds both, else the list selects it alone (IsSelected)
  *   key <HardKey>              presses a hard key: runs <HardKey>Command of the main page
  *   quit                       closes the renderer (exit code 0)
  * A line is taken once a view has been shown and the views have not changed for a moment, as a
@@ -57,6 +61,7 @@
 #define S_FALSE 1
 #define E_FAIL ((int)0x80004005)
 #define E_INVALIDARG ((int)0x80070057)
+#define E_ACCESSDENIED ((int)0x80070005)
 #define E_OUTOFMEMORY ((int)0x8007000E)
 #define REGDB_E_CLASSNOTREG ((int)0x80040154)
 
@@ -1130,12 +1135,82 @@ EXPORT int XamlBridgeStandInTouchTextBox(void *element, const char *boundPropert
     return raiseEvent(e, "TextBoxActivated", &model, &type, &tag);
 }
 
-/* A press on a button whose command is bound to the named command of the element's bag. */
+/* A press on a button whose command is bound to the named command of the element's bag; a dotted
+ * name is a binding path through bag properties ("PrimaryWorkactionViewModel.Command"). */
 EXPORT int XamlBridgeStandInPressButton(void *element, const char *commandName)
 {
     Bag *bag = element ? effectiveDataContext(element) : NULL;
     if (!bag || !commandName || !g.command) return fail(E_INVALIDARG, "The button is not bound to a bag command.");
+    for (const char *dot; (dot = strchr(commandName, '.')) != NULL; commandName = dot + 1) {
+        char *name = strndup(commandName, (size_t)(dot - commandName));
+        XRValue inner = { 0 };
+        bag = bagGet(bag, name, &inner) == S_OK && inner.type == XR_BAG ? inner.p : NULL;
+        free(name);
+        valueClear(&inner);
+        if (!bag) return fail(E_INVALIDARG, "The binding path does not lead to a bag.");
+    }
+    /* The button of XCommand is enabled by the bag's IsXEnabled where the bag has one; a disabled
+     * button does not react to a touch. */
+    size_t length = strlen(commandName);
+    if (length > 7 && strcmp(commandName + length - 7, "Command") == 0) {
+        char enabled[256];
+        XRValue on = { 0 };
+        snprintf(enabled, sizeof enabled, "Is%.*sEnabled", (int)(length - 7), commandName);
+        int disabled = bagGet(bag, enabled, &on) == S_OK && on.type == XR_BOOL && !on.i;
+        valueClear(&on);
+        if (disabled) return fail(E_ACCESSDENIED, "The button is disabled.");
+    }
     return g.command(bag->type->managed, bag->managed, commandName, NULL);
+}
+
+/* Writes a bool to a bag property, as a bound box or list item does when touched. */
+static int bagSetBool(Bag *bag, const char *name, int on)
+{
+    XRValue value = { XR_BOOL, on, 0, NULL, NULL };
+    return g.setValue(bag->type->managed, bag->managed, name, 0, &value);
+}
+
+/* A touch on a check box or radio button bound to a bool bag property: the box flips the value and
+ * writes it to the property. */
+EXPORT int XamlBridgeStandInToggleBox(void *element, const char *boundProperty)
+{
+    Element *e = element;
+    Bag *bag = e ? effectiveDataContext(e) : NULL;
+    XRValue current = { 0 };
+    if (!bag || !boundProperty || !g.setValue || bagGet(bag, boundProperty, &current) != S_OK || current.type != XR_BOOL) {
+        valueClear(&current);
+        return fail(E_INVALIDARG, "The box is not bound to a bool bag property.");
+    }
+    int on = !current.i, hr = bagSetBool(bag, boundProperty, on);
+    XRValue value = { XR_BOOL, on, 0, NULL, NULL };
+    valueClear(&current);
+    if (hr == S_OK) propSet(e, boundProperty, &value);
+    return hr;
+}
+
+/* A touch on the given item (counted from 1) of a list bound to a collection bag property: as a
+ * single-selection list box, the list unselects the item selected before and selects the touched
+ * one (the items' IsSelected). */
+EXPORT int XamlBridgeStandInSelectItem(void *element, const char *boundCollection, int number)
+{
+    Element *e = element;
+    Bag *bag = e ? effectiveDataContext(e) : NULL;
+    XRValue list = { 0 };
+    if (!bag || !boundCollection || !g.setValue || bagGet(bag, boundCollection, &list) != S_OK || list.type != XR_ENUMERABLE || !list.p) {
+        valueClear(&list);
+        return fail(E_INVALIDARG, "The list is not bound to a collection bag property.");
+    }
+    Collection *c = list.p;
+    valueClear(&list);
+    if (number < 1 || number > c->count || c->items[number - 1].type != XR_BAG || !c->items[number - 1].p)
+        return fail(E_FAIL, "The list has no such item.");
+    for (int i = 0; i < c->count; i++) {
+        XRValue selected = { 0 };
+        if (i != number - 1 && c->items[i].type == XR_BAG && c->items[i].p && bagGet(c->items[i].p, "IsSelected", &selected) == S_OK
+            && selected.type == XR_BOOL && selected.i) bagSetBool(c->items[i].p, "IsSelected", 0);
+        valueClear(&selected);
+    }
+    return bagSetBool(c->items[number - 1].p, "IsSelected", 1);
 }
 
 /* A hard key bound to the named command of the element's bag (no element: no command). */
@@ -1248,6 +1323,32 @@ static int selectItem(const char *listProperty, int number)
     return hr == S_OK ? g.setValue(bag->type->managed, bag->managed, "IsSelected", 0, &yes) : hr;
 }
 
+/* A touch on a button or box of the views the frames show: the view shown last first, then the
+ * views shown before it, until one has the command or property (a button of the menu or header
+ * stays touchable while a later view shows in another frame). */
+static int touchShownViews(int (*touch)(void *, const char *), const char *name)
+{
+    long before = -1;
+    int hr = fail(E_INVALIDARG, "No view is shown.");
+    for (;;) {
+        Element *frame = NULL;
+        for (Element *e = g.liveElements; e; e = e->nextLive)
+            if (e->content && (before < 0 || e->shownAt < before) && (!frame || e->shownAt > frame->shownAt)) frame = e;
+        if (!frame) return hr;
+        before = frame->shownAt;
+        hr = touch(frame->content, name);
+        if (hr != E_FAIL && hr != E_INVALIDARG) return hr;
+    }
+}
+
+/* The item number of the select line being run. */
+static int selectNumber;
+
+static int touchItem(void *element, const char *boundCollection)
+{
+    return XamlBridgeStandInSelectItem(element, boundCollection, selectNumber);
+}
+
 /* One input line, on the UI thread. */
 static void runInput(char *line)
 {
@@ -1264,8 +1365,12 @@ static void runInput(char *line)
         hr = showValue(arg, rest);
     } else if (strcmp(verb, "check") == 0 && arg && view) {
         hr = checkToggle(arg);
+    } else if (strcmp(verb, "toggle") == 0 && arg && view) {
+        hr = touchShownViews(XamlBridgeStandInToggleBox, arg);
     } else if (strcmp(verb, "select") == 0 && arg && view) {
-        hr = selectItem(arg, atoi(rest));
+        selectNumber = atoi(rest);
+        hr = selectItem(arg, selectNumber);
+        if (hr != S_OK) hr = touchShownViews(touchItem, arg);
     } else if (strcmp(verb, "type") == 0 && arg && view) {
         char part[256];
         XRValue holder;
