@@ -17,10 +17,15 @@
  * name under the same host gives the same element.
  * Output: each view a frame shows prints "[view] <frame>: <view type>" on stderr.
  * Input: there is no touch screen; the XamlBridgeStandIn* functions at the end stand for a user
- * touching a text box or pressing a button or hard key on the view. Lines on standard input drive
- * them (read once the startup callback has returned, each taken when the view is idle):
- *   press <CommandName>        runs that command of the data context of the view shown last
+ * touching a text box or a list item or pressing a button or hard key on the view. Lines on
+ * standard input drive them (read once the startup callback has returned, each taken when the
+ * view is idle):
+ *   press <CommandName>        runs that command of the data context of the view shown last (or,
+ *                              if it has none, of the latest view shown before it that has it);
+ *                              <Nested>.<CommandName> runs the command of a nested data context
  *   type <BoundProperty> <text> touches that text box, types the text and confirms it
+ *   select <List> <label>      touches the item with that label in that list (a collection of the
+ *                              data context of the view shown last)
  *   key <HardKey>              presses a hard key: runs <HardKey>Command of the main page
  *   quit                       closes the renderer (exit code 0)
  * A line is taken once a view has been shown and the views have not changed for a moment, as a
@@ -1097,12 +1102,47 @@ EXPORT int XamlBridgeStandInTouchTextBox(void *element, const char *boundPropert
     return raiseEvent(e, "TextBoxActivated", &model, &type, &tag);
 }
 
-/* A press on a button whose command is bound to the named command of the element's bag. */
+/* A press on a button whose command is bound to the named command of the element's bag; a path
+ * "Nested.Command" reaches the command through the nested bag, as a binding path does. */
 EXPORT int XamlBridgeStandInPressButton(void *element, const char *commandName)
 {
     Bag *bag = element ? effectiveDataContext(element) : NULL;
     if (!bag || !commandName || !g.command) return fail(E_INVALIDARG, "The button is not bound to a bag command.");
-    return g.command(bag->type->managed, bag->managed, commandName, NULL);
+    char *path = strdup(commandName), *name = path, *dot;
+    while (bag && (dot = strchr(name, '.'))) {
+        XRValue nested;
+        *dot = 0;
+        bagGet(bag, name, &nested);
+        bag = nested.type == XR_BAG ? nested.p : NULL;
+        valueClear(&nested);
+        name = dot + 1;
+    }
+    int hr = bag ? g.command(bag->type->managed, bag->managed, name, NULL) : fail(E_FAIL, "The view has no such button.");
+    free(path);
+    return hr;
+}
+
+/* A touch on a list item: the item of the named collection of the element's bag whose Label is
+ * the text takes IsSelected (a check-box item: IsChecked) as true. */
+EXPORT int XamlBridgeStandInSelectItem(void *element, const char *collectionProperty, const char *label)
+{
+    Bag *bag = element ? effectiveDataContext(element) : NULL;
+    XRValue items, text, yes = { XR_BOOL, 1, 0, NULL, NULL };
+    if (!bag || !collectionProperty || !label || !g.setValue) return fail(E_INVALIDARG, "The list is not bound to a bag collection.");
+    bagGet(bag, collectionProperty, &items);
+    Collection *c = items.type == XR_ENUMERABLE ? items.p : NULL;
+    valueClear(&items);
+    for (int i = 0; c && i < c->count; i++) {
+        Bag *item = c->items[i].type == XR_BAG ? c->items[i].p : NULL;
+        if (!item) continue;
+        bagGet(item, "Label", &text);
+        int match = text.s && strcmp(text.s, label) == 0;
+        valueClear(&text);
+        if (!match) continue;
+        int hr = g.setValue(item->type->managed, item->managed, "IsSelected", 0, &yes);
+        return hr == S_OK ? hr : g.setValue(item->type->managed, item->managed, "IsChecked", 0, &yes);
+    }
+    return fail(E_INVALIDARG, "The list has no item with that label.");
 }
 
 /* A hard key bound to the named command of the element's bag (no element: no command). */
@@ -1113,13 +1153,27 @@ EXPORT int XamlBridgeStandInPressHardKey(void *element, const char *commandName,
     return g.keyCommand(bag ? bag->type->managed : NULL, bag ? bag->managed : NULL, commandName, 1, keyId);
 }
 
-/* The view that a frame took last and still shows. */
-static Element *lastShownView(void)
+/* The view that a frame took last (before the given time) and still shows. */
+static Element *lastShownView(long before)
 {
     Element *frame = NULL;
     for (Element *e = g.liveElements; e; e = e->nextLive)
-        if (e->content && (!frame || e->shownAt > frame->shownAt)) frame = e;
+        if (e->content && e->shownAt < before && (!frame || e->shownAt > frame->shownAt)) frame = e;
     return frame ? frame->content : NULL;
+}
+
+/* A press on a button of the views shown: the view shown last has the first go, then the views
+ * shown before it (the screen shows them side by side), until one has the command. */
+static int pressShownButton(const char *commandName)
+{
+    int hr = E_FAIL;
+    Element *view = lastShownView(g.shownCount + 1);
+    while (view && hr == E_FAIL) {
+        long shownAt = view->parent ? view->parent->shownAt : 0; /* the press may close the view */
+        hr = XamlBridgeStandInPressButton(view, commandName);
+        view = lastShownView(shownAt);
+    }
+    return hr;
 }
 
 /* One input line, on the UI thread. */
@@ -1127,13 +1181,13 @@ static void runInput(char *line)
 {
     char *save = NULL, *verb = strtok_r(line, " ", &save), *arg = verb ? strtok_r(NULL, " ", &save) : NULL;
     char *rest = save && *save ? save : "";
-    Element *view = lastShownView();
+    Element *view = lastShownView(g.shownCount + 1);
     int hr = S_OK, handled = 0;
     if (!verb) return;
     if (strcmp(verb, "quit") == 0 && !arg) {
         XamlBridgeShutdown(0);
     } else if (strcmp(verb, "press") == 0 && arg && view) {
-        hr = XamlBridgeStandInPressButton(view, arg);
+        hr = pressShownButton(arg);
     } else if (strcmp(verb, "type") == 0 && arg && view) {
         hr = XamlBridgeStandInTouchTextBox(view, arg, "Alphanumeric");
         if (hr == S_OK && g.textBox == view) {
@@ -1142,6 +1196,8 @@ static void runInput(char *line)
             if (hr == S_OK && !handled) hr = fail(E_INVALIDARG, "The text was not taken.");
             if (g.textBox == view) XamlBridgeViewKeyboardSetEditState(EDIT_CANCELED);
         }
+    } else if (strcmp(verb, "select") == 0 && arg && *rest && view) {
+        hr = XamlBridgeStandInSelectItem(view, arg, rest);
     } else if (strcmp(verb, "key") == 0 && arg) {
         char command[256];
         Element *mainPage = findByName(g.root, "MainPage");
