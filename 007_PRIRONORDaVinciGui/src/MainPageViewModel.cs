@@ -575,7 +575,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void HandleAddResultCommand()
         {
-            CommandService.Execute(Key.Result, RequestSource.Gui);
+            CommandService.Execute(Key.AddResult, RequestSource.Gui);
         }
 
         /// <summary>

@@ -550,7 +550,7 @@ namespace PRIRONOR.DaVinci.Gui
             var printJobGuiService = ServiceLocator.Default.GetInstance<IPrintJobGuiService>();
             // Throws if invoked after leaving the context, since both fields used here are
             // released then.
-            printJobGuiService.Print(PrinterCategory.Label, () =>
+            printJobGuiService.Print(PrinterCategory.Report, () =>
                 printService.PrintReport(new SystemSettingsReport(new SystemSettingsReportDataAdapter(_optionalModuleProviders), readOnlystaticDetectionService)));
         }
 

@@ -50,6 +50,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
         Key7,
         Key8,
         LightKey,
-        Result,
     }
 }

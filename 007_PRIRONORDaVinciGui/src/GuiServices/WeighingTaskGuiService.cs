@@ -178,7 +178,11 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices {
         public void CompleteTask() {
             var busyIndicatorId = _busyIndicatorService.Show();
             _businessWorker.DoTask(() => {
-                var preventionReason = _weighingTaskApplicationFacade.StartCompleteTask(() => _busyIndicatorService.Hide(busyIndicatorId));
+                var preventionReason = _weighingTaskApplicationFacade.StartCompleteTask(() => {
+                    _busyIndicatorService.Hide(busyIndicatorId);
+                    // The task waits in completion until the popup finishes or cancels it.
+                    OnGui(() => _navigationRoot.NavigateToContext(ScopeKeys.Dialog, ContextKeys.PopupTaskCompletion));
+                });
                 if (preventionReason.HasValue) {
                     _busyIndicatorService.Hide(busyIndicatorId);
                 }

@@ -177,6 +177,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
 
                     SetDal(peripheral);
                     _peripherals.Add(peripheral);
+
+                    // A network peripheral has no plug event: it is connected when the manager starts.
+                    if (peripheral is INetworkPeripheral)
+                    {
+                        _businessWorker.DoTask(() => peripheral.Reconnect());
+                    }
                 }
 
                 _monitor.UsbDevicePlugged += OnUsbDevicePlugged;

@@ -51,6 +51,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.FlyInGuiService
 
             _isStarted = true;
             _applicationGuiStateProvider.PropertyChanged += OnApplicationGuiStateProviderPropertyChanged;
+            _flyInGuiService.PropertyChanged += OnFlyInGuiServicePropertyChanged;
             UpdateFlyInLayer();
         }
 
@@ -67,6 +68,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.FlyInGuiService
             {
                 _isStarted = false;
                 _applicationGuiStateProvider.PropertyChanged -= OnApplicationGuiStateProviderPropertyChanged;
+                _flyInGuiService.PropertyChanged -= OnFlyInGuiServicePropertyChanged;
             }
         }
 
@@ -75,6 +77,31 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.FlyInGuiService
             if (e.PropertyName == "IsLabXViewNavigated" || string.IsNullOrEmpty(e.PropertyName))
             {
                 UpdateFlyInLayer();
+            }
+        }
+
+        /// <summary>
+        /// A standalone fly-in that opens shows its frame and its standalone content (the LabX screens
+        /// navigate their fly-ins themselves).
+        /// </summary>
+        private void OnFlyInGuiServicePropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (_applicationGuiStateProvider.IsLabXViewNavigated || _daVinciApplication.OperationState == OperationState.LabX)
+            {
+                return;
+            }
+
+            if (e.PropertyName == "IsLeftFlyInShown" && _flyInGuiService.IsLeftFlyInShown)
+            {
+                _flyInGuiService.ShowFlyIn(FlyInPosition.Left, FlyInType.Standalone, _flyInGuiService.LeftFlyInState);
+            }
+            else if (e.PropertyName == "IsTopFlyInShown" && _flyInGuiService.IsTopFlyInShown)
+            {
+                _flyInGuiService.ShowFlyIn(FlyInPosition.Top, FlyInType.Standalone, _flyInGuiService.TopFlyInState);
+            }
+            else if (e.PropertyName == "IsRightFlyInShown" && _flyInGuiService.IsRightFlyInShown)
+            {
+                _flyInGuiService.ShowFlyIn(FlyInPosition.Right, FlyInType.Standalone, _flyInGuiService.RightFlyInState);
             }
         }
 
