@@ -35,7 +35,8 @@
  *   toggle <BoolProperty>      touches the check box bound to that bool property: it flips
  *   select <ListProperty> <n>  touches the n-th item (from 1) of the list bound to that collection
  *                              property: its IsChecked and IsSelected become true where its
- *                              template binds both, else the list selects it alone (IsSelected)
+ *                              template binds both, else the list selects it alone (IsSelected);
+ *                              select <ListProperty> <label> touches the item with that Label
  *   key <HardKey>              presses a hard key: runs <HardKey>Command of the main page
  *   quit                       closes the renderer (exit code 0)
  * A line is taken once a view has been shown and the views have not changed for a moment, as a
@@ -1341,6 +1342,26 @@ static int touchShownViews(int (*touch)(void *, const char *), const char *name)
     }
 }
 
+/* A touch on the item of a list whose Label is the text: it takes IsSelected (a check-box item:
+ * IsChecked) as true. */
+static int selectLabeledItem(const char *listProperty, const char *label)
+{
+    XRValue list, text, yes = { XR_BOOL, 1, 0, NULL, NULL };
+    if (!viewWithValue(listProperty, XR_ENUMERABLE, &list)) return fail(E_INVALIDARG, "No view shows a list bound to that property.");
+    Collection *c = list.p;
+    valueClear(&list);
+    for (int i = 0; c && i < c->count; i++) {
+        Bag *item = c->items[i].type == XR_BAG ? c->items[i].p : NULL;
+        if (!item || bagGet(item, "Label", &text) != S_OK) { if (item) valueClear(&text); continue; }
+        int match = text.s && strcmp(text.s, label) == 0;
+        valueClear(&text);
+        if (!match) continue;
+        int hr = g.setValue(item->type->managed, item->managed, "IsSelected", 0, &yes);
+        return hr == S_OK ? hr : g.setValue(item->type->managed, item->managed, "IsChecked", 0, &yes);
+    }
+    return fail(E_INVALIDARG, "The list has no item with that label.");
+}
+
 /* The item number of the select line being run. */
 static int selectNumber;
 
@@ -1369,8 +1390,8 @@ static void runInput(char *line)
         hr = touchShownViews(XamlBridgeStandInToggleBox, arg);
     } else if (strcmp(verb, "select") == 0 && arg && view) {
         selectNumber = atoi(rest);
-        hr = selectItem(arg, selectNumber);
-        if (hr != S_OK) hr = touchShownViews(touchItem, arg);
+        hr = selectNumber > 0 ? selectItem(arg, selectNumber) : selectLabeledItem(arg, rest);
+        if (hr != S_OK && selectNumber > 0) hr = touchShownViews(touchItem, arg);
     } else if (strcmp(verb, "type") == 0 && arg && view) {
         char part[256];
         XRValue holder;

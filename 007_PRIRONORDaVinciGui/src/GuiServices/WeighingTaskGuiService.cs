@@ -180,8 +180,9 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices {
             var busyIndicatorId = _busyIndicatorService.Show();
             _businessWorker.DoTask(() => {
                 var preventionReason = _weighingTaskApplicationFacade.StartCompleteTask(() => {
-                    ServiceLock.Instance.DoSafe(_weighingTaskApplicationFacade.FinishCompleteAndStartTask);
                     _busyIndicatorService.Hide(busyIndicatorId);
+                    // The task waits in completion until the popup finishes or cancels it.
+                    OnGui(() => _navigationRoot.NavigateToContext(ScopeKeys.Dialog, ContextKeys.PopupTaskCompletion));
                 });
                 if (preventionReason.HasValue) {
                     _busyIndicatorService.Hide(busyIndicatorId);
