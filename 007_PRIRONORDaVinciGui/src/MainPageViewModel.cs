@@ -80,6 +80,12 @@ namespace PRIRONOR.DaVinci.Gui
             PowerOnCommand = new RelayCommand(HandlePowerOnCommand);
             AddResultCommand = new RelayCommand(HandleAddResultCommand);
 
+            // The production terminal has neither key configurators nor the application service.
+            if (_productionTerminalEnabled)
+            {
+                return;
+            }
+
             _keyConfigurator = ServiceLocator.Default.GetInstance<IKeyConfigurator>("KeyConfiguratorStandalone");
             _keyConfigurator.KeyConfigurationChanged += OnKeyConfiguratorPropertyChanged;
             ServiceLocator.Default.GetInstance<IDaVinciApplication>().OperationStateChanged += HandleOperationStateChanged;

@@ -946,7 +946,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void SetupFixUnitFontSizes()
         {
-            _fixUnitFontSizes = new Dictionary<string, UnitFontSize>
+            _fixUnitFontSizes = new FixUnitFontSizeTable
                 {
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Percent), UnitFontSize.Small },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.cp_Perthousand), UnitFontSize.Small },
@@ -972,6 +972,21 @@ namespace PRIRONOR.DaVinci.Gui
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.Tola), UnitFontSize.Large },
                     { WeightUnitStringMapper.GetStringValue(WeightUnit.HongKongTael), UnitFontSize.Large }
             };
+        }
+
+        /// <summary>
+        /// The balance has no text for several of the fixed units (they all give the empty text,
+        /// which is never looked up), and ounce is listed twice: the first entry of a text is kept.
+        /// </summary>
+        private sealed class FixUnitFontSizeTable : Dictionary<String, UnitFontSize>
+        {
+            public new void Add(String unit, UnitFontSize fontSize)
+            {
+                if (!ContainsKey(unit))
+                {
+                    base.Add(unit, fontSize);
+                }
+            }
         }
 
         protected void ExecuteOnUiThread(Action invoke)

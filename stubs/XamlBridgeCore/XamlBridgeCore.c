@@ -459,8 +459,10 @@ static void *readInput(void *unused)
 
 static void startInput(void)
 {
-    inputDue.tv_sec = (time_t)1 << 40; /* nothing shown yet */
-    inputDue.tv_nsec = 0;
+    if (!g.shownCount) { /* nothing shown yet; views shown by the startup callback count */
+        inputDue.tv_sec = (time_t)1 << 40;
+        inputDue.tv_nsec = 0;
+    }
     g.inputStarted = pthread_create(&inputReader, NULL, readInput, NULL) == 0;
 }
 
