@@ -1,6 +1,9 @@
 using System;
+using System.IO;
 using System.IO.Ports;
+using System.Reflection;
 using System.Text;
+using System.Threading;
 using log4net;
 
 namespace PRIRONOR.Spectra.Communication.Serial
@@ -149,6 +152,7 @@ namespace PRIRONOR.Spectra.Communication.Serial
 		{
 			InternalPort.Open();
 			InternalPort.DiscardInBuffer();
+			WatchDataReceivedUnderMono();
 			// Necessary to flush serial-buffer of SPECTRA-device before sending local command
 			// Hack for Spectra devices with buggy firmware which never sends XOn if xon/xoff-handshake is used
 			if (InternalPort.Handshake == Handshake.XOnXOff || InternalPort.Handshake == Handshake.RequestToSendXOnXOff)
@@ -246,6 +250,42 @@ namespace PRIRONOR.Spectra.Communication.Serial
 			{
 				_dataReceived(sender, e);
 			}
+		}
+
+		/// <summary>
+		/// Mono's SerialPort never raises DataReceived on Linux. There a background thread raises it
+		/// while the port is open, each time more bytes wait to be read than after the last event.
+		/// </summary>
+		private void WatchDataReceivedUnderMono()
+		{
+			if (Type.GetType("Mono.Runtime") == null)
+			{
+				return;
+			}
+			var args = (SerialDataReceivedEventArgs) Activator.CreateInstance(typeof (SerialDataReceivedEventArgs), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] {SerialData.Chars}, null);
+			var watch = new Thread(() =>
+			{
+				try
+				{
+					for (var waiting = 0; _internalPort.IsOpen && !_disposed; Thread.Sleep(10))
+					{
+						if (_internalPort.BytesToRead > waiting)
+						{
+							OnDataReceived(_internalPort, args);
+						}
+						waiting = _internalPort.BytesToRead;
+					}
+				}
+				catch (InvalidOperationException)
+				{
+					// Closed meanwhile.
+				}
+				catch (IOException)
+				{
+					// The device is gone.
+				}
+			}) {IsBackground = true, Name = "DataReceived " + PortName};
+			watch.Start();
 		}
 
 		protected virtual void Dispose(bool disposing)

@@ -439,8 +439,8 @@ BOOL WriteMsgQueue(HANDLE h, const unsigned char *buffer, int size, int timeout,
     }
 }
 
-/* Notification registrations: the host has no terminal devices, power events or adapters to
- * report, so a registration is a handle that never produces messages. */
+/* Notification registrations: the host has no power events or adapters to report, so such a
+ * registration is a handle that never produces messages. */
 static HANDLE new_notification(void)
 {
     pthread_mutex_lock(&lock);
@@ -449,7 +449,63 @@ static HANDLE new_notification(void)
     return h;
 }
 
-HANDLE RequestDeviceNotifications(const void *device_class, HANDLE queue, BOOL all) { return new_notification(); }
+/* USB host ports: the serial (COM port) devices plugged in before power-on are those that the
+ * variable TERMINAL_USB_DEVICES names, as blank-separated entries "<device>=<VID>:<PID>[:<serial>]"
+ * with hexadecimal ids, e.g. "COM5:=0EB8:2106". A device registration of the port class that asks
+ * for all devices gets an attach message (DEVDETAIL) for each of them in its queue. */
+#define USB_DEVICES 16
+static struct { char name[64]; unsigned int vid, pid; char serial[64]; } usb_devices[USB_DEVICES];
+static int usb_device_count;
+static pthread_once_t usb_devices_read = PTHREAD_ONCE_INIT;
+static const unsigned char port_class[16] = { 0xAC, 0x95, 0x51, 0xCC, 0x49, 0xBA, 0xA0, 0x48, 0xBE, 0x17, 0xDF, 0x6D, 0x1B, 0x01, 0x73, 0xDD };
+
+static void read_usb_devices(void)
+{
+    const char *list = getenv("TERMINAL_USB_DEVICES");
+    char entry[160];
+    int used;
+    while (list != NULL && usb_device_count < USB_DEVICES && sscanf(list, " %159s%n", entry, &used) == 1) {
+        list += used;
+        char *ids = strchr(entry, '=');
+        if (ids != NULL) {
+            *ids++ = 0;
+            if (sscanf(ids, "%x:%x:%63s", &usb_devices[usb_device_count].vid, &usb_devices[usb_device_count].pid, usb_devices[usb_device_count].serial) >= 2) {
+                snprintf(usb_devices[usb_device_count++].name, sizeof usb_devices[0].name, "%s", entry);
+            }
+        }
+    }
+}
+
+/* The device manager posts the attach messages from its own thread. */
+static void *post_usb_devices(void *queue)
+{
+    for (int i = 0; i < usb_device_count; i++) {
+        /* guid 0, reserved 16, attached 20, name bytes 24, name 28 */
+        unsigned char message[28 + 2 * 64] = { 0 };
+        WCHAR name[64];
+        int32_t attached = 1, bytes = 2 * (int32_t)(strlen(usb_devices[i].name) + 1);
+        widen(usb_devices[i].name, name, 64);
+        memcpy(message, port_class, 16);
+        memcpy(message + 20, &attached, 4);
+        memcpy(message + 24, &bytes, 4);
+        memcpy(message + 28, name, (size_t)bytes);
+        WriteMsgQueue((HANDLE)queue, message, 28 + bytes, 0, 0);
+    }
+    return NULL;
+}
+
+HANDLE RequestDeviceNotifications(const void *device_class, HANDLE queue, BOOL all)
+{
+    HANDLE h = new_notification();
+    pthread_t poster;
+    pthread_once(&usb_devices_read, read_usb_devices);
+    if (h != 0 && all && usb_device_count > 0 && memcmp(device_class, port_class, 16) == 0
+        && pthread_create(&poster, NULL, post_usb_devices, (void *)queue) == 0) {
+        pthread_detach(poster);
+    }
+    return h;
+}
+
 BOOL StopDeviceNotifications(HANDLE h) { return CloseHandle(h); }
 HANDLE RequestPowerNotifications(HANDLE queue, int flags) { return new_notification(); }
 int StopPowerNotifications(HANDLE h) { return CloseHandle(h); }
@@ -830,9 +886,30 @@ BOOL OssPowerAudioEnabled(BOOL *enabled) { *enabled = audio_enabled; return 1; }
 BOOL OssPowerAudioEnable(void) { audio_enabled = 1; return 1; }
 BOOL OssPowerAudioDisable(void) { audio_enabled = 0; return 1; }
 
-/* ---------- OS services: USB (no USB function port on this host) ---------- */
+/* ---------- OS services: USB (the devices of TERMINAL_USB_DEVICES; no USB function port) ---------- */
 
-BOOL OssUsbGetDeviceInfo(const WCHAR *device, int *vid, int *pid, WCHAR *serial, int *size) { errno = ERROR_FILE_NOT_FOUND; return 0; }
+BOOL OssUsbGetDeviceInfo(const WCHAR *device, int *vid, int *pid, WCHAR *serial, int *size)
+{
+    char d[64];
+    narrow(device, d, sizeof d);
+    pthread_once(&usb_devices_read, read_usb_devices);
+    for (int i = 0; i < usb_device_count; i++) {
+        if (strcmp(usb_devices[i].name, d) == 0) {
+            int needed = (int)strlen(usb_devices[i].serial) + 1;
+            if (*size < needed) {
+                *size = needed;
+                errno = ERROR_INSUFFICIENT_BUFFER;
+                return 0;
+            }
+            *vid = (int)usb_devices[i].vid;
+            *pid = (int)usb_devices[i].pid;
+            widen(usb_devices[i].serial, serial, (size_t)*size);
+            return 1;
+        }
+    }
+    errno = ERROR_FILE_NOT_FOUND;
+    return 0;
+}
 BOOL OssUsbFnKeyboardIsConnected(BOOL *connected) { *connected = 0; return 1; }
 BOOL OssUsbFnWriteString(const char *data, int size) { errno = ERROR_NO_DATA; return 0; }
 

@@ -225,9 +225,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal
             }
 
             // The startup path runs at most once: only while startup has not finished, and only
-            // once the device has reached Running or Aborted. Once startup has finished, the only
-            // state change still acted on is Aborted, which tears the bridge down.
-            bool documentDeviceOnStateChangedMustRun = ((_dlcDevice.State == SerialRpcDeviceState.Aborted || _dlcDevice.State == SerialRpcDeviceState.Running) && !_dlcStartupFinished);
+            // for the change that brought the device to Running or Aborted (a Connecting change
+            // handled here after the device went on to Running does not start it a second time).
+            // Once startup has finished, the only state change still acted on is Aborted, which
+            // tears the bridge down.
+            bool documentDeviceOnStateChangedMustRun = ((args.State == SerialRpcDeviceState.Aborted || args.State == SerialRpcDeviceState.Running) && !_dlcStartupFinished);
             if (!documentDeviceOnStateChangedMustRun)
             {
                 return;
