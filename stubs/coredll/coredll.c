@@ -4,7 +4,8 @@
  * interface P/Invokes: kernel objects (events, waits, point-to-point message queues) for real,
  * time and memory from the host, and the terminal hardware (status light, backlight, GPIO, splash
  * screen, image installer) as an in-process device model that keeps its state and writes what
- * the terminal would show to stderr. Nothing here touches the host's hardware or configuration:
+ * the terminal would show to stderr. USB serial devices are those TERMINAL_USB_DEVICES names,
+ * plugged while their node exists in the current folder (see "USB" below). Nothing here touches the host's hardware or configuration:
  * reboot, factory reset and image installation are reported, not performed.
  * Failures set errno to the Win32 error code, which Mono reports as Marshal.GetLastWin32Error().
  */
@@ -90,6 +91,11 @@ typedef struct object {
     int aborted;           /* SetEvent on a queue handle releases one waiter */
     /* device */
     char device[64];
+    /* notification: the queue of a device registration of the port or USB function class, that
+     * class, and whether the registration still waits for the report of the devices present */
+    HANDLE usb_queue;
+    const unsigned char *usb_class;
+    int report_present;
 } object_t;
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
@@ -449,59 +455,107 @@ static HANDLE new_notification(void)
     return h;
 }
 
-/* USB host ports: the serial (COM port) devices plugged in before power-on are those that the
- * variable TERMINAL_USB_DEVICES names, as blank-separated entries "<device>=<VID>:<PID>[:<serial>]"
- * with hexadecimal ids, e.g. "COM5:=0EB8:2106". A device registration of the port class that asks
- * for all devices gets an attach message (DEVDETAIL) for each of them in its queue. */
+/* USB: the serial (COM port) devices that can be plugged in are those that the variable
+ * TERMINAL_USB_DEVICES names, as blank-separated entries: "<device>=<VID>:<PID>[:<serial>]" with
+ * hexadecimal ids for a device on a USB host port (port class), e.g. "COM5:=0EB8:2106", and
+ * "<device>=function" for the cable from a PC on the terminal's USB device port (USB function
+ * serial cable class), e.g. "COM4:=function". Such a device is plugged in while its node, the
+ * device name without the colon ("COM5"), exists in the current folder (the terminal root), e.g.
+ * as the link that a pseudo-terminal pair makes; it is unplugged when the node goes. The device
+ * manager (a thread here, looking every 200 ms) posts an attach or detach message (DEVDETAIL) to
+ * each device registration of the device's class, and first the devices present to one that asks
+ * for all. */
 #define USB_DEVICES 16
-static struct { char name[64]; unsigned int vid, pid; char serial[64]; } usb_devices[USB_DEVICES];
+static const unsigned char port_class[16] = { 0xAC, 0x95, 0x51, 0xCC, 0x49, 0xBA, 0xA0, 0x48, 0xBE, 0x17, 0xDF, 0x6D, 0x1B, 0x01, 0x73, 0xDD };
+static const unsigned char function_class[16] = { 0x98, 0xBA, 0xA6, 0xF8, 0x7A, 0x08, 0xAC, 0x43, 0xA9, 0xD8, 0xB7, 0xF1, 0x3C, 0x5B, 0xAE, 0x31 };
+static struct { char name[64]; unsigned int vid, pid; char serial[64]; const unsigned char *class; int present; } usb_devices[USB_DEVICES];
 static int usb_device_count;
 static pthread_once_t usb_devices_read = PTHREAD_ONCE_INIT;
-static const unsigned char port_class[16] = { 0xAC, 0x95, 0x51, 0xCC, 0x49, 0xBA, 0xA0, 0x48, 0xBE, 0x17, 0xDF, 0x6D, 0x1B, 0x01, 0x73, 0xDD };
+
+static void post_usb_device(HANDLE queue, int index, int attached)
+{
+    /* guid 0, reserved 16, attached 20, name bytes 24, name 28 */
+    unsigned char message[28 + 2 * 64] = { 0 };
+    WCHAR name[64];
+    int32_t flag = attached, bytes = 2 * (int32_t)(strlen(usb_devices[index].name) + 1);
+    widen(usb_devices[index].name, name, 64);
+    memcpy(message, usb_devices[index].class, 16);
+    memcpy(message + 20, &flag, 4);
+    memcpy(message + 24, &bytes, 4);
+    memcpy(message + 28, name, (size_t)bytes);
+    WriteMsgQueue(queue, message, 28 + bytes, 0, 0);
+}
+
+static void *watch_usb_devices(void *unused)
+{
+    for (;;) {
+        HANDLE queues[MAX_HANDLES];
+        const unsigned char *classes[MAX_HANDLES];
+        int report[MAX_HANDLES], count = 0, changed[USB_DEVICES];
+        for (int i = 0; i < usb_device_count; i++) {
+            char node[64];
+            snprintf(node, sizeof node, "%.*s", (int)strcspn(usb_devices[i].name, ":"), usb_devices[i].name);
+            int present = access(node, F_OK) == 0;
+            changed[i] = present != usb_devices[i].present;
+            usb_devices[i].present = present;
+        }
+        pthread_mutex_lock(&lock);
+        for (int i = 0; i < MAX_HANDLES; i++) {
+            if (objects[i].type == OBJ_NOTIFICATION && objects[i].usb_queue != 0) {
+                queues[count] = objects[i].usb_queue;
+                classes[count] = objects[i].usb_class;
+                report[count++] = objects[i].report_present;
+                objects[i].report_present = 0;
+            }
+        }
+        pthread_mutex_unlock(&lock);
+        for (int q = 0; q < count; q++) {
+            for (int i = 0; i < usb_device_count; i++) {
+                if (usb_devices[i].class == classes[q] && (changed[i] || (report[q] && usb_devices[i].present))) {
+                    post_usb_device(queues[q], i, usb_devices[i].present);
+                }
+            }
+        }
+        usleep(200000);
+    }
+    return unused;
+}
 
 static void read_usb_devices(void)
 {
     const char *list = getenv("TERMINAL_USB_DEVICES");
     char entry[160];
     int used;
+    pthread_t watcher;
     while (list != NULL && usb_device_count < USB_DEVICES && sscanf(list, " %159s%n", entry, &used) == 1) {
         list += used;
         char *ids = strchr(entry, '=');
         if (ids != NULL) {
             *ids++ = 0;
-            if (sscanf(ids, "%x:%x:%63s", &usb_devices[usb_device_count].vid, &usb_devices[usb_device_count].pid, usb_devices[usb_device_count].serial) >= 2) {
-                snprintf(usb_devices[usb_device_count++].name, sizeof usb_devices[0].name, "%s", entry);
+            usb_devices[usb_device_count].class = strcmp(ids, "function") == 0 ? function_class : port_class;
+            if (usb_devices[usb_device_count].class == function_class
+                || sscanf(ids, "%x:%x:%63s", &usb_devices[usb_device_count].vid, &usb_devices[usb_device_count].pid, usb_devices[usb_device_count].serial) >= 2) {
+                snprintf(usb_devices[usb_device_count++].name, sizeof usb_devices[0].name, "%.63s", entry);
             }
         }
     }
-}
-
-/* The device manager posts the attach messages from its own thread. */
-static void *post_usb_devices(void *queue)
-{
-    for (int i = 0; i < usb_device_count; i++) {
-        /* guid 0, reserved 16, attached 20, name bytes 24, name 28 */
-        unsigned char message[28 + 2 * 64] = { 0 };
-        WCHAR name[64];
-        int32_t attached = 1, bytes = 2 * (int32_t)(strlen(usb_devices[i].name) + 1);
-        widen(usb_devices[i].name, name, 64);
-        memcpy(message, port_class, 16);
-        memcpy(message + 20, &attached, 4);
-        memcpy(message + 24, &bytes, 4);
-        memcpy(message + 28, name, (size_t)bytes);
-        WriteMsgQueue((HANDLE)queue, message, 28 + bytes, 0, 0);
+    if (usb_device_count > 0 && pthread_create(&watcher, NULL, watch_usb_devices, NULL) == 0) {
+        pthread_detach(watcher);
     }
-    return NULL;
 }
 
 HANDLE RequestDeviceNotifications(const void *device_class, HANDLE queue, BOOL all)
 {
     HANDLE h = new_notification();
-    pthread_t poster;
     pthread_once(&usb_devices_read, read_usb_devices);
-    if (h != 0 && all && usb_device_count > 0 && memcmp(device_class, port_class, 16) == 0
-        && pthread_create(&poster, NULL, post_usb_devices, (void *)queue) == 0) {
-        pthread_detach(poster);
+    const unsigned char *class = memcmp(device_class, port_class, 16) == 0 ? port_class
+        : memcmp(device_class, function_class, 16) == 0 ? function_class : NULL;
+    if (h != 0 && class != NULL) {
+        pthread_mutex_lock(&lock);
+        get_object(h)->usb_queue = queue;
+        get_object(h)->usb_class = class;
+        get_object(h)->report_present = all;
+        pthread_mutex_unlock(&lock);
     }
     return h;
 }
@@ -886,7 +940,7 @@ BOOL OssPowerAudioEnabled(BOOL *enabled) { *enabled = audio_enabled; return 1; }
 BOOL OssPowerAudioEnable(void) { audio_enabled = 1; return 1; }
 BOOL OssPowerAudioDisable(void) { audio_enabled = 0; return 1; }
 
-/* ---------- OS services: USB (the devices of TERMINAL_USB_DEVICES; no USB function port) ---------- */
+/* ---------- OS services: USB (the host-port devices of TERMINAL_USB_DEVICES) ---------- */
 
 BOOL OssUsbGetDeviceInfo(const WCHAR *device, int *vid, int *pid, WCHAR *serial, int *size)
 {
@@ -894,7 +948,7 @@ BOOL OssUsbGetDeviceInfo(const WCHAR *device, int *vid, int *pid, WCHAR *serial,
     narrow(device, d, sizeof d);
     pthread_once(&usb_devices_read, read_usb_devices);
     for (int i = 0; i < usb_device_count; i++) {
-        if (strcmp(usb_devices[i].name, d) == 0) {
+        if (usb_devices[i].class == port_class && strcmp(usb_devices[i].name, d) == 0) {
             int needed = (int)strlen(usb_devices[i].serial) + 1;
             if (*size < needed) {
                 *size = needed;
