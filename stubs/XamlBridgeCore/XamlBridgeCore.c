@@ -21,6 +21,8 @@
  * them (read once the startup callback has returned, each taken when the view is idle):
  *   press <CommandName>        runs that command of the data context of the view shown last
  *   type <BoundProperty> <text> touches that text box, types the text and confirms it
+ *   set <BoundProperty> <value> touches a control bound two-way to that property (a toggle
+ *                              button, an item of a selector), which writes the value to it
  *   key <HardKey>              presses a hard key: runs <HardKey>Command of the main page
  *   quit                       closes the renderer (exit code 0)
  * A line is taken once a view has been shown and the views have not changed for a moment, as a
@@ -1107,6 +1109,16 @@ EXPORT int XamlBridgeStandInPressButton(void *element, const char *commandName)
     return g.command(bag->type->managed, bag->managed, commandName, NULL);
 }
 
+/* A touch on a control bound two-way to the named property of the element's bag (a toggle button,
+ * an item of a selector): the control writes its new value, given as text, to the bag. */
+EXPORT int XamlBridgeStandInSetBoundProperty(void *element, const char *boundProperty, const char *text)
+{
+    Bag *bag = element ? effectiveDataContext(element) : NULL;
+    if (!bag || !boundProperty || !g.setValue) return fail(E_INVALIDARG, "The control is not bound to a bag property.");
+    XRValue value = stringValue(text);
+    return g.setValue(bag->type->managed, bag->managed, boundProperty, 0, &value);
+}
+
 /* A hard key bound to the named command of the element's bag (no element: no command). */
 EXPORT int XamlBridgeStandInPressHardKey(void *element, const char *commandName, unsigned keyId)
 {
@@ -1144,6 +1156,8 @@ static void runInput(char *line)
             if (hr == S_OK && !handled) hr = fail(E_INVALIDARG, "The text was not taken.");
             if (g.textBox == view) XamlBridgeViewKeyboardSetEditState(EDIT_CANCELED);
         }
+    } else if (strcmp(verb, "set") == 0 && arg && view) {
+        hr = XamlBridgeStandInSetBoundProperty(view, arg, rest);
     } else if (strcmp(verb, "key") == 0 && arg) {
         char command[256];
         Element *mainPage = findByName(g.root, "MainPage");

@@ -4,9 +4,10 @@
  * interface P/Invokes: kernel objects (events, waits, point-to-point message queues) for real,
  * time and memory from the host, and the terminal hardware (status light, backlight, GPIO, splash
  * screen, image installer) as an in-process device model that keeps its state and writes what
- * the terminal would show to stderr. USB serial devices are those TERMINAL_USB_DEVICES names,
- * plugged while their node exists in the current folder (see "USB" below). Nothing here touches the host's hardware or configuration:
- * reboot, factory reset and image installation are reported, not performed.
+ * the terminal would show (status light, backlight, splash screen) to stderr. The USB serial
+ * devices are those TERMINAL_USB_DEVICES names, plugged while their node exists in the current
+ * folder (see "USB" below). Nothing here touches the host's hardware or configuration: reboot,
+ * factory reset and image installation are reported, not performed.
  * Failures set errno to the Win32 error code, which Mono reports as Marshal.GetLastWin32Error().
  */
 #define _GNU_SOURCE
@@ -834,10 +835,10 @@ static int backlight_enabled = 1, backlight_brightness = 80, backlight_speed = 2
 
 BOOL OssBacklightInfo(BOOL *enable, BOOL *adjust, int *min, int *max) { *enable = 1; *adjust = 1; *min = 0; *max = 100; return 1; }
 BOOL OssBacklightEnabled(BOOL *enabled) { *enabled = backlight_enabled; return 1; }
-BOOL OssBacklightEnable(void) { backlight_enabled = 1; return 1; }
-BOOL OssBacklightDisable(void) { backlight_enabled = 0; return 1; }
+BOOL OssBacklightEnable(void) { backlight_enabled = 1; fprintf(stderr, "[backlight] on\n"); return 1; }
+BOOL OssBacklightDisable(void) { backlight_enabled = 0; fprintf(stderr, "[backlight] off\n"); return 1; }
 BOOL OssBacklightBrightnessGet(int *value) { *value = backlight_brightness; return 1; }
-BOOL OssBacklightBrightnessSet(int value) { backlight_brightness = value; return 1; }
+BOOL OssBacklightBrightnessSet(int value) { backlight_brightness = value; fprintf(stderr, "[backlight] brightness %d\n", value); return 1; }
 BOOL OssBacklightBrightnessTarget(int *value) { *value = backlight_brightness; return 1; }
 BOOL OssBacklightConfigGet(int *speed, int *resolution) { *speed = backlight_speed; *resolution = backlight_resolution; return 1; }
 BOOL OssBacklightConfigSet(int speed, int resolution) { backlight_speed = speed; backlight_resolution = resolution; return 1; }
