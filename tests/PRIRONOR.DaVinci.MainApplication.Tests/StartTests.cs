@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Threading;
 using Xunit;
 
 namespace PRIRONOR.DaVinci.MainApplication.Tests
@@ -15,16 +17,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         [Fact]
         public void TheTerminalApplicationReachesItsFirstScreenAndEndsWithExitCodeZeroOnQuit()
         {
-            string root = Path.Combine(Path.GetTempPath(), "terminal-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo"));
-            Directory.CreateDirectory(Path.Combine(root, "SDCard"));
-            string[] hardwareIds = { "77003016", "77003017", "77003022", "77003023", "77003025", "77003026", "77003027", "77003028",
-                                     "77003030", "77003031", "77003032", "77003033", "77003038", "77010008", "77010012", "77010016" };
-            File.WriteAllText(Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo", "ProductSoftwareInfo.xml"),
-                "<ProductSoftwareInfo Name=\"Terminal\" Id=\"T1\" Version=\"2.0.503.19\"><TerminalApplication Version=\"2.0.503.19\"/>" +
-                string.Concat(hardwareIds.Select(id => "<DeviceSoftwareInfo Name=\"D" + id + "\" Id=\"S" + id + "\" Version=\"1.0\" HardwareId=\"" + id + "\" Date=\"2026-01-01\" FilePath=\"D.bin\"/>")) +
-                "</ProductSoftwareInfo>");
-
+            string root = MakeTerminalRoot();
             var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false")
             {
                 WorkingDirectory = root,
@@ -45,6 +38,91 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 Assert.Contains("[view] MainPageStandaloneContent: PRIRONOR.DaVinci.Gui.ErrorScreenViewXpr", views.Result);
                 Assert.Equal(0, process.ExitCode);
             }
+        }
+
+        /// <summary>
+        /// Starts MainApplication.exe as a production terminal with the production adapter (0EB8:2106) plugged as the OS
+        /// stand-in's USB device COM5:, a socat pseudo-terminal pair as its cable (needs the package socat) and the pty
+        /// modem-line stand-in preloaded. The production screen shows; the adapter's MT-SICS server announces the terminal
+        /// (I4), answers the production command set (XU0000 unlock, K key mode), sends a touch on Start to the PC as K 102,
+        /// and quit ends the program with exit code 0.
+        /// </summary>
+        [Fact]
+        public void TheProductionTerminalServesItsProductionCommandsOnTheAdapterAndEndsWithExitCodeZeroOnQuit()
+        {
+            string root = MakeTerminalRoot();
+            string pcEnd = Path.Combine(root, "pc");
+            var cable = Process.Start(new ProcessStartInfo("socat", "PTY,link=" + Path.Combine(root, "COM5") + ",raw,echo=0 PTY,link=" + pcEnd + ",raw,echo=0") { UseShellExecute = false });
+            try
+            {
+                Assert.True(SpinWait.SpinUntil(() => File.Exists(pcEnd), 10000), "socat made no pty pair.");
+                var pc = new FileStream(pcEnd, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+                var received = new StringBuilder();
+                new Thread(() =>
+                {
+                    var buffer = new byte[256];
+                    try
+                    {
+                        for (int count; (count = pc.Read(buffer, 0, buffer.Length)) > 0;)
+                        {
+                            lock (received) received.Append(Encoding.ASCII.GetString(buffer, 0, count));
+                        }
+                    }
+                    catch (IOException)
+                    {
+                        // The cable is gone.
+                    }
+                }) { IsBackground = true }.Start();
+                Func<string, bool> pcReceives = text => SpinWait.SpinUntil(() => { lock (received) return received.ToString().Contains(text); }, 60000);
+
+                var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false /s:ProductionTerminalEnabled=true")
+                {
+                    WorkingDirectory = root,
+                    UseShellExecute = false,
+                    RedirectStandardInput = true,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
+                };
+                start.EnvironmentVariables["MONO_IOMAP"] = "all";
+                start.EnvironmentVariables["TERMINAL_USB_DEVICES"] = "COM5:=0EB8:2106";
+                start.EnvironmentVariables["LD_PRELOAD"] = Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "libptymodem.so");
+                using (var process = Process.Start(start))
+                {
+                    process.StandardOutput.ReadToEndAsync();
+                    var views = process.StandardError.ReadToEndAsync();
+                    Assert.True(pcReceives("I4 A"), "The production adapter got no I4.");
+                    var commands = Encoding.ASCII.GetBytes("XU0000 4715\r\nK 3\r\n");
+                    pc.Write(commands, 0, commands.Length);
+                    Assert.True(pcReceives("K A"), "K 3 was not answered.");
+                    process.StandardInput.WriteLine("press SetStartCommand");
+                    Assert.True(pcReceives("K 102"), "The touch on Start did not reach the PC.");
+                    process.StandardInput.WriteLine("quit");
+                    Assert.True(process.WaitForExit(120000), "The production terminal did not end.");
+
+                    Assert.Contains("XU0000 A", received.ToString());
+                    Assert.Contains("[view] MainPageProduction: PRIRONOR.DaVinci.Gui.ProductionMainViewXpr", views.Result);
+                    Assert.Equal(0, process.ExitCode);
+                }
+            }
+            finally
+            {
+                cable.Kill();
+            }
+        }
+
+        /// <summary>A new terminal root as the README makes it: FlashDisk with the installed package's info, SDCard.</summary>
+        private static string MakeTerminalRoot()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "terminal-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo"));
+            Directory.CreateDirectory(Path.Combine(root, "SDCard"));
+            string[] hardwareIds = { "77003016", "77003017", "77003022", "77003023", "77003025", "77003026", "77003027", "77003028",
+                                     "77003030", "77003031", "77003032", "77003033", "77003038", "77010008", "77010012", "77010016" };
+            File.WriteAllText(Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo", "ProductSoftwareInfo.xml"),
+                "<ProductSoftwareInfo Name=\"Terminal\" Id=\"T1\" Version=\"2.0.503.19\"><TerminalApplication Version=\"2.0.503.19\"/>" +
+                string.Concat(hardwareIds.Select(id => "<DeviceSoftwareInfo Name=\"D" + id + "\" Id=\"S" + id + "\" Version=\"1.0\" HardwareId=\"" + id + "\" Date=\"2026-01-01\" FilePath=\"D.bin\"/>")) +
+                "</ProductSoftwareInfo>");
+            return root;
         }
     }
 }
