@@ -25,6 +25,7 @@ namespace PRIRONOR.Spectra.Communication.Serial
 
 		private SerialDataReceivedEventHandler _dataReceived;
 		private bool _disposed;
+		private volatile Thread _dataReceivedWatch;
 
 		protected SerialPortBase(SerialPort internPort)
 		{
@@ -254,7 +255,8 @@ namespace PRIRONOR.Spectra.Communication.Serial
 
 		/// <summary>
 		/// Mono's SerialPort never raises DataReceived on Linux. There a background thread raises it
-		/// while the port is open, each time more bytes wait to be read than after the last event.
+		/// while the port is open, each time more bytes wait to be read than after the last event;
+		/// the thread of an earlier opening ends when the port is opened again.
 		/// </summary>
 		private void WatchDataReceivedUnderMono()
 		{
@@ -263,11 +265,12 @@ namespace PRIRONOR.Spectra.Communication.Serial
 				return;
 			}
 			var args = (SerialDataReceivedEventArgs) Activator.CreateInstance(typeof (SerialDataReceivedEventArgs), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] {SerialData.Chars}, null);
-			var watch = new Thread(() =>
+			Thread watch = null;
+			watch = new Thread(() =>
 			{
 				try
 				{
-					for (var waiting = 0; _internalPort.IsOpen && !_disposed; Thread.Sleep(10))
+					for (var waiting = 0; _internalPort.IsOpen && !_disposed && _dataReceivedWatch == watch; Thread.Sleep(10))
 					{
 						if (_internalPort.BytesToRead > waiting)
 						{
@@ -285,6 +288,7 @@ namespace PRIRONOR.Spectra.Communication.Serial
 					// The device is gone.
 				}
 			}) {IsBackground = true, Name = "DataReceived " + PortName};
+			_dataReceivedWatch = watch;
 			watch.Start();
 		}
 
