@@ -37,6 +37,8 @@
  *                              property: its IsChecked and IsSelected become true where its
  *                              template binds both, else the list selects it alone (IsSelected);
  *                              select <ListProperty> <label> touches the item with that Label
+ *   set <BoundProperty> <value> touches a control bound two-way to that property (a toggle
+ *                              button, an item of a selector), which writes the value to it
  *   key <HardKey>              presses a hard key: runs <HardKey>Command of the main page
  *   quit                       closes the renderer (exit code 0)
  * A line is taken once a view has been shown and the views have not changed for a moment, as a
@@ -492,8 +494,10 @@ static void *readInput(void *unused)
 
 static void startInput(void)
 {
-    inputDue.tv_sec = (time_t)1 << 40; /* nothing shown yet */
-    inputDue.tv_nsec = 0;
+    if (!g.shownCount) { /* nothing shown yet; views shown by the startup callback count */
+        inputDue.tv_sec = (time_t)1 << 40;
+        inputDue.tv_nsec = 0;
+    }
     g.inputStarted = pthread_create(&inputReader, NULL, readInput, NULL) == 0;
 }
 
@@ -1214,6 +1218,16 @@ EXPORT int XamlBridgeStandInSelectItem(void *element, const char *boundCollectio
     return bagSetBool(c->items[number - 1].p, "IsSelected", 1);
 }
 
+/* A touch on a control bound two-way to the named property of the element's bag (a toggle button,
+ * an item of a selector): the control writes its new value, given as text, to the bag. */
+EXPORT int XamlBridgeStandInSetBoundProperty(void *element, const char *boundProperty, const char *text)
+{
+    Bag *bag = element ? effectiveDataContext(element) : NULL;
+    if (!bag || !boundProperty || !g.setValue) return fail(E_INVALIDARG, "The control is not bound to a bag property.");
+    XRValue value = stringValue(text);
+    return g.setValue(bag->type->managed, bag->managed, boundProperty, 0, &value);
+}
+
 /* A hard key bound to the named command of the element's bag (no element: no command). */
 EXPORT int XamlBridgeStandInPressHardKey(void *element, const char *commandName, unsigned keyId)
 {
@@ -1404,6 +1418,8 @@ static void runInput(char *line)
             if (hr == S_OK && !handled) hr = fail(E_INVALIDARG, "The text was not taken.");
             if (g.textBox == view) XamlBridgeViewKeyboardSetEditState(EDIT_CANCELED);
         }
+    } else if (strcmp(verb, "set") == 0 && arg && view) {
+        hr = XamlBridgeStandInSetBoundProperty(view, arg, rest);
     } else if (strcmp(verb, "key") == 0 && arg) {
         char command[256];
         Element *mainPage = findByName(g.root, "MainPage");
