@@ -14,15 +14,25 @@
  * takes a bag property under the same name when the bag reports that property as changed.
  * Named elements (frames among them): a name looked up below a host element is answered as the
  * markup would: the first lookup creates the element below that host and keeps it, so the same
- * name under the same host gives the same element.
+ * name under the same host gives the same element. A frame whose proxy is disposed (with the view
+ * that hosts it) lets its content go.
  * Output: each view a frame shows prints "[view] <frame>: <view type>" on stderr.
  * Input: there is no touch screen; the XamlBridgeStandIn* functions at the end stand for a user
  * touching a text box or pressing a button or hard key on the view. Lines on standard input drive
  * them (read once the startup callback has returned, each taken when the view is idle):
  *   press <CommandName>        runs that command of the data context of the view shown last
+ *                              that has it (any view still shown, as the header, can be touched)
  *   type <BoundProperty> <text> touches that text box, types the text and confirms it
+ *   check <BoundProperty>      touches a check box, radio button, toggle or list row bound to
+ *   uncheck <BoundProperty>    that bool property of the view shown last that has it: it
+ *                              becomes true (false)
+ *   show <BoundProperty>       prints "[show] <name>: <value>" for that property of the view
+ *                              shown last that has it (a list: its row count), as a user reads it
  *   key <HardKey>              presses a hard key: runs <HardKey>Command of the main page
  *   quit                       closes the renderer (exit code 0)
+ * A command or property may be named by its binding path: <Bag>.<Name> for a control bound to a
+ * nested bag (a message box's PrimaryWorkactionViewModel.Command), <List>[<n>].<Name> for row n
+ * of a list (ItemViewModels[0].IsSelected).
  * A line is taken once a view has been shown and the views have not changed for a moment, as a
  * user waits for the screen before touching it. A line it can't use is reported on stderr and
  * ignored.
@@ -31,6 +41,7 @@
 #define _GNU_SOURCE
 #include <dlfcn.h>
 #include <errno.h>
+#include <limits.h>
 #include <pthread.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -301,6 +312,29 @@ static XRValue stringValue(const char *s)
     v.type = XR_BSTR;
     v.s = (char *)s;
     return v;
+}
+
+/* The bag that a binding path leads to from a data context: each step before the last names a
+ * bag property, or a list and its row as <List>[<n>]; the last step is left in *name. */
+static Bag *pathBag(Bag *bag, const char *path, const char **name)
+{
+    char step[256];
+    const char *dot;
+    while (bag && (dot = strchr(path, '.'))) {
+        snprintf(step, sizeof step, "%.*s", (int)(dot - path), path);
+        char *bracket = strchr(step, '[');
+        int row = bracket ? atoi(bracket + 1) : -1;
+        if (bracket) *bracket = 0;
+        XRValue v;
+        bagGet(bag, step, &v);
+        Collection *c = bracket && v.type == XR_ENUMERABLE ? v.p : NULL;
+        if (c) bag = row >= 0 && row < c->count && c->items[row].type == XR_BAG ? c->items[row].p : NULL;
+        else bag = !bracket && v.type == XR_BAG ? v.p : NULL;
+        valueClear(&v);
+        path = dot + 1;
+    }
+    *name = path;
+    return bag;
 }
 
 static int raiseEvent(Element *e, const char *name, XRValue *a1, XRValue *a2, XRValue *a3)
@@ -798,6 +832,8 @@ EXPORT int XamlBridgeViewDispose(void *element, int *referenceCount)
     if (!g.initialized) return fail(E_FAIL, "The XAML engine is shut down.");
     if (!e) return fail(E_INVALIDARG, "No element given.");
     *referenceCount = e->hdr.refs - 1;
+    /* A frame's proxy goes with the view that hosts the frame: the frame lets its content go. */
+    if (e->content) { Element *content = e->content; e->content = NULL; content->parent = NULL; elementRelease(content); }
     elementRelease(e);
     return S_OK;
 }
@@ -918,8 +954,9 @@ EXPORT int XamlBridgeViewKeyboardControlHide(int *handled)
     *handled = 0;
     if (!g.textBox) return S_OK;
     Element *box = g.textBox;
-    Bag *bag = effectiveDataContext(box);
-    char *property = strdup(g.textProperty), *text = strdup(g.text);
+    const char *bound;
+    Bag *bag = pathBag(effectiveDataContext(box), g.textProperty, &bound);
+    char *property = strdup(bound), *text = strdup(g.text);
     XRValue name = stringValue(property), value = stringValue(text), validate = { XR_BOOL, 1, 0, NULL, NULL };
     if (raiseEvent(box, "TextBoxDeactivated", &name, &value, &validate) == S_OK) {
         int hr = g.setValue && bag ? g.setValue(bag->type->managed, bag->managed, property, 0, &value) : E_FAIL;
@@ -1080,10 +1117,11 @@ EXPORT int XamlBridgeDispatcherGetUserInterfaceThreadID(int *uiThreadId)
 EXPORT int XamlBridgeStandInTouchTextBox(void *element, const char *boundProperty, const char *keyboardType)
 {
     Element *e = element;
-    Bag *bag = e ? effectiveDataContext(e) : NULL;
-    if (!bag || !boundProperty) return fail(E_INVALIDARG, "The text box is not bound to a bag property.");
+    const char *name = NULL;
+    Bag *bag = e && boundProperty ? pathBag(effectiveDataContext(e), boundProperty, &name) : NULL;
+    if (!bag) return fail(E_INVALIDARG, "The text box is not bound to a bag property.");
     XRValue current;
-    bagGet(bag, boundProperty, &current);
+    bagGet(bag, name, &current);
     endTextBox();
     g.textBox = e;
     g.textProperty = strdup(boundProperty);
@@ -1113,13 +1151,59 @@ EXPORT int XamlBridgeStandInPressHardKey(void *element, const char *commandName,
     return g.keyCommand(bag ? bag->type->managed : NULL, bag ? bag->managed : NULL, commandName, 1, keyId);
 }
 
-/* The view that a frame took last and still shows. */
-static Element *lastShownView(void)
+/* The frame that took its view last (before the given count) and still shows it. */
+static Element *lastShownFrame(long before)
 {
     Element *frame = NULL;
     for (Element *e = g.liveElements; e; e = e->nextLive)
-        if (e->content && (!frame || e->shownAt > frame->shownAt)) frame = e;
+        if (e->content && e->shownAt < before && (!frame || e->shownAt > frame->shownAt)) frame = e;
+    return frame;
+}
+
+/* The view that a frame took last and still shows. */
+static Element *lastShownView(void)
+{
+    Element *frame = lastShownFrame(LONG_MAX);
     return frame ? frame->content : NULL;
+}
+
+/* A touch on a check box, radio button, toggle or list row: the control writes its bound bool
+ * property on the data context of the view shown last that has it. */
+static int touchCheck(const char *path, int checked)
+{
+    for (Element *f = lastShownFrame(LONG_MAX); f; f = lastShownFrame(f->shownAt)) {
+        const char *name;
+        Bag *bag = pathBag(effectiveDataContext(f->content), path, &name);
+        XRValue v;
+        bagGet(bag, name, &v);
+        int found = v.type == XR_BOOL;
+        valueClear(&v);
+        if (!found) continue;
+        XRValue value = { XR_BOOL, checked, 0, NULL, NULL };
+        return g.setValue ? g.setValue(bag->type->managed, bag->managed, name, 0, &value) : E_FAIL;
+    }
+    return fail(E_INVALIDARG, "No view shown has that bool property.");
+}
+
+/* A look at the screen: prints the value bound to the property (a list: its row count) of the
+ * view shown last that has it. */
+static int showValue(const char *path)
+{
+    for (Element *f = lastShownFrame(LONG_MAX); f; f = lastShownFrame(f->shownAt)) {
+        const char *name;
+        Bag *bag = pathBag(effectiveDataContext(f->content), path, &name);
+        XRValue v;
+        bagGet(bag, name, &v);
+        if (v.type == XR_NONE) continue;
+        if (v.type == XR_BSTR || v.type == XR_ROSTRING) fprintf(stderr, "[show] %s: %s\n", path, v.s ? v.s : "");
+        else if (v.type == XR_BOOL) fprintf(stderr, "[show] %s: %s\n", path, v.i ? "true" : "false");
+        else if (v.type == XR_FLOAT) fprintf(stderr, "[show] %s: %g\n", path, (double)v.f);
+        else if (v.type == XR_ENUMERABLE) fprintf(stderr, "[show] %s: %d rows\n", path, v.p ? ((Collection *)v.p)->count : 0);
+        else fprintf(stderr, "[show] %s: %d\n", path, v.i);
+        valueClear(&v);
+        return S_OK;
+    }
+    return fail(E_INVALIDARG, "No view shown has a value under that name.");
 }
 
 /* One input line, on the UI thread. */
@@ -1133,7 +1217,14 @@ static void runInput(char *line)
     if (strcmp(verb, "quit") == 0 && !arg) {
         XamlBridgeShutdown(0);
     } else if (strcmp(verb, "press") == 0 && arg && view) {
-        hr = XamlBridgeStandInPressButton(view, arg);
+        /* every view still shown can be touched: the one shown last that has the command takes it */
+        for (Element *f = lastShownFrame(LONG_MAX); f; f = lastShownFrame(f->shownAt)) {
+            const char *name;
+            Bag *bag = pathBag(effectiveDataContext(f->content), arg, &name);
+            hr = bag && g.command ? g.command(bag->type->managed, bag->managed, name, NULL) : E_FAIL;
+            if (hr != E_FAIL) break;
+        }
+        if (hr == E_FAIL) hr = fail(E_FAIL, "No view shown has that command.");
     } else if (strcmp(verb, "type") == 0 && arg && view) {
         hr = XamlBridgeStandInTouchTextBox(view, arg, "Alphanumeric");
         if (hr == S_OK && g.textBox == view) {
@@ -1142,6 +1233,10 @@ static void runInput(char *line)
             if (hr == S_OK && !handled) hr = fail(E_INVALIDARG, "The text was not taken.");
             if (g.textBox == view) XamlBridgeViewKeyboardSetEditState(EDIT_CANCELED);
         }
+    } else if (strcmp(verb, "show") == 0 && arg) {
+        hr = showValue(arg);
+    } else if ((strcmp(verb, "check") == 0 || strcmp(verb, "uncheck") == 0) && arg) {
+        hr = touchCheck(arg, verb[0] == 'c');
     } else if (strcmp(verb, "key") == 0 && arg) {
         char command[256];
         Element *mainPage = findByName(g.root, "MainPage");
