@@ -52,6 +52,10 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.FlyInGuiService
             _isStarted = true;
             _applicationGuiStateProvider.PropertyChanged += OnApplicationGuiStateProviderPropertyChanged;
             UpdateFlyInLayer();
+
+            // The left fly-in is navigated hidden, so that its hard key (which only sets the
+            // state) opens it on every standalone screen.
+            _flyInGuiService.ShowFlyIn(FlyInPosition.Left, FlyInType.Standalone, FlyInState.Hidden);
         }
 
         public void ResetFlyIns()
