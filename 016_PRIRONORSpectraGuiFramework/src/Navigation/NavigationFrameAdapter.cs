@@ -112,6 +112,14 @@ namespace PRIRONOR.Spectra.GuiFramework.Navigation
             // _existingViewKey, so only one change per frame may be in flight.
             _newViewKey = newViewKey;
 
+            // A frame disposed with the view that hosts it took its content along: a hide is
+            // complete at once.
+            if (newView == null && Frame != null && Frame.IsDisposed)
+            {
+                OnFrameContentChanged(Frame, new ContentChangedEventArgs(null, navigationRequest));
+                return;
+            }
+
             // Hiding reuses whatever frame was last loaded and skips the lookup; with no frame
             // yet, the hide does nothing and raises no events.
             if (navigationRequest.NavigationType != NavigationType.HideView)

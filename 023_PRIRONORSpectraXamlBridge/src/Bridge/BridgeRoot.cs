@@ -104,7 +104,8 @@ namespace PRIRONOR.Spectra.XamlBridge.Bridge
 
         /// <summary>
         /// Frames by name; storing a frame gives it the name as key. A name the view has not
-        /// reported is looked up as a named element of the window root; where none is found, null.
+        /// reported, or whose frame went (detached or disposed), is looked up as a named element
+        /// of the window root; where none is found, null.
         /// </summary>
         internal class FrameCollection
         {
@@ -115,7 +116,8 @@ namespace PRIRONOR.Spectra.XamlBridge.Bridge
                 get
                 {
                     Frame frame;
-                    if (!_frames.TryGetValue(key, out frame) && WindowRoot != null)
+                    _frames.TryGetValue(key, out frame);
+                    if (frame == null && WindowRoot != null)
                     {
                         frame = WindowRoot.FindName<Frame>(key);
                         if (frame != null)
