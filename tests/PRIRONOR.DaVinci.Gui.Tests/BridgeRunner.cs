@@ -1,4 +1,6 @@
 using System;
+using System.Runtime.InteropServices;
+using PRIRONOR.Spectra.XamlBridge.Bridge;
 using PRIRONOR.Spectra.XamlBridge.Bridge.XamlEmbedded;
 using PRIRONOR.Spectra.XamlBridge.Framework.View;
 
@@ -33,6 +35,12 @@ namespace PRIRONOR.DaVinci.Gui.Tests
         {
         }
 
+        protected override void OnRegisterUserControls()
+        {
+            base.OnRegisterUserControls();
+            RegisterUserControls(typeof(KeyboardAlphanumericView).Assembly);
+        }
+
         protected override void OnStartupApplication()
         {
             try
@@ -48,5 +56,17 @@ namespace PRIRONOR.DaVinci.Gui.Tests
                 Application.Current.Shutdown(0);
             }
         }
+
+        internal static IntPtr NativeOf(object proxy)
+        {
+            return ((IBridgeProxy)proxy).GetXRHandle(true).NativeHandle;
+        }
+
+        // Input of the stand-in: a user touching the view.
+        [DllImport("PRIRONOR.Spectra.XamlBridgeCore.dll")]
+        internal static extern int XamlBridgeStandInTouchTextBox(IntPtr element, string boundProperty, string keyboardType);
+
+        [DllImport("PRIRONOR.Spectra.XamlBridgeCore.dll")]
+        internal static extern int XamlBridgeStandInPressButton(IntPtr element, string commandName);
     }
 }

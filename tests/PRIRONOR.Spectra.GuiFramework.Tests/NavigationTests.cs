@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using PRIRONOR.Spectra.BaseFramework.Ioc;
@@ -52,6 +53,28 @@ namespace PRIRONOR.Spectra.GuiFramework.Tests
     {
     }
 
+    public class HostView : RecordingView
+    {
+    }
+
+    /// <summary>Shows the view registered under its context's key.</summary>
+    public class ShowingViewModel : NavigatableViewModel
+    {
+        public ShowingViewModel(IContext context, INavigationRoot navigationRoot)
+            : base(GetTypeDescriptor<ShowingViewModel>(), context, navigationRoot)
+        {
+        }
+
+        public override void OnEnterContext(NavigationTicket navigationTicket)
+        {
+            ShowView(Context.Key, navigationTicket);
+        }
+
+        public override void OnLeaveContext(NavigationTicket navigationTicket)
+        {
+        }
+    }
+
     public class NavigationTests
     {
         private static NavigationRoot CreateNavigationRoot(IocContainer container)
@@ -98,6 +121,46 @@ namespace PRIRONOR.Spectra.GuiFramework.Tests
 
             Assert.Equal(new[] { "A", "B", "A" }, contexts);
             Assert.Equal(new[] { "FirstView", "SecondView", "FirstView" }, RecordingView.Shown);
+        }
+
+        [Fact]
+        public void AViewInASubFrameIsHiddenAfterItsHostLeftAndShowsInItWhenTheHostIsBack()
+        {
+            RecordingView.Shown.Clear();
+            BridgeRunner.Run(runner =>
+            {
+                var container = new IocContainer();
+                var root = new NavigationRoot(new IocViewModelRepository(container));
+                container.RegisterStaticInstance<INavigationRoot>(root);
+                root.RegisterView<HostView>("Host", InstanceLifetime.PerActiveContext, "MainFrame", new[] { "HostContent" });
+                root.RegisterView<SecondView>("Content", InstanceLifetime.PerApplication, "HostContent");
+                root.RegisterContext<ShowingViewModel>("Overlay", "Host", new List<string> { "Host" });
+                root.RegisterContext<ShowingViewModel>("Settings", "Content", new List<string> { "Content" });
+                Action open = () =>
+                {
+                    root.NavigateToContext("Overlay", "Host");
+                    root.NavigateToContext("Settings", "Content");
+                };
+                open();
+                runner.Post(() =>
+                {
+                    // As the settings close: the host (with its frame) goes first, then the content's scope.
+                    root.LeaveContext("Overlay");
+                    root.LeaveContext("Settings");
+                    runner.Post(() =>
+                    {
+                        Assert.Null(root.GetActiveContextKey("Settings"));
+                        open();
+                        runner.Post(() =>
+                        {
+                            Assert.Equal("Content", root.GetActiveContextKey("Settings"));
+                            runner.Done();
+                        });
+                    });
+                });
+            });
+
+            Assert.Equal(new[] { "HostView", "SecondView", "HostView", "SecondView" }, RecordingView.Shown);
         }
 
         [Fact]
