@@ -61,7 +61,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterView<RoutineTestDataView>(ViewKeys.TestHistoryRoutineTestData, InstanceLifetime.PerVisibility, FrameKeys.TestHistoryDetailRoutineTestData, nameof(RoutineTestDataViewModel));
             _navigationRoot.RegisterContext<TestHistoryViewModel>(ScopeKeys.Overlay, ContextKeys.TestHistory, new[] { ViewKeys.TestHistoryList, ViewKeys.TestHistoryDetail, ViewKeys.TestHistoryRoutineTestData });
 
-            _navigationRoot.RegisterView<AuditTrailListView>(ViewKeys.AuditTrailList, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, new[] { FrameKeys.AuditTrailListDetail });
+            _navigationRoot.RegisterView<AuditTrailListView>(ViewKeys.AuditTrailList, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay);
             _navigationRoot.RegisterView<AuditTrailDetailView>(ViewKeys.AuditTrailDetail, InstanceLifetime.PerActiveContext, FrameKeys.AuditTrailListDetail);
             _navigationRoot.RegisterContext<AuditTrailViewModel>(ScopeKeys.Overlay, ContextKeys.AuditTrail, new[] { ViewKeys.AuditTrailList, ViewKeys.AuditTrailDetail });
 
