@@ -14,7 +14,8 @@
  * takes a bag property under the same name when the bag reports that property as changed.
  * Named elements (frames among them): a name looked up below a host element is answered as the
  * markup would: the first lookup creates the element below that host and keeps it, so the same
- * name under the same host gives the same element.
+ * name under the same host gives the same element. A frame whose proxy is disposed (with the view
+ * that hosts it) lets its content go.
  * Output: each view a frame shows prints "[view] <frame>: <view type>" on stderr.
  * Input: there is no touch screen; the XamlBridgeStandIn* functions at the end stand for a user
  * touching a text box or pressing a button or hard key on the view. Lines on standard input drive
@@ -27,11 +28,13 @@
  *                              confirms it; a path Part.Property names a property of the view model
  *                              that Part holds (on the view shown last that has Part)
  *   show <Property> [<Part>]   reads the screen: prints "[show] ..." with the value bound to that
- *                              property (on the view shown last that gives it one); with <Part>,
+ *                              property (on the view shown last that gives it one; a list: its
+ *                              row count); with <Part>,
  *                              that property of each item of a list, or of a view model the
  *                              property holds (a part of the view bound to it)
- *   check <BoolProperty>       touches the toggle or radio button bound to that bool property
- *                              (on the view shown last whose data context has it): it becomes true
+ *   check <BoolProperty>       touches the toggle, radio button, tab or list row bound to that
+ *                              bool property (on the view shown last whose data context has it): it
+ *   uncheck <BoolProperty>     becomes true (false)
  *   toggle <BoolProperty>      touches the check box bound to that bool property: it flips
  *   select <ListProperty> <n>  touches the n-th item (from 1) of the list bound to that collection
  *                              property: its IsChecked and IsSelected become true where its
@@ -39,8 +42,13 @@
  *                              select <ListProperty> <label> touches the item with that Label
  *   set <BoundProperty> <value> touches a control bound two-way to that property (a toggle
  *                              button, an item of a selector), which writes the value to it
+ * A property, command or text box may be named by a path through nested view models and list
+ * rows (counted from 0): SelectedUser.UserId, ItemViewModels[2].IsSelected.
  *   key <HardKey>              presses a hard key: runs <HardKey>Command of the main page
  *   quit                       closes the renderer (exit code 0)
+ * A command or property may be named by its binding path: <Bag>.<Name> for a control bound to a
+ * nested bag (a message box's PrimaryWorkactionViewModel.Command), <List>[<n>].<Name> for row n
+ * of a list (ItemViewModels[0].IsSelected).
  * A line is taken once a view has been shown and the views have not changed for a moment, as a
  * user waits for the screen before touching it. A line it can't use is reported on stderr and
  * ignored.
@@ -49,6 +57,7 @@
 #define _GNU_SOURCE
 #include <dlfcn.h>
 #include <errno.h>
+#include <limits.h>
 #include <pthread.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -307,21 +316,6 @@ static int bagGet(Bag *bag, const char *name, XRValue *out)
     return hr;
 }
 
-/* A binding path "Part.Property" names a property of the view model that the bag's property
- * Part holds; returns the bag that holds the last property and points *property at its name. */
-static Bag *pathBag(Bag *bag, const char *path, const char **property)
-{
-    const char *dot;
-    for (*property = path; bag && (dot = strchr(*property, '.')); *property = dot + 1) {
-        char part[256];
-        XRValue v;
-        snprintf(part, sizeof part, "%.*s", (int)(dot - *property), *property);
-        bagGet(bag, part, &v);
-        bag = v.type == XR_BAG ? v.p : NULL;
-        valueClear(&v);
-    }
-    return bag;
-}
 
 static XRValue bagValue(Bag *bag)
 {
@@ -336,6 +330,29 @@ static XRValue stringValue(const char *s)
     v.type = XR_BSTR;
     v.s = (char *)s;
     return v;
+}
+
+/* The bag that a binding path leads to from a data context: each step before the last names a
+ * bag property, or a list and its row as <List>[<n>]; the last step is left in *name. */
+static Bag *pathBag(Bag *bag, const char *path, const char **name)
+{
+    char step[256];
+    const char *dot;
+    while (bag && (dot = strchr(path, '.'))) {
+        snprintf(step, sizeof step, "%.*s", (int)(dot - path), path);
+        char *bracket = strchr(step, '[');
+        int row = bracket ? atoi(bracket + 1) : -1;
+        if (bracket) *bracket = 0;
+        XRValue v;
+        bagGet(bag, step, &v);
+        Collection *c = bracket && v.type == XR_ENUMERABLE ? v.p : NULL;
+        if (c) bag = row >= 0 && row < c->count && c->items[row].type == XR_BAG ? c->items[row].p : NULL;
+        else bag = !bracket && v.type == XR_BAG ? v.p : NULL;
+        valueClear(&v);
+        path = dot + 1;
+    }
+    *name = path;
+    return bag;
 }
 
 static int raiseEvent(Element *e, const char *name, XRValue *a1, XRValue *a2, XRValue *a3)
@@ -835,6 +852,8 @@ EXPORT int XamlBridgeViewDispose(void *element, int *referenceCount)
     if (!g.initialized) return fail(E_FAIL, "The XAML engine is shut down.");
     if (!e) return fail(E_INVALIDARG, "No element given.");
     *referenceCount = e->hdr.refs - 1;
+    /* A frame's proxy goes with the view that hosts the frame: the frame lets its content go. */
+    if (e->content) { Element *content = e->content; e->content = NULL; content->parent = NULL; elementRelease(content); }
     elementRelease(e);
     return S_OK;
 }
@@ -1146,14 +1165,8 @@ EXPORT int XamlBridgeStandInPressButton(void *element, const char *commandName)
 {
     Bag *bag = element ? effectiveDataContext(element) : NULL;
     if (!bag || !commandName || !g.command) return fail(E_INVALIDARG, "The button is not bound to a bag command.");
-    for (const char *dot; (dot = strchr(commandName, '.')) != NULL; commandName = dot + 1) {
-        char *name = strndup(commandName, (size_t)(dot - commandName));
-        XRValue inner = { 0 };
-        bag = bagGet(bag, name, &inner) == S_OK && inner.type == XR_BAG ? inner.p : NULL;
-        free(name);
-        valueClear(&inner);
-        if (!bag) return fail(E_INVALIDARG, "The binding path does not lead to a bag.");
-    }
+    bag = pathBag(bag, commandName, &commandName);
+    if (!bag) return fail(E_INVALIDARG, "The binding path does not lead to a bag.");
     /* The button of XCommand is enabled by the bag's IsXEnabled where the bag has one; a disabled
      * button does not react to a touch. */
     size_t length = strlen(commandName);
@@ -1265,8 +1278,9 @@ static Element *viewWithValue(const char *property, int type, XRValue *value)
     Element *views[MAX_SHOWN];
     int n = shownViews(views);
     for (int i = 0; i < n; i++) {
-        Bag *bag = effectiveDataContext(views[i]);
-        if (bag && bagGet(bag, property, value) == S_OK && value->type != XR_NONE && (!type || value->type == type)) return views[i];
+        const char *name;
+        Bag *bag = pathBag(effectiveDataContext(views[i]), property, &name);
+        if (bag && bagGet(bag, name, value) == S_OK && value->type != XR_NONE && (!type || value->type == type)) return views[i];
         valueClear(value);
     }
     return NULL;
@@ -1287,6 +1301,7 @@ static void printValue(const char *property, int number, const char *itemPropert
     if (v->type == XR_INT) snprintf(text, sizeof text, "%d", v->i);
     else if (v->type == XR_FLOAT) snprintf(text, sizeof text, "%g", (double)v->f);
     else if (v->type == XR_BOOL) snprintf(text, sizeof text, "%s", v->i ? "true" : "false");
+    else if (v->type == XR_ENUMERABLE) snprintf(text, sizeof text, "%d rows", v->p ? ((Collection *)v->p)->count : 0);
     else if (v->type != XR_BSTR && v->type != XR_ROSTRING) snprintf(text, sizeof text, "(value of type %d)", v->type);
     if (number) fprintf(stderr, "[show] %s %d %s: %s\n", property, number, itemProperty, *text ? text : v->s ? v->s : "");
     else fprintf(stderr, "[show] %s%s%s: %s\n", property, itemProperty ? " " : "", itemProperty ? itemProperty : "", *text ? text : v->s ? v->s : "");
@@ -1312,16 +1327,6 @@ static int showValue(const char *property, const char *itemProperty)
     return S_OK;
 }
 
-/* A touch on a toggle or radio button bound to a bool property: it becomes true. */
-static int checkToggle(const char *property)
-{
-    XRValue current, yes = { XR_BOOL, 1, 0, NULL, NULL };
-    Element *view = viewWithValue(property, XR_BOOL, &current);
-    Bag *bag = view ? effectiveDataContext(view) : NULL;
-    if (!bag || !g.setValue) return fail(E_INVALIDARG, "No view shows a toggle bound to that property.");
-    valueClear(&current);
-    return g.setValue(bag->type->managed, bag->managed, property, 0, &yes);
-}
 
 /* A touch on the n-th item (from 1) of a list bound to a collection property: the item's toggle
  * checks it, setting the item's IsChecked or IsSelected (whichever its template binds) to true. */
@@ -1384,6 +1389,34 @@ static int touchItem(void *element, const char *boundCollection)
     return XamlBridgeStandInSelectItem(element, boundCollection, selectNumber);
 }
 
+/* The frame that took its view last (before the given count) and still shows it. */
+static Element *lastShownFrame(long before)
+{
+    Element *frame = NULL;
+    for (Element *e = g.liveElements; e; e = e->nextLive)
+        if (e->content && e->shownAt < before && (!frame || e->shownAt > frame->shownAt)) frame = e;
+    return frame;
+}
+
+/* A touch on a check box, radio button, toggle or list row: the control writes its bound bool
+ * property on the data context of the view shown last that has it. */
+static int touchCheck(const char *path, int checked)
+{
+    for (Element *f = lastShownFrame(LONG_MAX); f; f = lastShownFrame(f->shownAt)) {
+        const char *name;
+        Bag *bag = pathBag(effectiveDataContext(f->content), path, &name);
+        XRValue v;
+        bagGet(bag, name, &v);
+        int found = v.type == XR_BOOL;
+        valueClear(&v);
+        if (!found) continue;
+        XRValue value = { XR_BOOL, checked, 0, NULL, NULL };
+        return g.setValue ? g.setValue(bag->type->managed, bag->managed, name, 0, &value) : E_FAIL;
+    }
+    return fail(E_INVALIDARG, "No view shown has that bool property.");
+}
+
+
 /* One input line, on the UI thread. */
 static void runInput(char *line)
 {
@@ -1399,13 +1432,15 @@ static void runInput(char *line)
     } else if (strcmp(verb, "show") == 0 && arg && view) {
         hr = showValue(arg, rest);
     } else if (strcmp(verb, "check") == 0 && arg && view) {
-        hr = checkToggle(arg);
+        hr = touchCheck(arg, 1);
     } else if (strcmp(verb, "toggle") == 0 && arg && view) {
         hr = touchShownViews(XamlBridgeStandInToggleBox, arg);
     } else if (strcmp(verb, "select") == 0 && arg && view) {
         selectNumber = atoi(rest);
         hr = selectNumber > 0 ? selectItem(arg, selectNumber) : selectLabeledItem(arg, rest);
         if (hr != S_OK && selectNumber > 0) hr = touchShownViews(touchItem, arg);
+    } else if (strcmp(verb, "uncheck") == 0 && arg) {
+        hr = touchCheck(arg, 0);
     } else if (strcmp(verb, "type") == 0 && arg && view) {
         char part[256];
         XRValue holder;
