@@ -24,6 +24,7 @@ namespace PRIRONOR.DaVinci.Devices
     using System;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
+    using System.Globalization;
     using System.Linq;
 
     /// <summary>
@@ -283,6 +284,38 @@ namespace PRIRONOR.DaVinci.Devices
 
             var dosingModule = new DosingModule(dosingModuleProxyFactory, dosingModuleCallbackFactory, dosingStream, dispatcher, timerFactory, blockableBusinessWorker);
 
+            // What the module doses lands on the pan: the load-cell mock weighs the dosed quantity
+            // (less its tare) instead of a random load.
+            var loadcellMock = container.GetInstance<ILoadcellMock>();
+            var load = 0m;
+            var loadLock = new object();
+            dosingModuleProxyMock.Dosed += (sender, e) =>
+            {
+                lock (loadLock)
+                {
+                    load += e.DoseWeight;
+                }
+
+                loadcellMock.ForceUpdate();
+            };
+            loadcellMock.IsRandom = () => false;
+            loadcellMock.SetResult = result => { };
+            loadcellMock.GetNextResult = result =>
+            {
+                decimal gross;
+                lock (loadLock)
+                {
+                    gross = load;
+                }
+
+                var weight = result.DisplayWeight;
+                var tare = decimal.Parse(weight.TareValue.Value, NumberStyles.Float, CultureInfo.InvariantCulture);
+                weight.GrossValue.Value = gross.ToString("F5", CultureInfo.InvariantCulture);
+                weight.NetValue.Value = (gross - tare).ToString("F5", CultureInfo.InvariantCulture);
+                weight.Properties.Stable = true;
+                return result;
+            };
+
             proxies.Add(dosingModule, dosingModuleProxyMock);
             return dosingModule;
         }
@@ -359,6 +392,14 @@ namespace PRIRONOR.DaVinci.Devices
             // The mock is registered before anything else is built, so a callback provider created
             // later for this dispatcher can hand it the callback server.
             this.rfidReaderProxyMocks.Add(proxyMock, dispatcher);
+
+            // The dosing head of the mock settings lies on the 125 kHz driver of the dosing module's
+            // reader; the reader finds it when it starts scanning.
+            if (deviceTypes.Contains(SerialRpcDevice.DeviceType.ModulusPowderDosing) && !string.IsNullOrEmpty(this.mockSettings.DosingHeadTagFile))
+            {
+                proxyMock.ConnectTag(0, this.mockSettings.DosingHeadTagFile);
+                proxyMock.ScanningStop(new byte[] { 0 });
+            }
             
             var proxyFactory = new ProxyFactory<MtRpc.RfidReader.Generated.IRfidReaderProxy>((nodeId, rpcDispatcher) =>
             {

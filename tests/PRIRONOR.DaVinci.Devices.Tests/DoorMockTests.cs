@@ -25,6 +25,7 @@ namespace PRIRONOR.DaVinci.Devices.Tests
         public string BalanceSerialNumber { get; set; }
         public bool DeveloperMode { get; set; }
         public bool IsMasterLicenseKeyActive { get; set; }
+        public string DosingHeadTagFile { get; set; }
     }
 
     /// <summary>

@@ -62,7 +62,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
             // The callback provider is created before both RFID readers because each takes it. It
             // is shared, and Dispose releases it only after both readers.
             _rfidReaderCallbackProvider = deviceFactory.CreateRfidReaderCallbackProvider(rpcDispatcher.RpcDispatcher);
-            _smartScanRfidReader = deviceFactory.CreateRfidReaderRpcService(rpcDispatcher.RpcDispatcher, new[] {DeviceType.SmartScanReader}, _rfidReaderCallbackProvider);
+            _smartScanRfidReader = deviceFactory.CreateRfidReaderRpcService(rpcDispatcher.RpcDispatcher, new[] {DeviceType.ModulusRfidSmartSample}, _rfidReaderCallbackProvider);
             _staticDetection = deviceFactory.CreateStaticDetection(rpcDispatcher.RpcDispatcher);
             _internalIonizer = deviceFactory.CreateInternalIonizer(rpcDispatcher.RpcDispatcher);
             _container.RegisterStaticInstance(_inclinometer);
@@ -72,7 +72,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 
             // The dosing stream must exist before the dosing module, which is built on it.
             _dosingStream = deviceFactory.CreateDosingStream(rpcDispatcher.RpcDispatcher);
-            _dosingRfidReader = deviceFactory.CreateRfidReaderRpcService(rpcDispatcher.RpcDispatcher, new[] { DeviceType.Barcode, DeviceType.Tip}, _rfidReaderCallbackProvider);
+            _dosingRfidReader = deviceFactory.CreateRfidReaderRpcService(rpcDispatcher.RpcDispatcher, new[] { DeviceType.ModulusPowderDosing, DeviceType.ModulusLiquidDosing}, _rfidReaderCallbackProvider);
             _dosingModule = deviceFactory.CreateDosingModule(_dosingStream, rpcDispatcher.RpcDispatcher);
 
             _container.RegisterStaticInstance(_dosingStream);

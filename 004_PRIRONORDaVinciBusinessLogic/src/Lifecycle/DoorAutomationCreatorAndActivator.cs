@@ -189,7 +189,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
                 case BridgeType.ThreeLinearDoors:
                     {
                         // The doors reported by the door service decide the layout: 5 gives the
-                        // full set, 4 lacks the top door, and 3 or 2 depend on MidRight being
+                        // full set, 4 lacks the top door, and 3 or 2 depend on RightOuter being
                         // present. Zero or more than 5 falls through to NoDoors.
                         System.Collections.Generic.List<DoorIdentifier> availableDoors = doorService.AvailableDoors.ToList();
 
@@ -204,9 +204,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
                         }
                         else if (availableDoors.Count == 3)
                         {
-                            // With three doors, MidRight tells the outer side doors apart from the
+                            // With three doors, RightOuter tells the outer side doors apart from the
                             // inner ones. Without it, only the inner layout is possible.
-                            if (doorService.AvailableDoors.Contains(DoorIdentifier.MidRight))
+                            if (doorService.AvailableDoors.Contains(DoorIdentifier.RightOuter))
                             {
                                 doorAutomationConfigurationType = DoorAutomationConfigurationType.ThreeLinearLeftRightTop;
                             }
@@ -218,7 +218,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
                         }
                         else if (availableDoors.Count == 2)
                         {
-                            if (doorService.AvailableDoors.Contains(DoorIdentifier.MidRight))
+                            if (doorService.AvailableDoors.Contains(DoorIdentifier.RightOuter))
                             {
                                 doorAutomationConfigurationType = DoorAutomationConfigurationType.TwoLinearLeftRight;
                             }

@@ -777,14 +777,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Rfid
 		}
 
 		/// <summary>
-		/// The list holds the Gen2 driver first, then the ISO 15693 driver. It is empty when
+		/// The list holds the ISO 14223 driver first, then the ISO 15693 driver. It is empty when
 		/// neither protocol is supported or both lookups failed.
 		/// </summary>
 		private static IEnumerable<int> GetDriversOfAllSupportedProtocols(IRfidTagReader reader)
 		{
 		    var drivers = new List<int>();
             
-            int? driverOfProtocolEpcClass1Generation2 = GetDriverOfProtocol(reader, Protocol.EpcClass1Generation2);
+            int? driverOfProtocolEpcClass1Generation2 = GetDriverOfProtocol(reader, Protocol.ISO_14223);
             if (driverOfProtocolEpcClass1Generation2.HasValue)
             {
                 drivers.Add(driverOfProtocolEpcClass1Generation2.Value);

@@ -101,6 +101,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
                 set { SettingsProvider.SetProperty("IsMasterLicenseKeyActive", value); }
             }
 
+            /// <summary>
+            /// The tag file of the dosing head that sits in the dosing module; empty when none does.
+            /// </summary>
+            public string DosingHeadTagFile
+            {
+                get { return SettingsProvider.GetDefinedPropertyOrUpdateWithDefault("DosingHeadTagFile", string.Empty); }
+                set { SettingsProvider.SetProperty("DosingHeadTagFile", value); }
+            }
+
         }
 
         /// <summary>

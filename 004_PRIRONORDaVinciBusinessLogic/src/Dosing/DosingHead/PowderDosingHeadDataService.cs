@@ -13,7 +13,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
 {
     /// <summary>
     /// Service for powder heads. A tag is supported when its type designation starts with "QH",
-    /// ignoring case, and a Dosieren module is installed.
+    /// ignoring case, and a Q3 module is installed.
     /// </summary>
     public class PowderDosingHeadDataService : BaseHeadDataService, IPowderDosingHeadDataService
     {       
@@ -168,9 +168,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
         {
             get
             {
-                // Only a Dosieren module accepts powder heads. Every other module type is reported
+                // Only a Q3 module accepts powder heads. Every other module type is reported
                 // as incompatible.
-                if (DosingModuleService.ModuleType != DosingModuleType.Dosieren)
+                if (DosingModuleService.ModuleType != DosingModuleType.Q3)
                 {
                     return DosingHeadModuleCompatibility.IncompatibleWithModule;
                 }

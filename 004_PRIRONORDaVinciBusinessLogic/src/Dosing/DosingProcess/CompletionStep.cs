@@ -156,9 +156,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 stepCanceled = _stepCanceled;
             }
 
-            // A canceled step, or a lift result of Ok, is reported as Aborted. In this file Ok
-            // never means the target was reached.
-            if (stepCanceled || result == DosingLiftResult.Positioned)
+            // A canceled step, or a canceled lift move, is reported as Aborted.
+            if (stepCanceled || result == DosingLiftResult.Canceled)
             {
                 CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                 return;

@@ -62,9 +62,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
 
                     CallOnExecutionFinishedAction(ProcessOutcome.Success);
                     break;
-                // A result of Ok means the move ended without reaching the vial target, so it is
-                // treated as aborted.
-                case DosingLiftResult.Ok:
+                // A canceled move ended without reaching the vial target, so it is treated as
+                // aborted.
+                case DosingLiftResult.Canceled:
                     CallOnExecutionFinishedAction(ProcessOutcome.Abort);
                     break;
                 case DosingLiftResult.NoVialDetected:

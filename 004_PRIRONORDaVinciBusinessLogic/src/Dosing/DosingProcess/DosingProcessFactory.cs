@@ -120,9 +120,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             {
                 switch (this._dosingModuleService.ModuleType)
                 {
-                    case DosingModuleType.LiquidDosingModule:
+                    case DosingModuleType.QLX3:
                         break;
-                    case DosingModuleType.DosingModule:
+                    case DosingModuleType.Q3:
                         dosingLiftReserver = new ReservableResourceReserver<Guid>(this._dosingLiftService, "Dosing lift service");
                         break;
                     default:
@@ -162,9 +162,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             // supports both powder and liquid with the lift.
             switch (this._dosingModuleService.ModuleType)
             {
-                case DosingModuleType.DosingModule:
+                case DosingModuleType.Q3:
                     return this.CreateDosingProcessWithDosingLift(processParameters);
-                case DosingModuleType.LiquidDosingModule:
+                case DosingModuleType.QLX3:
                     // A liquid module can only run liquid dosing; powder on it is rejected before
                     // any reserver is created.
                     if (processParameters.ProcessType != DosingProcessType.Liquid)

@@ -67,12 +67,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                 _onExecutionFinished = onExecutionFinished;
             }
 
-            // NirV1 reads the head's production data over RFID unless RFID access is disabled, and
-            // uses it to pick the Pinocchio offset. NirV2 skips the read and always moves as for a
+            // Powder reads the head's production data over RFID unless RFID access is disabled, and
+            // uses it to pick the Pinocchio offset. Liquid skips the read and always moves as for a
             // liquid head. Any other value throws before anything is started.
             switch (_algorithmType)
             {
-                case AlgorithmType.NirV1:
+                case AlgorithmType.Powder:
                     if (_withoutRfidAccess)
                     {
                         MoveLiftToDosingPosition(false, false);
@@ -82,7 +82,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                         LoadProductionData();
                     }
                     break;
-                case AlgorithmType.NirV2:
+                case AlgorithmType.Liquid:
                     MoveLiftToDosingPosition(false, true);
                     break;
                 default:

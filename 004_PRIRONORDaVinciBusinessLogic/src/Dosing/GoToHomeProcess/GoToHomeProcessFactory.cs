@@ -110,7 +110,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.GoToHomeProcess
         {
             // Checked on every creation, before any reserver or step is built; other module types
             // throw NotSupportedException.
-            if (_dosingModuleService.ModuleType != DosingModuleType.Q3Module)
+            if (_dosingModuleService.ModuleType != DosingModuleType.Q3)
             {
                 throw new NotSupportedException("GoToHomeProcess is only supported for Q3 Module.");
             }

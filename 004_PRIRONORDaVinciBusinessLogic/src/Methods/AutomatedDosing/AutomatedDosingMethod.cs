@@ -550,18 +550,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
 		}
 
 		/// <summary>
-		/// Particle and drop counts are removed from both display and info units for this method.
+		/// The custom units are removed from both display and info units for this method.
 		/// </summary>
 		protected override IEnumerable<WeightUnit> BuildDisplayUnits()
 		{
 			return base.BuildDisplayUnits().Where(
-				u => u != WeightUnit.ParticleCount && u != WeightUnit.DropCount);
+				u => u != WeightUnit.Custom1 && u != WeightUnit.Custom2);
 		}
 
 		protected override IEnumerable<WeightUnit> BuildInfoUnits()
 		{
 			return base.BuildInfoUnits().Where(
-				u => u != WeightUnit.ParticleCount && u != WeightUnit.DropCount);
+				u => u != WeightUnit.Custom1 && u != WeightUnit.Custom2);
 		}
 
 		/// <summary>

@@ -11,7 +11,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
     /// <summary>
     /// An automated dosing method: doses substances with dosing heads to target weights.
     /// </summary>
-    public interface IAutomatedDosingMethod : IWeighingMethod, IToleranceProfileConfigurationProvider, IInternalMethodProtocolSectionConfigurationProvider, ITaskLabelProvider, IItemLabelProvider, IDosingToleranceProfileConfigurationProvider, IAntistaticConfigurationProvider, IAntistaticConfigurationDefaultsProvider, IAutomaticTaskCompletionConfigurationProvider, IDosingPositionConfigurationProvider, IDosingPositionConfigurationDefaultsProvider, ISampleChangerSettings, IRfidTagFieldConfigurationProvider
+    public interface IAutomatedDosingMethod : IWeighingMethod, IToleranceProfileConfigurationProvider, IInternalMethodProtocolSectionConfigurationProvider, ITaskLabelProvider, IItemLabelProvider, IDosingToleranceProfileConfigurationProvider, IAntistaticConfigurationProvider, IAntistaticConfigurationDefaultsProvider, IAutomaticTaskCompletionConfigurationProvider, IDosingPositionConfigurationProvider, IDosingPositionConfigurationDefaultsProvider, ISampleChangerSettings, IRfidTagFieldConfigurationProvider, ITaskStatisticsConfigurationProvider
     {
     }
 }

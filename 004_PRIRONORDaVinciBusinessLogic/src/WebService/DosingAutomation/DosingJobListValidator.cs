@@ -243,7 +243,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
             }
 
 			// check necessary hardware
-            if (_dosingModuleService.ModuleType != DosingModuleType.HandlingTool ||
+            if (_dosingModuleService.ModuleType != DosingModuleType.Q3 ||
                 _sampleChangerService.IsSampleChangerAvailable)
             {
                 return StartDosingJobListError.FourPositionDosingUnitRequired;

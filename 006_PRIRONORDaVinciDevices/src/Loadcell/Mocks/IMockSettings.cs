@@ -12,5 +12,6 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
         string BalanceSerialNumber { get; }
         bool DeveloperMode { get; }
         bool IsMasterLicenseKeyActive { get; }
+        string DosingHeadTagFile { get; }
     }
 }
