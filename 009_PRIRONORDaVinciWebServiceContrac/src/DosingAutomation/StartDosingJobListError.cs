@@ -29,12 +29,6 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.DosingAutomation
 		/// <summary>Hardware not supported by dosing automation service.</summary>
 		[MultilineDescription("Hardware not supported by dosing automation service.")]
 		HardwareNotSupportedByDosingAutomationService,
-
-		[MultilineDescription("The fine adjustment is not defined.")]
-		FineAdjustmentNotDefined,
-
-		[MultilineDescription("A four-position dosing unit is required.")]
-		FourPositionDosingUnitRequired,
 		[XmlIgnore] NoDosingTask = NoAutomatedDosingTaskFound,
 		[XmlIgnore] MethodLocked = DosingTaskMethodIsLocked,
 		[XmlIgnore] DosingPositionNotDefined = DosingPositionUndefined,

@@ -239,14 +239,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
 
             if (validationErrors != null && validationErrors.Any())
             {
-                return StartDosingJobListError.FineAdjustmentNotDefined;
+                return StartDosingJobListError.VialDetectPositionUndefined;
             }
 
 			// check necessary hardware
             if (_dosingModuleService.ModuleType != DosingModuleType.Q3 ||
                 _sampleChangerService.IsSampleChangerAvailable)
             {
-                return StartDosingJobListError.FourPositionDosingUnitRequired;
+                return StartDosingJobListError.HardwareNotSupportedByDosingAutomationService;
             }
 
             return null;

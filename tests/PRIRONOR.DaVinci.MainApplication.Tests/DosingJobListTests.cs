@@ -1,0 +1,233 @@
+using System;
+using System.Data.SQLite;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Xml.Linq;
+using Xunit;
+
+namespace PRIRONOR.DaVinci.MainApplication.Tests
+{
+    /// <summary>
+    /// MainApplication.exe on the mocks of an XPR205 (Q3) with a powder dosing head in the dosing module
+    /// (/m:DosingHeadTagFile=...) runs a dosing job list that a web-service client starts on a task of an
+    /// automated-dosing method: each job doses until the load-cell mock weighs the target within its tolerance.
+    /// </summary>
+    public sealed class DosingJobListTests : IDisposable
+    {
+        private const string Password = "secret12";
+        private static readonly XNamespace Ns = "http://PRIRONOR/Laboratory/Balance/XprXsr/V03";
+        private readonly string _root = Path.Combine(Path.GetTempPath(), "terminal-" + Guid.NewGuid().ToString("N"));
+        private readonly WebClient _web = new WebClient();
+        private string _url;
+
+        [Fact]
+        public void EachJobOfTheListIsDosedToItsTargetWithinTheTolerance()
+        {
+            MakeTerminalRoot();
+            Run(new[] { "quit" }, "");
+            AddAutomatedDosingMethod("Dosing A");
+            var port = FreePort();
+            _url = "http://127.0.0.1:" + port + "/WebService";
+            using (var terminal = Start("\"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt") +
+                                        " /s:WebServiceMode=1 /s:WebServicePort=" + port + " /s:WebServiceSessionClientPassword=" + Password))
+            {
+                var session = OpenSession(terminal);
+                while (Call("ReadDosingHeadRequest", session).Element(Ns + "Outcome").Value != "Success")
+                {
+                    System.Threading.Thread.Sleep(1000);
+                }
+
+                Assert.Equal("Success", Call("StartTaskRequest", session, new XElement(Ns + "MethodName", "Dosing A")).Element(Ns + "Outcome").Value);
+                var started = Call("StartExecuteDosingJobListAsyncRequest", session, new XElement(Ns + "DosingJobList", Job("V1", 0.5m, 0.01m), Job("V2", 1.2m, 0.02m)));
+                Assert.Equal("Success", started.Element(Ns + "Outcome").Value);
+
+                var dosed = new System.Collections.Generic.List<decimal>();
+                for (var finished = false; !finished;)
+                {
+                    var notifications = Call("GetNotificationsRequest", session, new XElement(Ns + "LongPollingTimeout", 60000)).Element(Ns + "Notifications").Elements();
+                    foreach (var notification in notifications)
+                    {
+                        Assert.Equal("Success", notification.Element(Ns + "Outcome").Value);
+                        var action = notification.Element(Ns + "DosingJobActionType");
+                        var weight = notification.Descendants(Ns + "NetWeight").SingleOrDefault();
+                        finished = notification.Name.LocalName == "DosingAutomationFinishedAsyncNotification";
+                        if (action != null)
+                        {
+                            Call("ConfirmDosingJobActionRequest", session, new XElement(Ns + "ExecutedDosingJobAction", action.Value), notification.Element(Ns + "ActionItem"));
+                        }
+                        else if (weight != null)
+                        {
+                            dosed.Add(decimal.Parse(weight.Element(Ns + "Value").Value, CultureInfo.InvariantCulture));
+                        }
+                    }
+                }
+
+                Assert.Equal(2, dosed.Count);
+                Assert.InRange(dosed[0], 0.49m, 0.51m);
+                Assert.InRange(dosed[1], 1.18m, 1.22m);
+                terminal.StandardInput.WriteLine("quit");
+                Assert.True(terminal.WaitForExit(60000), "The terminal application did not end.");
+            }
+        }
+
+        private static XElement Job(string vial, decimal target, decimal tolerance)
+        {
+            Func<string, decimal, XElement> weight = (name, value) => new XElement(Ns + name, new XElement(Ns + "Value", value), new XElement(Ns + "Unit", "Gram"));
+            return new XElement(Ns + "DosingJob", new XElement(Ns + "VialName", vial), new XElement(Ns + "SubstanceName", "Sucrose"),
+                weight("TargetWeight", target), weight("LowerTolerance", tolerance), weight("UpperTolerance", tolerance));
+        }
+
+        /// <summary>Opens a session; the id comes encrypted with the session password (PBKDF2, AES-256-ECB).</summary>
+        private string OpenSession(Process terminal)
+        {
+            for (var until = DateTime.UtcNow.AddSeconds(120); ; System.Threading.Thread.Sleep(1000))
+            {
+                Assert.False(terminal.HasExited, "The terminal application ended.");
+                try
+                {
+                    var opened = Call("OpenSessionRequest", null);
+                    var key = new Rfc2898DeriveBytes(Password, Convert.FromBase64String(opened.Element(Ns + "Salt").Value), 1000).GetBytes(32);
+                    using (var aes = new AesManaged { Key = key, Mode = CipherMode.ECB, Padding = PaddingMode.PKCS7 })
+                    {
+                        var id = Convert.FromBase64String(opened.Element(Ns + "SessionId").Value);
+                        return Encoding.UTF8.GetString(aes.CreateDecryptor().TransformFinalBlock(id, 0, id.Length));
+                    }
+                }
+                catch (WebException)
+                {
+                    Assert.True(DateTime.UtcNow < until, "The web service does not answer.");
+                }
+            }
+        }
+
+        private XElement Call(string request, string session, params object[] content)
+        {
+            var body = new XElement(Ns + request, session == null ? null : new XElement(Ns + "SessionId", session), content);
+            var envelope = new XElement(XName.Get("Envelope", "http://schemas.xmlsoap.org/soap/envelope/"),
+                new XElement(XName.Get("Body", "http://schemas.xmlsoap.org/soap/envelope/"), body));
+            _web.Headers[HttpRequestHeader.ContentType] = "text/xml; charset=utf-8";
+            var answer = XElement.Parse(_web.UploadString(_url, envelope.ToString(SaveOptions.DisableFormatting)));
+            return answer.Descendants().First(e => e.Name.Namespace == Ns);
+        }
+
+        private void MakeTerminalRoot()
+        {
+            string info = Path.Combine(_root, "FlashDisk", "System", "ProductSoftwareInfo");
+            Directory.CreateDirectory(info);
+            Directory.CreateDirectory(Path.Combine(_root, "SDCard"));
+            string[] hardwareIds = { "77003016", "77003017", "77003022", "77003023", "77003025", "77003026", "77003027", "77003028",
+                                     "77003030", "77003031", "77003032", "77003033", "77003038", "77010008", "77010012", "77010016" };
+            File.WriteAllText(Path.Combine(info, "ProductSoftwareInfo.xml"),
+                "<ProductSoftwareInfo Name=\"Terminal\" Id=\"T1\" Version=\"2.0.503.19\"><TerminalApplication Version=\"2.0.503.19\"/>" +
+                string.Concat(hardwareIds.Select(id => "<DeviceSoftwareInfo Name=\"D" + id + "\" Id=\"S" + id + "\" Version=\"1.0\" HardwareId=\"" + id + "\" Date=\"2026-01-01\" FilePath=\"D.bin\"/>")) +
+                "</ProductSoftwareInfo>");
+
+            // A powder head (type QH012, Sucrose, 5000 mg) on a 256-byte tag, in the tag layout the terminal reads.
+            Func<byte[], byte[]> swapped = b => new[] { b[1], b[0], b[3], b[2] };
+            Func<int, int, int, byte[]> date = (y, m, d) => swapped(BitConverter.GetBytes((y - 2000) << 26 | m << 22 | d << 17));
+            var tag = new byte[256];
+            Action<int, byte[]> put = (address, bytes) => bytes.CopyTo(tag, address);
+            put(0, new byte[] { 0x21, 0x43, 0x65, 0x87, 0, 0, 0, 0, 1, 1, 1, 1, 1 });
+            put(13, date(2026, 1, 2));
+            put(17, Encoding.ASCII.GetBytes("QH012  "));
+            put(24, new byte[] { 3, 0xE7, 0, 0, 0, 0, 0, 0x80, (byte)(0x21 ^ 0x43 ^ 0x65 ^ 0x87 ^ 0x51), 3, 0xE7 });
+            put(67, Encoding.ASCII.GetBytes("Sucrose".PadRight(35)));
+            put(122, Encoding.ASCII.GetBytes(new string(' ', 75)));
+            put(102, swapped(BitConverter.GetBytes(5000f)));
+            put(106, date(2026, 1, 2));
+            put(110, date(DateTime.Now.Year + 2, 12, 31));
+            put(114, swapped(BitConverter.GetBytes(5000f)));
+            put(242, new byte[] { 3, 0xE7, 0, 0, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0 });
+            File.WriteAllLines(Path.Combine(_root, "Hitag_head.txt"),
+                Enumerable.Range(0, 64).Select(line => string.Concat(tag.Skip(line * 4).Take(4).Select(b => "0x" + b.ToString("X2") + ", "))));
+        }
+
+        /// <summary>Adds an automated-dosing method next to the factory method, as the method wizard saves one.</summary>
+        private void AddAutomatedDosingMethod(string name)
+        {
+            using (var db = new SQLiteConnection("Data Source=" + Path.Combine(_root, "SDCard", "CurrentPersistency", "DaVinci.sqlite")))
+            {
+                db.Open();
+                Copy(db, "MethodEntity", "EntityId = 1", c => c == "MethodType" || c == "MethodName" || c == "MethodGroup" ? "@" + c : c, name);
+                Copy(db, "ItemTemplateEntity", "MethodId = 1", c => c == "MethodId" ? "(SELECT MAX(EntityId) FROM MethodEntity)" : c, name);
+            }
+        }
+
+        private static void Copy(SQLiteConnection db, string table, string where, Func<string, string> value, string name)
+        {
+            string[] columns;
+            using (var read = new SQLiteCommand("SELECT * FROM " + table + " LIMIT 0", db))
+            using (var reader = read.ExecuteReader())
+            {
+                columns = Enumerable.Range(1, reader.FieldCount - 1).Select(reader.GetName).ToArray();
+            }
+
+            using (var insert = new SQLiteCommand("INSERT INTO " + table + " (" + string.Join(",", columns) + ") SELECT " +
+                                                  string.Join(",", columns.Select(value)) + " FROM " + table + " WHERE " + where, db))
+            {
+                insert.Parameters.AddWithValue("@MethodType", 6);
+                insert.Parameters.AddWithValue("@MethodName", name);
+                insert.Parameters.AddWithValue("@MethodGroup", 2);
+                Assert.Equal(1, insert.ExecuteNonQuery());
+            }
+        }
+
+        private Process Start(string arguments)
+        {
+            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false /s:IsLicenseAgreed=true " + arguments)
+            {
+                WorkingDirectory = _root,
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            var process = Process.Start(start);
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            return process;
+        }
+
+        private void Run(string[] input, string arguments)
+        {
+            using (var process = Start(arguments))
+            {
+                foreach (var line in input)
+                {
+                    process.StandardInput.WriteLine(line);
+                }
+
+                Assert.True(process.WaitForExit(120000), "The terminal application did not end.");
+            }
+        }
+
+        private static int FreePort()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            var port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
+        }
+
+        public void Dispose()
+        {
+            _web.Dispose();
+            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
+            try
+            {
+                Directory.Delete(_root, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
