@@ -284,37 +284,41 @@ namespace PRIRONOR.DaVinci.Devices
 
             var dosingModule = new DosingModule(dosingModuleProxyFactory, dosingModuleCallbackFactory, dosingStream, dispatcher, timerFactory, blockableBusinessWorker);
 
-            // What the module doses lands on the pan: the load-cell mock weighs the dosed quantity
-            // (less its tare) instead of a random load.
-            var loadcellMock = container.GetInstance<ILoadcellMock>();
-            var load = 0m;
-            var loadLock = new object();
-            dosingModuleProxyMock.Dosed += (sender, e) =>
+            // On a balance with a dosing module what the module doses lands on the pan: the
+            // load-cell mock weighs the dosed quantity (less its tare) instead of a random load.
+            var internalDevices = container.GetInstance<SerialRpcDevice.ISerialRpcDevice>("DlcDevice").InternalDevices;
+            if (internalDevices.Any(device => device.DeviceType == SerialRpcDevice.DeviceType.ModulusPowderDosing || device.DeviceType == SerialRpcDevice.DeviceType.ModulusLiquidDosing))
             {
-                lock (loadLock)
+                var loadcellMock = container.GetInstance<ILoadcellMock>();
+                var load = 0m;
+                var loadLock = new object();
+                dosingModuleProxyMock.Dosed += (sender, e) =>
                 {
-                    load += e.DoseWeight;
-                }
+                    lock (loadLock)
+                    {
+                        load += e.DoseWeight;
+                    }
 
-                loadcellMock.ForceUpdate();
-            };
-            loadcellMock.IsRandom = () => false;
-            loadcellMock.SetResult = result => { };
-            loadcellMock.GetNextResult = result =>
-            {
-                decimal gross;
-                lock (loadLock)
+                    loadcellMock.ForceUpdate();
+                };
+                loadcellMock.IsRandom = () => false;
+                loadcellMock.SetResult = result => { };
+                loadcellMock.GetNextResult = result =>
                 {
-                    gross = load;
-                }
+                    decimal gross;
+                    lock (loadLock)
+                    {
+                        gross = load;
+                    }
 
-                var weight = result.DisplayWeight;
-                var tare = decimal.Parse(weight.TareValue.Value, NumberStyles.Float, CultureInfo.InvariantCulture);
-                weight.GrossValue.Value = gross.ToString("F5", CultureInfo.InvariantCulture);
-                weight.NetValue.Value = (gross - tare).ToString("F5", CultureInfo.InvariantCulture);
-                weight.Properties.Stable = true;
-                return result;
-            };
+                    var weight = result.DisplayWeight;
+                    var tare = decimal.Parse(weight.TareValue.Value, NumberStyles.Float, CultureInfo.InvariantCulture);
+                    weight.GrossValue.Value = gross.ToString("F5", CultureInfo.InvariantCulture);
+                    weight.NetValue.Value = (gross - tare).ToString("F5", CultureInfo.InvariantCulture);
+                    weight.Properties.Stable = true;
+                    return result;
+                };
+            }
 
             proxies.Add(dosingModule, dosingModuleProxyMock);
             return dosingModule;
