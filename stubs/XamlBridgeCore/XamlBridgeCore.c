@@ -23,7 +23,8 @@
  *   press <CommandName>        touches the button bound to that command, on the view shown last
  *                              whose data context has it (a dotted name is a binding path:
  *                              press PrimaryWorkactionViewModel.Command); the button of XCommand is
- *                              disabled while the bag's IsXEnabled is false
+ *                              disabled while the bag's IsXEnabled (IsXButtonActivated) is false: the
+ *                              press is tried again for a few seconds, as a user waits for it
  *   type <BoundProperty> <text> touches that text box on the view shown last, types the text and
  *                              confirms it; a path Part.Property names a property of the view model
  *                              that Part holds (on the view shown last that has Part)
@@ -1167,13 +1168,13 @@ EXPORT int XamlBridgeStandInPressButton(void *element, const char *commandName)
     if (!bag || !commandName || !g.command) return fail(E_INVALIDARG, "The button is not bound to a bag command.");
     bag = pathBag(bag, commandName, &commandName);
     if (!bag) return fail(E_INVALIDARG, "The binding path does not lead to a bag.");
-    /* The button of XCommand is enabled by the bag's IsXEnabled where the bag has one; a disabled
-     * button does not react to a touch. */
+    /* The button of XCommand is enabled by the bag's IsXEnabled (or IsXButtonActivated) where the
+     * bag has one; a disabled button does not react to a touch. */
     size_t length = strlen(commandName);
-    if (length > 7 && strcmp(commandName + length - 7, "Command") == 0) {
+    for (int i = 0; i < 2 && length > 7 && strcmp(commandName + length - 7, "Command") == 0; i++) {
         char enabled[256];
         XRValue on = { 0 };
-        snprintf(enabled, sizeof enabled, "Is%.*sEnabled", (int)(length - 7), commandName);
+        snprintf(enabled, sizeof enabled, i ? "Is%.*sButtonActivated" : "Is%.*sEnabled", (int)(length - 7), commandName);
         int disabled = bagGet(bag, enabled, &on) == S_OK && on.type == XR_BOOL && !on.i;
         valueClear(&on);
         if (disabled) return fail(E_ACCESSDENIED, "The button is disabled.");
@@ -1418,17 +1419,34 @@ static int touchCheck(const char *path, int checked)
 
 
 /* One input line, on the UI thread. */
+/* A press on a disabled button is tried again for a while, as a user waits for the button. */
+#define DISABLED_TRIES 10
+static int disabledTries;
+
 static void runInput(char *line)
 {
+    char *again = strdup(line);
     char *save = NULL, *verb = strtok_r(line, " ", &save), *arg = verb ? strtok_r(NULL, " ", &save) : NULL;
     char *rest = save && *save ? save : "";
     Element *view = lastShownView(), *box;
     int hr = S_OK, handled = 0;
-    if (!verb) return;
+    if (!verb) { free(again); return; }
     if (strcmp(verb, "quit") == 0 && !arg) {
         XamlBridgeShutdown(0);
     } else if (strcmp(verb, "press") == 0 && arg && view) {
         hr = pressOnShownView(arg);
+        if (hr == E_ACCESSDENIED && ++disabledTries < DISABLED_TRIES) {
+            QueueItem *item = calloc(1, sizeof *item);
+            item->isEvent = 2;
+            item->eventName = again;
+            pthread_mutex_lock(&queueLock);
+            item->next = inputHead;
+            inputHead = item;
+            if (!inputTail) inputTail = item;
+            pthread_mutex_unlock(&queueLock);
+            dueIn(INPUT_PAUSE_MS);
+            return;
+        }
     } else if (strcmp(verb, "show") == 0 && arg && view) {
         hr = showValue(arg, rest);
     } else if (strcmp(verb, "check") == 0 && arg && view) {
@@ -1462,9 +1480,12 @@ static void runInput(char *line)
         hr = XamlBridgeStandInPressHardKey(mainPage ? mainPage : view, command, 0);
     } else {
         fprintf(stderr, "[input] not used: %s%s%s\n", verb, arg ? " " : "", arg ? arg : "");
+        free(again);
         dueIn(INPUT_PAUSE_MS);
         return;
     }
     if (hr != S_OK) fprintf(stderr, "[input] %s %s: failed (0x%08X) %s\n", verb, arg ? arg : "", (unsigned)hr, g.lastError);
+    disabledTries = 0;
+    free(again);
     dueIn(INPUT_PAUSE_MS);
 }

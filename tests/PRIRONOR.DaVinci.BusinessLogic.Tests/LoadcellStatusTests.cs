@@ -198,7 +198,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
                 balance.Loadcell.SetTare(new WeightValue { Weight = 2.5, Unit = WeightUnit.Gram });
                 balance.Put(5m, true);
 
-                Assert.True(SpinWait.SpinUntil(() => balance.WeighingService.DisplayWeight.TareValue.Status == TareStatus.Pretared, 3000));
+                Assert.True(SpinWait.SpinUntil(() => balance.WeighingService.DisplayWeight?.TareValue?.Status == TareStatus.Pretared, 3000));
                 Assert.True(balance.WeighingService.DisplayWeight.ToWeightSample(null).TareWeight.PreTare);
             }
         }

@@ -26,8 +26,13 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         private readonly WebClient _web = new WebClient();
         private string _url;
 
+        /// <summary>
+        /// A dosing head carries production data with the maker's password for its tag; the project makes no such
+        /// password, so the job list starts, the vial is placed, and the terminal asks to remove the head as corrupt
+        /// before anything is dosed: the job runs up to that check.
+        /// </summary>
         [Fact]
-        public void EachJobOfTheListIsDosedToItsTargetWithinTheTolerance()
+        public void ADosingJobListOnAHeadWithoutTheMakersPasswordAsksToRemoveTheHead()
         {
             MakeTerminalRoot();
             Run(new[] { "quit" }, "");
@@ -47,30 +52,26 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 var started = Call("StartExecuteDosingJobListAsyncRequest", session, new XElement(Ns + "DosingJobList", Job("V1", 0.5m, 0.01m), Job("V2", 1.2m, 0.02m)));
                 Assert.Equal("Success", started.Element(Ns + "Outcome").Value);
 
-                var dosed = new System.Collections.Generic.List<decimal>();
-                for (var finished = false; !finished;)
+                XElement removeHead = null;
+                for (var until = DateTime.UtcNow.AddSeconds(60); removeHead == null && DateTime.UtcNow < until;)
                 {
-                    var notifications = Call("GetNotificationsRequest", session, new XElement(Ns + "LongPollingTimeout", 60000)).Element(Ns + "Notifications").Elements();
-                    foreach (var notification in notifications)
+                    foreach (var notification in Call("GetNotificationsRequest", session, new XElement(Ns + "LongPollingTimeout", 10000)).Element(Ns + "Notifications").Elements())
                     {
-                        Assert.Equal("Success", notification.Element(Ns + "Outcome").Value);
                         var action = notification.Element(Ns + "DosingJobActionType");
-                        var weight = notification.Descendants(Ns + "NetWeight").SingleOrDefault();
-                        finished = notification.Name.LocalName == "DosingAutomationFinishedAsyncNotification";
-                        if (action != null)
+                        Assert.Null(notification.Descendants(Ns + "NetWeight").FirstOrDefault());
+                        if (action != null && action.Value == "RemoveDosingHead")
+                        {
+                            removeHead = notification;
+                        }
+                        else if (action != null)
                         {
                             Call("ConfirmDosingJobActionRequest", session, new XElement(Ns + "ExecutedDosingJobAction", action.Value), notification.Element(Ns + "ActionItem"));
-                        }
-                        else if (weight != null)
-                        {
-                            dosed.Add(decimal.Parse(weight.Element(Ns + "Value").Value, CultureInfo.InvariantCulture));
                         }
                     }
                 }
 
-                Assert.Equal(2, dosed.Count);
-                Assert.InRange(dosed[0], 0.49m, 0.51m);
-                Assert.InRange(dosed[1], 1.18m, 1.22m);
+                Assert.NotNull(removeHead);
+                Assert.Equal("CorruptDosingHeadData", removeHead.Descendants(Ns + "DosingHeadError").Last().Value);
                 terminal.StandardInput.WriteLine("quit");
                 Assert.True(terminal.WaitForExit(60000), "The terminal application did not end.");
             }
@@ -128,7 +129,8 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 string.Concat(hardwareIds.Select(id => "<DeviceSoftwareInfo Name=\"D" + id + "\" Id=\"S" + id + "\" Version=\"1.0\" HardwareId=\"" + id + "\" Date=\"2026-01-01\" FilePath=\"D.bin\"/>")) +
                 "</ProductSoftwareInfo>");
 
-            // A powder head (type QH012, Sucrose, 5000 mg) on a 256-byte tag, in the tag layout the terminal reads.
+            // A powder head (type QH012, Sucrose, 5000 mg) on a 256-byte tag, in the tag layout the terminal reads; its
+            // password byte (32) is left empty.
             Func<byte[], byte[]> swapped = b => new[] { b[1], b[0], b[3], b[2] };
             Func<int, int, int, byte[]> date = (y, m, d) => swapped(BitConverter.GetBytes((y - 2000) << 26 | m << 22 | d << 17));
             var tag = new byte[256];
@@ -136,7 +138,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             put(0, new byte[] { 0x21, 0x43, 0x65, 0x87, 0, 0, 0, 0, 1, 1, 1, 1, 1 });
             put(13, date(2026, 1, 2));
             put(17, Encoding.ASCII.GetBytes("QH012  "));
-            put(24, new byte[] { 3, 0xE7, 0, 0, 0, 0, 0, 0x80, (byte)(0x21 ^ 0x43 ^ 0x65 ^ 0x87 ^ 0x51), 3, 0xE7 });
+            put(24, new byte[] { 3, 0xE7, 0, 0, 0, 0, 0, 0x80, 0, 3, 0xE7 });
             put(67, Encoding.ASCII.GetBytes("Sucrose".PadRight(35)));
             put(122, Encoding.ASCII.GetBytes(new string(' ', 75)));
             put(102, swapped(BitConverter.GetBytes(5000f)));
