@@ -426,7 +426,7 @@ namespace PRIRONOR.DaVinci.Gui
             SelectableMethodType selectableMethodType;
             switch (Method.MethodType)
             {
-                case MethodType.Weighing:
+                case MethodType.GeneralWeighing:
                     SpecificConfigurationViewModel = null;
                     selectableMethodType = Method.PredefinedItems ? SelectableMethodType.WeighingPredefinedItems : SelectableMethodType.Weighing;
                     break;

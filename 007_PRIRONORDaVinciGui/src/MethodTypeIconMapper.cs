@@ -13,10 +13,10 @@ namespace PRIRONOR.DaVinci.Gui
             string iconName;
             switch (methodType)
             {
-                case MethodType.Weighing:
+                case MethodType.GeneralWeighing:
                     iconName = "weighing_contentbtn_re";
                     break;
-                case MethodType.Formulation:
+                case MethodType.SimpleFormulation:
                     iconName = "formulation_contentbtn_re";
                     break;
                 case MethodType.PieceCounting:
@@ -28,10 +28,10 @@ namespace PRIRONOR.DaVinci.Gui
                 case MethodType.Titration:
                     iconName = "titration_contentbtn_re";
                     break;
-                case MethodType.Density:
+                case MethodType.DensityDetermination:
                     iconName = "density_contentbtn_re";
                     break;
-                case MethodType.Dosing:
+                case MethodType.AutomatedDosing:
                     iconName = "dosing_contentbtn_re";
                     break;
                 case MethodType.Solution:

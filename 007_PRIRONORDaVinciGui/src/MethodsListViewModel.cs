@@ -941,7 +941,7 @@ namespace PRIRONOR.DaVinci.Gui
       {
         switch (methodType)
         {
-          case MethodType.Weighing:
+          case MethodType.GeneralWeighing:
             availableTranslationKeys.Add("{AvailableMethodTypeGeneralWeighing}");
 
             // Dynamic weighing is not a type of its own. It is listed under Weighing only when the

@@ -33,7 +33,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
         private const int MaxMethodCount = 50;
 
         // Types the method type enum marks as unsupported.
-        private static readonly MethodType[] UnsupportedMethodTypes = { MethodType.SimpleFormulation, MethodType.Titration, MethodType.DensityDetermination, MethodType.LiquidDosing };
+        private static readonly MethodType[] UnsupportedMethodTypes = { MethodType.SimpleFormulation, MethodType.Titration, MethodType.DensityDetermination, MethodType.LiquidDosing, MethodType.AdHoc };
 
         private readonly object _lock = new object();
         private readonly List<IWeighingMethod> _methods = new List<IWeighingMethod>();

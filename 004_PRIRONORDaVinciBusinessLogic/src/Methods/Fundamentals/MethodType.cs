@@ -54,10 +54,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// Unsupported. A liquid dosing method, met only in methods imported from a backup.
         /// </summary>
         LiquidDosing,
-        Weighing = 10,
         AdHoc = 11,
-        Density = 12,
-        Dosing = 13,
-        Formulation = 14,
     }
 }

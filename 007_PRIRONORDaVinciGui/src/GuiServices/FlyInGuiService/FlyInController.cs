@@ -6,7 +6,8 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.FlyInGuiService
 {
     /// <summary>
     /// Keeps the fly-ins on the layer of the screen shown: the LabX layer while a LabX view is
-    /// navigated, the standalone layer otherwise; ResetFlyIns hides all fly-ins.
+    /// navigated, the standalone layer otherwise, each fly-in navigated to that layer's context
+    /// and hidden; ResetFlyIns hides all fly-ins.
     /// </summary>
     internal class FlyInController : IFlyInController, IDisposable
     {
@@ -83,6 +84,10 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.FlyInGuiService
             FlyInLayer = _applicationGuiStateProvider.IsLabXViewNavigated || _daVinciApplication.OperationState == OperationState.LabX
                 ? FlyInLayer.LabX
                 : FlyInLayer.Standalone;
+            var type = FlyInLayer == FlyInLayer.LabX ? FlyInType.LabX : FlyInType.Standalone;
+            _flyInGuiService.ShowFlyIn(FlyInPosition.Top, type, FlyInState.Hidden);
+            _flyInGuiService.ShowFlyIn(FlyInPosition.Left, type, FlyInState.Hidden);
+            _flyInGuiService.ShowFlyIn(FlyInPosition.Right, type, RightFlyInState.Hidden);
         }
     }
 }
