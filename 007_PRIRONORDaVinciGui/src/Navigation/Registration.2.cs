@@ -129,12 +129,12 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                 ViewKeys.TopFlyIn,
                 InstanceLifetime.PerActiveContext,
                 FrameKeys.MainPageTopFlyIn,
-                FrameKeys.TopFlyInStandalone);
+                new[] { FrameKeys.TopFlyInStandalone });
             RegisterView<TopFlyInLabXViewXpr, TopFlyInLabXViewXsr>(
                 ViewKeys.TopFlyInLabX,
                 InstanceLifetime.PerActiveContext,
                 FrameKeys.MainPageTopFlyIn,
-                FrameKeys.TopFlyInLabX);
+                new[] { FrameKeys.TopFlyInLabX });
 
             _navigationRoot.RegisterView<TopFlyInContentView>(
                 ViewKeys.TopFlyInContent,
@@ -292,12 +292,12 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                 ViewKeys.RightFlyIn,
                 InstanceLifetime.PerApplication,
                 FrameKeys.MainPageRightFlyIn,
-                FrameKeys.RightFlyInStandalone);
+                new[] { FrameKeys.RightFlyInStandalone });
             RegisterView<RightFlyInLabXViewXpr, RightFlyInLabXViewXsr>(
                 ViewKeys.RightFlyInLabX,
                 InstanceLifetime.PerApplication,
                 FrameKeys.MainPageRightFlyIn,
-                FrameKeys.RightFlyInLabX);
+                new[] { FrameKeys.RightFlyInLabX });
 
             // The content view lists the header, list, details and footer frames. The task
             // protocol, routine-test steps and external adjustment steps views below all target

@@ -40,8 +40,8 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // is shown in MainPageOverlay and hosts AdjustmentHistoryListDetail. The detail view
             // fills that frame and in turn hosts AdjustmentHistoryDetailAdjustmentData. Renaming
             // or dropping a hosted frame leaves the next view without a place to appear.
-            _navigationRoot.RegisterView<AdjustmentHistoryListView>(ViewKeys.AdjustmentHistoryList, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, FrameKeys.AdjustmentHistoryListDetail);
-            _navigationRoot.RegisterView<AdjustmentHistoryDetailView>(ViewKeys.AdjustmentHistoryDetail, InstanceLifetime.PerActiveContext, FrameKeys.AdjustmentHistoryListDetail, FrameKeys.AdjustmentHistoryDetailAdjustmentData);
+            _navigationRoot.RegisterView<AdjustmentHistoryListView>(ViewKeys.AdjustmentHistoryList, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, new[] { FrameKeys.AdjustmentHistoryListDetail });
+            _navigationRoot.RegisterView<AdjustmentHistoryDetailView>(ViewKeys.AdjustmentHistoryDetail, InstanceLifetime.PerActiveContext, FrameKeys.AdjustmentHistoryListDetail, new[] { FrameKeys.AdjustmentHistoryDetailAdjustmentData });
             // The trailing nameof argument names the view model the data view binds to, rather
             // than the context's own view model. The alibi memory and test history data views
             // below follow the same three-level pattern.
@@ -51,17 +51,17 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterView<ServiceHistoryListView>(ViewKeys.ServiceHistoryList, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay);
             _navigationRoot.RegisterContext<ServiceHistoryViewModel>(ScopeKeys.Overlay, ContextKeys.ServiceHistory, new[] { ViewKeys.ServiceHistoryList });
 
-            _navigationRoot.RegisterView<AlibiMemoryHistoryListView>(ViewKeys.AlibiMemoryHistoryList, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, FrameKeys.AlibiMemoryHistoryListDetail);
-            _navigationRoot.RegisterView<AlibiMemoryHistoryDetailView>(ViewKeys.AlibiMemoryHistoryDetail, InstanceLifetime.PerActiveContext, FrameKeys.AlibiMemoryHistoryListDetail, FrameKeys.AlibiMemoryHistoryAlibiMemoryData);
+            _navigationRoot.RegisterView<AlibiMemoryHistoryListView>(ViewKeys.AlibiMemoryHistoryList, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, new[] { FrameKeys.AlibiMemoryHistoryListDetail });
+            _navigationRoot.RegisterView<AlibiMemoryHistoryDetailView>(ViewKeys.AlibiMemoryHistoryDetail, InstanceLifetime.PerActiveContext, FrameKeys.AlibiMemoryHistoryListDetail, new[] { FrameKeys.AlibiMemoryHistoryAlibiMemoryData });
             _navigationRoot.RegisterView<AlibiMemoryDataView>(ViewKeys.AlibiMemoryHistoryAlibiMemoryData, InstanceLifetime.PerVisibility, FrameKeys.AlibiMemoryHistoryAlibiMemoryData, nameof(AlibiMemoryDataViewModel));
             _navigationRoot.RegisterContext<AlibiMemoryHistoryViewModel>(ScopeKeys.Overlay, ContextKeys.AlibiMemoryHistory, new[] { ViewKeys.AlibiMemoryHistoryList, ViewKeys.AlibiMemoryHistoryDetail, ViewKeys.AlibiMemoryHistoryAlibiMemoryData });
 
-            _navigationRoot.RegisterView<TestHistoryListView>(ViewKeys.TestHistoryList, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, FrameKeys.TestHistoryListDetail);
-            _navigationRoot.RegisterView<TestHistoryDetailView>(ViewKeys.TestHistoryDetail, InstanceLifetime.PerActiveContext, FrameKeys.TestHistoryListDetail, FrameKeys.TestHistoryDetailRoutineTestData);
+            _navigationRoot.RegisterView<TestHistoryListView>(ViewKeys.TestHistoryList, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, new[] { FrameKeys.TestHistoryListDetail });
+            _navigationRoot.RegisterView<TestHistoryDetailView>(ViewKeys.TestHistoryDetail, InstanceLifetime.PerActiveContext, FrameKeys.TestHistoryListDetail, new[] { FrameKeys.TestHistoryDetailRoutineTestData });
             _navigationRoot.RegisterView<RoutineTestDataView>(ViewKeys.TestHistoryRoutineTestData, InstanceLifetime.PerVisibility, FrameKeys.TestHistoryDetailRoutineTestData, nameof(RoutineTestDataViewModel));
             _navigationRoot.RegisterContext<TestHistoryViewModel>(ScopeKeys.Overlay, ContextKeys.TestHistory, new[] { ViewKeys.TestHistoryList, ViewKeys.TestHistoryDetail, ViewKeys.TestHistoryRoutineTestData });
 
-            _navigationRoot.RegisterView<AuditTrailListView>(ViewKeys.AuditTrailList, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, FrameKeys.AuditTrailListDetail);
+            _navigationRoot.RegisterView<AuditTrailListView>(ViewKeys.AuditTrailList, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlay, new[] { FrameKeys.AuditTrailListDetail });
             _navigationRoot.RegisterView<AuditTrailDetailView>(ViewKeys.AuditTrailDetail, InstanceLifetime.PerActiveContext, FrameKeys.AuditTrailListDetail);
             _navigationRoot.RegisterContext<AuditTrailViewModel>(ScopeKeys.Overlay, ContextKeys.AuditTrail, new[] { ViewKeys.AuditTrailList, ViewKeys.AuditTrailDetail });
 

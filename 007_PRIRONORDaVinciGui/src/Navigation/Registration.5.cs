@@ -10,10 +10,10 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
         private void RegisterOverlayLevel2Scope()
         {
             // Test Weight Editor
-            this._navigationRoot.RegisterView<TestWeightEditorView>(ViewKeys.TestWeightEditor, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlayLevel2, FrameKeys.TestWeightEditorContent);
+            this._navigationRoot.RegisterView<TestWeightEditorView>(ViewKeys.TestWeightEditor, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlayLevel2, new[] { FrameKeys.TestWeightEditorContent });
             // The same view type is registered under a second key with its own content frame, so
             // the running-test editor and the normal editor keep separate selection hosts.
-            this._navigationRoot.RegisterView<TestWeightEditorView>(ViewKeys.TestWeightEditorDuringExecution, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlayLevel2, FrameKeys.TestWeightEditorDuringExecutionContent);
+            this._navigationRoot.RegisterView<TestWeightEditorView>(ViewKeys.TestWeightEditorDuringExecution, InstanceLifetime.PerActiveContext, FrameKeys.MainPageOverlayLevel2, new[] { FrameKeys.TestWeightEditorDuringExecutionContent });
 
             // The selection view is placed in the content frame that the editor view registers, so
             // it depends on the editor registration above it.

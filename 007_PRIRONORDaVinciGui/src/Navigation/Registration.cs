@@ -251,7 +251,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             _navigationRoot.RegisterView<TaskInfoDosingView>(ViewKeys.TaskInfoDosing, InstanceLifetime.PerVisibility, FrameKeys.TaskWorkScreenInfo, "TaskInfoViewModel");
 
             // More
-            _navigationRoot.RegisterView<TaskParametersMoreView>(ViewKeys.TaskParametersMore, InstanceLifetime.PerVisibility, FrameKeys.MainPageTaskParametersMore, FrameKeys.TaskParametersMoreContent);
+            _navigationRoot.RegisterView<TaskParametersMoreView>(ViewKeys.TaskParametersMore, InstanceLifetime.PerVisibility, FrameKeys.MainPageTaskParametersMore, new[] { FrameKeys.TaskParametersMoreContent });
 
             // All the "More" views go into the content frame that TaskParametersMoreView declares
             // on the line above. They all carry the same "TaskParametersViewModel" string as the
@@ -298,7 +298,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                                                                                                                                });
 
             // Routinetest standalone
-            _navigationRoot.RegisterView<RoutineTestWorkScreenView>(ViewKeys.RoutineTestWorkScreen, InstanceLifetime.PerVisibility, FrameKeys.MainPageStandaloneContent, FrameKeys.RoutineTestWorkScreenContent);
+            _navigationRoot.RegisterView<RoutineTestWorkScreenView>(ViewKeys.RoutineTestWorkScreen, InstanceLifetime.PerVisibility, FrameKeys.MainPageStandaloneContent, new[] { FrameKeys.RoutineTestWorkScreenContent });
             // The routine test work screen declares the RoutineTestWorkScreenContent frame, and
             // every routine test step view in RegisterRoutineTestContentScope is placed into that
             // frame.
@@ -316,7 +316,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
                                                                                                                                                                });
             
             // The external adjustment screen hosts its own content frame for inner views.
-            _navigationRoot.RegisterView<ExternalAdjustmentWorkScreenView>(ViewKeys.ExternalAdjustmentWorkScreen, InstanceLifetime.PerVisibility, FrameKeys.MainPageStandaloneContent, FrameKeys.ExternalAdjustmentWorkScreenContent);
+            _navigationRoot.RegisterView<ExternalAdjustmentWorkScreenView>(ViewKeys.ExternalAdjustmentWorkScreen, InstanceLifetime.PerVisibility, FrameKeys.MainPageStandaloneContent, new[] { FrameKeys.ExternalAdjustmentWorkScreenContent });
             _navigationRoot.RegisterContext<ExternalAdjustmentWorkScreenViewModel>(ScopeKeys.StandaloneContent, ContextKeys.ExternalAdjustmentWorkScreen, new List<string>
             {
                 ViewKeys.ExternalAdjustmentWorkScreen
