@@ -48,7 +48,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_ALPHANUMERIC.
+        ///   Looks up a localized string similar to KeyboardAlphanumericContextKey.
         /// </summary>
         internal static string KeyboardAlphanumericContextKey {
             get {
@@ -57,7 +57,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_ALPHANUMERIC_POPUP.
+        ///   Looks up a localized string similar to KeyboardAlphanumericProposalsPopupContextKey.
         /// </summary>
         internal static string KeyboardAlphanumericProposalsPopupContextKey {
             get {
@@ -66,7 +66,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_ALPHANUMERIC_RUSSIAN.
+        ///   Looks up a localized string similar to KeyboardAlphanumericRussianContextKey.
         /// </summary>
         internal static string KeyboardAlphanumericRussianContextKey {
             get {
@@ -75,7 +75,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_NUMERIC_DECIMAL.
+        ///   Looks up a localized string similar to KeyboardNumericDecimalContextKey.
         /// </summary>
         internal static string KeyboardNumericDecimalContextKey {
             get {
@@ -84,7 +84,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_NUMERIC_DECIMAL_SIGNED.
+        ///   Looks up a localized string similar to KeyboardNumericDecimalSignedContextKey.
         /// </summary>
         internal static string KeyboardNumericDecimalSignedContextKey {
             get {
@@ -93,7 +93,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_NUMERIC_DECIMAL_SIGNED_UNIT.
+        ///   Looks up a localized string similar to KeyboardNumericDecimalSignedUnitContextKey.
         /// </summary>
         internal static string KeyboardNumericDecimalSignedUnitContextKey {
             get {
@@ -102,7 +102,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_NUMERIC_DECIMAL_UNCHECKED.
+        ///   Looks up a localized string similar to KeyboardNumericDecimalUncheckedContextKey.
         /// </summary>
         internal static string KeyboardNumericDecimalUncheckedContextKey {
             get {
@@ -111,7 +111,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_NUMERIC_DECIMAL_UNIT.
+        ///   Looks up a localized string similar to KeyboardNumericDecimalUnitContextKey.
         /// </summary>
         internal static string KeyboardNumericDecimalUnitContextKey {
             get {
@@ -120,7 +120,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_NUMERIC_INTEGER.
+        ///   Looks up a localized string similar to KeyboardNumericIntegerContextKey.
         /// </summary>
         internal static string KeyboardNumericIntegerContextKey {
             get {
@@ -129,7 +129,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_NUMERIC_INTEGER_SIGNED.
+        ///   Looks up a localized string similar to KeyboardNumericIntegerSignedContextKey.
         /// </summary>
         internal static string KeyboardNumericIntegerSignedContextKey {
             get {
@@ -147,7 +147,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_PICKER_DATE.
+        ///   Looks up a localized string similar to PickerDateContextKey.
         /// </summary>
         internal static string PickerDateContextKey {
             get {
@@ -156,7 +156,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_PICKER_TIME.
+        ///   Looks up a localized string similar to PickerTimeContextKey.
         /// </summary>
         internal static string PickerTimeContextKey {
             get {
@@ -165,7 +165,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_PICKER_WIZARD_DATE.
+        ///   Looks up a localized string similar to PickerWizardDateContextKey.
         /// </summary>
         internal static string PickerWizardDateContextKey {
             get {
@@ -174,7 +174,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_PICKER_WIZARD_TIME.
+        ///   Looks up a localized string similar to PickerWizardTimeContextKey.
         /// </summary>
         internal static string PickerWizardTimeContextKey {
             get {

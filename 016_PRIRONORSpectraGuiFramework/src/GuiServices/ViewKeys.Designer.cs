@@ -48,7 +48,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_PICKER_DATE.
+        ///   Looks up a localized string similar to DatePickerViewKey.
         /// </summary>
         internal static string DatePickerViewKey {
             get {
@@ -57,7 +57,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_PICKER_WIZARD_DATE.
+        ///   Looks up a localized string similar to DatePickerWizardViewKey.
         /// </summary>
         internal static string DatePickerWizardViewKey {
             get {
@@ -66,7 +66,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_ALPHANUMERIC_POPUP.
+        ///   Looks up a localized string similar to KeyboardAlphanumericProposalsPopupViewKey.
         /// </summary>
         internal static string KeyboardAlphanumericProposalsPopupViewKey {
             get {
@@ -75,7 +75,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_ALPHANUMERIC_RUSSIAN.
+        ///   Looks up a localized string similar to KeyboardAlphanumericRussianViewKey.
         /// </summary>
         internal static string KeyboardAlphanumericRussianViewKey {
             get {
@@ -84,7 +84,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_ALPHANUMERIC.
+        ///   Looks up a localized string similar to KeyboardAlphanumericViewKey.
         /// </summary>
         internal static string KeyboardAlphanumericViewKey {
             get {
@@ -93,7 +93,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_NUMERIC_DECIMAL_SIGNED_UNIT.
+        ///   Looks up a localized string similar to KeyboardNumericDecimalSignedUnitViewKey.
         /// </summary>
         internal static string KeyboardNumericDecimalSignedUnitViewKey {
             get {
@@ -102,7 +102,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_NUMERIC_DECIMAL_SIGNED.
+        ///   Looks up a localized string similar to KeyboardNumericDecimalSignedViewKey.
         /// </summary>
         internal static string KeyboardNumericDecimalSignedViewKey {
             get {
@@ -111,7 +111,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_NUMERIC_DECIMAL_UNCHECKED.
+        ///   Looks up a localized string similar to KeyboardNumericDecimalUncheckedViewKey.
         /// </summary>
         internal static string KeyboardNumericDecimalUncheckedViewKey {
             get {
@@ -120,7 +120,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_NUMERIC_DECIMAL_UNIT.
+        ///   Looks up a localized string similar to KeyboardNumericDecimalUnitViewKey.
         /// </summary>
         internal static string KeyboardNumericDecimalUnitViewKey {
             get {
@@ -138,7 +138,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_NUMERIC_DECIMAL.
+        ///   Looks up a localized string similar to KeyboardNumericDecimalViewKey.
         /// </summary>
         internal static string KeyboardNumericDecimalViewKey {
             get {
@@ -147,7 +147,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_NUMERIC_INTEGER_SIGNED.
+        ///   Looks up a localized string similar to KeyboardNumericIntegerSignedViewKey.
         /// </summary>
         internal static string KeyboardNumericIntegerSignedViewKey {
             get {
@@ -156,7 +156,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_KEYBOARD_NUMERIC_INTEGER.
+        ///   Looks up a localized string similar to KeyboardNumericIntegerViewKey.
         /// </summary>
         internal static string KeyboardNumericIntegerViewKey {
             get {
@@ -174,7 +174,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_PICKER_TIME.
+        ///   Looks up a localized string similar to TimePickerViewKey.
         /// </summary>
         internal static string TimePickerViewKey {
             get {
@@ -183,7 +183,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _FRM_PICKER_WIZARD_TIME_HOURS.
+        ///   Looks up a localized string similar to TimePickerWizardViewKey.
         /// </summary>
         internal static string TimePickerWizardViewKey {
             get {
