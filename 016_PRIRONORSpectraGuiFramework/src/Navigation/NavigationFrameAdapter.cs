@@ -121,7 +121,13 @@ namespace PRIRONOR.Spectra.GuiFramework.Navigation
 
             Frame frame = Frame;
 
-            if (frame != null)
+            // A frame disposed with the view that held it shows nothing any more, so hiding there
+            // is complete at once.
+            if (frame != null && frame.IsDisposed)
+            {
+                OnFrameContentChanged(frame, new ContentChangedEventArgs(null, navigationRequest));
+            }
+            else if (frame != null)
             {
                 // Starting a second change here would overwrite _newViewKey and mix up which keys
                 // the events report.
