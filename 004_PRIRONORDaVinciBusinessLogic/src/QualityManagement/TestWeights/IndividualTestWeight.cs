@@ -87,6 +87,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
             _qualityManagementDal = qualityManagementDal.ThrowIfNull("qualityManagementDal");
 
             // set default values
+            Entity.ExternalId = Guid.NewGuid();
             Entity.WeightClass = (int)WeightClass.None;
             // CreatedAt is stored in UTC here, just as the calibration dates below are stored in
             // UTC.
