@@ -14,15 +14,26 @@
  * takes a bag property under the same name when the bag reports that property as changed.
  * Named elements (frames among them): a name looked up below a host element is answered as the
  * markup would: the first lookup creates the element below that host and keeps it, so the same
- * name under the same host gives the same element.
+ * name under the same host gives the same element. A frame whose proxy is released with the view
+ * that held it loads again ("AttachFrame") when a view is next shown.
  * Output: each view a frame shows prints "[view] <frame>: <view type>" on stderr.
  * Input: there is no touch screen; the XamlBridgeStandIn* functions at the end stand for a user
  * touching a text box or pressing a button or hard key on the view. Lines on standard input drive
  * them (read once the startup callback has returned, each taken when the view is idle):
- *   press <CommandName>        runs that command of the data context of the view shown last
- *   type <BoundProperty> <text> touches that text box, types the text and confirms it
+ *   press <CommandName>        runs that command of the data context of the shown view that has
+ *                              it, the view shown last first
+ *   check <BoundProperty>      checks the check box, radio or toggle button bound to that boolean
+ *                              property, found the same way
+ *   type <BoundProperty> <text> touches that text box, types the text and confirms it (the box
+ *                              of the shown view whose property has a value, else of the view
+ *                              shown last)
+ *   read <BoundProperty>       prints "[read] <BoundProperty>: <value>" on stderr, the text that a
+ *                              label bound to that property shows (of the shown view that has it)
  *   key <HardKey>              presses a hard key: runs <HardKey>Command of the main page
  *   quit                       closes the renderer (exit code 0)
+ * A command or property name may be a path to a nested view model or a list item, as a binding
+ * inside the view reaches it: "Nested.Name", "Items[2].IsChecked" (the third item of the list
+ * bound to Items).
  * A line is taken once a view has been shown and the views have not changed for a moment, as a
  * user waits for the screen before touching it. A line it can't use is reported on stderr and
  * ignored.
@@ -91,6 +102,7 @@ typedef struct Element {
     int slotCount;
     struct Element *content; /* frame content set by XamlBridgeViewChange */
     long shownAt;            /* when the frame last took a view, for "the view shown last" */
+    int detached;            /* a frame whose proxy was released, attached again with the next view */
     Bag *dataContext;
     Prop *props;
     struct Element *nextLive, *prevLive;
@@ -125,7 +137,7 @@ static struct {
     unsigned barcodeTimeDelta;
     /* keyboard and the text box it edits */
     int editState, keyboardSuspended, screenHeight, keyPressSound;
-    Element *textBox; char *textProperty; char *text; char *originalText; size_t cursor;
+    Element *textBox; Bag *textBag; char *textProperty; char *text; char *originalText; size_t cursor;
     NamedFloat *scrollOffsets;
     long shownCount;
     int inputStarted;
@@ -764,6 +776,22 @@ EXPORT int XamlBridgeViewSetFrameworkElementContent(void *element, void *content
     return S_OK;
 }
 
+/* A frame whose proxy was released with the view that held it loads again when a view is shown,
+ * as the engine reports a frame that loads: "AttachFrame" with its name and a reference for the
+ * new proxy. */
+static void reattachFrames(void)
+{
+    for (;;) {
+        Element *e = g.liveElements;
+        while (e && !e->detached) e = e->nextLive;
+        if (!e) return;
+        e->detached = 0;
+        e->hdr.refs++;
+        XRValue name = stringValue(e->name);
+        raiseEvent(e, "AttachFrame", &name, NULL, NULL);
+    }
+}
+
 /* The new view replaces the frame's content. Without a storyboard the change is done at once and
  * ContentChanged is raised before returning; with one it follows from the run loop, as after the
  * finished transition. */
@@ -779,6 +807,7 @@ EXPORT int XamlBridgeViewChange(void *elementHandle, void *viewHandle, const cha
     if (old) { old->parent = NULL; elementRelease(old); }
     if (view) fprintf(stderr, "[view] %s: %s\n", frame->name ? frame->name : "(frame)", view->typeName ? view->typeName : "(view)");
     if (view) dueIn(INPUT_PAUSE_MS);
+    if (view) reattachFrames();
     if (storyboardName && *storyboardName) enqueue(1, frame, "ContentChanged");
     else raiseEvent(frame, "ContentChanged", NULL, NULL, NULL);
     return S_OK;
@@ -798,6 +827,7 @@ EXPORT int XamlBridgeViewDispose(void *element, int *referenceCount)
     if (!g.initialized) return fail(E_FAIL, "The XAML engine is shut down.");
     if (!e) return fail(E_INVALIDARG, "No element given.");
     *referenceCount = e->hdr.refs - 1;
+    if (e->name && e->shownAt && e->hdr.refs > 1) e->detached = 1;
     elementRelease(e);
     return S_OK;
 }
@@ -823,6 +853,7 @@ static int editing(void) { return g.textBox && g.editState == EDIT_ACTIVE && !g.
 static void endTextBox(void)
 {
     g.textBox = NULL;
+    g.textBag = NULL;
     free(g.textProperty); g.textProperty = NULL;
     free(g.originalText); g.originalText = NULL;
 }
@@ -918,7 +949,7 @@ EXPORT int XamlBridgeViewKeyboardControlHide(int *handled)
     *handled = 0;
     if (!g.textBox) return S_OK;
     Element *box = g.textBox;
-    Bag *bag = effectiveDataContext(box);
+    Bag *bag = g.textBag;
     char *property = strdup(g.textProperty), *text = strdup(g.text);
     XRValue name = stringValue(property), value = stringValue(text), validate = { XR_BOOL, 1, 0, NULL, NULL };
     if (raiseEvent(box, "TextBoxDeactivated", &name, &value, &validate) == S_OK) {
@@ -1075,17 +1106,42 @@ EXPORT int XamlBridgeDispatcherGetUserInterfaceThreadID(int *uiThreadId)
 
 /* ---- stand-in input: what a user touching the view would cause ---- */
 
-/* A touch on a text box bound to a bag property: the box takes the property's text and asks the
- * application for the keyboard of the given type. */
+/* A property path below a bag, as a binding inside the view reaches it: "Name", "Nested.Name" or
+ * "Items[2].Name" (an item of a bound list). Returns the bag that holds the last name. */
+static Bag *pathBag(Bag *bag, const char *path, const char **name)
+{
+    const char *dot;
+    while (bag && (dot = strchr(path, '.'))) {
+        char segment[256];
+        snprintf(segment, sizeof segment, "%.*s", (int)(dot - path), path);
+        char *open = strchr(segment, '[');
+        int index = open ? atoi(open + 1) : -1;
+        if (open) *open = 0;
+        XRValue v;
+        bagGet(bag, segment, &v);
+        Collection *c = open && v.type == XR_ENUMERABLE ? v.p : NULL;
+        if (c) bag = index >= 0 && index < c->count && c->items[index].type == XR_BAG ? c->items[index].p : NULL;
+        else bag = !open && v.type == XR_BAG ? v.p : NULL;
+        valueClear(&v);
+        path = dot + 1;
+    }
+    *name = path;
+    return bag;
+}
+
+/* A touch on a text box bound to a bag property (a path, as above): the box takes the property's
+ * text and asks the application for the keyboard of the given type. */
 EXPORT int XamlBridgeStandInTouchTextBox(void *element, const char *boundProperty, const char *keyboardType)
 {
     Element *e = element;
     Bag *bag = e ? effectiveDataContext(e) : NULL;
+    if (bag && boundProperty) bag = pathBag(bag, boundProperty, &boundProperty);
     if (!bag || !boundProperty) return fail(E_INVALIDARG, "The text box is not bound to a bag property.");
     XRValue current;
     bagGet(bag, boundProperty, &current);
     endTextBox();
     g.textBox = e;
+    g.textBag = bag;
     g.textProperty = strdup(boundProperty);
     char number[64] = "";
     if (current.type == XR_INT) snprintf(number, sizeof number, "%d", current.i);
@@ -1097,12 +1153,30 @@ EXPORT int XamlBridgeStandInTouchTextBox(void *element, const char *boundPropert
     return raiseEvent(e, "TextBoxActivated", &model, &type, &tag);
 }
 
-/* A press on a button whose command is bound to the named command of the element's bag. */
+/* A press on a button whose command is bound to the named command (a path, as above) of the
+ * element's bag. */
 EXPORT int XamlBridgeStandInPressButton(void *element, const char *commandName)
 {
     Bag *bag = element ? effectiveDataContext(element) : NULL;
     if (!bag || !commandName || !g.command) return fail(E_INVALIDARG, "The button is not bound to a bag command.");
+    bag = pathBag(bag, commandName, &commandName);
+    if (!bag) return fail(E_INVALIDARG, "The path leads to no bag.");
     return g.command(bag->type->managed, bag->managed, commandName, NULL);
+}
+
+/* A touch on a check box, radio or toggle button (a list item's among them) bound to a boolean
+ * property (a path, as above) of the element's bag: it becomes checked. */
+EXPORT int XamlBridgeStandInCheck(void *element, const char *boundProperty)
+{
+    Bag *bag = element ? effectiveDataContext(element) : NULL;
+    if (!bag || !boundProperty || !g.setValue) return fail(E_INVALIDARG, "The button is not bound to a bag property.");
+    bag = pathBag(bag, boundProperty, &boundProperty);
+    XRValue current, checked = { XR_BOOL, 1, 0, NULL, NULL };
+    bagGet(bag, boundProperty, &current);
+    int isBool = current.type == XR_BOOL;
+    valueClear(&current);
+    if (!isBool) return fail(E_INVALIDARG, "No boolean property under that path.");
+    return g.setValue(bag->type->managed, bag->managed, boundProperty, 0, &checked);
 }
 
 /* A hard key bound to the named command of the element's bag (no element: no command). */
@@ -1113,13 +1187,36 @@ EXPORT int XamlBridgeStandInPressHardKey(void *element, const char *commandName,
     return g.keyCommand(bag ? bag->type->managed : NULL, bag ? bag->managed : NULL, commandName, 1, keyId);
 }
 
-/* The view that a frame took last and still shows. */
-static Element *lastShownView(void)
+/* The view that a frame took last before the given moment and still shows; *at takes its moment. */
+static Element *shownBefore(long before, long *at)
 {
     Element *frame = NULL;
     for (Element *e = g.liveElements; e; e = e->nextLive)
-        if (e->content && (!frame || e->shownAt > frame->shownAt)) frame = e;
+        if (e->content && e->shownAt < before && (!frame || e->shownAt > frame->shownAt)) frame = e;
+    if (frame) *at = frame->shownAt;
     return frame ? frame->content : NULL;
+}
+
+/* The view that a frame took last and still shows. */
+static Element *lastShownView(void)
+{
+    long at;
+    return shownBefore(g.shownCount + 1, &at);
+}
+
+/* The shown view whose data context has a value under the path, the one shown last first. */
+static Element *shownWithValue(const char *path)
+{
+    long at = g.shownCount + 1;
+    for (Element *shown = shownBefore(at, &at); shown; shown = shownBefore(at, &at)) {
+        const char *name;
+        Bag *bag = pathBag(effectiveDataContext(shown), path, &name);
+        XRValue current;
+        int found = bag && bagGet(bag, name, &current) == S_OK && current.type != XR_NONE;
+        if (bag) valueClear(&current);
+        if (found) return shown;
+    }
+    return NULL;
 }
 
 /* One input line, on the UI thread. */
@@ -1132,9 +1229,30 @@ static void runInput(char *line)
     if (!verb) return;
     if (strcmp(verb, "quit") == 0 && !arg) {
         XamlBridgeShutdown(0);
-    } else if (strcmp(verb, "press") == 0 && arg && view) {
-        hr = XamlBridgeStandInPressButton(view, arg);
+    } else if ((strcmp(verb, "press") == 0 || strcmp(verb, "check") == 0) && arg && view) {
+        /* The touch goes to the shown view that has the command or property, the one shown last first. */
+        long at = g.shownCount + 1;
+        for (Element *shown = shownBefore(at, &at); shown; shown = shownBefore(at, &at)) {
+            hr = verb[0] == 'p' ? XamlBridgeStandInPressButton(shown, arg) : XamlBridgeStandInCheck(shown, arg);
+            if (hr != E_FAIL && hr != E_INVALIDARG) break;
+        }
+    } else if (strcmp(verb, "read") == 0 && arg && view) {
+        XRValue v;
+        const char *name;
+        Element *shown = shownWithValue(arg);
+        Bag *bag = shown ? pathBag(effectiveDataContext(shown), arg, &name) : NULL;
+        if (bag && bagGet(bag, name, &v) == S_OK) {
+            if (v.type == XR_BSTR || v.type == XR_ROSTRING) fprintf(stderr, "[read] %s: %s\n", arg, v.s ? v.s : "");
+            else if (v.type == XR_INT || v.type == XR_BOOL) fprintf(stderr, "[read] %s: %d\n", arg, v.i);
+            else if (v.type == XR_FLOAT) fprintf(stderr, "[read] %s: %g\n", arg, (double)v.f);
+            else if (v.type == XR_ENUMERABLE && v.p) fprintf(stderr, "[read] %s: %d items\n", arg, ((Collection *)v.p)->count);
+            else fprintf(stderr, "[read] %s: (value of kind %d)\n", arg, v.type);
+            valueClear(&v);
+        } else hr = fail(E_INVALIDARG, "No shown view has a value under that path.");
     } else if (strcmp(verb, "type") == 0 && arg && view) {
+        /* The text box of the shown view whose property has a value, the one shown last first;
+         * else of the view shown last. */
+        if (shownWithValue(arg)) view = shownWithValue(arg);
         hr = XamlBridgeStandInTouchTextBox(view, arg, "Alphanumeric");
         if (hr == S_OK && g.textBox == view) {
             textSet(rest);
