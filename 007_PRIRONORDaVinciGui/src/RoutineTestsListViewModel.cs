@@ -1,10 +1,13 @@
-using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest;
+using PRIRONOR.DaVinci.Database;
+using PRIRONOR.DaVinci.Gui.GuiServices.FlyInGuiService;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
+using PRIRONOR.Spectra.XamlBridge.Framework.Collections;
+using PRIRONOR.Spectra.XamlBridge.Framework.Input;
 using PRIRONOR.Spectra.XamlBridge.Framework.Mvvm;
 using PRIRONOR.Spectra.XamlBridge.Framework.View;
 
@@ -12,7 +15,8 @@ namespace PRIRONOR.DaVinci.Gui
 {
     /// <summary>
     /// The list of routine tests in the top fly-in. Activate builds the entries from the routine
-    /// test service, one entry per test; the checked entry is the selected test.
+    /// test service, one entry per test; the checked entry is the selected test, which the
+    /// actions start or edit. Adding opens the settings wizard for a new test.
     /// </summary>
     public class RoutineTestsListViewModel : NotifyPropertyChangedBase, IActivatableViewModel
     {
@@ -27,13 +31,25 @@ namespace PRIRONOR.DaVinci.Gui
             TypeDescriptor = GetTypeDescriptor<RoutineTestsListViewModel>();
             TypeDescriptor.MapProperty("RoutineTests", vm => vm.RoutineTests);
             TypeDescriptor.MapProperty("SelectedRoutineTest", vm => vm.SelectedRoutineTest);
+            TypeDescriptor.MapProperty("StartRoutineTestCommand", vm => vm.StartRoutineTestCommand);
+            TypeDescriptor.MapProperty("ConfigureRoutineTestCommand", vm => vm.ConfigureRoutineTestCommand);
+            TypeDescriptor.MapProperty("AddRoutineTestCommand", vm => vm.AddRoutineTestCommand);
         }
 
         public RoutineTestsListViewModel()
             : base(TypeDescriptor)
         {
             RoutineTests = new ObservableCollection<RoutineTestViewModel>();
+            StartRoutineTestCommand = new RelayCommand(HandleStartRoutineTestCommand);
+            ConfigureRoutineTestCommand = new RelayCommand(() => ServiceLocator.Default.GetInstance<IRoutineTestSettingsService>().ShowEditor(SelectedRoutineTest.RoutineTest.TestId.Value));
+            AddRoutineTestCommand = new RelayCommand(() => ServiceLocator.Default.GetInstance<IRoutineTestSettingsService>().ShowWizard());
         }
+
+        public ICommand StartRoutineTestCommand { get; private set; }
+
+        public ICommand ConfigureRoutineTestCommand { get; private set; }
+
+        public ICommand AddRoutineTestCommand { get; private set; }
 
         public ObservableCollection<RoutineTestViewModel> RoutineTests { get; private set; }
 
@@ -60,6 +76,7 @@ namespace PRIRONOR.DaVinci.Gui
             if (!_isActive)
             {
                 _isActive = true;
+                ServiceLocator.Default.GetInstance<IRoutineTestService>().PropertyChanged += OnRoutineTestServicePropertyChanged;
             }
 
             SynchronizeRoutineTests();
@@ -70,6 +87,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             if (_isActive)
             {
+                ServiceLocator.Default.GetInstance<IRoutineTestService>().PropertyChanged -= OnRoutineTestServicePropertyChanged;
                 ReleaseEntries();
                 _isActive = false;
             }
@@ -101,10 +119,33 @@ namespace PRIRONOR.DaVinci.Gui
             if (disposing && !_disposed)
             {
                 _disposed = true;
-                ReleaseEntries();
+                Deactivate();
             }
 
             base.Dispose(disposing);
+        }
+
+        private void HandleStartRoutineTestCommand()
+        {
+            ServiceLocator.Default.GetInstance<IRoutineTestGuiService>().StartTest(SelectedRoutineTest.RoutineTest, RoutineTestTrigger.Manual, false, started => { });
+            ServiceLocator.Default.GetInstance<IFlyInGuiService>().TopFlyInState = FlyInState.Hidden;
+        }
+
+        /// <summary>
+        /// A test added, deleted or reloaded in the service shows in the list at once.
+        /// </summary>
+        private void OnRoutineTestServicePropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "RoutineTests")
+            {
+                Application.Current.Dispatcher.BeginInvoke(() =>
+                {
+                    if (_isActive)
+                    {
+                        SynchronizeRoutineTests();
+                    }
+                });
+            }
         }
 
         private void SynchronizeRoutineTests()
