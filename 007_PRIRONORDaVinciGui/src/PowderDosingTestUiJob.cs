@@ -49,7 +49,7 @@ namespace PRIRONOR.DaVinci.Gui
                 uiJobConditions.IsAnyEditorShown,
                 uiJobConditions.IsInStandbyMode,
                 uiJobConditions.IsBusyIndicatorShown,
-                () => loadcell.OperatingState != OperatingState.Ready,
+                () => loadcell.OperatingState != OperatingState.Weighing,
                 IsMessageBoxShown,
                 IsProgressBarShown,
                 IsAcceptTermsShown

@@ -322,7 +322,7 @@ namespace PRIRONOR.DaVinci.Gui
             // Each rejection posts false to startedCallback through the GUI worker and shows the
             // reason, except the dosing automation case, which is only logged.
             ILoadcell loadCell = ServiceLocator.Default.GetInstance<ILoadcell>();
-            if (loadCell.OperatingState != OperatingState.Ready)
+            if (loadCell.OperatingState != OperatingState.Weighing)
             {
                 ServiceLocator.Default.GetInstance<IMessageBoxGuiService>().ShowExtraSmallMessageBox(LocalizationHelper.Translate("{PopupRoutineTestCannotStartBusyTitle}"),
                     MessageBoxIcon.Confirm, null, new List<Workaction>{Workaction.Close},
