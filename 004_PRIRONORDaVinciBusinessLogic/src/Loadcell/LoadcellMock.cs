@@ -202,8 +202,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
         }
 
         /// <summary>
-        /// These are test hooks. ClearTare, SetTare, StartTare, StartZero and ZeroImmediately call
-        /// SetResult without a null check, and SetTare swallows the resulting exception.
+        /// These are test hooks; ClearTare, SetTare, StartTare, StartZero and ZeroImmediately
+        /// call SetResult only when it is set.
         /// </summary>
         public Func<bool> IsRandom { get; set; }
         public Func<MainResult, MainResult> GetNextResult { get; set; }
@@ -850,7 +850,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             {
                 _tareTimestamp = DateTime.UtcNow;
                 UpdateMainResult(_result.DisplayWeight.GrossValue.Value, _emptyValue, TareStatus.NoTare);
-                SetResult(_result);
+                if (SetResult != null)
+                {
+                    SetResult(_result);
+                }
             }
         }
 
@@ -868,7 +871,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                 // tare. The invariant culture keeps '.' for parsing. Exceptions are swallowed and
                 // leave _tareValue set.
                 UpdateMainResult(_emptyValue, tareValue.Weight.ToString(CultureInfo.InvariantCulture), TareStatus.Preset);
-                SetResult(_result);
+                if (SetResult != null)
+                {
+                    SetResult(_result);
+                }
             }
             catch (Exception)
             {
@@ -1034,7 +1040,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                         // gross stays the same. With gross 120 and no tare, the result is net 0,
                         // tare 120 and gross 120.
                         UpdateMainResult(_emptyValue, _result.DisplayWeight.GrossValue.Value, TareStatus.Tared);
-                        SetResult(_result);
+                        if (SetResult != null)
+                        {
+                            SetResult(_result);
+                        }
 
                         // The initiator is reset before the return to Idle, so ZeroTareInitiator
                         // differs from None only while Taring is published.
@@ -1091,7 +1100,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                     UpdateState(OperatingState.Zeroing, AdjustmentState.None);
                     Monitor.Enter(_lockObject);
                     UpdateMainResult(_emptyValue, _emptyValue, TareStatus.NoTare);
-                    SetResult(_result);
+                    if (SetResult != null)
+                    {
+                        SetResult(_result);
+                    }
 
                     _zeroTareInitiator = Initiator.None;
                     Monitor.Exit(_lockObject);
@@ -1126,7 +1138,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                     UpdateState(OperatingState.Zeroing, AdjustmentState.None);
                     Monitor.Enter(_lockObject);
                     UpdateMainResult(_emptyValue, _emptyValue, TareStatus.NoTare);
-                    SetResult(_result);
+                    if (SetResult != null)
+                    {
+                        SetResult(_result);
+                    }
 
                     Monitor.Exit(_lockObject);
                     UpdateState(OperatingState.Idle, AdjustmentState.None);
