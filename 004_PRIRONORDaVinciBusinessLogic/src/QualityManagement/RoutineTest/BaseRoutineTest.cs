@@ -684,8 +684,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         protected IRoutineTestExecutionSupport RoutineTestExecutionSupport => _executionSupport;
 
         /// <summary>
-        /// Opens the result record and starts with the first executable step once the execution
-        /// is prepared. Returns false, and changes nothing, while the test executes or when it is
+        /// Opens the result record and starts with the first step once the execution is
+        /// prepared. Returns false, and changes nothing, while the test executes or when it is
         /// not configured.
         /// </summary>
         internal virtual bool Start(RoutineTestTrigger trigger, IRoutineTestExecutionSupport routineTestExecutionSupport)
@@ -724,7 +724,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     return;
                 }
 
-                ExecutingStep = TestSteps.FirstOrDefault(step => step.IsExecutable);
+                ExecutingStep = TestSteps.FirstOrDefault();
             });
             return true;
         }
@@ -758,13 +758,22 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         }
 
         /// <summary>
-        /// Reports the executed step and goes on with the next executable step; an error, or the
-        /// last step, ends the execution with the result of the test.
+        /// Reports the executed step and goes on with the next step, even one that cannot execute
+        /// yet (a weight step waits for its test weight); the last step ends the execution with
+        /// the result of the test. A reading outside the tolerances is the step's result (Error in
+        /// its result data), so it is reported like a good one; a reading that did not count
+        /// (unstable, wrong weight, overload, ...) is reported with its error and the step stays to
+        /// be executed again.
         /// </summary>
         protected virtual void OnStepExecuted(BaseRoutineTestStep testStep, TestStepError stepError, Action<BaseRoutineTestStep, TestStepError> resultCallback)
         {
             IsProcessing = false;
             IsAutoStepActive = false;
+            if (stepError == TestStepError.Error)
+            {
+                stepError = TestStepError.None;
+            }
+
             OnTestStepExecuted(new TestStepExecutedEventArgs(testStep, stepError));
             if (resultCallback != null)
             {
@@ -773,11 +782,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
             if (stepError != TestStepError.None)
             {
-                FailTest(GetResult(stepError));
                 return;
             }
 
-            var nextStep = TestSteps.SkipWhile(step => step != testStep).Skip(1).FirstOrDefault(step => step.IsExecutable);
+            var nextStep = TestSteps.SkipWhile(step => step != testStep).Skip(1).FirstOrDefault();
             if (nextStep == null)
             {
                 ResultData.Result = GetResult(stepError);
@@ -880,9 +888,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             ExecuteStep(null);
         }
 
+        /// <summary>
+        /// Failed when a step's result is out of its tolerances, passed with warning when one is
+        /// outside its warning limits, else passed.
+        /// </summary>
         protected virtual RoutineTestResult GetResult(TestStepError lastStepError)
         {
-            return lastStepError == TestStepError.None ? RoutineTestResult.Passed : RoutineTestResult.Failed;
+            var stepResults = TestSteps.Where(step => step.ResultData != null).Select(step => step.ResultData.Result).ToList();
+            return lastStepError != TestStepError.None || stepResults.Contains(RoutineTestStepResult.Error) ? RoutineTestResult.Failed
+                : stepResults.Contains(RoutineTestStepResult.Warning) ? RoutineTestResult.PassedWithWarning
+                : RoutineTestResult.Passed;
         }
 
         public virtual RoutineTestResult GetCancelResult()
