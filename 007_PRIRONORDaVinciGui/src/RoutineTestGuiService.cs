@@ -776,11 +776,11 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 statusBarMessage = LocalizationHelper.Translate("{GlobalStatusBarMessageZeroing}");
             }
-            else if (stepType == RoutineTestStepType.TareScale)
+            else if (stepType == RoutineTestStepType.Tare)
             {
                 statusBarMessage = LocalizationHelper.Translate("{GlobalStatusBarMessageTaring}");
             }
-            else if (stepType == RoutineTestStepType.WeighTestWeight)
+            else if (stepType == RoutineTestStepType.Weight)
             {
                 statusBarMessage = LocalizationHelper.Translate("{GlobalFetchingStableWeightStatusBarMessage}");
             }

@@ -1,14 +1,26 @@
+using System.ComponentModel;
+using PRIRONOR.DaVinci.Base.Ioc;
+using PRIRONOR.DaVinci.Base.Threading;
+using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest;
+using PRIRONOR.DaVinci.Database;
+using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
+using PRIRONOR.Spectra.XamlBridge.Framework.View;
 
 namespace PRIRONOR.DaVinci.Gui
 {
     /// <summary>
-    /// View model of the context that shows the RoutineTestWorkScreen view.
+    /// View model of the context that shows the RoutineTestWorkScreen view. Its content frame
+    /// shows the view of the step the executing test is at: zero, tare or the weight step of the
+    /// test's type; a weight step without its test weight first asks for the test weight.
     /// </summary>
     public class RoutineTestWorkScreenViewModel : NavigatableViewModel
     {
         private static readonly ITypeDescriptor<RoutineTestWorkScreenViewModel> TypeDescriptor;
+
+        private BaseRoutineTest _executingTest;
+        private BaseRoutineTestStep _executingStep;
 
         static RoutineTestWorkScreenViewModel()
         {
@@ -22,10 +34,53 @@ namespace PRIRONOR.DaVinci.Gui
 
         public override void OnEnterContext(NavigationTicket navigationTicket)
         {
+            ShowView(ViewKeys.RoutineTestWorkScreen, navigationTicket);
+            _executingTest = ServiceLock.Instance.DoSafe(() => ServiceLocator.Default.GetInstance<IRoutineTestService>().ExecutingTest);
+            _executingTest.PropertyChanged += OnExecutingTestPropertyChanged;
+            ShowExecutingStep();
         }
 
         public override void OnLeaveContext(NavigationTicket navigationTicket)
         {
+            _executingTest.PropertyChanged -= OnExecutingTestPropertyChanged;
+            _executingTest = null;
+            ShowExecutingStep();
+            NavigationRoot.LeaveContext(ScopeKeys.RoutineTestContent);
+        }
+
+        private void OnExecutingTestPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "ExecutingStep" || e.PropertyName == "TestWeight")
+            {
+                Application.Current.Dispatcher.BeginInvoke(ShowExecutingStep);
+            }
+        }
+
+        private void ShowExecutingStep()
+        {
+            var test = _executingTest;
+            var step = test == null ? null : ServiceLock.Instance.DoSafe(() => test.ExecutingStep);
+            if (_executingStep != null)
+            {
+                _executingStep.PropertyChanged -= OnExecutingTestPropertyChanged;
+            }
+
+            _executingStep = step;
+            if (step != null)
+            {
+                step.PropertyChanged += OnExecutingTestPropertyChanged;
+            }
+
+            var weightStep = step as WeightTestStep;
+            var contextKey = step is ZeroTestStep ? ContextKeys.RoutineTestZeroStep
+                : step is TareTestStep ? ContextKeys.RoutineTestTareStep
+                : weightStep != null && ServiceLock.Instance.DoSafe(() => weightStep.TestWeight) == null ? ContextKeys.WeightInputWizardRoutineTest
+                : weightStep != null ? (test.TestType == RoutineTestType.Repeatability ? ContextKeys.RoutineTestRepeatabilityWeightStep : ContextKeys.RoutineTestSensitivityWeightStep)
+                : null;
+            if (contextKey != null)
+            {
+                NavigationRoot.NavigateToContext(ScopeKeys.RoutineTestContent, contextKey);
+            }
         }
     }
 }

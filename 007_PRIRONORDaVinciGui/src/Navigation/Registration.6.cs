@@ -68,7 +68,7 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
       // test data views below are placed into that frame rather than into MainPageDialog, so this
       // registration must keep declaring it.
       _navigationRoot.RegisterView<PopupRoutineTestCompletionView>(ViewKeys.PopupRoutineTestCompletion, InstanceLifetime.PerActiveContext, FrameKeys.MainPageDialog,
-        FrameKeys.PopupRoutineTestCompletionRoutineTestData);
+        new[] { FrameKeys.PopupRoutineTestCompletionRoutineTestData });
       // Both data views share the frame and the name "RoutineTestDataViewModel", so either one can
       // be placed in the nested frame under that name. The string must match on both lines, since
       // the two views are registered as alternatives for the same slot.
