@@ -27,9 +27,12 @@
  *   type <BoundProperty> <text> touches that text box, types the text and confirms it (the box
  *                              of the shown view whose property has a value, else of the view
  *                              shown last)
+ *   select <BoundProperty> <n> touches item n (from 0) of the list or grid selector whose selected
+ *                              index is bound to that property
  *   read <BoundProperty>       prints "[read] <BoundProperty>: <value>" on stderr, the text that a
  *                              label bound to that property shows (of the shown view that has it)
  *   key <HardKey>              presses a hard key: runs <HardKey>Command of the main page
+ *   wait <seconds>             the next line is taken no sooner than that, as a user who waits
  *   quit                       closes the renderer (exit code 0)
  * A command or property name may be a path to a nested view model or a list item, as a binding
  * inside the view reaches it: "Nested.Name", "Items[2].IsChecked" (the third item of the list
@@ -430,7 +433,7 @@ EXPORT int XamlBridgeRegisterUserControl(void *instance, int resourceId, Guid *i
 
 /* Input lines (standard input): read on their own thread, run on the UI thread at a user's pace. */
 #define INPUT_PAUSE_MS 500
-static struct timespec inputDue;
+static struct timespec inputDue, waitUntil;
 static pthread_t inputReader;
 static void runInput(char *line);
 
@@ -446,8 +449,10 @@ static void dueIn(int ms)
  * or a shutdown came first. */
 static int waitIdle(void)
 {
-    while (!queueHead && !g.shutdownRequested)
-        if (pthread_cond_timedwait(&queueSignal, &queueLock, &inputDue) == ETIMEDOUT) break;
+    while (!queueHead && !g.shutdownRequested) {
+        int waiting = waitUntil.tv_sec > inputDue.tv_sec || (waitUntil.tv_sec == inputDue.tv_sec && waitUntil.tv_nsec > inputDue.tv_nsec);
+        if (pthread_cond_timedwait(&queueSignal, &queueLock, waiting ? &waitUntil : &inputDue) == ETIMEDOUT) break;
+    }
     return queueHead || g.shutdownRequested;
 }
 
@@ -1229,6 +1234,10 @@ static void runInput(char *line)
     if (!verb) return;
     if (strcmp(verb, "quit") == 0 && !arg) {
         XamlBridgeShutdown(0);
+    } else if (strcmp(verb, "wait") == 0 && arg) {
+        clock_gettime(CLOCK_REALTIME, &waitUntil);
+        waitUntil.tv_sec += atoi(arg);
+        return;
     } else if ((strcmp(verb, "press") == 0 || strcmp(verb, "check") == 0) && arg && view) {
         /* The touch goes to the shown view that has the command or property, the one shown last first. */
         long at = g.shownCount + 1;
@@ -1236,6 +1245,11 @@ static void runInput(char *line)
             hr = verb[0] == 'p' ? XamlBridgeStandInPressButton(shown, arg) : XamlBridgeStandInCheck(shown, arg);
             if (hr != E_FAIL && hr != E_INVALIDARG) break;
         }
+    } else if (strcmp(verb, "select") == 0 && arg && *rest && shownWithValue(arg)) {
+        const char *name;
+        Bag *bag = pathBag(effectiveDataContext(shownWithValue(arg)), arg, &name);
+        XRValue index = { XR_INT, atoi(rest), 0, NULL, NULL };
+        hr = g.setValue ? g.setValue(bag->type->managed, bag->managed, name, 0, &index) : E_FAIL;
     } else if (strcmp(verb, "read") == 0 && arg && view) {
         XRValue v;
         const char *name;
