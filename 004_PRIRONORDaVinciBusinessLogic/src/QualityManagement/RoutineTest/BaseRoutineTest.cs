@@ -1031,6 +1031,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 {
                     RemainingExecutionCount--;
                 }
+
+                // The last execution is stored with the test, not as a change of its configuration.
+                ServiceLocator.Default.GetInstance<IQualityManagementDal>().RoutineTestEntityRepository.Save(Entity);
+                ResultData.Save(TestSteps.Where(step => step.ResultData != null).Select(step => step.ResultData).ToList());
             }
 
             var support = _executionSupport;
