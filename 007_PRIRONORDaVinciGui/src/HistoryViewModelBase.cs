@@ -441,8 +441,8 @@ namespace PRIRONOR.DaVinci.Gui
                 DateRangeFilterLabel = LocalizationHelper.Translate("{DataFilterConfigurationByDateRange}"),
                 UserFilterLabel = DataFilterConfigurationLabel,
                 IdRangeFilterLabel = LocalizationHelper.Translate("{DataFilterConfigurationByIdRange}"),
-                IsDateRangeFilterEnabled = VisibleFilterTypes.Contains(DataFilterConfigurationType.DateRange),
-                IsUserNamesFilterEnabled = VisibleFilterTypes.Contains(DataFilterConfigurationType.UserNames),
+                IsDateRangeFilterEnabled = VisibleFilterTypes.Contains(DataFilterConfigurationType.DateFilter),
+                IsUserNamesFilterEnabled = VisibleFilterTypes.Contains(DataFilterConfigurationType.UsersFilter),
                 IsIdRangeFilterEnabled = VisibleFilterTypes.Contains(DataFilterConfigurationType.IdRangeFilter),
             };
 
@@ -509,7 +509,7 @@ namespace PRIRONOR.DaVinci.Gui
             // ResetDataFilterConfiguration or a filter change must have run first.
             switch (DataFilterConfiguration.FilterType)
             {
-                case DataFilterConfigurationType.DateRange:
+                case DataFilterConfigurationType.DateFilter:
                     var minDateStr = DataFilterConfiguration.MinDate.GetValueOrDefault().ToDateString();
                     // The stored max date is one day past the last day shown, so one day is taken
                     // off here; a filter ending at midnight after the min date therefore shows
@@ -525,7 +525,7 @@ namespace PRIRONOR.DaVinci.Gui
                         suffix += " - " + maxDateStr;
                     }
                     break;
-                case DataFilterConfigurationType.UserNames:
+                case DataFilterConfigurationType.UsersFilter:
                     suffix = ListViewTitleSuffixUsersFilter;
                     break;
                 case DataFilterConfigurationType.IdRangeFilter:
@@ -563,14 +563,14 @@ namespace PRIRONOR.DaVinci.Gui
         }
 
         /// <summary>
-        /// Gets the visible filters for this view. Default filter types are DataFilterConfigurationType.DateRange
-        /// and DataFilterConfigurationType.UserNames, all other filters are disabled.
+        /// Gets the visible filters for this view. Default filter types are DataFilterConfigurationType.DateFilter
+        /// and DataFilterConfigurationType.UsersFilter, all other filters are disabled.
         /// </summary>
         protected virtual ICollection<DataFilterConfigurationType> VisibleFilterTypes
         {
             // A new array is returned on each read, so a caller cannot change the defaults by
             // editing the returned collection.
-            get { return new[] { DataFilterConfigurationType.DateRange, DataFilterConfigurationType.UserNames }; }
+            get { return new[] { DataFilterConfigurationType.DateFilter, DataFilterConfigurationType.UsersFilter }; }
         }
 
         /// <summary>

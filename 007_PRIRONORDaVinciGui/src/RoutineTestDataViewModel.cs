@@ -258,7 +258,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         public bool IsResultStatusError
         {
-            get { return Lock.DoSafe(() => _routineTestData.Result == RoutineTestResult.Error); }
+            get { return Lock.DoSafe(() => _routineTestData.Result == RoutineTestResult.Failed); }
         }
 
         public bool IsTriggerAutomatic
