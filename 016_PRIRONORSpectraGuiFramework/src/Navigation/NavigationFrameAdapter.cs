@@ -114,7 +114,7 @@ namespace PRIRONOR.Spectra.GuiFramework.Navigation
 
             // Hiding reuses whatever frame was last loaded and skips the lookup; with no frame
             // yet, the hide does nothing and raises no events.
-            if (navigationRequest.NavigationType != NavigationType.HideView)
+            if (newView != null)
             {
                 EnsureFrameLoaded();
             }
