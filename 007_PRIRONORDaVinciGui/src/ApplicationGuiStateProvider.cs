@@ -561,7 +561,7 @@ namespace PRIRONOR.DaVinci.Gui
 						throw new InvalidOperationException("Adjustment type cannot be None if AdjustmentInExecution is set.");
 					case AdjustmentType.Internal:
 						return StandaloneContentState.InternalAdjustment;
-					case AdjustmentType.Testweight:
+					case AdjustmentType.External:
 					case AdjustmentType.Adjustment:
 						return StandaloneContentState.ExternalAdjustment;
 					default:

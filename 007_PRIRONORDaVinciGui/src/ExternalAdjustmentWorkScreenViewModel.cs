@@ -1,10 +1,12 @@
+using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 
 namespace PRIRONOR.DaVinci.Gui
 {
     /// <summary>
-    /// View model of the context that shows the ExternalAdjustmentWorkScreen view.
+    /// View model of the context that shows the ExternalAdjustmentWorkScreen view; the adjustment
+    /// GUI service shows the steps in its content frame.
     /// </summary>
     public class ExternalAdjustmentWorkScreenViewModel : NavigatableViewModel
     {
@@ -22,6 +24,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         public override void OnEnterContext(NavigationTicket navigationTicket)
         {
+            ShowView(ViewKeys.ExternalAdjustmentWorkScreen, navigationTicket);
         }
 
         public override void OnLeaveContext(NavigationTicket navigationTicket)
