@@ -93,10 +93,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
 
         public void ContinueExternalAdjustment(Action<bool> continuedCallback)
         {
-            // An external adjustment goes on with the test weight it holds; anything else cannot continue.
+            // An external adjustment goes on with the test weight it holds (without one, the operator
+            // enters it later); anything else cannot continue.
             var externalAdjustment = _adjustmentService.AdjustmentInExecution as ExternalAdjustment;
             var canContinue = externalAdjustment != null && externalAdjustment.ExecutionState == AdjustmentExecutionState.Executing;
-            if (canContinue)
+            if (canContinue && externalAdjustment.TestWeight != null)
             {
                 externalAdjustment.UpdateLoadcellWithCurrentTestWeight();
             }
@@ -111,23 +112,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
 
         public void CancelAdjustment(Action canceledCallback)
         {
-            if (!IsExecuting)
+            // The caller has decided (the operator confirmed it on the screen, or a remote
+            // interface asked for it), so the running adjustment is canceled without asking again.
+            if (IsExecuting)
             {
-                canceledCallback?.Invoke();
-                return;
+                _adjustmentService.Stop(AdjustmentStopAction.Cancel);
             }
-            lock (_lock)
-            {
-                _pendingCancelCallback = canceledCallback;
-            }
-            var handler = AdjustmentCancelRequested;
-            if (handler == null)
-            {
-                // Nobody to ask: the cancel is done at once.
-                AnswerCancelRequest(true);
-                return;
-            }
-            handler(this, new AdjustmentCancelEventArgs());
+
+            canceledCallback?.Invoke();
         }
 
         public void AnswerCancelRequest(bool cancel)
