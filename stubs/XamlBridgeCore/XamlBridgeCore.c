@@ -46,6 +46,7 @@
  * A property, command or text box may be named by a path through nested view models and list
  * rows (counted from 0): SelectedUser.UserId, ItemViewModels[2].IsSelected.
  *   key <HardKey>              presses a hard key: runs <HardKey>Command of the main page
+ *   wait <seconds>             the next line is taken no sooner than that, as a user who waits
  *   quit                       closes the renderer (exit code 0)
  * A command or property may be named by its binding path: <Bag>.<Name> for a control bound to a
  * nested bag (a message box's PrimaryWorkactionViewModel.Command), <List>[<n>].<Name> for row n
@@ -120,6 +121,7 @@ typedef struct Element {
     int slotCount;
     struct Element *content; /* frame content set by XamlBridgeViewChange */
     long shownAt;            /* when the frame last took a view, for "the view shown last" */
+    int detached;            /* a frame whose proxy was released, attached again with the next view */
     Bag *dataContext;
     Prop *props;
     struct Element *nextLive, *prevLive;
@@ -154,7 +156,7 @@ static struct {
     unsigned barcodeTimeDelta;
     /* keyboard and the text box it edits */
     int editState, keyboardSuspended, screenHeight, keyPressSound;
-    Element *textBox; char *textProperty; char *text; char *originalText; size_t cursor;
+    Element *textBox; Bag *textBag; char *textProperty; char *text; char *originalText; size_t cursor;
     NamedFloat *scrollOffsets;
     long shownCount;
     int inputStarted;
@@ -471,7 +473,7 @@ EXPORT int XamlBridgeRegisterUserControl(void *instance, int resourceId, Guid *i
 
 /* Input lines (standard input): read on their own thread, run on the UI thread at a user's pace. */
 #define INPUT_PAUSE_MS 500
-static struct timespec inputDue;
+static struct timespec inputDue, waitUntil;
 static pthread_t inputReader;
 static void runInput(char *line);
 
@@ -487,8 +489,10 @@ static void dueIn(int ms)
  * or a shutdown came first. */
 static int waitIdle(void)
 {
-    while (!queueHead && !g.shutdownRequested)
-        if (pthread_cond_timedwait(&queueSignal, &queueLock, &inputDue) == ETIMEDOUT) break;
+    while (!queueHead && !g.shutdownRequested) {
+        int waiting = waitUntil.tv_sec > inputDue.tv_sec || (waitUntil.tv_sec == inputDue.tv_sec && waitUntil.tv_nsec > inputDue.tv_nsec);
+        if (pthread_cond_timedwait(&queueSignal, &queueLock, waiting ? &waitUntil : &inputDue) == ETIMEDOUT) break;
+    }
     return queueHead || g.shutdownRequested;
 }
 
@@ -819,6 +823,22 @@ EXPORT int XamlBridgeViewSetFrameworkElementContent(void *element, void *content
     return S_OK;
 }
 
+/* A frame whose proxy was released with the view that held it loads again when a view is shown,
+ * as the engine reports a frame that loads: "AttachFrame" with its name and a reference for the
+ * new proxy. */
+static void reattachFrames(void)
+{
+    for (;;) {
+        Element *e = g.liveElements;
+        while (e && !e->detached) e = e->nextLive;
+        if (!e) return;
+        e->detached = 0;
+        e->hdr.refs++;
+        XRValue name = stringValue(e->name);
+        raiseEvent(e, "AttachFrame", &name, NULL, NULL);
+    }
+}
+
 /* The new view replaces the frame's content. Without a storyboard the change is done at once and
  * ContentChanged is raised before returning; with one it follows from the run loop, as after the
  * finished transition. */
@@ -834,6 +854,7 @@ EXPORT int XamlBridgeViewChange(void *elementHandle, void *viewHandle, const cha
     if (old) { old->parent = NULL; elementRelease(old); }
     if (view) fprintf(stderr, "[view] %s: %s\n", frame->name ? frame->name : "(frame)", view->typeName ? view->typeName : "(view)");
     if (view) dueIn(INPUT_PAUSE_MS);
+    if (view) reattachFrames();
     if (storyboardName && *storyboardName) enqueue(1, frame, "ContentChanged");
     else raiseEvent(frame, "ContentChanged", NULL, NULL, NULL);
     return S_OK;
@@ -880,6 +901,7 @@ static int editing(void) { return g.textBox && g.editState == EDIT_ACTIVE && !g.
 static void endTextBox(void)
 {
     g.textBox = NULL;
+    g.textBag = NULL;
     free(g.textProperty); g.textProperty = NULL;
     free(g.originalText); g.originalText = NULL;
 }
@@ -1149,6 +1171,7 @@ EXPORT int XamlBridgeStandInTouchTextBox(void *element, const char *boundPropert
     bagGet(owner, leaf, &current);
     endTextBox();
     g.textBox = e;
+    g.textBag = bag;
     g.textProperty = strdup(boundProperty);
     char number[64] = "";
     if (current.type == XR_INT) snprintf(number, sizeof number, "%d", current.i);
@@ -1281,6 +1304,7 @@ static Element *viewWithValue(const char *property, int type, XRValue *value)
     for (int i = 0; i < n; i++) {
         const char *name;
         Bag *bag = pathBag(effectiveDataContext(views[i]), property, &name);
+        memset(value, 0, sizeof *value);
         if (bag && bagGet(bag, name, value) == S_OK && value->type != XR_NONE && (!type || value->type == type)) return views[i];
         valueClear(value);
     }
@@ -1473,6 +1497,11 @@ static void runInput(char *line)
         }
     } else if (strcmp(verb, "set") == 0 && arg && view) {
         hr = XamlBridgeStandInSetBoundProperty(view, arg, rest);
+    } else if (strcmp(verb, "wait") == 0 && arg) {
+        clock_gettime(CLOCK_REALTIME, &waitUntil);
+        waitUntil.tv_sec += atoi(arg);
+        free(again);
+        return;
     } else if (strcmp(verb, "key") == 0 && arg) {
         char command[256];
         Element *mainPage = findByName(g.root, "MainPage");
