@@ -59,7 +59,6 @@
 #define _GNU_SOURCE
 #include <dlfcn.h>
 #include <errno.h>
-#include <limits.h>
 #include <pthread.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -318,7 +317,6 @@ static int bagGet(Bag *bag, const char *name, XRValue *out)
     valueTake(out, value);
     return hr;
 }
-
 
 static XRValue bagValue(Bag *bag)
 {
@@ -1311,15 +1309,6 @@ static Element *viewWithValue(const char *property, int type, XRValue *value)
     return NULL;
 }
 
-/* A press on a button: the user touches it on the view that shows it, the view shown last first. */
-static int pressOnShownView(const char *commandName)
-{
-    Element *views[MAX_SHOWN];
-    int n = shownViews(views), hr = fail(E_INVALIDARG, "No view shows a button bound to that command.");
-    for (int i = 0; i < n && (hr == E_FAIL || hr == E_INVALIDARG); i++) hr = XamlBridgeStandInPressButton(views[i], commandName);
-    return hr;
-}
-
 static void printValue(const char *property, int number, const char *itemProperty, const XRValue *v)
 {
     char text[64] = "";
@@ -1352,7 +1341,6 @@ static int showValue(const char *property, const char *itemProperty)
     return S_OK;
 }
 
-
 /* A touch on the n-th item (from 1) of a list bound to a collection property: the item's toggle
  * checks it, setting the item's IsChecked or IsSelected (whichever its template binds) to true. */
 static int selectItem(const char *listProperty, int number)
@@ -1373,17 +1361,10 @@ static int selectItem(const char *listProperty, int number)
  * stays touchable while a later view shows in another frame). */
 static int touchShownViews(int (*touch)(void *, const char *), const char *name)
 {
-    long before = -1;
-    int hr = fail(E_INVALIDARG, "No view is shown.");
-    for (;;) {
-        Element *frame = NULL;
-        for (Element *e = g.liveElements; e; e = e->nextLive)
-            if (e->content && (before < 0 || e->shownAt < before) && (!frame || e->shownAt > frame->shownAt)) frame = e;
-        if (!frame) return hr;
-        before = frame->shownAt;
-        hr = touch(frame->content, name);
-        if (hr != E_FAIL && hr != E_INVALIDARG) return hr;
-    }
+    Element *views[MAX_SHOWN];
+    int n = shownViews(views), hr = fail(E_INVALIDARG, "No view shows a control bound to that name.");
+    for (int i = 0; i < n && (hr == E_FAIL || hr == E_INVALIDARG); i++) hr = touch(views[i], name);
+    return hr;
 }
 
 /* A touch on the item of a list whose Label is the text: it takes IsSelected (a check-box item:
@@ -1414,22 +1395,15 @@ static int touchItem(void *element, const char *boundCollection)
     return XamlBridgeStandInSelectItem(element, boundCollection, selectNumber);
 }
 
-/* The frame that took its view last (before the given count) and still shows it. */
-static Element *lastShownFrame(long before)
-{
-    Element *frame = NULL;
-    for (Element *e = g.liveElements; e; e = e->nextLive)
-        if (e->content && e->shownAt < before && (!frame || e->shownAt > frame->shownAt)) frame = e;
-    return frame;
-}
-
 /* A touch on a check box, radio button, toggle or list row: the control writes its bound bool
  * property on the data context of the view shown last that has it. */
 static int touchCheck(const char *path, int checked)
 {
-    for (Element *f = lastShownFrame(LONG_MAX); f; f = lastShownFrame(f->shownAt)) {
+    Element *views[MAX_SHOWN];
+    int n = shownViews(views);
+    for (int i = 0; i < n; i++) {
         const char *name;
-        Bag *bag = pathBag(effectiveDataContext(f->content), path, &name);
+        Bag *bag = pathBag(effectiveDataContext(views[i]), path, &name);
         XRValue v;
         bagGet(bag, name, &v);
         int found = v.type == XR_BOOL;
@@ -1440,7 +1414,6 @@ static int touchCheck(const char *path, int checked)
     }
     return fail(E_INVALIDARG, "No view shown has that bool property.");
 }
-
 
 /* One input line, on the UI thread. */
 /* A press on a disabled button is tried again for a while, as a user waits for the button. */
@@ -1458,7 +1431,7 @@ static void runInput(char *line)
     if (strcmp(verb, "quit") == 0 && !arg) {
         XamlBridgeShutdown(0);
     } else if (strcmp(verb, "press") == 0 && arg && view) {
-        hr = pressOnShownView(arg);
+        hr = touchShownViews(XamlBridgeStandInPressButton, arg);
         if (hr == E_ACCESSDENIED && ++disabledTries < DISABLED_TRIES) {
             QueueItem *item = calloc(1, sizeof *item);
             item->isEvent = 2;

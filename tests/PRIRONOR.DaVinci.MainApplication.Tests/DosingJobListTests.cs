@@ -119,15 +119,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 
         private void MakeTerminalRoot()
         {
-            string info = Path.Combine(_root, "FlashDisk", "System", "ProductSoftwareInfo");
-            Directory.CreateDirectory(info);
-            Directory.CreateDirectory(Path.Combine(_root, "SDCard"));
-            string[] hardwareIds = { "77003016", "77003017", "77003022", "77003023", "77003025", "77003026", "77003027", "77003028",
-                                     "77003030", "77003031", "77003032", "77003033", "77003038", "77010008", "77010012", "77010016" };
-            File.WriteAllText(Path.Combine(info, "ProductSoftwareInfo.xml"),
-                "<ProductSoftwareInfo Name=\"Terminal\" Id=\"T1\" Version=\"2.0.503.19\"><TerminalApplication Version=\"2.0.503.19\"/>" +
-                string.Concat(hardwareIds.Select(id => "<DeviceSoftwareInfo Name=\"D" + id + "\" Id=\"S" + id + "\" Version=\"1.0\" HardwareId=\"" + id + "\" Date=\"2026-01-01\" FilePath=\"D.bin\"/>")) +
-                "</ProductSoftwareInfo>");
+            StartTests.MakeTerminalRoot(_root);
 
             // A powder head (type QH012, Sucrose, 5000 mg) on a 256-byte tag, in the tag layout the terminal reads; its
             // password byte (32) is left empty.

@@ -27,15 +27,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             _port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
 
-            string info = Path.Combine(_root, "FlashDisk", "System", "ProductSoftwareInfo");
-            Directory.CreateDirectory(info);
-            Directory.CreateDirectory(Path.Combine(_root, "SDCard"));
-            string[] hardwareIds = { "77003016", "77003017", "77003022", "77003023", "77003025", "77003026", "77003027", "77003028",
-                                     "77003030", "77003031", "77003032", "77003033", "77003038", "77010008", "77010012", "77010016" };
-            File.WriteAllText(Path.Combine(info, "ProductSoftwareInfo.xml"),
-                "<ProductSoftwareInfo Name=\"Terminal\" Id=\"T1\" Version=\"2.0.503.19\"><TerminalApplication Version=\"2.0.503.19\"/>" +
-                string.Concat(hardwareIds.Select(id => "<DeviceSoftwareInfo Name=\"D" + id + "\" Id=\"S" + id + "\" Version=\"1.0\" HardwareId=\"" + id + "\" Date=\"2026-01-01\" FilePath=\"D.bin\"/>")) +
-                "</ProductSoftwareInfo>");
+            StartTests.MakeTerminalRoot(_root);
 
             var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false /s:MtSicsMode=1 /s:MtSicsPort=" + _port)
             {

@@ -111,9 +111,9 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         }
 
         /// <summary>A new terminal root as the README makes it: FlashDisk with the installed package's info, SDCard.</summary>
-        private static string MakeTerminalRoot()
+        internal static string MakeTerminalRoot(string root = null)
         {
-            string root = Path.Combine(Path.GetTempPath(), "terminal-" + Guid.NewGuid().ToString("N"));
+            root = root ?? Path.Combine(Path.GetTempPath(), "terminal-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo"));
             Directory.CreateDirectory(Path.Combine(root, "SDCard"));
             string[] hardwareIds = { "77003016", "77003017", "77003022", "77003023", "77003025", "77003026", "77003027", "77003028",
