@@ -1,6 +1,7 @@
 namespace PRIRONOR.Spectra.Printing.Tests
 {
     using System;
+    using System.Collections.Concurrent;
     using System.IO;
     using System.Text;
     using System.Threading;
@@ -57,6 +58,24 @@ namespace PRIRONOR.Spectra.Printing.Tests
 
             Encoding windowsLatin = Encoding.GetEncoding(1252);
             Assert.Equal(windowsLatin.GetBytes("\x1b" + "CS1\r\n ES\r\n" + "\x1b" + "CS1\r\n?g é\r\n"), sent);
+        }
+
+        [Fact]
+        public void LinesJobPrintsLinesAddedWhileItRunsUntilTheyAreCompleted()
+        {
+            var lines = new BlockingCollection<string>();
+            byte[] sent = Print(new StripPrinterGutenbergP58(_queue), printer =>
+            {
+                // As a report renderer on its worker: the job starts before the first line exists.
+                IPrintJob job = printer.PrintTextLines(lines);
+                Thread.Sleep(300);
+                lines.Add("first");
+                lines.Add("second");
+                lines.CompleteAdding();
+                return job;
+            });
+
+            Assert.Equal(Encoding.UTF8.GetBytes("\x1b" + "CS4\r\n" + "\x1b" + "B\r\nfirst\r\nsecond\r\n"), sent);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
+using System.Threading;
 using log4net;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.Printing.StripPrinter.Label;
@@ -142,7 +143,7 @@ namespace PRIRONOR.Spectra.Printing.StripPrinter
     }
 
     /// <summary>
-    /// Prints queued text lines until the collection is empty at the time of a take, applying
+    /// Prints queued text lines until the collection is completed and empty, applying
     /// special-character replacement to each.
     /// </summary>
     internal class TextLinesPrintTask : StripPrintTask
@@ -165,9 +166,9 @@ namespace PRIRONOR.Spectra.Printing.StripPrinter
             PrintTaskResult result = PrintTaskResult.Success;
             string line;
             int actualLineNumber = 0;
-            // TryTake does not wait, so lines added after the queue runs empty are not printed by
-            // this job.
-            while (_lines.TryTake(out line))
+            // TryTake waits for the next line, so lines still being rendered are printed too; the
+            // job ends once the collection is completed and empty.
+            while (_lines.TryTake(out line, Timeout.Infinite))
             {
                 string lineToPrint = _replaceSpecialCharacters(line);
 
