@@ -714,7 +714,7 @@ namespace PRIRONOR.DaVinci.Gui
                         // When the balance is already past zero, the zero screen is skipped. The
                         // zero flag is marked as if that screen had been seen, and the load step
                         // follows directly.
-                        if (_adjustmentInExecution.AdjustmentState == Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentAfterZeroStep)
+                        if (_adjustmentInExecution.AdjustmentState == Devices.MtRpc.Adjustment.AdjustmentState.WaitFirstLoad)
                         {
                             _externalAdjustmentFirstZeroNavigated = true;
                             NavigateToExternalAdjustmentFirstLoad();
@@ -740,7 +740,7 @@ namespace PRIRONOR.DaVinci.Gui
                             // A service-requested external adjustment that is already past zero
                             // fast-starts to its load step. FactoryExternalCal has no case
                             // in HandleFastStart, so it stays on the zero step.
-                            if (adjustmentInExecution.AdjustmentState == Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentAfterZeroStep)
+                            if (adjustmentInExecution.AdjustmentState == Devices.MtRpc.Adjustment.AdjustmentState.WaitFirstLoad)
                             {
                                 HandleFastStart(adjustmentInExecution.Method);
                             }
@@ -873,7 +873,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // which OnAdjustmentStateChanged could not act on at the time.
                 _externalAdjustmentFirstZeroNavigated = true;
 
-                if (!_externalAdjustmentFirstLoadNavigationTriggered && _adjustmentInExecution != null && _adjustmentInExecution.AdjustmentType == AdjustmentType.External && _adjustmentInExecution.AdjustmentState == Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentAfterZeroStep)
+                if (!_externalAdjustmentFirstLoadNavigationTriggered && _adjustmentInExecution != null && _adjustmentInExecution.AdjustmentType == AdjustmentType.External && _adjustmentInExecution.AdjustmentState == Devices.MtRpc.Adjustment.AdjustmentState.WaitFirstLoad)
                 {
                     NavigateToExternalAdjustmentFirstLoad();
                 }
@@ -941,7 +941,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             // The weight step follows a test-weight change only when the balance is already past
             // zero.
-            if (_adjustmentInExecution.AdjustmentState == Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentAfterZeroStep)
+            if (_adjustmentInExecution.AdjustmentState == Devices.MtRpc.Adjustment.AdjustmentState.WaitFirstLoad)
             {
                 _navigationRoot.NavigateToContext(ScopeKeys.Adjustment, ContextKeys.ExternalAdjustmentWeightStep);
             }
@@ -1005,10 +1005,10 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 switch (wizardState)
                 {
-                    case Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentBeforeZeroStep:
+                    case Devices.MtRpc.Adjustment.AdjustmentState.WaitFirstZero:
                         _navigationRoot.NavigateToContext(ScopeKeys.Adjustment, ContextKeys.ExternalAdjustmentZeroStep);
                         break;
-                    case Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentAfterZeroStep:
+                    case Devices.MtRpc.Adjustment.AdjustmentState.WaitFirstLoad:
                         // Loading the load screen needs two things: the zero screen has been shown
                         // and no load navigation has been started yet. If the balance reaches the
                         // after-zero state before the zero screen appears,
@@ -1077,11 +1077,11 @@ namespace PRIRONOR.DaVinci.Gui
                 case Devices.MtRpc.Adjustment.AdjustmentState.FactoryStandardAdjWaitBeforeZero:
                     _navigationRoot.NavigateToContext(ScopeKeys.Adjustment, ContextKeys.ExternalAdjustmentZeroStep);
                     break;
-                case Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentLoadStep:
+                case Devices.MtRpc.Adjustment.AdjustmentState.PushLoad:
                     _navigationRoot.NavigateToContext(ScopeKeys.Adjustment, ContextKeys.ExternalAdjustmentPushLoadStep);
                     break;
-                case Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentUnloadStep:
-                case Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentAfterZeroStep:
+                case Devices.MtRpc.Adjustment.AdjustmentState.WaitSecondZero:
+                case Devices.MtRpc.Adjustment.AdjustmentState.WaitFirstLoad:
                     _navigationRoot.NavigateToContext(ScopeKeys.Adjustment, ContextKeys.ExternalAdjustmentFactoryExternal5PtFineLinLoadStep);
                     break;
             }
@@ -1094,11 +1094,11 @@ namespace PRIRONOR.DaVinci.Gui
                 case Devices.MtRpc.Adjustment.AdjustmentState.FactoryStandardAdjWaitBeforeZero:
                     _navigationRoot.NavigateToContext(ScopeKeys.Adjustment, ContextKeys.ExternalAdjustmentZeroStep);
                     break;
-                case Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentLoadStep:
+                case Devices.MtRpc.Adjustment.AdjustmentState.PushLoad:
                     _navigationRoot.NavigateToContext(ScopeKeys.Adjustment, ContextKeys.ExternalAdjustmentPushLoadStep);
                     break;
-                case Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentUnloadStep:
-                case Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentAfterZeroStep:
+                case Devices.MtRpc.Adjustment.AdjustmentState.WaitSecondZero:
+                case Devices.MtRpc.Adjustment.AdjustmentState.WaitFirstLoad:
                     _navigationRoot.NavigateToContext(ScopeKeys.Adjustment, ContextKeys.ExternalAdjustment3PtFineLinearizationLoadStep);
                     break;
             }
@@ -1108,11 +1108,11 @@ namespace PRIRONOR.DaVinci.Gui
         {
             switch (adjustmentState)
             {
-                case Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentUnloadStep:
-                case Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentBeforeZeroStep:
+                case Devices.MtRpc.Adjustment.AdjustmentState.WaitSecondZero:
+                case Devices.MtRpc.Adjustment.AdjustmentState.WaitFirstZero:
                     _navigationRoot.NavigateToContext(ScopeKeys.Adjustment, ContextKeys.ExternalAdjustmentZeroStep);
                     break;
-                case Devices.MtRpc.Adjustment.AdjustmentState.ExternalAdjustmentAfterZeroStep:
+                case Devices.MtRpc.Adjustment.AdjustmentState.WaitFirstLoad:
                     _navigationRoot.NavigateToContext(ScopeKeys.Adjustment, ContextKeys.ExternalAdjustmentWeightStep);
                     break;
             }

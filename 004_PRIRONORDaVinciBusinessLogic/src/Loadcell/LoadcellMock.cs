@@ -1507,15 +1507,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                 AdjustmentStep[] adjustmentSteps =
                 {
                     new AdjustmentStep(AdjustmentState.None, deflectorAction),
-                    new AdjustmentStep(AdjustmentState.PointEvaluation10, deflectorAction),
+                    new AdjustmentStep(AdjustmentState.WaitFirstZero, new Action(WaitForZero)),
                     new AdjustmentStep(AdjustmentState.None, deflectorAction),
-                    new AdjustmentStep(AdjustmentState.PointEvaluation30, deflectorAction),
+                    new AdjustmentStep(AdjustmentState.PushZero, deflectorAction),
                     new AdjustmentStep(AdjustmentState.None, deflectorAction),
-                    new AdjustmentStep(AdjustmentState.PointEvaluation60, new Action(WaitForZero)),
+                    new AdjustmentStep(AdjustmentState.WaitFirstLoad, new Action(WaitForExternalWeight)),
                     new AdjustmentStep(AdjustmentState.None, deflectorAction),
-                    new AdjustmentStep(AdjustmentState.PointEvaluation100, new Action(WaitForExternalWeight)),
+                    new AdjustmentStep(AdjustmentState.PushLoad, deflectorAction),
                     new AdjustmentStep(AdjustmentState.None, deflectorAction),
-                    new AdjustmentStep(AdjustmentState.Finished, new Action(WaitForZero)),
+                    new AdjustmentStep(AdjustmentState.WaitSecondZero, new Action(WaitForZero)),
                     new AdjustmentStep(AdjustmentState.None, deflectorAction) 
                 };
 
