@@ -2069,7 +2069,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             _adjustmentWeightHandle.Reset();
 
             // A null expected load means no load is announced. The update handler below then
-            // ignores every tick, so only Clear ends the wait.
+            // ignores every tick until a load is set, so without one only Clear ends the wait.
             OnExpectedLoadChanged(ExternalAdjustmentWeight != null ? (decimal)ExternalAdjustmentWeight.Weight : (decimal?)null);
 
             MainWeightUpdate += WaitForExternalWeightUpdate;
@@ -2097,11 +2097,25 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                     OnExpectedLoadChanged(null);
                     _adjustmentWeightHandle.Set();
                 }
+                else
+                {
+                    // A load set while the wait runs (the test weight chosen late) is announced.
+                    OnExpectedLoadChanged(load);
+                }
             }
         }
 
         private void OnExpectedLoadChanged(decimal? expectedLoad)
         {
+            // The load the mock announces is what lands on its pan (the operator's hand), and nothing more.
+            if (expectedLoad.HasValue)
+            {
+                lock (_lockObject)
+                {
+                    UpdateMainResult(WeightHelper.GetFormattedWeight(expectedLoad), _result.DisplayWeight.TareValue.Value, _result.DisplayWeight.TareValue.Status);
+                }
+            }
+
             var eh = ExpectedLoadUpdate;
             if (eh != null)
             {

@@ -24,8 +24,8 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell
         void UpdateState(OperatingState operatingState, AdjustmentState adjustmentState);
 
         /// <summary>
-        /// Event for the expected load.
-        /// Needed to be set/raised as the status needs to be changed and thereafter be back at 'running'.
+        /// Event for the expected load: the load an adjustment waits for, which the mock puts on its
+        /// pan, and null once it is there.
         /// </summary>
         event EventHandler<ExpectedLoadEventArgs> ExpectedLoadUpdate;
 
