@@ -29,6 +29,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
         private MinWeighValues _minWeighValues;
         private DateTime _date;
         private short _localTimeOffset;
+        private WeightValue _maxExternalAdjustmentWeight;
 
         public LoadcellSettingsMock(ICustomUnitValidator customUnitValidator)
         {
@@ -38,9 +39,9 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
             StabilityTimeout = 5000;
             SampleRate = 23;
             AdjustmentTolerance = 10;
-            // A model that names no external adjustment weights reports them as 0 g.
+            // A model that names no external adjustment weights takes them from 0 g up to its
+            // capacity.
             MinExternalAdjustmentWeight = new WeightValue();
-            MaxExternalAdjustmentWeight = new WeightValue();
             IsReadabilitySwitchable = true;
             IsAutomaticZeroDriftSwitchable = true;
             IsCustomDisplayUnitAvailable = true;
@@ -172,7 +173,11 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
 
         public WeightValue MinExternalAdjustmentWeight { get; set; }
 
-        public WeightValue MaxExternalAdjustmentWeight { get; set; }
+        public WeightValue MaxExternalAdjustmentWeight
+        {
+            get { return _maxExternalAdjustmentWeight ?? new WeightValue { Weight = (double)TotalRange.Range.Maximum, Unit = DefinitionUnit }; }
+            set { _maxExternalAdjustmentWeight = value; }
+        }
 
         public bool IsInternalAdjustmentAllowed { get; set; }
 
