@@ -1,3 +1,4 @@
+using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.Spectra.GuiFramework.Navigation;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 
@@ -22,6 +23,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         public override void OnEnterContext(NavigationTicket navigationTicket)
         {
+            ShowView(ViewKeys.ExternalAdjustmentWeightStep, navigationTicket);
         }
 
         public override void OnLeaveContext(NavigationTicket navigationTicket)
