@@ -40,7 +40,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.DoesNotContain("[input]", views);
         }
 
-        private static void Run(out string output, out string views, params string[] lines)
+        internal static void Run(out string output, out string views, params string[] lines)
         {
             string root = StartTests.MakeTerminalRoot();
 
