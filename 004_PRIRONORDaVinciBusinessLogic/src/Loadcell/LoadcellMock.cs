@@ -1507,15 +1507,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                 AdjustmentStep[] adjustmentSteps =
                 {
                     new AdjustmentStep(AdjustmentState.None, deflectorAction),
-                    new AdjustmentStep(AdjustmentState.PointEvaluation10, deflectorAction),
+                    new AdjustmentStep(AdjustmentState.WaitFirstZero, new Action(WaitForZero)),
                     new AdjustmentStep(AdjustmentState.None, deflectorAction),
-                    new AdjustmentStep(AdjustmentState.PointEvaluation30, deflectorAction),
+                    new AdjustmentStep(AdjustmentState.PushZero, deflectorAction),
                     new AdjustmentStep(AdjustmentState.None, deflectorAction),
-                    new AdjustmentStep(AdjustmentState.PointEvaluation60, new Action(WaitForZero)),
+                    new AdjustmentStep(AdjustmentState.WaitFirstLoad, new Action(WaitForExternalWeight)),
                     new AdjustmentStep(AdjustmentState.None, deflectorAction),
-                    new AdjustmentStep(AdjustmentState.PointEvaluation100, new Action(WaitForExternalWeight)),
+                    new AdjustmentStep(AdjustmentState.PushLoad, deflectorAction),
                     new AdjustmentStep(AdjustmentState.None, deflectorAction),
-                    new AdjustmentStep(AdjustmentState.Finished, new Action(WaitForZero)),
+                    new AdjustmentStep(AdjustmentState.WaitSecondZero, new Action(WaitForZero)),
                     new AdjustmentStep(AdjustmentState.None, deflectorAction) 
                 };
 
@@ -2069,7 +2069,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             _adjustmentWeightHandle.Reset();
 
             // A null expected load means no load is announced. The update handler below then
-            // ignores every tick, so only Clear ends the wait.
+            // ignores every tick until a load is set, so without one only Clear ends the wait.
             OnExpectedLoadChanged(ExternalAdjustmentWeight != null ? (decimal)ExternalAdjustmentWeight.Weight : (decimal?)null);
 
             MainWeightUpdate += WaitForExternalWeightUpdate;
@@ -2097,11 +2097,25 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                     OnExpectedLoadChanged(null);
                     _adjustmentWeightHandle.Set();
                 }
+                else
+                {
+                    // A load set while the wait runs (the test weight chosen late) is announced.
+                    OnExpectedLoadChanged(load);
+                }
             }
         }
 
         private void OnExpectedLoadChanged(decimal? expectedLoad)
         {
+            // The load the mock announces is what lands on its pan (the operator's hand), and nothing more.
+            if (expectedLoad.HasValue)
+            {
+                lock (_lockObject)
+                {
+                    UpdateMainResult(WeightHelper.GetFormattedWeight(expectedLoad), _result.DisplayWeight.TareValue.Value, _result.DisplayWeight.TareValue.Status);
+                }
+            }
+
             var eh = ExpectedLoadUpdate;
             if (eh != null)
             {
