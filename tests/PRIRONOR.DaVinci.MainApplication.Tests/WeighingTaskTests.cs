@@ -40,6 +40,30 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.DoesNotContain("[input]", views);
         }
 
+        /// <summary>
+        /// A piece-counting method made on the screens: after a reference of 12 pieces, each of two counts of the
+        /// task is the mock's net weight (below the XPR6U mock's capacity of 6.109 g) over the same average piece
+        /// weight, so no count exceeds the pieces the capacity holds.
+        /// </summary>
+        [Fact]
+        public void EveryCountOfAPieceCountingTaskUsesTheReferencePieceWeight()
+        {
+            string output, views;
+            Run(out output, out views, "18", "key TopFlyIn", "press AddMethodCommand", "select MethodTypes 2", "press NextCommand",
+                "type MethodName Bolt count", "press NextCommand", "press FinishCommand", "1", "select Methods 1", "press StartTaskCommand", "2",
+                "type ReferenceNumberOfPieces.ValueText 12", "1", "show AverageWeightForOnePiece ValueText", "press AddResultCommand", "6",
+                "press AddResultCommand", "2", "show AverageWeightForOnePiece ValueText", "quit");
+
+            Assert.Contains("Start task of method Bolt count", output);
+            var averages = Regex.Matches(views, @"\[show\] AverageWeightForOnePiece ValueText: ([0-9.]+)").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+            Assert.Equal(2, averages.Length);
+            Assert.Equal(averages[0], averages[1]);
+            var counts = Regex.Matches(output, @"\(weight in \[Custom\]\): gross: [0-9]+, net: ([0-9]+),").Cast<Match>().Select(m => decimal.Parse(m.Groups[1].Value)).ToArray();
+            Assert.Equal(2, counts.Length);
+            var mostPieces = Math.Round(6.109m / decimal.Parse(averages[0], System.Globalization.CultureInfo.InvariantCulture));
+            Assert.All(counts, count => Assert.InRange(count, 0m, mostPieces));
+        }
+
         private static void Run(out string output, out string views, params string[] lines)
         {
             string root = StartTests.MakeTerminalRoot();

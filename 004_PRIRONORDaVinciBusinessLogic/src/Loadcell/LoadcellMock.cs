@@ -145,6 +145,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             if (_settingsMock != null)
             {
                 _settingsMock.OperatingModeChanged += SettingsOperatingModeChanged;
+                // A new custom unit (a piece reference) applies to the weight at once, as a new
+                // display unit does.
+                _settingsMock.CustomUnitChanged += (sender, e) => ThreadPoolDispatcher.QueueUserWorkItem(() => OnUpdateTimer(this));
             }
 
             _rangeDefinition = settings.TotalRange.Range;

@@ -110,6 +110,21 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.PieceCounting
             return _pieceCountingTaskComponentFactory.CreatePieceCountingItemFromTemplate(this, firstTemplate);
         }
 
+        /// <summary>
+        /// The next item counts with the reference of the last one, so every weighing of the task
+        /// is its net weight over the same average piece weight.
+        /// </summary>
+        protected override void InitializeNewAdHocItem(IInternalWeighingItem newItem, IInternalWeighingItem lastItem)
+        {
+            base.InitializeNewAdHocItem(newItem, lastItem);
+            var lastCountingItem = lastItem as IPieceCountingItem;
+            if (lastCountingItem != null)
+            {
+                ((IPieceCountingItem)newItem).ReferenceNumberOfPieces = lastCountingItem.ReferenceNumberOfPieces;
+                ((IPieceCountingItem)newItem).AverageWeightForOnePiece = lastCountingItem.AverageWeightForOnePiece;
+            }
+        }
+
         protected override IToleranceProfile GetActiveToleranceProfile()
         {
             return Method.ToleranceProfile;

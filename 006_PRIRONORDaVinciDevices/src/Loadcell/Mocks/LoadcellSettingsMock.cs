@@ -62,6 +62,11 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
         /// </summary>
         public event EventHandler<EventArgs> OperatingModeChanged;
 
+        /// <summary>
+        /// Raised after <see cref="SetCustomUnit"/> set a custom unit.
+        /// </summary>
+        public event EventHandler<EventArgs> CustomUnitChanged;
+
         public BridgeType BalanceType { get; set; }
 
         public string BridgeType { get; set; }
@@ -262,6 +267,12 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
             lock (_lock)
             {
                 _customUnits[customUnit] = customUnitDefinition;
+            }
+
+            var handler = CustomUnitChanged;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
             }
         }
 
