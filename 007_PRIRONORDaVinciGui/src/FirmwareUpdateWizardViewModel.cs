@@ -525,10 +525,10 @@ namespace PRIRONOR.DaVinci.Gui
 
             IDaVinciApplication application = ServiceLocator.Default.GetInstance<IDaVinciApplication>();
 
-            // During normal recovery, the application is told that the firmware update is
-            // complete, and the context is left without an animation. Otherwise the wizard slides
-            // out to the left.
-            if (application.OperationState == OperationState.NormalRecovery)
+            // While the update completes at startup, the application is told that the firmware
+            // update is complete, and the context is left without an animation. Otherwise the
+            // wizard slides out to the left.
+            if (application.OperationState == OperationState.CompletingFirmwareUpdate)
             {
                 application.FirmwareUpdateComplete();
                 LeaveContext();

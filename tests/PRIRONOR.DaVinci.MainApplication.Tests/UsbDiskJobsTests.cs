@@ -3,8 +3,6 @@ using System.Data.SQLite;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Reflection.Emit;
 using System.Text;
 using System.Threading;
 using Ionic.Zip;
@@ -191,23 +189,9 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.Contains("<Results />", xml);
         }
 
-        /// <summary>A terminal application that only ends with 0, as the first start after an update must.</summary>
-        private static byte[] TerminalApplication(string directory)
-        {
-            var assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("MainApplication"), AssemblyBuilderAccess.Save, directory);
-            var type = assembly.DefineDynamicModule("MainApplication", "MainApplication.exe").DefineType("Program", TypeAttributes.Public);
-            var main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(int), Type.EmptyTypes);
-            main.GetILGenerator().Emit(OpCodes.Ldc_I4_0);
-            main.GetILGenerator().Emit(OpCodes.Ret);
-            type.CreateType();
-            assembly.SetEntryPoint(main);
-            assembly.Save("MainApplication.exe");
-            return File.ReadAllBytes(Path.Combine(directory, "MainApplication.exe"));
-        }
-
         /// <summary>
         /// A firmware package as it lies on the USB disk: its info at the top and, under Package/, the package of the
-        /// same name with its signature file; that package holds the info, the updater (Installer/) and the terminal
+        /// same name with its signature file; that package holds the info, the updater (Installer/) and the built terminal
         /// application (Data/TerminalApplication/).
         /// </summary>
         private void PutPackageOnUsbDisk(string version, string[] hardwareIds)
@@ -223,7 +207,11 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                     package.AddFile(file, "Installer");
                 }
 
-                package.AddEntry("Data/TerminalApplication/MainApplication.exe", TerminalApplication(work));
+                foreach (var file in Directory.GetFiles(updaterDirectory).Where(f => Path.GetFileName(f).StartsWith("MainApplication.exe") || f.EndsWith(".dll") || f.EndsWith(".so") || f.EndsWith(".config")))
+                {
+                    package.AddFile(file, "Data/TerminalApplication");
+                }
+
                 package.Save(Path.Combine(work, name));
             }
 
@@ -238,7 +226,9 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 
         /// <summary>
         /// Firmware update from the USB disk: the checked package is staged and the updater extracted, the terminal
-        /// reboots, and the updater (started as the terminal starts it) installs the package and ends with 0.
+        /// reboots, and the updater (started as the terminal starts it) installs the package; the new application's
+        /// first run ends by itself and clears its flag, and the updater ends with 0. The next start of the installed
+        /// application completes the update in the wizard and goes on to the first screen.
         /// </summary>
         [Fact]
         public void AFirmwarePackageOnTheUsbDiskIsStagedAndInstalledByTheUpdater()
@@ -250,8 +240,12 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 
             var output = Run(Path.Combine(_root, "SDCard", "Installer", "Updater.exe"), string.Empty, new string[0], o => o.Contains("- Update finished -"), false);
             Assert.Contains("New terminal application terminated without any problem", output);
-            Assert.True(File.Exists(Path.Combine(_root, "FlashDisk", "Application", "MainApplication.exe")));
+            Assert.False(Directory.Exists(Path.Combine(_root, "SDCard", "Temp", "FlagsCommon", "IsFirstRunDuringInstallationOrRollback")));
             Assert.True(File.Exists(Path.Combine(_root, "SDCard", "CurrentPackage", "Terminal_2.0.600.1.zip")));
+
+            output = Run(Path.Combine(_root, "FlashDisk", "Application", "MainApplication.exe"), string.Empty, new[] { "wait 8", "press NextCommand", "press ExitCommand" },
+                         o => o.Contains("[view] MainPageStandaloneContent: PRIRONOR.DaVinci.Gui.ErrorScreenViewXpr"), false);
+            Assert.Contains("[view] FirmwareUpdateWizardStageContent: PRIRONOR.DaVinci.Gui.FirmwareUpdatePackageDetailsViewXpr", output);
         }
 
         /// <summary>A package without software for the balance's weighing cell is refused: Next stays disabled.</summary>

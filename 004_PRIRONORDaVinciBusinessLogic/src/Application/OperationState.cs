@@ -55,7 +55,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Application
         LoadcellMissing,
         Measurement,
         ModuleReady,
-        NormalRecovery,
         NotConnected,
         Opr02Maintenance,
         PostInitializing,

@@ -15,6 +15,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Application
         public static bool IsStartupState(this OperationState state)
         {
             return state == OperationState.CompletingFirmwareUpdate
+                   || state == OperationState.FirmwareUpdateFirstRun
                    || state == OperationState.DetectingDevices
                    || state == OperationState.Initial
                    || state == OperationState.RestartingDlc
