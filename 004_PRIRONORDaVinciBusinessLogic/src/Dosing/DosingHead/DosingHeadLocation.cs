@@ -6,12 +6,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
     public enum DosingHeadLocation
     {
         DosingModule,
-        EasyScan,
-        AttachedToReader,
-        CoverTop,
-        Dosing,
-        FrontRight,
-        Left,
-        Module,
+        EasyScan
     }
 }

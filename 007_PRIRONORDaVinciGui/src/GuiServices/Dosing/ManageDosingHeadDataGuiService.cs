@@ -131,7 +131,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing
             lock (_lock)
             {
                 // Clearing the pinned location first makes the selection run the
-                // CoverTop-then-FrontRight order again instead of sticking to the earlier
+                // DosingModule-then-EasyScan order again instead of sticking to the earlier
                 // location.
                 _dosingHeadLocation = null;
                 PrioritizedDosingHead = null;
@@ -166,11 +166,11 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing
             }
             if (_dosingHeadConfigurationService.IsDosingModuleActive && _dosingHeadConfigurationService.ExternalReaderConnectionState == BusinessLogic.Rfid.ExternalReaderConnectionState.Connected)
             {
-                return DosingHeadLocation.CoverTop;
+                return DosingHeadLocation.DosingModule;
             }
             if (!_dosingHeadConfigurationService.IsDosingModuleActive && _dosingHeadConfigurationService.ExternalReaderConnectionState == BusinessLogic.Rfid.ExternalReaderConnectionState.Disconnected)
             {
-                return DosingHeadLocation.FrontRight;
+                return DosingHeadLocation.EasyScan;
             }
             return null;
         }
@@ -186,17 +186,17 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing
                 return connectedDosingHeads.Values.FirstOrDefault(x => x.DosingHeadLocation == _dosingHeadLocation);
             }
 
-            // CoverTop heads win over FrontRight ones. Among several at one location, the first
+            // DosingModule heads win over EasyScan ones. Among several at one location, the first
             // one the dictionary enumerates is taken.
-            List<DosingHeadDescriptor> coverTopHeads = connectedDosingHeads.Values.Where(x => x.DosingHeadLocation == DosingHeadLocation.CoverTop).ToList();
-            if (coverTopHeads.Any())
+            List<DosingHeadDescriptor> dosingModuleHeads = connectedDosingHeads.Values.Where(x => x.DosingHeadLocation == DosingHeadLocation.DosingModule).ToList();
+            if (dosingModuleHeads.Any())
             {
-                return coverTopHeads.First();
+                return dosingModuleHeads.First();
             }
-            List<DosingHeadDescriptor> frontRightHeads = connectedDosingHeads.Values.Where(x => x.DosingHeadLocation == DosingHeadLocation.FrontRight).ToList();
-            if (frontRightHeads.Any())
+            List<DosingHeadDescriptor> easyScanHeads = connectedDosingHeads.Values.Where(x => x.DosingHeadLocation == DosingHeadLocation.EasyScan).ToList();
+            if (easyScanHeads.Any())
             {
-                return frontRightHeads.First();
+                return easyScanHeads.First();
             }
             return null;
         }

@@ -1809,7 +1809,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
     {
       switch (location)
       {
-        case DosingHeadLocation.Dosing:
+        case DosingHeadLocation.DosingModule:
           return RfidReaderType.Dosing;
         case DosingHeadLocation.EasyScan:
           return RfidReaderType.External;
@@ -1819,7 +1819,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
     }
 
     /// <summary>
-    /// Both flags are cleared first, so a location other than Dosing or EasyScan leaves neither
+    /// Both flags are cleared first, so a location other than DosingModule or EasyScan leaves neither
     /// set.
     /// </summary>
     private void SetDosingHeadAttachedProperties()
@@ -1831,7 +1831,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
 
       switch (dosingHeadLocation)
       {
-        case DosingHeadLocation.Dosing:
+        case DosingHeadLocation.DosingModule:
           this.IsDosingModuleUsed = true;
           break;
 

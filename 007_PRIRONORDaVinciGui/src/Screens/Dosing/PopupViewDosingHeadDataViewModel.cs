@@ -1411,7 +1411,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
                 case DosingHeadLocation.DosingModule:
                     IsWaitingForHeadOnDosingModule = true;
                     break;
-                case DosingHeadLocation.AttachedToReader:
+                case DosingHeadLocation.EasyScan:
                     if (isExternalReaderConnected)
                         IsWaitingForHeadOnEasyScan = true;
                     else
@@ -1433,7 +1433,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
                 case DosingHeadLocation.DosingModule:
                     IsDosingHeadAttachedToDosingModule = true;
                     break;
-                case DosingHeadLocation.AttachedToReader:
+                case DosingHeadLocation.EasyScan:
                     IsDosingHeadAttachedToEasyScan = true;
                     break;
             }

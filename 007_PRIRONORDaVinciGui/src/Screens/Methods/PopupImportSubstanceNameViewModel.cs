@@ -222,7 +222,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Methods
         {
             // Only a change on the module location with a head type starts a new read. Any other
             // change just clears both flags.
-            if (args.HeadType != null && args.DosingHeadLocation == DosingHead.DosingHeadLocation.Module)
+            if (args.HeadType != null && args.DosingHeadLocation == DosingHead.DosingHeadLocation.DosingModule)
             {
                 var dosingHead = _dosingHeadConfigurationService.ConnectedHeadOnDosingModule;
                 // If the view is hidden, nothing is read; the visibility notifications are still

@@ -96,9 +96,9 @@ namespace PRIRONOR.DaVinci.Gui.Screens.LabXInterface.ManualOperations
 
 			if (isAvailable)
 			{
-				// Only a compatible head on the left location counts; Guid.Empty means none is
+				// Only a compatible head on the dosing module counts; Guid.Empty means none is
 				// attached.
-				var dosingHeadId = this._liquidDosingHeadDataService.GetAttachedCompatibleDosingHeadId(DosingHeadLocation.Left);
+				var dosingHeadId = this._liquidDosingHeadDataService.GetAttachedCompatibleDosingHeadId(DosingHeadLocation.DosingModule);
 				return dosingHeadId != Guid.Empty;
 			}
 
@@ -113,7 +113,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.LabXInterface.ManualOperations
 		{
 			// The head is looked up again because it may have been removed since IsAvailable was
 			// checked.
-			var dosingHeadId = this._liquidDosingHeadDataService.GetAttachedCompatibleDosingHeadId(DosingHeadLocation.Left);
+			var dosingHeadId = this._liquidDosingHeadDataService.GetAttachedCompatibleDosingHeadId(DosingHeadLocation.DosingModule);
 			if (dosingHeadId == Guid.Empty)
 			{
 				// With no head attached the operation finishes at once without opening a popup, so
