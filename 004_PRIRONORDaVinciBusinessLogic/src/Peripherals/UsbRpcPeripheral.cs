@@ -22,7 +22,7 @@ using PRIRONOR.Spectra.Communication.Serial;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
 {
-  public abstract class UsbRpcPeripheral : Peripheral, IUsbRpcPeripheral
+  public abstract class UsbRpcPeripheral : Peripheral, IUsbRpcPeripheral, IUsbPeripheral
   {
     private IVirtualSerialPort _virtualSerialPort;
     private SerialRpcDevice _serialRpcDevice;

@@ -221,7 +221,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
         }
 
         /// <summary>
-        /// From now on new devices are created and offered; devices plugged before are offered now.
+        /// From now on new devices are offered; devices plugged before are offered now.
         /// </summary>
         public void ReleaseClientPeripheralCreation()
         {
@@ -236,7 +236,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
             foreach (var args in pending)
             {
                 var deviceArgs = args;
-                _businessWorker.DoTask(() => HandleNewDevice(deviceArgs));
+                _businessWorker.DoTask(() => OfferNewDevice(deviceArgs, FindNewPeripheral(deviceArgs.Name)));
             }
         }
 
@@ -451,6 +451,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                 return;
             }
 
+            // The peripheral is created and connected at once (a client that waits for the initial
+            // enumeration finds it); only its events wait for the release.
+            IPeripheral peripheral = CreateNewPeripheral(args);
             lock (_lock)
             {
                 if (!_isClientPeripheralCreationReleased)
@@ -460,10 +463,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                 }
             }
 
-            HandleNewDevice(args);
+            OfferNewDevice(args, peripheral);
         }
 
-        private void HandleNewDevice(UsbDeviceChangedEventArgs args)
+        private IPeripheral FindNewPeripheral(string deviceName)
+        {
+            lock (_lock)
+            {
+                return _newPeripherals.FirstOrDefault(p => p.DeviceName == deviceName);
+            }
+        }
+
+        private IPeripheral CreateNewPeripheral(UsbDeviceChangedEventArgs args)
         {
             IPeripheral peripheral = _deviceFactory.CreatePeripheral(args.VendorId, args.ProductId, args.SerialNumber);
             if (peripheral == null && Printer.IsSupported(args.VendorId, args.ProductId))
@@ -478,8 +489,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
 
             if (peripheral == null)
             {
-                Raise(UnsupportedDeviceInfo, new UnsupportedDeviceInfoEventArgs(args, true));
-                return;
+                return null;
             }
 
             SetDal(peripheral);
@@ -492,6 +502,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
             }
 
             peripheral.Reconnect();
+            return peripheral;
+        }
+
+        private void OfferNewDevice(UsbDeviceChangedEventArgs args, IPeripheral peripheral)
+        {
+            if (peripheral == null)
+            {
+                Raise(UnsupportedDeviceInfo, new UnsupportedDeviceInfoEventArgs(args, true));
+                return;
+            }
+
             Raise(SupportedDeviceInfo, new SupportedDeviceInfoEventArgs(peripheral));
             Raise(DeviceAdded, new PluggedDeviceInfoEventArgs(peripheral, peripheral.IsAttached));
         }

@@ -18,7 +18,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.SampleChanger
 	/// Simulated sample changer: moves and status pass through to the wrapped device mock, while
 	/// connection, node information and firmware update are produced here without any hardware.
 	/// </summary>
-	public class SampleChangerPeripheralMock : Peripheral, ISampleChangerDevice, IPositionController, IUsbRpcPeripheral, IUpdateableDevice
+	public class SampleChangerPeripheralMock : Peripheral, ISampleChangerDevice, IPositionController, IUsbRpcPeripheral, IUsbPeripheral, IUpdateableDevice
     {
         private readonly IProductSoftwareInfo _productSoftwareInfo;
         private readonly SampleChangerDeviceMock _sampleChangerDevice;
