@@ -88,11 +88,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
             // is a plain door created.
             if (sampleChangerService.IsSampleChangerAvailable)
             {
-                _door = deviceFactory.CreateSuspendedClosableAnalyticalDoor(androidDevice.RpcDispatcher, DoorInitializationStrategy.SampleChanger);
+                _door = deviceFactory.CreateSuspendedClosableAnalyticalDoor(androidDevice.RpcDispatcher, DoorInitializationStrategy.CloseDoorsAndShowNoErrors);
             }
             else if (mcpDeviceService.State.IsAvailable)
             {
-                _door = deviceFactory.CreateSuspendedAnalyticalDoor(androidDevice.RpcDispatcher, DoorInitializationStrategy.Mcp);
+                _door = deviceFactory.CreateSuspendedAnalyticalDoor(androidDevice.RpcDispatcher, DoorInitializationStrategy.OpenDoorsAndShowErrors);
             }
             else
             {

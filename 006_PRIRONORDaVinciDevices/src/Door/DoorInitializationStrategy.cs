@@ -7,9 +7,6 @@ namespace PRIRONOR.DaVinci.Devices.Door
     {
         OpenDoorsAndShowErrors,
 
-        CloseDoorsAndShowNoErrors,
-        // values read by 004 BusinessLogic
-        SampleChanger,
-        Mcp
+        CloseDoorsAndShowNoErrors
     }
 }

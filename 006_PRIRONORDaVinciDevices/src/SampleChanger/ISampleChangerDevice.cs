@@ -14,7 +14,6 @@ namespace PRIRONOR.DaVinci.Devices.SampleChanger {
         Initialized = 5,
         Busy = 6,
         NotConnected = 7,
-        NotReady = 8,
         Off = 9,
     }
 

@@ -14,8 +14,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger
         /// Adjustment is initiated by manual sample changer control in dosing HomeTab
         /// </summary>
         ManualOperation = 1,
-        Calibration = 2,
-        Maintenance = 3,
-        LabX = 4,
     }
 }

@@ -17,7 +17,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger
         /// A Movement is done counterclockwise.
         /// </summary>
         Counterclockwise,
-        Down,
-        Up,
     }
 }

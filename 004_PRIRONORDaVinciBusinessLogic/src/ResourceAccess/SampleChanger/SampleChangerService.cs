@@ -287,11 +287,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger
             var deadLoad = _loadcell.CurrentDeadLoad;
             // Updating readings are accepted for the starting weight, unlike DetectVial, which
             // needs a stable one.
-            if (deadLoad != null  
-                && (deadLoad.Status == WeightStatus.NetUpdating 
-                    || deadLoad.Status == WeightStatus.GrossStable 
-                    || deadLoad.Status == WeightStatus.NetStable
-                    || deadLoad.Status == WeightStatus.CenteredZeroUpdating))
+            // The load cell reports a usable reading, updating or stable, as Available.
+            if (deadLoad != null && deadLoad.Status == WeightStatus.Available)
             {
                 _initialDeadLoadInGram = NumberHelper.ParseDecimal(deadLoad.Value);
                 // This is the only place that sets Ready. A successful Initialize alone leaves the

@@ -103,7 +103,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing
 
 			switch (status)
 			{
-				case SampleChangerStatus.NotReady:
+				case SampleChangerStatus.InitializationError:
 					// Each error message ends the workflow only once the user closes it.
 					_sampleChangerWorkflowErrorVisualizer.ShowSampleChangerNotReadyMessage(FinishAdjustment);
 					break;

@@ -116,14 +116,15 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing
 				return false;
 			}
 
-			// The adjustment may only move up while the distance is below 100 and down while it is
-			// above 20. For example, at 20 only Up is allowed and at 100 only Down.
+			// The adjustment may only move clockwise (the distance grows) while the distance is below
+			// 100 and counterclockwise while it is above 20. For example, at 20 only Clockwise is
+			// allowed and at 100 only Counterclockwise.
 			int adjustmentDistance = _applicationFacade.GetAdjustmentDistance();
 			switch (moveDirection)
 			{
-				case MoveDirection.Up:
+				case MoveDirection.Clockwise:
 					return adjustmentDistance < 100;
-				case MoveDirection.Down:
+				case MoveDirection.Counterclockwise:
 					return adjustmentDistance > 20;
 				default:
 					throw new InvalidOperationException("Unexpected {0}: {1}".FormatInvariant(typeof(MoveDirection), moveDirection));
@@ -148,9 +149,9 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing
 							return SampleChangerAdjustmentInstruction.PlaceVialAtPositionOne;
 						case SampleChangerAdjustmentWorkflowStep.WaitForManualAdjustment:
 						case SampleChangerAdjustmentWorkflowStep.ManualAdjustmentInProgress:
-							// Calibration ends the adjustment with Finish, every other initiator
+							// ManualOperation ends the adjustment with Finish, every other initiator
 							// with Next.
-							return _initiator == SampleChangerAdjustmentInitiator.Calibration ?
+							return _initiator == SampleChangerAdjustmentInitiator.ManualOperation ?
 								SampleChangerAdjustmentInstruction.AdjustPositionAndConfirmWithFinish :
 								SampleChangerAdjustmentInstruction.AdjustPositionAndConfirmWithNext;
 						case SampleChangerAdjustmentWorkflowStep.WaitForServiceHeadDisconnected:
@@ -172,15 +173,15 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing
 				lock (_lockObject)
 				{
 					SampleChangerAdjustmentWorkflowStep currentStep = CurrentStep;
-					// Throws for any initiator other than Maintenance or Calibration, including
+					// Throws for any initiator other than ServiceHead or ManualOperation, including
 					// the default value before StartAdjustment has set one.
 					switch (_initiator)
 					{
-						case SampleChangerAdjustmentInitiator.Maintenance:
+						case SampleChangerAdjustmentInitiator.ServiceHead:
 							return currentStep != SampleChangerAdjustmentWorkflowStep.OperationFailed &&
 								currentStep != SampleChangerAdjustmentWorkflowStep.WaitForServiceHeadDisconnected;
-						case SampleChangerAdjustmentInitiator.Calibration:
-							// For calibration, Next is offered only while waiting for the vial
+						case SampleChangerAdjustmentInitiator.ManualOperation:
+							// For a manual operation, Next is offered only while waiting for the vial
 							// placed confirmation. The OperationFailed check cannot change that
 							// result.
 							return currentStep != SampleChangerAdjustmentWorkflowStep.OperationFailed &&
@@ -505,9 +506,9 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing
 				initiator = _initiator;
 			}
 
-			// The facade gets true for calibration, or when the start itself is still in progress.
-			// A maintenance finish from any other step gets false.
-			bool isCallbackOperation = initiator == SampleChangerAdjustmentInitiator.Calibration || initialStep == SampleChangerAdjustmentWorkflowStep.StartAdjustmentInProgress;
+			// The facade gets true for a manual operation, or when the start itself is still in progress.
+			// A service head finish from any other step gets false.
+			bool isCallbackOperation = initiator == SampleChangerAdjustmentInitiator.ManualOperation || initialStep == SampleChangerAdjustmentWorkflowStep.StartAdjustmentInProgress;
 
 			_applicationFacade.FinishAdjustment(isCallbackOperation, onFinishedResult =>
 			{
@@ -515,9 +516,9 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing
 					completed =>
 					{
 						SampleChangerAdjustmentWorkflowStep nextStep = SampleChangerAdjustmentWorkflowStep.AdjustmentFinished;
-						// Maintenance does not end here; the operator must first remove the
+						// A service head adjustment does not end here; the operator must first remove the
 						// service head and call ConfirmServiceHeadDisconnected.
-						if (initiator == SampleChangerAdjustmentInitiator.Maintenance)
+						if (initiator == SampleChangerAdjustmentInitiator.ServiceHead)
 						{
 							nextStep = SampleChangerAdjustmentWorkflowStep.WaitForServiceHeadDisconnected;
 						}
@@ -547,7 +548,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing
 		}
 
 		/// <summary>
-		/// Confirms that the service head was disconnected (must happen at the end of a maintenance adjustment).
+		/// Confirms that the service head was disconnected (must happen at the end of a service head adjustment).
 		/// </summary>
 		public void ConfirmServiceHeadDisconnected()
 		{

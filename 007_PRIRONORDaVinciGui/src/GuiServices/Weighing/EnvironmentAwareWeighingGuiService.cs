@@ -828,8 +828,8 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
                     message = this._localization.Translate("{GlobalStatusBarMessageInitZeroAboveTolerance}");
                     mode = StatusBarMode.Error;
                     break;
-                case BalanceWeightState.Fetching:
-                case BalanceWeightState.Capturing:
+                case BalanceWeightState.Undefined:
+                case BalanceWeightState.InTolerance:
                     message = this._localization.Translate("{GlobalStatusBarMessageInitZero}");
                     mode = StatusBarMode.Progress;
                     break;

@@ -96,9 +96,10 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
             _localization = localization.ThrowIfNull("localization");
             _statusBarService = statusBarService.ThrowIfNull("statusBarService");
             // A fresh configuration built from the defaults, owned by this screen, which the
-            // dosing wizard fills in.
+            // dosing wizard fills in. Without vial detection: the saved position gives the safe
+            // position (DosingLiftPositionHelper.CalculateSafePosition).
             var defaultsProvider = new DosingPositionConfigurationDefaultsProvider();
-            _dosingPositionConfiguration = new DosingPositionConfiguration(defaultsProvider, defaultsProvider.DefaultIsVialDetectEnabled, defaultsProvider.DefaultIsVialDetectFineAdjustmentEnabled, defaultsProvider.DefaultIsSafePositionEnabled, defaultsProvider.DefaultDosingPosition, defaultsProvider.DefaultVialDetectPositionOffset);
+            _dosingPositionConfiguration = new DosingPositionConfiguration(defaultsProvider, false, false, defaultsProvider.DefaultIsSafePositionEnabled, defaultsProvider.DefaultDosingPosition, defaultsProvider.DefaultVialDetectPositionOffset);
             _dosingProcessFailureVisualizer = dosingProcessFailureVisualizer.ThrowIfNull("dosingProcessFailureVisualizer"); 
             _adjustmentApplicationFacade = adjustmentApplicationFacade.ThrowIfNull("adjustmentApplicationFacade");
 

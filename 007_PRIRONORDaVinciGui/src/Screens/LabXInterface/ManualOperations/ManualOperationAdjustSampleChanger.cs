@@ -78,7 +78,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.LabXInterface.ManualOperations
             if (IsRunning) return;
             IsRunning = true;
 
-            _sampleChangerAdjustmentApplicationFacade.NotifyPositionAdjustmentStartRequest(SampleChangerAdjustmentInitiator.LabX, isStarted =>
+            _sampleChangerAdjustmentApplicationFacade.NotifyPositionAdjustmentStartRequest(SampleChangerAdjustmentInitiator.ManualOperation, isStarted =>
                                                                                                                                      {
                                                                                                                                          if (isStarted)
                                                                                                                                          {
