@@ -77,6 +77,34 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             }
         }
 
+        /// <summary>
+        /// The head the business logic reports on the dosing module is the one the dosing-head dialogs show: the top fly-in's
+        /// manual operations offer its data and the head data view shows its substance.
+        /// </summary>
+        [Fact]
+        public void TheManualOperationsOfferTheDataOfTheHeadOnTheDosingModule()
+        {
+            MakeTerminalRoot();
+            var screen = new StringBuilder();
+            using (var terminal = Start("\"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt")))
+            {
+                terminal.ErrorDataReceived += (sender, line) => { lock (screen) screen.AppendLine(line.Data); };
+                foreach (var line in new[] { "wait 35", "key TopFlyIn", "show ManualOperationsListViewModel IsViewDosingHeadDataAvailable",
+                                             "press ManualOperationsListViewModel.ViewDosingHeadDataCommand", "wait 3", "show SubstanceName", "quit" })
+                {
+                    terminal.StandardInput.WriteLine(line);
+                }
+
+                Assert.True(terminal.WaitForExit(120000), "The terminal application did not end.");
+            }
+
+            lock (screen)
+            {
+                Assert.Contains("[show] ManualOperationsListViewModel IsViewDosingHeadDataAvailable: true", screen.ToString());
+                Assert.Contains("[show] SubstanceName: Sucrose", screen.ToString());
+            }
+        }
+
         private static XElement Job(string vial, decimal target, decimal tolerance)
         {
             Func<string, decimal, XElement> weight = (name, value) => new XElement(Ns + name, new XElement(Ns + "Value", value), new XElement(Ns + "Unit", "Gram"));
@@ -120,7 +148,11 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         private void MakeTerminalRoot()
         {
             StartTests.MakeTerminalRoot(_root);
+            WriteHeadTag(Path.Combine(_root, "Hitag_head.txt"));
+        }
 
+        internal static void WriteHeadTag(string file)
+        {
             // A powder head (type QH012, Sucrose, 5000 mg) on a 256-byte tag, in the tag layout the terminal reads; its
             // password byte (32) is left empty.
             Func<byte[], byte[]> swapped = b => new[] { b[1], b[0], b[3], b[2] };
@@ -138,7 +170,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             put(110, date(DateTime.Now.Year + 2, 12, 31));
             put(114, swapped(BitConverter.GetBytes(5000f)));
             put(242, new byte[] { 3, 0xE7, 0, 0, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0 });
-            File.WriteAllLines(Path.Combine(_root, "Hitag_head.txt"),
+            File.WriteAllLines(file,
                 Enumerable.Range(0, 64).Select(line => string.Concat(tag.Skip(line * 4).Take(4).Select(b => "0x" + b.ToString("X2") + ", "))));
         }
 
