@@ -25,7 +25,5 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
       None = Undefined,
       Unset = Undefined,
       Unknown = Undefined,
-      Capturing = 13,
-      Fetching = 14,
    }
 }

@@ -810,8 +810,8 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
         }
 
         /// <summary>
-        /// Fetching and Capturing show progress; below and above tolerance show an error. Any other
-        /// BalanceWeightState throws.
+        /// Undefined and InTolerance (the zero still being taken) show progress; below and above
+        /// tolerance show an error. Any other BalanceWeightState throws.
         /// </summary>
         private void UpdateInitZero(BalanceWeightState state)
         {
