@@ -85,24 +85,39 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         public void TheManualOperationsOfferTheDataOfTheHeadOnTheDosingModule()
         {
             MakeTerminalRoot();
-            var screen = new StringBuilder();
-            using (var terminal = Start("\"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt")))
-            {
-                terminal.ErrorDataReceived += (sender, line) => { lock (screen) screen.AppendLine(line.Data); };
-                foreach (var line in new[] { "wait 35", "key TopFlyIn", "show ManualOperationsListViewModel IsViewDosingHeadDataAvailable",
-                                             "press ManualOperationsListViewModel.ViewDosingHeadDataCommand", "wait 3", "show SubstanceName", "quit" })
-                {
-                    terminal.StandardInput.WriteLine(line);
-                }
+            var screen = Run(new[] { "wait 35", "key TopFlyIn", "show ManualOperationsListViewModel IsViewDosingHeadDataAvailable",
+                                     "press ManualOperationsListViewModel.ViewDosingHeadDataCommand", "wait 3", "show SubstanceName", "quit" },
+                             "\"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt"));
 
-                Assert.True(terminal.WaitForExit(120000), "The terminal application did not end.");
-            }
+            Assert.Contains("[show] ManualOperationsListViewModel IsViewDosingHeadDataAvailable: true", screen);
+            Assert.Contains("[show] SubstanceName: Sucrose", screen);
+        }
 
-            lock (screen)
-            {
-                Assert.Contains("[show] ManualOperationsListViewModel IsViewDosingHeadDataAvailable: true", screen.ToString());
-                Assert.Contains("[show] SubstanceName: Sucrose", screen.ToString());
-            }
+        /// <summary>
+        /// On the mocks of an XPR205 (QS3), a USB sample changer (0EB8:210C) that the OS stand-in reports plugged at the start
+        /// (TERMINAL_USB_DEVICES and its node file in the terminal root) is offered as a new USB peripheral (its wizard is run
+        /// through) and the sample changer service uses it: the adjustment of the manual operations starts and asks for a vial
+        /// at position one.
+        /// </summary>
+        [Fact]
+        public void APluggedSampleChangerIsAdjustedFromTheManualOperations()
+        {
+            MakeTerminalRoot();
+            // The installed package carries the sample changer's device software, which the mock reports as its own.
+            var info = Path.Combine(_root, "FlashDisk", "System", "ProductSoftwareInfo", "ProductSoftwareInfo.xml");
+            var package = XElement.Load(info);
+            package.Add(new XElement("DeviceSoftwareInfo", new XAttribute("Name", "ModulusSampleChanger"), new XAttribute("Id", "SWSC"),
+                new XAttribute("Version", "1.0"), new XAttribute("HardwareId", "77010020"), new XAttribute("Date", "2026-01-01"), new XAttribute("FilePath", "SC.bin")));
+            package.Save(info);
+            File.WriteAllText(Path.Combine(_root, "COM7"), string.Empty);
+
+            var screen = Run(new[] { "wait 30", "press NextCommand", "wait 2", "press ConfirmCommand", "wait 2", "press ExitCommand", "wait 2", "key TopFlyIn",
+                                     "press ManualOperationsListViewModel.AdjustSampleChangerCommand", "wait 5", "show InstructionText", "quit" },
+                             "\"/m:SimulatedBalanceModelDesignation=XPR205 (QS3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt"),
+                             "COM7:=0EB8:210C:SC0001");
+
+            Assert.Contains("[view] MainPagePeripheralWizard: PRIRONOR.DaVinci.Gui.PeripheralWizardNameView", screen);
+            Assert.Contains("[show] InstructionText: SampleChangerAdjustInstructionPlaceVialAtPositionOne", screen);
         }
 
         private static XElement Job(string vial, decimal target, decimal tolerance)
@@ -204,7 +219,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             }
         }
 
-        private Process Start(string arguments)
+        private Process Start(string arguments, string usbDevices = null)
         {
             var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false /s:IsLicenseAgreed=true " + arguments)
             {
@@ -215,22 +230,36 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 RedirectStandardError = true,
             };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            if (usbDevices != null)
+            {
+                start.EnvironmentVariables["TERMINAL_USB_DEVICES"] = usbDevices;
+            }
+
             var process = Process.Start(start);
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
             return process;
         }
 
-        private void Run(string[] input, string arguments)
+        /// <summary>The lines typed on the screen; what the screen showed (standard error).</summary>
+        private string Run(string[] input, string arguments, string usbDevices = null)
         {
-            using (var process = Start(arguments))
+            var screen = new StringBuilder();
+            using (var process = Start(arguments, usbDevices))
             {
+                process.ErrorDataReceived += (sender, line) => { lock (screen) screen.AppendLine(line.Data); };
                 foreach (var line in input)
                 {
                     process.StandardInput.WriteLine(line);
                 }
 
                 Assert.True(process.WaitForExit(120000), "The terminal application did not end.");
+                Assert.Equal(0, process.ExitCode);
+            }
+
+            lock (screen)
+            {
+                return screen.ToString();
             }
         }
 

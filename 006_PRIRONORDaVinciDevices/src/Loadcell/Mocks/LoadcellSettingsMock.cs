@@ -29,7 +29,6 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
         private MinWeighValues _minWeighValues;
         private DateTime _date;
         private short _localTimeOffset;
-        private WeightValue _maxExternalAdjustmentWeight;
 
         public LoadcellSettingsMock(ICustomUnitValidator customUnitValidator)
         {
@@ -180,8 +179,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
 
         public WeightValue MaxExternalAdjustmentWeight
         {
-            get { return _maxExternalAdjustmentWeight ?? new WeightValue { Weight = (double)TotalRange.Range.Maximum, Unit = DefinitionUnit }; }
-            set { _maxExternalAdjustmentWeight = value; }
+            get { return new WeightValue { Weight = (double)TotalRange.Range.Maximum, Unit = DefinitionUnit }; }
         }
 
         public bool IsInternalAdjustmentAllowed { get; set; }
