@@ -292,7 +292,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
 
                             var tareGram = _result.DisplayWeight.Properties.Unit.ConvertTo(
                                               WeightUnit.Gram,
-                                              WeightHelper.GetWeightValue(_result.DisplayWeight.TareValue.Value), false);
+                                              WeightHelper.GetWeightValue(_result.DisplayWeight.TareValue.Value), customUnit, false);
 
                             _result.WeightInGram = new WeightWithoutUnit
                             {
@@ -2240,15 +2240,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
 
                 var grossGram = _result.DisplayWeight.Properties.Unit.ConvertTo(
                                     WeightUnit.Gram,
-                                    WeightHelper.GetWeightValue(_result.DisplayWeight.GrossValue.Value), false);
+                                    WeightHelper.GetWeightValue(_result.DisplayWeight.GrossValue.Value), customUnit, false);
 
                     var netGram = _result.DisplayWeight.Properties.Unit.ConvertTo(
                                       WeightUnit.Gram,
-                                      WeightHelper.GetWeightValue(_result.DisplayWeight.NetValue.Value), false);
+                                      WeightHelper.GetWeightValue(_result.DisplayWeight.NetValue.Value), customUnit, false);
 
                     var tareGram = _result.DisplayWeight.Properties.Unit.ConvertTo(
                                        WeightUnit.Gram,
-                                       WeightHelper.GetWeightValue(_result.DisplayWeight.TareValue.Value), false);
+                                       WeightHelper.GetWeightValue(_result.DisplayWeight.TareValue.Value), customUnit, false);
 
                     _result.WeightInGram = new WeightWithoutUnit
                     {
