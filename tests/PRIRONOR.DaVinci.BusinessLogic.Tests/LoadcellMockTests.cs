@@ -93,10 +93,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
         }
 
         [Fact]
-        public void APieceReferenceTurnsGramsIntoPieces()
+        public void APieceCountShownKeepsItsWeightInGrams()
         {
-            var pieces = PRIRONOR.DaVinci.BusinessLogic.Weighing.CustomUnitHelper.CreatePieceCountingCustomUnitDefinition(0.4m);
-            Assert.Equal(20m, PRIRONOR.DaVinci.BusinessLogic.Weighing.WeightUnitExtensions.ConvertTo(WeightUnit.Gram, WeightUnit.Custom1, 8m, pieces, true));
+            _balance.Loadcell.IsRandom = () => true;
+            _balance.Settings.SetCustomUnit(CustomUnit.CustomUnit1, PRIRONOR.DaVinci.BusinessLogic.Weighing.CustomUnitHelper.CreatePieceCountingCustomUnitDefinition(0.4m));
+            _balance.WeighingService.DisplayUnit = WeightUnit.Custom1;
+            MainWeightUpdateEventArgs last = null;
+            _balance.WeighingService.MainWeightUpdate += (s, e) => last = e;
+            _balance.Start();
+            _balance.Loadcell.ForceUpdate();
+
+            Assert.True(SpinWait.SpinUntil(() => last != null && last.DisplayWeight.Properties.Unit == WeightUnit.Custom1, 3000));
+            var pieces = decimal.Parse(last.DisplayWeight.NetValue.Value, System.Globalization.CultureInfo.InvariantCulture);
+            Assert.Equal(pieces * 0.4m, decimal.Parse(last.WeightInGram.NetWeight, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public void Dispose()
