@@ -129,8 +129,10 @@ namespace PRIRONOR.DaVinci.Gui
     protected override IList<WeightClass> LoadAvailableTestClasses()
     {
       IList<WeightClass> availableTestClasses = base.LoadAvailableTestClasses();
-      // Only classes equal to or better than the required one are offered. If the list was empty,
-      // the required class is Undefined, so the result depends on how Undefined ranks.
+      // An adjustment requires no class (its new weight has none, and no class ranks below that):
+      // every class is offered.
+      if(_isDuringAdjustmentExecution) return availableTestClasses;
+      // Only classes equal to or better than the required one are offered.
       return availableTestClasses.Where(wc => wc.IsEqualOrBetterThan(_requiredWeightClass)).ToList();
     }
 

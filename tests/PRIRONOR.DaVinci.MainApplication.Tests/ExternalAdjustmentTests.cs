@@ -34,5 +34,28 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.Contains("[show] AdjustmentDataViewModel.MessageOverview: AdjustmentSuccessMessage", views);
             Assert.DoesNotContain("[input]", views);
         }
+
+        /// <summary>
+        /// On a terminal with no test weight, the external adjustment's work screen has none to offer: after its
+        /// popup the operator enters one in the test weight editor (its class chosen from the classes offered), and
+        /// the adjustment runs on the load-cell mock to a passed result.
+        /// </summary>
+        [Fact]
+        public void AnExternalAdjustmentWithATestWeightEnteredOnItsWorkScreenRunsToAPassedResult()
+        {
+            string output, views;
+            WeighingTaskTests.Run(out output, out views, "18", "key TopFlyIn", "check IsUserAdjustmentsListSelected",
+                "press ConfigureAdjustmentCommand", "press StrategyCommand", "check ItemViewModels[1].IsSelected", "press SelectCommand",
+                "press ConfirmCommand", "wait 1", "check AdjustmentViewModels[0].IsChecked", "press StartAdjustmentCommand", "wait 2",
+                "press Workaction1ViewModel.Command", "wait 4", "press Workaction1ViewModel.Command", "wait 1",
+                "type SelectedTestWeight.Name TW-3g", "type SelectedTestWeight.NominalWeight 3", "type SelectedTestWeight.ActualWeight 3",
+                "press SelectedTestWeight.WeightClassCommand", "check ItemViewModels[3].IsSelected", "press SelectCommand",
+                "press SelectedTestWeight.NextCalibrationDateCommand", "press IncrementYearCommand", "press ConfirmCommand",
+                "press ConfirmCommand", "wait 15", "show AdjustmentDataViewModel.IsAdjustmentPassed", "quit");
+
+            Assert.Contains("[view] ExternalAdjustmentWorkScreenContent: PRIRONOR.DaVinci.Gui.ExternalAdjustmentWeightView", views);
+            Assert.Contains("[show] AdjustmentDataViewModel.IsAdjustmentPassed: true", views);
+            Assert.DoesNotContain("[input]", views);
+        }
     }
 }
