@@ -38,8 +38,6 @@ namespace PRIRONOR.DaVinci.Database
 		LoadingStep = 106,
 		PrepareTestPoint = 107,
 		RemoveTestWeight = 108,
-		TareScale = 109,
-		WeighTestWeight = 110,
 		WeightTestStepCompleted = 111,
 	}
 }

@@ -203,7 +203,7 @@ namespace PRIRONOR.DaVinci.Gui
 				FrameKeys.MainPageKeyboard,
 				new IKeyboardViewManager[]
 				{
-					new PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard.DefaultKeyboardViewManager(),
+					new Navigation.DefaultKeyboardViewManager(),
 					new CustomKeyboardViewManager(isXsrTerminal, _navigationRoot)
 				},
 				new DefaultKeyboardPageFactory(),

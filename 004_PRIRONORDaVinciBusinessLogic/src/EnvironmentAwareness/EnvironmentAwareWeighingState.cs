@@ -71,17 +71,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness
     /// Waiting until the evaluation of the static detection state was canceled.
     /// </summary>
     CancelingEvaluatingStaticDetectionState,
-    CancellingInitialZero,
-    CancellingMeasurement,
-    CancellingStaticDetection,
-    CancellingTaring,
-    CancellingZeroing,
-    DetectingStaticAfterNeutralization,
-    DetectingStaticForFirstTime,
-    Measuring,
-    Neutralizing,
-    TaringBalance,
-    WaitingForDecision,
-    ZeroingBalance,
   }
 }

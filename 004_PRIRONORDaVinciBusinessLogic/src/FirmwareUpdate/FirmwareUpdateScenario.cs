@@ -35,13 +35,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.FirmwareUpdate
     /// </summary>
     AutomaticRollback,
     ManualInstallationAfterReplacement,
-    UpdateOverInternet,
-    UpdateOverStorage,
     AdditionalInstallation,
     Regular,
     RetryRollback,
-    RollBackAsNotASupportedPlatform,
-    RollBackOverInternet,
-    UpdateAtStart,
   }
 }

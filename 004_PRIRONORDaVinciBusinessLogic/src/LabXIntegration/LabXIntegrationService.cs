@@ -73,7 +73,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.LabXIntegration
             // has its definition when it becomes active.
             if (requestedUnit.CustomUnitDefinition != null)
             {
-                _loadcellSettings.SetCustomUnit(CustomUnit.Custom1, requestedUnit.CustomUnitDefinition);
+                _loadcellSettings.SetCustomUnit(CustomUnit.CustomUnit1, requestedUnit.CustomUnitDefinition);
             }
 
             _weighingService.DisplayUnit = requestedUnit.DisplayUnit;

@@ -21,7 +21,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
         WeighingChamberDoor,
         AltDoor,
         DoorOpenTop,
-        Accept,
         Add,
         D0,
         D1,

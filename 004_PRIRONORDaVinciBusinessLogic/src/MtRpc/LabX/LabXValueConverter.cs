@@ -850,7 +850,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
             switch (detectWeightResult)
             {
                 case BusinessLogic.Loadcell.DetectWeightResult.Ok:
-                    return ResultState.STABLE;
+                    return ResultState.Ok;
                 case BusinessLogic.Loadcell.DetectWeightResult.Error:
                 case BusinessLogic.Loadcell.DetectWeightResult.Overload:
                 case BusinessLogic.Loadcell.DetectWeightResult.Underload:
@@ -873,7 +873,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
             switch (processOutcome)
             {
                 case ProcessOutcome.Success:
-                    return ResultState.STABLE;
+                    return ResultState.Ok;
                 case ProcessOutcome.Canceled:
                     return ResultState.Cancel;
                 case ProcessOutcome.Exception:

@@ -178,7 +178,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                     SetDal(peripheral);
                     _peripherals.Add(peripheral);
 
-                    // A network peripheral has no plug event: it is connected when the manager starts.
+                    // A network peripheral (every printer can be one) has no plug event: it is connected when the manager starts.
                     if (peripheral is INetworkPeripheral)
                     {
                         _businessWorker.DoTask(() => peripheral.Reconnect());

@@ -10,8 +10,8 @@ using PRIRONOR.Spectra.BaseFramework;
 namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
 {
     /// <summary>
-    /// Starts adjustments through the adjustment service after the start conditions are checked, and runs the
-    /// cancel handshake: a cancel is asked for through AdjustmentCancelRequested and done on AnswerCancelRequest.
+    /// Starts adjustments through the adjustment service after the start conditions are checked, and cancels
+    /// them: at once when the caller has decided (CancelAdjustment), or as AnswerCancelRequest says.
     /// </summary>
     public class AdjustmentLauncher : IAdjustmentLauncher
     {
@@ -21,7 +21,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
         private readonly IAdjustmentService _adjustmentService;
         private readonly IAdjustmentStartConditionService _startConditionService;
         private readonly IDaVinciApplication _application;
-        private Action _pendingCancelCallback;
         private bool _isActivated;
 
         public AdjustmentLauncher(IAdjustmentService adjustmentService, IAdjustmentStartConditionService startConditionService, IDaVinciApplication application)
@@ -124,17 +123,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
 
         public void AnswerCancelRequest(bool cancel)
         {
-            Action callback;
-            lock (_lock)
-            {
-                callback = _pendingCancelCallback;
-                _pendingCancelCallback = null;
-            }
             if (cancel)
             {
                 _adjustmentService.Stop(AdjustmentStopAction.Cancel);
             }
-            callback?.Invoke();
         }
 
         public void RestartAdjustment(bool enforced, Action<AdjustmentStartResult> startResultCallback)

@@ -769,7 +769,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         {
             IsProcessing = false;
             IsAutoStepActive = false;
-            if (stepError == TestStepError.Error)
+            if (stepError == TestStepError.Error && testStep.ResultData?.Result == RoutineTestStepResult.Error)
             {
                 stepError = TestStepError.None;
             }

@@ -68,7 +68,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
             _dateTimeAccess = ParameterHelper.ThrowIfNull(dateTimeAccess, "dateTimeAccess");
             _qualityManagementDal = ParameterHelper.ThrowIfNull(qualityManagementDal, "qualityManagementDal");
 
-            Entity.ExternalId = Guid.NewGuid();
             // To ensure that it will be the best class contained in the combined weight
             Entity.WeightClass = 999;
 

@@ -16,18 +16,15 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
       Pieces = 0,
       // values read by 004 BusinessLogic
       SecondaryUnitA = 6,
-      Loadcell2 = 7,
       CustomUnit3 = 8,
       Unit3 = 9,
       Unit1 = 10,
       app = 11,
-      Two = 12,
       Internal = 13,
       G = 14,
       Display = 15,
       CustomUnitHost = 16,
       CustomUnit4 = 17,
-      BalanceWHeadE = 18,
-      Custom1 = CustomUnit1
+      BalanceWHeadE = 18
    }
 }

@@ -39,7 +39,6 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         Failed = 0,
         // values read by 004 BusinessLogic
         UNDEFINED = 6,
-        STABLE = 7,
         Valid = 8,
         FinishedWeightInKgNotStable = 9,
         Weighing = 10,

@@ -38,9 +38,6 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
             StabilityTimeout = 5000;
             SampleRate = 23;
             AdjustmentTolerance = 10;
-            // A model that names no external adjustment weights takes them from 0 g up to its
-            // capacity.
-            MinExternalAdjustmentWeight = new WeightValue();
             IsReadabilitySwitchable = true;
             IsAutomaticZeroDriftSwitchable = true;
             IsCustomDisplayUnitAvailable = true;
@@ -175,7 +172,13 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
 
         public bool IsExternalAdjustmentAllowed { get; set; }
 
-        public WeightValue MinExternalAdjustmentWeight { get; set; }
+        /// <summary>
+        /// The mock takes external adjustment weights from 0 g up to its capacity.
+        /// </summary>
+        public WeightValue MinExternalAdjustmentWeight
+        {
+            get { return new WeightValue(); }
+        }
 
         public WeightValue MaxExternalAdjustmentWeight
         {

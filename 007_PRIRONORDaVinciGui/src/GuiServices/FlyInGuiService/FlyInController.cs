@@ -54,11 +54,11 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.FlyInGuiService
             _applicationGuiStateProvider.PropertyChanged += OnApplicationGuiStateProviderPropertyChanged;
             _flyInGuiService.PropertyChanged += OnFlyInGuiServicePropertyChanged;
             UpdateFlyInLayer();
-            // The standalone fly-ins are navigated at rest: top and left hidden, right in low detail.
+            // The standalone fly-ins are navigated at rest: top and left (by UpdateFlyInLayer) hidden,
+            // right in low detail.
             if (FlyInLayer == FlyInLayer.Standalone)
             {
                 _flyInGuiService.ShowFlyIn(FlyInPosition.Top, FlyInType.Standalone, FlyInState.Hidden);
-                _flyInGuiService.ShowFlyIn(FlyInPosition.Left, FlyInType.Standalone, FlyInState.Hidden);
                 _flyInGuiService.ShowFlyIn(FlyInPosition.Right, FlyInType.Standalone);
             }
         }
