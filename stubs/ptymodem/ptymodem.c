@@ -1,10 +1,10 @@
 /*
  * STAND-IN for the modem-control lines of a serial cable, where a pseudo-terminal pair (socat)
  * stands in for the cable on this host. A pseudo-terminal has no modem lines: the kernel answers
- * the modem-line requests (TIOCMGET, TIOCMSET, TIOCMBIS, TIOCMBIC) on it with an error, and Mono
- * 6.8's serial port then fails to open. This library answers those requests on a pseudo-terminal
- * as a connected cable would: DTR and RTS are kept as the program sets them, and the other end is
- * present (CTS, DSR and CD on). Every other call goes to the C library unchanged.
+ * the modem-line requests that Mono 6.8's serial port makes (TIOCMGET, TIOCMSET) on it with an
+ * error, and the serial port then fails to open. This library answers those two requests on a
+ * pseudo-terminal as a connected cable would: DTR and RTS are kept as the program sets them, and
+ * the other end is present (CTS, DSR and CD on). Every other call goes to the C library unchanged.
  * Use: LD_PRELOAD=<path>/libptymodem.so mono Program.exe (a run whose serial ports are ptys).
  */
 #define _GNU_SOURCE
@@ -38,16 +38,11 @@ int ioctl(int fd, unsigned long request, ...)
         next = (int (*)(int, unsigned long, void *))dlsym(RTLD_NEXT, "ioctl");
     }
     int *value = argument;
-    if ((request == TIOCMGET || request == TIOCMSET || request == TIOCMBIS || request == TIOCMBIC) && is_pty(fd)) {
-        int own = TIOCM_DTR | TIOCM_RTS;
+    if ((request == TIOCMGET || request == TIOCMSET) && is_pty(fd)) {
         if (request == TIOCMGET) {
             *value = lines[fd] | TIOCM_CTS | TIOCM_DSR | TIOCM_CAR;
-        } else if (request == TIOCMSET) {
-            lines[fd] = *value & own;
-        } else if (request == TIOCMBIS) {
-            lines[fd] |= *value & own;
         } else {
-            lines[fd] &= ~(*value & own);
+            lines[fd] = *value & (TIOCM_DTR | TIOCM_RTS);
         }
         return 0;
     }
