@@ -460,6 +460,21 @@ static HANDLE new_notification(void)
     return h;
 }
 
+/* A device registration's message (DEVDETAIL) for a device of the class: class 0, reserved 16,
+ * attached 20, name bytes 24, name 28. */
+static void post_device(HANDLE queue, const unsigned char *class, const char *name, int32_t attached)
+{
+    unsigned char message[28 + 2 * 260] = { 0 };
+    WCHAR wide[260];
+    int32_t bytes = 2 * (int32_t)(strlen(name) + 1);
+    widen(name, wide, 260);
+    memcpy(message, class, 16);
+    memcpy(message + 20, &attached, 4);
+    memcpy(message + 24, &bytes, 4);
+    memcpy(message + 28, wide, (size_t)bytes);
+    WriteMsgQueue(queue, message, 28 + bytes, 0, 0);
+}
+
 /* The attached USB disks are the "UsbDisk", "UsbDisk2", ... directories of the terminal root, the
  * current directory (003's FileSystemCatalog). A registration for the disk drive class that asks
  * for all devices gets each of them as an attached device (a DEVDETAIL message), as the terminal
@@ -489,20 +504,6 @@ static struct { char name[64]; unsigned int vid, pid; char serial[64]; const uns
 static int usb_device_count;
 static pthread_once_t usb_devices_read = PTHREAD_ONCE_INIT;
 
-static void post_usb_device(HANDLE queue, int index, int attached)
-{
-    /* guid 0, reserved 16, attached 20, name bytes 24, name 28 */
-    unsigned char message[28 + 2 * 64] = { 0 };
-    WCHAR name[64];
-    int32_t flag = attached, bytes = 2 * (int32_t)(strlen(usb_devices[index].name) + 1);
-    widen(usb_devices[index].name, name, 64);
-    memcpy(message, usb_devices[index].class, 16);
-    memcpy(message + 20, &flag, 4);
-    memcpy(message + 24, &bytes, 4);
-    memcpy(message + 28, name, (size_t)bytes);
-    WriteMsgQueue(queue, message, 28 + bytes, 0, 0);
-}
-
 static void *watch_usb_devices(void *unused)
 {
     for (;;) {
@@ -529,7 +530,7 @@ static void *watch_usb_devices(void *unused)
         for (int q = 0; q < count; q++) {
             for (int i = 0; i < usb_device_count; i++) {
                 if (usb_devices[i].class == classes[q] && (changed[i] || (report[q] && usb_devices[i].present))) {
-                    post_usb_device(queues[q], i, usb_devices[i].present);
+                    post_device(queues[q], usb_devices[i].class, usb_devices[i].name, usb_devices[i].present);
                 }
             }
         }
@@ -566,13 +567,7 @@ HANDLE RequestDeviceNotifications(const void *device_class, HANDLE queue, BOOL a
     struct dirent **disks;
     int count = all && memcmp(device_class, disk_drive_class, 16) == 0 ? scandir(".", &disks, is_usb_disk, alphasort) : 0;
     for (int i = 0; i < count; i++) {
-        unsigned char detail[28 + 2 * 260] = { 0 };
-        int attached = 1, name_bytes = 2 * ((int)strlen(disks[i]->d_name) + 1);
-        memcpy(detail, disk_drive_class, 16);
-        memcpy(detail + 20, &attached, 4);
-        memcpy(detail + 24, &name_bytes, 4);
-        widen(disks[i]->d_name, (WCHAR *)(detail + 28), 260);
-        WriteMsgQueue(queue, detail, 28 + name_bytes, 0, 0);
+        post_device(queue, disk_drive_class, disks[i]->d_name, 1);
         free(disks[i]);
     }
     if (count > 0) {
