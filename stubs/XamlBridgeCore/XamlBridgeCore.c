@@ -43,14 +43,12 @@
  *                              select <ListProperty> <label> touches the item with that Label
  *   set <BoundProperty> <value> touches a control bound two-way to that property (a toggle
  *                              button, an item of a selector), which writes the value to it
- * A property, command or text box may be named by a path through nested view models and list
- * rows (counted from 0): SelectedUser.UserId, ItemViewModels[2].IsSelected.
  *   key <HardKey>              presses a hard key: runs <HardKey>Command of the main page
  *   wait <seconds>             the next line is taken no sooner than that, as a user who waits
  *   quit                       closes the renderer (exit code 0)
- * A command or property may be named by its binding path: <Bag>.<Name> for a control bound to a
- * nested bag (a message box's PrimaryWorkactionViewModel.Command), <List>[<n>].<Name> for row n
- * of a list (ItemViewModels[0].IsSelected).
+ * A command, property or text box may be named by its binding path: <Bag>.<Name> for a control
+ * bound to a nested bag (a message box's PrimaryWorkactionViewModel.Command), <List>[<n>].<Name>
+ * for row n (from 0) of a list (ItemViewModels[0].IsSelected).
  * A line is taken once a view has been shown and the views have not changed for a moment, as a
  * user waits for the screen before touching it. A line it can't use is reported on stderr and
  * ignored.
@@ -120,7 +118,6 @@ typedef struct Element {
     int slotCount;
     struct Element *content; /* frame content set by XamlBridgeViewChange */
     long shownAt;            /* when the frame last took a view, for "the view shown last" */
-    int detached;            /* a frame whose proxy was released, attached again with the next view */
     Bag *dataContext;
     Prop *props;
     struct Element *nextLive, *prevLive;
@@ -155,7 +152,7 @@ static struct {
     unsigned barcodeTimeDelta;
     /* keyboard and the text box it edits */
     int editState, keyboardSuspended, screenHeight, keyPressSound;
-    Element *textBox; Bag *textBag; char *textProperty; char *text; char *originalText; size_t cursor;
+    Element *textBox; char *textProperty; char *text; char *originalText; size_t cursor;
     NamedFloat *scrollOffsets;
     long shownCount;
     int inputStarted;
@@ -821,22 +818,6 @@ EXPORT int XamlBridgeViewSetFrameworkElementContent(void *element, void *content
     return S_OK;
 }
 
-/* A frame whose proxy was released with the view that held it loads again when a view is shown,
- * as the engine reports a frame that loads: "AttachFrame" with its name and a reference for the
- * new proxy. */
-static void reattachFrames(void)
-{
-    for (;;) {
-        Element *e = g.liveElements;
-        while (e && !e->detached) e = e->nextLive;
-        if (!e) return;
-        e->detached = 0;
-        e->hdr.refs++;
-        XRValue name = stringValue(e->name);
-        raiseEvent(e, "AttachFrame", &name, NULL, NULL);
-    }
-}
-
 /* The new view replaces the frame's content. Without a storyboard the change is done at once and
  * ContentChanged is raised before returning; with one it follows from the run loop, as after the
  * finished transition. */
@@ -852,7 +833,6 @@ EXPORT int XamlBridgeViewChange(void *elementHandle, void *viewHandle, const cha
     if (old) { old->parent = NULL; elementRelease(old); }
     if (view) fprintf(stderr, "[view] %s: %s\n", frame->name ? frame->name : "(frame)", view->typeName ? view->typeName : "(view)");
     if (view) dueIn(INPUT_PAUSE_MS);
-    if (view) reattachFrames();
     if (storyboardName && *storyboardName) enqueue(1, frame, "ContentChanged");
     else raiseEvent(frame, "ContentChanged", NULL, NULL, NULL);
     return S_OK;
@@ -899,7 +879,6 @@ static int editing(void) { return g.textBox && g.editState == EDIT_ACTIVE && !g.
 static void endTextBox(void)
 {
     g.textBox = NULL;
-    g.textBag = NULL;
     free(g.textProperty); g.textProperty = NULL;
     free(g.originalText); g.originalText = NULL;
 }
@@ -1169,7 +1148,6 @@ EXPORT int XamlBridgeStandInTouchTextBox(void *element, const char *boundPropert
     bagGet(owner, leaf, &current);
     endTextBox();
     g.textBox = e;
-    g.textBag = bag;
     g.textProperty = strdup(boundProperty);
     char number[64] = "";
     if (current.type == XR_INT) snprintf(number, sizeof number, "%d", current.i);
@@ -1212,7 +1190,7 @@ static int bagSetBool(Bag *bag, const char *name, int on)
 
 /* A touch on a check box or radio button bound to a bool bag property: the box flips the value and
  * writes it to the property. */
-EXPORT int XamlBridgeStandInToggleBox(void *element, const char *boundProperty)
+static int XamlBridgeStandInToggleBox(void *element, const char *boundProperty)
 {
     Element *e = element;
     Bag *bag = e ? effectiveDataContext(e) : NULL;
@@ -1228,34 +1206,9 @@ EXPORT int XamlBridgeStandInToggleBox(void *element, const char *boundProperty)
     return hr;
 }
 
-/* A touch on the given item (counted from 1) of a list bound to a collection bag property: as a
- * single-selection list box, the list unselects the item selected before and selects the touched
- * one (the items' IsSelected). */
-EXPORT int XamlBridgeStandInSelectItem(void *element, const char *boundCollection, int number)
-{
-    Element *e = element;
-    Bag *bag = e ? effectiveDataContext(e) : NULL;
-    XRValue list = { 0 };
-    if (!bag || !boundCollection || !g.setValue || bagGet(bag, boundCollection, &list) != S_OK || list.type != XR_ENUMERABLE || !list.p) {
-        valueClear(&list);
-        return fail(E_INVALIDARG, "The list is not bound to a collection bag property.");
-    }
-    Collection *c = list.p;
-    valueClear(&list);
-    if (number < 1 || number > c->count || c->items[number - 1].type != XR_BAG || !c->items[number - 1].p)
-        return fail(E_FAIL, "The list has no such item.");
-    for (int i = 0; i < c->count; i++) {
-        XRValue selected = { 0 };
-        if (i != number - 1 && c->items[i].type == XR_BAG && c->items[i].p && bagGet(c->items[i].p, "IsSelected", &selected) == S_OK
-            && selected.type == XR_BOOL && selected.i) bagSetBool(c->items[i].p, "IsSelected", 0);
-        valueClear(&selected);
-    }
-    return bagSetBool(c->items[number - 1].p, "IsSelected", 1);
-}
-
 /* A touch on a control bound two-way to the named property of the element's bag (a toggle button,
  * an item of a selector): the control writes its new value, given as text, to the bag. */
-EXPORT int XamlBridgeStandInSetBoundProperty(void *element, const char *boundProperty, const char *text)
+static int XamlBridgeStandInSetBoundProperty(void *element, const char *boundProperty, const char *text)
 {
     Bag *bag = element ? effectiveDataContext(element) : NULL;
     if (!bag || !boundProperty || !g.setValue) return fail(E_INVALIDARG, "The control is not bound to a bag property.");
@@ -1341,21 +1294,6 @@ static int showValue(const char *property, const char *itemProperty)
     return S_OK;
 }
 
-/* A touch on the n-th item (from 1) of a list bound to a collection property: the item's toggle
- * checks it, setting the item's IsChecked or IsSelected (whichever its template binds) to true. */
-static int selectItem(const char *listProperty, int number)
-{
-    XRValue list, yes = { XR_BOOL, 1, 0, NULL, NULL };
-    if (!viewWithValue(listProperty, XR_ENUMERABLE, &list)) return fail(E_INVALIDARG, "No view shows a list bound to that property.");
-    Collection *c = list.p;
-    XRValue item = number >= 1 && c && number <= c->count ? c->items[number - 1] : (XRValue){ 0 };
-    valueClear(&list);
-    if (item.type != XR_BAG || !item.p || !g.setValue) return fail(E_INVALIDARG, "The list has no such item.");
-    Bag *bag = item.p;
-    int hr = g.setValue(bag->type->managed, bag->managed, "IsChecked", 0, &yes);
-    return hr == S_OK ? g.setValue(bag->type->managed, bag->managed, "IsSelected", 0, &yes) : hr;
-}
-
 /* A touch on a button or box of the views the frames show: the view shown last first, then the
  * views shown before it, until one has the command or property (a button of the menu or header
  * stays touchable while a later view shows in another frame). */
@@ -1367,52 +1305,52 @@ static int touchShownViews(int (*touch)(void *, const char *), const char *name)
     return hr;
 }
 
-/* A touch on the item of a list whose Label is the text: it takes IsSelected (a check-box item:
- * IsChecked) as true. */
-static int selectLabeledItem(const char *listProperty, const char *label)
+/* A touch on an item of the list bound to a collection property, on the view shown last that
+ * shows it: the n-th item (from 1), or with number 0 the item whose Label is the text. The n-th
+ * item's toggle checks it: its IsChecked, then its IsSelected become true; where that fails, the
+ * list (a single-selection list box) unselects the items selected before and selects it alone
+ * (IsSelected). The labelled item takes IsSelected (where that fails, IsChecked) as true. */
+static int touchListItem(const char *listProperty, int number, const char *label)
 {
-    XRValue list, text, yes = { XR_BOOL, 1, 0, NULL, NULL };
+    XRValue list, text;
     if (!viewWithValue(listProperty, XR_ENUMERABLE, &list)) return fail(E_INVALIDARG, "No view shows a list bound to that property.");
     Collection *c = list.p;
     valueClear(&list);
-    for (int i = 0; c && i < c->count; i++) {
-        Bag *item = c->items[i].type == XR_BAG ? c->items[i].p : NULL;
-        if (!item || bagGet(item, "Label", &text) != S_OK) { if (item) valueClear(&text); continue; }
-        int match = text.s && strcmp(text.s, label) == 0;
+    Bag *item = NULL;
+    for (int i = 0; c && i < c->count && !item; i++) {
+        item = c->items[i].type == XR_BAG ? c->items[i].p : NULL;
+        if (number) { if (i != number - 1) item = NULL; continue; }
+        if (!item || bagGet(item, "Label", &text) != S_OK) { if (item) valueClear(&text); item = NULL; continue; }
+        if (!text.s || strcmp(text.s, label) != 0) item = NULL;
         valueClear(&text);
-        if (!match) continue;
-        int hr = g.setValue(item->type->managed, item->managed, "IsSelected", 0, &yes);
-        return hr == S_OK ? hr : g.setValue(item->type->managed, item->managed, "IsChecked", 0, &yes);
     }
-    return fail(E_INVALIDARG, "The list has no item with that label.");
-}
-
-/* The item number of the select line being run. */
-static int selectNumber;
-
-static int touchItem(void *element, const char *boundCollection)
-{
-    return XamlBridgeStandInSelectItem(element, boundCollection, selectNumber);
+    if (!item || !g.setValue) return fail(E_INVALIDARG, number ? "The list has no such item." : "The list has no item with that label.");
+    if (!number) {
+        int hr = bagSetBool(item, "IsSelected", 1);
+        return hr == S_OK ? hr : bagSetBool(item, "IsChecked", 1);
+    }
+    int hr = bagSetBool(item, "IsChecked", 1);
+    if (hr == S_OK && (hr = bagSetBool(item, "IsSelected", 1)) == S_OK) return hr;
+    for (int i = 0; i < c->count; i++) {
+        XRValue selected = { 0 };
+        if (i != number - 1 && c->items[i].type == XR_BAG && c->items[i].p && bagGet(c->items[i].p, "IsSelected", &selected) == S_OK
+            && selected.type == XR_BOOL && selected.i) bagSetBool(c->items[i].p, "IsSelected", 0);
+        valueClear(&selected);
+    }
+    return bagSetBool(item, "IsSelected", 1);
 }
 
 /* A touch on a check box, radio button, toggle or list row: the control writes its bound bool
  * property on the data context of the view shown last that has it. */
 static int touchCheck(const char *path, int checked)
 {
-    Element *views[MAX_SHOWN];
-    int n = shownViews(views);
-    for (int i = 0; i < n; i++) {
-        const char *name;
-        Bag *bag = pathBag(effectiveDataContext(views[i]), path, &name);
-        XRValue v;
-        bagGet(bag, name, &v);
-        int found = v.type == XR_BOOL;
-        valueClear(&v);
-        if (!found) continue;
-        XRValue value = { XR_BOOL, checked, 0, NULL, NULL };
-        return g.setValue ? g.setValue(bag->type->managed, bag->managed, name, 0, &value) : E_FAIL;
-    }
-    return fail(E_INVALIDARG, "No view shown has that bool property.");
+    XRValue v;
+    const char *name;
+    Element *view = viewWithValue(path, XR_BOOL, &v);
+    if (!view) return fail(E_INVALIDARG, "No view shown has that bool property.");
+    valueClear(&v);
+    Bag *bag = pathBag(effectiveDataContext(view), path, &name);
+    return g.setValue ? bagSetBool(bag, name, checked) : E_FAIL;
 }
 
 /* One input line, on the UI thread. */
@@ -1451,9 +1389,7 @@ static void runInput(char *line)
     } else if (strcmp(verb, "toggle") == 0 && arg && view) {
         hr = touchShownViews(XamlBridgeStandInToggleBox, arg);
     } else if (strcmp(verb, "select") == 0 && arg && view) {
-        selectNumber = atoi(rest);
-        hr = selectNumber > 0 ? selectItem(arg, selectNumber) : selectLabeledItem(arg, rest);
-        if (hr != S_OK && selectNumber > 0) hr = touchShownViews(touchItem, arg);
+        hr = touchListItem(arg, atoi(rest) > 0 ? atoi(rest) : 0, rest);
     } else if (strcmp(verb, "uncheck") == 0 && arg) {
         hr = touchCheck(arg, 0);
     } else if (strcmp(verb, "type") == 0 && arg && view) {
