@@ -35,13 +35,16 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         public void ADosingJobListOnAHeadWithoutTheMakersPasswordAsksToRemoveTheHead()
         {
             MakeTerminalRoot();
-            Run(new[] { "quit" }, "");
+            string output;
+            StartTests.Run(_root, "/s:IsLicenseAgreed=true", new[] { "quit" }, out output);
             AddAutomatedDosingMethod("Dosing A");
             var port = FreePort();
             _url = "http://127.0.0.1:" + port + "/WebService";
-            using (var terminal = Start("\"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt") +
-                                        " /s:WebServiceMode=1 /s:WebServicePort=" + port + " /s:WebServiceSessionClientPassword=" + Password))
+            using (var terminal = StartTests.Start(_root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" +
+                                                   Path.Combine(_root, "Hitag_head.txt") + " /s:WebServiceMode=1 /s:WebServicePort=" + port + " /s:WebServiceSessionClientPassword=" + Password))
             {
+                terminal.BeginOutputReadLine();
+                terminal.BeginErrorReadLine();
                 var session = OpenSession(terminal);
                 while (Call("ReadDosingHeadRequest", session).Element(Ns + "Outcome").Value != "Success")
                 {
@@ -85,9 +88,10 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         public void TheManualOperationsOfferTheDataOfTheHeadOnTheDosingModule()
         {
             MakeTerminalRoot();
-            var screen = Run(new[] { "wait 35", "key TopFlyIn", "show ManualOperationsListViewModel IsViewDosingHeadDataAvailable",
-                                     "press ManualOperationsListViewModel.ViewDosingHeadDataCommand", "wait 3", "show SubstanceName", "quit" },
-                             "\"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt"));
+            string output;
+            var screen = StartTests.Run(_root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt"),
+                                        new[] { "wait 35", "key TopFlyIn", "show ManualOperationsListViewModel IsViewDosingHeadDataAvailable",
+                                                "press ManualOperationsListViewModel.ViewDosingHeadDataCommand", "wait 3", "show SubstanceName", "quit" }, out output);
 
             Assert.Contains("[show] ManualOperationsListViewModel IsViewDosingHeadDataAvailable: true", screen);
             Assert.Contains("[show] SubstanceName: Sucrose", screen);
@@ -111,10 +115,11 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             package.Save(info);
             File.WriteAllText(Path.Combine(_root, "COM7"), string.Empty);
 
-            var screen = Run(new[] { "wait 30", "press NextCommand", "wait 2", "press ConfirmCommand", "wait 2", "press ExitCommand", "wait 2", "key TopFlyIn",
-                                     "press ManualOperationsListViewModel.AdjustSampleChangerCommand", "wait 5", "show InstructionText", "quit" },
-                             "\"/m:SimulatedBalanceModelDesignation=XPR205 (QS3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt"),
-                             "COM7:=0EB8:210C:SC0001");
+            string output;
+            var screen = StartTests.Run(_root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (QS3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt"),
+                                        new[] { "wait 30", "press NextCommand", "wait 2", "press ConfirmCommand", "wait 2", "press ExitCommand", "wait 2", "key TopFlyIn",
+                                                "press ManualOperationsListViewModel.AdjustSampleChangerCommand", "wait 5", "show InstructionText", "quit" },
+                                        out output, "COM7:=0EB8:210C:SC0001");
 
             Assert.Contains("[view] MainPagePeripheralWizard: PRIRONOR.DaVinci.Gui.PeripheralWizardNameView", screen);
             Assert.Contains("[show] InstructionText: SampleChangerAdjustInstructionPlaceVialAtPositionOne", screen);
@@ -216,50 +221,6 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 insert.Parameters.AddWithValue("@MethodName", name);
                 insert.Parameters.AddWithValue("@MethodGroup", 2);
                 Assert.Equal(1, insert.ExecuteNonQuery());
-            }
-        }
-
-        private Process Start(string arguments, string usbDevices = null)
-        {
-            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false /s:IsLicenseAgreed=true " + arguments)
-            {
-                WorkingDirectory = _root,
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            if (usbDevices != null)
-            {
-                start.EnvironmentVariables["TERMINAL_USB_DEVICES"] = usbDevices;
-            }
-
-            var process = Process.Start(start);
-            process.BeginOutputReadLine();
-            process.BeginErrorReadLine();
-            return process;
-        }
-
-        /// <summary>The lines typed on the screen; what the screen showed (standard error).</summary>
-        private string Run(string[] input, string arguments, string usbDevices = null)
-        {
-            var screen = new StringBuilder();
-            using (var process = Start(arguments, usbDevices))
-            {
-                process.ErrorDataReceived += (sender, line) => { lock (screen) screen.AppendLine(line.Data); };
-                foreach (var line in input)
-                {
-                    process.StandardInput.WriteLine(line);
-                }
-
-                Assert.True(process.WaitForExit(120000), "The terminal application did not end.");
-                Assert.Equal(0, process.ExitCode);
-            }
-
-            lock (screen)
-            {
-                return screen.ToString();
             }
         }
 

@@ -8,13 +8,15 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         /// A user session on MainApplication.exe with the balance on the load-cell mock: a test weight made on the
         /// screens (actual weight, next calibration date), the adjustment strategy set to external, the adjustment
         /// started; the mock takes the empty pan, the test weight chosen on the work screen and the unloaded pan, and
-        /// the adjustment ends passed and is listed in the adjustment history. A number in the lines is a pause.
+        /// the adjustment ends passed and is listed in the adjustment history.
         /// </summary>
         [Fact]
         public void AnExternalAdjustmentWithATestWeightChosenOnTheScreensRunsToAPassedResultInTheHistory()
         {
-            string output, views;
-            WeighingTaskTests.Run(out output, out views, "18", "key TopFlyIn", "check IsUserAdjustmentsListSelected",
+            string output;
+            var views = StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true", new[]
+            {
+                "wait 18", "key TopFlyIn", "check IsUserAdjustmentsListSelected",
                 "press EditTestWeightsCommand", "press AddIndividualWeightCommand", "type SelectedTestWeight.Name TW-5g",
                 "type SelectedTestWeight.NominalWeight 5", "type SelectedTestWeight.ActualWeight 5",
                 "press SelectedTestWeight.WeightClassCommand", "check ItemViewModels[3].IsSelected", "press SelectCommand",
@@ -25,7 +27,8 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 "press Workaction1ViewModel.Command", "wait 4", "set SelectedTestWeightIndex 0", "press ConfirmTestWeightCommand",
                 "wait 15", "show AdjustmentDataViewModel.IsAdjustmentPassed", "press ConfirmCommand", "wait 2", "key LeftFlyIn",
                 "press AdjustmentHistoryCommand", "wait 2", "show ShownItems[0].Title", "press ShownItems[0].PressedCommand", "wait 1",
-                "show AdjustmentDataViewModel.MessageOverview", "quit");
+                "show AdjustmentDataViewModel.MessageOverview", "quit"
+            }, out output);
 
             Assert.Contains("[view] ExternalAdjustmentWorkScreenContent: PRIRONOR.DaVinci.Gui.ExternalAdjustmentZeroView", views);
             Assert.Contains("[view] ExternalAdjustmentWorkScreenContent: PRIRONOR.DaVinci.Gui.ExternalAdjustmentWeightView", views);
@@ -43,15 +46,18 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         [Fact]
         public void AnExternalAdjustmentWithATestWeightEnteredOnItsWorkScreenRunsToAPassedResult()
         {
-            string output, views;
-            WeighingTaskTests.Run(out output, out views, "18", "key TopFlyIn", "check IsUserAdjustmentsListSelected",
+            string output;
+            var views = StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true", new[]
+            {
+                "wait 18", "key TopFlyIn", "check IsUserAdjustmentsListSelected",
                 "press ConfigureAdjustmentCommand", "press StrategyCommand", "check ItemViewModels[1].IsSelected", "press SelectCommand",
                 "press ConfirmCommand", "wait 1", "check AdjustmentViewModels[0].IsChecked", "press StartAdjustmentCommand", "wait 2",
                 "press Workaction1ViewModel.Command", "wait 4", "press Workaction1ViewModel.Command", "wait 1",
                 "type SelectedTestWeight.Name TW-3g", "type SelectedTestWeight.NominalWeight 3", "type SelectedTestWeight.ActualWeight 3",
                 "press SelectedTestWeight.WeightClassCommand", "check ItemViewModels[3].IsSelected", "press SelectCommand",
                 "press SelectedTestWeight.NextCalibrationDateCommand", "press IncrementYearCommand", "press ConfirmCommand",
-                "press ConfirmCommand", "wait 15", "show AdjustmentDataViewModel.IsAdjustmentPassed", "quit");
+                "press ConfirmCommand", "wait 15", "show AdjustmentDataViewModel.IsAdjustmentPassed", "quit"
+            }, out output);
 
             Assert.Contains("[view] ExternalAdjustmentWorkScreenContent: PRIRONOR.DaVinci.Gui.ExternalAdjustmentWeightView", views);
             Assert.Contains("[show] AdjustmentDataViewModel.IsAdjustmentPassed: true", views);

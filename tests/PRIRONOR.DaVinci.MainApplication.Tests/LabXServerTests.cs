@@ -30,16 +30,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
 
-            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false /s:IsLicenseAgreed=true /s:LabXMode=1 /s:LabXServicePort=" + Port)
-            {
-                WorkingDirectory = root,
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            _process = Process.Start(start);
+            _process = StartTests.Start(root, "/s:IsLicenseAgreed=true /s:LabXMode=1 /s:LabXServicePort=" + Port);
             _process.OutputDataReceived += (s, e) => { };
             _process.ErrorDataReceived += (s, e) => { };
             _process.BeginOutputReadLine();

@@ -29,16 +29,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 
             StartTests.MakeTerminalRoot(_root);
 
-            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false /s:MtSicsMode=1 /s:MtSicsPort=" + _port)
-            {
-                WorkingDirectory = _root,
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            _process = Process.Start(start);
+            _process = StartTests.Start(_root, "/s:MtSicsMode=1 /s:MtSicsPort=" + _port);
             _process.BeginOutputReadLine();
             _process.BeginErrorReadLine();
         }

@@ -17,27 +17,11 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         [Fact]
         public void TheTerminalApplicationReachesItsFirstScreenAndEndsWithExitCodeZeroOnQuit()
         {
-            string root = MakeTerminalRoot();
-            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false")
-            {
-                WorkingDirectory = root,
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (var process = Process.Start(start))
-            {
-                var output = process.StandardOutput.ReadToEndAsync();
-                var views = process.StandardError.ReadToEndAsync();
-                process.StandardInput.WriteLine("quit");
-                Assert.True(process.WaitForExit(120000), "The terminal application did not end.");
+            string output;
+            string views = Run(MakeTerminalRoot(), string.Empty, new[] { "quit" }, out output);
 
-                Assert.Contains("Activating business logic services", output.Result);
-                Assert.Contains("[view] MainPageStandaloneContent: PRIRONOR.DaVinci.Gui.ErrorScreenViewXpr", views.Result);
-                Assert.Equal(0, process.ExitCode);
-            }
+            Assert.Contains("Activating business logic services", output);
+            Assert.Contains("[view] MainPageStandaloneContent: PRIRONOR.DaVinci.Gui.ErrorScreenViewXpr", views);
         }
 
         /// <summary>
@@ -107,6 +91,51 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             finally
             {
                 cable.Kill();
+            }
+        }
+
+        /// <summary>
+        /// Starts MainApplication.exe (/s:DlcConfigured=false and the arguments) in the terminal root; the OS stand-in
+        /// reports the USB devices given (TERMINAL_USB_DEVICES) as plugged.
+        /// </summary>
+        internal static Process Start(string root, string arguments, string usbDevices = null)
+        {
+            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false " + arguments)
+            {
+                WorkingDirectory = root,
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            if (usbDevices != null)
+            {
+                start.EnvironmentVariables["TERMINAL_USB_DEVICES"] = usbDevices;
+            }
+
+            return Process.Start(start);
+        }
+
+        /// <summary>
+        /// Runs MainApplication.exe with the lines typed on the screen until it ends with exit code 0: what it logged
+        /// (standard output) and what the screen showed (standard error, returned).
+        /// </summary>
+        internal static string Run(string root, string arguments, string[] lines, out string output, string usbDevices = null)
+        {
+            using (var process = Start(root, arguments, usbDevices))
+            {
+                var log = process.StandardOutput.ReadToEndAsync();
+                var views = process.StandardError.ReadToEndAsync();
+                foreach (var line in lines)
+                {
+                    process.StandardInput.WriteLine(line);
+                }
+
+                Assert.True(process.WaitForExit(120000), "The terminal application did not end.");
+                Assert.Equal(0, process.ExitCode);
+                output = log.Result;
+                return views.Result;
             }
         }
 

@@ -1,9 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Xunit;
 
 namespace PRIRONOR.DaVinci.MainApplication.Tests
@@ -14,17 +12,20 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         /// A user session on MainApplication.exe with the balance on the device mocks and the renderer stand-in: a
         /// general-weighing method is made in the method wizard, a task of it captures two weights of the load-cell
         /// mock (which draws a new weight every 5 s), both are stored and shown in the task protocol, and the task list
-        /// holds the task. A number in the lines is a pause in seconds.
+        /// holds the task.
         /// </summary>
         [Fact]
         public void AMethodMadeOnTheScreensRunsATaskWhoseTwoCapturedWeightsAreStoredAndShownInItsProtocol()
         {
-            string output, views;
-            Run(out output, out views, "18", "key TopFlyIn", "press AddMethodCommand", "select MethodTypes 1", "press NextCommand",
-                "type MethodName Sample weighing", "press NextCommand", "press FinishCommand", "1", "show Methods MethodName",
-                "select Methods 2", "press StartTaskCommand", "2", "press AddResultCommand", "6", "press AddResultCommand", "2",
+            string output;
+            var views = StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true", new[]
+            {
+                "wait 18", "key TopFlyIn", "press AddMethodCommand", "select MethodTypes 1", "press NextCommand",
+                "type MethodName Sample weighing", "press NextCommand", "press FinishCommand", "wait 1", "show Methods MethodName",
+                "select Methods 2", "press StartTaskCommand", "wait 2", "press AddResultCommand", "wait 6", "press AddResultCommand", "wait 2",
                 "key RightFlyIn", "show MethodName", "show ListEntries Line2Text", "key TopFlyIn", "check IsRunningMethodsListSelected",
-                "show Tasks MethodName", "quit");
+                "show Tasks MethodName", "quit"
+            }, out output);
 
             Assert.Contains("[view] MainPageOverlay: PRIRONOR.DaVinci.Gui.MethodWizardView", views);
             Assert.Contains("[show] Methods 2 MethodName: Sample weighing", views);
@@ -48,11 +49,14 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         [Fact]
         public void EveryCountOfAPieceCountingTaskUsesTheReferencePieceWeight()
         {
-            string output, views;
-            Run(out output, out views, "18", "key TopFlyIn", "press AddMethodCommand", "select MethodTypes 2", "press NextCommand",
-                "type MethodName Bolt count", "press NextCommand", "press FinishCommand", "1", "select Methods 1", "press StartTaskCommand", "2",
-                "type ReferenceNumberOfPieces.ValueText 12", "1", "show AverageWeightForOnePiece ValueText", "press AddResultCommand", "6",
-                "press AddResultCommand", "2", "show AverageWeightForOnePiece ValueText", "quit");
+            string output;
+            var views = StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true", new[]
+            {
+                "wait 18", "key TopFlyIn", "press AddMethodCommand", "select MethodTypes 2", "press NextCommand",
+                "type MethodName Bolt count", "press NextCommand", "press FinishCommand", "wait 1", "select Methods 1", "press StartTaskCommand", "wait 2",
+                "type ReferenceNumberOfPieces.ValueText 12", "wait 1", "show AverageWeightForOnePiece ValueText", "press AddResultCommand", "wait 6",
+                "press AddResultCommand", "wait 2", "show AverageWeightForOnePiece ValueText", "quit"
+            }, out output);
 
             Assert.Contains("Start task of method Bolt count", output);
             var averages = Regex.Matches(views, @"\[show\] AverageWeightForOnePiece ValueText: ([0-9.]+)").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
@@ -62,43 +66,6 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.Equal(2, counts.Length);
             var mostPieces = Math.Round(6.109m / decimal.Parse(averages[0], System.Globalization.CultureInfo.InvariantCulture));
             Assert.All(counts, count => Assert.InRange(count, 0m, mostPieces));
-        }
-
-        internal static void Run(out string output, out string views, params string[] lines)
-        {
-            string root = StartTests.MakeTerminalRoot();
-
-            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false /s:IsLicenseAgreed=true")
-            {
-                WorkingDirectory = root,
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (var process = Process.Start(start))
-            {
-                var log = process.StandardOutput.ReadToEndAsync();
-                var stderr = process.StandardError.ReadToEndAsync();
-                foreach (var line in lines)
-                {
-                    int seconds;
-                    if (int.TryParse(line, out seconds))
-                    {
-                        Thread.Sleep(seconds * 1000);
-                    }
-                    else
-                    {
-                        process.StandardInput.WriteLine(line);
-                    }
-                }
-
-                Assert.True(process.WaitForExit(120000), "The terminal application did not end.");
-                output = log.Result;
-                views = stderr.Result;
-                Assert.Equal(0, process.ExitCode);
-            }
         }
     }
 }
