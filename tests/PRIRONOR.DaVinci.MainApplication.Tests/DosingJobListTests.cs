@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Linq;
@@ -38,7 +37,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             string output;
             StartTests.Run(_root, "/s:IsLicenseAgreed=true", new[] { "quit" }, out output);
             AddAutomatedDosingMethod("Dosing A");
-            var port = FreePort();
+            var port = StartTests.FreePort();
             _url = "http://127.0.0.1:" + port + "/WebService";
             using (var terminal = StartTests.Start(_root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" +
                                                    Path.Combine(_root, "Hitag_head.txt") + " /s:WebServiceMode=1 /s:WebServicePort=" + port + " /s:WebServiceSessionClientPassword=" + Password))
@@ -222,15 +221,6 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 insert.Parameters.AddWithValue("@MethodGroup", 2);
                 Assert.Equal(1, insert.ExecuteNonQuery());
             }
-        }
-
-        private static int FreePort()
-        {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            var port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            return port;
         }
 
         public void Dispose()

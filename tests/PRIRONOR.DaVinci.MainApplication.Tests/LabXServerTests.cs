@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Threading;
 using LabXHost;
@@ -20,24 +18,15 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
     public sealed class LabXTerminal : IDisposable
     {
         private readonly Process _process;
+        private readonly int _port = StartTests.FreePort();
 
         public LabXTerminal()
         {
             string root = StartTests.MakeTerminalRoot();
-
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-
-            _process = StartTests.Start(root, "/s:IsLicenseAgreed=true /s:LabXMode=1 /s:LabXServicePort=" + Port);
-            _process.OutputDataReceived += (s, e) => { };
-            _process.ErrorDataReceived += (s, e) => { };
+            _process = StartTests.Start(root, "/s:IsLicenseAgreed=true /s:LabXMode=1 /s:LabXServicePort=" + _port);
             _process.BeginOutputReadLine();
             _process.BeginErrorReadLine();
         }
-
-        public int Port { get; private set; }
 
         /// <summary>Connects a LabX client, waiting until the terminal listens and takes a new session.</summary>
         public LabXClient Connect()
@@ -45,7 +34,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             DateTime end = DateTime.UtcNow.AddSeconds(120);
             while (true)
             {
-                var client = new LabXClient("127.0.0.1", Port);
+                var client = new LabXClient("127.0.0.1", _port);
                 try
                 {
                     client.Connect(TimeSpan.FromSeconds(5));

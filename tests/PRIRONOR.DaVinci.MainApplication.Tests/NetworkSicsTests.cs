@@ -18,15 +18,10 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
     {
         private readonly string _root = Path.Combine(Path.GetTempPath(), "terminal-" + Guid.NewGuid().ToString("N"));
         private readonly Process _process;
-        private readonly int _port;
+        private readonly int _port = StartTests.FreePort();
 
         public NetworkSicsTerminal()
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            _port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-
             StartTests.MakeTerminalRoot(_root);
 
             _process = StartTests.Start(_root, "/s:MtSicsMode=1 /s:MtSicsPort=" + _port);

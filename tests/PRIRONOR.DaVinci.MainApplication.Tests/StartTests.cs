@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -137,6 +139,16 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 output = log.Result;
                 return views.Result;
             }
+        }
+
+        /// <summary>A TCP port on 127.0.0.1 that nothing listens on.</summary>
+        internal static int FreePort()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            var port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
         }
 
         /// <summary>A new terminal root as the README makes it: FlashDisk with the installed package's info, SDCard.</summary>
