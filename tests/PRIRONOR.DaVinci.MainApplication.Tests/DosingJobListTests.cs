@@ -167,11 +167,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         private void MakeTerminalRoot()
         {
             StartTests.MakeTerminalRoot(_root);
-            WriteHeadTag(Path.Combine(_root, "Hitag_head.txt"));
-        }
 
-        internal static void WriteHeadTag(string file)
-        {
             // A powder head (type QH012, Sucrose, 5000 mg) on a 256-byte tag, in the tag layout the terminal reads; its
             // password byte (32) is left empty.
             Func<byte[], byte[]> swapped = b => new[] { b[1], b[0], b[3], b[2] };
@@ -189,7 +185,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             put(110, date(DateTime.Now.Year + 2, 12, 31));
             put(114, swapped(BitConverter.GetBytes(5000f)));
             put(242, new byte[] { 3, 0xE7, 0, 0, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0 });
-            File.WriteAllLines(file,
+            File.WriteAllLines(Path.Combine(_root, "Hitag_head.txt"),
                 Enumerable.Range(0, 64).Select(line => string.Concat(tag.Skip(line * 4).Take(4).Select(b => "0x" + b.ToString("X2") + ", "))));
         }
 
