@@ -13,9 +13,10 @@ using Xunit;
 namespace PRIRONOR.DaVinci.MainApplication.Tests
 {
     /// <summary>
-    /// MainApplication.exe on the mocks of an XPR205 (Q3) with a powder dosing head in the dosing module
-    /// (/m:DosingHeadTagFile=...) runs a dosing job list that a web-service client starts on a task of an
-    /// automated-dosing method: each job doses until the load-cell mock weighs the target within its tolerance.
+    /// MainApplication.exe on the mocks of an XPR205 with a powder dosing head in the dosing module
+    /// (/m:DosingHeadTagFile=...): a dosing job list that a web-service client starts on a task of an automated-dosing
+    /// method weighs nothing and asks to remove the head; the manual operations offer the head's data and adjust a
+    /// plugged sample changer.
     /// </summary>
     public sealed class DosingJobListTests : IDisposable
     {

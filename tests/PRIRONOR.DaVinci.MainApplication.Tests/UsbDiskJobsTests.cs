@@ -166,8 +166,8 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 
         /// <summary>
         /// Export of a task's results: completing the task on the work screen exports its protocol as XML to the USB
-        /// disk when the method exports automatically (switched on in the method's record; adding results and the
-        /// method settings on the screens are not reachable yet, so the protocol holds the task without results).
+        /// disk when the method exports automatically (switched on in the method's record; the method settings on
+        /// the screens are not reachable yet); no result is added, so the protocol holds the task without results.
         /// </summary>
         [Fact]
         public void ACompletedTaskIsExportedAsXmlToTheUsbDisk()
