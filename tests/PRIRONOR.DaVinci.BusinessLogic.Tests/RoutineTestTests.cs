@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using Moq;
 using PRIRONOR.DaVinci.Base;
-using PRIRONOR.DaVinci.Base.FileSystem;
 using PRIRONOR.DaVinci.Base.Localization;
 using PRIRONOR.DaVinci.Base.ResourceManagement;
 using PRIRONOR.DaVinci.Base.Threading;
@@ -43,19 +42,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
         {
             Directory.CreateDirectory(_directory);
             var transactions = new TransactionService();
-            var file = new Mock<IFile>();
-            file.Setup(f => f.Exists(It.IsAny<string>())).Returns((string p) => File.Exists(p));
-            var directory = new Mock<IDirectory>();
-            directory.Setup(d => d.Exists(It.IsAny<string>())).Returns((string p) => Directory.Exists(p));
-            var catalog = new Mock<IFileSystemCatalog>();
-            catalog.Setup(c => c.CurrentPersistenceDirectory).Returns(_directory);
-            var fileSystem = new Mock<IFileSystem>();
-            fileSystem.Setup(f => f.File).Returns(file.Object);
-            fileSystem.Setup(f => f.Directory).Returns(directory.Object);
-            fileSystem.Setup(f => f.Catalog).Returns(catalog.Object);
-            string db = Path.Combine(_directory, "DaVinci.db"), history = Path.Combine(_directory, "History.db"), typeData = Path.Combine(_directory, "TypeData.db");
-            DaVinciDatabase.CheckAndMigrateDatabase(transactions, db, history, typeData, fileSystem.Object);
-            _database = new DaVinciDatabase(transactions, db, history, typeData);
+            _database = WeighingMethodServiceTests.OpenDatabase(_directory, transactions);
 
             var container = _balance.Container;
             var permissions = new Mock<IPermissionService>();

@@ -38,22 +38,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
 
         private IAuthenticationService Start(out IAuditTrailService auditTrail)
         {
-            var file = new Mock<IFile>();
-            file.Setup(f => f.Exists(It.IsAny<string>())).Returns((string p) => File.Exists(p));
-            file.Setup(f => f.GetFileNameWithoutExtension(It.IsAny<string>())).Returns((string p) => Path.GetFileNameWithoutExtension(p));
-            var fileSystem = new Mock<IFileSystem> { DefaultValue = DefaultValue.Mock };
-            fileSystem.Setup(f => f.File).Returns(file.Object);
-            string db = Path.Combine(_directory, "DaVinci.db"), history = Path.Combine(_directory, "History.db"), typeData = Path.Combine(_directory, "TypeData.db");
-            DaVinciDatabase.CheckAndMigrateDatabase(_transactions, db, history, typeData, fileSystem.Object);
-
             var container = new IocContainer();
-            var database = new DaVinciDatabase(_transactions, db, history, typeData);
+            var database = WeighingMethodServiceTests.OpenDatabase(_directory, _transactions);
             container.RegisterStaticInstance(database);
             container.RegisterStaticInstance<ILockTransactionScopeFactory>(_transactions);
             container.RegisterStaticInstance(Mock.Of<IDateTimeAccess>(t => t.Now == DateTime.Now));
             container.RegisterStaticInstance(_application.Object);
             ServiceLocator.Initialize(container, "BusinessLogic.Tests");
-            SystemSettings.Provider = new SystemSettingsProvider(database.SettingDal, fileSystem.Object);
+            SystemSettings.Provider = new SystemSettingsProvider(database.SettingDal, new Mock<IFileSystem> { DefaultValue = DefaultValue.Mock }.Object);
             new AuthenticationServiceCreatorAndActivator(container).Create();
             auditTrail = new AuditTrailService(database, Mock.Of<IHistorySettings>(h => h.AuditTrailEnabled));
             return container.GetInstance<IAuthenticationService>();

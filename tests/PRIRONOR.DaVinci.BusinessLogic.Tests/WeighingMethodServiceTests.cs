@@ -33,31 +33,30 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
         private readonly string _directory = Path.Combine(Path.GetTempPath(), "davinci-methods-" + Guid.NewGuid().ToString("N"));
         private readonly TransactionService _transactions = new TransactionService();
         private readonly SimulatedBalance _balance = new SimulatedBalance();
-        private readonly IFileSystem _fileSystem;
 
         public WeighingMethodServiceTests()
         {
             Directory.CreateDirectory(_directory);
+        }
+
+        /// <summary>The database files in the folder, made or migrated as on a start of the terminal, opened.</summary>
+        internal static DaVinciDatabase OpenDatabase(string folder, TransactionService transactions)
+        {
             var file = new Mock<IFile>();
             file.Setup(f => f.Exists(It.IsAny<string>())).Returns((string p) => File.Exists(p));
             file.Setup(f => f.GetFileNameWithoutExtension(It.IsAny<string>())).Returns((string p) => Path.GetFileNameWithoutExtension(p));
             var directory = new Mock<IDirectory>();
             directory.Setup(d => d.Exists(It.IsAny<string>())).Returns((string p) => Directory.Exists(p));
             var catalog = new Mock<IFileSystemCatalog>();
-            catalog.Setup(c => c.HistoryDatabaseFilePath).Returns(Path.Combine(_directory, "History.db"));
-            catalog.Setup(c => c.CurrentPersistenceDirectory).Returns(_directory);
+            catalog.Setup(c => c.HistoryDatabaseFilePath).Returns(Path.Combine(folder, "History.db"));
+            catalog.Setup(c => c.CurrentPersistenceDirectory).Returns(folder);
             var fileSystem = new Mock<IFileSystem>();
             fileSystem.Setup(f => f.File).Returns(file.Object);
             fileSystem.Setup(f => f.Directory).Returns(directory.Object);
             fileSystem.Setup(f => f.Catalog).Returns(catalog.Object);
-            _fileSystem = fileSystem.Object;
-        }
-
-        private DaVinciDatabase Open()
-        {
-            string db = Path.Combine(_directory, "DaVinci.db"), history = Path.Combine(_directory, "History.db"), typeData = Path.Combine(_directory, "TypeData.db");
-            DaVinciDatabase.CheckAndMigrateDatabase(_transactions, db, history, typeData, _fileSystem);
-            return new DaVinciDatabase(_transactions, db, history, typeData);
+            string db = Path.Combine(folder, "DaVinci.db"), history = Path.Combine(folder, "History.db"), typeData = Path.Combine(folder, "TypeData.db");
+            DaVinciDatabase.CheckAndMigrateDatabase(transactions, db, history, typeData, fileSystem.Object);
+            return new DaVinciDatabase(transactions, db, history, typeData);
         }
 
         private WeighingMethodService CreateService(DaVinciDatabase database, out MethodFactory factory)
@@ -92,7 +91,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
         {
             MethodFactory factory;
             long? id;
-            using (var database = Open())
+            using (var database = OpenDatabase(_directory, _transactions))
             using (var service = CreateService(database, out factory))
             {
                 service.Activate();
@@ -103,7 +102,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
                 Assert.Equal(id, created.MethodGroup);
             }
 
-            using (var database = Open())
+            using (var database = OpenDatabase(_directory, _transactions))
             using (var service = CreateService(database, out factory))
             {
                 service.Activate();
@@ -120,7 +119,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
         public void AnEditedMethodIsSavedAsNewVersionOfItsGroup()
         {
             MethodFactory factory;
-            using (var database = Open())
+            using (var database = OpenDatabase(_directory, _transactions))
             using (var service = CreateService(database, out factory))
             {
                 service.Activate();
