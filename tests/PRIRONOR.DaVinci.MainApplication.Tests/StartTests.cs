@@ -12,6 +12,10 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 {
     public class StartTests
     {
+        /// <summary>The hardware ids of the device software in the installed package's info of a new terminal root.</summary>
+        internal static readonly string[] HardwareIds = { "77003016", "77003017", "77003022", "77003023", "77003025", "77003026", "77003027", "77003028",
+                                                          "77003030", "77003031", "77003032", "77003033", "77003038", "77010008", "77010012", "77010016" };
+
         /// <summary>
         /// Starts MainApplication.exe (Program.Main) in a new terminal root with the balance on the device mocks, as the
         /// README does; the renderer stand-in shows the first screen and takes "quit" from standard input.
@@ -157,11 +161,9 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             root = root ?? Path.Combine(Path.GetTempPath(), "terminal-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo"));
             Directory.CreateDirectory(Path.Combine(root, "SDCard"));
-            string[] hardwareIds = { "77003016", "77003017", "77003022", "77003023", "77003025", "77003026", "77003027", "77003028",
-                                     "77003030", "77003031", "77003032", "77003033", "77003038", "77010008", "77010012", "77010016" };
             File.WriteAllText(Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo", "ProductSoftwareInfo.xml"),
                 "<ProductSoftwareInfo Name=\"Terminal\" Id=\"T1\" Version=\"2.0.503.19\"><TerminalApplication Version=\"2.0.503.19\"/>" +
-                string.Concat(hardwareIds.Select(id => "<DeviceSoftwareInfo Name=\"D" + id + "\" Id=\"S" + id + "\" Version=\"1.0\" HardwareId=\"" + id + "\" Date=\"2026-01-01\" FilePath=\"D.bin\"/>")) +
+                string.Concat(HardwareIds.Select(id => "<DeviceSoftwareInfo Name=\"D" + id + "\" Id=\"S" + id + "\" Version=\"1.0\" HardwareId=\"" + id + "\" Date=\"2026-01-01\" FilePath=\"D.bin\"/>")) +
                 "</ProductSoftwareInfo>");
             return root;
         }

@@ -16,9 +16,6 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
     /// </summary>
     public class UsbDiskJobsTests : IDisposable
     {
-        private static readonly string[] HardwareIds = { "77003016", "77003017", "77003022", "77003023", "77003025", "77003026", "77003027", "77003028",
-                                                         "77003030", "77003031", "77003032", "77003033", "77003038", "77010008", "77010012", "77010016" };
-
         private static readonly string[] ExportLines = { "key LeftFlyIn", "press ImportExportCommand", "press NextCommand", "press ConfirmCommand", "press NextCommand" };
 
         private static readonly string[] ImportLines = { "key LeftFlyIn", "press ImportExportCommand", "toggle IsExportSelected", "press NextCommand", "press NextCommand", "select Files 1", "press NextCommand" };
@@ -48,7 +45,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 
             Directory.CreateDirectory(Path.Combine(_root, "FlashDisk", "System", "ProductSoftwareInfo"));
             Directory.CreateDirectory(Path.Combine(_root, "SDCard"));
-            File.WriteAllText(Path.Combine(_root, "FlashDisk", "System", "ProductSoftwareInfo", "ProductSoftwareInfo.xml"), Info("2.0.503.19", HardwareIds));
+            File.WriteAllText(Path.Combine(_root, "FlashDisk", "System", "ProductSoftwareInfo", "ProductSoftwareInfo.xml"), Info("2.0.503.19", StartTests.HardwareIds));
         }
 
         private static string Info(string version, string[] hardwareIds)
@@ -233,7 +230,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         [Fact]
         public void AFirmwarePackageOnTheUsbDiskIsStagedAndInstalledByTheUpdater()
         {
-            PutPackageOnUsbDisk("2.0.600.1", HardwareIds);
+            PutPackageOnUsbDisk("2.0.600.1", StartTests.HardwareIds);
 
             RunTerminal(string.Empty, UpdateLines, "[oss] reboot requested", true);
             Assert.True(File.Exists(Path.Combine(_root, "SDCard", "Temp", "NewPackage", "Terminal_2.0.600.1.zip.sig")));
