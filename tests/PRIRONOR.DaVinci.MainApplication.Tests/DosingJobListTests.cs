@@ -1,11 +1,9 @@
 using System;
 using System.Data.SQLite;
 using System.Diagnostics;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Linq;
@@ -14,9 +12,10 @@ using Xunit;
 namespace PRIRONOR.DaVinci.MainApplication.Tests
 {
     /// <summary>
-    /// MainApplication.exe on the mocks of an XPR205 (Q3) with a powder dosing head in the dosing module
-    /// (/m:DosingHeadTagFile=...) runs a dosing job list that a web-service client starts on a task of an
-    /// automated-dosing method: each job doses until the load-cell mock weighs the target within its tolerance.
+    /// MainApplication.exe on the mocks of an XPR205 with a powder dosing head in the dosing module
+    /// (/m:DosingHeadTagFile=...): a dosing job list that a web-service client starts on a task of an automated-dosing
+    /// method weighs nothing and asks to remove the head; the manual operations offer the head's data and adjust a
+    /// plugged sample changer.
     /// </summary>
     public sealed class DosingJobListTests : IDisposable
     {
@@ -35,13 +34,16 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         public void ADosingJobListOnAHeadWithoutTheMakersPasswordAsksToRemoveTheHead()
         {
             MakeTerminalRoot();
-            Run(new[] { "quit" }, "");
+            string output;
+            StartTests.Run(_root, "/s:IsLicenseAgreed=true", new[] { "quit" }, out output);
             AddAutomatedDosingMethod("Dosing A");
-            var port = FreePort();
+            var port = StartTests.FreePort();
             _url = "http://127.0.0.1:" + port + "/WebService";
-            using (var terminal = Start("\"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt") +
-                                        " /s:WebServiceMode=1 /s:WebServicePort=" + port + " /s:WebServiceSessionClientPassword=" + Password))
+            using (var terminal = StartTests.Start(_root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" +
+                                                   Path.Combine(_root, "Hitag_head.txt") + " /s:WebServiceMode=1 /s:WebServicePort=" + port + " /s:WebServiceSessionClientPassword=" + Password))
             {
+                terminal.BeginOutputReadLine();
+                terminal.BeginErrorReadLine();
                 var session = OpenSession(terminal);
                 while (Call("ReadDosingHeadRequest", session).Element(Ns + "Outcome").Value != "Success")
                 {
@@ -85,9 +87,10 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         public void TheManualOperationsOfferTheDataOfTheHeadOnTheDosingModule()
         {
             MakeTerminalRoot();
-            var screen = Run(new[] { "wait 35", "key TopFlyIn", "show ManualOperationsListViewModel IsViewDosingHeadDataAvailable",
-                                     "press ManualOperationsListViewModel.ViewDosingHeadDataCommand", "wait 3", "show SubstanceName", "quit" },
-                             "\"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt"));
+            string output;
+            var screen = StartTests.Run(_root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt"),
+                                        new[] { "wait 35", "key TopFlyIn", "show ManualOperationsListViewModel IsViewDosingHeadDataAvailable",
+                                                "press ManualOperationsListViewModel.ViewDosingHeadDataCommand", "wait 3", "show SubstanceName", "quit" }, out output);
 
             Assert.Contains("[show] ManualOperationsListViewModel IsViewDosingHeadDataAvailable: true", screen);
             Assert.Contains("[show] SubstanceName: Sucrose", screen);
@@ -111,10 +114,11 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             package.Save(info);
             File.WriteAllText(Path.Combine(_root, "COM7"), string.Empty);
 
-            var screen = Run(new[] { "wait 30", "press NextCommand", "wait 2", "press ConfirmCommand", "wait 2", "press ExitCommand", "wait 2", "key TopFlyIn",
-                                     "press ManualOperationsListViewModel.AdjustSampleChangerCommand", "wait 5", "show InstructionText", "quit" },
-                             "\"/m:SimulatedBalanceModelDesignation=XPR205 (QS3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt"),
-                             "COM7:=0EB8:210C:SC0001");
+            string output;
+            var screen = StartTests.Run(_root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (QS3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt"),
+                                        new[] { "wait 30", "press NextCommand", "wait 2", "press ConfirmCommand", "wait 2", "press ExitCommand", "wait 2", "key TopFlyIn",
+                                                "press ManualOperationsListViewModel.AdjustSampleChangerCommand", "wait 5", "show InstructionText", "quit" },
+                                        out output, "COM7:=0EB8:210C:SC0001");
 
             Assert.Contains("[view] MainPagePeripheralWizard: PRIRONOR.DaVinci.Gui.PeripheralWizardNameView", screen);
             Assert.Contains("[show] InstructionText: SampleChangerAdjustInstructionPlaceVialAtPositionOne", screen);
@@ -163,11 +167,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         private void MakeTerminalRoot()
         {
             StartTests.MakeTerminalRoot(_root);
-            WriteHeadTag(Path.Combine(_root, "Hitag_head.txt"));
-        }
 
-        internal static void WriteHeadTag(string file)
-        {
             // A powder head (type QH012, Sucrose, 5000 mg) on a 256-byte tag, in the tag layout the terminal reads; its
             // password byte (32) is left empty.
             Func<byte[], byte[]> swapped = b => new[] { b[1], b[0], b[3], b[2] };
@@ -185,7 +185,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             put(110, date(DateTime.Now.Year + 2, 12, 31));
             put(114, swapped(BitConverter.GetBytes(5000f)));
             put(242, new byte[] { 3, 0xE7, 0, 0, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0 });
-            File.WriteAllLines(file,
+            File.WriteAllLines(Path.Combine(_root, "Hitag_head.txt"),
                 Enumerable.Range(0, 64).Select(line => string.Concat(tag.Skip(line * 4).Take(4).Select(b => "0x" + b.ToString("X2") + ", "))));
         }
 
@@ -217,59 +217,6 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 insert.Parameters.AddWithValue("@MethodGroup", 2);
                 Assert.Equal(1, insert.ExecuteNonQuery());
             }
-        }
-
-        private Process Start(string arguments, string usbDevices = null)
-        {
-            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false /s:IsLicenseAgreed=true " + arguments)
-            {
-                WorkingDirectory = _root,
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            if (usbDevices != null)
-            {
-                start.EnvironmentVariables["TERMINAL_USB_DEVICES"] = usbDevices;
-            }
-
-            var process = Process.Start(start);
-            process.BeginOutputReadLine();
-            process.BeginErrorReadLine();
-            return process;
-        }
-
-        /// <summary>The lines typed on the screen; what the screen showed (standard error).</summary>
-        private string Run(string[] input, string arguments, string usbDevices = null)
-        {
-            var screen = new StringBuilder();
-            using (var process = Start(arguments, usbDevices))
-            {
-                process.ErrorDataReceived += (sender, line) => { lock (screen) screen.AppendLine(line.Data); };
-                foreach (var line in input)
-                {
-                    process.StandardInput.WriteLine(line);
-                }
-
-                Assert.True(process.WaitForExit(120000), "The terminal application did not end.");
-                Assert.Equal(0, process.ExitCode);
-            }
-
-            lock (screen)
-            {
-                return screen.ToString();
-            }
-        }
-
-        private static int FreePort()
-        {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            var port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            return port;
         }
 
         public void Dispose()

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -18,27 +17,13 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
     {
         private readonly string _root = Path.Combine(Path.GetTempPath(), "terminal-" + Guid.NewGuid().ToString("N"));
         private readonly Process _process;
-        private readonly int _port;
+        private readonly int _port = StartTests.FreePort();
 
         public NetworkSicsTerminal()
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            _port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-
             StartTests.MakeTerminalRoot(_root);
 
-            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false /s:MtSicsMode=1 /s:MtSicsPort=" + _port)
-            {
-                WorkingDirectory = _root,
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            _process = Process.Start(start);
+            _process = StartTests.Start(_root, "/s:MtSicsMode=1 /s:MtSicsPort=" + _port);
             _process.BeginOutputReadLine();
             _process.BeginErrorReadLine();
         }

@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -10,6 +12,10 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 {
     public class StartTests
     {
+        /// <summary>The hardware ids of the device software in the installed package's info of a new terminal root.</summary>
+        internal static readonly string[] HardwareIds = { "77003016", "77003017", "77003022", "77003023", "77003025", "77003026", "77003027", "77003028",
+                                                          "77003030", "77003031", "77003032", "77003033", "77003038", "77010008", "77010012", "77010016" };
+
         /// <summary>
         /// Starts MainApplication.exe (Program.Main) in a new terminal root with the balance on the device mocks, as the
         /// README does; the renderer stand-in shows the first screen and takes "quit" from standard input.
@@ -17,27 +23,11 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         [Fact]
         public void TheTerminalApplicationReachesItsFirstScreenAndEndsWithExitCodeZeroOnQuit()
         {
-            string root = MakeTerminalRoot();
-            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false")
-            {
-                WorkingDirectory = root,
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (var process = Process.Start(start))
-            {
-                var output = process.StandardOutput.ReadToEndAsync();
-                var views = process.StandardError.ReadToEndAsync();
-                process.StandardInput.WriteLine("quit");
-                Assert.True(process.WaitForExit(120000), "The terminal application did not end.");
+            string output;
+            string views = Run(MakeTerminalRoot(), string.Empty, new[] { "quit" }, out output);
 
-                Assert.Contains("Activating business logic services", output.Result);
-                Assert.Contains("[view] MainPageStandaloneContent: PRIRONOR.DaVinci.Gui.ErrorScreenViewXpr", views.Result);
-                Assert.Equal(0, process.ExitCode);
-            }
+            Assert.Contains("Activating business logic services", output);
+            Assert.Contains("[view] MainPageStandaloneContent: PRIRONOR.DaVinci.Gui.ErrorScreenViewXpr", views);
         }
 
         /// <summary>
@@ -110,17 +100,70 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             }
         }
 
+        /// <summary>
+        /// Starts MainApplication.exe (/s:DlcConfigured=false and the arguments) in the terminal root; the OS stand-in
+        /// reports the USB devices given (TERMINAL_USB_DEVICES) as plugged.
+        /// </summary>
+        internal static Process Start(string root, string arguments, string usbDevices = null)
+        {
+            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false " + arguments)
+            {
+                WorkingDirectory = root,
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            if (usbDevices != null)
+            {
+                start.EnvironmentVariables["TERMINAL_USB_DEVICES"] = usbDevices;
+            }
+
+            return Process.Start(start);
+        }
+
+        /// <summary>
+        /// Runs MainApplication.exe with the lines typed on the screen until it ends with exit code 0: what it logged
+        /// (standard output) and what the screen showed (standard error, returned).
+        /// </summary>
+        internal static string Run(string root, string arguments, string[] lines, out string output, string usbDevices = null)
+        {
+            using (var process = Start(root, arguments, usbDevices))
+            {
+                var log = process.StandardOutput.ReadToEndAsync();
+                var views = process.StandardError.ReadToEndAsync();
+                foreach (var line in lines)
+                {
+                    process.StandardInput.WriteLine(line);
+                }
+
+                Assert.True(process.WaitForExit(120000), "The terminal application did not end.");
+                Assert.Equal(0, process.ExitCode);
+                output = log.Result;
+                return views.Result;
+            }
+        }
+
+        /// <summary>A TCP port on 127.0.0.1 that nothing listens on.</summary>
+        internal static int FreePort()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            var port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
+        }
+
         /// <summary>A new terminal root as the README makes it: FlashDisk with the installed package's info, SDCard.</summary>
         internal static string MakeTerminalRoot(string root = null)
         {
             root = root ?? Path.Combine(Path.GetTempPath(), "terminal-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo"));
             Directory.CreateDirectory(Path.Combine(root, "SDCard"));
-            string[] hardwareIds = { "77003016", "77003017", "77003022", "77003023", "77003025", "77003026", "77003027", "77003028",
-                                     "77003030", "77003031", "77003032", "77003033", "77003038", "77010008", "77010012", "77010016" };
             File.WriteAllText(Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo", "ProductSoftwareInfo.xml"),
                 "<ProductSoftwareInfo Name=\"Terminal\" Id=\"T1\" Version=\"2.0.503.19\"><TerminalApplication Version=\"2.0.503.19\"/>" +
-                string.Concat(hardwareIds.Select(id => "<DeviceSoftwareInfo Name=\"D" + id + "\" Id=\"S" + id + "\" Version=\"1.0\" HardwareId=\"" + id + "\" Date=\"2026-01-01\" FilePath=\"D.bin\"/>")) +
+                string.Concat(HardwareIds.Select(id => "<DeviceSoftwareInfo Name=\"D" + id + "\" Id=\"S" + id + "\" Version=\"1.0\" HardwareId=\"" + id + "\" Date=\"2026-01-01\" FilePath=\"D.bin\"/>")) +
                 "</ProductSoftwareInfo>");
             return root;
         }
