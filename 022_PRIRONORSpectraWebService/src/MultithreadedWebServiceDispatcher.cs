@@ -308,13 +308,13 @@ namespace PRIRONOR.Spectra.WebService
                     };
                     Log.Error("#> " + fault, ex);
                 }
+                // The body has been read here, after which Mono's Message.ToString() throws: these faults carry no Soap message.
                 catch (SpectraException ex)
                 {
-                    fault = new FaultException("ERROR while decoding request '{0}' on channel '{1}'. {2}\r\nSoap message = {3}",
+                    fault = new FaultException("ERROR while decoding request '{0}' on channel '{1}'. {2}",
                         webServiceRequest.ReceivedTypeName,
                         webServiceRequest.Channel.Name,
-                        ex.GetFullMessage(),
-                        requestContext.RequestMessage.ToString())
+                        ex.GetFullMessage())
                     {
                         Code = SoapFaultCode.Client
                     };
@@ -322,11 +322,10 @@ namespace PRIRONOR.Spectra.WebService
                 }
                 catch (Exception ex)
                 {
-                    fault = new FaultException("ERROR while decoding request '{0}' on channel '{1}'. {2}\r\nSoap message = {3}",
+                    fault = new FaultException("ERROR while decoding request '{0}' on channel '{1}'. {2}",
                         webServiceRequest.ReceivedTypeName,
                         webServiceRequest.Channel.Name,
-                        ex.GetFullMessage(),
-                        requestContext.RequestMessage.ToString())
+                        ex.GetFullMessage())
                     {
                         Code = SoapFaultCode.Client
                     };
