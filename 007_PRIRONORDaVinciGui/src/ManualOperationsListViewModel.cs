@@ -1,5 +1,6 @@
 using System;
 using PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger;
+using PRIRONOR.DaVinci.Devices.SampleChanger;
 using PRIRONOR.DaVinci.Gui.GuiServices.Dosing;
 using PRIRONOR.Spectra.XamlBridge.Framework.Base;
 using PRIRONOR.Spectra.XamlBridge.Framework.Input;
@@ -49,11 +50,11 @@ namespace PRIRONOR.DaVinci.Gui
         public ICommand ViewDosingHeadDataCommand { get; private set; }
 
         /// <summary>
-        /// The sample changer can be adjusted while a dosing head is connected.
+        /// The sample changer can be adjusted while one is there and initialized.
         /// </summary>
         public bool IsAdjustSampleChangerAvailable
         {
-            get { return _sampleChangerAdjustmentApplicationFacade.IsDosingHeadConnected(); }
+            get { return _sampleChangerAdjustmentApplicationFacade.IsSampleChangerAvailable && _sampleChangerAdjustmentApplicationFacade.GetSampleChangerStatus() == SampleChangerStatus.Initialized; }
         }
 
         public bool IsViewDosingHeadDataAvailable

@@ -81,7 +81,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 
         /// <summary>
         /// The head the business logic reports on the dosing module is the one the dosing-head dialogs show: the top fly-in's
-        /// manual operations offer its data and the head data view shows its substance.
+        /// manual operations offer its data (and no sample changer adjustment, as none is there) and the head data view shows its substance.
         /// </summary>
         [Fact]
         public void TheManualOperationsOfferTheDataOfTheHeadOnTheDosingModule()
@@ -90,9 +90,11 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             string output;
             var screen = StartTests.Run(_root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt"),
                                         new[] { "wait 35", "key TopFlyIn", "show ManualOperationsListViewModel IsViewDosingHeadDataAvailable",
+                                                "show ManualOperationsListViewModel IsAdjustSampleChangerAvailable",
                                                 "press ManualOperationsListViewModel.ViewDosingHeadDataCommand", "wait 3", "show SubstanceName", "quit" }, out output);
 
             Assert.Contains("[show] ManualOperationsListViewModel IsViewDosingHeadDataAvailable: true", screen);
+            Assert.Contains("[show] ManualOperationsListViewModel IsAdjustSampleChangerAvailable: false", screen);
             Assert.Contains("[show] SubstanceName: Sucrose", screen);
         }
 
@@ -117,10 +119,11 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             string output;
             var screen = StartTests.Run(_root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (QS3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt"),
                                         new[] { "wait 30", "press NextCommand", "wait 2", "press ConfirmCommand", "wait 2", "press ExitCommand", "wait 2", "key TopFlyIn",
-                                                "press ManualOperationsListViewModel.AdjustSampleChangerCommand", "wait 5", "show InstructionText", "quit" },
+                                                "show ManualOperationsListViewModel IsAdjustSampleChangerAvailable", "press ManualOperationsListViewModel.AdjustSampleChangerCommand", "wait 5", "show InstructionText", "quit" },
                                         out output, "COM7:=0EB8:210C:SC0001");
 
             Assert.Contains("[view] MainPagePeripheralWizard: PRIRONOR.DaVinci.Gui.PeripheralWizardNameView", screen);
+            Assert.Contains("[show] ManualOperationsListViewModel IsAdjustSampleChangerAvailable: true", screen);
             Assert.Contains("[show] InstructionText: SampleChangerAdjustInstructionPlaceVialAtPositionOne", screen);
         }
 

@@ -11,7 +11,7 @@ namespace PRIRONOR.DaVinci.Devices.SampleChanger {
         Error,
         RackAvailable,
         Ready = Ok,
-        Initialized = 5,
+        Initialized = Ok,
         Busy = 6,
         NotConnected = 7,
         Off = 9,
