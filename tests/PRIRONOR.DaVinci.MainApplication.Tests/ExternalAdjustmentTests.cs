@@ -8,7 +8,8 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         /// A user session on MainApplication.exe with the balance on the load-cell mock: a test weight made on the
         /// screens (actual weight, next calibration date), the adjustment strategy set to external, the adjustment
         /// started; the mock takes the empty pan, the test weight chosen on the work screen and the unloaded pan, and
-        /// the adjustment ends passed and is listed in the adjustment history.
+        /// the adjustment ends passed and is listed in the adjustment history; left after its details, the history
+        /// lets the settings open.
         /// </summary>
         [Fact]
         public void AnExternalAdjustmentWithATestWeightChosenOnTheScreensRunsToAPassedResultInTheHistory()
@@ -27,7 +28,8 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 "press Workaction1ViewModel.Command", "wait 4", "set SelectedTestWeightIndex 0", "press ConfirmTestWeightCommand",
                 "wait 15", "show AdjustmentDataViewModel.IsAdjustmentPassed", "press ConfirmCommand", "wait 2", "key LeftFlyIn",
                 "press AdjustmentHistoryCommand", "wait 2", "show ShownItems[0].Title", "press ShownItems[0].PressedCommand", "wait 1",
-                "show AdjustmentDataViewModel.MessageOverview", "quit"
+                "show AdjustmentDataViewModel.MessageOverview", "press ExitCommand", "wait 1", "key LeftFlyIn",
+                "press SettingsCommand", "quit"
             }, out output);
 
             Assert.Contains("[view] ExternalAdjustmentWorkScreenContent: PRIRONOR.DaVinci.Gui.ExternalAdjustmentZeroView", views);
@@ -35,6 +37,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.Contains("[show] AdjustmentDataViewModel.IsAdjustmentPassed: true", views);
             Assert.Contains("[show] ShownItems[0].Title: AdjustmentTypeNameExternal", views);
             Assert.Contains("[show] AdjustmentDataViewModel.MessageOverview: AdjustmentSuccessMessage", views);
+            Assert.Contains("[view] MainPageOverlay: PRIRONOR.DaVinci.Gui.SystemSettingsHostView", views);
             Assert.DoesNotContain("[input]", views);
         }
 

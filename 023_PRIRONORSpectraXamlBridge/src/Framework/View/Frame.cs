@@ -214,6 +214,11 @@ namespace PRIRONOR.Spectra.XamlBridge.Framework.View
             // by removing the entry.
             base.Dispose(disposing);
             BridgeRoot.Frames[Key] = null;
+            // A change under way when the frame goes completes: its completion could no longer reach the frame.
+            if(_changing)
+            {
+                CompleteChangeContent(new object[0]);
+            }
             _content = null;
         }
     }
