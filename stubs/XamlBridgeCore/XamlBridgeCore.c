@@ -27,7 +27,8 @@
  *                              press is tried again for a few seconds, as a user waits for it
  *   type <BoundProperty> <text> touches that text box on the view shown last, types the text and
  *                              confirms it; a path Part.Property names a property of the view model
- *                              that Part holds (on the view shown last that has Part)
+ *                              that Part holds (on the view shown last that has Part); a refused
+ *                              text keeps the keyboard open: the next type goes to that box's view
  *   show <Property> [<Part>]   reads the screen: prints "[show] ..." with the value bound to that
  *                              property (on the view shown last that gives it one; a list: its
  *                              row count); with <Part>,
@@ -898,12 +899,13 @@ EXPORT int XamlBridgeViewKeyboardInsert(const char *value)
     return S_OK;
 }
 
-/* A canceled edit drops the typed text. */
+/* A canceled edit drops the typed text; the box keeps the touch (a touch on a box while a refused
+ * text keeps the keyboard open cancels that edit before the touched box begins its own). */
 EXPORT int XamlBridgeViewKeyboardSetEditState(int state)
 {
     if (state < EDIT_INACTIVE || state > EDIT_CANCELED) return fail(E_INVALIDARG, "Unknown edit state.");
     g.editState = state;
-    if (state == EDIT_CANCELED && g.textBox) { textSet(g.originalText); endTextBox(); }
+    if (state == EDIT_CANCELED && g.textBox) textSet(g.originalText);
     return S_OK;
 }
 
@@ -1396,13 +1398,14 @@ static void runInput(char *line)
         char part[256];
         XRValue holder;
         snprintf(part, sizeof part, "%.*s", (int)strcspn(arg, "."), arg);
+        if (editing()) view = g.textBox; /* a refused text keeps the keyboard open on its view */
         if (strchr(arg, '.') && (box = viewWithValue(part, XR_BAG, &holder)) != NULL) { valueClear(&holder); view = box; }
         hr = XamlBridgeStandInTouchTextBox(view, arg, "Alphanumeric");
-        if (hr == S_OK && g.textBox == view) {
+        if (hr == S_OK && (g.textBox != view || !editing())) hr = fail(E_FAIL, "The text box is not in edit.");
+        if (hr == S_OK) {
             textSet(rest);
             hr = XamlBridgeViewKeyboardControlHide(&handled);
             if (hr == S_OK && !handled) hr = fail(E_INVALIDARG, "The text was not taken.");
-            if (g.textBox == view) XamlBridgeViewKeyboardSetEditState(EDIT_CANCELED);
         }
     } else if (strcmp(verb, "set") == 0 && arg && view) {
         hr = XamlBridgeStandInSetBoundProperty(view, arg, rest);

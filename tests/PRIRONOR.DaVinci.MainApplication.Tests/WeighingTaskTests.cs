@@ -9,7 +9,8 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
     {
         /// <summary>
         /// A user session on MainApplication.exe with the balance on the device mocks and the renderer stand-in: a
-        /// general-weighing method is made in the method wizard, a task of it captures two weights of the load-cell
+        /// general-weighing method is made in the method wizard (the name of the factory method is refused, the keyboard
+        /// stays open and the next name typed is stored), a task of it captures two weights of the load-cell
         /// mock (which draws a new weight every 5 s), both are stored and shown in the task protocol, and the task list
         /// holds the task.
         /// </summary>
@@ -19,7 +20,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             string output;
             var views = StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true", new[]
             {
-                "wait 18", "key TopFlyIn", "press AddMethodCommand", "select MethodTypes 1", "press NextCommand",
+                "wait 18", "key TopFlyIn", "press AddMethodCommand", "select MethodTypes 1", "press NextCommand", "type MethodName General Weighing",
                 "type MethodName Sample weighing", "press NextCommand", "press FinishCommand", "wait 1", "show Methods MethodName",
                 "select Methods 2", "press StartTaskCommand", "wait 2", "press AddResultCommand", "wait 6", "press AddResultCommand", "wait 2",
                 "key RightFlyIn", "show MethodName", "show ListEntries Line2Text", "key TopFlyIn", "check IsRunningMethodsListSelected",
@@ -37,7 +38,8 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.Contains("[show] ListEntries 1 Line2Text: " + captured[0], views);
             Assert.Contains("[show] ListEntries 2 Line2Text: " + captured[1], views);
             Assert.Contains("[show] Tasks 1 MethodName: Sample weighing", views);
-            Assert.DoesNotContain("[input]", views);
+            Assert.Equal(new[] { "[input] type MethodName: failed (0x80070057) The text was not taken." },
+                Regex.Matches(views, @"\[input\].*").Cast<Match>().Select(m => m.Value.TrimEnd()));
         }
 
         /// <summary>
