@@ -20,7 +20,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
     public sealed class DosingJobListTests : IDisposable
     {
         private const string Password = "secret12";
-        private static readonly XNamespace Ns = "http://PRIRONOR/Laboratory/Balance/XprXsr/V03";
+        internal static readonly XNamespace Ns = "http://PRIRONOR/Laboratory/Balance/XprXsr/V03";
         private readonly string _root = Path.Combine(Path.GetTempPath(), "terminal-" + Guid.NewGuid().ToString("N"));
         private readonly WebClient _web = new WebClient();
         private string _url;
@@ -159,12 +159,17 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 
         private XElement Call(string request, string session, params object[] content)
         {
-            var body = new XElement(Ns + request, session == null ? null : new XElement(Ns + "SessionId", session), content);
+            var answer = XElement.Parse(Post(_web, _url, new XElement(Ns + request, session == null ? null : new XElement(Ns + "SessionId", session), content)));
+            return answer.Descendants().First(e => e.Name.Namespace == Ns);
+        }
+
+        /// <summary>Posts a request (the SOAP body's element) to the web service and gives the answer's text.</summary>
+        internal static string Post(WebClient web, string url, XElement body)
+        {
             var envelope = new XElement(XName.Get("Envelope", "http://schemas.xmlsoap.org/soap/envelope/"),
                 new XElement(XName.Get("Body", "http://schemas.xmlsoap.org/soap/envelope/"), body));
-            _web.Headers[HttpRequestHeader.ContentType] = "text/xml; charset=utf-8";
-            var answer = XElement.Parse(_web.UploadString(_url, envelope.ToString(SaveOptions.DisableFormatting)));
-            return answer.Descendants().First(e => e.Name.Namespace == Ns);
+            web.Headers[HttpRequestHeader.ContentType] = "text/xml; charset=utf-8";
+            return web.UploadString(url, envelope.ToString(SaveOptions.DisableFormatting));
         }
 
         private void MakeTerminalRoot()

@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Threading;
+using System.Xml.Linq;
 using Xunit;
 
 namespace PRIRONOR.DaVinci.MainApplication.Tests
@@ -20,18 +21,14 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             {
                 terminal.BeginOutputReadLine();
                 terminal.BeginErrorReadLine();
-                Func<string, string, string> post = (request, content) =>
-                {
-                    web.Headers[HttpRequestHeader.ContentType] = "text/xml; charset=utf-8";
-                    return web.UploadString("http://127.0.0.1:" + port + "/WebService", "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><" +
-                        request + " xmlns=\"http://PRIRONOR/Laboratory/Balance/XprXsr/V03\">" + content + "</" + request + "></s:Body></s:Envelope>");
-                };
+                var url = "http://127.0.0.1:" + port + "/WebService";
+                var ns = DosingJobListTests.Ns;
                 string fault = null;
                 for (var until = DateTime.UtcNow.AddSeconds(120); fault == null; Thread.Sleep(1000))
                 {
                     try
                     {
-                        fault = post("SetPretareValueRequest", "<Value>1.5</Value><Unit>Furlong</Unit>");
+                        fault = DosingJobListTests.Post(web, url, new XElement(ns + "SetPretareValueRequest", new XElement(ns + "Value", 1.5), new XElement(ns + "Unit", "Furlong")));
                     }
                     catch (WebException e) when (e.Status == WebExceptionStatus.ConnectFailure && DateTime.UtcNow < until)
                     {
@@ -39,7 +36,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 }
 
                 Assert.Contains("<faultcode>s:Client</faultcode><faultstring>FaultException; ERROR while decoding request 'SetPretareValueRequest'", fault);
-                Assert.Contains("<Outcome>Success</Outcome>", post("OpenSessionRequest", string.Empty));
+                Assert.Contains("<Outcome>Success</Outcome>", DosingJobListTests.Post(web, url, new XElement(ns + "OpenSessionRequest")));
                 terminal.StandardInput.WriteLine("quit");
                 Assert.True(terminal.WaitForExit(60000), "The terminal application did not end.");
             }
