@@ -88,6 +88,11 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 return _reader.ReadLine();
             }
 
+            public string Read()
+            {
+                return _reader.ReadLine();
+            }
+
             public void Dispose()
             {
                 _tcp.Close();
@@ -115,6 +120,22 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 Assert.Matches(@"^S [SD] +-?\d+\.\d+ g$", client.Ask("S"));
                 Assert.Equal("Z A", client.Ask("Z"));
                 Assert.Equal("TA A  0.0000000 g", client.Ask("TA"));
+            }
+        }
+
+        /// <summary>
+        /// A Z sent while the tare still runs cannot start (another weighing process runs): it is answered I at once, the
+        /// tare is answered, and the next Z of the same connection is carried out.
+        /// </summary>
+        [Fact]
+        public void AZeroSentWhileATareRunsIsAnsweredIAndTheNextZeroIsCarriedOut()
+        {
+            using (var client = _terminal.Connect())
+            {
+                var answers = new[] { client.Ask("T\r\nZ"), client.Read() };
+                Assert.Contains("Z I", answers);
+                Assert.Contains(answers, answer => answer.StartsWith("T S ", StringComparison.Ordinal));
+                Assert.Equal("Z A", client.Ask("Z"));
             }
         }
 

@@ -189,6 +189,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 case AdjustmentState.SystemNotReady:
                 case AdjustmentState.LoadNotStable:
                 case AdjustmentState.InvalidState:
+                case AdjustmentState.AdjustmentErrorZero:
                     SendResponseAndComplete("I");
                     break;
                     // don't respond if still running

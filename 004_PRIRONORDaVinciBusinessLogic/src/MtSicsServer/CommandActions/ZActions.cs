@@ -213,8 +213,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 return; // canceled
             }
 
-            // States not listed here send nothing and leave the sender set, so the command stays
-            // pending.
+            // States not listed here (a zero still running) send nothing and leave the sender set, so
+            // the command stays pending.
             switch (adjustmentState)
             {
                 case AdjustmentState.Done:
@@ -228,6 +228,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                     break;
                 case AdjustmentState.GravityCoefficientReadingFailed:
                 case AdjustmentState.ProcessedWithError:
+                case AdjustmentState.AdjustmentErrorZero:
                 case AdjustmentState.InternalAdjustmentInProgress:
                     SendResponseAndComplete("I");
                     break;
