@@ -23,14 +23,16 @@ namespace PRIRONOR.DaVinci.Database
       Pp = OfficePrinter,
       Strip = StripPrinter,
       Label = LabelPrinter,
-      Puc = 4,
-      Scroll = 5,
-      Draft = 6,
-      HumanReadable = 7,
-      Manual = 8,
-      Plain = 9,
-      Print = 10,
-      Receipt = 11,
-      Standard = 12,
+      // Names 007's report prints use (dosing head, alibi memory, adjustments, routine tests, histories, users).
+      Puc = StripPrinter,
+      Draft = StripPrinter,
+      HumanReadable = StripPrinter,
+      Manual = StripPrinter,
+      Plain = StripPrinter,
+      Print = StripPrinter,
+      Receipt = StripPrinter,
+      Standard = StripPrinter,
+      // The second category offered beside Strip; a printer is either a strip or a label printer.
+      Scroll = LabelPrinter,
    }
 }
