@@ -43,8 +43,8 @@ namespace PRIRONOR.Spectra.Printing.StripPrinter
         CWL100 = 6,
         /// <summary>International: Windows Latin 1.</summary>
         CWI100 = 7,
-        /// <summary>Unicode: UTF-8.</summary>
-        CWU100 = 8,
+        /// <summary>The ClS631 label code page: its Citizen driver takes IBM 850 only (the test page selects PC-850, ySPM).</summary>
+        CWU100 = Ibm850,
     }
 
     /// <summary>

@@ -30,7 +30,6 @@ namespace PRIRONOR.Spectra.Printing.StripPrinter
                 case StripPrinterCodePage.CWL100:
                     return Encoding.GetEncoding(28591);
                 case StripPrinterCodePage.Utf8:
-                case StripPrinterCodePage.CWU100:
                     return new UTF8Encoding(false);
                 default:
                     throw new NotSupportedException("Unknown code page: " + codePage);
