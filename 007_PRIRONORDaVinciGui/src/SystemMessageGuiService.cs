@@ -131,7 +131,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             if (message is BalanceBlockSystemMessage)
             {
-                return new InfoSystemMessageUiJob(message, _navigationRoot, ContextKeys.PopupBalanceBlockNotification);
+                return new BalanceBlockSystemMessageUiJob(message, _navigationRoot, ContextKeys.PopupBalanceBlockNotification);
             }
 
             if (message is TestWeightSystemMessage)

@@ -26,8 +26,8 @@ namespace PRIRONOR.DaVinci.Gui
         {
             _navigationRoot = ParameterHelper.ThrowIfNull(navigationRoot, nameof(navigationRoot));
             // Each condition returns true when it blocks the pop-up. The list is fixed at
-            // construction.
-            _conditions = new List<Func<bool>> { IsBlocked, IsFlyInShown, IsDialogShown, IsAnySystemMessageShown, IsSystemSettingsShown
+            // construction. The block message itself is shown while the balance is blocked.
+            _conditions = new List<Func<bool>> { () => IsBlocked() && !(systemMessage is BalanceBlockSystemMessage), IsFlyInShown, IsDialogShown, IsAnySystemMessageShown, IsSystemSettingsShown
                     , IsProgressBarShown
                     , IsApplicationNotInUserMode
                 };

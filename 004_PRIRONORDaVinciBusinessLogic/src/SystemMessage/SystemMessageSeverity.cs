@@ -12,7 +12,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.SystemMessage
         Critical,
         AutoServiceCritical,
         End,
-        Failure,
+        Failure = Error,
         Fault,
         Maintenance,
     }
