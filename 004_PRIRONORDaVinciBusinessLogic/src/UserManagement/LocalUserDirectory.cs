@@ -120,6 +120,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.UserManagement
 
         public void AddOrUpdateUser(IUser user)
         {
+            // The built-in user of a terminal without user management is not stored: nothing to save.
+            if (user is DefaultAuthenticatedUser)
+            {
+                return;
+            }
+
             var localUser = ToLocalUser(user);
             var isNew = localUser.IsNew;
             localUser.Save();
