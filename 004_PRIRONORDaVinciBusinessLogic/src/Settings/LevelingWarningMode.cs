@@ -8,8 +8,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
         Off,
         OptionalLeveling,
         ForcedLeveling,
-        On,
-        Simple,
-        SimpleWarningOnlyOnWeighingAction,
+        On = ForcedLeveling,
+        Simple = OptionalLeveling,
+        SimpleWarningOnlyOnWeighingAction = Off,
     }
 }
