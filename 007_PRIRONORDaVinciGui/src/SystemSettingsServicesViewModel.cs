@@ -450,7 +450,7 @@ namespace PRIRONOR.DaVinci.Gui
       {
         { LocalizationHelper.Translate(ValueTranslator.TranslationKeyLabXMode(LabXMode.Inactive)), LabXMode.Inactive },
         { LocalizationHelper.Translate(ValueTranslator.TranslationKeyLabXMode(LabXMode.Network)), LabXMode.Network },
-        { LocalizationHelper.Translate(ValueTranslator.TranslationKeyLabXMode(LabXMode.Network)), LabXMode.Network }
+        { LocalizationHelper.Translate(ValueTranslator.TranslationKeyLabXMode(LabXMode.Usb)), LabXMode.Usb }
       };
 
       this.ShowSelection(
@@ -534,7 +534,7 @@ namespace PRIRONOR.DaVinci.Gui
       {
         { LocalizationHelper.Translate(ValueTranslator.TranslationKeyMtSicsMode(MtSicsMode.Inactive)), MtSicsMode.Inactive },
         { LocalizationHelper.Translate(ValueTranslator.TranslationKeyMtSicsMode(MtSicsMode.Network)), MtSicsMode.Network },
-        { LocalizationHelper.Translate(ValueTranslator.TranslationKeyMtSicsMode(MtSicsMode.Network)), MtSicsMode.Network }
+        { LocalizationHelper.Translate(ValueTranslator.TranslationKeyMtSicsMode(MtSicsMode.Usb)), MtSicsMode.Usb }
       };
 
       this.ShowSelection(
