@@ -8,8 +8,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
         Inactive,
         Public,
         MCLink,
-        NoWebServiceSupport,
-        Local,
-        Remote = 6,
+        NoWebServiceSupport = Inactive,
+        Local = Public,
+        Remote = MCLink,
     }
 }
