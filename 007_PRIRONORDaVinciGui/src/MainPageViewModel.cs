@@ -65,7 +65,6 @@ namespace PRIRONOR.DaVinci.Gui
             _navigationRoot = ParameterHelper.ThrowIfNull(navigationRoot, "navigationRoot");
             _productionTerminalEnabled = productionTerminalEnabled;
             _guiWorker = ServiceLocator.Default.GetInstance<IWorker>("GuiWorker");
-            _mtSicsKCommandInteractionBlockerKeys = (Key[])Enum.GetValues(typeof(Key));
 
             TopFlyInCommand = new RelayCommand(HandleTopFlyInCommand);
             RightFlyInCommand = new RelayCommand(HandleRightFlyInCommand);
@@ -87,6 +86,7 @@ namespace PRIRONOR.DaVinci.Gui
             }
 
             _keyConfigurator = ServiceLocator.Default.GetInstance<IKeyConfigurator>("KeyConfiguratorStandalone");
+            _mtSicsKCommandInteractionBlockerKeys = ((Key[])Enum.GetValues(typeof(Key))).Where(_keyConfigurator.IsAvailable).ToArray();
             _keyConfigurator.KeyConfigurationChanged += OnKeyConfiguratorPropertyChanged;
             ServiceLocator.Default.GetInstance<IDaVinciApplication>().OperationStateChanged += HandleOperationStateChanged;
         }

@@ -44,20 +44,20 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             {
                 terminal.BeginOutputReadLine();
                 terminal.BeginErrorReadLine();
-                var session = OpenSession(terminal);
-                while (Call("ReadDosingHeadRequest", session).Element(Ns + "Outcome").Value != "Success")
+                var session = OpenSession(_web, _url, terminal);
+                while (Call(_web, _url, "ReadDosingHeadRequest", session).Element(Ns + "Outcome").Value != "Success")
                 {
                     System.Threading.Thread.Sleep(1000);
                 }
 
-                Assert.Equal("Success", Call("StartTaskRequest", session, new XElement(Ns + "MethodName", "Dosing A")).Element(Ns + "Outcome").Value);
-                var started = Call("StartExecuteDosingJobListAsyncRequest", session, new XElement(Ns + "DosingJobList", Job("V1", 0.5m, 0.01m), Job("V2", 1.2m, 0.02m)));
+                Assert.Equal("Success", Call(_web, _url, "StartTaskRequest", session, new XElement(Ns + "MethodName", "Dosing A")).Element(Ns + "Outcome").Value);
+                var started = Call(_web, _url, "StartExecuteDosingJobListAsyncRequest", session, new XElement(Ns + "DosingJobList", Job("V1", 0.5m, 0.01m), Job("V2", 1.2m, 0.02m)));
                 Assert.Equal("Success", started.Element(Ns + "Outcome").Value);
 
                 XElement removeHead = null;
                 for (var until = DateTime.UtcNow.AddSeconds(60); removeHead == null && DateTime.UtcNow < until;)
                 {
-                    foreach (var notification in Call("GetNotificationsRequest", session, new XElement(Ns + "LongPollingTimeout", 10000)).Element(Ns + "Notifications").Elements())
+                    foreach (var notification in Call(_web, _url, "GetNotificationsRequest", session, new XElement(Ns + "LongPollingTimeout", 10000)).Element(Ns + "Notifications").Elements())
                     {
                         var action = notification.Element(Ns + "DosingJobActionType");
                         Assert.Null(notification.Descendants(Ns + "NetWeight").FirstOrDefault());
@@ -67,7 +67,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                         }
                         else if (action != null)
                         {
-                            Call("ConfirmDosingJobActionRequest", session, new XElement(Ns + "ExecutedDosingJobAction", action.Value), notification.Element(Ns + "ActionItem"));
+                            Call(_web, _url, "ConfirmDosingJobActionRequest", session, new XElement(Ns + "ExecutedDosingJobAction", action.Value), notification.Element(Ns + "ActionItem"));
                         }
                     }
                 }
@@ -135,14 +135,14 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         }
 
         /// <summary>Opens a session; the id comes encrypted with the session password (PBKDF2, AES-256-ECB).</summary>
-        private string OpenSession(Process terminal)
+        internal static string OpenSession(WebClient web, string url, Process terminal)
         {
             for (var until = DateTime.UtcNow.AddSeconds(120); ; System.Threading.Thread.Sleep(1000))
             {
                 Assert.False(terminal.HasExited, "The terminal application ended.");
                 try
                 {
-                    var opened = Call("OpenSessionRequest", null);
+                    var opened = Call(web, url, "OpenSessionRequest", null);
                     var key = new Rfc2898DeriveBytes(Password, Convert.FromBase64String(opened.Element(Ns + "Salt").Value), 1000).GetBytes(32);
                     using (var aes = new AesManaged { Key = key, Mode = CipherMode.ECB, Padding = PaddingMode.PKCS7 })
                     {
@@ -157,9 +157,10 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             }
         }
 
-        private XElement Call(string request, string session, params object[] content)
+        /// <summary>Posts a request of the session (none: null) and gives the answer's element.</summary>
+        internal static XElement Call(WebClient web, string url, string request, string session, params object[] content)
         {
-            var answer = XElement.Parse(Post(_web, _url, new XElement(Ns + request, session == null ? null : new XElement(Ns + "SessionId", session), content)));
+            var answer = XElement.Parse(Post(web, url, new XElement(Ns + request, session == null ? null : new XElement(Ns + "SessionId", session), content)));
             return answer.Descendants().First(e => e.Name.Namespace == Ns);
         }
 

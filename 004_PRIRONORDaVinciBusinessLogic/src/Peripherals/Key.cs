@@ -18,10 +18,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
         Door,
         AddResult,
         LightBarrier,
-        WeighingChamberDoor,
-        AltDoor,
-        DoorOpenTop,
-        Add,
         D0,
         D1,
         D2,
@@ -49,5 +45,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
         Key7,
         Key8,
         LightKey,
+        WeighingChamberDoor = Door,
+        AltDoor = LightBarrier,
+        DoorOpenTop = Door,
+        Add = AddResult,
     }
 }

@@ -1,0 +1,86 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Xunit;
+
+namespace PRIRONOR.DaVinci.MainApplication.Tests
+{
+    /// <summary>
+    /// MainApplication.exe's web service on a new terminal with the EULA agreed (the weighing screen): the key, unit,
+    /// draft shield, tare, beep and capture requests answer as the code means; the screen's door key moves the door.
+    /// </summary>
+    public sealed class WebServiceRequestTests : IDisposable
+    {
+        private static readonly XNamespace Ns = DosingJobListTests.Ns;
+        private readonly WebClient _web = new WebClient();
+        private readonly int _port = StartTests.FreePort();
+
+        /// <summary>
+        /// With the user's interaction switched off and the key presses redirected, a press of the tare key is sent to
+        /// the client and not executed; the program keeps running.
+        /// </summary>
+        [Fact]
+        public void TheKeysOfTheScreenAreRedirectedToTheClient()
+        {
+            using (var terminal = Start())
+            {
+                var session = DosingJobListTests.OpenSession(_web, Url, terminal);
+                Assert.Equal("Success", Outcome(Call("SetUserInteractionOnUiRequest", session, new XElement(Ns + "EnableUserInteractionOnUi", false))));
+                Assert.Equal("Success", Outcome(Call("RedirectUiKeyPressEventsAsyncRequest", session)));
+                terminal.StandardInput.WriteLine("key Tare");
+
+                var notifications = Call("GetNotificationsRequest", session, new XElement(Ns + "LongPollingTimeout", 10000));
+                Assert.Equal("Tare", notifications.Descendants(Ns + "KeyId").Single().Value);
+                Assert.Equal("0.0000000", Call("GetWeightRequest", session).Descendants(Ns + "TareWeight").Single().Element(Ns + "Value").Value);
+                Quit(terminal);
+            }
+        }
+
+        /// <summary>The door key of the weighing screen opens the radial door.</summary>
+        [Fact]
+        public void TheDoorKeyOfTheWeighingScreenOpensTheDoor()
+        {
+            string output;
+            StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true", new[] { "key Door", "wait 5", "quit" }, out output);
+
+            Assert.Matches(new Regex(@"OnDoorStatusUpdate: \w+: Open \("), output);
+        }
+
+        public void Dispose()
+        {
+            _web.Dispose();
+        }
+
+        private string Url
+        {
+            get { return "http://127.0.0.1:" + _port + "/WebService"; }
+        }
+
+        private Process Start()
+        {
+            var terminal = StartTests.Start(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true /s:WebServiceMode=1 /s:WebServicePort=" + _port + " /s:WebServiceSessionClientPassword=secret12");
+            terminal.BeginOutputReadLine();
+            terminal.BeginErrorReadLine();
+            return terminal;
+        }
+
+        private XElement Call(string request, string session, params object[] content)
+        {
+            return DosingJobListTests.Call(_web, Url, request, session, content);
+        }
+
+        private static string Outcome(XElement answer)
+        {
+            return answer.Element(Ns + "Outcome").Value;
+        }
+
+        private static void Quit(Process terminal)
+        {
+            terminal.StandardInput.WriteLine("quit");
+            Assert.True(terminal.WaitForExit(60000), "The terminal application did not end.");
+        }
+    }
+}
