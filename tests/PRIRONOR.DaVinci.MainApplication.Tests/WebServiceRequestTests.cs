@@ -39,6 +39,29 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             }
         }
 
+        /// <summary>
+        /// A unit the client sets is used and named in the contract's unit names by the weight, a result added to the
+        /// task's protocol and the factory tolerance profile's settings.
+        /// </summary>
+        [Fact]
+        public void AUnitSetByTheClientIsUsedAndNamedByTheLaterRequests()
+        {
+            using (var terminal = Start())
+            {
+                var session = DosingJobListTests.OpenSession(_web, Url, terminal);
+                Assert.Equal("Success", Outcome(Call("StartTaskRequest", session, new XElement(Ns + "MethodName", "General Weighing"))));
+                Assert.Equal("Success", Outcome(Call("SetUnitRequest", session, new XElement(Ns + "DisplayUnit", "Milligram"))));
+
+                Assert.Equal("Milligram", Call("GetWeightRequest", session, new XElement(Ns + "TimeoutInSeconds", 10)).Descendants(Ns + "Unit").First().Value);
+                var added = Call("AddToProtocolRequest", session);
+                Assert.Equal("Success", Outcome(added));
+                Assert.Equal("Milligram", added.Descendants(Ns + "Unit").First().Value);
+                var settings = Call("GetSettingsRequest", session, new XElement(Ns + "ToleranceProfileName", "ToleranceProfileFactoryName"));
+                Assert.Contains("Milligram", settings.Descendants(Ns + "AllowedUnits").Elements().Select(unit => unit.Value));
+                Quit(terminal);
+            }
+        }
+
         /// <summary>The door key of the weighing screen opens the radial door.</summary>
         [Fact]
         public void TheDoorKeyOfTheWeighingScreenOpensTheDoor()

@@ -24,8 +24,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService
 
         public static Unit ToWebServiceContract(this WeightUnit unit)
         {
-            Unit result;
-            if (!Enum.TryParse(unit.ToString(), out result) || !Enum.IsDefined(typeof(Unit), result))
+            // A balance unit may carry more than one name (Milligram, mg): the contract unit of the same number is taken
+            // when it bears one of them.
+            Unit result = (Unit)unit;
+            WeightUnit named;
+            if (!Enum.IsDefined(typeof(Unit), result) || !Enum.TryParse(result.ToString(), out named) || named != unit)
             {
                 throw new ArgumentOutOfRangeException("unit", unit, "The web service has no such unit.");
             }
