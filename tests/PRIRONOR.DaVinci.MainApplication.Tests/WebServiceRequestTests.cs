@@ -62,6 +62,28 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             }
         }
 
+        /// <summary>
+        /// The radial door of the default balance is read and moved by its contract name; a door it does not have is
+        /// left out of the positions.
+        /// </summary>
+        [Fact]
+        public void TheDraftShieldsOfTheBalanceAreReadAndMovedByTheirContractNames()
+        {
+            using (var terminal = Start())
+            {
+                var session = DosingJobListTests.OpenSession(_web, Url, terminal);
+                Func<XElement> radial = () => Call("GetPositionRequest", session, new XElement(Ns + "DraftShieldIds",
+                    new XElement(Ns + "DraftShieldIdentifier", "Radial"), new XElement(Ns + "DraftShieldIdentifier", "LeftOuter"))).Descendants(Ns + "DraftShieldInformation").Single();
+                Assert.Equal("Radial", radial().Element(Ns + "DraftShieldId").Value);
+                Assert.Equal("0", radial().Element(Ns + "OpeningWidth").Value);
+
+                Assert.Equal("Success", Outcome(Call("SetPositionRequest", session, new XElement(Ns + "DraftShieldsPositions", new XElement(Ns + "DraftShieldPosition",
+                    new XElement(Ns + "DraftShieldId", "Radial"), new XElement(Ns + "OpeningWidth", 100), new XElement(Ns + "OpeningSide", "OpenLeft"))))));
+                Assert.Equal("100", radial().Element(Ns + "OpeningWidth").Value);
+                Quit(terminal);
+            }
+        }
+
         /// <summary>The door key of the weighing screen opens the radial door.</summary>
         [Fact]
         public void TheDoorKeyOfTheWeighingScreenOpensTheDoor()

@@ -37,27 +37,27 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.DraftShields
 		Flap,
 
 		[MultilineDescription("The primary mass-spec door.")]
-		PrimaryMassSpec,
+		PrimaryMassSpec = LeftOuter,
 
 		[MultilineDescription("The secondary mass-spec door.")]
-		SecondaryMassSpec,
+		SecondaryMassSpec = RightOuter,
 
 		[MultilineDescription("The weighing door.")]
-		Weighing,
+		Weighing = LeftInner,
 
 		[MultilineDescription("The weighing reference door.")]
-		WeighingRef,
+		WeighingRef = RightInner,
 
 		[MultilineDescription("The light reference A door.")]
-		LightRefA,
+		LightRefA = Top,
 
 		[MultilineDescription("The light reference B door.")]
-		LightRefB,
+		LightRefB = Flap,
 
 		[MultilineDescription("The mid-range door.")]
-		MidRange,
+		MidRange = Radial,
 
 		[MultilineDescription("The second radial door.")]
-		Radial2,
+		Radial2 = Radial,
 	}
 }
