@@ -84,6 +84,25 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             }
         }
 
+        /// <summary>
+        /// An immediate tare, a beep and an immediately captured weight are answered with Success; the tare is taken.
+        /// </summary>
+        [Fact]
+        public void AnImmediateTareABeepAndAnImmediateWeightAnswerSuccess()
+        {
+            using (var terminal = Start())
+            {
+                var session = DosingJobListTests.OpenSession(_web, Url, terminal);
+                Assert.Equal("Success", Outcome(Call("TareRequest", session, new XElement(Ns + "TareImmediately", true))));
+                Assert.Equal("Success", Outcome(Call("BeepRequest", session)));
+
+                var weight = Call("GetWeightRequest", session, new XElement(Ns + "WeighingCaptureMode", "Immediate"));
+                Assert.Equal("Success", Outcome(weight));
+                Assert.Equal(weight.Descendants(Ns + "GrossWeight").Single().Element(Ns + "Value").Value, weight.Descendants(Ns + "TareWeight").Single().Element(Ns + "Value").Value);
+                Quit(terminal);
+            }
+        }
+
         /// <summary>The door key of the weighing screen opens the radial door.</summary>
         [Fact]
         public void TheDoorKeyOfTheWeighingScreenOpensTheDoor()

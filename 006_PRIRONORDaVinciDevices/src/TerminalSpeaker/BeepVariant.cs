@@ -10,6 +10,6 @@ namespace PRIRONOR.DaVinci.Devices.TerminalSpeaker {
         Warning,
         Info,
         Error,
-        BeepBeep
+        BeepBeep = Medium
     }
 }

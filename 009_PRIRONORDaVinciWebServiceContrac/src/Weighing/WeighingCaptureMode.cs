@@ -32,6 +32,6 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.Weighing
     WeightChange = 3,
 
     [MultilineDescription("Standard capture.")]
-    Standard = 4,
+    Standard = Immediate,
   }
 }

@@ -89,7 +89,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.Adjustment
         AdjustmentError = 121,
         WeighingNotAdjustedLegalForTrade = 122,
         WeighingBelowMinOperationalLimit = 123,
-        WeighingAdjusted = 124,
+        WeighingAdjusted = Done,
         WeighingAboveMaxOperationalLimit = 125,
         WaitingForRemoveTestWeight = 126,
         WaitingForPrint = 127,
