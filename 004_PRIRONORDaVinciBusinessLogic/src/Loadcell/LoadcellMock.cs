@@ -1068,9 +1068,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
         {
             try
             {
-                // Only the synchronous gross check can throw here. With a null callback, an
-                // underflow refusal is not reported and the method still returns true.
-                StartTare(null, Initiator.Service);
+                // Only the synchronous gross check can throw here. The load cell answers once the
+                // tare is taken, so the call waits for the queued tare; an underflow refusal is not
+                // reported and the method still returns true.
+                using (var taken = new ManualResetEvent(false))
+                {
+                    StartTare(state => taken.Set(), Initiator.Service);
+                    taken.WaitOne();
+                }
             }
             catch (SpectraException)
             {
@@ -1117,14 +1122,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
 
         public bool ZeroImmediately()
         {
-            ThreadPoolDispatcher.QueueUserWorkItem(() =>
+            // The load cell answers once it has zeroed, so the zero runs on the calling thread.
             {
                 Monitor.Enter(_lockObject);
                 if (HostWeight != null)
                 {
-                    // No initiator is set and there is no pause. The method returns true before
-                    // the queued work has run.
+                    // No initiator is set and there is no pause. A zero clears the tare, as
+                    // StartZero does.
                     _tareTimestamp = DateTime.UtcNow;
+                    _tareValue = null;
 
                     Monitor.Exit(_lockObject);
                     UpdateState(OperatingState.Zeroing, AdjustmentState.None);
@@ -1138,7 +1144,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                 }
 
                 Monitor.Exit(_lockObject);
-            });
+            }
 
             return true;
         }
