@@ -130,5 +130,19 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 Assert.Equal("S L", first.Ask("S 1"));
             }
         }
+
+        [Fact]
+        public void SUAnswersTheStableWeightTITheTareItTookAndZIClearsIt()
+        {
+            using (var client = _terminal.Connect())
+            {
+                Assert.Matches(@"^S S +\d+\.\d+ g$", client.Ask("SU"));
+                var tare = client.Ask("TI");
+                Assert.Matches(@"^TI S +\d+\.\d+ g$", tare);
+                Assert.Equal("TA A" + tare.Substring(4), client.Ask("TA"));
+                Assert.Equal("ZI S", client.Ask("ZI"));
+                Assert.Equal("TA A  0.0000000 g", client.Ask("TA"));
+            }
+        }
     }
 }
