@@ -354,11 +354,6 @@ namespace PRIRONOR.DaVinci.Gui
             ExecuteOnUiThread(nameof(OnWeighingTaskGuiServicePropertyChanged), () =>
             {
                 IsAddResultEnabled = _weighingTaskGuiService.IsAddResultEnabled;
-                if (e.PropertyName == "IsMoreParametersPopupShownOnTaskWorkScreen" && _weighingTaskGuiService.IsMoreParametersPopupShownOnTaskWorkScreen)
-                {
-                    _weighingTaskGuiService.IsMoreParametersPopupShownOnTaskWorkScreen = false;
-                    ShowMoreParameters(areMoreParametersShownDuringTaskStart: false);
-                }
             });
         }
 

@@ -42,6 +42,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices {
         private readonly IWorker _businessWorker;
         private readonly IPermissionService _permissionService;
         private readonly IWeighingProtocolExporter _weighingProtocolExporter;
+        private readonly IMethodSettingsService _methodSettingsService;
         private ISampleChangerWorkflowUiCoordinator _sampleChangerWorkflowUiCoordinator;
         private bool _isMoreParametersPopupShownOnTaskWorkScreen;
         private int? _currentWeighingTaskProcessStep;
@@ -83,6 +84,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices {
             _businessWorker = businessWorker;
             _permissionService = permissionService;
             _weighingProtocolExporter = weighingProtocolExporter;
+            _methodSettingsService = methodSettingsService;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -168,12 +170,15 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices {
         public void CancelTask() {
             var task = _weighingTaskApplicationFacade.CurrentTask;
             if (task != null && IsCancelTaskAllowed) {
-                _businessWorker.DoTask(() => _weighingTaskApplicationFacade.CancelTask(task));
+                _businessWorker.DoTask(() => ServiceLock.Instance.DoSafe(() => _weighingTaskApplicationFacade.CancelAndStartTask()));
             }
         }
 
         public void ShowTaskSettings() {
-            IsMoreParametersPopupShownOnTaskWorkScreen = true;
+            var task = _weighingTaskApplicationFacade.CurrentTask;
+            if (task != null) {
+                _methodSettingsService.RequestStartShowSettingsOperation(task.Method);
+            }
         }
 
         public void CompleteTask() {
