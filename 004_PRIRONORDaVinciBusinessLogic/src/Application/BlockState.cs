@@ -13,6 +13,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Application
         BlockedCalibrationExpired,
         Activated,
         Blocked,
-        Unblocking = 9,
+        Unblocking = Unblocked,
     }
 }
