@@ -28,8 +28,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Application
 
         LabX,
         Busy,
-        Idle,
-        Testing,
+        Idle = User,
+        Testing = 18,
         Standby,
         CalculatingServiceMode,
         GuiInitWait,

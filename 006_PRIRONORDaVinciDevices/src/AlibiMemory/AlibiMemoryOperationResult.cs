@@ -11,6 +11,6 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory
         GeneralError,
 
         OperationRefused,
-        None,
+        None = Success,
     }
 }

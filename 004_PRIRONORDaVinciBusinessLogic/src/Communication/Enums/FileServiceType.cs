@@ -10,7 +10,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Enums
         FileServer,
         LocalFileSystem,
         Default = 7,
-        MeConnect,
+        MeConnect = FileServer,
         Invalid = 10,
     }
 }
