@@ -175,7 +175,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.UserManagement
 
         public bool DeleteGroup(IGroup group)
         {
-            var localGroup = group as LocalGroup;
+            // The screens hand in their working copy of the group, whose name may be edited: a group
+            // is matched by name, as UserManagementValidation does, a new one as the unsaved one.
+            LocalGroup localGroup;
+            lock (_lock)
+            {
+                localGroup = _groups.FirstOrDefault(g => g.Name == group.Name) ?? _groups.FirstOrDefault(g => g.IsNew && group.IsNew);
+            }
+
             if (localGroup == null)
             {
                 throw new ArgumentException("The group does not belong to the local user directory.", "group");
