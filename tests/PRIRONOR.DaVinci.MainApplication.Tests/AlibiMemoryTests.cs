@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace PRIRONOR.DaVinci.MainApplication.Tests
@@ -14,17 +15,25 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         [Fact]
         public void TheAlibiStatusAndRetentionPopupsShowAndStoreAndTheExportGoesToTheFileServer()
         {
-            string output;
-            var views = StartTests.Run(StartTests.MakeTerminalRoot(),
-                "/s:IsLicenseAgreed=true /m:SimulatedBalanceModelDesignation=XPR4002S /s:FileServerEnabled=true /s:FileServerAddress=fileserver /s:FileServerShareName=share", new[]
+            string output, views;
+            try
             {
-                "wait 18", "key LeftFlyIn", "press AlibiMemoryHistoryCommand", "wait 3", "press MoreActionsCommand", "show ContentViewModels Text",
-                "press ContentViewModels[1].Command", "wait 2", "show UsedMemory", "show AlibiMemoryRetentionPeriod", "press CancelCommand",
-                "press MoreActionsCommand", "press ContentViewModels[2].Command", "wait 1", "show IsEnabled", "type AlibiMemoryRetentionPeriod 5000",
-                "show VisibleStatusBar Message", "type AlibiMemoryRetentionPeriod 365", "press ApplyCommand", "wait 1", "press MoreActionsCommand",
-                "press ContentViewModels[1].Command", "wait 2", "show AlibiMemoryRetentionPeriod", "press CancelCommand", "press MoreActionsCommand",
-                "press ContentViewModels[0].Command", "wait 1", "check IsFileServerSelected", "press NextCommand", "wait 5", "quit"
-            }, out output);
+                views = StartTests.Run(StartTests.MakeTerminalRoot(),
+                    "/s:IsLicenseAgreed=true /m:SimulatedBalanceModelDesignation=XPR4002S /s:FileServerEnabled=true /s:FileServerAddress=fileserver /s:FileServerShareName=share", new[]
+                {
+                    "wait 18", "key LeftFlyIn", "press AlibiMemoryHistoryCommand", "wait 3", "press MoreActionsCommand", "show ContentViewModels Text",
+                    "press ContentViewModels[1].Command", "wait 2", "show UsedMemory", "show AlibiMemoryRetentionPeriod", "press CancelCommand",
+                    "press MoreActionsCommand", "press ContentViewModels[2].Command", "wait 1", "show IsEnabled", "type AlibiMemoryRetentionPeriod 5000",
+                    "show VisibleStatusBar Message", "type AlibiMemoryRetentionPeriod 365", "press ApplyCommand", "wait 1", "press MoreActionsCommand",
+                    "press ContentViewModels[1].Command", "wait 2", "show AlibiMemoryRetentionPeriod", "press CancelCommand", "press MoreActionsCommand",
+                    "press ContentViewModels[0].Command", "wait 1", "check IsFileServerSelected", "press NextCommand", "wait 5", "quit"
+                }, out output);
+            }
+            finally
+            {
+                // The /m: setting is kept beside the program for later starts.
+                File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
+            }
 
             Assert.Contains("[show] ContentViewModels 4 Text: PopupTaskMoreActionsDeleteAllAlibiMemoryRecords", views);
             Assert.Contains("[show] UsedMemory: 0 %", views);
