@@ -123,7 +123,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
                 case Database.AdjustmentTrigger.Verification:
                     return AdjustmentTrigger.Verification;
                 default:
-                    throw new ArgumentOutOfRangeException("value");
+                    return LabXValueConverter.ToAdjustmentTrigger(value);
             }
         }
 
