@@ -165,6 +165,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                     return MidlMassUnit.Undefined;
                 case WeightUnit.Milligram:
                     return MidlMassUnit.Milligram;
+                case WeightUnit.Microgram:
+                    return MidlMassUnit.Microgram;
                 case WeightUnit.Gram:
                     return MidlMassUnit.Gram;
                 case WeightUnit.Kilogram:
@@ -191,6 +193,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                     return MidlMassUnit.Momme;
                 case WeightUnit.Tael:
                     return MidlMassUnit.Tael;
+                case WeightUnit.HongKongTael:
+                    return MidlMassUnit.HongKongTael;
+                case WeightUnit.SingaporeTael:
+                    return MidlMassUnit.SingaporeTael;
+                case WeightUnit.TaiwanTael:
+                    return MidlMassUnit.TaiwanTael;
                 case WeightUnit.Baht:
                     return MidlMassUnit.Baht;
                 case WeightUnit.Covan:
@@ -209,6 +217,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                     return MidlMassUnit.Grain;
                 case WeightUnit.Pennyweight:
                     return MidlMassUnit.Pennyweight;
+                case WeightUnit.Custom1:
+                    return MidlMassUnit.Custom1;
                 default:
                     Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
                     throw new ArgumentOutOfRangeException("value");
@@ -244,6 +254,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                     return null;
                 case MidlMassUnit.Milligram:
                     return WeightUnit.Milligram;
+                case MidlMassUnit.Microgram:
+                    return WeightUnit.Microgram;
                 case MidlMassUnit.Gram:
                     return WeightUnit.Gram;
                 case MidlMassUnit.Kilogram:
@@ -270,6 +282,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                     return WeightUnit.Momme;
                 case MidlMassUnit.Tael:
                     return WeightUnit.Tael;
+                case MidlMassUnit.HongKongTael:
+                    return WeightUnit.HongKongTael;
+                case MidlMassUnit.SingaporeTael:
+                    return WeightUnit.SingaporeTael;
+                case MidlMassUnit.TaiwanTael:
+                    return WeightUnit.TaiwanTael;
                 case MidlMassUnit.Baht:
                     return WeightUnit.Baht;
                 case MidlMassUnit.Covan:
@@ -288,6 +306,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                     return WeightUnit.Grain;
                 case MidlMassUnit.Pennyweight:
                     return WeightUnit.Pennyweight;
+                case MidlMassUnit.Custom1:
+                    return WeightUnit.Custom1;
                 default:
                     Log.ErrorFormat("Invalid {0} '{1}' received.", value.GetType().Name, value);
                     throw new ArgumentOutOfRangeException("value");
@@ -463,6 +483,26 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         {
             switch (value)
             {
+                case Readability.Readability1d:
+                    return MidlReadabilitySetting.Readability1d;
+                case Readability.Readability2d:
+                    return MidlReadabilitySetting.Readability2d;
+                case Readability.Readability5d:
+                    return MidlReadabilitySetting.Readability5d;
+                case Readability.Readability10d:
+                    return MidlReadabilitySetting.Readability10d;
+                case Readability.Readability20d:
+                    return MidlReadabilitySetting.Readability20d;
+                case Readability.Readability50d:
+                    return MidlReadabilitySetting.Readability50d;
+                case Readability.Readability100d:
+                    return MidlReadabilitySetting.Readability100d;
+                case Readability.Readability200d:
+                    return MidlReadabilitySetting.Readability200d;
+                case Readability.Readability500d:
+                    return MidlReadabilitySetting.Readability500d;
+                case Readability.Readability1000d:
+                    return MidlReadabilitySetting.Readability1000d;
                 case Readability.max01u:
                     return MidlReadabilitySetting.MINUS_1_MICROGRAMS;
                 case Readability.max1u:
@@ -493,6 +533,26 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         {
             switch (value)
             {
+                case MidlReadabilitySetting.Readability1d:
+                    return Readability.Readability1d;
+                case MidlReadabilitySetting.Readability2d:
+                    return Readability.Readability2d;
+                case MidlReadabilitySetting.Readability5d:
+                    return Readability.Readability5d;
+                case MidlReadabilitySetting.Readability10d:
+                    return Readability.Readability10d;
+                case MidlReadabilitySetting.Readability20d:
+                    return Readability.Readability20d;
+                case MidlReadabilitySetting.Readability50d:
+                    return Readability.Readability50d;
+                case MidlReadabilitySetting.Readability100d:
+                    return Readability.Readability100d;
+                case MidlReadabilitySetting.Readability200d:
+                    return Readability.Readability200d;
+                case MidlReadabilitySetting.Readability500d:
+                    return Readability.Readability500d;
+                case MidlReadabilitySetting.Readability1000d:
+                    return Readability.Readability1000d;
                 case MidlReadabilitySetting.MINUS_1_MICROGRAMS:
                     return Readability.max01u;
                 case MidlReadabilitySetting.ZERO_MICROGRAMS:
@@ -668,6 +728,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         {
             switch (value)
             {
+                case AdjustmentType.Internal:
+                    return MidlAdjustmentType.Internal;
+                case AdjustmentType.External:
+                    return MidlAdjustmentType.External;
                 case AdjustmentType.Abort:
                     return MidlAdjustmentType.Abort;
                 case AdjustmentType.Recalibration:
@@ -734,6 +798,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         {
             switch (adjustmentState)
             {
+                case AdjustmentState.Done:
                 case AdjustmentState.ZeroPointSettingSuccessful:
                 case AdjustmentState.ZeroPointCheckSuccessful:
                     return ZeroingResult.Done;
@@ -766,6 +831,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
         {
             switch (adjustmentState)
             {
+                case AdjustmentState.Done:
+                    return TaringResult.Done;
+
                 case AdjustmentState.TaringSuccessful:
                     return TaringResult.TaringSucceededAndWeightStable;
 

@@ -136,6 +136,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
                 definition.HasStartTime = internalConfiguration.StartTime1.HasValue || internalConfiguration.StartTime2.HasValue || internalConfiguration.StartTime3.HasValue;
                 definition.Weekdays = internalConfiguration.Weekdays;
             }
+            definition.SetStartTimes(internalConfiguration == null ? new TimeSpan[0] : new[] { internalConfiguration.StartTime1, internalConfiguration.StartTime2, internalConfiguration.StartTime3 }
+                .Where(time => time.HasValue).Select(time => time.Value).ToArray());
             return definition;
         }
 
