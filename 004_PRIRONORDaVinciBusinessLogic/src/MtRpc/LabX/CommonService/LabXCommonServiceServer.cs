@@ -101,7 +101,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.CommonService
             });
         }
 
-        [RpcRequestHandler("BusinessWorker")]
+        [RpcRequestHandler("GuiWorker")]
         public void SetLocalization(SetLocalizationRequest parameters)
         {
             InvokeWithLog("SetLocalization", () => string.Format(CultureInfo.InvariantCulture,
