@@ -10,6 +10,6 @@ namespace PRIRONOR.DaVinci.Gui
         RightFlyInContent,
         TopFlyInContent,
         LabXWeighingView,
-        SmartTracArea
+        SmartTracArea = LabXWeighingView
     }
 }
