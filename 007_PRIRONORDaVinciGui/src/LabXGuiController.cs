@@ -1,14 +1,20 @@
 using System;
+using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.Base.Localization;
+using PRIRONOR.DaVinci.BusinessLogic.CommandExecution;
 using PRIRONOR.DaVinci.BusinessLogic.LabXIntegration;
 using PRIRONOR.DaVinci.BusinessLogic.Methods;
 using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX;
 using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService;
 using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.GuiService;
 using PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.ManualOperationService;
+using PRIRONOR.DaVinci.Devices.Loadcell;
+using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
 using PRIRONOR.DaVinci.Devices.TerminalSpeaker;
+using PRIRONOR.DaVinci.Gui.GuiServices.FlyInGuiService;
 using PRIRONOR.DaVinci.Gui.GuiServices.Header;
 using PRIRONOR.DaVinci.Gui.GuiServices.LabX;
+using PRIRONOR.DaVinci.Gui.GuiServices.LevelingAidGuiService;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.DaVinci.Gui.Screens.LabXInterface;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
@@ -20,15 +26,16 @@ namespace PRIRONOR.DaVinci.Gui
 {
 	/// <summary>
 	/// Server side of the LabX GUI service: every LabX window request is routed to the LabX
-	/// window view model of its context (updated with the request, then navigated to), and the
-	/// reply describes the window that was visible before. Requests for DaVinci screens and
-	/// state changes that have no LabX window view model are answered with the reply for the
+	/// window view model of its context (navigated to, then updated with the request), and the
+	/// reply describes the window that was visible before. DaVinci screen requests go to the
+	/// screen's GUI service or overlay and state changes to the header, fly-in, key and weighing
+	/// display services; those without such a service are answered with the reply for the
 	/// currently visible window and otherwise only recorded.
 	/// </summary>
 	/// <remarks>
 	/// Written from its single caller (LabXGuiServiceFactory) and the ILabXGuiServiceServer
-	/// contract; the DaVinci screen requests (test, adjustment, dosing, manual operation, settings,
-	/// wizards) are not routed to screens here.
+	/// contract; the test, adjustment and dosing screens, the dosing position and the PnP device
+	/// wizard have no screen to route to here.
 	/// </remarks>
 	[RpcRequestHandler("GuiWorker")]
 	internal sealed class LabXGuiController : ILabXGuiServiceServer, ILabXGuiStateProvider, IDisposable
@@ -163,12 +170,13 @@ namespace PRIRONOR.DaVinci.Gui
 
 		public ShowLabXWindowReply ShowTestExecutionUI(ShowTestExecutionUIRequest parameters)
 		{
+			LabXGuiContentService.SetTitleInfo(parameters.TitleInfo);
 			return ShowDaVinciWindow("ShowTestExecutionUI", parameters);
 		}
 
 		public ShowLabXWindowReply ShowInclinometerWizard(ShowLabXWindowRequestBase parameters)
 		{
-			return ShowDaVinciWindow("ShowInclinometerWizard", parameters);
+			return ShowOverlay(parameters, () => ServiceLocator.Default.GetInstance<ILevelingAidGuiService>().ShowLevelingAid());
 		}
 
 		public ShowLabXWindowReply ShowPnPDeviceWizard(ShowPnPDeviceWizardRequest parameters)
@@ -178,27 +186,31 @@ namespace PRIRONOR.DaVinci.Gui
 
 		public ShowLabXWindowReply ShowBalanceInfoScreen(ShowLabXWindowRequestBase parameters)
 		{
-			return ShowDaVinciWindow("ShowBalanceInfoScreen", parameters);
+			return ShowOverlay(parameters, () => _navigationRoot.NavigateToContext(ScopeKeys.Overlay, ContextKeys.BalanceInfo, new NavigationTicket(TransitionKeys.SlideInLeft, NavigationTriggerStrategy.Immediately)));
 		}
 
 		public ShowLabXWindowReply ShowSettingsScreen(ShowSettingsScreenRequest parameters)
 		{
-			return ShowDaVinciWindow("ShowSettingsScreen", parameters);
+			return ShowOverlay(parameters, () => ServiceLocator.Default.GetInstance<ISystemSettingsGuiService>().RequestStartShowSettingsOperation(parameters.UserPermissions ?? new Permission[0]));
 		}
 
 		public ShowLabXWindowReply ShowAdjustmentExecutionUI(ShowAdjustmentExecutionUIRequest parameters)
 		{
+			LabXGuiContentService.SetTitleInfo(parameters.TitleInfo);
 			return ShowDaVinciWindow("ShowAdjustmentExecutionUI", parameters);
 		}
 
 		public ShowLabXWindowReply ShowDosingExecutionUI(ShowDosingExecutionUIRequest parameters)
 		{
+			LabXGuiContentService.SetTitleInfo(parameters.TitleInfo);
 			return ShowDaVinciWindow("ShowDosingExecutionUI", parameters);
 		}
 
 		public ShowLabXWindowReply ShowManualOperationScreen(ShowManualOperationScreenRequest parameters)
 		{
-			return ShowDaVinciWindow("ShowManualOperationScreen", parameters);
+			// The operation shows its own screens; cancelling the DaVinci screen cancels it.
+			_manualOperationExecutor.Execute(parameters.Id, parameters.UserPermissions);
+			return _windowTransitionHandler.SetDaVinciWindowVisibleAndGetReplyForPreviousWindow(parameters.WindowId, null, _manualOperationExecutor.Cancel);
 		}
 
 		public ShowLabXWindowReply ShowDosingPositionUI(ShowDosingPositionUIRequest parameters)
@@ -222,33 +234,59 @@ namespace PRIRONOR.DaVinci.Gui
 
 		public void SetTaskState(SetTaskStateRequest parameters)
 		{
-			LogIgnored("SetTaskState");
+			// The task shows on the top fly-in's handle and, with its icon, in the header.
+			ServiceLocator.Default.GetInstance<IFlyInGuiService>().ConfigureTopFlyInHandle(parameters.Text, parameters.Icon, parameters.Animation.ToIconAnimation(), FlyInType.LabX);
+			LabXGuiContentService.SetLabXHeaderIcon(new LabXHeaderIcon(parameters.Icon, parameters.Animation.ToIconAnimation()));
 		}
 
 		public ShowLabXWindowReply SetFlyInState(SetFlyInStateRequest parameters)
 		{
-			LogIgnored("SetFlyInState");
+			// A locked fly-in keeps its state, so the lock is taken off before the state is set.
+			var flyInGuiService = ServiceLocator.Default.GetInstance<IFlyInGuiService>();
+			switch (parameters.FlyInHandle)
+			{
+				case FlyInHandle.Top:
+					flyInGuiService.IsTopFlyInLocked = false;
+					flyInGuiService.TopFlyInState = parameters.FlyInState.ToFlyInState();
+					flyInGuiService.IsTopFlyInLocked = parameters.IsLocked;
+					break;
+				case FlyInHandle.Right:
+					flyInGuiService.IsRightFlyInLocked = false;
+					flyInGuiService.RightFlyInState = parameters.FlyInState.ToRightFlyInState();
+					flyInGuiService.IsRightFlyInLocked = parameters.IsLocked;
+					break;
+				default:
+					flyInGuiService.IsLeftFlyInLocked = false;
+					flyInGuiService.LeftFlyInState = parameters.FlyInState.ToFlyInState();
+					flyInGuiService.IsLeftFlyInLocked = parameters.IsLocked;
+					break;
+			}
+
 			return _windowTransitionHandler.GetReplyForVisibleWindow();
 		}
 
 		public void SetHardKey(SetHardKeyRequest parameters)
 		{
-			LogIgnored("SetHardKey");
+			ServiceLocator.Default.GetInstance<IKeyConfigurator>("KeyConfiguratorLabX").SetKeyMode(parameters.HardKey.ToHardKeyCommand(), parameters.HardKeyFunction.ToKeyMode());
 		}
 
 		public void SetSmartTrac(SetSmartTracRequest parameters)
 		{
-			LogIgnored("SetSmartTrac");
+			var weighingViewModel = (ILabXWeighingViewModel)_navigationRoot.GetContextViewModel(ScopeKeys.LabXContent, ContextKeys.LabXWeighing);
+			LabXWeighingInConfigurationAdapter.ConvertPiecesToCustom1(parameters.SmartTrac);
+			weighingViewModel.Update(parameters.SmartTrac.IsEnabled
+				? new LabXWeighingInConfigurationAdapter(parameters.SmartTrac, ServiceLocator.Default.GetInstance<ILoadcellSettings>().GetCustomUnit(CustomUnit.CustomUnit1))
+				: null);
 		}
 
 		public void DisplaySystemState(DisplaySystemStateRequest parameters)
 		{
-			LogIgnored("DisplaySystemState");
+			LabXGuiContentService.SetSystemState(new LabXSystemState(parameters.Severity.ToSystemStateSeverity(), parameters.InfoCount, parameters.IsButtonVisible));
 		}
 
 		public void SetSmartView(SetSmartViewRequest parameters)
 		{
-			LogIgnored("SetSmartView");
+			_weighingDisplayStandbyController.LabXIsSmartViewStandbyActive = parameters.IsSwitchedOff;
 		}
 
 		public void SetUserInactivityDetectionTime(SetUserInactivityDetectionTimeRequest parameters)
@@ -309,8 +347,8 @@ namespace PRIRONOR.DaVinci.Gui
 
 		/// <summary>
 		/// The reply is taken for the previously visible window before the view model is updated
-		/// (the same view model may be shown again), then the context is navigated to and the
-		/// window shows its views.
+		/// (the same view model may be shown again); the context is entered first, since the view
+		/// models make their parts on entering, then updated, and the window shows its views.
 		/// </summary>
 		private ShowLabXWindowReply ShowLabXWindow<TRequest>(string scopeKey, string contextKey, TRequest request)
 			where TRequest : ShowLabXWindowRequestBase
@@ -328,10 +366,28 @@ namespace PRIRONOR.DaVinci.Gui
 			}
 
 			ShowLabXWindowReply reply = _windowTransitionHandler.SetLabXWindowVisibleAndGetReplyForPreviousWindow(viewModel);
-			viewModel.Update(request);
+			LabXGuiContentService.SetIsSystemStateEnabled(!request.HideSystemStatus);
 			_navigationRoot.NavigateToContext(scopeKey, contextKey);
+			viewModel.Update(request);
 			viewModel.Show(new NavigationTicket());
 			return reply;
+		}
+
+		/// <summary>
+		/// A DaVinci screen shown in the overlay: the previous DaVinci screen is left before it
+		/// shows, and a later LabX window or CancelDaVinciScreen leaves it.
+		/// </summary>
+		private ShowLabXWindowReply ShowOverlay(ShowLabXWindowRequestBase request, Action show)
+		{
+			ShowLabXWindowReply reply = _windowTransitionHandler.SetDaVinciWindowVisibleAndGetReplyForPreviousWindow(
+				request.WindowId, ScopeKeys.Overlay, () => _navigationRoot.LeaveContext(ScopeKeys.Overlay));
+			show();
+			return reply;
+		}
+
+		private static ILabXGuiContentService LabXGuiContentService
+		{
+			get { return ServiceLocator.Default.GetInstance<ILabXGuiContentService>(); }
 		}
 
 		private ShowLabXWindowReply ShowDaVinciWindow(string requestName, ShowLabXWindowRequestBase request)
