@@ -4,11 +4,17 @@
 // password the terminal sends), reads the terminal and balance information, reads a weight, runs an interval
 // weighing as its task (every n-th load-cell sample, --sample-rate) and reads the task's result, then
 // disconnects. It prints each answer as the terminal gives it, or the error the terminal refused the call with;
-// it holds no answers of its own.
+// it holds no answers of its own. With --call it makes the calls given instead of the reads and the task:
+// <Service>.<Call> (Common, Data, Weighing, Gui) and the request's properties as Name=Value (enum names, numbers,
+// texts, a GUID, lists separated by commas, Part.Name for a part of the request), then prints the notifications
+// that arrive within --task-seconds.
 //
 //   mono LabXHost.exe <host> <port> [--user <name>] [--login-wait <seconds>] [--task-seconds <seconds>] [--sample-rate <n>]
+//       [--call <Service>.<Call> [<Name>=<Value> ...]] ...
 using System;
 using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
@@ -58,6 +64,19 @@ namespace LabXHost
                     }
                 }
 
+                if (Array.IndexOf(args, "--call") >= 0)
+                {
+                    for (int i = Array.IndexOf(args, "--call"); i >= 0; i = Array.IndexOf(args, "--call", i + 1))
+                    {
+                        string[] values = args.Skip(i + 2).TakeWhile(a => !a.StartsWith("--", StringComparison.Ordinal)).ToArray();
+                        Call(args[i + 1], () => MakeCall(labX, args[i + 1], values));
+                        labX.Await(string.Empty, TimeSpan.FromSeconds(taskSeconds), Print);
+                    }
+
+                    Console.WriteLine("disconnected");
+                    return _refusals == 0 ? 0 : 1;
+                }
+
                 Call("GetInstrumentInfo", () => labX.Common.GetInstrumentInfo());
                 Call("GetBalanceProperties", () => labX.Data.GetBalanceProperties());
 
@@ -101,6 +120,69 @@ namespace LabXHost
                 Console.WriteLine("{0}: refused {1} ({2})", name, e.Message, e.GetType().Name);
                 return false;
             }
+            catch (DispatchingException e)
+            {
+                _refusals++;
+                Console.WriteLine("{0}: failed on the terminal ({1})", name, e.GetType().Name);
+                return false;
+            }
+        }
+
+        /// <summary>Calls &lt;Service&gt;.&lt;Call&gt; through the service's proxy with a request made of the values.</summary>
+        private static ICustomSerializable MakeCall(LabXClient labX, string call, string[] values)
+        {
+            string[] names = call.Split('.');
+            object proxy = typeof(LabXClient).GetProperty(names[0]).GetValue(labX, null);
+            MethodInfo method = proxy.GetType().GetInterfaces().SelectMany(t => t.GetMethods())
+                .Where(m => m.Name == names[1]).OrderBy(m => m.GetParameters().Length).First();
+            object[] arguments = method.GetParameters().Select(p => Activator.CreateInstance(p.ParameterType)).ToArray();
+            foreach (string value in values)
+            {
+                int equals = value.IndexOf('=');
+                object target = arguments[0];
+                string[] path = value.Substring(0, equals).Split('.');
+                for (int part = 0; part < path.Length - 1; part++)
+                {
+                    PropertyInfo partProperty = target.GetType().GetProperty(path[part]);
+                    object next = partProperty.GetValue(target, null) ?? Activator.CreateInstance(partProperty.PropertyType);
+                    partProperty.SetValue(target, next, null);
+                    target = next;
+                }
+
+                PropertyInfo property = target.GetType().GetProperty(path[path.Length - 1]);
+                property.SetValue(target, Parse(property.PropertyType, value.Substring(equals + 1)), null);
+            }
+
+            try
+            {
+                return (ICustomSerializable)method.Invoke(proxy, arguments);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        private static object Parse(Type type, string text)
+        {
+            if (type.IsArray)
+            {
+                string[] items = text.Split(',');
+                Array array = Array.CreateInstance(type.GetElementType(), items.Length);
+                for (int i = 0; i < items.Length; i++)
+                {
+                    array.SetValue(Parse(type.GetElementType(), items[i]), i);
+                }
+
+                return array;
+            }
+
+            if (type == typeof(RpcGuid))
+            {
+                return new RpcGuid { GuidBytes = Encoding.ASCII.GetBytes(Guid.Parse(text).ToString("N")) };
+            }
+
+            return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 
         private static void Print(Notification notification)
