@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
 using LabXHost;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
@@ -18,11 +19,13 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
     {
         private readonly Process _process;
         private readonly int _port = StartTests.FreePort();
+        private readonly StringBuilder _screen = new StringBuilder();
 
         public LabXTerminal()
         {
             string root = StartTests.MakeTerminalRoot();
             _process = StartTests.Start(root, "/s:IsLicenseAgreed=true /s:LabXMode=1 /s:LabXServicePort=" + _port);
+            _process.ErrorDataReceived += (sender, e) => { lock (_screen) _screen.AppendLine(e.Data); };
             _process.BeginOutputReadLine();
             _process.BeginErrorReadLine();
         }
@@ -47,6 +50,17 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                     Thread.Sleep(500);
                 }
             }
+        }
+
+        /// <summary>Types a line on the screen (none for null) and waits until the screen shows the text.</summary>
+        public bool Shows(string line, string text)
+        {
+            if (line != null)
+            {
+                _process.StandardInput.WriteLine(line);
+            }
+
+            return SpinWait.SpinUntil(() => { lock (_screen) return _screen.ToString().Contains(text); }, 30000);
         }
 
         public void Dispose()
