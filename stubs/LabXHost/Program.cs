@@ -6,8 +6,8 @@
 // disconnects. It prints each answer as the terminal gives it, or the error the terminal refused the call with;
 // it holds no answers of its own. With --call it makes the calls given instead of the reads and the task:
 // <Service>.<Call> (Common, Data, Weighing, Gui) and the request's properties as Name=Value (enum names, numbers,
-// texts, a GUID, lists separated by commas, Part.Name for a part of the request), then prints the notifications
-// that arrive within --task-seconds.
+// texts, a GUID, lists separated by commas, Part.Name for a part of the request, Part=Type for a part of that
+// contract type), then prints the notifications that arrive within --task-seconds.
 //
 //   mono LabXHost.exe <host> <port> [--user <name>] [--login-wait <seconds>] [--task-seconds <seconds>] [--sample-rate <n>]
 //       [--call <Service>.<Call> [<Name>=<Value> ...]] ...
@@ -180,6 +180,13 @@ namespace LabXHost
             if (type == typeof(RpcGuid))
             {
                 return new RpcGuid { GuidBytes = Encoding.ASCII.GetBytes(Guid.Parse(text).ToString("N")) };
+            }
+
+            // A part of the request given by its contract type's name, e.g. Content=LabXPropertyEditor.
+            Type part = type.Assembly.GetType(type.Namespace + "." + text);
+            if (part != null && type.IsAssignableFrom(part))
+            {
+                return Activator.CreateInstance(part);
             }
 
             return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
