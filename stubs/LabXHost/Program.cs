@@ -29,7 +29,7 @@ namespace LabXHost
         {
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: LabXHost.exe <host> <port> [--user <name>] [--login-wait <seconds>] [--task-seconds <seconds>] [--sample-rate <n>]");
+                Console.Error.WriteLine("usage: LabXHost.exe <host> <port> [--user <name>] [--login-wait <seconds>] [--task-seconds <seconds>] [--sample-rate <n>] [--call <Service>.<Call> [<Name>=<Value> ...]] ...");
                 return 2;
             }
 
