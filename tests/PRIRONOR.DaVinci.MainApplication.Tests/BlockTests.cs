@@ -1,3 +1,4 @@
+using PRIRONOR.DaVinci.BusinessLogic.Application;
 using Xunit;
 
 namespace PRIRONOR.DaVinci.MainApplication.Tests
@@ -14,21 +15,21 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         {
             string root = StartTests.MakeTerminalRoot();
             string output;
-            string views = StartTests.Run(root, "/s:DlcConfigured=false /s:IsLicenseAgreed=true", new[]
+            string views = StartTests.Run(root, "/s:IsLicenseAgreed=true", new[]
             {
-                "key LeftFlyIn", "press BlockCommand", "press ConfirmCommand", "wait 8",
+                "wait 15", "key LeftFlyIn", "press BlockCommand", "press ConfirmCommand", "wait 8",
                 "press ShowSystemMessagesCommand", "press ClosePopupCommand",
                 "press UnblockCommand", "press ConfirmCommand", "wait 2", "show SystemMessageCount", "quit",
             }, out output);
 
-            Assert.Contains("Block state changed from Unblocked to BlockedManually.", output);
+            Assert.Contains("Block state changed from " + BlockState.Unblocked + " to BlockedManually.", output);
             Assert.Contains("[view] MainPageSystemMessage: PRIRONOR.DaVinci.Gui.PopupBalanceBlockNotificationView", views);
             Assert.Contains("[view] MainPageDialog: PRIRONOR.DaVinci.Gui.PopupUnblockView", views);
-            Assert.Contains("Block state changed from BlockedManually to Unblocked.", output);
+            Assert.Contains("Block state changed from BlockedManually to " + BlockState.Unblocked + ".", output);
             Assert.Contains("[show] SystemMessageCount: 0", views);
 
             views = StartTests.Run(root, string.Empty, new[] { "show SystemMessageCount", "quit" }, out output);
-            Assert.Contains("BlockState Unblocked", output);
+            Assert.Contains("BlockState " + BlockState.Unblocked, output);
             Assert.Contains("[show] SystemMessageCount: 0", views);
         }
     }

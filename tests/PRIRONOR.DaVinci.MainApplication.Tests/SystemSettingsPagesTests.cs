@@ -60,8 +60,9 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 
             Assert.Contains("[show] DoorKeyLeftAction: GlobalDoorAutomationActionToggleLeft", first);
             var afterSave = first.Substring(first.IndexOf("UPDATE \"AutomaticDoorSettingsEntity\""));
-            Assert.Contains("Radial: Open (", afterSave);
-            Assert.DoesNotContain("Radial: Closing", afterSave);
+            // The one (radial) door's updates; its identifier shares its number with the names the draft-shield contract joins.
+            Assert.Matches(@"OnDoorStatusUpdate: \w+: Open \(", afterSave);
+            Assert.DoesNotMatch(@"OnDoorStatusUpdate: \w+: Closing", afterSave);
             Assert.Contains("[show] DoorKeyLeftAction: GlobalDoorAutomationActionNoAction", second);
         }
 
