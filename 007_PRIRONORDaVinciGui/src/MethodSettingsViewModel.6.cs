@@ -442,6 +442,11 @@ namespace PRIRONOR.DaVinci.Gui
                     selectableMethodType = SelectableMethodType.Sqc;
                     break;
 
+                case MethodType.PieceCounting:
+                    SpecificConfigurationViewModel = null;
+                    selectableMethodType = SelectableMethodType.PieceCounting;
+                    break;
+
                 case MethodType.IntervalWeighing:
                     SpecificConfigurationViewModel = new MethodSettingsIntervalWeighingViewModel(Method as IIntervalWeighingMethod);
                     selectableMethodType = SelectableMethodType.IntervalWeighing;

@@ -24,10 +24,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
     /// </summary>
     Sqc,
     AdHoc,
-    AutomatedDosingPredefinedItems,
-    SimpleFormulationPredefinedItems,
-    SolutionPredefinedItems,
-    Weighing,
-    WeighingPredefinedItems,
+    AutomatedDosingPredefinedItems = AutomatedDosingWithTemplates,
+    SimpleFormulationPredefinedItems = SimpleFormulationWithTemplates,
+    SolutionPredefinedItems = SolutionWithTemplates,
+    Weighing = GeneralWeighing,
+    WeighingPredefinedItems = GeneralWeighingWithTemplates,
   }
 }

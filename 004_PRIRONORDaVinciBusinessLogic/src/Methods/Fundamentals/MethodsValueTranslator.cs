@@ -21,12 +21,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         {
             // The key takes the member name, e.g. a member named Standard gives
             // "{MethodTypeNameStandard}".
-            return LocalizationHelper.Translate("{MethodTypeName"+methodType+"}");
+            return LocalizationHelper.Translate("{MethodTypeName"+ValueTranslator.DeclaredName(methodType)+"}");
         }
 
         public static string Translate(IdentifierSuffix identifierSuffix)
         {
-            return LocalizationHelper.Translate("{MethodSettingsIdMode" + identifierSuffix + "}");
+            return LocalizationHelper.Translate("{MethodSettingsIdMode" + ValueTranslator.DeclaredName(identifierSuffix) + "}");
         }
 
         public static string Translate(this IdentifierRfidTagField identifierRfidTagField)

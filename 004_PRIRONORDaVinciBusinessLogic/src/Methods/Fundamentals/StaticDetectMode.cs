@@ -14,8 +14,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// StaticDetect-Mode is enabled.
         /// </summary>
         Enabled = 1,
-        Automatic = 2,
-        Manual = 3,
-        UseDischargerResistivePattern = 4,
+        Automatic = Enabled,
+        Manual = Disabled,
+        UseDischargerResistivePattern = Enabled,
     }
 }
