@@ -24,6 +24,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
 
     // A quantos backend module needs to be available, but is not.
     RequiredQuantosModuleNotAvailable,
-    QuantosPortNotAvailable,
+    QuantosPortNotAvailable = RequiredQuantosModuleNotAvailable,
   }
 }
