@@ -22,11 +22,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         }
 
         /// <summary>
-        /// Tolerances are given in one of the display units of the method or in percent.
+        /// Tolerances are given in one of the display units of the method or in percent; the custom
+        /// unit only where the method defines it.
         /// </summary>
         private IEnumerable<WeightUnit> BuildToleranceUnits()
         {
-            return AvailableDisplayUnits.Concat(new[] { WeightUnit.Percent }).Distinct();
+            return AvailableDisplayUnits.Where(unit => unit != WeightUnit.Custom1 || CurrentCustomUnitDefinition != null)
+                .Concat(new[] { WeightUnit.Percent }).Distinct();
         }
     }
 }

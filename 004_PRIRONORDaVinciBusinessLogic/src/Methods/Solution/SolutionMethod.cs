@@ -968,13 +968,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
 
         protected override IEnumerable<WeightUnit> BuildDisplayUnits()
         {
-            // The two AUS units are never offered as display or info units for this method.
-            return base.BuildDisplayUnits().Where(u => u != WeightUnit.AUS_Kt && u != WeightUnit.AUS_mt);
+            // The two custom units are never offered as display or info units for this method (it defines none).
+            return base.BuildDisplayUnits().Where(u => u != WeightUnit.Custom1 && u != WeightUnit.Custom2);
         }
 
         protected override IEnumerable<WeightUnit> BuildInfoUnits()
         {
-            return base.BuildInfoUnits().Where(u => u != WeightUnit.AUS_Kt && u != WeightUnit.AUS_mt);
+            return base.BuildInfoUnits().Where(u => u != WeightUnit.Custom1 && u != WeightUnit.Custom2);
         }
 
         /// <summary>
