@@ -21,9 +21,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         /// Solute weight source is defined manual
         /// </summary>
         Manual,
-        ByDifference,
-        Dosed,
-        Measured,
+        ByDifference = Manual,
+        Dosed = Automated,
+        Measured = Manual,
     }
 
     /// <summary>
@@ -40,12 +40,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         /// this will be a new kind of formula with a calculation without purity correction
         /// </summary>
         DilutedStockSolution = 1,
-        Stock = 2,
-        Default = 3,
-        Molar = 4,
-        Dilution = 5,
-        DirectInput = 6,
-        PureSolvent = 7,
+        Stock = DilutedStockSolution,
+        Default = Solution,
+        Molar = Solution,
+        Dilution = DilutedStockSolution,
+        DirectInput = Solution,
+        PureSolvent = DilutedStockSolution,
     }
 
     /// <summary>

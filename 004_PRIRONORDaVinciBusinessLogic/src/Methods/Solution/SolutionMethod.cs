@@ -188,10 +188,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         private void CreateRfidTagFieldConfiguration()
         {
             // Int5, Int6 and Int7 hold the tag field used for result identifiers 1 to 3. Missing
-            // values fall back to Substance.
-            IdentifierRfidTagField resultId1RfidTagField = (IdentifierRfidTagField?)Entity.Int5 ?? IdentifierRfidTagField.Substance;
-            IdentifierRfidTagField resultId2RfidTagField = (IdentifierRfidTagField?)Entity.Int6 ?? IdentifierRfidTagField.Substance;
-            IdentifierRfidTagField resultId3RfidTagField = (IdentifierRfidTagField?)Entity.Int7 ?? IdentifierRfidTagField.Substance;
+            // values fall back to the solute substance, the first of the fields a solution offers.
+            IdentifierRfidTagField resultId1RfidTagField = (IdentifierRfidTagField?)Entity.Int5 ?? IdentifierRfidTagField.SoluteSubstance;
+            IdentifierRfidTagField resultId2RfidTagField = (IdentifierRfidTagField?)Entity.Int6 ?? IdentifierRfidTagField.SoluteSubstance;
+            IdentifierRfidTagField resultId3RfidTagField = (IdentifierRfidTagField?)Entity.Int7 ?? IdentifierRfidTagField.SoluteSubstance;
             _rfidTagFieldConfiguration = new RfidTagFieldConfiguration(AvailableRfidTagFields, resultId1RfidTagField, resultId2RfidTagField, resultId3RfidTagField);
         }
         #endregion
