@@ -113,14 +113,21 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         [Fact]
         public void ASolutionTaskOnTheQ3ModelTakesItsTargetValuesAndGoesOn()
         {
-            string output;
-            var views = StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\"",
-                new[] { "wait 18" }.Concat(MakeMethod(5, "Brine prep")).Concat(new[]
-                {
-                    "key TopFlyIn", "select Methods 1", "press StartTaskCommand", "wait 5", "type TargetWeightSolution.ValueText 2", "type TargetConcentration.ValueText 10",
-                    "wait 1", "press AddResultCommand", "wait 3", "key RightFlyIn", "show TaskProtocolWeighingItemEntryDetailsViewModel.TargetWeight", "quit"
-                }).ToArray(), out output);
-            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
+            string output, views;
+            try
+            {
+                views = StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\"",
+                    new[] { "wait 18" }.Concat(MakeMethod(5, "Brine prep")).Concat(new[]
+                    {
+                        "key TopFlyIn", "select Methods 1", "press StartTaskCommand", "wait 5", "type TargetWeightSolution.ValueText 2", "type TargetConcentration.ValueText 10",
+                        "wait 1", "press AddResultCommand", "wait 3", "key RightFlyIn", "show TaskProtocolWeighingItemEntryDetailsViewModel.TargetWeight", "quit"
+                    }).ToArray(), out output);
+            }
+            finally
+            {
+                // The model is kept beside the program for later starts (as DosingJobListTests does, it is dropped).
+                File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
+            }
 
             Assert.Contains("Start task of method Brine prep", output);
             Assert.Contains("[show] TaskProtocolWeighingItemEntryDetailsViewModel.TargetWeight: 2 g", views);
