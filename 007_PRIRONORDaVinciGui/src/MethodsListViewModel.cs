@@ -1072,7 +1072,7 @@ namespace PRIRONOR.DaVinci.Gui
       using (new LockScope(ServiceLock.Instance))
       {
         // The callback's thread is not assumed, so its GUI work is posted to the GUI worker. The
-        // fly-in is hidden only on success. A missing dosing port shows its message. Any other
+        // fly-in is hidden only on success. A missing Quantos module shows its message. Any other
         // prevention reason shows nothing.
         _weighingTaskApplicationFacade.StartTask(selectedMethod, startTaskPreventionReason =>
         {
