@@ -75,12 +75,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         }
 
         /// <summary>
-        /// Raised when a step has been executed, with the step and its error.
+        /// Raised when a step executed without a result callback has been executed, with the step and its error.
         /// </summary>
         public event EventHandler<TestStepExecutedEventArgs> TestStepExecuted;
 
         /// <summary>
-        /// Raised when a step starts executing.
+        /// Raised when a step starts executing without a user's confirmation.
         /// </summary>
         public event EventHandler TestStepExecuting;
 
@@ -734,11 +734,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         /// </summary>
         public virtual void ConfirmStep(Action<BaseRoutineTestStep, TestStepError> resultCallback)
         {
-            ExecuteStep(resultCallback);
+            CaptureStepResult(resultCallback);
         }
 
+        /// <summary>
+        /// Executes the executing step without a user's confirmation (a trigger, an automation);
+        /// it is reported as executing.
+        /// </summary>
         protected void ExecuteStep(Action<BaseRoutineTestStep, TestStepError> resultCallback)
         {
+            TestStepExecuting?.Invoke(this, EventArgs.Empty);
             CaptureStepResult(resultCallback);
         }
 
@@ -774,10 +779,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 stepError = TestStepError.None;
             }
 
-            OnTestStepExecuted(new TestStepExecutedEventArgs(testStep, stepError));
             if (resultCallback != null)
             {
                 resultCallback(testStep, stepError);
+            }
+            else
+            {
+                OnTestStepExecuted(new TestStepExecutedEventArgs(testStep, stepError));
             }
 
             if (stepError != TestStepError.None)
@@ -830,12 +838,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             {
                 newStep.PropertyChanged += ExecutingStepPropertyChanged;
                 StartStepExecution(newStep, oldStep);
-
-                var handler = TestStepExecuting;
-                if (handler != null)
-                {
-                    handler(this, EventArgs.Empty);
-                }
             }
         }
 
