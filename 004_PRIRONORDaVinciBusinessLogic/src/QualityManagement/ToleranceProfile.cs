@@ -124,8 +124,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement
         /// Only these units can be chosen as display units for a profile. A new profile starts with
         /// all of them allowed.
         /// </summary>
+        // The allowed units are a 32-bit mask: the values from 32 on (names appended to WeightUnit
+        // for other callers) are no units of a profile and would stand for the bit of another unit.
         private static readonly WeightUnit[] PossibleUnitsList = EnumHelper.GetValues<WeightUnit>()
-                                                                           .Where(u => u != WeightUnit.None
+                                                                           .Where(u => (int)u < 32
+                                                                                       && u != WeightUnit.None
                                                                                        && u != WeightUnit.Pieces
                                                                                        && u != WeightUnit.Percent
                                                                                        && u != WeightUnit.Unknown)
@@ -1035,7 +1038,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement
         {
             // This is the inverse of ConvertWeightUnitsToFlags. Bits that match no WeightUnit
             // value are dropped, and the result follows enum order, not the original order.
-            return EnumHelper.GetValues<WeightUnit>().Where(unit => ((flags & (1 << (int)unit)) != 0)).ToArray();
+            return EnumHelper.GetValues<WeightUnit>().Where(unit => (int)unit < 32 && ((flags & (1 << (int)unit)) != 0)).ToArray();
         }
 
         public bool IsGwpRelevant

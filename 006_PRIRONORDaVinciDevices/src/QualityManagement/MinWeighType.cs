@@ -33,7 +33,7 @@ namespace PRIRONOR.DaVinci.Devices.QualityManagement {
         FixedStaticExternalUnknownMethod,
         FixedDynamic,
         DynamicUser,
-        None,
-        Off,
+        None = User,
+        Off = User,
     }
 }
