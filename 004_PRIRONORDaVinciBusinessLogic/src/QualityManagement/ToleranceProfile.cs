@@ -124,11 +124,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement
         /// Only these units can be chosen as display units for a profile. A new profile starts with
         /// all of them allowed.
         /// </summary>
-        // The allowed units are a 32-bit mask: the values from 32 on (names appended to WeightUnit
-        // for other callers) are no units of a profile and would stand for the bit of another unit.
         private static readonly WeightUnit[] PossibleUnitsList = EnumHelper.GetValues<WeightUnit>()
-                                                                           .Where(u => (int)u < 32
-                                                                                       && u != WeightUnit.None
+                                                                           .Where(u => u != WeightUnit.None
                                                                                        && u != WeightUnit.Pieces
                                                                                        && u != WeightUnit.Percent
                                                                                        && u != WeightUnit.Unknown)
@@ -1027,11 +1024,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement
             }
         }
 
+        // The mask has a bit for each unit below 32; the values from 32 on (names appended to
+        // WeightUnit for other callers) have none and would stand for the bit of another unit.
         public static int ConvertWeightUnitsToFlags(IEnumerable<WeightUnit> units)
         {
             return units == null
                        ? 0
-                       : units.Aggregate(0, (current, unit) => current | (1 << ((int)unit)));
+                       : units.Where(unit => (int)unit < 32).Aggregate(0, (current, unit) => current | (1 << ((int)unit)));
         }
 
         public static WeightUnit[] ConvertWeightUnitsFromFlags(int flags)
