@@ -478,6 +478,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 case RoutineTestType.Eccentricity:
                     test = new EccentricityTest(entity, steps, false, false);
                     break;
+                case RoutineTestType.RepeatabilityTestWithDosingAutomation:
+                    test = new RepeatabilityTestWithDosingAutomation(entity, steps, false, false);
+                    break;
                 default:
                     throw new ArgumentOutOfRangeException("entity", "Unknown routine test type: " + entity.TestType);
             }
