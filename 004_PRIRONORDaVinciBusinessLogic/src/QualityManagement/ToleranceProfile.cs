@@ -1024,18 +1024,20 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement
             }
         }
 
+        // The mask has a bit for each unit below 32; the values from 32 on (names appended to
+        // WeightUnit for other callers) have none and would stand for the bit of another unit.
         public static int ConvertWeightUnitsToFlags(IEnumerable<WeightUnit> units)
         {
             return units == null
                        ? 0
-                       : units.Aggregate(0, (current, unit) => current | (1 << ((int)unit)));
+                       : units.Where(unit => (int)unit < 32).Aggregate(0, (current, unit) => current | (1 << ((int)unit)));
         }
 
         public static WeightUnit[] ConvertWeightUnitsFromFlags(int flags)
         {
             // This is the inverse of ConvertWeightUnitsToFlags. Bits that match no WeightUnit
             // value are dropped, and the result follows enum order, not the original order.
-            return EnumHelper.GetValues<WeightUnit>().Where(unit => ((flags & (1 << (int)unit)) != 0)).ToArray();
+            return EnumHelper.GetValues<WeightUnit>().Where(unit => (int)unit < 32 && ((flags & (1 << (int)unit)) != 0)).ToArray();
         }
 
         public bool IsGwpRelevant
