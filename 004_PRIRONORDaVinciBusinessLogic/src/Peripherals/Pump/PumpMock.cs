@@ -17,7 +17,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Pump
     /// release timers complete commands, and the hold timer releases pressure after the hold
     /// duration.
     /// </summary>
-    public class PumpMock : Peripheral, IPump
+    public class PumpMock : Peripheral, IPump, IUsbPeripheral
     {
         /// <summary>
         /// The ramp takes the same 3000 ms, so pressure reaches its target near when the command
