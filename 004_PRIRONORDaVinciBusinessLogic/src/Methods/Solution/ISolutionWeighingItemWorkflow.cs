@@ -92,7 +92,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         DosingSoluteWithWaitingRepWeighing = 21,
         FinalizingByMovingBalanceToPosition = 22,
         PendingSoluteDosingSettledWeight = 23,
-        PressStartAndThenPlacePowderVessel = 24,
+        PressStartAndThenPlacePowderVessel = WaitingForManualWeighingContainerPlacedConfirmation,
         RepeatingSoluteWeighing = 25,
         ResumingSoluteDosing = 26,
         StartingContinuousSoluteDosing = 27,
