@@ -134,6 +134,48 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.Contains("state changed from WaitingForSettingsConfirmation to WaitingForSolventHead", output);
         }
 
+        /// <summary>
+        /// A solution method on the XPR205 (Q3) model with a liquid head (type QL, "Water") in the dosing module and a USB
+        /// pump plugged (its wizard is run through): started, the task asks to place the container for the solute weighed
+        /// by hand; the head is the liquid head the task needs, but without the maker's password for its tag the task
+        /// info shows its data as invalid, so the task goes no further.
+        /// </summary>
+        [Fact]
+        public void ASolutionTaskOnTheQ3ModelWithALiquidHeadAndAPumpAsksToPlaceTheContainer()
+        {
+            var root = StartTests.MakeTerminalRoot();
+            Func<float, byte[]> swapped = v => { var b = BitConverter.GetBytes(v); return new[] { b[1], b[0], b[3], b[2] }; };
+            var tag = new byte[256];
+            Action<int, byte[]> put = (address, bytes) => bytes.CopyTo(tag, address);
+            put(0, new byte[] { 0x21, 0x43, 0x65, 0x87, 0, 0, 0, 0, 1, 1, 1, 1, 1 });
+            put(17, System.Text.Encoding.ASCII.GetBytes("QL001  "));
+            put(67, System.Text.Encoding.ASCII.GetBytes("Water".PadRight(35)));
+            put(122, System.Text.Encoding.ASCII.GetBytes(new string(' ', 75)));
+            put(102, swapped(500f));
+            put(226, swapped(0.5f));
+            File.WriteAllLines(Path.Combine(root, "Hitag_liquid.txt"), Enumerable.Range(0, 64).Select(line => string.Concat(tag.Skip(line * 4).Take(4).Select(b => "0x" + b.ToString("X2") + ", "))));
+            File.WriteAllText(Path.Combine(root, "COM8"), string.Empty);
+
+            string output, views;
+            try
+            {
+                views = StartTests.Run(root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + Path.Combine(root, "Hitag_liquid.txt"),
+                    new[] { "wait 30", "press NextCommand", "wait 2", "press ConfirmCommand", "wait 2", "press ExitCommand", "wait 2" }.Concat(MakeMethod(5, "Brine prep")).Concat(new[]
+                    {
+                        "key TopFlyIn", "select Methods 1", "press StartTaskCommand", "wait 5", "type TargetWeightSolution.ValueText 2", "type TargetConcentration.ValueText 10",
+                        "wait 1", "press AddResultCommand", "wait 5", "show ShowPlaceContainerAndTareInstruction", "show IsDosingHeadInvalidIconVisible", "quit"
+                    }).ToArray(), out output, "COM8:=0EB8:2107:PU0001");
+            }
+            finally
+            {
+                File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
+            }
+
+            Assert.Contains("state changed from WaitingForSettingsConfirmation to WaitingForManualWeighingContainerPlacedConfirmation", output);
+            Assert.Contains("[show] ShowPlaceContainerAndTareInstruction: true", views);
+            Assert.Contains("[show] IsDosingHeadInvalidIconVisible: true", views);
+        }
+
         /// <summary>A solution method started on the XPR6U, which has no dosing module, shows the Quantos message.</summary>
         [Fact]
         public void ASolutionTaskWithoutADosingModuleShowsTheQuantosMessage()
