@@ -140,6 +140,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             weightTestStep.NominalWeight = weight;
 
             weightTestStep.AreInternalWeightsUsed = true;
+            weightTestStep.WeightClass = WeightClass.Own;
 
             Guid weightId = Guid.NewGuid();
             // A transient weight whose actual value equals its nominal value. The measured
@@ -148,7 +149,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             testWeight.Name = "InternalWeight";
             testWeight.NominalWeight = weight;
             testWeight.NominalWeightUnit = unit;
-            testWeight.WeightClass = WeightClass.None;
+            testWeight.WeightClass = WeightClass.Own;
             testWeight.ActualWeight = weight;
             testWeight.ActualWeightUnit = unit;
             testWeight.NextCalibrationDate = DateTime.Now.Date;
