@@ -19,6 +19,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.OperationController
 
         // Not resolved yet (the state a request has while it is accepted); the web service logout names it so.
         Unresolved = Accepted,
+        // Not executed (yet): the routine test facade waits for the request's final state.
+        NotExecutable = Accepted,
         RequestCancelled = 7,
         Dequeued = 9,
         Start = 11,

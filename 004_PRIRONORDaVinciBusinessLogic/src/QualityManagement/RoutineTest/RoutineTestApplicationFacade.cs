@@ -92,7 +92,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         /// </summary>
         private void RoutineTestOperationOnStart(IRoutineTestOperation routineTestOperation, RequestState state, Action<bool> startedCallback)
         {
-            if (state == RequestState.AbortedPrecondition)
+            if (state == RequestState.NotExecutable)
             {
                 return;
             }
