@@ -63,6 +63,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             : base(entity.ThrowIfNull("entity"))
         {
             IsTransient = isTransient;
+            if (initDefaults)
+            {
+                // A new test starts enabled.
+                Entity.IsEnabled = true;
+            }
+
             UseWeightTrigger = true;
             _executionState = RoutineTestExecutionState.NotExecuting;
             _testSteps = steps == null
@@ -688,7 +694,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
         /// <summary>
         /// Opens the result record and starts with the first step once the execution is
-        /// prepared. Returns false, and changes nothing, while the test executes or when it is
+        /// prepared (an unattended test shows its first step at once and executes it once
+        /// prepared). Returns false, and changes nothing, while the test executes or when it is
         /// not configured.
         /// </summary>
         internal virtual bool Start(RoutineTestTrigger trigger, IRoutineTestExecutionSupport routineTestExecutionSupport)
@@ -718,12 +725,24 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             Logger.InfoFormat(CultureInfo.InvariantCulture, "Routine test '{0}' started ({1}).", Name, trigger);
             ExecutionState = RoutineTestExecutionState.Executing;
             IsProcessing = true;
+            if (UnattendedExecution)
+            {
+                // The screen shows the executing step of an unattended test as soon as the test runs.
+                ExecutingStep = TestSteps.FirstOrDefault();
+            }
+
             routineTestExecutionSupport.PrepareTestExecution(result =>
             {
                 IsProcessing = false;
                 if (IsNotCompleted(result))
                 {
                     FailTest(RoutineTestResult.Failed);
+                    return;
+                }
+
+                if (UnattendedExecution)
+                {
+                    CaptureStepResult(null);
                     return;
                 }
 
@@ -771,7 +790,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         /// the result of the test. A reading outside the tolerances is the step's result (Error in
         /// its result data), so it is reported like a good one; a reading that did not count
         /// (unstable, wrong weight, overload, ...) is reported with its error and the step stays to
-        /// be executed again.
+        /// be executed again. Nobody executes an unattended step again: there such an error ends
+        /// the test, failed, and the next step is executed at once.
         /// </summary>
         protected virtual void OnStepExecuted(BaseRoutineTestStep testStep, TestStepError stepError, Action<BaseRoutineTestStep, TestStepError> resultCallback)
         {
@@ -791,18 +811,23 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 OnTestStepExecuted(new TestStepExecutedEventArgs(testStep, stepError));
             }
 
-            if (stepError != TestStepError.None)
+            // A canceled step ends its test through the cancel.
+            if (stepError != TestStepError.None && (!UnattendedExecution || stepError == TestStepError.Canceled))
             {
                 return;
             }
 
-            var nextStep = TestSteps.SkipWhile(step => step != testStep).Skip(1).FirstOrDefault();
+            var nextStep = stepError != TestStepError.None ? null : TestSteps.SkipWhile(step => step != testStep).Skip(1).FirstOrDefault();
             if (nextStep == null)
             {
                 ResultData.Result = GetResult(stepError);
             }
 
             ExecutingStep = nextStep;
+            if (nextStep != null && UnattendedExecution)
+            {
+                ExecuteStep(null);
+            }
         }
 
         protected void OnTestStepExecuted(TestStepExecutedEventArgs args)
@@ -967,6 +992,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         public void Complete()
         {
             FinishExecution(RoutineTestExecutionState.Completed, null);
+            // Completing starts the output of the result; with nothing to print or export its
+            // last step is reached at once.
+            OnOutputProgressChanged(1, 1);
         }
 
         protected void OnOutputProgressChanged(int totalSteps, int currentStep)
@@ -1037,8 +1065,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     RemainingExecutionCount--;
                 }
 
-                // The last execution is stored with the test, not as a change of its configuration.
-                ServiceLocator.Default.GetInstance<IQualityManagementDal>().RoutineTestEntityRepository.Save(Entity);
+                // The last execution is stored with the test, not as a change of its configuration;
+                // a transient test is not stored.
+                if (!IsTransient)
+                {
+                    ServiceLocator.Default.GetInstance<IQualityManagementDal>().RoutineTestEntityRepository.Save(Entity);
+                }
+
                 ResultData.Save(TestSteps.Where(step => step.ResultData != null).Select(step => step.ResultData).ToList());
             }
 
