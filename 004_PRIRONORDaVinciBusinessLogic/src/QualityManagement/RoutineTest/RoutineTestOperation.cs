@@ -5,6 +5,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Methods;
 using PRIRONOR.DaVinci.BusinessLogic.OperationController;
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.Spectra.BaseFramework;
+using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
 
 namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
@@ -75,6 +76,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 {
                     Stop(stopAction.Value, result =>
                     {
+                        // The operation ends whatever the outcome of the stop; a stop that did not
+                        // complete is only logged.
+                        try
+                        {
+                            result.RethrowException();
+                        }
+                        catch (SpectraException exception)
+                        {
+                            Logger.Warn("Routine test stop did not complete.", exception);
+                        }
+
                         if (cancelCallback != null)
                         {
                             cancelCallback(true, true);
