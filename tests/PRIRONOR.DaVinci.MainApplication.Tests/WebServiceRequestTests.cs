@@ -2,7 +2,9 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Net;
+using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Xml.Linq;
 using Xunit;
 
@@ -10,13 +12,15 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 {
     /// <summary>
     /// MainApplication.exe's web service on a new terminal with the EULA agreed (the weighing screen): the key, unit,
-    /// draft shield, tare, beep and capture requests answer as the code means; the screen's door key moves the door.
+    /// draft shield, tare, beep and capture requests answer as the code means and the test with the built-in weight runs
+    /// to its result; the screen's door key moves the door.
     /// </summary>
     public sealed class WebServiceRequestTests : IDisposable
     {
         private static readonly XNamespace Ns = DosingJobListTests.Ns;
         private readonly WebClient _web = new WebClient();
         private readonly int _port = StartTests.FreePort();
+        private readonly StringBuilder _output = new StringBuilder();
 
         /// <summary>
         /// With the user's interaction switched off and the key presses redirected, a press of the tare key is sent to
@@ -103,6 +107,41 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             }
         }
 
+        /// <summary>
+        /// The sensitivity test with the built-in weight starts and runs unattended on the mocks to its result, which the
+        /// client is notified of; once the finished test is left (the screen asks to cancel it), the test history lists
+        /// the run, nothing was left unhandled, and after a restart the list of routine tests holds no test of it.
+        /// </summary>
+        [Fact]
+        public void TheTestWithTheBuiltInWeightRunsToItsResultAndShowsInTheTestHistory()
+        {
+            var root = StartTests.MakeTerminalRoot();
+            using (var terminal = Start(root))
+            {
+                var session = DosingJobListTests.OpenSession(_web, Url, terminal);
+                Assert.Equal("Success", Outcome(Call("StartTestWithBuiltInWeightAsyncRequest", session)));
+                var notifications = Call("GetNotificationsRequest", session, new XElement(Ns + "LongPollingTimeout", 60000));
+                Assert.Single(notifications.Descendants(Ns + "StartTestWithBuiltInWeightAsyncNotification"));
+
+                terminal.StandardInput.WriteLine("key LeftFlyIn\npress TestHistoryCommand");
+                Assert.True(SpinWait.SpinUntil(() => Output.Contains("[view] MainPageMessageBox:"), 30000), "The finished test is not offered to be canceled.");
+                terminal.StandardInput.WriteLine("press PrimaryWorkactionViewModel.Command\nwait 4\nshow ShownItems[0].Title");
+                Assert.True(SpinWait.SpinUntil(() => Output.Contains("ShownItems[0].Title:"), 60000), "The test history does not show.");
+                Assert.Contains("[show] ShownItems[0].Title: SE1", Output);
+                Quit(terminal);
+            }
+
+            using (var terminal = Start(root))
+            {
+                terminal.StandardInput.WriteLine("key TopFlyIn\ncheck IsRoutineTestsListSelected\nwait 2\nshow RoutineTests");
+                Assert.True(SpinWait.SpinUntil(() => Output.Contains("RoutineTests:"), 60000), "The routine tests do not show.");
+                Assert.Contains("[show] RoutineTests: 0 rows", Output);
+                Quit(terminal);
+            }
+
+            Assert.DoesNotContain("Unhandled exception", Output);
+        }
+
         /// <summary>The door key of the weighing screen opens the radial door.</summary>
         [Fact]
         public void TheDoorKeyOfTheWeighingScreenOpensTheDoor()
@@ -118,14 +157,22 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             _web.Dispose();
         }
 
+        /// <summary>What the terminals started printed: their log (standard output) and their screens (standard error).</summary>
+        private string Output
+        {
+            get { lock (_output) return _output.ToString(); }
+        }
+
         private string Url
         {
             get { return "http://127.0.0.1:" + _port + "/WebService"; }
         }
 
-        private Process Start()
+        private Process Start(string root = null)
         {
-            var terminal = StartTests.Start(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true /s:WebServiceMode=1 /s:WebServicePort=" + _port + " /s:WebServiceSessionClientPassword=secret12");
+            var terminal = StartTests.Start(root ?? StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true /s:WebServiceMode=1 /s:WebServicePort=" + _port + " /s:WebServiceSessionClientPassword=secret12");
+            terminal.OutputDataReceived += (sender, e) => { lock (_output) _output.AppendLine(e.Data); };
+            terminal.ErrorDataReceived += (sender, e) => { lock (_output) _output.AppendLine(e.Data); };
             terminal.BeginOutputReadLine();
             terminal.BeginErrorReadLine();
             return terminal;
