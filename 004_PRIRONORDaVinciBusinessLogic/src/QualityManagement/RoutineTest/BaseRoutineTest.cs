@@ -992,8 +992,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         public void Complete()
         {
             FinishExecution(RoutineTestExecutionState.Completed, null);
-            // Completing starts the output of the result; with nothing to print or export its
-            // last step is reached at once.
+            // The web service's test commands wait for the last output step after completing; no
+            // print or export is made here, so that step is reached at once.
             OnOutputProgressChanged(1, 1);
         }
 
