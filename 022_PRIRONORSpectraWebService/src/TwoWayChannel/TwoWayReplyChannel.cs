@@ -44,18 +44,23 @@ namespace PRIRONOR.Spectra.WebService.TwoWayChannel
 
         public IAsyncResult BeginTryReceiveRequest(TimeSpan timeout, AsyncCallback callback, object state)
         {
-            // If we already have messages, we can return them in the callback immediately.
-            if (HasMessages)
+            // The check and the wait are made under the lock that OnMessageReceived takes after it
+            // enqueues, so a request arriving in between is not left in the queue.
+            lock (_receiveLock)
             {
-                // Completing synchronously lets the caller go straight to EndTryReceiveRequest and
-                // dequeue.
-                var r = new AsyncResult(callback, state);
-                r.Complete(true);
-                return r;
+                if (!HasMessages)
+                {
+                    _tryReceiveRequestResultBase = new AsyncResult(callback, state);
+                    return _tryReceiveRequestResultBase;
+                }
             }
-           
-            _tryReceiveRequestResultBase = new AsyncResult(callback, state);
-            return _tryReceiveRequestResultBase;
+
+            // If we already have messages, we can return them in the callback immediately.
+            // Completing synchronously lets the caller go straight to EndTryReceiveRequest and
+            // dequeue.
+            var r = new AsyncResult(callback, state);
+            r.Complete(true);
+            return r;
         }
 
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
