@@ -108,7 +108,8 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 
         /// <summary>
         /// A solution method on the XPR205 (Q3) model: its task starts, takes the target weight and concentration typed
-        /// and, started, goes on to wait for the solvent's head (the model's mocks have no dosing head).
+        /// (the protocol shows the concentration in the method's unit, mg/g) and, started, goes on to wait for the
+        /// solvent's head (the model's mocks have no dosing head).
         /// </summary>
         [Fact]
         public void ASolutionTaskOnTheQ3ModelTakesItsTargetValuesAndGoesOn()
@@ -120,7 +121,8 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                     new[] { "wait 18" }.Concat(MakeMethod(5, "Brine prep")).Concat(new[]
                     {
                         "key TopFlyIn", "select Methods 1", "press StartTaskCommand", "wait 5", "type TargetWeightSolution.ValueText 2", "type TargetConcentration.ValueText 10",
-                        "wait 1", "press AddResultCommand", "wait 3", "key RightFlyIn", "show TaskProtocolWeighingItemEntryDetailsViewModel.TargetWeight", "quit"
+                        "wait 1", "press AddResultCommand", "wait 3", "key RightFlyIn", "show TaskProtocolWeighingItemEntryDetailsViewModel.TargetWeight",
+                        "show TaskProtocolWeighingItemEntryDetailsViewModel.TargetConcentration", "quit"
                     }).ToArray(), out output);
             }
             finally
@@ -131,6 +133,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 
             Assert.Contains("Start task of method Brine prep", output);
             Assert.Contains("[show] TaskProtocolWeighingItemEntryDetailsViewModel.TargetWeight: 2 g", views);
+            Assert.Contains("[show] TaskProtocolWeighingItemEntryDetailsViewModel.TargetConcentration: 10 GlobalDosingConcentrationUnitMilligramPerGram", views);
             Assert.Contains("state changed from WaitingForSettingsConfirmation to WaitingForSolventHead", output);
         }
 

@@ -14,6 +14,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         /// Volumetric concentration
         /// </summary>
         Volumetric,
-        MassConcentration,
+        MassConcentration = Gravimetric,
     }
 }

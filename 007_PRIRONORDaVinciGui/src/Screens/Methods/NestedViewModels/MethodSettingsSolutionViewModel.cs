@@ -154,9 +154,9 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Methods.NestedViewModels
 			{
 				// Unit types use the general enum translation, unlike the other options, so the
 				// getter on TargetConcentrationUnitType must use the same translator to match the
-				// keys.
+				// keys. The alias MassConcentration is Gravimetric's value and key, so it is listed once.
 				var concentrationUnitTypeString = ValueTranslator.TranslateEnum(concentrationUnitType);
-				_concentrationUnitTypes.Add(concentrationUnitTypeString, concentrationUnitType);
+				_concentrationUnitTypes[concentrationUnitTypeString] = concentrationUnitType;
 			}
 
 			_productionDateModes = new Dictionary<string, ProductionMode>
