@@ -194,7 +194,9 @@ namespace PRIRONOR.DaVinci.Gui
         }
 
         /// <summary>
-        /// Takes over target weight and tolerances of the current item.
+        /// Takes over target weight and tolerances of the current item. As in ResetTargetUnit, the
+        /// converter of the item's custom unit is set before the input takes the item's unit, so a
+        /// piece unit is never shown with the custom unit of the task before (none for interval).
         /// </summary>
         private void UpdateItemProperties()
         {
@@ -205,6 +207,7 @@ namespace PRIRONOR.DaVinci.Gui
                 return;
             }
 
+            TargetWeightViewModel.SetWeightUnitStringConverter(new DefaultWeightUnitStringConverter(item.CustomUnit));
             TargetWeightViewModel.InitInputViewModel(item.DisplayUnit);
             TargetWeightViewModel.Weight = item.TargetWeight;
             LowerTargetToleranceViewModel.Weight = item.LowerTolerance;
