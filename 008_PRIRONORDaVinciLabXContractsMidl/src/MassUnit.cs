@@ -37,7 +37,7 @@ namespace PRIRONOR.DaVinci.LabXContracts.Midl {
         Gram = 1,
         Undefined = 0,
         PieceWeight = Pieces,
-        Any = 29,
+        Any = Undefined,
         External = 30,
         MilliEntier = 31,
         MicroEntier = 32,

@@ -9,11 +9,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.CommandExecution
         NotifyOnly,
         NotifyAndExecute,
         ExecuteOnly,
-        AccessIsDenied,
-        Enabled,
-        Hidden,
-        Normal,
-        NotUsable,
-        VisibleDisabled,
+        AccessIsDenied = Disabled,
+        Enabled = NotifyAndExecute,
+        Hidden = Disabled,
+        Normal = NotifyAndExecute,
+        NotUsable = NotifyOnly,
+        VisibleDisabled = Disabled,
     }
 }

@@ -35,8 +35,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
         }
 
         /// <summary>
-        /// Only the radial door reports an opening side, and only while it is open inward or
-        /// outward; every other case gives null.
+        /// Only the radial door reports an opening side, and only while it is open to the left or
+        /// the right; every other case gives null.
         /// </summary>
         public static OpeningSide? OpeningSideForOpenDoors(this DoorIdentifier doorIdentifier,
                                                            Status doorStatus)
@@ -46,7 +46,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
                 return null;
             }
 
-            if (doorStatus != Status.OpenIn && doorStatus != Status.OpenOut)
+            if (doorStatus != Status.OpenLeft && doorStatus != Status.OpenRight)
             {
                 return null;
             }
