@@ -436,6 +436,9 @@ namespace PRIRONOR.DaVinci.Gui
                 {
                     TestWeight.PropertyChanged -= OnTestWeightPropertyChanged;
                     TestWeight = null;
+                    // A list this item opened (e.g. the weight class, whose Select does nothing while
+                    // the class offered selected is kept) goes with the editor that is left.
+                    ServiceLocator.Default.GetInstance<ISelectionService>().HideSelection();
                 }
             }
             base.Dispose(disposing);

@@ -19,6 +19,13 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             "check ItemViewModels[3].IsSelected", "press SelectCommand", "press ConfirmCommand", "wait 1", "key TopFlyIn", "check IsRoutineTestsListSelected"
         };
 
+        private static readonly string[] AddSensitivityTest =
+        {
+            "press AddRoutineTestCommand", "type Name SE-5g", "check IsEnabled", "press NextCommand", "type TestPoints[0].NominalWeightUnit g",
+            "type TestPoints[0].NominalWeight 5", "press TestPoints[0].WeightClassCommand", "check ItemViewModels[3].IsSelected", "press SelectCommand",
+            "type TestPoints[0].ErrorToleranceValue 10", "press ConfirmCommand", "wait 1"
+        };
+
         private static readonly string[] StartTest =
         {
             "check RoutineTests[0].IsChecked", "press StartRoutineTestCommand", "press ExecuteStepCommand", "wait 5", "set SelectedTestWeightIndex 0",
@@ -130,6 +137,53 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 Assert.Equal("GlobalEnvironmentModeUnstable", program.Show(Profile + "EnvironmentString"));
                 program.Enter("press ToleranceProfilesEditorShowUnitsCommand", "wait 1");
                 Assert.Equal("false", program.Show(Profile + "UnitsViewModel.Units[1].IsAllowed"));
+                Assert.Equal(0, program.Quit());
+            }
+        }
+
+        /// <summary>
+        /// A routine test started while the weighing screen counts pieces (a reference of 12 pieces: the display unit is
+        /// PCS) weighs in the balance's definition unit, g, and leaves the screen counting pieces when it ends.
+        /// </summary>
+        [Fact]
+        public void ARoutineTestRunsInTheDefinitionUnitAndLeavesTheUsersUnitAsItWas()
+        {
+            using (var program = new Session(StartTests.MakeTerminalRoot()))
+            {
+                program.Enter("wait 18", "key TopFlyIn", "press AddMethodCommand", "select MethodTypes 2", "press NextCommand", "type MethodName Bolt count",
+                    "press NextCommand", "press FinishCommand", "wait 1", "select Methods 1", "press StartTaskCommand", "wait 2",
+                    "type ReferenceNumberOfPieces.ValueText 12", "wait 2");
+                Assert.Equal("PCS", program.Show("WeighingViewModel Unit"));
+                program.Enter(TestWeight.Skip(1).ToArray());
+                program.Enter(AddSensitivityTest);
+                program.Enter(StartTest);
+                Assert.Equal("g", program.Show("WeighingViewModel Unit"));
+                program.WeighUntilComplete();
+                program.Enter("press CompleteTestCommand", "wait 2", "press ConfirmCommand", "wait 3");
+                Assert.Equal("PCS", program.Show("WeighingViewModel Unit"));
+                Assert.Equal(0, program.Quit());
+            }
+        }
+
+        /// <summary>
+        /// A test weight entered on the routine test's work screen, its class left as the step's (the class list's Select
+        /// does nothing for the class already chosen), leaves no list open: the next list of the session shows.
+        /// </summary>
+        [Fact]
+        public void ATestWeightEnteredOnTheWorkScreenLeavesLaterSelectionsWorking()
+        {
+            using (var program = new Session(StartTests.MakeTerminalRoot()))
+            {
+                program.Enter(TestWeight);
+                program.Enter(AddSensitivityTest);
+                program.Enter("check RoutineTests[0].IsChecked", "press StartRoutineTestCommand", "press ExecuteStepCommand", "wait 5",
+                    "set SelectedTestWeightIndex 1", "press ConfirmTestWeightCommand", "wait 2", "type SelectedTestWeight.Name TW-5c",
+                    "type SelectedTestWeight.NominalWeight 5", "press SelectedTestWeight.WeightClassCommand", "check ItemViewModels[3].IsSelected",
+                    "press SelectCommand", "press ConfirmCommand", "wait 2");
+                program.WeighUntilComplete();
+                program.Enter("press CompleteTestCommand", "wait 2", "press ConfirmCommand", "wait 2", "key TopFlyIn", "check IsUserAdjustmentsListSelected",
+                    "press ConfigureAdjustmentCommand", "press NumberOfStartTimesCommand", "wait 1");
+                Assert.Equal("UserAdjustmentSettingsNumberOfStartTimes", program.Show("Title"));
                 Assert.Equal(0, program.Quit());
             }
         }

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using log4net;
 using PRIRONOR.DaVinci.Base;
 using PRIRONOR.DaVinci.Base.Ioc;
+using PRIRONOR.DaVinci.BusinessLogic.Loadcell;
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.DaVinci.Devices.Loadcell;
 using PRIRONOR.DaVinci.Devices.Loadcell.Generated;
@@ -26,6 +27,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
         private AdjustmentExecutionState _executionState;
         private AdjustmentState _adjustmentState;
         private ILoadcell _observedLoadcell;
+        private AdjustmentAndRoutineTestEnvironment _environment;
 
         protected BaseAdjustment(BaseAdjustmentConfiguration configuration)
         {
@@ -183,8 +185,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
         }
 
         /// <summary>
-        /// Opens the result record of the run and follows the load cell states. Returns false, and
-        /// changes nothing, while a run is executing or when the adjustment may not start.
+        /// Opens the result record of the run, prepares the adjustment's environment and follows the
+        /// load cell states. Returns false, and changes nothing, while a run is executing or when the
+        /// adjustment may not start.
         /// </summary>
         internal virtual bool Start(AdjustmentTrigger trigger, bool enforceAdjustment)
         {
@@ -205,6 +208,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
                 };
 
                 _observedLoadcell = ServiceLocator.Default.GetInstance<ILoadcell>();
+                _environment = AdjustmentAndRoutineTestEnvironment.Prepare(_observedLoadcell, ServiceLocator.Default.GetInstance<ILoadcellSettings>(),
+                    ServiceLocator.Default.GetInstance<IAutomaticWeighingService>(), ServiceLocator.Default.GetInstance<IDaVinciWeighingService>(),
+                    ServiceLocator.Default.GetInstance<IToleranceProfileService>(), Logger);
                 _observedLoadcell.StateChanged += OnLoadcellStateChanged;
             }
 
@@ -324,6 +330,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
 
         private void FinishRun()
         {
+            _environment.Restore();
             ResultData.EndDate = DateTime.Now;
             ResultData.Save();
 

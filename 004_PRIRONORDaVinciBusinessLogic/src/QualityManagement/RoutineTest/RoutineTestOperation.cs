@@ -1,9 +1,12 @@
 using System;
 using log4net;
+using PRIRONOR.DaVinci.Base.Ioc;
 using PRIRONOR.DaVinci.Base.Threading;
+using PRIRONOR.DaVinci.BusinessLogic.Loadcell;
 using PRIRONOR.DaVinci.BusinessLogic.Methods;
 using PRIRONOR.DaVinci.BusinessLogic.OperationController;
 using PRIRONOR.DaVinci.Database;
+using PRIRONOR.DaVinci.Devices.Loadcell;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
@@ -23,6 +26,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         private readonly IRoutineTestService _routineTestService;
         private readonly IWeighingTaskApplicationFacade _weighingTaskApplicationFacade;
         private Guid _suspendId;
+        private AdjustmentAndRoutineTestEnvironment _environment;
 
         public RoutineTestOperation(BaseRoutineTest routineTest, RoutineTestTrigger trigger, CancelRoutineTestHandler cancelRoutineTestHandler,
             IRoutineTestService routineTestService, IWeighingTaskApplicationFacade weighingTaskApplicationFacade)
@@ -37,8 +41,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         public event EventHandler<EventArgs> Finished;
 
         /// <summary>
-        /// Suspends the weighing task and starts the test; if either fails, the task is resumed and
-        /// the operation ends without starting.
+        /// Suspends the weighing task, prepares the test's environment and starts the test; if either
+        /// fails, the environment is restored, the task is resumed and the operation ends without starting.
         /// </summary>
         public void Start(OperationStartCallback startCallback)
         {
@@ -52,8 +56,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 return;
             }
 
+            _environment = AdjustmentAndRoutineTestEnvironment.Prepare(ServiceLocator.Default.GetInstance<ILoadcell>(),
+                ServiceLocator.Default.GetInstance<ILoadcellSettings>(), ServiceLocator.Default.GetInstance<IAutomaticWeighingService>(),
+                ServiceLocator.Default.GetInstance<IDaVinciWeighingService>(), ServiceLocator.Default.GetInstance<IToleranceProfileService>(), Logger);
             if (!_routineTestService.StartTest(_routineTest, _trigger))
             {
+                _environment.Restore();
                 ResumeTaskExecution();
                 OnFinished();
                 startCallback(false);
@@ -102,7 +110,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
         /// <summary>
         /// Stops the test with <paramref name="stopAction"/>; once the service has stopped it the
-        /// weighing task is resumed and the operation ends.
+        /// environment is restored, the weighing task is resumed and the operation ends.
         /// </summary>
         public void Stop(RoutineTestStopAction stopAction, AsyncCallback onStopCallback)
         {
@@ -111,6 +119,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             {
                 using (result)
                 {
+                    _environment.Restore();
                     ResumeTaskExecution();
                     OnFinished();
                     result.NotifyInherit(onStopCallback ?? (stopResult => { }));
