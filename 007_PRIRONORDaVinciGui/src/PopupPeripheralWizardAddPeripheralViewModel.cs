@@ -47,6 +47,7 @@ namespace PRIRONOR.DaVinci.Gui
             ModelCommand = new RelayCommand(HandleModelCommand);
             ConfirmCommand = new RelayCommand(HandleConfirmCommand);
             CancelCommand = new RelayCommand(LeaveContext);
+            RegisterValidator("PortTextBox", (text, intermediate) => GuiValidationHelper.ValidateMandatoryIntegerValue(text, 1, 65535, intermediate));
         }
 
         public string HostName { get; set; }
@@ -86,6 +87,12 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void HandleConfirmCommand()
         {
+            // A port not typed is refused as the port text box refuses one.
+            if (!Validate("PortTextBox", Port, false))
+            {
+                return;
+            }
+
             string hostName = HostName;
             int port = int.Parse(Port, CultureInfo.InvariantCulture);
             PrinterModel model = _printerModel;

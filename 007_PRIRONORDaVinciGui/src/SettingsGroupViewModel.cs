@@ -70,7 +70,20 @@ namespace PRIRONOR.DaVinci.Gui
         public string GroupName
         {
             get { return _group.Name; }
-            set { _group.Name = value; }
+            set
+            {
+                // The name is checked as the group name text box's validator checks it: a name it
+                // refuses (taken, badly spaced) shows the validation message and is not taken. A
+                // stored group keeps its name (the validation takes names of new groups only).
+                if (_group.IsNew && GuiValidationHelper.ValidateGroupName(_group.PersistentGroup, value, false))
+                {
+                    _group.Name = value;
+                }
+                else
+                {
+                    OnPropertyChanged("GroupName");
+                }
+            }
         }
 
         public bool IsChecked

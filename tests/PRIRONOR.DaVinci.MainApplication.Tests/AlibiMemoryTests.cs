@@ -9,16 +9,18 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         /// The alibi memory history of a balance whose bridge has an alibi memory (XPR4002S), with a file server
         /// configured: More actions offers export, status, retention period and delete-all; the status popup shows the
         /// memory; the retention popup is editable, refuses 5000 days (over the 3650 the memory takes) and stores 365,
-        /// which the status popup then shows; the export to the file server chosen in the options popup tries that
-        /// server (the OS stand-in connects no network share, so the access test reports the network error).
+        /// which the status popup then shows, also after a restart; the export to the file server chosen in the options
+        /// popup tries that server (the OS stand-in connects no network share, so the access test reports the network
+        /// error).
         /// </summary>
         [Fact]
         public void TheAlibiStatusAndRetentionPopupsShowAndStoreAndTheExportGoesToTheFileServer()
         {
-            string output, views;
+            string output, views, restarted;
+            var root = StartTests.MakeTerminalRoot();
             try
             {
-                views = StartTests.Run(StartTests.MakeTerminalRoot(),
+                views = StartTests.Run(root,
                     "/s:IsLicenseAgreed=true /m:SimulatedBalanceModelDesignation=XPR4002S /s:FileServerEnabled=true /s:FileServerAddress=fileserver /s:FileServerShareName=share", new[]
                 {
                     "wait 18", "key LeftFlyIn", "press AlibiMemoryHistoryCommand", "wait 3", "press MoreActionsCommand", "show ContentViewModels Text",
@@ -28,6 +30,12 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                     "press ContentViewModels[1].Command", "wait 2", "show AlibiMemoryRetentionPeriod", "press CancelCommand", "press MoreActionsCommand",
                     "press ContentViewModels[0].Command", "wait 1", "check IsFileServerSelected", "press NextCommand", "wait 5", "quit"
                 }, out output);
+                string log;
+                restarted = StartTests.Run(root, "/m:SimulatedBalanceModelDesignation=XPR4002S", new[]
+                {
+                    "wait 18", "key LeftFlyIn", "press AlibiMemoryHistoryCommand", "wait 3", "press MoreActionsCommand",
+                    "press ContentViewModels[1].Command", "wait 2", "show AlibiMemoryRetentionPeriod", "quit"
+                }, out log);
             }
             finally
             {
@@ -43,6 +51,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.Contains("[show] AlibiMemoryRetentionPeriod: 365 GlobalExpiryModeDays", views);
             Assert.Contains("[view] MainPageFileService: PRIRONOR.DaVinci.Gui.FileGuiServiceFileServerTestAccess", views);
             Assert.Contains("Could not create network connection", output);
+            Assert.Contains("[show] AlibiMemoryRetentionPeriod: 365 GlobalExpiryModeDays", restarted);
         }
     }
 }

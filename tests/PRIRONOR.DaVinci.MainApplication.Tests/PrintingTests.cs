@@ -34,6 +34,28 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.True(SpinWait.SpinUntil(() => printed().Contains("1911C0600430005-TESTPAGE START-"), 10000), "The test page did not arrive: " + printed());
         }
 
+        /// <summary>
+        /// The add popup refuses a confirm without a port and, as the port is typed, 70000 and 61x5 (not a number from 1
+        /// to 65535) with the validation message; the port then typed is taken and the printer stored.
+        /// </summary>
+        [Fact]
+        public void APortThatIsNotANumberFrom1To65535IsRefusedInTheAddPopup()
+        {
+            string output;
+            var views = StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true", new[]
+            {
+                "key LeftFlyIn", "press SettingsCommand", "press AddPeripheralCommand", "type HostName 127.0.0.1", "press ConfirmCommand",
+                "show VisibleStatusBar Message", "press CancelCommand", "press AddPeripheralCommand", "type Port 70000", "show VisibleStatusBar Message",
+                "type Port 61x5", "type Port " + StartTests.FreePort(), "press ConfirmCommand", "wait 3", "check IsPeripheralsSelected", "wait 2",
+                "show Peripherals", "quit"
+            }, out output);
+
+            Assert.Contains("[show] VisibleStatusBar Message: ValidationMandatoryInput", views);
+            Assert.Contains("[show] VisibleStatusBar Message: GlobalStatusValueOutOfRangeWithoutUnit", views);
+            Assert.Equal(2, views.Split('\n').Count(line => line.StartsWith("[input] type Port: failed")));
+            Assert.Contains("[show] Peripherals: 1 rows", views);
+        }
+
         /// <summary>Adds the printer model on the settings screens at a listener's port, then types the lines.</summary>
         private static Func<string> PrintAfterAdding(string model, params string[] lines)
         {

@@ -42,5 +42,31 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.DoesNotContain("Scratch", afterDelete);
             Assert.DoesNotContain("Tmp", afterDelete);
         }
+
+        /// <summary>
+        /// A new group given the name of an existing group (Dosers), or a name with a leading space, is refused on the
+        /// group page with the validation message; the group is then named Mixers and stored, and Dosers is kept.
+        /// </summary>
+        [Fact]
+        public void ATakenOrBadlySpacedGroupNameIsRefusedOnThePageAndNothingIsDeleted()
+        {
+            string output;
+            var views = StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true", new[]
+            {
+                "wait 18", "key LeftFlyIn", "press SettingsCommand", "press ShowGeneralCommand", "press UserManagementModeCommand",
+                "check ItemViewModels[0].IsSelected", "press SelectCommand", "press PrimaryWorkactionViewModel.Command", "type NewPassword Adm1n!pw",
+                "type CheckPassword Adm1n!pw", "press ConfirmCommand", "press FinishedCommand", "key LeftFlyIn", "press UserSettingsCommand",
+                "check IsGroupsSelected", "press AddCommand", "type SelectedGroup.GroupName Dosers", "press GroupConfirmCommand", "wait 1",
+                "press AddCommand", "type SelectedGroup.GroupName Dosers", "show VisibleStatusBar Message", "type SelectedGroup.GroupName  Mixers",
+                "show VisibleStatusBar Message", "show SelectedGroup.GroupName", "type SelectedGroup.GroupName Mixers", "press GroupConfirmCommand",
+                "wait 1", "show Groups GroupName", "press FinishedCommand", "quit"
+            }, out output);
+
+            Assert.Contains("[show] VisibleStatusBar Message: ValidationUniqueValue", views);
+            Assert.Contains("[show] VisibleStatusBar Message: ValidationBoundarySpaces", views);
+            Assert.Contains("[show] SelectedGroup.GroupName: UserManagementNewGroupName", views);
+            Assert.Contains("[show] Groups 1 GroupName: Dosers", views);
+            Assert.Contains("[show] Groups 6 GroupName: Mixers", views);
+        }
     }
 }

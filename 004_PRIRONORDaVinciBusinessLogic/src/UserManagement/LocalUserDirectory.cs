@@ -181,12 +181,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.UserManagement
 
         public bool DeleteGroup(IGroup group)
         {
-            // The screens hand in their working copy of the group, whose name may be edited: a group
-            // is matched by name, as UserManagementValidation does, a new one as the unsaved one.
+            // The screens hand in their working copy of the group, whose name may be edited: a new
+            // group is the unsaved one (its copy may carry a name not stored), any other is matched
+            // by name, as UserManagementValidation does.
             LocalGroup localGroup;
             lock (_lock)
             {
-                localGroup = _groups.FirstOrDefault(g => g.Name == group.Name) ?? _groups.FirstOrDefault(g => g.IsNew && group.IsNew);
+                localGroup = _groups.FirstOrDefault(g => g.IsNew && group.IsNew) ?? _groups.FirstOrDefault(g => g.Name == group.Name);
             }
 
             if (localGroup == null)

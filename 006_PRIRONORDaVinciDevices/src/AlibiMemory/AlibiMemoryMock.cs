@@ -4,6 +4,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
+    using System.Globalization;
     using System.Linq;
     using PRIRONOR.DaVinci.Database;
     using PRIRONOR.DaVinci.Devices.AlibiMemory.Generated;
@@ -11,8 +12,9 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory
     using PRIRONOR.Spectra.BaseFramework;
 
     /// <summary>
-    /// Simulated alibi memory used with the mock bridge: the records live in memory only. The mock loadcell
-    /// adds one record per main result (AddAlibiRecordToInternalCache with the id of GetNextAlibiId).
+    /// Simulated alibi memory used with the mock bridge: the records live in memory only, the retention period is
+    /// kept in the database as the memory keeps it. The mock loadcell adds one record per main result
+    /// (AddAlibiRecordToInternalCache with the id of GetNextAlibiId).
     /// </summary>
     [SuppressMessage("Microsoft.Design", "CA1063:ImplementIDisposableCorrectly")]
     public class AlibiMemoryMock : RpcDeviceMockBase, IAlibiMemory
@@ -20,10 +22,12 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory
         private const uint Capacity = 100000;
         private const ushort MaximalRetentionPeriodInDays = 3650;
         private const string MockVersion = "Mock";
+        private const string RetentionPeriodKey = "AlibiMemoryMock.RetentionPeriodInDays";
 
         private readonly object _lock = new object();
         private readonly List<AlibiRecord> _records = new List<AlibiRecord>();
         private readonly IAlibiMemorySettings _settings;
+        private readonly ISystemSettingsEntityRepository _storedSettings;
         private readonly bool _isSupported;
         private ushort _retentionPeriodInDays = MaximalRetentionPeriodInDays;
         private uint _lastId;
@@ -34,6 +38,12 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory
         {
             _settings = settings.ThrowIfNull("settings");
             _isSupported = isSupported;
+            _storedSettings = database.ThrowIfNull("database").SettingDal.SystemSettingsEntityRepository;
+            var stored = _storedSettings.SelectByKey(RetentionPeriodKey).FirstOrDefault();
+            if (stored != null)
+            {
+                _retentionPeriodInDays = ushort.Parse(stored.Value, CultureInfo.InvariantCulture);
+            }
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -74,6 +84,17 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory
                 }
 
                 _retentionPeriodInDays = value.Value;
+                var stored = _storedSettings.SelectByKey(RetentionPeriodKey).FirstOrDefault();
+                if (stored == null)
+                {
+                    _storedSettings.Create(DateTime.UtcNow, RetentionPeriodKey, value.Value.ToString(CultureInfo.InvariantCulture));
+                }
+                else
+                {
+                    stored.Value = value.Value.ToString(CultureInfo.InvariantCulture);
+                    _storedSettings.Save(stored);
+                }
+
                 OnPropertyChanged("RetentionPeriodInDays");
             }
         }
