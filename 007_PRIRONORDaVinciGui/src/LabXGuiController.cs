@@ -348,7 +348,9 @@ namespace PRIRONOR.DaVinci.Gui
 		/// <summary>
 		/// The reply is taken for the previously visible window before the view model is updated
 		/// (the same view model may be shown again); the context is entered first, since the view
-		/// models make their parts on entering, then updated, and the window shows its views.
+		/// models make their parts on entering, then updated, and the window shows its views. The
+		/// busy indicator's update spans the window's update: its end hides the indicator an input
+		/// showed and lets the window's input reach LabX again.
 		/// </summary>
 		private ShowLabXWindowReply ShowLabXWindow<TRequest>(string scopeKey, string contextKey, TRequest request)
 			where TRequest : ShowLabXWindowRequestBase
@@ -367,9 +369,11 @@ namespace PRIRONOR.DaVinci.Gui
 
 			ShowLabXWindowReply reply = _windowTransitionHandler.SetLabXWindowVisibleAndGetReplyForPreviousWindow(viewModel);
 			LabXGuiContentService.SetIsSystemStateEnabled(!request.HideSystemStatus);
+			_busyIndicator.BeginUpdate();
 			_navigationRoot.NavigateToContext(scopeKey, contextKey);
 			viewModel.Update(request);
 			viewModel.Show(new NavigationTicket());
+			_busyIndicator.EndUpdate();
 			return reply;
 		}
 
