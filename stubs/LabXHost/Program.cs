@@ -7,7 +7,8 @@
 // it holds no answers of its own. With --call it makes the calls given instead of the reads and the task:
 // <Service>.<Call> (Common, Data, Weighing, Gui) and the request's properties as Name=Value (enum names, numbers,
 // texts, a GUID, lists separated by commas, Part.Name for a part of the request, Part=Type for a part of that
-// contract type), then prints the notifications that arrive within --task-seconds.
+// contract type, List[n].Name for an element of a list given before), then prints the notifications that arrive
+// within --task-seconds.
 //
 //   mono LabXHost.exe <host> <port> [--user <name>] [--login-wait <seconds>] [--task-seconds <seconds>] [--sample-rate <n>]
 //       [--call <Service>.<Call> [<Name>=<Value> ...]] ...
@@ -143,6 +144,15 @@ namespace LabXHost
                 string[] path = value.Substring(0, equals).Split('.');
                 for (int part = 0; part < path.Length - 1; part++)
                 {
+                    // Items[0] is an element of a list given before, e.g. Items=LabXTextInputBox,LabXTextInputBox.
+                    int bracket = path[part].IndexOf('[');
+                    if (bracket >= 0)
+                    {
+                        var list = (Array)target.GetType().GetProperty(path[part].Substring(0, bracket)).GetValue(target, null);
+                        target = list.GetValue(int.Parse(path[part].Substring(bracket + 1).TrimEnd(']'), CultureInfo.InvariantCulture));
+                        continue;
+                    }
+
                     PropertyInfo partProperty = target.GetType().GetProperty(path[part]);
                     object next = partProperty.GetValue(target, null) ?? Activator.CreateInstance(partProperty.PropertyType);
                     partProperty.SetValue(target, next, null);
