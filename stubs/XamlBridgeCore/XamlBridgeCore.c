@@ -1157,7 +1157,9 @@ EXPORT int XamlBridgeStandInTouchTextBox(void *element, const char *boundPropert
     textSet(current.type == XR_BSTR || current.type == XR_ROSTRING ? current.s : number);
     g.originalText = strdup(g.text);
     valueClear(&current);
-    XRValue model = bagValue(bag), type = stringValue(keyboardType), tag = bagValue(bag);
+    /* a box of a list row (a path through "[n]") has the row as its data context */
+    Bag *context = strchr(boundProperty, '[') ? owner : bag;
+    XRValue model = bagValue(context), type = stringValue(keyboardType), tag = bagValue(context);
     return raiseEvent(e, "TextBoxActivated", &model, &type, &tag);
 }
 

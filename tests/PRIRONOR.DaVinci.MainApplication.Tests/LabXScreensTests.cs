@@ -27,15 +27,15 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             _terminal = terminal;
         }
 
-        /// <summary>An enabled box pressed on the input screen answers LabX; again once LabX has shown the screen anew.</summary>
+        /// <summary>A value typed into an enabled text box of the input screen answers LabX; again once LabX has shown the screen anew.</summary>
         [Fact]
-        public void AnEnabledBoxOfALabXInputScreenAnswersLabXEachTimeLabXShowsTheScreen()
+        public void AValueTypedIntoALabXInputScreenAnswersLabXEachTimeLabXShowsTheScreen()
         {
             var request = new ShowInputScreenRequest
             {
                 WindowId = "Input",
                 Context = new LabXScreenContext(),
-                InputItems = new LabXPropertyEditor { Items = new LabXInputBox[] { new LabXButtonInputBox { Label = "Next", State = ButtonState.Enabled } } },
+                InputItems = new LabXPropertyEditor { Items = new LabXInputBox[] { new LabXTextInputBox { Label = "Lot", State = ButtonState.Enabled } } },
             };
             using (var labX = _terminal.Connect())
             {
@@ -44,10 +44,10 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                     labX.Gui.ShowInputScreen(request);
                     Assert.True(_terminal.Shows(null, "[view] MainPageLabXContent: PRIRONOR.DaVinci.Gui.LabXInputView"));
                     // The window shows already: the line is typed and the answer awaited.
-                    _terminal.Shows("press InputItems[0].PressedCommand", "LabXInputView");
+                    _terminal.Shows("type InputItems[0].ValueString lot-" + shown, "LabXInputView");
                     Notification input = labX.Await("OnInput", Wait);
                     Assert.NotNull(input);
-                    Assert.Equal(0, ((InputNotification)input.Argument).PressedButtonIndex);
+                    Assert.Equal("lot-" + shown, ((InputNotification)input.Argument).ChangedValue);
                     Assert.Equal("Input", ((InputNotification)input.Argument).WindowId);
                 }
             }
