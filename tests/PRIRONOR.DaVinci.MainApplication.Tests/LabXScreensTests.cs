@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading;
 using LabXHost;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
-using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using Xunit;
 
 namespace PRIRONOR.DaVinci.MainApplication.Tests
@@ -77,7 +76,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                     }
 
                     using (var rsa = new RSACryptoServiceProvider(1024))
-                    using (var labX = Connect(process, port))
+                    using (var labX = LabXTerminal.Connect(process, port))
                     {
                         RSAParameters key = rsa.ExportParameters(false);
                         labX.Common.RegisterClientPublicKey(new RegisterClientPublicKeyRequest { ClientType = "LabXWs", ClientPublicKeyModulus = key.Modulus, ClientPublicKeyExponent = key.Exponent });
@@ -95,7 +94,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                     process.StandardInput.WriteLine("wait 3");
                     process.StandardInput.WriteLine("key LeftFlyIn");
                     process.StandardInput.WriteLine("press SwitchToLabXCommand");
-                    using (var labX = Connect(process, port))
+                    using (var labX = LabXTerminal.Connect(process, port))
                     {
                         Assert.Equal("XPR6U", labX.Common.GetInstrumentInfo().InstrumentType);
                     }
@@ -110,25 +109,6 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                     {
                         process.Kill();
                     }
-                }
-            }
-        }
-
-        private static LabXClient Connect(Process process, int port)
-        {
-            for (DateTime end = DateTime.UtcNow.AddSeconds(120); ; Thread.Sleep(500))
-            {
-                var client = new LabXClient("127.0.0.1", port);
-                try
-                {
-                    client.Connect(TimeSpan.FromSeconds(5));
-                    return client;
-                }
-                catch (SpectraCommunicationException)
-                {
-                    client.Dispose();
-                    Assert.False(process.HasExited, "The terminal application ended.");
-                    Assert.True(DateTime.UtcNow < end, "The terminal took no LabX session.");
                 }
             }
         }

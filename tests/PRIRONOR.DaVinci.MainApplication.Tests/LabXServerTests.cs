@@ -33,10 +33,15 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         /// <summary>Connects a LabX client, waiting until the terminal listens and takes a new session.</summary>
         public LabXClient Connect()
         {
+            return Connect(_process, _port);
+        }
+
+        internal static LabXClient Connect(Process process, int port)
+        {
             DateTime end = DateTime.UtcNow.AddSeconds(120);
             while (true)
             {
-                var client = new LabXClient("127.0.0.1", _port);
+                var client = new LabXClient("127.0.0.1", port);
                 try
                 {
                     client.Connect(TimeSpan.FromSeconds(5));
@@ -45,7 +50,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 catch (SpectraCommunicationException)
                 {
                     client.Dispose();
-                    Assert.False(_process.HasExited, "The terminal application ended.");
+                    Assert.False(process.HasExited, "The terminal application ended.");
                     Assert.True(DateTime.UtcNow < end, "The terminal took no LabX session.");
                     Thread.Sleep(500);
                 }
