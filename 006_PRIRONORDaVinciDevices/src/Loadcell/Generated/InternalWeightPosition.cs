@@ -39,7 +39,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         NoWeightPlaced = 0,
         // values read by 004 BusinessLogic
         Unknown = 6,
-        Load = 7,
+        Load = TotalWeightPlaced,
         Zero = 8,
         AdjustmentMass = 9,
         Calibrated = 10,
