@@ -43,6 +43,7 @@ using PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.Event;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.Feeder;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.Mcp;
+using PRIRONOR.DaVinci.BusinessLogic.WebService.MCLink;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.Notification;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.RoutineTest;
 using PRIRONOR.DaVinci.BusinessLogic.WebService.Session;
@@ -63,6 +64,7 @@ using PRIRONOR.DaVinci.WebServiceContracts.DosingAutomation;
 using PRIRONOR.DaVinci.WebServiceContracts.DraftShields;
 using PRIRONOR.DaVinci.WebServiceContracts.Feeder;
 using PRIRONOR.DaVinci.WebServiceContracts.Mcp;
+using PRIRONOR.DaVinci.WebServiceContracts.MCLink;
 using PRIRONOR.DaVinci.WebServiceContracts.Notification;
 using PRIRONOR.DaVinci.WebServiceContracts.RoutineTest;
 using PRIRONOR.DaVinci.WebServiceContracts.Session;
@@ -305,6 +307,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 
             McpService mcpService = CreateMcpService(commandExecutionFacade);
             dispatcher.AddServiceInterface(typeof(IMcpService), mcpService, webServiceStandardRequestWorker, 0);
+
+            // The MCLink requests are in the MCLink command set only, so the restrictor serves them in MCLink mode alone.
+            var mcLinkService = new MCLinkService(commandExecutionFacade, weighingService, businessWorker, timerFactory,
+                new AuthenticationManager(commandExecutionFacade), new WebServiceAuthenticationTokenWrapper());
+            dispatcher.AddServiceInterface(typeof(IMCLinkService), mcLinkService, webServiceStandardRequestWorker, 0);
         }
 
         // The precondition checker is built around the application instance and passed in, so
