@@ -350,7 +350,8 @@ namespace PRIRONOR.DaVinci.Gui
 		/// (the same view model may be shown again); the context is entered first, since the view
 		/// models make their parts on entering, then updated, and the window shows its views. The
 		/// busy indicator's update spans the window's update: its end hides the indicator an input
-		/// showed and lets the window's input reach LabX again.
+		/// showed and lets the window's input reach LabX again. The window answers through this
+		/// connection's input notifier, as each connection has its own.
 		/// </summary>
 		private ShowLabXWindowReply ShowLabXWindow<TRequest>(string scopeKey, string contextKey, TRequest request)
 			where TRequest : ShowLabXWindowRequestBase
@@ -362,10 +363,7 @@ namespace PRIRONOR.DaVinci.Gui
 				return _windowTransitionHandler.GetReplyForVisibleWindow();
 			}
 
-			if (viewModel.InputNotifier == null)
-			{
-				viewModel.InputNotifier = _inputNotifier;
-			}
+			viewModel.InputNotifier = _inputNotifier;
 
 			ShowLabXWindowReply reply = _windowTransitionHandler.SetLabXWindowVisibleAndGetReplyForPreviousWindow(viewModel);
 			LabXGuiContentService.SetIsSystemStateEnabled(!request.HideSystemStatus);
