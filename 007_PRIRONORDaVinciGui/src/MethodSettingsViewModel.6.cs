@@ -498,7 +498,8 @@ namespace PRIRONOR.DaVinci.Gui
         private void UpdateIsEnabledIsLocked()
         {
             bool weighingPermitted = _permissionService.IsPermitted(Operation.Weighing);
-            bool methodNotDeactivated = Method.Status == MethodStatus.Active;
+            // The screen edits the copy StartEdit makes (Editing) of an active method: neither is deactivated.
+            bool methodNotDeactivated = Method.Status == MethodStatus.Active || Method.Status == MethodStatus.Editing;
             // Editing needs an unlocked, active method and weighing permission. Locked reflects
             // only lock state and permission, so a deactivated method is disabled but not shown as
             // locked.
@@ -520,7 +521,7 @@ namespace PRIRONOR.DaVinci.Gui
         private void UpdateMethodLockingProperties()
         {
             bool permittedToAccessMethodDefinitions = _permissionService.IsPermitted(Operation.Weighing) && _permissionService.IsPermittedToChangeMethodLocking;
-            bool methodNotDeactivated = Method.Status == MethodStatus.Active;
+            bool methodNotDeactivated = Method.Status == MethodStatus.Active || Method.Status == MethodStatus.Editing;
             // Changing the lock needs both weighing permission and the locking permission, and the
             // method must be active.
             IsLockingEnabled = permittedToAccessMethodDefinitions && methodNotDeactivated;
@@ -621,7 +622,7 @@ namespace PRIRONOR.DaVinci.Gui
             // Only lock state and active status decide whether it is editable.
             if (HasItemTemplates)
             {
-                bool methodNotDeactivated = Method.Status == MethodStatus.Active;
+                bool methodNotDeactivated = Method.Status == MethodStatus.Active || Method.Status == MethodStatus.Editing;
                 ItemTemplateEditorViewModel.IsEnabled = !IsMethodLocked && methodNotDeactivated;
                 ItemTemplateEditorViewModel.IsLocked = IsMethodLocked;
             }

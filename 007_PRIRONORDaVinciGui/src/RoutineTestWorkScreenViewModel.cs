@@ -1,5 +1,7 @@
+using System;
 using System.ComponentModel;
 using PRIRONOR.DaVinci.Base.Ioc;
+using PRIRONOR.DaVinci.Base.Localization;
 using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest;
 using PRIRONOR.DaVinci.Database;
@@ -13,7 +15,8 @@ namespace PRIRONOR.DaVinci.Gui
     /// <summary>
     /// View model of the context that shows the RoutineTestWorkScreen view. Its content frame
     /// shows the view of the step the executing test is at: zero, tare or the weight step of the
-    /// test's type; a weight step without its test weight first asks for the test weight.
+    /// test's type; a weight step without its test weight first asks for the test weight. While it
+    /// shows, a cancel of the test (its steps' Cancel) asks the user, as the unattended work screen does.
     /// </summary>
     public class RoutineTestWorkScreenViewModel : NavigatableViewModel
     {
@@ -37,6 +40,7 @@ namespace PRIRONOR.DaVinci.Gui
             ShowView(ViewKeys.RoutineTestWorkScreen, navigationTicket);
             _executingTest = ServiceLock.Instance.DoSafe(() => ServiceLocator.Default.GetInstance<IRoutineTestService>().ExecutingTest);
             _executingTest.PropertyChanged += OnExecutingTestPropertyChanged;
+            ServiceLocator.Default.GetInstance<IRoutineTestGuiService>().CancelRoutineTestHandler = RoutineTestGuiServiceCancelRequested;
             ShowExecutingStep();
         }
 
@@ -44,8 +48,24 @@ namespace PRIRONOR.DaVinci.Gui
         {
             _executingTest.PropertyChanged -= OnExecutingTestPropertyChanged;
             _executingTest = null;
+            ServiceLocator.Default.GetInstance<IRoutineTestGuiService>().CancelRoutineTestHandler = null;
             ShowExecutingStep();
             NavigationRoot.LeaveContext(ScopeKeys.RoutineTestContent);
+        }
+
+        private void RoutineTestGuiServiceCancelRequested(Action<bool> cancelCallback)
+        {
+            var test = _executingTest;
+            if (test == null)
+            {
+                cancelCallback(false);
+                return;
+            }
+
+            ServiceLocator.Default.GetInstance<IMessageBoxGuiService>().ShowExtraSmallMessageBox(
+                LocalizationHelper.Translate("{PopupRoutineTestCancelRequestedTitle}"), MessageBoxIcon.Confirm, Workaction.Yes, new[] { Workaction.No },
+                LocalizationHelper.Translate("{PopupRoutineTestCancelRequestedMessage}", ServiceLock.Instance.DoSafe(() => test.Name)),
+                result => cancelCallback(result == Workaction.Yes));
         }
 
         private void OnExecutingTestPropertyChanged(object sender, PropertyChangedEventArgs e)

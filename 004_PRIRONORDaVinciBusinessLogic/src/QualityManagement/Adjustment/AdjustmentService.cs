@@ -262,6 +262,20 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
                 Log.InfoFormat("Adjustment stopped ({0})", action);
                 adjustment.Cancel();
             }
+
+            // The stopped adjustment is done with, so the screens leave it (a retry starts a new one).
+            lock (_lock)
+            {
+                if (_adjustmentInExecution == null)
+                {
+                    return;
+                }
+                _adjustmentInExecution.PropertyChanged -= OnAdjustmentInExecutionPropertyChanged;
+                _adjustmentInExecution = null;
+            }
+            OnPropertyChanged(nameof(AdjustmentInExecution));
+            OnPropertyChanged(nameof(IsExecuting));
+            OnPropertyChanged(nameof(CanExecuteExternalAdjustment));
         }
 
         public void PostponeAdjustment()
