@@ -1,0 +1,94 @@
+using System.Linq;
+using Xunit;
+
+namespace PRIRONOR.DaVinci.MainApplication.Tests
+{
+    /// <summary>
+    /// A routine test cancelled on its work screen, a routine test after an adjustment, a method's own tolerance profile
+    /// (README "Quality management on the screens", "Weighing methods and tasks").
+    /// </summary>
+    public class RoutineTestCancelAndProfileTests
+    {
+        private static readonly string[] TestWeightAndSensitivityTest =
+        {
+            "key TopFlyIn", "check IsUserAdjustmentsListSelected", "press EditTestWeightsCommand", "press AddIndividualWeightCommand",
+            "type SelectedTestWeight.Name TW-5g", "type SelectedTestWeight.NominalWeight 5", "press SelectedTestWeight.WeightClassCommand",
+            "check ItemViewModels[3].IsSelected", "press SelectCommand", "press ConfirmCommand", "wait 1", "key TopFlyIn", "check IsRoutineTestsListSelected",
+            "press AddRoutineTestCommand", "type Name SE-5g", "check IsEnabled", "press NextCommand", "type TestPoints[0].NominalWeightUnit g",
+            "type TestPoints[0].NominalWeight 5", "press TestPoints[0].WeightClassCommand", "check ItemViewModels[3].IsSelected", "press SelectCommand",
+            "type TestPoints[0].ErrorToleranceValue 10", "press ConfirmCommand", "wait 1"
+        };
+
+        private static string Run(params string[][] lines)
+        {
+            string output;
+            return StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true", lines.SelectMany(l => l).Concat(new[] { "quit" }).ToArray(), out output);
+        }
+
+        /// <summary>
+        /// A routine test started while the task counts pieces and cancelled at its zero step (the user confirms the
+        /// cancel) ends canceled through its completion popup, gives the task its unit back and is in the test history.
+        /// </summary>
+        [Fact]
+        public void ARoutineTestCancelledOnItsWorkScreenEndsCanceledAndGivesTheUnitBack()
+        {
+            var screen = Run(new[]
+                {
+                    "wait 18", "key TopFlyIn", "press AddMethodCommand", "select MethodTypes 2", "press NextCommand", "type MethodName Bolt count",
+                    "press NextCommand", "press FinishCommand", "wait 1", "select Methods 1", "press StartTaskCommand", "wait 2",
+                    "type ReferenceNumberOfPieces.ValueText 12", "wait 2"
+                },
+                TestWeightAndSensitivityTest,
+                new[]
+                {
+                    "check RoutineTests[0].IsChecked", "press StartRoutineTestCommand", "wait 1", "press CancelCommand", "wait 1", "show Title",
+                    "press PrimaryWorkactionViewModel.Command", "wait 4", "press CompleteTestCommand", "wait 2", "show RoutineTestDataViewModel.IsResultStatusCanceled",
+                    "press ConfirmCommand", "wait 3", "show WeighingViewModel Unit", "key LeftFlyIn", "press TestHistoryCommand", "wait 2", "show ShownItems[0].Title"
+                });
+
+            Assert.Contains("[show] Title: PopupRoutineTestCancelRequestedTitle", screen);
+            Assert.Contains("[show] RoutineTestDataViewModel.IsResultStatusCanceled: true", screen);
+            Assert.Contains("[show] WeighingViewModel Unit: PCS", screen);
+            Assert.Contains("[show] ShownItems[0].Title: SE-5g", screen);
+        }
+
+        /// <summary>An internal adjustment, then a routine test in the same session: the test's work screen shows its steps.</summary>
+        [Fact]
+        public void ARoutineTestAfterAnAdjustmentShowsItsWorkScreen()
+        {
+            var screen = Run(new[] { "wait 18" }, TestWeightAndSensitivityTest, new[]
+            {
+                "key TopFlyIn", "check IsUserAdjustmentsListSelected", "check AdjustmentViewModels[0].IsChecked", "press StartAdjustmentCommand", "wait 20",
+                "show AdjustmentDataViewModel.IsAdjustmentPassed", "press ConfirmCommand", "wait 3", "key TopFlyIn", "check IsRoutineTestsListSelected",
+                "check RoutineTests[0].IsChecked", "press StartRoutineTestCommand", "wait 2", "press ExecuteStepCommand", "wait 5", "set SelectedTestWeightIndex 0",
+                "press ConfirmTestWeightCommand", "wait 2", "show WeighingViewModel Unit"
+            });
+
+            Assert.Contains("[show] AdjustmentDataViewModel.IsAdjustmentPassed: true", screen);
+            Assert.Contains("[view] MainPageStandaloneContent: PRIRONOR.DaVinci.Gui.RoutineTestWorkScreenView", screen);
+            Assert.Contains("[view] RoutineTestWorkScreenContent: PRIRONOR.DaVinci.Gui.RoutineTestSensitivityWeightStepView", screen);
+            Assert.Contains("[show] WeighingViewModel Unit: g", screen);
+        }
+
+        /// <summary>
+        /// A tolerance profile of one's own is chosen on the weighing tab of the factory method's settings; its task then
+        /// shows that profile's indicator instead of the factory profile's.
+        /// </summary>
+        [Fact]
+        public void AMethodsToleranceProfileIsChosenOnItsSettingsAndItsTaskShowsItsIndicator()
+        {
+            var screen = Run(new[]
+            {
+                "wait 18", "key LeftFlyIn", "press SettingsCommand", "press ShowQualityCommand", "press ShowToleranceProfilesCommand",
+                "press ToleranceProfilesListAddCommand", "type ToleranceProfilesViewModel.SelectedToleranceProfile.Name TP-Lab",
+                "press ToleranceProfileEditorConfirmCommand", "press FinishedCommand", "wait 2", "key TopFlyIn", "select Methods 1", "press EditMethodCommand",
+                "wait 1", "check IsWeighingConfigurationSelected", "show IsToleranceProfileEnabled", "press ToleranceProfileCommand", "wait 1",
+                "select ItemViewModels 2", "press SelectCommand", "wait 1", "press ConfirmCommand", "wait 3", "show ToleranceProfileIndicatorViewModel.IndicatorText"
+            });
+
+            Assert.Contains("[show] IsToleranceProfileEnabled: true", screen);
+            Assert.Contains("[view] MainPageSelection: PRIRONOR.DaVinci.Gui.ToleranceProfileSelectionViewXpr", screen);
+            Assert.Contains("[show] ToleranceProfileIndicatorViewModel.IndicatorText: TP-", screen);
+        }
+    }
+}
