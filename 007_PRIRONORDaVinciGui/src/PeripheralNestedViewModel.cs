@@ -4,6 +4,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Helpers;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals.BarcodeScanner;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals.Feeder;
+using PRIRONOR.DaVinci.BusinessLogic.Peripherals.PassThrough;
 using PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer;
 using PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger;
 using PRIRONOR.DaVinci.Database;
@@ -37,6 +38,9 @@ namespace PRIRONOR.DaVinci.Gui
             TypeDescriptor.MapProperty("ConfigureBarcodeScannerEncodingCommand", vm => vm.ConfigureBarcodeScannerEncodingCommand);
             TypeDescriptor.MapProperty("TestFeederCommand", vm => vm.TestFeederCommand);
             TypeDescriptor.MapProperty("TestRfidReaderCommand", vm => vm.TestRfidReaderCommand);
+            TypeDescriptor.MapProperty("PrinterSettingsViewModel", vm => vm.PrinterSettingsViewModel);
+            TypeDescriptor.MapProperty("PassThroughSettingsViewModel", vm => vm.PassThroughSettingsViewModel);
+            TypeDescriptor.MapProperty("Rs232SettingsViewModel", vm => vm.Rs232SettingsViewModel);
         }
 
         public PeripheralNestedViewModel(IPeripheral peripheral, ISampleChangerService sampleChangerService, INavigationRoot navigationRoot)
@@ -50,9 +54,35 @@ namespace PRIRONOR.DaVinci.Gui
             ConfigureBarcodeScannerEncodingCommand = new RelayCommand(HandleConfigureBarcodeScannerEncodingCommand);
             TestFeederCommand = new RelayCommand(HandleTestFeederCommand);
             TestRfidReaderCommand = new RelayCommand(HandleTestRfidReaderCommand);
+
+            // The printer, pass-through and RS232 pages of the details edit these children; the
+            // details' confirm applies them with the name.
+            if (peripheral is IPrinter)
+            {
+                PrinterSettingsViewModel = new PeripheralPrinterSettingsNestedViewModel((IPrinter)peripheral, navigationRoot);
+                AddChildViewModel(PrinterSettingsViewModel);
+            }
+
+            if (peripheral is IPassThroughDevice)
+            {
+                PassThroughSettingsViewModel = new PeripheralPassThroughDeviceSettingsNestedViewModel((IPassThroughDevice)peripheral, navigationRoot);
+                AddChildViewModel(PassThroughSettingsViewModel);
+            }
+
+            if (peripheral is IRs232Peripheral)
+            {
+                Rs232SettingsViewModel = new PeripheralRs232SettingsNestedViewModel((IRs232Peripheral)peripheral, navigationRoot);
+                AddChildViewModel(Rs232SettingsViewModel);
+            }
         }
 
         public IPeripheral Peripheral { get; private set; }
+
+        public PeripheralPrinterSettingsNestedViewModel PrinterSettingsViewModel { get; private set; }
+
+        public PeripheralPassThroughDeviceSettingsNestedViewModel PassThroughSettingsViewModel { get; private set; }
+
+        public PeripheralRs232SettingsNestedViewModel Rs232SettingsViewModel { get; private set; }
 
         public string Name
         {

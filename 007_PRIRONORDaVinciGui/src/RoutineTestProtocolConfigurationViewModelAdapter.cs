@@ -86,10 +86,13 @@ namespace PRIRONOR.DaVinci.Gui
 
             var availableElements = GetAvailableElements(configuration);
             var titleParameters = GetTitleParameters(isEnabled, configuration);
+            // A section of the test without an order here shows its parts in the test's order.
+            List<ProtocolSectionViewElement<RoutineTestProtocolPart>> orderedElements;
+            _orderedSectionViewElements.TryGetValue(configuration.Section, out orderedElements);
 
             return _adapterHelper.CreateProtocolParts(
                 availableElements,
-                _orderedSectionViewElements[configuration.Section],
+                orderedElements ?? new List<ProtocolSectionViewElement<RoutineTestProtocolPart>>(),
                 part => ValueTranslator.TranslateEnum(part),
                 part => configuration.IsPartActive(part),
                 part => isEnabled,
@@ -282,8 +285,7 @@ namespace PRIRONOR.DaVinci.Gui
                                            _adapterHelper.CreateCheckBoxElement(RoutineTestProtocolPart.ManufacturerRemarksAndLimitsExceeded)
                                        };
 
-            // The list for each section gives the display order of its entries. A section with no
-            // key here makes CreateProtocolParts throw.
+            // The list for each section gives the display order of its entries.
             _orderedSectionViewElements = new Dictionary<RoutineTestProtocolSection, List<ProtocolSectionViewElement<RoutineTestProtocolPart>>>
                                           {
                                               {RoutineTestProtocolSection.Settings, settingsElements},

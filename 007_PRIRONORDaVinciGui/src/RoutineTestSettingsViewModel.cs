@@ -7,6 +7,7 @@ using PRIRONOR.DaVinci.Base.Localization;
 using PRIRONOR.DaVinci.BusinessLogic.Helpers;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest;
 using PRIRONOR.DaVinci.BusinessLogic.Time;
+using PRIRONOR.DaVinci.BusinessLogic.Utilities;
 using PRIRONOR.DaVinci.Database;
 using PRIRONOR.DaVinci.Gui.Navigation;
 using PRIRONOR.Spectra.BaseFramework;
@@ -25,10 +26,9 @@ namespace PRIRONOR.DaVinci.Gui
     /// repeatability test, its repetitions), specification (preparation instructions, result
     /// calculation and the tare container of a test with tare), the test points (nominal weight,
     /// weight class and tolerances of each weight step), error management, planning and printing
-    /// (the protocol sections of 007's routine test protocol adapter are not those of the tests,
-    /// so they are not edited here). The wizard starts with a new sensitivity test; choosing
-    /// another type starts over with a new test of that type that keeps the name and the enabled
-    /// flag entered.
+    /// (the test's protocol sections, whose parts are switched on or off). The wizard starts with
+    /// a new sensitivity test; choosing another type starts over with a new test of that type that
+    /// keeps the name and the enabled flag entered.
     /// </summary>
     public class RoutineTestSettingsViewModel : NavigatableViewModel
     {
@@ -72,6 +72,7 @@ namespace PRIRONOR.DaVinci.Gui
             }
 
             UpdateTestPoints();
+            ProtocolConfigurationViewModel = new ProtocolConfigurationViewModel<RoutineTestProtocolSection>(ShowProtocolSection, _guiWorker, _messageBoxGuiService, BlUtilities.Localization) { IsEnabled = true };
             WizardStagesViewModel = new WizardStagesViewModel { IsShownAsEditor = !IsWizard };
             UpdateWizardStages();
             WizardStagesViewModel.StageSelectionChanged += OnStageSelectionChanged;
@@ -101,6 +102,8 @@ namespace PRIRONOR.DaVinci.Gui
         public WizardStagesViewModel WizardStagesViewModel { get; private set; }
 
         public ObservableCollection<TestPointViewModel> TestPoints { get; private set; }
+
+        public ProtocolConfigurationViewModel<RoutineTestProtocolSection> ProtocolConfigurationViewModel { get; private set; }
 
         /// <summary>
         /// The tare container of a test with a tare step; null for a test without one.
@@ -365,7 +368,25 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void ShowStage(int stageNumber)
         {
+            // The printing stage lists the test's protocol sections; leaving it hands their edits
+            // to the test.
+            if (_stageViews[stageNumber - 1] == ViewKeys.RoutineTestSettingsProtocolConfiguration)
+            {
+                ProtocolConfigurationViewModel.BeginEditLevel0(new RoutineTestProtocolConfigurationViewModelAdapter(_guiWorker), RoutineTest);
+            }
+            else
+            {
+                ProtocolConfigurationViewModel.EndEditLevel1(true);
+                ProtocolConfigurationViewModel.EndEditLevel0(true);
+            }
+
             ShowView(_stageViews[stageNumber - 1], new NavigationTicket());
+        }
+
+        private void ShowProtocolSection()
+        {
+            ProtocolConfigurationViewModel.BeginEditLevel1();
+            ShowView(ViewKeys.RoutineTestSettingsProtocolSection, new NavigationTicket());
         }
 
         /// <summary>
@@ -465,6 +486,8 @@ namespace PRIRONOR.DaVinci.Gui
                 return;
             }
 
+            ProtocolConfigurationViewModel.EndEditLevel1(true);
+            ProtocolConfigurationViewModel.EndEditLevel0(true);
             if (IsWizard)
             {
                 service.AddTest(RoutineTest);
