@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
+using PRIRONOR.Spectra.XamlBridge.Framework.Collections;
 using System.Linq;
 using PRIRONOR.DaVinci.Base.Localization;
 using PRIRONOR.DaVinci.Base.Threading;
@@ -175,6 +175,8 @@ namespace PRIRONOR.DaVinci.Gui
             if (saveChanges && _hasUnconfirmedChangesLevel1)
             {
                 _adapter.ChangeConfiguration(_editedConfiguration, Entries.ToList());
+                // The providers take only frozen configurations.
+                _editedConfiguration.Freeze();
                 _changedConfigurations[_editedConfiguration.Section] = _editedConfiguration;
             }
 
