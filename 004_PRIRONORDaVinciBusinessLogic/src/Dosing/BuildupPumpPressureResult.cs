@@ -8,7 +8,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
         Started,
         NoLiquidHeadAttached,
         NoPumpConnected,
-        Done,
-        NoLiquidHeadFound,
+        Done = Started,
+        NoLiquidHeadFound = NoLiquidHeadAttached,
     }
 }

@@ -11,10 +11,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
         PositionedDueToOverload,
         PositionedDueToBlocking,
         Positioned,
-        CannotMoveToOverloadPosition,
-        DosingLiftOverloaded,
-        DosingLiftBlocked,
-        DosingLiftOverload,
-        TimeoutOccured,
+        CannotMoveToOverloadPosition = PositionedDueToBlocking,
+        DosingLiftOverloaded = PositionedDueToOverload,
+        DosingLiftBlocked = PositionedDueToBlocking,
+        DosingLiftOverload = PositionedDueToOverload,
+        TimeoutOccured = Positioned,
     }
 }

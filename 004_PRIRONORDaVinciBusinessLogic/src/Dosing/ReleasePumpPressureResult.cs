@@ -7,6 +7,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
     {
         Started,
         NoPumpConnected,
-        Done,
+        Done = Started,
     }
 }

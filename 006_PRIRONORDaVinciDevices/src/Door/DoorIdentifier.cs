@@ -19,8 +19,8 @@ namespace PRIRONOR.DaVinci.Devices.Door
 
         Flap,
         // values read by 004 BusinessLogic
-        RightTop,
-        RightBottom,
+        RightTop = RightInner,
+        RightBottom = LeftInner,
         MidRange = Radial,
         WeighingRef = RightInner,
         Weighing = LeftInner,
@@ -36,8 +36,8 @@ namespace PRIRONOR.DaVinci.Devices.Door
         Sleeve = 21,
         RadialInner = 26,
         Radial2 = Radial,
-        Left = 28,
-        Inner,
+        Left = LeftOuter,
+        Inner = 29,
         OuterRight = RightOuter,
         OuterLeft = LeftOuter,
         InnerLeft = LeftInner,
@@ -47,7 +47,7 @@ namespace PRIRONOR.DaVinci.Devices.Door
         DoorInnerRight = RightInner,
         DoorInnerLeft = LeftInner,
         LowerCenter = 31,
-        Right = 32,
+        Right = RightOuter,
         UpperLeft = 33,
         UpperRight = 34,
     }

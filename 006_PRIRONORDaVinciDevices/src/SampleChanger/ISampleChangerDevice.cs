@@ -8,13 +8,13 @@ namespace PRIRONOR.DaVinci.Devices.SampleChanger {
         Ok,
         InitializationError,
         // values read by 004 BusinessLogic
-        Error,
-        RackAvailable,
+        Error = InitializationError,
+        RackAvailable = Ok,
         Ready = Ok,
         Initialized = Ok,
-        Busy = 6,
-        NotConnected = 7,
-        Off = 9,
+        Busy = NotInitialized,
+        NotConnected = InitializationError,
+        Off = InitializationError,
     }
 
     public enum SampleChangerInitializeResult {

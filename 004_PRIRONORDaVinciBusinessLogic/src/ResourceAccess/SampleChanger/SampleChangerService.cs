@@ -740,9 +740,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger
                 var deadLoad = _loadcell.CurrentDeadLoad;
                 // Only stable readings count here. This is stricter than SetInitialDeadLoad, which
                 // also accepts updating readings.
-                if (deadLoad != null && 
-                   (deadLoad.Status == WeightStatus.GrossStable
-                   || deadLoad.Status == WeightStatus.NetStable))
+                if (deadLoad != null && deadLoad.Status == WeightStatus.Available && deadLoad.Stable)
                 {
                     var grossWeightInGram = NumberHelper.ParseDecimal(deadLoad.Value);
                     if (grossWeightInGram != null)
