@@ -40,11 +40,8 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.RoutineTest
     [MultilineDescription ("The test was canceled.")]
     Canceled = 4,
 
-    [MultilineDescription("The result is indifferent.")]
-    Indifferent = 5,
-
-    [MultilineDescription("The test ended with an error.")]
-    Error = 6,
+    [XmlIgnore] Indifferent = PassedWithWarning,
+    [XmlIgnore] Error = Canceled,
     [XmlIgnore] NotDefined = Unknown,
   }
 }

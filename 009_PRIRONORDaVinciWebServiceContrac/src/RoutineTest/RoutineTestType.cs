@@ -34,8 +34,7 @@ namespace PRIRONOR.DaVinci.WebServiceContracts.RoutineTest
     [MultilineDescription ("The linearity test.")]
     Linearity = 3,
 
-    [MultilineDescription("Absolute linearity test.")]
-    AbsoluteLinearityTest = 4,
+    [XmlIgnore] AbsoluteLinearityTest = Linearity,
 
     [MultilineDescription("Loadcell replacement test.")]
     LoadcellReplacementTest = 5,

@@ -19,7 +19,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         /// The dosing limit is insufficient.
         /// </summary>
         InsufficientDosingLimit,
-        DosingLimitTooLow,
-        RemainingQuantityInsufficient,
+        DosingLimitTooLow = InsufficientDosingLimit,
+        RemainingQuantityInsufficient = InsufficientSubstanceQuantity,
     }
 }
