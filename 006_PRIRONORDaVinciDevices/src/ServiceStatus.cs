@@ -15,8 +15,8 @@ namespace PRIRONOR.DaVinci.Devices
 
         Deactivated,
         // values read by 004 BusinessLogic
-        Available,
-        NotGranted,
+        Available = Started,
+        NotGranted = 6,
         Activated,
         ShutDown,
         Ready,

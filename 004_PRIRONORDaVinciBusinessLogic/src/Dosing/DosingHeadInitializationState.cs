@@ -7,6 +7,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
     {
         Finished,
         Failed,
-        Ok,
+        Ok = Finished,
     }
 }

@@ -12,8 +12,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
         Positioned,
         [SuppressMessage("Microsoft.Naming", "CA1702:CompoundWordsShouldBeCasedCorrectly", MessageId = "PinUp")]
         PinUpDownMotorError,
-        DosingLiftBlocked,
-        HeadCouplingNotPossible,
-        Successful,
+        DosingLiftBlocked = PositionedDueToBlocking,
+        HeadCouplingNotPossible = PinUpDownMotorError,
+        Successful = Positioned,
 	}
 }

@@ -9,6 +9,6 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory
         Idle,
 
         Running,
-        Working,
+        Working = Running,
     }
 }

@@ -54,7 +54,7 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice {
         UpdateError = 7,
         Aborted = 10,
         StartupError = 11,
-        Started = 12,
+        Started = Running,
         FourthHandshake = 17,
         Closed = 19,
         DataExchange = 20,

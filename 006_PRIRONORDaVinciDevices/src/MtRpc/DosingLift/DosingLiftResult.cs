@@ -15,17 +15,17 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingLift
         Positioned,
         // values read by 004 BusinessLogic
         Ok,
-        SequenceSucceeded,
-        ManualDecouple,
+        SequenceSucceeded = Positioned,
+        ManualDecouple = 7,
         Error,
-        VialNotDetected,
-        SequenceNotExecuted,
-        OverloadError,
-        MovementError,
+        VialNotDetected = NoVialDetected,
+        SequenceNotExecuted = 10,
+        OverloadError = PositionedDueToOverload,
+        MovementError = 12,
         InitializationError,
         Failure,
-        Blocked,
-        BlockageError,
+        Blocked = PositionedDueToBlocking,
+        BlockageError = PositionedDueToBlocking,
         Success = Positioned
     }
 }
