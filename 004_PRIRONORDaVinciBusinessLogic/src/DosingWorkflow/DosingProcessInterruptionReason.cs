@@ -44,12 +44,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
         /// Wrong drip tray mounted.
         /// </summary>
         WrongDripTrayMounted,
-        ElectrostaticDetectionElectrodeFastLower,
-        ElectrostaticDetectionElectrodeFastUpper,
-        ElectrostaticDetectionNotSupportedWithSmartSample,
-        ElectrostaticDetectionPositive,
-        ElectrostaticDetectionUnknown,
-        ElectrostaticDetectionWeightChangeWhileMeasuring,
-        Unknown,
+        ElectrostaticDetectionElectrodeFastLower = LowerContactOpen,
+        ElectrostaticDetectionElectrodeFastUpper = UpperContactOpen,
+        ElectrostaticDetectionNotSupportedWithSmartSample = WrongDripTrayMounted,
+        ElectrostaticDetectionPositive = StaticChargeDetected,
+        ElectrostaticDetectionUnknown = StateNotAvailable,
+        ElectrostaticDetectionWeightChangeWhileMeasuring = UnstableEnvironment,
+        ElectrostaticDetectionError = StaticDetectionCannotBeExecuted,
+        Unknown = StaticDetectionError,
     }
 }

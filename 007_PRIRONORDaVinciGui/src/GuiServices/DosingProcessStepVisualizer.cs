@@ -82,7 +82,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                     titleKey = "{GlobalMessageBoxMessageElectrostaticDetectionStateIsUnknown}";
                     messsageKeys.Add("{GlobalMessageBoxMessageExecuteElectrostaticDetection}");
                     break;
-                case DosingProcessInterruptionReason.StaticDetectionError:
+                case DosingProcessInterruptionReason.ElectrostaticDetectionError:
                     titleKey = "{GlobalMessageBoxTitleElectrostaticDetectionError}";
                     messsageKeys.Add("{GlobalMessageBoxMessageElectrostaticDetectionCanNotBeExecuted}");
                     break;
