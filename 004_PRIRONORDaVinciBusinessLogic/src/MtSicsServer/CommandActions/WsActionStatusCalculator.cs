@@ -210,14 +210,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             {
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.RightOuter, DoorIdentifier.RightOuter
+                        DoorIdentifier.RightInner, DoorIdentifier.RightOuter
                     }))
                 {
                     return StatusRightOpen;
                 }
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.LeftOuter, DoorIdentifier.LeftOuter
+                        DoorIdentifier.LeftInner, DoorIdentifier.LeftOuter
                     }))
                 {
                     return StatusLeftOpen;
@@ -231,28 +231,28 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 }
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.LeftOuter, DoorIdentifier.LeftOuter, DoorIdentifier.RightOuter, DoorIdentifier.RightOuter
+                        DoorIdentifier.LeftInner, DoorIdentifier.LeftOuter, DoorIdentifier.RightInner, DoorIdentifier.RightOuter
                     }))
                 {
                     return StatusLeftRightOpen;
                 }
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.LeftOuter, DoorIdentifier.LeftOuter, DoorIdentifier.RightOuter, DoorIdentifier.RightOuter, DoorIdentifier.Top
+                        DoorIdentifier.LeftInner, DoorIdentifier.LeftOuter, DoorIdentifier.RightInner, DoorIdentifier.RightOuter, DoorIdentifier.Top
                     }))
                 {
                     return StatusLeftRightTopOpen;
                 }
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.RightOuter, DoorIdentifier.RightOuter, DoorIdentifier.Top
+                        DoorIdentifier.RightInner, DoorIdentifier.RightOuter, DoorIdentifier.Top
                     }))
                 {
                     return StatusRightTopOpen;
                 }
                 if (openedDoors == new Set<DoorIdentifier>(new[]
                     {
-                        DoorIdentifier.LeftOuter, DoorIdentifier.LeftOuter, DoorIdentifier.Top
+                        DoorIdentifier.LeftInner, DoorIdentifier.LeftOuter, DoorIdentifier.Top
                     }))
                 {
                     return StatusLeftTopOpen;
