@@ -13,6 +13,7 @@ using PRIRONOR.DaVinci.Base.Threading;
 using PRIRONOR.DaVinci.BusinessLogic.Antistatic;
 using PRIRONOR.DaVinci.BusinessLogic.AlibiMemory;
 using PRIRONOR.DaVinci.BusinessLogic.Application;
+using PRIRONOR.DaVinci.BusinessLogic.CommandExecution;
 using PRIRONOR.DaVinci.BusinessLogic.Communication;
 using PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead;
 using PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess;
@@ -25,14 +26,18 @@ using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions;
 using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment;
 using PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandInterceptors;
 using PRIRONOR.DaVinci.BusinessLogic.PellaLixServer.CommandActions;
+using PRIRONOR.DaVinci.BusinessLogic.Peripherals;
 using PRIRONOR.DaVinci.BusinessLogic.Production.CommandActions;
 using PRIRONOR.DaVinci.BusinessLogic.Production.FunctionalTests;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement;
+using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.QualityStates;
 using PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest;
 using PRIRONOR.DaVinci.BusinessLogic.Reset;
 using PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger;
 using PRIRONOR.DaVinci.BusinessLogic.Service;
+using PRIRONOR.DaVinci.BusinessLogic.Settings;
+using PRIRONOR.DaVinci.BusinessLogic.SystemIntegration;
 using PRIRONOR.DaVinci.BusinessLogic.Time;
 using PRIRONOR.DaVinci.BusinessLogic.UserManagement;
 using PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail;
@@ -42,7 +47,9 @@ using PRIRONOR.DaVinci.Devices.Engineering;
 using PRIRONOR.DaVinci.Devices.Loadcell;
 using PRIRONOR.DaVinci.Devices.MtRpc.DosingLift;
 using PRIRONOR.DaVinci.Devices.MtRpc.DosingModule;
+using PRIRONOR.DaVinci.Devices.MtRpc.Adjustment;
 using PRIRONOR.DaVinci.Devices.SerialRpcDevice;
+using PRIRONOR.DaVinci.Devices.TerminalSpeaker;
 using PRIRONOR.Spectra.BaseFramework;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using PRIRONOR.Spectra.BaseFramework.Threading;
@@ -242,6 +249,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer
 
             // Runs after the layering, on the mode whose set holds every command.
             SetupDependentCommands(MtSicsServerOperatingMode.ServiceModeAndLarsConnectedMode);
+            SetupSmDependentCommand(MtSicsServerOperatingMode.ServiceModeAndLarsConnectedMode);
 
             _application.OperationStateChanged += ApplicationOnOperationStateChanged;
             _application.BlockStateChanged += ApplicationOnBlockStateChanged;
@@ -664,9 +672,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer
 
         /// <summary>
         /// The customer commands, allowed also on a balance that is legal for trade: identification (I0 to I14),
-        /// date and time, weighing settings (M01 to M29), weighing (S, SI, SR, SIR, SU, SIU), tare and zero
-        /// (T, TA, TAC, Z) and, when the balance has doors, WS. The non-LFT customer set and the LARS-connected sets
-        /// build on it.
+        /// date and time, weighing settings (M01 to M29), weighing (S, SI, SR, SIR, SU, SIU, SIRU, SRU, SNR, SNRU,
+        /// SM0 to SM4, ST), tare and zero (T, TA, TAC, Z), display (D, DW), keys (K), SmartTrac and method
+        /// settings (A10, A36, A37), adjustment (C0, C1, C3, M19), volume and beep (M11, M12), M23, the routine test
+        /// TST3 and, when the balance has doors, WS and M37 (M40 with inner doors). The non-LFT customer set and the
+        /// LARS-connected sets build on it.
         /// </summary>
         [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
         private void SetupLftCustomerModeCommandSet()
@@ -716,11 +726,47 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer
             _commandSetSwitch.AddCommandAction(commandSet, new TACAction(new EnvironmentAwareTareStrategy(_weighingTaskApplicationFacade, _remoteWeighingService)));
             _commandSetSwitch.AddCommandAction(commandSet, new ZAction(new EnvironmentAwareZeroStrategy(_weighingTaskApplicationFacade, _remoteWeighingService), _remoteWeighingService, weighingService));
 
-            // WS is offered only when a door exists.
+            // WS and M37 are offered only when a door exists, M40 only with an inner door.
             if (_doorService.AvailableDoors.Any())
             {
                 _commandSetSwitch.AddCommandAction(commandSet, new WsAction(_doorService));
+                _commandSetSwitch.AddCommandAction(commandSet, new M37Action());
             }
+
+            if (HasInnerDoors())
+            {
+                _commandSetSwitch.AddCommandAction(commandSet, new M40Action());
+            }
+
+            var display = ServiceLocator.Default.GetInstance<IDisplay>();
+            var adjustmentService = ServiceLocator.Default.GetInstance<IAdjustmentService>();
+            var adjustmentLauncher = ServiceLocator.Default.GetInstance<IAdjustmentLauncher>();
+            var mtSicsAdjustmentConfiguration = new MtSicsAdjustmentConfiguration(ServiceLocator.Default.GetInstance<IAdjustmentSettings>());
+            _commandSetSwitch.AddCommandAction(commandSet, new DAction(display));
+            _commandSetSwitch.AddCommandAction(commandSet, new DWAction(display));
+            _commandSetSwitch.AddCommandAction(commandSet, new KAction(ServiceLocator.Default.GetInstance<IKeyConfigurator>("KeyConfiguratorStandalone"), ServiceLocator.Default.GetInstance<IKeyEventHandlerService>(), _standbyService));
+            _commandSetSwitch.AddCommandAction(commandSet, new A10Action());
+            _commandSetSwitch.AddCommandAction(commandSet, new A36Action(_weighingMethodService, _weighingTaskApplicationFacade, _permissionService));
+            _commandSetSwitch.AddCommandAction(commandSet, new A37Action(_weighingMethodService, _weighingTaskApplicationFacade, _permissionService));
+            _commandSetSwitch.AddCommandAction(commandSet, new C0Action(adjustmentService, mtSicsAdjustmentConfiguration, loadcellSettings));
+            _commandSetSwitch.AddCommandAction(commandSet, new C1Action(adjustmentLauncher, adjustmentService, mtSicsAdjustmentConfiguration, _application, _serviceModeController, _worker));
+            _commandSetSwitch.AddCommandAction(commandSet, new C3Action(adjustmentLauncher, adjustmentService, mtSicsAdjustmentConfiguration, _application, _serviceModeController, new C3ActionWithServiceAdjustment(new ServiceAdjustmentLauncher(), AdjustmentMethod.UserInternalCal), _worker));
+            _commandSetSwitch.AddCommandAction(commandSet, new M11Action());
+            _commandSetSwitch.AddCommandAction(commandSet, new M12Action(ServiceLocator.Default.GetInstance<ITerminalSpeaker>()));
+            _commandSetSwitch.AddCommandAction(commandSet, new M19Action(loadcellSettings, transactionScopeFactory, mtSicsAdjustmentConfiguration));
+            _commandSetSwitch.AddCommandAction(commandSet, new M23Action(loadcell));
+            _commandSetSwitch.AddCommandAction(commandSet, new SIRUAction(_remoteWeighingService));
+            _commandSetSwitch.AddCommandAction(commandSet, new SRUAction(_remoteWeighingService, loadcellSettings, loadcell));
+            _commandSetSwitch.AddCommandAction(commandSet, new SNRAction(new EnvironmentAwareHostResultStrategy(_remoteWeighingService), _remoteWeighingService, loadcellSettings, loadcell));
+            _commandSetSwitch.AddCommandAction(commandSet, new SNRUAction(_remoteWeighingService, loadcellSettings, loadcell));
+            _commandSetSwitch.AddCommandAction(commandSet, new SM0Action(_weighingTaskApplicationFacade));
+            _commandSetSwitch.AddCommandAction(commandSet, new SM1Action(_remoteWeighingService, _weighingTaskApplicationFacade));
+            _commandSetSwitch.AddCommandAction(commandSet, new SM2Action(_weighingTaskApplicationFacade));
+            _commandSetSwitch.AddCommandAction(commandSet, new SM3Action(_weighingTaskApplicationFacade));
+            _commandSetSwitch.AddCommandAction(commandSet, new SM4Action(_weighingTaskApplicationFacade));
+            // ST pushes results to the client unasked, only while a customer or LARS-connected set is active.
+            _commandSetSwitch.AddCommandAction(commandSet, new STAction(_weighingTaskApplicationFacade, ServiceLocator.Default.GetInstance<ICommunicationSettings>(), _sicsServer.TrySendCommandToClient, IsSendCustomerCommandsEnabled));
+            _commandSetSwitch.AddCommandAction(commandSet, new TST3Action(_routineTestApplicationFacade, _weighingService, loadcellSettings, _timerFactory));
         }
 
         private void SetupNotLftCustomerModeCommandSet()
