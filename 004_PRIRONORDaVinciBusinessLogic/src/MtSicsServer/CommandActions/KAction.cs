@@ -16,7 +16,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     /// <summary>
     /// Defines the PRIRONOR SICS "K" ApplicationCommandAction class.
     /// </summary>
-    public class KAction : ICancelableSicsCommandAction
+    public class KAction : ICancelableSicsCommandAction, IDisposable
     {
         /// <summary>
         /// Event Id for [Key-Released] Command.

@@ -15,7 +15,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     /// Action for the SICS command <c>ST</c>.
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "ST", Justification = "ST is well known command name")]
-    public class STAction : CancelableSicsCommandActionBase
+    public class STAction : CancelableSicsCommandActionBase, IDisposable
     {
         /// <summary>
         /// The SICS command descriptor.

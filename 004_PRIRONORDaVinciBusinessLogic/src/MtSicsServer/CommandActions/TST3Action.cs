@@ -18,7 +18,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
     /// </summary>
     /// <remarks>Intended as replacement for the legacy TST command.</remarks>
     [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "TST", Justification = "TST is well known command name")]
-    public class TST3Action : ICancelableSicsCommandAction
+    public class TST3Action : ICancelableSicsCommandAction, IDisposable
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(TST3Action));
 
