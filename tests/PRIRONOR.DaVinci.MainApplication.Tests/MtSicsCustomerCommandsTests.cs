@@ -177,6 +177,9 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 Assert.Equal("M19 L", client.Ask("M19 5"));
                 Assert.Equal("C3 B", client.Ask("C3"));
                 Assert.Equal("C3 A", client.Read());
+
+                // The finished adjustment's launcher is released just after its answer; a user waits a moment.
+                Thread.Sleep(3000);
                 Assert.Equal("C1 L", client.Ask("C1 1"));
                 Assert.Equal("C1 B", client.Ask("C1"));
                 Assert.Equal("C1 A", client.Read());
