@@ -31,7 +31,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 {
                     terminal.BeginOutputReadLine();
                     terminal.BeginErrorReadLine();
-                    using (var client = Connect(terminal, port))
+                    using (var client = NetworkSicsTerminal.Connect(terminal, port, 20000))
                     {
                         Assert.Equal("WS A 0", client.Ask("WS"));
                         Assert.Equal("WS A", client.Ask("WS 1"));
@@ -61,25 +61,6 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             }
 
             return answer;
-        }
-
-        private static NetworkSicsTerminal.Client Connect(Process terminal, int port)
-        {
-            for (var until = DateTime.UtcNow.AddSeconds(120); ; Thread.Sleep(500))
-            {
-                Assert.False(terminal.HasExited, "The terminal application ended.");
-                var tcp = new TcpClient();
-                try
-                {
-                    tcp.Connect(IPAddress.Loopback, port);
-                    return new NetworkSicsTerminal.Client(tcp);
-                }
-                catch (SocketException)
-                {
-                    tcp.Close();
-                    Assert.True(DateTime.UtcNow < until, "Nothing listens on 127.0.0.1:" + port);
-                }
-            }
         }
     }
 }

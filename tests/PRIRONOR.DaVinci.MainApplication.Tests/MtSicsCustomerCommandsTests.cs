@@ -57,23 +57,10 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             return shown;
         }
 
-        public Client Connect()
+        /// <summary>A SICS client that waits up to 60 s for a line (an adjustment answers after about 16 s).</summary>
+        public NetworkSicsTerminal.Client Connect()
         {
-            for (var until = DateTime.UtcNow.AddSeconds(120); ; Thread.Sleep(500))
-            {
-                Assert.False(_process.HasExited, "The terminal application ended.");
-                var tcp = new TcpClient();
-                try
-                {
-                    tcp.Connect(IPAddress.Loopback, _port);
-                    return new Client(tcp);
-                }
-                catch (SocketException)
-                {
-                    tcp.Close();
-                    Assert.True(DateTime.UtcNow < until, "Nothing listens on 127.0.0.1:" + _port);
-                }
-            }
+            return NetworkSicsTerminal.Connect(_process, _port, 60000);
         }
 
         public void Dispose()
@@ -94,37 +81,6 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             }
             catch (IOException)
             {
-            }
-        }
-
-        /// <summary>A SICS client that waits up to 60 s for a line (an adjustment answers after about 16 s).</summary>
-        public sealed class Client : IDisposable
-        {
-            private readonly TcpClient _tcp;
-            private readonly StreamReader _reader;
-
-            public Client(TcpClient tcp)
-            {
-                _tcp = tcp;
-                _tcp.ReceiveTimeout = 60000;
-                _reader = new StreamReader(tcp.GetStream(), Encoding.ASCII);
-            }
-
-            public string Ask(string line)
-            {
-                var bytes = Encoding.ASCII.GetBytes(line + "\r\n");
-                _tcp.GetStream().Write(bytes, 0, bytes.Length);
-                return _reader.ReadLine();
-            }
-
-            public string Read()
-            {
-                return _reader.ReadLine();
-            }
-
-            public void Dispose()
-            {
-                _tcp.Close();
             }
         }
     }
@@ -253,7 +209,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         }
 
         /// <summary>The lines from the first one on, up to the one that starts with the prefix.</summary>
-        internal static string[] ReadUntil(MtSicsCustomerTerminal.Client client, string first, string prefix)
+        internal static string[] ReadUntil(NetworkSicsTerminal.Client client, string first, string prefix)
         {
             var lines = new List<string> { first };
             while (!lines.Last().StartsWith(prefix, StringComparison.Ordinal))

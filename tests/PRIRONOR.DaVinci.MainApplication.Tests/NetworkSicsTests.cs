@@ -31,19 +31,26 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         /// <summary>Connects as a SICS client once the program listens; the answers are read line by line.</summary>
         public Client Connect()
         {
+            return Connect(_process, _port, 20000);
+        }
+
+        /// <summary>Connects to the program's MT-SICS port once it listens; a line is awaited up to receiveTimeout ms.</summary>
+        internal static Client Connect(Process process, int port, int receiveTimeout)
+        {
             for (var until = DateTime.UtcNow.AddSeconds(120); ; Thread.Sleep(500))
             {
-                Assert.False(_process.HasExited, "The terminal application ended.");
+                Assert.False(process.HasExited, "The terminal application ended.");
                 var tcp = new TcpClient();
                 try
                 {
-                    tcp.Connect(IPAddress.Loopback, _port);
+                    tcp.Connect(IPAddress.Loopback, port);
+                    tcp.ReceiveTimeout = receiveTimeout;
                     return new Client(tcp);
                 }
                 catch (SocketException)
                 {
                     tcp.Close();
-                    Assert.True(DateTime.UtcNow < until, "Nothing listens on 127.0.0.1:" + _port);
+                    Assert.True(DateTime.UtcNow < until, "Nothing listens on 127.0.0.1:" + port);
                 }
             }
         }
@@ -77,7 +84,6 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             public Client(TcpClient tcp)
             {
                 _tcp = tcp;
-                _tcp.ReceiveTimeout = 20000;
                 _reader = new StreamReader(tcp.GetStream(), Encoding.ASCII);
             }
 
