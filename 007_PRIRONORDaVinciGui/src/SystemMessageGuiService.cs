@@ -136,7 +136,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             if (message is TestWeightSystemMessage)
             {
-                return new InfoSystemMessageUiJob(message, _navigationRoot, ContextKeys.PopupTestWeightNotification);
+                return new TestWeightSystemMessageUiJob(message, _navigationRoot, ContextKeys.PopupTestWeightNotification);
             }
 
             return new InfoSystemMessageUiJob(message, _navigationRoot, ContextKeys.PopupInfoNotification);
@@ -167,6 +167,18 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 handler(this, new PropertyChangedEventArgs("IsSummaryShown"));
                 handler(this, new PropertyChangedEventArgs("IsSystemMessageShown"));
+            }
+        }
+
+        /// <summary>
+        /// The test weight reminder is no info message; its pop-up waits only for what every
+        /// message pop-up waits for.
+        /// </summary>
+        private class TestWeightSystemMessageUiJob : SystemMessageUiJob
+        {
+            public TestWeightSystemMessageUiJob(SystemMessage systemMessage, INavigationRoot navigationRoot, string contextKey)
+                : base(systemMessage, navigationRoot, contextKey)
+            {
             }
         }
     }

@@ -25,8 +25,9 @@
  *                              press PrimaryWorkactionViewModel.Command); the button of XCommand is
  *                              disabled while the bag's IsXEnabled (IsXButtonActivated) is false: the
  *                              press is tried again for a few seconds, as a user waits for it
- *   type <BoundProperty> <text> touches that text box on the view shown last, types the text and
- *                              confirms it; a path Part.Property names a property of the view model
+ *   type <BoundProperty> <text> touches that text box on the view shown last whose data context
+ *                              gives that property a value (else the view shown last), types the
+ *                              text and confirms it; a path Part.Property names a property of the view model
  *                              that Part holds (on the view shown last that has Part); a refused
  *                              text keeps the keyboard open: the next type goes to that box's view
  *   show <Property> [<Part>]   reads the screen: prints "[show] ..." with the value bound to that
@@ -1401,6 +1402,7 @@ static void runInput(char *line)
         XRValue holder;
         snprintf(part, sizeof part, "%.*s", (int)strcspn(arg, "."), arg);
         if (editing()) view = g.textBox; /* a refused text keeps the keyboard open on its view */
+        else if ((box = viewWithValue(arg, 0, &holder)) != NULL) { valueClear(&holder); view = box; }
         if (strchr(arg, '.') && (box = viewWithValue(part, XR_BAG, &holder)) != NULL) { valueClear(&holder); view = box; }
         hr = XamlBridgeStandInTouchTextBox(view, arg, "Alphanumeric");
         if (hr == S_OK && (g.textBox != view || !editing())) hr = fail(E_FAIL, "The text box is not in edit.");
