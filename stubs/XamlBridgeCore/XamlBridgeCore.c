@@ -25,9 +25,10 @@
  *                              press PrimaryWorkactionViewModel.Command); the button of XCommand is
  *                              disabled while the bag's IsXEnabled (IsXButtonActivated) is false: the
  *                              press is tried again for a few seconds, as a user waits for it
- *   type <BoundProperty> <text> touches that text box on the view shown last whose data context
- *                              gives that property a value (else the view shown last), types the
- *                              text and confirms it; a path Part.Property names a property of the view model
+ *   type <BoundProperty> <text> touches that text box on the view shown last, types the text and
+ *                              confirms it; where that view's data context has no such property (keeps
+ *                              no text), on the newest shown view whose data context gives it a value
+ *                              (the login view below which the error screen shows); a path Part.Property names a property of the view model
  *                              that Part holds (on the view shown last that has Part); a refused
  *                              text keeps the keyboard open: the next type goes to that box's view
  *   show <Property> [<Part>]   reads the screen: prints "[show] ..." with the value bound to that
@@ -1358,6 +1359,30 @@ static int touchCheck(const char *path, int checked)
     return g.setValue ? bagSetBool(bag, name, checked) : E_FAIL;
 }
 
+/* A touch on the text box bound to the property on the view: the text is typed and confirmed. */
+static int typeText(Element *view, const char *property, const char *text)
+{
+    int handled = 0, hr = XamlBridgeStandInTouchTextBox(view, property, "Alphanumeric");
+    if (hr == S_OK && (g.textBox != view || !editing())) hr = fail(E_FAIL, "The text box is not in edit.");
+    if (hr == S_OK) {
+        textSet(text);
+        hr = XamlBridgeViewKeyboardControlHide(&handled);
+        if (hr == S_OK && !handled) hr = fail(E_INVALIDARG, "The text was not taken.");
+    }
+    return hr;
+}
+
+/* Whether the data context of the view gives the property (a binding path) a value. */
+static int givesValue(Element *view, const char *property)
+{
+    const char *name;
+    XRValue value;
+    Bag *bag = pathBag(effectiveDataContext(view), property, &name);
+    int gives = bag && bagGet(bag, name, &value) == S_OK && value.type != XR_NONE;
+    if (bag) valueClear(&value);
+    return gives;
+}
+
 /* One input line, on the UI thread. */
 /* A press on a disabled button is tried again for a while, as a user waits for the button. */
 #define DISABLED_TRIES 10
@@ -1369,7 +1394,7 @@ static void runInput(char *line)
     char *save = NULL, *verb = strtok_r(line, " ", &save), *arg = verb ? strtok_r(NULL, " ", &save) : NULL;
     char *rest = save && *save ? save : "";
     Element *view = lastShownView(), *box;
-    int hr = S_OK, handled = 0;
+    int hr = S_OK;
     if (!verb) { free(again); return; }
     if (strcmp(verb, "quit") == 0 && !arg) {
         XamlBridgeShutdown(0);
@@ -1402,14 +1427,13 @@ static void runInput(char *line)
         XRValue holder;
         snprintf(part, sizeof part, "%.*s", (int)strcspn(arg, "."), arg);
         if (editing()) view = g.textBox; /* a refused text keeps the keyboard open on its view */
-        else if ((box = viewWithValue(arg, 0, &holder)) != NULL) { valueClear(&holder); view = box; }
         if (strchr(arg, '.') && (box = viewWithValue(part, XR_BAG, &holder)) != NULL) { valueClear(&holder); view = box; }
-        hr = XamlBridgeStandInTouchTextBox(view, arg, "Alphanumeric");
-        if (hr == S_OK && (g.textBox != view || !editing())) hr = fail(E_FAIL, "The text box is not in edit.");
-        if (hr == S_OK) {
-            textSet(rest);
-            hr = XamlBridgeViewKeyboardControlHide(&handled);
-            if (hr == S_OK && !handled) hr = fail(E_INVALIDARG, "The text was not taken.");
+        hr = typeText(view, arg, rest);
+        /* a view whose data context has no such property keeps no text: the newest shown view whose data
+         * context has it (gives it a value) takes the text, as press tries the shown views */
+        if ((hr == S_OK || !effectiveDataContext(view)) && !givesValue(view, arg) && (box = viewWithValue(arg, 0, &holder)) != NULL) {
+            valueClear(&holder);
+            hr = typeText(box, arg, rest);
         }
     } else if (strcmp(verb, "set") == 0 && arg && view) {
         hr = XamlBridgeStandInSetBoundProperty(view, arg, rest);
