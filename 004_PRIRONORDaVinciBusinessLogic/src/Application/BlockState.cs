@@ -11,8 +11,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Application
         BlockedTestFailed,
         BlockedAdjustmentFailed,
         BlockedCalibrationExpired,
-        Activated,
-        Blocked,
+        Activated = Unblocked,
+        Blocked = BlockedTestFailed,
         Unblocking = Unblocked,
     }
 }

@@ -13,9 +13,7 @@ namespace PRIRONOR.DaVinci.Devices.Bridge
 
         Modulus,
         // values read by 004 BusinessLogic
-        Smd,
-        Pms,
-        WiBox,
+        WiBox = 6,
         HighPerformance,
         XsrDosingEmbedded,
         XsrDosing,
@@ -29,17 +27,22 @@ namespace PRIRONOR.DaVinci.Devices.Bridge
         Auto,
         Analyzer,
         None = Unknown,
-        MT80_120_200Delta_410 = 25,
-        ANT = 26,
+        MT80_120_200Delta_410 = Precious,
+        ANT = Modulus,
         DAL = 27,
         MM26rc535 = 28,
         ModuleBridge = 29,
-        MTSmallModulo = 30,
+        MTSmallModulo = Magnus,
         XBR150 = 31,
         // the door layouts that 004's door creators read: the micro bridge has the radial door,
         // the analytical bridge the linear doors, the precision bridge two radial doors
         OneRadialDoor = Magnus,
         ThreeLinearDoors = Modulus,
         XsTwoRadialDoors = Precious,
+        // the bridges that 004's bridge and bridge mock start services for (Pms the Magnus, Smd
+        // the Modulus bridge) and that 007's leveling aid tells apart (MTSmallModulo the Magnus,
+        // ANT the Modulus, MT80_120_200Delta_410 the Precious bridge)
+        Pms = Magnus,
+        Smd = Modulus,
     }
 }

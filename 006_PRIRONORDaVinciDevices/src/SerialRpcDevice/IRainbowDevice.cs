@@ -103,7 +103,7 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice {
         SampleChanger = ModulusSampleChanger,
         Mcp = ModulusMcp,
         Dlift = ModulusDosingLift,
-        LiquidDosingModule = 49,
-        PowderDosingModule = 50,
+        LiquidDosingModule = ModulusLiquidDosing,
+        PowderDosingModule = ModulusPowderDosing,
     }
 }

@@ -7,15 +7,16 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
       Divisive = 2,
       Multiplicative = 1,
       UnitDeactivated = 0,
-      // values read by 004 BusinessLogic
-      Undefined = 3,
+      // values read by 004 BusinessLogic and 007 Gui; Undefined, None, Disabled and Unknown are
+      // the deactivated custom unit, which a method without one holds
+      Undefined = UnitDeactivated,
       GrossToNet = 4,
-      None = 5,
+      None = UnitDeactivated,
       PowerAsD = 6,
       PowerAsQ = 7,
       ScaleDivision = 8,
-      Disabled = 9,
+      Disabled = UnitDeactivated,
       PowerOf10 = 10,
-      Unknown = 11,
+      Unknown = UnitDeactivated,
    }
 }

@@ -28,7 +28,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// </summary>
         User = 0,
         // values read by 004 BusinessLogic
-        LegalForTrade = 4,
+        LegalForTrade = User,
         Normal = User,
         SetupEnd = 6,
         Uninitialized = 7,
