@@ -750,7 +750,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 // The popup is closed before blocking so the block state change is not reflected
                 // into a popup that is going away.
-                ServiceLocator.Default.GetInstance<IDaVinciApplication>().BlockState = BlockState.Blocked;
+                ServiceLocator.Default.GetInstance<IDaVinciApplication>().BlockState = BlockState.BlockedTestFailed;
             }
         }
 

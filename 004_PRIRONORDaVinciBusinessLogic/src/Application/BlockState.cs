@@ -12,7 +12,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Application
         BlockedAdjustmentFailed,
         BlockedCalibrationExpired,
         Activated = Unblocked,
-        Blocked = BlockedTestFailed,
         Unblocking = Unblocked,
     }
 }
