@@ -42,7 +42,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         /// <summary>
         /// On the default XPR6U (a Magnus bridge) the weight display opens the unit and tolerance profile selection
         /// while the balance is unblocked, and the unit chosen there is shown; the alibi memory is offered (its
-        /// retention period can be edited).
+        /// retention period can be edited) and the leveling aid shows the Magnus bridge's feet.
         /// </summary>
         [Fact]
         public void TheWeightDisplayOffersItsUnitsAndTheXpr6uItsAlibiMemory()
@@ -52,12 +52,14 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             {
                 "wait 18", "press DisplayWeightCommand", "wait 2", "set SelectedUnit mg", "press AcceptCommand", "wait 2",
                 "show WeighingViewModel Unit", "key LeftFlyIn", "press AlibiMemoryHistoryCommand", "wait 3", "press MoreActionsCommand",
-                "press ContentViewModels[2].Command", "wait 1", "show IsEnabled", "quit"
+                "press ContentViewModels[2].Command", "wait 1", "show IsEnabled", "key LeftFlyIn", "press LevelingAidCommand", "wait 2",
+                "show IsMagnusBridge", "quit"
             }, out output);
 
             Assert.Contains("[view] MainPageDialog: PRIRONOR.DaVinci.Gui.PopupToleranceProfileAndDisplayUnitSelectionViewXpr", views);
             Assert.Contains("[show] WeighingViewModel Unit: mg", views);
             Assert.Contains("[show] IsEnabled: true", views);
+            Assert.Contains("[show] IsMagnusBridge: true", views);
         }
 
         /// <summary>
