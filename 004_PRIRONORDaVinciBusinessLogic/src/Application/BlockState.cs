@@ -11,8 +11,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Application
         BlockedTestFailed,
         BlockedAdjustmentFailed,
         BlockedCalibrationExpired,
-        Activated,
-        Blocked,
+        Activated = Unblocked,
         Unblocking = Unblocked,
     }
 }
