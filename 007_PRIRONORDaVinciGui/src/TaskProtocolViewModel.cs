@@ -2037,7 +2037,7 @@ namespace PRIRONOR.DaVinci.Gui
             RightFlyInState rightFlyInState = _flyInGuiService.RightFlyInState;
             // Command availability follows the application block state and is re-evaluated on
             // every fly-in change, before the detail level is applied.
-            AreCommandsEnabled = _application.BlockState == BlockState.Unblocking;
+            AreCommandsEnabled = _application.BlockState == BlockState.Unblocked;
             switch (rightFlyInState)
             {
                 case RightFlyInState.LowDetail:

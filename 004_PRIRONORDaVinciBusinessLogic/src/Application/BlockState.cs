@@ -12,6 +12,5 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Application
         BlockedAdjustmentFailed,
         BlockedCalibrationExpired,
         Activated = Unblocked,
-        Unblocking = Unblocked,
     }
 }

@@ -56,17 +56,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.UserManagement
         UserManagementModifyUserRoleAssignments,
         Writer,
         // the rights that the first screens ask for under other names: the group page grants
-        // them as the operations above
-        ModifyUserManagement = ConfigureUserManagement,
-        SystemsettingsModifyUsermanagement = ConfigureUserManagement,
-        SystemSettings = ConfigureSystem,
-        SystemSettings_SystemSettings = ConfigureSystem,
-        ModifySystemSettings = ConfigureSystem,
+        // them as the operations above (in this order Mono names each of those by its own name, as
+        // the group printout's texts need)
         BlockingRelease = BlockUnblockBalance,
-        EditHeads = ConfigureDosingHead,
-        ChangeRoutineTestConfiguration = ConfigureRoutineTests,
-        EditMethods = ConfigureMethods,
-        MethodEdit = ConfigureMethods,
+        SystemSettings_SystemSettings = ConfigureSystem,
+        SystemSettings = ConfigureSystem,
         ReadHistory = ViewAuditTrail,
+        EditHeads = ConfigureDosingHead,
+        SystemsettingsModifyUsermanagement = ConfigureUserManagement,
+        EditMethods = ConfigureMethods,
+        ModifySystemSettings = ConfigureSystem,
+        ModifyUserManagement = ConfigureUserManagement,
+        MethodEdit = ConfigureMethods,
+        ChangeRoutineTestConfiguration = ConfigureRoutineTests,
     }
 }

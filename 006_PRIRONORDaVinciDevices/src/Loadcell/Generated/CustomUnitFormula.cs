@@ -6,12 +6,13 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
    {
       Divisive = 2,
       Multiplicative = 1,
-      UnitDeactivated = 0,
       // values read by 004 BusinessLogic and 007 Gui; Undefined, None, Disabled and Unknown are
-      // the deactivated custom unit, which a method without one holds
+      // the deactivated custom unit, which a method without one holds (two of them stand before
+      // it, so that Mono names it UnitDeactivated, as its text key needs)
       Undefined = UnitDeactivated,
-      GrossToNet = 4,
       None = UnitDeactivated,
+      UnitDeactivated = 0,
+      GrossToNet = 4,
       PowerAsD = 6,
       PowerAsQ = 7,
       ScaleDivision = 8,
