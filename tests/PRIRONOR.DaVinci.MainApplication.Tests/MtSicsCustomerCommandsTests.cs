@@ -232,8 +232,8 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         }
 
         /// <summary>
-        /// The mock's pan holds a random weight, not the built-in weight, so the sensitivity test fails (I) after its
-        /// start (B), as the web service's test with the built-in weight does.
+        /// The sensitivity test with the built-in weight starts (B) and answers its end: the deviation when it passes (A),
+        /// I when it fails (the mock's pan holds a random weight, so either may come).
         /// </summary>
         [Fact]
         public void TST3StartsTheSensitivityTestWithTheBuiltInWeightAndAnswersItsEnd()
@@ -241,7 +241,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             using (var client = _terminal.Connect())
             {
                 Assert.Equal("TST3 B", client.Ask("TST3"));
-                Assert.Equal("TST3 I", client.Read());
+                Assert.Matches("^TST3 (I|A \" *-?[0-9.]+\")$", client.Read());
             }
         }
     }
