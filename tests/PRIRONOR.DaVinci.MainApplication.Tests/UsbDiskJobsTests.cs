@@ -148,6 +148,29 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.Equal("dd.MM.yyyy", SystemSetting("DateFormat"));
         }
 
+        /// <summary>
+        /// Import of all methods of a file exported with a method of its own (Sample weighing) on a terminal reset to
+        /// defaults: the methods of the file replace the terminal's, the running task's one too, and the terminal goes
+        /// on with a task of an imported method instead of ending.
+        /// </summary>
+        [Fact]
+        public void ImportingAllMethodsReplacesThemAndTheTerminalGoesOnWithATaskOfAnImportedMethod()
+        {
+            RunTerminal(string.Empty, new[] { "key TopFlyIn", "press AddMethodCommand", "select MethodTypes 1", "press NextCommand", "type MethodName Sample weighing", "press NextCommand",
+                                              "press FinishCommand", "wait 1" }.Concat(ExportLines).ToArray(),
+                        output => output.Split('\n').Count(l => l.StartsWith("[view] MainPageMessageBox: PRIRONOR.DaVinci.Gui.MessageBoxSmallLargeIconView")) >= 2);
+
+            NewTerminal();
+            var views = RunTerminal(string.Empty, ImportLines.Concat(new[] { "wait 1", "toggle IsMethodsChecked", "press NextCommand", "wait 1", "press NextCommand",
+                                                                             "press PrimaryWorkactionViewModel.Command", "wait 3", "key TopFlyIn", "show Methods MethodName",
+                                                                             "check IsRunningMethodsListSelected", "show Tasks MethodName" }).ToArray(),
+                                    "[show] Tasks 1 MethodName");
+
+            Assert.Contains("[show] Methods 2 MethodName: Sample weighing", views);
+            Assert.DoesNotContain("[show] Methods 3", views);
+            Assert.Contains("[show] Tasks 1 MethodName: General Weighing", views);
+        }
+
         /// <summary>A file in the configuration folder that is not a configuration is refused with the load error.</summary>
         [Fact]
         public void AFileThatIsNotAConfigurationIsRefused()

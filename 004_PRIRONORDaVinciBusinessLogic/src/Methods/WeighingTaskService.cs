@@ -1568,6 +1568,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
             this.ReleaseCurrentSampleChangerWorkflow();
 
             canceledTask.UnloadItems();
+
+            // The screens follow the dummy and leave the canceled task, whose method the import may
+            // delete and dispose.
+            this.FireCurrentTaskChanged();
         }
 
         private void DiscardDummyTaskAndStartInitialTask()
