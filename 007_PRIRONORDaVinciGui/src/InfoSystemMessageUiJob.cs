@@ -29,6 +29,7 @@ namespace PRIRONOR.DaVinci.Gui
                 case SystemMessageSeverity.Information:
                 case SystemMessageSeverity.Warning:
                 case SystemMessageSeverity.Error:
+                case SystemMessageSeverity.Fatal:
                     _conditions.Add(IsApplicationNotInUserMode);
                     _conditions.Add(IsServiceActive);
                     _conditions.Add(IsLoggedOut);

@@ -156,6 +156,13 @@ namespace PRIRONOR.DaVinci.Gui
                 case InfoSystemMessageType.BalanceHardwareNotWorking:
                 case InfoSystemMessageType.LoadcellMissing:
                 case InfoSystemMessageType.RfidReaderNotWorking:
+                case InfoSystemMessageType.SmartSensNotWorking:
+                case InfoSystemMessageType.WeighingDisplayNotWorking:
+                case InfoSystemMessageType.AutomaticInternalIonizerNotWorking:
+                case InfoSystemMessageType.StaticDetectionNotWorking:
+                case InfoSystemMessageType.McpInitializationError:
+                case InfoSystemMessageType.McpTempOrOverCurrentError:
+                case InfoSystemMessageType.McpConnectionError:
                     // The message type is passed on so the monitor confirms only the warning for
                     // that optional device.
                     ServiceLocator.Default.GetInstance<IHardwareMonitor>().ConfirmWarningForOptionalHardwareNotWorking(_infoSystemMessageType);
@@ -207,6 +214,24 @@ namespace PRIRONOR.DaVinci.Gui
                 case InfoSystemMessageType.DosingPumpMalfunction:
                 case InfoSystemMessageType.DosingHeadMalfunction:
                 case InfoSystemMessageType.DatabaseError:
+                case InfoSystemMessageType.OutOfLevel:
+                case InfoSystemMessageType.LevelingSensorError:
+                case InfoSystemMessageType.DateNotSetOrLost:
+                case InfoSystemMessageType.BalanceResetFailed:
+                case InfoSystemMessageType.PairingError:
+                case InfoSystemMessageType.AlibiMemoryAlmostFull:
+                case InfoSystemMessageType.AlibiMemoryFull:
+                case InfoSystemMessageType.AlibiMemoryNotWorking:
+                case InfoSystemMessageType.PumpHardwareError:
+                case InfoSystemMessageType.HighMemoryUsage:
+                case InfoSystemMessageType.CriticalMemoryUsage:
+                case InfoSystemMessageType.HighSystemStorageUsage:
+                case InfoSystemMessageType.CriticalSystemStorageUsage:
+                case InfoSystemMessageType.GwpModeHasError:
+                case InfoSystemMessageType.LicenseAgreementMissing:
+                case InfoSystemMessageType.NoPumpAttached:
+                case InfoSystemMessageType.DosingProcessFailed:
+                case InfoSystemMessageType.MoveDosingHeadToHomeFailed:
                     base.OnLeaveContext(navigationTicket);
                     break;
                 default:
@@ -324,11 +349,13 @@ namespace PRIRONOR.DaVinci.Gui
             switch (_infoSystemMessageType)
             {
                 case InfoSystemMessageType.LevelingAid:
+                case InfoSystemMessageType.OutOfLevel:
                     // The action opens another screen, so it is offered only when the login screen
                     // is not shown.
                     withPrimaryAction = !IsLoginScreenShown();
                     break;
                 case InfoSystemMessageType.Lot:
+                case InfoSystemMessageType.DateNotSetOrLost:
                     withPrimaryAction = !IsLoginScreenShown();
                     ShowContactService = true;
                     break;
@@ -368,6 +395,18 @@ namespace PRIRONOR.DaVinci.Gui
                 case InfoSystemMessageType.DosingPumpMalfunction:
                 case InfoSystemMessageType.DosingHeadMalfunction:
                 case InfoSystemMessageType.DatabaseError:
+                case InfoSystemMessageType.LevelingSensorError:
+                case InfoSystemMessageType.BalanceResetFailed:
+                case InfoSystemMessageType.PairingError:
+                case InfoSystemMessageType.SmartSensNotWorking:
+                case InfoSystemMessageType.WeighingDisplayNotWorking:
+                case InfoSystemMessageType.AutomaticInternalIonizerNotWorking:
+                case InfoSystemMessageType.StaticDetectionNotWorking:
+                case InfoSystemMessageType.McpInitializationError:
+                case InfoSystemMessageType.McpTempOrOverCurrentError:
+                case InfoSystemMessageType.McpConnectionError:
+                case InfoSystemMessageType.AlibiMemoryNotWorking:
+                case InfoSystemMessageType.PumpHardwareError:
                     // These types only inform the user: no primary button is shown, and the user
                     // is pointed to service instead.
                     withPrimaryAction = false;
@@ -376,17 +415,28 @@ namespace PRIRONOR.DaVinci.Gui
                 case InfoSystemMessageType.TerminalRestartRequired:
                 case InfoSystemMessageType.DeviceReconnected:
                 case InfoSystemMessageType.ReleaseLiquidPressure:
+                case InfoSystemMessageType.HighMemoryUsage:
+                case InfoSystemMessageType.CriticalMemoryUsage:
                     withPrimaryAction = true;
                     ShowContactService = true;
                     break;
                 case InfoSystemMessageType.EmptyWeighingRequired:
                 case InfoSystemMessageType.LpuReplacementRequired:
                 case InfoSystemMessageType.CleaningRequired:
+                case InfoSystemMessageType.AlibiMemoryAlmostFull:
+                case InfoSystemMessageType.AlibiMemoryFull:
+                case InfoSystemMessageType.HighSystemStorageUsage:
+                case InfoSystemMessageType.CriticalSystemStorageUsage:
+                case InfoSystemMessageType.GwpModeHasError:
+                case InfoSystemMessageType.NoPumpAttached:
+                case InfoSystemMessageType.DosingProcessFailed:
+                case InfoSystemMessageType.MoveDosingHeadToHomeFailed:
                     // These types show neither a primary button nor the service hint.
                     withPrimaryAction = false;
                     break;
 
                 case InfoSystemMessageType.BalanceOverWeightInfo:
+                case InfoSystemMessageType.LicenseAgreementMissing:
                 case InfoSystemMessageType.BuildupLiquidPressure:
                 case InfoSystemMessageType.LiquidReconditioned:
                     withPrimaryAction = true;
@@ -422,20 +472,25 @@ namespace PRIRONOR.DaVinci.Gui
                 // Each case here must match a type that gets a primary action in UpdateProperties.
                 // Any other type throws if the action is triggered.
                 case InfoSystemMessageType.LevelingAid:
+                case InfoSystemMessageType.OutOfLevel:
                     ServiceLocator.Default.GetInstance<ILevelingAidGuiService>().ShowLevelingAid();
                     ClosePopup();
                     break;
                 case InfoSystemMessageType.Lot:
+                case InfoSystemMessageType.DateNotSetOrLost:
                     ServiceLocator.Default.GetInstance<ISystemSettingsGuiService>().RequestShowArea(SystemSettingsArea.Balance, SystemSettingsSubArea.BalanceRegion);
                     ClosePopup();
                     break;
                 case InfoSystemMessageType.TerminalRestartRequired:
                 case InfoSystemMessageType.DeviceReconnected:
+                case InfoSystemMessageType.HighMemoryUsage:
+                case InfoSystemMessageType.CriticalMemoryUsage:
                     // The popup is closed before the terminal restart is requested.
                     ClosePopup();
                     MemoryLowApplicationRestart();
                     break;
                 case InfoSystemMessageType.BalanceOverWeightInfo:
+                case InfoSystemMessageType.LicenseAgreementMissing:
                     // The popup closes before the balance info overlay opens, so the overlay is
                     // not covered by this popup.
                     ClosePopup();

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace PRIRONOR.DaVinci.MainApplication.Tests
@@ -98,6 +99,71 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.Contains("[show] IsMethodAllowedToBeCreated: true", views.Substring(0, bob));
             Assert.Contains("[show] Methods 1 MethodName: Anna weighing", views);
             Assert.Contains("[show] IsMethodAllowedToBeCreated: false", views.Substring(bob));
+        }
+
+        /// <summary>
+        /// One start of an XPR205 (Q3) with a liquid head (type QL) in the dosing module and no pump, MT-SICS on: M12 0, 1
+        /// and 2 beep and are answered; the header opens the no-pump message (a type the popup did not name); the factory
+        /// method's capture mode is set to time interval and its task takes a mean value result with the default delay
+        /// and duration.
+        /// </summary>
+        [Fact]
+        public void M12BeepsTheNoPumpMessageOpensAndATaskCapturesInTimeIntervalMode()
+        {
+            var root = StartTests.MakeTerminalRoot();
+            var tag = new byte[256];
+            new byte[] { 0x21, 0x43, 0x65, 0x87, 0, 0, 0, 0, 1, 1, 1, 1, 1 }.CopyTo(tag, 0);
+            System.Text.Encoding.ASCII.GetBytes("QL001  ").CopyTo(tag, 17);
+            System.Text.Encoding.ASCII.GetBytes("Water".PadRight(35)).CopyTo(tag, 67);
+            var tagFile = Path.Combine(root, "Hitag_liquid.txt");
+            File.WriteAllLines(tagFile, Enumerable.Range(0, 64).Select(line => string.Concat(tag.Skip(line * 4).Take(4).Select(b => "0x" + b.ToString("X2") + ", "))));
+            int port = StartTests.FreePort();
+            try
+            {
+                using (var terminal = StartTests.Start(root, "/s:IsLicenseAgreed=true /s:MtSicsMode=1 /s:MtSicsPort=" + port +
+                    " \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + tagFile))
+                {
+                    try
+                    {
+                        var log = terminal.StandardOutput.ReadToEndAsync();
+                        var views = terminal.StandardError.ReadToEndAsync();
+                        using (var client = NetworkSicsTerminal.Connect(terminal, port, 20000))
+                        {
+                            Assert.Equal("M12 A", client.Ask("M12 0"));
+                            Assert.Equal("M12 A", client.Ask("M12 1"));
+                            Assert.Equal("M12 A", client.Ask("M12 2"));
+                        }
+
+                        foreach (var line in new[]
+                        {
+                            "wait 10", "press ShowSystemMessagesCommand", "show Title", "press ClosePopupCommand", "key TopFlyIn", "select Methods 1",
+                            "press EditMethodCommand", "press CaptureModeCommand", "select ItemViewModels GlobalWeighingCaptureModeTimeInterval",
+                            "press SelectCommand", "press ConfirmCommand", "wait 2", "key TopFlyIn", "select Methods 1", "press StartTaskCommand", "wait 2",
+                            "press AddResultCommand", "wait 4", "quit"
+                        })
+                        {
+                            terminal.StandardInput.WriteLine(line);
+                        }
+
+                        Assert.True(terminal.WaitForExit(120000), "The terminal application did not end.");
+                        Assert.Equal(0, terminal.ExitCode);
+                        Assert.Contains("[show] Title: SystemMessageTitleNoPumpAttached", views.Result);
+                        Assert.Contains("CreateMeanValueResult executed: captureDelay: 0, captureDuration: 10", log.Result);
+                    }
+                    finally
+                    {
+                        if (!terminal.HasExited)
+                        {
+                            terminal.Kill();
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                // The /m: settings are kept beside the program for later starts.
+                File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
+            }
         }
     }
 }

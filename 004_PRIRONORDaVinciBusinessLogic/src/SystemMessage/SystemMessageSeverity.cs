@@ -9,7 +9,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.SystemMessage
         Warning,
         Error,
         Fatal,
-        Critical,
+        Critical = Fatal,
         AutoServiceCritical,
         End,
         Failure = Error,

@@ -7,9 +7,9 @@ namespace PRIRONOR.DaVinci.Devices.TerminalSpeaker {
         Medium,
         High,
         // values read by 004 BusinessLogic
-        Warning,
-        Info,
-        Error,
+        Warning = Medium,
+        Info = High,
+        Error = Low,
         BeepBeep = Medium
     }
 }

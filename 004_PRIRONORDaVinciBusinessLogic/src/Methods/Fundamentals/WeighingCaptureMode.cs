@@ -19,7 +19,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         /// The result gets captured at a fixed time interval.
         /// </summary>
         TimeInterval,
-        Cast = 3,
-        Settling = 4,
+        Cast = TimeInterval,
+        Settling = StableWeight,
     }
 }

@@ -425,7 +425,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing
 
         public IEnumerable<WeighingCaptureMode> SupportedCaptureModes
         {
-            get { return EnumHelper.GetValues<WeighingCaptureMode>(); }
+            get { return EnumHelper.GetValues<WeighingCaptureMode>().Distinct(); }
         }
 
         public override bool WithMeanValueResult
