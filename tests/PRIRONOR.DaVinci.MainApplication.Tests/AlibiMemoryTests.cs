@@ -53,5 +53,38 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.Contains("Could not create network connection", output);
             Assert.Contains("[show] AlibiMemoryRetentionPeriod: 365 GlobalExpiryModeDays", restarted);
         }
+
+        /// <summary>
+        /// With the mock setting MockAlibiIsEnabled on, the default XPR6U records a main result in its alibi memory: the
+        /// left fly-in shows the alibi memory, its history lists the record, the status names the newest record's date and
+        /// the export to the USB disk writes the record.
+        /// </summary>
+        [Fact]
+        public void TheMockSettingMockAlibiIsEnabledRecordsAMainResultThatTheHistoryStatusAndExportShow()
+        {
+            string output, views;
+            var root = StartTests.MakeTerminalRoot();
+            Directory.CreateDirectory(Path.Combine(root, "UsbDisk"));
+            try
+            {
+                views = StartTests.Run(root, "/s:IsLicenseAgreed=true /m:MockAlibiIsEnabled=true", new[]
+                {
+                    "wait 18", "press AddResultCommand", "wait 2", "key LeftFlyIn", "show IsAlibiMemoryButtonVisible", "press AlibiMemoryHistoryCommand",
+                    "wait 2", "show ShownItems Title", "press MoreActionsCommand", "press ContentViewModels[1].Command", "wait 2", "show NewestRecord",
+                    "press CancelCommand", "press MoreActionsCommand", "press ContentViewModels[0].Command", "wait 2", "select UsbSources 1",
+                    "press ConfirmCommand", "wait 3", "quit"
+                }, out output);
+            }
+            finally
+            {
+                File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
+            }
+
+            Assert.Contains("[show] IsAlibiMemoryButtonVisible: true", views);
+            Assert.Contains("[show] ShownItems 1 Title: AlibiMemoryDataTitlePrefix 1", views);
+            Assert.Matches(@"\[show\] NewestRecord: \w{3} \d+ \d{4}", views);
+            var export = Directory.GetFiles(Path.Combine(root, "UsbDisk", "SAMPLE INSTRUMENTS", "Alibi"), "*.csv");
+            Assert.Matches(@"\n30314729,000001,", File.ReadAllText(Assert.Single(export)));
+        }
     }
 }

@@ -77,6 +77,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Settings
             }
 
             [SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic")]
+            public bool MockAlibiIsEnabled
+            {
+                get { return SettingsProvider.GetDefinedPropertyOrUpdateWithDefault("MockAlibiIsEnabled", false); }
+                set { SettingsProvider.SetProperty("MockAlibiIsEnabled", value); }
+            }
+
+            [SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic")]
             public string BalanceSerialNumber
             {
                 // The serial number default is stored as text and written to the file on first

@@ -187,7 +187,7 @@ namespace PRIRONOR.DaVinci.Devices.AlibiMemory
 
         public AlibiMemoryOperationResult StartQueryByDateRange(DateTime fromDate, DateTime toDate)
         {
-            return StartQuery(r => r.GenerationTimestamp >= fromDate && r.GenerationTimestamp <= toDate);
+            return StartQuery(r => r.GenerationTimestamp.Date >= fromDate.Date && r.GenerationTimestamp.Date <= toDate.Date);
         }
 
         public void FetchNextAlibiRecords(uint numberOfRecordsToFetch, Action<AlibiMemoryOperationResult, AlibiRecordsResult> resultCallback)
