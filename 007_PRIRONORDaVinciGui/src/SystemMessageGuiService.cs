@@ -64,7 +64,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         /// <summary>
         /// Queues the pop-up of the message; with returnToSummary the summary opens again once the
-        /// pop-up is closed.
+        /// pop-up is closed. While the terminal is blocked only the block message's pop-up is queued.
         /// </summary>
         public void Show(SystemMessage message, bool returnToSummary)
         {
@@ -75,6 +75,10 @@ namespace PRIRONOR.DaVinci.Gui
 
             _returnToSummary = returnToSummary;
             HideSummary();
+            if (_daVinciApplication.BlockState != BlockState.Unblocked && !(message is BalanceBlockSystemMessage))
+            {
+                return;
+            }
 
             var job = CreateJob(message);
             _jobs.Add(job);

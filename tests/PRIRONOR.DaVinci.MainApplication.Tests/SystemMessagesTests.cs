@@ -19,7 +19,8 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         /// <summary>
         /// With the test weight reminder and the block message in the header, its button opens the summary: a row for
         /// each message; the block row's detail opens the block message, whose close shows the summary again, and the
-        /// summary's close closes it.
+        /// summary's close closes it. The test weight row's detail, while blocked, closes the summary and opens nothing, so
+        /// after the unblock the header's button opens the test weight message once.
         /// </summary>
         [Fact]
         public void TheSummaryListsEachMessageOpensADetailAndCloses()
@@ -29,15 +30,18 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             {
                 "key LeftFlyIn", "press BlockCommand", "press ConfirmCommand", "wait 8", "press ShowSystemMessagesCommand",
                 "show SystemMessages Description", "press SystemMessages[1].ShowSystemMessageDetailCommand", "wait 1", "press ClosePopupCommand",
-                "wait 1", "press ClosePopupCommand", "wait 1", "show SystemMessages", "quit",
+                "wait 1", "press ClosePopupCommand", "wait 1", "show SystemMessages", "press ShowSystemMessagesCommand",
+                "press SystemMessages[0].ShowSystemMessageDetailCommand", "wait 1", "press UnblockCommand", "wait 1", "press ConfirmCommand", "wait 3",
+                "press ShowSystemMessagesCommand", "wait 1", "press ClosePopupCommand", "wait 1", "quit",
             }).ToArray(), out output);
 
             Assert.Contains("[show] SystemMessages 1 Description: SystemMessageTitleTestWeight", views);
             Assert.Contains("[show] SystemMessages 2 Description: BalanceBlockSystemMessageDescription", views);
             Assert.Contains("[view] MainPageSystemMessage: PRIRONOR.DaVinci.Gui.PopupBalanceBlockNotificationView", views);
-            Assert.Equal(2, Regex.Matches(views, "MainPageSystemMessage: PRIRONOR.DaVinci.Gui.PopupSystemMessagesSummaryView").Count);
+            Assert.Equal(3, Regex.Matches(views, "MainPageSystemMessage: PRIRONOR.DaVinci.Gui.PopupSystemMessagesSummaryView").Count);
             Assert.Contains("[input] show SystemMessages: failed", views);
             Assert.Single(Regex.Matches(views, @"\[input\]").Cast<Match>());
+            Assert.Single(Regex.Matches(views, "MainPageSystemMessage: PRIRONOR.DaVinci.Gui.PopupTestWeightNotificationView").Cast<Match>());
         }
 
         /// <summary>
