@@ -29,8 +29,9 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         };
 
         /// <summary>
-        /// The printer's page shows its category and takes a line end and a character set, which the next print of the
-        /// settings carries; after a restart the page shows them, and the printer switched off there gets no print.
+        /// The printer's page shows its category and the new P58's character set, selected in the list, which a closed list
+        /// keeps; it takes a line end and a character set, which the next print of the settings carries; after a restart
+        /// the page shows them, and the printer switched off there gets no print.
         /// </summary>
         [Fact]
         public void ThePrinterSettingsPageChangesLineEndCharacterSetAndActivationAndTheNextPrintUsesThem()
@@ -41,11 +42,14 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             string output;
             var views = StartTests.Run(root, "/s:IsLicenseAgreed=true", AddPrinter(port).Concat(new[] { "press ExitCommand", "wait 2" }).Concat(PrinterSettings).Concat(new[]
             {
-                "show " + Printer + "Category", "press " + Printer + "ShowLineEndSelectionCommand", "select ItemViewModels GlobalEndOfLineCr", "press SelectCommand",
+                "show " + Printer + "Category", "press " + Printer + "ShowCharacterSetSelectionCommand", "show ItemViewModels IsSelected", "press CloseCommand",
+                "show " + Printer + "CharacterSet", "press " + Printer + "ShowLineEndSelectionCommand", "select ItemViewModels GlobalEndOfLineCr", "press SelectCommand",
                 "press " + Printer + "ShowCharacterSetSelectionCommand", "select ItemViewModels 2", "press SelectCommand"
             }).Concat(ConfirmPrinterSettingsAndPrint).Concat(new[] { "quit" }).ToArray(), out output);
 
             Assert.Contains("[show] " + Printer + "Category: GlobalPrinterCategoryStripPrinter", views);
+            Assert.Contains("[show] ItemViewModels 3 IsSelected: true", views);
+            Assert.Contains("[show] " + Printer + "CharacterSet: {GlobalCharacterSetLatin1}", views);
             Assert.True(SpinWait.SpinUntil(() => printed().Contains("StripPrintoutPeripheralEndOfLineGlobalEndOfLineCr"), 10000), "No line end Cr in: " + printed());
             Assert.Contains("StripPrintoutPeripheralCharacterSet{GlobalCharacterSetSevenBitB}", printed());
             var before = printed().Length;

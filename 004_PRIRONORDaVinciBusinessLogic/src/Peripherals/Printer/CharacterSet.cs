@@ -2,7 +2,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
 {
     /// <summary>
     /// Character set of a printer; stored as int in the peripheral entity. Ascii and Latin1 select
-    /// the strip printer code pages, the seven and eight bit sets are offered for the other models, Cp858 is a further code page.
+    /// the strip printer code pages, the settings page offers the seven bit sets and EightBit, its name of Latin1, Cp858 is a further code page.
     /// </summary>
     public enum CharacterSet
     {
@@ -11,7 +11,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
         Latin1,
         SevenBitA,
         SevenBitB,
-        EightBit,
-        Cp858
+        EightBit = Latin1,
+        Cp858 = 6
     }
 }
