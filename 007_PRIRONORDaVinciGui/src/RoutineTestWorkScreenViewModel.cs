@@ -80,6 +80,9 @@ namespace PRIRONOR.DaVinci.Gui
         {
             var test = _executingTest;
             var step = test == null ? null : ServiceLock.Instance.DoSafe(() => test.ExecutingStep);
+            // Once no step is left (completed or canceled) the view of the last step shows, with its
+            // complete button, also where that step still asked for its test weight.
+            var shownStep = test == null ? null : step ?? _executingStep;
             if (_executingStep != null)
             {
                 _executingStep.PropertyChanged -= OnExecutingTestPropertyChanged;
@@ -91,10 +94,10 @@ namespace PRIRONOR.DaVinci.Gui
                 step.PropertyChanged += OnExecutingTestPropertyChanged;
             }
 
-            var weightStep = step as WeightTestStep;
-            var contextKey = step is ZeroTestStep ? ContextKeys.RoutineTestZeroStep
-                : step is TareTestStep ? ContextKeys.RoutineTestTareStep
-                : weightStep != null && ServiceLock.Instance.DoSafe(() => weightStep.TestWeight) == null ? ContextKeys.WeightInputWizardRoutineTest
+            var weightStep = shownStep as WeightTestStep;
+            var contextKey = shownStep is ZeroTestStep ? ContextKeys.RoutineTestZeroStep
+                : shownStep is TareTestStep ? ContextKeys.RoutineTestTareStep
+                : step != null && weightStep != null && ServiceLock.Instance.DoSafe(() => weightStep.TestWeight) == null ? ContextKeys.WeightInputWizardRoutineTest
                 : weightStep != null ? (test.TestType == RoutineTestType.Repeatability ? ContextKeys.RoutineTestRepeatabilityWeightStep : ContextKeys.RoutineTestSensitivityWeightStep)
                 : null;
             if (contextKey != null)

@@ -1,4 +1,10 @@
+using System;
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Xml.Linq;
 using Xunit;
 
 namespace PRIRONOR.DaVinci.MainApplication.Tests
@@ -27,7 +33,8 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 
         /// <summary>
         /// A routine test started while the task counts pieces and cancelled at its zero step (the user confirms the
-        /// cancel) ends canceled through its completion popup, gives the task its unit back and is in the test history.
+        /// cancel) ends canceled through its completion popup, gives the task its unit back and is in the test history;
+        /// so does a run cancelled while its zero step zeroes, answered once the test weight is asked for.
         /// </summary>
         [Fact]
         public void ARoutineTestCancelledOnItsWorkScreenEndsCanceledAndGivesTheUnitBack()
@@ -43,13 +50,79 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 {
                     "check RoutineTests[0].IsChecked", "press StartRoutineTestCommand", "wait 1", "press CancelCommand", "wait 1", "show Title",
                     "press PrimaryWorkactionViewModel.Command", "wait 4", "press CompleteTestCommand", "wait 2", "show RoutineTestDataViewModel.IsResultStatusCanceled",
-                    "press ConfirmCommand", "wait 3", "show WeighingViewModel Unit", "key LeftFlyIn", "press TestHistoryCommand", "wait 2", "show ShownItems[0].Title"
+                    "press ConfirmCommand", "wait 3", "show WeighingViewModel Unit", "key TopFlyIn", "check IsRoutineTestsListSelected",
+                    "check RoutineTests[0].IsChecked", "press StartRoutineTestCommand", "wait 1", "press ExecuteStepCommand", "press CancelCommand", "wait 5",
+                    "press PrimaryWorkactionViewModel.Command", "wait 3", "show IsCompleteButtonVisible", "press CompleteTestCommand", "wait 2",
+                    "show RoutineTestDataViewModel.IsResultStatusCanceled", "press ConfirmCommand", "wait 3", "show WeighingViewModel Unit",
+                    "key LeftFlyIn", "press TestHistoryCommand", "wait 2", "show ShownItems[0].Title"
                 });
 
             Assert.Contains("[show] Title: PopupRoutineTestCancelRequestedTitle", screen);
-            Assert.Contains("[show] RoutineTestDataViewModel.IsResultStatusCanceled: true", screen);
-            Assert.Contains("[show] WeighingViewModel Unit: PCS", screen);
+            Assert.Contains("[view] RoutineTestWorkScreenContent: PRIRONOR.DaVinci.Gui.WeightInputWizardView", screen);
+            Assert.Contains("[show] IsCompleteButtonVisible: true", screen);
+            Assert.Equal(2, Regex.Matches(screen, @"\[show\] RoutineTestDataViewModel\.IsResultStatusCanceled: true").Count);
+            Assert.Equal(2, Regex.Matches(screen, @"\[show\] WeighingViewModel Unit: PCS").Count);
             Assert.Contains("[show] ShownItems[0].Title: SE-5g", screen);
+        }
+
+        /// <summary>
+        /// A routine test started through the web service and cancelled while its zero step zeroes: the cancel is
+        /// answered, the client is notified Finished with the result Canceled, the web service goes on answering and the
+        /// program ends on quit.
+        /// </summary>
+        [Fact]
+        public void ARoutineTestCancelledThroughTheWebServiceWhileItZeroesIsNotifiedCanceled()
+        {
+            var ns = DosingJobListTests.Ns;
+            var port = StartTests.FreePort();
+            var url = "http://127.0.0.1:" + port + "/WebService";
+            var screen = new StringBuilder();
+            using (var web = new WebClient())
+            using (var terminal = StartTests.Start(StartTests.MakeTerminalRoot(),
+                       "/s:IsLicenseAgreed=true /s:WebServiceMode=1 /s:WebServicePort=" + port + " /s:WebServiceSessionClientPassword=secret12"))
+            {
+                try
+                {
+                    terminal.OutputDataReceived += (sender, e) => { };
+                    terminal.ErrorDataReceived += (sender, e) => { lock (screen) screen.AppendLine(e.Data); };
+                    terminal.BeginOutputReadLine();
+                    terminal.BeginErrorReadLine();
+                    foreach (var line in new[] { "wait 18" }.Concat(TestWeightAndSensitivityTest).Concat(new[] { "show RoutineTests[0].Name" }))
+                    {
+                        terminal.StandardInput.WriteLine(line);
+                    }
+
+                    Assert.True(SpinWait.SpinUntil(() => { lock (screen) return screen.ToString().Contains("[show] RoutineTests[0].Name: SE-5g"); }, 120000),
+                        "The routine test was not made.");
+                    var session = DosingJobListTests.OpenSession(web, url, terminal);
+                    var started = DosingJobListTests.Call(web, url, "StartRoutineTestAsyncRequest", session, new XElement(ns + "RoutineTestName", "SE-5g"),
+                        new XElement(ns + "TestWeightNames", new XElement(ns + "string", "TW-5g")));
+                    Assert.Equal("Success", started.Element(ns + "Outcome").Value);
+                    // The mock's zero takes 2 s: the cancel comes while it zeroes.
+                    Thread.Sleep(500);
+                    Assert.Equal("Success", DosingJobListTests.Call(web, url, "CancelRequest", session, new XElement(ns + "CancelType", "All")).Element(ns + "Outcome").Value);
+
+                    XElement finished = null;
+                    for (var until = DateTime.UtcNow.AddSeconds(30); finished == null && DateTime.UtcNow < until;)
+                    {
+                        finished = DosingJobListTests.Call(web, url, "GetNotificationsRequest", session, new XElement(ns + "LongPollingTimeout", 5000))
+                            .Descendants(ns + "StartRoutineTestAsyncNotification").FirstOrDefault(n => n.Element(ns + "TestStepInstruction").Value == "Finished");
+                    }
+
+                    Assert.True(finished != null, "No Finished notification came.");
+                    Assert.Equal("Canceled", finished.Element(ns + "TestResult").Value);
+                    Assert.Equal("Success", DosingJobListTests.Call(web, url, "GetWeightRequest", session).Element(ns + "Outcome").Value);
+                    terminal.StandardInput.WriteLine("quit");
+                    Assert.True(terminal.WaitForExit(120000), "The terminal application did not end.");
+                }
+                finally
+                {
+                    if (!terminal.HasExited)
+                    {
+                        terminal.Kill();
+                    }
+                }
+            }
         }
 
         /// <summary>An internal adjustment, then a routine test in the same session: the test's work screen shows its steps.</summary>

@@ -1110,10 +1110,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                     // again.
                     _tareTimestamp = DateTime.UtcNow;
                     Thread.Sleep(2 * 1000);
+                    // The load cell answers from its own thread: the callback runs without the lock.
+                    Monitor.Exit(_lockObject);
                     if (resultCallback != null)
                     {
                         resultCallback(AdjustmentState.Ok);
                     }
+                    Monitor.Enter(_lockObject);
                 }
 
                 Monitor.Exit(_lockObject);

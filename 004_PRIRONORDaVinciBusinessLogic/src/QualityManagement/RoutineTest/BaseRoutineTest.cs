@@ -963,8 +963,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             step.Cancel(result =>
             {
                 IsNotCompleted(result);
-                FailTest(GetCancelResult());
+                // No step is left before the execution is canceled: the web service's test command
+                // reads the canceled state once no step is left.
+                ResultData.Result = GetCancelResult();
                 FinishExecution(RoutineTestExecutionState.Canceled, cancelDoneCallback);
+                FailTest(GetCancelResult());
             });
         }
 
