@@ -34,7 +34,6 @@ namespace PRIRONOR.DaVinci.Base
         InconclusiveLimits = 18,
 
         // Outcomes of starting an internal adjustment (IAdjustmentLauncher).
-        Executed = 30,
         SuccessWithException = 31,
         Suppressed = 32,
         AdjustmentPreparationFailed = 33,
@@ -42,5 +41,8 @@ namespace PRIRONOR.DaVinci.Base
         AbortedBecauseOfFullAdjustmentPrecondtionsNotCompatibleWithParallelExecutionOfAdjustments = 35,
         FullAdjustmentStartConditionsNotFullfilled = 36,
         AbortedBecauseOfPreviousAdjustmentAbort = 37,
+
+        // An executed internal adjustment has passed. Last, so that Mono names the value Passed.
+        Executed = Passed,
     }
 }

@@ -120,6 +120,7 @@ namespace PRIRONOR.DaVinci.Gui
                         break;
                     }
                 case ProcessOutcome.Aborted:
+                case ProcessOutcome.Canceled:
                 case ProcessOutcome.TimedOut:
                     {
                         UpdateAverageWeightOfOnePiece(null);

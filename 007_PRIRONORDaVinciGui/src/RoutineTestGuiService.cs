@@ -877,8 +877,9 @@ namespace PRIRONOR.DaVinci.Gui
                     // Test was cancelled, just ignore
                     return;
                 }
-                // Unattended tests never show step error pop-ups. None, Confirmed and Rejected
-                // need none either. An unknown error throws on the GUI thread.
+                // Unattended tests never show step error pop-ups. None, Confirmed, Rejected and
+                // Canceled (the cancel ends the test) need none either. An unknown error throws on
+                // the GUI thread.
                 if (!ExecutingTest.UnattendedExecution)
                 {
                     switch (error)
@@ -886,6 +887,7 @@ namespace PRIRONOR.DaVinci.Gui
                         case TestStepError.None:
                         case TestStepError.Confirmed:
                         case TestStepError.Rejected:
+                        case TestStepError.Canceled:
                             break;
                         case TestStepError.Overload:
                             HandleOverload(testStep);

@@ -93,7 +93,8 @@ namespace PRIRONOR.DaVinci.Gui
             this._modulesDosingSettings = modulesDosingSettings.ThrowIfNull("modulesDosingSettings");
             this._sampleChangerService = sampleChangerService.ThrowIfNull("sampleChangerService");
             this._availableTakeOutSides = new Dictionary<string, TakeOutSide>();
-            foreach (object takeOutSideValue in EnumHelper.GetValues(typeof(TakeOutSide)))
+            // Mono lists a value with two names twice; each side is offered once.
+            foreach (object takeOutSideValue in EnumHelper.GetValues(typeof(TakeOutSide)).Cast<object>().Distinct())
             {
                 // Add throws if two enum values translate to the same text, so the translations
                 // must be distinct. The keys are fixed in the language active when the view model

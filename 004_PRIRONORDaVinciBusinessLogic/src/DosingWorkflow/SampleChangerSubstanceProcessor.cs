@@ -1085,12 +1085,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
 			switch (adjustmentOutcome)
 			{
 				case AdjustmentOutcome.Executed:
+				case AdjustmentOutcome.PassedWithWarning:
 				case AdjustmentOutcome.Aborted:
 					// A run that executed or aborted restores the full count and continues to the
 					// vial. Only the two start-condition outcomes retry.
 					InititialzeRemainingTriesToStartInternalAdjustment();
 					return InternalSubstanceProcessorState.MovingToVial;
 				case AdjustmentOutcome.Canceled:
+				case AdjustmentOutcome.CanceledInvalidPreload:
+				case AdjustmentOutcome.Failed:
+				case AdjustmentOutcome.FailedOutOfTolerance:
 				case AdjustmentOutcome.AdjustmentPreparationFailed:
 				case AdjustmentOutcome.Suppressed:
 				case AdjustmentOutcome.CanceledBecauseOfCurrentFullAdjustmentBeingArranged:

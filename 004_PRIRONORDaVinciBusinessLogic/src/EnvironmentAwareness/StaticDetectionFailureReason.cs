@@ -39,17 +39,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness
     /// A wrong drip tray is mounted.
     /// </summary>
     WrongDripTrayMounted,
-    ProbeResistanceToLow,
-    BalanceModelNotSupported,
-    DetectionNotDoneYet,
-    InternalStateFailure,
-    NoDetectableMaterialOnBalance,
-    ProbeResistanceToHigh,
-    SinkVoltageError,
-    SourceVoltageError,
-    StaticIndicatorIsNotStable,
-    StaticMeasurementWithSmartsampleNotPossible,
-    StaticValueIsToReceiving,
-    UnstableWeighingResult,
+
+    // The names the screens read, by the texts they show for them.
+    ProbeResistanceToLow = LowerContactOpen,
+    BalanceModelNotSupported = WrongDripTrayMounted,
+    DetectionNotDoneYet = UnknownState,
+    InternalStateFailure = Error,
+    NoDetectableMaterialOnBalance = StaticDetectionCannotBeExecuted,
+    ProbeResistanceToHigh = UpperContactOpen,
+    SinkVoltageError = UpperContactOpen,
+    SourceVoltageError = LowerContactOpen,
+    StaticIndicatorIsNotStable = UnstableEnvironment,
+    StaticMeasurementWithSmartsampleNotPossible = WrongDripTrayMounted,
+    StaticValueIsToReceiving = Error,
+    UnstableWeighingResult = UnstableEnvironment,
   }
 }

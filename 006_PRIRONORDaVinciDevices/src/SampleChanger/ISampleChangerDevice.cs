@@ -42,12 +42,13 @@ namespace PRIRONOR.DaVinci.Devices.SampleChanger {
     public enum SampleChangerVialPositionStatus {
         Positioned,
         Intermediate,
-        // values read by 004 BusinessLogic
-        Moving,
-        Found,
-        VialFound,
-        VialDetected,
-        Valid
+        // values read by 004 BusinessLogic: a vial found at a position is positioned, a rotor on
+        // its way (no vial found) is at an intermediate position
+        Moving = Intermediate,
+        Found = Positioned,
+        VialFound = Positioned,
+        VialDetected = Positioned,
+        Valid = Positioned
     }
 
     /// <summary>

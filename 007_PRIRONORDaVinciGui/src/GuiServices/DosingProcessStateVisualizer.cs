@@ -239,10 +239,12 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
 				case DosingProcessAbortReason.MethodPersistenceProblem:
 					DosingProcessFailureVisualizer.ShowPersistenceWarning();
 					break;
-				// These reasons end the process without showing any message.
+				// These reasons end the process without showing any message (a pump error is
+				// shown by the pump's own system message).
 				case DosingProcessAbortReason.CancelledByUser:
 				case DosingProcessAbortReason.ApplicationStartup:
 				case DosingProcessAbortReason.BalanceTypeNotValid:
+				case DosingProcessAbortReason.PumpError:
 					break;
 				default:
 					// Any abort reason without a case throws, so a new DosingProcessAbortReason

@@ -10,6 +10,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
         /// </summary>
         TooStrongResistanceError,
         UserAborted,
-        ResistanceMonitoring,
+        ResistanceMonitoring = TooStrongResistanceError,
     }
 }

@@ -25,10 +25,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger
         /// </summary>
         DosingLiftPositionNotReachable,
         DosingPositionExceeded,
-        LiftBlocked,
-        LiftOverload,
         LimitExceeded,
         SampleChangerEndStopExceeded,
         UserAborted,
+
+        // The names the adjustment screen reads for the lift's abort reasons.
+        LiftBlocked = PositionedDueToBlocking,
+        LiftOverload = PositionedDueToOverload,
     }
 }

@@ -14,7 +14,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger
         /// Right side.
         /// </summary>
         Right,
-        Back,
-        Side,
+        // The names the dosing settings page's setter reads for the two sides.
+        Back = Left,
+        Side = Right,
     }
 }

@@ -9,9 +9,10 @@ namespace PRIRONOR.DaVinci.Devices.StaticDetection.Generated
         EsdServiceMicro = 2,
         EsdServicAnalytical = 1,
         EsdServiceNone = 0,
-        // values read by 004 BusinessLogic
-        SimulationService = 3,
-        Service = 4
+        // values read by 004 BusinessLogic: the two services the device reports (it answers
+        // EsdServiceNone where it has none)
+        SimulationService = EsdServiceMicro,
+        Service = EsdServicAnalytical
     }
 
     [GeneratedCode("PRIRONOR.Spectra.Tools.MidlCodeGenerator.Base", "4.1.177.4")]

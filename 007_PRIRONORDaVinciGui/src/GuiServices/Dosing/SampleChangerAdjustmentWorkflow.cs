@@ -275,14 +275,15 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing
 					completed =>
 					{
 						SampleChangerMoveAbortReason? sampleChangerMoveAbortReason = completed.Result;
-						// Only "no abort reason" (success) and UserAborted are expected. Any other
-						// reason throws before the callback or the position event runs.
+						// "No abort reason" (success), UserAborted and TooStrongResistanceError are
+						// expected. Any other reason throws before the callback or the position event runs.
 						switch (sampleChangerMoveAbortReason)
 						{
 							case null:
 								CurrentStep = SampleChangerAdjustmentWorkflowStep.WaitForVialPlacedConfirmation;
 								break;
 							case SampleChangerMoveAbortReason.UserAborted:
+							case SampleChangerMoveAbortReason.TooStrongResistanceError:
 								CurrentStep = initialStep;
 								break;
 							default:
@@ -372,6 +373,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing
 								CurrentStep = SampleChangerAdjustmentWorkflowStep.HomePositionReached;
 								break;
 							case SampleChangerMoveAbortReason.UserAborted:
+							case SampleChangerMoveAbortReason.TooStrongResistanceError:
 								CurrentStep = initialStep;
 								break;
 							default:
@@ -443,6 +445,10 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Dosing
 								case AdjustSampleChangerAbortReason.SampleChangerEndStopExceeded:
 								case AdjustSampleChangerAbortReason.LimitExceeded:
 								case AdjustSampleChangerAbortReason.DosingPositionExceeded:
+								case AdjustSampleChangerAbortReason.PositionedDueToOverload:
+								case AdjustSampleChangerAbortReason.PositionedDueToBlocking:
+								case AdjustSampleChangerAbortReason.TooStrongResistanceError:
+								case AdjustSampleChangerAbortReason.DosingLiftPositionNotReachable:
 									CurrentStep = initialStep;
 									break;
 								case null:

@@ -574,6 +574,8 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
                 ShowRfidTagErrorWarningMessage();
                 break;
 
+              // A pump error is shown by the pump's own system message.
+              case PurgeProcessAbortReason.PumpError:
               case PurgeProcessAbortReason.None:
                 break;
 

@@ -1,0 +1,109 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Xml.Linq;
+using Xunit;
+
+namespace PRIRONOR.DaVinci.MainApplication.Tests
+{
+    public class SampleChangerNamesTests
+    {
+        /// <summary>
+        /// On an XPR205 (QS3) with its USB sample changer plugged (wizard run through), the dosing module settings offer
+        /// the two take-out sides once each and store the one chosen (left): the adjustment of the manual operations moves
+        /// vial 1 to the left take-out position. The production adapter plugged afterwards (socat makes its cable, a pty, and
+        /// serves the PC's end on a TCP port; needs the package socat) serves MT-SICS XM0055 (XM0000 unlocks it): it reads
+        /// the rotor at that position (the sample changer mock reports a vial found there).
+        /// </summary>
+        [Fact]
+        public void TheTakeOutSideChosenIsStoredAndXm0055ReadsTheSampleChangersPosition()
+        {
+            var root = StartTests.MakeTerminalRoot();
+            var info = Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo", "ProductSoftwareInfo.xml");
+            var package = XElement.Load(info);
+            package.Add(new XElement("DeviceSoftwareInfo", new XAttribute("Name", "ModulusSampleChanger"), new XAttribute("Id", "SWSC"),
+                new XAttribute("Version", "1.0"), new XAttribute("HardwareId", "77010020"), new XAttribute("Date", "2026-01-01"), new XAttribute("FilePath", "SC.bin")));
+            package.Save(info);
+            File.WriteAllText(Path.Combine(root, "COM7"), string.Empty);
+            // A powder head (QH012, Sucrose) in the dosing module, which the adjustment of the sample changer needs.
+            var tag = new byte[256];
+            Action<int, byte[]> put = (address, bytes) => bytes.CopyTo(tag, address);
+            put(0, new byte[] { 0x21, 0x43, 0x65, 0x87, 0, 0, 0, 0, 1, 1, 1, 1, 1 });
+            put(17, Encoding.ASCII.GetBytes("QH012  "));
+            put(67, Encoding.ASCII.GetBytes("Sucrose".PadRight(35)));
+            put(122, Encoding.ASCII.GetBytes(new string(' ', 75)));
+            File.WriteAllLines(Path.Combine(root, "Hitag_head.txt"), Enumerable.Range(0, 64).Select(line => string.Concat(tag.Skip(line * 4).Take(4).Select(b => "0x" + b.ToString("X2") + ", "))));
+            Process.Start("ln", "-s COM5 \"" + Path.Combine(root, "COM5:") + "\"").WaitForExit();
+
+            var screen = new StringBuilder();
+            Func<string, bool> shows = line => SpinWait.SpinUntil(() => { lock (screen) return screen.ToString().Contains(line); }, 120000);
+            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false /s:IsLicenseAgreed=true " +
+                                                      "\"/m:SimulatedBalanceModelDesignation=XPR205 (QS3)\" /m:DosingHeadTagFile=" + Path.Combine(root, "Hitag_head.txt"))
+            {
+                WorkingDirectory = root,
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            start.EnvironmentVariables["TERMINAL_USB_DEVICES"] = "COM7:=0EB8:210C:SC0001 COM5:=0EB8:2106";
+            start.EnvironmentVariables["LD_PRELOAD"] = Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "libptymodem.so");
+            Process cable = null;
+            using (var process = Process.Start(start))
+            {
+                try
+                {
+                    process.ErrorDataReceived += (sender, e) => { lock (screen) screen.AppendLine(e.Data); };
+                    process.BeginErrorReadLine();
+                    process.StandardOutput.ReadToEndAsync();
+                    foreach (var line in new[] { "wait 30", "press NextCommand", "press ConfirmCommand", "press ExitCommand", "key LeftFlyIn", "press SettingsCommand",
+                                                 "check IsModulesDosingSelected", "wait 2", "press SetTakeOutSideCommand", "wait 1", "show ItemViewModels Label",
+                                                 "select ItemViewModels GlobalTakeOutSideLeft", "press SelectCommand", "wait 1", "show TakeOutSide",
+                                                 "press FinishedCommand", "wait 2", "press ExitCommand", "wait 1", "key TopFlyIn",
+                                                 "press ManualOperationsListViewModel.AdjustSampleChangerCommand", "wait 6", "show InstructionText" })
+                    {
+                        process.StandardInput.WriteLine(line);
+                    }
+
+                    Assert.True(shows("[show] InstructionText: SampleChangerAdjustInstructionPlaceVialAtPositionOne"), "The adjustment did not start: " + screen);
+
+                    var port = StartTests.FreePort();
+                    var cableEnds = "PTY,link=" + Path.Combine(root, "COM5") + ",raw,echo=0 TCP-LISTEN:" + port + ",bind=127.0.0.1";
+                    cable = Process.Start(new ProcessStartInfo("socat", cableEnds) { UseShellExecute = false });
+                    // The adapter's server announces itself with I4 once it serves the port. The rotor stands where the
+                    // adjustment moved vial 1, the left take-out position (28).
+                    using (var pc = NetworkSicsTerminal.Connect(process, port, 60000))
+                    {
+                        Assert.Contains("I4 A", pc.Read());
+                        Assert.Equal("XM0000 A", pc.Ask("XM0000 4713"));
+                        Assert.Equal("XM0055 A 28 0", pc.Ask("XM0055"));
+                    }
+
+                    process.StandardInput.WriteLine("quit");
+                    Assert.True(process.WaitForExit(120000), "The terminal application did not end.");
+                    Assert.Equal(0, process.ExitCode);
+                }
+                finally
+                {
+                    if (!process.HasExited)
+                    {
+                        process.Kill();
+                    }
+
+                    if (cable != null && !cable.HasExited)
+                    {
+                        cable.Kill();
+                    }
+                }
+            }
+
+            Assert.Contains("[show] ItemViewModels 2 Label: GlobalTakeOutSideRight", screen.ToString());
+            Assert.Contains("[show] TakeOutSide: GlobalTakeOutSideLeft", screen.ToString());
+            Assert.DoesNotContain("[show] ItemViewModels 3 Label", screen.ToString());
+        }
+    }
+}
