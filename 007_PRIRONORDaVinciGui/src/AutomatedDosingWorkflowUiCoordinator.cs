@@ -139,11 +139,11 @@ namespace PRIRONOR.DaVinci.Gui
 			// differs; other field changes do not end a round.
 			var stateChanged = stateChangedEventArgs.NewState.WorkflowState != stateChangedEventArgs.OldState.WorkflowState
 							   || stateChangedEventArgs.NewState.AreLoadedSamplesCompletelyProcessed != stateChangedEventArgs.OldState.AreLoadedSamplesCompletelyProcessed;
-			var roundFinished = stateChanged && stateChangedEventArgs.NewState.WorkflowState == AutomatedDosingWorkflowState.Inactive && stateChangedEventArgs.NewState.AreLoadedSamplesCompletelyProcessed;
+			var roundFinished = stateChanged && stateChangedEventArgs.NewState.WorkflowState == AutomatedDosingWorkflowState.Preparing && stateChangedEventArgs.NewState.AreLoadedSamplesCompletelyProcessed;
 			var samplePositionChanged = stateChangedEventArgs.NewState.WorkflowState != stateChangedEventArgs.OldState.WorkflowState || stateChangedEventArgs.NewState.SampleChangerPosition != stateChangedEventArgs.OldState.SampleChangerPosition;
             // Reaching position 30 while inactive also ends a round, so the operator can load
             // samples by hand even if not all loaded samples are processed.
-            var isManuallyLoadingAvailable = samplePositionChanged && stateChangedEventArgs.NewState.WorkflowState == AutomatedDosingWorkflowState.Inactive &&
+            var isManuallyLoadingAvailable = samplePositionChanged && stateChangedEventArgs.NewState.WorkflowState == AutomatedDosingWorkflowState.Preparing &&
                                              stateChangedEventArgs.NewState.SampleChangerPosition == 30;
 			var endOfRound = roundFinished || isManuallyLoadingAvailable;
 
@@ -248,16 +248,20 @@ namespace PRIRONOR.DaVinci.Gui
 			}
 
 			var workflowState = _workflow.WorkflowState.WorkflowState;
-			// These three states count as running and show the sample changer state view.
+			// These states count as running and show the sample changer state view.
 			if (workflowState == AutomatedDosingWorkflowState.ProcessingStarted
 				|| workflowState == AutomatedDosingWorkflowState.ReadyForManualWeighing
-				|| workflowState == AutomatedDosingWorkflowState.ManualWeighingRunning)
+				|| workflowState == AutomatedDosingWorkflowState.ManualWeighingRunning
+				|| workflowState == AutomatedDosingWorkflowState.MovingSampleChanger
+				|| workflowState == AutomatedDosingWorkflowState.DosingSubstance
+				|| workflowState == AutomatedDosingWorkflowState.Pausing)
 			{
 				IsSampleChangerDosingInProgress = true;
 				IsSampleChangerDosingPaused = false;
 				_navigationRoot.ShowView(_scopeKey, _contextKey, ViewKeys.SampleChangerState, NavigationTicket.EmptyTicket);
 			}
-			else if (_workflow.WorkflowState.WorkflowState == AutomatedDosingWorkflowState.Canceling)
+			else if (_workflow.WorkflowState.WorkflowState == AutomatedDosingWorkflowState.Canceling
+				|| _workflow.WorkflowState.WorkflowState == AutomatedDosingWorkflowState.Paused)
 			{
 				IsSampleChangerDosingInProgress = false;
 				IsSampleChangerDosingPaused = true;
@@ -286,13 +290,17 @@ namespace PRIRONOR.DaVinci.Gui
 					{
 						case AutomatedDosingWorkflowState.ProcessingStarted:
 						case AutomatedDosingWorkflowState.ReadyForManualWeighing:
+						case AutomatedDosingWorkflowState.MovingSampleChanger:
+						case AutomatedDosingWorkflowState.DosingSubstance:
 							_dosingProcessStateVisualizer.DoProcess();
 							break;
 						case AutomatedDosingWorkflowState.ManualWeighingRunning:
+						case AutomatedDosingWorkflowState.Pausing:
 							_dosingProcessStateVisualizer.DoPause();
 							break;
-						case AutomatedDosingWorkflowState.Inactive:
+						case AutomatedDosingWorkflowState.Preparing:
 						case AutomatedDosingWorkflowState.Canceling:
+						case AutomatedDosingWorkflowState.Paused:
 							_dosingProcessStateVisualizer.DoPaused();
 							break;
 						default:

@@ -93,7 +93,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 switch (currentDosingStep)
                 {
-                    // Completion, cancel and removal steps hide the evaluation.
+                    // Completion, cancel and removal steps, and no dosing running, hide the evaluation.
                     case DosingProcessStep.CompleteDosingProcessWithProtocol:
                     case DosingProcessStep.CompleteDosingProcessWithProtocolWithDynamicEvaluation:
                     case DosingProcessStep.CompleteDosingProcessWithPrintLabelProtocol:
@@ -103,15 +103,22 @@ namespace PRIRONOR.DaVinci.Gui
                     case DosingProcessStep.RemoveSample:
                     case DosingProcessStep.ActionCanceled:
                     case DosingProcessStep.ActionCanceledResultNotRelevantForProtocol:
+                    case DosingProcessStep.NotAvailable:
+                    case DosingProcessStep.Completing:
+                    case DosingProcessStep.OpeningAutoDoors:
                         {
                             return false;
                         }
 
-                    // These completion paths keep the evaluation shown.
+                    // These completion paths, and the dosing with its captured and stored weight,
+                    // keep the evaluation shown.
                     case DosingProcessStep.CompleteDosingProcessWithContactlessEmptying:
                     case DosingProcessStep.CompleteDosingProcessWithContactlessEmptyingWithDynamicEvaluation:
                     case DosingProcessStep.CompleteDosingProcessWithoutValuesLowToleranceRecognition:
                     case DosingProcessStep.CompleteDosingProcessWithProtocolAndEmptyingAndLowToleranceRecognition:
+                    case DosingProcessStep.Dosing:
+                    case DosingProcessStep.CapturingWeight:
+                    case DosingProcessStep.PersistingResult:
                         {
                             return true;
                         }
@@ -121,6 +128,14 @@ namespace PRIRONOR.DaVinci.Gui
                     case DosingProcessStep.CreateProtocol:
                     case DosingProcessStep.EnforceMetrologicalTolerance:
                     case DosingProcessStep.InitTolerances:
+                    case DosingProcessStep.Initializing:
+                    case DosingProcessStep.BuildingPressure:
+                    case DosingProcessStep.Preparing:
+                    case DosingProcessStep.DetectingStaticCharge:
+                    case DosingProcessStep.WaitingForStaticChargeDetectedHandling:
+                    case DosingProcessStep.Taring:
+                    case DosingProcessStep.MovingLiftToDosingPosition:
+                    case DosingProcessStep.Taping:
                         {
                             return null;
                         }

@@ -669,7 +669,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             switch (_automatedDosingWorkflow.WorkflowState.WorkflowState)
             {
-                case AutomatedDosingWorkflowState.Idling:
+                case AutomatedDosingWorkflowState.Preparing:
                     // CurrentSample 0 means nothing has been dosed yet, so Start is offered.
                     // Otherwise the run is continued with Resume.
                     if (_automatedDosingWorkflow.WorkflowState.CurrentSample == 0)
@@ -684,14 +684,16 @@ namespace PRIRONOR.DaVinci.Gui
 
                 case AutomatedDosingWorkflowState.Start:
                 case AutomatedDosingWorkflowState.Running:
+                case AutomatedDosingWorkflowState.MovingSampleChanger:
+                case AutomatedDosingWorkflowState.DosingSubstance:
                     return UiDisplayState.PauseEnabled;
 
-                // While stopping, Pause stays visible but disabled until the workflow reaches
-                // Stopped.
-                case AutomatedDosingWorkflowState.Stopping:
+                // While pausing, Pause stays visible but disabled until the workflow reaches
+                // Paused.
+                case AutomatedDosingWorkflowState.Pausing:
                     return UiDisplayState.PauseDisabled;
 
-                case AutomatedDosingWorkflowState.Stopped:
+                case AutomatedDosingWorkflowState.Paused:
                     return isDosingPossible ? UiDisplayState.ResumeEnabled : UiDisplayState.ResumeDisabled;
 
                 default:
@@ -711,12 +713,12 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 // After measurement the OK button confirms the target data. It is enabled only
                 // when measuring is allowed, and it ignores the dosing head connection.
-                case SolutionWorkflowState.MeasurementComplete:
+                case SolutionWorkflowState.EnteringTargetData:
                     return _solutionWorkflow.PreconditionState.IsMeasuringAllowed
                         ? UiDisplayState.OkEnabled
                         : UiDisplayState.OkDisabled;
 
-                case SolutionWorkflowState.Idling:
+                case SolutionWorkflowState.Preparing:
                     // A new run needs both the first component and sample 0. For example,
                     // Component1 at sample 3, or any later component at sample 0, shows Resume.
                     if (_solutionWorkflow.WorkflowState.Component == Component.FirstComponent &&
@@ -732,14 +734,17 @@ namespace PRIRONOR.DaVinci.Gui
 
                 case SolutionWorkflowState.Main:
                 case SolutionWorkflowState.Flush:
+                case SolutionWorkflowState.MovingSampleChanger:
+                case SolutionWorkflowState.DosingSubstance:
                     return UiDisplayState.PauseEnabled;
 
                 // The button is shown but disabled during automatic adding, so the workflow cannot
                 // be paused in that phase.
                 case SolutionWorkflowState.AutoAdd:
+                case SolutionWorkflowState.Pausing:
                     return UiDisplayState.PauseDisabled;
 
-                case SolutionWorkflowState.Stopped:
+                case SolutionWorkflowState.Paused:
                     return isDosingPossible ? UiDisplayState.ResumeEnabled : UiDisplayState.ResumeDisabled;
 
                 default:

@@ -56,7 +56,7 @@ namespace PRIRONOR.DaVinci.Gui
                 var solutionWorkflow = WeighingTaskApplicationFacade.CurrentSampleChangerWorkflow as ISampleChangerWorkflow<SolutionWorkflowState>;
                 if (solutionWorkflow != null)
                 {
-                    IsInfoVisible = solutionWorkflow.WorkflowState.WorkflowState != SolutionWorkflowState.Idle;
+                    IsInfoVisible = solutionWorkflow.WorkflowState.WorkflowState != SolutionWorkflowState.EnteringTargetData;
                 }
             }
         }

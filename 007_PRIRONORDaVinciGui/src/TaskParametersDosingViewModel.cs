@@ -543,7 +543,7 @@ namespace PRIRONOR.DaVinci.Gui
     }
 
     /// <summary>
-    /// True only for a solution sample changer workflow that is voiding component 1 and has
+    /// True only for a solution sample changer workflow that is preparing its run and has
     /// CurrentSample equal to 0.
     /// </summary>
     public bool IsSampleChangerReadyToPlaceVessels
@@ -555,7 +555,7 @@ namespace PRIRONOR.DaVinci.Gui
           ISolutionWorkflow solutionSampleChangerWorkflow = WeighingTaskApplicationFacade.CurrentSampleChangerWorkflow as ISolutionWorkflow;
           if ((solutionSampleChangerWorkflow != null) &&
               (solutionSampleChangerWorkflow.WorkflowState != null) &&
-              (solutionSampleChangerWorkflow.WorkflowState.WorkflowState == SolutionWorkflowState.VoidingComponent1) &&
+              (solutionSampleChangerWorkflow.WorkflowState.WorkflowState == SolutionWorkflowState.Preparing) &&
               (solutionSampleChangerWorkflow.WorkflowState.CurrentSample == 0))
           {
             return true;

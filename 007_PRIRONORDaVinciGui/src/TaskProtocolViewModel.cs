@@ -2126,16 +2126,19 @@ namespace PRIRONOR.DaVinci.Gui
             var newAutomatedDosingWorkflowState = eventArgs.NewState.WorkflowState;
             switch (newAutomatedDosingWorkflowState)
             {
-                // Idle and Failure release the blocking. The working states hold it. Any other
-                // value throws.
-                case AutomatedDosingWorkflowState.Idle:
+                // Preparing, Failure and Paused release the blocking. The working states hold it.
+                // Any other value throws.
+                case AutomatedDosingWorkflowState.Preparing:
                 case AutomatedDosingWorkflowState.Failure:
+                case AutomatedDosingWorkflowState.Paused:
                     _isSampleChangerProcessing = false;
                     break;
 
                 case AutomatedDosingWorkflowState.Receiving:
-                case AutomatedDosingWorkflowState.Dosing:
+                case AutomatedDosingWorkflowState.DosingSubstance:
                 case AutomatedDosingWorkflowState.Delivering:
+                case AutomatedDosingWorkflowState.MovingSampleChanger:
+                case AutomatedDosingWorkflowState.Pausing:
                     _isSampleChangerProcessing = true;
                     break;
 
@@ -2162,17 +2165,22 @@ namespace PRIRONOR.DaVinci.Gui
             var newSolutionWorkflowState = eventArgs.NewState.WorkflowState;
             switch (newSolutionWorkflowState)
             {
-                // Idle, item change and Failure release the blocking. Receiving, Delivering and
-                // Canceling hold it.
-                case SolutionWorkflowState.Idle:
+                // Target data entry, preparing, item change, Failure and Paused release the blocking.
+                // Receiving, Delivering, Canceling and the working states hold it.
+                case SolutionWorkflowState.EnteringTargetData:
                 case SolutionWorkflowState.DuringItemChanged:
                 case SolutionWorkflowState.Failure:
+                case SolutionWorkflowState.Preparing:
+                case SolutionWorkflowState.Paused:
                     _isSampleChangerProcessing = false;
                     break;
 
                 case SolutionWorkflowState.Receiving:
                 case SolutionWorkflowState.Delivering:
                 case SolutionWorkflowState.Canceling:
+                case SolutionWorkflowState.MovingSampleChanger:
+                case SolutionWorkflowState.DosingSubstance:
+                case SolutionWorkflowState.Pausing:
                     _isSampleChangerProcessing = true;
                     break;
 

@@ -5,6 +5,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
     /// </summary>
     public enum DosingProcessStep
     {
+        // The names read by 007 Gui for the steps stand beside them, all in the order of their
+        // values, so that Mono names each step by its own name in the log.
+        NotRunning = NotAvailable,
+
         /// <summary>
         /// Workflow is not yet initialized, dosing requests are rejected.
         /// </summary>
@@ -44,6 +48,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
         /// Moving the dosing lift to the configured dosing position.
         /// </summary>
         MovingLiftToDosingPosition = 7,
+        PositionReaching = MovingLiftToDosingPosition,
 
         /// <summary>
         /// Taping the dosing head after weighing.
@@ -79,12 +84,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
         /// Dosing aborted from LabX.
         /// </summary>
         Aborting = 14,
+        ActionCanceled = Aborting,
+        DosingFinished = Finished,
 
         /// <summary>
         /// Dosing of one sample completed.
         /// </summary>
         Finished = 15,
-        ActionCanceled = 16,
+        RemovingCartridge = Finished,
         ActionCanceledResultNotRelevantForProtocol = 17,
         CompleteDosingProcessWithContactlessEmptying = 19,
         CompleteDosingProcessWithContactlessEmptyingWithDynamicEvaluation = 20,
@@ -95,19 +102,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
         CompleteDosingProcessWithProtocolAndEmptyingAndLowToleranceRecognition = 25,
         CompleteDosingProcessWithProtocolWithDynamicEvaluation = 26,
         CreateProtocol = 27,
-        DosingFinished = 28,
         DosingLayerCycle = 29,
         EnforceMetrologicalTolerance = 30,
         Handling = 31,
         InitTolerances = 32,
         Interruption = 33,
         MoveToHomeFailed = 34,
-        NotRunning = NotAvailable,
-        PositionReaching = MovingLiftToDosingPosition,
         PositionRetracting = 37,
         PreparationMessage = 38,
         RemoveSample = 39,
-        RemovingCartridge = Finished,
         Sieving = 41,
         StaticChargeDetection = 42,
         TareHandling = 43,

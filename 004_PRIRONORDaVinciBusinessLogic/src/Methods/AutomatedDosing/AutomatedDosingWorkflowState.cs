@@ -19,20 +19,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
 
     // The workflow is in the state paused.
     Paused,
-    Inactive,
     Canceling,
     ManualWeighingRunning,
     ProcessingStarted,
     ReadyForManualWeighing,
     Delivering,
-    Dosing,
     Failure,
-    Idle,
-    Idling,
     Receiving,
     Running,
     Start,
-    Stopped,
-    Stopping,
   }
 }

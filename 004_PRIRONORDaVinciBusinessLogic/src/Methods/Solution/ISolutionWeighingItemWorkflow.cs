@@ -124,7 +124,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         /// The liquid added after the solute.
         /// </summary>
         Solvent,
-        PreWeighing,
+        PreWeighing = None,
     }
 
     /// <summary>

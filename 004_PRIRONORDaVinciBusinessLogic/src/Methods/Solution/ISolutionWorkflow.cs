@@ -82,19 +82,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         /// The workflow is stopped until it is resumed.
         /// </summary>
         Paused,
-        Idle,
         AutoAdd,
         Canceling,
         Delivering,
         DuringItemChanged,
         Failure,
         Flush,
-        Idling,
         Main,
-        MeasurementComplete,
         Receiving,
-        Stopped,
-        VoidingComponent1,
     }
 
     /// <summary>

@@ -40,7 +40,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         "Microsoft.Maintainability",
         "CA1506:AvoidExcessiveClassCoupling",
         Justification = "Use case manager.")]
-    public class SolutionWorkflow : ISolutionWorkflow
+    public class SolutionWorkflow : ISolutionWorkflow, IDisposable
     {
         private readonly ISolutionTask _solutionTask;
         private readonly IItemChangeFinishedHandler _itemChangeFinishedHandler;

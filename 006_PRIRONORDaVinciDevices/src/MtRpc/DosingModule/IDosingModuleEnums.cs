@@ -83,49 +83,53 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
     /// </summary>
     public enum DosingModuleType
     {
+        // The names read by 004 BusinessLogic and 007 Gui for the modules stand beside them, all in
+        // the order of their values, so that Mono names each module by its own name (the text keys
+        // of the incompatible dosing head message end with it).
+        NotAttached = None,
+        NONE = None,
+
         /// <summary>
         /// Unknown dosing module.
         /// </summary>
         None = 0,
+        LiquidDosingModule = QLX3,
+        QuadraLiquid3Part = QLX3,
+        Libs = QLX3,
 
         /// <summary>
         /// QLX3 dosing module.
         /// </summary>
         [SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly", MessageId = "QLX")]
         QLX3 = 1,
+        SfdpStandard = QLX3,
+        MicroPowder = Q3,
+        TransAir = Q3,
+        QuadraPowder = Q3,
+        Dosieren = Q3,
+        VialPusher = Q3,
+        SmallDosingModule = Q3,
 
         /// <summary>
         /// Q3 dosing module.
         /// </summary>
         Q3 = 2,
+        NumeroSeven = Q3,
+        DosingHead = Q3,
+        DM200 = Q3,
+        SfdpMyril = Q3,
         // values read by 004 BusinessLogic
-        MicroPowder = 3,
-        LiquidDosingModule = 4,
-        TransAir = 5,
         TameModule = 6,
-        QuadraPowder = Q3,
         DosingModule = 8,
-        Dosieren = 9,
-        VialPusher = 10,
-        SmallDosingModule = 11,
-        QuadraLiquid3Part = QLX3,
         Q3Module = 13,
-        NumeroSeven = 14,
-        NotAttached = 15,
         MicroLiquid = 16,
         Manual = 17,
-        Libs = 18,
         HandlingTool = 19,
-        DosingHead = 20,
-        DM200 = 21,
         Cha = 22,
         Automatic = 23,
-        NONE = None,
-        SfdpMyril = 24,
         SimultaneousDosingModule = 25,
         Dispensing = 26,
         SequentialDosingModule = 27,
-        SfdpStandard = 28,
     }
 
     /// <summary>

@@ -38,8 +38,8 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
             Default,
             ReplaceVessels,
             RemoveVessels,
-            AllSamplesProcessed,
-            HalfRunFinished
+            AllSamplesProcessed = RemoveVessels,
+            HalfRunFinished = ReplaceVessels
         }
 
         private static readonly ITypeDescriptor<SampleChangerControllingViewModel> TypeDescriptor;
