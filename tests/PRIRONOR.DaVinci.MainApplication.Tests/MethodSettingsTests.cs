@@ -109,7 +109,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         /// <summary>
         /// A solution method on the XPR205 (Q3) model: its task starts, takes the target weight and concentration typed
         /// (the protocol shows the concentration in the method's unit, mg/g) and, started, goes on to wait for the
-        /// solvent's head (the model's mocks have no dosing head).
+        /// solute's head (a new solution method on this module doses its solute; the model's mocks have no dosing head).
         /// </summary>
         [Fact]
         public void ASolutionTaskOnTheQ3ModelTakesItsTargetValuesAndGoesOn()
@@ -134,14 +134,14 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.Contains("Start task of method Brine prep", output);
             Assert.Contains("[show] TaskProtocolWeighingItemEntryDetailsViewModel.TargetWeight: 2 g", views);
             Assert.Contains("[show] TaskProtocolWeighingItemEntryDetailsViewModel.TargetConcentration: 10 GlobalDosingConcentrationUnitMilligramPerGram", views);
-            Assert.Contains("state changed from WaitingForSettingsConfirmation to WaitingForSolventHead", output);
+            Assert.Contains("state changed from WaitingForSettingsConfirmation to WaitingForSoluteHead", output);
         }
 
         /// <summary>
         /// A solution method on the XPR205 (Q3) model with a liquid head (type QL, "Water") in the dosing module and a USB
-        /// pump plugged (its wizard is run through): started, the task asks to place the container for the solute weighed
-        /// by hand; the head is the liquid head the task needs, but without the maker's password for its tag the task
-        /// info shows its data as invalid, so the task goes no further.
+        /// pump plugged (its wizard is run through), the solute chosen to be weighed by hand in its settings: started, the
+        /// task asks to place the container for the solute; the head is the liquid head the task needs, but without the
+        /// maker's password for its tag the task info shows its data as invalid, so the task goes no further.
         /// </summary>
         [Fact]
         public void ASolutionTaskOnTheQ3ModelWithALiquidHeadAndAPumpAsksToPlaceTheContainer()
@@ -165,6 +165,10 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 views = StartTests.Run(root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + Path.Combine(root, "Hitag_liquid.txt"),
                     new[] { "wait 30", "press NextCommand", "wait 2", "press ConfirmCommand", "wait 2", "press ExitCommand", "wait 2" }.Concat(MakeMethod(5, "Brine prep")).Concat(new[]
                     {
+                        "key TopFlyIn", "select Methods 1", "press EditMethodCommand", "wait 2", "check IsSpecificConfigurationSelectedForSolution",
+                        "press SpecificConfigurationViewModel.SoluteWeightSourceCommand", "select ItemViewModels 1", "press SelectCommand",
+                        "press SpecificConfigurationViewModel.DosingToleranceProfileViewModel.LiquidDosingToleranceProfileCommand", "select ItemViewModels 2",
+                        "press SelectCommand", "press PrimaryWorkactionViewModel.Command", "press ConfirmCommand", "wait 2",
                         "key TopFlyIn", "select Methods 1", "press StartTaskCommand", "wait 5", "type TargetWeightSolution.ValueText 2", "type TargetConcentration.ValueText 10",
                         "wait 1", "press AddResultCommand", "wait 5", "show ShowPlaceContainerAndTareInstruction", "show IsDosingHeadInvalidIconVisible", "quit"
                     }).ToArray(), out output, "COM8:=0EB8:2107:PU0001");
