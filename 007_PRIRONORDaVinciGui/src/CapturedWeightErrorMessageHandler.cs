@@ -69,8 +69,8 @@ namespace PRIRONOR.DaVinci.Gui
         }
 
         /// <summary>
-        /// Startup and Undefined statuses fall through to the generic error message. Any status not
-        /// listed throws, so new statuses must be added here.
+        /// Startup, Undefined and BelowMinWeight statuses fall through to the generic error message.
+        /// Any status not listed throws, so new statuses must be added here.
         /// </summary>
         public void ShowCapturedWeightInvalidWeightErrorMessage(FullWeightSample displayWeight, bool isLegalForTrade)
         {
@@ -89,6 +89,7 @@ namespace PRIRONOR.DaVinci.Gui
                     break;
                 case WeightStatus.Startup:
                 case WeightStatus.Undefined:
+                case WeightStatus.BelowMinWeight:
                     break;
                 default:
                     throw new InvalidOperationException("Capture weight failed, unexpected weight status: " + weightStatus);

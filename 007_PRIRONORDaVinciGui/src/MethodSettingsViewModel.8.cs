@@ -37,8 +37,9 @@ namespace PRIRONOR.DaVinci.Gui {
                 throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture, "Current method ({0}) does not provide an AutomaticResultTriggerConfiguration.", this.MethodName));
             }
             var triggers = new Dictionary<string, AutomaticResultTrigger>();
-            // Every other supported trigger gets its own entry keyed by its translated name.
-            var supportedTriggers = this._automaticResultTriggerConfigurationProvider.SupportedAutomaticResultTriggers.Where(trigger => trigger != AutomaticResultTrigger.OnSampleCloseOrExternalTrigger && trigger != AutomaticResultTrigger.OnSampleCloseOrSampleTare);
+            // Every other supported trigger gets its own entry keyed by its translated name, each
+            // value once (Mono lists a value with two names twice).
+            var supportedTriggers = this._automaticResultTriggerConfigurationProvider.SupportedAutomaticResultTriggers.Where(trigger => trigger != AutomaticResultTrigger.OnSampleCloseOrExternalTrigger && trigger != AutomaticResultTrigger.OnSampleCloseOrSampleTare).Distinct();
             foreach (AutomaticResultTrigger trigger in supportedTriggers) {
                 triggers.Add(MethodsValueTranslator.Translate(trigger), trigger);
             }

@@ -228,11 +228,11 @@ namespace PRIRONOR.DaVinci.Gui
 
           case AdjustmentSystemMessageType.AsFoundFailure:
           case AdjustmentSystemMessageType.AsLeftFailure:
-            // Reads only the newest guided adjustment, passed or failed; a count of 1 means at
+            // Reads only the newest internal adjustment, passed or failed; a count of 1 means at
             // most one record.
             var data = _adjustmentService.FilterNewestByOutcomeAndType(
               new[] { AdjustmentOutcome.Passed, AdjustmentOutcome.Failed },
-              new[] { AdjustmentType.Adjustment },
+              new[] { AdjustmentType.Internal },
               1);
             if (data.Any())
             {
@@ -561,10 +561,10 @@ namespace PRIRONOR.DaVinci.Gui
       get
       {
         var adjustmentType = _adjustmentService.AdjustmentConfiguration.AdjustmentType;
-        // Guided adjustments need no permission; manual adjustments need the
+        // Internal adjustments need no permission; external adjustments need the
         // ExecuteManualAdjustment permission. Any other adjustment type is never allowed to start.
-        var isAdjustmentTypePermitted = adjustmentType == AdjustmentType.Adjustment
-                                 || (adjustmentType == AdjustmentType.User 
+        var isAdjustmentTypePermitted = adjustmentType == AdjustmentType.Internal
+                                 || (adjustmentType == AdjustmentType.External 
                                  && ServiceLocator.Default.GetInstance<IPermissionService>().IsPermitted(Operation.ExecuteManualAdjustment));
         return IsLoggedIn && isAdjustmentTypePermitted && !_adjustmentService.IsExecuting;
       }

@@ -27,6 +27,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Application
         CompleteStartup,
 
         LabX,
+        // the login view's switch to LabX (in this place Mono names the value LabX)
+        LabX_StandBy = LabX,
         Busy,
         Idle = User,
         Testing = 18,
@@ -51,8 +53,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Application
         Error_Pairing = PairingError,
         EvoGui = 38,
         InstrumentStatusCheck,
-        LabX_StandBy,
-        LoadcellMissing,
+        LoadcellMissing = 41,
         Measurement,
         ModuleReady,
         NotConnected = LabX,

@@ -255,7 +255,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
 
         private static bool IsWeightValid(WeightStatus weightStatus, decimal? parsedValue)
         {
-            var valid = (weightStatus == WeightStatus.Ok || weightStatus == WeightStatus.Inexact)
+            var valid = (weightStatus == WeightStatus.Ok || weightStatus == WeightStatus.Inexact || weightStatus == WeightStatus.BelowMinWeight)
                       && parsedValue != null;
 
             return valid;
@@ -267,6 +267,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             {
                 case WeightStatus.Inexact:
                 case WeightStatus.Ok:
+                case WeightStatus.BelowMinWeight:
                     return DetectWeightResult.Ok;
 
                 case WeightStatus.TypeOver:

@@ -14,7 +14,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
     // The tare action was succesful.
     Succeeded,
 
-    // The tare action was started but did not end with ACCEPTED (any other adjustment state).
-    Aborted
+    // The tare action was started but did not end with ACCEPTED (any other adjustment state): it
+    // was not executed.
+    Aborted = NotExecuted
   }
 }

@@ -14,7 +14,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
     // The zero action was succesful.
     Succeeded,
 
-    // The zero action was started but did not end with ACCEPTED (any other adjustment state).
-    Aborted
+    // The zero action was started but did not end with ACCEPTED (any other adjustment state): it
+    // was not executed.
+    Aborted = NotExecuted
   }
 }

@@ -23,16 +23,19 @@ namespace PRIRONOR.DaVinci.Devices.QualityManagement {
         /// A dynamic minimum weight among all weighings of the result as calculated by the application software.
         /// </summary>
         Dynamic,
-        // values read by 004 BusinessLogic
+        // values read by 004 BusinessLogic and 007 Gui; NoMinWeigh is, like None and Off, a
+        // profile without minimum weighing, and the web service's names are the types whose texts
+        // it shows (in this order Mono names StaticMT, StaticThirdParty and Dynamic by their own
+        // names, as the audit trail's text keys need)
         Undefined,
-        NoMinWeigh,
-        IsoSilver,
+        NoMinWeigh = User,
+        IsoSilver = 6,
         IsoMercury,
         IsoGold,
-        FixedStaticTare,
-        FixedStaticExternalUnknownMethod,
-        FixedDynamic,
-        DynamicUser,
+        FixedStaticTare = StaticMT,
+        FixedStaticExternalUnknownMethod = StaticThirdParty,
+        FixedDynamic = Dynamic,
+        DynamicUser = User,
         None = User,
         Off = User,
     }

@@ -18,7 +18,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
         WithSampleTare,
         OnSampleCloseOrExternalTrigger,
         OnSampleCloseOrSampleTare,
-        WeightTriggerWithoutSampleTare,
-        TaskTrigger,
+        WeightTriggerWithoutSampleTare = WithoutSampleTareExceedThreshold,
+        TaskTrigger = 7,
     }
 }

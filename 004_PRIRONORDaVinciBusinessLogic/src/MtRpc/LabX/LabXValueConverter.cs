@@ -319,7 +319,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
             switch (value)
             {
                 case MinWeighType.Undefined:
+                case MinWeighType.User:
                     return MidlMinWeighType.Undefined;
+                case MinWeighType.StaticMT:
+                    return MidlMinWeighType.Static;
+                case MinWeighType.StaticThirdParty:
+                    return MidlMinWeighType.StaticThirdParty;
+                case MinWeighType.Dynamic:
+                    return MidlMinWeighType.Dynamic;
                 case MinWeighType.IsoGold:
                     return MidlMinWeighType.IsoGold;
                 case MinWeighType.IsoSilver:
@@ -881,6 +888,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                     return MidlWeightState.InclusiveTaringRange;
                 case WeightStatus.Underload:
                     return MidlWeightState.Underload;
+                case WeightStatus.BelowMinWeight:
+                    return MidlWeightState.BelowMinWeigh;
                 default:
                     Log.ErrorFormat("Invalid {0} '{1}' received.", weightStatus.GetType().Name, weightStatus);
                     throw new ArgumentOutOfRangeException("weightStatus");

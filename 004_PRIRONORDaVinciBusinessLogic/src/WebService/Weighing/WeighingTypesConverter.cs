@@ -123,6 +123,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing
 
 				case WeightStatus.Valid:
 				case WeightStatus.Inexact:
+				case WeightStatus.BelowMinWeight:
 					return WebServiceContracts.Weighing.WeightSampleStatus.Valid;
 
 				case WeightStatus.Underload:

@@ -17,8 +17,9 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         /// MinWeigh is deactivated.
         /// </summary>
         Deactivated = 0,
-        // values read by 004 BusinessLogic
-        SystemStandard = 2
+        // values read by 004 BusinessLogic: the load cell mock checks the minimum weight while it
+        // is activated
+        SystemStandard = Activated
     }
 
     #endregion

@@ -323,6 +323,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
             _weighingMode = weighingMode;
             _valueReleaseMode = valueReleaseMode;
             _automaticZeroDrift = automaticZeroDriftCompensation;
+            MinWeighMode = MinWeighMode.Deactivated;
         }
 
         public void SetMinWeighValues(EnvironmentMode environmentMode, WeighingMode weighingMode, ValueReleaseMode valueReleaseMode, bool automaticZeroDriftCompensation, IMinWeighLimits minWeighLimits)
@@ -335,6 +336,8 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
                 AutomaticZeroDrift = automaticZeroDriftCompensation,
                 MinWeighLimits = minWeighLimits
             };
+            // A profile's minimum weights are checked by the bridge until a profile without them is set.
+            MinWeighMode = MinWeighMode.Activated;
         }
 
         private void RaiseDateTimeModified()
