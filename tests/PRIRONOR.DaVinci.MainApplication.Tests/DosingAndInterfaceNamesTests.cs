@@ -1,11 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using LabXHost;
 using PRIRONOR.DaVinci.LabXContracts.Midl;
@@ -68,7 +66,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             try
             {
                 views = StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\"",
-                    new[] { "wait 18" }.Concat(MakeMethod(4, "Dose A")).Concat(MakeMethod(5, "Brine prep")).Concat(new[]
+                    new[] { "wait 18" }.Concat(MethodSettingsTests.MakeMethod(4, "Dose A")).Concat(MethodSettingsTests.MakeMethod(5, "Brine prep")).Concat(new[]
                     {
                         "key TopFlyIn", "select Methods 2", "press EditMethodCommand", "wait 1", "check " + fineAdjustment, "press ConfirmCommand", "wait 1",
                         "key TopFlyIn", "select Methods 2", "press EditMethodCommand", "wait 1", "show " + fineAdjustment, "press CancelCommand", "wait 1",
@@ -97,18 +95,15 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         public void OnTheQs3ModelTheSampleChangerTasksOfferTheirStart()
         {
             var root = StartTests.MakeTerminalRoot();
-            var info = Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo", "ProductSoftwareInfo.xml");
-            File.WriteAllText(info, File.ReadAllText(info).Replace("</ProductSoftwareInfo>",
-                "<DeviceSoftwareInfo Name=\"ModulusSampleChanger\" Id=\"SWSC\" Version=\"1.0\" HardwareId=\"77010020\" Date=\"2026-01-01\" FilePath=\"SC.bin\"/></ProductSoftwareInfo>"));
-            File.WriteAllText(Path.Combine(root, "COM7"), string.Empty);
-            File.WriteAllLines(Path.Combine(root, "Hitag_head.txt"), PowderHeadTag());
+            DosingJobListTests.AddSampleChanger(root);
+            File.WriteAllLines(Path.Combine(root, "Hitag_head.txt"), DosingJobListTests.PowderHeadTag());
 
             string output, views;
             try
             {
                 views = StartTests.Run(root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (QS3)\" /m:DosingHeadTagFile=" + Path.Combine(root, "Hitag_head.txt"),
                     new[] { "wait 30", "press NextCommand", "wait 2", "press ConfirmCommand", "wait 2", "press ExitCommand", "wait 2" }
-                    .Concat(MakeMethod(4, "Dose A")).Concat(MakeMethod(5, "Brine prep")).Concat(new[]
+                    .Concat(MethodSettingsTests.MakeMethod(4, "Dose A")).Concat(MethodSettingsTests.MakeMethod(5, "Brine prep")).Concat(new[]
                     {
                         "key TopFlyIn", "select Methods 2", "press StartTaskCommand", "wait 5", "key RightFlyIn", "show UiState",
                         "key TopFlyIn", "select Methods 1", "press StartTaskCommand", "wait 5", "type TargetWeightSolution.ValueText 2",
@@ -124,33 +119,6 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Assert.Contains("Solution workflow state changed: SolutionWorkflowState.Preparing", output);
             // StartEnabled (2) for the automated dosing, then OkEnabled (0) and StartEnabled for the solution.
             Assert.Equal(new[] { "2", "0", "2" }, views.Split('\n').Where(line => line.StartsWith("[show] UiState: ")).Select(line => line.Substring(16).Trim()));
-        }
-
-        /// <summary>The lines that make a method of the type (its number in the wizard's list) with the name.</summary>
-        private static string[] MakeMethod(int type, string name)
-        {
-            return new[] { "key TopFlyIn", "press AddMethodCommand", "select MethodTypes " + type, "press NextCommand", "type MethodName " + name, "press NextCommand", "press FinishCommand", "wait 1" };
-        }
-
-        /// <summary>A powder head (type QH012, Sucrose) on a 256-byte tag, as the tag file's lines.</summary>
-        private static IEnumerable<string> PowderHeadTag()
-        {
-            Func<byte[], byte[]> swapped = b => new[] { b[1], b[0], b[3], b[2] };
-            Func<int, int, int, byte[]> date = (y, m, d) => swapped(BitConverter.GetBytes((y - 2000) << 26 | m << 22 | d << 17));
-            var tag = new byte[256];
-            Action<int, byte[]> put = (address, bytes) => bytes.CopyTo(tag, address);
-            put(0, new byte[] { 0x21, 0x43, 0x65, 0x87, 0, 0, 0, 0, 1, 1, 1, 1, 1 });
-            put(13, date(2026, 1, 2));
-            put(17, Encoding.ASCII.GetBytes("QH012  "));
-            put(24, new byte[] { 3, 0xE7, 0, 0, 0, 0, 0, 0x80, 0, 3, 0xE7 });
-            put(67, Encoding.ASCII.GetBytes("Sucrose".PadRight(35)));
-            put(122, Encoding.ASCII.GetBytes(new string(' ', 75)));
-            put(102, swapped(BitConverter.GetBytes(5000f)));
-            put(106, date(2026, 1, 2));
-            put(110, date(DateTime.Now.Year + 2, 12, 31));
-            put(114, swapped(BitConverter.GetBytes(5000f)));
-            put(242, new byte[] { 3, 0xE7, 0, 0, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0 });
-            return Enumerable.Range(0, 64).Select(line => string.Concat(tag.Skip(line * 4).Take(4).Select(b => "0x" + b.ToString("X2") + ", ")));
         }
 
         /// <summary>Asks again every half second for up to 20 s until the answer is the one expected; the last answer.</summary>

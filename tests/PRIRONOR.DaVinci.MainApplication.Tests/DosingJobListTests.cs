@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Diagnostics;
 using System.IO;
@@ -108,13 +109,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         public void APluggedSampleChangerIsAdjustedFromTheManualOperations()
         {
             MakeTerminalRoot();
-            // The installed package carries the sample changer's device software, which the mock reports as its own.
-            var info = Path.Combine(_root, "FlashDisk", "System", "ProductSoftwareInfo", "ProductSoftwareInfo.xml");
-            var package = XElement.Load(info);
-            package.Add(new XElement("DeviceSoftwareInfo", new XAttribute("Name", "ModulusSampleChanger"), new XAttribute("Id", "SWSC"),
-                new XAttribute("Version", "1.0"), new XAttribute("HardwareId", "77010020"), new XAttribute("Date", "2026-01-01"), new XAttribute("FilePath", "SC.bin")));
-            package.Save(info);
-            File.WriteAllText(Path.Combine(_root, "COM7"), string.Empty);
+            AddSampleChanger(_root);
 
             string output;
             var screen = StartTests.Run(_root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (QS3)\" /m:DosingHeadTagFile=" + Path.Combine(_root, "Hitag_head.txt"),
@@ -177,8 +172,15 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         {
             StartTests.MakeTerminalRoot(_root);
 
-            // A powder head (type QH012, Sucrose, 5000 mg) on a 256-byte tag, in the tag layout the terminal reads; its
-            // password byte (32) is left empty.
+            File.WriteAllLines(Path.Combine(_root, "Hitag_head.txt"), PowderHeadTag());
+        }
+
+        /// <summary>
+        /// A powder head (type QH012, Sucrose, 5000 mg) on a 256-byte tag, in the tag layout the terminal reads, as the tag
+        /// file's lines; its password byte (32) is left empty.
+        /// </summary>
+        internal static IEnumerable<string> PowderHeadTag()
+        {
             Func<byte[], byte[]> swapped = b => new[] { b[1], b[0], b[3], b[2] };
             Func<int, int, int, byte[]> date = (y, m, d) => swapped(BitConverter.GetBytes((y - 2000) << 26 | m << 22 | d << 17));
             var tag = new byte[256];
@@ -194,8 +196,21 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             put(110, date(DateTime.Now.Year + 2, 12, 31));
             put(114, swapped(BitConverter.GetBytes(5000f)));
             put(242, new byte[] { 3, 0xE7, 0, 0, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0 });
-            File.WriteAllLines(Path.Combine(_root, "Hitag_head.txt"),
-                Enumerable.Range(0, 64).Select(line => string.Concat(tag.Skip(line * 4).Take(4).Select(b => "0x" + b.ToString("X2") + ", "))));
+            return Enumerable.Range(0, 64).Select(line => string.Concat(tag.Skip(line * 4).Take(4).Select(b => "0x" + b.ToString("X2") + ", ")));
+        }
+
+        /// <summary>
+        /// The installed package of the terminal root carries the sample changer's device software, which the mock reports
+        /// as its own, and the OS stand-in's node file of the sample changer's port (COM7) is made.
+        /// </summary>
+        internal static void AddSampleChanger(string root)
+        {
+            var info = Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo", "ProductSoftwareInfo.xml");
+            var package = XElement.Load(info);
+            package.Add(new XElement("DeviceSoftwareInfo", new XAttribute("Name", "ModulusSampleChanger"), new XAttribute("Id", "SWSC"),
+                new XAttribute("Version", "1.0"), new XAttribute("HardwareId", "77010020"), new XAttribute("Date", "2026-01-01"), new XAttribute("FilePath", "SC.bin")));
+            package.Save(info);
+            File.WriteAllText(Path.Combine(root, "COM7"), string.Empty);
         }
 
         /// <summary>Adds an automated-dosing method next to the factory method, as the method wizard saves one.</summary>

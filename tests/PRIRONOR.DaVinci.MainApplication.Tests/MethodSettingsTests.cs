@@ -10,7 +10,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
     public class MethodSettingsTests
     {
         /// <summary>The input lines that make a method of the wizard's n-th type with that name.</summary>
-        private static string[] MakeMethod(int type, string name)
+        internal static string[] MakeMethod(int type, string name)
         {
             return new[] { "key TopFlyIn", "press AddMethodCommand", "select MethodTypes " + type, "press NextCommand", "type MethodName " + name, "press NextCommand", "press FinishCommand", "wait 1" };
         }

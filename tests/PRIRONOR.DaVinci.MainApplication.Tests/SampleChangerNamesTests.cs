@@ -1,10 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Text;
 using System.Threading;
-using System.Xml.Linq;
 using Xunit;
 
 namespace PRIRONOR.DaVinci.MainApplication.Tests
@@ -22,38 +20,16 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         public void TheTakeOutSideChosenIsStoredAndXm0055ReadsTheSampleChangersPosition()
         {
             var root = StartTests.MakeTerminalRoot();
-            var info = Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo", "ProductSoftwareInfo.xml");
-            var package = XElement.Load(info);
-            package.Add(new XElement("DeviceSoftwareInfo", new XAttribute("Name", "ModulusSampleChanger"), new XAttribute("Id", "SWSC"),
-                new XAttribute("Version", "1.0"), new XAttribute("HardwareId", "77010020"), new XAttribute("Date", "2026-01-01"), new XAttribute("FilePath", "SC.bin")));
-            package.Save(info);
-            File.WriteAllText(Path.Combine(root, "COM7"), string.Empty);
-            // A powder head (QH012, Sucrose) in the dosing module, which the adjustment of the sample changer needs.
-            var tag = new byte[256];
-            Action<int, byte[]> put = (address, bytes) => bytes.CopyTo(tag, address);
-            put(0, new byte[] { 0x21, 0x43, 0x65, 0x87, 0, 0, 0, 0, 1, 1, 1, 1, 1 });
-            put(17, Encoding.ASCII.GetBytes("QH012  "));
-            put(67, Encoding.ASCII.GetBytes("Sucrose".PadRight(35)));
-            put(122, Encoding.ASCII.GetBytes(new string(' ', 75)));
-            File.WriteAllLines(Path.Combine(root, "Hitag_head.txt"), Enumerable.Range(0, 64).Select(line => string.Concat(tag.Skip(line * 4).Take(4).Select(b => "0x" + b.ToString("X2") + ", "))));
+            DosingJobListTests.AddSampleChanger(root);
+            // A powder head in the dosing module, which the adjustment of the sample changer needs.
+            File.WriteAllLines(Path.Combine(root, "Hitag_head.txt"), DosingJobListTests.PowderHeadTag());
             Process.Start("ln", "-s COM5 \"" + Path.Combine(root, "COM5:") + "\"").WaitForExit();
 
             var screen = new StringBuilder();
             Func<string, bool> shows = line => SpinWait.SpinUntil(() => { lock (screen) return screen.ToString().Contains(line); }, 120000);
-            var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false /s:IsLicenseAgreed=true " +
-                                                      "\"/m:SimulatedBalanceModelDesignation=XPR205 (QS3)\" /m:DosingHeadTagFile=" + Path.Combine(root, "Hitag_head.txt"))
-            {
-                WorkingDirectory = root,
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            start.EnvironmentVariables["TERMINAL_USB_DEVICES"] = "COM7:=0EB8:210C:SC0001 COM5:=0EB8:2106";
-            start.EnvironmentVariables["LD_PRELOAD"] = Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "libptymodem.so");
             Process cable = null;
-            using (var process = Process.Start(start))
+            using (var process = StartTests.Start(root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (QS3)\" /m:DosingHeadTagFile=" +
+                                                        Path.Combine(root, "Hitag_head.txt"), "COM7:=0EB8:210C:SC0001 COM5:=0EB8:2106", true))
             {
                 try
                 {

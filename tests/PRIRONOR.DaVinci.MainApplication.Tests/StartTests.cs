@@ -102,9 +102,10 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 
         /// <summary>
         /// Starts MainApplication.exe (/s:DlcConfigured=false and the arguments) in the terminal root; the OS stand-in
-        /// reports the USB devices given (TERMINAL_USB_DEVICES) as plugged.
+        /// reports the USB devices given (TERMINAL_USB_DEVICES) as plugged; with ptyModem the pty modem-line stand-in is
+        /// preloaded.
         /// </summary>
-        internal static Process Start(string root, string arguments, string usbDevices = null)
+        internal static Process Start(string root, string arguments, string usbDevices = null, bool ptyModem = false)
         {
             var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" /s:DlcConfigured=false " + arguments)
             {
@@ -118,6 +119,11 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             if (usbDevices != null)
             {
                 start.EnvironmentVariables["TERMINAL_USB_DEVICES"] = usbDevices;
+            }
+
+            if (ptyModem)
+            {
+                start.EnvironmentVariables["LD_PRELOAD"] = Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "libptymodem.so");
             }
 
             return Process.Start(start);
