@@ -126,6 +126,19 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 Assert.Matches(@"^S [SD] +-?\d+\.\d+ g$", client.Ask("S"));
                 Assert.Equal("Z A", client.Ask("Z"));
                 Assert.Equal("TA A  0.0000000 g", client.Ask("TA"));
+
+                // A preset tare of -1 g puts the gross below zero until the mock's next weight (every 5 s, so the
+                // preset is set again right after one): the mock refuses that tare, T answers "-", and after a zero
+                // the next T tares.
+                Assert.Equal("TA A -1.0000000 g", client.Ask("TA -1 g"));
+                while (client.Ask("S") == "S S  0.0000000 g")
+                {
+                }
+
+                Assert.Equal("TA A -1.0000000 g", client.Ask("TA -1 g"));
+                Assert.Equal("T -", client.Ask("T"));
+                Assert.Equal("Z A", client.Ask("Z"));
+                Assert.Matches(@"^T S +\d+\.\d+ g$", client.Ask("T"));
             }
         }
 

@@ -181,6 +181,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 case AdjustmentState.FinishedUnitUnderload:
                 case AdjustmentState.FinishedOutOfLimit:
                 case AdjustmentState.FinishedRangeUnderload:
+                case AdjustmentState.TareRefusedNetZeroUnderflow:
                     SendResponseAndComplete("-");
                     break;
 
