@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -67,8 +68,8 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
 
         /// <summary>
         /// A routine test started through the web service and cancelled while its zero step zeroes: the cancel is
-        /// answered, the client is notified Finished with the result Canceled, the web service goes on answering and the
-        /// program ends on quit.
+        /// answered, the client is notified Finished with the result Canceled, the web service goes on answering, the test is
+        /// ended (the screen goes back to the task) and starts again, and the program ends on quit with 0.
         /// </summary>
         [Fact]
         public void ARoutineTestCancelledThroughTheWebServiceWhileItZeroesIsNotifiedCanceled()
@@ -77,6 +78,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             var port = StartTests.FreePort();
             var url = "http://127.0.0.1:" + port + "/WebService";
             var screen = new StringBuilder();
+            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
             using (var web = new WebClient())
             using (var terminal = StartTests.Start(StartTests.MakeTerminalRoot(),
                        "/s:IsLicenseAgreed=true /s:WebServiceMode=1 /s:WebServicePort=" + port + " /s:WebServiceSessionClientPassword=secret12"))
@@ -112,8 +114,14 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                     Assert.True(finished != null, "No Finished notification came.");
                     Assert.Equal("Canceled", finished.Element(ns + "TestResult").Value);
                     Assert.Equal("Success", DosingJobListTests.Call(web, url, "GetWeightRequest", session).Element(ns + "Outcome").Value);
+                    Assert.True(SpinWait.SpinUntil(() => { lock (screen) return Regex.IsMatch(screen.ToString(), @"UnattendedRoutineTestWorkScreenView[\s\S]*TaskWorkScreenViewXpr"); }, 10000),
+                        "The screen did not go back to the task.");
+                    started = DosingJobListTests.Call(web, url, "StartRoutineTestAsyncRequest", session, new XElement(ns + "RoutineTestName", "SE-5g"),
+                        new XElement(ns + "TestWeightNames", new XElement(ns + "string", "TW-5g")));
+                    Assert.Equal("Success", started.Element(ns + "Outcome").Value);
                     terminal.StandardInput.WriteLine("quit");
                     Assert.True(terminal.WaitForExit(120000), "The terminal application did not end.");
+                    Assert.Equal(0, terminal.ExitCode);
                 }
                 finally
                 {

@@ -282,15 +282,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 });
                 return;
             }
-            // For an already cancelled test a repeated Cancel just completes. Retry or Block still
+            // For an already cancelled test a repeated Cancel ends it. Retry or Block still
             // go through EvaluateStopAction.
             if (test.ExecutionState == RoutineTestExecutionState.Canceled)
             {
                 // test was already canceled
                 if (action == RoutineTestStopAction.Cancel)
                 {
-                    // just cancel - no more code execution required
-                    AsyncResult.NotifyCompleted(stopDoneCallback);
+                    test.Stop(result => HandleStopDoneCallback(result, test, stopDoneCallback));
                 }
                 else
                 {
