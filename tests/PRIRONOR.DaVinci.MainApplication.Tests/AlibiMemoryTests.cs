@@ -16,32 +16,23 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         [Fact]
         public void TheAlibiStatusAndRetentionPopupsShowAndStoreAndTheExportGoesToTheFileServer()
         {
-            string output, views, restarted;
+            string output, log;
             var root = StartTests.MakeTerminalRoot();
-            try
+            var views = StartTests.Run(root,
+                "/s:IsLicenseAgreed=true /m:SimulatedBalanceModelDesignation=XPR4002S /s:FileServerEnabled=true /s:FileServerAddress=fileserver /s:FileServerShareName=share", new[]
             {
-                views = StartTests.Run(root,
-                    "/s:IsLicenseAgreed=true /m:SimulatedBalanceModelDesignation=XPR4002S /s:FileServerEnabled=true /s:FileServerAddress=fileserver /s:FileServerShareName=share", new[]
-                {
-                    "wait 18", "key LeftFlyIn", "press AlibiMemoryHistoryCommand", "wait 3", "press MoreActionsCommand", "show ContentViewModels Text",
-                    "press ContentViewModels[1].Command", "wait 2", "show UsedMemory", "show AlibiMemoryRetentionPeriod", "press CancelCommand",
-                    "press MoreActionsCommand", "press ContentViewModels[2].Command", "wait 1", "show IsEnabled", "type AlibiMemoryRetentionPeriod 5000",
-                    "show VisibleStatusBar Message", "type AlibiMemoryRetentionPeriod 365", "press ApplyCommand", "wait 1", "press MoreActionsCommand",
-                    "press ContentViewModels[1].Command", "wait 2", "show AlibiMemoryRetentionPeriod", "press CancelCommand", "press MoreActionsCommand",
-                    "press ContentViewModels[0].Command", "wait 1", "check IsFileServerSelected", "press NextCommand", "wait 5", "quit"
-                }, out output);
-                string log;
-                restarted = StartTests.Run(root, "/m:SimulatedBalanceModelDesignation=XPR4002S", new[]
-                {
-                    "wait 18", "key LeftFlyIn", "press AlibiMemoryHistoryCommand", "wait 3", "press MoreActionsCommand",
-                    "press ContentViewModels[1].Command", "wait 2", "show AlibiMemoryRetentionPeriod", "quit"
-                }, out log);
-            }
-            finally
+                "wait 18", "key LeftFlyIn", "press AlibiMemoryHistoryCommand", "wait 3", "press MoreActionsCommand", "show ContentViewModels Text",
+                "press ContentViewModels[1].Command", "wait 2", "show UsedMemory", "show AlibiMemoryRetentionPeriod", "press CancelCommand",
+                "press MoreActionsCommand", "press ContentViewModels[2].Command", "wait 1", "show IsEnabled", "type AlibiMemoryRetentionPeriod 5000",
+                "show VisibleStatusBar Message", "type AlibiMemoryRetentionPeriod 365", "press ApplyCommand", "wait 1", "press MoreActionsCommand",
+                "press ContentViewModels[1].Command", "wait 2", "show AlibiMemoryRetentionPeriod", "press CancelCommand", "press MoreActionsCommand",
+                "press ContentViewModels[0].Command", "wait 1", "check IsFileServerSelected", "press NextCommand", "wait 5", "quit"
+            }, out output);
+            var restarted = StartTests.Run(root, "/m:SimulatedBalanceModelDesignation=XPR4002S", new[]
             {
-                // The /m: setting is kept beside the program for later starts.
-                File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
-            }
+                "wait 18", "key LeftFlyIn", "press AlibiMemoryHistoryCommand", "wait 3", "press MoreActionsCommand",
+                "press ContentViewModels[1].Command", "wait 2", "show AlibiMemoryRetentionPeriod", "quit"
+            }, out log);
 
             Assert.Contains("[show] ContentViewModels 4 Text: PopupTaskMoreActionsDeleteAllAlibiMemoryRecords", views);
             Assert.Contains("[show] UsedMemory: 0 %", views);
@@ -62,23 +53,16 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         [Fact]
         public void TheMockSettingMockAlibiIsEnabledRecordsAMainResultThatTheHistoryStatusAndExportShow()
         {
-            string output, views;
+            string output;
             var root = StartTests.MakeTerminalRoot();
             Directory.CreateDirectory(Path.Combine(root, "UsbDisk"));
-            try
+            var views = StartTests.Run(root, "/s:IsLicenseAgreed=true /m:MockAlibiIsEnabled=true", new[]
             {
-                views = StartTests.Run(root, "/s:IsLicenseAgreed=true /m:MockAlibiIsEnabled=true", new[]
-                {
-                    "wait 18", "press AddResultCommand", "wait 2", "key LeftFlyIn", "show IsAlibiMemoryButtonVisible", "press AlibiMemoryHistoryCommand",
-                    "wait 2", "show ShownItems Title", "press MoreActionsCommand", "press ContentViewModels[1].Command", "wait 2", "show NewestRecord",
-                    "press CancelCommand", "press MoreActionsCommand", "press ContentViewModels[0].Command", "wait 2", "select UsbSources 1",
-                    "press ConfirmCommand", "wait 3", "quit"
-                }, out output);
-            }
-            finally
-            {
-                File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
-            }
+                "wait 18", "press AddResultCommand", "wait 2", "key LeftFlyIn", "show IsAlibiMemoryButtonVisible", "press AlibiMemoryHistoryCommand",
+                "wait 2", "show ShownItems Title", "press MoreActionsCommand", "press ContentViewModels[1].Command", "wait 2", "show NewestRecord",
+                "press CancelCommand", "press MoreActionsCommand", "press ContentViewModels[0].Command", "wait 2", "select UsbSources 1",
+                "press ConfirmCommand", "wait 3", "quit"
+            }, out output);
 
             Assert.Contains("[show] IsAlibiMemoryButtonVisible: true", views);
             Assert.Contains("[show] ShownItems 1 Title: AlibiMemoryDataTitlePrefix 1", views);

@@ -118,51 +118,43 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             var tagFile = Path.Combine(root, "Hitag_liquid.txt");
             File.WriteAllLines(tagFile, Enumerable.Range(0, 64).Select(line => string.Concat(tag.Skip(line * 4).Take(4).Select(b => "0x" + b.ToString("X2") + ", "))));
             int port = StartTests.FreePort();
-            try
+            using (var terminal = StartTests.Start(root, "/s:IsLicenseAgreed=true /s:MtSicsMode=1 /s:MtSicsPort=" + port +
+                " \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + tagFile))
             {
-                using (var terminal = StartTests.Start(root, "/s:IsLicenseAgreed=true /s:MtSicsMode=1 /s:MtSicsPort=" + port +
-                    " \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + tagFile))
+                try
                 {
-                    try
+                    var log = terminal.StandardOutput.ReadToEndAsync();
+                    var views = terminal.StandardError.ReadToEndAsync();
+                    using (var client = NetworkSicsTerminal.Connect(terminal, port, 20000))
                     {
-                        var log = terminal.StandardOutput.ReadToEndAsync();
-                        var views = terminal.StandardError.ReadToEndAsync();
-                        using (var client = NetworkSicsTerminal.Connect(terminal, port, 20000))
-                        {
-                            Assert.Equal("M12 A", client.Ask("M12 0"));
-                            Assert.Equal("M12 A", client.Ask("M12 1"));
-                            Assert.Equal("M12 A", client.Ask("M12 2"));
-                        }
-
-                        foreach (var line in new[]
-                        {
-                            "wait 10", "press ShowSystemMessagesCommand", "show Title", "press ClosePopupCommand", "key TopFlyIn", "select Methods 1",
-                            "press EditMethodCommand", "press CaptureModeCommand", "select ItemViewModels GlobalWeighingCaptureModeTimeInterval",
-                            "press SelectCommand", "press ConfirmCommand", "wait 2", "key TopFlyIn", "select Methods 1", "press StartTaskCommand", "wait 2",
-                            "press AddResultCommand", "wait 4", "quit"
-                        })
-                        {
-                            terminal.StandardInput.WriteLine(line);
-                        }
-
-                        Assert.True(terminal.WaitForExit(120000), "The terminal application did not end.");
-                        Assert.Equal(0, terminal.ExitCode);
-                        Assert.Contains("[show] Title: SystemMessageTitleNoPumpAttached", views.Result);
-                        Assert.Contains("CreateMeanValueResult executed: captureDelay: 0, captureDuration: 10", log.Result);
+                        Assert.Equal("M12 A", client.Ask("M12 0"));
+                        Assert.Equal("M12 A", client.Ask("M12 1"));
+                        Assert.Equal("M12 A", client.Ask("M12 2"));
                     }
-                    finally
+
+                    foreach (var line in new[]
                     {
-                        if (!terminal.HasExited)
-                        {
-                            terminal.Kill();
-                        }
+                        "wait 10", "press ShowSystemMessagesCommand", "show Title", "press ClosePopupCommand", "key TopFlyIn", "select Methods 1",
+                        "press EditMethodCommand", "press CaptureModeCommand", "select ItemViewModels GlobalWeighingCaptureModeTimeInterval",
+                        "press SelectCommand", "press ConfirmCommand", "wait 2", "key TopFlyIn", "select Methods 1", "press StartTaskCommand", "wait 2",
+                        "press AddResultCommand", "wait 4", "quit"
+                    })
+                    {
+                        terminal.StandardInput.WriteLine(line);
+                    }
+
+                    Assert.True(terminal.WaitForExit(120000), "The terminal application did not end.");
+                    Assert.Equal(0, terminal.ExitCode);
+                    Assert.Contains("[show] Title: SystemMessageTitleNoPumpAttached", views.Result);
+                    Assert.Contains("CreateMeanValueResult executed: captureDelay: 0, captureDuration: 10", log.Result);
+                }
+                finally
+                {
+                    if (!terminal.HasExited)
+                    {
+                        terminal.Kill();
                     }
                 }
-            }
-            finally
-            {
-                // The /m: settings are kept beside the program for later starts.
-                File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
             }
         }
     }

@@ -26,29 +26,21 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         {
             int port = StartTests.FreePort();
             string root = StartTests.MakeTerminalRoot();
-            try
+            using (Process terminal = StartTests.Start(root, "/s:IsLicenseAgreed=true /s:MtSicsMode=1 /s:MtSicsPort=" + port + " /m:SimulatedBalanceModelDesignation=XPR205 /m:HasInnerDraftShields=true"))
             {
-                using (Process terminal = StartTests.Start(root, "/s:IsLicenseAgreed=true /s:MtSicsMode=1 /s:MtSicsPort=" + port + " /m:SimulatedBalanceModelDesignation=XPR205 /m:HasInnerDraftShields=true"))
+                terminal.BeginOutputReadLine();
+                terminal.BeginErrorReadLine();
+                using (var client = NetworkSicsTerminal.Connect(terminal, port, 20000))
                 {
-                    terminal.BeginOutputReadLine();
-                    terminal.BeginErrorReadLine();
-                    using (var client = NetworkSicsTerminal.Connect(terminal, port, 20000))
-                    {
-                        Assert.Equal("WS A 0", client.Ask("WS"));
-                        Assert.Equal("WS A", client.Ask("WS 1"));
-                        Assert.Equal("WS A 1", Poll(() => client.Ask("WS"), "WS A 1"));
-                        Assert.Equal("WS A", client.Ask("WS 2"));
-                        Assert.Equal("WS A 4", Poll(() => client.Ask("WS"), "WS A 4"));
-                    }
-
-                    terminal.StandardInput.WriteLine("quit");
-                    Assert.True(terminal.WaitForExit(60000), "The terminal application did not end.");
+                    Assert.Equal("WS A 0", client.Ask("WS"));
+                    Assert.Equal("WS A", client.Ask("WS 1"));
+                    Assert.Equal("WS A 1", Poll(() => client.Ask("WS"), "WS A 1"));
+                    Assert.Equal("WS A", client.Ask("WS 2"));
+                    Assert.Equal("WS A 4", Poll(() => client.Ask("WS"), "WS A 4"));
                 }
-            }
-            finally
-            {
-                // The /m: settings are kept beside the program for later starts.
-                File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
+
+                terminal.StandardInput.WriteLine("quit");
+                Assert.True(terminal.WaitForExit(60000), "The terminal application did not end.");
             }
         }
 
@@ -62,24 +54,17 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         public void OnTheQ3ModelTheDosingMethodsSetTheirDosingPositionAndTheTaskTakesATarget()
         {
             const string fineAdjustment = "SpecificConfigurationViewModel.DosingPositionViewModel.IsVialDetectFineAdjustmentEnabled";
-            string output, views;
-            try
-            {
-                views = StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\"",
-                    new[] { "wait 18" }.Concat(MethodSettingsTests.MakeMethod(4, "Dose A")).Concat(MethodSettingsTests.MakeMethod(5, "Brine prep")).Concat(new[]
-                    {
-                        "key TopFlyIn", "select Methods 2", "press EditMethodCommand", "wait 1", "check " + fineAdjustment, "press ConfirmCommand", "wait 1",
-                        "key TopFlyIn", "select Methods 2", "press EditMethodCommand", "wait 1", "show " + fineAdjustment, "press CancelCommand", "wait 1",
-                        "key TopFlyIn", "select Methods 2", "press StartTaskCommand", "wait 3", "type TargetWeightViewModel.WeightValue 6", "wait 1",
-                        "show TargetWeightViewModel.WeightValue", "show SmartTracViewModel.IsEvaluationVisible",
-                        "key TopFlyIn", "select Methods 1", "press EditMethodCommand", "wait 1", "check IsSpecificConfigurationSelectedForSolution",
-                        "check " + fineAdjustment, "wait 1", "show " + fineAdjustment, "quit"
-                    }).ToArray(), out output);
-            }
-            finally
-            {
-                File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
-            }
+            string output;
+            var views = StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\"",
+                new[] { "wait 18" }.Concat(MethodSettingsTests.MakeMethod(4, "Dose A")).Concat(MethodSettingsTests.MakeMethod(5, "Brine prep")).Concat(new[]
+                {
+                    "key TopFlyIn", "select Methods 2", "press EditMethodCommand", "wait 1", "check " + fineAdjustment, "press ConfirmCommand", "wait 1",
+                    "key TopFlyIn", "select Methods 2", "press EditMethodCommand", "wait 1", "show " + fineAdjustment, "press CancelCommand", "wait 1",
+                    "key TopFlyIn", "select Methods 2", "press StartTaskCommand", "wait 3", "type TargetWeightViewModel.WeightValue 6", "wait 1",
+                    "show TargetWeightViewModel.WeightValue", "show SmartTracViewModel.IsEvaluationVisible",
+                    "key TopFlyIn", "select Methods 1", "press EditMethodCommand", "wait 1", "check IsSpecificConfigurationSelectedForSolution",
+                    "check " + fineAdjustment, "wait 1", "show " + fineAdjustment, "quit"
+                }).ToArray(), out output);
 
             Assert.Equal(2, views.Split('\n').Count(line => line.Contains("[show] " + fineAdjustment + ": true")));
             Assert.Contains("[show] TargetWeightViewModel.WeightValue: 6", views);
@@ -98,22 +83,15 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             DosingJobListTests.AddSampleChanger(root);
             File.WriteAllLines(Path.Combine(root, "Hitag_head.txt"), DosingJobListTests.PowderHeadTag());
 
-            string output, views;
-            try
-            {
-                views = StartTests.Run(root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (QS3)\" /m:DosingHeadTagFile=" + Path.Combine(root, "Hitag_head.txt"),
-                    new[] { "wait 30", "press NextCommand", "wait 2", "press ConfirmCommand", "wait 2", "press ExitCommand", "wait 2" }
-                    .Concat(MethodSettingsTests.MakeMethod(4, "Dose A")).Concat(MethodSettingsTests.MakeMethod(5, "Brine prep")).Concat(new[]
-                    {
-                        "key TopFlyIn", "select Methods 2", "press StartTaskCommand", "wait 5", "key RightFlyIn", "show UiState",
-                        "key TopFlyIn", "select Methods 1", "press StartTaskCommand", "wait 5", "type TargetWeightSolution.ValueText 2",
-                        "type TargetConcentration.ValueText 10", "wait 1", "key RightFlyIn", "show UiState", "press OkWorkflowCommand", "wait 3", "show UiState", "quit"
-                    }).ToArray(), out output, "COM7:=0EB8:210C:SC0001");
-            }
-            finally
-            {
-                File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
-            }
+            string output;
+            var views = StartTests.Run(root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (QS3)\" /m:DosingHeadTagFile=" + Path.Combine(root, "Hitag_head.txt"),
+                new[] { "wait 30", "press NextCommand", "wait 2", "press ConfirmCommand", "wait 2", "press ExitCommand", "wait 2" }
+                .Concat(MethodSettingsTests.MakeMethod(4, "Dose A")).Concat(MethodSettingsTests.MakeMethod(5, "Brine prep")).Concat(new[]
+                {
+                    "key TopFlyIn", "select Methods 2", "press StartTaskCommand", "wait 5", "key RightFlyIn", "show UiState",
+                    "key TopFlyIn", "select Methods 1", "press StartTaskCommand", "wait 5", "type TargetWeightSolution.ValueText 2",
+                    "type TargetConcentration.ValueText 10", "wait 1", "key RightFlyIn", "show UiState", "press OkWorkflowCommand", "wait 3", "show UiState", "quit"
+                }).ToArray(), out output, "COM7:=0EB8:210C:SC0001");
 
             Assert.Contains("Automated dosing workflow state changed: AutomatedDosingWorkflowState.Preparing", output);
             Assert.Contains("Solution workflow state changed: SolutionWorkflowState.Preparing", output);

@@ -246,7 +246,6 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         public void Dispose()
         {
             _web.Dispose();
-            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
             try
             {
                 Directory.Delete(_root, true);

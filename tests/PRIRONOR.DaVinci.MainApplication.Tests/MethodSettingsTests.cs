@@ -114,22 +114,14 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         [Fact]
         public void ASolutionTaskOnTheQ3ModelTakesItsTargetValuesAndGoesOn()
         {
-            string output, views;
-            try
-            {
-                views = StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\"",
-                    new[] { "wait 18" }.Concat(MakeMethod(5, "Brine prep")).Concat(new[]
-                    {
-                        "key TopFlyIn", "select Methods 1", "press StartTaskCommand", "wait 5", "type TargetWeightSolution.ValueText 2", "type TargetConcentration.ValueText 10",
-                        "wait 1", "press AddResultCommand", "wait 3", "key RightFlyIn", "show TaskProtocolWeighingItemEntryDetailsViewModel.TargetWeight",
-                        "show TaskProtocolWeighingItemEntryDetailsViewModel.TargetConcentration", "quit"
-                    }).ToArray(), out output);
-            }
-            finally
-            {
-                // The model is kept beside the program for later starts (as DosingJobListTests does, it is dropped).
-                File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
-            }
+            string output;
+            var views = StartTests.Run(StartTests.MakeTerminalRoot(), "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\"",
+                new[] { "wait 18" }.Concat(MakeMethod(5, "Brine prep")).Concat(new[]
+                {
+                    "key TopFlyIn", "select Methods 1", "press StartTaskCommand", "wait 5", "type TargetWeightSolution.ValueText 2", "type TargetConcentration.ValueText 10",
+                    "wait 1", "press AddResultCommand", "wait 3", "key RightFlyIn", "show TaskProtocolWeighingItemEntryDetailsViewModel.TargetWeight",
+                    "show TaskProtocolWeighingItemEntryDetailsViewModel.TargetConcentration", "quit"
+                }).ToArray(), out output);
 
             Assert.Contains("Start task of method Brine prep", output);
             Assert.Contains("[show] TaskProtocolWeighingItemEntryDetailsViewModel.TargetWeight: 2 g", views);
@@ -159,24 +151,17 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             File.WriteAllLines(Path.Combine(root, "Hitag_liquid.txt"), Enumerable.Range(0, 64).Select(line => string.Concat(tag.Skip(line * 4).Take(4).Select(b => "0x" + b.ToString("X2") + ", "))));
             File.WriteAllText(Path.Combine(root, "COM8"), string.Empty);
 
-            string output, views;
-            try
-            {
-                views = StartTests.Run(root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + Path.Combine(root, "Hitag_liquid.txt"),
-                    new[] { "wait 30", "press NextCommand", "wait 2", "press ConfirmCommand", "wait 2", "press ExitCommand", "wait 2" }.Concat(MakeMethod(5, "Brine prep")).Concat(new[]
-                    {
-                        "key TopFlyIn", "select Methods 1", "press EditMethodCommand", "wait 2", "check IsSpecificConfigurationSelectedForSolution",
-                        "press SpecificConfigurationViewModel.SoluteWeightSourceCommand", "select ItemViewModels 1", "press SelectCommand",
-                        "press SpecificConfigurationViewModel.DosingToleranceProfileViewModel.LiquidDosingToleranceProfileCommand", "select ItemViewModels 2",
-                        "press SelectCommand", "press PrimaryWorkactionViewModel.Command", "press ConfirmCommand", "wait 2",
-                        "key TopFlyIn", "select Methods 1", "press StartTaskCommand", "wait 5", "type TargetWeightSolution.ValueText 2", "type TargetConcentration.ValueText 10",
-                        "wait 1", "press AddResultCommand", "wait 5", "show ShowPlaceContainerAndTareInstruction", "show IsDosingHeadInvalidIconVisible", "quit"
-                    }).ToArray(), out output, "COM8:=0EB8:2107:PU0001");
-            }
-            finally
-            {
-                File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
-            }
+            string output;
+            var views = StartTests.Run(root, "/s:IsLicenseAgreed=true \"/m:SimulatedBalanceModelDesignation=XPR205 (Q3)\" /m:DosingHeadTagFile=" + Path.Combine(root, "Hitag_liquid.txt"),
+                new[] { "wait 30", "press NextCommand", "wait 2", "press ConfirmCommand", "wait 2", "press ExitCommand", "wait 2" }.Concat(MakeMethod(5, "Brine prep")).Concat(new[]
+                {
+                    "key TopFlyIn", "select Methods 1", "press EditMethodCommand", "wait 2", "check IsSpecificConfigurationSelectedForSolution",
+                    "press SpecificConfigurationViewModel.SoluteWeightSourceCommand", "select ItemViewModels 1", "press SelectCommand",
+                    "press SpecificConfigurationViewModel.DosingToleranceProfileViewModel.LiquidDosingToleranceProfileCommand", "select ItemViewModels 2",
+                    "press SelectCommand", "press PrimaryWorkactionViewModel.Command", "press ConfirmCommand", "wait 2",
+                    "key TopFlyIn", "select Methods 1", "press StartTaskCommand", "wait 5", "type TargetWeightSolution.ValueText 2", "type TargetConcentration.ValueText 10",
+                    "wait 1", "press AddResultCommand", "wait 5", "show ShowPlaceContainerAndTareInstruction", "show IsDosingHeadInvalidIconVisible", "quit"
+                }).ToArray(), out output, "COM8:=0EB8:2107:PU0001");
 
             Assert.Contains("state changed from WaitingForSettingsConfirmation to WaitingForManualWeighingContainerPlacedConfirmation", output);
             Assert.Contains("[show] ShowPlaceContainerAndTareInstruction: true", views);

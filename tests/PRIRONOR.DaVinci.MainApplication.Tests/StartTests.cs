@@ -161,9 +161,14 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             return port;
         }
 
-        /// <summary>A new terminal root as the README makes it: FlashDisk with the installed package's info, SDCard.</summary>
+        /// <summary>
+        /// A new terminal root as the README makes it: FlashDisk with the installed package's info, SDCard. The mock
+        /// settings that an earlier start kept beside the program (/m:, MockSettings.xml) are dropped, so the terminal
+        /// starts on the default mocks whatever test ran before.
+        /// </summary>
         internal static string MakeTerminalRoot(string root = null)
         {
+            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
             root = root ?? Path.Combine(Path.GetTempPath(), "terminal-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(root, "FlashDisk", "System", "ProductSoftwareInfo"));
             Directory.CreateDirectory(Path.Combine(root, "SDCard"));
