@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -78,7 +77,6 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             var port = StartTests.FreePort();
             var url = "http://127.0.0.1:" + port + "/WebService";
             var screen = new StringBuilder();
-            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "MockSettings.xml"));
             using (var web = new WebClient())
             using (var terminal = StartTests.Start(StartTests.MakeTerminalRoot(),
                        "/s:IsLicenseAgreed=true /s:WebServiceMode=1 /s:WebServicePort=" + port + " /s:WebServiceSessionClientPassword=secret12"))
