@@ -35,7 +35,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Directory.Delete(_root, true);
         }
 
-        /// <summary>A terminal reset to defaults: the flash disk and SD card are new, the USB disk stays.</summary>
+        /// <summary>A terminal reset to defaults: the flash disk, SD card and mock settings are new, the USB disk stays.</summary>
         private void NewTerminal()
         {
             foreach (var part in new[] { "FlashDisk", "SDCard" }.Select(p => Path.Combine(_root, p)).Where(Directory.Exists))
@@ -43,8 +43,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                 Directory.Delete(part, true);
             }
 
-            Directory.CreateDirectory(Path.Combine(_root, "FlashDisk", "System", "ProductSoftwareInfo"));
-            Directory.CreateDirectory(Path.Combine(_root, "SDCard"));
+            StartTests.MakeTerminalRoot(_root);
             File.WriteAllText(Path.Combine(_root, "FlashDisk", "System", "ProductSoftwareInfo", "ProductSoftwareInfo.xml"), Info("2.0.503.19", StartTests.HardwareIds));
         }
 
