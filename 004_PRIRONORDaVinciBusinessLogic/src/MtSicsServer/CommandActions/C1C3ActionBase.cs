@@ -206,7 +206,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
                 if (propertyChangedEventArgs.PropertyName == "AdjustmentInExecution")
                 {
-                    AdjustmentInExecution = AdjustmentService.AdjustmentInExecution;
+                    // A stop on another thread can drop the adjustment from the service before its end reaches this
+                    // worker; the command keeps it until that end is answered.
+                    AdjustmentInExecution = AdjustmentService.AdjustmentInExecution ?? AdjustmentInExecution;
 
                     // In mtsics adjustment we never need to show an user interaction.
                     if (AdjustmentInExecution != null)
