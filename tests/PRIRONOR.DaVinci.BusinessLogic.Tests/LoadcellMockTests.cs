@@ -93,6 +93,24 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
         }
 
         [Fact]
+        public void ATareIsKeptInTheNewDisplayUnit()
+        {
+            _balance.Loadcell.IsRandom = () => true;
+            _balance.Start();
+            _balance.Loadcell.ForceUpdate();
+            Assert.True(SpinWait.SpinUntil(() => _balance.Loadcell.HostWeight != null, 3000));
+            var tare = SimulatedBalance.Await<object>(done => _balance.WeighingService.StartTare(s => done(s), Initiator.User));
+            Assert.Equal(AdjustmentState.Ok, (AdjustmentState)tare);
+            var grams = decimal.Parse(_balance.WeighingService.DisplayWeight.TareValue.Value, System.Globalization.CultureInfo.InvariantCulture);
+            Assert.True(grams > 0);
+
+            _balance.WeighingService.DisplayUnit = WeightUnit.Milligram;
+            _balance.Loadcell.ForceUpdate();
+            Assert.True(SpinWait.SpinUntil(() => _balance.WeighingService.DisplayWeight.Properties.Unit == WeightUnit.Milligram, 3000));
+            Assert.Equal(grams * 1000, decimal.Parse(_balance.WeighingService.DisplayWeight.TareValue.Value, System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
         public void APieceCountShownKeepsItsWeightInGrams()
         {
             _balance.Loadcell.IsRandom = () => true;

@@ -253,6 +253,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                 {
                     if (OperatingState == OperatingState.Idle)
                     {
+                        // A tare kept over a change of the display unit is taken into the new unit: 20 g shows as
+                        // 20000 mg.
+                        if (_result.DisplayWeight.Properties.Unit != DisplayUnit)
+                        {
+                            var customUnit = ServiceLocator.Default.GetInstance<ILoadcellSettings>().GetCustomUnit(CustomUnit.CustomUnit1);
+                            _result.DisplayWeight.TareValue.Value = WeightHelper.GetFormattedWeight(_result.DisplayWeight.Properties.Unit.ConvertTo(
+                                DisplayUnit, WeightHelper.GetWeightValue(_result.DisplayWeight.TareValue.Value), customUnit, false));
+                        }
+
                         UpdateMainResult(GetRandomWeightValue(), _result.DisplayWeight.TareValue.Value, _result.DisplayWeight.TareValue.Status);
                     }
 
