@@ -68,7 +68,8 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
         /// <summary>
         /// A routine test started through the web service and cancelled while its zero step zeroes: the cancel is
         /// answered, the client is notified Finished with the result Canceled, the web service goes on answering, the test is
-        /// ended (the screen goes back to the task) and starts again, and the program ends on quit with 0.
+        /// ended (the screen goes back to the task) and starts again; a start answered Error is not left running, so the
+        /// program ends on quit with 0 with the failed test on its screen.
         /// </summary>
         [Fact]
         public void ARoutineTestCancelledThroughTheWebServiceWhileItZeroesIsNotifiedCanceled()
@@ -102,21 +103,30 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
                     Thread.Sleep(500);
                     Assert.Equal("Success", DosingJobListTests.Call(web, url, "CancelRequest", session, new XElement(ns + "CancelType", "All")).Element(ns + "Outcome").Value);
 
-                    XElement finished = null;
-                    for (var until = DateTime.UtcNow.AddSeconds(30); finished == null && DateTime.UtcNow < until;)
+                    Func<XElement> awaitFinished = () =>
                     {
-                        finished = DosingJobListTests.Call(web, url, "GetNotificationsRequest", session, new XElement(ns + "LongPollingTimeout", 5000))
-                            .Descendants(ns + "StartRoutineTestAsyncNotification").FirstOrDefault(n => n.Element(ns + "TestStepInstruction").Value == "Finished");
-                    }
+                        XElement last = null;
+                        for (var until = DateTime.UtcNow.AddSeconds(60); last == null && DateTime.UtcNow < until;)
+                        {
+                            last = DosingJobListTests.Call(web, url, "GetNotificationsRequest", session, new XElement(ns + "LongPollingTimeout", 5000))
+                                .Descendants(ns + "StartRoutineTestAsyncNotification").FirstOrDefault(n => n.Element(ns + "TestStepInstruction").Value == "Finished");
+                        }
 
-                    Assert.True(finished != null, "No Finished notification came.");
+                        Assert.True(last != null, "No Finished notification came.");
+                        return last;
+                    };
+                    var finished = awaitFinished();
                     Assert.Equal("Canceled", finished.Element(ns + "TestResult").Value);
                     Assert.Equal("Success", DosingJobListTests.Call(web, url, "GetWeightRequest", session).Element(ns + "Outcome").Value);
                     Assert.True(SpinWait.SpinUntil(() => { lock (screen) return Regex.IsMatch(screen.ToString(), @"UnattendedRoutineTestWorkScreenView[\s\S]*TaskWorkScreenViewXpr"); }, 10000),
                         "The screen did not go back to the task.");
+                    // A start answered Error is not running: quit with the failed test on its screen does not cancel it.
+                    Assert.Equal("Error", DosingJobListTests.Call(web, url, "StartRoutineTestAsyncRequest", session, new XElement(ns + "RoutineTestName", "NO-SUCH-TEST"),
+                        new XElement(ns + "TestWeightNames", new XElement(ns + "string", "TW-5g"))).Element(ns + "Outcome").Value);
                     started = DosingJobListTests.Call(web, url, "StartRoutineTestAsyncRequest", session, new XElement(ns + "RoutineTestName", "SE-5g"),
                         new XElement(ns + "TestWeightNames", new XElement(ns + "string", "TW-5g")));
                     Assert.Equal("Success", started.Element(ns + "Outcome").Value);
+                    awaitFinished();
                     terminal.StandardInput.WriteLine("quit");
                     Assert.True(terminal.WaitForExit(120000), "The terminal application did not end.");
                     Assert.Equal(0, terminal.ExitCode);

@@ -49,6 +49,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution
                 response.CommandId = commandId;
             }
 
+            // A command answered other than Success has not started and is not running.
+            if (response == null || response.Outcome != Outcome.Success)
+            {
+                RemoveCommandFromRunningCommands(commandId);
+            }
+
             return response;
         }
     }
