@@ -111,6 +111,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
         }
 
         [Fact]
+        public void TheHostWeightIsTheDisplayedNetInTheHostUnit()
+        {
+            _balance.WeighingService.DisplayUnit = WeightUnit.Milligram;
+            _balance.Start();
+            _balance.Put(3603.17m, true);
+
+            Assert.True(SpinWait.SpinUntil(() => _balance.WeighingService.DisplayWeight != null && _balance.WeighingService.DisplayWeight.Properties.Unit == WeightUnit.Milligram
+                && _balance.WeighingService.DisplayWeight.NetValue.Value == "3603.17000", 3000));
+            Assert.Equal(WeightUnit.Gram, _balance.Loadcell.HostWeight.Properties.Unit);
+            Assert.Equal(3.60317m, decimal.Parse(_balance.Loadcell.HostWeight.NetValue.Value, System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
         public void APieceCountShownKeepsItsWeightInGrams()
         {
             _balance.Loadcell.IsRandom = () => true;

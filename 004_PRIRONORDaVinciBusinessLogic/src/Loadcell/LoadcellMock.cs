@@ -2297,9 +2297,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             {
                 if (_result != null)
                 {
-                    // The display net string is reused under HostUnit, and the stability comes
+                    // The display net is converted into HostUnit, and the stability comes
                     // from the display weight.
-                    HostWeight = CreateNetSample(_result.DisplayWeight.NetValue.Value, _result.DisplayWeight.Properties.Stable, HostUnit, null);
+                    var customUnit = ServiceLocator.Default.GetInstance<ILoadcellSettings>().GetCustomUnit(CustomUnit.CustomUnit1);
+                    var hostNet = _result.DisplayWeight.Properties.Unit.ConvertTo(
+                        HostUnit, WeightHelper.GetWeightValue(_result.DisplayWeight.NetValue.Value), customUnit, false);
+                    HostWeight = CreateNetSample(WeightHelper.GetFormattedWeight(hostNet, HostUnit.GetPrecision(customUnit)), _result.DisplayWeight.Properties.Stable, HostUnit, null);
                 }
             }
         }
