@@ -76,7 +76,7 @@ namespace PRIRONOR.DaVinci.MainApplication.Tests
             Func<string, decimal> shown = name => decimal.Parse(Regex.Match(views, Regex.Escape("[show] " + details + name + ": ") + "([0-9.]+) g").Groups[1].Value, CultureInfo.InvariantCulture);
             var mean = weights.Average();
             Assert.Equal(mean, shown("Average"), 7);
-            Assert.Equal((decimal)Math.Sqrt((double)(weights.Sum(w => (w - mean) * (w - mean)) / 2)), shown("StandardDeviation"), 6);
+            Assert.Equal(Math.Sqrt((double)(weights.Sum(w => (w - mean) * (w - mean)) / 2)), (double)shown("StandardDeviation"), 0.000001);
             Assert.Equal(weights.Min(), shown("Minimum"));
             Assert.Equal(weights.Max(), shown("Maximum"));
         }
