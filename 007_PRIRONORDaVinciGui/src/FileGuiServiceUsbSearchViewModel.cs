@@ -236,7 +236,11 @@ namespace PRIRONOR.DaVinci.Gui
             _hideCallback = hideCallback;
             _requiredDiskSpace = requiredDiskSpace;
 
+            // Subscribed before the initial fill, so that a drive reported while the list is read
+            // is not lost (a drive reported twice is listed once); ReleaseResources unsubscribes
+            // when the context is left or the object is disposed.
             var guiService = ServiceLocator.Default.GetInstance<IFileGuiService>();
+            guiService.UsbDeviceChanged += OnUsbDeviceChanged;
             if (guiService.ConnectedUsbDevices.Any())
             {
                 IsSelectionVisible = true;
@@ -253,9 +257,6 @@ namespace PRIRONOR.DaVinci.Gui
                 UsbSources[0].IsSelected = true;
             }
 
-            // Subscribed after the initial fill; ReleaseResources unsubscribes when the context is
-            // left or the object is disposed.
-            guiService.UsbDeviceChanged += OnUsbDeviceChanged;
             ShowView(ViewKeys.FileServiceUsbDiskSearch, new NavigationTicket());
         }
 
