@@ -121,20 +121,33 @@ namespace PRIRONOR.DaVinci.Base
         public virtual T? GetEnumProperty<T>(String propertyName, T? defaultValue) where T : struct, IConvertible
         {
             // Enums are read through their underlying integer; only UInt16-based enums get their
-            // own path, every other underlying type is read as Int32.
+            // own path, every other underlying type is read as Int64 and then converted to the
+            // underlying type.
             Type fromattype = Enum.GetUnderlyingType(typeof(T));
 
             object enumValue = fromattype == typeof(UInt16)
                 ? (object)GetProperty<UInt16>(propertyName, defaultValue.HasValue
                     ? Convert.ToUInt16(defaultValue.Value, CultureInfo.InvariantCulture) : (UInt16?)null)
-                : GetProperty<Int32>(propertyName, defaultValue.HasValue
-                    ? Convert.ToInt32(defaultValue.Value, CultureInfo.InvariantCulture) : (Int32?)null);
+                : GetProperty<Int64>(propertyName, defaultValue.HasValue
+                    ? Convert.ToInt64(defaultValue.Value, CultureInfo.InvariantCulture) : (Int64?)null);
 
             // Null here means the stored value was empty; an unknown property already produced the
             // converted default instead.
             if (enumValue == null)
             {
                 return null;
+            }
+
+            try
+            {
+                enumValue = Convert.ChangeType(enumValue, fromattype, CultureInfo.InvariantCulture);
+            }
+            catch (OverflowException)
+            {
+                Logger.ErrorFormat("Unexpected value of setting {0}='{1}', returning default {2}.",
+                    propertyName, enumValue, defaultValue);
+
+                return defaultValue;
             }
 
             // Flags enums can hold combinations that IsDefined rejects, e.g. 3 for flags 1 and 2,
@@ -147,10 +160,10 @@ namespace PRIRONOR.DaVinci.Base
                     // OR of every declared member gives the mask of all allowed bits; a value is
                     // accepted when it sets no bit outside it, e.g. mask 7 accepts 5 but rejects
                     // 8.
-                    int combinedFlags = EnumHelper.GetValues(typeof(T)).Cast<int>().Aggregate((i1, i2) => i1 | i2);
-                    // The unboxing cast to int assumes the Int32 path above; a UInt16-based flags
-                    // enum would not unbox here.
-                    if ((combinedFlags | (int)enumValue) == combinedFlags)
+                    long combinedFlags = EnumHelper.GetValues(typeof(T)).Cast<object>()
+                        .Select(v => Convert.ToInt64(v, CultureInfo.InvariantCulture)).Aggregate((i1, i2) => i1 | i2);
+                    // Values are compared as Int64 so every underlying type is handled alike.
+                    if ((combinedFlags | Convert.ToInt64(enumValue, CultureInfo.InvariantCulture)) == combinedFlags)
                     {
                         return (T)Enum.ToObject(typeof(T), enumValue);
                     }
