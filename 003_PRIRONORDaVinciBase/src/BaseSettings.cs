@@ -25,6 +25,7 @@ namespace PRIRONOR.DaVinci.Base
         {
             if (settingsProvider != null)
             {
+                UnregisterEventHandlerIfPossible();
                 _settingsProvider = settingsProvider;
                 _settingsProvider.PropertyChanged += OnBaseSettingsPropertyChanged;
             }
