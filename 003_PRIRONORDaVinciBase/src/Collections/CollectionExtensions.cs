@@ -180,9 +180,9 @@ namespace PRIRONOR.DaVinci.Base.Collections
         public static T RemoveLast<T>(this IList<T> source)
         {
             T last = source.Last();
-            // Remove(T) deletes the first equal element, so with duplicates an earlier copy is
-            // removed rather than the last position; empty lists throw from Last().
-            source.Remove(last);
+            // Removal is by position, so with duplicates the last slot is the one removed;
+            // empty lists throw from Last().
+            source.RemoveAt(source.Count - 1);
 
             return last;
         }
@@ -204,7 +204,7 @@ namespace PRIRONOR.DaVinci.Base.Collections
             }
 
             T last = source.Last();
-            source.Remove(last);
+            source.RemoveAt(source.Count - 1);
             removedElement = last;
 
             return true;
