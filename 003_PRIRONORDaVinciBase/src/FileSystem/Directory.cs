@@ -189,7 +189,7 @@ namespace PRIRONOR.DaVinci.Base.FileSystem
 
             foreach (var sourceFileName in GetFiles(sourceDirName, SearchOption.AllDirectories))
             {
-                var destFileName = sourceFileName.Replace(sourceDirName, destinationDirName);
+                var destFileName = destinationDirName + sourceFileName.Substring(sourceDirName.Length);
                 var destFileDir = Path.GetDirectoryName(destFileName);
                 CreateDirectory(destFileDir);
                 _file.Copy(sourceFileName, destFileName);
@@ -197,7 +197,7 @@ namespace PRIRONOR.DaVinci.Base.FileSystem
 
             foreach (var sourceDirectoryName in GetDirectories(sourceDirName, SearchOption.AllDirectories))
             {
-                var destDirectoryName = sourceDirectoryName.Replace(sourceDirName, destinationDirName);
+                var destDirectoryName = destinationDirName + sourceDirectoryName.Substring(sourceDirName.Length);
                 CreateDirectory(destDirectoryName);
             }
         }
