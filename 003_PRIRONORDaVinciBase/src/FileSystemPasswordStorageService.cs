@@ -68,11 +68,11 @@ namespace PRIRONOR.DaVinci.Base
                         return null;
                     }
 
-                    var lineParts = line.Split(new[] { ':' }, 2);
+                    var prefix = identifier + ":";
 
-                    if (lineParts.Length == 2 && lineParts[0].Equals(identifier))
+                    if (line.StartsWith(prefix, StringComparison.Ordinal))
                     {
-                        return lineParts[1];
+                        return line.Substring(prefix.Length);
                     }
                 }
             }
