@@ -238,8 +238,7 @@ namespace PRIRONOR.DaVinci.Base.Process
 									"Execution finished with AbortReason: {0}; ProcessOutcome {1}; Exception {2}",
 									AbortReason, processOutcome, Exception);
 				// Taking the callback and clearing it under the lock lets only the first caller
-				// get it. A second finish call in the same run would get null and throw a
-				// NullReferenceException when it invokes it.
+				// get it. A second finish call in the same run gets null and does nothing.
 				onExecutionFinishedAction = _onExecutionFinishedAction;
 				_onExecutionFinishedAction = null;
 				// Clearing the cancel action makes a Cancel after finishing a no-op.
@@ -247,7 +246,10 @@ namespace PRIRONOR.DaVinci.Base.Process
 			}
 			// The callback runs outside the lock, so it can call back into this step without
 			// deadlocking.
-			onExecutionFinishedAction(processOutcome);
+			if (onExecutionFinishedAction != null)
+			{
+				onExecutionFinishedAction(processOutcome);
+			}
 		}
 
 		#endregion
