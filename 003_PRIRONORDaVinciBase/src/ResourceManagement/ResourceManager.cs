@@ -221,9 +221,9 @@ namespace PRIRONOR.DaVinci.Base.ResourceManagement
                     return;
                 }
 
-                // Reached for a caller that reserved through Reserve and holds no wrapper; any
-                // unmatched argument then frees the current reservation.
-                if (_reservationId != Guid.Empty)
+                // Reached for a caller that reserved through Reserve and holds no wrapper; an
+                // unmatched argument frees the current reservation only while no wrapper holds it.
+                if (_reservationId != Guid.Empty && _exclusivelyManagedResource == null && !_sharedManagedResources.Any())
                 {
                     _reservationManager.Release(_reservationId);
                     _reservationId = Guid.Empty;
