@@ -201,14 +201,19 @@ namespace PRIRONOR.DaVinci.Base.ResourceManagement
                         {
                             try
                             {
-                                // Only SpectraException is caught and logged. Any other exception
-                                // escapes while the lock is still held.
+                                // The failure is caught and logged, so the reserver counts as
+                                // failed and the group release still happens.
                                 failed.RethrowException();
                             }
                             catch (SpectraException ex)
                             {
                                 string errorMessage = "Reserver '{0}' of resource '{1}' failed to reserve the resource.".FormatInvariant(reserver.GetType(), reserver.ResourceName);
                                 Logger.LogSpectraException(Level.Info, errorMessage, ex);
+                            }
+                            catch (Exception ex)
+                            {
+                                string errorMessage = "Reserver '{0}' of resource '{1}' failed to reserve the resource.".FormatInvariant(reserver.GetType(), reserver.ResourceName);
+                                Logger.Info(errorMessage, ex);
                             }
                         });
         }
