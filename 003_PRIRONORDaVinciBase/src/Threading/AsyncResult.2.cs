@@ -558,11 +558,11 @@ namespace PRIRONOR.DaVinci.Base.Threading
 
             try
             {
-                // The exception is rethrown so that it can be caught by type. Only
-                // SpectraException is reported to the aggregated callback.
+                // The exception is rethrown so that it can be caught and reported to the
+                // aggregated callback.
                 result.RethrowException();
             }
-            catch (SpectraException ex)
+            catch (Exception ex)
             {
                 if (firstTime)
                 {
