@@ -18,14 +18,13 @@ namespace PRIRONOR.DaVinci.Base.Threading
             String stackTrace;
             try
             {
-                // The exception is thrown and caught here so that its StackTrace property is
-                // filled in. It holds only frames from this method's try block, not the callers,
-                // so callers should expect a short trace.
+                // The exception is thrown and caught here; the trace itself is taken from the
+                // current call stack so that it includes the frames of the callers.
                 throw new StackTraceRetrievalException();
             }
             catch (StackTraceRetrievalException ex)
             {
-                stackTrace = ex.StackTrace;
+                stackTrace = new global::System.Diagnostics.StackTrace(true).ToString();
             }
 
             return stackTrace;
