@@ -156,7 +156,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.FileServer
 
         protected virtual void Dispose(bool disposing)
         {
+            if (this._memory == IntPtr.Zero)
+            {
+                return;
+            }
+
             Marshal.FreeHGlobal(this._memory);
+            this._memory = IntPtr.Zero;
             // The disconnect result is stored and logged, never thrown, because this also runs
             // from the finalizer, where an exception would be unsafe.
             this.DisconnectErrorCode = WNet.CancelConnection(this._networkName, 0, true);
