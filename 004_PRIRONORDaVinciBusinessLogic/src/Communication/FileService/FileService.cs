@@ -138,7 +138,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.FileService
 
         private byte[] ReadBytes(string absoluteFilePath)
         {
-            using (var fileStream = new FileStream(absoluteFilePath, FileMode.Open))
+            using (var fileStream = new FileStream(absoluteFilePath, FileMode.Open, FileAccess.Read))
             using (var binaryReader = new BinaryReader(fileStream))
             {
                 // The cast to int limits a single read to files under 2 GB.
