@@ -717,6 +717,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import.Settings
                 using (var writer = XmlWriter.Create(stringWriter))
                 {
                     serializer.Serialize(writer, obj);
+                    writer.Flush();
                     var xml = stringWriter.ToString();
                     return xml;
                 }
