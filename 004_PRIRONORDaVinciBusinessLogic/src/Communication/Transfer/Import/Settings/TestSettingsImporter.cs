@@ -108,8 +108,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import.Settings
         {
             foreach (var importRoutineTestEntity in ImportRoutineTestEntities)
             {
-                // When a test has no steps this yields null, and the loop below throws on it.
-                var routineTestSteps = _routineTestSteps.FirstOrDefault(step => step.Key == importRoutineTestEntity.EntityId).Value;
+                // When a test has no steps this yields an empty list.
+                var routineTestSteps = _routineTestSteps.FirstOrDefault(step => step.Key == importRoutineTestEntity.EntityId).Value ?? new List<RoutineTestStepEntity>();
                 foreach (var step in routineTestSteps)
                 {
                     // An out of range step only logs a warning; the test is still imported with
