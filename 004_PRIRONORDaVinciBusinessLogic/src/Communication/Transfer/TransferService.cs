@@ -59,6 +59,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer
         private bool _isExportRunning;
         private bool _isLoadImportFileRunning;
         private Exporter _exporter;
+        private NetworkConnection _importConnection;
 
         public TransferService(ImporterDirector importerDirector, ExporterDirector exporterDirector)
         {
@@ -71,8 +72,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer
             lock (_lock)
             {
                 _exporter = GetExporter(exportDirectoryAbsolutePath);
-                // Stays true until the export callback runs, which is what routes CancelOperation
-                // to the exporter. It is cleared only after the caller's notification returns.
+                // Stays true until the export callback or the cancel notification runs, which is
+                // what routes CancelOperation to the exporter. It is cleared only after the caller's
+                // notification returns.
                 _isExportRunning = true;
                 return _exporter.Export(configurationAreas, fileServiceType, credential, 
                    (success, message) => 
@@ -93,9 +95,30 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer
             lock (_lock)
             {
                 // last export chain in sequence 
-                if (_isExportRunning) return _exporter.CancelOperation(onCancelled);
+                if (_isExportRunning)
+                {
+                    return _exporter.CancelOperation((success, message) =>
+                        {
+                            if (onCancelled != null)
+                            {
+                                onCancelled(success, message);
+                            }
+                            _isExportRunning = false;
+                        });
+                }
                 // Export is checked first, so if both flags are set, only the export is cancelled.
-                if (_isLoadImportFileRunning) return _importer.CancelOperation(onCancelled);
+                if (_isLoadImportFileRunning)
+                {
+                    return _importer.CancelOperation((success, message) =>
+                        {
+                            if (onCancelled != null)
+                            {
+                                onCancelled(success, message);
+                            }
+                            _isLoadImportFileRunning = false;
+                            DisposeImportConnection();
+                        });
+                }
                 return false;
             }
         }
@@ -110,17 +133,24 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer
                 if (fileServiceType == FileServiceType.FileServer)
                 {
                     // The connection to the configured share uses the given credential and is
-                    // disposed when LoadImportFile returns.
-                    using (
-                       var conn = new NetworkConnection(SystemSettings.Communication.GetNetShareName, credential))
+                    // disposed when the load completes or is cancelled.
+                    DisposeImportConnection();
+                    _importConnection = new NetworkConnection(SystemSettings.Communication.GetNetShareName, credential);
+                    try
                     {
                        GetImporter(importFileAbsolutePath).LoadImportFile( 
                           (success, message) => 
                              {
                                 onEndLoadingImportFile(success, message);
                                 _isLoadImportFileRunning = false;
+                                DisposeImportConnection();
                              });
-                    }                    
+                    }
+                    catch
+                    {
+                       DisposeImportConnection();
+                       throw;
+                    }
 
                 }
                 else
@@ -262,19 +292,35 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer
         {
             importFileAbsolutePath.ThrowIfNullOrEmpty("importFileAbsolutePath");            
 
-            if (!_lastFileToImport.Equals(importFileAbsolutePath))
+            lock (_lock)
             {
-                _lastFileToImport = importFileAbsolutePath;
-
-                if(_importer != null)
+                if (!_lastFileToImport.Equals(importFileAbsolutePath))
                 {
-                  _importer.Dispose();
+                    if(_importer != null)
+                    {
+                      _importer.Dispose();
+                      _importer = null;
+                      _lastFileToImport = string.Empty;
+                    }
+                    
+                    _importer = _importerDirector.Create(importFileAbsolutePath);
+                    _lastFileToImport = importFileAbsolutePath;
                 }
-                
-                _importer = _importerDirector.Create(importFileAbsolutePath);
-            }
 
-            return _importer;
+                return _importer;
+            }
+        }
+
+        private void DisposeImportConnection()
+        {
+            lock (_lock)
+            {
+                if (_importConnection != null)
+                {
+                    _importConnection.Dispose();
+                    _importConnection = null;
+                }
+            }
         }
 
         private Exporter GetExporter(string exportDirectoryAbsolutePath)
