@@ -151,8 +151,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
             }
 
             IUser guiUser = _daVinciApplication.GuiUser;
-            // This check comes after the staged lookup, so staged user settings are returned even
-            // when nobody is logged in.
+            // This check comes after the staged lookup. Staged user settings are only found for the
+            // logged in user.
             if (guiUser == null)
             {
                 throw new InvalidOperationException(
@@ -455,11 +455,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
 
 
         /// <summary>
-        /// Matches the first staged entry of this door type that has any user id.
+        /// Matches the first staged entry of this door type that belongs to the logged in user.
         /// </summary>
         private AutomaticDoorSettings GetChangedUserSettings(AutomaticDoorSettingsType settingsType)
         {
-            return _changedSettings.FirstOrDefault(s => s.UserId != null && s.SettingsType == settingsType);
+            IUser guiUser = _daVinciApplication.GuiUser;
+            long? guiUserId = guiUser == null ? null : (long?)guiUser.UserId;
+            return _changedSettings.FirstOrDefault(
+                s => s.UserId != null && s.UserId == guiUserId && s.SettingsType == settingsType);
         }
 
         private AutomaticDoorSettings GetChangedDefaultSettings(AutomaticDoorSettingsType settingsType)
