@@ -108,7 +108,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
                 // A reading without a gross value is recorded as zero.
                 weightValue = WeightHelper.GetWeightValue(e.DisplayWeight.GrossValue.Value) ?? 0M;
 
-                lock (_buffer)
+                lock (_lockObject)
                 {
                     UpdateDetectionLimit(e.DisplayWeight.Properties.Unit);
 
@@ -170,7 +170,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
 
         private void UpdateDetectionLimit(WeightUnit? unit)
         {
-            if (unit != _detectionLimitUnit)
+            if (unit != _detectionLimitUnit || _detectionLimit == 0m)
             {
                 // A reading without a unit is treated as kilograms.
                 _detectionLimitUnit = unit ?? WeightUnit.Kilogram;
