@@ -574,7 +574,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
 
         private void OnRfidReaderServiceTagDataUpdated(object sender, Rfid.TagDataUpdatedEventArgs args)
         {
-            KeyValuePair<Guid, DosingHead> keyValuePair = Enumerable.FirstOrDefault<KeyValuePair<Guid, DosingHead>>((IEnumerable<KeyValuePair<Guid, DosingHead>>)this._dosingHeads, (Func<KeyValuePair<Guid, DosingHead>, bool>)(entry => entry.Value.TagUid.ArrayEquals(args.TagUid)));
+            KeyValuePair<Guid, DosingHead> keyValuePair;
+            lock (this._lockObj)
+                keyValuePair = Enumerable.FirstOrDefault<KeyValuePair<Guid, DosingHead>>((IEnumerable<KeyValuePair<Guid, DosingHead>>)this._dosingHeads, (Func<KeyValuePair<Guid, DosingHead>, bool>)(entry => entry.Value.TagUid.ArrayEquals(args.TagUid)));
             Guid key = keyValuePair.Key;
             // Guid.Empty means the updated tag is not a head of this service, so no TagDataUpdated
             // is raised.
