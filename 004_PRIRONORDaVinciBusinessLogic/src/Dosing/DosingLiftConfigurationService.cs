@@ -302,9 +302,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
 			// has to revert them together with the lift release.
 			_doorAutomationService.MoveDoorsForPressureEqualization(leaveOpenDoorsOpen: true);
 
-			ReserveDosingLift(
+			ReserveDosingLift<DosingLiftConfigurationResult>(
 				reservationId => PrepareAndExecuteVialDetection(reservationId, headType, configuration, stayIfCanceled, onMovementFinished),
-				onMovementFinished);
+				reservationResult =>
+				{
+					_doorAutomationService.RevertDoorMovementsForPressureEqualization();
+					onMovementFinished(reservationResult);
+				});
 		}
 
 		private void PrepareAndExecuteVialDetection(Guid reservationId, HeadType headType, DosingPositionConfiguration configuration, bool stayIfCanceled, AsyncCallback<DosingLiftConfigurationResult> movementFinishedCallback)
@@ -346,14 +350,22 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
 		{
 			_dosingLiftService.GoToPosition(reservationId, positionGuaranteedAboveVialRim, GoToPositionResult => GoToPositionResult.HandleWithNotCompleted(
 				completedResult => DetectVial(reservationId, headType, configuration, positionBeforeVialDetection, stayIfCanceled, movementFinishedCallback),
-				notCompletedResult => notCompletedResult.NotifyInheritNotCompleted(movementFinishedCallback, exception => exception)));
+				notCompletedResult =>
+				{
+					ReleaseDosingLiftAndRevertDoorMovementsForPressureEqualization();
+					notCompletedResult.NotifyInheritNotCompleted(movementFinishedCallback, exception => exception);
+				}));
 		}
 
 		private void DetectVial(Guid reservationId, HeadType headType, DosingPositionConfiguration configuration, decimal positionBeforeVialDetection, bool stayIfCanceled, AsyncCallback<DosingLiftConfigurationResult> movementFinishedCallback)
 		{
 			_dosingLiftService.DetectVial(reservationId, vialDetectionResult => vialDetectionResult.HandleWithNotCompleted(
 				completedResult => OnDetectionFinishedGoToDosingPosition(reservationId, completedResult.Result, headType, configuration, stayIfCanceled, positionBeforeVialDetection, movementFinishedCallback),
-				notCompletedResult => notCompletedResult.NotifyInheritNotCompleted(movementFinishedCallback, exception => exception)));
+				notCompletedResult =>
+				{
+					ReleaseDosingLiftAndRevertDoorMovementsForPressureEqualization();
+					notCompletedResult.NotifyInheritNotCompleted(movementFinishedCallback, exception => exception);
+				}));
 		}
 
 		public void GoToSafePositionWithVialDetection(DosingPositionConfiguration configuration, AsyncCallback<DosingLiftConfigurationResult> onMoveFinished)
