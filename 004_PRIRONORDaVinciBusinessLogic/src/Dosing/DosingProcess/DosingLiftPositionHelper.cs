@@ -10,7 +10,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
   /// </summary>
   public class DosingLiftPositionHelper
   {
-    public static readonly decimal SafePosDistance = new decimal(150, 0, 0, false, 1); // 15 mm.
+    public static readonly decimal SafePosDistance = new decimal(15, 0, 0, false, 1); // 1.5 mm.
     private static readonly decimal HomePosition = new decimal(0);
     private static readonly decimal PinocchioHeadOffset = new decimal(7, 0, 0, false, 1); // 0.7 mm.
 
