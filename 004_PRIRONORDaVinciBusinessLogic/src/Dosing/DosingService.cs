@@ -62,6 +62,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
         private IProcess<TerminateSampleChangerAdjustmentAbortReason, TerminateAdjustmentProcessIdentifier> _terminateSampleChangerAdjustmentProcess;
         private Guid _dosingLiftReservationId;
         private Guid _sampleChangerReservationId;
+        private bool _isAdjustmentStartPending;
 
         #endregion
 
@@ -183,11 +184,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
 
             try
             {
-                _pumpService.BuildPressure(reservationId, pressure, buildResult => buildResult.HandleWithNotCompleted(completedResult => { return; }, notCompletedResult => HandledNotCompleted(notCompletedResult, "Build up pump pressure failed.")));
+                _pumpService.BuildPressure(reservationId, pressure, buildResult =>
+                {
+                    _pumpService.Release(reservationId);
+                    buildResult.HandleWithNotCompleted(completedResult => { return; }, notCompletedResult => HandledNotCompleted(notCompletedResult, "Build up pump pressure failed."));
+                });
             }
-            finally
+            catch
             {
                 _pumpService.Release(reservationId);
+                throw;
             }
         }
         #endregion
@@ -722,8 +728,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
         }
 
         /// <summary>
-        /// Adjustment is treated as already running if either reservation is held. This also covers
-        /// a session where only the dosing lift has been reserved so far.
+        /// Adjustment is treated as already running if either reservation is held or a start is
+        /// still reserving. This also covers a session where only the dosing lift has been reserved
+        /// so far.
         /// </summary>
         public void StartSampleChangerAdjustment(AsyncCallback onAdjustmentStartFinished)
         {
@@ -732,10 +739,26 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing
 
             lock (_adjustSampleChangerLock)
             {
-                isAdjustmentInProgress = _dosingLiftReservationId != Guid.Empty || _sampleChangerReservationId != Guid.Empty;
+                isAdjustmentInProgress = _isAdjustmentStartPending || _dosingLiftReservationId != Guid.Empty || _sampleChangerReservationId != Guid.Empty;
                 if (!isAdjustmentInProgress)
                 {
-                    ReserveDosingLiftAndSampleChanger(onAdjustmentStartFinished);
+                    _isAdjustmentStartPending = true;
+                    try
+                    {
+                        ReserveDosingLiftAndSampleChanger(startResult =>
+                        {
+                            lock (_adjustSampleChangerLock)
+                            {
+                                _isAdjustmentStartPending = false;
+                            }
+                            onAdjustmentStartFinished.Invoke(startResult);
+                        });
+                    }
+                    catch
+                    {
+                        _isAdjustmentStartPending = false;
+                        throw;
+                    }
                 }
             }
 
