@@ -240,7 +240,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.SampleChanger
 			onFinished.ThrowIfNull("onFinished");
 			lock (_lockObject)
 			{
-				isAdjustmentInProgress = _arePreconditionsConfirmed != null;
+				isAdjustmentInProgress = _operation != null;
 				if (isAdjustmentInProgress)
 				{
 					_adjustmentService.TerminateSampleChangerAdjustment(
