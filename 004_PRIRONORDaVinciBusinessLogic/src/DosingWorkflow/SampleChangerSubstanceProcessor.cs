@@ -798,14 +798,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
 			SubstanceProcessorJob currentJob;
 			bool isLastJob;
 			DosingProcessType dosingProcessType;
+			DosingProcessState = new DosingProcessState(DosingProcessStep.Initializing);
 			lock (_lock)
 			{
 				antistaticConfiguration = new AntistaticConfiguration(_substanceProcessConfiguration.IsIonizerEnabled);
 				currentJob = CurrentJob;
 				isLastJob = IsLastJob;
 				dosingProcessType = _dosingHeadType == DosingHeadType.Powder ? DosingProcessType.Powder : DosingProcessType.Liquid;
-
-				DosingProcessState = new DosingProcessState(DosingProcessStep.Initializing);
 
 				persistDosingResult = (staticDetectionResult, dosingProcessResult, onPersisted) => PersistJobResult(dosingProcessResult, onPersisted);
 				// The process is told whether this is the last job. The persist callback drops the
@@ -1171,7 +1170,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.DosingWorkflow
 		{
 			var suppressUserInteractions = SuppressUserInteractions.None;
 
-			if (InternalState != InternalSubstanceProcessorState.WaitingForResumeBeforeMovingToNextVial)
+			if (InternalState == InternalSubstanceProcessorState.ExecutingInternalAdjustmentBeforeMovingToNextVial)
 			{
 				suppressUserInteractions = suppressUserInteractions | SuppressUserInteractions.AdjustmentCompletion;
 				// The count is still 3 or 2 on the first two attempts, so those suppress the
