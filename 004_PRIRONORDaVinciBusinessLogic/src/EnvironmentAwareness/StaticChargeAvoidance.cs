@@ -357,11 +357,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness
                     // having returned true means the configuration is not null.
                     var externalIonizerDuration = _antistaticConfiguration.ExternalIonizerDuration.Value;
                     var internalIonizerDuration = _antistaticConfiguration.InternalIonizerDuration.Value;
-                    // The external call is outside the try. Only the internal start has its
-                    // SpectraException logged and the resource released by the finally.
-                    antistaticService.StartTimedDischargingExternal(externalIonizerDuration);
+                    // Both starts are inside the try, so their SpectraException is logged and the
+                    // resource is released by the finally.
                     try
                     {
+                        antistaticService.StartTimedDischargingExternal(externalIonizerDuration);
                         // The internal ionizer is driven only when the module is present. The
                         // external call is made even when only the module exists.
                         if (antistaticService.IsAntistaticModuleAvailable)
@@ -372,6 +372,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness
                     catch (SpectraException exception)
                     {
                         Logger.Error("Starting ionizer has failed", exception);
+                        if (!IsAnyIonizerRemoving())
+                        {
+                            State = StaticChargeAvoidanceState.Idle;
+                        }
                     }
                     finally
                     {
@@ -566,8 +570,22 @@ namespace PRIRONOR.DaVinci.BusinessLogic.EnvironmentAwareness
                     // be replaced concurrently through SetAntistaticConfiguration.
                     dischargeDurationInSeconds = _antistaticConfiguration.ExternalIonizerDuration.Value;
                 }
-                antistaticService.StartTimedDischargingExternal(dischargeDurationInSeconds);
-                _antistaticServiceResourceManager.Release(antistaticService);
+                try
+                {
+                    antistaticService.StartTimedDischargingExternal(dischargeDurationInSeconds);
+                }
+                catch (SpectraException exception)
+                {
+                    Logger.Error("Starting ionizer has failed", exception);
+                    if (!IsAnyIonizerRemoving())
+                    {
+                        State = StaticChargeAvoidanceState.Idle;
+                    }
+                }
+                finally
+                {
+                    _antistaticServiceResourceManager.Release(antistaticService);
+                }
             }
         }
 
