@@ -362,7 +362,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.FirmwareUpdate
             {
                 ServiceLocator.Default.GetInstance<IAuditTrailService>().AddEntry(entry);
                 ServiceLocator.Default.GetInstance<DaVinciDatabase>().SettingDal.
-                    SoftwareHistoryRepository.Create(DateTime.UtcNow, newInfo.Name, newInfo.Id, newInfo.Version, userId, (int)CurrentScenario, null);
+                    SoftwareHistoryRepository.Create(DateTime.UtcNow, newInfo.Name, newInfo.Id, newInfo.Version, userId, (int)(CurrentScenario != FirmwareUpdateScenario.None ? CurrentScenario : _scenarioDuringLastInstallation), null);
                 lockScope.Complete();
             }
 
@@ -985,7 +985,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.FirmwareUpdate
                     using (var proxy = new LoadcellSettingsProxy(DlcDevice.Device.NodeId, DlcDevice.RpcDispatcher))
                     {
                         GetLftModeResult isLegalForTradeResult = proxy.GetLftMode(DefaultCallTimeoutForWorkaround);
-                        return isLegalForTradeResult.CurrentLftMode.IsLegalForTrade();
+                        if (!isLegalForTradeResult.CurrentLftMode.IsLegalForTrade())
+                        {
+                            return false;
+                        }
                     }
                 }
                 else
@@ -1018,7 +1021,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.FirmwareUpdate
                 if (DeviceTypes.IsMetrologicalRelevant(device.DeviceType))
                 {
                     DeviceSoftwareInfo requestedDevice = requestedDeviceSoftware.FirstOrDefault(dsi => DeviceTypes.FromHardwareId(dsi.HardwareId) == device.DeviceType);
-                    if (requestedDevice != null)
+                    if (requestedDevice != null && device.DeviceSoftwareInfo != null)
                     {
                         bool isSoftwareVersionUpdate = requestedDevice.Version != device.DeviceSoftwareInfo.Version;
                         if (isSoftwareVersionUpdate)
