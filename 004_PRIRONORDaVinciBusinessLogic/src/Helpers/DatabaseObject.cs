@@ -398,7 +398,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
             get
             {
                 // New takes precedence over deleted, so a new object that is deleted is still
-                // reported as Added, although SaveAll does not delete it from the repository.
+                // reported as Added; SaveAll writes no audit entry for such an object.
                 if (IsNew)
                 {
                     return ActionType.Added;
@@ -540,7 +540,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Helpers
                 {
                     // Audit entries are written inside the same transaction scope, so they are
                     // kept or discarded together with the repository changes.
-                    foreach (TBusiness obj in saveObjects.Where(obj => obj.IsAuditTrailEnabled))
+                    foreach (TBusiness obj in saveObjects.Where(obj => obj.IsAuditTrailEnabled && !(obj.IsNew && obj.IsDeleted)))
                     {
                         obj.WriteAuditTrail();
                     }
