@@ -44,6 +44,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Hoovering
                 if (_clientPort == clientPort)
                 {
                     Logger.Info("Hoover is already started with this clientPort");
+                    if (!_hooveringIsRunning)
+                    {
+                        _hooveringIsRunning = true;
+                        _dlcPortInitialized = false;
+                    }
                     return true;
                 }
 
@@ -135,7 +140,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Hoovering
                 if (!_dlcSerialPort.IsOpen)
                     _dlcSerialPort.Open();
 
-                // Attached on every successful connect. Only the lock reply detaches it.
+                // Attached on every successful connect, after removing any earlier attachment.
+                // The lock reply also detaches it.
+                _dlcSerialPort.DataReceived -= DlcPortOnDataReceived;
                 _dlcSerialPort.DataReceived += DlcPortOnDataReceived;
                 _dlcPortInitialized = true;
 
@@ -295,8 +302,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Hoovering
                 // chunk. Each pass removes one leading line.
                 if (_hideXm0000Answer && ByteArrayStartsWith(buffer, xm0000))
                 {
-                    goOn = true;
-                    TrimFirstLine(ref buffer, ref bufferSize);
+                    goOn = TrimFirstLine(ref buffer, ref bufferSize);
 
                     // The lock reply ends the session. The port is closed and the handler added in
                     // ConnectDlc is detached here, not in DisconnectDlc.
@@ -309,8 +315,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Hoovering
                 }
                 if (_hideI4Answer && ByteArrayStartsWith(buffer, answerI4))
                 {
-                    goOn = true;
-                    TrimFirstLine(ref buffer, ref bufferSize);
+                    goOn = TrimFirstLine(ref buffer, ref bufferSize);
                 }
             }
             while (goOn);
@@ -320,15 +325,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Hoovering
 
         #region Private methods
 
-        private static void TrimFirstLine(ref byte[] buffer, ref int bufferSize)
+        private static bool TrimFirstLine(ref byte[] buffer, ref int bufferSize)
         {
             if (bufferSize <= 0)
-                return;
+                return false;
 
-            // Locate scans the whole array, not just the first bufferSize bytes, so it relies on
-            // the tail being zeroed below.
+            // Locate scans the whole array, not just the first bufferSize bytes, so a match past
+            // the valid data is ignored.
             int index = Locate(buffer, new[] { (byte)13, (byte)10 });
-            if (index != -1)
+            if (index != -1 && index + 2 <= bufferSize)
             {
                 int oldBufferSize = bufferSize;
                 bufferSize -= (index + 2);
@@ -337,7 +342,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Hoovering
                 // size 15 becomes 5, and bytes 5 to 14 are cleared.
                 for (int i = oldBufferSize - (index + 2); i < oldBufferSize; i++)
                     Buffer.SetByte(buffer, i, 0);
+                return true;
             }
+            return false;
         }
 
         private static int Locate(byte[] self, byte[] candidate)
