@@ -47,6 +47,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Inactivity
             // log-off was disabled.
             _inactivityService.Inactivity -= InactivityServiceOnInactivity;
             SystemSettings.Security.PropertyChanged -= HandleSecuritySettingsChanged;
+            _isAutomaticLogOffEnabled = false;
         }
         public event EventHandler AutomaticLogOff;
 
