@@ -63,8 +63,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.LabXIntegration
                 throw new ArgumentOutOfRangeException(validationString);
             }
 
-            // Custom1 as the display unit means piece counting is active.
-            var pieceModeEnabled = requestedUnit.DisplayUnit == WeightUnit.Custom1;
+            // Pieces or Custom1 as the display unit means piece counting is active; pieces are realised through Custom1.
+            var pieceModeEnabled = requestedUnit.DisplayUnit == WeightUnit.Pieces || requestedUnit.DisplayUnit == WeightUnit.Custom1;
+            var displayUnit = requestedUnit.DisplayUnit == WeightUnit.Pieces ? WeightUnit.Custom1 : requestedUnit.DisplayUnit;
             // On XSR terminals an info unit is available only in piece mode with an explicit info
             // unit. On all other terminals it is always available.
             IsInfoUnitAvailable = (pieceModeEnabled && requestedUnit.InfoUnit.HasValue) || !TypeDataSettings.IsXsrTerminal;
@@ -76,9 +77,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.LabXIntegration
                 _loadcellSettings.SetCustomUnit(CustomUnit.CustomUnit1, requestedUnit.CustomUnitDefinition);
             }
 
-            _weighingService.DisplayUnit = requestedUnit.DisplayUnit;
+            _weighingService.DisplayUnit = displayUnit;
             // Without an info unit, the minor display shows the same unit as the main display.
-            _weighingService.InfoUnit = requestedUnit.InfoUnit.HasValue ? requestedUnit.InfoUnit.Value : requestedUnit.DisplayUnit;
+            _weighingService.InfoUnit = requestedUnit.InfoUnit.HasValue ? requestedUnit.InfoUnit.Value : displayUnit;
 
             // The event is raised only after both units have been set.
             DisplayAndInfoUnitSet.Raise(this, new EventArgs()); // Notify all clients about the unit change
