@@ -186,6 +186,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
                     _container.UnregisterEntries<IMtSicsService>();
                     mtSicsService.Dispose();
                 }
+                IHooveringService hooveringService;
+                if (_container.TryGetInstance(out hooveringService))
+                {
+                    _container.UnregisterEntries<IHooveringService>();
+                    var disposableHoovering = hooveringService as IDisposable;
+                    if (disposableHoovering != null)
+                    {
+                        disposableHoovering.Dispose();
+                    }
+                }
             }
         }
     }
