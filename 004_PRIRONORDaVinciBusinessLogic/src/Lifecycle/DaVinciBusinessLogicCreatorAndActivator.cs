@@ -341,7 +341,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 		{
 			Log.Info("Creating business logic services");
 
-			using (var waitHandle = new ManualResetEvent(false))
+			// The handle is disposed only once the worker has signalled it; on timeout the worker
+			// may still call Set later, so it is left to the garbage collector.
+			var waitHandle = new ManualResetEvent(false);
 			{
 				_worker.DoTask(() =>
 				{
@@ -364,6 +366,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 				if (!isConcurrentWorkloadCompleted)
 				{
 					Log.Warn("Creating business has not been completed within 60 seconds.");
+				}
+				else
+				{
+					waitHandle.Dispose();
 				}
 			}
 		}
