@@ -171,10 +171,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
                     staticDetection.Dispose();
                 }
 
-                _container.UnregisterEntry<IResourceManager<IRfidReaderDevice>>("SmartScanRfidReader");
+                _container.UnregisterEntry<IRfidReaderDevice>("SmartScanRfidReader");
                 _smartScanRfidReader.Dispose();
 
-                _container.UnregisterEntry<IResourceManager<IRfidReaderDevice>>("DosingRfidReader");
+                _container.UnregisterEntry<IRfidReaderDevice>("DosingRfidReader");
                 _dosingRfidReader.Dispose();
 
                 _rfidReaderCallbackProvider.Dispose();
