@@ -120,7 +120,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
 
                 ISerialRpcDevice dlcDevice;
                 // TryGetInstance lets Dispose run even when Create never registered the device.
-                if (_container.TryGetInstance(out dlcDevice))
+                if (_container.TryGetInstance("DlcDevice", out dlcDevice))
                 {
                     _container.UnregisterEntry<ISerialRpcDevice>("DlcDevice");
                     dlcDevice.Dispose();
