@@ -97,7 +97,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
             if (disposing)
             {
                 Log.Debug("Disposing HardKeyLedDisplayService");
-                _container.UnregisterEntries<PRIRONOR.DaVinci.Devices.DigitalIO.IHardKeyLedController>();
+                _container.UnregisterEntries<HardKeyLedDisplayService>();
             }
         }
     }
