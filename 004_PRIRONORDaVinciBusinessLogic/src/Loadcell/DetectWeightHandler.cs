@@ -44,6 +44,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             DetectWeightReferenceStream referenceStream,
             Action<DetectWeightResult, FullWeightSample> detectedCallback)
         {
+            _startWeightValue = null;
+            _previousWeightValue = null;
+            _convertedThresholdValue = null;
+            _continuousDetection = false;
             _detectionMode = detectionMode;
             _detectionThreshold = threshold;
             _detectionThresholdUnit = thresholdUnit;
@@ -63,6 +67,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             DetectWeightReferenceStream referenceStream,
             Action<DetectWeightResult, FullWeightSample> detectedCallback)
         {
+            _startWeightValue = null;
+            _previousWeightValue = null;
+            _convertedThresholdValue = null;
+            _continuousDetection = false;
             _detectionMode = detectionMode;
             _detectionThreshold = threshold;
             _detectionThresholdUnit = thresholdUnit;
@@ -85,6 +93,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             // start value.
             _startWeightValue = null;
             _previousWeightValue = null;
+            _convertedThresholdValue = null;
             _detectionMode = detectionMode;
             _detectionThreshold = threshold;
             _detectionThresholdUnit = thresholdUnit;
