@@ -18,7 +18,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
 
         private decimal? _baseWeight;
         private decimal? _upperLimit;
-        private decimal? _lowerLimit;
+        private decimal? _lowerLimit = 0m;
         private readonly ILoadcellSettings _loadcellSettings;
         private int _upperDeflectionLimit;
         private decimal? _previousWeight;
@@ -66,7 +66,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
             get { return _lowerDeflectionLimit; }
             set
             {
-                // Setting 0 before any other value returns here and leaves _lowerLimit null.
+                // Setting 0 before any other value returns here and leaves _lowerLimit at zero.
                 if (value == _lowerDeflectionLimit)
                     return;
 
@@ -101,7 +101,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
                 return true;
             }
 
-            // If a deflection limit was never set to a non-zero value, its limit stays null, this
+            // If the upper deflection limit was never set to a non-zero value, its limit stays null, this
             // nullable comparison is false, and every changed reading counts as a deflection.
             if (_baseWeight - _lowerLimit <= weight && weight <= _baseWeight + _upperLimit)
                 return true;
