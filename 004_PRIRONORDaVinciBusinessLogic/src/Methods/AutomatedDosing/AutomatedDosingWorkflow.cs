@@ -1112,7 +1112,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
         }
 
         /// <summary>
-        /// Expects an operation to exist. It is nulled before stopping, so status events raised
+        /// Stops the operation if one exists. It is nulled before stopping, so status events raised
         /// meanwhile report NotAvailable through UpdateTaskProcessState.
         /// </summary>
         private void StopSampleChangerProcessOperation()
@@ -1123,7 +1123,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing
             _sampleChangerProcessOperation = null;
             ProcessState = TaskProcessState.NotAvailable;
 
-            sampleChangerProcessOperation.Stop();
+            sampleChangerProcessOperation.WhenNotNull(operation => operation.Stop());
         }
 
         /// <summary>
