@@ -140,7 +140,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
                     return null;
                 }
 
-                return firstStepBelowMinWeigh.Value && secondStepBelowMinWeigh.Value;
+                return firstStepBelowMinWeigh.Value || secondStepBelowMinWeigh.Value;
             }
         }
 
@@ -1134,13 +1134,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DensityDetermination
                 return;
             }
 
-            // A bad first-step state is assigned first, but the second step's state always
-            // overwrites it on the next line. Only notifications raised by the first assignment
-            // remain.
+            // A bad first-step state takes precedence. Otherwise the second step's state is
+            // used.
             var resultQuickState = CalculateQuickState(Result);
             if (resultQuickState != BusinessLogic.Methods.Fundamentals.QuickState.Ok)
             {
                 QuickState = resultQuickState;
+                return;
             }
 
             var resultOfSecondWeighingStepQuickState = CalculateQuickState(ResultOfSecondWeighingStep);
