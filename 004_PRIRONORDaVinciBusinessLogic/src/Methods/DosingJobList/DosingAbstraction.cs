@@ -14,6 +14,7 @@ using PRIRONOR.DaVinci.BusinessLogic.Dosing.GoToHomeProcess;
 using PRIRONOR.DaVinci.BusinessLogic.Loadcell;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing;
 using PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals;
+using PRIRONOR.DaVinci.BusinessLogic.QualityManagement;
 using PRIRONOR.DaVinci.BusinessLogic.Utilities;
 using PRIRONOR.DaVinci.Base.Process;
 using PRIRONOR.DaVinci.Base.Progress;
@@ -189,6 +190,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
         public void ExecuteDosing(IDosingJob dosingJob, DosingHeadInfo dosingHeadInfo, Action<DosingProcessResult> onSuccess, Action<DosingJobError> onError)
         {
             var processType = DosingProcessType.Powder;
+            IToleranceProfile previousToleranceProfile = null;
             DosingPositionConfiguration dosingPositionConfiguration;
             IAutomatedDosingMethod automatedDosingMethod;
 
@@ -214,6 +216,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
                     processType = DosingProcessType.Liquid;
                     // A liquid head switches the weighing service to the liquid tolerance profile
                     // for the duration of dosing.
+                    previousToleranceProfile = _weighingService.CurrentToleranceProfile;
                     _weighingService.CurrentToleranceProfile = automatedDosingMethod.LiquidDosingToleranceProfileConfiguration.ToleranceProfile;
                 }
                 
@@ -239,15 +242,26 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
             lock (_lockObject)
             {
                 error = GetErrorIfAnyProcessIsRunning(DosingJobErrorState.DosingError);
-                if (error != null)
+                if (error == null)
                 {
-                    HandleError(error, onError);
-                    return;
+                    // Registered before queueing so Cancel can reach a dosing process that has not yet
+                    // begun executing.
+                    _dosingProcess = dosingProcess;
+                }
+            }
+
+            if (error != null)
+            {
+                if (processType == DosingProcessType.Liquid)
+                {
+                    using (new LockScope(ServiceLock.Instance))
+                    {
+                        _weighingService.CurrentToleranceProfile = previousToleranceProfile;
+                    }
                 }
 
-                // Registered before queueing so Cancel can reach a dosing process that has not yet
-                // begun executing.
-                _dosingProcess = dosingProcess;
+                HandleError(error, onError);
+                return;
             }
 
             BlUtilities.Task.QueueBusinessTask(() =>
