@@ -349,6 +349,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 Logger.Debug("Process state changed to 'Running'.");
 
                 UpdateInnerState(AutomaticFeederProcessInnerState.WaitingForTareFinished);
+
+                // A refused tare has already paused the process and set the inner state to Idle.
+                if (_innerState == AutomaticFeederProcessInnerState.Idle)
+                {
+                    return;
+                }
             }
             else if ((State == WeighingTaskProcessState.Running) && (newState != WeighingTaskProcessState.Running))
             {
@@ -552,6 +558,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             }
             catch (OperationRefusedException)
             {
+                UpdateInnerState(AutomaticFeederProcessInnerState.Idle);
                 UpdateState(WeighingTaskProcessState.Paused, WeighingTaskProcessErrorState.TareExecution);
             }
         }
