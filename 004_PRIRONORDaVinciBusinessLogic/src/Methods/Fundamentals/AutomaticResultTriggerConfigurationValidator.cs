@@ -34,6 +34,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 			// be absent instead.
 			if (configuration.AutomaticResultTrigger != AutomaticResultTrigger.None)
 			{
+				if (configuration.AutomaticResultThreshold == null)
+				{
+					throw new ArgumentOutOfRangeException("AutomaticResultThreshold", "Threshold is required!");
+				}
 				if (!allowedWeightUnits.Contains(configuration.AutomaticResultThreshold.Unit))
 				{
 					throw new ArgumentOutOfRangeException("AutomaticResultThreshold", "Unit not in available threshold unit list!");
