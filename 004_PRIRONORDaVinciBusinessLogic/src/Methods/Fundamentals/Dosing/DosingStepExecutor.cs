@@ -377,6 +377,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Dosing
             if (asyncResult.Status == AsyncResultStatus.Completed && CurrentSubstanceData != null)
             {
                 _validationHandler.WhenNotNull(handler => handler());
+                // A liquid head already raised DosingHeadConnected when it was chosen.
+                if (_dosingHeadDataProvider.DosingHeadType != global::PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead.DosingHeadType.Liquid)
+                {
+                    FireDosingHeadConnected();
+                }
             }
 
             onDosingHeadDataRead(asyncResult);
