@@ -567,7 +567,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Dosing
                             HandleUpdateOfCurrentItem(newCurrentItem);
                         }
                     }
-                    catch (TransactionAbortedException exception)
+                    catch (Exception exception)
                     {
                         ResumeNotificationsAndUpdateStatistics(internalItem);
                         AsyncResult.NotifyFaulted(onExcluded, exception);
