@@ -724,7 +724,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 IWeighingResultItemTemplate template = itemTemplate as IWeighingResultItemTemplate;
                 if (template == null)
                 {
-                    return null;
+                    continue;
                 }
 
                 if (template.TargetWeight != null || 
@@ -1452,6 +1452,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 if (item != null)
                 {
                     result = MethodsValidation.ValidateMolarMassForTaskAndItem(item, molarMass);
+                    if (!string.IsNullOrEmpty(result))
+                    {
+                        break;
+                    }
                 }
             }
 
@@ -1638,6 +1642,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 if (item != null)
                 {
                     result = MethodsValidation.ValidatePurityForTaskAndItem(item, purity);
+                    if (!string.IsNullOrEmpty(result))
+                    {
+                        break;
+                    }
                 }
             }
 
@@ -1861,8 +1869,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 
         /// <summary>
         /// Only task items without results are checked, because weighed items are fixed. The
-        /// returned message comes from the last matching task, so an earlier failure can be
-        /// overwritten.
+        /// returned message comes from the first matching task that fails, and later tasks are
+        /// not checked.
         /// </summary>
         private static string ValidateTargetConcentrationForTaskAndItem(
             ISimpleFormulationItemTemplate simpleFormulationItemTemplate, decimal targetConcentration)
@@ -1876,6 +1884,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
                 if (item != null)
                 {
                     result = MethodsValidation.ValidateTargetConcentrationForTaskAndItem(item, targetConcentration);
+                    if (!string.IsNullOrEmpty(result))
+                    {
+                        break;
+                    }
                 }
             }
 
