@@ -149,7 +149,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Statistics
             InterimStatisticResult existingInterimStatisticResult,
             IList<IWeighingItemTemplate> itemTemplates)
         {
-            var newInterimStatisticResult = new InterimStatisticResult();
+            var newInterimStatisticResult = CreateInterimStatisticResult();
 
             newInterimStatisticResult = CalculateCommonStatistics(
                 newInterimStatisticResult,
@@ -261,14 +261,26 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals.Statistics
             InterimStatisticResult existingInterimStatisticResult,
             ICollection<IWeighingResultItem> weighingResultItemsToConsider)
         {
-            // These counts come only from the items passed in this call.
-            newInterimStatisticResult.NumberOfItemsAboveFirstUpperTolerance1 =
-                CalculateNumberOfItemsAboveUpperToleranceSummary(weighingResultItemsToConsider);
+            // The counts from the items passed in this call are added to the stored counts.
+            newInterimStatisticResult.NumberOfItemsAboveFirstUpperTolerance1 = AddCounts(
+                CalculateNumberOfItemsAboveUpperToleranceSummary(weighingResultItemsToConsider),
+                existingInterimStatisticResult.NumberOfItemsAboveFirstUpperTolerance1);
 
-            newInterimStatisticResult.NumberOfItemsBelowFirstLowerTolerance1 =
-                CalculateNumberOfItemsBelowLowerToleranceSummary(weighingResultItemsToConsider);
+            newInterimStatisticResult.NumberOfItemsBelowFirstLowerTolerance1 = AddCounts(
+                CalculateNumberOfItemsBelowLowerToleranceSummary(weighingResultItemsToConsider),
+                existingInterimStatisticResult.NumberOfItemsBelowFirstLowerTolerance1);
 
             return newInterimStatisticResult;
+        }
+
+        private static int? AddCounts(int? newCount, int? existingCount)
+        {
+            if (newCount == null && existingCount == null)
+            {
+                return null;
+            }
+
+            return (newCount ?? 0) + (existingCount ?? 0);
         }
 
         /// <summary>
