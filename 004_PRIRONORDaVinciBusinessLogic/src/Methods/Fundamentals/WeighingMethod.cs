@@ -3169,9 +3169,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 
         protected static int MapExpiryMode( ExpiryMode mode, int days )
         {
-            if (mode == ExpiryMode.Off)
+            if (mode == ExpiryMode.Days)
             {
-                // For Off, the days are stored clamped to 1..9999, so 0 gives 1 and 12000 gives
+                // For Days, the days are stored clamped to 1..9999, so 0 gives 1 and 12000 gives
                 // 9999. Any other mode stores the integer value of the enum.
                 return Math.Max( 1, Math.Min( 9999, days ) );
             }
