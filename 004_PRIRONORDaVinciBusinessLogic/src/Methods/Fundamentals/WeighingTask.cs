@@ -803,8 +803,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             {
                 // Runs under the same lock that records requests, so a request arriving meanwhile
                 // cannot be lost between running and clearing.
-                _pendingWeighingActionAfterCancel();
-                _pendingWeighingActionAfterCancel = null;
+                try
+                {
+                    _pendingWeighingActionAfterCancel();
+                }
+                finally
+                {
+                    _pendingWeighingActionAfterCancel = null;
+                }
             }
         }
 
@@ -2088,7 +2094,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             // the loadcell environment and the units are all refreshed.
             if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == "WeighingSettings")
             {
-                WeighingSettings = Method.ToleranceProfile.WeighingSettings;
+                WeighingSettings = _activeToleranceProfile.WeighingSettings;
             }
 
             if (string.IsNullOrEmpty(e.PropertyName) ||
