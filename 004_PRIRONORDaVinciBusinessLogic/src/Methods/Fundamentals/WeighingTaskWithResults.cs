@@ -762,7 +762,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
 
             Logger.Info("StartAddResult");
 
-            if (IsMeanValueResultRequested)
+            if (isMeanValueResultRequested)
             {
                 StartAddMeanValueResult(progress,initiator);
                 return;
@@ -795,6 +795,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Fundamentals
             if (!isAlibiSuppressed && _alibiMemory.IsEnabled && _alibiMemory.IsInErrorState)
             {
                 Logger.InfoFormat("StartAddMainResult failed (AlibiMemory: IsEnabled: {0}, IsInErrorState: {1}", _alibiMemory.IsEnabled, _alibiMemory.IsInErrorState);
+
+                _addingResult = false;
+                var currentValue = _isAddResultRunning;
+                _isAddResultRunning = false;
+                FireAddResultRunning(oldState: currentValue, newState: _isAddResultRunning);
 
                 ResumeChangedNotificationsBulked();
                 addToProtocolProcessProgress.NotifyAbort(WeighingProcessAbortReason.AlibiFailed);
