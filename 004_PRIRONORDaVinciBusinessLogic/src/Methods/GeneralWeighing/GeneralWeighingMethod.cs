@@ -663,8 +663,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.GeneralWeighing
                 displayUnits = displayUnits.Where(u => u != WeightUnit.Custom1 && u != WeightUnit.Custom2);
             }
 
-            // The display units are returned in reverse of the order built by the base class.
-            return displayUnits.Reverse();
+            // The display units are returned in the order built by the base class.
+            return displayUnits;
         }
 
         protected override IEnumerable<WeightUnit> BuildInfoUnits()
