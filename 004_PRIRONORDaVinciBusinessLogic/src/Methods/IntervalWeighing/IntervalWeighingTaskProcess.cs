@@ -115,6 +115,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.IntervalWeighing
         {
             _dispatcher.DispatchToWorker(() =>
             {
+                // Updates still queued after the stream was stopped are ignored.
+                if (!_intervalWeighingIsRunning)
+                {
+                    return;
+                }
                 // Adding comes before the completion check so that the sample that reaches the
                 // requested count is stored before the process finishes.
                 AddCaptureResultIfNotEnoughSamplesCaptured(intervalWeighingUpdateEventArgs);
