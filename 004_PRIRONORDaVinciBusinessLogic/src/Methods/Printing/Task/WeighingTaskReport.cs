@@ -242,6 +242,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
             // This is the master switch for the quality group. Each part that is shown needs to be
             // listed here, otherwise it prints only when some other listed part is also active.
             var ret = configuration.IsPartActive(MethodProtocolPart.ToleranceProfile) ||
+                      configuration.IsPartActive(MethodProtocolPart.ToleranceProfileLiquid) ||
                       configuration.IsPartActive(MethodProtocolPart.AdjustmentDateAndTime) ||
                       configuration.IsPartActive(MethodProtocolPart.RoutineTestName) ||
                       configuration.IsPartActive(MethodProtocolPart.RoutineTestLastExecutionDate) ||
@@ -288,8 +289,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Printing.Task
             }
             
             // The outer switch hides the whole quality group when none of the listed parts is
-            // active. ToleranceProfileLiquid is not part of that check, so enabling only that part
-            // prints nothing.
+            // active. ToleranceProfileLiquid is part of that check, so enabling only that part
+            // still prints its line.
             var quality = new Report(IsAnyQualitySectionActive(configuration))
                 {
                     ReportParts = new IReportPart[]
