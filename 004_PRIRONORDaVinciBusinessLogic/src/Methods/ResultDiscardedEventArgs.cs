@@ -29,10 +29,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
                 return ResultDiscardedReason.Timeout;
             case ResultState.Failed:
                 // A failed weighing is blamed on leveling only when the caller reports the
-                // leveling state as not OK; otherwise it stays a plain failure.
+                // leveling state as not OK; otherwise the reason is taken from the net weight status.
                 if (!isLevelingStateOk)
                     return ResultDiscardedReason.LevelNotOk;
-                return ResultDiscardedReason.Failed;
+                return GetFailedReasonDetails(loadcellResult);
             case ResultState.Ok:
                 // Even a Successful state is turned into a discard reason here, taken from the net
                 // weight status.
