@@ -391,6 +391,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation
                 if (methodHasPredefinedItems)
                 {
                     Entity.Decimal1 = null;
+                    Entity.Int1 = null;
                 }
                 OnPropertyChanged("MolarMass");
             }
@@ -542,7 +543,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation
             var unit = DisplayUnit;
             if (SimpleFormulationMethod.ConcentrationUnit == ConcentrationUnit.MolPerLiter || SimpleFormulationMethod.ConcentrationUnit == ConcentrationUnit.MillimolPerLiter)
             {
-                calcultedTargetWeight = targetWeightCalculator.CalculateTargetWeightFromConcentrationInAmountOfSubstance(TargetConcentration.Value, SimpleFormulationMethod.ConcentrationUnit, SimpleFormulationTask.FlaskVolume.Value,
+                calcultedTargetWeight = targetWeightCalculator.CalculateTargetWeightFromConcentrationInAmountOfSubstance(TargetConcentration.Value, SimpleFormulationMethod.ConcentrationUnit, SimpleFormulationTask.FlaskVolume ?? SimpleFormulationMethod.FlaskVolume,
                                                                                                                            MolarMass.Value, Purity.Value, unit);
             }
             else if(SimpleFormulationMethod.ConcentrationUnit == ConcentrationUnit.Percent)
@@ -554,7 +555,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.SimpleFormulation
             }
             else
             {
-                calcultedTargetWeight = targetWeightCalculator.CalculateTargetWeightFromConcentrationInWeight(TargetConcentration.Value, SimpleFormulationMethod.ConcentrationUnit, SimpleFormulationTask.FlaskVolume.Value,
+                calcultedTargetWeight = targetWeightCalculator.CalculateTargetWeightFromConcentrationInWeight(TargetConcentration.Value, SimpleFormulationMethod.ConcentrationUnit, SimpleFormulationTask.FlaskVolume ?? SimpleFormulationMethod.FlaskVolume,
                                                                                                               Purity.Value, unit);
             }
 
