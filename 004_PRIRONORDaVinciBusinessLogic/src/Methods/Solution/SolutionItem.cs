@@ -114,10 +114,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
                     return null;
                 }
 
-                // Same three-valued combination as InLevel: false from step 1 wins over a missing
-                // step 2.
+                // Three-valued combination with |: true from either step makes the result true,
+                // and true from step 1 wins over a missing step 2.
                 bool? belowMinWeighOfSecondStep = ResultOfSecondWeighingStep == null ? (bool?) null : ResultOfSecondWeighingStep.BelowMinWeigh;
-                return belowMinWeighOfFirstStep.Value & belowMinWeighOfSecondStep;
+                return belowMinWeighOfFirstStep.Value | belowMinWeighOfSecondStep;
             }
         }
 
