@@ -238,9 +238,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
         /// <exception cref="InvalidOperationException">Setting of target weight is not allowed.</exception>
         public override Weight TargetWeight
         {
-            // This template stores no target weight of its own. Use TargetWeightSolute for the
-            // computed value.
-            get { return null; }
+            // This template stores no target weight of its own. It returns the computed
+            // TargetWeightSolute.
+            get { return TargetWeightSolute; }
 
             set
             {
