@@ -808,9 +808,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
                     break;
 
                 case ProcessOutcome.Exception:
-                    // A faulted capture fires no trigger, so the workflow stays in
-                    // CapturingSoluteWeight.
+                    // Unknown exceptions are rethrown before any trigger. A known refusal
+                    // returns the item to settings confirmation.
                     HandleWeighingProcessException(weighingProcessProgress.Exception, "Weighing");
+                    StateMachineFireAndExecuteAction(
+                        Trigger.CancelItemWorkflow,
+                        () => HandleItemChangeFinishedIf(item.Excluded));
                     break;
             }
         }
@@ -1061,6 +1064,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Solution
             if (hasSolutionItemMainResult || hasSolutionItemSolventResult)
             {
                 OnDosingProcessResultPersistedAndProcessed(isItemExcluded);
+                return;
             }
 
             var dosingProcessStepOfUnfinishedStep =
