@@ -194,11 +194,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc
 
         private void UpdateNetExcludingPackaging()
         {
-            // Computed once only. After the gram value is set, later result changes do not refresh
-            // either property. A null result leaves both unset, so the next update tries again.
-            if (NetExcludingPackagingTareInGram != null) return;
+            // Recomputed on every update so later result changes refresh both properties.
+            // A null result clears both.
             var result = CalculatNetExcludingPackagingTare();
-            if (result == null) return;
+            if (result == null)
+            {
+                NetExcludingPackagingTare = null;
+                NetExcludingPackagingTareInGram = null;
+                return;
+            }
 
             // Conversion is skipped when the unit is already grams. CustomUnit is passed so custom
             // units can be converted too.
