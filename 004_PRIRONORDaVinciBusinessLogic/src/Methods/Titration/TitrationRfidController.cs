@@ -340,6 +340,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
             _stateMachine.Configure(TitrationRfidControllerState.FormattingTag)
                          .OnEntryFrom(TitrationRfidControllerStateTrigger.StartFormattingTag, OnEntryFromStartFormattingTagToFormattingTag)
                          .OnEntryFrom(TitrationRfidControllerStateTrigger.Retry, OnEntryFromRetryToFormattingTag)
+                         .OnEntryFrom(TitrationRfidControllerStateTrigger.RfidTagReaderConnected, OnEntryFromRetryToFormattingTag)
                          .OnTransitionFrom(_tagConnectedTrigger, OnTransitionFromTagConnectedToFormattingTag)
                          .OnEntryFrom(_tagConnectedTrigger, OnEntryFromTagConnectedToFormattingTag)
                          .OnEntryFrom(TitrationRfidControllerStateTrigger.InternalWritingTagComplete, OnEntryFromTagWritingCompleteToFormattingTag)
@@ -356,7 +357,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
                          .Permit(TitrationRfidControllerStateTrigger.RfidTagReaderDisconnected, TitrationRfidControllerState.ReaderDisconnectedWhileFormattingTag);
 
             _stateMachine.Configure(TitrationRfidControllerState.ReaderDisconnectedWhileFormattingTag)
-                         .Permit(TitrationRfidControllerStateTrigger.RfidTagReaderConnected, TitrationRfidControllerState.FormattingTag)
+                         .PermitDynamic(
+                             TitrationRfidControllerStateTrigger.RfidTagReaderConnected,
+                             () =>
+                                 IsTagConnected
+                                     ? TitrationRfidControllerState.FormattingTag
+                                     : TitrationRfidControllerState.WaitingForTagToFormat)
                          .Permit(TitrationRfidControllerStateTrigger.Cancel, TitrationRfidControllerState.ReaderDisconnected);
 
             _stateMachine.Configure(TitrationRfidControllerState.TagDisconnectedWhileFormattingAndWaitingForTagToFormat)
