@@ -199,6 +199,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Titration
                 case TitrationRfidControllerState.NotSupportedTagTypeRecognized:
                     return TitrationWeighingItemWorkflowState.NotSupportedTagTypeRecognizedAfterReading;
                 case TitrationRfidControllerState.TagRead:
+                    this.InitialRfidTagData = rfidControllerSnapshot.DataCache;
+
                     // Undefined data is accepted along with titration data, so an empty or
                     // unformatted tag still lets weighing begin.
                     if (rfidControllerSnapshot.DataCache.RfidTagDataType == RfidTagDataType.EmptyTag ||
