@@ -74,9 +74,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
             {
                 case LabelFieldId.Weight:
                 case LabelFieldId.TareWeight:
-                    // Unlike the value path, this reads Result without a null check, so the
-                    // caption requires the item to have a result.
-                    return textFieldId.TranslateLabelPrintoutEnum(_item.Result.TareStatus);
+                    // Without a result the caption is built as for a weighing without tare.
+                    return textFieldId.TranslateLabelPrintoutEnum(_item.Result != null ? _item.Result.TareStatus : Devices.MtRpc.Weighing.TareStatus.None);
                 case LabelFieldId.QuickState:
                     return textFieldId.TranslateLabelPrintoutEnum();
                 case LabelFieldId.ResultId1:
