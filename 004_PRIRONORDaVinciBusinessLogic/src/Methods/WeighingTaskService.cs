@@ -1545,7 +1545,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
             // Handlers are detached first so events of the canceled task no longer reach
             // listeners.
             this._currentTask.PropertyChanged -= this.OnCurrentTaskPropertyChanged;
-            this._currentItem.PropertyChanged -= this.OnCurrentItemPropertyChanged;
+            if (this._currentItem != null)
+            {
+                this._currentItem.PropertyChanged -= this.OnCurrentItemPropertyChanged;
+            }
 
             // cancel the current task 
             var canceledTask = this._currentTask;
@@ -1580,7 +1583,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods
 
             // Stop dummy task
             this._currentTask.PropertyChanged -= this.OnCurrentTaskPropertyChanged;
-            this._currentItem.PropertyChanged -= this.OnCurrentItemPropertyChanged;
+            if (this._currentItem != null)
+            {
+                this._currentItem.PropertyChanged -= this.OnCurrentItemPropertyChanged;
+            }
 
             var initialTask = this._currentTask;
             var dummyTaskMethod = initialTask.Method;
