@@ -159,6 +159,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.CommonService
             {
                 _isCancelInProgress = false;
                 _cancelTracker.Reset();
+                var clearAfterCancel = _clearAfterCancel;
+                var completedCallback = _cancelAllCompletedCallback;
+                _cancelAllCompletedCallback = null;
 
                 // Clearing providers and invoking callbacks are queued onto the business worker,
                 // so they run after the current CancelAll loop has left _sync.
@@ -166,7 +169,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.CommonService
                 {
                     // A clearing cancel unregisters every provider and sends no notification to
                     // the client.
-                    if (_clearAfterCancel)
+                    if (clearAfterCancel)
                     {
                         Log.Debug("Unregister all providers");
                         _providers.Clear();
@@ -179,10 +182,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.CommonService
 
                     // All callbacks chained by concurrent CancelAll calls are invoked together,
                     // then dropped.
-                    if (_cancelAllCompletedCallback != null)
+                    if (completedCallback != null)
                     {
-                        _cancelAllCompletedCallback();
-                        _cancelAllCompletedCallback = null;
+                        completedCallback();
                     }
                 });
             }
