@@ -188,17 +188,20 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService.DoorsConfigurati
         }
 
         /// <summary>
-        /// Stores the given instance without copying and without taking the lock. It replaces any
+        /// Stores the given instance without copying, under the lock. It replaces any
         /// override of the same type and raises no event.
         /// </summary>
         public void ApplyMethodSettings(IAutomaticDoorSettings settings)
         {
-            if (_methodSettings.Any(x => x.SettingsType == settings.SettingsType))
+            lock (_lock)
             {
-                _methodSettings.Remove(_methodSettings.FirstOrDefault(x => x.SettingsType == settings.SettingsType));
-            }
+                if (_methodSettings.Any(x => x.SettingsType == settings.SettingsType))
+                {
+                    _methodSettings.Remove(_methodSettings.FirstOrDefault(x => x.SettingsType == settings.SettingsType));
+                }
 
-            _methodSettings.Add(settings);
+                _methodSettings.Add(settings);
+            }
         }
 
         public void ApplyUserSettings(IEnumerable<IAutomaticDoorSettings> settings)
