@@ -1089,7 +1089,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DataService
 					}
 
 					// execute call outside of lock to prevent deadlocks
-					onDoorsClosed();
+					if (onDoorsClosed != null)
+					{
+						onDoorsClosed();
+					}
 				}
 			}
 		}
