@@ -338,6 +338,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
                     _targetWeightInGram = targetWeightInGram.Value;
                 }
 
+                _lowerToleranceInPercent = null;
                 if (lowerTolerance != null)
                 {
                     _lowerToleranceInPercent = lowerTolerance.Value.ToDecimal();
@@ -358,6 +359,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.DosingService
                 }
 
 
+                _upperToleranceInPercent = null;
                 if (upperTolerance != null)
                 {
                     _upperToleranceInPercent = upperTolerance.Value.ToDecimal();
