@@ -343,7 +343,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                 return;
             }
 
-            // Start always passes through WaitingForConnection. If a condition fails it stays
+            if (_isRunning)
+            {
+                return;
+            }
+
+            // A Start on a stopped server passes through WaitingForConnection. If a condition fails it stays
             // there, and OnConnectionConditionChanged starts again once all conditions pass. With
             // no conditions registered, All returns true and listening starts at once.
             ConnectionState = LabXConnectionState.WaitingForConnection;
