@@ -147,15 +147,21 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
           IStaticDetectionService managedStaticDetectionService;
           if (_staticDetectionServiceResourceManager.TryAcquireShared(out managedStaticDetectionService))
           {
-            if (managedStaticDetectionService.IsStaticDetectionAvailable)
+            try
             {
-              managedStaticDetectionService.CancelDetectionAndResetStaticDetectionState();
+              if (managedStaticDetectionService.IsStaticDetectionAvailable)
+              {
+                managedStaticDetectionService.CancelDetectionAndResetStaticDetectionState();
+              }
+              else
+              {
+                isErrorOnStopStaticDetectOperation = true;
+              }
             }
-            else
+            finally
             {
-              isErrorOnStopStaticDetectOperation = true;
+              _staticDetectionServiceResourceManager.Release(managedStaticDetectionService);
             }
-            _staticDetectionServiceResourceManager.Release(managedStaticDetectionService);
           }
           else
           {
