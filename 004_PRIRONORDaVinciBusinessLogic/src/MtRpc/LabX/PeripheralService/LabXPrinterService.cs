@@ -68,11 +68,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
                 return;
             }
 
-            printJob.PropertyChanged += PrintJobOnPropertyChanged;
             lock (_lockObj)
             {
                 _runningPrintJobs.Add(printJob, deviceType);
             }
+            printJob.PropertyChanged += PrintJobOnPropertyChanged;
+            // The job may have finished before the handler was hooked.
+            SendNotificationIfIsPrintJobDone(printJob);
         }
 
         private void PrintJobOnPropertyChanged(object sender, PropertyChangedEventArgs args)
@@ -93,7 +95,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
                     // per job, even if the job raises further property changes after finishing.
                     printJob.PropertyChanged -= PrintJobOnPropertyChanged;
 
-                    var deviceType = _runningPrintJobs[printJob];
+                    PeripheralDeviceType deviceType;
+                    if (!_runningPrintJobs.TryGetValue(printJob, out deviceType))
+                    {
+                        return;
+                    }
                     SendPrintLinesAnswer(peripheralPrintStatus, deviceType);
                     _runningPrintJobs.Remove(printJob);
                 }
