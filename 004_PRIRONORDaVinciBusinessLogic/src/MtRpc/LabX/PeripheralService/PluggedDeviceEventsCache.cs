@@ -46,11 +46,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.PeripheralService
         public string AddDevicePluggedEvent(IPeripheral device)
         {
             string uniqueName = device.Name;
-            // This check runs outside the lock; AddToPluggedDevices repeats it under the lock, so
+            // This early check takes the lock; AddToPluggedDevices repeats it under the lock, so
             // a concurrent add of the same name still yields a single entry and a single event.
-            if (_pluggedDevices.ContainsKey(uniqueName))
+            lock (_lock)
             {
-                return uniqueName;
+                if (_pluggedDevices.ContainsKey(uniqueName))
+                {
+                    return uniqueName;
+                }
             }
 
             var usbPeripheral = device as IUsbPeripheral;
