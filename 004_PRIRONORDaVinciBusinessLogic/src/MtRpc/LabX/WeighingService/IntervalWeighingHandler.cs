@@ -256,8 +256,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
         {
             lock (_lock)
             {
-                // Updates arriving after stop or before acquiring are dropped; only the state
-                // check is under the lock, sample handling is not.
+                // Updates arriving after stop or before acquiring are dropped; sample handling
+                // below is also done under the lock.
                 if (State != IntervalWeighingState.Acquiring)
                 {
                     return;
@@ -273,22 +273,29 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
                 return;
             }
             var unit = _weighingService.DisplayUnit;
-            _samples.Add(new IntervalWeighingSample
+            lock (_lock)
             {
-                SampleNumber = (int)sampleNumber,
-                NetWeight = new MassValue
+                if (State != IntervalWeighingState.Acquiring)
                 {
-                    Value =
-                        WeightHelper.GetWeightValueNormalized(loadcellSample.NetWeight.NetValue.Value).ToRpcDecimal(),
-                    Unit = LabXValueConverter.ToMassUnit(unit)
-                },
-                Resolution =
-                    _weighingService.GetUnitRangeResolution(unit, loadcellSample.NetWeight.NetValue.RangeIndex).ToRpcDecimal(),
-                WeightState = LabXValueConverter.ToWeightState(loadcellSample.NetWeight.NetValue.Status)
-            });
-            if (_samples.Count >= _samplesPerTransfer)
-            {
-                SendSamples();
+                    return;
+                }
+                _samples.Add(new IntervalWeighingSample
+                {
+                    SampleNumber = (int)sampleNumber,
+                    NetWeight = new MassValue
+                    {
+                        Value =
+                            WeightHelper.GetWeightValueNormalized(loadcellSample.NetWeight.NetValue.Value).ToRpcDecimal(),
+                        Unit = LabXValueConverter.ToMassUnit(unit)
+                    },
+                    Resolution =
+                        _weighingService.GetUnitRangeResolution(unit, loadcellSample.NetWeight.NetValue.RangeIndex).ToRpcDecimal(),
+                    WeightState = LabXValueConverter.ToWeightState(loadcellSample.NetWeight.NetValue.Status)
+                });
+                if (_samples.Count >= _samplesPerTransfer)
+                {
+                    SendSamples();
+                }
             }
         }
 
