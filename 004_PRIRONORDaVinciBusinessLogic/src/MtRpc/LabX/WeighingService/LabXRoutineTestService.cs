@@ -80,7 +80,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
             if (routineTest == null)
             {
                 Log.ErrorFormat("PerformTest: No test definition found for Id = '{0}' and UseStoredTestDefinition = '{1}'",
-                                parameters.TestDefinition.Id, parameters.UseStoredTestDefinition);
+                                parameters.UseStoredTestDefinition ? (object)parameters.Id : parameters.TestDefinition.Id, parameters.UseStoredTestDefinition);
                 throw new InstrumentArgumentException();
             }
             // A definition sent in the request is always enabled. Only stored tests can be
