@@ -148,7 +148,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX.WeighingService
 
 		private WeightMeasurementValue CreateWeightMeasurementValue(RoundedWeight weight, WeightProperties properties)
 		{
-			if (weight == null)
+			if (weight == null || properties == null)
 			{
 				return null;
 			}
