@@ -185,6 +185,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment
                     }
 
                     this.currentAdjustmentState = e.AdjustmentState;
+                    if (IsAdjustmentStep(e.AdjustmentState))
+                    {
+                        this.SendResponse();
+                    }
                 }
             }
         }
