@@ -84,8 +84,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             // A missing last-service date is reported as RainbowMinDate and not left out, which
             // keeps the field count fixed.
             var serviceDate = (entry.LastServiceDate ?? SicsCommandExtensions.RainbowMinDate).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-            // Uses .Value with no fallback, so an entry with no next-service date throws here.
-            var nextServiceDate = entry.NextServiceDate.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+            // A missing next-service date is likewise reported as RainbowMinDate.
+            var nextServiceDate = (entry.NextServiceDate ?? SicsCommandExtensions.RainbowMinDate).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
             // The user name is quoted, so it may contain spaces.
             var userName = entry.UserName;
             var responseArgument = new SicsCommandBuilder()
