@@ -173,6 +173,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 _checkIfNotInUnderloadOrOverloadPending = false;
                 if (_isCancelRequested)
                 {
+                    _isExecuting = false;
                     CompletePendingCancel();
                 }
                 else
