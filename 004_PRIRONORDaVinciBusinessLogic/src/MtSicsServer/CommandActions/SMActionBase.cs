@@ -309,6 +309,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             this.WeighingMethod = this.WeighingTaskApplicationFacade.CurrentTask.Method as IGeneralWeighingMethod;
             if (this.WeighingMethod == null)
             {
+                this.StopDynamicWeighing();
                 throw SicsCommandErrorException.Create(ErroCode.OperationFailed, SicsCommandErrorException.MessageOperationFailed("SM0"));
             }
         }
