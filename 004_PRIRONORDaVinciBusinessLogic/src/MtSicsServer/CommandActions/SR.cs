@@ -759,11 +759,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         {
             // An update is accepted only while a stable reference exists, the reply channel is
             // open, no cancel is pending, and the sample is an unstable update on the stable
-            // stream whose status is NoWeightAvailable. Any other state drops it.
+            // stream whose status is not NoWeightAvailable. Any other state drops it.
             return !this._expectingNewUnstableWeightChange
                 || streamState != StreamState.WeightStableUpdate
                 || netWeightSample == null
-                || netWeightSample.NetValue.Status != WeightStatus.NoWeightAvailable
+                || netWeightSample.NetValue.Status == WeightStatus.NoWeightAvailable
                 || netWeightSample.Properties.Stable
                 || this._responseSender == null
                 || this._lastStableFullWeight == null
