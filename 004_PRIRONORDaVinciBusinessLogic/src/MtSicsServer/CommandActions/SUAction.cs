@@ -46,7 +46,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         private readonly CancelableCommandList _dependentCommands;
 
         /// <summary>
-        /// True from the start of Execute until a response is sent or the weight check fails; a
+        /// True from the start of Execute until a response is sent, the weight check fails or a cancel ends it; a
         /// second SU in that time is ignored.
         /// </summary>
         private bool _isExecuting;
@@ -150,6 +150,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                     // waiting cancel is finished here.
                     if (_isCancelRequested)
                     {
+                        _isExecuting = false;
                         CompletePendingCancel();
                     }
                     else if (weightCondition == WeightCondition.Normal)
