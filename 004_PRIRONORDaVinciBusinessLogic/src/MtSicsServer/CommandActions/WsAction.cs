@@ -57,7 +57,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 try
                 {
                     // Non-numeric input throws FormatException and becomes L below. An
-                    // out-of-range number throws OverflowException, which is not caught here.
+                    // out-of-range number throws OverflowException, which also becomes L.
                     var argument = int.Parse(arguments[0], CultureInfo.InvariantCulture);
                     if (!IsValid(argument))
                     {
@@ -71,6 +71,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                     responseSender(WSDescriptor.CommandName, "A");
                 }
                 catch (FormatException)
+                {
+                    responseSender(WSDescriptor.CommandName, "L");
+                }
+                catch (OverflowException)
                 {
                     responseSender(WSDescriptor.CommandName, "L");
                 }
