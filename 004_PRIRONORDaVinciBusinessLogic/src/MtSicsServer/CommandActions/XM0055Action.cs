@@ -133,8 +133,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 return;
             }
 
-            // The busy check and the later assignment of _responseSender are in separate locks, so
-            // two requests arriving together can both pass this check.
+            // A move request claims _responseSender in the same lock as the busy check, so only one
+            // of two requests arriving together can pass this check.
             lock (_lock)
             {
                 if (_responseSender != null)
@@ -142,6 +142,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                     Logger.Warn("Another request is in process.");
                     responseSender.Invoke(CommandDescriptor.CommandName, "I");  // command, info
                     return;
+                }
+                if (vialPosition != null)
+                {
+                    _responseSender = responseSender;
                 }
             }
 
