@@ -54,11 +54,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             if (_responseSender != null)
             {
                 Logger.Info("Cancel powder dosing process");
-                _powderDosingProcess.Cancel();
                 // The callback is not invoked here. It runs from OnPowderDosingProcessFinished
                 // after the process reports its outcome. Multiple cancel requests during one job
                 // are combined into the delegate and each is invoked once.
                 _cancelCompletedCallback += cancelCompletedCallback;
+                _powderDosingProcess.Cancel();
             }
             else
             {
