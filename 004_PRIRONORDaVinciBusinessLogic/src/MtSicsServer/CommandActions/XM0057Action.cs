@@ -79,6 +79,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             // Argument validation runs before the busy check, so a malformed command is answered
             // with "L" even while another command is still pending, and _responseSender is left
             // untouched.
+            DosingHeadLocation pendingDosingHeadLocation = _dosingHeadLocation;
             if (ValidateNumberOfArgumentsAndReaderType(command) == false)
             {
                 responseSender(CommandDescriptor.CommandName, "L");
@@ -91,6 +92,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             // busy forever.
             if (_responseSender != null)
             {
+                _dosingHeadLocation = pendingDosingHeadLocation;
                 responseSender(CommandDescriptor.CommandName, "I");
                 return;
             }
