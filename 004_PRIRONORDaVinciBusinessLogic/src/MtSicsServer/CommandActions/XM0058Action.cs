@@ -113,9 +113,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                                     canceledResult => SendResponseAndResetCommandExecution(SicsResponseArgument.Ignored),
                                     failedResult =>
                                     {
-                                        // Only SpectraException is caught here; any other failure
-                                        // is rethrown out of the callback, and no response is sent
-                                        // for it.
+                                        // Only SpectraException and RpcException are caught here;
+                                        // any other failure is rethrown out of the callback, and no
+                                        // response is sent for it.
                                         try
                                         {
                                             failedResult.RethrowException();
@@ -123,6 +123,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                                         catch (SpectraException spectraException)
                                         {
                                             Logger.Error("Reservation of dosing lift has failed.", spectraException);
+                                        }
+                                        catch (RpcException rpcException)
+                                        {
+                                            Logger.Error("Reservation of dosing lift has failed.", rpcException);
                                         }
 
                                         SendResponseAndResetCommandExecution(SicsResponseArgument.Ignored);
