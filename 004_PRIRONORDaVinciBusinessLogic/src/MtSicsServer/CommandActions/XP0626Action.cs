@@ -10,8 +10,8 @@ using PRIRONOR.Spectra.MtSics.Server;
 namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 {
 	/// <summary>
-	/// Accessory correction adjustments; the user flag permits all methods outside non-production
-	/// modes too.
+	/// Accessory correction adjustments; the user flag governs all methods in User operating
+	/// mode.
 	/// </summary>
 	public class XP0626Action : AdjustmentAction
 	{
@@ -21,7 +21,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 		public override bool IsAdjustmentCurrentlyAvailable
 		{
 			// Unlike XP0624, the user flag applies to every method number, not only method 1.
-			get { return _availableInOperatingModeUser || _loadcellSettings.OperatingMode != OperatingMode.Production; }
+			get { return _availableInOperatingModeUser || _loadcellSettings.OperatingMode != OperatingMode.User; }
 		}
 
 		[SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes")]
