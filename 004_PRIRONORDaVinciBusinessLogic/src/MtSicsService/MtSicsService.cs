@@ -261,9 +261,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsService
                     if (_customerTcpMtSicsServerManager == null || _networkPort != LarsListeningPort)
                     {
                         // The null continuous-mode factory means fixed-port connections get no
-                        // continuous-mode server. SendInitialI4 is false, and the SendInitialI4
-                        // setter later overwrites it with the service's own value.
-                        _larsTcpMtSicsServerManager = new TcpMtSicsServerManager(_mtSicsServerFactory, null, _internet, _socketFactory, _sicsPortFactory, MtSicsServerOperatingMode.LarsListening, _initializationWorker, LarsListeningPort) { SendInitialI4 = false };
+                        // continuous-mode server. SendInitialI4 copies the service's current value,
+                        // and the SendInitialI4 setter later overwrites it with the service's own value.
+                        _larsTcpMtSicsServerManager = new TcpMtSicsServerManager(_mtSicsServerFactory, null, _internet, _socketFactory, _sicsPortFactory, MtSicsServerOperatingMode.LarsListening, _initializationWorker, LarsListeningPort) { SendInitialI4 = SendInitialI4 };
                     }
                 }
 
