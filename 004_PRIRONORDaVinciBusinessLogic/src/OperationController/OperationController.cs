@@ -392,7 +392,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.OperationController
                 Logger.DebugFormat("Executing request: {0}, AbortedForcedCancel", controllerRequest);
 
                 // mark current request for deletion
-                this._currentControllerRequest.Execute(RequestState.AbortedForcedCancel, preconditionResult);
+                this._currentControllerRequest.Execute(RequestState.AbortedForcedCancel, null);
             }
 
             // Must be set before CancelOperation, whose cancel callback is ignored unless its
