@@ -200,12 +200,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.AntistaticKit
                 if (_maxDurationTimer != null)
                 {
                     // The timer is used again inside the queued task, which runs after the lock is
-                    // released and could run after Dispose has cleared it.
+                    // released, so the task checks it again under the lock in case Dispose cleared it.
                     _businessWorker.DoTask(() =>
                     {
                         StopDischarging();
                         // Disarms the timer so a stale countdown cannot stop a later discharge.
-                        _maxDurationTimer.Change(Timeout.Infinite, Timeout.Infinite);
+                        lock (_lock)
+                        {
+                            _maxDurationTimer?.Change(Timeout.Infinite, Timeout.Infinite);
+                        }
                     });
                 }
             }
