@@ -116,7 +116,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Bluetooth
 
         public void Write(byte[] buffer, int offset, int count)
         {
-            TransferredString += Convert.ToString(buffer, CultureInfo.InvariantCulture);
+            TransferredString += (Encoding ?? Encoding.ASCII).GetString(buffer, offset, count);
         }
 
         public void WriteLine(string text)
