@@ -98,24 +98,34 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
             // the port outlives the servers that write to it.
             lock (this)
             {
-                // If one Dispose throws an IOException, the Dispose calls after it are skipped,
-                // but all fields are still cleared below.
+                // If one Dispose throws an IOException, the Dispose calls after it still run,
+                // and all fields are still cleared below.
                 try
                 {
-                    if (_mtSicsServer != null)
+                    try
                     {
-                        _mtSicsServer.Dispose();
+                        if (_mtSicsServer != null)
+                        {
+                            _mtSicsServer.Dispose();
+                        }
                     }
-
-                    if (_continuousModeServer != null)
+                    finally
                     {
-                        _continuousModeServer.Dispose();
-                        _continuousModeServer = null;
-                    }
-
-                    if (_serialPort != null)
-                    {
-                        _serialPort.Dispose();
+                        try
+                        {
+                            if (_continuousModeServer != null)
+                            {
+                                _continuousModeServer.Dispose();
+                                _continuousModeServer = null;
+                            }
+                        }
+                        finally
+                        {
+                            if (_serialPort != null)
+                            {
+                                _serialPort.Dispose();
+                            }
+                        }
                     }
                 }
                 catch (System.IO.IOException exception)
