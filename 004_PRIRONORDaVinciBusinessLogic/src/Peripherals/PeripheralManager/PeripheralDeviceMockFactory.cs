@@ -166,8 +166,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                     /* PumpDevice */
                 case (int)PeripheralType.Pump:
                     return new PumpMock(entity, this._productSoftwareInfo);
-                // SampleChanger has no case here, so a stored sample changer throws, even though a
-                // detected one is created by the scan overload.
+
+                    /* SampleChanger */
+                case (int)PeripheralType.SampleChanger:
+                    // A stored sample changer gets its own simulated device on the shared dead load
+                    // mock, as a detected one does in the scan overload.
+                    return new SampleChangerPeripheralMock(entity, new SampleChangerDeviceMock(this._deadLoadMock), this._blockableBusinessWorker, this._productSoftwareInfo);
                 default:
                     throw new NotImplementedException(
                             string.Format(
