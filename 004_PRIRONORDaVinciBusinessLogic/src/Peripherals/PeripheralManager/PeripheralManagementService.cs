@@ -625,7 +625,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
             if (configurablePeripheral != null)
             {
                 _deviceConfigurationService.AddPeripheral(DeviceType.WashArm, configurablePeripheral);
-                _registeredPeripherals.Add(peripheral);
+                lock (_lock)
+                {
+                    _registeredPeripherals.Add(peripheral);
+                }
             }
         }
 
@@ -636,7 +639,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
             if (configurablePeripheral != null)
             {
                 _deviceConfigurationService.RemovePeripheral(configurablePeripheral);
-                _registeredPeripherals.Remove(peripheral);
+                lock (_lock)
+                {
+                    _registeredPeripherals.Remove(peripheral);
+                }
             }
         }
         
