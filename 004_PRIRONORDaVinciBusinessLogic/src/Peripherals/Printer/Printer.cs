@@ -1262,11 +1262,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Printer
                     _printer.CodePage = StripPrinterCodePage.CWU100;
                 }
             }
-            else
+            else if (Category != PrinterCategory.Pp)
             {
-                // Any category other than Tp or Lp throws here. This also applies to Pp, which
-                // CreateNetworkDevice assigns to Generic printers, so such a printer throws from
-                // the constructor.
+                // Any category other than Tp, Lp or Pp throws here. Pp, which CreateNetworkDevice
+                // assigns to Generic printers, needs no code page.
                 throw new InvalidOperationException("Unknown printer category: " + Category);
             }
         }
