@@ -60,12 +60,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.RfidReader
             // Keeps the old bytes after the written range, so a write inside the content leaves
             // its length unchanged and a write past the end makes it longer.
             newContent.AddRange(oldContent.Skip(newContent.Count).ToList());
+            // Pads with zero bytes to whole four-byte lines before the file is rewritten.
+            while (newContent.Count % 4 != 0)
+                newContent.Add(0);
 
             using (var stream = FileSystem.File.Create(_tagFile))
             using (var writer = new StreamWriter(stream))
             {
-                // Writes four bytes per line in the format ReadAllBytes reads back; a count that
-                // is not a multiple of four makes the index go past the end of the list.
+                // Writes four bytes per line in the format ReadAllBytes reads back; the count is
+                // always a multiple of four here.
                 for (int index = 0; index < newContent.Count; index += 4)
                 {
                     writer.WriteLine("0x{0:X2}, 0x{1:X2}, 0x{2:X2}, 0x{3:X2},",
