@@ -66,11 +66,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Switches
                     var device = InputDevice;
                     if (device != null)
                     {
-                        device.Stop();
-                        // Cleared before Dispose, so a failing Dispose still leaves the property
+                        // Cleared before Stop and Dispose, so a failing Stop or Dispose still leaves the property
                         // null for the next reconnect.
                         InputDevice = null;
-                        device.Dispose();
+                        try
+                        {
+                            device.Stop();
+                        }
+                        finally
+                        {
+                            device.Dispose();
+                        }
                     }
                 }
                 catch (IOException ex)
