@@ -70,12 +70,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Switches
                     var inputDevice = InputDevice;
                     if (inputDevice != null)
                     {
-                        inputDevice.Stop();
-                        // Cleared before Dispose, so a later reconnect creates a fresh device
-                        // instead of reusing a disposed one.
-                        InputDevice = null;
+                        try
+                        {
+                            inputDevice.Stop();
+                        }
+                        finally
+                        {
+                            // Cleared before Dispose, so a later reconnect creates a fresh device
+                            // instead of reusing a disposed one.
+                            InputDevice = null;
 
-                        inputDevice.Dispose();
+                            inputDevice.Dispose();
+                        }
                     }
                 }
                 catch (IOException ex)
