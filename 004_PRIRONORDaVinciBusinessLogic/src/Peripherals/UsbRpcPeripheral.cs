@@ -208,6 +208,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals
         {
           try
           {
+            DisposeSerialDevice();
             SerialPort = CreateVirtualSerialPort(this);
             // The port is closed so that the SerialRpcDevice opens it itself with its own
             // settings.
