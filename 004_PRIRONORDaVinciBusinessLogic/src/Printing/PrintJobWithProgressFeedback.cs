@@ -73,8 +73,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
                     _printService.CancelPrintReport();
                     // The flag is set only while a job is active. CompletePrintJob reads it to
                     // report an error status as Completed, because the cancel can make the job end
-                    // in Error. It is never reset, so later jobs on this instance also treat Error
-                    // as Completed.
+                    // in Error. It is reset when the next job is created.
                     _printJobCanceled = true;
                 }
             }
@@ -184,6 +183,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
             {
                 // The job is created under the lock so that Cancel sees either no job or the
                 // complete new instance.
+                _printJobCanceled = false;
                 _printJob = printJobFactory();
                 printJob = _printJob;
             }
@@ -200,9 +200,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing
 
             action = (sender, args) =>
             {
-                // Reads the field, not the local, so it can be null once CompletePrintJob has
-                // cleared it and another event arrives.
-                if (_printJob.IsFinished)
+                // Reads the local, which stays valid after CompletePrintJob has cleared the field.
+                if (printJob.IsFinished)
                 {
                     CompletePrintJob(completionCallback, printJob, action);
                 }
