@@ -91,6 +91,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.ReportEngine
 
             if (valueLines.Count > 0)
             {
+                if (lines.Count == 0)
+                {
+                    lines.Add(string.Empty);
+                }
                 // Strict less-than keeps at least one space between the last label line and the
                 // value.
                 if (lines.Last().Length + valueLines.First().Length < _maxLineLength)
