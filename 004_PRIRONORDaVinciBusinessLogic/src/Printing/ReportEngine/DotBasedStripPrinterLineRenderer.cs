@@ -113,7 +113,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.ReportEngine
 
             // Tries growing counts of Asian spaces until the rest is an exact number of Latin
             // spaces: with Latin 12 and Asian 24, 60 dots gives 1 Asian plus 3 Latin.
-            for (int asianCharCount = 1; asianCharCount < dotsToFill / _asian.DotsPerChar; asianCharCount++)
+            for (int asianCharCount = 1; asianCharCount <= dotsToFill / _asian.DotsPerChar; asianCharCount++)
             {
                 var asianWidth = asianCharCount * _asian.DotsPerChar;
                 var diff = dotsToFill - asianWidth;
@@ -225,6 +225,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.ReportEngine
 
             if (valueLines.Count > 0)
             {
+                if (lines.Count == 0)
+                {
+                    lines.Add(string.Empty);
+                }
                 if (_aligner.CalcDotsWidth(lines.Last() + " " + valueLines.First()) < _aligner.DotsPerLine)
                 {
                     // Right align the first line in the value
