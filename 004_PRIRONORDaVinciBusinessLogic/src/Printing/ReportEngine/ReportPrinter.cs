@@ -76,8 +76,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.ReportEngine
         {
             // Lines must be closed with CompleteAdding afterwards, or a consumer of the blocking
             // collection would wait forever.
-            report.AcceptRenderer(Renderer);
-            Renderer.Lines.CompleteAdding();
+            try
+            {
+                report.AcceptRenderer(Renderer);
+            }
+            finally
+            {
+                Renderer.Lines.CompleteAdding();
+            }
         }
     }
 }
