@@ -40,7 +40,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.ReportEngine
             var label = FindLabel(line);
             var value = FindValue(line);
 
-            if (label == null && value == null)
+            if (ExtractString(line, BeginText, EndText) == null && value == null)
             {
                 return new ReportTemplateLine(line, null);
             }
