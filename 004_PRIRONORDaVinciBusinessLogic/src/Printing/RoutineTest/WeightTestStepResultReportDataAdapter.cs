@@ -167,7 +167,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.RoutineTest
 
         public string Zero
         {
-            get { return FormatMeasuredWeight(_zeroStepData.NetWeight, _zeroStepData.WeightUnit); }
+            get
+            {
+                return _zeroStepData == null
+                    ? ValueNotDefined
+                    : FormatMeasuredWeight(_zeroStepData.NetWeight, _zeroStepData.WeightUnit);
+            }
         }
 
         public bool HasTare
