@@ -51,9 +51,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.SystemSettings
             {
                 var dosingHeadLabelConfiguration = dosingHeadConfigurationService.ReadHeadPrintLabelConfiguration();
                 // The label text for each field id is built as a placeholder key wrapped in
-                // braces, e.g. id Name gives the key "{DosingHeadLabelFieldIdName}" with the
-                // closing brace run through the translator.
-                DosingHeadLabelDataAdapter = new PrintLabelSettingsReportDataAdapter<DosingHeadLabelFieldId>(dosingHeadLabelConfiguration, id => "{DosingHeadLabelFieldId" + id + LocalizationHelper.Translate("}"));
+                // braces, e.g. id Name gives the key "{DosingHeadLabelFieldIdName}", and the
+                // whole key is run through the translator.
+                DosingHeadLabelDataAdapter = new PrintLabelSettingsReportDataAdapter<DosingHeadLabelFieldId>(dosingHeadLabelConfiguration, id => LocalizationHelper.Translate("{DosingHeadLabelFieldId" + id + "}"));
 
                 // The sample changer adapter exists only when the service reports a changer at
                 // construction time; later changes are not reflected.
