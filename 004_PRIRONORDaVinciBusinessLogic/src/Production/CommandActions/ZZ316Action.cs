@@ -43,6 +43,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Production.CommandActions
         private CommandSender _responseSender;
 
         /// <summary>
+        /// Changes on each cancellation so that a step queued for a cancelled read query does not run.
+        /// </summary>
+        private int _readGeneration;
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="ZZ316Action"/> class.
         /// </summary>
         /// <param name="worker">The worker background thread.</param>
@@ -76,6 +81,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Production.CommandActions
                     {
                         var responseSender = _responseSender;
                         _responseSender = null;
+                        _readGeneration++;
                         responseSender(CommandDescriptor.CommandName, "I");
                     }
                 }
@@ -255,7 +261,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Production.CommandActions
                 if (!lastIteration)
                 {
                     // Go back to the background thread to send the next parameter setting.
-                    _worker.DoTask(() => GetParameterSettingAndSendResponse(algorithmType, numberOfParameters, ++parameterIndex));
+                    var generation = _readGeneration;
+                    _worker.DoTask(() =>
+                    {
+                        if (generation == _readGeneration)
+                        {
+                            GetParameterSettingAndSendResponse(algorithmType, numberOfParameters, ++parameterIndex);
+                        }
+                    });
                 }
             }
             catch (DosingModuleInvalidParamException)
