@@ -103,7 +103,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Production.CommandActions
         /// <summary>
         /// Rethrowing exposes the failure type. Only SpectraException is caught; a cancellation is
         /// not logged, and any other SpectraException is logged. An exception of another type
-        /// escapes before the release and the "I" reply.
+        /// escapes after the release and the "I" reply.
         /// </summary>
         private void FinishWithErrorResponse(Guid headReservationId, CommandSender responseSender, AsyncResult notCompletedResult, string failedCall)
         {
@@ -118,11 +118,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Production.CommandActions
                     Logger.Warn(StringHelper.Format("{0} failed", failedCall), notCompletedResult.Exception);
                 }
             }
-
-            // The reservation is released before replying, on both the read and write failure
-            // paths.
-            _powderDosingHeadDataService.ReleaseDosingHeadDataSource(headReservationId);
-            responseSender.Invoke(CommandDescriptor.CommandName, "I");
+            finally
+            {
+                // The reservation is released before replying, on both the read and write failure
+                // paths.
+                _powderDosingHeadDataService.ReleaseDosingHeadDataSource(headReservationId);
+                responseSender.Invoke(CommandDescriptor.CommandName, "I");
+            }
         }
     }
 }
