@@ -502,6 +502,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal
                 Log.WarnFormat("Unable to create and open port for production adapter on {0}: {1} - {2}", portName, ex.GetType().Name, ex.Message);
                 return;
             }
+            catch (UnauthorizedAccessException ex)
+            {
+                Log.WarnFormat("Unable to create and open port for production adapter on {0}: {1} - {2}", portName, ex.GetType().Name, ex.Message);
+                return;
+            }
             var sicsPort = new SerialSicsPort(_sicsServerSerialPort);
             // Categories unlocked in the previous adapter session are re-applied before Start, so
             // reconnecting the adapter keeps them unlocked.
@@ -596,17 +601,21 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal
                 _iocContainer.UnregisterEntries<IKeyEventHandlerService>();
                 _iocContainer.UnregisterEntries<DaVinciProductionBusinessLogic>();
 
-                _peripheralMonitor.UsbDevicePlugged -= OnUsbDevicePlugged;
-                _peripheralMonitor.UsbDeviceUnplugged -= OnUsbDeviceUnplugged;
-                _peripheralMonitor.Deactivate();
-                _peripheralMonitor.Dispose();
+                if (_peripheralMonitor != null)
+                {
+                    _peripheralMonitor.UsbDevicePlugged -= OnUsbDevicePlugged;
+                    _peripheralMonitor.UsbDeviceUnplugged -= OnUsbDeviceUnplugged;
+                    _peripheralMonitor.Deactivate();
+                    _peripheralMonitor.Dispose();
+                }
 
                 // A set ClientPortName means the server was started and has not been stopped yet.
-                if (!string.IsNullOrEmpty(_sicsServer.ClientPortName))
+                if (_sicsServer != null && !string.IsNullOrEmpty(_sicsServer.ClientPortName))
                 {
                     _sicsServer.Stop();
                 }
-                _sicsServer.Dispose();
+                if (_sicsServer != null)
+                    _sicsServer.Dispose();
 
                 // The port is disposed after the server has stopped using it.
                 if (_sicsServerSerialPort != null)
@@ -622,7 +631,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal
                 }
 
                 _weighingDisplayServiceCreator.Dispose();
-                _initialI4Timer.Dispose();
+                if (_initialI4Timer != null)
+                    _initialI4Timer.Dispose();
                 // The bridge is disposed before the creators it was built from. Each creator is
                 // deactivated before it is disposed.
                 _bridge.Dispose();
