@@ -533,9 +533,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal.EmcTest
 
             public bool Equals(NetworkConfiguration other)
             {
-                // Throws if any address on this side is null.
-                return DefaultGateway.Equals(other.DefaultGateway) && IpAddress.Equals(other.IpAddress) &&
-                       SubnetMask.Equals(other.SubnetMask) && IsDhcpEnabled.Equals(other.IsDhcpEnabled);
+                // An address that is null on either side counts as different unless both are null.
+                return object.Equals(DefaultGateway, other.DefaultGateway) && object.Equals(IpAddress, other.IpAddress) &&
+                       object.Equals(SubnetMask, other.SubnetMask) && IsDhcpEnabled.Equals(other.IsDhcpEnabled);
             }
         }
     }
