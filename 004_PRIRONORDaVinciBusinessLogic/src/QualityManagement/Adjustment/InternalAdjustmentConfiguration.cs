@@ -899,9 +899,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.Adjustment
     /// <param name="settings">The instance of the settings <see cref="IAdjustmentSettings"/> that will be assigned to.</param>
     private void StoreLastAdjustmentsTriggerConfiguration(IAdjustmentSettings settings)
     {
-      // When no trigger is on, the previously stored "last" triggers are kept. Only StartTime1 is
-      // checked here, not StartTime2 or StartTime3.
-      if (!this.StartAfterLeveling && !this.StartAfterTemperatureChange && this.StartTime1 == null)
+      // When no trigger is on, the previously stored "last" triggers are kept. All three start
+      // times are checked here.
+      if (!this.StartAfterLeveling && !this.StartAfterTemperatureChange && !this.HasStartTime)
       {
         return;
       }
