@@ -177,7 +177,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement
                     }
 
                     // if one MinW field is entered, all configuration fields are required
-                    if (isMinW1Set || hasOtherModifierths)
+                    if (isMinW1Set || isMinW2Set || isMinW3Set || hasOtherModifierths)
                     {
                         if (configuration.WeighingTolerance == null)
                         {
