@@ -368,7 +368,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     // Reacts only to a HasChanged notification whose new value is false.
                     // Notifications of other properties, or of HasChanged becoming true, are
                     // ignored.
-                    if (eventArgs.IsPropertyNotified("HasChanged") && !test.HasChanged)
+                    if (_isActive && eventArgs.IsPropertyNotified("HasChanged") && !test.HasChanged)
                     {
                         UpdateSystemMessage(test);
 
@@ -439,6 +439,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     {
                         DropSystemMessage(_messageService, wrongSystemMessages[i]);
                     }
+                    UpdateHasUnconfirmedReminder();
 
                     var qm = SystemSettings.QualityManagement;
                     var gwpApprovedModeEnabled = qm.GwpApprovedModeEnabled;
@@ -636,7 +637,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
 
         protected virtual void Dispose(bool disposing)
         {
-            lock (_lock)
+            using (new LockScope(ServiceLock.Instance))
+                lock (_lock)
             {
                 if (!_disposed)
                 {
