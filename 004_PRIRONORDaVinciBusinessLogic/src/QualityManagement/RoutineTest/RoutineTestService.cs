@@ -306,16 +306,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         {
             switch (action)
             {
-                // The remaining count is reset and BlockState is set before ShouldEnforceBlock is
-                // asked. The test itself is only stopped, and the callback only passed on, when
-                // ShouldEnforceBlock returns true.
+                // ShouldEnforceBlock is asked before the remaining count is reset, so a cancel
+                // during a retry still blocks. BlockState is set only when ShouldEnforceBlock
+                // returns true. The test is always stopped and the callback passed on.
                 case RoutineTestStopAction.Block:
+                    var enforceBlock = ShouldEnforceBlock(test, action);
                     test.ResetRemainingExecutionCount();
-                    ServiceLocator.Default.GetInstance<IDaVinciApplication>().BlockState = BlockState.BlockedTestFailed;
-                    if (ShouldEnforceBlock(test, action))
+                    if (enforceBlock)
                     {
-                        test.Stop(result => HandleStopDoneCallback(result, test, stopDoneCallback));
+                        ServiceLocator.Default.GetInstance<IDaVinciApplication>().BlockState = BlockState.BlockedTestFailed;
                     }
+                    test.Stop(result => HandleStopDoneCallback(result, test, stopDoneCallback));
                     break;
                 // Retry restarts only while executions remain. Otherwise it turns into a Block.
                 case RoutineTestStopAction.Retry:
@@ -328,8 +329,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                         StopTest(RoutineTestStopAction.Block, stopDoneCallback);
                     }
                     break;
-                // Re-entering StopTest lets its state checks decide how the already cancelled or
-                // completed test finishes.
+                // A cancel of an already cancelled or completed test either turns into a Block or
+                // stops the test and reloads it from the database.
                 case RoutineTestStopAction.Cancel:
                     if (ShouldEnforceBlock(test, action))
                     {
@@ -337,7 +338,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     }
                     else
                     {
-                        StopTest(RoutineTestStopAction.Cancel, stopDoneCallback);
+                        test.Stop(result => HandleStopDoneCallback(result, test, stopDoneCallback));
                     }
                     break;
                 // Any other action on a cancelled or completed test either turns into a Block or
@@ -829,7 +830,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     if (_canExecuteRoutineTest == value) return;
                     _canExecuteRoutineTest = value;
                 }
-                OnPropertyChanged("_canExecuteRoutineTest");
+                OnPropertyChanged("CanExecuteRoutineTest");
             }
         }
 
