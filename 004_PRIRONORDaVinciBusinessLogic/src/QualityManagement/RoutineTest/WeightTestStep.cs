@@ -681,7 +681,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
             {
                 // A refused measurement leaves the step runnable again; it is reported to the
                 // caller as Error instead of being thrown.
-                IsExecutable = true;
+                IsExecuting = false;
                 Log.Info($"FetchWeight() failed. {ex.GetFullMessage()}");
                 resultCallback?.Invoke(TestStepError.Error);
             }
