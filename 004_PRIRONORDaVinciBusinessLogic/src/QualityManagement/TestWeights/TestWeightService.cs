@@ -241,6 +241,24 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
             OnPropertyChanged("TestWeights");
         }
 
+        /// <summary>
+        /// The name check is skipped here because SaveAllChanges has already checked the whole set
+        /// being saved.
+        /// </summary>
+        private void AddCombinedTestWeightWithoutUniqueNamesCheck(IInternalCombinedTestWeight combinedWeight)
+        {
+            combinedWeight.CheckConfigurationPermission();
+            EnsureCombinedTestWeights();
+            combinedWeight.Save(false);
+
+            lock (_accessLock)
+            {
+                _combinedTestWeights.Add(combinedWeight);
+            }
+            OnPropertyChanged("CombinedTestWeights");
+            OnPropertyChanged("TestWeights");
+        }
+
         public void DeleteCombinedTestWeight(ICombinedTestWeight combinedTestWeight)
         {
             var fullWeight = combinedTestWeight as IInternalCombinedTestWeight;
@@ -334,7 +352,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
                     combinedTestWeightsToSave.Where(tw => tw.IsModified).DoForEach(w => w.Save());
 
                     // Add new combined test weights
-                    combinedTestWeightsToSave.Where(w => w.IsNew).DoForEach(AddCombinedTestWeight);
+                    combinedTestWeightsToSave.Where(w => w.IsNew).DoForEach(AddCombinedTestWeightWithoutUniqueNamesCheck);
 
                     // Delete individual test weights
                     var individualTestWeightsToDelete = IndividualTestWeights.Where(tw => individualTestWeightsToSave.All(w => w != tw))
@@ -352,6 +370,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
                 CombinedTestWeights.OfType<CombinedTestWeight>()
                          .DoForEach(cw =>
                                     cw.ResetIndividualWeights(GetExistingRelations(IndividualTestWeights, cw.EntityId)));
+                _individualTestWeights = null;
+                _combinedTestWeights = null;
+                OnPropertyChanged("IndividualTestWeights");
+                OnPropertyChanged("CombinedTestWeights");
+                OnPropertyChanged("TestWeights");
                 throw;
             }
         }
