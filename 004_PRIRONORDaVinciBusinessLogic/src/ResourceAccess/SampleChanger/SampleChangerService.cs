@@ -662,6 +662,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ResourceAccess.SampleChanger
                                         var exception =
                                             new SpectraOperationRefusedException(
                                                 "could not determine actual weight");
+                                        lock (_lock)
+                                        {
+                                            _findNextVialState = FindNextVialState.Inactive;
+                                        }
                                         AsyncResult<VialDetectionResult>.NotifyFaulted(onMoveToVialFinished, exception);
                                         break;
                                     default:
