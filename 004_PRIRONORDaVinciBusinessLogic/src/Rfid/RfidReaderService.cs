@@ -572,7 +572,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Rfid
 		{
 			lock (_lockObj)
 			{
-				if (_dosingReaderDevice.IsAvailable)
+				if (_dosingReaderDevice.IsAvailable && _dosingTagReader != null)
 				{
 					IEnumerable<int> driversDosing = GetDriversOfAllSupportedProtocols(_dosingTagReader);
 					try
@@ -585,7 +585,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Rfid
 					}
 				}
 
-				if (IsInternalReaderAvailable)
+				if (IsInternalReaderAvailable && _smartScanTagReader != null)
 				{
 					IEnumerable<int> driversSmartScan = GetDriversOfAllSupportedProtocols(_smartScanTagReader);
 					try
@@ -1015,7 +1015,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Rfid
 		{
 			lock (_lockObj)
 			{
-				if (_easyScanTagReader != null)
+				if (_easyScanTagReader != null && args.Device is IRfidReaderPeripheral)
 				{
 					_easyScanTagReader.TagConnectionStateChanged -= OnTagReaderTagConnectionStateChanged;
 				}
