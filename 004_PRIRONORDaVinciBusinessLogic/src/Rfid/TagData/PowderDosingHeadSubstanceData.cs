@@ -80,9 +80,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Rfid.TagData
         /// </summary>
         public PowderDosingHeadSubstanceData CopyFrom(PowderDosingHeadSubstanceData source)
         {
-            // Dosages already used on this head. If QuantosRemainingDosages is larger than
-            // QuantosDosingLimit, this unsigned subtraction wraps.
-            uint numberOfUsedDosages = QuantosDosingLimit - QuantosRemainingDosages;
+            // Dosages already used on this head. Remaining is clamped to the limit first, so this
+            // unsigned subtraction cannot wrap.
+            uint numberOfUsedDosages = QuantosDosingLimit - Math.Min(QuantosRemainingDosages, QuantosDosingLimit);
 
             uint quantosDosingLimit = source.QuantosDosingLimit;
             uint quantosRemainingDosages;
