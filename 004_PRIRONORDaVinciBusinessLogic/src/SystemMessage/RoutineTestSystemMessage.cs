@@ -435,9 +435,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.SystemMessage
     /// </summary>
     private void UpdateIsInterruptive()
     {
-      // A due test stays interruptive whatever the confirmation state; an approaching test is
-      // interruptive only while a reminder is pending.
-      bool newIsInterruptive = IsTestDue || IsReminderConfirmationPending;
+      // A failed or due test stays interruptive whatever the confirmation state; an approaching
+      // test is interruptive only while a reminder is pending.
+      bool newIsInterruptive = IsFailedTest || IsTestDue || IsReminderConfirmationPending;
 
       if (_isInterruptive != newIsInterruptive)
       {
