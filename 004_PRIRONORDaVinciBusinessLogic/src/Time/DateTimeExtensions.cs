@@ -254,12 +254,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Time
 
     private static string ToHourMinutesTime(this TimeSpan time, string separator)
     {
-      // Only the Hours component is used, so days are lost: 1 day 2 h gives 02:00. Negative spans
+      // Whole hours of the span are used, so days are kept: 1 day 2 h gives 26:00. Negative spans
       // carry a sign on each component.
       return string.Format(
         CultureInfo.InvariantCulture,
         "{0:00}{2}{1:00}",
-        time.Hours,
+        (long)time.TotalHours,
         time.Minutes,
         separator);
     }
@@ -269,7 +269,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Time
       return string.Format(
         CultureInfo.InvariantCulture,
         "{0:00}{3}{1:00}{3}{2:00}",
-        time.Hours,
+        (long)time.TotalHours,
         time.Minutes,
         time.Seconds,
         separator);
