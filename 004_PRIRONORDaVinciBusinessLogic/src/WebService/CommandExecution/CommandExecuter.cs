@@ -146,9 +146,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.CommandExecution
         {
             lock (_lock)
             {
-                // The query is lazy and is only run when the caller enumerates it, which happens
-                // after the lock has been released.
-                return _runningCommands.Select(entry => entry.Value).OfType<TCommand>();
+                // The query is run while the lock is held, so the caller enumerates a snapshot.
+                return _runningCommands.Select(entry => entry.Value).OfType<TCommand>().ToList();
             }
         }
 
