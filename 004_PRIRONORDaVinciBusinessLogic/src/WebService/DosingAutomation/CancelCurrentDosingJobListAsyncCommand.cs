@@ -123,6 +123,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
 
                 this._notified = true;
             }
+
+            this.SendNotification(new DosingAutomationFinishedAsyncNotification
+            {
+                Outcome = Outcome.Success
+            }, true);
         }
 
         /// <summary>
