@@ -35,9 +35,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DosingAutomation
             ReadDosingHeadResponse response = new ReadDosingHeadResponse();
             // The lambda captures this call's response, so the outcome lands on the object Execute
             // returns.
-            _readDosingHead = new ReadDosingHead(response, _dosingHeadConfigurationService, result => DosingHeadReadFinished(result, response));
+            lock(_lockObject)
+            {
+                if (_isCancelRequested)
+                {
+                    response.Outcome = Outcome.Canceled;
+                    return response;
+                }
+
+                _readDosingHead = new ReadDosingHead(response, _dosingHeadConfigurationService, result => DosingHeadReadFinished(result, response));
             
-            _readDosingHead.StartReading();
+                _readDosingHead.StartReading();
+            }
             int timeoutInMs = DefaultReadDosingHeadTimeoutInSeconds * 1000;
             // On timeout a separate response from CreateTimeoutResponse is returned, and the one
             // the reader fills is left behind.
