@@ -14,8 +14,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.MCLink
         private readonly ISessionFacade _sessionFacade;
         private readonly IDictionary<string, RequestReplyCode> _sessionIdToRequestReplyCodeMapper;
         /// <summary>
-        /// All writes lock on this object; ContainsRequestCode, TryGetRequestCode and the cleanup
-        /// run without taking the lock.
+        /// All reads and writes of the mapper, including the cleanup, lock on this object.
         /// </summary>
         private volatile object _synchObject = new object();
 
@@ -37,19 +36,25 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.MCLink
 
         public bool ContainsRequestCode(string sessionId)
         {
-            return _sessionIdToRequestReplyCodeMapper.ContainsKey(sessionId);
+            lock (_synchObject)
+            {
+                return _sessionIdToRequestReplyCodeMapper.ContainsKey(sessionId);
+            }
         }
 
         public bool TryGetRequestCode(string sessionId, out string requestCode)
         {
-            if (!ContainsRequestCode(sessionId))
+            lock (_synchObject)
             {
-                requestCode = null;
-                return false;
-            }
+                if (!ContainsRequestCode(sessionId))
+                {
+                    requestCode = null;
+                    return false;
+                }
 
-            requestCode = _sessionIdToRequestReplyCodeMapper[sessionId].RequestCode;
-            return true;
+                requestCode = _sessionIdToRequestReplyCodeMapper[sessionId].RequestCode;
+                return true;
+            }
         }
 
         /// <summary>
@@ -78,8 +83,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.MCLink
         /// </summary>
         public bool IsAuthenticationValid(string sessionId)
         {
-            var authenticationDetailsAreInThereAndLocallyValid = ContainsRequestCode(sessionId) &&
-                   !string.IsNullOrEmpty(_sessionIdToRequestReplyCodeMapper[sessionId].ReplyCode);
+            bool authenticationDetailsAreInThereAndLocallyValid;
+            lock (_synchObject)
+            {
+                authenticationDetailsAreInThereAndLocallyValid = ContainsRequestCode(sessionId) &&
+                       !string.IsNullOrEmpty(_sessionIdToRequestReplyCodeMapper[sessionId].ReplyCode);
+            }
 
             RemoveInvalidSessionIdsFromSessionIdToRequestReplyCodeMapper();
 
@@ -98,14 +107,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.MCLink
         {
             // ToArray takes a snapshot of the expired entries, so the dictionary is not modified
             // while it is being enumerated.
-            var sessionIdToRequestReplyPairs = _sessionIdToRequestReplyCodeMapper.Where(sessionIdToRequestReplyPair => !_sessionFacade.IsSessionValid(sessionIdToRequestReplyPair.Key)).ToArray();
-            foreach(var sessionIdToRequestReplyCodePair in sessionIdToRequestReplyPairs)
+            lock (_synchObject)
             {
-                if(_sessionIdToRequestReplyCodeMapper.ContainsKey(sessionIdToRequestReplyCodePair.Key))
+                var sessionIdToRequestReplyPairs = _sessionIdToRequestReplyCodeMapper.Where(sessionIdToRequestReplyPair => !_sessionFacade.IsSessionValid(sessionIdToRequestReplyPair.Key)).ToArray();
+                foreach(var sessionIdToRequestReplyCodePair in sessionIdToRequestReplyPairs)
                 {
-                    // This is the ICollection<KeyValuePair> overload of Remove, so an entry is
-                    // removed only when both its key and its value still match the snapshot.
-                    _sessionIdToRequestReplyCodeMapper.Remove(sessionIdToRequestReplyCodePair);
+                    if(_sessionIdToRequestReplyCodeMapper.ContainsKey(sessionIdToRequestReplyCodePair.Key))
+                    {
+                        // This is the ICollection<KeyValuePair> overload of Remove, so an entry is
+                        // removed only when both its key and its value still match the snapshot.
+                        _sessionIdToRequestReplyCodeMapper.Remove(sessionIdToRequestReplyCodePair);
+                    }
                 }
             }
         }
