@@ -84,7 +84,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.MCLink
 
         public override void RequestCancel()
         {
-            ReleaseTimer();
+            ITimer timer = _internalWeightPositionSetToNoWeightPoolingTimer;
+            if (timer != null)
+            {
+                timer.Change(-1, -1);
+            }
             // Releases a blocked Unload; Execute then returns Success.
             _waitNoTotalWeightPlaced.Set();
         }
