@@ -73,8 +73,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.RoutineTest
             if (_sensitivityTestWithBuiltInWeightController != null)
             {
                 bool cancelReasonWasRegistered = _sensitivityTestWithBuiltInWeightController.TryCancel();
-                // Returns the inverse of the TryCancel result.
-                return !cancelReasonWasRegistered;
+                // Returns the TryCancel result.
+                return cancelReasonWasRegistered;
             }
 
             return false;
