@@ -179,8 +179,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Session
                     // interval. With a 10-minute timeout and a 5-minute interval, the counts are
                     // 5, 10 and 15, and only the third tick raises the event. It is raised again
                     // on every later tick until the session is closed or kept alive.
-                    session.InactivityInMinutes = checked(session.InactivityInMinutes + _sessionTimeoutCheckIntervalInMinutes);
-                    if (session.InactivityInMinutes > session.InactivityTimeoutInMinutes)
+                    bool timedOut;
+                    lock (_lock)
+                    {
+                        session.InactivityInMinutes = checked(session.InactivityInMinutes + _sessionTimeoutCheckIntervalInMinutes);
+                        timedOut = session.InactivityInMinutes > session.InactivityTimeoutInMinutes;
+                    }
+
+                    if (timedOut)
                     {
                         var handler = SessionTimedOut;
                         if (handler != null)
