@@ -120,6 +120,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
       // assigns the response before it signals, so it is visible once this returns.
       _startAddResultEvent.WaitOne();
 
+      // A cancel request releases the wait before the notifier has assigned a response.
+      if (response == null)
+      {
+        return CreateErrorResponse(WebServiceValidationResources.AddingToResultFailed);
+      }
+
       //Error or success
       if (response.Outcome != Outcome.Success)
       {
