@@ -181,7 +181,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.WeighingTask
         {
             IEnumerable<IWeighingResultItem> weighingResultItems = null;
             ServiceLock.Instance.DoSafe(
-                () => weighingResultItems = _weighingTaskApplicationFacade.CurrentTask.Items.OfType<IWeighingResultItem>().Where(item => item.HasResult));
+                () => weighingResultItems = _weighingTaskApplicationFacade.CurrentTask.Items.OfType<IWeighingResultItem>().Where(item => item.HasResult).ToList());
 
             var items = new List<WeighingItem>();
             foreach (IWeighingResultItem weighingResultItem in weighingResultItems)
