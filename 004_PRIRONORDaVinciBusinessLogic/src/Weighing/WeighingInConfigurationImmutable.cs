@@ -106,16 +106,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
         }
 
         /// <summary>
-        /// Uses the same fields as Equals, so equal instances hash alike. The three weights are
-        /// assumed to be non-null here, while a null custom unit counts as 0.
+        /// Uses the same fields as Equals, so equal instances hash alike. The target weight is
+        /// assumed to be non-null here, while a null tolerance or custom unit counts as 0.
         /// </summary>
         public override int GetHashCode()
         {
             unchecked
             {
                 var hashCode = this._targetWeight.GetHashCode();
-                hashCode = (hashCode * 397) ^ this._upperTargetTolerance.GetHashCode();
-                hashCode = (hashCode * 397) ^ this._lowerTargetTolerance.GetHashCode();
+                hashCode = (hashCode * 397) ^ (this._upperTargetTolerance != null ? this._upperTargetTolerance.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (this._lowerTargetTolerance != null ? this._lowerTargetTolerance.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (this._customUnit != null ? this._customUnit.GetHashCode() : 0);
                 return hashCode;
             }
