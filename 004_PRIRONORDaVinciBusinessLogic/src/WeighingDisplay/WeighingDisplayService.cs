@@ -210,9 +210,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WeighingDisplay
                 {
                     PRIRONOR.DaVinci.Devices.MtRpc.Weighing.WeightUnit weightUnit = PRIRONOR.DaVinci.Devices.MtRpc.Weighing.WeightUnit.Gram;
                     // The unit falls back to grams when no target weight is set.
-                    if (_weighingInConfiguration.TargetWeight != null)
+                    var weighingInConfiguration = _weighingInConfiguration;
+                    if (weighingInConfiguration != null && weighingInConfiguration.TargetWeight != null)
                     {
-                        weightUnit = _weighingInConfiguration.TargetWeight.Unit; 
+                        weightUnit = weighingInConfiguration.TargetWeight.Unit; 
                     }
  
                     smartTracProperties.Unit = weightUnit;
