@@ -433,7 +433,7 @@ namespace PRIRONOR.DaVinci.Database
                     "Data Source={0} ;Cache Size=125; Page Size=4096;Foreign Keys=True;Journal Mode=Persist;DateTimeKind=Utc",
                     ParameterHelper.ThrowIfNullOrEmpty(databaseFilePath, "databaseFilePath"));
 
-            connectionString = connectionString.Replace("Foreign Keys=True", "Foreign Keys=False");
+            connectionString = connectionString.Replace("Foreign Keys=False", "Foreign Keys=True");
             return connectionString;
         }
 
