@@ -86,9 +86,8 @@ namespace PRIRONOR.Newton.Updater
 
       foreach (var file in files)
       {
-        // Plain text replacement, so every occurrence of the source path text in the file path is
-        // substituted, not just the leading one.
-        var targetFileName = file.Replace(sourcePath, targetPath);
+        // Only the leading source path is replaced by the target path.
+        var targetFileName = targetPath + file.Substring(sourcePath.Length);
         var targetFileDirectory = Path.GetDirectoryName(targetFileName);
 
         DirectoryHelper.CreateDirectory(targetFileDirectory);
@@ -104,7 +103,7 @@ namespace PRIRONOR.Newton.Updater
       var directories = GetAllDirectories(sourcePath);
       foreach (var directory in directories)
       {
-        var targetDirectoryName = directory.Replace(sourcePath, targetPath);
+        var targetDirectoryName = targetPath + directory.Substring(sourcePath.Length);
         DirectoryHelper.CreateDirectory(targetDirectoryName);
       }
     }
@@ -122,7 +121,7 @@ namespace PRIRONOR.Newton.Updater
 
       foreach (var file in files)
       {
-        var targetFileName = file.Replace(sourcePath, targetPath);
+        var targetFileName = targetPath + file.Substring(sourcePath.Length);
         var targetFileDirectory = Path.GetDirectoryName(targetFileName);
 
         DirectoryHelper.CreateDirectory(targetFileDirectory);
