@@ -123,7 +123,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
             ParameterHelper.ThrowIfNull(entity, "entity");
 
             // The stored type is an int, so each case casts the enum; a stored value with no
-            // matching case, including SampleChanger, reaches the default branch and throws.
+            // matching case reaches the default branch and throws.
             switch (entity.PeripheralType)
             {
                 case (int)PeripheralType.ErgoSens:
@@ -151,6 +151,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.PeripheralManager
                     return new RfidReaderPeripheral(entity, this._deviceFactory);
                 case (int)PeripheralType.Pump:
                     return new PumpPeripheral(entity, this._deviceFactory);
+                case (int)PeripheralType.SampleChanger:
+                    return new SampleChangerPeripheral(entity, this._deviceFactory);
                 default:
                     // Unknown types throw instead of returning null, so callers loading stored
                     // settings must expect an exception for unsupported types.
