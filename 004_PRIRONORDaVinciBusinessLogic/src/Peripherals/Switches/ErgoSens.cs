@@ -105,11 +105,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Switches
                 var inputDevice = InputDevice;
                 if (inputDevice != null)
                 {
-                    inputDevice.Stop();
-                    // Cleared before Dispose, so if Dispose throws, the property is already null
-                    // and a later reconnect creates a fresh device.
-                    InputDevice = null;
-                    inputDevice.Dispose();
+                    try
+                    {
+                        inputDevice.Stop();
+                    }
+                    finally
+                    {
+                        // Cleared before Dispose, so if Stop or Dispose throws, the property is already null
+                        // and a later reconnect creates a fresh device.
+                        InputDevice = null;
+                        inputDevice.Dispose();
+                    }
                 }
             }
             catch (IOException ex)
