@@ -1046,7 +1046,7 @@ namespace PRIRONOR.DaVinci.Database
                 {
                     while (reader.Read())
                     {
-                        userNames.Add((string)reader["UserName"]);
+                        userNames.Add(reader["UserName"] as string);
                     }
 
                 }

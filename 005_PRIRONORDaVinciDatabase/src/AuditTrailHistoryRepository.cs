@@ -550,7 +550,7 @@ namespace PRIRONOR.DaVinci.Database
 				{
 					while (reader.Read())
 					{
-						list.Add((string)reader["UserName"]);
+						list.Add(reader["UserName"] as string);
 					}
 				}
 			}
