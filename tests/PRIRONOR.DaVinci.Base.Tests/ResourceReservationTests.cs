@@ -32,6 +32,26 @@ namespace PRIRONOR.DaVinci.Base.Tests
         }
     }
 
+    /// <summary>
+    /// A reserver whose resource does not answer in time.
+    /// </summary>
+    internal class TimingOutReserver : IReserver
+    {
+        public void Release()
+        {
+        }
+
+        public void Reserve(int timeout, PRIRONOR.DaVinci.Base.Threading.AsyncCallback onReserved)
+        {
+            AsyncResult.NotifyFaulted(onReserved, new TimeoutException("no answer"));
+        }
+
+        public string ResourceName
+        {
+            get { return "door"; }
+        }
+    }
+
     public class ResourceReservationTests : IDisposable
     {
         private readonly SimpleWorker _worker = new SimpleWorker("ReservationTests");
@@ -86,6 +106,27 @@ namespace PRIRONOR.DaVinci.Base.Tests
             Assert.IsType<SpectraOperationFailedException>(result.Exception);
             Guid lifted;
             Assert.True(_manager.TryReserve("lift", out lifted));
+        }
+
+        [Fact]
+        public void GroupReservationFailsAsWholeWhenAReserverFailsWithAnotherException()
+        {
+            var lift = new ReservableResourceReserver<Guid>(new ManagedSubject(_manager, "lift"), "lift");
+            var reserver = new ResourcesReserver(_worker, 100, lift, new TimingOutReserver());
+
+            var done = new ManualResetEvent(false);
+            var status = AsyncResultStatus.Completed;
+            Record.Exception(() => reserver.ReserveResources(r =>
+            {
+                status = r.Status;
+                Record.Exception(() => r.RethrowException());
+                done.Set();
+            }));
+
+            Assert.True(done.WaitOne(5000));
+            Assert.Equal(AsyncResultStatus.Faulted, status);
+            Guid lifted;
+            Assert.True(SpinWait.SpinUntil(() => _manager.TryReserve("lift", out lifted), 5000));
         }
     }
 }

@@ -89,6 +89,40 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             worker.Stop();
         }
 
+        [Fact]
+        public void ADeltaDetectionStartedAgainMeasuresFromItsOwnFirstSample()
+        {
+            var container = new IocContainer();
+            container.RegisterStaticInstance(new Mock<ILoadcellSettings>().Object);
+            ServiceLocator.Initialize(container, "BusinessLogic.Tests");
+            var stream = new Mock<IWeightStreamProvider>();
+            var worker = new SingleThreadedWorker("detect");
+            worker.Start();
+            var handler = new DetectWeightHandler(stream.Object, worker);
+            Func<string, MainWeightUpdateEventArgs> update = value =>
+            {
+                var sample = Sample(WeightStatus.Ok);
+                sample.NetValue.Value = value;
+                return new MainWeightUpdateEventArgs(StreamState.Running, sample, null, null, null);
+            };
+
+            handler.StartDetection(WeightDetectionMode.PositiveDelta, 5m, WeightUnit.Gram, DetectWeightReferenceStream.DisplayWeight, (result, sample) => { });
+            stream.Raise(s => s.MainWeightUpdate += null, update("100"));
+            var canceled = new ManualResetEvent(false);
+            handler.CancelDetection(() => canceled.Set());
+            Assert.True(canceled.WaitOne(3000));
+
+            var results = new List<DetectWeightResult>();
+            handler.StartDetection(WeightDetectionMode.PositiveDelta, 5m, WeightUnit.Gram, DetectWeightReferenceStream.DisplayWeight, (result, sample) => results.Add(result));
+            stream.Raise(s => s.MainWeightUpdate += null, update("106"));
+            var processed = new ManualResetEvent(false);
+            worker.DoTask(() => processed.Set());
+            Assert.True(processed.WaitOne(3000));
+
+            Assert.Empty(results);
+            worker.Stop();
+        }
+
         [Theory]
         [InlineData(WeightStatus.Overload, "+")]
         [InlineData(WeightStatus.TypeUnder, "-")]

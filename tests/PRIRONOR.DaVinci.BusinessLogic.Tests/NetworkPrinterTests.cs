@@ -88,6 +88,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             Assert.Equal(OutputResult.PrinterOffline, result);
         }
 
+        [Fact]
+        public void GenericNetworkPrinterCanBeCreated()
+        {
+            using (var printer = (Printer)Printer.CreateNetworkDevice("127.0.0.1", ((IPEndPoint)_listener.LocalEndpoint).Port, PrinterModel.Generic))
+            {
+                Assert.Equal(PrinterCategory.OfficePrinter, printer.Category);
+            }
+        }
+
         public void Dispose()
         {
             _listener.Stop();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -37,6 +38,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
         private readonly DaVinciDatabase _database;
         private readonly RoutineTestService _service;
         private readonly IIndividualTestWeight _testWeight;
+        private readonly TestWeightService _testWeights;
 
         public RoutineTestTests()
         {
@@ -65,6 +67,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             var testWeights = new TestWeightService(_balance.Worker,
                 new TestWeightFactory(permissions.Object, transactions, clock.Object, _database.QualityManagementDal), transactions, _database.QualityManagementDal);
             container.RegisterStaticInstance<ITestWeightService>(testWeights);
+            _testWeights = testWeights;
 
             var support = new Mock<IRoutineTestExecutionSupport>();
             support.Setup(s => s.PrepareTestExecution(It.IsAny<AsyncCallback<IPrepareCleanupTestExecutionResult>>()))
@@ -165,6 +168,42 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             Weigh(test, 0m);
             Assert.Equal(TestStepError.None, Weigh(test, 5.02m));
             Assert.Equal(RoutineTestResult.PassedWithWarning, Finish(test).Result);
+        }
+
+        [Fact]
+        public void CancellingACompletedTestEndsIt()
+        {
+            var test = MakeTest(1m);
+            Weigh(test, 0m);
+            Weigh(test, 5.02m);
+            Finish(test);
+
+            var result = SimulatedBalance.Await<AsyncResult>(done => _service.StopTest(RoutineTestStopAction.Cancel, r => done(r)));
+            Assert.Null(result.Exception);
+            Assert.Null(_service.ExecutingTest);
+        }
+
+        [Fact]
+        public void OneSaveCanReplaceAnIndividualWeightByACombinedWeightOfTheSameName()
+        {
+            var parts = new[] { 2m, 3m }.Select(grams =>
+            {
+                var part = _testWeights.CreateIndividualTestWeight();
+                part.Name = "TW-" + grams + "g";
+                part.NominalWeight = grams;
+                part.NominalWeightUnit = WeightUnit.Gram;
+                part.WeightClass = WeightClass.F2;
+                return part;
+            }).ToList();
+            var combined = _testWeights.CreateCombinedTestWeight();
+            combined.Name = "TW-5g";
+            combined.WeightClass = WeightClass.F2;
+            combined.UpdateIndividualTestWeights(parts);
+
+            _testWeights.SaveAllChanges(new List<ITestWeight> { parts[0], parts[1], combined });
+
+            Assert.Equal("TW-5g", _testWeights.CombinedTestWeights.Single().Name);
+            Assert.Equal(new[] { "TW-2g", "TW-3g" }, _testWeights.IndividualTestWeights.Select(w => w.Name).OrderBy(n => n));
         }
 
         public void Dispose()

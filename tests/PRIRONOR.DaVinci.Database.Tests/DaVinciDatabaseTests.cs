@@ -146,6 +146,21 @@ namespace PRIRONOR.DaVinci.Database.Tests
         }
 
         [Fact]
+        public void RoutineTestHistoryUserNamesAreListedWhenOneRowHasNoUserName()
+        {
+            using (DaVinciDatabase database = Open())
+            {
+                database.QualityManagementDal.RoutineTestHistoryRepository.Save(new RoutineTestHistory { UserName = "Operator" });
+                database.QualityManagementDal.RoutineTestHistoryRepository.Save(new RoutineTestHistory());
+
+                var userNames = database.QualityManagementDal.RoutineTestHistoryRepository.SelectUserNames();
+
+                Assert.Equal(2, userNames.Count);
+                Assert.Contains("Operator", userNames);
+            }
+        }
+
+        [Fact]
         public void FactoryPurgeEmptiesTheHistoryButKeepsServiceAndSoftwareHistory()
         {
             using (DaVinciDatabase database = Open())
