@@ -63,9 +63,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 		public override bool IsAdjustmentCurrentlyAvailable
 		{
 			get { 
-				// Example: in production with the user flag set, method 1 is allowed and method 2
+				// Example: in user mode with the user flag set, method 1 is allowed and method 2
 				// is not.
-				return (_adjustmentMethodAvailableInUserMode && _availableInOperatingModeUser) || _loadcellSettings.OperatingMode != OperatingMode.Production ;
+				return (_adjustmentMethodAvailableInUserMode && _availableInOperatingModeUser) || _loadcellSettings.OperatingMode != OperatingMode.User ;
 			}
 		}
 	}
