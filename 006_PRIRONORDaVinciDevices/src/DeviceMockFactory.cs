@@ -223,9 +223,9 @@ namespace PRIRONOR.DaVinci.Devices
                 return proxyMock;
             });
 
-            // This door is not added to the proxy map. GetProxyMock returns null for it, and
-            // Dispose does not reach its mock.
             var door = new Door.SuspendedAnalyticalDoor(proxyFactory, callbackFactory, dispatcher, this.timerFactory, this.blockableBusinessWorker, doorInitializationStrategy);
+
+            this.proxies.Add(door, proxyMock);
 
             return door;
         }
