@@ -97,6 +97,15 @@ namespace PRIRONOR.DaVinci.Devices.DigitalIO
                 if (!_isRunning)
                 {
                     _gpioControl.ValueChanged += GpioControlOnValueChanged;
+                    try
+                    {
+                        _gpioControl.InputMask = InputEvent.Status;
+                    }
+                    catch (FtdiException e)
+                    {
+                        LogGpioError("starting", e);
+                    }
+
                     _isRunning = true;
                 }
             }
@@ -126,8 +135,8 @@ namespace PRIRONOR.DaVinci.Devices.DigitalIO
                     {
                         _gpioControl.ValueChanged -= GpioControlOnValueChanged;
                         // Setting the mask to None stops events at the control as well as
-                        // detaching the handler; a later Start only reattaches the handler and
-                        // does not set the mask back to Status.
+                        // detaching the handler; a later Start reattaches the handler and
+                        // sets the mask back to Status.
                         _gpioControl.InputMask = InputEvent.None;
                     }
                     catch (FtdiException e)
