@@ -286,7 +286,7 @@ namespace PRIRONOR.DaVinci.Devices.Door
 
         public int GetOpeningWidth(DoorIdentifier doorIdentifier)
         {
-            CheckIfAvailable(new[] { doorIdentifier });
+            CheckIfSuspended(new[] { doorIdentifier });
             var openingWidth = 0;
             if (AnalyticalDoor.IsAvailable)
             {
