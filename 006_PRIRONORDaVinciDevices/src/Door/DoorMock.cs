@@ -382,9 +382,9 @@ namespace PRIRONOR.DaVinci.Devices.Door
                 // This case serves both directions, because Pull in push-pull mode also uses
                 // OpeningToApert when the door must move down to PushPullOpeningWidth.
                 case Status.OpeningToApert:
-                    // The open obstruction counts only if it lies below the target. Reaching it
-                    // reverses the door into a full close.
-                    if (_openResistanceAt < _targetPosition)
+                    // The open obstruction counts only if it lies between the position and the
+                    // target. Reaching it reverses the door into a full close.
+                    if (_openResistanceAt < _targetPosition && CurrentPosition <= _openResistanceAt)
                     {
                         if (CurrentPosition == _openResistanceAt)
                         {
@@ -398,7 +398,7 @@ namespace PRIRONOR.DaVinci.Devices.Door
 
                         _threadMessageQueue.Add(HandleMoveTimer);
                     }
-                    else if (_closeResistanceAt > _targetPosition)
+                    else if (_closeResistanceAt > _targetPosition && CurrentPosition >= _closeResistanceAt)
                     {
                         if (CurrentPosition == _closeResistanceAt)
                         {
@@ -431,8 +431,8 @@ namespace PRIRONOR.DaVinci.Devices.Door
 
                 case Status.Closing:
                     // Any close obstruction above 0 turns the close into a full open when the door
-                    // reaches it. With such a setting the door never reaches Closed here.
-                    if (_closeResistanceAt > 0)
+                    // reaches it. Starting at or above such an obstruction, the door never reaches Closed here.
+                    if (_closeResistanceAt > 0 && CurrentPosition >= _closeResistanceAt)
                     {
                         if (CurrentPosition == _closeResistanceAt)
                         {
@@ -459,9 +459,9 @@ namespace PRIRONOR.DaVinci.Devices.Door
                     break;
 
                 case Status.OpeningEntirely:
-                    // With an open obstruction below 100, the door reverses to a full close at
-                    // that position instead of reaching Open.
-                    if (_openResistanceAt < 100)
+                    // With an open obstruction below 100 at or above the current position, the door
+                    // reverses to a full close at that position instead of reaching Open.
+                    if (_openResistanceAt < 100 && CurrentPosition <= _openResistanceAt)
                     {
                         if (CurrentPosition == _openResistanceAt)
                         {
