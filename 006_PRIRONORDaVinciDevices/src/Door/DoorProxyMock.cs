@@ -104,7 +104,7 @@ namespace PRIRONOR.DaVinci.Devices.Door
 				}
 				case SerialRpcDevice.DeviceType.ModulusFlapDrive: {
 					// Pusher
-					var doorMock = new DoorMock(Identifier.Radial);
+					var doorMock = new DoorMock(Identifier.Flap);
 					doorMock.PropertyChanged += DoorMockOnPropertyChanged;
 					_doors.Add(Identifier.Flap, doorMock);
 					break;
