@@ -90,10 +90,13 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
         {
             lock (_lock)
             {
-                foreach (var entry in _propertyIdToDeviceMap.Where(entry => entry.Value == device).ToList())
+                _dynamicPeripherals.Remove(device);
+                if (_propertyIdToDeviceMap != null)
                 {
-                    _propertyIdToDeviceMap.Remove(entry.Key);
-                    _dynamicPeripherals.Remove(entry.Value);
+                    foreach (var entry in _propertyIdToDeviceMap.Where(entry => entry.Value == device).ToList())
+                    {
+                        _propertyIdToDeviceMap.Remove(entry.Key);
+                    }
                 }
             }
         }
@@ -249,7 +252,20 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
                 // While inactive, the peripheral is only stored and Activate maps it later.
                 if (_isActivated)
                 {
-                    UpdatePropertyMap(deviceConfiguration);
+                    var mappedIds = new HashSet<ushort>(_propertyIdToDeviceMap.Keys);
+                    try
+                    {
+                        UpdatePropertyMap(deviceConfiguration);
+                    }
+                    catch
+                    {
+                        foreach (ushort id in _propertyIdToDeviceMap.Keys.Where(id => !mappedIds.Contains(id)).ToList())
+                        {
+                            _propertyIdToDeviceMap.Remove(id);
+                        }
+                        _dynamicPeripherals.Remove(deviceConfiguration);
+                        throw;
+                    }
                 }
             }
         }
