@@ -124,9 +124,9 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
                 if(requestExecutor.IsRequestOngoing)
                 {
                     // The queue is shared by all device indexes, so only the first pending item
-                    // across all devices triggers a cancel; later items rely on that cancel
+                    // for this device triggers a cancel; later items for it rely on that cancel
                     // already being under way.
-                    if(_moveToAbsolutePositionQueue.Count == 0)
+                    if(!_moveToAbsolutePositionQueue.Any(item => item.DeviceIndex == deviceIndex))
                     {
                         requestExecutor.Cancel(CancelTimeout);
                     }
@@ -145,7 +145,12 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
                     {
                         // The caller's callback runs first and outside the lock, so it may start
                         // new moves without deadlocking on this continuation.
+                        try
+                        {
                         asyncCallback(result);
+                        }
+                        finally
+                        {
                         List<MoveToAbsolutePositionQueueItem> queueItems;
                         lock (_lock)
                         {
@@ -182,6 +187,7 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
                                 AsyncResult<MoveToAbsolutePositionResult>.NotifyCanceled(item.MoveCallback);
                             }
                         }
+                        }
                     }, MoveToAbsolutePositionTimeout);
                 }
             }
@@ -202,9 +208,9 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
                 var requestExecutor = GetRequestExecutor(deviceIndex);
                 if ((requestExecutor.IsRequestOngoing))
                 {
-                    // Same rule as for moves: only the first queued item across all devices issues
+                    // Same rule as for moves: only the first queued item for this device issues
                     // the cancel call.
-                    if(_moveToAbsolutePositionQueue.Count == 0)
+                    if(!_moveToAbsolutePositionQueue.Any(item => item.DeviceIndex == deviceIndex))
                         requestExecutor.Cancel(CancelTimeout);
                     _moveToAbsolutePositionQueue.Add(new MoveToAbsolutePositionQueueItem(deviceIndex, asyncCallback));
                 }
