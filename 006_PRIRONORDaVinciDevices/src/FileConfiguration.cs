@@ -41,7 +41,7 @@ namespace PRIRONOR.DaVinci.Devices
 
             // A fresh dictionary replaces the old one, so a second read drops settings that are no
             // longer in the file.
-            _configSettings = new Dictionary<string, string>();
+            var configSettings = new Dictionary<string, string>();
             XDocument xDoc = XDocument.Load(_configurationFilePath);
 
             var configFileAppSettings = xDoc.Elements().FirstOrDefault();
@@ -55,10 +55,12 @@ namespace PRIRONOR.DaVinci.Devices
                     {
                         // Add throws on a repeated element name, so a file with two elements of
                         // the same name fails to load.
-                        _configSettings.Add(appSetting.Name.LocalName, appSetting.Value);
+                        configSettings.Add(appSetting.Name.LocalName, appSetting.Value);
                     }
                 }
             }
+
+            _configSettings = configSettings;
         }
 
         public override string GetProperty(string propertyName, string defaultValue)
