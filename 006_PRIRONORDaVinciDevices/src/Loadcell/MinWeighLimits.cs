@@ -17,12 +17,13 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell
         /// <summary>
         /// Both arrays need at least three elements, and element i of each forms pair i. The
         /// converter is checked only after the weights have been assigned.
+        /// A pair whose minimum weight is 0 is empty and stays null; a tare of 0 is a real tare.
         /// </summary>
         internal MinWeighLimits(float[] tareWeights, float[] minWeights, WeightUnit definitionUnit, IWeightUnitConverter weightUnitConverter)
         {
-            TareWeight1 = CreateWeightIfNotZero(tareWeights[0], definitionUnit);
-            TareWeight2 = CreateWeightIfNotZero(tareWeights[1], definitionUnit);
-            TareWeight3 = CreateWeightIfNotZero(tareWeights[2], definitionUnit);
+            TareWeight1 = minWeights[0] != 0 ? Weight.Create((decimal)tareWeights[0], definitionUnit) : null;
+            TareWeight2 = minWeights[1] != 0 ? Weight.Create((decimal)tareWeights[1], definitionUnit) : null;
+            TareWeight3 = minWeights[2] != 0 ? Weight.Create((decimal)tareWeights[2], definitionUnit) : null;
 
             SmallestNetWeight1 = CreateWeightIfNotZero(minWeights[0], definitionUnit);
             SmallestNetWeight2 = CreateWeightIfNotZero(minWeights[1], definitionUnit);
@@ -34,7 +35,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell
 
         private static Weight CreateWeightIfNotZero(float value, WeightUnit unit)
         {
-            return Weight.Create((decimal)value, unit);
+            return value != 0 ? Weight.Create((decimal)value, unit) : null;
         }
 
         /// <summary>
