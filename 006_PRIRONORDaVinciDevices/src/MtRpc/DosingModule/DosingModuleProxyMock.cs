@@ -600,7 +600,7 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.DosingModule
             lock (_lock)
             {
                 // The field is not cleared after Dispose.
-                _purgeTimer.Dispose();
+                _purgeTimer?.Dispose();
             }
 
             var server = CallbackServer;
