@@ -106,6 +106,11 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.RfidReader
             // file longer when it runs past the end.
             newContent.AddRange(currentContent.Skip(newContent.Count).ToList());
 
+            while (newContent.Count % 4 != 0)
+            {
+                newContent.Add(0);
+            }
+
             using (var bin = FileSystem.File.Create(_tagFile))
             using (var writer = new StreamWriter(bin, Encoding.ASCII))
             {
