@@ -174,7 +174,8 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.RfidReader
                     if (null != callbackServer)
                     {
                         // Callbacks run on the business worker, never on the caller's thread.
-                        _businessWorker.DoTask(() => callbackServer.OnTagInfo(new RpcRequestHeader(this.TargetNodeId), _connectedTags[driverNumber].Info));
+                        var tagInfo = _connectedTags[driverNumber].Info;
+                        _businessWorker.DoTask(() => callbackServer.OnTagInfo(new RpcRequestHeader(this.TargetNodeId), tagInfo));
                     }
                 }
             }
@@ -204,7 +205,8 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.RfidReader
 
                     if (null != callbackServer)
                     {
-                        _businessWorker.DoTask(() => callbackServer.OnTagInfo(new RpcRequestHeader(this.TargetNodeId), _connectedTags[driverNumber].Info));
+                        var tagInfo = _connectedTags[driverNumber].Info;
+                        _businessWorker.DoTask(() => callbackServer.OnTagInfo(new RpcRequestHeader(this.TargetNodeId), tagInfo));
                     }
                 }
             }
