@@ -146,7 +146,7 @@ namespace PRIRONOR.DaVinci.Devices.Utilities
                 var hashCode = base.GetHashCode();
                 hashCode = (hashCode * 397) ^ (int)this.Unit;
 
-                if (this.CustomUnit != null)
+                if (this.Unit == WeightUnit.Custom1 && this.CustomUnit != null)
                 {
                     hashCode = (hashCode * 397) ^ (this.CustomUnit != null ? this.CustomUnit.GetHashCode() : 0);
                 }
