@@ -343,8 +343,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             get
             {
-                // The as-left message has no NotPerformed branch, so a NotPerformed outcome here
-                // falls through to the success text.
+                // A NotPerformed outcome reports not performed rather than the success text.
                 if (!IsAsLeftTestEnabled)
                 {
                     return LocalizationHelper.Translate("{InternalAdjustmentAsLeftNotExecutedMessage}");
@@ -353,6 +352,10 @@ namespace PRIRONOR.DaVinci.Gui
                 if (IsAsLeftTestFailed)
                 {
                     return LocalizationHelper.Translate("{InternalAdjustmentAsLeftFailureMessage}");
+                }
+                if (_adjustmentData?.AsLeftResult == AdjustmentOutcome.NotPerformed)
+                {
+                    return LocalizationHelper.Translate("{GlobalAdjustmentOutcomeNotPerformed}");
                 }
                 return IsAsLeftTestPassedWithWarning
                     ? LocalizationHelper.Translate("{InternalAdjustmentAsLeftWarningMessage}")
@@ -551,13 +554,18 @@ namespace PRIRONOR.DaVinci.Gui
             }
 
             // Test weights are looked up and rebuilt only when the data names a test weight id;
-            // otherwise the existing weight list is left as it is.
+            // otherwise the weight list is cleared.
             if (_adjustmentData?.TestWeightId != null)
             {
                 // The weight is fetched from history by id, which resolves the weight recorded
                 // with this adjustment through the service locator at the time of the update.
                 _testWeight = ServiceLocator.Default.GetInstance<ITestWeightService>().GetTestWeightFromHistory(_adjustmentData.TestWeightId.Value);
                 InitTestWeights(isCombinedWeightIdVisible);
+            }
+            else
+            {
+                _testWeight = null;
+                WeightDataViewModels.Clear(true);
             }
 
             // A null property name raises one change notification that covers every bound
