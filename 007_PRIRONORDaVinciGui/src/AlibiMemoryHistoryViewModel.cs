@@ -60,6 +60,7 @@ namespace PRIRONOR.DaVinci.Gui
         private Guid? _exportSavingProgressPopup;
         private IFileGuiService _fileGuiService;
         private readonly IFileSystem _fileSystem;
+        private NetworkConnection _exportConnection;
 
         #endregion
 
@@ -573,12 +574,11 @@ namespace PRIRONOR.DaVinci.Gui
 
             if (fileServiceType == FileServiceType.MeConnect)
             {
-                // For the network share the connection is held open only for the export call and
-                // closed once it returns.
-                using (new NetworkConnection(SystemSettings.Communication.GetNetShareName, credential))
-                {
-                    ExecuteExport(directory);
-                }
+                // For the network share the connection is held open until the export has ended
+                // and is closed in EndAlibiMemoryExport.
+                CloseExportConnection();
+                _exportConnection = new NetworkConnection(SystemSettings.Communication.GetNetShareName, credential);
+                ExecuteExport(directory);
             }
             else
             {
@@ -688,6 +688,16 @@ namespace PRIRONOR.DaVinci.Gui
                     new[] { Workaction.Close },
                     LocalizationHelper.Translate("{ExportAlibiFileFailedPopupMessage}"),
                     null);
+            }
+            CloseExportConnection();
+        }
+
+        private void CloseExportConnection()
+        {
+            if (_exportConnection != null)
+            {
+                _exportConnection.Dispose();
+                _exportConnection = null;
             }
         }
 
