@@ -341,6 +341,7 @@ namespace PRIRONOR.DaVinci.Gui
 			// service transition period, we are done.
 			if (_serviceTransitionHandlers.Count == 0)
 			{
+				finishedCallback();
 				return;
 			}
 
