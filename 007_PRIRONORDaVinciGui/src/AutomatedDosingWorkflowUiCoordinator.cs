@@ -350,14 +350,23 @@ namespace PRIRONOR.DaVinci.Gui
 					// Assigned after the handlers and the visualizer are set up, so checks on the
 					// workflow field imply a visualizer exists.
 					_workflow = workflow;
-
-					UpdateTaskViewModel();
 				}
+
+				UpdateTaskViewModel();
 			}
 		}
 
 	    private void OnSubstanceProcessorRoundFailed(object sender, DataEventArgs<SubstanceProcessorRoundFailure> eventArgs)
 	    {
+			if (_disposed)
+				return;
+
+			if (!_guiWorker.CheckAccess())
+			{
+				_guiWorker.DoTask(() => OnSubstanceProcessorRoundFailed(sender, eventArgs));
+				return;
+			}
+
 	        // Failures arriving with no visualizer, such as after release, are dropped.
 	        if (_dosingProcessStateVisualizer == null)
 	            return;
