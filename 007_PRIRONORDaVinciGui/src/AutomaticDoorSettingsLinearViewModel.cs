@@ -84,8 +84,8 @@ namespace PRIRONOR.DaVinci.Gui
             // are derived from it.
             InitializeImmutableProperties();
             UpdateViewModelFromModel();
-            // Needed once here because UpdateViewModelFromModel assigns _doorMode directly and so
-            // bypasses the DoorMode setter that normally refreshes these flags.
+            // UpdateViewModelFromModel already refreshes these flags; repeating it here is
+            // harmless.
             UpdateAreDoorAutomationApertureAndOrActionsAvailable();
 
             DoorModeCommand = new RelayCommand(HandleDoorModeCommand);
@@ -320,6 +320,7 @@ namespace PRIRONOR.DaVinci.Gui
             _smartSensRightAction = ToBool(_settings.SmartSensRightAction);
             _devicesAction = ToBool(_settings.DevicesAction);
             _tareZeroResultAction = ToBool(_settings.TareZeroResultAction);
+            UpdateAreDoorAutomationApertureAndOrActionsAvailable();
 
             // Fields were set directly to avoid one OnSettingChanged per value; a single
             // notification with a null name tells bindings that every property may have changed.
