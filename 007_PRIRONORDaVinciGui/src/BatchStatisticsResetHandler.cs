@@ -38,10 +38,10 @@ namespace PRIRONOR.DaVinci.Gui
             // The validator returns true when it has already warned the user, so the result is
             // negated: the confirmation dialog only opens when no task results are pending.
             var validationSuccess = !_validator.CheckAndInformUserIfTaskHasToBeCompleted(identifier, methodGroup);
-            if (validationSuccess)
+            if (validationSuccess && methodGroup.HasValue)
             {
-                // Reached only when the validator returned false; with a null methodGroup it also
-                // returns false, and .Value would then throw InvalidOperationException.
+                // Reached only when the validator returned false and a method group is given;
+                // without a method group there is no statistic to reset.
                 ResetBatchStastistics(identifier, methodGroup.Value, batchName);
             }
         }
