@@ -117,14 +117,17 @@ namespace PRIRONOR.DaVinci.Gui
                 return;
             }
 
-            // These changes only raise notifications and do not call UpdateProperties, so
-            // Description and LinkedToleranceProfiles keep their last computed values.
+            // These changes call UpdateProperties, so Description and LinkedToleranceProfiles
+            // are recomputed.
             switch ( e.PropertyName )
             {
                 case "CertificateId":
                 case "CalibrationDate":
                 case "NextCalibration":
-                    OnPropertyChanged( null );
+                    if ( !_disposed )
+                    {
+                        UpdateProperties();
+                    }
                     break;
             }
         }
