@@ -50,7 +50,7 @@ namespace PRIRONOR.DaVinci.Gui
                     ShowCapturedWeightInstabilityErrorMessage();
                 }
             }
-            else
+            else if (resultState != ResultState.Ok)
             {
                 ShowCapturedWeightErrorMessage();
             }
