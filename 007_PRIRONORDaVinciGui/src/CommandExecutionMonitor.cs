@@ -54,8 +54,7 @@ namespace PRIRONOR.DaVinci.Gui
             #region Tare
 
             // Guid.Empty marks "not suspended". Resume only when tare and auto zero/tare are both
-            // allowed, and suspend only when both are disallowed. If just one of them is allowed,
-            // the current state stays as it is.
+            // allowed, and suspend when either of them is disallowed.
             if (_commandExecutionStrategy.IsTareAllowed &&
                 _commandExecutionStrategy.IsAutoZeroTareAllowed &&
                 _tareTriggerSuspendId != Guid.Empty)
@@ -65,8 +64,8 @@ namespace PRIRONOR.DaVinci.Gui
                 // suspension outstanding per trigger.
                 _tareTriggerSuspendId = Guid.Empty;
             }
-            else if (!_commandExecutionStrategy.IsTareAllowed &&
-                     !_commandExecutionStrategy.IsAutoZeroTareAllowed &&
+            else if ((!_commandExecutionStrategy.IsTareAllowed ||
+                      !_commandExecutionStrategy.IsAutoZeroTareAllowed) &&
                      _tareTriggerSuspendId == Guid.Empty)
             {
                 // The returned ID is the only handle that ResumeAutomaticTare gets back.
@@ -85,8 +84,8 @@ namespace PRIRONOR.DaVinci.Gui
                 _automaticWeighingService.ResumeAutomaticZero(_zeroTriggerSuspendId);
                 _zeroTriggerSuspendId = Guid.Empty;
             }
-            else if (!_commandExecutionStrategy.IsZeroAllowed &&
-                     !_commandExecutionStrategy.IsAutoZeroTareAllowed &&
+            else if ((!_commandExecutionStrategy.IsZeroAllowed ||
+                      !_commandExecutionStrategy.IsAutoZeroTareAllowed) &&
                      _zeroTriggerSuspendId == Guid.Empty)
             {
                 _zeroTriggerSuspendId = _automaticWeighingService.SuspendAutomaticZero();
