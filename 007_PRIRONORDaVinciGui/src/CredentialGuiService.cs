@@ -75,7 +75,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 CheckUiThread();
 
-                return ContextKeys.PopupCredential.EndsWith(_navigationRoot.GetActiveContextKey(ScopeKeys.Dialog), StringComparison.Ordinal);
+                return ContextKeys.PopupCredential.Equals(_navigationRoot.GetActiveContextKey(ScopeKeys.Dialog));
             }
         }
 
