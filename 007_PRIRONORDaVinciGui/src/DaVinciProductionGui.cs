@@ -187,7 +187,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void UnregisterAndDispose<T>(params string[] keys)
         {
-            if (!_iocContainer.ContainsRegistration<T>())
+            if (!_iocContainer.ContainsRegistration<T>() && !keys.Any(k => _iocContainer.ContainsRegistration<T>(k)))
             {
                 return;
             }
