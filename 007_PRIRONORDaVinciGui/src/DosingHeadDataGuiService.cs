@@ -175,6 +175,8 @@ namespace PRIRONOR.DaVinci.Gui
       }
 
       // ServiceLock is held while the label setup is read and the job is started.
+      try
+      {
       using (new LockScope(ServiceLock.Instance))
       {
         ILabelConfiguration<DosingHeadLabelFieldId> labelConfiguration = this._dosingHeadConfigurationService.ReadHeadPrintLabelConfiguration();
@@ -198,6 +200,12 @@ namespace PRIRONOR.DaVinci.Gui
         // The completion callback is the only place a started job disables progress processing. It
         // also hides the dialog.
         this.ProcessPrintJob(PrinterCategory.Label, printJobFactory, new ProgressConfiguration(1, 0, false), result => this.DisableOutputProgressProcessing(), PrinterCategory.Label);
+      }
+      }
+      catch
+      {
+        this.DisableOutputProgressProcessing();
+        throw;
       }
     }
 
