@@ -39,6 +39,7 @@ namespace PRIRONOR.DaVinci.Gui
             private set
             {
                 SetPropertyValue(ref _isLocked, value, "IsLocked");
+                OnPropertyChanged("CanDelete");
             }
         }
 
@@ -52,7 +53,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 SetPropertyValue(ref _isSelected, value, "IsSelected");
                 // CanDelete depends on IsSelected, so bindings must be told of it too; IsLocked
-                // changes raise no CanDelete notice.
+                // changes raise their own CanDelete notice.
                 OnPropertyChanged("CanDelete");
             }
         }
