@@ -253,8 +253,9 @@ namespace PRIRONOR.DaVinci.Gui
                                 loopbackTest.OnTransferRateChanged -= ProductionBlOnOnUsbTransferSpeedChanged;
 
                                 // The shown rate goes back to zero when the test stops, so an old
-                                // value is never left on screen.
-                                UsbTransferRate = "0.00";
+                                // value is never left on screen; a disposed view model shows nothing.
+                                if (!_disposed)
+                                    UsbTransferRate = "0.00";
                                 loopbackTest.StopTest();
                             });
                         }
@@ -680,6 +681,11 @@ namespace PRIRONOR.DaVinci.Gui
                 // Must run before _disposed is set, because OnLeaveContext throws once _disposed
                 // is true.
                 OnLeaveContext(null);
+
+                // Stop running tests so their handlers are detached from the shared test services.
+                UsbLoopbackIsRunning = false;
+                EthernetLoopbackIsRunning = false;
+                SdReadWriteIsRunning = false;
                 
                 // release owned objects
                 if (WeighingViewModel != null)
