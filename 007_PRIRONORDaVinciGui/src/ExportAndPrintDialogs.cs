@@ -512,6 +512,8 @@ namespace PRIRONOR.DaVinci.Gui
             Workaction result = null;
             Dispatcher.BeginInvoke(() =>
             {
+                try
+                {
                 string progressTitle = DialogInfo.GetProgressTitle(state);
                 string progressIcon = DialogInfo.GetProgressIcon(state);
                 string title = LocalizationHelper.Translate(GetResourceKey("ErrorMultipleUsbDevicesErrorTitle", state));
@@ -540,6 +542,11 @@ namespace PRIRONOR.DaVinci.Gui
                     // with the stored answer.
                     _errorWaitHandle.Set();
                 }, _requiredDiskSpace, false, false);
+                }
+                catch (ObjectDisposedException e)
+                {
+                    Log.Warn("HandleUsbDeviceSelection dialog on disposed object.", e);
+                }
             });
 
             try
