@@ -238,9 +238,9 @@ namespace PRIRONOR.DaVinci.Gui
             bool hasPreviousStep,
             bool hasNextStep)
         {
-            // The guards run in this order: disposed, context not entered, then wrong thread. A
-            // dispatcher is only present between OnEnterContext and ReleaseResources, so calling
-            // this before the context is entered fails instead of showing the view.
+            // The guards run in this order: disposed, then wrong thread. When the context has not
+            // been entered yet or has already been released, the UI dispatcher is captured here
+            // before the thread check, so the view can be shown again.
             if (_disposed)
             {
                 throw new ObjectDisposedException(GetType().Name);
@@ -248,7 +248,7 @@ namespace PRIRONOR.DaVinci.Gui
 
             if (_dispatcher == null)
             {
-                throw new InvalidOperationException("Context must be active before calling ShowMessageBox");
+                _dispatcher = Application.Current.Dispatcher;
             }
 
             if (!_dispatcher.CheckAccess())
