@@ -346,11 +346,17 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // The device event can arrive off the UI thread; it is re-posted because UsbSources is
             // bound to the view.
-            if (!_dispatcher.CheckAccess())
+            var dispatcher = _dispatcher;
+            if (dispatcher == null || UsbSources == null)
+            {
+                return;
+            }
+
+            if (!dispatcher.CheckAccess())
             {
                 var tempSender = sender;
                 var tempArgs = args;
-                _dispatcher.BeginInvoke(new Action(() => OnUsbDeviceChanged(tempSender, tempArgs)));
+                dispatcher.BeginInvoke(new Action(() => OnUsbDeviceChanged(tempSender, tempArgs)));
                 return;
             }
 
