@@ -41,9 +41,16 @@ namespace PRIRONOR.DaVinci.Gui
             ProductSoftwareInfo softwareInfo = package.Info;
             this.Id = softwareInfo.Id;
             this.SoftwareVersion = softwareInfo.Version;
-            // Throws if the version string does not parse as a Version, for example "1" or "abc",
-            // and the package list then fails to build.
-            this.SoftwareVersionNumber = new Version(this.SoftwareVersion);
+            // If the version string does not parse as a Version, for example "1" or "abc",
+            // the version number stays null.
+            try
+            {
+                this.SoftwareVersionNumber = new Version(this.SoftwareVersion);
+            }
+            catch (Exception)
+            {
+                this.SoftwareVersionNumber = null;
+            }
 
             // Compares this package against the installed software from the service locator to
             // decide whether it would upgrade or downgrade it.
