@@ -828,7 +828,7 @@ namespace PRIRONOR.DaVinci.Gui
             // Both success and cancel count a device as done for the progress arithmetic.
             if (e.Status == SoftwareDownloadProgressStatus.Succeeded || e.Status == SoftwareDownloadProgressStatus.Canceled)
             {
-                if (DeviceTypes.IsDlc(e.DeviceType))
+                if (!DeviceTypes.IsDlc(e.DeviceType))
                 {
                     _updatedInternalDevices.Add(e.DeviceType);
                 }
