@@ -284,6 +284,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CaptureWeight
             _weighingService.DisplayUnit = _previousDisplayUnit;
             if (_previousCustomUnitDefinition != null)
                 _loadcellSettings.SetCustomUnit(CustomUnit1, _previousCustomUnitDefinition);
+            _previousCustomUnitDefinition = null;
         }
 
         public void Dispose()
