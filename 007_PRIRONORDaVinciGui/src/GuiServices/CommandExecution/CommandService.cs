@@ -63,6 +63,10 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution {
                     _standaloneDelegate = new CommandServiceStandalone();
                     _standaloneDelegate.Start();
                 }
+                if (_isLabXState && _labXDelegate == null) {
+                    _labXDelegate = new CommandServiceLabX();
+                    _labXDelegate.Start();
+                }
                
 
                 _isStarted = true;
