@@ -245,8 +245,8 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
                     this.OnHandleDoor(key, source);
                     break;
                 case Key.AltDoor:
-                    // AltDoor acts as the weighing chamber door. It is permitted by
-                    // IsExecutionEnabled's default case, not by IsDoorAllowed.
+                    // AltDoor acts as the weighing chamber door. Like the other door keys, it is
+                    // permitted by IsDoorAllowed.
                     this.OnHandleDoor(Key.WeighingChamberDoor, source);
                     break;
                 case Key.AddResult:
@@ -311,6 +311,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
                 case Key.DoorLeft:
                 case Key.DoorRight:
                 case Key.WeighingChamberDoor:
+                case Key.AltDoor:
                     return CommandExecutionStrategy.IsDoorAllowed;
                 case Key.TopFlyIn:
                     return CommandExecutionStrategy.IsTopFlyInAllowed;
@@ -318,7 +319,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.CommandExecution
                     return CommandExecutionStrategy.IsRightFlyInAllowed;
                 case Key.LeftFlyIn:
                     return CommandExecutionStrategy.IsLeftFlyInAllowed;
-                // Keys without a strategy check, for example AddResult and AltDoor, are always
+                // Keys without a strategy check, for example AddResult, are always
                 // allowed once the key mode permits them.
                 default:
                     return true;
