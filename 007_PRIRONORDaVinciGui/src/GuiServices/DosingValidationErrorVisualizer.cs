@@ -78,7 +78,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
         
             // _timer is never reset to null, so every call after the first runs the cleanup. The
             // cleanup hides any notice still shown and invokes the end callback stored by the
-            // previous call.
+            // previous call if it has not run yet.
             if (_timer != null)
             {
                 CleanupExistingVisualization();
@@ -100,9 +100,8 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                 // kind read as "<text> (3)". Adhoc mode passes null and gets no suffix. Only the
                 // kinds that append counterSuffix in CreateErrorMessage show the count.
                 int? errorCount = IsAdhoc ? (int?)null : validationErrors.Count;
-                // The close handler captures the endCallback parameter, not the field, and hides
-                // the notice itself. It does not stop the timer.
-                _statusBarId = _statusBarService.ShowStatus(StatusBarMode.Information, CreateErrorMessage(validationErrors[0], errorCount), _localization.Translate("{GlobalWorkactionClose}"), () => { HideStatusBar(); if (endCallback != null) endCallback(); });
+                // The close handler runs the same cleanup as the timer, which also stops the timer.
+                _statusBarId = _statusBarService.ShowStatus(StatusBarMode.Information, CreateErrorMessage(validationErrors[0], errorCount), _localization.Translate("{GlobalWorkactionClose}"), () => CleanupExistingVisualization());
             }
             else
             {
@@ -131,11 +130,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
                 _statusBarId = _statusBarService.ShowStatusWithMessageBox(StatusBarMode.Information,
                     _localization.Translate("{GlobalStatusBarMessageInvalidData}"),
                     _localization.Translate("{GlobalStatusBarButtonTextCancel}"),
-                    () =>
-                    {
-                        HideStatusBar();
-                        if (endCallback != null) endCallback();
-                    },
+                    () => CleanupExistingVisualization(),
                     _localization.Translate("{GlobalStatusBarButtonTextInfo}"),
                     new MessageBoxDefinition("Invalid data", MessageBoxIcon.Warning, messageElements, null, new List<Workaction> { Workaction.Close }, wa => { }));
             }
@@ -154,7 +149,9 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
             // Stops the timer before hiding, so it cannot fire again for this notice.
             _timer.Change(Timeout.Infinite, Timeout.Infinite);
             HideStatusBar();
-            if (_endCallback != null) _endCallback();
+            var endCallback = _endCallback;
+            _endCallback = null;
+            if (endCallback != null) endCallback();
         }
 
         private void HideStatusBar()
