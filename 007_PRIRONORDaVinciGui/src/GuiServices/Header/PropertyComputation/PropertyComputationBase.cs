@@ -235,7 +235,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Header.PropertyComputation
 
             _registeredToSystemMessageServiceEvents = true;
             _systemMessageService.PropertyChanged += OnSystemMessageServicePropertyChanged;
-            foreach (var systemMessage in _systemMessageService.SystemMessages)
+            foreach (var systemMessage in _systemMessages)
             {
                 systemMessage.PropertyChanged += OnSystemMessagePropertyChanged;
             }
@@ -263,7 +263,7 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Header.PropertyComputation
             // The flag is cleared first; a second unregister call returns immediately.
             _registeredToSystemMessageServiceEvents = false;
             _systemMessageService.PropertyChanged -= OnSystemMessageServicePropertyChanged;
-            foreach (var systemMessage in _systemMessageService.SystemMessages)
+            foreach (var systemMessage in _systemMessages)
             {
                 systemMessage.PropertyChanged -= OnSystemMessagePropertyChanged;
             }
