@@ -1285,14 +1285,14 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Service
 
         /// <summary>
         /// The UI state queried below is read on the dispatcher thread, so a request raised from
-        /// another thread is re-posted there. The answer is given by writing
+        /// another thread is run there and waited for. The answer is given by writing
         /// e.ModeChangeApprovalResult.
         /// </summary>
         private void OnModeChangeApprovalRequest(object sender, ModeChangeApprovalEventArgs e)
         {
             if (!_dispatcher.CheckAccess())
             {
-                _dispatcher.BeginInvoke(() => OnModeChangeApprovalRequest(sender, e));
+                _dispatcher.Invoke(() => OnModeChangeApprovalRequest(sender, e));
                 return;
             }
 
