@@ -696,12 +696,14 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices.Weighing
             if (weight != null && weight.GrossValue.Status == WeightStatus.Overload)
             {
                 this._messageBoxGuiService.ShowExtraSmallMessageBox(this._localization.Translate("{GlobalMessageBoxTitleTareCannotStart}"), MessageBoxIcon.Warning, null, new List<Workaction>() { Workaction.Close }, this._localization.Translate("{GlobalMessageBoxMessageTareCannotStartOverload}"));
+                resultCallback(false);
                 return;
             }
 
             if (weight != null && weight.GrossValue.Status == WeightStatus.Underload)
             {
                 this._messageBoxGuiService.ShowExtraSmallMessageBox(this._localization.Translate("{GlobalMessageBoxTitleTareCannotStart}"), MessageBoxIcon.Warning, null, new List<Workaction>() { Workaction.Close }, this._localization.Translate("{GlobalMessageBoxMessageTareCannotStartUnderload}"));
+                resultCallback(false);
                 return;
             }
 
