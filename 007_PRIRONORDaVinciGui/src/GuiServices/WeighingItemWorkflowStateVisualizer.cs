@@ -266,9 +266,8 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
             weighingItemWorkflow.RetryAsync();
           }
         }
-        // Only Cancel skips the specific callback. Every other answer, Retry included, is passed
-        // on to it.
-        if (answer == Workaction.Cancel)
+        // Retry and Cancel skip the specific callback. Every other answer is passed on to it.
+        else if (answer == Workaction.Cancel)
         {
           using (new LockScope(ServiceLock.Instance))
           {
