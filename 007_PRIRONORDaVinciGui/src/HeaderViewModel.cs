@@ -87,7 +87,7 @@ namespace PRIRONOR.DaVinci.Gui
             typeDescriptor.MapProperty<string>("Line2", (vm) => vm.Line2);
             typeDescriptor.MapProperty<bool>("IsTwoLineLayout", (vm) => vm.IsTwoLineLayout);
             typeDescriptor.MapProperty<bool>("IsBalanceInLevel", (vm) => vm.IsBalanceInLevel);
-            typeDescriptor.MapProperty<bool>("IsBalanceInLevel", (vm) => vm.IsBalanceInLevel);
+            typeDescriptor.MapProperty<string>("TaskState", (vm) => vm.TaskState);
             typeDescriptor.MapProperty<int>("SystemMessageCount", (vm) => vm.SystemMessageCount);
             typeDescriptor.MapProperty<string>("SystemMessageVisualState", (vm) => vm.SystemMessageVisualState);
             typeDescriptor.MapProperty<string>("DateTimePositionVisualState", (vm) => vm.DateTimePositionVisualState);
@@ -96,7 +96,7 @@ namespace PRIRONOR.DaVinci.Gui
             typeDescriptor.MapProperty<bool>("IsRightFlyInCollapsed", (vm) => vm.IsRightFlyInCollapsed);
             typeDescriptor.MapProperty<string>("TaskStateIconPath", (vm) => vm.TaskStateIconPath);
             typeDescriptor.MapProperty<bool>("IsTaskStateIconShown", (vm) => vm.IsTaskStateIconShown);
-            typeDescriptor.MapProperty<bool>("IsTaskStateIconShown", (vm) => vm.IsTaskStateIconShown);
+            typeDescriptor.MapProperty<string>("AmPm", (vm) => vm.AmPm);
             // These two calls use the static TypeDescriptor field instead of the typeDescriptor
             // parameter, so they always register on the HeaderViewModel descriptor, whatever T is.
             TypeDescriptor.MapProperty("DateNow", (vm) => vm.DateNow);
@@ -573,7 +573,13 @@ namespace PRIRONOR.DaVinci.Gui
             // runs on the GUI thread.
             if (!_guiWorker.CheckAccess())
             {
-                _guiWorker.DoTask(() => UpdateProperty(propertyName));
+                _guiWorker.DoTask(() =>
+                {
+                    if (_guiWorker != null && _headerGuiService != null)
+                    {
+                        UpdateProperty(propertyName);
+                    }
+                });
                 return;
             }
 
