@@ -40,7 +40,7 @@ namespace PRIRONOR.DaVinci.Gui.Helpers
                         break;
                 }
             }
-            catch (ArgumentException)
+            catch (Exception ex) when (ex is ArgumentException || ex is FormatException || ex is OverflowException)
             {
                 // A version string that cannot be parsed is treated as an upgrade, so the offered
                 // firmware is never blocked as a downgrade.
