@@ -80,7 +80,13 @@ namespace PRIRONOR.DaVinci.Gui
         {
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    var statusLightColor = _statusLight.StatusLightColor; // cache for thread safe enum value
+                    var statusLight = _statusLight;
+                    if (statusLight == null)
+                    {
+                        return;
+                    }
+
+                    var statusLightColor = statusLight.StatusLightColor; // cache for thread safe enum value
                     if (statusLightColor == LightColor.Inactive)
                     {
                         StatusLightColor = "DarkGray";
