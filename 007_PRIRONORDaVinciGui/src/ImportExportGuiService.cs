@@ -835,8 +835,8 @@ namespace PRIRONOR.DaVinci.Gui
             // name and Bluetooth name are applied every time.
             if (!newData.BalanceId.Equals(SystemSettings.Balance.BalanceId))
             {
-                SystemSettings.Balance.BalanceId = newData.BalanceId;
                 var auditParameter = AuditTrailParameterHelper.GenerateAuditTrailParameter(nameof(SystemSettings.Balance.BalanceId), SystemSettings.Balance.BalanceId, newData.BalanceId);
+                SystemSettings.Balance.BalanceId = newData.BalanceId;
                 var auditTrailEntry = new AuditTrailEntry("{SystemSettingsAuditTrailActionBalanceId}", PRIRONOR.DaVinci.BusinessLogic.Utilities.QualityManagement.AuditTrail.ActionType.Parameter, new List<AuditTrailParameter> { auditParameter });
                 this.auditTrailService.AddEntry(auditTrailEntry);
             }
@@ -971,7 +971,7 @@ namespace PRIRONOR.DaVinci.Gui
                         // The required free space is the database file size. The checked
                         // conversion throws OverflowException rather than wrapping if that size is
                         // a negative signed value.
-                        this.fileGuiService.ShowUsbDiskSearch("{ImportExportGuiServiceOptionExport}".Translate(), "save_titlebar_re", this.HandleExportFileAccessCallback, checked((ulong)ServiceLocator.Default.GetInstance<DaVinciDatabase>().FileSizeInBytes), enableBackNavigation: true, isWriting: false);
+                        this.fileGuiService.ShowUsbDiskSearch("{ImportExportGuiServiceOptionExport}".Translate(), "save_titlebar_re", this.HandleExportFileAccessCallback, checked((ulong)ServiceLocator.Default.GetInstance<DaVinciDatabase>().FileSizeInBytes), enableBackNavigation: true, isWriting: true);
                         break;
 
                     case FileServiceType.FileServer:
@@ -1039,7 +1039,7 @@ namespace PRIRONOR.DaVinci.Gui
                 {
                     case FileServiceType.UsbDevice:
                         // Import asks for no free space on the USB disk.
-                        this.fileGuiService.ShowUsbDiskSearch("{ImportExportGuiServiceOptionImport}".Translate(), "save_titlebar_re", this.HandleUsbSelectionCallback, 0, enableBackNavigation: true, isWriting: true);
+                        this.fileGuiService.ShowUsbDiskSearch("{ImportExportGuiServiceOptionImport}".Translate(), "save_titlebar_re", this.HandleUsbSelectionCallback, 0, enableBackNavigation: true, isWriting: false);
                         break;
 
                     case FileServiceType.FileServer:
