@@ -33,8 +33,8 @@ namespace PRIRONOR.DaVinci.Gui
 						: new LabXContainerScreenListButtonViewModel(i);
 				},
 				(vm, btn) => btn as LabXContainerScreenTabButton != null
-					? ViewModelUsesRequestedIcon(vm, ((LabXContainerScreenTabButton)btn).Icon) 
-					: true,
+					? vm is LabXContainerScreenTabButtonViewModel && ViewModelUsesRequestedIcon(vm, ((LabXContainerScreenTabButton)btn).Icon) 
+					: vm is LabXContainerScreenListButtonViewModel,
 				(vm, btn) => vm.Update(btn, inputHandler, null));
 		}
 
