@@ -271,10 +271,11 @@ namespace PRIRONOR.DaVinci.Gui
         {
             if (disposing)
             {
-                // Hiding the editor on dispose clears IsEditorShown. The barcode handler is not
-                // removed here, so the service is only dropped.
+                // Hiding the editor on dispose clears IsEditorShown. The barcode handler is
+                // removed before the service is dropped.
                 HideEditor(false);
 
+                UnregisterBarcodeProcessingIfSupported();
                 _barcodeGuiService = null;
             }
             base.Dispose(disposing);
