@@ -1366,18 +1366,21 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void ShowHistory(string contextKey)
         {
+            // A local copy is taken because ReleaseResources may set the field to null before the
+            // queued callbacks run.
+            var busyIndicatorServiceLocal = _busyIndicatorService;
             _operationControllerGuiService.Cancel(() =>
             {
                 GuiWorker.DoTask(() =>
                 {
                     // The busy indicator is hidden from the navigation completion callback; the id
                     // passed in ties the show and hide together.
-                    _busyIndicatorService.ShowAndApplyInitialDelay(busyIndicatorId =>
+                    busyIndicatorServiceLocal.ShowAndApplyInitialDelay(busyIndicatorId =>
                     {
                         var ticket = new NavigationTicket(TransitionKeys.SlideInLeft, NavigationTriggerStrategy.Immediately);
                         NavigationRoot.NavigateToContext(ScopeKeys.Overlay, contextKey, ticket, () =>
                         {
-                            _busyIndicatorService.Hide(busyIndicatorId);
+                            busyIndicatorServiceLocal.Hide(busyIndicatorId);
                         });
                     });
                 });
