@@ -168,7 +168,7 @@ namespace PRIRONOR.DaVinci.Gui
 
         /// <summary>
         /// Plain auto-property with no change notification, so the view sees it only when other
-        /// notifications make it re-read. ShowMessageBox assigns it right after WorkactionCount,
+        /// notifications make it re-read. ShowMessageBox assigns it right before WorkactionCount,
         /// before the workaction view models.
         /// </summary>
         public Boolean AvoidButtonOverlapping { get; set; }
@@ -338,8 +338,8 @@ namespace PRIRONOR.DaVinci.Gui
             // The count must be set before the slot view models are created; the checks below read
             // it back to decide how many slots to fill. For example, a count of 2 fills slots 1
             // and 2 and leaves slot 3 as it was.
-            WorkactionCount = messageContext.NumberOfWorkactions;
             AvoidButtonOverlapping = messageContext.AvoidButtonOverlapping;
+            WorkactionCount = messageContext.NumberOfWorkactions;
             // Always called, even without a primary action, because the call with a null
             // workaction is what sets IsPrimaryActionAvailable to false.
             PrimaryWorkactionViewModel = CreateWorkactionViewModel(true, messageContext.PrimaryWorkaction, messageContext.ResultCallback, hideCallback);
@@ -399,14 +399,14 @@ namespace PRIRONOR.DaVinci.Gui
             ReleaseViewModels();
 
             //Clear old data
-            _title = null;
-            _content = null;
-            _icon = null;
-            _isPrimaryActionAvailable = false;
-            _isPrimaryActionDestructive = false;
-            _workactionCount = 0;
-            _largeIcon = null;
-            _isBusyMessageBox = false;
+            Title = null;
+            Content = null;
+            Icon = null;
+            IsPrimaryActionAvailable = false;
+            IsPrimaryActionDestructive = false;
+            WorkactionCount = 0;
+            LargeIcon = null;
+            IsBusyMessageBox = false;
         }
 
         /// <summary>
