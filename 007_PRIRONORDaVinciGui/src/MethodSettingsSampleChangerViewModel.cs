@@ -49,10 +49,12 @@ namespace PRIRONOR.DaVinci.Gui
         /// <exception cref="ParameterNullException"><paramref name="sampleChangerSettings"/> is <c>null</c>.</exception>
         public void UpdateSampleChangerConfigurationProviderReference(ISampleChangerSettings sampleChangerSettings)
         {
-            // This swaps the settings source for an existing view model, but it raises no
-            // PropertyChanged, so bound views keep showing the old values until something re-reads
-            // them.
+            // This swaps the settings source for an existing view model and raises
+            // PropertyChanged, so bound views re-read the values from the new source.
             _sampleChangerSettings = ParameterHelper.ThrowIfNull(sampleChangerSettings, nameof(sampleChangerSettings));
+
+            OnPropertyChanged(nameof(IsNumberOfSamplesDefinable));
+            OnPropertyChanged(nameof(NumberOfSamples));
         }
 
         #endregion
