@@ -155,6 +155,7 @@ namespace PRIRONOR.DaVinci.Gui
                     _busyIndicatorService.ShowDuringAction(() =>
                     {
                         _viewModel.OnApplyChanges();
+                        _navigationRoot.LeaveContext(ScopeKeys.Overlay);
                         cancelGuiOperationCallback(true);
                     });
                     return;
@@ -162,6 +163,7 @@ namespace PRIRONOR.DaVinci.Gui
                 if (workaction == Workaction.Discard)
                 {
                     _viewModel.OnDiscardChanges();
+                    _navigationRoot.LeaveContext(ScopeKeys.Overlay);
                     cancelGuiOperationCallback(true);
                     return;
                 }
