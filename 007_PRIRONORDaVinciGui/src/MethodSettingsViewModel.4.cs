@@ -795,6 +795,11 @@ namespace PRIRONOR.DaVinci.Gui
                 using (new LockScope(Lock))
                 {
                     var toleranceProfile = this.ToleranceProfile;
+                    if (toleranceProfile == null)
+                    {
+                        return string.Empty;
+                    }
+
                     var translatedToleranceProfileName = LocalizationHelper.Translate(toleranceProfile.Name);
 
                     // The default profile gets a localized default suffix appended after its
@@ -818,7 +823,7 @@ namespace PRIRONOR.DaVinci.Gui
                     }
 
                     // This returns null when there is no tolerance profile provider, and
-                    // ToleranceProfileName would then fail on toleranceProfile.Name.
+                    // ToleranceProfileName then yields an empty name.
                     return null;
                 }
             }
