@@ -89,12 +89,12 @@ namespace PRIRONOR.DaVinci.Gui
             // constructor, so a property that binds by name must be mapped here or the view cannot
             // read it.
             TypeDescriptor = GetTypeDescriptor<MethodViewModel>();
-            // Only read accessors are mapped, so these three properties are one-way to the view;
-            // IsChecked is not mapped here and relies on the change notification raised in its
-            // setter.
+            // Only read accessors are mapped for these three properties, so they are one-way to the
+            // view; IsChecked is mapped with both accessors so the view can read and write it.
             TypeDescriptor.MapProperty(nameof(MethodName), vm => vm.MethodName);
             TypeDescriptor.MapProperty(nameof(PressedTypeIconPath), vm => vm.PressedTypeIconPath);
             TypeDescriptor.MapProperty(nameof(RegularTypeIconPath), vm => vm.RegularTypeIconPath);
+            TypeDescriptor.MapProperty(nameof(IsChecked), vm => vm.IsChecked, (vm, value) => vm.IsChecked = value);
         }
 
         /// <summary>
