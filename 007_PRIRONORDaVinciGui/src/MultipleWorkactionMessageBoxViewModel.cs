@@ -125,9 +125,9 @@ namespace PRIRONOR.DaVinci.Gui
 
             if (messageBoxMultipleAction.Workactions != null)
             {
-                // Existing view models are reused when the workaction label equals the view
-                // model's text. For a translated label that text differs from the label, so those
-                // entries are created again.
+                // The previous entries are cleared, so every view model is created again with the
+                // callback and state of this message box.
+                _contentViewModels.Clear(true);
                 _contentViewModels.SynchronizeFrom(messageBoxMultipleAction.Workactions, (workaction, vm) => workaction.Label == vm.Text, wa => new WorkactionViewModel(
                     wa.DoLocalize ? LocalizationHelper.Translate(wa.Label) : wa.Label,
                     iconRegular: PathProvider.GetIconPath(wa.IconRegular),
