@@ -342,7 +342,7 @@ namespace PRIRONOR.DaVinci.Gui
             }
 
             this.ShowSelection(LocalizationHelper.Translate("{SystemSettingsPrinterSettingsViewCharacterSet}"), selections.Keys,
-                    ValueTranslator.Translate(_characterSet.Value),
+                    _characterSet.HasValue ? ValueTranslator.Translate(_characterSet.Value) : null,
                 (selected, isInputAccepted) =>
                 {
                     _characterSet = selections[selected];
@@ -361,7 +361,7 @@ namespace PRIRONOR.DaVinci.Gui
                 };
 
             this.ShowSelection(LocalizationHelper.Translate("{SystemSettingsPrinterSettingsViewLineEnd}"), selections.Keys,
-                    ValueTranslator.Translate(_endOfLine.Value),
+                    _endOfLine.HasValue ? ValueTranslator.Translate(_endOfLine.Value) : null,
                 (selected, isInputAccepted) =>
                 {
                     _endOfLine = selections[selected];
