@@ -514,10 +514,9 @@ namespace PRIRONOR.DaVinci.Gui
         case AdjustmentSystemMessageType.Due:
           TitleIcon = PathProvider.GetIconPath("system_warning_re_wa");
           Title = LocalizationHelper.Translate("{PopupAdjustmentNotificationDueTitel}");
-          // ShowPostponementAction still holds the value from the previous update here, because
-          // UpdateActionsVisibility runs after this switch. On the first update it is false, so
-          // the postponed text is chosen.
-          Description = ShowPostponementAction ?
+          // The postponement condition is evaluated here directly, because
+          // UpdateActionsVisibility updates ShowPostponementAction only after this switch.
+          Description = IsAdjustmentStartAllowed && !_adjustmentMonitor.IsPostponed ?
             LocalizationHelper.Translate("{PopupAdjustmentNotificationMessage}", PostponementInMinutes) :
             LocalizationHelper.Translate("{PopupAdjustmentNotificationPostponedMessage}", PostponementInMinutes);
           break;
