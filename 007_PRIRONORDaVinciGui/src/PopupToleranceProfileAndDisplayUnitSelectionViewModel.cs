@@ -93,9 +93,9 @@ namespace PRIRONOR.DaVinci.Gui
             _globalIMethodParameterState = weighingTaskGuiService.EvaluateGlobalMethodParameterState();
 
             var currentWeighingTask = _weighingTaskApplicationFacade.CurrentTask;
-            // Methods that are not Active are put into edit mode, and that edit copy is the one
-            // changed here; an Active method is changed directly.
-            _editingMethod = currentWeighingTask.Method.Status != MethodStatus.Active
+            // Methods that are Active are put into edit mode, and that edit copy is the one
+            // changed here; a method that is not Active is changed directly.
+            _editingMethod = currentWeighingTask.Method.Status == MethodStatus.Active
                              ? weighingMethodService.StartEdit(currentWeighingTask.Method)
                              : currentWeighingTask.Method;
 
@@ -355,8 +355,8 @@ namespace PRIRONOR.DaVinci.Gui
       {
          using (new LockScope(ServiceLock.Instance))
          {
-            // Only a method still in Editing state is cancelled; an Active method that was changed
-            // directly is left alone.
+            // Only a method still in Editing state is cancelled; a method in any other state that
+            // was changed directly is left alone.
             if (_editingMethod != null &&
                _editingMethod.Status == MethodStatus.Editing)
             {
