@@ -100,6 +100,11 @@ namespace PRIRONOR.DaVinci.Gui
         private PowderDosingTest _powderDosingTest;
 
         /// <summary>
+        /// Whether the tracked powder dosing test has been seen as the executing test.
+        /// </summary>
+        private bool _powderDosingTestWasExecuting;
+
+        /// <summary>
         /// Tracks whether the method <see cref="Dispose()"/> was invoked.
         /// </summary>
         /// <remarks>
@@ -180,6 +185,7 @@ namespace PRIRONOR.DaVinci.Gui
                 // Create a job only if there is none queued or active, because
                 // the powder test is exclusive.
                 _powderDosingTest = powderDosingTest;
+                _powderDosingTestWasExecuting = false;
                 CreateAndEnqueuePowderDosingTestJob();
             }
             // Ignored otherwise, because the job is already queued or active.
@@ -237,10 +243,14 @@ namespace PRIRONOR.DaVinci.Gui
             // Only a change to ExecutingTest matters, and only while a test is tracked.
             if (e.IsPropertyNotified(nameof(_routineTestService.ExecutingTest)) && _powderDosingTest != null)
             {
-                // The read is wrapped in ServiceLock. Any value of ExecutingTest other than the
-                // tracked test, including null, disposes the job and removes the test.
+                // The read is wrapped in ServiceLock. Once the tracked test has executed, any other
+                // value of ExecutingTest, including null, disposes the job and removes the test.
                 bool noExecutingTest = ServiceLock.Instance.DoSafe(() => _routineTestService.ExecutingTest != _powderDosingTest);
-                if (noExecutingTest)
+                if (!noExecutingTest)
+                {
+                    _powderDosingTestWasExecuting = true;
+                }
+                else if (_powderDosingTestWasExecuting)
                 {
                     DisposePowderDosingTestJob();
                 }
