@@ -162,7 +162,7 @@ namespace PRIRONOR.DaVinci.Gui
                 _uiPrintJob = uiPrintJob = new UiPrintJob();
             }
 
-            _printWorker.DoTask(() => uiPrintJob.Print(category, printJobFactory, OnPrintFinished));
+            _printWorker.DoTask(() => uiPrintJob.Print(category, printJobFactory, () => OnPrintFinished(uiPrintJob)));
         }
 
         public void Cancel()
@@ -170,10 +170,13 @@ namespace PRIRONOR.DaVinci.Gui
             ReleaseResources();
         }
 
-        private void OnPrintFinished()
+        private void OnPrintFinished(UiPrintJob finishedJob)
         {
             lock (_accessLock)
             {
+                // A job that was already replaced or released has nothing left to finish.
+                if (_uiPrintJob != finishedJob)
+                    return;
                 if (_uiPrintJob != null)
                 {
                     _uiPrintJob.Dispose();
