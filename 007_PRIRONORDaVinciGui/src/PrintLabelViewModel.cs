@@ -605,6 +605,7 @@ namespace PRIRONOR.DaVinci.Gui
             LabelConfiguration = labelConfiguration.Clone();
 
             _availableFields = new Dictionary<string, TLabelFieldId>();
+            _labelTemplates = new Dictionary<string, LabelTemplateId?>();
 
             // Fields are sorted by their integer value rather than by translated name, so the
             // selection list follows the order of the field id enum. Two field ids that translate
