@@ -357,7 +357,15 @@ namespace PRIRONOR.DaVinci.Gui
         _smartSens.SmartSensTriggered -= SmartSensOnSmartSensTriggered;
       }
 
-      _commandService.CancelExecution = new List<DavinciKey>();
+      if (_dlcDevice != null)
+      {
+        _dlcDevice.StateChanged -= DlcDeviceStateChanged;
+      }
+
+      if (_commandService != null)
+      {
+        _commandService.CancelExecution = new List<DavinciKey>();
+      }
     }
 
     public WeighingViewModelBase WeighingViewModel { get; private set; }
@@ -1429,8 +1437,11 @@ namespace PRIRONOR.DaVinci.Gui
         _availableValues.Clear(true);
         _availableValues.Dispose();
 
-        WeighingViewModel.Dispose();
-        WeighingViewModel = null;
+        if (WeighingViewModel != null)
+        {
+          WeighingViewModel.Dispose();
+          WeighingViewModel = null;
+        }
 
         _loadcell = null;
         _production = null;
