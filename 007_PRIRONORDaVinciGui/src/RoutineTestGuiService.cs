@@ -264,7 +264,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                             if (IsFinishedDialogSuppressed)
                             {
-                                ExecuteTestCompletionConfirmed();
+                                _guiWorker.DoTask(() => ExecuteTestCompletionConfirmed());
                             }
                         }
                     }
@@ -498,7 +498,8 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         private static bool IsBlockingTestFailed(BaseRoutineTest executingTest)
         {
-            return (executingTest.ResultData.Result != RoutineTestResult.Success &&
+            return (executingTest.ResultData != null &&
+                    executingTest.ResultData.Result != RoutineTestResult.Success &&
                     executingTest.ResultData.Result != RoutineTestResult.Warning &&
                     executingTest.BlockOnError);
         }
