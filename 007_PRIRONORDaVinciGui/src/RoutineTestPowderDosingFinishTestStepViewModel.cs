@@ -45,8 +45,8 @@ namespace PRIRONOR.DaVinci.Gui
             // The test specification is shown only when there is no sample changer.
             IsTestSpecificationVisible = !IsSampleChangerAvailable;
 
-            // Success or Warning sets the success text. Any other result keeps whatever
-            // instruction is already there. Only a missing test or missing result data clears it.
+            // Success or Warning sets the success text. Any other result, a missing test or
+            // missing result data clears it.
             if (ExecutingRoutineTest != null && ExecutingRoutineTest.ResultData != null)
             {
                 RoutineTestResult testResult = ExecutingRoutineTest.ResultData.Result;
@@ -57,6 +57,10 @@ namespace PRIRONOR.DaVinci.Gui
                     // The translated reference text is inserted as the argument of the comment
                     // template.
                     InstructionComment = _localization.Translate("{RoutineTestSuccessInstructionComment}", commentCompleteTest);
+                }
+                else
+                {
+                    Instruction = InstructionComment = null;
                 }
             }
             else
