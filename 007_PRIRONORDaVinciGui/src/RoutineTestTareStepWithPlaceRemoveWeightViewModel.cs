@@ -70,6 +70,11 @@ namespace PRIRONOR.DaVinci.Gui
 
         protected override void OnExecutingStepChanged(TareTestStep executingStep)
         {
+            if (executingStep != null)
+            {
+                IsTareCheck = executingStep.IsTareCheck;
+            }
+
             Instruction = GetStepInstruction();
             InstructionComment = GetStepInstructionComment();
         }
