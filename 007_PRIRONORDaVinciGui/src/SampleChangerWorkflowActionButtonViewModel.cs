@@ -522,9 +522,11 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         private void HandleWorkflowStartResult(WorkflowStartResult workflowStartResult)
         {
-            if (!_guiWorker.CheckAccess())
+            var guiWorker = _guiWorker;
+            if (guiWorker == null) return;
+            if (!guiWorker.CheckAccess())
             {
-                _guiWorker.DoTask(() => HandleWorkflowStartResult(workflowStartResult));
+                guiWorker.DoTask(() => HandleWorkflowStartResult(workflowStartResult));
                 return;
             }
             if (IsDisposed) return;
@@ -603,6 +605,14 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         private void HandleValidationErrors(IEnumerable<DosingWorkflowValidationError> validationErrors)
         {
+            var guiWorker = _guiWorker;
+            if (guiWorker == null) return;
+            if (!guiWorker.CheckAccess())
+            {
+                guiWorker.DoTask(() => HandleValidationErrors(validationErrors));
+                return;
+            }
+            if (IsDisposed) return;
             var validationErrorList = System.Linq.Enumerable.ToList(validationErrors);
             if (System.Linq.Enumerable.Any(validationErrorList))
             {
