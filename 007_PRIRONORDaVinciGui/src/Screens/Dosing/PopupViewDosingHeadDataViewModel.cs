@@ -1377,8 +1377,8 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
         /// <summary>
         /// Without a head location, the wait illustration depends on the reader and module. With an
         /// active dosing module and a connected reader, either device may take the head. With the
-        /// reader disconnected, or with no active module, the disconnected-reader illustration is
-        /// shown.
+        /// reader disconnected, the disconnected-reader illustration is shown; with no active module
+        /// and a connected reader, the view waits for the head on the reader.
         /// </summary>
         private void UpdateWaitForHeadIllustration()
         {
@@ -1400,7 +1400,10 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
                 }
                 else
                 {
-                    IsEasyScanDisconnected = true;
+                    if (isExternalReaderConnected)
+                        IsWaitingForHeadOnEasyScan = true;
+                    else
+                        IsEasyScanDisconnected = true;
                 }
                 return;
             }
