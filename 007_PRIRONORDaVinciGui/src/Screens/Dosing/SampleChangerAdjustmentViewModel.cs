@@ -388,7 +388,13 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
         {
             // The position update is always posted to the GUI worker, so the sample changer view
             // is only touched there.
-            _guiWorker.DoTask(UpdateCurrentSampleChangerPosition);
+            _guiWorker.DoTask(() =>
+            {
+                if (_workflow != null && SampleChangerViewModel != null)
+                {
+                    UpdateCurrentSampleChangerPosition();
+                }
+            });
         }
 
         private void AdjustmentApplicationFacadeOnFinishAdjustment(object sender, EventArgs e)
