@@ -299,7 +299,7 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Methods.NestedViewModels
                     // The dictionary holds the only translated strings that map back to a
                     // FeedRate; an empty selection, the current rate or an unknown text leaves the
                     // configuration unchanged.
-                    if (!string.IsNullOrEmpty(selectedItem) && selectedItem != FeederFeedRate && feedRateOptions.TryGetValue(selectedItem, out newFeedRate))
+                    if (_automaticFeederConfigurationProvider != null && !string.IsNullOrEmpty(selectedItem) && selectedItem != FeederFeedRate && feedRateOptions.TryGetValue(selectedItem, out newFeedRate))
                     {
                         _automaticFeederConfigurationProvider.AutomaticFeederConfiguration = _automaticFeederConfigurationProvider.AutomaticFeederConfiguration.ChangeFeedRate(newFeedRate);
                     }
