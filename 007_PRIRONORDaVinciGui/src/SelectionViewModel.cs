@@ -223,9 +223,12 @@ namespace PRIRONOR.DaVinci.Gui
 
         public void HideSelection()
         {
-            // Close already calls LeaveContext, so the second call below leaves the context again.
-            Close(false);
-            LeaveContext();
+            // Close already calls LeaveContext. Once closed, the callback is released and there is
+            // nothing left to close.
+            if (_resultCallback != null)
+            {
+                Close(false);
+            }
         }
 
         private void UpdateItems(ICollection<SelectionItem> items)
@@ -290,13 +293,17 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void Close(bool isInputAccepted)
         {
-            // IsShown is cleared before the callback runs, so the callback may define a new
-            // selection. That new selection is still cleared afterwards by LeaveContext.
+            // IsShown is cleared and the context is left before the callback runs, so the callback
+            // may define a new selection.
             IsShown = false;
             // IndexOf returns -1 when SelectedItem is null. This throws if _resultCallback has
             // already been released by leaving the context.
-            _resultCallback(_items, _itemViewModels.IndexOf(SelectedItem), isInputAccepted);
+            var resultCallback = _resultCallback;
+            var items = _items;
+            var index = _itemViewModels.IndexOf(SelectedItem);
+            resultCallback.GetType();
             LeaveContext();
+            resultCallback(items, index, isInputAccepted);
         }
 
         private void ReleaseResources()
