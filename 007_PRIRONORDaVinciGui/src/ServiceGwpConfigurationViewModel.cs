@@ -278,8 +278,12 @@ namespace PRIRONOR.DaVinci.Gui
             MarkedToleranceProfileItems.SynchronizeFrom(selectedItems, 
                 (source, vm) => 
                     source.Label == vm.Label,
-                source => 
-                    new ServiceGwpConfigurationItemViewModel(source.Label, source.Label == defaultLabel));
+                source =>
+                {
+                    ServiceGwpConfigurationItemViewModel item = new ServiceGwpConfigurationItemViewModel(source.Label, source.Label == defaultLabel);
+                    item.PropertyChanged += OnMarkedToleranceProfilePropertyChanged;
+                    return item;
+                });
             // When the current default is not among the marked profiles, the first marked item is
             // selected, so the default step always starts with one selection. Example: marking B
             // and C while A is default selects B.
@@ -365,6 +369,12 @@ namespace PRIRONOR.DaVinci.Gui
         /// </summary>
         private void HandleConfirmDefaultToleranceProfileCommand()
         {
+            // A default profile must be selected before the routine test step.
+            if (!MarkedToleranceProfileItems.Any(vm => vm.IsSelected))
+            {
+                ShowMissingSelectionMessageBox();
+                return;
+            }
             UpdateCompatibleRoutineTestItems();
             ShowView(ViewKeys.ServiceGwpConfigurationRoutineTests, new NavigationTicket());
         }
