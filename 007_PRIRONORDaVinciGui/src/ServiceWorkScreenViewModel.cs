@@ -335,6 +335,11 @@ namespace PRIRONOR.DaVinci.Gui
                 notCompletedResult =>
                 {
                     Log.Error("MoveDosingPin reservation failed");
+                    _dispatcher.BeginInvoke(() =>
+                    {
+                        IsPlaceWeightEnabled = true;
+                        IsRemoveWeightEnabled = true;
+                    });
 
                     // The failure is rethrown only so that a SpectraException can be logged with
                     // its details. Other exception types are not caught here.
