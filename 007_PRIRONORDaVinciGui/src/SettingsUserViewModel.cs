@@ -483,14 +483,18 @@ namespace PRIRONOR.DaVinci.Gui
       User.IsActive = IsActive;
 
       Language userSettingsLanguageId;
+      bool userSettingsLanguageHasChanged = false;
       // If Language is not a key in the available languages, TryGetValue leaves the default
       // Language value, and that default is what gets stored. A null Language would make
       // TryGetValue throw.
-      SystemSettingsRegionHelper.GetAvailableLanguages().TryGetValue(Language, out userSettingsLanguageId);
-      // The change is computed before Settings.Language is overwritten on the next line. It only
-      // matters when the edited user is the current GUI user.
-      bool userSettingsLanguageHasChanged = User == ServiceLocator.Default.GetInstance<IDaVinciApplication>().GuiUser && userSettingsLanguageId != User.Settings.Language;
-      User.Settings.Language = userSettingsLanguageId;
+      if (User.Settings != null && Language != null)
+      {
+        SystemSettingsRegionHelper.GetAvailableLanguages().TryGetValue(Language, out userSettingsLanguageId);
+        // The change is computed before Settings.Language is overwritten on the next line. It only
+        // matters when the edited user is the current GUI user.
+        userSettingsLanguageHasChanged = User == ServiceLocator.Default.GetInstance<IDaVinciApplication>().GuiUser && userSettingsLanguageId != User.Settings.Language;
+        User.Settings.Language = userSettingsLanguageId;
+      }
       
       // Take all selected group assignments from current user selection
       foreach (SettingsGroupAssignmentViewModel groupAssignmentViewModel in GroupAssignments.Where(vm => vm.IsSelected))
