@@ -134,8 +134,8 @@ namespace PRIRONOR.DaVinci.Gui
         /// <param name="buttonCallback">Button's callback action.</param>
         public void Show(Guid id, bool isProgress, bool enableWorkflowActionButton, StatusBarMode mode, string message, string buttonText, Action buttonCallback)
         {
-            // Created on the caller's thread. Each call adds a new entry, even when the id is
-            // already shown.
+            // Created on the caller's thread. When the id is already shown, the existing entry
+            // is updated instead.
             var status = new StatusBarInstanceViewModel(id);
 
             // On the GUI thread the message is shown synchronously. Otherwise it is queued, and
@@ -196,6 +196,14 @@ namespace PRIRONOR.DaVinci.Gui
                 throw new InvalidOperationException($"{nameof(_statusBarViewKey)} must be set before calling {nameof(Show)}(..).");
             }
 
+            var existing = _statusBars.FirstOrDefault(s => s.Id == viewModel.Id);
+            if (existing != null)
+            {
+                viewModel.Dispose();
+                existing.Update(isProgress, enableWorkflowActionButton, mode, message, primaryButtonText, primaryButtonCallback, secondaryButtonText, secondaryButtonCallback);
+                return;
+            }
+
             // Only the first message navigates to the context and opens the view; later messages
             // are just stacked on top.
             if (!_statusBars.Any())
@@ -221,8 +229,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             if (_guiWorker.CheckAccess())
             {
-                // Matches the first entry with this id. If an id was shown twice, each call
-                // removes only one; an unknown id is ignored.
+                // Matches the entry with this id; an unknown id is ignored.
                 var statusBar = _statusBars.FirstOrDefault(s => s.Id == id);
 
                 if (statusBar != null)
