@@ -100,8 +100,8 @@ namespace PRIRONOR.DaVinci.Gui
                         return false;
                     }
 
-                    _currentStep = SupportedPeripheralWizardStep.PeripheralName;
-                    return ControlWorkflow();
+                    // A passed version check has already shown the name step.
+                    return true;
                 }
                 else
                 {
