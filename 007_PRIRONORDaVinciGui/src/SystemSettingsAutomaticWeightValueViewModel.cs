@@ -237,19 +237,19 @@ namespace PRIRONOR.DaVinci.Gui
             );
 
             // The mapped name must match what the view binds to. These names are the exact strings
-            // used for lookup, including any trailing characters.
+            // used for lookup.
             TypeDescriptor.MapProperty(
-                "OutputModeCommand ",
+                "OutputModeCommand",
                 (vm) => vm.OutputModeCommand
             );
 
             TypeDescriptor.MapProperty(
-                "ContinuousModeUpdatesPerSecondCommand ",
+                "ContinuousModeUpdatesPerSecondCommand",
                 (vm) => vm.ContinuousModeUpdatesPerSecondCommand
             );
 
             TypeDescriptor.MapProperty(
-                "ContinuousModeFormatCommand ",
+                "ContinuousModeFormatCommand",
                 (vm) => vm.ContinuousModeFormatCommand
             );
 
