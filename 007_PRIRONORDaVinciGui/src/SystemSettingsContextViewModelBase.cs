@@ -127,7 +127,7 @@ namespace PRIRONOR.DaVinci.Gui
             // derived from it.
             OperationState = ServiceLocator.Default.GetInstance<IDaVinciApplication>().OperationState;
 
-            IsStandaloneMode = !(OperationState == OperationState.StandaloneMode);
+            IsStandaloneMode = OperationState != OperationState.LabX;
 
             // The permission defaults to true and is read from the service only when
             // IsStandaloneMode is false.
