@@ -150,14 +150,15 @@ namespace PRIRONOR.DaVinci.Gui
 
     protected override void ApplyChanges()
     {
-      // These backups must be read before the save runs, because the properties edit
-      // _networkAdapterSettings in place and the snapshot is the only copy of the prior state.
-      var backupIsDhcpEnabled = _networkAdapterSettings.IsDhcpEnabled;
-      var backupIpAddress = _networkAdapterSettings.ConfiguredIpAddress;
-      var backupSubnetMask = _networkAdapterSettings.SubnetMask;
-      var backupPrimaryDns = _networkAdapterSettings.PrimaryDns;
-      var backupSecondaryDns = _networkAdapterSettings.SecondaryDns;
-      var backupDefaultGateway = _networkAdapterSettings.DefaultGateway;
+      // These backups must be read before the save runs, from a fresh fetch of the applied
+      // settings, because the properties edit _networkAdapterSettings in place.
+      var appliedSettings = _networkService.GetEthernetAdapterSettings();
+      var backupIsDhcpEnabled = appliedSettings.IsDhcpEnabled;
+      var backupIpAddress = appliedSettings.ConfiguredIpAddress;
+      var backupSubnetMask = appliedSettings.SubnetMask;
+      var backupPrimaryDns = appliedSettings.PrimaryDns;
+      var backupSecondaryDns = appliedSettings.SecondaryDns;
+      var backupDefaultGateway = appliedSettings.DefaultGateway;
 
       // The rollback restores the snapshot taken before saving and re-applies it with the host
       // name currently reported by the service, not the edited one. When DHCP was on before, only
@@ -192,6 +193,7 @@ namespace PRIRONOR.DaVinci.Gui
 
     protected override void DiscardChanges()
     {
+      _networkAdapterSettings = _networkService.GetEthernetAdapterSettings();
       ReloadAll();
     }
 
