@@ -168,6 +168,13 @@ namespace PRIRONOR.DaVinci.Gui
 		public void RequestShowArea(SystemSettingsArea areaToShow, SystemSettingsSubArea subAreaToShow)
 		{
 			CheckUiThread();
+			// While a start is pending, the request also replaces the deferred one, so the latest
+			// request is the one selected on operation start.
+			if (PendingShowRequest != null)
+			{
+				PendingShowRequest = () => RequestShowArea(areaToShow, subAreaToShow, false);
+			}
+
 			// Skips the context check while a start is pending, so the request updates the target
 			// area without starting another operation.
 			RequestShowArea(areaToShow, subAreaToShow, checkContext: PendingShowRequest == null);
