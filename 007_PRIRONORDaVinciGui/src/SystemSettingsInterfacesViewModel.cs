@@ -28,10 +28,13 @@ namespace PRIRONOR.DaVinci.Gui
                                              (vm, value) => vm.IsBluetoothAdapterPresent = value
                                              );
 
-            // ShowBluetoothCommand is not mapped here, so only ShowEthernetCommand is exposed
-            // through the type descriptor.
+            // ShowEthernetCommand and ShowBluetoothCommand are exposed through the type
+            // descriptor.
             TypeDescriptor.MapProperty<RelayCommand>("ShowEthernetCommand",
                                                      vm => vm.ShowEthernetCommand
+                                                     );
+            TypeDescriptor.MapProperty<RelayCommand>("ShowBluetoothCommand",
+                                                     vm => vm.ShowBluetoothCommand
                                                      );
 
         }
