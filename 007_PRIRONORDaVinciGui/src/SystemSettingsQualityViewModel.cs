@@ -1104,6 +1104,11 @@ namespace PRIRONOR.DaVinci.Gui
             // translation would collide on construction.
             this.ShowSelection(LocalizationHelper.Translate("{SystemSettingsInstrumentViewContentLevelingWarning}"), actions.Keys, ValueTranslator.Translate(_levelingWarning), (groupName, isInputAccepted) =>
             {
+                if (string.IsNullOrEmpty(groupName))
+                {
+                    return;
+                }
+
                 if (_levelingWarning != actions[groupName])
                 {
                     _levelingWarning = actions[groupName];
