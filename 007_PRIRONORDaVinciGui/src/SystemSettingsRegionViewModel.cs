@@ -548,7 +548,7 @@ namespace PRIRONOR.DaVinci.Gui
                 {
                     string keyboardLanguageIdentifier;
                     _keyboardLayouts.TryGetValue(KeyboardLayout, out keyboardLanguageIdentifier);
-                    if (SystemSettings.Balance.KeyboardLayout != keyboardLanguageIdentifier)
+                    if (keyboardLanguageIdentifier != null && SystemSettings.Balance.KeyboardLayout != keyboardLanguageIdentifier)
                     {
                         keyboardLayoutAuditTrailParameters.Add(AuditTrailParameterHelper.GenerateAuditTrailParameter("KeyboardLayout", SystemSettings.Balance.KeyboardLayout, keyboardLanguageIdentifier));
                         languageOrKeyboardLayoutChanged = true;
