@@ -451,6 +451,7 @@ namespace PRIRONOR.DaVinci.Gui
             // OnCertificateDeleted, so a non-empty path means a file chosen in this edit session
             // that has not yet been stored.
             bool pfxRequested = !string.IsNullOrEmpty(_certificateAbsolutePath);
+            bool saved = true;
 
             // Runs when the installed state differs from storage, or when a new file was picked
             // even though the state already says installed, so replacing one certificate with
@@ -480,7 +481,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 if (pfxRequested)
                 {
-                    bool saved = _certificateService.StorePfxFile(_certificateAbsolutePath);
+                    saved = _certificateService.StorePfxFile(_certificateAbsolutePath);
 
                     if (!saved)
                     {
@@ -490,15 +491,11 @@ namespace PRIRONOR.DaVinci.Gui
                             null,
                             new List<Workaction> { Workaction.Close },
                             LocalizationHelper.Translate("{PopupWebServicesSaveCertificateFileFailedPopupMessage}"));
-
-                        Reload();
-
-                        return;
                     }
                 }
 
-                auditTrailParameters.Add(AuditTrailParameterHelper.GenerateAuditTrailParameter("WebServiceCertificateInstalled", settings.WebServiceCertificateInstalled, IsWebServiceCertificateInstalled));
-                settings.WebServiceCertificateInstalled = IsWebServiceCertificateInstalled;
+                auditTrailParameters.Add(AuditTrailParameterHelper.GenerateAuditTrailParameter("WebServiceCertificateInstalled", settings.WebServiceCertificateInstalled, IsWebServiceCertificateInstalled && saved));
+                settings.WebServiceCertificateInstalled = IsWebServiceCertificateInstalled && saved;
                 hasApplied = true;
             }
 
@@ -514,6 +511,11 @@ namespace PRIRONOR.DaVinci.Gui
             if (hasApplied)
             {
                 _webService.UpdateConnection();
+            }
+
+            if (!saved)
+            {
+                Reload();
             }
         }
 
