@@ -332,7 +332,7 @@ namespace PRIRONOR.DaVinci.Gui
         // A rejected value is not stored; the change notification is posted to the dispatcher
         // instead, so the binding re-reads the old field value after the current edit finishes and
         // the text box shows the last accepted value again.
-        if (!string.IsNullOrEmpty(MethodsValidation.ValidateDensityDeterminationAuxiliaryLiquidName(value)))
+        if (!string.IsNullOrEmpty(MethodsValidation.ValidateDensityDeterminationAuxiliaryLiquidDensity(value)))
         {
           Application.Current.Dispatcher.BeginInvoke(
               () =>
@@ -679,7 +679,7 @@ namespace PRIRONOR.DaVinci.Gui
       AuxiliaryLiquid auxLiquid;
       // An unknown or empty display text leaves auxLiquid at its default, and that default is what
       // gets written to the item.
-      this._auxiliaryLiquidsWithTranslation.TryGetValue(this.AuxiliaryLiquid, out auxLiquid);
+      this._auxiliaryLiquidsWithTranslation.TryGetValue(this.AuxiliaryLiquid ?? string.Empty, out auxLiquid);
       densityDeterminationItem.AuxiliaryLiquid = auxLiquid;
 
       // Name and density are written only when the liquid kind is unchanged and was already set,
@@ -726,7 +726,7 @@ namespace PRIRONOR.DaVinci.Gui
       var auxiliaryLiquidDensity = densityDeterminationItem.AuxiliaryLiquidDensity;
 
       AuxiliaryLiquid auxiliaryLiquidSet;
-      this._auxiliaryLiquidsWithTranslation.TryGetValue(this.AuxiliaryLiquid, out auxiliaryLiquidSet);
+      this._auxiliaryLiquidsWithTranslation.TryGetValue(this.AuxiliaryLiquid ?? string.Empty, out auxiliaryLiquidSet);
       var auxiliaryLiquidNameSet = this.AuxiliaryLiquidName.ValueText;
       var auxiliaryLiquidDensitySet = NumberHelper.ParseDecimal(this.AuxiliaryLiquidDensity);
 
