@@ -241,9 +241,10 @@ namespace PRIRONOR.DaVinci.Gui
                 this._newMolarMass = ValueWithPrecision.Create(newMolarMassValue, newMolarMassPrecision);
 
                 var newPurityValue = NumberHelper.ParseDecimalNormalized(this.Purity.ValueText) ?? 0;
-                // Unlike concentration and molar mass, purity is created without a precision taken
-                // from the text, so "99.50" and "99.5" compare as the same value here.
-                this._newPurity = ValueWithPrecision.Create(newPurityValue);
+                // Like concentration and molar mass, purity is created with a precision taken
+                // from the text, so "99.50" and "99.5" compare as different values here.
+                var newPurityPrecision = NumberHelper.GetPrecision(this.Purity.ValueText);
+                this._newPurity = ValueWithPrecision.Create(newPurityValue, newPurityPrecision);
 
                 // Reports a change only when at least one of the three values differs from the
                 // item. Blank text is stored as zero, so clearing a field whose stored value is
