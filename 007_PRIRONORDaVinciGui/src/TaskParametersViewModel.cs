@@ -552,6 +552,13 @@ namespace PRIRONOR.DaVinci.Gui
                 UpdateCurrentItemParameterValues();
                 UpdateCurrentTaskParameterValues();
             }
+
+            // Recompute the parameter states for the normal mode
+            using (new LockScope(ServiceLock.Instance))
+            {
+                UpdateCurrentTaskParameterStates();
+                UpdateCurrentItemParameterStates();
+            }
         }
 
         /// <summary>
