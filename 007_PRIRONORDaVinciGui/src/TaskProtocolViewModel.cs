@@ -2079,6 +2079,8 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 RegisterSampleChangerWorkflowEvents();
             }
+            OnPropertyChanged("IsSampleChangerTakeOutItemLeftButtonVisible");
+            OnPropertyChanged("IsSampleChangerTakeOutItemRightButtonVisible");
         }
 
         private void RegisterSampleChangerWorkflowEvents()
