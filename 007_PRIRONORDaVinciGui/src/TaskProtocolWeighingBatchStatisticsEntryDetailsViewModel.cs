@@ -63,11 +63,10 @@ namespace PRIRONOR.DaVinci.Gui
         UpdateStastisticsService(batchStatisticsService);
         _statisticsConfigurationProvider = statisticsConfigurationProvider;
         BatchStatisticsConfiguration batchStatisticsConfiguration = statisticsConfigurationProvider.BatchStatisticsConfiguration;
-        // Statistics count as available when either batch is enabled, whichever batch this entry
-        // shows.
-        IsStatisticsAvailable =
-            batchStatisticsConfiguration.IsBatch1StatisticEnabled ||
-            batchStatisticsConfiguration.IsBatch2StatisticEnabled;
+        // Statistics count as available when the batch this entry shows is enabled.
+        IsStatisticsAvailable = useFirstBatch
+            ? batchStatisticsConfiguration.IsBatch1StatisticEnabled
+            : batchStatisticsConfiguration.IsBatch2StatisticEnabled;
         UpdateStatisticsProperties();
       }
     }
@@ -149,7 +148,7 @@ namespace PRIRONOR.DaVinci.Gui
 
     private void ReleaseResources()
     {
-      _statisticsService = null;
+      UpdateStastisticsService(null);
     }
   }
 }
