@@ -40,6 +40,7 @@ namespace PRIRONOR.DaVinci.Gui
 			TypeDescriptor.MapProperty("IsPieceCounting", vm => vm.IsPieceCounting);
 			TypeDescriptor.MapProperty("ReferenceNumberOfPiecesAndUnit", vm => vm.ReferenceNumberOfPiecesAndUnit);
 			TypeDescriptor.MapProperty("AverageWeightForOnePieceAndUnit", vm => vm.AverageWeightForOnePieceAndUnit);
+			TypeDescriptor.MapProperty("ShowTitrationInfo", vm => vm.ShowTitrationInfo);
 			TypeDescriptor.MapProperty("ShowDensity", vm => vm.ShowDensity);
 			TypeDescriptor.MapProperty("DensityAndUnit", vm => vm.DensityAndUnit);
 			TypeDescriptor.MapProperty("ShowFactor", vm => vm.ShowFactor);
