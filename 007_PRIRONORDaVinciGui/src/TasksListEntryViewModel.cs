@@ -195,21 +195,23 @@ namespace PRIRONOR.DaVinci.Gui
 
 		private void OnWeighingTaskApplicationFacadeCurrentTaskChanged(object sender, EventArgs e)
 		{
-			if(_disposed)
+			IWorker guiWorker = _guiWorker;
+
+			if(_disposed || guiWorker == null)
 			{
 				return;
 			}
 
-			if(!_guiWorker.CheckAccess())
+			if(!guiWorker.CheckAccess())
 			{
-				_guiWorker.DoTask(() => OnWeighingTaskApplicationFacadeCurrentTaskChanged(sender, e));
+				guiWorker.DoTask(() => OnWeighingTaskApplicationFacadeCurrentTaskChanged(sender, e));
 
 				return;
 			}
 
 			// Even when already on the GUI thread, the icon update is queued rather than run
 			// inline, and the disposed flag is checked again when it runs.
-			_guiWorker.DoTask(() =>
+			guiWorker.DoTask(() =>
 			{
 				if(_disposed)
 				{
@@ -222,14 +224,16 @@ namespace PRIRONOR.DaVinci.Gui
 
 		private void OnTaskPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if(_disposed)
+			IWorker guiWorker = _guiWorker;
+
+			if(_disposed || guiWorker == null)
 			{
 				return;
 			}
 
-			if(!_guiWorker.CheckAccess())
+			if(!guiWorker.CheckAccess())
 			{
-				_guiWorker.DoTask(() => OnTaskPropertyChanged(sender, e));
+				guiWorker.DoTask(() => OnTaskPropertyChanged(sender, e));
 
 				return;
 			}
@@ -269,14 +273,16 @@ namespace PRIRONOR.DaVinci.Gui
 
 		private void OnMethodPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if(_disposed)
+			IWorker guiWorker = _guiWorker;
+
+			if(_disposed || guiWorker == null)
 			{
 				return;
 			}
 
-			if(!_guiWorker.CheckAccess())
+			if(!guiWorker.CheckAccess())
 			{
-				_guiWorker.DoTask(() => OnMethodPropertyChanged(sender, e));
+				guiWorker.DoTask(() => OnMethodPropertyChanged(sender, e));
 
 				return;
 			}
@@ -319,9 +325,9 @@ namespace PRIRONOR.DaVinci.Gui
 		{
 			if(disposing && !_disposed)
 			{
-				ReleaseResources();
-
 				_disposed = true;
+
+				ReleaseResources();
 			}
 
 			base.Dispose(disposing);
