@@ -61,6 +61,12 @@ namespace PRIRONOR.DaVinci.Gui
             // Makes queued GUI tasks and later setter calls do nothing once disposed.
             _isActive = false;
 
+            // A fixed profile keeps its handler across Deactivate, so it is removed here.
+            if (_usedToleranceProfile != null)
+            {
+                _usedToleranceProfile.PropertyChanged -= UsedToleranceProfileOnPropertyChanged;
+            }
+
             base.Dispose(disposing);
         }
 
@@ -75,16 +81,20 @@ namespace PRIRONOR.DaVinci.Gui
                 _weighingService.CurrentToleranceProfileChanged += WeighingServiceOnCurrentToleranceProfileChanged;
                 ToleranceProfile = _weighingService.CurrentToleranceProfile;
             }
+            else if (_usedToleranceProfile != null)
+            {
+                IndicatorColor = _usedToleranceProfile.IndicatorColor;
+                IndicatorText = _usedToleranceProfile.IndicatorText;
+            }
         }
 
         public void Deactivate()
         {
             // Clearing the profile first still passes the active gate, so the indicator is reset
             // and the profile's handler is removed.
-            ToleranceProfile = null;
-
             if (_weighingService != null)
             {
+                ToleranceProfile = null;
                 _weighingService.CurrentToleranceProfileChanged -= WeighingServiceOnCurrentToleranceProfileChanged;
             }
 
