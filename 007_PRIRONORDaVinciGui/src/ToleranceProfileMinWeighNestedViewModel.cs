@@ -143,8 +143,15 @@ namespace PRIRONOR.DaVinci.Gui
                 SmallestNetWeight1 = GetFormattedWeight(((IMinWeighLimits) _minWeighConfiguration).SmallestNetWeight1);
 
                 // The second and third pairs are shown only when IsMinWeighComplete accepts them.
-                // Their flags and text are only ever set to true or filled in here, never cleared,
-                // so a later reload keeps the values from an earlier complete pair.
+                // Their flags and text are cleared first, so a later reload does not keep the
+                // values from an earlier complete pair.
+                HasSecondSmallestNetWeight = false;
+                TareWeight2 = String.Empty;
+                SmallestNetWeight2 = String.Empty;
+                HasThirdSmallestNetWeight = false;
+                TareWeight3 = String.Empty;
+                SmallestNetWeight3 = String.Empty;
+
                 if (MinWeighLimits.IsMinWeighComplete(((IMinWeighLimits) _minWeighConfiguration).TareWeight2, ((IMinWeighLimits) _minWeighConfiguration).SmallestNetWeight2))
                 {
                     HasSecondSmallestNetWeight = true;
@@ -167,9 +174,14 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 // Called off the UI thread, the reload is queued on the captured dispatcher and
                 // runs later, so the caller returns before the properties change. If the view
-                // model is disposed before the queued call runs, the configuration is already null
-                // and the reload throws InvalidOperationException.
-                _dispatcher.BeginInvoke((Action) ReloadAll);
+                // model is disposed before the queued call runs, the queued reload is skipped.
+                _dispatcher.BeginInvoke((Action) (() =>
+                {
+                    if (!_disposed)
+                    {
+                        ReloadAll();
+                    }
+                }));
             }
         }
 
