@@ -258,6 +258,7 @@ namespace PRIRONOR.DaVinci.Gui
 
                 _cannotConfigureToleranceProfile = value;
                 OnPropertyChanged("CannotConfigureToleranceProfile");
+                OnPropertyChanged("IsSetAsDefaultActionEnabled");
             }
         }
 
@@ -284,8 +285,8 @@ namespace PRIRONOR.DaVinci.Gui
         public bool IsReadabilitySwitchable { get; private set; }
 
         /// <summary>
-        /// Depends on CannotConfigureToleranceProfile and IsDefault; the IsDefault setter raises
-        /// it, but the CannotConfigureToleranceProfile setter does not.
+        /// Depends on CannotConfigureToleranceProfile and IsDefault; the setters of both raise
+        /// it.
         /// </summary>
         public bool IsSetAsDefaultActionEnabled
         {
@@ -325,6 +326,10 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 _isSelected = value;
                 OnPropertyChanged("IsSelected");
+                OnPropertyChanged("ShowMoreButton");
+                OnPropertyChanged("ShowDeleteButton");
+                OnPropertyChanged("ShowDeleteButtonGwpInactive");
+                OnPropertyChanged("ShowDeleteButtonGwpActive");
             }
         }
 
