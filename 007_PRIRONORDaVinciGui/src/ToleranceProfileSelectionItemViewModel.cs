@@ -157,7 +157,7 @@ namespace PRIRONOR.DaVinci.Gui
                 this._isDefault = value;
                 this.OnPropertyChanged("IsDefault");
                 // IsRegular is derived from _isDefault, so it is notified together with it.
-                this.OnPropertyChanged("IsRegular");
+                this.OnPropertyChanged("IsNotDefaultAndNotNone");
             }
         }
 
