@@ -257,6 +257,11 @@ namespace PRIRONOR.DaVinci.Gui
                 .OrderBy(tp => !tp.IsDefault)
                 .ThenBy(tp => LocalizationHelper.Translate(tp.Name));
 
+            if (this._itemViewModels == null)
+            {
+                this._itemViewModels = new ObservableCollection<ToleranceProfileSelectionItemViewModel>();
+            }
+
             // The 'none' entry is added before the profiles, so it is always first when it is
             // shown. It starts selected when the caller passes a null selection.
             if (showNone)
