@@ -170,9 +170,13 @@ namespace PRIRONOR.DaVinci.Gui
             // stored default leaves no default.
             if (selected.IsDefault && selected.ToleranceProfile.IsNew && !string.IsNullOrEmpty(_previousDefaultToleranceProfileName))
             {
-                // Assumes a profile with the remembered name still exists; if it was renamed or
-                // removed, FirstOrDefault returns null and this throws.
-                ToleranceProfiles.FirstOrDefault(tp => tp.Name.Equals(_previousDefaultToleranceProfileName)).IsDefault = true;
+                // If no profile with the remembered name still exists (renamed or removed), no
+                // default is assigned.
+                var previousDefault = ToleranceProfiles.FirstOrDefault(tp => tp.Name.Equals(_previousDefaultToleranceProfileName));
+                if (previousDefault != null)
+                {
+                    previousDefault.IsDefault = true;
+                }
             }
 
             // Detaches the handler and child registration before removal so the removed view-model
