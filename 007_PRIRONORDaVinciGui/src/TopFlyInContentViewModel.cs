@@ -73,6 +73,10 @@ namespace PRIRONOR.DaVinci.Gui
     {
       TypeDescriptor = GetTypeDescriptor<TopFlyInContentViewModel>();
       TypeDescriptor.MapProperty(
+        @"IsUserDefinedMethodsListSelected", vm => vm.IsUserDefinedMethodsListSelected, (vm, value) => vm.IsUserDefinedMethodsListSelected = value);
+      TypeDescriptor.MapProperty(
+        @"IsManualOperationsListSelected", vm => vm.IsManualOperationsListSelected, (vm, value) => vm.IsManualOperationsListSelected = value);
+      TypeDescriptor.MapProperty(
         @"IsRunningMethodsListSelected", vm => vm.IsRunningMethodsListSelected, (vm, value) => vm.IsRunningMethodsListSelected = value);
       TypeDescriptor.MapProperty(
         @"IsRoutineTestsListSelected", vm => vm.IsRoutineTestsListSelected, (vm, value) => vm.IsRoutineTestsListSelected = value);
@@ -82,6 +86,7 @@ namespace PRIRONOR.DaVinci.Gui
       TypeDescriptor.MapProperty(@"AreManualOperationsVisible", vm => vm.AreManualOperationsVisible);
 
       TypeDescriptor.MapProperty(@"MethodsListViewModel", vm => vm.MethodsListViewModel);
+      TypeDescriptor.MapProperty(@"ManualOperationsListViewModel", vm => vm.ManualOperationsListViewModel);
       TypeDescriptor.MapProperty(@"TasksListViewModel", vm => vm.TasksListViewModel);
       TypeDescriptor.MapProperty(@"RoutineTestsListViewModel", vm => vm.RoutineTestsListViewModel);
       TypeDescriptor.MapProperty(@"UserAdjustmentsListViewModel", vm => vm.UserAdjustmentsListViewModel);
@@ -604,41 +609,46 @@ namespace PRIRONOR.DaVinci.Gui
 
       _guiWorker = null;
 
-      // The property is set to null before Dispose is called on the detached instance. Because the
-      // setter only disposes a non-null previous value, setting null first and then disposing the
+      // The backing field is cleared and the change raised before Dispose is called on the detached
+      // instance. The setter is bypassed so it does not dispose the instance too, and disposing the
       // local releases each instance exactly once.
       if (MethodsListViewModel != null)
       {
         var viewModel = MethodsListViewModel;
-        MethodsListViewModel = null;
+        _methodsListViewModel = null;
+        OnPropertyChanged("MethodsListViewModel");
         viewModel.Dispose();
       }
 
       if (ManualOperationsListViewModel != null)
       {
         var viewModel = ManualOperationsListViewModel;
-        ManualOperationsListViewModel = null;
+        _manualOperationsListViewModel = null;
+        OnPropertyChanged("ManualOperationsListViewModel");
         viewModel.Dispose();
       }
 
       if (TasksListViewModel != null)
       {
         var viewModel = TasksListViewModel;
-        TasksListViewModel = null;
+        _tasksListViewModel = null;
+        OnPropertyChanged("TasksListViewModel");
         viewModel.Dispose();
       }
 
       if (RoutineTestsListViewModel != null)
       {
         var viewModel = RoutineTestsListViewModel;
-        RoutineTestsListViewModel = null;
+        _routineTestsListViewModel = null;
+        OnPropertyChanged("RoutineTestsListViewModel");
         viewModel.Dispose();
       }
 
       if (UserAdjustmentsListViewModel != null)
       {
         var viewModel = UserAdjustmentsListViewModel;
-        UserAdjustmentsListViewModel = null;
+        _userAdjustmentsListViewModel = null;
+        OnPropertyChanged("UserAdjustmentsListViewModel");
         viewModel.Dispose();
       }
 
