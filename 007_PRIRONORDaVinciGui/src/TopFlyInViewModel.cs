@@ -51,6 +51,7 @@ namespace PRIRONOR.DaVinci.Gui
             TypeDescriptor.MapProperty("HandleLabel", model => model.HandleLabel);
             TypeDescriptor.MapProperty("HandleIcon", model => model.HandleIcon);
             TypeDescriptor.MapProperty("TaskState", model => model.TaskState);
+            TypeDescriptor.MapProperty("IsHandleIconVisible", model => model.IsHandleIconVisible);
             // ViewState is the only mapped property with a setter, so the bound view can push
             // state changes back into the fly-in service.
             TypeDescriptor.MapProperty("ViewState", vm => vm.ViewState, (vm, value) => vm.ViewState = value);
