@@ -1513,7 +1513,10 @@ namespace PRIRONOR.DaVinci.Gui
                 // An accepted picker with no value yields 00:00 rather than null. Seconds are
                 // kept, and the date part is dropped.
                 TimeSpan? time = dateTime == null ? new TimeSpan() : new TimeSpan(dateTime.Value.Hour, dateTime.Value.Minute, dateTime.Value.Second);
-                callback(time);
+                if (isInputAccepted)
+                {
+                    callback(time);
+                }
                 return true;
             },
             time => { });
