@@ -68,6 +68,7 @@ namespace PRIRONOR.DaVinci.Gui
 	        TypeDescriptor.MapProperty("PrintAllCommand", vm => vm.PrintAllCommand);
 			TypeDescriptor.MapProperty("AutomaticLogOffCommand", vm => vm.AutomaticLogOffCommand);
 			TypeDescriptor.MapProperty("UsersProposalListCommand", vm => vm.UsersProposalListCommand);
+			TypeDescriptor.MapProperty("PasswordResetAllowedCommand", vm => vm.PasswordResetAllowedCommand);
         }
 
         #endregion
