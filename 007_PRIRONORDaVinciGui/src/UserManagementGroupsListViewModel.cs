@@ -253,9 +253,6 @@ namespace PRIRONOR.DaVinci.Gui
 
             if (string.IsNullOrEmpty(validation))
             {
-                // Pending edits are dropped before the confirmation box opens, so a delete never
-                // runs alongside unsaved changes to the same group.
-                DiscardChanges();
                 this.ShowSmallMessageBoxStandalone(
                     LocalizationHelper.Translate("{UserManagementGroupDeleteGroupMessageBoxTitle}"),
                     "delete_titlebar_re",
@@ -269,6 +266,18 @@ namespace PRIRONOR.DaVinci.Gui
                     {
                         if (workaction != Workaction.Accept)
                             return;
+
+                        // Pending edits are dropped once the delete is accepted, so a delete never
+                        // runs alongside unsaved changes to the same group. A new group is removed
+                        // entirely by discarding it.
+                        if (IsNewGroup)
+                        {
+                            DiscardChanges();
+                            GroupNavigateBack();
+                            return;
+                        }
+
+                        DiscardChanges();
 
                         try
                         {
