@@ -633,6 +633,15 @@ namespace PRIRONOR.DaVinci.Gui
 
 			// The list is cleared before synchronizing, so every entry is recreated from the
 			// sorted service order rather than matched against old view models.
+			foreach (var user in Users.ToList())
+			{
+				OnUserDelete(user);
+				if (user != SelectedUser)
+				{
+					user.Dispose();
+				}
+			}
+
 			Users.Clear();
 
 			Users.SynchronizeFrom(users, (u, vm) => u == vm.User, OnUserCreate, OnUserDelete);
