@@ -339,7 +339,7 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 using (new LockScope(ServiceLock.Instance))
                 {
-                    if (_currentMethod.IsDisposed)
+                    if (_currentMethod == null || _currentMethod.IsDisposed)
                     {
                         return;
                     }
