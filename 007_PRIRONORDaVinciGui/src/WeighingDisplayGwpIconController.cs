@@ -165,9 +165,9 @@ namespace PRIRONOR.DaVinci.Gui
 
         private void QualityStateServiceOnPropertyChanged(object sender, PropertyChangedEventArgs args)
         {
-            if (args.PropertyName.Equals("GwpApprovedModeEnabled")  ||
-                args.PropertyName.Equals("GwpApprovedBalanceState") ||
-                args.PropertyName.Equals("GwpApprovedWeightState") ||
+            if (args.PropertyName == "GwpApprovedModeEnabled"  ||
+                args.PropertyName == "GwpApprovedBalanceState" ||
+                args.PropertyName == "GwpApprovedWeightState" ||
                 string.IsNullOrEmpty(args.PropertyName))
             {
                 HandleEvent(UpdateGwpIcon);
