@@ -200,6 +200,11 @@ namespace PRIRONOR.DaVinci.Gui
 			{
 				if (!_disposed)
 				{
+					if (_guiWorker != null)
+					{
+						CheckThread();
+					}
+
 					// The flag is set before unsubscribing so that already queued events return
 					// early; a second Dispose does nothing.
 					_disposed = true;
