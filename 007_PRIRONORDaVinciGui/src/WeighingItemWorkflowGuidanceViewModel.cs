@@ -375,7 +375,7 @@ namespace PRIRONOR.DaVinci.Gui
         {
             _isImageVisible = false;
             _isInstructionVisible = false;
-            _isCancelWorkflowButtonVisible = false;
+            IsCancelWorkflowButtonVisible = false;
         }
 
         protected override void Dispose(bool disposing)
