@@ -87,21 +87,20 @@ namespace PRIRONOR.DaVinci.Gui
             typeDescriptor.MapProperty(nameof(IsWeightLengthBelowThreshold), vm => vm.IsWeightLengthBelowThreshold);
             typeDescriptor.MapProperty(nameof(IsWeightLengthAboveFirstThreshold), vm => vm.IsWeightLengthAboveFirstThreshold);
             typeDescriptor.MapProperty(nameof(IsWeightLengthAboveSecondThreshold), vm => vm.IsWeightLengthAboveSecondThreshold);
-            // These mappings use the static TypeDescriptor rather than the typeDescriptor
-            // parameter, so they are registered only on this class's descriptor, even when a
-            // derived descriptor is passed in.
-            TypeDescriptor.MapProperty(nameof(IsSmallUnitFontShown), vm => vm.IsSmallUnitFontShown);
-            TypeDescriptor.MapProperty(nameof(IsStandardUnitFontShown), vm => vm.IsStandardUnitFontShown);
-            TypeDescriptor.MapProperty(nameof(IsLargeUnitFontShown), vm => vm.IsLargeUnitFontShown);
-            TypeDescriptor.MapProperty(nameof(HasNotApprovedDigits), vm => vm.HasNotApprovedDigits);
-            TypeDescriptor.MapProperty(nameof(HasNotApprovedDigitsInfoWeight), vm => vm.HasNotApprovedDigitsInfoWeight);
-            TypeDescriptor.MapProperty(nameof(NotApprovedDigitsOpacityMask), vm => vm.NotApprovedDigitsOpacityMask);
-            TypeDescriptor.MapProperty(nameof(NotApprovedDigitsInfoWeightOpacityMask), vm => vm.NotApprovedDigitsInfoWeightOpacityMask);
+            // These mappings use the typeDescriptor parameter, so they are registered on the
+            // descriptor that is passed in, including a derived descriptor.
+            typeDescriptor.MapProperty(nameof(IsSmallUnitFontShown), vm => vm.IsSmallUnitFontShown);
+            typeDescriptor.MapProperty(nameof(IsStandardUnitFontShown), vm => vm.IsStandardUnitFontShown);
+            typeDescriptor.MapProperty(nameof(IsLargeUnitFontShown), vm => vm.IsLargeUnitFontShown);
+            typeDescriptor.MapProperty(nameof(HasNotApprovedDigits), vm => vm.HasNotApprovedDigits);
+            typeDescriptor.MapProperty(nameof(HasNotApprovedDigitsInfoWeight), vm => vm.HasNotApprovedDigitsInfoWeight);
+            typeDescriptor.MapProperty(nameof(NotApprovedDigitsOpacityMask), vm => vm.NotApprovedDigitsOpacityMask);
+            typeDescriptor.MapProperty(nameof(NotApprovedDigitsInfoWeightOpacityMask), vm => vm.NotApprovedDigitsInfoWeightOpacityMask);
             typeDescriptor.MapProperty(nameof(IsInfoWeightSignedNegative), vm => vm.IsInfoWeightSignedNegative);
-            TypeDescriptor.MapProperty(nameof(LabelInfoWeight), vm => vm.LabelInfoWeight);
-            TypeDescriptor.MapProperty(nameof(CapacityIndicatorFillPercent), vm => vm.CapacityIndicatorFillPercent);
-            TypeDescriptor.MapProperty(nameof(IsDisplayMessageShown), vm => vm.IsDisplayMessageShown);
-            TypeDescriptor.MapProperty(nameof(IsWeightShown), vm => vm.IsWeightShown);
+            typeDescriptor.MapProperty(nameof(LabelInfoWeight), vm => vm.LabelInfoWeight);
+            typeDescriptor.MapProperty(nameof(CapacityIndicatorFillPercent), vm => vm.CapacityIndicatorFillPercent);
+            typeDescriptor.MapProperty(nameof(IsDisplayMessageShown), vm => vm.IsDisplayMessageShown);
+            typeDescriptor.MapProperty(nameof(IsWeightShown), vm => vm.IsWeightShown);
         }
 
         ////////////////////////////////////////////////////////////////////////////////
