@@ -290,8 +290,20 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // The service calls back on its own thread, so the list and collection updates are
             // marshalled to the UI dispatcher.
-            _dispatcher.BeginInvoke(() =>
+            var dispatcher = _dispatcher;
+            if (dispatcher == null)
             {
+                return;
+            }
+
+            dispatcher.BeginInvoke(() =>
+            {
+                if (_disposed || !_isInContext)
+                {
+                    ServiceLocator.Default.GetInstance<IBusyIndicatorService>().Hide();
+                    return;
+                }
+
                 _testWeights = testWeightSummaries.ToList();
 
                 ShowWeightSelectionView();
@@ -344,8 +356,8 @@ namespace PRIRONOR.DaVinci.Gui
 
         void OnTestWeightViewModelIsSelected()
         {
-            // Every item is cleared to unselected before the search, so FirstOrDefault finds none
-            // and IndexOf returns -1.
+            // Every item is cleared to unselected before the search. The item whose selection
+            // runs this callback ignores the clearing, so FirstOrDefault finds that item.
             foreach (var testWeightViewModel in _testWeightViewModels)
             {
                 TestWeightSelectionItemViewModel weightViewModel = (TestWeightSelectionItemViewModel)testWeightViewModel.ItemContent;
@@ -609,6 +621,11 @@ namespace PRIRONOR.DaVinci.Gui
         {
             // An index at or past _testWeights.Count can only be the "add new" entry appended
             // after the real weights, so it opens the editor instead of fetching a stored weight.
+            if (SelectedTestWeightIndex < 0)
+            {
+                return;
+            }
+
             if (SelectedTestWeightIndex >= _testWeights.Count)
             {
                 NextWizardStep(true);
@@ -636,6 +653,12 @@ namespace PRIRONOR.DaVinci.Gui
         {
             _dispatcher.BeginInvoke(() =>
             {
+                if (_disposed || !_isInContext)
+                {
+                    ServiceLocator.Default.GetInstance<IBusyIndicatorService>().Hide();
+                    return;
+                }
+
                 TrySetTestWeight(testWeight, internalTriggered);
                 ServiceLocator.Default.GetInstance<IBusyIndicatorService>().Hide();
             });
