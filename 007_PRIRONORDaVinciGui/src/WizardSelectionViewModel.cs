@@ -295,6 +295,8 @@ namespace PRIRONOR.DaVinci.Gui
             // call column calc
             this.Columns = this.CalculateColumnsPerPage(itemsStrings);
 
+            _itemViewModels.Clear(true);
+
             foreach (var item in items)
             {
                 object itemContent = item.DoLocalize ? LocalizationHelper.Translate(item.Label) : item.Label;
@@ -388,8 +390,8 @@ namespace PRIRONOR.DaVinci.Gui
 
             if (_itemViewModels != null)
             {
-                // The item view models are cleared here, not in InternalUpdate, which only
-                // appends.
+                // The item view models are cleared here and before each rebuild in
+                // InternalUpdate.
                 _itemViewModels.Clear(true);
             }
 
