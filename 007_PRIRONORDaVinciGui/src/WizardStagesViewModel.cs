@@ -151,12 +151,19 @@ namespace PRIRONOR.DaVinci.Gui
                     {
                         if (!isConfirmed)
                         {
-                            SelectStage(_selectedStageNumber);
+                            if (_selectedStageNumber == 0)
+                            {
+                                InitializeStages();
+                            }
+                            else
+                            {
+                                SelectStage(_selectedStageNumber);
+                            }
                             return;
                         }
 
-                        SelectStage(value);
                         _selectedStageNumber = value;
+                        SelectStage(value);
                         OnStageSelectionChanged();
                     });
             }
