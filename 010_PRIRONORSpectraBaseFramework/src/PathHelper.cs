@@ -28,6 +28,12 @@ namespace PRIRONOR.Spectra.BaseFramework
       // Attention with mounts like: \\server\mount\sub
       var index = path.IndexOf(Path.DirectorySeparatorChar, 1);
 
+      if (index == 1)
+      {
+        var serverEnd = path.IndexOf(Path.DirectorySeparatorChar, 2);
+        index = serverEnd < 0 ? -1 : path.IndexOf(Path.DirectorySeparatorChar, serverEnd + 1);
+      }
+
       if (index <= 1)
       {
         return path;
