@@ -61,13 +61,13 @@ namespace PRIRONOR.Spectra.BaseFramework.Threading
         throw new InvalidOperationException("DoSyncTask not allowed to be called from worker thread.");
       }
 
-      // The event is shared by every call on this worker, so concurrent synchronous callers can
-      // wake on each other's signal.
-      var waitable = new WaitableFunction<T>(task, _event);
+      // Each call waits on its own completion event; the shared event only signals a stop.
+      var done = new AutoResetEvent(false);
+      var waitable = new WaitableFunction<T>(task, done);
       QueueTask(waitable);
       // The event is set by SignalDone, which runs after Execute, so Result and TaskException are
       // already stored when the wait returns.
-      if (!_event.WaitOne(timeout, false))
+      if (WaitHandle.WaitAny(new WaitHandle[] { done, _event }, timeout, false) == WaitHandle.WaitTimeout)
       {
         throw new SpectraTimeoutException(StringHelper.Format("The synchronous task with return type {0} on the worker {1} has timed out.", typeof(T).ToString(), Name));
       }
@@ -80,6 +80,20 @@ namespace PRIRONOR.Spectra.BaseFramework.Threading
       }
 
       return waitable.Result;
+    }
+
+    /// <summary>
+    /// Starts the worker thread.
+    /// </summary>
+    public override void Start()
+    {
+      // A stop signal that released no caller must not end the next DoSyncTask early.
+      if (!_disposed)
+      {
+        _event.Reset();
+      }
+
+      base.Start();
     }
 
     /// <summary>
