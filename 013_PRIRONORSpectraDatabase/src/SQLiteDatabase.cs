@@ -346,12 +346,21 @@ namespace PRIRONOR.Spectra.Database
 							builderOpen = false;
 							trimmedLine = trimmedLine.Substring(semicolonIndex + 1);
 						}
+						if (trimmedLine.Trim().Length > 0)
+						{
+							cmdBuilder = trimmedLine + Environment.NewLine;
+							builderOpen = true;
+						}
 					}
 					else
 					{
 						cmdBuilder += trimmedLine + Environment.NewLine;
 						builderOpen = true;
 					}
+				}
+				if (builderOpen)
+				{
+					commands.Add(cmdBuilder);
 				}
 			}
 			return commands;
