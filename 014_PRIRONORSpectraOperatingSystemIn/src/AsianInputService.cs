@@ -363,7 +363,18 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         {
             if (_inputProcessor != null)
             {
-                _inputProcessor.Kill();
+                try
+                {
+                    _inputProcessor.Kill();
+                }
+                catch (InvalidOperationException)
+                {
+                    // The helper has already exited.
+                }
+                catch (System.ComponentModel.Win32Exception ex)
+                {
+                    OssLogManager.WriteLog(String.Format(CultureInfo.CurrentCulture, "AsianInputService::StopAsianInputProcessor: Failed to kill AsianInputProcessor, ErrorCode={0}", ex.ErrorCode));
+                }
                 _inputProcessor = null;
             }
 
