@@ -24,9 +24,13 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         private static readonly List<Guid> RegisteredClasses = new List<Guid>();
 
         /// <summary>
-        /// Maps each callback to the classes it asked for. The map decides when a class has no
-        /// listeners left. Every callback still receives every device event, whatever classes it
-        /// registered.
+        /// One entry per registered callback and class, across all instances.
+        /// </summary>
+        private static readonly List<Guid> ClassListeners = new List<Guid>();
+
+        /// <summary>
+        /// Maps each callback of this instance to the classes it asked for. Every callback still
+        /// receives every device event, whatever classes it registered.
         /// </summary>
         private readonly Dictionary<Action<DeviceChangedEventArgs>, IEnumerable<Guid>> _callBacks = new Dictionary<Action<DeviceChangedEventArgs>, IEnumerable<Guid>>();
 
@@ -143,6 +147,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                 // this callback unregisters.
                 classes = deviceClasses.ToList();
                 _callBacks.Add(notificationCallback, classes);
+                ClassListeners.AddRange(classes);
                 foreach (var regClass in classes.Where(regClass => !RegisteredClasses.Contains(regClass)))
                 {
                     RegisteredClasses.Add(regClass);
@@ -171,23 +176,27 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         public void UnregisterDeviceNotifications(Action<DeviceChangedEventArgs> notificationCallback)
         {
             // An unknown callback is ignored. A class is stopped and its cached devices dropped
-            // only when no remaining callback of this instance lists that class.
-            if (_callBacks.ContainsKey(notificationCallback))
+            // only when no remaining callback of any instance lists that class.
+            lock (LockObject)
             {
-                var deregisteredClasses = _callBacks[notificationCallback];
-                _callBacks.Remove(notificationCallback);
-
-                foreach (var deregisteredClass in deregisteredClasses)
+                if (_callBacks.ContainsKey(notificationCallback))
                 {
-                    var classHandled = _callBacks.Values.Any(classes => classes.Contains(deregisteredClass));
+                    var deregisteredClasses = _callBacks[notificationCallback];
+                    _callBacks.Remove(notificationCallback);
 
-                    if (classHandled == false)
+                    foreach (var deregisteredClass in deregisteredClasses)
                     {
-                        Stop(deregisteredClass);
-                        RegisteredClasses.Remove(deregisteredClass);
-                        lock (LockObject)
+                        ClassListeners.Remove(deregisteredClass);
+                        var classHandled = ClassListeners.Contains(deregisteredClass);
+
+                        if (classHandled == false)
                         {
-                            _existingDevices.RemoveAll(e => e.IsDeviceClass(deregisteredClass));
+                            Stop(deregisteredClass);
+                            RegisteredClasses.Remove(deregisteredClass);
+                            lock (LockObject)
+                            {
+                                _existingDevices.RemoveAll(e => e.IsDeviceClass(deregisteredClass));
+                            }
                         }
                     }
                 }
@@ -244,14 +253,14 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         /// <param name="callback">The callback to unregister.</param>
         public void StopNetworkStatus(Action<NetworkAdapterChangedEventArgs> callback)
         {
-            if (_adapterCallbacks.Contains(callback))
+            lock (LockObject)
             {
-                _adapterCallbacks.Remove(callback);
-                // The adapter monitor stops and the replay cache is cleared only when the last
-                // adapter callback is removed.
-                if (_adapterCallbacks.Count == 0)
+                if (_adapterCallbacks.Contains(callback))
                 {
-                    lock (LockObject)
+                    _adapterCallbacks.Remove(callback);
+                    // The adapter monitor stops and the replay cache is cleared only when the last
+                    // adapter callback is removed.
+                    if (_adapterCallbacks.Count == 0)
                     {
                         AdapterStatusMonitorImpl.Stop();
                         _existingNetworkAdapters.Clear();
@@ -329,27 +338,30 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         /// </summary>
         private void OnAdapterChanged(object sender, NetworkAdapterChangedEventArgs e)
         {
-            switch (e.Notifications)
+            lock (LockObject)
             {
-                case NetworkNotificationTypes.MediaConnect:
-                case NetworkNotificationTypes.Bind:
-                case NetworkNotificationTypes.AdapterArrival:
-                    _existingNetworkAdapters.Add(e);
-                    break;
-                case NetworkNotificationTypes.MediaDisconnect:
-                case NetworkNotificationTypes.AdapterRemoval:
-                    _existingNetworkAdapters.Remove(e);
-                    break;
-                case NetworkNotificationTypes.Unbind:
-                    // Walks backwards so RemoveAt does not shift entries not yet visited.
-                    for (var i = _existingNetworkAdapters.Count - 1; i >= 0; i--)
-                    {
-                        if (_existingNetworkAdapters[i].Name == e.Name)
+                switch (e.Notifications)
+                {
+                    case NetworkNotificationTypes.MediaConnect:
+                    case NetworkNotificationTypes.Bind:
+                    case NetworkNotificationTypes.AdapterArrival:
+                        _existingNetworkAdapters.Add(e);
+                        break;
+                    case NetworkNotificationTypes.MediaDisconnect:
+                    case NetworkNotificationTypes.AdapterRemoval:
+                        _existingNetworkAdapters.Remove(e);
+                        break;
+                    case NetworkNotificationTypes.Unbind:
+                        // Walks backwards so RemoveAt does not shift entries not yet visited.
+                        for (var i = _existingNetworkAdapters.Count - 1; i >= 0; i--)
                         {
-                            _existingNetworkAdapters.RemoveAt(i);
+                            if (_existingNetworkAdapters[i].Name == e.Name)
+                            {
+                                _existingNetworkAdapters.RemoveAt(i);
+                            }
                         }
-                    }
-                    break;
+                        break;
+                }
             }
 
             // Callbacks get every notification type, including ones that leave the cache
