@@ -187,7 +187,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface.GpioControl
 
                 // This reads the same high-nibble direction bits that the output and input
                 // calculations write, from the stored buffer rather than the hardware.
-                gpioType = (((gpioDevice.CBusBuffer >> ((4 + pinId) - 1)) & maxValueForPin) > 0) ? GpioType.Input : GpioType.Output;
+                gpioType = (((gpioDevice.CBusBuffer >> ((4 + pinId) - 1)) & maxValueForPin) > 0) ? GpioType.Output : GpioType.Input;
             }
             return gpioType;
         }
