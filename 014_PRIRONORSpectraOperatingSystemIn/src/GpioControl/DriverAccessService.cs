@@ -119,17 +119,17 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface.GpioControl
 				var ftdiDriverExtension = (IFtdiDriverExtension)existingDeviceRegistration.DeviceAccess;
 				uint status;
 				ftdiDriverExtension.GetStatus(out status);
-				// If both bits are set, the modem status is handled and the removal is not handled
+				// If both bits are set, the removal is handled and the modem status is not handled
 				// in this pass.
-				if ((status & EventMaskModemStatus) != 0)
-				{
-					Logger.Debug("Modem status changed.");
-					HandleModemStatusChanged(existingDeviceRegistration);
-				}
-				else if ((status & EventMaskDeviceRemoved) != 0)
+				if ((status & EventMaskDeviceRemoved) != 0)
 				{
 					Logger.Debug("Device was removed.");
 					HandleDeviceRemoved(existingDeviceRegistration);
+				}
+				else if ((status & EventMaskModemStatus) != 0)
+				{
+					Logger.Debug("Modem status changed.");
+					HandleModemStatusChanged(existingDeviceRegistration);
 				}
 				else
 				{
