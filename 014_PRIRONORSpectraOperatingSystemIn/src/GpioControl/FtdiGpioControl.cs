@@ -121,6 +121,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface.GpioControl
 						// The flag is cleared before the event closes, so a woken WaitInputEvent
 						// loop exits.
 						_waitForResult = false;				
+						_deviceInterruptSyncEvent.Set();
 						_deviceInterruptSyncEvent.Close();
 					}
 				}
