@@ -425,14 +425,14 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                     lock (_lockObject)
                     {
                         ValueChangedEvent += value;
-                    }
 
-                    if (_isThreadStarted == false)
-                    {
-                        _isThreadStarted = true;
-                        _waitForInputChangesThread = new Thread(WaitForInputChanges);
-                        _waitForInputChangesThread.IsBackground = true;
-                        _waitForInputChangesThread.Start();
+                        if (_isThreadStarted == false)
+                        {
+                            _waitForInputChangesThread = new Thread(WaitForInputChanges);
+                            _waitForInputChangesThread.IsBackground = true;
+                            _isThreadStarted = true;
+                            _waitForInputChangesThread.Start();
+                        }
                     }
                 }
 
@@ -441,15 +441,15 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                     lock (_lockObject)
                     {
                         ValueChangedEvent -= value;
-                    }
 
-                    if (ValueChangedEvent == null)
-                    {
-                        // Clearing the flag lets the loop end after its current wait returns. The
-                        // join waits at most 3000 ms and does not abort the thread.
-                        _isThreadStarted = false;
-                        NativeMethods.OssGpioSetInputMask(_gpioId, WaitForInputMaskNone);
-                        _waitForInputChangesThread.Join(3000);
+                        if (ValueChangedEvent == null && _isThreadStarted)
+                        {
+                            // Clearing the flag lets the loop end after its current wait returns. The
+                            // join waits at most 3000 ms and does not abort the thread.
+                            _isThreadStarted = false;
+                            NativeMethods.OssGpioSetInputMask(_gpioId, WaitForInputMaskNone);
+                            _waitForInputChangesThread.Join(3000);
+                        }
                     }
                 }
             }
@@ -463,7 +463,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
             /// </summary>
             private void WaitForInputChanges()
             {
-                while (_isThreadStarted)
+                while (_isThreadStarted && _waitForInputChangesThread == Thread.CurrentThread)
                 {
                     int returnedInputEvent;
                     var success = NativeMethods.OssGpioWaitInputEventEx(_gpioId, MaxInputWaitTime, out returnedInputEvent);
@@ -495,7 +495,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                 // from leaving a null delegate. Handlers run on the watcher thread.
                 var localValueChangedEvent = ValueChangedEvent;
 
-                if (localValueChangedEvent != null)
+                if (localValueChangedEvent != null && _waitForInputChangesThread == Thread.CurrentThread)
                 {
                     localValueChangedEvent(
                         this,
