@@ -117,9 +117,11 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                 uint curIdle = OperatingSystemNativeMethods.GetIdleTime();
                 // Unsigned subtraction keeps both deltas right across tick counter wraparound.
                 // Example: 250 ms idle in a 1000 ms interval gives 100 - 25 = 75.
-                uint load = 100 - (100 * (curIdle - idle) / (curTotal - total));
-                // If the idle delta exceeds the elapsed delta, the uint result wraps to a large
-                // value, which this clamps to 100.
+                uint elapsed = curTotal - total;
+                uint idleDelta = Math.Min(curIdle - idle, elapsed);
+                uint load = 100 - (100 * idleDelta / elapsed);
+                // The idle delta is capped at the elapsed delta above, so the result stays
+                // within 0 to 100.
                 if (load > 100)
                 {
                     load = 100;
@@ -184,7 +186,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         /// <summary>
         /// Dip load of the CPU.
         /// </summary>
-        private uint _dipLoad;
+        private uint _dipLoad = 100;
         /// <summary>
         /// Peak load of the CPU.
         /// </summary>
