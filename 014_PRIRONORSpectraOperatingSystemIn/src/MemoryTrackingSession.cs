@@ -64,7 +64,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                     // checked makes either subtraction throw OverflowException on the timer thread
                     // if an available figure exceeds its total, instead of logging a wrapped
                     // number.
-                    this._writer.WriteLine("{0};{1};{2};{3};{4}", Environment.TickCount, checked(currentUsage.TotalPhysical - currentUsage.AvailablePhysical), currentUsage.TotalPhysical, checked(currentUsage.TotalVirtual - currentUsage.AvailableVirtual), currentUsage.TotalVirtual);
+                    this._writer.WriteLine("{0};{1};{2};{3};{4}", Environment.TickCount, checked(currentUsage.TotalVirtual - currentUsage.AvailableVirtual), currentUsage.TotalVirtual, checked(currentUsage.TotalPhysical - currentUsage.AvailablePhysical), currentUsage.TotalPhysical);
                 }
             }
         }
