@@ -71,6 +71,12 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
 
         private volatile bool _stopListening;
 
+        /// <summary>
+        /// The listener and the disposing side each hold one share of the event handles; the last
+        /// one to let go closes them.
+        /// </summary>
+        private int _eventHandleUsers = 2;
+
         private enum Events
         {
             Stop = 0,
@@ -388,6 +394,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                     CultureInfo.InvariantCulture,
                     "The registry key HKEY_LOCAL_MACHINE/{0}/ could not be opened.",
                     GetNetworkRegistryPath(this.Name));
+                this._networkInterface.Bind();
                 throw new ArgumentException(message);
             }
 
@@ -481,7 +488,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                 {
                     Logger.Error("Unexpected result from NotifyAddrChange, GetLastError(): " + Marshal.GetLastWin32Error());
                     this._stopListening = true;
-                    this.StopListeningForIpAddressChange();
+                    break;
                 }
 
                 // uint.MaxValue waits without timeout. The result is the index of the signaled
@@ -535,19 +542,34 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                 {
                     // Any other wait result ends the loop.
                     this._stopListening = true;
-                    this.StopListeningForIpAddressChange();
+                    break;
                 }
             }
+
+            this.ReleaseEventHandles();
         }
 
         private void StopListeningForIpAddressChange()
         {
+            this._stopListening = true;
             NativeMethods.SetEvent(this._events[(int)Events.Stop]);
             // The join is capped at 500 ms so disposing never blocks for long. The handles are
-            // closed after it.
-            this._listenerThread.Join(500);
-            NativeMethods.CloseHandle(this._events[(int)Events.Stop]);
-            NativeMethods.CloseHandle(this._events[(int)Events.IpChanged]);
+            // closed once both this side and the listener are done with them.
+            if (Thread.CurrentThread.ManagedThreadId != this._listenerThread.ManagedThreadId)
+            {
+                this._listenerThread.Join(500);
+            }
+
+            this.ReleaseEventHandles();
+        }
+
+        private void ReleaseEventHandles()
+        {
+            if (Interlocked.Decrement(ref this._eventHandleUsers) == 0)
+            {
+                NativeMethods.CloseHandle(this._events[(int)Events.Stop]);
+                NativeMethods.CloseHandle(this._events[(int)Events.IpChanged]);
+            }
         }
 
         /// <summary>
