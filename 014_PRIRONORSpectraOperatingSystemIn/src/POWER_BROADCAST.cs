@@ -81,10 +81,12 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
 
                 // (length) is supposed to contain the number of bytes starting right after the length, EXCLUDING the null.
                 // However some BSP's don't set it this way and add 2 to that total for the terminating null.
-                if (length >= 2)
+                if (length >= 2 && length <= _rawBuffer.Length - OffsetSystemPowerState
+                    && _rawBuffer[OffsetSystemPowerState + length - 2] == 0
+                    && _rawBuffer[OffsetSystemPowerState + length - 1] == 0)
                 {
-                    // For example, a reported length of 10 becomes 8 bytes, which decode to 4
-                    // UTF-16 characters. A length of 0 or 1 is left as it is.
+                    // For example, a reported length of 10 ending in a null becomes 8 bytes, which decode to 4
+                    // UTF-16 characters. A length of 0 or 1, or one without a trailing null, is left as it is.
                     length -= 2;
                 }
 
