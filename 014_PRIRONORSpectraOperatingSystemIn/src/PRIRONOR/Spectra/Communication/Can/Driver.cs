@@ -167,6 +167,11 @@ namespace PRIRONOR.Spectra.Communication.Can
                     // Dispose managed resources here.
                     Close();
                 }
+                else
+                {
+                    // The device handle is unmanaged, so it is closed on the finalizer path too.
+                    Close();
+                }
                 // The flag is set on both paths, so Close runs through Dispose at most once.
                 // Direct Close calls remain harmless because Close checks the handle.
                 _disposed = true;
