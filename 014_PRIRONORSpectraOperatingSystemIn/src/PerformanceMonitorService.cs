@@ -27,7 +27,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
             // GetDirectoryName returns null for a root path, so that case skips directory
             // creation.
             string directory = Path.GetDirectoryName(file);
-            if (directory != null && !Directory.Exists(directory))
+            if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
             {
                 Directory.CreateDirectory(directory);
             }
