@@ -277,17 +277,22 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
             get
             {
                 // The whole 140-byte field is decoded, giving 70 chars. The text is cut at the
-                // first null; if the field has no null, IndexOf returns -1 and Substring throws.
+                // first null; if the field has no null, all 70 chars are returned.
                 string result = Encoding.Unicode.GetString(_flatStruct, DisplayNameOffset, DisplayNameBytes);
-                result = result.Substring(0, result.IndexOf('\0')); // strip null chars
+                int end = result.IndexOf('\0');
+                if (end >= 0)
+                {
+                    result = result.Substring(0, end); // strip null chars
+                }
                 return result;
             }
             set
             {
-                // Only the new value's bytes are written, and no terminator is added, so the rest
-                // of the field keeps its earlier contents. Example: "UTC" writes 6 bytes at
-                // 176-181. A value of 70 chars or more fills the field and leaves no null.
+                // The field is cleared, then the new value's bytes are written, so none of its
+                // earlier contents remain. Example: "UTC" writes 6 bytes at 176-181. A value of
+                // 70 chars or more fills the field and leaves no null.
                 byte[] temp = Encoding.Unicode.GetBytes(value);
+                Array.Clear(_flatStruct, DisplayNameOffset, DisplayNameBytes);
                 Buffer.BlockCopy(temp, 0, _flatStruct, DisplayNameOffset, Math.Min(temp.Length, DisplayNameBytes));
             }
         }
@@ -305,9 +310,10 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
             }
             set
             {
-                // The copy is capped at 128 bytes (64 chars), with the same rules as DisplayName.
+                // The field is cleared, then the copy is capped at 126 bytes (63 chars), leaving a null.
                 byte[] temp = Encoding.Unicode.GetBytes(value);
-                Buffer.BlockCopy(temp, 0, _flatStruct, ReferenceNameOffset, Math.Min(temp.Length, ReferenceNameBytes));
+                Array.Clear(_flatStruct, ReferenceNameOffset, ReferenceNameBytes);
+                Buffer.BlockCopy(temp, 0, _flatStruct, ReferenceNameOffset, Math.Min(temp.Length, ReferenceNameBytes - 2));
             }
         }
 
@@ -344,10 +350,11 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
             }
             set
             {
-                // The copy is capped at 64 bytes (32 chars). The same trailing-byte and
-                // missing-terminator rules apply as for DisplayName.
+                // The field is cleared, then the copy is capped at 62 bytes (31 chars), leaving
+                // a null terminator.
                 byte[] temp = Encoding.Unicode.GetBytes(value);
-                Buffer.BlockCopy(temp, 0, _flatStruct, StandardNameOffset, Math.Min(temp.Length, StandardNameBytes));
+                Array.Clear(_flatStruct, StandardNameOffset, StandardNameBytes);
+                Buffer.BlockCopy(temp, 0, _flatStruct, StandardNameOffset, Math.Min(temp.Length, StandardNameBytes - 2));
             }
         }
 
@@ -417,8 +424,9 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                     throw new ArgumentNullException("value");
                 }
                 byte[] temp = Encoding.Unicode.GetBytes(value);
-                // The copy is capped at 64 bytes (32 chars), with the same rules as DisplayName.
-                Buffer.BlockCopy(temp, 0, _flatStruct, DaylightNameOffset, Math.Min(temp.Length, DaylightNameBytes));
+                // The field is cleared, then the copy is capped at 62 bytes (31 chars), leaving a null.
+                Array.Clear(_flatStruct, DaylightNameOffset, DaylightNameBytes);
+                Buffer.BlockCopy(temp, 0, _flatStruct, DaylightNameOffset, Math.Min(temp.Length, DaylightNameBytes - 2));
             }
         }
 
