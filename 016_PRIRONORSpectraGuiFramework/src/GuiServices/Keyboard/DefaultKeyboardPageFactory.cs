@@ -1239,7 +1239,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard
                 new KeyboardPage(CreateKeysForSuperscriptPage())
                 {
                     PageSelectorCaption = RussianAdditionalPagesCaption,
-                    Identifier = "Subscript"
+                    Identifier = "Superscript"
                 };
 
             // Row0 columns 10 to 12 and Row1Column9 are filled with disabled blank keys for the
