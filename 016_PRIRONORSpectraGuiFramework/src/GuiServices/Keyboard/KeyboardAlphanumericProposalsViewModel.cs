@@ -137,6 +137,10 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard
                 {
                     _selectedIndex = value;
                     OnPropertyChanged(nameof(SelectedIndex));
+                    if (_selectedIndex < 0)
+                    {
+                        return;
+                    }
 
                     var viewModel = GetViewModel();
                     if (viewModel != null)
