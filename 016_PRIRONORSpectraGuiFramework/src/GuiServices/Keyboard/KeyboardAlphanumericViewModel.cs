@@ -711,6 +711,11 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard
             if (disposing)
             {
                 _keyboardService.ActiveKeyboardLanguageChanged -= OnActiveKeyboardLanguageChanged;
+                if (_timer != null)
+                {
+                    _timer.Stop();
+                    _timer = null;
+                }
                 if (_proposals != null)
                 {
                     _proposals.Clear(true);
