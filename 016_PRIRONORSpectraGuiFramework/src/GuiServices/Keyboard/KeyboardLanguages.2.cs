@@ -189,8 +189,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard
             {
                 if (_french == null)
                 {
-                    // French follows the German structure; its alphabetic page lists no "u", and
-                    // its symbol row differs from German.
+                    // French follows the German structure; its symbol row differs from German.
                     _french = new KeyboardLanguage
                     {
                         EnglishName = "French",
@@ -233,12 +232,12 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard
                                 },
                                 Row3 = new KeyboardLayoutLanguage.Row()
                                 {
-                                    Key1 = "v",
-                                    Key2 = "w",
-                                    Key3 = "x",
-                                    Key4 = "y",
-                                    Key5 = "z",
-                                    Key6 = null,
+                                    Key1 = "u",
+                                    Key2 = "v",
+                                    Key3 = "w",
+                                    Key4 = "x",
+                                    Key5 = "y",
+                                    Key6 = "z",
                                     Key7 = null,
                                     Key8 = "SHIFT",
                                     Key9 = null,
