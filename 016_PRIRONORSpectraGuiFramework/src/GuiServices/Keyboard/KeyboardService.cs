@@ -50,6 +50,11 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard
         private string _currentKeyboardKey;
 
         /// <summary>
+        /// The navigation key of the current keyboard.
+        /// </summary>
+        private string _currentNavigationKey;
+
+        /// <summary>
         /// The keyboard view managers.
         /// </summary>
         private List<IKeyboardViewManager> _viewManagers;
@@ -126,6 +131,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard
             // The context key is stored before navigating because the hot swap in
             // ActiveKeyboardLanguage and ExecuteCustomButton1Command read it later.
             _currentKeyboardKey = contextKey;
+            _currentNavigationKey = navigationKey;
             _navigationRoot.NavigateToContext(ScopeKeys.KeyboardScopeKey, navigationKey, new KeyboardNavigationTicket(dataContext, tag));
 
             // The shown flag is set only after navigation succeeds, so an exception from
@@ -487,7 +493,7 @@ namespace PRIRONOR.Spectra.GuiFramework.GuiServices.Keyboard
                     // keyboard stays attached to the same consumer; if the view model is missing,
                     // both are passed as null.
                     KeyboardViewModelBase keyboardViewModel = this._navigationRoot.GetContextViewModel(
-                        ScopeKeys.KeyboardScopeKey, this._currentKeyboardKey) as KeyboardViewModelBase;
+                        ScopeKeys.KeyboardScopeKey, this._currentNavigationKey) as KeyboardViewModelBase;
 
                     // A rebuild always opens an alphanumeric context (Russian or generic),
                     // whatever kind of keyboard was shown before.
