@@ -274,8 +274,10 @@ namespace PRIRONOR.Spectra.GuiFramework.Navigation
             _viewModelRepository.UnregisterEntries();
 
             _navigationTreeItems.Clear();
+            _knownViews.Clear();
             _knownScopeKeys.Clear();
             _knownContextKeys.Clear();
+            _observedScopeKeys.Clear();
         }
 
         internal NavigationFrameAdapter RegisterFrameAdapter(string frameKey)
