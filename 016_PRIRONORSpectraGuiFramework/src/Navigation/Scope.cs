@@ -222,7 +222,8 @@ namespace PRIRONOR.Spectra.GuiFramework.Navigation
 
                             // Back navigation already left the target on top of the stack, so
                             // pushing it again would duplicate it.
-                            if (IsNavigatedToAnotherContext(newContext, completedRequest))
+                            if (IsNavigatedToAnotherContext(newContext, completedRequest) &&
+                                _navigationStack.Peek() != newContext)
                             {
                                 _navigationStack.Push(newContext);
                             }
