@@ -134,7 +134,7 @@ namespace PRIRONOR.Spectra.MtRpc.Discovery
 
         /// <summary>Receives a datagram.</summary>
         /// <param name="ar">asynchronous objeect indicator.</param>
-        /// <returns>true, if a datagram was received, false otherwise.</returns>
+        /// <returns>true, if listening should continue, false otherwise.</returns>
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes",
             Justification = "reception failed for some reason... ")]
         public bool ReadDatagram(IAsyncResult ar)
@@ -179,7 +179,7 @@ namespace PRIRONOR.Spectra.MtRpc.Discovery
             }
             catch (Exception)
             {
-                return false;
+                return true;
             }
 
             return true;
