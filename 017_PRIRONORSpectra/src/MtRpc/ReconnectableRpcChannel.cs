@@ -601,12 +601,11 @@ namespace PRIRONOR.Spectra.MtRpc
     {
       if (!_isDisposed)
       {
-        // A timed-out wait returns without sending and without throwing, so the message is
-        // silently dropped. After dispose the wait is skipped so that the disposed check below can
-        // throw.
+        // A timed-out wait throws, so the message is not silently dropped. After dispose the wait
+        // is skipped so that the disposed check below can throw.
         if (!_channelAvailable.WaitOne((int)_reconnectionTimeout.TotalMilliseconds, false))
         {
-          return;
+          throw new SpectraCommunicationException("The channel could not be re-connected");
         }
       }
 
