@@ -61,7 +61,7 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Generated
         Countdown = 27,
         CaptureWeightAlibiScreenshotFailed = 28,
         AutoZeroOff = 29,
-        Weight = 31,
+        Weight = Ok,
     }
 
     #endregion
