@@ -25,10 +25,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
         /// No target is set.
         /// </summary>
         NothingIsSet,
-        CountingBack,
-        EndlessMinus,
-        EndlessPlus,
-        None,
-        UntilNextNetWeight,
+        CountingBack = TargetIsSet,
+        EndlessMinus = TargetAndUpperToleranceAreSet,
+        EndlessPlus = TargetAndLowerToleranceAreSet,
+        None = TargetAndBothTolerancesAreSet,
+        UntilNextNetWeight = NothingIsSet,
     }
 }
