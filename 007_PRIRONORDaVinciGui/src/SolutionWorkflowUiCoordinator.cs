@@ -306,9 +306,9 @@ namespace PRIRONOR.DaVinci.Gui
 					_adjustmentGuiService.IsInternalAdjustmentProcessingUiShownChanged +=
 						OnAdjustmentProcessingGuiServiceIsInternalAdjustmentProcessingUiShownChanged;
 					_workflow = workflow;
-
-					UpdateTaskViewModel();
 				}
+
+				UpdateTaskViewModel();
 			}
 		}
 
