@@ -784,11 +784,6 @@ namespace PRIRONOR.DaVinci.Gui
                 return;
             }
 
-            if (e.Status == SoftwareDownloadProgressStatus.Started && DeviceTypes.IsDlc(e.DeviceType))
-            {
-                _updatedInternalDevices.Remove(e.DeviceType);
-            }
-
             // The value is whole percent in 0..100 and is formatted with a trailing percent sign
             // below.
             int currentPercentage;
