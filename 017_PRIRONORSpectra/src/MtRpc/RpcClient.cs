@@ -68,6 +68,7 @@ namespace PRIRONOR.Spectra.MtRpc
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "The Exception is wrapped and rethrown")]
         public void Connect(TimeSpan connectionTimeout)
         {
+            TContext ownContext = null;
             try
             {
                 lock (_contextLock)
@@ -84,6 +85,7 @@ namespace PRIRONOR.Spectra.MtRpc
 
                     IReconnectableRpcPort port = CreatePort();
                     _context = CreateContext(port);
+                    ownContext = _context;
                     // Handlers are attached before Open so a state change raised during Open is
                     // not missed.
                     _context.Channel.StateChanged += HandleChannelStateChanged;
@@ -122,6 +124,14 @@ namespace PRIRONOR.Spectra.MtRpc
             // first.
             if (_connectionException != null || _context.Channel.State == RpcChannelState.Error)
             {
+                // Only a context created by this attempt is released; an existing connection stays.
+                lock (_contextLock)
+                {
+                    if (ownContext != null && _context == ownContext)
+                    {
+                        Disconnect();
+                    }
+                }
                 throw new SpectraCommunicationException("could not etablish connection to remote side", _connectionException);
             }
             Logger.DebugFormat("connected to '{0}' (Node ID {1})", Address, _context.NodeId);
