@@ -91,7 +91,10 @@ namespace PRIRONOR.Spectra.MtRpc
             // dispatcher takes the channel already update ConnectionState.
             this.Channel.StateChanged += this.HandleChannelStateChanged;
 
-            this.Dispatcher.AssignChannel(channel);
+            if (this.Dispatcher != null)
+            {
+                this.Dispatcher.AssignChannel(channel);
+            }
         }
 
         /// <summary>
@@ -143,19 +146,22 @@ namespace PRIRONOR.Spectra.MtRpc
                 // proxies and the channel are still registered.
                 this.ConnectionState = RpcContextConnectionState.Disconnected;
                 
-                // Copied with ToArray so unregistering does not change the collection being
-                // enumerated.
-                foreach (IStub stub in this.Dispatcher.RegisteredStubs.ToArray())
+                if (this.Dispatcher != null)
                 {
-                    // make sure that it is not necessary to use something like
-                    // "as IDisposable" to clean up the stubs. Otherwise we have to
-                    // remember which ones a disposable.
-                    this.Dispatcher.UnregisterStub(stub);
-                }
+                    // Copied with ToArray so unregistering does not change the collection being
+                    // enumerated.
+                    foreach (IStub stub in this.Dispatcher.RegisteredStubs.ToArray())
+                    {
+                        // make sure that it is not necessary to use something like
+                        // "as IDisposable" to clean up the stubs. Otherwise we have to
+                        // remember which ones a disposable.
+                        this.Dispatcher.UnregisterStub(stub);
+                    }
 
-                foreach (IProxy proxy in this.Dispatcher.RegisteredProxies.ToArray())
-                {
-                    this.Dispatcher.UnregisterProxy(proxy);
+                    foreach (IProxy proxy in this.Dispatcher.RegisteredProxies.ToArray())
+                    {
+                        this.Dispatcher.UnregisterProxy(proxy);
+                    }
                 }
 
                 lock (this._disposableObjects)
