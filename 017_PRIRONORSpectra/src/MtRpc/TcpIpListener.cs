@@ -99,6 +99,7 @@ namespace PRIRONOR.Spectra.MtRpc
             catch (Exception e)
             {
                 Logger.ErrorFormat("exception {0} occured when trying to listen on {1}", e, endpointAddress);
+                StopListening();
                 throw new SpectraCommunicationException(string.Format("error trying to listen on {0}", endpointAddress), e);
             }
         }
@@ -126,10 +127,24 @@ namespace PRIRONOR.Spectra.MtRpc
                         return;
                     }
 
-                    listen = _socket.EndAccept(ar);
+                    try
+                    {
+                        listen = _socket.EndAccept(ar);
+                    }
+                    catch (SocketException e)
+                    {
+                        Logger.Error("Error during EndAccept", e);
+                        listen = null;
+                    }
+
                     // The next accept is started under the lock, before the new connection is
                     // handled, so a slow subscriber does not block further accepts.
                     _socket.BeginAccept(HandleSocketAccepted, _socket);
+                }
+
+                if (listen == null)
+                {
+                    return;
                 }
 
                 Logger.Debug("HandleSocketAccepted(): New connection accepted.");
@@ -153,8 +168,8 @@ namespace PRIRONOR.Spectra.MtRpc
             catch (Exception ex)
             {
                 Logger.Error("Error during EndAccept", ex);
-                // The exception is rethrown on the callback's thread-pool thread.
-                throw;
+                // The exception is logged only; nothing on the callback's thread-pool thread can
+                // handle it.
             }
         }
 
