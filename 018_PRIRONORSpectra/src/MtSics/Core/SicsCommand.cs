@@ -146,9 +146,10 @@ namespace PRIRONOR.Spectra.MtSics.Core
                     return new List<string>(_argumentList);
                 }
 
-                _argumentList = new List<String>();
+                var argumentList = new List<String>();
                 if (String.IsNullOrEmpty(CommandArguments))
                 {
+                    _argumentList = argumentList;
                     return new List<string>(_argumentList);
                 }
 
@@ -203,7 +204,7 @@ namespace PRIRONOR.Spectra.MtSics.Core
                             throw new SicsCommandArgumentsException(this);
                         }
 
-                        _argumentList.Add(
+                        argumentList.Add(
                             CommandArguments.Substring(index + 1, y - index - 1).Replace("\\\"", "\""));
                         index = y + 1;
                         continue;
@@ -225,11 +226,12 @@ namespace PRIRONOR.Spectra.MtSics.Core
                         throw new SicsCommandArgumentsException(this);
                     }
 
-                    _argumentList.Add(CommandArguments.Substring(index, nextSpaceIndex - index));
+                    argumentList.Add(CommandArguments.Substring(index, nextSpaceIndex - index));
                     // For a trailing argument, this moves the index past Length, which ends the
                     // loop.
                     index = nextSpaceIndex + 1;
                 }
+                _argumentList = argumentList;
                 return new List<string>(_argumentList);
             }
         }
