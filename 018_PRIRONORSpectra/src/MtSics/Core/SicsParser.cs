@@ -187,10 +187,15 @@ namespace PRIRONOR.Spectra.MtSics.Core
             {
                 while (index < dataLength)
                 {
-                    // At most 128 bytes are decoded per pass, so they always fit into the 128-char
-                    // buffer. A multi-byte character split across chunks is held back by the
-                    // decoder until its remaining bytes arrive.
+                    // At most 128 bytes are decoded per pass, fewer if the decoded chars, including
+                    // pending bytes held by the decoder, would not fit into the 128-char buffer.
+                    // A multi-byte character split across chunks is held back by the decoder until
+                    // its remaining bytes arrive.
                     int count = (index + _charBuffer.Length) > dataLength ? dataLength - index : _charBuffer.Length;
+                    while (count > 1 && _decoder.GetCharCount(dataBuffer, index, count) > _charBuffer.Length)
+                    {
+                        --count;
+                    }
                     int numberOfChars = _decoder.GetChars(dataBuffer, index, count, _charBuffer, 0);
                     for (int charIndex = 0; charIndex < numberOfChars; ++charIndex)
                     {
@@ -347,8 +352,10 @@ namespace PRIRONOR.Spectra.MtSics.Core
             finally
             {
                 // The reset runs after the handlers, even if a handler throws, so the next command
-                // always starts in a clean state.
-                Reset();
+                // always starts in a clean state. The decoder is kept, so pending bytes of a split
+                // character in the current chunk are not lost.
+                _state = SicsParserState.InCommand;
+                _commandBuffer.Length = 0;
             }
         }
 
