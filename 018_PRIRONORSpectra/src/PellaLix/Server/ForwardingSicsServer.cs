@@ -165,8 +165,8 @@ namespace PRIRONOR.Spectra.PellaLix.Server
         }
 
         /// <summary>
-        /// Callers must hold _forwardingPortLock. Adding a handler each time the client port
-        /// changes while it stays non-null can subscribe it more than once.
+        /// Callers must hold _forwardingPortLock. The handler is removed before it is added, so
+        /// it stays subscribed at most once however often the client port changes.
         /// </summary>
         private void UpdateForwardingPortListeners()
         {
@@ -174,6 +174,7 @@ namespace PRIRONOR.Spectra.PellaLix.Server
             {
                 if (ClientPort != null)
                 {
+                    _forwardingPort.CommandReceived -= ForwardingPortOnCommandReceived;
                     _forwardingPort.CommandReceived += ForwardingPortOnCommandReceived;
                 }
                 else
