@@ -390,7 +390,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                 byte[] buffer = new byte[16];
                 Array.Copy(data, 16, buffer, 0, 16);
 
-                // Puts the full link key into any log text made from this event.
+                // Hex text of the link key; ToString leaves it out of log text.
                 this.LinkKey = BitConverter.ToString(buffer);
                 this.KeyType = (BluetoothLinkKeyType)data[36];
             }
@@ -399,10 +399,9 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
             {
                 return string.Format(
                     CultureInfo.InvariantCulture,
-                    "Size {0} Address 0x{1:X} LinkKey {2} KeyType {3}",
+                    "Size {0} Address 0x{1:X} KeyType {2}",
                     this.Size,
                     this.Address,
-                    this.LinkKey,
                     this.KeyType);
             }
         }
