@@ -148,13 +148,13 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                 this.TotalNumOfEntries = (uint)Marshal.ReadInt32(data, offset);
                 offset += 4;
 
-                // Entries are read at an 8-byte stride, although DOT11_MAC_ADDRESS marshals only 6
-                // bytes. The offsets below depend on this stride.
-                var macSize = 8;
+                // Entries are read at a 6-byte stride, matching the packed native DOT11_MAC_ADDRESS.
+                // The offsets below depend on this stride.
+                var macSize = 6;
                 this.BssIds = new DOT11_MAC_ADDRESS[this.NumOfEntries];
                 for (var i = 0; i < this.NumOfEntries; i++)
                 {
-                    // For example, entry 2 is read at data + 12 + 16 = data + 28. Only
+                    // For example, entry 2 is read at data + 12 + 12 = data + 24. Only
                     // NumOfEntries entries are read; TotalNumOfEntries is stored but never used to
                     // size the array.
                     var iter = new IntPtr(data.ToInt64() + offset + (i * macSize));
@@ -173,14 +173,14 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
             /// must not be renumbered.
             /// </summary>
             dot11_phy_type_unknown = 0,
-            dot11_phy_type_any = 1,
-            dot11_phy_type_fhss = 2,
-            dot11_phy_type_dsss = 3,
-            dot11_phy_type_irbaseband = 4,
-            dot11_phy_type_ofdm = 5,
-            dot11_phy_type_hrdsss = 6,
-            dot11_phy_type_erp =7,
-            dot11_phy_type_ht = 8,
+            dot11_phy_type_any = 0,
+            dot11_phy_type_fhss = 1,
+            dot11_phy_type_dsss = 2,
+            dot11_phy_type_irbaseband = 3,
+            dot11_phy_type_ofdm = 4,
+            dot11_phy_type_hrdsss = 5,
+            dot11_phy_type_erp = 6,
+            dot11_phy_type_ht = 7,
             /// <summary>
             /// IHV start and end are given here as 9 and 10.
             /// </summary>
