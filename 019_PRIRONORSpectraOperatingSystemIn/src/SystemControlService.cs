@@ -27,6 +27,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         private ITimeService _timeService;
 
         private readonly object _bluetoothLock = new object();
+        private readonly object _wirelessLock = new object();
         private IList<IWirelessLanAdapter> _wirelessAdapters = new List<IWirelessLanAdapter>();
         private INetworkService _networkService = ServiceFactory.CreateNetworkService();
 
@@ -144,7 +145,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         {
             get
             {
-                lock (_wirelessAdapters)
+                lock (_wirelessLock)
                 {
                     // The WlanAPI is created once and reused. Every read builds new adapter
                     // objects, and Clear empties the list handed out by the previous read.
@@ -163,7 +164,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
 
         private void OnWirelessNotification(ref NativeWifiTypes.WLAN_NOTIFICATION_DATA notification, IntPtr context)
         {
-            lock (_wirelessAdapters)
+            lock (_wirelessLock)
             {
                 // Routes by interface GUID, so notifications for interfaces without an adapter in
                 // the current list are dropped. The cast holds because the list is only ever built
