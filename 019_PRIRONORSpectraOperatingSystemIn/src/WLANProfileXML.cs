@@ -151,13 +151,12 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
             }
             else if (network.EncryptionMode == EncryptionMode.WEP)
             {
-                // For WEP, a passphrase forces shared authentication and a network key at index 0,
-                // while no passphrase writes an open profile without a key.
+                // For WEP, a passphrase keeps the network's authentication and adds a network key at
+                // index 0, while no passphrase writes an open profile without a key.
                 if (!String.IsNullOrEmpty(passphrase))
                 {
                     //  The AP that is using Open Authentication with WEP requires 
                     // the shared key element to be present
-                    authentication = "shared";
                     includeSharedKey = true;
                     keyType = "networkKey";
                     keyIndex = "0";
