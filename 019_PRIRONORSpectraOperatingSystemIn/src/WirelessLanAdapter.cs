@@ -312,9 +312,8 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
             errorReason = _api.CreateProfile(_guid, profileInfo);
             if (errorReason != ErrorReason.Success)
             {
-                // Either failure deletes the profile named after the SSID, which also removes a
-                // profile of that name saved before this call.
-                _api.DeleteProfile(_guid, network.ProfileName);
+                // A failed creation writes no profile, so nothing is deleted and a profile of that
+                // name saved before this call stays.
                 network.ProfileName = string.Empty;
                 return null;
             }
