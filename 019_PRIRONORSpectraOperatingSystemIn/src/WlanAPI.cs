@@ -1041,9 +1041,8 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
 				foreach (Guid interfaceId in this.Interfaces)
 				{
 					// With &= the right side is always evaluated, so one failing interface does
-					// not stop the others. An interface with no folder in the flash copy makes
-					// GetFiles throw a DirectoryNotFoundException. That is an IOException, so it
-					// is caught below and ends the loop for all remaining interfaces.
+					// not stop the others. An interface with no folder in the flash copy has
+					// nothing to restore and counts as success.
 					isSuccess &= LoadInterfaceProfiles(profileDir, interfaceId);
 				}
 
@@ -1079,6 +1078,12 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
 			// Each interface folder is named by the GUID in braces in default format, for example
 			// "{0f1e2d3c-4b5a-6978-8796-a5b4c3d2e1f0}".
 			string interfacePath = @"{" + interfaceId.ToString() + @"}";
+
+			//// an interface without a saved folder has no profiles to restore
+			if (!Directory.Exists(Path.Combine(profileDir, interfacePath)))
+			{
+				return true;
+			}
 
 			//// get all profile files from directory
 			string[] profileSet = Directory.GetFiles(Path.Combine(profileDir, interfacePath));
