@@ -126,13 +126,13 @@ namespace PRIRONOR.Spectra.Printing.StripPrinter
 			this.OutgoingCommands.Add(@"^" + "\x1b" + "g.*\r\n" + "\x1b" + "g$");
 			this.OutgoingCommands.Add(@"^" + "\x1b" + "g[GB]\r\n" + "$");
 			this.OutgoingCommands.Add(@"^" + "\x1b" + "SN[0-9]$");
-			// The regex string starts after ESC, so its "^" is an anchor rather than a literal
-			// caret; plain ESC followed by two digits therefore cannot match.
-			this.OutgoingCommands.Add(@"^" + "\x1b" + @"^[12][0-9]$");
-			this.OutgoingCommands.Add(@"^" + "\x1b" + "^\x0f$"); // SI (shift in)
-			this.OutgoingCommands.Add(@"^" + "\x1b" + "^\x1e$"); // RS
-			this.OutgoingCommands.Add(@"^" + "\x1b" + "^\x1f$"); // US
-			this.OutgoingCommands.Add(@"^" + "\x1b" + @"^ø$");
+			// The caret after ESC is escaped, so it matches a literal caret rather than acting as
+			// an anchor.
+			this.OutgoingCommands.Add(@"^" + "\x1b" + @"\^[12][0-9]$");
+			this.OutgoingCommands.Add(@"^" + "\x1b" + "\\^\x0f$"); // SI (shift in)
+			this.OutgoingCommands.Add(@"^" + "\x1b" + "\\^\x1e$"); // RS
+			this.OutgoingCommands.Add(@"^" + "\x1b" + "\\^\x1f$"); // US
+			this.OutgoingCommands.Add(@"^" + "\x1b" + @"\^ø$");
 
 			// Set last so a UTF-8 default is in place before the first print task reads CodePage.
 			this.CodePage = StripPrinterCodePage.Utf8;
