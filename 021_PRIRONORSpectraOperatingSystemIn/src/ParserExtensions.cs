@@ -32,10 +32,12 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         /// <returns>The unquoted string value.</returns>
         public static string GetUnquotedString(this Reduction r, int index)
         {
-            // Trims every leading and trailing quote, so a value ending in an escaped quote loses
-            // it too.
+            // Removes a single leading and a single trailing quote, so a value ending in an escaped
+            // quote keeps it.
             var value = r[index].Data as string;
-            return value.Trim(Constants.Quotes);
+            int start = value.TrimStart(Constants.Quotes).Length < value.Length ? 1 : 0;
+            int end = value.TrimEnd(Constants.Quotes).Length < value.Length ? 1 : 0;
+            return value.Substring(start, Math.Max(0, value.Length - start - end));
         }
 
         /// <summary>
