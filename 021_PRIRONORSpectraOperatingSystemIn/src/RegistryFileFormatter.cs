@@ -88,9 +88,8 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         private void WriteValue(string valueName, string entry)
         {
             WriteValueName(valueName);
-            // Backslashes are not doubled here, though the parser halves "\\" on import, so "a\\b"
-            // reads back as "a\b".
-            _textWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, "\"{0}\"", entry));
+            // Backslashes are doubled and quotes escaped here, as the parser unescapes both on import.
+            _textWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, "\"{0}\"", entry?.Replace("\\", "\\\\").Replace("\"", "\\\"")));
         }
 
         private void WriteValue(string valueName, byte[] entry)
