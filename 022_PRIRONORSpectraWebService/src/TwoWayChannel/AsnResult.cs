@@ -61,7 +61,7 @@ namespace PRIRONOR.Spectra.WebService.TwoWayChannel
         /// <param name="result">The result.</param>
         public static new void End(IAsyncResult result)
         {
-            End<AsyncResult>(result);
+            End<CompletedAsyncResult>(result);
         }
 
         #endregion
