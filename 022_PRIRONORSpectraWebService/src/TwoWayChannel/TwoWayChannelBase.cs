@@ -79,12 +79,12 @@ namespace PRIRONOR.Spectra.WebService.TwoWayChannel
 
         protected override void OnAbort()
         {
-            _wsPort.Open();
+            _wsPort.Close();
         }
 
         protected override void OnFaulted()
         {
-            _wsPort.Open();
+            _wsPort.Close();
         }
       
         /// <summary>
