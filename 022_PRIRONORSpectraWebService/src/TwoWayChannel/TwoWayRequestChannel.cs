@@ -51,7 +51,7 @@ namespace PRIRONOR.Spectra.WebService.TwoWayChannel
                 SendMessage(message, MessageType.Request, _currentRequestId);
 
                 // Wait for a response...
-                _waitHandle.WaitOne((int) timeout.TotalMilliseconds, false);
+                _waitHandle.WaitOne(timeout.TotalMilliseconds >= int.MaxValue ? Timeout.Infinite : (int) timeout.TotalMilliseconds, false);
 
                 lock (_replyLock)
                 {
