@@ -129,8 +129,7 @@ namespace PRIRONOR.Spectra.WebService.TwoWayChannel
         }
 
         /// <summary>
-        /// Built without a channel, so Reply through the timeout overload does nothing; the other
-        /// overload needs a channel.
+        /// Built without a channel, so Reply does nothing.
         /// </summary>
         public static RequestContext GetRequestContextForUnitTest(Message request)
         {

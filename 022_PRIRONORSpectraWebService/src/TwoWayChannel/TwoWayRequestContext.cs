@@ -61,12 +61,12 @@ namespace PRIRONOR.Spectra.WebService.TwoWayChannel
 
         public override void Reply(Message message)
         {
-            if (message == null)
+            if (message == null || _replyChannel == null)
             {
                 return;
             }
 
-            // Unlike the timeout overload this does not check for a null channel.
+            // Like the timeout overload, a null channel drops the reply.
             _replyChannel.Reply(message, CorrelationId);
         }
 
