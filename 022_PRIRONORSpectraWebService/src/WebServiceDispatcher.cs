@@ -185,8 +185,19 @@ namespace PRIRONOR.Spectra.WebService
         throw new ArgumentNullException("worker");
       }
 
-      var methods = serviceInterface.GetMethods();
-      if (methods.Length == 0)
+      var methods = new List<MethodInfo>(serviceInterface.GetMethods());
+      if (serviceInterface.IsInterface)
+      {
+        // Only base interfaces that are service contracts themselves add operations.
+        foreach (var baseInterface in serviceInterface.GetInterfaces())
+        {
+          if (baseInterface.IsDefined(typeof(ServiceContractAttribute), false))
+          {
+            methods.AddRange(baseInterface.GetMethods());
+          }
+        }
+      }
+      if (methods.Count == 0)
       {
         throw new ArgumentException("no methods in interface", "serviceInterface");
       }
