@@ -114,8 +114,14 @@ namespace PRIRONOR.Spectra.WebService {
                     if (ReplyChannels.Count < MaxOpenChannelCount) {
                         ReplyChannels.Add(replyChannel);
                         // The channel is added to ReplyChannels before Open. If Open throws, the
-                        // entry stays in the list and still counts toward the limit.
-                        replyChannel.Open(TimeSpan.FromSeconds(5));
+                        // entry is removed again and the channel is aborted.
+                        try {
+                            replyChannel.Open(TimeSpan.FromSeconds(5));
+                        } catch {
+                            ReplyChannels.Remove(replyChannel);
+                            replyChannel.Abort();
+                            throw;
+                        }
                         // Channel numbers only go up and are never reused, so names such as
                         // "COM3:/1" and "COM3:/2" stay apart in the log.
                         LatestChannelNr++;
