@@ -174,7 +174,7 @@ namespace PRIRONOR.Spectra.XamlBridge.Bridge.XamlEmbedded
         /// </summary>
         protected override void OnLoadViewComponents()
         {
-            ComponentLookupPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            ComponentLookupPath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 
             string assemblyName = "MT.Spectra.XamlBridgeTest.Gui.Native.dll";
             LoadViewComponent(assemblyName);
