@@ -130,9 +130,9 @@ namespace PRIRONOR.Spectra.XamlBridge.Bridge.XamlEmbedded
         {
           // Validate supported bridge proxy types.
           IBridgeProxy bridgeProxy = sourceValue as IBridgeProxy;
-          // Reached both when the value is a bridge proxy and when only the target type is one, so
-          // a non-proxy value aimed at a proxy type arrives here with bridgeProxy null.
-          if (bridgeProxy != null || typeof(IBridgeProxy).IsAssignableFrom(targetType))
+          // Reached only when the value is a bridge proxy; a non-proxy value aimed at a proxy type
+          // yields false.
+          if (bridgeProxy != null)
           {
             if (bridgeProxy != null && bridgeProxy.IsDisposed)
             {
