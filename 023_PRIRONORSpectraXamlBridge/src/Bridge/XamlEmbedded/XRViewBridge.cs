@@ -945,7 +945,12 @@ namespace PRIRONOR.Spectra.XamlBridge.Bridge.XamlEmbedded
                 if (nativeError != (int)NativeMethods.HResult.ERROR_SUCCESS)
                 {
                     // The callback is not executed, we need to delete the pushed element.
-                    _dispatcherQueue.Dequeue();
+                    DispatcherOperation[] queued = _dispatcherQueue.ToArray();
+                    _dispatcherQueue.Clear();
+                    for (int i = 0; i < queued.Length - 1; i++)
+                    {
+                        _dispatcherQueue.Enqueue(queued[i]);
+                    }
 
                     ExceptionTranslator.ThrowInvalidOperationFromHResult(nativeError, "Posting operation failed.");
                 }
