@@ -47,7 +47,7 @@ namespace PRIRONOR.Spectra.XamlBridge.Framework.View
         {
             // Entries are detached one by one before clearing; an empty list makes no bridge
             // calls.
-            for (int i = 0; i < Count; i++)
+            for (int i = Count - 1; i >= 0; i--)
             {
                 PutItemInternal(i, null);
             }
