@@ -18,7 +18,7 @@ namespace System.Windows
         /// </summary>
         private static readonly Regex ImageSourceLinks = new Regex(@"(ImageSource=\"")(?!\{)(.*?)(\"")");
         private static readonly Regex SourceLinks = new Regex(@"(Source=\"")(?!\{)(.*?)(\"")");
-        private static readonly Regex HierarchicalBindings = new Regex(@"(\{Binding).*(Path=)?\w*(\.\w*)+[,\}]+");
+        private static readonly Regex HierarchicalBindings = new Regex(@"(\{Binding)[^\""]*(Path=)?\w*(\.\w*)+[,\}]+");
         private static readonly MatchEvaluator Match = AbsolutifyLink;
 
         private XamlReader() { }
