@@ -120,8 +120,8 @@ namespace PRIRONOR.Sequoia.ValueSystem
             CustomUnitExtension.abbreviationsOfUnits[CustomUnit.uSPerCmPerML] = "µS/Cm/mL";
             CustomUnitExtension.abbreviationsOfUnits[CustomUnit.uSPerCmPerSquareML] = "µS/Cm/mL²";
             CustomUnitExtension.abbreviationsOfUnits[CustomUnit.uSPerDeltaTime] = "µS/Δt";
-            // This symbol starts with a plain "u" while its neighbours use "µ"; ParseUnit matches
-            // it only in that exact spelling.
+            // This symbol starts with a plain "u" while its neighbours use "µ"; ParseUnit also
+            // accepts it spelled with "µ".
             CustomUnitExtension.abbreviationsOfUnits[CustomUnit.uSPerML] = "uS/mL";
             CustomUnitExtension.abbreviationsOfUnits[CustomUnit.uSPerSquareML] = "µS/mL²";
             CustomUnitExtension.abbreviationsOfUnits[CustomUnit.SquareAbsorbancePerSquareML] = "A²/mL²" ;
@@ -155,6 +155,7 @@ namespace PRIRONOR.Sequoia.ValueSystem
                 // entry rather than throwing during type initialization.
                 CustomUnitExtension.unitsOfAbbreviations[unit.Value] = unit.Key;
             }
+            CustomUnitExtension.unitsOfAbbreviations["µS/mL"] = CustomUnit.uSPerML;
         }
 
 	    #endregion
