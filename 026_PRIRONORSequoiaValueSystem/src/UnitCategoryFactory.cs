@@ -126,10 +126,10 @@ namespace PRIRONOR.Sequoia.ValueSystem
             massUnitCategory.AddUnitDefinition(new UnitDefinition<MassUnit>(massUnitCategory, MassUnit.Microgram.Abbreviate(), 1000000.0m, 1.0m, 0.000001m, 1000000.0m, -6, 1000000.0m));
             massUnitCategory.AddUnitDefinition(new UnitDefinition<MassUnit>(massUnitCategory, MassUnit.Nanogram.Abbreviate(), 1000000000.0m, 1.0m, 0.000000001m, 1000000000.0m, -9, 1000000000.0m));
             massUnitCategory.AddUnitDefinition(new UnitDefinition<MassUnit>(massUnitCategory, MassUnit.Carat.Abbreviate(), 5.0m, 1.0m, 0.2m, 5.0m, 0, 5.0m));
-            // The pound uses 0.45359237 as its second part. Its factor into grams, 0.45359237, and
-            // its factor out, about 0.0022046, are not exact reciprocals. The reverse factor is
+            // The pound uses 0.45359237 as its second part. Its factor into grams is 453.59237, and
+            // its factor out, about 0.0022046, is the reciprocal of that. The reverse factor is
             // rounded to 15 significant digits.
-            massUnitCategory.AddUnitDefinition(new UnitDefinition<MassUnit>(massUnitCategory, MassUnit.PoundAvdp.Abbreviate(), 1.0m, 0.45359237m, 0.45359237m, 0.00220462262184878m, 3, 0.005m));
+            massUnitCategory.AddUnitDefinition(new UnitDefinition<MassUnit>(massUnitCategory, MassUnit.PoundAvdp.Abbreviate(), 1.0m, 0.45359237m, 453.59237m, 0.00220462262184878m, 3, 0.005m));
             // 16 and 0.45359237 appear as parts alongside 28.349523125 g per ounce. 28.349523125 ×
             // 16 = 453.59237, which is 1000 × 0.45359237.
             massUnitCategory.AddUnitDefinition(new UnitDefinition<MassUnit>(massUnitCategory, MassUnit.OunceAvdp.Abbreviate(), 16.0m, 0.45359237m, 28.349523125m, 0.0352739619495804m, 2, 0.05m));
