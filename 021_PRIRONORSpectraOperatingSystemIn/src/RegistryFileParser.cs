@@ -324,9 +324,9 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
 
                 case ProductionIndex.DataString:
                     var str = r.GetUnquotedString(0);
-                    // Only doubled backslashes are unescaped; other escapes such as \" stay as
-                    // they are.
-                    str = ReplaceDoubleBackslash(str);
+                    // Doubled backslashes and escaped quotes are unescaped, as the formatter writes
+                    // them.
+                    str = ReplaceDoubleBackslash(str).Replace("\\\"", "\"");
                     result = new RegistryValueEntry(RegistryOperation.Add, str, RegistryValueKind.String);
                     break;
 
