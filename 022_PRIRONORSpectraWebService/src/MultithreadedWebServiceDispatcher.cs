@@ -152,8 +152,19 @@ namespace PRIRONOR.Spectra.WebService
                 throw new ArgumentOutOfRangeException("handlerId");
             }
 
-            var methodInfos = serviceInterface.GetMethods();
-            if (methodInfos.Length == 0)
+            var methodInfos = new List<MethodInfo>(serviceInterface.GetMethods());
+            if (serviceInterface.IsInterface)
+            {
+                // Only base interfaces that are service contracts themselves add operations.
+                foreach (var baseInterface in serviceInterface.GetInterfaces())
+                {
+                    if (baseInterface.IsDefined(typeof(ServiceContractAttribute), false))
+                    {
+                        methodInfos.AddRange(baseInterface.GetMethods());
+                    }
+                }
+            }
+            if (methodInfos.Count == 0)
             {
                 throw new ArgumentException("no methods in interface", "serviceInterface");
             }
