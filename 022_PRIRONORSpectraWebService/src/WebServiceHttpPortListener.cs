@@ -138,7 +138,16 @@ namespace PRIRONOR.Spectra.WebService
         if (replyChannel != null)
         {
           ReplyChannels.Add(replyChannel);
-          replyChannel.Open(TimeSpan.FromSeconds(5));
+          try
+          {
+            replyChannel.Open(TimeSpan.FromSeconds(5));
+          }
+          catch
+          {
+            ReplyChannels.Remove(replyChannel);
+            replyChannel.Abort();
+            throw;
+          }
           ++LatestChannelNr;
 
           // NB: the http-channel is NOT a service-channel
