@@ -33,9 +33,9 @@ namespace PRIRONOR.DaVinci.MainApplication
 
         protected override void OnLoadViewComponents()
         {
-            // CodeBase is a URI string, so the directory name keeps its "file:" form; view
-            // components are looked up beside the executing assembly.
-            this.ComponentLookupPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+            // CodeBase is a URI string, so its local path is taken; view components are looked up
+            // beside the executing assembly.
+            this.ComponentLookupPath = Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 
             this.SetResourceAssembly(ResourceAssemblyName);
 
