@@ -134,7 +134,7 @@ namespace PRIRONOR.Spectra.XamlBridge.Bridge.XamlEmbedded
           // yields false.
           if (bridgeProxy != null)
           {
-            if (bridgeProxy != null && bridgeProxy.IsDisposed)
+            if (bridgeProxy.IsDisposed)
             {
               throw new InvalidOperationException("Unable to convert object value.", new ObjectDisposedException("Attempt to access a property bag that has already been disposed."));
             }
