@@ -93,6 +93,31 @@ namespace PRIRONOR.Spectra.WebService.Tests
             Assert.Contains("NoInterfaceForRequest", fault.ToString());
         }
 
+        [Fact]
+        public void RequestWithAnInfiniteTimeoutGetsItsReply()
+        {
+            var serializer = new WebServiceAnyTypeSerializer(typeof(Ping), Namespaces.DefaultNamespaceV1);
+            Message message = Message.CreateMessage(TwoWayBinding.TwoWayMessageVersion, string.Empty, new Ping(), serializer);
+
+            Message reply = _client.Request(message, TimeSpan.MaxValue);
+
+            Assert.NotNull(reply);
+            Assert.False(reply.IsFault, reply.ToString());
+        }
+
+        [Fact]
+        public void AbortedChannelClosesItsConnection()
+        {
+            using (var closed = new System.Threading.ManualResetEvent(false))
+            {
+                _listener.ChannelClosed += (s, e) => closed.Set();
+
+                _client.Abort();
+
+                Assert.True(closed.WaitOne(5000), "the server still holds the aborted client's connection");
+            }
+        }
+
         private TReply Call<TRequest, TReply>(TRequest request)
         {
             Message reply = Send(request);
