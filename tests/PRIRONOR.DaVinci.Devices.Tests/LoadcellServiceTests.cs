@@ -70,7 +70,7 @@ namespace PRIRONOR.DaVinci.Devices.Tests
             _deviceWorker.Stop();
         }
 
-        private sealed class NoConversion : IWeightUnitConverter
+        internal sealed class NoConversion : IWeightUnitConverter
         {
             public decimal? ConvertWeightToAnotherUnit(WeightUnit sourceUnit, WeightUnit targetUnit, decimal? weight, bool round)
             {

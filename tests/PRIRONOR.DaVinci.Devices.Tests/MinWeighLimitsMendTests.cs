@@ -9,16 +9,10 @@ namespace PRIRONOR.DaVinci.Devices.Tests
     /// </summary>
     public sealed class MinWeighLimitsMendTests
     {
-        private sealed class Converter : IWeightUnitConverter
-        {
-            public decimal? ConvertWeightToAnotherUnit(WeightUnit sourceUnit, WeightUnit targetUnit, decimal? weight, bool round) { return weight; }
-            public int GetPrecisionOffset(WeightUnit unit) { return 0; }
-        }
-
         [Fact]
         public void APairWithATareOf0CountsAndAnEmptySlotDoesNot()
         {
-            var limits = new MinWeighLimits(new[] { 0f, 5f, 0f }, new[] { 0.01f, 0.02f, 0f }, WeightUnit.Gram, new Converter());
+            var limits = new MinWeighLimits(new[] { 0f, 5f, 0f }, new[] { 0.01f, 0.02f, 0f }, WeightUnit.Gram, new LoadcellServiceTests.NoConversion());
 
             Assert.Equal(2, limits.MinWeighLimitsCount);
             Assert.Null(limits.TareWeight3);
