@@ -135,6 +135,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Lifecycle
             Log.Debug("Deactivating datetime service");
 
             _container.GetInstance<IDateTimeService>().Stop();
+            // A sync timeout after deactivation would reach services that shutdown has already
+            // released; Activate starts a new timer.
+            if (_dateTimeSyncTimer != null)
+            {
+                _dateTimeSyncTimer.Change(-1, -1);
+            }
         }
 
         /// <summary>
