@@ -475,12 +475,12 @@ namespace PRIRONOR.DaVinci.Gui
         return;
       }
       
-      // The argument is always taken as DataEventArgs<DosingHeadSubstanceData>; the cast through
-      // object is needed because the handler is declared with plain EventArgs so one method serves
-      // both workflows. Any other args type throws InvalidCastException here.
-      if (null != ((DataEventArgs<DosingHeadSubstanceData>)(object)e).Data)
+      // The argument is always taken as DataEventArgs<DosingHeadSubstanceData>; the handler is
+      // declared with plain EventArgs so one method serves both workflows. Any other args type
+      // throws InvalidCastException here.
+      if (null != ((DataEventArgs<DosingHeadSubstanceData>)e).Data)
       {
-          this.CurrentSubstanceDataName = ((DataEventArgs<DosingHeadSubstanceData>)(object)e).Data.SubstanceName;
+          this.CurrentSubstanceDataName = ((DataEventArgs<DosingHeadSubstanceData>)e).Data.SubstanceName;
       }
       else
       {
