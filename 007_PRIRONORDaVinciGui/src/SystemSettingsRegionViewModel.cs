@@ -513,11 +513,11 @@ namespace PRIRONOR.DaVinci.Gui
 
                 if (_tempTime != null)
                 {
-                    var temp = _dateTimeAccess.Now;
+                    var timeNow = _dateTimeAccess.Now;
                     // Hour, minute and second are compared against the current clock. An equal
                     // time clears the pending time.
-                    if (((DateTime)_tempTime).Hour != temp.Hour || ((DateTime)_tempTime).Minute != temp.Minute ||
-                        ((DateTime)_tempTime).Second != temp.Second)
+                    if (((DateTime)_tempTime).Hour != timeNow.Hour || ((DateTime)_tempTime).Minute != timeNow.Minute ||
+                        ((DateTime)_tempTime).Second != timeNow.Second)
                     {
                         dateTimeAuditTrailParameters.Add(new AuditTrailParameter("{SystemSettingsRegionTimeLabel}", PRIRONOR.DaVinci.BusinessLogic.Time.DateTimeExtensions.ToTimeString(oldLocalTime), PRIRONOR.DaVinci.BusinessLogic.Time.DateTimeExtensions.ToTimeString(((DateTime)_tempTime))));
                     }
