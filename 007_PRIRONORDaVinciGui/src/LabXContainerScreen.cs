@@ -808,44 +808,44 @@ namespace PRIRONOR.DaVinci.Gui
             {
                 // Each property is set to null before the old object is disposed. Bindings are
                 // notified and let go of the object before it becomes unusable.
-                var obj = WorkactionAreaViewModel;
+                var workactionAreaViewModel = WorkactionAreaViewModel;
                 WorkactionAreaViewModel = null;
-                obj.Dispose();
+                workactionAreaViewModel.Dispose();
             }
 
             if (PropertyEditorViewModel != null)
             {
-                var obj = PropertyEditorViewModel;
+                var propertyEditorViewModel = PropertyEditorViewModel;
                 PropertyEditorViewModel = null;
-                obj.Dispose();
+                propertyEditorViewModel.Dispose();
             }
 
             if (GridViewModel != null)
             {
-                var obj = GridViewModel;
+                var gridViewModel = GridViewModel;
                 GridViewModel = null;
-                obj.Dispose();
+                gridViewModel.Dispose();
             }
 
             if (UserMessageViewModel != null)
             {
-                var obj = UserMessageViewModel;
+                var userMessageViewModel = UserMessageViewModel;
                 UserMessageViewModel = null;
-                obj.Dispose();
+                userMessageViewModel.Dispose();
             }
 
             if (LeftPagingUpButton != null)
             {
-                var obj = LeftPagingUpButton;
+                var leftPagingUpButton = LeftPagingUpButton;
                 LeftPagingUpButton = null;
-                obj.Dispose();
+                leftPagingUpButton.Dispose();
             }
 
             if (LeftPagingDownButton != null)
             {
-                var obj = LeftPagingDownButton;
+                var leftPagingDownButton = LeftPagingDownButton;
                 LeftPagingDownButton = null;
-                obj.Dispose();
+                leftPagingDownButton.Dispose();
             }
         }
 
