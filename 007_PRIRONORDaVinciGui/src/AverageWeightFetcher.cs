@@ -77,7 +77,7 @@ namespace PRIRONOR.DaVinci.Gui
                     {
                         // The progress callback can arrive on a weighing thread, so the work is
                         // marshalled to the GUI worker before any state or display is touched.
-                        DispatchAndUpdateAverageWeight((IWeighingProcessProgress<EnvironmentAwareMainResult>)(object)progress, outcome);
+                        DispatchAndUpdateAverageWeight((IWeighingProcessProgress<EnvironmentAwareMainResult>)progress, outcome);
                     }
                 );
 
