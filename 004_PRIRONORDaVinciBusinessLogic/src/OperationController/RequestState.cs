@@ -1,24 +1,29 @@
 namespace PRIRONOR.DaVinci.BusinessLogic.OperationController
 {
-    using System.Diagnostics.CodeAnalysis;
-
-    [SuppressMessage("Microsoft.Design", "CA1717:OnlyFlagsEnumsShouldHavePluralNames", Justification = "'RequestState' it self can have only 1 state at a time and is therefore not a flag.")]
+    /// <summary>
+    /// Accepted is 0; the Aborted values list the ways a request can fail.
+    /// </summary>
     public enum RequestState
     {
-        Accepted,
-        Successful,
-        Canceled,
-        Error
-    }
+        Accepted = 0,
+        Executed,
+        RefusedCanceling,
 
-    public static class RequestStateExtensions
-    {
-        /// <summary>
-        /// Every state other than Accepted is terminal, including any state added later.
-        /// </summary>
-        public static bool IsFinished(this RequestState requestState)
-        {
-            return requestState != RequestState.Accepted;
-        }
+        AbortedForcedCancel
+        ,
+        AbortedPrecondition,
+
+        AbortedStartFailed,
+
+        AbortedCancelResult,
+
+        // Not resolved yet (the state a request has while it is accepted); the web service logout names it so.
+        Unresolved = Accepted,
+        // Not executed (yet): the routine test facade waits for the request's final state.
+        NotExecutable = Accepted,
+        RequestCancelled = 7,
+        Dequeued = 9,
+        Start = 11,
+        Wait = 12,
     }
 }
