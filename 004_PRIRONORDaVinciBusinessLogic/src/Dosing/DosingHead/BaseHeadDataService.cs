@@ -155,9 +155,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
                 DosingHead dosingHead = keyValuePair.Value;
                 DosingHeadLocation dosingHeadLocation = BaseHeadDataService.ToDosingHeadLocation(dosingHead.ReaderType);
                 if (this.Log.IsDebugEnabled)
-                    this.Log.DebugFormat("Notifying already attached dosing head (ID: {0}, location: {1}).", (object)BaseHeadDataService.ConvertTagUidToString(dosingHead.TagUid), (object)dosingHeadLocation);
-                DosingHeadConnectionStateChangedNotification pArg1 = DosingHeadConnectionStateChangedNotification.CreateAlreadyConnected(keyValuePair.Key, dosingHead.DosingHeadType, dosingHeadLocation);
-                dosingHeadConnectionStateChangedNotificationHandler(pArg1);
+                    this.Log.DebugFormat("Notifying already attached dosing head (ID: {0}, location: {1}).", BaseHeadDataService.ConvertTagUidToString(dosingHead.TagUid), dosingHeadLocation);
+                DosingHeadConnectionStateChangedNotification notification = DosingHeadConnectionStateChangedNotification.CreateAlreadyConnected(keyValuePair.Key, dosingHead.DosingHeadType, dosingHeadLocation);
+                dosingHeadConnectionStateChangedNotificationHandler(notification);
             }
         }
 
@@ -238,7 +238,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
             // always get exactly one callback.
             if (!this._activated)
             {
-                AsyncResult<TData>.NotifyFaulted(onDataRead, (Exception)BaseHeadDataService.CreateOperationFailedServiceNotActivatedException());
+                AsyncResult<TData>.NotifyFaulted(onDataRead, BaseHeadDataService.CreateOperationFailedServiceNotActivatedException());
             }
             else
             {
@@ -267,24 +267,24 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
             }
             catch (ArithmeticException ex)
             {
-                string str = StringHelper.Format("'{0}' failed.)", (object)methodName);
-                this.Log.Error((object)str, (Exception)ex);
-                SpectraOperationFailedException asyncResultException = new SpectraOperationFailedException(str, (Exception)ex);
-                AsyncResult<TResponse>.NotifyFaulted(onDataRead, (Exception)asyncResultException);
+                string message = StringHelper.Format("'{0}' failed.)", methodName);
+                this.Log.Error(message, ex);
+                SpectraOperationFailedException asyncResultException = new SpectraOperationFailedException(message, ex);
+                AsyncResult<TResponse>.NotifyFaulted(onDataRead, asyncResultException);
             }
             catch (ArgumentOutOfRangeException ex)
             {
-                string str = StringHelper.Format("'{0}' failed.)", (object)methodName);
-                this.Log.Error((object)str, (Exception)ex);
-                SpectraOperationFailedException asyncResultException = new SpectraOperationFailedException(str, (Exception)ex);
-                AsyncResult<TResponse>.NotifyFaulted(onDataRead, (Exception)asyncResultException);
+                string message = StringHelper.Format("'{0}' failed.)", methodName);
+                this.Log.Error(message, ex);
+                SpectraOperationFailedException asyncResultException = new SpectraOperationFailedException(message, ex);
+                AsyncResult<TResponse>.NotifyFaulted(onDataRead, asyncResultException);
             }
             catch (IndexOutOfRangeException ex)
             {
-                string str = StringHelper.Format("'{0}' failed.)", (object)methodName);
-                this.Log.Error((object)str, (Exception)ex);
-                SpectraOperationFailedException asyncResultException = new SpectraOperationFailedException(str, (Exception)ex);
-                AsyncResult<TResponse>.NotifyFaulted(onDataRead, (Exception)asyncResultException);
+                string message = StringHelper.Format("'{0}' failed.)", methodName);
+                this.Log.Error(message, ex);
+                SpectraOperationFailedException asyncResultException = new SpectraOperationFailedException(message, ex);
+                AsyncResult<TResponse>.NotifyFaulted(onDataRead, asyncResultException);
             }
         }
 
@@ -292,7 +292,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
         {
             if (!this._activated)
             {
-                AsyncResult.NotifyFaulted(onDataWritten, (Exception)BaseHeadDataService.CreateOperationFailedServiceNotActivatedException());
+                AsyncResult.NotifyFaulted(onDataWritten, BaseHeadDataService.CreateOperationFailedServiceNotActivatedException());
             }
             else
             {
@@ -327,7 +327,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
                 }
                 else
                 {
-                    AsyncResult.NotifyFaulted(onDataWritten, (Exception)new RfidReadWriteException("Writing the head failed with error", completed.Result));
+                    AsyncResult.NotifyFaulted(onDataWritten, new RfidReadWriteException("Writing the head failed with error", completed.Result));
                 }
             }), (AsyncCallback<CommandState>)(notCompleted => ((AsyncResult)notCompleted).NotifyInherit(onDataWritten)));
         }
@@ -337,7 +337,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
             EventHandler<DosingHeadDataReadWriteStateChangedEventArgs> eventHandler = this._dosingHeadDataReadWriteStateChanged;
             if (eventHandler == null)
                 return;
-            eventHandler((object)this, new DosingHeadDataReadWriteStateChangedEventArgs(state, dosingHeadLocation));
+            eventHandler(this, new DosingHeadDataReadWriteStateChangedEventArgs(state, dosingHeadLocation));
         }
 
         /// <summary>
@@ -408,7 +408,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
             }
             catch (SpectraOperationCanceledException ex)
             {
-                this.Log.Debug((object)"Unhandled exception", (Exception)ex);
+                this.Log.Debug("Unhandled exception", ex);
             }
         }
 
@@ -426,19 +426,18 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
             {
                 if (!this._dosingHeads.TryGetValue(headId, out dosingHead))
                 {
-                    string str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "TryReserveDosingHeadDataSource - The dosing head {0} could not be reserved because it is not available.", new object[1]
+                    string message = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "TryReserveDosingHeadDataSource - The dosing head {0} could not be reserved because it is not available.", new object[1]
                     {
-            (object) headId
+            headId
                     });
-                    this.Log.Error((object)str);
+                    this.Log.Error(message);
                     return false;
                 }
             }
             this.LogReaderReservation("TryReserveRfidTag");
             // The reservation is keyed by reader type and tag UID, so the reservation id differs
             // from headId.
-            bool flag = this._rfidReaderService.TryReserveRfidTag(dosingHead.ReaderType, dosingHead.TagUid, out reservationId);
-            return flag;
+            return this._rfidReaderService.TryReserveRfidTag(dosingHead.ReaderType, dosingHead.TagUid, out reservationId);
         }
 
         /// <summary>
@@ -449,24 +448,24 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
         {
             if (!this._activated)
             {
-                AsyncResult<Guid>.NotifyFaulted(onDosingHeadDataSourceReserved, (Exception)BaseHeadDataService.CreateOperationFailedServiceNotActivatedException());
+                AsyncResult<Guid>.NotifyFaulted(onDosingHeadDataSourceReserved, BaseHeadDataService.CreateOperationFailedServiceNotActivatedException());
             }
             else
             {
                 DosingHead dosingHead;
-                bool flag;
+                bool isAvailable;
                 lock (this._lockObj)
                 {
-                    flag = this._dosingHeads.TryGetValue(headId, out dosingHead);
+                    isAvailable = this._dosingHeads.TryGetValue(headId, out dosingHead);
                 }
-                if (!flag)
+                if (!isAvailable)
                 {
-                    string str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "ReserveDosingHeadDataSource: The dosing head {0} could not be reserved because it is not available.", new object[1]
+                    string message = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "ReserveDosingHeadDataSource: The dosing head {0} could not be reserved because it is not available.", new object[1]
                     {
-            (object) headId
+            headId
                     });
-                    this.Log.Error((object)str);
-                    AsyncResult<Guid>.NotifyFaulted(onDosingHeadDataSourceReserved, (Exception)new SpectraOperationFailedException(str));
+                    this.Log.Error(message);
+                    AsyncResult<Guid>.NotifyFaulted(onDosingHeadDataSourceReserved, new SpectraOperationFailedException(message));
                 }
                 else
                 {
@@ -545,8 +544,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
                 if (this.Log.IsDebugEnabled)
                     this.Log.DebugFormat("Handling connected head (reader: '{0}', UID: '{1}').", new object[2]
                     {
-            (object) readerType,
-                        (object) BaseHeadDataService.ConvertTagUidToString(tagInfo.UID)
+            readerType,
+                        BaseHeadDataService.ConvertTagUidToString(tagInfo.UID)
                     });
                 this.HandleTagConnected(readerType, tagInfo);
             }
@@ -555,8 +554,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
                 if (this.Log.IsDebugEnabled)
                     this.Log.DebugFormat("Handling disconnected head (reader: '{0}', UID: '{1}').", new object[2]
                     {
-            (object) readerType,
-                        (object) BaseHeadDataService.ConvertTagUidToString(tagInfo.UID)
+            readerType,
+                        BaseHeadDataService.ConvertTagUidToString(tagInfo.UID)
                     });
                 this.HandleTagDisconnected(readerType, tagInfo);
             }
@@ -565,11 +564,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
         private static string ConvertTagUidToString(byte[] tagUid)
         {
             // Example: UID bytes 04 A1 3F become "0x04, 0xA1, 0x3F".
-            string str = string.Join(", ", ((IEnumerable<byte>)tagUid).Select<byte, string>((Func<byte, string>)(value => string.Format((IFormatProvider)CultureInfo.InvariantCulture, "0x{0:X2}", new object[1]
+            return string.Join(", ", ((IEnumerable<byte>)tagUid).Select<byte, string>((Func<byte, string>)(value => string.Format((IFormatProvider)CultureInfo.InvariantCulture, "0x{0:X2}", new object[1]
       {
-        (object) value
+        value
       }))).ToArray<string>());
-            return str;
         }
 
         private void OnRfidReaderServiceTagDataUpdated(object sender, Rfid.TagDataUpdatedEventArgs args)
@@ -582,11 +580,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
             // is raised.
             if (key == new Guid())
                 return;
-            DosingHead obj = keyValuePair.Value;
+            DosingHead dosingHead = keyValuePair.Value;
             EventHandler<TagDataUpdatedEventArgs> eventHandler = this._tagDataUpdated;
             if (eventHandler == null)
                 return;
-            eventHandler((object)this, new TagDataUpdatedEventArgs(key, obj.DosingHeadType, BaseHeadDataService.ToDosingHeadLocation(obj.ReaderType)));
+            eventHandler(this, new TagDataUpdatedEventArgs(key, dosingHead.DosingHeadType, BaseHeadDataService.ToDosingHeadLocation(dosingHead.ReaderType)));
         }
 
         private void HandleTagConnected(RfidReaderType readerType, TagInfo tagInfo)
@@ -599,11 +597,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
                 // The existing id is announced again and the tag is not re-read.
                 if (key != new Guid())
                 {
-                    string str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "Already connected head {0} has been reconnected, without previous disconnection", new object[1]
+                    string message = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "Already connected head {0} has been reconnected, without previous disconnection", new object[1]
                     {
-            (object) key
+            key
                     });
-                    this.Log.Warn((object)str);
+                    this.Log.Warn(message);
                     DosingHead dosingHead = keyValuePair.Value;
                     this.NotifyDosingHeadStateChangedForConnectedHead(key, dosingHead.DosingHeadType, BaseHeadDataService.ToDosingHeadLocation(readerType));
                     return;
@@ -626,11 +624,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
                }
                catch (SpectraException)
                {
-                   string str = StringHelper.Format("Newly connected head (id: {0}) could not be reserved (reservation has failed) and has therefore not been handled. DosingHeadConnectionStateChangedNotificationHandlers are not notified.", new object[1]
+                   string message = StringHelper.Format("Newly connected head (id: {0}) could not be reserved (reservation has failed) and has therefore not been handled. DosingHeadConnectionStateChangedNotificationHandlers are not notified.", new object[1]
                    {
-            (object) BaseHeadDataService.ConvertTagUidToString(tagId)
+            BaseHeadDataService.ConvertTagUidToString(tagId)
                    });
-                   this.Log.Warn((object)str, ((AsyncResult)failed).Exception);
+                   this.Log.Warn(message, ((AsyncResult)failed).Exception);
                }
            }))));
         }
@@ -640,11 +638,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
             // An empty reservation id counts as a failed reservation, so no read is attempted.
             if (reservationId == Guid.Empty)
             {
-                string str = StringHelper.Format("Newly connected head (id: {0}) could not be reserved (no valid reservation ID received) and has therefore not been handled. DosingHeadConnectionStateChangedNotificationHandlers are not notified.", new object[1]
+                string message = StringHelper.Format("Newly connected head (id: {0}) could not be reserved (no valid reservation ID received) and has therefore not been handled. DosingHeadConnectionStateChangedNotificationHandlers are not notified.", new object[1]
                 {
-          (object) BaseHeadDataService.ConvertTagUidToString(tagId)
+          BaseHeadDataService.ConvertTagUidToString(tagId)
                 });
-                this.Log.Warn((object)str);
+                this.Log.Warn(message);
             }
             else
             {
@@ -666,11 +664,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
                }
                catch (SpectraException)
                {
-                   string str = StringHelper.Format("Newly connected head (id: {0}) could not be read and has therefore not been handled. DosingHeadConnectionStateChangedNotificationHandlers are not notified.", new object[1]
+                   string message = StringHelper.Format("Newly connected head (id: {0}) could not be read and has therefore not been handled. DosingHeadConnectionStateChangedNotificationHandlers are not notified.", new object[1]
                    {
-            (object) BaseHeadDataService.ConvertTagUidToString(tagId)
+            BaseHeadDataService.ConvertTagUidToString(tagId)
                    });
-                   this.Log.Warn((object)str, ((AsyncResult)failed).Exception);
+                   this.Log.Warn(message, ((AsyncResult)failed).Exception);
                }
                }));
                 }));
@@ -683,8 +681,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
             // otherwise. GetString then needs at least HeadTypeBlock.Size bytes and decodes only
             // that many as ASCII.
             byte[] array = tagDataBlocks.Single<TagDataBlock>().Data.ToArray<byte>();
-            string str = Encoding.ASCII.GetString(array, 0, this.HeadTypeBlock.Size);
-            if (this.IsSupportedDosingHead(str))
+            string headTypeDesignation = Encoding.ASCII.GetString(array, 0, this.HeadTypeBlock.Size);
+            if (this.IsSupportedDosingHead(headTypeDesignation))
             {
                 // The module compatibility check applies only to heads on the dosing module. A
                 // supported head on the Nfc scanner is always added.
@@ -704,10 +702,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
                         return;
                     }
                 }
-                this.AddDosingHeadAndNotify(readerType, tagId, this.HeadType, str);
+                this.AddDosingHeadAndNotify(readerType, tagId, this.HeadType, headTypeDesignation);
             }
             else
-                this.Log.Debug((object)"CheckHeadTypeAndAddHeadAndNotify: Dosing head is not supported by this service.");
+                this.Log.Debug("CheckHeadTypeAndAddHeadAndNotify: Dosing head is not supported by this service.");
         }
 
         private void AddDosingHeadAndNotify(RfidReaderType readerType, byte[] tagUid, DosingHeadType dosingHeadType, string headTypeDesignation)
@@ -722,11 +720,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
                 // entry per tag UID.
                 if (key != new Guid())
                 {
-                    string str = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "Already connected head {0} has been reconnected, without previous disconnection", new object[1]
+                    string message = string.Format((IFormatProvider)CultureInfo.InvariantCulture, "Already connected head {0} has been reconnected, without previous disconnection", new object[1]
                     {
-            (object) key
+            key
                     });
-                    this.Log.Warn((object)str);
+                    this.Log.Warn(message);
                     id = key;
                 }
                 else
@@ -831,19 +829,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
                 return;
             // The caller is taken as the stack trace line after the first line that names this
             // class. The -1 drops the last character before that line's newline.
-            string str1 = StackTrace.Get();
+            string stackTrace = StackTrace.Get();
             string className = nameof(BaseHeadDataService);
-            int num1 = str1.IndexOf(className, StringComparison.Ordinal);
-            int num2 = str1.IndexOf("\n", num1, StringComparison.Ordinal) + 1;
-            int num3 = str1.IndexOf("\n", num2, StringComparison.Ordinal) - 1;
-            string str2 = str1.Substring(num2, num3 - num2);
-            this.Log.DebugFormat("{0} called by {1}", (object)methodName, (object)str2);
+            int classNameIndex = stackTrace.IndexOf(className, StringComparison.Ordinal);
+            int callerLineStart = stackTrace.IndexOf("\n", classNameIndex, StringComparison.Ordinal) + 1;
+            int callerLineEnd = stackTrace.IndexOf("\n", callerLineStart, StringComparison.Ordinal) - 1;
+            string caller = stackTrace.Substring(callerLineStart, callerLineEnd - callerLineStart);
+            this.Log.DebugFormat("{0} called by {1}", methodName, caller);
         }
 
         public void Dispose()
         {
             Dispose(true);
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>
