@@ -26,7 +26,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Loadcell
 
       // Only the first reading is used and it is rounded to one decimal with the default
       // midpoint-to-even rule. For example, 23.46 becomes 23.5 and 23.45 becomes 23.4.
-      // (004-C: Temperature is float[]; WhenNotNull takes reference types only, so an empty
+      // (Temperature is float[]; WhenNotNull takes reference types only, so an empty
       // array is the case without a usable first element.)
       if (sensorValues.Temperature.Length == 0)
       {

@@ -174,7 +174,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Rfid
             }
             Array.Copy(DecimalNumber.ConvertDecimalToDecimal64(rfidTagData.CorrectionFactor), 0, titrationRfidTagData, 85, 8);
             Array.Copy(DecimalNumber.ConvertDecimalToDecimal32(rfidTagData.Density), 0, titrationRfidTagData, 93, 4);
-            // (004-C) SampleSize is optional: no value is written as decimal64 NaN (0x7C00000000000000),
+            // SampleSize is optional: no value is written as decimal64 NaN (0x7C00000000000000),
             // which ConvertDecimal64ToDecimal reads back as null.
             Array.Copy(rfidTagData.SampleSize.HasValue
                            ? DecimalNumber.ConvertDecimalToDecimal64(rfidTagData.SampleSize.Value)

@@ -138,7 +138,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.SampleChanger
         public DeviceSoftwareStatus SoftwareStatus
         {
             get {
-                // Only UpToDate and Outdated (written Actual/Old here before 004-C's mend) map to a known state; any other value is reported as
+                // Only UpToDate and Outdated map to a known state; any other value is reported as
                 // Unknown.
                 switch (this.DeviceSoftwareStatus)
                 {
