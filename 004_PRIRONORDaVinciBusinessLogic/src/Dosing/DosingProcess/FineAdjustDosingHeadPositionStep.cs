@@ -48,7 +48,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
           break;
         default:
           // Any direction value outside Up and Down fails here before the lift is touched.
-          throw new InvalidOperationException("Unexpected direction:" + (object) this._direction);
+          throw new InvalidOperationException("Unexpected direction:" + this._direction);
       }
       // Read before the move so the completion handler can compute the actual distance travelled.
       decimal oldPosition = this._dosingLiftService.GetCurrentPosition();
@@ -76,8 +76,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             // The position is read again after the move, so a blocked or shortened move reports
             // what really happened, e.g. old 10.0 and new 9.2 give -0.8.
             decimal newPostion = this._dosingLiftService.GetCurrentPosition();
-            decimal tof = newPostion - oldPosition;
-            this._onLiftMovedByOffset(tof);
+            decimal offset = newPostion - oldPosition;
+            this._onLiftMovedByOffset(offset);
           }
           this.CallOnExecutionFinishedAction(ProcessOutcome.Success);
           break;
@@ -93,7 +93,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
         default:
           // An unknown lift result finishes the step with an exception instead of a silent
           // success.
-          this.CallOnExecutionFinishedAction(new InvalidOperationException("Unexpected movement status:" + (object) completedResult.Result));
+          this.CallOnExecutionFinishedAction(new InvalidOperationException("Unexpected movement status:" + completedResult.Result));
           break;
       }
     }

@@ -26,7 +26,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
       this.DosingHeadReserver = dosingHeadReserver;
       // Nulls are dropped, so Reservers holds only the reservers that were supplied, in this fixed
       // order.
-      this._reservers = new List<IReserver>((new IReserver[] { antistaticReserver, staticDetectionReserver, dosingModuleReserver, dosingLiftReserver, pumpReserver, dosingHeadReserver }).Where(reserver => (object)reserver != null));
+      this._reservers = new List<IReserver>((new IReserver[] { antistaticReserver, staticDetectionReserver, dosingModuleReserver, dosingLiftReserver, pumpReserver, dosingHeadReserver }).Where(reserver => reserver != null));
     }
 
     [SuppressMessage("Microsoft.Security", "CA2104:DoNotDeclareReadOnlyMutableReferenceTypes", Justification="ReservationHandlers is immutable")]

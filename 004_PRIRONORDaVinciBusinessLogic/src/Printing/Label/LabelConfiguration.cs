@@ -91,9 +91,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Printing.Label
         {
             #region Parameter validation
 
-            ParameterHelper.ThrowIfNull((object)localization, "localization");
-            ParameterHelper.ThrowIfNull((object)previousConfiguration, "previousConfiguration");
-            ParameterHelper.ThrowIfNull((object)newConfiguration, "newConfiguration");
+            ParameterHelper.ThrowIfNull(localization, "localization");
+            ParameterHelper.ThrowIfNull(previousConfiguration, "previousConfiguration");
+            ParameterHelper.ThrowIfNull(newConfiguration, "newConfiguration");
 
             #endregion
 
