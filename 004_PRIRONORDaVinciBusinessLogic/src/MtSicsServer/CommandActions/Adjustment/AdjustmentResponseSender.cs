@@ -273,9 +273,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions.Adjustment
             return GetQuotedString(weightString.PadLeft(16));
         }
 
-        private static string GetQuotedString(string str)
+        private static string GetQuotedString(string text)
         {
-            return "\"" + str + "\"";
+            return "\"" + text + "\"";
         }
 
         public void Dispose()

@@ -688,10 +688,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.Transfer.Import.Settings
             // timespans may not be serializable, therefore we have to check whether the type is a timespan
             if (object1 is TimeSpan && object2 is TimeSpan)
             {
-                var obj1 = (TimeSpan)object1;
-                var obj2 = (TimeSpan)object2;
+                var timeSpan1 = (TimeSpan)object1;
+                var timeSpan2 = (TimeSpan)object2;
 
-                return obj1 == obj2;
+                return timeSpan1 == timeSpan2;
             }
 
             var string1 = Serialize(object1);
