@@ -36,15 +36,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
 
     protected override void OnExecute()
     {
-      decimal newPosision;
+      decimal distance;
       // Up maps to -1 and Down to +1, so a smaller position value means a higher head.
       switch (this._direction)
       {
         case DosingLiftDirection.Up:
-          newPosision = -1M;
+          distance = -1M;
           break;
         case DosingLiftDirection.Down:
-          newPosision = 1M;
+          distance = 1M;
           break;
         default:
           // Any direction value outside Up and Down fails here before the lift is touched.
@@ -54,7 +54,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
       decimal oldPosition = this._dosingLiftService.GetCurrentPosition();
       // Completed results are mapped by HandleCompletedDosingLiftMovement, cancelled ones finish
       // as Cancelled and failures go to HandleFailed.
-      this._dosingLiftService.Move(this._dosingLiftReservationProvider.Reservation, newPosision, (AsyncCallback<DosingLiftResult>) (moveResult => moveResult.Handle((AsyncCallback<DosingLiftResult>) (completedResult => this.HandleCompletedDosingLiftMovement(completedResult, oldPosition)), (AsyncCallback<DosingLiftResult>) (canceledResult => this.CallOnExecutionFinishedAction(ProcessOutcome.Canceled)), new AsyncCallback<DosingLiftResult>(this.HandleFailed))));
+      this._dosingLiftService.Move(this._dosingLiftReservationProvider.Reservation, distance, (AsyncCallback<DosingLiftResult>) (moveResult => moveResult.Handle((AsyncCallback<DosingLiftResult>) (completedResult => this.HandleCompletedDosingLiftMovement(completedResult, oldPosition)), (AsyncCallback<DosingLiftResult>) (canceledResult => this.CallOnExecutionFinishedAction(ProcessOutcome.Canceled)), new AsyncCallback<DosingLiftResult>(this.HandleFailed))));
     }
 
     protected override void OnCancel()
