@@ -11,8 +11,7 @@ namespace PRIRONOR.DaVinci.Base.Threading
         {
             // Each call starts a new timer at once with the given dueTime and period; the caller
             // owns it and must dispose it.
-            TimerWrapper ret = new TimerWrapper(timerCallback, state, dueTime, period);
-            return ret;
+            return new TimerWrapper(timerCallback, state, dueTime, period);
         }
 
         #endregion

@@ -18,8 +18,7 @@ namespace PRIRONOR.DaVinci.Base.Threading
 
         public bool Change(int dueTime, int period)
         {
-            bool ret = _timer.Change(dueTime, period);
-            return ret;
+            return _timer.Change(dueTime, period);
         }
 
         #endregion
