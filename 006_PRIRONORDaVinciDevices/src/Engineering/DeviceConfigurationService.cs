@@ -169,16 +169,16 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
 
         public string GetSerialNumber(SerialRpcDevice.DeviceType device)
         {
-            IDeviceConfigurator device1 = GetDeviceConfigurator(device);
+            IDeviceConfigurator configurator = GetDeviceConfigurator(device);
 
-            if (device1 is null)
+            if (configurator is null)
             {
                 throw new InvalidOperationException($"Device not found: {device}");
             }
 
             try
             {
-                return device1.GetSerialNumber();
+                return configurator.GetSerialNumber();
             }
             catch (DeviceConfigurationCommandNotSupportedException)
             {
@@ -196,14 +196,14 @@ namespace PRIRONOR.DaVinci.Devices.Engineering
 
         public void SetSerialNumber(SerialRpcDevice.DeviceType device, string serialNumber)
         {
-            IDeviceConfigurator device1 = GetDeviceConfigurator(device);
+            IDeviceConfigurator configurator = GetDeviceConfigurator(device);
 
-            if (device1 is null)
+            if (configurator is null)
             {
                 throw new InvalidOperationException($"Device not found: {device}");
             }
 
-            device1.SetSerialNumber(serialNumber);
+            configurator.SetSerialNumber(serialNumber);
         }
 
         public IEnumerable<SerialRpcDevice.DeviceType> AvailableDevices
