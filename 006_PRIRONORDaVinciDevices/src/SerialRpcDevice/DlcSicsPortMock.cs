@@ -230,7 +230,7 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice
                 {
                     return GetDefaultConfiguration();
                 }
-                var ret = new DlcSicsPortMockConfiguration();
+                var configuration = new DlcSicsPortMockConfiguration();
                 var doc = new XmlDocument();
                 // With no resolver, external DTDs and entities referenced by the file are not
                 // fetched.
@@ -238,8 +238,8 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice
                 // Malformed XML throws XmlException to the caller, which is either the constructor
                 // or the I0 reload.
                 doc.Load(fileName);
-                ret.ReadConfiguration(doc);
-                return ret;
+                configuration.ReadConfiguration(doc);
+                return configuration;
             }
 
             private void ReadConfiguration(XmlDocument doc)
@@ -333,18 +333,18 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice
             /// </summary>
             private static DlcSicsPortMockConfiguration GetDefaultConfiguration()
             {
-                var assm = typeof(DlcSicsPortMock).Assembly;
+                var assembly = typeof(DlcSicsPortMock).Assembly;
                 string resource = string.Format(CultureInfo.InvariantCulture, "{0}.{1}", typeof(DlcSicsPortMock).Namespace, "DlcSicsPortMockConfiguration.xml");
-                Stream str = assm.GetManifestResourceStream(resource);
-                if (str == null)
+                Stream stream = assembly.GetManifestResourceStream(resource);
+                if (stream == null)
                 {
                     return new DlcSicsPortMockConfiguration();
                 }
-                var ret = new DlcSicsPortMockConfiguration();
+                var configuration = new DlcSicsPortMockConfiguration();
                 var doc = new XmlDocument();
-                doc.Load(str);
-                ret.ReadConfiguration(doc);
-                return ret;
+                doc.Load(stream);
+                configuration.ReadConfiguration(doc);
+                return configuration;
             }
         }
         #endregion
