@@ -173,15 +173,15 @@ namespace PRIRONOR.DaVinci.Devices.DeviceState
         {
             get
             {
-                IEnumerable<DeviceStateMessage> ret;
+                IEnumerable<DeviceStateMessage> messages;
                 lock (_lock)
                 {
                     // ToArray takes a snapshot under the lock, so callers can enumerate it while
                     // new messages are being added.
-                    ret = _deviceStateMessages.ToArray();
+                    messages = _deviceStateMessages.ToArray();
                 }
 
-                return ret;
+                return messages;
             }
         }
     }

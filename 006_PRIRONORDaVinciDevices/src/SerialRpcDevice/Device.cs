@@ -110,15 +110,15 @@ namespace PRIRONOR.DaVinci.Devices.SerialRpcDevice
                 values = _nodeProxy.GetInterfaceEntries(1000);
             }
 
-            var ret = new List<RpcInterface>(values.Length);
+            var interfaces = new List<RpcInterface>(values.Length);
             foreach (var value in values)
             {
                 // Each 16-bit entry holds the interface id in the upper 12 bits and the version in
                 // the lower 4. For example, 0x0123 gives id 0x012 = 18 and version 3. The id is at
                 // most 4095 and the version at most 15, so the checked casts cannot overflow.
-                ret.Add(new RpcInterface(checked((short)((value & 0xFFF0) >> 4)), checked((byte)(value & 0x000F))));
+                interfaces.Add(new RpcInterface(checked((short)((value & 0xFFF0) >> 4)), checked((byte)(value & 0x000F))));
             }
-            return ret;
+            return interfaces;
         }
 
         /// <summary>

@@ -15,15 +15,15 @@ namespace PRIRONOR.DaVinci.Devices.Loadcell.Mocks
         {
             get
             {
-                SignalProcessingSample ret;
+                SignalProcessingSample sample;
                 // The lock makes each read and write of the sample reference atomic with respect
                 // to the others; it does not protect the sample's own contents.
                 lock (_lock)
                 {
-                    ret = _signalProcessingSample;
+                    sample = _signalProcessingSample;
                 }
 
-                return ret;
+                return sample;
             }
 
             set
