@@ -130,17 +130,17 @@ namespace PRIRONOR.DaVinci.Devices.MtRpc.RfidReader
 
             // Returns a copy so callers cannot change the simulated channel state; unknown driver
             // numbers give null.
-            var rd = _drivers.SingleOrDefault(info => info.Driver == driver);
-            if (rd != null)
+            var storedDriverInfo = _drivers.SingleOrDefault(info => info.Driver == driver);
+            if (storedDriverInfo != null)
             {
                 driverInfo = new DriverInfo
                 {
-                    CarrierFrequency = rd.CarrierFrequency,
-                    ScanningMode = rd.ScanningMode,
-                    TagConnState = rd.TagConnState,
-                    Name = rd.Name,
-                    Driver = rd.Driver,
-                    Protocol = rd.Protocol
+                    CarrierFrequency = storedDriverInfo.CarrierFrequency,
+                    ScanningMode = storedDriverInfo.ScanningMode,
+                    TagConnState = storedDriverInfo.TagConnState,
+                    Name = storedDriverInfo.Name,
+                    Driver = storedDriverInfo.Driver,
+                    Protocol = storedDriverInfo.Protocol
                 };
             }
 
