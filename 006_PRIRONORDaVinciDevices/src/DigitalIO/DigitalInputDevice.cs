@@ -157,10 +157,10 @@ namespace PRIRONOR.DaVinci.Devices.DigitalIO
         {
             // The handler is copied to a local first so a subscriber leaving between the null
             // check and the call cannot cause a null reference.
-            var ev = InputSet;
-            if (ev != null)
+            var handler = InputSet;
+            if (handler != null)
             {
-                ev(this, new DigitalInputDeviceEventArgs(DeviceType, DeviceId));
+                handler(this, new DigitalInputDeviceEventArgs(DeviceType, DeviceId));
             }
         }
 

@@ -39,9 +39,9 @@ namespace PRIRONOR.DaVinci.Devices.Engineering {
       RotationalSpeedUpdateReceivedEventArgs aArgs = new RotationalSpeedUpdateReceivedEventArgs(index, status, rotationalSpeed);
       // Copy the handler first so an unsubscribe between the null check and the call cannot cause
       // a null reference.
-      EventHandler<RotationalSpeedUpdateReceivedEventArgs> tmpReceived = RotationalSpeedUpdateReceived;
-      if (tmpReceived != null) {
-        tmpReceived(this, aArgs);
+      EventHandler<RotationalSpeedUpdateReceivedEventArgs> handler = RotationalSpeedUpdateReceived;
+      if (handler != null) {
+        handler(this, aArgs);
       }
     }
 
