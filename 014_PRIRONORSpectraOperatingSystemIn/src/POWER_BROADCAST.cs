@@ -92,8 +92,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
 
                 // This throws if length is negative or runs past the buffer. The buffer holds 273
                 // bytes, so at most 261 bytes of text fit after offset 12.
-                string sse = Encoding.Unicode.GetString(_rawBuffer, OffsetSystemPowerState, length);
-                return sse;
+                return Encoding.Unicode.GetString(_rawBuffer, OffsetSystemPowerState, length);
             }
         }
 
