@@ -162,8 +162,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
             get
             {
                 // A missing value reads as 0.
-                int ret = (int)Registry.GetValue(TimeoutsKey, UserIdleValueName, 0);
-                return ret;
+                return (int)Registry.GetValue(TimeoutsKey, UserIdleValueName, 0);
             }
             set
             {
