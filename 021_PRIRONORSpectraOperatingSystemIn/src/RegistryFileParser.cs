@@ -323,11 +323,11 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                     break;
 
                 case ProductionIndex.DataString:
-                    var str = r.GetUnquotedString(0);
+                    var stringValue = r.GetUnquotedString(0);
                     // Doubled backslashes and escaped quotes are unescaped, as the formatter writes
                     // them.
-                    str = ReplaceDoubleBackslash(str).Replace("\\\"", "\"");
-                    result = new RegistryValueEntry(RegistryOperation.Add, str, RegistryValueKind.String);
+                    stringValue = ReplaceDoubleBackslash(stringValue).Replace("\\\"", "\"");
+                    result = new RegistryValueEntry(RegistryOperation.Add, stringValue, RegistryValueKind.String);
                     break;
 
                 case ProductionIndex.DataDword:
