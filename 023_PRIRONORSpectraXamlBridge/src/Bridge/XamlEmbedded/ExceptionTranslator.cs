@@ -21,8 +21,7 @@ namespace PRIRONOR.Spectra.XamlBridge.Bridge.XamlEmbedded
         {
             // Error code 0 means success and gives null, so callers must check for null before
             // throwing.
-            Win32Exception w32e = (errorCode != 0) ? new Win32Exception(errorCode) : null;
-            return w32e;
+            return (errorCode != 0) ? new Win32Exception(errorCode) : null;
         }
 
         /// <summary>
@@ -62,8 +61,7 @@ namespace PRIRONOR.Spectra.XamlBridge.Bridge.XamlEmbedded
             }
 
             // An HResult of 0 gives null even though the native lookup has already run.
-            var w32e = result != 0 ? new Win32Exception(result, string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}: {1}", symbol, description)) : null;
-            return w32e;
+            return result != 0 ? new Win32Exception(result, string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}: {1}", symbol, description)) : null;
         }
 
         /// <summary>
