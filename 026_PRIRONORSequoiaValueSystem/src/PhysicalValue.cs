@@ -154,12 +154,11 @@ namespace PRIRONOR.Sequoia.ValueSystem
 			// slightly off before they are formatted.
 			double dblTest = Math.Pow(10, power);
 			//radix 1234567890123456789
-			var str = dblTest.ToString("#.###################################");
+			var formatted = dblTest.ToString("#.###################################");
 			// Decimal.Parse uses the current culture, as does the ToString above; both use the
 			// same separator, so the round trip holds. Very large or very small powers overflow or
 			// lose digits to zero.
-			decimal decPowNoPrecision = Decimal.Parse(str);
-			return decPowNoPrecision;
+			return Decimal.Parse(formatted);
 		}
         #endregion
     }
