@@ -340,7 +340,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                 var notification = new NDISUIO_DEVICE_NOTIFICATION();
                 do
                 {
-                    var ret = queue.Wait();
+                    var signalled = queue.Wait();
 
                     // Checked as soon as Wait returns, because StopWorker sets the flag before
                     // aborting the wait. The aborted wait then ends the loop instead of being
@@ -350,7 +350,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                         break;
                     }
 
-                    if (ret)
+                    if (signalled)
                     {
                         // Reads up to the 532-byte message size given when the queue was created.
                         var size = queue.Read(notification.GetBuffer(), 532);
