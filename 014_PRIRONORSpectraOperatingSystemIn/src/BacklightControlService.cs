@@ -98,16 +98,16 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
 
             set
             {
-                int unused;
-                int unused2;
+                int speed;
+                int resolution;
                 // Speed and resolution are written together, so the current resolution is read
                 // first to write it back unchanged.
-                NativeMethods.OssBacklightConfigGet(out unused, out unused2);
+                NativeMethods.OssBacklightConfigGet(out speed, out resolution);
                 
                 // Only the speed slot is overwritten; the second value keeps the resolution just
                 // read.
-                unused = value;
-                bool success = NativeMethods.OssBacklightConfigSet(unused, unused2);
+                speed = value;
+                bool success = NativeMethods.OssBacklightConfigSet(speed, resolution);
                 if (!success)
                 {
                     // Unlike the getters, a failed write throws, using the last Win32 error.
@@ -130,15 +130,15 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
 
             set
             {
-                int unused;
-                int unused2;
+                int speed;
+                int resolution;
                 // The current speed is read first so that setting the resolution leaves the speed
                 // as it was.
-                NativeMethods.OssBacklightConfigGet(out unused, out unused2);
+                NativeMethods.OssBacklightConfigGet(out speed, out resolution);
 
                 // Only the resolution slot is replaced before both values are written back.
-                unused2 = value;
-                bool success = NativeMethods.OssBacklightConfigSet(unused, unused2);
+                resolution = value;
+                bool success = NativeMethods.OssBacklightConfigSet(speed, resolution);
                 if (!success)
                 {
                     ExceptionTranslator.ThrowFromLastWin32Error();
