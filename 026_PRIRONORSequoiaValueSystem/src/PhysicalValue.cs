@@ -152,9 +152,9 @@ namespace PRIRONOR.Sequoia.ValueSystem
 		{
 			// Math.Pow works in binary floating point, so results for negative powers can be
 			// slightly off before they are formatted.
-			double dblTest = Math.Pow(10, power);
+			double powerOfTen = Math.Pow(10, power);
 			//radix 1234567890123456789
-			var formatted = dblTest.ToString("#.###################################");
+			var formatted = powerOfTen.ToString("#.###################################");
 			// Decimal.Parse uses the current culture, as does the ToString above; both use the
 			// same separator, so the round trip holds. Very large or very small powers overflow or
 			// lose digits to zero.
