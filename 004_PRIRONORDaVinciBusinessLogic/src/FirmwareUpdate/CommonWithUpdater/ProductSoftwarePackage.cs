@@ -485,6 +485,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.FirmwareUpdate.CommonWithUpdater
                     var relativeFileName = entry.FileName.Replace("/", "\\");
                     var filePath = relativeFileName.Replace(baseDirectory, string.Empty);
                     var subDirectory = !string.IsNullOrEmpty(filePath) ? Path.GetDirectoryName(filePath) : string.Empty;
+
+                    // An entry whose folder is rooted or climbs with ".." would be written outside
+                    // the output directory, so it is skipped.
+                    if (!string.IsNullOrEmpty(subDirectory) && (Path.IsPathRooted(subDirectory) || subDirectory.Split('\\', '/').Contains("..")))
+                    {
+                        continue;
+                    }
+
                     var fullSubDirectory = !string.IsNullOrEmpty(subDirectory) ? Path.Combine(outputBaseDirectory, subDirectory) : outputBaseDirectory;
                     if (!FileSystem.Directory.Exists(fullSubDirectory))
                     {
