@@ -130,8 +130,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Communication.CsvExport
                 using (StreamWriter writer = _fileSystem.File.AppendText(_currentExportFile))
                 {
                     WriteAlibiRecords(alibiRecords, writer);
-                    completionCallback(OutputResult.Completed);
                 }
+
+                // Reported only after the writer is disposed, so a failing flush is not reported
+                // as success first.
+                completionCallback(OutputResult.Completed);
             }
             catch (Exception ex)
             {
