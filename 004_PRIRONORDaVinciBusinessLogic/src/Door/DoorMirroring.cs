@@ -52,10 +52,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Door
             if (outerDoorSetting.DoorMode != AutomaticDoorMode.Automated)
                 return false;
 
-            // This checks for either inner door, but MoveInnerDoor looks up the one on the same
-            // side, so a configuration with only the opposite inner door still reaches that
-            // lookup.
-            if (!doorSettings.Any(s => s.Identifier == DoorIdentifier.RightInner || s.Identifier == DoorIdentifier.LeftInner))
+            // MoveInnerDoor looks up the inner door on the same side, so that one must be configured.
+            if (!doorSettings.Any(s => s.Identifier == (doorStatusChangedEventArgs.DoorIdentifier == DoorIdentifier.RightOuter ? DoorIdentifier.RightInner : DoorIdentifier.LeftInner)))
                 return false;
 
             if (doorStatusChangedEventArgs.DoorStatus != Status.Open
