@@ -301,7 +301,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead
                 IEnumerable<TagDataBlock> pDataBlocks = converter.ConvertBack(dataToWrite);
                 RfidReaderType deviceRfidReaderType = this.ReaderService.GetReaderType(headReservationId);
                 DosingHeadLocation dosingHeadLocation = BaseHeadDataService.ToDosingHeadLocation(deviceRfidReaderType);
-                this.FireTagDataReadWriteStateChanged(DosingHeadDataReadWriteState.Reading, dosingHeadLocation);
+                this.FireTagDataReadWriteStateChanged(DosingHeadDataReadWriteState.Writing, dosingHeadLocation);
                 this.ReaderService.WriteTagData(headReservationId, pDataBlocks, (AsyncCallback<CommandState>)(writeTagDataResult =>
                 {
                 BaseHeadDataService.NotifyAsyncCallbackForWrite(onDataWritten, writeTagDataResult);

@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using Moq;
+using PRIRONOR.DaVinci.Base;
+using PRIRONOR.DaVinci.Base.Progress;
+using PRIRONOR.DaVinci.Base.ResourceManagement;
+using PRIRONOR.DaVinci.Base.Threading;
+using PRIRONOR.DaVinci.BusinessLogic.AlibiMemory;
+using PRIRONOR.DaVinci.BusinessLogic.Antistatic;
+using PRIRONOR.DaVinci.BusinessLogic.Door;
+using PRIRONOR.DaVinci.BusinessLogic.Dosing.Configuration;
+using PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingHead;
+using PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess;
+using PRIRONOR.DaVinci.BusinessLogic.Dosing.GoToHomeProcess;
+using PRIRONOR.DaVinci.BusinessLogic.Loadcell;
+using PRIRONOR.DaVinci.BusinessLogic.ResourceAccess;
+using PRIRONOR.DaVinci.BusinessLogic.Rfid;
+using PRIRONOR.DaVinci.BusinessLogic.Rfid.TagData;
+using PRIRONOR.DaVinci.BusinessLogic.SystemMessage;
+using PRIRONOR.DaVinci.Devices.MtRpc.DosingLift;
+using PRIRONOR.DaVinci.Devices.MtRpc.DosingModule;
+using PRIRONOR.DaVinci.Devices.MtRpc.RfidReader.Generated;
+using PRIRONOR.DaVinci.Devices.RfidDataAdapter;
+using PRIRONOR.Spectra.BaseFramework.Exceptions;
+using PRIRONOR.Spectra.BaseFramework.Threading;
+using Xunit;
+using AsyncCallback = PRIRONOR.DaVinci.Base.Threading.AsyncCallback;
+
+namespace PRIRONOR.DaVinci.BusinessLogic.Tests
+{
+    public class DosingStepsTests
+    {
+        private static IWorker SynchronousWorker()
+        {
+            var worker = new Mock<IWorker>();
+            worker.Setup(w => w.DoTask(It.IsAny<Action>())).Callback<Action>(task => task());
+            worker.Setup(w => w.CheckAccess()).Returns(true);
+            return worker.Object;
+        }
+
+        private class TestHeadDataService : BaseHeadDataService
+        {
+            public TestHeadDataService(IRfidReaderService readerService)
+                : base(readerService, new Mock<IRfidTagEventSource>().Object, new Mock<ISystemMessageService>().Object, new Mock<IDosingModuleService>().Object, SynchronousWorker())
+            {
+            }
+
+            protected override DosingHeadModuleCompatibility DosingHeadTypeCompatibleWithModule { get { return default(DosingHeadModuleCompatibility); } }
+
+            protected override DataBlockDefinition HeadTypeBlock { get { return null; } }
+
+            protected override DosingHeadType HeadType { get { return default(DosingHeadType); } }
+
+            protected override bool IsSupportedDosingHead(string headTypeDesignation)
+            {
+                return true;
+            }
+
+            public void Write(string data)
+            {
+                WriteData(Guid.Empty, data, result => { }, new Mock<ITagDataConverter<string>>().Object);
+            }
+        }
+
+        [Fact]
+        public void WritingATagReportsTheWritingState()
+        {
+            var reader = new Mock<IRfidReaderService>();
+            reader.Setup(r => r.GetReaderType(It.IsAny<Guid>())).Returns(RfidReaderType.Dosing);
+            var service = new TestHeadDataService(reader.Object);
+            var states = new List<DosingHeadDataReadWriteState>();
+            service.DosingHeadDataReadWriteStateChanged += (sender, e) => states.Add(e.State);
+            service.Activate();
+
+            service.Write("data");
+
+            Assert.Equal(DosingHeadDataReadWriteState.Writing, Assert.Single(states));
+        }
+    }
+}
