@@ -76,5 +76,25 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
 
             Assert.Equal(DosingHeadDataReadWriteState.Writing, Assert.Single(states));
         }
+
+        [Fact]
+        public void ACanceledLiftMoveAfterDosingStillWritesTheTag()
+        {
+            var strategy = new Mock<IDoseStepStrategy>();
+            strategy.Setup(s => s.ReadRfidData(It.IsAny<AsyncCallback>())).Callback<AsyncCallback>(AsyncResult.NotifyCompleted);
+            strategy.Setup(s => s.StartDosing(It.IsAny<decimal>(), It.IsAny<decimal>(), It.IsAny<decimal>(), It.IsAny<bool>(), It.IsAny<AsyncCallback<DosingResult>>()))
+                .Callback<decimal, decimal, decimal, bool, AsyncCallback<DosingResult>>((t, l, u, s, done) => AsyncResult<DosingResult>.NotifyCompleted(done, DosingResult.Finished));
+            var lift = new Mock<IDosingLiftService>();
+            lift.Setup(l => l.GoToPositionWithReducedVelocity(It.IsAny<Guid>(), It.IsAny<decimal>(), It.IsAny<AsyncCallback<DosingLiftResult>>()))
+                .Callback<Guid, decimal, AsyncCallback<DosingLiftResult>>((id, position, done) => AsyncResult<DosingLiftResult>.NotifyCanceled(done));
+            var configuration = new DosingPositionConfiguration(new Mock<IDosingPositionConfigurationDefaultsProvider>().Object, false, false, true, 20m, null);
+            var step = new DoseStep(strategy.Object, new Mock<IWeighingService>().Object, lift.Object, new Mock<IReservationProvider<Guid>>().Object, new Mock<IDosingModuleService>().Object,
+                new Mock<IReservationProvider<Guid>>().Object, new Mock<IDateTimeAccess>().Object, 10m, 1m, 1m, configuration, new DosingProcessInfo(), AlgorithmType.Liquid,
+                new Mock<IDosingStreamHelper>().Object, new Mock<IAlibiMemoryService>().Object, false, false);
+
+            step.Execute(outcome => { });
+
+            strategy.Verify(s => s.UpdateAndWriteRfidData(10m, false, It.IsAny<AsyncCallback>()), Times.Once());
+        }
     }
 }

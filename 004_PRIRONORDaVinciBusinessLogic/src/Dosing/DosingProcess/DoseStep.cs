@@ -400,7 +400,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             {
                 _cancelAction = () => _dosingLiftService.Cancel(_dosingLiftReservationProvider.Reservation);
                 _dosingLiftService.GoToPositionWithReducedVelocity(_dosingLiftReservationProvider.Reservation, position,
-                    gotoPositionResult => gotoPositionResult.Handle(completed => OnMoveLiftToSafePositionFinished(completed.Result), canceled => CallOnExecutionFinishedAction(ProcessOutcome.Canceled),
+                    gotoPositionResult => gotoPositionResult.Handle(completed => OnMoveLiftToSafePositionFinished(completed.Result), canceled => UpdateRemainingQuantityAndCallOnExecutionFinishedAction(ProcessOutcome.Canceled),
                         faulted =>
                             {
                                 try
@@ -410,7 +410,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
                                 catch (SpectraException)
                                 {
                                     Exception = faulted.Exception;
-                                    CallOnExecutionFinishedAction(ProcessOutcome.Exception);
+                                    UpdateRemainingQuantityAndCallOnExecutionFinishedAction(ProcessOutcome.Exception);
                                 }
                             }));
             }
