@@ -96,5 +96,32 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
 
             strategy.Verify(s => s.UpdateAndWriteRfidData(10m, false, It.IsAny<AsyncCallback>()), Times.Once());
         }
+
+        [Fact]
+        public void AnIonizerThatFailsToStopIsAskedOnceAndTheFailureIsReported()
+        {
+            var ionizer = new Mock<IAntistaticService>();
+            ionizer.Setup(i => i.StartDischargingExternal()).Throws(new SpectraException("start"));
+            int stopCalls = 0;
+            ionizer.Setup(i => i.StopDischargingExternal()).Callback(() =>
+            {
+                if (++stopCalls == 1)
+                {
+                    throw new SpectraException("stop");
+                }
+            });
+            var ionizerProvider = new Mock<IReservationProvider<IAntistaticService>>();
+            ionizerProvider.Setup(p => p.Reservation).Returns(ionizer.Object);
+            var step = new PreparationStep(new Mock<IDoorAutomationService>().Object, new Mock<IDosingLiftService>().Object, new Mock<IReservationProvider<Guid>>().Object, ionizerProvider.Object,
+                new Mock<ITimerFactory>().Object, SynchronousWorker(), true,
+                new DosingPositionConfiguration(new Mock<IDosingPositionConfigurationDefaultsProvider>().Object, false, false, false, 20m, null), false, new DosingProcessInfo());
+            var outcomes = new List<ProcessOutcome>();
+
+            step.Execute(outcomes.Add);
+
+            Assert.Equal(1, stopCalls);
+            Assert.Equal(ProcessOutcome.Exception, Assert.Single(outcomes));
+            Assert.Equal("stop", step.Exception.Message);
+        }
     }
 }

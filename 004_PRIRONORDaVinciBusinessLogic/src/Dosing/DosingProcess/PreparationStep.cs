@@ -626,8 +626,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             catch (SpectraException e)
             {
                 Exception = e;
-                CallOnExecutionFinishedAction(ProcessOutcome.Exception);
-                return;
+                processOutcome = ProcessOutcome.Exception;
             }
 
             Action<ProcessOutcome> onExecutionFinished;
