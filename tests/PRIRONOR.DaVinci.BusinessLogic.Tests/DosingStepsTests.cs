@@ -123,5 +123,19 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             Assert.Equal(ProcessOutcome.Exception, Assert.Single(outcomes));
             Assert.Equal("stop", step.Exception.Message);
         }
+
+        [Fact]
+        public void AFailedSuspendOfThePressureReleaseIsReportedAsAbortedWithPumpError()
+        {
+            var pump = new Mock<IPumpService>();
+            pump.Setup(p => p.SuspendAutomaticPressureRelease(It.IsAny<Guid>())).Throws(new SpectraOperationFailedException("pump"));
+            var step = new SuspendAutomaticPressureReleaseStep(pump.Object, new Mock<IReservationProvider<Guid>>().Object, SynchronousWorker());
+            var outcomes = new List<ProcessOutcome>();
+
+            step.Execute(outcomes.Add);
+
+            Assert.Equal(ProcessOutcome.Abort, Assert.Single(outcomes));
+            Assert.Equal(DosingProcessAbortReason.PumpError, step.AbortReason);
+        }
     }
 }
