@@ -137,5 +137,21 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             Assert.Equal(ProcessOutcome.Abort, Assert.Single(outcomes));
             Assert.Equal(DosingProcessAbortReason.PumpError, step.AbortReason);
         }
+
+        [Fact]
+        public void ACanceledMoveToHomeRevertsTheDoorsOpenedForPressureEqualization()
+        {
+            var doors = new Mock<IDoorAutomationService>();
+            var lift = new Mock<IDosingLiftService>();
+            lift.Setup(l => l.GoToPosition(It.IsAny<Guid>(), It.IsAny<decimal>(), It.IsAny<AsyncCallback<DosingLiftResult>>()))
+                .Callback<Guid, decimal, AsyncCallback<DosingLiftResult>>((id, position, done) => AsyncResult<DosingLiftResult>.NotifyCanceled(done));
+            var step = new MoveDosingLiftStep(doors.Object, lift.Object, new Mock<IReservationProvider<Guid>>().Object, 5, true);
+            var outcomes = new List<ProcessOutcome>();
+
+            step.Execute(outcomes.Add);
+
+            Assert.Equal(ProcessOutcome.Canceled, Assert.Single(outcomes));
+            doors.Verify(d => d.RevertDoorMovementsForPressureEqualization(), Times.Once());
+        }
     }
 }

@@ -172,7 +172,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.GoToHomeProcess
                 _dosingLiftService.GoToPosition(
                     _dosingLiftReservationProvider.Reservation, (decimal)_movePosition,
                     gotoPositionResult => gotoPositionResult.Handle( HandleCompletedDosingLiftMovement,
-                                                                     canceledResult => CallOnExecutionFinishedAction( ProcessOutcome.Canceled ),
+                                                                     canceledResult =>
+                                                                     {
+                                                                         _doorAutomationService.RevertDoorMovementsForPressureEqualization();
+                                                                         CallOnExecutionFinishedAction( ProcessOutcome.Canceled );
+                                                                     },
                                                                      HandleFailedDosingLiftMovement ) );
             }
             else
