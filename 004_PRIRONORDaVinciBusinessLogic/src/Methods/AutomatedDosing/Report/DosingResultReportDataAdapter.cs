@@ -243,7 +243,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.AutomatedDosing.Report
                 return ValueNotDefined;
             }
 
-            return StringHelper.Format("{0} {1}", density.Value, _localization.Translate("{StripPrintoutTaskUnitGramPerMol}"));
+            return StringHelper.Format("{0} {1}", density.Value, _localization.Translate("{StripPrintoutTaskUnitGramPerMilliliter}"));
         }
 
         /// <summary>
