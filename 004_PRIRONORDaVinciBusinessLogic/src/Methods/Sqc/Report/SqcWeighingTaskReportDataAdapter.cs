@@ -475,10 +475,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.Sqc.Report
         {
             var sqcWeighingItemForStatistics = this.SqcWeighingItemsForStatistics.FirstOrDefault();
 
-            // This chart is printed only for the task printout, when the part is active and at
-            // least one non-excluded item has a result.
+            // This chart is printed only for the task printout, when the part is active, there is
+            // statistics data (its unit converts the tolerances) and at least one non-excluded
+            // item has a result.
             if (this._batchStatisticsIdentifier != BatchStatisticsIdentifier.None
                 || !configuration.IsPartActive(MethodProtocolPartTask.ToleranceChart)
+                || this._statisticsData == null
                 || sqcWeighingItemForStatistics == null)
             {
                 return ReportDataAdapter.EmptyReport;
