@@ -890,6 +890,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtRpc.LabX
                     return MidlWeightState.Underload;
                 case WeightStatus.BelowMinWeight:
                     return MidlWeightState.BelowMinWeigh;
+                case WeightStatus.Startup:
+                    return MidlWeightState.Startup;
+                case WeightStatus.Undefined:
+                    return MidlWeightState.Undefined;
                 default:
                     Log.ErrorFormat("Invalid {0} '{1}' received.", weightStatus.GetType().Name, weightStatus);
                     throw new ArgumentOutOfRangeException("weightStatus");
