@@ -107,6 +107,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal.EmcTest
                         {
                             WriteData(fs);
                         }
+
+                        using (var fs = new FileStream(Path.Combine(_fileSystem.Catalog.TempDirectory, "ReadWriteTest"),
+                                FileMode.Open, FileAccess.Read))
+                        {
+                            ReadData(fs);
+                        }
                     }
                     catch (UnauthorizedAccessException)
                     {
@@ -117,12 +123,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.ProductionTerminal.EmcTest
                         // An access error ends the loop at once, without the exit log.
                         return;
                     }
-                    
-                    // Read errors are not caught here; an exception ends the thread.
-                    using (var fs = new FileStream(Path.Combine(_fileSystem.Catalog.TempDirectory, "ReadWriteTest"),
-                            FileMode.Open, FileAccess.Read))
+                    catch (IOException)
                     {
-                        ReadData(fs);
+                        // A card removed or failing during a round ends the loop the same way.
+                        if (OnHardwareNotAvailable != null)
+                        {
+                            OnHardwareNotAvailable(this, new HardwareUnavailableEventArgs("SD Card", "Can't access SD Card!"));
+                        }
+                        return;
                     }
                 }
             }
