@@ -125,7 +125,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
         }
 
         [Fact]
-        public void AFailedSuspendOfThePressureReleaseIsReportedAsAbortedWithPumpError()
+        public void AFailedSuspendOrResumeOfThePressureReleaseIsReportedAsAbortedWithPumpError()
         {
             var pump = new Mock<IPumpService>();
             pump.Setup(p => p.SuspendAutomaticPressureRelease(It.IsAny<Guid>())).Throws(new SpectraOperationFailedException("pump"));
@@ -136,6 +136,15 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
 
             Assert.Equal(ProcessOutcome.Abort, Assert.Single(outcomes));
             Assert.Equal(DosingProcessAbortReason.PumpError, step.AbortReason);
+
+            pump.Setup(p => p.ResumeAutomaticPressureRelease(It.IsAny<Guid>())).Throws(new SpectraOperationFailedException("pump"));
+            var resume = new ResumeAutomaticPressureReleaseStep(pump.Object, new Mock<IReservationProvider<Guid>>().Object, SynchronousWorker());
+            outcomes.Clear();
+
+            resume.Execute(outcomes.Add);
+
+            Assert.Equal(ProcessOutcome.Abort, Assert.Single(outcomes));
+            Assert.Equal(DosingProcessAbortReason.PumpError, resume.AbortReason);
         }
 
         [Fact]

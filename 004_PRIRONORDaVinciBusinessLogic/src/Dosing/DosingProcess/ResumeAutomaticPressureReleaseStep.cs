@@ -80,7 +80,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.DosingProcess
             }
             catch (SpectraOperationFailedException)
             {
-                finalOutcome = ProcessOutcome.Exception;
+                finalOutcome = ProcessOutcome.Abort;
 
                 AbortReason = DosingProcessAbortReason.PumpError;
             }
