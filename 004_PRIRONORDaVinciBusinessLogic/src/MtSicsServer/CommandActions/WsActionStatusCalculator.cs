@@ -90,13 +90,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                     return StatusClosed;
                 case Generated.Status.Open:
                     return StatusRightOpen;
-                // NotClosed counts as open, the same as Opened.
-                case Generated.Status.NotClosed:
+                case Generated.Status.OpenRight:
                     return StatusRightOpen;
-                // Locked reports the same code as a left door being open.
-                case Generated.Status.Locked:
+                case Generated.Status.OpenLeft:
                     return StatusLeftOpen;
-                case Generated.Status.Deadlocked:
+                case Generated.Status.Error:
                     return StatusError;
                 default:
                     return StatusNotDetermined;
@@ -108,11 +106,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         {
             var availableDoors = _doorService.AvailableDoors.ToList();
 
-            // Order matters: a deadlock anywhere wins over every other state, then all-closed,
+            // Order matters: an error anywhere wins over every other state, then all-closed,
             // then any moving door, before the open set is examined.
             bool deadlock = availableDoors.Any(
                 door =>
-                _doorService.GetDoorStatus(door) == Generated.Status.Deadlocked);
+                _doorService.GetDoorStatus(door) == Generated.Status.Error);
             if (deadlock)
             {
                 return StatusError;
@@ -126,7 +124,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 return StatusClosed;
             }
 
-            // Buffering, closing or opening doors give 9 instead of a guess from a moving door.
+            // Opening or closing doors give 9 instead of a guess from a moving door.
             bool anyDoorIntermediateState = availableDoors.Any(IsLinearDoorInItermediateState);
             if (anyDoorIntermediateState)
             {
@@ -266,9 +264,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         private bool IsLinearDoorInItermediateState(DoorIdentifier arg)
         {
             var doorStatus = _doorService.GetDoorStatus(arg);
-            return (doorStatus == Generated.Status.Buffering) ||
+            return (doorStatus == Generated.Status.OpeningToApert) ||
                    (doorStatus == Generated.Status.Closing) ||
-                   (doorStatus == Generated.Status.Opening);
+                   (doorStatus == Generated.Status.OpeningEntirely);
         }
 
         private Set<DoorIdentifier> GetOpenedLinearDoors()
