@@ -377,6 +377,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                     Log.Warn("SpectraException has occurred. => Test failed.", result.Exception);
                 }
                 FailTest(RoutineTestResult.Canceled);
+                return;
             }
 
             switch (result.Status)
