@@ -181,8 +181,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
         }
 
         /// <summary>
-        /// The head reserver is dropped only after it is released; a reserver whose reservation is
-        /// still the default Guid is kept and reused by the next powder test.
+        /// The head reserver is released if it holds a reservation, and dropped in any case, so the
+        /// next powder test reserves its own head again.
         /// </summary>
         private void ReleasePowderDosingTestHeadReserver()
         {
@@ -191,8 +191,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.RoutineTest
                 if (_powderDosingTestHeadReserver.Reservation != default(Guid))
                 {
                     _powderDosingTestHeadReserver.Release();
-                    _powderDosingTestHeadReserver = null;
                 }
+                _powderDosingTestHeadReserver = null;
             }
         }
 
