@@ -55,7 +55,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.QualityManagement.TestWeights
 		public static bool IsAcceptable(this WeightClass requiredWeightClass, WeightClass classToCheck)
 		{
 			if (classToCheck == WeightClass.None)
-				return false;
+				return requiredWeightClass == WeightClass.None;
 			// Both classes must be in the same system, and a lower or equal enum value is
 			// accepted, so the check assumes lower numbers are better.
 			return (classToCheck.GetWeightClassSystem() == requiredWeightClass.GetWeightClassSystem() && classToCheck <= requiredWeightClass);
