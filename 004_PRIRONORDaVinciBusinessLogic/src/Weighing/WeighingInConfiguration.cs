@@ -36,11 +36,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
             get { return _targetWeight; }
             set
             {
-                // The change check guards nothing yet, because no PropertyChanged event is raised
-                // from any setter here.
+                // An equal value raises no PropertyChanged event.
                 if (_targetWeight != value)
                 {
                     _targetWeight = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("TargetWeight"));
                 }
             }
         }
@@ -53,6 +53,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
                 if (_upperTargetTolerance != value)
                 {
                     _upperTargetTolerance = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("UpperTargetTolerance"));
                 }
             }
         }
@@ -65,6 +66,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
                 if (_lowerTargetTolerance != value)
                 {
                     _lowerTargetTolerance = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("LowerTargetTolerance"));
                 }
             }
         }
@@ -78,6 +80,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Weighing
             set
             {
                 _customUnit = value;
+                OnPropertyChanged(new PropertyChangedEventArgs("CustomUnit"));
             }
         }
 
