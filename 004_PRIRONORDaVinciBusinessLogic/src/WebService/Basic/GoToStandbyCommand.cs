@@ -11,6 +11,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
     [SuppressMessage("Microsoft.Design", "CA1001:TypesThatOwnDisposableFieldsShouldBeDisposable")]
     internal class GoToStandbyCommand : SyncCommand<GoToStandbyRequest, GoToStandbyResponse>
     {
+        /// <summary>
+        /// Upper bound, 10 000 ms = 10 s, on how long the request thread waits for the standby
+        /// service's feedback.
+        /// </summary>
+        private const int TimeoutInMilliseconds = 10000;
+
         private readonly IStandbyService _standbyService;
 
         public GoToStandbyCommand(IStandbyService standbyService)
@@ -46,9 +52,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
                     waitHandle.Set();
                 });
 
-                // WaitOne without a timeout blocks until the callback fires and returns true, so
-                // the timeout response below is never produced.
-                var signalled = waitHandle.WaitOne();
+                // Without the callback within the timeout, for example when the service stopped
+                // and dropped the request, the timeout response below is produced.
+                var signalled = waitHandle.WaitOne(TimeoutInMilliseconds, false);
 
                 if (!signalled)
                 {
