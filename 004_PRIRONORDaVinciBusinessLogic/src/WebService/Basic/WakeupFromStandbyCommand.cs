@@ -20,6 +20,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
         private readonly IStandbyService _standbyService;
 
         /// <summary>
+        /// Upper bound, 10 000 ms = 10 s, on how long the request thread waits for the standby
+        /// service's feedback.
+        /// </summary>
+        private const int TimeoutInMilliseconds = 10000;
+
+        /// <summary>
         /// Initializes a new instance of the WakeupFromStandbyCommand
         /// </summary>
         /// <param name="standbyService">Standby service to use.</param>        
@@ -51,8 +57,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
                 return response;
             }
 
-            // The event is disposed when this block ends, so the callback must have run before the
-            // block is left.
+            // The event is disposed when this block ends; a callback that comes only after the
+            // timeout finds it disposed, and its Set throws on the service's worker, which logs it.
             using (var waitHandle = new AutoResetEvent(false))
             {
                 // The false argument asks the service to leave standby. The callback may run on
@@ -64,10 +70,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Basic
                     waitHandle.Set();
                 });
 
-                // WaitOne without a timeout blocks until the callback fires and then returns true,
-                // so the Timeout branch below is never reached. If the service never calls back,
-                // this thread stays blocked.
-                bool successful = waitHandle.WaitOne();
+                // If the service does not call back within the timeout, for example because it
+                // stopped and dropped the request, the Timeout branch below answers.
+                bool successful = waitHandle.WaitOne(TimeoutInMilliseconds, false);
                 if (!successful)
                 {
                     var response = new WakeupFromStandbyResponse()
