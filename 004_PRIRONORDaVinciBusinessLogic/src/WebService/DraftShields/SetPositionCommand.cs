@@ -33,6 +33,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
         private readonly AutoResetEvent _autoResetEvent;
         private readonly IDoorService _doorService;
         private volatile bool _disposed;
+        private int _pendingDoorOperations;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="SetPositionCommand"/> class.
@@ -65,6 +66,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
             }
 
             var response = new SetPositionResponse();
+
+            // One door service call for the Radial2 entry and one for all other doors; the
+            // response is complete once each call has called back.
+            _pendingDoorOperations = setPositionRequest.DraftShieldsPositions.Select(p => p.DraftShieldId == DraftShieldIdentifier.Radial2).Distinct().Count();
 
             // call door service
             SetDraftShields(setPositionRequest.DraftShieldsPositions, response);
@@ -236,10 +241,17 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
 
         private void HandleDoorServiceResponse(bool result, SetPositionResponse setPositionResponse)
         {
-            // Each completed callback overwrites Outcome with the latest door service result.
-            setPositionResponse.Outcome = result ? Outcome.Success : Outcome.Error;
+            // A failed call makes the whole response fail; a later successful call does not
+            // overwrite it.
+            if (!result)
+            {
+                setPositionResponse.Outcome = Outcome.Error;
+            }
 
-            _autoResetEvent.Set();
+            if (Interlocked.Decrement(ref _pendingDoorOperations) == 0)
+            {
+                _autoResetEvent.Set();
+            }
         }
 
         /// <summary>
@@ -263,7 +275,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
                 setPositionResponse.Outcome = Outcome.Error;
                 setPositionResponse.ErrorMessage = sex.Message;
 
-                _autoResetEvent.Set();
+                if (Interlocked.Decrement(ref _pendingDoorOperations) == 0)
+                {
+                    _autoResetEvent.Set();
+                }
             }
         }
     }
