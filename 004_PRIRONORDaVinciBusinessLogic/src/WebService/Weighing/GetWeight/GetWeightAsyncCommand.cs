@@ -32,9 +32,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing.GetWeight
                     // The capture is stopped at the first success, so a running mode such as
                     // weight change still yields exactly one sample.
                     this.StopCapture();
-                    // The internal custom unit definition is passed to the converter that builds
-                    // the weight sample.
-                    CustomUnitDefinition customUnit = this.LoadcellSettings.GetCustomUnit(CustomUnit.Internal);
+                    // The definition of custom unit 1 names a sample shown in the custom unit, as
+                    // the repeated command does.
+                    CustomUnitDefinition customUnit = this.LoadcellSettings.GetCustomUnit(CustomUnit.CustomUnit1);
                     notification.WeightSample = WeighingTypesConverter.ToWeightSample(fullWeightSample, customUnit);
                     notification.Outcome = Outcome.Success;
                     break;

@@ -99,7 +99,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.Weighing.GetWeight
 					// Capture stops after the first successful sample, so a SuccessAndRunning
 					// result yields one weight and not a stream.
 					_captureWeight.StopCapture();
-					CustomUnitDefinition customUnit = _loadcellSettings.GetCustomUnit(CustomUnit.G);
+					CustomUnitDefinition customUnit = _loadcellSettings.GetCustomUnit(CustomUnit.CustomUnit1);
 					response.WeightSample = WeighingTypesConverter.ToWeightSample(fullWeightSample, customUnit);
 					response.Outcome = Outcome.Success;
 					break;
