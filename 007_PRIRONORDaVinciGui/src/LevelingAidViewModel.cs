@@ -495,18 +495,18 @@ namespace PRIRONOR.DaVinci.Gui
         }
 
         /// <summary>
-        /// Result is set to true only after LeaveContext has been requested.
+        /// Result is set to false only after LeaveContext has been requested.
         /// </summary>
         private void HandleExitCommand()
         {
             this.LeaveContext(new NavigationTicket("SlideOutLeft", NavigationTriggerStrategy.Sequential));
 
-            this.Result = true;
+            this.Result = false;
         }
 
         /// <summary>
         /// The adjustment is triggered before leaving. Result is set after HandleExitCommand so
-        /// that OK ends with false, overriding the true set on exit.
+        /// that OK ends with true, overriding the false set on exit.
         /// </summary>
         private void HandleOkCommand()
         {
@@ -515,7 +515,7 @@ namespace PRIRONOR.DaVinci.Gui
             // Reuse the exit behavior.
             this.HandleExitCommand();
 
-            this.Result = false;
+            this.Result = true;
         }
 
         private void HandleShowPreparationCommand()
