@@ -190,14 +190,14 @@ namespace PRIRONOR.DaVinci.Gui.Navigation
             // LoginView fills the main page login frame and also declares the LoginCore frame.
             // LoginCoreView at line 190 is placed into that frame, so the two registrations must
             // keep the same frame key.
-            _navigationRoot.RegisterView<LoginView>(ViewKeys.Login, InstanceLifetime.PerVisibility, FrameKeys.MainPageLogin, FrameKeys.LoginCore);
+            _navigationRoot.RegisterView<LoginView>(ViewKeys.Login, InstanceLifetime.PerVisibility, FrameKeys.MainPageLogin, new[] { FrameKeys.LoginCore });
             // The login context lists both the outer view and the core view so they share one
             // LoginViewModel. The factory method builds that view model from the container, using
             // the default message box service.
             RegisterContextAndFactoryMethod<LoginViewModel>(ScopeKeys.Login, ContextKeys.Login, new[] { ViewKeys.Login, ViewKeys.LoginCore },
                                                             (container, context) => new LoginViewModel(context, container.GetInstance<INavigationRoot>(), container.GetInstance<IMessageBoxGuiService>()));
 
-            _navigationRoot.RegisterView<ElevatedPermissionLoginView>(ViewKeys.ElevatedPermissionLogin, InstanceLifetime.PerVisibility, FrameKeys.MainPageElevatedPermissionLogin);
+            _navigationRoot.RegisterView<ElevatedPermissionLoginView>(ViewKeys.ElevatedPermissionLogin, InstanceLifetime.PerVisibility, FrameKeys.MainPageElevatedPermissionLogin, new[] { FrameKeys.ElevatedPermissionLoginCore });
             // This uses the same context key as the normal login but a different scope. Its
             // message box service is resolved by the name "MessageBoxGuiServiceElevatedLogin", so
             // it gets a separately registered service and not the default one used at line 194.
