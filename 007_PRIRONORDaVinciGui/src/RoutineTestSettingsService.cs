@@ -128,9 +128,9 @@ namespace PRIRONOR.DaVinci.Gui
 
             if (ScopeKey.Equals(args.ScopeKey))
             {
-                // Any deactivation in the overlay scope ends the GUI operation, whichever context
-                // left.
-                if (args.NavigationType == NavigationType.LeaveContext)
+                // Only leaving the routine test settings context ends the GUI operation; another
+                // overlay context that leaves, e.g. one the settings replace, does not.
+                if (args.NavigationType == NavigationType.LeaveContext && ContextKey.Equals(args.ContextKey))
                 {
                     _guiOperation.Stop();
                 }
