@@ -511,9 +511,9 @@ namespace PRIRONOR.DaVinci.Gui
       UpdateIsPausedAndPausedReason(isPaused, workflowState.PausedReason);
 
       Component currentComponent = workflowState.Component;
-      // Any component other than Component1 selects the Component1 label and Component1 selects
-      // the Component2 label; the shown state therefore never matches the label of the same name.
-      if (currentComponent != Component.FirstComponent)
+      // The first component shows the Component1 label; any other component shows the Component2
+      // label.
+      if (currentComponent == Component.FirstComponent)
       {
         this.SubstanceDataLabel = _localization.Translate("{SolutionWorkflowStateTextComponent1}");
       }
