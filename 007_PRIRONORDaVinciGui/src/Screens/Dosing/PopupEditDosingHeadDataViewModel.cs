@@ -158,6 +158,9 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
       this._manageDosingHeadDataGuiService = ParameterHelper.ThrowIfNull(manageDosingHeadDataGuiService, "manageDosingHeadDataGuiService");
       this._localization = ParameterHelper.ThrowIfNull(localization, "localization");
       this._guiWorker = ParameterHelper.ThrowIfNull(guiWorker, "guiWorker");
+      // The dates a tag can hold: its date field keeps the year since 2000 in six bits.
+      this._minRfidDate = new DateTime(2000, 1, 1);
+      this._maxRfidDate = new DateTime(2063, 12, 31);
 
       this.FillingDateCommand = new RelayCommand(this.HandleFillingDateCommand);
       this.ExpiryDateCommand = new RelayCommand(this.HandleExpiryDateCommand);
