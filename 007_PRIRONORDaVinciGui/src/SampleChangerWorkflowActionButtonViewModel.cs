@@ -83,18 +83,17 @@ namespace PRIRONOR.DaVinci.Gui
 
         static SampleChangerWorkflowActionButtonViewModel()
         {
-            // The Ok, Start, Pause and Resume flags are all mapped under the same two keys,
-            // IsAddResultButtonEnabled and IsAddResultButtonVisible. Pause and Resume map only the
-            // visible key.
-            TypeDescriptor.MapProperty("IsAddResultButtonEnabled", vm => vm.IsOkWorkflowButtonEnabled);
-            TypeDescriptor.MapProperty("IsAddResultButtonVisible", vm => vm.IsOkWorkflowButtonVisible);
+            TypeDescriptor.MapProperty("IsOkWorkflowButtonEnabled", vm => vm.IsOkWorkflowButtonEnabled);
+            TypeDescriptor.MapProperty("IsOkWorkflowButtonVisible", vm => vm.IsOkWorkflowButtonVisible);
 
-            TypeDescriptor.MapProperty("IsAddResultButtonEnabled", vm => vm.IsStartWorkflowButtonEnabled);
-            TypeDescriptor.MapProperty("IsAddResultButtonVisible", vm => vm.IsStartWorkflowButtonVisible);
+            TypeDescriptor.MapProperty("IsStartWorkflowButtonEnabled", vm => vm.IsStartWorkflowButtonEnabled);
+            TypeDescriptor.MapProperty("IsStartWorkflowButtonVisible", vm => vm.IsStartWorkflowButtonVisible);
 
-            TypeDescriptor.MapProperty("IsAddResultButtonVisible", vm => vm.IsPauseWorkflowButtonVisible);
+            TypeDescriptor.MapProperty("IsPauseWorkflowButtonEnabled", vm => vm.IsPauseWorkflowButtonEnabled);
+            TypeDescriptor.MapProperty("IsPauseWorkflowButtonVisible", vm => vm.IsPauseWorkflowButtonVisible);
 
-            TypeDescriptor.MapProperty("IsAddResultButtonVisible", vm => vm.IsResumeWorkflowButtonVisible);
+            TypeDescriptor.MapProperty("IsResumeWorkflowButtonEnabled", vm => vm.IsResumeWorkflowButtonEnabled);
+            TypeDescriptor.MapProperty("IsResumeWorkflowButtonVisible", vm => vm.IsResumeWorkflowButtonVisible);
 
             TypeDescriptor.MapProperty("OkWorkflowCommand", vm => vm.OkWorkflowCommand);
             TypeDescriptor.MapProperty("StartWorkflowCommand", vm => vm.StartWorkflowCommand);
