@@ -39,28 +39,22 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
                         .Callback<EventHandler<MainWeightUpdateEventArgs>>(h => h(weighing.Object, new MainWeightUpdateEventArgs(StreamState.Ok, weight, null, null, null)));
                 var worker = new Mock<IWorker>().Object;
 
+                WeightSample async;
                 var sync = new GetWeightCommand(weighing.Object, new Mock<IAdjustmentService>().Object, balance.Settings, worker)
                     .Execute(new GetWeightRequest { WeighingCaptureMode = WeighingCaptureMode.Standard, TimeoutInSeconds = 5 }).WeightSample;
-                var producer = new Producer();
-                new GetWeightAsyncCommand(weighing.Object, balance.Settings, worker)
-                    .Execute(new GetWeightAsyncRequest { WeighingCaptureMode = WeighingCaptureMode.Standard }, 1, producer, () => { });
-                var async = Assert.IsType<GetWeightAsyncNotification>(producer.Sent).WeightSample;
+                bool isOverrun, isCanceled;
+                using (var queue = new NotificationQueue())
+                {
+                    new GetWeightAsyncCommand(weighing.Object, balance.Settings, worker)
+                        .Execute(new GetWeightAsyncRequest { WeighingCaptureMode = WeighingCaptureMode.Standard }, 1, queue, () => { });
+                    async = Assert.IsType<GetWeightAsyncNotification>(Assert.Single(queue.DequeueAll(0, out isOverrun, out isCanceled))).WeightSample;
+                }
 
                 foreach (var sample in new[] { sync, async })
                 {
                     Assert.Equal("12.5", Convert.ToString(sample.NetWeight.Value, System.Globalization.CultureInfo.InvariantCulture));
                     Assert.Equal("Tabs", sample.NetWeight.CustomUnitName);
                 }
-            }
-        }
-
-        private sealed class Producer : INotificationProducer
-        {
-            public AsynchronousNotification Sent;
-
-            public void Enqueue(AsynchronousNotification notification)
-            {
-                Sent = notification;
             }
         }
     }
