@@ -49,11 +49,22 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
 
         private static DeviceMonitorImplementation _deviceMonitorImplementation;
         private static AdapterStatusMonitorImplementation _adapterMonitorImplementation;
+
+        /// <summary>
+        /// Number of instances not yet disposed. The last one to be disposed releases the shared
+        /// implementations.
+        /// </summary>
+        private static int _instanceCount;
         #endregion
 
         #region Constructors/Destructors
         public DeviceMonitor()
         {
+            lock (LockObject)
+            {
+                _instanceCount++;
+            }
+
             // Both static fields point at process-wide singletons, so each instance adds its own
             // handlers to the same native monitors.
             _deviceMonitorImplementation = DeviceMonitorImplementation.DeviceMonitorImplementationInstance;
@@ -283,7 +294,8 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         }
 
         /// <summary>
-        /// Releases the device and network adapter monitors.
+        /// Detaches this instance from the device and network adapter monitors; the last
+        /// instance disposed releases the monitors.
         /// </summary>
         public void Dispose()
         {
@@ -474,22 +486,34 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
 
             if (disposing)
             {
-                // Unsubscribes this instance's handler, then disposes the shared implementation
-                // and sets the static field to null, which every DeviceMonitor reads.
+                bool lastInstance;
+                lock (LockObject)
+                {
+                    lastInstance = --_instanceCount == 0;
+                }
+
+                // Unsubscribes this instance's handler. Only the last instance disposes the shared
+                // implementation and sets the static field to null, which every DeviceMonitor reads.
                 if (_deviceMonitorImplementation != null)
                 {
                     _deviceMonitorImplementation.DeviceChanged -= OnDeviceChanged;
 
-                    _deviceMonitorImplementation.Dispose();
-                    _deviceMonitorImplementation = null;
+                    if (lastInstance)
+                    {
+                        _deviceMonitorImplementation.Dispose();
+                        _deviceMonitorImplementation = null;
+                    }
                 }
 
                 if (_adapterMonitorImplementation != null)
                 {
                     _adapterMonitorImplementation.AdapterChanged -= OnAdapterChanged;
 
-                    _adapterMonitorImplementation.Dispose();
-                    _adapterMonitorImplementation = null;
+                    if (lastInstance)
+                    {
+                        _adapterMonitorImplementation.Dispose();
+                        _adapterMonitorImplementation = null;
+                    }
                 }
             }
         }
