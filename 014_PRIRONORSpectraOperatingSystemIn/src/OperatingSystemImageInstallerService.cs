@@ -30,9 +30,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         /// </remarks>
         internal OperatingSystemImageInstallerService(IPowerControlService powerControlService)
         {
-            // Only this constructor sets the power control service; an instance built with the
-            // parameterless constructor has a null reference here, so Reboot on it throws
-            // NullReferenceException.
+            // The parameterless constructor passes a power control service of its own.
             _powerControlService = powerControlService;
         }
 
@@ -40,6 +38,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         /// Initializes a new instance of the <see cref="OperatingSystemImageInstallerService"/> class.
         /// </summary>
         public OperatingSystemImageInstallerService()
+            : this(new PowerControlService())
         {
         }
 
