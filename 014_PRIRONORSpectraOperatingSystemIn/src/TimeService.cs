@@ -14,11 +14,6 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
     public sealed class TimeService : ITimeService
     {
         /// <summary>
-        /// Time zone ID applied by the constructor to the system when the singleton is created.
-        /// </summary>
-        private const uint DefaultTimeZoneId = 1320u;
-
-        /// <summary>
         /// Gets the <see cref="TimeService"/> instance.
         /// </summary>
         /// <value>The <see cref="TimeService"/> instance.</value>
@@ -85,9 +80,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
 
         private TimeService()
         {
-            // Constructing the singleton sets the system time zone to DefaultTimeZoneId, since the
-            // cached ID is still empty, and this can throw Win32Exception.
-            TimeZoneId = DefaultTimeZoneId.ToString(CultureInfo.InvariantCulture);
+            // The system time zone is kept as configured; TimeZoneId reads it on first use.
         }
 
         /// <summary>
