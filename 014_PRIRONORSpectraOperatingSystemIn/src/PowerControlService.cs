@@ -103,11 +103,12 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
 
                 if (_powerMonitor != null)
                 {
+                    _powerMonitor.PowerStatusChanged += this.OnPowerNotification;
                     return;
                 }
 
-                // Only the first call creates the monitor and attaches a handler; later calls only
-                // add to the count.
+                // Only the first call creates the monitor; every call attaches its service's
+                // handler.
                 _powerMonitor = new PowerMonitor();
                 _powerMonitor.PowerStatusChanged += this.OnPowerNotification;
                 _powerMonitor.Start(PowerBroadcastType.Transition);
@@ -132,6 +133,12 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                     _powerMonitor.Stop();
                     _powerMonitor.Dispose();
                     _powerMonitor = null;
+                }
+                else if (_powerMonitor != null)
+                {
+                    // The monitor stays for the other services; only this service's handler is
+                    // detached.
+                    _powerMonitor.PowerStatusChanged -= this.OnPowerNotification;
                 }
             }
         }
