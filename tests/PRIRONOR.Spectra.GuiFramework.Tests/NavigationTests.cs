@@ -164,6 +164,41 @@ namespace PRIRONOR.Spectra.GuiFramework.Tests
         }
 
         [Fact]
+        public void ARequestRefusedWhileTheFrameStillChangesLeavesTheChangeUnderWayItsOwnView()
+        {
+            bool firstVisible = true, secondVisible = false;
+            BridgeRunner.Run(runner =>
+            {
+                var container = new IocContainer();
+                var root = new NavigationRoot(new IocViewModelRepository(container));
+                container.RegisterStaticInstance<INavigationRoot>(root);
+                root.RegisterView<FirstView>("First", InstanceLifetime.PerApplication, "MainFrame");
+                root.RegisterView<SecondView>("Second", InstanceLifetime.PerApplication, "MainFrame");
+                root.RegisterContext<PageViewModel>("Main", "A", new List<string> { "First", "Second" });
+                root.ContextNavigated += (sender, e) => runner.Post(() =>
+                {
+                    // The second view slides in; hiding the first one meanwhile is refused.
+                    root.ShowView("Main", "A", "Second", new NavigationTicket("Slide"));
+                    Assert.Throws<NavigationException>(() => root.HideView("Main", "A", "First", null));
+                });
+                root.ViewNavigated += (sender, e) =>
+                {
+                    if (e.ViewKey == "Second")
+                    {
+                        var context = (Context)root.GetScope("Main").GetContext("A");
+                        firstVisible = context.IsViewVisible("First");
+                        secondVisible = context.IsViewVisible("Second");
+                        runner.Post(runner.Done);
+                    }
+                };
+                root.NavigateToContext("Main", "A");
+            });
+
+            Assert.False(firstVisible);
+            Assert.True(secondVisible);
+        }
+
+        [Fact]
         public void KeyPressedOnTheKeyboardReachesTheKeyboardServiceAndTheEditedProperty()
         {
             PageViewModel page = null;

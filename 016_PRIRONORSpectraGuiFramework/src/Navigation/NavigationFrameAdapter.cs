@@ -108,10 +108,6 @@ namespace PRIRONOR.Spectra.GuiFramework.Navigation
                 throw new NavigationException(StringHelper.Format("The type of the navigation is undefined (show view {0})", newViewKey));
             }
 
-            // Stored before the change starts; OnFrameContentChanged later shifts it into
-            // _existingViewKey, so only one change per frame may be in flight.
-            _newViewKey = newViewKey;
-
             // A frame disposed with the view that hosts it took its content along: a hide is
             // complete at once.
             if (newView == null && Frame != null && Frame.IsDisposed)
@@ -131,13 +127,16 @@ namespace PRIRONOR.Spectra.GuiFramework.Navigation
 
             if (frame != null)
             {
-                // Starting a second change here would overwrite _newViewKey and mix up which keys
-                // the events report.
+                // A second change is refused before its key is stored, so the change under way
+                // still reports its own keys.
                 if (frame.IsChanging)
                 {
                     throw new NavigationException(string.Format("The Frame '{0}' that is the target of the current navigation operation is already targeted in another navigation operation that has not been completed. Consider setting the navigation to run sequentially or verify that you are targeting the correct Frame.", frame.Key));
                 }
 
+                // Stored before the change starts; OnFrameContentChanged later shifts it into
+                // _existingViewKey, so only one change per frame may be in flight.
+                _newViewKey = newViewKey;
                 frame.ChangeContent(newView, navigationRequest.NavigationTicket.AnimationName, navigationRequest);
             }
         }
