@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using PRIRONOR.Spectra.BaseFramework.Exceptions;
 using PRIRONOR.Spectra.BaseFramework.Threading;
 using PRIRONOR.Spectra.MineZo;
+using PRIRONOR.Spectra.MtRpc.Discovery;
 using Xunit;
 
 namespace PRIRONOR.Spectra.MtRpc.Tests
@@ -50,6 +51,34 @@ namespace PRIRONOR.Spectra.MtRpc.Tests
                 contexts.ReleaseAllContexts();
                 clientWorker.Stop();
                 serverWorker.Stop();
+            }
+        }
+
+        [Fact]
+        public void ConnectToARemoteThatNeverAnswersTheRegistrationFailsOnceTheRetriesAreUsedUp()
+        {
+            var silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            int port = ((IPEndPoint)silent.LocalEndpoint).Port;
+            var contextWorker = new SingleThreadedWorker("rpc-client");
+            contextWorker.Start();
+            byte nodeId = ContextAwareRpcChannelBase.DynamicNodeId;
+            // The channel runs its state changes on the calling thread, as on a synchronous worker.
+            var client = new FactoryBasedRpcClient<TestContext>(
+                new Uri("tcp://127.0.0.1:" + port),
+                p => new TestContext(nodeId, new RpcChannel(p, nodeId, SynchronousWorker.Instance, 3, 50), contextWorker),
+                new SingleWorkerProvider(contextWorker));
+            try
+            {
+                // Three registration attempts of 200 ms each go unanswered.
+                var e = Assert.Throws<SpectraCommunicationException>(() => client.Connect(TimeSpan.FromSeconds(3)));
+                Assert.Contains("Registration timeout", e.InnerException.Message);
+            }
+            finally
+            {
+                client.Dispose();
+                silent.Stop();
+                contextWorker.Stop();
             }
         }
     }

@@ -184,11 +184,12 @@ namespace PRIRONOR.Spectra.MineZo
             // return without triggering the state machine.
             if (IsDisposed)
                 return;
-            // Reentry into NegotiateNodeId is allowed only while retries remain, and entering it
-            // runs NegotiateNodeId again, which arms a new registration timer. Once retries are
-            // exceeded, this trigger moves the channel to Error instead.
-            TriggerState(StateTrigger.RegistrationTimeout, true);
+            // The expired timer is released first: reentry into NegotiateNodeId is allowed only
+            // while retries remain, and entering it runs NegotiateNodeId again, which arms a new
+            // registration timer. Once retries are exceeded, this trigger moves the channel to
+            // Error instead.
             CleanupNodeRegistrationTimer();
+            TriggerState(StateTrigger.RegistrationTimeout, true);
         }
 
         protected void CleanupNodeRegistrationTimer()
