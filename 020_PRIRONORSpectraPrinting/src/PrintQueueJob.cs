@@ -166,8 +166,10 @@ namespace PRIRONOR.Spectra.Printing {
                     throw new InvalidOperationException(
                         "Print job is not finished.");
                 }
-                response = _printQueue.AddJob(_printTask);
             }
+            // A finished status never changes again, so the job is queued outside the lock: the
+            // queue takes its own lock first and then this one when it is disposed.
+            response = _printQueue.AddJob(_printTask);
             return response;
         }
 
