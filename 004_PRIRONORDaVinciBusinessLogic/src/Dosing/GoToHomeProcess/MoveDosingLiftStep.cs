@@ -186,11 +186,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Dosing.GoToHomeProcess
         }
 
         /// <summary>
-        /// Only SpectraException failures become an Error outcome here; any other exception type
-        /// escapes from the rethrow.
+        /// The doors are restored first, as for a cancelled movement. Only SpectraException
+        /// failures become an Error outcome here; any other exception type escapes from the
+        /// rethrow.
         /// </summary>
         private void HandleFailedDosingLiftMovement( AsyncResult failedResult )
         {
+            _doorAutomationService.RevertDoorMovementsForPressureEqualization();
             try
             {
                 failedResult.RethrowException();
