@@ -56,6 +56,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
         public void TryOpenDoors(Action onSuccess, Action<DosingJobError> onError)
         {
             DosingJobError error;
+            Action<bool> openDoorsCallback;
             // Check and callback assignment happen under one lock, so two concurrent calls cannot
             // both pass the check and start the doors.
             lock (_lockObject)
@@ -69,7 +70,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
 
                 // A non-null callback is the running flag; it stays set until the device reports
                 // back or Cancel clears it.
-                _openDoorsCallback = (success) =>
+                _openDoorsCallback = openDoorsCallback = (success) =>
                 {
                     if (success)
                     {
@@ -85,9 +86,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
             // while the device call runs.
             _doorAutomationService.OpenAllLinearAutoDoors(asyncCallback =>
                 asyncCallback.HandleWithNotCompleted(
-                    completedResult => ContinueOrStopOpenDoors(completedResult.Result), // Success
+                    completedResult => ContinueOrStopOpenDoors(openDoorsCallback, completedResult.Result), // Success
                     notCompletedResult =>
-                        HandleAsyncError(notCompletedResult, nameof(IDoorAutomationService.OpenAllLinearAutoDoors), ContinueOrStopOpenDoors))); // Error
+                        HandleAsyncError(notCompletedResult, nameof(IDoorAutomationService.OpenAllLinearAutoDoors), success => ContinueOrStopOpenDoors(openDoorsCallback, success)))); // Error
         }
 
         /// <summary>
@@ -96,6 +97,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
         public void TryCloseDoors(Action onSuccess, Action<DosingJobError> onError)
         {
             DosingJobError error;
+            Action<bool> closeDoorsCallback;
             lock (_lockObject)
             {
                 error = GetErrorIfAnyProcessIsRunning(DosingJobErrorState.DoorClosingError);
@@ -105,7 +107,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
                     return;
                 }
 
-                _closeDoorsCallback = (success) =>
+                _closeDoorsCallback = closeDoorsCallback = (success) =>
                 {
                     if (success)
                     {
@@ -118,9 +120,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
 
             _doorAutomationService.CloseAllLinearDoorsIfAnyAutoDoor(asyncCallback =>
                 asyncCallback.HandleWithNotCompleted(
-                    completedResult => ContinueOrStopCloseDoors(completedResult.Result), // Success
+                    completedResult => ContinueOrStopCloseDoors(closeDoorsCallback, completedResult.Result), // Success
                     notCompletedResult =>
-                        HandleAsyncError(notCompletedResult, nameof(IDoorAutomationService.CloseAllLinearDoorsIfAnyAutoDoor), ContinueOrStopCloseDoors))); // Error
+                        HandleAsyncError(notCompletedResult, nameof(IDoorAutomationService.CloseAllLinearDoorsIfAnyAutoDoor), success => ContinueOrStopCloseDoors(closeDoorsCallback, success)))); // Error
         }
 
         /// <summary>
@@ -130,8 +132,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
         {
             lock (_lockObject)
             {
-                // Cancel only drops the pending callbacks; a device result arriving later finds
-                // null and is ignored. The door movement itself is not stopped here.
+                // Cancel only drops the pending callbacks; a device result arriving later no longer
+                // finds its own callback, even when a new operation has started since, and is
+                // ignored. The door movement itself is not stopped here.
                 _openDoorsCallback = null;
                 _closeDoorsCallback = null;
 
@@ -174,7 +177,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
 
         #endregion
         #region ContinuationHandler
-        private void ContinueOrStopOpenDoors(bool success)
+        private void ContinueOrStopOpenDoors(Action<bool> startedCallback, bool success)
         {
             if (_disposed) { return; }
 
@@ -183,7 +186,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
             {
                 // Taken and cleared under the lock so a result is delivered at most once, and
                 // cleared before invoking so onSuccess may start the next door operation without
-                // hitting the already-running check.
+                // hitting the already-running check. A result only takes the callback of the
+                // operation that started it.
+                if (_openDoorsCallback != startedCallback) { return; }
                 callback = _openDoorsCallback;
                 _openDoorsCallback = null;
             }
@@ -191,13 +196,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Methods.DosingJobList
             callback?.Invoke(success);
         }
 
-        private void ContinueOrStopCloseDoors(bool success)
+        private void ContinueOrStopCloseDoors(Action<bool> startedCallback, bool success)
         {
             if (_disposed) { return; }
 
             Action<bool> callback;
             lock (_lockObject)
             {
+                if (_closeDoorsCallback != startedCallback) { return; }
                 callback = _closeDoorsCallback;
                 _closeDoorsCallback = null;
             }
