@@ -492,7 +492,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
 
             if (_disposed)
             {
-                CallOnEndCallback(success: false, message: "Service is disposed.", onEndCallback: onEndCallback);
+                CallOnEndCallback(success: false, message: "Service is disposed.", onEndCallback: onEndCallback, isCancelable: actionIsCancelable);
                 return;
             }
 
@@ -503,7 +503,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
                 try
                 {
                     action();
-                    CallOnEndCallback(success: true, message: "Success.", onEndCallback: onEndCallback);
+                    CallOnEndCallback(success: true, message: "Success.", onEndCallback: onEndCallback, isCancelable: actionIsCancelable);
                 }
                 catch (DirectoryNotFoundException ex)
                 {
@@ -515,7 +515,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
                     }
 
                     Log.Error("DirectoryNotFoundException has occured.", ex);
-                    CallOnEndCallback(success: false, message: ex.ToString(), onEndCallback: onEndCallback);
+                    CallOnEndCallback(success: false, message: ex.ToString(), onEndCallback: onEndCallback, isCancelable: actionIsCancelable);
                 }
                 catch (IOException ex)
                 {
@@ -525,7 +525,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
                     }
 
                     Log.Error("IOException has occured.", ex);
-                    CallOnEndCallback(success: false, message: ex.ToString(), onEndCallback: onEndCallback);
+                    CallOnEndCallback(success: false, message: ex.ToString(), onEndCallback: onEndCallback, isCancelable: actionIsCancelable);
                 }
                 catch (Exception ex)
                 {
@@ -535,14 +535,14 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
                     }
 
                     Log.Error("Exception has occured.", ex);
-                    CallOnEndCallback(success: false, message: ex.ToString(), onEndCallback: onEndCallback);
+                    CallOnEndCallback(success: false, message: ex.ToString(), onEndCallback: onEndCallback, isCancelable: actionIsCancelable);
                 }
                 finally
                 {
                     // The token is cleared only after the callback has run, so the operation still
                     // counts as running inside the callback. A cancelable operation started from
                     // within a callback is rejected by StartOperation.
-                    EndOperation();
+                    EndOperation(actionIsCancelable);
                 }
             });
         }
@@ -550,8 +550,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "That is okay.")]
         private static void StartOperation(bool isCancelable)
         {
-            // The flag is set even for non-cancelable operations, because EndOperation and
-            // CallOnEndCallback read it later to decide whether the token may be touched.
+            // The flag is set even for non-cancelable operations, so that their action cannot read
+            // the token, but not while a cancelable operation still holds the token and reads it.
+            if (!isCancelable && _currentOperationCancelToken != null)
+            {
+                return;
+            }
             _isCancelable = isCancelable;
             if (!_isCancelable)
             {
@@ -565,9 +569,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
             CurrentCancelToken = new CancelToken();
         }
 
-        private static void EndOperation()
+        private static void EndOperation(bool isCancelable)
         {
-            if (!_isCancelable)
+            if (!isCancelable)
             {
                 return;
             }
@@ -579,12 +583,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
             CurrentCancelToken = null;
         }
 
-        private static void CallOnEndCallback(bool success, string message, OnEndNotification onEndCallback)
+        private static void CallOnEndCallback(bool success, string message, OnEndNotification onEndCallback, bool isCancelable)
         {
             // When a cancel was requested, the normal callback is suppressed even for failures,
             // and the token's NotifyCancel runs instead. So a caller of a cancelable operation
             // hears either the end callback or the cancel notification, never both.
-            if (_isCancelable && CurrentCancelToken.IsCancelRequested)
+            if (isCancelable && CurrentCancelToken.IsCancelRequested)
             {
                 CurrentCancelToken.NotifyCancel();
                 return;
