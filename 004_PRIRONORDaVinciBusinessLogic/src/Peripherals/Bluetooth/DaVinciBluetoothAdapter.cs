@@ -475,8 +475,12 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Peripherals.Bluetooth
                         result = _bluetoothAdapter.PairDevice(discoveredDevice.ToBluetoothRemoteDevice(), pin);
                         // PairDevice only starts pairing. Waiting for the PairingDevices
                         // (non-idle) signal makes sure the surrounding idle wait covers the
-                        // pairing itself.
-                        WaitNonIdleStateSignal(BluetoothAdapterState.Pairing);
+                        // pairing itself. A rejected request never leaves idle, so its error is
+                        // reported without that wait.
+                        if (result == BluetoothReturnCode.Success)
+                        {
+                            WaitNonIdleStateSignal(BluetoothAdapterState.Pairing);
+                        }
                     });
                 if (result != BluetoothReturnCode.Success)
                 {
