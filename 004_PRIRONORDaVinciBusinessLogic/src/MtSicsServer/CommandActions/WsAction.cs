@@ -92,8 +92,9 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             if (!_doorService.AvailableDoors.Contains(DoorIdentifier.Top))
             {
                 // Without a top door, only 0, 1, 2 and 4 remain valid, because 3 and 5 to 7 all
-                // include Top.
-                if (argument == 3 || argument > 4)
+                // include Top. A lone radial door opens to one side only, so 4 is not valid for it.
+                if (argument == 3 || argument > 4
+                    || (argument == 4 && _doorService.AvailableDoors.SequenceEqual(new[] { DoorIdentifier.Radial })))
                 {
                     return false;
                 }
