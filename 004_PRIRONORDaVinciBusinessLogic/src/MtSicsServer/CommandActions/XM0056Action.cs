@@ -49,7 +49,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
         {
             Logger.Info("XM0056.RequestCancel");
 
-            // A non-null response sender marks a running job. It is set just before the process is
+            // A non-null response sender marks a running job. It is set just after the process is
             // created and cleared when the process finishes, so it doubles as the busy flag.
             if (_responseSender != null)
             {
@@ -160,11 +160,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 }
             }
 
-            // Stored before "B" is sent and before the process starts, so a cancel arriving from
-            // here on finds a job to cancel.
-            _responseSender = responseSender;
-            _responseSender(Descriptor.CommandName, "B");
-
             var dosingHeadType = dosingProcessType == DosingProcessType.Powder ? DosingHeadType.Powder : DosingHeadType.Liquid;
             // A new defaults provider is created for each command and supplies the sensor position
             // part of the configuration.
@@ -191,6 +186,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
             // The factory receives the process type and head id resolved above. The same field
             // holds the process for both powder and liquid heads.
             _powderDosingProcess = _dosingProcessFactory.CreateDosingProcess(processParameters);
+            // Stored once the process exists, before "B" is sent and before the process starts, so
+            // a cancel that finds a job always finds its process to cancel.
+            _responseSender = responseSender;
+            _responseSender(Descriptor.CommandName, "B");
             // Execute returns before the job ends. The outcome is delivered through
             // OnPowderDosingProcessFinished.
             _powderDosingProcess.Execute(OnPowderDosingProcessFinished);
