@@ -29,7 +29,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
         public void Execute(SicsCommand command, CommandSender responseSender)
         {
-            // Two or more parameters fall through with this "L" reply.
+            // Two or more parameters, or an unrecognised language, fall through with this "L" reply.
             var responseStatus = "L";
             var parameters = command.ParseArgumentList();
 
@@ -46,10 +46,13 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 // a user.
                 using (var ts = new ServiceAuditTrailUserScope())
                 {
-                    // An unrecognised language argument sets DE instead of being rejected, and
-                    // still replies "A".
-                    _defaultLanguage.Value = command.TryGetTerminalLanguage(0, out requestedLanguage) ? requestedLanguage : Language.German;
-                    responseStatus = "A";
+                    // An unrecognised language argument leaves the default language unchanged and
+                    // keeps the "L" reply.
+                    if (command.TryGetTerminalLanguage(0, out requestedLanguage))
+                    {
+                        _defaultLanguage.Value = requestedLanguage;
+                        responseStatus = "A";
+                    }
                 }
             }
 
