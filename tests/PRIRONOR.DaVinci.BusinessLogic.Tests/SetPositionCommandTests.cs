@@ -53,5 +53,26 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             Assert.True(next.Wait(5000));
             Assert.Equal(Outcome.Success, next.Result.Outcome);
         }
+
+        /// <summary>
+        /// Opening the radial door needs the side to open it to: a request without one is refused by validation and
+        /// no door is moved.
+        /// </summary>
+        [Fact]
+        public void SetPositionRefusesToOpenTheRadialDoorWithoutASide()
+        {
+            var doors = new Mock<IDoorService>();
+            doors.Setup(d => d.AvailableDoors).Returns(new[] { DoorIdentifier.Radial, DoorIdentifier.Top });
+
+            var response = new SetPositionCommand(doors.Object).Execute(new SetPositionRequest { DraftShieldsPositions = new[]
+            {
+                new DraftShieldPosition { DraftShieldId = DraftShieldIdentifier.Radial2, OpeningWidth = 100 },
+                new DraftShieldPosition { DraftShieldId = DraftShieldIdentifier.Top, OpeningWidth = 100 }
+            } });
+
+            Assert.Equal(Outcome.Error, response.Outcome);
+            Assert.Contains("OpeningSide", response.ErrorMessage);
+            doors.Verify(d => d.Open(It.IsAny<IDictionary<DoorIdentifier, int>>(), It.IsAny<AsyncCallback<bool>>()), Times.Never());
+        }
     }
 }

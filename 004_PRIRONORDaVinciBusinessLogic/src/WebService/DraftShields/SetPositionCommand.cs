@@ -30,6 +30,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
         /// </summary>
         private const int DefaultSetPositionTimeoutInSeconds = 60;
         private const string DoorOpeningWidthParameterName = "OpeningWidth";
+        private const string DoorOpeningSideParameterName = "OpeningSide";
         private readonly AutoResetEvent _autoResetEvent;
         private readonly IDoorService _doorService;
         private volatile bool _disposed;
@@ -160,6 +161,16 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
                 {
                     return WebServiceValidationResources.DraftShieldDoesNotSupportOpeningSide;
                 }
+
+                // Radial2 opens only to a side, so a request that opens it must give one.
+                if (draftShieldPosition.DraftShieldId == DraftShieldIdentifier.Radial2 && draftShieldPosition.OpeningWidth != 0)
+                {
+                    string validateOpeningSide = WebServiceValidation.ValidateMandatoryValue(DoorOpeningSideParameterName, draftShieldPosition.OpeningSide);
+                    if (!string.IsNullOrEmpty(validateOpeningSide))
+                    {
+                        return validateOpeningSide;
+                    }
+                }
             }
 
             return null;
@@ -227,8 +238,8 @@ namespace PRIRONOR.DaVinci.BusinessLogic.WebService.DraftShields
                         completedResult => HandleDoorServiceResponse(completedResult.Result, setPositionResponse),
                         notcompletedResult => FinishWithSpecificErrorResponse(notcompletedResult, "OpenRadialLeft", setPositionResponse)));
                     break;
-                // Validation does not require a side for Radial2, so an open request with no
-                // OpeningSide ends up here and throws.
+                // Validation requires a side for a Radial2 open request, so no request reaches
+                // this with no OpeningSide.
                 default:
                     throw new InvalidOperationException("Unknown command on radial door: " + openingSide);
             }
