@@ -393,7 +393,6 @@ namespace PRIRONOR.DaVinci.Gui
                 // this block. It is volatile because icon status events may read it from other
                 // threads.
                 _disposed = true;
-                _loadcell = null;
                 ReleaseResources();
             }
             base.Dispose(disposing);
