@@ -361,8 +361,13 @@ namespace PRIRONOR.DaVinci.Gui
             string fileName = null;
             if (workaction == Workaction.Accept)
             {
-                // Accept expects a selected file; with none selected FirstOrDefault gives null and
-                // reading Name throws.
+                // Accept needs a selected file; with none selected the command is ignored and the
+                // list stays shown, so a file can still be picked.
+                if (!IsAnyItemSelected)
+                {
+                    return;
+                }
+
                 fileName = System.IO.Path.Combine(_path, Files.FirstOrDefault(file => file.IsSelected).Name);
             }
 
