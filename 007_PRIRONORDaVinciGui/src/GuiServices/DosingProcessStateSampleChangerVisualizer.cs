@@ -134,11 +134,12 @@ namespace PRIRONOR.DaVinci.Gui.GuiServices
             }
 
             // A failed move to home is checked before the processing branch and switches to
-            // Aborting whatever the previous state was, so the failure always gets shown.
+            // Aborting whatever the previous state was, so the failure always gets shown. It is
+            // shown as the end of the run, which shows the failure of its abort reason.
             if (currentState != null && currentState.DosingProcessStep == DosingProcessStep.MoveToHomeFailed)
             {
                 _state = ProcessingState.Aborting;
-                nextState = currentState;
+                nextState = new DosingProcessState(DosingProcessStep.Finished);
                 return true;
             }
 
