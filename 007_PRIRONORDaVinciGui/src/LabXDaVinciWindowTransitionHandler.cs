@@ -50,12 +50,13 @@ namespace PRIRONOR.DaVinci.Gui
         public string ScopeKeyOfVisibleDaVinciScreen { get; private set; }
 
         /// <summary>
-        /// Only the window id changes. The previous screen's scope key, exit action and editability
-        /// are kept.
+        /// The window id changes and a visible LabX window is replaced. The previous screen's scope
+        /// key, exit action and editability are kept.
         /// </summary>
         public ShowLabXWindowReply SetDaVinciWindowVisibleAndGetReplyForPreviousWindow(string windowId)
         {
             ShowLabXWindowReply result = CreateReply();
+            _visibleLabXWindowViewModel = null;
             _visibleDaVinciWindowId = windowId;
             return result;
         }
