@@ -40,7 +40,8 @@ namespace PRIRONOR.DaVinci.Gui
         private const int MinUnitFieldLength = 1;
         private const int MaxUnitFieldLength = 6;
 
-        private readonly List<string> _allowedUpdatesPerSecond;
+        // The rate is the loadcell's host weight update rate, which streams 1 to 10 times a second.
+        private readonly List<string> _allowedUpdatesPerSecond = new List<string> { "1", "2", "3", "4", "5", "6", "7", "8", "9", "10" };
 
         private static readonly ITypeDescriptor<SystemSettingsAutomaticWeightValueViewModel> TypeDescriptor;
 
