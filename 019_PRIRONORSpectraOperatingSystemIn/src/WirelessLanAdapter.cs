@@ -336,9 +336,9 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         public void Disconnect()
         {
             _api.Disconnect(_guid);
-            // Remembered for OnNotification: the next disconnected notification reconnects to this
-            // network once.
-            _lastConnectedNetwork = _connectedNetwork;
+            // Not remembered for OnNotification: the disconnected notification that follows
+            // refreshes the state like any other and does not reconnect to the network just left.
+            _lastConnectedNetwork = null;
             _connectedNetwork = null;
         }
 
@@ -387,8 +387,7 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                 NativeWifiTypes.WLAN_NOTIFICATION_CODE_ACM.wlan_notification_acm_disconnected && _lastConnectedNetwork != null)            
             {
                 // This branch returns before QueryState and OnStateChanged, so this notification
-                // raises no event. The field is cleared so only one reconnect is attempted per
-                // Disconnect.
+                // raises no event. The field is cleared so only one reconnect is attempted.
                 ErrorReason errorReason;
                 this.Connect(_lastConnectedNetwork, out errorReason);
                 _lastConnectedNetwork = null;
