@@ -337,11 +337,8 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                     break;
 
                 case ProductionIndex.DataMultisz:
+                    // The items were unescaped once by the StringList productions.
                     var strArray = r.GetData<List<string>>(2);
-                    for (var i = 0; i < strArray.Count; ++i)
-                    {
-                        strArray[i] = ReplaceDoubleBackslash(strArray[i]);
-                    }
 
                     // Array, not list, because the formatter casts MultiString data to string[].
                     result = new RegistryValueEntry(RegistryOperation.Add, strArray.ToArray(), RegistryValueKind.MultiString);

@@ -59,6 +59,19 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface.Tests
         }
 
         [Fact]
+        public void MultiStringItemsAreUnescapedOnceLikeStringValues()
+        {
+            var file = new RegistryFile(new StringReader(
+                "REGEDIT4\r\n[HKEY_CURRENT_USER\\A]\r\n" +
+                "\"Path\"=\"\\\\\\\\server\\\\data\"\r\n" +
+                "\"List\"=multi_sz:\"\\\\\\\\server\\\\data\",\"C:\\\\Data\"\r\n"));
+
+            var values = file.Keys.Single().Values.ToDictionary(v => v.Name, v => v.Value);
+            Assert.Equal(@"\\server\data", values["Path"]);
+            Assert.Equal(new[] { @"\\server\data", @"C:\Data" }, values["List"]);
+        }
+
+        [Fact]
         public void SyntaxErrorReportsItsLine()
         {
             var error = Assert.Throws<RegistryFileSyntaxException>(
