@@ -144,12 +144,6 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 return;
             }
             
-            // The sender must be stored before the process starts, because the completion handler
-            // reads it. The "B" reply tells the controller the command is accepted and a final
-            // reply will follow.
-            _responseSender = responseSender;
-            _responseSender(Descriptor.CommandName, "B");
-
             var dosingPositionConfigurationDefaultsProvider = new DosingPositionConfigurationDefaultsProvider();
             var dosingPositionConfiguration = new DosingPositionConfiguration(
                 dosingPositionConfigurationDefaultsProvider,
@@ -180,6 +174,11 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 true);
             
             _powderDosingProcess = _dosingProcessFactory.CreateDosingProcess(parameters);
+            // The sender must be stored before the process starts, because the completion handler
+            // reads it, and once the process exists, so a cancel that finds a job finds its process.
+            // The "B" reply tells the controller the command is accepted and a final reply will follow.
+            _responseSender = responseSender;
+            _responseSender(Descriptor.CommandName, "B");
 
             _powderDosingProcess.Execute(OnPowderDosingProcessFinished);
         }
