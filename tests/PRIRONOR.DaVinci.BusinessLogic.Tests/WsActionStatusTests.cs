@@ -9,7 +9,7 @@ using Xunit;
 namespace PRIRONOR.DaVinci.BusinessLogic.Tests
 {
     /// <summary>
-    /// 004's WS command action answering the door status from the states the door devices report.
+    /// 004's WS command action answering the door status from the states the door devices report, and moving the doors.
     /// </summary>
     public sealed class WsActionStatusTests
     {
@@ -38,10 +38,23 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
             Assert.Equal(new[] { "WS A 9" }, Ws(doors.Object));
         }
 
-        private static List<string> Ws(IDoorService doorService)
+        [Fact]
+        public void WSOpensTheRadialDoorToOneSideAndRefusesBothSides()
+        {
+            var doors = new Mock<IDoorService>();
+            doors.Setup(d => d.AvailableDoors).Returns(new[] { DoorIdentifier.Radial });
+
+            Assert.Equal(new[] { "WS A" }, Ws(doors.Object, "1"));
+            doors.Verify(d => d.OpenRadialRight(), Times.Once());
+
+            Assert.Equal(new[] { "WS L" }, Ws(doors.Object, "4"));
+            doors.Verify(d => d.OpenRadialLeft(), Times.Never());
+        }
+
+        private static List<string> Ws(IDoorService doorService, string argument = "")
         {
             var answers = new List<string>();
-            new WsAction(doorService).Execute(new SicsCommand("WS", string.Empty), (name, arguments) => answers.Add(name + " " + arguments));
+            new WsAction(doorService).Execute(new SicsCommand("WS", argument), (name, arguments) => answers.Add(name + " " + arguments));
             return answers;
         }
     }
