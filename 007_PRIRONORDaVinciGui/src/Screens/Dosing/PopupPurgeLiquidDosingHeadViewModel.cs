@@ -369,17 +369,18 @@ namespace PRIRONOR.DaVinci.Gui.Screens.Dosing
             try
             {
               faultedResult.RethrowException();
-              // This closes the popup only if RethrowException returns without throwing. When a
-              // SpectraException is thrown, the warning is logged and the popup is left as it is.
-              _guiWorker.DoTask(() =>
-              {
-                HandleClosePopupCommand();
-              });
             }
             catch (SpectraException)
             {
               Logger.Warn("Purge OnVialDetectionMoveFinished", faultedResult.Exception);
             }
+
+            // Reached once a SpectraException has been logged, so the popup that was never shown
+            // closes and leaves its context.
+            _guiWorker.DoTask(() =>
+            {
+              HandleClosePopupCommand();
+            });
           }));
     }
 
