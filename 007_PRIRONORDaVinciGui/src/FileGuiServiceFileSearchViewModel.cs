@@ -267,8 +267,13 @@ namespace PRIRONOR.DaVinci.Gui
             }
 
             // The existence check runs on the blockable business worker with no effective timeout,
-            // so an unreachable share keeps the caller waiting until the check returns.
-            var result = _blockableBusinessWorker.DoSyncTask(() => _fileSystem.Directory.Exists(path), int.MaxValue);
+            // so an unreachable share keeps the caller waiting until the check returns. A file
+            // server share is checked through a connection opened with the given credentials.
+            bool result;
+            using (fileServiceType == FileServiceType.FileServer ? new NetworkConnection(SystemSettings.Communication.GetNetShareName, credential) : null)
+            {
+                result = _blockableBusinessWorker.DoSyncTask(() => _fileSystem.Directory.Exists(path), int.MaxValue);
+            }
             // A missing folder returns false before any state changes, so the title, callback and
             // file list keep what the previous call left.
             if (!result)
