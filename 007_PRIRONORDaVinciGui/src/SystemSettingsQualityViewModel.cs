@@ -679,12 +679,12 @@ namespace PRIRONOR.DaVinci.Gui
             IStaticDetectionService staticDetectionService;
             // The static detection service can only be written through an exclusive lease; if
             // another user holds it (for example a running detection), nothing on this page is
-            // saved and only an error is logged.
+            // saved and the save fails, so the caller rolls the page back to the stored values.
             bool acquiredStaticDetect = _staticDetectionServiceResourceManager.TryAcquireExclusive(out staticDetectionService);
             if (!acquiredStaticDetect)
             {
                 Log.Error("Static detection resources cannot be acquired. Possible electrostatic detection is running.");
-                return;
+                throw new InvalidOperationException("Static detection resources cannot be acquired.");
             }
 
             SaveWithinTransaction(
