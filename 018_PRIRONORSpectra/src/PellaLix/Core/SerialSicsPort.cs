@@ -89,14 +89,6 @@ namespace PRIRONOR.Spectra.PellaLix.Core
                 throw new SpectraUnavailableResourceException("Another SerialSicsPort is already attached to the DataReceived event of this ISerialPort instance. The other one has to be disposed first.");
             }
 
-            lock (_usedSerialPortsLock)
-            {
-                // Subscribing and listing happen together, so the list matches the attached
-                // handlers.
-                _serialPort.DataReceived += SerialPortOnDataReceived;
-                _usedSerialPorts.Add(_serialPort);
-            }
-
             // The parser must exist before Encoding and NewLine are set, because both setters
             // forward their value to it.
             _sicsParser = new SicsParser(maxAllowedCommandLength);
@@ -104,6 +96,15 @@ namespace PRIRONOR.Spectra.PellaLix.Core
 
             Encoding = Encoding.UTF8;
             NewLine = NewLine.CrLf;
+
+            lock (_usedSerialPortsLock)
+            {
+                // Subscribing and listing happen together, so the list matches the attached
+                // handlers. They come last, so data already waiting on the open port finds the
+                // parser set up.
+                _serialPort.DataReceived += SerialPortOnDataReceived;
+                _usedSerialPorts.Add(_serialPort);
+            }
         }
         #endregion Constructors
 
