@@ -37,6 +37,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
 
         private static readonly ILog Log = LogManager.GetLogger(typeof (SUAction));
         private CommandSender _responseSender;
+        private EventHandler<HostWeightUpdateEventArgs> _weightCheckHandler;
         ///<summary>
         ///Constructor
         ///</summary>
@@ -67,6 +68,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 try
                 {
                     _responseSender = null; // prevent last response from being sent
+                    _weighingService.HostWeightUpdate -= _weightCheckHandler; // a weight check still waiting neither answers nor zeroes
                     _zeroStrategy.CancelZero();
                 }
                 catch (Devices.Loadcell.OperationRefusedException)
@@ -182,6 +184,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.MtSicsServer.CommandActions
                 }
             };
             // Subscribing last means no update can reach the handler before it is fully built.
+            _weightCheckHandler = handler;
             _weighingService.HostWeightUpdate += handler;
         }
 
