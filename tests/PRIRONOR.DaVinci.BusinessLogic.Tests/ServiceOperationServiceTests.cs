@@ -40,5 +40,21 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Tests
 
             Assert.Equal(new[] { "import canceled", "second import canceled" }, results);
         }
+
+        [Fact]
+        public void ACancelableOperationOnADisposedServiceDoesNotBlockTheNextOne()
+        {
+            var fileSystem = new Mock<IFileSystem> { DefaultValue = DefaultValue.Mock };
+            fileSystem.Setup(f => f.Catalog.TempDirectory).Returns("Temp");
+            var fileService = new Mock<IFileService>().Object;
+            var service = new ServiceOperationService(new Mock<IWorker>().Object, fileService, fileSystem.Object, new ServiceRepairBackupAndRestore(fileService, fileSystem.Object), new Mock<IDeviceLogger>().Object);
+            var results = new List<string>();
+            service.Dispose();
+
+            service.ImportLogConfiguration("TraceConfiguration.config", FileServiceType.LocalFileSystem, null, (success, message) => results.Add(message));
+            service.ImportLogConfiguration("TraceConfiguration.config", FileServiceType.LocalFileSystem, null, (success, message) => results.Add(message));
+
+            Assert.Equal(new[] { "Service is disposed.", "Service is disposed." }, results);
+        }
     }
 }

@@ -493,6 +493,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.Service
             if (_disposed)
             {
                 CallOnEndCallback(success: false, message: "Service is disposed.", onEndCallback: onEndCallback, isCancelable: actionIsCancelable);
+                EndOperation(actionIsCancelable);
                 return;
             }
 
