@@ -595,10 +595,10 @@ namespace PRIRONOR.DaVinci.Database
                             LogVersions(databaseFileName, database, fileSystem);
                             database.Close();
                         }
-                        catch (Exception ex)
+                        catch (Exception ex) when (!IsLockedOrUnreadable(ex))
                         {
-                            // Any failure while opening or querying is treated as damage. The file
-                            // is deleted below and rebuilt from the creation script, so its data
+                            // Any other failure while opening or querying is treated as damage. The
+                            // file is deleted below and rebuilt from the creation script, so its data
                             // is lost.
                             Log.WarnFormat(CultureInfo.InvariantCulture, "Database error detected ({0}, {1}); file will be recreated!", databaseFileName, ex.Message);
                             delete = true;
@@ -770,11 +770,22 @@ namespace PRIRONOR.DaVinci.Database
                     return version;
                 }
             }
-            catch
+            catch (Exception ex) when (!IsLockedOrUnreadable(ex))
             {
             }
 
             return defaultVersion;
+        }
+
+        private static bool IsLockedOrUnreadable(Exception ex)
+        {
+            // A file held locked by another connection, or one that cannot be opened, is not damaged:
+            // its error is passed on rather than counting as version 0 or damage, which deletes the file.
+            var sqliteException = ex.GetBaseException() as System.Data.SQLite.SQLiteException;
+            return sqliteException != null
+                   && (sqliteException.ResultCode == System.Data.SQLite.SQLiteErrorCode.Busy
+                       || sqliteException.ResultCode == System.Data.SQLite.SQLiteErrorCode.Locked
+                       || sqliteException.ResultCode == System.Data.SQLite.SQLiteErrorCode.CantOpen);
         }
 
         private static long GetFileSize(string absoluteFilePath)

@@ -246,5 +246,35 @@ namespace PRIRONOR.DaVinci.Database.Tests
 
             Assert.Equal("2.0.501.0", Version(DatabaseFile, "DaVinci.Common").VersionNumber);
         }
+
+        [Theory]
+        [InlineData("DaVinci.db")]
+        [InlineData("TypeData.db")]
+        public void FileLockedByAnotherConnectionAtTheCheckIsNotRecreated(string name)
+        {
+            Open().Dispose();
+            string connectionString = "Data Source=" + Path.Combine(_directory, name);
+            using (var other = new System.Data.SQLite.SQLiteConnection(connectionString))
+            {
+                other.Open();
+                using (var command = other.CreateCommand())
+                {
+                    command.CommandText = "CREATE TABLE Kept (Id INTEGER); BEGIN EXCLUSIVE";
+                    command.ExecuteNonQuery();
+                }
+
+                Assert.ThrowsAny<Exception>(() => Open());
+            }
+
+            using (var other = new System.Data.SQLite.SQLiteConnection(connectionString))
+            {
+                other.Open();
+                using (var command = other.CreateCommand())
+                {
+                    command.CommandText = "SELECT COUNT(*) FROM sqlite_master WHERE name = 'Kept'";
+                    Assert.Equal(1L, Convert.ToInt64(command.ExecuteScalar()));
+                }
+            }
+        }
     }
 }
