@@ -204,11 +204,20 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         /// <param name="disposing">true to release both managed and unmanaged resources; false to release only unmanaged resources.</param>
         protected virtual void Dispose(bool disposing)
         {
-            // The monitor is static, so this disposes the instance shared by every service. The
-            // field and the counter are left unchanged.
-            if ((disposing) && (_powerMonitor != null))
+            // The monitor is static and shared by every service, so this only detaches this
+            // service's handler while any service still listens. Otherwise the monitor is disposed
+            // and the field cleared, so that the next StartListener builds a new monitor.
+            lock (Lock)
             {
-                _powerMonitor.Dispose();
+                if ((disposing) && (_powerMonitor != null))
+                {
+                    _powerMonitor.PowerStatusChanged -= this.OnPowerNotification;
+                    if (_instanceCounter == 0)
+                    {
+                        _powerMonitor.Dispose();
+                        _powerMonitor = null;
+                    }
+                }
             }
         }
 
