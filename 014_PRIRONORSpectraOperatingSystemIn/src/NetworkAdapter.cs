@@ -67,6 +67,12 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         /// </summary>
         private bool _hasChanged;
 
+        /// <summary>
+        /// Save and the listener's reload take this lock, so a reload that an address change
+        /// brings while Save runs waits until Save has written the edited values.
+        /// </summary>
+        private readonly object _saveLock = new object();
+
         private bool _disposed;
 
         private volatile bool _stopListening;
@@ -377,66 +383,69 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
         /// </summary>
         public void Save()
         {
-            if (!this._hasChanged)
+            lock (this._saveLock)
             {
-                return;
-            }
+                if (!this._hasChanged)
+                {
+                    return;
+                }
 
-            // The adapter is unbound while the registry is rewritten and bound again afterwards,
-            // so it picks up the new values.
-            this._networkInterface.Unbind();
+                // The adapter is unbound while the registry is rewritten and bound again afterwards,
+                // so it picks up the new values.
+                this._networkInterface.Unbind();
 
-            RegistryKey networkKey = Registry.LocalMachine.OpenSubKey(GetNetworkRegistryPath(this.Name), true);
+                RegistryKey networkKey = Registry.LocalMachine.OpenSubKey(GetNetworkRegistryPath(this.Name), true);
 
-            if (networkKey == null)
-            {
-                string message = string.Format(
-                    CultureInfo.InvariantCulture,
-                    "The registry key HKEY_LOCAL_MACHINE/{0}/ could not be opened.",
-                    GetNetworkRegistryPath(this.Name));
+                if (networkKey == null)
+                {
+                    string message = string.Format(
+                        CultureInfo.InvariantCulture,
+                        "The registry key HKEY_LOCAL_MACHINE/{0}/ could not be opened.",
+                        GetNetworkRegistryPath(this.Name));
+                    this._networkInterface.Bind();
+                    throw new ArgumentException(message);
+                }
+
+                // With DHCP only the flag is written. The stored static values stay in the registry as
+                // they were.
+                if (this.IsDhcpEnabled)
+                {
+                    networkKey.SetValue(EnableDhcpValueName, 1, RegistryValueKind.DWord);
+                }
+                else
+                {
+                    networkKey.SetValue(EnableDhcpValueName, 0, RegistryValueKind.DWord);
+                    networkKey.SetValue(IpAddressValueName, new[] { this._configuredIpAddress.ToString() }, RegistryValueKind.MultiString);
+                    networkKey.SetValue(SubnetmaskValueName, new[] { this._subnetMask.ToString() }, RegistryValueKind.MultiString);
+                    // A None gateway is stored as a multi-string holding one empty string rather than
+                    // as the text of IPAddress.None.
+                    networkKey.SetValue(DefaultGatewayValueName, this._defaultGateway.Equals(IPAddress.None) ? new[] { string.Empty } : new[] { this._defaultGateway.ToString() }, RegistryValueKind.MultiString);
+
+                    // Only DNS entries that are not None are written. A None primary with a set
+                    // secondary stores just the secondary, which then reads back as primary.
+                    var dnsValues = new List<string>();
+                    if (!this._primaryDns.Equals(IPAddress.None))
+                    {
+                        dnsValues.Add(this._primaryDns.ToString());
+                    }
+
+                    if (!this._secondaryDns.Equals(IPAddress.None))
+                    {
+                        dnsValues.Add(this._secondaryDns.ToString());
+                    }
+
+                    networkKey.SetValue(DnsValueName, dnsValues.Count > 0 ? dnsValues.ToArray() : new[] { string.Empty }, RegistryValueKind.MultiString);
+                }
+
+                // The values are flushed before Bind so the rebound adapter reads them.
+                networkKey.Flush();
+                networkKey.Close();
+
                 this._networkInterface.Bind();
-                throw new ArgumentException(message);
+
+                // The reload also clears _hasChanged.
+                this.LoadData();
             }
-
-            // With DHCP only the flag is written. The stored static values stay in the registry as
-            // they were.
-            if (this.IsDhcpEnabled)
-            {
-                networkKey.SetValue(EnableDhcpValueName, 1, RegistryValueKind.DWord);
-            }
-            else
-            {
-                networkKey.SetValue(EnableDhcpValueName, 0, RegistryValueKind.DWord);
-                networkKey.SetValue(IpAddressValueName, new[] { this._configuredIpAddress.ToString() }, RegistryValueKind.MultiString);
-                networkKey.SetValue(SubnetmaskValueName, new[] { this._subnetMask.ToString() }, RegistryValueKind.MultiString);
-                // A None gateway is stored as a multi-string holding one empty string rather than
-                // as the text of IPAddress.None.
-                networkKey.SetValue(DefaultGatewayValueName, this._defaultGateway.Equals(IPAddress.None) ? new[] { string.Empty } : new[] { this._defaultGateway.ToString() }, RegistryValueKind.MultiString);
-
-                // Only DNS entries that are not None are written. A None primary with a set
-                // secondary stores just the secondary, which then reads back as primary.
-                var dnsValues = new List<string>();
-                if (!this._primaryDns.Equals(IPAddress.None))
-                {
-                    dnsValues.Add(this._primaryDns.ToString());
-                }
-
-                if (!this._secondaryDns.Equals(IPAddress.None))
-                {
-                    dnsValues.Add(this._secondaryDns.ToString());
-                }
-
-                networkKey.SetValue(DnsValueName, dnsValues.Count > 0 ? dnsValues.ToArray() : new[] { string.Empty }, RegistryValueKind.MultiString);
-            }
-
-            // The values are flushed before Bind so the rebound adapter reads them.
-            networkKey.Flush();
-            networkKey.Close();
-
-            this._networkInterface.Bind();
-
-            // The reload also clears _hasChanged.
-            this.LoadData();
         }
 
         /// <summary>
@@ -508,9 +517,13 @@ namespace PRIRONOR.Spectra.OperatingSystemInterface
                     {
                         // The event is raised only when the address really differs. LoadData runs
                         // first so handlers read the new values, and it also drops unsaved edits.
+                        // A running Save is waited for, so it writes the edited values.
                         if (!this._currentIpAddress.Equals(this._networkInterface.CurrentIpAddress))
                         {
-                            this.LoadData();
+                            lock (this._saveLock)
+                            {
+                                this.LoadData();
+                            }
                             var handler = this.IpAddressChanged;
                             if (handler != null)
                             {
