@@ -34,7 +34,7 @@ namespace PRIRONOR.DaVinci.BusinessLogic.FirmwareUpdate
     /// Firmware update (new device FW &gt; terminal) performed automatically after start-up due to device replacement
     /// </summary>
     AutomaticRollback,
-    ManualInstallationAfterReplacement,
+    ManualInstallationAfterReplacement = AutomaticRollback,
     AdditionalInstallation,
     Regular,
     RetryRollback,

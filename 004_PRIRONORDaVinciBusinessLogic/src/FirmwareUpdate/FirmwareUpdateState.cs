@@ -94,10 +94,10 @@ namespace PRIRONOR.DaVinci.BusinessLogic.FirmwareUpdate
     /// Waiting for confirmations
     /// </summary>
     ConfirmingInstallationFinish,
-    ExtractConfig,
-    Restart,
-    RestartWebserver,
     Cancelling,
     ConfigureSourceNetworkSettings,
+    ExtractConfig = ExecutingFirstRun,
+    Restart = InstallationFinished,
+    RestartWebserver = InstallingDeviceSoftware,
   }
 }
